@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Windows.Forms;
+using LANREVO.BookingEngine;
+using LANREVO.HelperClasses;
+using LANREVO.Core;
+
+namespace LANREVO
+{
+    /// <summary>
+    /// Structure used to store the id of a channel and its active venues.
+    /// </summary>
+    [Serializable]
+    public struct VenueChannelInfo
+    {
+        public GarletorChannel mChannel;
+        public GarletorVenueChannel mVenueChannel;
+        /// <summary>
+        /// Holds the product IDs that belong to this channel and venue pairing.
+        /// </summary>
+        public List<int> ProductIDs;
+    }
+
+    /// <summary>
+    /// Structure used to store active venue information.
+    /// </summary>
+    [Serializable]
+    public struct VenueChannelRatesStruct
+    {
+        public int ChannelID;
+        public int VenueID;
+        public string RateName;
+        /// <summary>
+        /// RateNameID identifies the rate; RateName is only its display text.
+        /// </summary>
+        public int RateNameID;
+        public string RateCode;
+    }
+}

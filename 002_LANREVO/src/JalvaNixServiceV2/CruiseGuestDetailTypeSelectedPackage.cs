@@ -1,0 +1,24 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace LANREVO.JalvaNixServiceV2
+{
+    [Serializable]
+    [GeneratedCode("System.Xml", "4.6.79.0")]
+    [DebuggerStepThrough]
+    [DesignerCategory("code")]
+    [XmlType(AnonymousType = true, Namespace = "http://www.opentravel.org/OTA/2003/05")]
+    public class CruiseGuestDetailTypeSelectedPackage : CruisePackageType
+    {
+        private AirInfoType airInfoField;
+
+        public AirInfoType AirInfo
+        {
+            get { return this.airInfoField; }
+            set { this.airInfoField = value; }
+        }
+    }
+}

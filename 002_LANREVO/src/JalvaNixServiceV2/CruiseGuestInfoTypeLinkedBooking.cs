@@ -1,0 +1,25 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace LANREVO.JalvaNixServiceV2
+{
+    [Serializable]
+    [GeneratedCode("System.Xml", "4.6.79.0")]
+    [DebuggerStepThrough]
+    [DesignerCategory("code")]
+    [XmlType(AnonymousType = true, Namespace = "http://www.opentravel.org/OTA/2003/05")]
+    public class CruiseGuestInfoTypeLinkedBooking : RelatedTravelerType
+    {
+        private string[] linkTypeCodeField;
+
+        [XmlAttribute()]
+        public string[] LinkTypeCode
+        {
+            get { return this.linkTypeCodeField; }
+            set { this.linkTypeCodeField = value; }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace System.Runtime.CompilerServices {
+  internal class ExtensionAttribute : Attribute { }
+}

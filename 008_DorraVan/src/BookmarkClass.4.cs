@@ -1,0 +1,1632 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Office.Interop.Word;
+
+namespace DorraVan
+{
+    public partial class BookmarkClass
+    {
+        /// <summary>
+        /// Writes every recognised bookmark in the active document and then adds hyperlinks; the
+        /// same Word application is returned. The running totals num2 to num8 live across
+        /// bookmarks, so TranSummary shows only what the transaction bookmarks before it in
+        /// document order have already added up.
+        /// </summary>
+        public Application LoadVer6WordBookMarks(Application pWordApp, List<JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo> pTrans, string pDocName, int pReportProductID, JalvaVel.SemperWCF.SdhReservation pRes, JalvaVel.SemperWCF.Enums.HTMLDocType pHTMLDocType, int pAccountID, int pContactID)
+        {
+            int num = 0;
+            decimal num2 = 0m;
+            decimal num3 = 0m;
+            decimal num4 = 0m;
+            decimal num5 = 0m;
+            decimal num6 = 0m;
+            decimal num7 = 0m;
+            decimal num8 = 0m;
+            bool hadToInsertRows = false;
+            bool hadExpRows = false;
+            object start = 1;
+            object count = 1;
+            object item = WdUnits.wdLine;
+            object item2 = WdUnits.wdCell;
+            object rowUnit = WdMovementType.wdMove;
+            bool alreadyhit = false;
+            // Conference only: packages are itemised when the setup's ConfPackagesSummariseBy is
+            // negative. Only the TRans2 and Transactions tables honour this flag.
+            bool flag = mActiveVenue.ConfInvoiceSetup != null && mActiveVenue.ConfInvoiceSetup.ConfPackagesSummariseBy < 0 && JalvaVel.SdlDB.CurrentApp == JalvaVel.SdhEnums.EnApps.Conference;
+            // Outside Conference, packages are itemised when the venue does not summarise them.
+            bool flag2 = !mActiveVenue.InvoiceSummarisePackages && JalvaVel.SdlDB.CurrentApp != JalvaVel.SdhEnums.EnApps.Conference;
+            foreach (Bookmark bookmark in pWordApp.ActiveDocument.Bookmarks)
+            {
+                string a;
+                if ((a = bookmark.Name) == null)
+                {
+                    continue;
+                }
+
+                DateTime dateEffective;
+                // The Transactions bookmark is handled after this if-chain, below the final
+                // continue of the other branches.
+                if (!(a == "Transactions"))
+                {
+                    if (a == "Messages")
+                    {
+                        bookmark.Select();
+                        switch (pHTMLDocType)
+                        {
+                            case JalvaVel.SemperWCF.Enums.HTMLDocType.PaymentCard:
+                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Tax:
+                                if (mActiveVenue.InvoiceMessage != null)
+                                {
+                                    // Two carriage returns go between blocks only after an earlier
+                                    // block was written, so the first block starts right at the
+                                    // bookmark.
+                                    if (alreadyhit)
+                                    {
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    }
+
+                                    alreadyhit = true;
+                                    pWordApp.Selection.InsertAfter(mActiveVenue.InvoiceMessage);
+                                }
+
+                                break;
+                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Account:
+                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Statement:
+                                if (mActiveVenue.ProFormaMessage != null)
+                                {
+                                    if (alreadyhit)
+                                    {
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    }
+
+                                    alreadyhit = true;
+                                    pWordApp.Selection.InsertAfter(mActiveVenue.ProFormaMessage);
+                                }
+
+                                break;
+                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit:
+                                if (mActiveVenue.DepositMessage != null)
+                                {
+                                    decimal depositAmount = pRes.DepositAmount;
+                                    DateTime depositDate = pRes.DepositDate;
+                                    string text = mActiveVenue.DepositMessage;
+                                    // Fills the #amount# and #date# placeholders. The currency
+                                    // symbol becomes part of the numeric pattern, so 1500 gives
+                                    // the symbol, a space and 1500.00. Any symbol character that
+                                    // has a meaning in a format pattern is read as that meaning,
+                                    // not as literal text.
+                                    text = text.Replace("#amount#", depositAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + " 0.00"));
+                                    // The date shows as the full weekday, a two-digit day, the
+                                    // full month and the year.
+                                    text = text.Replace("#date#", depositDate.ToString("dddd dd MMMM yyyy"));
+                                    if (alreadyhit)
+                                    {
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    }
+
+                                    alreadyhit = true;
+                                    pWordApp.Selection.InsertAfter(text);
+                                }
+
+                                break;
+                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Waitlist:
+                                if (mActiveVenue.WaitlistMessage != null)
+                                {
+                                    if (alreadyhit)
+                                    {
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    }
+
+                                    alreadyhit = true;
+                                    pWordApp.Selection.InsertAfter(mActiveVenue.WaitlistMessage);
+                                }
+
+                                break;
+                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation:
+                                if (mActiveVenue.QuotationMessage != null)
+                                {
+                                    if (alreadyhit)
+                                    {
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    }
+
+                                    alreadyhit = true;
+                                    pWordApp.Selection.InsertAfter(mActiveVenue.QuotationMessage);
+                                }
+
+                                break;
+                        }
+
+                        // Banking details follow the message block, and the cancellation policy
+                        // comes last, because each InsertAfter is added in this order.
+                        if (mayShowBankingDetails(pHTMLDocType))
+                        {
+                            if (alreadyhit)
+                            {
+                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                            }
+
+                            alreadyhit = true;
+                            string text2 = "Banking Details";
+                            if (!string.IsNullOrEmpty(mActiveVenue.BankAccountHolder))
+                            {
+                                text2 = text2 + "\nAccount Holder :\t" + mActiveVenue.BankAccountHolder;
+                            }
+
+                            if (!string.IsNullOrEmpty(mActiveVenue.BankName))
+                            {
+                                text2 = text2 + "\nBank Name :\t" + mActiveVenue.BankName;
+                            }
+
+                            if (!string.IsNullOrEmpty(mActiveVenue.BankBranchName))
+                            {
+                                text2 = text2 + "\nBranch :\t" + mActiveVenue.BankBranchName;
+                            }
+
+                            if (!string.IsNullOrEmpty(mActiveVenue.BankBranchCode))
+                            {
+                                text2 = text2 + "\nBranch Code :\t" + mActiveVenue.BankBranchCode;
+                            }
+
+                            if (!string.IsNullOrEmpty(mActiveVenue.BankAccountNumber))
+                            {
+                                text2 = text2 + "\nAccount Number :\t" + mActiveVenue.BankAccountNumber;
+                            }
+
+                            if (!string.IsNullOrEmpty(mActiveVenue.BankSwiftCode))
+                            {
+                                text2 = text2 + "\nSwift Code :\t" + mActiveVenue.BankSwiftCode;
+                            }
+
+                            // A text equal to the bare heading means no bank field was set, so the
+                            // heading alone is never written.
+                            if (text2 != null && text2 != "Banking Details")
+                            {
+                                pWordApp.Selection.InsertAfter(text2);
+                            }
+                            else
+                            {
+                                pWordApp.Selection.InsertAfter("");
+                            }
+                        }
+
+                        if (mayShowCancellationPolicy(pHTMLDocType))
+                        {
+                            // Conference has its own cancellation policy text. The other apps use
+                            // CancellationPolicy.
+                            if (JalvaVel.SdlDB.CurrentApp == JalvaVel.SdhEnums.EnApps.Conference)
+                            {
+                                if (mActiveVenue.CancellationPolicyConference != null)
+                                {
+                                    if (alreadyhit)
+                                    {
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    }
+
+                                    alreadyhit = true;
+                                    pWordApp.Selection.InsertAfter("Cancellation Policy\n" + mActiveVenue.CancellationPolicyConference);
+                                }
+                            }
+                            else if (mActiveVenue.CancellationPolicy != null)
+                            {
+                                if (alreadyhit)
+                                {
+                                    pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                }
+
+                                alreadyhit = true;
+                                pWordApp.Selection.InsertAfter("Cancellation Policy\n" + mActiveVenue.CancellationPolicy);
+                            }
+                        }
+
+                        Document activeDocument = pWordApp.ActiveDocument;
+                        object countingPages = false;
+                        // Only Template6.doc of two pages or fewer gets a form feed typed at the
+                        // bookmark, which gives a page break there. Setting countingPages to false
+                        // leaves footnotes and endnotes out of the page count.
+                        if (activeDocument.ComputeStatistics(WdStatistic.wdStatisticPages, ref countingPages) <= 2 && pDocName == "Template6.doc")
+                        {
+                            bookmark.Select();
+                            pWordApp.Selection.TypeText("\f");
+                        }
+
+                        continue;
+                    }
+
+                    // Despite its name, the TransactionsInclVat branch below takes the rows with
+                    // non-zero tax. TransactionsExclVate takes the rows whose tax is exactly zero.
+                    if (a != "TransactionsInclVat")
+                    {
+                        if (a == "TransactionsExclVate")
+                        {
+                            bookmark.Select();
+                            if (pTrans != null)
+                            {
+                                JalvaVel.SemperWCF.SdhMonthRates sdhMonthRates = new JalvaVel.SemperWCF.SdhMonthRates();
+                                // The row flags are reset per table so that one table's rows do
+                                // not make the next table insert an extra row.
+                                hadExpRows = false;
+                                hadToInsertRows = false;
+                                // The total sums each amount rounded to cents, so it matches the
+                                // sum of the printed rows and not the unrounded sum.
+                                decimal num11 = 0m;
+                                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T in pTrans)
+                                {
+                                    // First pass: only zero-tax rows are counted and only product
+                                    // and levy rows are drawn. Payments and expenses are drawn in
+                                    // the second pass below, so they always come after the
+                                    // charges.
+                                    if (!(T.mTax != 0m))
+                                    {
+                                        if (T.mPaymentTypeID > 0 || T.mExpenseTypeID > 0)
+                                        {
+                                            num5 += T.mTax;
+                                            num6 += T.mAmount;
+                                            // Midpoints round away from zero: 2.345 becomes 2.35
+                                            // and -2.345 becomes -2.35.
+                                            num11 += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                            if (T.mPaymentTypeID > 0)
+                                            {
+                                                num3 += T.mAmount;
+                                            }
+                                        }
+                                        else if (T.mProductID > 0)
+                                        {
+                                            num4 += T.mLevies;
+                                            num5 += T.mTax;
+                                            num6 += T.mAmount;
+                                            num11 += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                            // The net of sales and the tax add into num2 and num7
+                                            // across tables, and TranSummary reads them later.
+                                            num2 += T.mAmount - T.mTax;
+                                            num7 += T.mTax;
+                                        }
+                                        else if (T.mLevyID > 0)
+                                        {
+                                            num5 += T.mTax;
+                                            num6 += T.mAmount;
+                                            num11 += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                            num4 += T.mLevies;
+                                        }
+
+                                        // Each drawn row fills six cells in order: date,
+                                        // description, quantity, unit price, tax and amount. Every
+                                        // MoveRight goes one cell, so the template's table must
+                                        // have these columns.
+                                        if (T.mProductID > 0 || T.mLevyID > 0)
+                                        {
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            // The non-bitwise | evaluates both sides. The
+                                            // month-rate path runs for non-package rows or when
+                                            // packages are itemised.
+                                            if (T.mPackageID < 0 | flag2)
+                                            {
+                                                // A positive package id reaches this point only
+                                                // through flag2.
+                                                if (T.mPackageID > 0)
+                                                {
+                                                    int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
+                                                    // The month rates are a one-entry cache keyed by the
+                                                    // first rate value's rate name id. They reload only
+                                                    // when the package changes, using the month and year
+                                                    // of the first row seen for that package. A package
+                                                    // that spans two months therefore keeps the first
+                                                    // month's descriptions. The check reads
+                                                    // mRateVals[0], so it needs at least one entry after
+                                                    // a load.
+                                                    if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
+                                                    {
+                                                        JalvaVel.SemperWCF.ISemperServer dBServer = JalvaVel.SdlDB.DBServer;
+                                                        int mPackageID = T.mPackageID;
+                                                        dateEffective = T.mDateEffective;
+                                                        int month = dateEffective.Month;
+                                                        dateEffective = T.mDateEffective;
+                                                        dBServer.LoadMonthRates(ref sdhMonthRates, mPackageID, month, dateEffective.Year);
+                                                    }
+
+                                                    string text3 = "";
+                                                    if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
+                                                    {
+                                                        // Non-accommodation items match on product id.
+                                                        // Accommodation matches on product type, so any room
+                                                        // of that type shares one invoice description.
+                                                        if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
+                                                        {
+                                                            JalvaVel.SemperWCF.SdhMonthRates.kRateVals kRateVals = sdhMonthRates.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID);
+                                                            if (kRateVals != null)
+                                                            {
+                                                                text3 = kRateVals.mInvoiceDescription;
+                                                            }
+                                                        }
+                                                        else
+                                                        {
+                                                            JalvaVel.SemperWCF.SdhMonthRates.kRateVals kRateVals2 = sdhMonthRates.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
+                                                            if (kRateVals2 != null)
+                                                            {
+                                                                text3 = kRateVals2.mInvoiceDescription;
+                                                            }
+                                                        }
+                                                    }
+
+                                                    if (!string.IsNullOrEmpty(text3))
+                                                    {
+                                                        // Bold takes the COM values 0 for off and -1 for
+                                                        // true. The description stays plain and the package
+                                                        // text after it is bold.
+                                                        pWordApp.Selection.Font.Bold = 0;
+                                                        pWordApp.Selection.InsertAfter(T.mDescription + "\n");
+                                                        pWordApp.Selection.Font.Bold = -1;
+                                                        pWordApp.Selection.InsertAfter(text3);
+                                                    }
+                                                    else
+                                                    {
+                                                        pWordApp.Selection.Font.Bold = 0;
+                                                        pWordApp.Selection.InsertAfter(T.mDescription);
+                                                    }
+                                                }
+                                                else
+                                                {
+                                                    pWordApp.Selection.Font.Bold = 0;
+                                                    pWordApp.Selection.InsertAfter(T.mDescription);
+                                                }
+                                            }
+                                            else
+                                            {
+                                                string text4 = "";
+                                                if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                                {
+                                                    foreach (JalvaVel.SemperWCF.SdhRateName rN in JalvaVel.SdlCache.RateNames)
+                                                    {
+                                                        if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
+                                                        {
+                                                            text4 = rN.PackageDetails;
+                                                            break;
+                                                        }
+                                                    }
+                                                }
+
+                                                if (text4.Length > 0)
+                                                {
+                                                    pWordApp.Selection.Font.Bold = -1;
+                                                    pWordApp.Selection.InsertAfter(T.mDescription + "\n");
+                                                    pWordApp.Selection.Font.Bold = -1;
+                                                    // After the bold description and a newline, the
+                                                    // cursor moves down one line so the details sit on
+                                                    // the next line inside the same cell.
+                                                    pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                                    pWordApp.Selection.InsertAfter(text4);
+                                                    pWordApp.Selection.Font.Bold = 0;
+                                                }
+                                                else
+                                                {
+                                                    pWordApp.Selection.InsertAfter(T.mDescription);
+                                                }
+                                            }
+
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            // Unit price shows without tax: (amount - tax) /
+                                            // quantity. For example, 230.00 with 30.00 tax over a
+                                            // quantity of 2 shows 100.00. A quantity of 0 throws
+                                            // DivideByZeroException.
+                                            pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                            // A new row is opened after each drawn row, and the
+                                            // cursor moves into its first cell. The table
+                                            // therefore always ends with one empty row that the
+                                            // next pass or the total fills.
+                                            pWordApp.Selection.InsertRowsBelow(ref count);
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            hadToInsertRows = true;
+                                        }
+                                    }
+                                }
+
+                                // Second pass over the same zero-tax rows. Only payments and
+                                // expenses are drawn here; the totals were already counted in the
+                                // first pass.
+                                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T in pTrans)
+                                {
+                                    if (!(T.mTax != 0m))
+                                    {
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                        if (T.mPaymentTypeID > 0 || T.mExpenseTypeID > 0)
+                                        {
+                                            // When rows already exist, the cursor sits in the
+                                            // empty row left by the last insert. Another row is
+                                            // inserted first, so an empty row stays between
+                                            // charges and payments.
+                                            if (hadToInsertRows)
+                                            {
+                                                pWordApp.Selection.InsertRowsBelow(ref count);
+                                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            }
+
+                                            if (T.mPaymentTypeID > 0)
+                                            {
+                                                // Payments show their bank date. Expenses show the
+                                                // effective date.
+                                                pWordApp.Selection.InsertAfter(T.mBankDateShort);
+                                            }
+                                            else
+                                            {
+                                                pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
+                                            }
+
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            if (T.mPackageID < 0 | flag2)
+                                            {
+                                                if (T.mPackageID > 0)
+                                                {
+                                                    int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
+                                                    if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
+                                                    {
+                                                        JalvaVel.SemperWCF.ISemperServer dBServer2 = JalvaVel.SdlDB.DBServer;
+                                                        int mPackageID2 = T.mPackageID;
+                                                        dateEffective = T.mDateEffective;
+                                                        int month2 = dateEffective.Month;
+                                                        dateEffective = T.mDateEffective;
+                                                        dBServer2.LoadMonthRates(ref sdhMonthRates, mPackageID2, month2, dateEffective.Year);
+                                                    }
+
+                                                    string text5 = "";
+                                                    if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
+                                                    {
+                                                        if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
+                                                        {
+                                                            text5 = sdhMonthRates.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
+                                                        }
+                                                        else
+                                                        {
+                                                            text5 = sdhMonthRates.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
+                                                        }
+                                                    }
+
+                                                    if (!string.IsNullOrEmpty(text5))
+                                                    {
+                                                        pWordApp.Selection.Font.Bold = 0;
+                                                        pWordApp.Selection.InsertAfter(T.mDescription + "\n");
+                                                        pWordApp.Selection.Font.Bold = -1;
+                                                        pWordApp.Selection.InsertAfter(text5);
+                                                    }
+                                                    else
+                                                    {
+                                                        pWordApp.Selection.Font.Bold = 0;
+                                                        pWordApp.Selection.InsertAfter(T.mDescription);
+                                                    }
+                                                }
+                                                else
+                                                {
+                                                    pWordApp.Selection.Font.Bold = 0;
+                                                    pWordApp.Selection.InsertAfter(T.mDescription);
+                                                }
+                                            }
+                                            else
+                                            {
+                                                string text6 = "";
+                                                if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                                {
+                                                    foreach (JalvaVel.SemperWCF.SdhRateName rN2 in JalvaVel.SdlCache.RateNames)
+                                                    {
+                                                        if (rN2.RateNameID == T.mRateNameID && rN2.IsPackage && !string.IsNullOrEmpty(rN2.PackageDetails))
+                                                        {
+                                                            text6 = rN2.PackageDetails;
+                                                            break;
+                                                        }
+                                                    }
+                                                }
+
+                                                if (text6.Length > 0)
+                                                {
+                                                    pWordApp.Selection.Font.Bold = -1;
+                                                    pWordApp.Selection.InsertAfter(T.mDescription + "\n");
+                                                    pWordApp.Selection.Font.Bold = -1;
+                                                    pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                                    pWordApp.Selection.InsertAfter(text6);
+                                                    pWordApp.Selection.Font.Bold = 0;
+                                                }
+                                                else
+                                                {
+                                                    pWordApp.Selection.InsertAfter(T.mDescription);
+                                                }
+                                            }
+
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                            pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                            hadExpRows = true;
+                                        }
+
+                                        // This is set for every zero-tax row, even one not drawn
+                                        // here, so later payment rows always insert a new row.
+                                        hadToInsertRows = true;
+                                    }
+                                }
+
+                                // With no payment or expense row the cursor is still at the start
+                                // of the empty row. Five moves bring it to the same cell a drawn
+                                // row would have ended on, so the three moves below land on the
+                                // total cell in both cases.
+                                if (!hadExpRows)
+                                {
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                }
+
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                // The grand total of this table goes under the amount column.
+                                pWordApp.Selection.InsertAfter(num11.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                            }
+
+                            continue;
+                        }
+
+                        if (a != "TotalsForZim")
+                        {
+                            if (a == "TranSummary")
+                            {
+                                bookmark.Select();
+                                if (pTrans != null)
+                                {
+                                    // Expenses of every tax rate add into the expense net (num8)
+                                    // and into the tax total (num7).
+                                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T2 in pTrans)
+                                    {
+                                        if (T2.mExpenseTypeID > 0)
+                                        {
+                                            num8 += T2.mAmount - T2.mTax;
+                                            num7 += T2.mTax;
+                                        }
+                                    }
+                                }
+
+                                // The header cells show net, levies, tax and gross. Gross is num6
+                                // + num4, so levies are added on top of the amounts gathered so
+                                // far.
+                                pWordApp.Selection.InsertAfter(getAmountString(num6 - num5));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(num4));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(num5));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(num6 + num4));
+                                // Each label pair goes one line down and one cell left of the last
+                                // value, so the template needs this layout under the header row.
+                                pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter("Sales Excl");
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(num2));
+                                pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter("Expenses Excl");
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(num8));
+                                if (pTrans != null)
+                                {
+                                    // Holds the levy ids already summarised, so each levy gets at
+                                    // most one row even when many transactions carry it.
+                                    List<int> list = new List<int>();
+                                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T3 in pTrans)
+                                    {
+                                        int num12 = -1;
+                                        decimal num13 = 0m;
+                                        foreach (JalvaVel.SemperWCF.SdhTransaction item3 in T3.mTransacts)
+                                        {
+                                            // Only the first transaction holding a levy sums it.
+                                            // Its total comes from every transaction in pTrans.
+                                            if (item3.LevyID <= 0 || list.Contains(item3.LevyID))
+                                            {
+                                                continue;
+                                            }
+
+                                            // When one transaction brings more than one new levy,
+                                            // num13 collects all of them and the row is labelled
+                                            // with the last levy id.
+                                            num12 = item3.LevyID;
+                                            list.Add(item3.LevyID);
+                                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T4 in pTrans)
+                                            {
+                                                foreach (JalvaVel.SemperWCF.SdhTransaction item4 in T4.mTransacts)
+                                                {
+                                                    if (item4.LevyID == item3.LevyID)
+                                                    {
+                                                        num13 += item4.Amount;
+                                                    }
+                                                }
+                                            }
+                                        }
+
+                                        // Only a positive total gets a row. A levy that nets to
+                                        // zero or to a credit is left off.
+                                        if (num13 > 0m)
+                                        {
+                                            num++;
+                                            // Each summary row is inserted below the cursor. One
+                                            // move left and four moves right place the label in
+                                            // the fifth cell and the value in the sixth.
+                                            pWordApp.Selection.InsertRowsBelow(ref count);
+                                            pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.InsertAfter(JalvaVel.SdlCache.GetLevyName(num12));
+                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.InsertAfter(getAmountString(num13));
+                                        }
+                                    }
+                                }
+
+                                pWordApp.Selection.InsertRowsBelow(ref count);
+                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(JalvaVel.SdlCache.GetDefaultTaxName());
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(num7));
+                                pWordApp.Selection.InsertRowsBelow(ref count);
+                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter("Sub - Total");
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                // Sub-total: sales net 100 + expenses net 20 + tax 18 + levies 5
+                                // gives 143.
+                                pWordApp.Selection.InsertAfter(getAmountString(num2 + num8 + num7 + num4));
+                                pWordApp.Selection.InsertRowsBelow(ref count);
+                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter("Payments");
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(num3));
+                                pWordApp.Selection.InsertRowsBelow(ref count);
+                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter("Balance");
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                // The balance shows num6 + num4, the same gross figure as the
+                                // header, and it does not subtract payments.
+                                pWordApp.Selection.InsertAfter(getAmountString(num6 + num4));
+                            }
+                            else if (a == "TRans2")
+                            {
+                                bookmark.Select();
+                                if (pTrans != null)
+                                {
+                                    JalvaVel.SemperWCF.SdhMonthRates sdhMonthRates2 = new JalvaVel.SemperWCF.SdhMonthRates();
+                                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T5 in pTrans)
+                                    {
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                        pWordApp.Selection.InsertAfter(T5.mDateEffectiveShort);
+                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        // Unlike the split tables, TRans2 also itemises packages
+                                        // when the Conference flag is set, and it draws every
+                                        // transaction, payments included.
+                                        if (T5.mPackageID < 0 | flag2 | flag)
+                                        {
+                                            if (T5.mPackageID > 0)
+                                            {
+                                                int productTypeID2 = JalvaVel.SdlCache.GetProductTypeID(T5.mProductID);
+                                                if (sdhMonthRates2.mRateVals == null || sdhMonthRates2.mRateVals[0].mRateNameID != T5.mPackageID)
+                                                {
+                                                    JalvaVel.SemperWCF.ISemperServer dBServer3 = JalvaVel.SdlDB.DBServer;
+                                                    int mPackageID3 = T5.mPackageID;
+                                                    dateEffective = T5.mDateEffective;
+                                                    int month3 = dateEffective.Month;
+                                                    dateEffective = T5.mDateEffective;
+                                                    dBServer3.LoadMonthRates(ref sdhMonthRates2, mPackageID3, month3, dateEffective.Year);
+                                                }
+
+                                                string text7 = "";
+                                                if (mayShowPackageDetails(pHTMLDocType) && T5.mLevyID <= 0)
+                                                {
+                                                    if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID2))
+                                                    {
+                                                        text7 = sdhMonthRates2.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T5.mProductID)?.mInvoiceDescription;
+                                                    }
+                                                    else
+                                                    {
+                                                        text7 = sdhMonthRates2.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID2)?.mInvoiceDescription;
+                                                    }
+                                                }
+
+                                                if (!string.IsNullOrEmpty(text7))
+                                                {
+                                                    pWordApp.Selection.Font.Bold = 0;
+                                                    pWordApp.Selection.InsertAfter(T5.mDescription + "\n");
+                                                    pWordApp.Selection.Font.Bold = -1;
+                                                    pWordApp.Selection.InsertAfter(text7);
+                                                }
+                                                else
+                                                {
+                                                    pWordApp.Selection.Font.Bold = 0;
+                                                    pWordApp.Selection.InsertAfter(T5.mDescription);
+                                                }
+                                            }
+                                            else
+                                            {
+                                                pWordApp.Selection.Font.Bold = 0;
+                                                pWordApp.Selection.InsertAfter(T5.mDescription);
+                                            }
+                                        }
+                                        else
+                                        {
+                                            string text8 = "";
+                                            if (mayShowPackageDetails(pHTMLDocType) && T5.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                            {
+                                                foreach (JalvaVel.SemperWCF.SdhRateName rN3 in JalvaVel.SdlCache.RateNames)
+                                                {
+                                                    if (rN3.RateNameID == T5.mRateNameID && rN3.IsPackage && !string.IsNullOrEmpty(rN3.PackageDetails))
+                                                    {
+                                                        text8 = rN3.PackageDetails;
+                                                        break;
+                                                    }
+                                                }
+                                            }
+
+                                            if (text8.Length > 0)
+                                            {
+                                                pWordApp.Selection.Font.Bold = -1;
+                                                pWordApp.Selection.InsertAfter(T5.mDescription + "\n");
+                                                pWordApp.Selection.Font.Bold = -1;
+                                                pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                                pWordApp.Selection.InsertAfter(text8);
+                                                pWordApp.Selection.Font.Bold = 0;
+                                            }
+                                            else
+                                            {
+                                                pWordApp.Selection.InsertAfter(T5.mDescription);
+                                            }
+                                        }
+
+                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                        pWordApp.Selection.InsertAfter(T5.mQuantity.ToString());
+                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                        // A tab goes in first, which lets a template tab stop line
+                                        // up the figure. Unit price here includes tax: 230.00 over
+                                        // 2 shows 115.00.
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                        pWordApp.Selection.InsertAfter((T5.mAmount / (decimal)T5.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                        pWordApp.Selection.InsertAfter(T5.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                        pWordApp.Selection.InsertRowsBelow(ref count);
+                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    }
+                                }
+                            }
+
+                            continue;
+                        }
+
+                        bookmark.Select();
+                        decimal num14 = 0m;
+                        decimal num15 = 0m;
+                        decimal num16 = 0m;
+                        decimal num17 = 0m;
+                        decimal d = 0m;
+                        decimal num18 = 0m;
+                        decimal num19 = 0m;
+                        if (pTrans != null)
+                        {
+                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T6 in pTrans)
+                            {
+                                // Levy rows add into num14. A levy row that also has no tax is
+                                // counted in num15 as well, and line 762 takes num14 back out.
+                                if (T6.mLevyID > 0)
+                                {
+                                    num14 += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                }
+
+                                // Untaxed covers rows with neither tax nor levy tax, which
+                                // includes negative payments.
+                                if (T6.mTax <= 0m && T6.mLevyTaxes <= 0m)
+                                {
+                                    num15 += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                }
+
+                                if (T6.mTax > 0m)
+                                {
+                                    num16 += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    // Net of taxed rows is rounded amount minus rounded tax, so
+                                    // the shown tax (d) equals the gap between the shown gross and
+                                    // net.
+                                    num17 += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero) - Math.Round(T6.mTax, 2, MidpointRounding.AwayFromZero);
+                                }
+                            }
+
+                            num15 -= num14;
+                            // Example: a taxed row of 115 with 15 tax, an untaxed row of 40 and a
+                            // levy of 10 give num17 100, d 15, num16 115, num15 40, num18 155 and
+                            // num19 165.
+                            num19 = num16 + num15 + num14;
+                            d = num16 - num17;
+                            switch (pHTMLDocType)
+                            {
+                                case JalvaVel.SemperWCF.Enums.HTMLDocType.PaymentCard:
+                                case JalvaVel.SemperWCF.Enums.HTMLDocType.Tax:
+                                    // The seven figures go every third cell: net, tax, taxed
+                                    // gross, untaxed, total before levies, levies and total. The
+                                    // template must follow this grid. Other document types write
+                                    // nothing here.
+                                    pWordApp.Selection.InsertAfter(num17.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(d.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(num16.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(num15.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    num18 = num19 - num14;
+                                    pWordApp.Selection.InsertAfter(num18.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(num14.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(num19.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    break;
+                                case JalvaVel.SemperWCF.Enums.HTMLDocType.Account:
+                                case JalvaVel.SemperWCF.Enums.HTMLDocType.Statement:
+                                    pWordApp.Selection.InsertAfter(num17.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(d.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(num16.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(num15.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    num18 = num19 - num14;
+                                    pWordApp.Selection.InsertAfter(num18.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(num14.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(num19.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    break;
+                            }
+                        }
+
+                        continue;
+                    }
+
+                    bookmark.Select();
+                    if (pTrans != null)
+                    {
+                        JalvaVel.SemperWCF.SdhMonthRates sdhMonthRates3 = new JalvaVel.SemperWCF.SdhMonthRates();
+                        hadExpRows = false;
+                        hadToInsertRows = false;
+                        decimal num20 = 0m;
+                        foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T7 in pTrans)
+                        {
+                            // Mirror of the TransactionsExclVate table for rows with non-zero tax.
+                            // Because the totals keep adding, each amount counts in at most one of
+                            // the two tables.
+                            if (!(T7.mTax == 0m))
+                            {
+                                if (T7.mPaymentTypeID > 0 || T7.mExpenseTypeID > 0)
+                                {
+                                    num5 += T7.mTax;
+                                    num6 += T7.mAmount;
+                                    num20 += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    if (T7.mPaymentTypeID > 0)
+                                    {
+                                        num3 += T7.mAmount;
+                                    }
+                                }
+                                else if (T7.mProductID > 0)
+                                {
+                                    num4 += T7.mLevies;
+                                    num5 += T7.mTax;
+                                    num6 += T7.mAmount;
+                                    num20 += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    num2 += T7.mAmount - T7.mTax;
+                                    num7 += T7.mTax;
+                                }
+                                else if (T7.mLevyID > 0)
+                                {
+                                    num5 += T7.mTax;
+                                    num6 += T7.mAmount;
+                                    num20 += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    num4 += T7.mLevies;
+                                }
+
+                                if (T7.mProductID > 0 || T7.mLevyID > 0)
+                                {
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T7.mDateEffectiveShort);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    if (T7.mPackageID < 0 | flag2)
+                                    {
+                                        if (T7.mPackageID > 0)
+                                        {
+                                            int productTypeID3 = JalvaVel.SdlCache.GetProductTypeID(T7.mProductID);
+                                            if (sdhMonthRates3.mRateVals == null || sdhMonthRates3.mRateVals[0].mRateNameID != T7.mPackageID)
+                                            {
+                                                JalvaVel.SemperWCF.ISemperServer dBServer4 = JalvaVel.SdlDB.DBServer;
+                                                int mPackageID4 = T7.mPackageID;
+                                                dateEffective = T7.mDateEffective;
+                                                int month4 = dateEffective.Month;
+                                                dateEffective = T7.mDateEffective;
+                                                dBServer4.LoadMonthRates(ref sdhMonthRates3, mPackageID4, month4, dateEffective.Year);
+                                            }
+
+                                            string text9 = "";
+                                            if (mayShowPackageDetails(pHTMLDocType) && T7.mLevyID <= 0)
+                                            {
+                                                if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID3))
+                                                {
+                                                    text9 = sdhMonthRates3.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T7.mProductID)?.mInvoiceDescription;
+                                                }
+                                                else
+                                                {
+                                                    text9 = sdhMonthRates3.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID3)?.mInvoiceDescription;
+                                                }
+                                            }
+
+                                            if (!string.IsNullOrEmpty(text9))
+                                            {
+                                                pWordApp.Selection.Font.Bold = 0;
+                                                pWordApp.Selection.InsertAfter(T7.mDescription + "\n");
+                                                pWordApp.Selection.Font.Bold = -1;
+                                                pWordApp.Selection.InsertAfter(text9);
+                                            }
+                                            else
+                                            {
+                                                pWordApp.Selection.Font.Bold = 0;
+                                                pWordApp.Selection.InsertAfter(T7.mDescription);
+                                            }
+                                        }
+                                        else
+                                        {
+                                            pWordApp.Selection.Font.Bold = 0;
+                                            pWordApp.Selection.InsertAfter(T7.mDescription);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        string text10 = "";
+                                        if (mayShowPackageDetails(pHTMLDocType) && T7.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                        {
+                                            foreach (JalvaVel.SemperWCF.SdhRateName rN4 in JalvaVel.SdlCache.RateNames)
+                                            {
+                                                if (rN4.RateNameID == T7.mRateNameID && rN4.IsPackage && !string.IsNullOrEmpty(rN4.PackageDetails))
+                                                {
+                                                    text10 = rN4.PackageDetails;
+                                                    break;
+                                                }
+                                            }
+                                        }
+
+                                        if (text10.Length > 0)
+                                        {
+                                            pWordApp.Selection.Font.Bold = -1;
+                                            pWordApp.Selection.InsertAfter(T7.mDescription + "\n");
+                                            pWordApp.Selection.Font.Bold = -1;
+                                            pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                            pWordApp.Selection.InsertAfter(text10);
+                                            pWordApp.Selection.Font.Bold = 0;
+                                        }
+                                        else
+                                        {
+                                            pWordApp.Selection.InsertAfter(T7.mDescription);
+                                        }
+                                    }
+
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T7.mQuantity.ToString(""));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(((T7.mAmount - T7.mTax) / (decimal)T7.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T7.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T7.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertRowsBelow(ref count);
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    hadToInsertRows = true;
+                                }
+                            }
+                        }
+
+                        foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T8 in pTrans)
+                        {
+                            if (!(T8.mTax == 0m))
+                            {
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                if (T8.mPaymentTypeID > 0 || T8.mExpenseTypeID > 0)
+                                {
+                                    if (hadToInsertRows)
+                                    {
+                                        pWordApp.Selection.InsertRowsBelow(ref count);
+                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    }
+
+                                    if (T8.mPaymentTypeID > 0)
+                                    {
+                                        pWordApp.Selection.InsertAfter(T8.mBankDateShort);
+                                    }
+                                    else
+                                    {
+                                        pWordApp.Selection.InsertAfter(T8.mDateEffectiveShort);
+                                    }
+
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    if (T8.mPackageID < 0 | flag2)
+                                    {
+                                        if (T8.mPackageID > 0)
+                                        {
+                                            int productTypeID4 = JalvaVel.SdlCache.GetProductTypeID(T8.mProductID);
+                                            if (sdhMonthRates3.mRateVals == null || sdhMonthRates3.mRateVals[0].mRateNameID != T8.mPackageID)
+                                            {
+                                                JalvaVel.SemperWCF.ISemperServer dBServer5 = JalvaVel.SdlDB.DBServer;
+                                                int mPackageID5 = T8.mPackageID;
+                                                dateEffective = T8.mDateEffective;
+                                                int month5 = dateEffective.Month;
+                                                dateEffective = T8.mDateEffective;
+                                                dBServer5.LoadMonthRates(ref sdhMonthRates3, mPackageID5, month5, dateEffective.Year);
+                                            }
+
+                                            string text11 = "";
+                                            if (mayShowPackageDetails(pHTMLDocType) && T8.mLevyID <= 0)
+                                            {
+                                                if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID4))
+                                                {
+                                                    text11 = sdhMonthRates3.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T8.mProductID)?.mInvoiceDescription;
+                                                }
+                                                else
+                                                {
+                                                    text11 = sdhMonthRates3.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID4)?.mInvoiceDescription;
+                                                }
+                                            }
+
+                                            if (!string.IsNullOrEmpty(text11))
+                                            {
+                                                pWordApp.Selection.Font.Bold = 0;
+                                                pWordApp.Selection.InsertAfter(T8.mDescription + "\n");
+                                                pWordApp.Selection.Font.Bold = -1;
+                                                pWordApp.Selection.InsertAfter(text11);
+                                            }
+                                            else
+                                            {
+                                                pWordApp.Selection.Font.Bold = 0;
+                                                pWordApp.Selection.InsertAfter(T8.mDescription);
+                                            }
+                                        }
+                                        else
+                                        {
+                                            pWordApp.Selection.Font.Bold = 0;
+                                            pWordApp.Selection.InsertAfter(T8.mDescription);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        string text12 = "";
+                                        if (mayShowPackageDetails(pHTMLDocType) && T8.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                        {
+                                            foreach (JalvaVel.SemperWCF.SdhRateName rN5 in JalvaVel.SdlCache.RateNames)
+                                            {
+                                                if (rN5.RateNameID == T8.mRateNameID && rN5.IsPackage && !string.IsNullOrEmpty(rN5.PackageDetails))
+                                                {
+                                                    text12 = rN5.PackageDetails;
+                                                    break;
+                                                }
+                                            }
+                                        }
+
+                                        if (text12.Length > 0)
+                                        {
+                                            pWordApp.Selection.Font.Bold = -1;
+                                            pWordApp.Selection.InsertAfter(T8.mDescription + "\n");
+                                            pWordApp.Selection.Font.Bold = -1;
+                                            pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                            pWordApp.Selection.InsertAfter(text12);
+                                            pWordApp.Selection.Font.Bold = 0;
+                                        }
+                                        else
+                                        {
+                                            pWordApp.Selection.InsertAfter(T8.mDescription);
+                                        }
+                                    }
+
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T8.mQuantity.ToString(""));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(((T8.mAmount - T8.mTax) / (decimal)T8.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T8.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T8.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    hadExpRows = true;
+                                }
+
+                                hadToInsertRows = true;
+                            }
+                        }
+
+                        if (!hadExpRows)
+                        {
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                        }
+
+                        // The total sits six cells on here, three more than the zero-tax table, so
+                        // this template's row layout differs.
+                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                        pWordApp.Selection.InsertAfter(num20.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                    }
+
+                    continue;
+                }
+
+                bookmark.Select();
+                if (pTrans != null)
+                {
+                    JalvaVel.SemperWCF.SdhMonthRates sdhMonthRates4 = new JalvaVel.SemperWCF.SdhMonthRates();
+                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T9 in pTrans)
+                    {
+                        // Unlike the split tables, these totals count payments, expenses and
+                        // products, but not levy-only rows.
+                        if (T9.mPaymentTypeID > 0 || T9.mExpenseTypeID > 0)
+                        {
+                            num5 += T9.mTax;
+                            num6 += T9.mAmount;
+                            if (T9.mPaymentTypeID > 0)
+                            {
+                                num3 += T9.mAmount;
+                            }
+                        }
+                        else if (T9.mProductID > 0)
+                        {
+                            num4 += T9.mLevies;
+                            num5 += T9.mTax;
+                            num6 += T9.mAmount;
+                            num2 += T9.mAmount - T9.mTax;
+                            num7 += T9.mTax;
+                        }
+
+                        // Template4.doc lists product rows only, because its layout has a levy
+                        // column of its own. Other templates list product and levy rows.
+                        if ((pDocName != "Template4.doc" || T9.mProductID > 0) && (T9.mProductID > 0 || T9.mLevyID > 0))
+                        {
+                            if (hadToInsertRows)
+                            {
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertRowsBelow(ref count);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            }
+
+                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                            pWordApp.Selection.InsertAfter(T9.mDateEffectiveShort);
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            if (T9.mPackageID < 0 | flag2 | flag)
+                            {
+                                if (T9.mPackageID > 0)
+                                {
+                                    int productTypeID5 = JalvaVel.SdlCache.GetProductTypeID(T9.mProductID);
+                                    if (sdhMonthRates4.mRateVals == null || sdhMonthRates4.mRateVals[0].mRateNameID != T9.mPackageID)
+                                    {
+                                        JalvaVel.SemperWCF.ISemperServer dBServer6 = JalvaVel.SdlDB.DBServer;
+                                        int mPackageID6 = T9.mPackageID;
+                                        dateEffective = T9.mDateEffective;
+                                        int month6 = dateEffective.Month;
+                                        dateEffective = T9.mDateEffective;
+                                        dBServer6.LoadMonthRates(ref sdhMonthRates4, mPackageID6, month6, dateEffective.Year);
+                                    }
+
+                                    string text13 = "";
+                                    // Package details here need a package id above 1.
+                                    if (T9.mPackageID > 1 && mayShowPackageDetails(pHTMLDocType) && T9.mLevyID <= 0)
+                                    {
+                                        if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID5))
+                                        {
+                                            JalvaVel.SemperWCF.SdhMonthRates.kRateVals kRateVals3 = sdhMonthRates4.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T9.mProductID);
+                                            if (kRateVals3 != null)
+                                            {
+                                                text13 = kRateVals3.mInvoiceDescription;
+                                            }
+                                        }
+                                        else
+                                        {
+                                            JalvaVel.SemperWCF.SdhMonthRates.kRateVals kRateVals4 = sdhMonthRates4.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID5);
+                                            if (kRateVals4 != null)
+                                            {
+                                                text13 = kRateVals4.mInvoiceDescription;
+                                            }
+                                        }
+                                    }
+
+                                    if (!string.IsNullOrEmpty(text13))
+                                    {
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                        pWordApp.Selection.Font.Bold = 0;
+                                        pWordApp.Selection.InsertAfter(T9.mDescription + "\n");
+                                        pWordApp.Selection.Font.Bold = -1;
+                                        pWordApp.Selection.InsertAfter(text13);
+                                    }
+                                    else
+                                    {
+                                        pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                        pWordApp.Selection.Font.Bold = 0;
+                                        pWordApp.Selection.InsertAfter(T9.mDescription);
+                                    }
+                                }
+                                else
+                                {
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.Font.Bold = 0;
+                                    pWordApp.Selection.InsertAfter(T9.mDescription);
+                                }
+                            }
+                            else
+                            {
+                                string text14 = "";
+                                if (mayShowPackageDetails(pHTMLDocType) && T9.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                {
+                                    foreach (JalvaVel.SemperWCF.SdhRateName rN6 in JalvaVel.SdlCache.RateNames)
+                                    {
+                                        if (rN6.RateNameID == T9.mRateNameID && rN6.IsPackage && !string.IsNullOrEmpty(rN6.PackageDetails))
+                                        {
+                                            text14 = rN6.PackageDetails;
+                                            break;
+                                        }
+                                    }
+                                }
+
+                                if (text14.Length > 0)
+                                {
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.Font.Bold = -1;
+                                    pWordApp.Selection.InsertAfter(T9.mDescription + "\n");
+                                    pWordApp.Selection.Font.Bold = -1;
+                                    pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(text14);
+                                    pWordApp.Selection.Font.Bold = 0;
+                                }
+                                else
+                                {
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T9.mDescription);
+                                }
+                            }
+
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                            // Each template has its own column set. Template4 shows net, levies,
+                            // tax and amount plus levies. Templates 5 and 6 show quantity, net
+                            // unit price and amount. Template3 shows quantity, net unit price, net
+                            // line, tax and amount. The others show quantity, unit price, tax and
+                            // amount.
+                            if (pDocName == "Template4.doc")
+                            {
+                                pWordApp.Selection.InsertAfter((T9.mAmount - T9.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(T9.mLevies.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(T9.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter((T9.mAmount + T9.mLevies).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                            }
+                            else if (pDocName == "Template5.doc" || pDocName == "Template6.doc")
+                            {
+                                pWordApp.Selection.InsertAfter(T9.mQuantity.ToString(""));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(((T9.mAmount - T9.mTax) / (decimal)T9.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(T9.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                            }
+                            else
+                            {
+                                // With the standard summary on, accommodation rows leave the
+                                // quantity and unit price cells empty, but still move past them to
+                                // keep the columns aligned.
+                                if (mActiveVenue.InvoiceStandardSummary && JalvaVel.SdlCache.IsAccommodation(T9.mProductID))
+                                {
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                }
+                                else
+                                {
+                                    pWordApp.Selection.InsertAfter(T9.mQuantity.ToString(""));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                }
+
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                if (pDocName == "Template3.doc")
+                                {
+                                    pWordApp.Selection.InsertAfter(((T9.mAmount - T9.mTax) / (decimal)T9.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter((T9.mAmount - T9.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                }
+                                else
+                                {
+                                    if (mActiveVenue.InvoiceStandardSummary && JalvaVel.SdlCache.IsAccommodation(T9.mProductID))
+                                    {
+                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    }
+                                    else
+                                    {
+                                        pWordApp.Selection.InsertAfter(T9.mUnitPrice.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    }
+
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                }
+
+                                pWordApp.Selection.InsertAfter(T9.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(T9.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                            }
+
+                            hadToInsertRows = true;
+                        }
+                    }
+
+                    // A row is added between charges and payments. Each payment then adds its own
+                    // row as well, so an empty row separates the two blocks.
+                    if (hadToInsertRows)
+                    {
+                        pWordApp.Selection.InsertRowsBelow(ref count);
+                    }
+
+                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T10 in pTrans)
+                    {
+                        if (T10.mPaymentTypeID > 0 || T10.mExpenseTypeID > 0)
+                        {
+                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                            if (hadToInsertRows)
+                            {
+                                pWordApp.Selection.InsertRowsBelow(ref count);
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            }
+
+                            if (T10.mPaymentTypeID > 0)
+                            {
+                                pWordApp.Selection.InsertAfter(T10.mBankDateShort);
+                            }
+                            else
+                            {
+                                pWordApp.Selection.InsertAfter(T10.mDateEffectiveShort);
+                            }
+
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            if (T10.mPackageID < 0 | flag2 | flag)
+                            {
+                                if (T10.mPackageID > 0)
+                                {
+                                    int productTypeID6 = JalvaVel.SdlCache.GetProductTypeID(T10.mProductID);
+                                    if (sdhMonthRates4.mRateVals == null || sdhMonthRates4.mRateVals[0].mRateNameID != T10.mPackageID)
+                                    {
+                                        JalvaVel.SemperWCF.ISemperServer dBServer7 = JalvaVel.SdlDB.DBServer;
+                                        int mPackageID7 = T10.mPackageID;
+                                        dateEffective = T10.mDateEffective;
+                                        int month7 = dateEffective.Month;
+                                        dateEffective = T10.mDateEffective;
+                                        dBServer7.LoadMonthRates(ref sdhMonthRates4, mPackageID7, month7, dateEffective.Year);
+                                    }
+
+                                    string text15 = "";
+                                    if (mayShowPackageDetails(pHTMLDocType) && T10.mLevyID <= 0)
+                                    {
+                                        if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID6))
+                                        {
+                                            text15 = sdhMonthRates4.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T10.mProductID)?.mInvoiceDescription;
+                                        }
+                                        else
+                                        {
+                                            text15 = sdhMonthRates4.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID6)?.mInvoiceDescription;
+                                        }
+                                    }
+
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    if (!string.IsNullOrEmpty(text15))
+                                    {
+                                        pWordApp.Selection.Font.Bold = 0;
+                                        pWordApp.Selection.InsertAfter(T10.mDescription + "\n");
+                                        pWordApp.Selection.Font.Bold = -1;
+                                        pWordApp.Selection.InsertAfter(text15);
+                                    }
+                                    else
+                                    {
+                                        pWordApp.Selection.Font.Bold = 0;
+                                        pWordApp.Selection.InsertAfter(T10.mDescription);
+                                    }
+                                }
+                                else
+                                {
+                                    pWordApp.Selection.Font.Bold = 0;
+                                    pWordApp.Selection.InsertAfter(T10.mDescription);
+                                }
+                            }
+                            else
+                            {
+                                string text16 = "";
+                                if (mayShowPackageDetails(pHTMLDocType) && T10.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                {
+                                    foreach (JalvaVel.SemperWCF.SdhRateName rN7 in JalvaVel.SdlCache.RateNames)
+                                    {
+                                        if (rN7.RateNameID == T10.mRateNameID && rN7.IsPackage && !string.IsNullOrEmpty(rN7.PackageDetails))
+                                        {
+                                            text16 = rN7.PackageDetails;
+                                            break;
+                                        }
+                                    }
+                                }
+
+                                if (text16.Length > 0)
+                                {
+                                    pWordApp.Selection.Font.Bold = -1;
+                                    pWordApp.Selection.InsertAfter(T10.mDescription + "\n");
+                                    pWordApp.Selection.Font.Bold = -1;
+                                    pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(text16);
+                                    pWordApp.Selection.Font.Bold = 0;
+                                }
+                                else
+                                {
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter(T10.mDescription);
+                                }
+                            }
+
+                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                            if (pDocName == "Template4.doc")
+                            {
+                                pWordApp.Selection.InsertAfter((T10.mAmount - T10.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                // Payment rows on Template4 skip the levy cell.
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(T10.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                            }
+                            else if (pDocName == "Template5.doc" || pDocName == "Template6.doc")
+                            {
+                                pWordApp.Selection.InsertAfter(T10.mQuantity.ToString(""));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(((T10.mAmount - T10.mTax) / (decimal)T10.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                            }
+                            else
+                            {
+                                pWordApp.Selection.InsertAfter(T10.mQuantity.ToString(""));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                if (pDocName == "Template3.doc")
+                                {
+                                    pWordApp.Selection.InsertAfter(((T10.mAmount - T10.mTax) / (decimal)T10.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                    pWordApp.Selection.InsertAfter((T10.mAmount - T10.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                }
+                                else
+                                {
+                                    pWordApp.Selection.InsertAfter(T10.mUnitPrice.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                }
+
+                                pWordApp.Selection.InsertAfter(T10.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                                pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                            }
+
+                            hadToInsertRows = true;
+                        }
+                    }
+                }
+            }
+
+            // Hyperlinks go in last, after all text is in place. The balance passed here is
+            // computed again from pTrans, not from the running totals above.
+            addHyperlinks(pWordApp, pRes, getBalance(pTrans), pAccountID, pContactID);
+            return pWordApp;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using JalvaVel;
+using JalvaVel.SemperWCF;
+
+namespace DorraVan
+{
+    /// <summary>
+    /// Represents a Microsoft Excel 2007 workbook.
+    /// </summary>    
+    public partial class FennolioExcelApplication1
+    {
+    }
+}

@@ -1,0 +1,1428 @@
+using System;
+
+namespace BelraBex
+{
+    /// <summary>
+    /// Container for the shared code lists. The nested enums' integer values are stored and
+    /// compared across the system, so renumbering or reordering members changes what existing
+    /// stored data means.
+    /// </summary>
+    [Serializable]
+    public class Enums { 
+        #region "General Flags"
+
+            public enum TypeSelectionConsts
+            {
+                Product,
+                ProductType,
+                PaymentType,
+                ExpenseType,
+                Levy
+            }
+            /// <summary>
+            /// Implicit values 0–6 with Unspecified as 0, so an unset or default field reads as
+            /// Unspecified.
+            /// </summary>
+            public enum TransType
+            {
+                Unspecified,
+                Charge,
+                Pay,
+                Expense,
+                Invoice,
+                Reservation,
+                Refund
+            }
+            /// <summary>
+            /// Its numbering is separate from SalesDepartment: Conference is 2 in both, but
+            /// Accommodation is 6 here and 1 there, so the two enums cannot be cast into each
+            /// other.
+            /// </summary>
+            public enum SalesDepartments
+            {
+                Conference = 2,
+                OwnWebsite = 3,
+                Restaurant = 4,
+                HouseKeeping = 5,
+                Accommodation = 6
+            }
+            /// <summary>
+            /// Single-bit values, so departments can be combined, e.g. Accommodation | Internet =
+            /// 5. EnumMember lets the member names serialize under data contracts.
+            /// </summary>
+            [Flags]
+            public enum SalesDepartment
+            {
+                [System.Runtime.Serialization.EnumMember]
+                Accommodation = 1,
+                [System.Runtime.Serialization.EnumMember]
+                Conference = 2,
+                [System.Runtime.Serialization.EnumMember]
+                Internet = 4,
+            }
+            public enum SecurityCategoryTypes
+            {
+                Functions = 1,
+                Tables = 2,
+                Reports = 3
+            }
+            /// <summary>
+            /// Constants for Module database, also if modules of same type are to be redone and you need the database, add it to the top before the first type that it should be at
+            /// </summary>
+            public enum TableType
+            {
+                /// <summary>
+                /// Implicit numbering starts here at 0. Any value already stored for Contacts (3)
+                /// or later changes meaning if a member is inserted above it.
+                /// </summary>
+                Rooms,
+                OtherProducts,
+                Tables,
+                Contacts,
+                Accounts,
+                CRM,
+                Conference,
+                Employees,
+                DatabaseActivities,
+                StockControl,
+                Suppliers
+            }
+            public enum AccountingSystem
+            {
+                Other,
+                SageOneAccounting,
+                Xero,
+                Sage200,
+                Pastel
+            }
+            /// <summary>
+            /// Starts at 1. The others follow implicitly: Levy = 2 … SubCategory = 6.
+            /// </summary>
+            public enum GLType
+            {
+                Product = 1,
+                Levy,
+                PaymentType,
+                ExpenseType,
+                Category,
+                SubCategory
+            }
+            [Serializable]
+            public enum SkinTypes
+            {
+                Skin1 = 1
+            }
+            public enum ReportAccountingType
+            {
+                MonthEnd = 1,
+                DayEnd,
+                CloseAndPost
+            }
+            /// <summary>
+            /// Values are powers of two, so they can be ORed together (General | Address = 17), but
+            /// there is no [Flags] attribute, so ToString prints a combined value as a number
+            /// rather than names.
+            /// </summary>
+            public enum ContactDataTypes
+            {
+                General = 1,
+                Employee = 2,
+                Family = 4,
+                CommHist = 8,
+                Address = 16,
+                Profile = 32,
+                Interest = 64,
+                Tasks = 128
+            }
+            public enum RateNameIDConsts
+            {
+                Custom = 1
+            }
+            /// <summary>
+            /// Active is 0, so a default-initialised status counts as Active.
+            /// </summary>
+            public enum TransactionStatus
+            {
+                Active = 0,
+                InActive,
+                Reversed,
+                OnCreditNote,
+                Transferred
+            }
+            /// <summary>
+            /// Waitlist is 0, so an unset value means Waitlist, not None (which is 3).
+            /// </summary>
+            public enum WaitListTypeConsts
+            {
+                Waitlist = 0,
+                Quote,
+                Cancellation,
+                None
+            }
+            public enum DefaultTerminalNo
+            {
+                Acc = 1,
+                Conf,
+                POSAdmin
+            }
+            public enum HTMLDocType
+            {
+                ProFormaInvoice,
+                TaxInvoice,
+                DepositInvoice,
+                Waitlist,
+                Quotation,
+                CasualProFormaInvoice,
+                CasualTaxInvoice,
+                QuickQuote,
+                AutomateDepositInvoice,
+                SelfServiceCheckIn,
+                Custom,
+                GuestStatement,
+                CompanyStatement,
+                PaymentReceipt,
+                SelfServiceEGuest,
+                DebtorInvoice,
+                DebtorProforma,
+                PurchaseOrder
+            }
+            public enum PosTableType
+            {
+                SitDown,
+                InHouse,
+                CasualSale,
+                TakeOut,
+                Delivery
+            }
+            public enum GroupSkinInvoiceType
+            {
+                Guest,
+                Account,
+                PFGuest,
+                PFAccount
+            }
+            public enum ReversalTypes
+            {
+                All,
+                Charges,
+                Levies,
+                Expenses
+            }
+            /// <summary>
+            /// The first six members have the same values as ReservationStatusConsts (0–5). The
+            /// remaining members continue from 6.
+            /// </summary>
+            public enum ReservationBreakdownType
+            {
+                Provisional,
+                Confirmed,
+                InHouse,
+                CheckedOut,
+                ActiveOut,
+                Blocked,
+                Arrivals,
+                StayOvers,
+                Departures
+            }
+            /// <summary>
+            /// Starts at 1, so 0 is not a defined member. An unset field does not map to Percentage
+            /// or perUnit.
+            /// </summary>
+            public enum LevyAmountTypes
+            {
+                Percentage = 1,
+                perUnit,
+            }
+            /// <summary>
+            /// Explicit values, because these numbers are kept as stored codes, not positions.
+            /// </summary>
+            public enum LevyRateTypeEnum
+            {
+                DeductLevyFromRatePrice = 1,
+                DeductAllFromRatePrice = 2,
+                AddToRatePrice = 3
+            }
+            public enum AutomatedCorrespondenceType
+            {
+                None = 0,
+                Automated,
+                Reservations,
+                Transactions
+            }
+            public enum ActivityCategory
+            {
+                Reservation = 1,
+                System,
+                Transaction,
+                Contact,
+                Invoice,
+                POS,
+                Conference,
+                Stock,
+                Rates,
+                Account,
+                Reviews,
+                Housekeeping,
+                AutomatedCorrespondence,
+                CustomDocuments,
+                Products
+            }
+            public enum NoteEntity
+            {
+                Reservation = 0,
+                Contact,
+                Company,
+                None,
+                Quote,
+                User,
+                EmployeeGroups
+            }
+            public enum NoteEntityStatusTypes
+            {
+                Completed = 0,
+                New,
+                OverdueSingle,
+                OverdueGroup
+            }
+            /// <summary>
+            /// Column order from current to totalDue, implicitly 0–5.
+            /// </summary>
+            public enum AgeingDays
+            {
+                current,
+                days30,
+                days60,
+                days90plus,
+                unallocPayments,
+                totalDue
+            }
+            /// <summary>
+            /// Adults is 0, so a default value counts as adults. Unit (4) is last, after the child
+            /// bands.
+            /// </summary>
+            public enum GuestTypes
+            {
+                Adults = 0,
+                Child1 = 1,
+                Child2 = 2,
+                Child3 = 3,
+                Unit = 4
+            }
+            /// <summary>
+            /// Bit per replication area, e.g. SetupAdmin | Accounting | DayEnd = 49. The next new
+            /// option would be 64.
+            /// </summary>
+            [Flags]
+            public enum ReplicateOptions
+            {
+                [System.Runtime.Serialization.EnumMember]
+                SetupAdmin = 1,
+                [System.Runtime.Serialization.EnumMember]
+                FrontDesk = 2,
+                [System.Runtime.Serialization.EnumMember]
+                Reservations = 4,
+                [System.Runtime.Serialization.EnumMember]
+                StockControl = 8,
+                [System.Runtime.Serialization.EnumMember]
+                Accounting = 16,
+                [System.Runtime.Serialization.EnumMember]
+                DayEnd = 32
+            };
+            public enum  CashDenominationType
+            {
+                Note = 1,
+                Coin
+            }
+            public enum  ReportName
+            {
+                MonthlyMovement = 0,
+                MonthEndBalance,
+                IncomeAnalysis,
+                Cashflow,
+                CashflowSummary,
+                PostingSummary,
+                AccountPostingSummary,
+                GLReconciliation,
+                GLMovement,
+                TrialBalance
+            }
+            /// <summary>
+            /// 1 is skipped: casting 1 gives an undefined value, not a type.
+            /// </summary>
+            public enum BankswitchType
+            {
+                Unknown  = 0,
+                VCS = 2,
+                PayNow = 3
+            }
+            public enum ReportFilter
+            {
+                All = 0,
+                Custom = 1,
+                Reservations,
+                FrontDesk,
+                Accounting,
+                Debtors,
+                Deposits,
+                MonthEnd,
+                Company,
+                CompanyDebtors,
+                Stock
+            }
+            public enum ReportType
+            {
+                AllOutstandingBalanceReport = 0,
+                OutstandingBalanceReport,
+                ForeCastingGroupsReport
+            }
+            public enum FTPFileType
+            {
+                Backup = 0,
+                Download,
+                Other,
+                Documentation
+            }
+            public enum SdlDBName
+            {
+                MSSQL = 0,
+                Access
+            }
+            public enum OperatorType
+            {
+                Lookup = 0,
+                Int,
+                Float,
+                String,
+                Date,
+                Boolean,
+                Profile
+            }
+            public enum ValueOption
+            {
+                NoValues = 0,
+                UserValue,
+                DateValue,
+                BooleanValues,
+                LookupValues,
+                SearchValues,
+                ProfileValues
+            }
+            public enum RecurrenceType
+            {
+                Daily = 1,
+                Weekly,
+                Monthly,
+                Yearly
+            }
+            public enum ShConfSetupTypes
+            {
+                RunOrder = 1,
+                Setup,
+                Technical,
+                Flowers,
+                Staff,
+                Linen,
+                Catering,
+                Bar,
+                Special,
+                Other,
+                Dietary
+            }
+        #endregion
+
+        #region "Setup/Configuration Screens"
+
+            /// <summary>
+            /// Implicit numbering from Venue = 1 runs to DepositAccount = 12. ContactTypeConsts
+            /// reuses 8, 10 and 11 for the matching members.
+            /// </summary>
+            public enum AccountTypeConsts
+            {
+                Venue=1,
+                Patron,
+                TravelAgent,
+                TourOperator,
+                Company,
+                Other,
+                Staff,
+                PCO,
+                Portal_Channel,
+                IntTourOperator,
+                Supplier,
+                DepositAccount
+            }
+            public enum AccountType
+            {
+                TravelAgent,
+                TourOperator,
+                IntTourOperator,
+                CorporateCompany,
+                InternetChannelOrWebsitePortal
+            }
+            public enum ProductTypeConsts
+            {
+                 System=1, 
+                 Gratuity, 
+                 SellingOptions 
+            }
+            /// <summary>
+            /// The gaps at 8, 16 and 20 are left by explicit resets. Implicit members follow the
+            /// last explicit value: DepositRefund = 9, so RefundCash = 10 … WriteOff = 14.
+            /// DepositBalanceDue = 21, so StaffSale = 22 … BPayRefund = 30. New members go at the
+            /// end so existing codes stay as they are.
+            /// </summary>
+            public enum ExpenseTypeConsts
+            {
+                Purchases = 1,
+                Commissions,
+                Promotions,
+                Staff,
+                Discount,
+                CommissionsPaid,
+                Refund,
+                DepositRefund = 9,
+                RefundCash,
+                RefundCreditCard,
+                RefundBankTransfer,
+                RetainedCredit,
+                WriteOff,
+                GratuityPaidCash = 17,
+                GratuityPaidCreditCard = 18,
+                GratuityPaidBankTransfer = 19,
+                DepositBalanceDue = 21,
+                StaffSale,
+                Consumable,
+                CreditNoteSales,
+                StockTakeVariance,
+                GratuityDebit,
+                EmployeeCommissionPos,
+                EmployeeCommissionRes,
+                EmployeeCommissionConf,
+                BPayRefund
+            }
+            /// <summary>
+            /// Explicit jumps leave 6, 10, 11, 19 and 21 unused. Derived values: BankTransfer = 4,
+            /// PostalOrder = 5, InternetTransfer = 8, Transfer = 9, Payment = 13, ForexCash = 14,
+            /// ForexTravellersCheques = 15, Change = 16, mPay = 17.
+            /// </summary>
+            public enum PaymentTypeConsts
+            {
+                Cash = 1,
+                CreditCard,
+                Cheque,
+                BankTransfer,
+                PostalOrder,
+                /// <summary>
+                /// Resets the count, so 6 is never produced here.
+                /// </summary>
+                DebitCard=7,
+                InternetTransfer,
+                Transfer,
+                /// <summary>
+                /// Resets to 12, so the members after it run 13 to 17.
+                /// </summary>
+                InternetCC=12,
+                Payment,
+                ForexCash,
+                ForexTravellersCheques,
+                Change,
+                mPay,
+                PayOut=20,
+                Zapper=22
+            }
+            public enum ProductConsts
+            {
+                Unallocated=1,
+                GratuityDebit,
+                CancellationFee,
+                DeliveryFee
+            }
+            public enum DateSelectionConsts
+            {
+                Effective = 0,
+                Capture
+            }
+            /// <summary>
+            /// The values are scales, not positions. Whole = 1 and Tenth = 10 can be used directly
+            /// as a rounding factor.
+            /// </summary>
+            public enum RoundOption
+            {
+                None = 0,
+                Whole=1,
+                Tenth=10
+            }
+            public enum ChargePackageExtrasOn
+            {
+                AccomConference = 0,
+                Accommodation,
+                Conference
+            }
+            /// <summary>
+            /// None is -1, not 0, so a zero or unset value is not a defined member. The implicit
+            /// members follow SevenDays: FourteenDays = 2, ThirtyDays = 3.
+            /// </summary>
+            public enum BackupSetting 
+            {
+                None=-1,
+                SevenDays=1,
+                FourteenDays,
+                ThirtyDays
+            }
+            public enum UpdateDocsFieldsEnums
+            {
+                Custom,
+                Deposit,
+                Confirmation,
+                PreCheckIn,
+                EGuestSent,
+                EGuestReceive,
+                AutoCancelSent
+            }
+        #endregion
+
+        #region "Rates"
+
+            /// <summary>
+            /// all is 4, an explicit value rather than a bit mask. It cannot be combined with the
+            /// other values.
+            /// </summary>
+            public enum RateConsts
+            {
+                standard = 0,
+                rates = 1,
+                packages = 2,
+                internet = 3,
+                all = 4,
+            }
+            public enum MeasurementTypes
+            {
+                Unit = 0,
+                Volume,
+                Weight
+            }
+            /// <summary>
+            /// do not change order or delete as it looks up the Rate type in database, Keep perUnit first
+            /// </summary>
+            public enum RateTypeConsts
+            {
+                perUnit = 0,
+                perPerson,
+                Sliding
+            }
+            //The day names's integer value corresponds to the day_type value in sh_DayNameLookup
+            public enum DayType
+            {
+                Sunday=0,
+                Monday=1,
+                Tuesday=2,
+                Wednesday=3,
+                Thursday=4,
+                Friday=5,
+                Saturday=6
+            }
+            /// <summary>
+            /// Each value equals its length in minutes, so (int)Sixty gives 60 and can be used
+            /// directly in time arithmetic.
+            /// </summary>
+            public enum BookingIntervals
+            {
+                None = 0,
+                Fifteen = 15,
+                Thirty = 30,
+                FortyFive = 45,
+                Sixty = 60,
+                OneTwenty = 120   
+            }
+            public enum OffsetType
+            {
+                First,
+                Second,
+                Third,
+                Forth,
+                Last
+            }
+            public enum POSRateRuleType
+            {
+                ApplyRate = 1,
+                BuyGetFree,
+                BuyGetDiscount,
+                BuyGetFreeProduct,
+                BuyCatGetDiscPerc,
+                BuyCatGetDisc,
+                BuyProdCatGetDiscPerc,
+                BuyGetCheapestFree,
+                BuyProdsFromCatForPrice
+            }
+            public enum KeyType
+            {
+                Data,
+                Sequence,
+                AutoInc
+            }
+            public enum ModifierRuleType
+            {
+                FirstFree = 1,
+                MaxOrder,
+                MaxOrderPerGroup,
+                BuyGetDiscount,
+                BuyGetDiscountPerc
+            }
+        #endregion
+
+        #region "Finance"
+
+            public enum DepositDateType
+            {
+                FromResArrival = 0,
+                FromResCreated = 1,
+                FromFirstAccTransCaptured = 2,
+                FromUserSelected = 3
+            }
+            public enum cashFlowTypes
+            {
+                CommPaid = 0,
+                CommWriteOff,
+                PayRec,
+                DepRec,
+                Refunds,
+                UnpaidTips,
+                Tips,
+                RetainedTips
+            }
+            /// <summary>
+            /// 1 is unused. Inhouse starts at 2, so these codes do not line up with
+            /// ReservationStatusConsts (where InHouse is 2 but Provisional is 0).
+            /// </summary>
+            public enum functions
+            {
+                Unspecified = 0,
+                Inhouse = 2,
+                Provisional = 3,
+                Confirmed = 4,
+                Activeout = 5
+            }
+            public enum TaxLabels
+            {
+                A,
+                B,
+                C1,
+                C2,
+                C3,
+                D,
+                I,
+                T
+            }
+            /// <summary>
+            /// 2 is skipped. CasualSales is 3, so values are not contiguous.
+            /// </summary>
+            public enum transactionType
+            {
+                Reservations = 0,
+                Accounts,
+                CasualSales = 3
+            }
+            public enum typeType
+            {
+                Accommodation = 0,
+                NonAccommodation,
+                ConferenceSetup
+            }
+            public enum debtTypes
+            {
+                Unspecified = 0,
+                Debtor,
+                GuestDebtor,
+                ProvisionalRes,
+                ConfirmedRes,
+                InhouseRes,
+                ActiveOutRes
+            }
+            public enum repType
+            {
+                created = 0,
+                cancelled,
+                current,
+                DetailedCancelledReservations,
+                PaxList,
+                AvailabilityByProductType,
+                ReservationsByProductType,
+                DoubleBookings,
+                NowShow,
+                GroupPaxList,
+                CancelledPercentage,
+                IncomeByRoom,
+                AvailabilityByProduct,
+                MealPlan,
+                CateringForecast,
+                QuoteEmails,
+                Quotes,
+                ReservationContact,
+                RoomTypeHF,
+                ThreeMonthForecast,
+                GuestOnlineComments,
+                PayPercentage,
+                BookingsAndCancellations,
+                MealPlanCustomLayout1
+            }
+            /// <summary>
+            /// A different bucket set from AgeingDays: days7 and days120 are added and it ends at
+            /// balance (6). The two enums are not interchangeable.
+            /// </summary>
+            public enum totAgeing
+            {
+                current,
+                days7,
+                days30,
+                days60,
+                days90,
+                days120,
+                balance
+            }
+            public enum incomeTypes
+            {
+                sales = 0,
+                levies,
+                expenses,
+                reversals,
+                payments
+            }
+            /// <summary>
+            /// Starts at 1, so 0 is not a defined invoice type.
+            /// </summary>
+            public enum invType
+            {
+                proforma = 1,
+                invoice,
+                depositproforma
+            }
+            public enum deleteType
+            {
+                Reservation = 0,
+                Quote,
+                QuoteConf
+            }
+            public enum SuReservationAnalysisReportType
+            {
+                BookedBy = 0,
+                BusinessSource,
+                Nationality
+            }
+            public enum FennolioTransactionReportName
+            {
+                Transaction = 0,
+                POSRevenue,
+                RateOccupancy,
+                IncomeBySalesType,
+                CashFlowForecast,
+                ManageByDept
+            }
+            public enum MonthEndFilter
+            {
+                All = 0,
+                Charges,
+                Levies,
+                Expenses,
+                Payments,
+                Reversals
+            }
+            /// <summary>
+            /// Powers of two, so export kinds can be ORed (Debtors | Receipts = 10). Like
+            /// ContactDataTypes, it has no [Flags] attribute.
+            /// </summary>
+            public enum ShExportTypes
+            {
+                Creditors = 1,
+                Debtors = 2,
+                Sales = 4,
+                Receipts = 8,
+                CasualSales = 16
+            }
+        #endregion
+
+        #region "Contact"
+
+            /// <summary>
+            /// Bit per channel, e.g. Email | PhoneCell = 17. A contact's allowed channels can be
+            /// held in one int.
+            /// </summary>
+            [Flags]
+            public enum CommunicationType 
+            {
+                Email = 1, 
+                Mail = 2,             
+                PhoneHome = 4,
+                PhoneWork = 8,
+                PhoneCell = 16,
+                Fax = 32
+            }
+            public enum CreditCardTypeConsts
+            {
+                Unknown = 0,
+                MasterCard=1,
+                Visa,
+                AmericanExpress,
+                DinersClub,
+                Discovery
+            }
+            public enum DashboardItems
+            {
+                AllReservations = 1,
+                ArrivalsAndDepartures,
+                IncomeAnalysis,
+                Cashflow,
+                ProjectedIncome,
+                DepositAnalysis,
+                OccupancyAnalysis,
+                EmployeeTasksAnalysis,
+                OwnTasks,
+                BookingsAnalysis,
+                DailyManagementStats,
+                Revenue,
+                ManagementAlerts
+            }
+            /// <summary>
+            /// The values start at 3, so 0–2 are not task statuses here. A default-initialised
+            /// field is not a defined member.
+            /// </summary>
+            public enum TaskStatusesConsts
+            {
+                Pending = 3,
+                Completed = 4,
+                Cancelled = 5
+            }
+            /// <summary>
+            /// The gaps at 7 and 9 match AccountTypeConsts, where Staff = 7 and Portal_Channel = 9.
+            /// PCO, IntTourOperator and DepositAccount have the same numbers in both enums.
+            /// </summary>
+            public enum ContactTypeConsts
+            {
+                Customer = 1,
+                Employee,
+                TravelAgent,
+                TourOperator,
+                Company,
+                Other,
+                PCO = 8,
+                IntTourOperator = 10,
+                DepositAccount = 11
+            }
+            public enum DataTables
+            {
+                User = 1,
+                ReservationReason,
+                MarketCategory,
+                CustomDocument,
+                ReservationText3
+            }
+            /// <summary>
+            /// Powers of two for combining detail sections (General | Contacts = 5), with no
+            /// [Flags] attribute.
+            /// </summary>
+            public enum DataTypes
+            {
+                General = 1,
+                BankDetails = 2,
+                Contacts = 4,
+                ContactDetails = 8,
+                RateDetails = 16
+            }
+        #endregion
+
+        #region "Tent"
+            public enum ProductTypeTypes
+            {
+                IsAccommodation = 0,
+                NonAccommodation,
+                IsConference,
+                IsNone
+            }
+        #endregion
+
+        #region "Reservations"
+
+            public enum ReservationStatsReportType
+            {
+                ForwardBookingsAgainstLastYearActuals = 0,
+                VarianceSummary,
+                BookingsByStatus,
+                BookingsByStatusDetail
+            }
+            public enum ReservationTypes
+            {
+                Normal = 0,
+                Complimentary,
+                Special,
+                Staff,
+                Educational,
+            }
+            /// <summary>
+            /// Provisional is 0, so a default reservation status is Provisional.
+            /// ReservationBreakdownType repeats these six members in the same order and adds
+            /// further members after them.
+            /// </summary>
+            public enum ReservationStatusConsts
+            {
+                Provisional = 0,
+                Confirmed,
+                InHouse,
+                CheckedOut,
+                ActiveOut,
+                Blocked
+            }
+            public enum ReturnedTypes
+            {
+                None = 0,
+                Empties,
+                Returns
+            }
+            public enum StatusChangeAllowed
+            {
+                None = 0,
+                CheckOut,
+                ActiveOut,
+                Allowed
+            }
+
+            public enum DiscountReasons
+            {
+                ZapperVoucher = 1
+            }
+        #endregion
+
+        #region "Invoice"
+
+            /// <summary>
+            /// Guest and Account have the same values (0 and 1) as in InvoiceTypeConsts, but from 2
+            /// onward the members differ.
+            /// </summary>
+            public enum InvoiceType
+            {
+                Guest =0,
+                Account,
+                Custom,
+                PFGuest,
+                PFAccount,
+                PFCustom,
+                PFDeposit,
+                PFDepositAcc
+            }
+            public enum InvoiceTypeConsts
+            {
+                Guest =0,
+                Account,
+                AccountOnly,
+                GroupGuest,
+                GroupAccount
+            }
+            public enum InvResp
+            {
+                Guest = 1,
+                Account,
+                OtherGuest,
+                Group
+            }
+            public enum InvoiceFormat
+            {
+                Version5Docs =1,
+                NewTemplates,
+                HTML,
+                PDF
+            }
+            public enum ImportedDocTypes
+            {
+                Res = 0,
+                Products,
+                Contacts,
+                Companies,
+                Revenues
+            }
+            public enum InvoiceDisplay
+            {
+                Transaction=0,
+                Product,
+                ProductType,
+                Custom
+            }
+            public enum InvoiceSummarise
+            {
+                None = 0,
+                DayPrice,
+                CategoryPrice,
+                Single,
+                CategoryOnly,
+                ProductPrice,
+                Day
+            }
+            /// <summary>
+            /// Column attributes as bits: a required visible column is Required | Visible = 12.
+            /// </summary>
+            public enum ColumnFlag
+            {
+                ID = 1,
+                Main = 2,
+                Required = 4,
+                Visible = 8
+            }
+        #endregion
+
+        #region "Product"
+
+            /// <summary>
+            /// These are fixed external channel IDs, not a sequence. They are out of order (Sabre
+            /// 493, MyAllocator 492 and TripAdvisor 494), so numeric order is not declaration
+            /// order.
+            /// </summary>
+            public enum ChannelID : int
+            {
+                Lordalia = 1,
+                In1 = 11,
+                eRes = 12,
+                Staah = 42,
+                JalvaNix = 52,
+                BookVenues = 73,
+                Lite = 76,
+                BookingCom = 84,
+                NBridge = 156,
+                Expedia = 157,
+                Agoda = 293,
+                TripAdvisor = 494,
+                Sabre = 493,
+                MyAllocator = 492,
+                TravelBook = 495,
+                HostelWorld = 512,
+                RoomPriceGenie = 535,
+                IPMagix = 536,
+                ExperienceHotel = 537,
+                AirBNB = 545,
+                TravelFindMe = 548,
+                Su = 549,
+                Tourvest = 556
+            }
+
+            public enum TransactionViewConsts
+            {
+                Summary = 0,
+                Detailed,
+                Invoice,
+            }
+            public enum MealCategoryTimes
+            {
+                Breakfast=1,
+                Lunch,
+                Dinner
+            }
+            public enum ShProductTypeGrading
+            {
+                Doubles = 0,
+                Twins,
+                Units,
+                Singles,
+                Suites,
+                SpecialSuites
+            }
+
+        #endregion
+
+        #region "CMS"
+
+            public enum CMSCalendarViews
+            {
+                Month = 0,
+                Week,
+                Day
+            }
+
+        #endregion
+
+        #region "Sql Milestone"
+
+            public enum Environment : int
+            {
+                Local = 1,
+                Demo = 2,
+                Debug = 3,
+                Live = 4,
+                Beta = 5
+            }
+
+            /// <summary>
+            /// Explicit codes, because stored device settings refer to these numbers.
+            /// </summary>
+            public enum ESDDevice : int
+            {
+                SignetPlus = 1,
+                InspurIS100 = 2,
+                DateCSFP700 = 3,
+                EFRIS = 4,
+                ZIMRA = 5
+            }
+
+            /// <summary>
+            /// Explicit 0–5. Order = 0 is also the default value.
+            /// </summary>
+            public enum SlipTypes : int
+            {
+                Order = 0,
+                Docket = 1,
+                Cashup = 2,
+                Payout = 3,
+                PlateControl = 4,
+                CashDrawer = 5
+            }
+
+            /// <summary>
+            /// ShAppTypes is marked [Flags], but from POSAdmin upward most values are plain
+            /// counters (8193, 8194, …), not single bits. Only ShBOS through POSAdmin,
+            /// Housekeeping, OOS, ECOM and SAOOS are powers of two and can be combined. HasFlag or
+            /// bitwise tests on the counter values give false matches, because WCF = 8193 includes
+            /// the POSAdmin (8192) and ShBOS (1) bits.
+            /// </summary>
+            [Flags]
+            public enum ShAppTypes : int
+            {
+                /// <summary>
+                /// ShTests is 0, so with [Flags] it is the "no bits set" value. HasFlag(ShTests) is
+                /// true for every value, and a combined value never shows ShTests as a member.
+                /// </summary>
+                [System.Runtime.Serialization.EnumMember]
+                ShTests = 0,
+                [System.Runtime.Serialization.EnumMember]
+                ShBOS = 1,
+                [System.Runtime.Serialization.EnumMember]
+                RES = 2,
+                [System.Runtime.Serialization.EnumMember]
+                ShRESTORE = 4,
+                [System.Runtime.Serialization.EnumMember]
+                ShBANK = 8,
+                [System.Runtime.Serialization.EnumMember]
+                ShINT = 16,
+                [System.Runtime.Serialization.EnumMember]
+                DBMaint = 32,
+                [System.Runtime.Serialization.EnumMember]
+                ShCSales = 64,
+                [System.Runtime.Serialization.EnumMember]
+                CMS = 128,
+                [System.Runtime.Serialization.EnumMember]
+                CSS = 256,
+                [System.Runtime.Serialization.EnumMember]
+                ShServer = 512,
+                [System.Runtime.Serialization.EnumMember]
+                NB = 1024,
+                [System.Runtime.Serialization.EnumMember]
+                POS = 2048,
+                [System.Runtime.Serialization.EnumMember]
+                ShConvert = 4096,
+                [System.Runtime.Serialization.EnumMember]
+                POSAdmin = 8192,
+                /// <summary>
+                /// From here to BPay the values count up by one from 8193, so each overlaps
+                /// POSAdmin's bit plus low bits. A new app of this kind takes the next counter
+                /// (8227). A new combinable app takes the next unused power of two above SAOOS
+                /// (262144).
+                /// </summary>
+                [System.Runtime.Serialization.EnumMember]
+                WCF = 8193,
+                [System.Runtime.Serialization.EnumMember]
+                ACC = 8194,
+                [System.Runtime.Serialization.EnumMember]
+                CRS = 8195,
+                [System.Runtime.Serialization.EnumMember]
+                WEB = 8196,
+                [System.Runtime.Serialization.EnumMember]
+                LITE = 8197,
+                [System.Runtime.Serialization.EnumMember]
+                TEL = 8198,
+                [System.Runtime.Serialization.EnumMember]
+                SMS = 8199,
+                [System.Runtime.Serialization.EnumMember]
+                POSI_P = 8200,
+                [System.Runtime.Serialization.EnumMember]
+                POSI_G = 8201,
+                [System.Runtime.Serialization.EnumMember]
+                POSI_O = 8202,
+                [System.Runtime.Serialization.EnumMember]
+                DEMO = 8203,
+                [System.Runtime.Serialization.EnumMember]
+                GOA = 8204,
+                [System.Runtime.Serialization.EnumMember]
+                POSAPP = 8205,
+                [System.Runtime.Serialization.EnumMember]
+                CHECKIN = 8206,
+                [System.Runtime.Serialization.EnumMember]
+                CHECKOUT = 8207,
+                [System.Runtime.Serialization.EnumMember]
+                EGUESS = 8208,
+                [System.Runtime.Serialization.EnumMember]
+                EPAY = 8209,
+                [System.Runtime.Serialization.EnumMember]
+                MJEST = 8210,
+                [System.Runtime.Serialization.EnumMember]
+                MPAY = 8211,
+                [System.Runtime.Serialization.EnumMember]
+                PAS = 8212,
+                [System.Runtime.Serialization.EnumMember]
+                SAGEONE = 8213,
+                [System.Runtime.Serialization.EnumMember]
+                GREVUE = 8214,
+                [System.Runtime.Serialization.EnumMember]
+                REM = 8215,
+                [System.Runtime.Serialization.EnumMember]
+                SCHAN = 8216,
+                [System.Runtime.Serialization.EnumMember]
+                SITE = 8217,
+                [System.Runtime.Serialization.EnumMember]
+                STAAH = 8218,
+                [System.Runtime.Serialization.EnumMember]
+                Trevpar = 8219,
+                [System.Runtime.Serialization.EnumMember]
+                eGuest = 8220,
+                [System.Runtime.Serialization.EnumMember]
+                eRes = 8221,
+                [System.Runtime.Serialization.EnumMember]
+                HW = 8222,
+                [System.Runtime.Serialization.EnumMember]
+                RM = 8223,
+                [System.Runtime.Serialization.EnumMember]
+                REP = 8224,
+                [System.Runtime.Serialization.EnumMember]
+                LordaliaWeb = 8225,
+                [System.Runtime.Serialization.EnumMember]
+                BPay = 8226,
+                /// <summary>
+                /// The bit values continue here after the counter block: 16384, 32768, 65536 and
+                /// 131072 are each a single bit and do not collide with the 8193–8226 range.
+                /// </summary>
+                [System.Runtime.Serialization.EnumMember]
+                Housekeeping = 16384,
+                [System.Runtime.Serialization.EnumMember]
+                OOS = 32768,
+                [System.Runtime.Serialization.EnumMember]
+                ECOM = 65536,
+                [System.Runtime.Serialization.EnumMember]
+                SAOOS = 131072
+            }
+
+            /// <summary>
+            /// None = 0 means that an unset provider reads as no key card system.
+            /// </summary>
+            public enum KeyCardProviders : int
+            {
+                None = 0,
+                Salto = 1,
+                Ving = 2,
+                Adel = 3,
+                Miwa = 4,
+                HotelTronix = 5
+            }
+            public enum KeyCardUserGroups : int
+            {
+                Regular_Guest = 1
+            }
+
+        #endregion
+
+        #region "POS"
+            public enum ActivityProviders : int
+            {
+                None = 0,
+                Activitar = 1
+            }
+        #endregion
+
+        #region Payment Devices
+            public enum PaymentDeviceModel : int
+            {
+                D220S920 = 1,
+                S300 = 2
+            }
+
+        #endregion
+
+        #region Payment Devices
+            public enum PayBayTransactionType : int
+            {
+                Sale = 1,
+                Refund,
+                Reversal,
+                Reconciliation
+            }
+        #endregion
+
+        #region "Actual"
+        public enum TransactionTypes
+        {
+            Income = 0,
+            Expense,
+            OpenBalance
+        }
+        #endregion
+
+        #region "Delivery-Start"
+        public enum PurchaseOrderIndicator : int
+        {
+            NotCompleted = 0,
+            PartialDelivery,
+            Completed,
+            Cancelled
+        }
+        #endregion
+
+        #region "Front Desk"
+
+        /// <summary>
+        /// None = 0, so an unset setting means no automatic transactions.
+        /// </summary>
+        public enum AutomateTransConsts
+        {
+            None = 0,
+            Always = 1,
+            DayEnd =2 
+        }
+        public enum BookingComReportType
+        {
+            CCInvalid = 1,
+            StayChanged = 2,
+            NoShow = 3,
+            CancelDueToInvalidCC = 4
+        }
+        public enum CorrespondenceMethod
+        {
+            Manual = 1,
+            Automatic = 2
+        }
+        /// <summary>
+        /// The codes are sparse and fixed (no 2, 3, 6, 11, 14–24 or 30), so a new member keeps its
+        /// given number rather than being renumbered.
+        /// </summary>
+        public enum BDCRoomTypeCodes
+        {
+            Apartment = 1,
+            Quadruple = 4,
+            Suite = 5,
+            Triple = 7,
+            Twin = 8,
+            Double = 9,
+            Single = 10,
+            Studio = 12,
+            Family = 13,
+            Dormitory_room = 25,
+            Bed_in_Dormitory = 26,
+            Bungalow = 27,
+            Chalet = 28,
+            Holiday_home = 29,
+            Villa = 31,
+            Mobile_home = 32,
+            Tent = 33
+        }
+
+        #endregion
+
+        #region "Interfaces"
+        public enum TellephoneInterfaces
+        {
+            TellTrace
+        }
+        #endregion
+    }
+}

@@ -8,14 +8,15 @@ dotnet build Suite.sln -c Debug -nologo -v q -clp:ErrorsOnly || { echo "build fa
 [ -x scripts/start-db.sh ] && { scripts/start-db.sh || { echo "database start failed"; exit 1; }; }
 pkgs=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$pkgs/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+# every test project that the solution builds: tests/<Name>/<Name>.csproj -> bin/Debug/<Name>.dll
+dlls=$(grep -oE 'tests[\\/][^"]+\.csproj' Suite.sln | tr '\\' '/' | sed -E 's#^(tests/[^/]+)/([^/]+)\.csproj#\1/bin/Debug/\2.dll#')
 out=$(mktemp)
-xvfb-run -a mono "$runner" tests/Suite.Tests/bin/Debug/Suite.Tests.dll -noshadow -parallel none 2>&1 | tee "$out"
-summary=$(grep -E "Total: [0-9]+" "$out" | tail -1)
-total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
-failed=$(echo "$summary" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
-errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
-skipped=$(echo "$summary" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
-[ -n "$total" ] || { total=0; failed=0; errors=1; skipped=0; }
-passed=$((total - failed - skipped))
-echo "$passed passed, $((failed + errors)) failed"
+xvfb-run -a mono "$runner" $dlls -noshadow -parallel none 2>&1 | tee "$out"
+total=0; failed=0; errors=0; skipped=0
+while read -r t e f s; do
+  total=$((total + t)); errors=$((errors + e)); failed=$((failed + f)); skipped=$((skipped + s))
+done < <(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" "$out" \
+           | sed -E 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/')
+grep -qE "Total: [0-9]+" "$out" || errors=1
+echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
 [ "$total" -gt 0 ] && [ "$failed" -eq 0 ] && [ "$errors" -eq 0 ]

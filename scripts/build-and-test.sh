@@ -15,8 +15,8 @@ xvfb-run -a mono "$runner" $dlls -noshadow -parallel none 2>&1 | tee "$out"
 total=0; failed=0; errors=0; skipped=0
 while read -r t e f s; do
   total=$((total + t)); errors=$((errors + e)); failed=$((failed + f)); skipped=$((skipped + s))
-done < <(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" "$out" \
-           | sed -E 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/')
+done < <(grep -E "Total: +[0-9]+, Errors: +[0-9]+, Failed: +[0-9]+, Skipped: +[0-9]+" "$out" \
+           | sed -E 's/.*Total: +([0-9]+), Errors: +([0-9]+), Failed: +([0-9]+), Skipped: +([0-9]+).*/\1 \2 \3 \4/')
 grep -qE "Total: [0-9]+" "$out" || errors=1
 echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
 [ "$total" -gt 0 ] && [ "$failed" -eq 0 ] && [ "$errors" -eq 0 ]

@@ -4,8 +4,8 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Net.Mail;
 using System.Windows.Forms;
-using LANREVO.PMS2EMAIL;
-using LANREVO.SMSService;
+using LanteLio.PMS2EMAIL;
+using LanteLio.SdlSMSService;
 using LanteLio;
 
 namespace LANREVO

@@ -1,4 +1,3 @@
-using LANREVO.com.web.xon.sdlweb.dev;
 using System;
 using System.Collections.Generic;
 

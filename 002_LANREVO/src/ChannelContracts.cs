@@ -1,4 +1,5 @@
 using System;
+using PMS2EMAIL = LanteLio.PMS2EMAIL;
 using System.Threading;
 using System.Data;
 using System.Data.SqlClient;

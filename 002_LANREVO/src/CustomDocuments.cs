@@ -1,4 +1,5 @@
-using LANREVO.PMS2EMAIL;
+using LanteLio.PMS2EMAIL;
+using PMS2EMAIL = LanteLio.PMS2EMAIL;
 using Microsoft.Reporting.WinForms.Internal.Soap.ReportingServices2005.Execution;
 using System;
 using System.Collections.Generic;
@@ -7,8 +8,6 @@ using System.Net;
 using System.Web.Services.Protocols;
 using System.IO;
 using sharpPDF;
-using sharpPDF.Fonts;
-using sharpPDF.Enumerators;
 namespace LANREVO
 {
         [Serializable]

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using LANREVO.BookingEngine;
-using LANREVO.HelperClasses;
-using LANREVO.Core;
 
 namespace LANREVO
 {
@@ -14,8 +12,8 @@ namespace LANREVO
     [Serializable]
     public struct VenueChannelInfo
     {
-        public GarletorChannel mChannel;
-        public GarletorVenueChannel mVenueChannel;
+        public SdlChannel mChannel;
+        public SdlVenueChannel mVenueChannel;
         /// <summary>
         /// Holds the product IDs that belong to this channel and venue pairing.
         /// </summary>

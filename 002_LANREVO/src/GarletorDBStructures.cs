@@ -1,6 +1,6 @@
 using System;
-using LANREVO.PMS2EMAIL;
-using LANREVO.SMSService;
+using LanteLio.PMS2EMAIL;
+using LanteLio.SdlSMSService;
 
 
 namespace LANREVO

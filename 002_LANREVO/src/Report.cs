@@ -56,7 +56,7 @@ namespace LANREVO
             MyCommand.Parameters.Add("@venueID", SqlDbType.Int).Value = pVenue;
             if (pIsOwnWebsite)
             {
-               MyCommand.Parameters.Add("@ChannelID", SqlDbType.Int).Value = SdlDB.ChannelID.Semper;
+               MyCommand.Parameters.Add("@ChannelID", SqlDbType.Int).Value = SdlDB.ChannelID.Lordalia;
             }
 
             MyReader = MyCommand.ExecuteReader();
@@ -144,7 +144,7 @@ namespace LANREVO
 
             if (pIsOwnWebsite)
             {
-               MyCommand.Parameters.Add("@ChannelID", SqlDbType.Int).Value = SdlDB.ChannelID.Semper;
+               MyCommand.Parameters.Add("@ChannelID", SqlDbType.Int).Value = SdlDB.ChannelID.Lordalia;
             }
 
             MyReader = MyCommand.ExecuteReader();

@@ -20,7 +20,7 @@ using LanteLio;
 using LANREVO.BookingEngine;
 using LANREVO.VCSQueryService;
 
-using static SdlDB;
+using static LANREVO.SdlDB;
 
 namespace LANREVO
 {

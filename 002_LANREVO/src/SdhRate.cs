@@ -16,6 +16,26 @@ namespace LANREVO
     public class SdhRate
     {
         /// <summary>
+        /// Rate types as whole numbers for switches on mRateType (the values of SdlDB.RateTypeConsts).
+        /// </summary>
+        public static class RateType
+        {
+            public const int Unit = (int)SdlDB.RateTypeConsts.perUnit;
+            public const int PerPerson = (int)SdlDB.RateTypeConsts.perPerson;
+            public const int Occupancy = (int)SdlDB.RateTypeConsts.Sliding;
+        }
+
+        /// <summary>
+        /// Rate type letters: U by room, R per person, K by person sharing (occupancy).
+        /// </summary>
+        public enum RateKey
+        {
+            U = SdlDB.RateTypeConsts.perUnit,
+            R = SdlDB.RateTypeConsts.perPerson,
+            K = SdlDB.RateTypeConsts.Sliding
+        }
+
+        /// <summary>
         /// Channel whose long date ranges are cut into spans of at most 361 days in bundleRates.
         /// </summary>
         private const int mRangeSplitChannelID = 512;
@@ -88,10 +108,10 @@ namespace LANREVO
                 switch (monthRateType)
                 {
                     case "perunit":
-                        rateType = (int)SdlDB.RateTypeConsts.Unit;
+                        rateType = (int)SdlDB.RateTypeConsts.perUnit;
                         break;
                     case "perperson":
-                        rateType = (int)SdlDB.RateTypeConsts.PerPerson;
+                        rateType = (int)SdlDB.RateTypeConsts.perPerson;
                         break;
                     case "sliding":
                         rateType = (int)SdlDB.RateTypeConsts.Sliding;
@@ -576,7 +596,7 @@ namespace LANREVO
                         // do not reduce the room amount.
                         switch (package.mRateType)
                         {
-                            case (int)SdlDB.RateTypeConsts.PerPerson:
+                            case (int)SdlDB.RateTypeConsts.perPerson:
                                 dayRate = dayRate + package.mAdultpp[rate.EffectiveDate.Day - 1];
                                 break;
                             case (int)SdlDB.RateTypeConsts.Sliding:
@@ -1603,14 +1623,14 @@ namespace LANREVO
                                 result[result.Length - 1].Child3[count] = Convert.ToDecimal(originalDays[count]);
                             }
                             break;
-                        case (int)SdlDB.RateTypeConsts.Unit:
+                        case (int)SdlDB.RateTypeConsts.perUnit:
                             originalDays = unit.Split(separator);
                             for (count = 0; count < 31; count++)
                             {
                                 result[result.Length - 1].Unit[count] = Convert.ToDecimal(originalDays[count]);
                             }
                             break;
-                        case (int)SdlDB.RateTypeConsts.PerPerson:
+                        case (int)SdlDB.RateTypeConsts.perPerson:
                             originalDays = adultpp.Split(separator);
                             for (count = 0; count < 31; count++)
                             {
@@ -2179,20 +2199,20 @@ namespace LANREVO
                 // A package row is included only when its rate type is not Unit.
                 strSQL.Append(" AND ((IsPackage = " + SdlDB.SQLBoolean(false));// only non packages
                 strSQL.Append(") OR (IsPackage = " + SdlDB.SQLBoolean(true));// package
-                strSQL.Append(" AND RateType <> " + ((int)SdlDB.RateTypeConsts.Unit).ToString() + "))");// where rate type isn't unit
+                strSQL.Append(" AND RateType <> " + ((int)SdlDB.RateTypeConsts.perUnit).ToString() + "))");// where rate type isn't unit
 
                 // Channels not listed here get no rate type filter.
                 switch (pSyncType)
                 {
                     case SdlReservation.SyncType.Expedia:
                     case SdlReservation.SyncType.Agoda:
-                        strSQL.Append(" AND (RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString() + " OR RateType = " + ((int)SdlDB.RateTypeConsts.Sliding).ToString() + ")");
+                        strSQL.Append(" AND (RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString() + " OR RateType = " + ((int)SdlDB.RateTypeConsts.Sliding).ToString() + ")");
                         break;
                     case SdlReservation.SyncType.JalvaNix:
-                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString());
+                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString());
                         break;
                     case SdlReservation.SyncType.Staah:
-                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString());
+                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString());
                         break;
                 }
 
@@ -2303,7 +2323,7 @@ namespace LANREVO
                 strSQL.Append(" AND IsActive = " + SdlDB.SQLBoolean(true));
                 strSQL.Append(" AND ((IsPackage = " + SdlDB.SQLBoolean(false));// only non packages
                 strSQL.Append(") OR (IsPackage = " + SdlDB.SQLBoolean(true));// package
-                strSQL.Append(" AND ((RateType <> " + ((int)SdlDB.RateTypeConsts.Unit).ToString());// where rate type isn't unit
+                strSQL.Append(" AND ((RateType <> " + ((int)SdlDB.RateTypeConsts.perUnit).ToString());// where rate type isn't unit
                 // A Unit package row is still included when its rate name is package-inclusive.
                 strSQL.Append(") OR ((SELECT IsPackageInclusive FROM SdRateNames R WITH (NOLOCK) WHERE R.VenueID=SdMonthRates.VenueID AND R.RateNameID=SdMonthRates.RateNameID)=" + SdlDB.SQLBoolean(true) + ")");// unless rate is inclusive
                 strSQL.Append(")))");
@@ -2311,15 +2331,15 @@ namespace LANREVO
                 switch (pSyncType)
                 {
                     case SdlReservation.SyncType.Expedia:
-                        strSQL.Append(" AND (RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString() + " OR RateType = " + ((int)SdlDB.RateTypeConsts.Sliding).ToString() + ")");
+                        strSQL.Append(" AND (RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString() + " OR RateType = " + ((int)SdlDB.RateTypeConsts.Sliding).ToString() + ")");
                         break; 
                     case SdlReservation.SyncType.Staah:
                     case SdlReservation.SyncType.JalvaNix:
                     case SdlReservation.SyncType.AirBNB:
-                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString());
+                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString());
                         break;
                     case SdlReservation.SyncType.MyAllocator:
-                        strSQL.Append(" AND (RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString() + " OR RateType = " + ((int)SdlDB.RateTypeConsts.PerPerson).ToString() + ")");
+                        strSQL.Append(" AND (RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString() + " OR RateType = " + ((int)SdlDB.RateTypeConsts.perPerson).ToString() + ")");
                         break;
                 }
 
@@ -2415,13 +2435,13 @@ namespace LANREVO
                     case SdlReservation.SyncType.BookingCom:
                     case SdlReservation.SyncType.Expedia:
                     case SdlReservation.SyncType.Agoda:
-                        strSQL.Append(" AND (RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString() + " OR RateType = " + ((int)SdlDB.RateTypeConsts.Sliding).ToString() + ")");
+                        strSQL.Append(" AND (RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString() + " OR RateType = " + ((int)SdlDB.RateTypeConsts.Sliding).ToString() + ")");
                         break;
                     case SdlReservation.SyncType.JalvaNix:
-                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString());
+                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString());
                         break;
                     case SdlReservation.SyncType.Staah:
-                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.Unit).ToString());
+                        strSQL.Append(" AND RateType = " + ((int)SdlDB.RateTypeConsts.perUnit).ToString());
                         break;
                 }
 
@@ -2905,8 +2925,8 @@ namespace LANREVO
             // Get Extras
             if (pRate.IsPackage && !pRate.IsPackageInclusive)
             {
-                if (pRate.RateType != (int)SdlDB.RateTypeConsts.Unit                
-                || (pRate.RateType == (int)SdlDB.RateTypeConsts.Unit && pIsGoogleHotels))               
+                if (pRate.RateType != (int)SdlDB.RateTypeConsts.perUnit                
+                || (pRate.RateType == (int)SdlDB.RateTypeConsts.perUnit && pIsGoogleHotels))               
                 {
                     RateValues[] extras = getPackageExtras(pRate.VenueID, pRate.RateNameID, pRate.StartDate);
                     if (extras != null && extras.Length > 0)
@@ -2932,7 +2952,7 @@ namespace LANREVO
                                                         // A per-person extra is added once to every sliding
                                                         // occupancy column, so each occupancy pays the same
                                                         // amount per night.
-                                                        case (int)SdlDB.RateTypeConsts.PerPerson:
+                                                        case (int)SdlDB.RateTypeConsts.perPerson:
                                                             pRate.mSingle[i] += extra.mAdultpp[j];
                                                             pRate.mSharing[i] += extra.mAdultpp[j];
                                                             pRate.mExtraAdult[i] += extra.mAdultpp[j];
@@ -2956,10 +2976,10 @@ namespace LANREVO
                                                             break;
                                                     }
                                                     break;
-                                                case (int)SdlDB.RateTypeConsts.PerPerson:
+                                                case (int)SdlDB.RateTypeConsts.perPerson:
                                                     switch (extra.mRateType)
                                                     {
-                                                        case (int)SdlDB.RateTypeConsts.PerPerson:
+                                                        case (int)SdlDB.RateTypeConsts.perPerson:
                                                             pRate.mAdultpp[i] += extra.mAdultpp[j];
                                                             break;
                                                         case (int)SdlDB.RateTypeConsts.Sliding:
@@ -2978,10 +2998,10 @@ namespace LANREVO
                                                             break;
                                                     }
                                                     break;
-                                                case (int)SdlDB.RateTypeConsts.Unit:
+                                                case (int)SdlDB.RateTypeConsts.perUnit:
                                                     switch (extra.mRateType)
                                                     {
-                                                        case (int)SdlDB.RateTypeConsts.Unit:
+                                                        case (int)SdlDB.RateTypeConsts.perUnit:
                                                             if (pIsGoogleHotels)
                                                             {       
                                                                 // Product has no rate type, so add product to room, not individually
@@ -2989,7 +3009,7 @@ namespace LANREVO
                                                                 rate.mUnit[i] += extra.mQuantity[j] == 0 ? extra.mUnit[j] : 0;
                                                             }                                                 
                                                             break;
-                                                        case (int)SdlDB.RateTypeConsts.PerPerson:
+                                                        case (int)SdlDB.RateTypeConsts.perPerson:
 
                                                             if (pIsGoogleHotels)
                                                             {
@@ -3180,13 +3200,13 @@ namespace LANREVO
                 }
                 switch (pRate.RateType)
                 {
-                    case (int)SdlDB.RateTypeConsts.Unit:
+                    case (int)SdlDB.RateTypeConsts.perUnit:
                         if (pRate.mUnit[i] == 0)
                         {
                             continue;
                         }
                         break;
-                    case (int)SdlDB.RateTypeConsts.PerPerson:
+                    case (int)SdlDB.RateTypeConsts.perPerson:
                         if (pRate.mAdultpp[i] == 0)
                         {
                             continue;
@@ -3224,7 +3244,7 @@ namespace LANREVO
                         bool contains = false;
                         switch (pRate.RateType)
                         {
-                            case (int)SdlDB.RateTypeConsts.Unit:
+                            case (int)SdlDB.RateTypeConsts.perUnit:
                                 if (newRate.WeekDayRates != null && newRate.WeekDayRates.Count > 0)
                                 {
                                     for (int j = 0; j < newRate.WeekDayRates.Count; j++)
@@ -3283,7 +3303,7 @@ namespace LANREVO
                                     newRate.WeekDayRates.Add(newDayRate);
                                 }
                                 break;
-                            case (int)SdlDB.RateTypeConsts.PerPerson:
+                            case (int)SdlDB.RateTypeConsts.perPerson:
                                 if (newRate.WeekDayRates != null && newRate.WeekDayRates.Count > 0)
                                 {
                                     for (int j = 0; j < newRate.WeekDayRates.Count; j++)
@@ -3505,13 +3525,13 @@ namespace LANREVO
                 }
                 switch (pRate.RateType)
                 {
-                    case (int)SdlDB.RateTypeConsts.Unit:
+                    case (int)SdlDB.RateTypeConsts.perUnit:
                         if (pRate.mUnit[i] == 0)
                         {
                             continue;
                         }
                         break;
-                    case (int)SdlDB.RateTypeConsts.PerPerson:
+                    case (int)SdlDB.RateTypeConsts.perPerson:
                         if (pRate.mAdultpp[i] == 0)
                         {
                             continue;
@@ -3553,7 +3573,7 @@ namespace LANREVO
                     newBundle = false;
                     switch (pRate.RateType)
                     {
-                        case (int)SdlDB.RateTypeConsts.Unit:
+                        case (int)SdlDB.RateTypeConsts.perUnit:
                             if (pRate.mUnit[i + 1] <= 0) // the next day is 0, so you create a bundle of the 1 day
                             {
                                 newRate.EndDate = effectiveDate.AddDays(i);
@@ -3562,7 +3582,7 @@ namespace LANREVO
                                 continue;
                             }
                             continue;
-                        case (int)SdlDB.RateTypeConsts.PerPerson:
+                        case (int)SdlDB.RateTypeConsts.perPerson:
                             if (pRate.mAdultpp[i + 1] <= 0) // the next day is 0, so you create a bundle of the 1 day
                             {
                                 newRate.EndDate = effectiveDate.AddDays(i);
@@ -3593,7 +3613,7 @@ namespace LANREVO
                 }
                 switch (pRate.RateType)
                 {
-                    case (int)SdlDB.RateTypeConsts.Unit:
+                    case (int)SdlDB.RateTypeConsts.perUnit:
                         if (i + 1 < pDays)
                         {
                             // A matching price extends the bundle. When the next day has no price,
@@ -3646,7 +3666,7 @@ namespace LANREVO
                             setRateBundleMessage(ref newRate, pRate, i, false);
                         }
                         break;
-                    case (int)SdlDB.RateTypeConsts.PerPerson:
+                    case (int)SdlDB.RateTypeConsts.perPerson:
                         if (i + 1 < pDays)
                         {
                             if (pRate.mAdultpp[i] == newRate.Adultpp)
@@ -3774,7 +3794,7 @@ namespace LANREVO
         {
             switch (rate.RateType)
             {
-                case (int)SdlDB.RateTypeConsts.Unit:
+                case (int)SdlDB.RateTypeConsts.perUnit:
                     if (pWeekDayRates)
                     {
                         // create new list
@@ -3794,7 +3814,7 @@ namespace LANREVO
                         message.Productpp = rate.mProductpp[i];
                     }
                     break;
-                case (int)SdlDB.RateTypeConsts.PerPerson:
+                case (int)SdlDB.RateTypeConsts.perPerson:
                     if (pWeekDayRates)
                     {
                         // create new list
@@ -3907,7 +3927,7 @@ namespace LANREVO
                     message.IsPackageInclusive = pIsPackageInclusive;
                     switch (pRate.mRateType)
                     {
-                        case (int)SdlDB.RateTypeConsts.Unit:
+                        case (int)SdlDB.RateTypeConsts.perUnit:
                             message.mUnit = new decimal[count];
                             // A full 31-day count reuses the source arrays instead of copying
                             // them. The message then shares those arrays with the RateValues row,
@@ -3924,7 +3944,7 @@ namespace LANREVO
                                 message.mUnit = pRate.mUnit;
                             }
                             break;
-                        case (int)SdlDB.RateTypeConsts.PerPerson:
+                        case (int)SdlDB.RateTypeConsts.perPerson:
                             message.mAdultpp = new decimal[count];
                             message.mChild1 = new decimal[count];
                             if (count != 31)
@@ -3988,7 +4008,7 @@ namespace LANREVO
                 {
                     switch (pRate.mRateType)
                     {
-                        case (int)SdlDB.RateTypeConsts.Unit:
+                        case (int)SdlDB.RateTypeConsts.perUnit:
                             decimal[] origUnit = new decimal[message.mUnit.Length + count];
                             decimal[] newUnit = new decimal[count];
                             if (count != 31)
@@ -4008,7 +4028,7 @@ namespace LANREVO
                             Array.Copy(newUnit, 0, origUnit, message.mUnit.Length, newUnit.Length);
                             message.mUnit = origUnit;
                             break;
-                        case (int)SdlDB.RateTypeConsts.PerPerson:
+                        case (int)SdlDB.RateTypeConsts.perPerson:
                             decimal[] origAdultpp = new decimal[message.mAdultpp.Length + count];
                             decimal[] newAdultpp = new decimal[count];
                             if (count != 31)
@@ -4141,11 +4161,11 @@ namespace LANREVO
         {
             switch (pRate.RateType)
             {
-                case (int)SdlDB.RateTypeConsts.Unit:
+                case (int)SdlDB.RateTypeConsts.perUnit:
                     message.mUnit = new decimal[pLength];
                     Array.Copy(pRate.mUnit, pIndex, message.mUnit, 0, pLength);
                     break;
-                case (int)SdlDB.RateTypeConsts.PerPerson:
+                case (int)SdlDB.RateTypeConsts.perPerson:
                     message.mAdultpp = new decimal[pLength];
                     Array.Copy(pRate.mAdultpp, pIndex, message.mAdultpp, 0, pLength);
                     break;

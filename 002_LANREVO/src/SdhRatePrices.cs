@@ -268,7 +268,7 @@ namespace LANREVO
             int pChannelID, int pProductTypeID, out decimal pSinglePrice, out decimal pSharingPrice, out decimal pExtraAdultPrice,
             out decimal pAdult4, out decimal pAdult5, out decimal pAdult6, out decimal pAdult7, out decimal pAdult8, out decimal pAdult9p, 
             out decimal pPerAdultPrice, out decimal pChild1Price, out decimal pChild2Price, out decimal pChild3Price, out decimal pUnitPrice, 
-            out int pRateType, bool pFromBookNow, bool pIsPackageInclusive)
+            out int pRateType, bool pFromBookNow, bool pIsPackageInclusive = false)
         {
             pSinglePrice = pSharingPrice = pExtraAdultPrice = pAdult4 = pAdult5 = pAdult6 = pAdult7 = pAdult8 = pAdult9p = pPerAdultPrice = pChild1Price = pChild2Price = pChild3Price = pUnitPrice = pRateType = 0;
             RatePrices objAvgPrice = getAveragePrice(pStartDate, pEndDate, pRateNameID, pVenueID, pChannelID, pProductTypeID, pFromBookNow, pIsPackageInclusive);

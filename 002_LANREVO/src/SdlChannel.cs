@@ -1403,14 +1403,12 @@ namespace LANREVO
                 cmd.Parameters.Add("@IntegratorID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mIntegratorID);
                 cmd.Parameters.Add("@Name", SqlDbType.VarChar).Value = SdlDB.setStringPar(mName, false);
                 cmd.Parameters.Add("@VenueCommPerc", SqlDbType.Real).Value = mVenueCommPerc;
-                // The amounts are decimal fields sent as Int parameters, so the stored value is a
-                // whole number.
-                cmd.Parameters.Add("@VenueCommAmount", SqlDbType.Int).Value = mVenueCommAmount;
-                cmd.Parameters.Add("@VenueCommMontlyAmount", SqlDbType.Int).Value = mVenueCommMontlyAmount;
+                cmd.Parameters.Add("@VenueCommAmount", SqlDbType.Decimal).Value = mVenueCommAmount;
+                cmd.Parameters.Add("@VenueCommMontlyAmount", SqlDbType.Decimal).Value = mVenueCommMontlyAmount;
                 cmd.Parameters.Add("@VenueCommCurrency", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mVenueCommCurrency);
                 cmd.Parameters.Add("@LordaliaCommPerc", SqlDbType.Real).Value = mLordaliaCommPerc;
-                cmd.Parameters.Add("@LordaliaCommAmount", SqlDbType.Int).Value = mLordaliaCommAmount;
-                cmd.Parameters.Add("@LordaliaCommMontlyAmount", SqlDbType.Int).Value = mLordaliaCommMontlyAmount;
+                cmd.Parameters.Add("@LordaliaCommAmount", SqlDbType.Decimal).Value = mLordaliaCommAmount;
+                cmd.Parameters.Add("@LordaliaCommMontlyAmount", SqlDbType.Decimal).Value = mLordaliaCommMontlyAmount;
                 cmd.Parameters.Add("@LordaliaCurrency", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mLordaliaCommCurrency);
                 // Only the date part is stored, so 14:30 on a given day is saved as midnight of
                 // that day.
@@ -1514,8 +1512,8 @@ namespace LANREVO
                 cmd.Parameters.Add("@ReservationText4", SqlDbType.VarChar).Value = SdlDB.setStringPar(mReservationText4, true);
                 cmd.Parameters.Add("@IsWhitelabel", SqlDbType.Bit).Value = mIsWhitelabel;
 
-                cmd.Parameters.Add("PayGateCompanyID", SqlDbType.BigInt).Value = SdlDB.SQLSetLongIdParm(PayGateCompanyID);
-                cmd.Parameters.Add("PayGatePassword", SqlDbType.NVarChar).Value = SdlDB.setStringPar(PayGatePassword, true);
+                cmd.Parameters.Add("@PayGateCompanyID", SqlDbType.BigInt).Value = SdlDB.SQLSetLongIdParm(PayGateCompanyID);
+                cmd.Parameters.Add("@PayGatePassword", SqlDbType.NVarChar).Value = SdlDB.setStringPar(PayGatePassword, true);
 
             // WHERE
             cmd.Parameters.Add("@ChannelID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mChannelID);

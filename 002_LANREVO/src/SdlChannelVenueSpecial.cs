@@ -615,7 +615,7 @@ namespace LANREVO
                         Command.Parameters.Add("@RoomTypeIDs", SqlDbType.VarChar).Value = String.Join(",", RoomTypeIDs);
                         // The stored description is the template with its placeholders filled in.
                         // getDescription also overwrites the object's own Description.
-                        Command.Parameters.Add("@Description", SqlDbType.VarChar).Value = SdlDB.setStringPar(getDescription(pChannelVenueSpecials[i], LanteLio.SdhRateNames.GetRateName(pChannelVenueSpecials[i].VenueID, pChannelVenueSpecials[i].RateNameID)), false);
+                        Command.Parameters.Add("@Description", SqlDbType.VarChar).Value = SdlDB.setStringPar(getDescription(pChannelVenueSpecials[i], SdhRateNames.GetRateName(pChannelVenueSpecials[i].VenueID, pChannelVenueSpecials[i].RateNameID)), false);
                         Command.Parameters.Add("@StartDate", SqlDbType.DateTime).Value = pChannelVenueSpecials[i].StartDate;
                         Command.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = pChannelVenueSpecials[i].EndDate;
                         Command.Parameters.Add("@Voucher", SqlDbType.VarChar).Value = SdlDB.setStringPar(pChannelVenueSpecials[i].Voucher, true);
@@ -675,7 +675,7 @@ namespace LANREVO
             // Only special 20 (an add-on) gets product and room type names filled in.
             if (pSpecial.SpecialID == 20) //Addon
             {
-                string _ProductName = LanteLio.SdlProduct.GetAddOnProductName(pSpecial.ProductID, pSpecial.VenueID);
+                string _ProductName = SdlProduct.GetAddOnProductName(pSpecial.ProductID, pSpecial.VenueID);
                 List<string> _RoomTypeName = new List<string>();
                 List<SdlRoomType.RoomType> _RoomTypes = SdlRoomType.GetProductTypes(pSpecial.VenueID, pSpecial.ChannelID);
 

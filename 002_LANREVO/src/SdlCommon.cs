@@ -369,4 +369,32 @@ namespace LANREVO
 			return retValue;
 		}
 	}
+
+	/// <summary>
+	/// Column ordinals of the SdlRestaurants SELECT in SdlRestaurant.load, in its column order.
+	/// </summary>
+	public enum Restaurants
+	{
+		VenueID,
+		RestaurantID,
+		Name,
+		OffersBreakfast,
+		OffersDinner,
+		MonHoursFrom,
+		MonHoursTo,
+		TueHoursFrom,
+		TueHoursTo,
+		WedHoursFrom,
+		WedHoursTo,
+		ThurHoursFrom,
+		ThurHoursTo,
+		FriHoursFrom,
+		FriHoursTo,
+		SatHoursFrom,
+		SatHoursTo,
+		SunHoursFrom,
+		SunHoursTo,
+		CuisinesProvided,
+		ChannelPropertyID
+	}
 }

@@ -14,7 +14,7 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using System.Xml.Serialization;
-using LANREVO.PMS2EMAIL;
+using LanteLio.PMS2EMAIL;
 
 namespace LANREVO
 {
@@ -60,7 +60,7 @@ namespace LANREVO
         public static string mSHDConString = "";
         public static string APIEmail = "api@vendor.example";
 
-        private static LANREVO.PMS2EMAIL.PMS2EMAIL mPMS2EMAIL;
+        private static LanteLio.PMS2EMAIL.PMS2EMAIL mPMS2EMAIL;
 
         #endregion
 
@@ -105,6 +105,38 @@ namespace LANREVO
             /// </summary>
             Blocked
         }
+
+        /// <summary>
+        /// Reservation states the Lite reports filter on: a blocked room (no availability), a stay
+        /// checked out with money outstanding, and a cancelled row.
+        /// </summary>
+        public enum ReservationStatus
+        {
+            NoAvail = ReservationStatusConsts.Blocked,
+            StayOver = ReservationStatusConsts.ActiveOut,
+            Cancelled = 6
+        }
+
+        public enum ResStatusConsts
+        {
+            Failed = 7
+        }
+
+        /// <summary>
+        /// Commission expense types of transactions charged to an account (SdlTransaction.ExpenseTypes).
+        /// </summary>
+        public enum ExpenseTypes
+        {
+            AccountCommission = SdlTransaction.ExpenseTypes.Commissions,
+            AccountCommissionPaid = SdlTransaction.ExpenseTypes.CommissionsPaid
+        }
+
+        public const int RefundExpenseType = (int)SdlTransaction.ExpenseTypes.Refund;
+
+        /// <summary>
+        /// The product the cancellation / no-show fee is posted on.
+        /// </summary>
+        public const int NightAuditProductID = (int)SdlTransaction.Products.CancellationFee;
 
         public enum UserType
         {
@@ -159,7 +191,11 @@ namespace LANREVO
             NaturallyNamibiaReservations = 551,
             LordaliaCRSDemo = 552,
             Tourvest = 556,
-            WebHotelier = 557
+            WebHotelier = 557,
+            /// <summary>
+            /// Not a channel: the id the SRS admin pages log under.
+            /// </summary>
+            SRS = 0
         }
 
         /// <summary>
@@ -1020,7 +1056,7 @@ namespace LANREVO
         /// Empty or whitespace input gives "?" when a value is required, otherwise DB NULL.
         /// Straight apostrophes become the typographic one.
         /// </summary>
-        public static Object setStringPar(string pString, bool mayNull)
+        public static Object setStringPar(string pString, bool mayNull = true)
         {
             if (pString != null)
             {
@@ -1045,7 +1081,7 @@ namespace LANREVO
         /// Returns a quoted SQL literal built by string concatenation, for example " O'Neil "
         /// becomes 'O’Neil'. Blank input gives '?' or the NULL keyword.
         /// </summary>
-        public static string setString(string pString, bool mayNull)
+        public static string setString(string pString, bool mayNull = true)
         {
             if (pString != null)
             {
@@ -1880,13 +1916,13 @@ namespace LANREVO
                     if (pMessage.Contains("The remote server returned an error: (408) Request Timeout.")) { return pMessage; }
                     if (pMessage.Contains("The timeout period elapsed prior to completion of the operation or the server is not responding.")) { return pMessage; }
 
-                    LANREVO.PMS2EMAIL.MailAttributes lEmailWorkingCopy = new LANREVO.PMS2EMAIL.MailAttributes();
-                    lEmailWorkingCopy.ToAddresses.Add(new LANREVO.PMS2EMAIL.Address() { EmailAddress = APIEmail });
+                    LanteLio.PMS2EMAIL.MailAttributes lEmailWorkingCopy = new LanteLio.PMS2EMAIL.MailAttributes();
+                    lEmailWorkingCopy.ToAddresses.Add(new LanteLio.PMS2EMAIL.Address() { EmailAddress = APIEmail });
                     lEmailWorkingCopy.Subject = "API Exception";
                     lEmailWorkingCopy.Body = pMessage.Replace("\n", "\r\n");
                     lEmailWorkingCopy.IsBodyHtml = false;
 
-                    LANREVO.PMS2EMAIL.SendResponse lResponse = PMS2EMAIL.SendEmail(lEmailWorkingCopy);
+                    LanteLio.PMS2EMAIL.SendResponse lResponse = PMS2EMAIL.SendEmail(lEmailWorkingCopy);
                     if (!lResponse.Success)
                     {
                         throw new Exception(lResponse.ErrorMessage);
@@ -2096,14 +2132,14 @@ namespace LANREVO
         {
             try
             {
-                LANREVO.PMS2EMAIL.MailAttributes lEmailWorkingCopy = new LANREVO.PMS2EMAIL.MailAttributes();
+                LanteLio.PMS2EMAIL.MailAttributes lEmailWorkingCopy = new LanteLio.PMS2EMAIL.MailAttributes();
                 if (pTo != null && pTo.Length > 0)
                 {
                     for (int i = 0; i < pTo.Length; i++)
                     {
                         if (!string.IsNullOrEmpty(pTo[i]))
                         {
-                            lEmailWorkingCopy.ToAddresses.Add(new LANREVO.PMS2EMAIL.Address() { EmailAddress = pTo[i] });
+                            lEmailWorkingCopy.ToAddresses.Add(new LanteLio.PMS2EMAIL.Address() { EmailAddress = pTo[i] });
                         }
                     }
 
@@ -2115,7 +2151,7 @@ namespace LANREVO
                             {
                                 if (!string.IsNullOrEmpty(pCC[i]))
                                 {
-                                    lEmailWorkingCopy.CcAddresses.Add(new LANREVO.PMS2EMAIL.Address() { EmailAddress = pCC[i] });
+                                    lEmailWorkingCopy.CcAddresses.Add(new LanteLio.PMS2EMAIL.Address() { EmailAddress = pCC[i] });
                                 }
                             }
                         }
@@ -2125,7 +2161,7 @@ namespace LANREVO
                             {
                                 if (!string.IsNullOrEmpty(pBCC[i]))
                                 {
-                                    lEmailWorkingCopy.BccAddresses.Add(new LANREVO.PMS2EMAIL.Address() { EmailAddress = pBCC[i] });
+                                    lEmailWorkingCopy.BccAddresses.Add(new LanteLio.PMS2EMAIL.Address() { EmailAddress = pBCC[i] });
                                 }
                             }
                         }
@@ -2134,7 +2170,7 @@ namespace LANREVO
                         lEmailWorkingCopy.IsBodyHtml = true;
                         lEmailWorkingCopy.Body = pEmailBody.ToString();
 
-                        LANREVO.PMS2EMAIL.SendResponse lResponse = PMS2EMAIL.SendEmail(lEmailWorkingCopy);
+                        LanteLio.PMS2EMAIL.SendResponse lResponse = PMS2EMAIL.SendEmail(lEmailWorkingCopy);
 
                         if (!lResponse.Success)
                         {
@@ -2155,15 +2191,15 @@ namespace LANREVO
         /// <summary>
         /// Created lazily once and shared. The authentication header is set only on first creation.
         /// </summary>
-        public static LANREVO.PMS2EMAIL.PMS2EMAIL PMS2EMAIL
+        public static LanteLio.PMS2EMAIL.PMS2EMAIL PMS2EMAIL
         {
             get
             {
                 if (mPMS2EMAIL == null)
                 {
-                    mPMS2EMAIL = new LANREVO.PMS2EMAIL.PMS2EMAIL();
+                    mPMS2EMAIL = new LanteLio.PMS2EMAIL.PMS2EMAIL();
 
-                    LANREVO.PMS2EMAIL.AuthenticationHeader lHeader = new LANREVO.PMS2EMAIL.AuthenticationHeader();
+                    LanteLio.PMS2EMAIL.AuthenticationHeader lHeader = new LanteLio.PMS2EMAIL.AuthenticationHeader();
                     lHeader.UserID = 1234;
                     lHeader.Password = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("1234"));
 

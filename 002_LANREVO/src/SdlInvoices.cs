@@ -9,10 +9,8 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using Newtonsoft.Json;
 using LANREVO;
-using sharpPDF.Enumerators;
-using sharpPDF.Fonts;
 using sharpPDF;
-using LANREVO.PMS2EMAIL;
+using LanteLio.PMS2EMAIL;
 using Microsoft.Reporting.WinForms.Internal.Soap.ReportingServices2005.Execution;
 
 namespace LANREVO

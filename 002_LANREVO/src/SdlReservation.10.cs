@@ -6,8 +6,7 @@ using System.Web.Services;
 using System.Web;
 namespace LANREVO
 {
-    [Serializable]
-    public class SdlReservation
+    public partial class SdlReservation
     {
         public struct availStruct
         {

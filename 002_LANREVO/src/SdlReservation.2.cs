@@ -295,7 +295,7 @@ namespace LANREVO
                 string lSql = "SELECT CRS_GroupReservationID,GroupFolio,GroupName,DateArrival,DateDeparture," +
                     "InternationalGroundHandler,LocalGroundHandler,ReservationStatusID,BookedByName,BookedByContactPerson," +
                     "BookedByTell,PayByName,CRS_GlobalGroupID FROM SdReservations WITH (NOLOCK) WHERE Row_ReservationID=CRS_GroupReservationID AND " +
-                    "IsActive=" + SdlDB.SQLBoolean(true) + " AND ReservationStatusID<>" + ((int)SdlReservation.ReservationStatus.CheckOut).ToString() + "" +
+                    "IsActive=" + SdlDB.SQLBoolean(true) + " AND ReservationStatusID<>" + ((int)SdlReservation.States.CheckOut).ToString() + "" +
                     " AND DateArrival >= @DateArrive AND VenueID=" + pVenueID.ToString();
                 lDB.Open();
                 SqlCommand lCmd = new SqlCommand(lSql, lDB);
@@ -391,19 +391,19 @@ namespace LANREVO
                     lStatus = "";
                     switch (lStatusID)
                     {
-                        case (int)SdlReservation.ReservationStatus.Provisional:
+                        case (int)SdlReservation.States.Provisional:
                             lStatus = "Provisional";
                             break;
-                        case (int)SdlReservation.ReservationStatus.Confirmed:
+                        case (int)SdlReservation.States.Confirmed:
                             lStatus = "Confirmed";
                             break;
-                        case (int)SdlReservation.ReservationStatus.InHouse:
+                        case (int)SdlReservation.States.InHouse:
                             lStatus = "In House";
                             break;
-                        case (int)SdlReservation.ReservationStatus.CheckOut:
+                        case (int)SdlReservation.States.CheckOut:
                             lStatus = "Checked Out";
                             break;
-                        case (int)SdlReservation.ReservationStatus.ActiveOut:
+                        case (int)SdlReservation.States.ActiveOut:
                             lStatus = "Active Out";
                             break;
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SqlClient;
 
 namespace LANREVO
@@ -504,6 +505,239 @@ namespace LANREVO
       public bool save(bool saveRates)
       {
          return save(saveRates,true,true);
+      }
+
+      /// <summary>
+      /// Writes the reservation to SdReservations: an INSERT when it has no row yet (Row_ReservationID
+      /// is then read back), otherwise an UPDATE of the columns load reads. Commission and the booked-by
+      /// account are settled first; the contacts, and with saveRates the rate lines, are saved after.
+      /// pUpdateAvailability queues the availability of the old and new rooms and dates for the channels;
+      /// pSetLastSaved stamps LastSaved and clears WebUpdated so the PMS downloads the change.
+      /// </summary>
+      public bool save(bool saveRates, bool pUpdateAvailability, bool pSetLastSaved)
+      {
+         if (mRow_ReservationID <= 0 && mReservationID > 0 && mVenueID > 0)
+            mRow_ReservationID = getRow_ReservationID();
+         bool lInsert = mRow_ReservationID <= 0;
+
+         setCommDetails();
+         saveBookedByAccount();
+         if (pUpdateAvailability)
+            checkAvailability(lInsert);
+
+         SqlConnection lDB = SdlDB.newConnection();
+         try
+         {
+            string lSql;
+            if (lInsert)
+            {
+               lSql = "INSERT INTO SdReservations (" +
+                  "ReservationID,VenueID,ReservationStatusID,ProductID,ChannelID,Voucher,GroupFolio,DepositTotal," +
+                  "PayByID,Adults,Child1,Child2,Child3,PayByChannel,CommissionDeducted,LevyIncluded," +
+                  "CommissionPerc,TaxPerc,LevyPerc,Remarks,WebResNumber,RateName,CommissionAmount,AccommodationTotal," +
+                  "TaxAmount,LevyAmount,PricePerDaySingle,PricePerDayExtraAdult,PricePerDayChild1,PricePerDayChild2,PricePerDayChild3,PricePerDayUnit," +
+                  "DateArrival,DateDeparture,ReservationActionID,LocalGroundHandler,InternationalGroundHandler,CancelAmendedDate,CancelAmendedUserID,PayByName," +
+                  "BookedByName,BookedByTell,BookedByContactPerson,SourceCode,MarketCode,WebUpdated,ProductTypeID,CreatedBy," +
+                  "DateCreated,IsActive,PricePerDaySharing,TimeArrive,TimeDepart,GroupName,NoChargeUnitPrice,NoChargeSingleAdult," +
+                  "NoChargeSharingAdult,NoChargeExtraAdult,NoChargeChild1,NoChargeChild2,NoChargeChild3,CRS_GroupReservationID,CRS_GlobalGroupID,CRS_MustBeCanceled," +
+                  "IsTempStorage,CRSContactID,PMSContactID,PricePerDayPerPerson,ChargeMasterRoom,NoShow,IsInvoiced,Payment1Amount," +
+                  "Payment1BankDate,Payment1Type,Payment2Amount,Payment2BankDate,Payment2Type,CancelReason,CancelUser,Referral," +
+                  "Held_UserID,FromVenueID,BookedByEmail,LockCommission,AccountID,FromOwnWebsite,OnlineAccommodationTotal,RateNameID," +
+                  "FromChannelID,NoMove,ReservationText1,ReservationText2,ReservationText3,ReservationText4,DepositPerc,SurveyUploaded," +
+                  "SurveyManualControl,RoomReservationID,PricePerDayAdult4,PricePerDayAdult5,PricePerDayAdult6,PricePerDayAdult7,PricePerDayAdult8,PricePerDayAdult9p," +
+                  "UploadedBookingCom,BookingComMarketCode,DepositDue,HasVirtualCardPayment,VirtualCC,VCCCardNumber,VCCSeriesCode,VCCExpireDate," +
+                  "VCCChargeStartDate,VCCChargeEndDate,VCCMaxAmount,VCCChargedAmount,CCSeriesCode,CardType,BalanceGuest,BalanceCompany," +
+                  "FromPMS" +
+                  ") OUTPUT INSERTED.Row_ReservationID VALUES (" +
+                  "@ReservationID,@VenueID,@ReservationStatusID,@ProductID,@ChannelID,@Voucher,@GroupFolio,@DepositTotal," +
+                  "@PayByID,@Adults,@Child1,@Child2,@Child3,@PayByChannel,@CommissionDeducted,@LevyIncluded," +
+                  "@CommissionPerc,@TaxPerc,@LevyPerc,@Remarks,@WebResNumber,@RateName,@CommissionAmount,@AccommodationTotal," +
+                  "@TaxAmount,@LevyAmount,@PricePerDaySingle,@PricePerDayExtraAdult,@PricePerDayChild1,@PricePerDayChild2,@PricePerDayChild3,@PricePerDayUnit," +
+                  "@DateArrival,@DateDeparture,@ReservationActionID,@LocalGroundHandler,@InternationalGroundHandler,@CancelAmendedDate,@CancelAmendedUserID,@PayByName," +
+                  "@BookedByName,@BookedByTell,@BookedByContactPerson,@SourceCode,@MarketCode,@WebUpdated,@ProductTypeID,@CreatedBy," +
+                  "@DateCreated,@IsActive,@PricePerDaySharing,@TimeArrive,@TimeDepart,@GroupName,@NoChargeUnitPrice,@NoChargeSingleAdult," +
+                  "@NoChargeSharingAdult,@NoChargeExtraAdult,@NoChargeChild1,@NoChargeChild2,@NoChargeChild3,@CRS_GroupReservationID,@CRS_GlobalGroupID,@CRS_MustBeCanceled," +
+                  "@IsTempStorage,@CRSContactID,@PMSContactID,@PricePerDayPerPerson,@ChargeMasterRoom,@NoShow,@IsInvoiced,@Payment1Amount," +
+                  "@Payment1BankDate,@Payment1Type,@Payment2Amount,@Payment2BankDate,@Payment2Type,@CancelReason,@CancelUser,@Referral," +
+                  "@Held_UserID,@FromVenueID,@BookedByEmail,@LockCommission,@AccountID,@FromOwnWebsite,@OnlineAccommodationTotal,@RateNameID," +
+                  "@FromChannelID,@NoMove,@ReservationText1,@ReservationText2,@ReservationText3,@ReservationText4,@DepositPerc,@SurveyUploaded," +
+                  "@SurveyManualControl,@RoomReservationID,@PricePerDayAdult4,@PricePerDayAdult5,@PricePerDayAdult6,@PricePerDayAdult7,@PricePerDayAdult8,@PricePerDayAdult9p," +
+                  "@UploadedBookingCom,@BookingComMarketCode,@DepositDue,@HasVirtualCardPayment,@VirtualCC,@VCCCardNumber,@VCCSeriesCode,@VCCExpireDate," +
+                  "@VCCChargeStartDate,@VCCChargeEndDate,@VCCMaxAmount,@VCCChargedAmount,@CCSeriesCode,@CardType,@BalanceGuest,@BalanceCompany," +
+                  "@FromPMS" +
+                  ")";
+            }
+            else
+            {
+               lSql = "UPDATE SdReservations SET " +
+                  "ReservationID=@ReservationID,VenueID=@VenueID,ReservationStatusID=@ReservationStatusID,ProductID=@ProductID,ChannelID=@ChannelID,Voucher=@Voucher," +
+                  "GroupFolio=@GroupFolio,DepositTotal=@DepositTotal,PayByID=@PayByID,Adults=@Adults,Child1=@Child1,Child2=@Child2," +
+                  "Child3=@Child3,PayByChannel=@PayByChannel,CommissionDeducted=@CommissionDeducted,LevyIncluded=@LevyIncluded,CommissionPerc=@CommissionPerc,TaxPerc=@TaxPerc," +
+                  "LevyPerc=@LevyPerc,Remarks=@Remarks,WebResNumber=@WebResNumber,RateName=@RateName,CommissionAmount=@CommissionAmount,AccommodationTotal=@AccommodationTotal," +
+                  "TaxAmount=@TaxAmount,LevyAmount=@LevyAmount,PricePerDaySingle=@PricePerDaySingle,PricePerDayExtraAdult=@PricePerDayExtraAdult,PricePerDayChild1=@PricePerDayChild1,PricePerDayChild2=@PricePerDayChild2," +
+                  "PricePerDayChild3=@PricePerDayChild3,PricePerDayUnit=@PricePerDayUnit,DateArrival=@DateArrival,DateDeparture=@DateDeparture,ReservationActionID=@ReservationActionID,LocalGroundHandler=@LocalGroundHandler," +
+                  "InternationalGroundHandler=@InternationalGroundHandler,CancelAmendedDate=@CancelAmendedDate,CancelAmendedUserID=@CancelAmendedUserID,PayByName=@PayByName,BookedByName=@BookedByName,BookedByTell=@BookedByTell," +
+                  "BookedByContactPerson=@BookedByContactPerson,SourceCode=@SourceCode,MarketCode=@MarketCode,WebUpdated=@WebUpdated,ProductTypeID=@ProductTypeID,CreatedBy=@CreatedBy," +
+                  "DateCreated=@DateCreated,IsActive=@IsActive,PricePerDaySharing=@PricePerDaySharing,TimeArrive=@TimeArrive,TimeDepart=@TimeDepart,GroupName=@GroupName," +
+                  "NoChargeUnitPrice=@NoChargeUnitPrice,NoChargeSingleAdult=@NoChargeSingleAdult,NoChargeSharingAdult=@NoChargeSharingAdult,NoChargeExtraAdult=@NoChargeExtraAdult,NoChargeChild1=@NoChargeChild1,NoChargeChild2=@NoChargeChild2," +
+                  "NoChargeChild3=@NoChargeChild3,CRS_GroupReservationID=@CRS_GroupReservationID,CRS_GlobalGroupID=@CRS_GlobalGroupID,CRS_MustBeCanceled=@CRS_MustBeCanceled,IsTempStorage=@IsTempStorage,CRSContactID=@CRSContactID," +
+                  "PMSContactID=@PMSContactID,PricePerDayPerPerson=@PricePerDayPerPerson,ChargeMasterRoom=@ChargeMasterRoom,NoShow=@NoShow,IsInvoiced=@IsInvoiced,Payment1Amount=@Payment1Amount," +
+                  "Payment1BankDate=@Payment1BankDate,Payment1Type=@Payment1Type,Payment2Amount=@Payment2Amount,Payment2BankDate=@Payment2BankDate,Payment2Type=@Payment2Type,CancelReason=@CancelReason," +
+                  "CancelUser=@CancelUser,Referral=@Referral,Held_UserID=@Held_UserID,FromVenueID=@FromVenueID,BookedByEmail=@BookedByEmail,LockCommission=@LockCommission," +
+                  "AccountID=@AccountID,FromOwnWebsite=@FromOwnWebsite,OnlineAccommodationTotal=@OnlineAccommodationTotal,RateNameID=@RateNameID,FromChannelID=@FromChannelID,NoMove=@NoMove," +
+                  "ReservationText1=@ReservationText1,ReservationText2=@ReservationText2,ReservationText3=@ReservationText3,ReservationText4=@ReservationText4,DepositPerc=@DepositPerc,SurveyUploaded=@SurveyUploaded," +
+                  "SurveyManualControl=@SurveyManualControl,RoomReservationID=@RoomReservationID,PricePerDayAdult4=@PricePerDayAdult4,PricePerDayAdult5=@PricePerDayAdult5,PricePerDayAdult6=@PricePerDayAdult6,PricePerDayAdult7=@PricePerDayAdult7," +
+                  "PricePerDayAdult8=@PricePerDayAdult8,PricePerDayAdult9p=@PricePerDayAdult9p,UploadedBookingCom=@UploadedBookingCom,BookingComMarketCode=@BookingComMarketCode,DepositDue=@DepositDue,HasVirtualCardPayment=@HasVirtualCardPayment," +
+                  "VirtualCC=@VirtualCC,VCCCardNumber=@VCCCardNumber,VCCSeriesCode=@VCCSeriesCode,VCCExpireDate=@VCCExpireDate,VCCChargeStartDate=@VCCChargeStartDate,VCCChargeEndDate=@VCCChargeEndDate," +
+                  "VCCMaxAmount=@VCCMaxAmount,VCCChargedAmount=@VCCChargedAmount,CCSeriesCode=@CCSeriesCode,CardType=@CardType,BalanceGuest=@BalanceGuest,BalanceCompany=@BalanceCompany" +
+                  " WHERE Row_ReservationID=@Row_ReservationID";
+            }
+
+            lDB.Open();
+            SqlCommand lCmd = new SqlCommand(lSql, lDB);
+            lCmd.Parameters.Add("@Row_ReservationID", SqlDbType.Int).Value = mRow_ReservationID;
+            lCmd.Parameters.Add("@ReservationID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mReservationID);
+            lCmd.Parameters.Add("@VenueID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mVenueID);
+            lCmd.Parameters.Add("@ReservationStatusID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mReservationStatusID);
+            lCmd.Parameters.Add("@ProductID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mProductID);
+            lCmd.Parameters.Add("@ChannelID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mChannelID);
+            lCmd.Parameters.Add("@Voucher", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mVoucher, true);
+            lCmd.Parameters.Add("@GroupFolio", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mGroupFolio);
+            lCmd.Parameters.Add("@DepositTotal", SqlDbType.Decimal).Value = mDepositTotal;
+            lCmd.Parameters.Add("@PayByID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mPayByID);
+            lCmd.Parameters.Add("@Adults", SqlDbType.SmallInt).Value = mAdults;
+            lCmd.Parameters.Add("@Child1", SqlDbType.SmallInt).Value = mChild1;
+            lCmd.Parameters.Add("@Child2", SqlDbType.SmallInt).Value = mChild2;
+            lCmd.Parameters.Add("@Child3", SqlDbType.SmallInt).Value = mChild3;
+            lCmd.Parameters.Add("@PayByChannel", SqlDbType.Bit).Value = mPayByChannel;
+            lCmd.Parameters.Add("@CommissionDeducted", SqlDbType.Bit).Value = mCommissionDeducted;
+            lCmd.Parameters.Add("@LevyIncluded", SqlDbType.Bit).Value = mLevyIncluded;
+            lCmd.Parameters.Add("@CommissionPerc", SqlDbType.Real).Value = mCommissionPerc;
+            lCmd.Parameters.Add("@TaxPerc", SqlDbType.Real).Value = mTaxPerc;
+            lCmd.Parameters.Add("@LevyPerc", SqlDbType.Real).Value = mLevyPerc;
+            lCmd.Parameters.Add("@Remarks", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mRemarks, true);
+            lCmd.Parameters.Add("@WebResNumber", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mWebResNumber, true);
+            lCmd.Parameters.Add("@RateName", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mRateName, true);
+            lCmd.Parameters.Add("@CommissionAmount", SqlDbType.Decimal).Value = mCommissionAmount;
+            lCmd.Parameters.Add("@AccommodationTotal", SqlDbType.Decimal).Value = mAccommodationTotal;
+            lCmd.Parameters.Add("@TaxAmount", SqlDbType.Decimal).Value = mTaxAmount;
+            lCmd.Parameters.Add("@LevyAmount", SqlDbType.Decimal).Value = mLevyAmount;
+            lCmd.Parameters.Add("@PricePerDaySingle", SqlDbType.Decimal).Value = mPricePerDaySingle;
+            lCmd.Parameters.Add("@PricePerDayExtraAdult", SqlDbType.Decimal).Value = mPricePerDayExtraAdult;
+            lCmd.Parameters.Add("@PricePerDayChild1", SqlDbType.Decimal).Value = mPricePerDayChild1;
+            lCmd.Parameters.Add("@PricePerDayChild2", SqlDbType.Decimal).Value = mPricePerDayChild2;
+            lCmd.Parameters.Add("@PricePerDayChild3", SqlDbType.Decimal).Value = mPricePerDayChild3;
+            lCmd.Parameters.Add("@PricePerDayUnit", SqlDbType.Decimal).Value = mPricePerDayUnit;
+            lCmd.Parameters.Add("@DateArrival", SqlDbType.DateTime).Value = mDateArrival == DateTime.MinValue ? (object)DBNull.Value : mDateArrival;
+            lCmd.Parameters.Add("@DateDeparture", SqlDbType.DateTime).Value = mDateDeparture == DateTime.MinValue ? (object)DBNull.Value : mDateDeparture;
+            lCmd.Parameters.Add("@ReservationActionID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mReservationActionID);
+            lCmd.Parameters.Add("@LocalGroundHandler", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mLocalGroundHandler, true);
+            lCmd.Parameters.Add("@InternationalGroundHandler", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mInternationalGroundHandler, true);
+            lCmd.Parameters.Add("@CancelAmendedDate", SqlDbType.DateTime).Value = mCancelAmendedDate == DateTime.MinValue ? (object)DBNull.Value : mCancelAmendedDate;
+            lCmd.Parameters.Add("@CancelAmendedUserID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mCancelAmendedUserID);
+            lCmd.Parameters.Add("@PayByName", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mPayByName, true);
+            lCmd.Parameters.Add("@BookedByName", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mBookedByName, true);
+            lCmd.Parameters.Add("@BookedByTell", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mBookedByTell, true);
+            lCmd.Parameters.Add("@BookedByContactPerson", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mBookedByContactPerson, true);
+            lCmd.Parameters.Add("@SourceCode", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mSourceCode, true);
+            lCmd.Parameters.Add("@MarketCode", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mMarketCode, true);
+            lCmd.Parameters.Add("@WebUpdated", SqlDbType.Bit).Value = mWebUpdated;
+            lCmd.Parameters.Add("@ProductTypeID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mProductTypeID);
+            lCmd.Parameters.Add("@CreatedBy", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mCreatedBy, true);
+            lCmd.Parameters.Add("@DateCreated", SqlDbType.DateTime).Value = mCreatedOn == DateTime.MinValue ? (object)DBNull.Value : mCreatedOn;
+            lCmd.Parameters.Add("@IsActive", SqlDbType.Bit).Value = mIsActive;
+            lCmd.Parameters.Add("@PricePerDaySharing", SqlDbType.Decimal).Value = mPricePerDaySharing;
+            lCmd.Parameters.Add("@TimeArrive", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mTimeArive, true);
+            lCmd.Parameters.Add("@TimeDepart", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mTimeDepart, true);
+            lCmd.Parameters.Add("@GroupName", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mGroupName, true);
+            lCmd.Parameters.Add("@NoChargeUnitPrice", SqlDbType.Bit).Value = mNoChargeUnitPrice;
+            lCmd.Parameters.Add("@NoChargeSingleAdult", SqlDbType.Bit).Value = mNoChargeSingleAdult;
+            lCmd.Parameters.Add("@NoChargeSharingAdult", SqlDbType.Bit).Value = mNoChargeSharingAdult;
+            lCmd.Parameters.Add("@NoChargeExtraAdult", SqlDbType.Bit).Value = mNoChargeExtraAdult;
+            lCmd.Parameters.Add("@NoChargeChild1", SqlDbType.Bit).Value = mNoChargeChild1;
+            lCmd.Parameters.Add("@NoChargeChild2", SqlDbType.Bit).Value = mNoChargeChild2;
+            lCmd.Parameters.Add("@NoChargeChild3", SqlDbType.Bit).Value = mNoChargeChild3;
+            lCmd.Parameters.Add("@CRS_GroupReservationID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mCRS_GroupID);
+            lCmd.Parameters.Add("@CRS_GlobalGroupID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mCRS_GlobalGroupID);
+            lCmd.Parameters.Add("@CRS_MustBeCanceled", SqlDbType.Bit).Value = mCRS_MustBeCanceled;
+            lCmd.Parameters.Add("@IsTempStorage", SqlDbType.Bit).Value = mIsTempStorage;
+            lCmd.Parameters.Add("@CRSContactID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mCRSContactID);
+            lCmd.Parameters.Add("@PMSContactID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mPMSContactID);
+            lCmd.Parameters.Add("@PricePerDayPerPerson", SqlDbType.Decimal).Value = mPricePerDayPerPerson;
+            lCmd.Parameters.Add("@ChargeMasterRoom", SqlDbType.Bit).Value = mChargeMasterRoom;
+            lCmd.Parameters.Add("@NoShow", SqlDbType.Bit).Value = mNoShow;
+            lCmd.Parameters.Add("@IsInvoiced", SqlDbType.Bit).Value = mIsInvoiced;
+            lCmd.Parameters.Add("@Payment1Amount", SqlDbType.Decimal).Value = mPayment1Amount;
+            lCmd.Parameters.Add("@Payment1BankDate", SqlDbType.DateTime).Value = mPayment1BankDate == DateTime.MinValue ? (object)DBNull.Value : mPayment1BankDate;
+            lCmd.Parameters.Add("@Payment1Type", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mPayment1Type, true);
+            lCmd.Parameters.Add("@Payment2Amount", SqlDbType.Decimal).Value = mPayment2Amount;
+            lCmd.Parameters.Add("@Payment2BankDate", SqlDbType.DateTime).Value = mPayment2BankDate == DateTime.MinValue ? (object)DBNull.Value : mPayment2BankDate;
+            lCmd.Parameters.Add("@Payment2Type", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mPayment2Type, true);
+            lCmd.Parameters.Add("@CancelReason", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mCancelReason, true);
+            lCmd.Parameters.Add("@CancelUser", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mCancelUser, true);
+            lCmd.Parameters.Add("@Referral", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mReferral, true);
+            lCmd.Parameters.Add("@Held_UserID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mHeld_UserID);
+            lCmd.Parameters.Add("@FromVenueID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mFromVenueID);
+            lCmd.Parameters.Add("@BookedByEmail", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mBookedByEmail, true);
+            lCmd.Parameters.Add("@LockCommission", SqlDbType.Bit).Value = mLockCommission;
+            lCmd.Parameters.Add("@AccountID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mAccountID);
+            lCmd.Parameters.Add("@FromOwnWebsite", SqlDbType.Bit).Value = mFromOwnWebsite;
+            lCmd.Parameters.Add("@OnlineAccommodationTotal", SqlDbType.Decimal).Value = mOnlineAccommodationTotal;
+            lCmd.Parameters.Add("@RateNameID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mRateNameID);
+            lCmd.Parameters.Add("@FromChannelID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mFromChannelID);
+            lCmd.Parameters.Add("@NoMove", SqlDbType.Bit).Value = mNoMove;
+            lCmd.Parameters.Add("@ReservationText1", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mReservationText1, true);
+            lCmd.Parameters.Add("@ReservationText2", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mReservationText2, true);
+            lCmd.Parameters.Add("@ReservationText3", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mReservationText3, true);
+            lCmd.Parameters.Add("@ReservationText4", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mReservationText4, true);
+            lCmd.Parameters.Add("@DepositPerc", SqlDbType.Real).Value = mDepositPerc;
+            lCmd.Parameters.Add("@SurveyUploaded", SqlDbType.Bit).Value = mSurveyUploaded;
+            lCmd.Parameters.Add("@SurveyManualControl", SqlDbType.Bit).Value = mSurveyManualControl;
+            lCmd.Parameters.Add("@RoomReservationID", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mRoomReservationID, true);
+            lCmd.Parameters.Add("@PricePerDayAdult4", SqlDbType.Decimal).Value = mPricePerDayAdult4;
+            lCmd.Parameters.Add("@PricePerDayAdult5", SqlDbType.Decimal).Value = mPricePerDayAdult5;
+            lCmd.Parameters.Add("@PricePerDayAdult6", SqlDbType.Decimal).Value = mPricePerDayAdult6;
+            lCmd.Parameters.Add("@PricePerDayAdult7", SqlDbType.Decimal).Value = mPricePerDayAdult7;
+            lCmd.Parameters.Add("@PricePerDayAdult8", SqlDbType.Decimal).Value = mPricePerDayAdult8;
+            lCmd.Parameters.Add("@PricePerDayAdult9p", SqlDbType.Decimal).Value = mPricePerDayAdult9p;
+            lCmd.Parameters.Add("@UploadedBookingCom", SqlDbType.DateTime).Value = mUploadedBookingCom == DateTime.MinValue ? (object)DBNull.Value : mUploadedBookingCom;
+            lCmd.Parameters.Add("@BookingComMarketCode", SqlDbType.NVarChar).Value = SdlDB.setStringPar(mBookingComMarketCode, true);
+            lCmd.Parameters.Add("@DepositDue", SqlDbType.Decimal).Value = DepositDue;
+            lCmd.Parameters.Add("@HasVirtualCardPayment", SqlDbType.Bit).Value = HasVirtualCardPayment;
+            lCmd.Parameters.Add("@VirtualCC", SqlDbType.Bit).Value = VirtualCC;
+            lCmd.Parameters.Add("@VCCCardNumber", SqlDbType.NVarChar).Value = SdlDB.setStringPar(VCCCardNumber, true);
+            lCmd.Parameters.Add("@VCCSeriesCode", SqlDbType.NVarChar).Value = SdlDB.setStringPar(VCCSeriesCode, true);
+            lCmd.Parameters.Add("@VCCExpireDate", SqlDbType.NVarChar).Value = SdlDB.setStringPar(VCCExpireDate, true);
+            lCmd.Parameters.Add("@VCCChargeStartDate", SqlDbType.DateTime).Value = VCCChargeStartDate == DateTime.MinValue ? (object)DBNull.Value : VCCChargeStartDate;
+            lCmd.Parameters.Add("@VCCChargeEndDate", SqlDbType.DateTime).Value = VCCChargeEndDate == DateTime.MinValue ? (object)DBNull.Value : VCCChargeEndDate;
+            lCmd.Parameters.Add("@VCCMaxAmount", SqlDbType.Decimal).Value = VCCMaxAmount;
+            lCmd.Parameters.Add("@VCCChargedAmount", SqlDbType.Decimal).Value = VCCChargedAmount;
+            lCmd.Parameters.Add("@CCSeriesCode", SqlDbType.NVarChar).Value = SdlDB.setStringPar(CCSeriesCode, true);
+            lCmd.Parameters.Add("@CardType", SqlDbType.NVarChar).Value = SdlDB.setStringPar(CardType, true);
+            lCmd.Parameters.Add("@BalanceGuest", SqlDbType.Decimal).Value = mBalanceGuest;
+            lCmd.Parameters.Add("@BalanceCompany", SqlDbType.Decimal).Value = mBalanceCompany;
+            lCmd.Parameters.Add("@FromPMS", SqlDbType.Bit).Value = FromPMS();
+
+            if (lInsert)
+               mRow_ReservationID = Convert.ToInt32(lCmd.ExecuteScalar());
+            else
+               lCmd.ExecuteNonQuery();
+            lDB.Close();
+         }
+         catch (Exception eX)
+         {
+            lDB.Close();
+            SdlDB.WriteLog(eX, mVenueID, SdlDB.LogType.System);
+            throw new Exception("SdlReservation : could not save Reservation (" + mRow_ReservationID + ")", eX);
+         }
+
+         updateGroupID();
+         saveReservationContacts();
+         if (saveRates)
+            saveReservationRates(lInsert);
+         if (pSetLastSaved)
+            SetLastSaved(mRow_ReservationID);
+         return true;
       }
 
    }

@@ -327,19 +327,19 @@ namespace LANREVO {
                         + " AND ProductID NOT IN (SELECT ProductID FROM SdReservations WITH (NOLOCK) WHERE " + where + ")) AS 'Definitive Availability',"
                         + "(SELECT COUNT(*) FROM SdRooms WITH (NOLOCK) WHERE VenueID = @VenueID AND ProductTypeID = " + pProductTypeID.ToString()
                         + " AND ProductID IN (SELECT ProductID FROM SdReservations WITH (NOLOCK) WHERE " + where
-                        + " AND ReservationStatusID <> " + ((int)ReservationStatuses.Provisional).ToString() + " AND ReservationStatusID <> " + ((int)ReservationStatuses.OutOfService).ToString() + ")) AS 'Definitive Sold',"
+                        + " AND ReservationStatusID <> " + ((int)States.Provisional).ToString() + " AND ReservationStatusID <> " + ((int)States.OutOfService).ToString() + ")) AS 'Definitive Sold',"
                         + "(SELECT COUNT(*) FROM SdRooms WITH (NOLOCK) WHERE VenueID = @VenueID AND ProductTypeID = " + pProductTypeID.ToString()
                         + " AND ProductID IN (SELECT ProductID FROM SdReservations WITH (NOLOCK) WHERE " + where
-                        + " AND ReservationStatusID = " + ((int)ReservationStatuses.Provisional).ToString() + ")) AS 'Tentative Sold',"
+                        + " AND ReservationStatusID = " + ((int)States.Provisional).ToString() + ")) AS 'Tentative Sold',"
                         + "(SELECT COUNT(*) FROM SdRooms WITH (NOLOCK) WHERE VenueID = @VenueID AND ProductTypeID = " + pProductTypeID.ToString()
                         + " AND (ProductID IN (SELECT ProductID FROM SdReservations WITH (NOLOCK) WHERE " + where
-                        + " AND ReservationStatusID = " + ((int)ReservationStatuses.OutOfService).ToString()
-                        + ") OR ProductTypeID IN (SELECT ProductTypeID FROM SdRateRules D WITH (NOLOCK) WHERE D.VenueID = @VenueID AND D.ChannelID = @ChannelID AND D.RuleType = " + ((int)SdlRateRule.ruleTypes.Availability).ToString()
-                        + " AND D.RuleValue = " + ((int)SdlRateRule.ruleValues.Stop_Sale).ToString() + " AND D.FromDate <= @DateValue AND D.ToDate >= @DateValue"
+                        + " AND ReservationStatusID = " + ((int)States.OutOfService).ToString()
+                        + ") OR ProductTypeID IN (SELECT ProductTypeID FROM SdRateRules D WITH (NOLOCK) WHERE D.VenueID = @VenueID AND D.ChannelID = @ChannelID AND D.RuleType = " + ((int)SdlDB.RateRuleType.Closed).ToString()
+                        + " AND D.RuleValue = " + ((int)RateRule.ClosedRule.closed).ToString() + " AND D.FromDate <= @DateValue AND D.ToDate >= @DateValue"
                         + " AND D.publicrateid IN (Select ratenameid from SXRatecodes WITH (NOLOCK) WHERE VenueID = @VenueID and ChannelID = @ChannelID AND RateCode is not null)"
                         + " AND ((SELECT COUNT(*) FROM SXRatecodes WITH (NOLOCK) WHERE VenueID = @VenueID AND ChannelID = @ChannelID AND RateCode IS NOT NULL AND ProductTypeID = D.ProductTypeID)"
-                        + " = (SELECT COUNT(*) FROM SdRateRules WITH (NOLOCK) WHERE VenueID = @VenueID AND ChannelID = @ChannelID AND RuleType = " + ((int)SdlRateRule.ruleTypes.Availability).ToString()
-                        + " AND RuleValue = " + ((int)SdlRateRule.ruleValues.Stop_Sale).ToString()
+                        + " = (SELECT COUNT(*) FROM SdRateRules WITH (NOLOCK) WHERE VenueID = @VenueID AND ChannelID = @ChannelID AND RuleType = " + ((int)SdlDB.RateRuleType.Closed).ToString()
+                        + " AND RuleValue = " + ((int)RateRule.ClosedRule.closed).ToString()
                         + " AND FromDate <= @DateValue AND ToDate >= @DateValue AND ProductTypeID = D.ProductTypeID))))) AS 'OUT OF ORDER'";
                     int numDays = (int)(pEndDate - pStartDate).Days;
                     for (int day = 0; day < numDays; day++) {
@@ -462,7 +462,7 @@ namespace LANREVO {
 
         public static bool IsReservationBlockedRoom(int pRow_ResID) {
             if (pRow_ResID > 0) {
-                return SdlDB.countRows("SdReservations", "WHERE Row_ReservationID=" + pRow_ResID.ToString() + " AND ReservationStatusID=" + ((int)ReservationStatuses.OutOfService).ToString(), SdlDB.newConnection()) > 0;
+                return SdlDB.countRows("SdReservations", "WHERE Row_ReservationID=" + pRow_ResID.ToString() + " AND ReservationStatusID=" + ((int)States.OutOfService).ToString(), SdlDB.newConnection()) > 0;
             } else {
                 return false;
             }
@@ -561,22 +561,22 @@ namespace LANREVO {
         public static Color GetStatusColor(SdlVenue pVenue, int pStatusID, bool pIsBackColor) {
             Color clr = Color.Salmon;
             switch (pStatusID) {
-                case ((int)ReservationStatuses.Provisional):
+                case ((int)States.Provisional):
                     clr = ColorTranslator.FromHtml(pIsBackColor ? pVenue.ProvisionalStatusFillColour : pVenue.ProvisionalStatusFontColour);
                     break;
-                case ((int)ReservationStatuses.Confirmed):
+                case ((int)States.Confirmed):
                     clr = ColorTranslator.FromHtml(pIsBackColor ? pVenue.ConfirmedStatusFillColour : pVenue.ConfirmedStatusFontColour);
                     break;
-                case ((int)ReservationStatuses.InHouse):
+                case ((int)States.InHouse):
                     clr = ColorTranslator.FromHtml(pIsBackColor ? pVenue.InHouseStatusFillColour : pVenue.InHouseStatusFontColour);
                     break;
-                case ((int)ReservationStatuses.CheckedOut):
+                case ((int)States.CheckedOut):
                     clr = ColorTranslator.FromHtml(pIsBackColor ? pVenue.CheckedOutStatusFillColour : pVenue.CheckedOutStatusFontColour);
                     break;
-                case ((int)ReservationStatuses.ActiveOut):
+                case ((int)States.ActiveOut):
                     clr = ColorTranslator.FromHtml(pIsBackColor ? pVenue.ActiveOutStatusFillColour : pVenue.ActiveOutStatusFontColour);
                     break;
-                case ((int)ReservationStatuses.OutOfService):
+                case ((int)States.OutOfService):
                     clr = pIsBackColor ? Color.LightGray : Color.Black;
                     break;
                 default:

@@ -46,7 +46,7 @@ namespace LANREVO
                                 + " INNER JOIN SdRooms R WITH (NOLOCK) ON A.ProductID= R.ProductID AND R.VenueID=A.VenueID"
                                 + " INNER JOIN SdRoomTypes RT WITH (NOLOCK) ON RT.ProductTypeID=R.ProductTypeID AND RT.VenueID = A.VenueID"
                                 + " WHERE A.Row_ReservationID>0"
-								+ " AND A.ReservationStatusID <> " + (int)Statuses.DayVisitor; // don't give transfers (day visitor) back
+								+ " AND A.ReservationStatusID <> " + (int)States.DayVisitor; // don't give transfers (day visitor) back
 
 				string strWhere="";
 
@@ -252,7 +252,7 @@ namespace LANREVO
 					{
 						//Get the original detail
 						string lSQL = "SELECT TransactionID FROM SdTransactions WITH (NOLOCK) WHERE Cancel_TransactionID IS NULL AND "
-							+ "(IsAccommodation=" + SdlDB.SQLBoolean(true) + " OR ExpenseTypeID=" + ((int)SdlTransaction.ExpenseTypes.ExtraAdult).ToString()
+							+ "(IsAccommodation=" + SdlDB.SQLBoolean(true) + " OR ExpenseTypeID=" + ((int)SdlTransaction.RateType.ExtraAdult).ToString()
 							+ " OR (IsAccommodation=" + SdlDB.SQLBoolean(false) + " AND (ISNULL(RateNameID, -1) > 0) )) "
 							+ "AND Row_ReservationID = " + pCRS_GroupID.ToString()+ " AND Original_Row_ReservationID = " + pRow_ResID.ToString();
 

@@ -363,9 +363,6 @@ namespace LANREVO {
         private System.DateTime mLastModified = System.DateTime.MinValue;
         private bool mSaveContacts = true;
 
-        public SdlReservation() {
-        }
-
         public enum SyncType {
             In1 = 0,
             eRes = 1,
@@ -521,12 +518,6 @@ namespace LANREVO {
         public struct MyAllocatorQuery {
             public string UpdateID;
             public string HotelCode;
-        }
-
-        public struct ReservationContacts {
-            public int ContactID;
-            public int Row_ReservationID;
-            public string Nationality;
         }
 
         [Serializable()]

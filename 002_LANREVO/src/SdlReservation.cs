@@ -719,62 +719,22 @@ namespace LANREVO
         #region Class
 
         /// <summary>
-        /// Serializable so it can travel inside the serializable reservation.
+        /// Reservation status ids; 0 to 5 are SdlDB.ReservationStatusConsts.
         /// </summary>
-        [Serializable]
-        public class AddOn
+        public enum States
         {
-            public string Description { get; set; }
-            public int Units { get; set; }
-            public decimal UnitPrice { get; set; }
-            public decimal accommodationTotal { set; get; }
-            public bool OKToMovePrice { get; set; }
-
-            public int Source { get; set; }
-            public int BookingLetter { get; set; }
-            public int TipoType { get; set; }
+            Provisional = SdlDB.ReservationStatusConsts.Provisional,
+            Confirmed = SdlDB.ReservationStatusConsts.Confirmed,
+            InHouse = SdlDB.ReservationStatusConsts.InHouse,
+            CheckOut = SdlDB.ReservationStatusConsts.CheckedOut,
+            CheckedOut = CheckOut,
+            ActiveOut = SdlDB.ReservationStatusConsts.ActiveOut,
+            OutOfService = SdlDB.ReservationStatusConsts.Blocked,
+            PreBooked = 8,
+            Booked = 9,
+            DayVisitor = 10
         }
 
-        /// <summary>
-        /// A lighter form of a reservation for the room calendar. It carries only the booking,
-        /// group and cancel fields plus contact names.
-        /// </summary>
-        public struct CalndrBooking
-        {
-            public int Row_ReservationID { get; set; }
-            public int ProductID { get; set; }
-            public int CRSContactID { get; set; }
-            public int CRS_GroupID { get; set; }
-            public int GroupFolio { get; set; }
-            public int VenueID { get; set; }
-            public int CRS_GlobalGroupID { get; set; }
-            public int ReservationStatusID { get; set; }
-            public short Adults { get; set; }
-            public short Child1 { get; set; }
-            public short Child2 { get; set; }
-            public short Child3 { get; set; }
-            public DateTime DateArrival { get; set; }
-            public DateTime DateDeparture { get; set; }
-            public DateTime CancelAmendedDate { get; set; }
-            public string GroupName { get; set; }
-            public string CancelUser { get; set; }
-            public string CancelReason { get; set; }
-            public bool CRS_MustBeCanceled { get; set; }
-            public bool WebUpdated { get; set; }
-            public bool IsActive { get; set; }
-            public bool IsTempStorage { get; set; }
-            public CalndrContact[] Contacts { get; set; }
-        }
-
-        /// <summary>
-        /// Only the id and names of a contact, enough to label a calendar entry.
-        /// </summary>
-        public struct CalndrContact
-        {
-            public int Row_ContactID { get; set; }
-            public string FirstName { get; set; }
-            public string LastName { get; set; }
-        }
         #endregion Class
 
         #region PUBLIC METHODS

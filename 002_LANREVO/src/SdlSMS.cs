@@ -1,4 +1,4 @@
-using LANREVO.SMSService;
+using LanteLio.SdlSMSService;
 using LanteLio;
 using System;
 using System.Collections.Generic;

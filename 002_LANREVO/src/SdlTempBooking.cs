@@ -1194,7 +1194,7 @@ namespace LANREVO
                 products_HTML += "We thank you for your reservation.<br /><b></b>";
 
                 //SEND EMAIL
-                LANREVO.PMS2EMAIL.MailAttributes mailRes = new LANREVO.PMS2EMAIL.MailAttributes();
+                LanteLio.PMS2EMAIL.MailAttributes mailRes = new LanteLio.PMS2EMAIL.MailAttributes();
                 bool sendWithCopy = true;
 
                 // The sender address falls back to the venue e-mail from SdlVenues when the admin
@@ -1202,22 +1202,22 @@ namespace LANREVO
                 string venueAdminEmail = (string.IsNullOrEmpty(venue.AdminEmail) ? SdlVenues.getEmail(pBooking.VenueID) : venue.AdminEmail);
 
                 if (!string.IsNullOrEmpty(venueEmail))
-                    mailRes.ToAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = venueEmail });
+                    mailRes.ToAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = venueEmail });
                 else
                 {
-                    mailRes.ToAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = "info@mailhost.example" });
+                    mailRes.ToAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = "info@mailhost.example" });
                     products_HTML += "<br />Client could not receive this email.<br />";
                     sendWithCopy = false;
                 }
-                mailRes.Sender = new LANREVO.PMS2EMAIL.Address { Name = venue.Name, EmailAddress = venueAdminEmail };
+                mailRes.Sender = new LanteLio.PMS2EMAIL.Address { Name = venue.Name, EmailAddress = venueAdminEmail };
                 if (sendWithCopy == true) {
-                    mailRes.BccAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = "info@mailhost.example" });
+                    mailRes.BccAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = "info@mailhost.example" });
                 }
-                mailRes.BccAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = "accounts@mailhost.example" });
+                mailRes.BccAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = "accounts@mailhost.example" });
                 if (mailRes.CcAddresses.Count > 0)
                     mailRes.CcAddresses.ForEach(x =>
                     {
-                        mailRes.ReplyToAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = x.EmailAddress });
+                        mailRes.ReplyToAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = x.EmailAddress });
                     });
                 mailRes.Subject = "Booking Confirmation";
                 mailRes.Body = products_HTML;
@@ -1226,12 +1226,12 @@ namespace LANREVO
                 {
                     string filename = System.IO.Path.GetFileName(filePath);
                     byte[] data = SdlDB.GetDocumentBytes(filePath);
-                    LANREVO.PMS2EMAIL.Attachment attachment = new LANREVO.PMS2EMAIL.Attachment { Filename = filename, Data = data };
+                    LanteLio.PMS2EMAIL.Attachment attachment = new LanteLio.PMS2EMAIL.Attachment { Filename = filename, Data = data };
                     mailRes.Attachments.Add(attachment);
                 }
 
 
-                LANREVO.PMS2EMAIL.SendResponse responseRes = SdlDB.PMS2EMAIL.SendEmail(mailRes);
+                LanteLio.PMS2EMAIL.SendResponse responseRes = SdlDB.PMS2EMAIL.SendEmail(mailRes);
                 if (!responseRes.Success)
                 {
                     // A failed send is raised as an exception so the catch below logs it. The SMS
@@ -1240,7 +1240,7 @@ namespace LANREVO
                 }
 
                 //SEND SMS IF AUTHORISED
-                if (Client.VenueAuthorisedForProduct(venue.VenueID, SdlSerial.ShAppTypes.clPLGSMSConfirmation) && venue.SendGuestConfirmationSMS)
+                if (Client.VenueAuthorisedForProduct(venue.VenueID, SdlSerial.ShAppTypes.SMS) && venue.SendGuestConfirmationSMS)
                 {
                     string numberSMS = "";
                     if (!string.IsNullOrEmpty(pBooking.Cell)) numberSMS = pBooking.Cell;
@@ -1449,7 +1449,7 @@ namespace LANREVO
                     products_HTML += "We thank you for your reservation.<br /><b>(Please do not reply to this email as it is computer generated)</b>";
 
                     //SEND EMAIL
-                    LANREVO.PMS2EMAIL.MailAttributes mailRes = new LANREVO.PMS2EMAIL.MailAttributes();
+                    LanteLio.PMS2EMAIL.MailAttributes mailRes = new LanteLio.PMS2EMAIL.MailAttributes();
                     bool sendWithCopy = true;
 
                     // The fallback lookup uses the first booking's VenueID, not the venue
@@ -1457,19 +1457,19 @@ namespace LANREVO
                     string venueAdminEmail = (string.IsNullOrEmpty(venue.AdminEmail) ? SdlVenues.getEmail(pBooking.VenueID) : venue.AdminEmail);
 
                     if (!string.IsNullOrEmpty(venueAdminEmail))
-                        mailRes.ToAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = venueAdminEmail });
+                        mailRes.ToAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = venueAdminEmail });
                     else if (string.IsNullOrEmpty(venueAdminEmail))
                     {
-                        mailRes.ToAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = "api@mailhost.example" });
+                        mailRes.ToAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = "api@mailhost.example" });
                         products_HTML += "<br />Venue could not receive this email.<br />";
                         sendWithCopy = false;
                     }
-                    if (sendWithCopy == true) mailRes.BccAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = "api@mailhost.example" });
-                    mailRes.BccAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = "accounts@mailhost.example" });
+                    if (sendWithCopy == true) mailRes.BccAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = "api@mailhost.example" });
+                    mailRes.BccAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = "accounts@mailhost.example" });
                     if (mailRes.CcAddresses.Count > 0)
                         mailRes.CcAddresses.ForEach(x =>
                         {
-                            mailRes.ReplyToAddresses.Add(new LANREVO.PMS2EMAIL.Address { EmailAddress = x.EmailAddress });
+                            mailRes.ReplyToAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = x.EmailAddress });
                         });
                     mailRes.Subject = "Booking Confirmation";
                     mailRes.Body = products_HTML;
@@ -1478,12 +1478,12 @@ namespace LANREVO
                     {
                         string filename = System.IO.Path.GetFileName(filePath);
                         byte[] data = SdlDB.GetDocumentBytes(filePath);
-                        LANREVO.PMS2EMAIL.Attachment attachment = new LANREVO.PMS2EMAIL.Attachment { Filename = filename, Data = data };
+                        LanteLio.PMS2EMAIL.Attachment attachment = new LanteLio.PMS2EMAIL.Attachment { Filename = filename, Data = data };
                         mailRes.Attachments.Add(attachment);
                     }
 
 
-                    LANREVO.PMS2EMAIL.SendResponse responseRes = SdlDB.PMS2EMAIL.SendEmail(mailRes);
+                    LanteLio.PMS2EMAIL.SendResponse responseRes = SdlDB.PMS2EMAIL.SendEmail(mailRes);
                     if (!responseRes.Success)
                     {
                         // Throwing here leaves the loop, so venues after a failed send receive
@@ -1492,7 +1492,7 @@ namespace LANREVO
                     }
 
                     //SEND SMS IF AUTHORISED
-                    if (Client.VenueAuthorisedForProduct(venue.VenueID, SdlSerial.ShAppTypes.clPLGSMSConfirmation) && venue.SendVenueConfirmationSMS)
+                    if (Client.VenueAuthorisedForProduct(venue.VenueID, SdlSerial.ShAppTypes.SMS) && venue.SendVenueConfirmationSMS)
                     {
                         string numberSMS = "";
                         if (!string.IsNullOrEmpty(venue.AdminCell)) numberSMS = venue.AdminCell;

@@ -1033,6 +1033,14 @@ namespace LANREVO
             return sdlTrans.LoadTransactions(strWhere, strOrder);
         }
 
+        /// <summary>
+        /// Saves with the tax percentage already set on the transaction.
+        /// </summary>
+        public bool Save()
+        {
+            return Save((float)mTaxPerc);
+        }
+
         public bool Save(float pTaxPerc, bool pCheckNegative = true)
         {
             return Save(pTaxPerc, pCheckNegative, true, true);

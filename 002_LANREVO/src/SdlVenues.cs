@@ -154,15 +154,24 @@ namespace LANREVO
         {
             return loadAll(false);
         }
+
+        /// <summary>
+        /// The one venue pVenueID, read as loadAll reads every venue; null when there is no such venue.
+        /// </summary>
+        internal static SdlVenue loadVenue(int pVenueID, SqlConnection pConnection)
+        {
+            SdlVenue[] venues = loadAll(false, -1, pVenueID, pConnection);
+            return venues.Length > 0 ? venues[0] : null;
+        }
         /// <summary>
         /// Loads all of the venues that have been stored
         /// </summary>
         /// <returns></returns>
-        private static SdlVenue[] loadAll(bool pOnlyBackpackers, int channelID = -1)
+        private static SdlVenue[] loadAll(bool pOnlyBackpackers, int channelID = -1, int venueID = -1, SqlConnection pConnection = null)
         {
             string station = "";
             string filter = "";
-            SqlConnection theConn = SdlDB.newConnection();
+            SqlConnection theConn = pConnection ?? SdlDB.newConnection();
             List<SdlVenue> rVal = new List<SdlVenue>();
             SdlVenue thisVenue;
             DataSet thisDataSet = new DataSet();
@@ -187,11 +196,16 @@ namespace LANREVO
                         filter += " WHERE ";
                     filter += " VenueID IN (SELECT VenueID FROM SdVenueChannels WITH (NOLOCK) WHERE ChannelID = " + channelID + ")";
                 }                
+                if (venueID > 0)
+                {
+                    filter += (filter.Contains("WHERE") ? " AND " : " WHERE ") + " VenueID = @VenueID";
+                }
                 string sSql = "SELECT VenueID,Rooms,Name,Groupname1,Groupname2,Groupname3,Website,PostalAddress,PostalProv,PostalCode,PostalCity,PostalCountryID,PhysicalAddress,PhysicalProv,PhysicalCode,PhysicalCity,PhysicalCountryID,AdminLastname,AdminFirstname,AdminCell,AdminTell,AdminFax,AdminEmail,TechicalLastname,TechicalFirstname,TechicalCell,TechicalTell,TechicalFax,TechicalEmail,CommPerc,CommAmount,CommMontlyAmount,CommCurrency,CommAuthorised,eResUserName,eResPassword,eResIPAddress,eResPort,In1UserName,In1Password,MaxGuests,Location,VenueType,SinglesFrom,DormsFrom,SharingFrom,ChildPolicy,StarGrading,WebDescriptionShort,WebDescription,Attractions,EventsActivities,FacilitiesProvided,LanguagesSpoken,TimeArrive,TimeDepart,RoomTypes,Latitude,Longitude,Directions,WebCancellationPolicy,DistFromAirport,AirportName,ExtWebsites,LogoImage,MainImage,SmallImage,RoomsImage,FacilitiesImage,WebsiteBackgroundColorR,WebsiteBackgroundColorG,WebsiteBackgroundColorB,WebsiteVenueNameColorR,WebsiteVenueNameColorG,WebsiteVenueNameColorB,WebsitePanelColorR,WebsitePanelColorG,WebsitePanelColorB,WebsitePanelFontColorR,WebsitePanelFontColorG,WebsitePanelFontColorB,WebsiteGridHeaderColorR,WebsiteGridHeaderColorG,WebsiteGridHeaderColorB,WebsiteGridHeaderFontColorR,WebsiteGridHeaderFontColorG,WebsiteGridHeaderFontColorB,StaahUserName,StaahPassword,Child1Label,Child2Label,Child3Label,JalvaNixUserName,JalvaNixPassword,JalvaNixServiceURL,UseTax,TaxPercentage,LabelContactText1,LabelContactText2,ShowExtraAvailability,WebsiteButtonBackgroundColorR,WebsiteButtonBackgroundColorG,WebsiteButtonBackgroundColorB,WebsiteButtonFontColorR,WebsiteButtonFontColorG,WebsiteButtonFontColorB,WebsiteButtonHoverBackgroundColorR,WebsiteButtonHoverBackgroundColorG,WebsiteButtonHoverBackgroundColorB,WebsiteButtonHoverFontColorR,WebsiteButtonHoverFontColorG,WebsiteButtonHoverFontColorB,IntegratorID,CurrencySymbol,DefaultCountry,ConfirmationDepositPercentage,Levy1Name,Levy2Name,Levy1Percentage,Levy2Percentage,Levy1AccomOnly,Levy2AccomOnly,Levy1RateType,Levy2RateType,TaxName,AllowInvoiceCancel,InvoiceSummaryDisplayed,CompanyRegNo,VATRegNo,ApplyLevy1OnPackageExtras,ApplyLevy2OnPackageExtras,InvoiceHeader,ProFormaHeader,LevyHeading,InvoiceMessage,ProFormaMessage,BankName,BankBranchName,BankBranchCode,BankAccountHolder,BankAccountNumber,BankSwiftCode,InvoiceBanking,ProFormaBanking,InvoiceCancel,ProFormaCancel,DefaultRateNameID,BookingComPassword,BookingComUserName,DepositDueDays,DepositDueFromDateCreated,EnforceCC,ReservationText1,ReservationText2,ReservationText3,ReservationText4,SurveyEmailAddress,GuestRevuActive,SurveyManualControlActive,MajesticActive,RevinateActive,RevinateUsername,RevinatePassword,eGuestSurvActive,eGuestSurvUserID,eGuestSurvPassword,eGuestSurvEstID,EverlyticActive,EverlyticUserName,EverlyticAPIKey,PayNowID,ExpediaPassword,ExpediaUserName,TripAdvisorAPIKey,AgodaAPIKey,ProvisionalStatusFontColour,ProvisionalStatusFillColour,ConfirmedStatusFontColour,ConfirmedStatusFillColour,InHouseStatusFontColour,InHouseStatusFillColour,CheckedOutStatusFontColour,CheckedOutStatusFillColour,ActiveOutStatusFontColour,ActiveOutStatusFillColour,Font,EnforceBusinessSource,EnforceModeOfTravel,ShowNumAvailRooms,WebsitePanelBodyColorR,WebsitePanelBodyColorG,WebsitePanelBodyColorB,WebsitePanelBodyFontColorR,WebsitePanelBodyFontColorG,WebsitePanelBodyFontColorB,WebsiteCalendarSoldColorR,WebsiteCalendarSoldColorG,WebsiteCalendarSoldColorB,WebsiteCalendarCurrentDateColorR,WebsiteCalendarCurrentDateColorG,WebsiteCalendarCurrentDateColorB,WebsiteCalendarSpecialsColorR,WebsiteCalendarSpecialsColorG,WebsiteCalendarSpecialsColorB,SendGuestConfirmationSMS,SendVenueConfirmationSMS,GuestOnlineAccount,eResServiceURL,BookingComLegalEntityID,WebCancellationPolicy2,PetsPolicy,ChildPolicy2,GuestIdentification,InformArrivalTime,Renovation,PayBeforeStay,SecurityDeposit,SecurityDepositAmount,AirportCode,TransportPrice,JourneyTime,TransportArranged,TransportType,TattooRestriction,RenovationFrom,RenovationTo,HasRestaurant,BreakfastPrice,BookingSuiteAuthorised,EnforceMobileNo,EnforceTelNo,EnforceAddress,EnforceNationality,ShowBusinessSource,ShowModeOfTravel,ShowMobileNo,ShowTelNo,ShowAddress,ShowNationality,BookingComCAPIAuthorised,ExpediaHotelCollect,BookingComVenueName,SecurityDepositCollectMethod,SecurityDepositCollectWhen,SecurityDepositCollectNumDays,SecurityDepositReturnMethod,SecurityDepositReturnWhen,EnforceIDPassport,ShowIDPassport,PayGateCompanyID,PayGatePassword,SaveCancelAsNoShow,ShowAvailability,AllowPayLater,GoogleMapsPin,SetIntCatTaxed,GoogleHotelPropertyName,GoogleHotelActivated,GoogleHotelLinked,DisplayUnitsLeft,AfterHoursCell,SMSConfNumbers FROM SdVenues (NOLOCK) " + filter + " ORDER BY Name";
 
                 theConn.Open();
                 SqlCommand sqlComms = new SqlCommand(sSql, theConn) { CommandTimeout = 0 };
                 sqlComms.Parameters.Add("@GroupName", SqlDbType.NVarChar).Value = mGroupName ?? "";
+                sqlComms.Parameters.Add("@VenueID", SqlDbType.Int).Value = venueID;
                 SqlDataAdapter ad = new SqlDataAdapter(sqlComms);
                 ad.Fill(thisDataSet);
                 theConn.Close();
@@ -3255,7 +3269,7 @@ namespace LANREVO
                 case SdlReservation.SyncType.TripAdvisor:
                     return "";
                 case SdlReservation.SyncType.Tourvest:
-                    if (SdlDB.IsSemperPC())
+                    if (SdlDB.IsLordaliaPC())
                         return "https://vmpapidev.tourvestdm.com/";
                     else
                         return "https://vmpapi.tourvestdm.com/";

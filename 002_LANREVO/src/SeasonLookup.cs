@@ -1,4 +1,3 @@
-using LANREVO.Core;
 
 namespace LANREVO
 {

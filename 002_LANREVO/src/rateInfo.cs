@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using LANREVO.Core;
 
 namespace LANREVO
 {

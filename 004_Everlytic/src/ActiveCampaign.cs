@@ -11,6 +11,7 @@ using SBase;
 using static SBase.Utils;
 using static SBase.DBUtils;
 using static SBase.WebRequests;
+using static Everlytic.Everlytic;
 
 namespace Everlytic
 {

@@ -81,8 +81,8 @@ namespace Everlytic
                         item["RATE_CODE"] = tSurveyInfo.RateName;
                         item["ROOM_CLASS"] = tSurveyInfo.RoomType;
                         // Average nightly rate from the stay total, using tNights from above. For
-                        // example, 4500 over 3 nights gives "1500.00".
-                        item["RATE_AMOUNT"] = (tSurveyInfo.RateTotal / tNights).ToString("0.00");
+                        // example, 4500 over 3 nights gives "1500.00"; a zero-night stay sends the total.
+                        item["RATE_AMOUNT"] = (tNights > 0 ? tSurveyInfo.RateTotal / tNights : tSurveyInfo.RateTotal).ToString("0.00");
                         item["RESERVATION_STATUS"] = tSurveyInfo.ReservationStatus;
                         item["MARKET_CODE"] = tSurveyInfo.ReservationReason;
                         item["SOURCE"] = tSurveyInfo.BusinessSource;

@@ -4039,10 +4039,10 @@ namespace LanteLio
                         mOWAmount = DBCommands.SQLGetDecimal(objRdr, 3);
                         mOWMonthlyAmount = DBCommands.SQLGetDecimal(objRdr, 4);
 
-                        mCRSAccomTotalOneMonth = DBCommands.SQLGetDecimal(objRdr, 5);
-                        mCRSAccomTotalThreeMonths = DBCommands.SQLGetDecimal(objRdr, 6);
-                        mCRSAccomTotalSixMonths = DBCommands.SQLGetDecimal(objRdr, 7);
-                        mCRSAccomTotalYear = DBCommands.SQLGetDecimal(objRdr, 8);
+                        mOWAccomTotalOneMonth = DBCommands.SQLGetDecimal(objRdr, 5);
+                        mOWAccomTotalThreeMonths = DBCommands.SQLGetDecimal(objRdr, 6);
+                        mOWAccomTotalSixMonths = DBCommands.SQLGetDecimal(objRdr, 7);
+                        mOWAccomTotalYear = DBCommands.SQLGetDecimal(objRdr, 8);
                     }
                     else
                     {
@@ -4052,10 +4052,10 @@ namespace LanteLio
                         mCRSAmount = DBCommands.SQLGetDecimal(objRdr, 3);
                         mCRSMonthlyAmount = DBCommands.SQLGetDecimal(objRdr, 4);
 
-                        mOWAccomTotalOneMonth = DBCommands.SQLGetDecimal(objRdr, 5);
-                        mOWAccomTotalThreeMonths = DBCommands.SQLGetDecimal(objRdr, 6);
-                        mOWAccomTotalSixMonths = DBCommands.SQLGetDecimal(objRdr, 7);
-                        mOWAccomTotalYear = DBCommands.SQLGetDecimal(objRdr, 8);
+                        mCRSAccomTotalOneMonth = DBCommands.SQLGetDecimal(objRdr, 5);
+                        mCRSAccomTotalThreeMonths = DBCommands.SQLGetDecimal(objRdr, 6);
+                        mCRSAccomTotalSixMonths = DBCommands.SQLGetDecimal(objRdr, 7);
+                        mCRSAccomTotalYear = DBCommands.SQLGetDecimal(objRdr, 8);
                     }
                 }//end while
 

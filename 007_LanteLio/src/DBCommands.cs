@@ -7,7 +7,6 @@ using System.Reflection;
 using LanteLio.PMS2EMAIL;
 using System.Web.Services.Protocols;
 using System.Web.Services;
-using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace LanteLio
 {
@@ -245,6 +244,11 @@ namespace LanteLio
         #endregion
 
         #region Logging
+
+        public static string WriteLog(Exception pException)
+        {
+            return WriteLog(pException, -1);
+        }
 
         public static string WriteLog(Exception pException, int pVenueID)
         {

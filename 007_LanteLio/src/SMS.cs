@@ -323,7 +323,7 @@ namespace LanteLio
             NuxSMSWebService webSrv = new NuxSMSWebService();
 
             //To send 
-            SMSMessageResponse MessageResponse = webSrv.SendSMS(message);
+            SMSServerResponse MessageResponse = webSrv.SendSMS(message);
 
             if (MessageResponse.ResultList[0].OK) 
             { 

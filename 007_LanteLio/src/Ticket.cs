@@ -388,7 +388,7 @@ namespace LanteLio
         /// <returns>The number of due reminders that a user have</returns>
         public static int DoReminders(int pUserID)
         {
-            string filter = "WHERE HasReminderDate=" + DBCommands.SQLSetBoolean(true) + " AND Responsible_UserID=" + pUserID + " AND ReminderDate<=? AND TicketStatusID<>" + (int)eTicketStatus.closed;
+            string filter = "WHERE HasReminderDate=" + DBCommands.SQLSetBoolean(true) + " AND Responsible_UserID=" + pUserID + " AND ReminderDate<=? AND TicketStatusID<>" + (int)DBCommands.TicketStatuses.Closed;
 
             return DBCommands.countRows("Tickets", DateTime.Today, filter);
         }
@@ -399,7 +399,7 @@ namespace LanteLio
         /// <returns>The number of open tickets that a user have</returns>
         public static int DoOpenTickets(int pUserID)
         {
-            string filter = "WHERE TicketStatusID=" + DBCommands.SQLSetId((int)eTicketStatus.open) + " AND Responsible_UserID=" + pUserID + " AND DateSaved<=?";
+            string filter = "WHERE TicketStatusID=" + DBCommands.SQLSetId((int)DBCommands.TicketStatuses.Open) + " AND Responsible_UserID=" + pUserID + " AND DateSaved<=?";
 
             return DBCommands.countRows("Tickets", DateTime.Now.AddDays(1), filter) ;
         }
@@ -883,7 +883,7 @@ namespace LanteLio
                 command.Parameters.Add("DateSaved", OleDbType.Date).Value = mDateSaved;
 
                 //Checking if the ticket is closed or not
-                if (mTicketStatusID == (int)eTicketStatus.closed)
+                if (mTicketStatusID == (int)DBCommands.TicketStatuses.Closed)
                 {
                     command.Parameters.Add("DateClosed", OleDbType.Date).Value = DateClosed;
                 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.OleDb;
-using Microsoft.Office.Interop.Outlook;
 using Exception = System.Exception;
 
 namespace LanteLio
@@ -185,7 +184,7 @@ namespace LanteLio
                     + "Tickets.TimeSpent "
                     + "FROM Tickets";
 
-                if (User.getUserType(pActiveUserID) == (int)User.UserType.Administrator)
+                if (User.getUserType(pActiveUserID) == (int)DBCommands.UserTypes.Administrator)
                 {
                     criteria += " INNER JOIN Clients ON Tickets.ClientID=Clients.ClientID";
                 }
@@ -380,14 +379,14 @@ namespace LanteLio
                 + "  WHERE SdReservations.DateCreated>=? "
                 + "  AND SdReservations.DateCreated<=? "
                 + "  AND SdReservations.ChannelID=SdChannels.ChannelID "
-                + "  AND SdReservations.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=SdReservations.VenueID AND V.VenueStatusID<>" + (int)Client.VenueStatus.Inactive + ")), "
+                + "  AND SdReservations.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=SdReservations.VenueID AND V.VenueStatusID<>" + (int)DBCommands.VenueStatuses.SwitchOff + ")), "
                 + " (SELECT COUNT(*) "
                 + "  FROM SdReservations "
                 + "  WHERE SdReservations.DateCreated>=? "
                 + "  AND SdReservations.DateCreated<=? "
                 + "  AND SdReservations.ChannelID=SdChannels.ChannelID "
                 + "  AND SdReservations.IsActive=" + DBCommands.SQLSetBoolean(true)
-                + "  AND SdReservations.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=SdReservations.VenueID AND V.VenueStatusID<>" + (int)Client.VenueStatus.Inactive + ")), "
+                + "  AND SdReservations.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=SdReservations.VenueID AND V.VenueStatusID<>" + (int)DBCommands.VenueStatuses.SwitchOff + ")), "
                 + " (SELECT COUNT(*) "
                 + "  FROM SdReservations "
                 + "  WHERE SdReservations.CancelAmendedDate>=? "
@@ -395,18 +394,18 @@ namespace LanteLio
                 + "  AND SdReservations.ChannelID=SdChannels.ChannelID "
                 + "  AND SdReservations.CancelUser IS NOT NULL "
                 + "  AND SdReservations.IsActive=" + DBCommands.SQLSetBoolean(false)
-                + "  AND SdReservations.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=SdReservations.VenueID AND V.VenueStatusID<>" + (int)Client.VenueStatus.Inactive + ")), "
+                + "  AND SdReservations.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=SdReservations.VenueID AND V.VenueStatusID<>" + (int)DBCommands.VenueStatuses.SwitchOff + ")), "
                 + " (SELECT SUM(AccommodationTotal) "
                 + "  FROM SdReservations "
                 + "  WHERE SdReservations.DateCreated>=? "
                 + "  AND SdReservations.DateCreated<=? "
                 + "  AND SdReservations.ChannelID=SdChannels.ChannelID "
                 + "  AND SdReservations.IsActive=" + DBCommands.SQLSetBoolean(true)
-                + "  AND SdReservations.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=SdReservations.VenueID AND V.VenueStatusID<>" + (int)Client.VenueStatus.Inactive + ")), "
+                + "  AND SdReservations.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=SdReservations.VenueID AND V.VenueStatusID<>" + (int)DBCommands.VenueStatuses.SwitchOff + ")), "
                 + " (SELECT COUNT(*) "
                 + "  FROM SdVenueChannels AS VC "
                 + "  WHERE VC.ChannelID=SdChannels.ChannelID "
-                + "  AND VC.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=VC.VenueID AND V.VenueStatusID<>" + (int)Client.VenueStatus.Inactive + ")) "
+                + "  AND VC.VenueID IN (SELECT V.ClientID FROM LordaliaWebHD.dbo.Clients as V WHERE V.ClientID=VC.VenueID AND V.VenueStatusID<>" + (int)DBCommands.VenueStatuses.SwitchOff + ")) "
                 + "FROM SdChannels "
                 + "ORDER BY Name";
 
@@ -542,7 +541,7 @@ namespace LanteLio
             }
             else return null;
 
-            sql = sql + " FROM Clients WHERE VenueStatusID<>" + (int)Client.VenueStatus.Inactive;
+            sql = sql + " FROM Clients WHERE VenueStatusID<>" + (int)DBCommands.VenueStatuses.SwitchOff;
 
             //if a client ID was supplied, this is just a population refresh
             if (pClientID > 0)
@@ -644,9 +643,9 @@ namespace LanteLio
             
             string sql = "SELECT IncomeSplits.ClientID ,(SELECT Name FROM Clients WHERE Clients.ClientID = IncomeSplits.ClientID) ,IncomeSplits.EffectiveDate ,IncomeSplits.ProductCode ,(SELECT Name FROM VenueStatuses V WHERE V.VenueStatusID=Clients.VenueStatusID) ,(SELECT Description FROM PaymentMethods WHERE Clients.PMSPaymentMethodID = PaymentMethods.PaymentMethodID) ,Clients.CompanyGroup ,Clients.CurrencySymbol ,(select isnull(I.Agent1Perc,0) from IncomeSplits I where I.ProductCode=IncomeSplits.ProductCode and I.ClientID=IncomeSplits.ClientID) ,(select isnull(I.Agent2Perc,0) from IncomeSplits I where I.ProductCode=IncomeSplits.ProductCode and I.ClientID=IncomeSplits.ClientID) ,(select isnull(I.Agent3Perc,0) from IncomeSplits I where I.ProductCode=IncomeSplits.ProductCode and I.ClientID=IncomeSplits.ClientID) , IncomeSplits.Amount ";            
             sql = sql + " FROM IncomeSplits INNER JOIN Clients ON IncomeSplits.ClientID=Clients.ClientID "
-                + " WHERE VenueStatusID<>" + (int)Client.VenueStatus.Inactive
-                + " AND VenueStatusID<>" + (int)Client.VenueStatus.Cancelled
-                + " AND VenueStatusID<>" + (int)Client.VenueStatus.Suspended
+                + " WHERE VenueStatusID<>" + (int)DBCommands.VenueStatuses.SwitchOff
+                + " AND VenueStatusID<>" + (int)DBCommands.VenueStatuses.Cancelled
+                + " AND VenueStatusID<>" + (int)DBCommands.VenueStatuses.NoSupport
                 + " AND IncomeSplits.ClientID IS NOT NULL"
                 + " AND EffectiveDate <= ?";
 
@@ -714,9 +713,9 @@ namespace LanteLio
             OleDbConnection conn = DBCommands.newConnection();
             string sql = "SELECT IncomeSplits.ClientID ,(SELECT Name FROM Clients WHERE Clients.ClientID = IncomeSplits.ClientID) ,IncomeSplits.EffectiveDate ,IncomeSplits.ProductCode ,(SELECT Name FROM VenueStatuses V WHERE V.VenueStatusID=Clients.VenueStatusID) ,Clients.CurrencySymbol , IncomeSplits.Amount ";
             sql = sql + " FROM IncomeSplits INNER JOIN Clients ON IncomeSplits.ClientID=Clients.ClientID "
-                + " WHERE VenueStatusID<>" + (int)Client.VenueStatus.Inactive
-                + " AND VenueStatusID<>" + (int)Client.VenueStatus.Cancelled
-                + " AND VenueStatusID<>" + (int)Client.VenueStatus.Suspended
+                + " WHERE VenueStatusID<>" + (int)DBCommands.VenueStatuses.SwitchOff
+                + " AND VenueStatusID<>" + (int)DBCommands.VenueStatuses.Cancelled
+                + " AND VenueStatusID<>" + (int)DBCommands.VenueStatuses.NoSupport
                 + " AND IncomeSplits.ClientID IS NOT NULL"
                 + " AND IncomeSplits.EffectiveDate>=?"
                 + " AND IncomeSplits.EffectiveDate<=?";

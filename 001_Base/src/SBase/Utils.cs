@@ -36,6 +36,14 @@ namespace SBase
         public const string SMSPassword = "<sms-password>";
         public const string SMSUserName = "sms.user@lordalia.example";
         public const string SystemOrderNumber = "LORDALIA VARIANCE";
+        public const int intNegOne = -1;
+        public const int cNewRecord = -1;
+
+        // closing types of the accounting close date (the int callers pass 3 for expenses)
+        public static class CloseType
+        {
+            public const int Expense = 3;
+        }
 
 
 
@@ -61,7 +69,7 @@ namespace SBase
             }
             catch
             {
-                lTempDB.CloseConnection();
+                lTempDB?.CloseConnection();
                 return false;
             }
             return true;
@@ -254,7 +262,7 @@ namespace SBase
             return lDateTime < System.Data.SqlTypes.SqlDateTime.MinValue.Value ? System.Data.SqlTypes.SqlDateTime.MinValue.Value : lDateTime;
         }
 
-        public static string SQLString(string source, bool mayNull)
+        public static string SQLString(string source, bool mayNull = false)
         {
             if (source == null)
             {
@@ -484,7 +492,7 @@ namespace SBase
             return lReturn;
         }
 
-        public static int CountRows(string pTableName, string pWhereClause)
+        public static int CountRows(string pTableName, string pWhereClause = "")
         {
             string lSQLStr;
             int lNumberOfRows = 0;
@@ -678,7 +686,7 @@ namespace SBase
             }
         }
 
-        public static object SQLStringPar(String pString, bool mayNull)
+        public static object SQLStringPar(String pString, bool mayNull = false)
         {
             if (pString != null)
             {
@@ -988,10 +996,11 @@ namespace SBase
             Debug,
             Payments,
             WEBHOST,
-            KeyCards
+            KeyCards,
+            Accounting, Admin, Async, Automation, BackupConfig, Banking, BaseClasses, Both, CCTerminal, CRITICAL, CSV, CheckInApp, Client, Code, ConnectionSocket, Console, Correspondence, CreditCall, CriticalError, DATABASE, DataBase, DataMaintenance, Database, Dev2, EGuest, ERROR, ERRORLOG, ESD, EXCEPTION, Error, Errors, Exception, ExceptionCaught, ExceptionLog, Fatal, File, FileAndDatabase, General, GuestOnlineAccount, Invoice, Log, MethodFailure, POSTING, Pastel, PayBay, PhoneStationService, PlainText, ReportAndExitOnFatalError, SDHTransaction, SDLException, SQL, Sage, SdlErrors, SdlException, SemperError, SendReportOnFatalError, Severe, SilentUser, Standard, TODAY, TablesDataSet, Trace, Utilities, Venue, WebSite, Write, XmlTrans, ZapperDebug, crash, eError, error, jLogError, utlError
         }
 
-        public static void WriteLog(System.Exception pException, LogType pLogType)
+        public static void WriteLog(System.Exception pException, LogType pLogType = LogType.Error)
         {
             WriteLog("", pException, pLogType.ToString());
         }
@@ -1114,7 +1123,7 @@ namespace SBase
 
                 WebClient lRequest = new WebClient();
                 lRequest.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
-                lRequest.DownloadFile(new Uri(String.Format("ftp://{0}:{1}/{2}", "files.lordalia.example", 21, lRemoteUri + lFileName)), AppDomain.CurrentDomain.BaseDirectory + "\\DataBase\\Backup\\" + lFileName);
+                lRequest.DownloadFile(new Uri(String.Format("ftp://{0}:{1}/{2}", "files.lordalia.example", 21, lRemoteUri + lFileName)), AppDomain.CurrentDomain.BaseDirectory + "\\Database\\Backup\\" + lFileName);
                 WriteLog("Database uploaded succesfully", LogType.System);
 
                 return true;

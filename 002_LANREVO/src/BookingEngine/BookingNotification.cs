@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Mail;
 using System.Text;
-using PMS2EMAIL = LANREVO.PMS2EMAIL;
+using PMS2EMAIL = LanteLio.PMS2EMAIL;
 using System.IO;
 
 namespace LANREVO.BookingEngine
@@ -19,7 +19,7 @@ namespace LANREVO.BookingEngine
                 // load venue 
                 SdlVenue venueDetails = new SdlVenue();
                 venueDetails.load(pBooking.VenueID, SdlDB.newConnection());
-                LanteLio.SdlVenueChannel.VenueChannelInfo venueChannelInfo = SdlVenueChannel.GetVenueChannels(pBooking.VenueID, pBooking.ChannelID);
+                VenueChannelInfo venueChannelInfo = SdlVenueChannel.GetVenueChannels(pBooking.VenueID, pBooking.ChannelID);
                 if (venueChannelInfo.mVenueChannel.EmailGuest && !SdlDB.IsOnlineChannel(venueChannelInfo.mVenueChannel.ChannelID))
                 {
                     Attachment lAttachment = null;
@@ -98,7 +98,7 @@ namespace LANREVO.BookingEngine
                         throw new Exception(res.ErrorMessage);
                     }
                 }
-                if (LanteLio.Client.VenueAuthorisedForProduct(venueDetails.VenueID, LanteLio.SdlSerial.ShAppTypes.Reservations_SMS_Notification) // Venue subscriber to SMS Notification Service
+                if (LanteLio.Client.VenueAuthorisedForProduct(venueDetails.VenueID, LanteLio.SdlSerial.ShAppTypes.SMS) // Venue subscriber to SMS Notification Service
                 && venueChannelInfo.mVenueChannel.SMSGuest // SMS Notification for venue channel activated
                 && !SdlDB.IsOnlineChannel(venueChannelInfo.mVenueChannel.ChannelID)) // Not an online channel
                 {
@@ -137,7 +137,7 @@ namespace LANREVO.BookingEngine
             SdlVenue venueDetails = new SdlVenue();
             venueDetails.load(pBooking.VenueID, SdlDB.newConnection());
 
-            LanteLio.SdlVenueChannel.VenueChannelInfo venueChannelInfo = SdlVenueChannel.GetVenueChannels(pBooking.VenueID, pBooking.ChannelID);
+            VenueChannelInfo venueChannelInfo = SdlVenueChannel.GetVenueChannels(pBooking.VenueID, pBooking.ChannelID);
             Attachment lAttachment = null;
             string emailVenueBody = getVenueEmailBody(pBooking, lsCurrencySymbol, venueDetails,ref lAttachment).ToString();            
 
@@ -221,7 +221,7 @@ namespace LANREVO.BookingEngine
                     }
                 }
             }
-            if (LanteLio.Client.VenueAuthorisedForProduct(venueDetails.VenueID, LanteLio.SdlSerial.ShAppTypes.Reservations_SMS_Notification) // Venue subscriber to SMS Notification Service
+            if (LanteLio.Client.VenueAuthorisedForProduct(venueDetails.VenueID, LanteLio.SdlSerial.ShAppTypes.SMS) // Venue subscriber to SMS Notification Service
                 && venueChannelInfo.mVenueChannel.SMSVenue // SMS Notification for venue channel activated
                 && !SdlDB.IsOnlineChannel(venueChannelInfo.mVenueChannel.ChannelID)) // Not an online channel
             {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Data;
 
-using LANREVO.SMSService;
+using LanteLio.SdlSMSService;
 
 namespace LANREVO.BookingEngine
 {
@@ -181,7 +181,7 @@ namespace LANREVO.BookingEngine
                             " WHERE BookingID=@BookingID";
                 }
 
-                using (SqlConnection dbcon = GarletorDB.newConnection())
+                using (SqlConnection dbcon = SdlDB.newConnection())
                 {
                     dbcon.Open();
                     using (SqlCommand dbcmd = new SqlCommand(sql, dbcon))
@@ -190,26 +190,26 @@ namespace LANREVO.BookingEngine
                         // if inserting get back the identity value of the new
                         // booking, otherwise if updating just check the number
                         // of records affected.
-                        dbcmd.Parameters.Add("@BookingID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(mBookingID);
-                        dbcmd.Parameters.Add("@VenueID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(mVenueID);
-                        dbcmd.Parameters.Add("@ChannelID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(mChannelID);
-                        dbcmd.Parameters.Add("@FromVenueID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(mFromVenueID);
-                        dbcmd.Parameters.Add("@FromChannelID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(mFromChannelID);
+                        dbcmd.Parameters.Add("@BookingID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mBookingID);
+                        dbcmd.Parameters.Add("@VenueID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mVenueID);
+                        dbcmd.Parameters.Add("@ChannelID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mChannelID);
+                        dbcmd.Parameters.Add("@FromVenueID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mFromVenueID);
+                        dbcmd.Parameters.Add("@FromChannelID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mFromChannelID);
                         dbcmd.Parameters.Add("@Amount", SqlDbType.Decimal).Value = mAmount;
                         dbcmd.Parameters.Add("@DepositAmount", SqlDbType.Decimal).Value = mDepositAmount;
                         dbcmd.Parameters.Add("@CommissionPerc", SqlDbType.Real).Value = mCommissionPerc;
                         dbcmd.Parameters.Add("@CommissionAmount", SqlDbType.Decimal).Value = mCommissionAmount;
                         dbcmd.Parameters.Add("@CommissionDeducted", SqlDbType.Bit).Value = mCommDeducted;
-                        dbcmd.Parameters.Add("@DateCreated", SqlDbType.DateTime).Value = GarletorDB.SQLGetDateTime(mDateCreated);
-                        dbcmd.Parameters.Add("@ReferenceNumber", SqlDbType.VarChar).Value = GarletorDB.setStringPar(mReferenceNumber, false);
-                        dbcmd.Parameters.Add("@VCSTerminal", SqlDbType.VarChar).Value = GarletorDB.setStringPar(mVCSTerminal, true);
-                        dbcmd.Parameters.Add("@BookedBy", SqlDbType.VarChar).Value = GarletorDB.setStringPar(mBookedByName, true);
+                        dbcmd.Parameters.Add("@DateCreated", SqlDbType.DateTime).Value = SdlDB.SQLGetDateTime(mDateCreated);
+                        dbcmd.Parameters.Add("@ReferenceNumber", SqlDbType.VarChar).Value = SdlDB.setStringPar(mReferenceNumber, false);
+                        dbcmd.Parameters.Add("@VCSTerminal", SqlDbType.VarChar).Value = SdlDB.setStringPar(mVCSTerminal, true);
+                        dbcmd.Parameters.Add("@BookedBy", SqlDbType.VarChar).Value = SdlDB.setStringPar(mBookedByName, true);
                         // AccountID and AgentID are sent as VarChar although they are ints; the
                         // database converts them on write.
-                        dbcmd.Parameters.Add("@AccountID", SqlDbType.VarChar).Value = GarletorDB.SQLSetIdParm(mAccountID);
-                        dbcmd.Parameters.Add("@AgentID", SqlDbType.VarChar).Value = GarletorDB.SQLSetIdParm(mAgentID);
+                        dbcmd.Parameters.Add("@AccountID", SqlDbType.VarChar).Value = SdlDB.SQLSetIdParm(mAccountID);
+                        dbcmd.Parameters.Add("@AgentID", SqlDbType.VarChar).Value = SdlDB.SQLSetIdParm(mAgentID);
                         dbcmd.Parameters.Add("@PayLater", SqlDbType.Bit).Value = mPayLater;
-                        dbcmd.Parameters.Add("@FromGoogleSite", SqlDbType.VarChar).Value = GarletorDB.setStringPar(mFromGoogleSite, true);
+                        dbcmd.Parameters.Add("@FromGoogleSite", SqlDbType.VarChar).Value = SdlDB.setStringPar(mFromGoogleSite, true);
 
                         // The same test as above decides the execution mode, so it must stay in
                         // step with the choice of INSERT or UPDATE.
@@ -265,14 +265,14 @@ namespace LANREVO.BookingEngine
                     // assigned to this booking (since we can't book two rooms on
                     // one room).
                     // First try on the venue id, then channel.
-                    bookingtemproom.ProductID = GarletorRoom.getFirstAvailRoom(bookingtemproom.ProductTypeID, bookingtemproom.DateArrive, bookingtemproom.DateDepart, bookingtemproom.VenueID, mChannelID, "");
+                    bookingtemproom.ProductID = SdlRoom.getFirstAvailRoom(bookingtemproom.ProductTypeID, bookingtemproom.DateArrive, bookingtemproom.DateDepart, bookingtemproom.VenueID, mChannelID, "");
                     if (bookingtemproom.ProductID <= 0)
                     {
                         // Try without the dates
-                        bookingtemproom.ProductID = GarletorRoom.getProductID(bookingtemproom.ProductTypeID, bookingtemproom.VenueID, mChannelID);
+                        bookingtemproom.ProductID = SdlRoom.getProductID(bookingtemproom.ProductTypeID, bookingtemproom.VenueID, mChannelID);
                         if ((bookingtemproom.ProductID <= 0) && (mChannelID > 0))
                         {
-                            bookingtemproom.ProductID = GarletorRoom.getProductID(bookingtemproom.ProductTypeID, bookingtemproom.VenueID, -1);
+                            bookingtemproom.ProductID = SdlRoom.getProductID(bookingtemproom.ProductTypeID, bookingtemproom.VenueID, -1);
                         }
                     }
 
@@ -296,7 +296,7 @@ namespace LANREVO.BookingEngine
             try
             {
                 string sql = "SELECT BookingID FROM BookingTemp WHERE ReferenceNumber=@ReferenceNumber";
-                using (SqlConnection dbcon = GarletorDB.newConnection())
+                using (SqlConnection dbcon = SdlDB.newConnection())
                 {
                     dbcon.Open();
                     using (SqlCommand dbcmd = new SqlCommand(sql, dbcon))
@@ -308,7 +308,7 @@ namespace LANREVO.BookingEngine
                             // number.
                             if (reader.Read())
                             {
-                                bookingID = GarletorDB.SQLGetId(reader, 0);
+                                bookingID = SdlDB.SQLGetId(reader, 0);
                             }
                         }
                     }
@@ -317,7 +317,7 @@ namespace LANREVO.BookingEngine
             }
             catch (Exception e)
             {
-                GarletorDB.WriteLog(e, -1, GarletorDB.LogType.BookSaveErrors);
+                SdlDB.WriteLog(e, -1, SdlDB.LogType.BookSaveErrors);
             }
             return booking;
         }
@@ -333,7 +333,7 @@ namespace LANREVO.BookingEngine
                 string sql = "SELECT VenueID,ChannelID,FromVenueID,FromChannelID,Amount,DepositAmount,AccountID,CommissionPerc,CommissionAmount,CommissionDeducted,DateCreated,ReferenceNumber,VCSTerminal,BookedBy,AgentID,PayLater,FromGoogleSite " +
                     "FROM BookingTemp WHERE BookingID=" + pBookingID.ToString();
 
-                using (SqlConnection dbcon = GarletorDB.newConnection())
+                using (SqlConnection dbcon = SdlDB.newConnection())
                 {
                     dbcon.Open();
                     using (SqlCommand dbcmd = new SqlCommand(sql, dbcon))
@@ -343,25 +343,25 @@ namespace LANREVO.BookingEngine
                             if (reader.Read())
                             {
                                 this.BookingID = pBookingID;
-                                this.VenueID = GarletorDB.SQLGetId(reader, 0);
-                                this.ChannelID = GarletorDB.SQLGetId(reader, 1);
-                                this.FromVenueID = GarletorDB.SQLGetId(reader, 2);
-                                this.FromChannelID = GarletorDB.SQLGetId(reader, 3);
-                                this.Amount = GarletorDB.SQLGetDecimal(reader, 4);
-                                this.DepositAmount = GarletorDB.SQLGetDecimal(reader, 5);
-                                this.AccountID = GarletorDB.SQLGetId(reader, 6);
-                                this.CommissionPerc = GarletorDB.SQLGetDecimal(reader, 7);
-                                this.CommissionAmount = GarletorDB.SQLGetDecimal(reader, 8);
-                                this.CommDeducted = GarletorDB.SQLGetBoolean(reader, 9);
+                                this.VenueID = SdlDB.SQLGetId(reader, 0);
+                                this.ChannelID = SdlDB.SQLGetId(reader, 1);
+                                this.FromVenueID = SdlDB.SQLGetId(reader, 2);
+                                this.FromChannelID = SdlDB.SQLGetId(reader, 3);
+                                this.Amount = SdlDB.SQLGetDecimal(reader, 4);
+                                this.DepositAmount = SdlDB.SQLGetDecimal(reader, 5);
+                                this.AccountID = SdlDB.SQLGetId(reader, 6);
+                                this.CommissionPerc = SdlDB.SQLGetDecimal(reader, 7);
+                                this.CommissionAmount = SdlDB.SQLGetDecimal(reader, 8);
+                                this.CommDeducted = SdlDB.SQLGetBoolean(reader, 9);
                                 // DateCreated is read directly and will throw if the column is
                                 // NULL.
                                 this.DateCreated = reader.GetDateTime(10);
-                                this.ReferenceNumber = GarletorDB.SQLGetString(reader, 11);
-                                this.VCSTerminal = GarletorDB.SQLGetString(reader, 12);
-                                this.BookedByName = GarletorDB.SQLGetString(reader, 13);
-                                this.AgentID = GarletorDB.SQLGetId(reader, 14);
-                                this.PayLater = GarletorDB.SQLGetBoolean(reader, 15);
-                                this.FromGoogleSite = GarletorDB.SQLGetString(reader, 16);
+                                this.ReferenceNumber = SdlDB.SQLGetString(reader, 11);
+                                this.VCSTerminal = SdlDB.SQLGetString(reader, 12);
+                                this.BookedByName = SdlDB.SQLGetString(reader, 13);
+                                this.AgentID = SdlDB.SQLGetId(reader, 14);
+                                this.PayLater = SdlDB.SQLGetBoolean(reader, 15);
+                                this.FromGoogleSite = SdlDB.SQLGetString(reader, 16);
                             }
                         }
                     }
@@ -421,10 +421,10 @@ namespace LANREVO.BookingEngine
                 string sql = " SELECT COUNT(TR.ProductTypeID) " +
                     "FROM BookingTempRooms TR " +
                     "INNER JOIN BookingTemp TRS ON TRS.BookingID = TR.BookingID " +
-                    "AND TRS.Saved=" + GarletorDB.SQLBoolean(true) + " AND TRS.ReferenceNumber IS NOT NULL AND TRS.VenueID =" + pVenueID.ToString() +
+                    "AND TRS.Saved=" + SdlDB.SQLBoolean(true) + " AND TRS.ReferenceNumber IS NOT NULL AND TRS.VenueID =" + pVenueID.ToString() +
                     " WHERE TR.DateArrive >= DATEADD(month, -1, GETDATE()) AND TR.DateDepart <= GETDATE() AND TR.ProductTypeID=" + pProductTypeID.ToString();
 
-                using (SqlConnection dbcon = GarletorDB.newConnection())
+                using (SqlConnection dbcon = SdlDB.newConnection())
                 {
                     dbcon.Open();
                     using (SqlCommand dbcmd = new SqlCommand(sql, dbcon))
@@ -433,7 +433,7 @@ namespace LANREVO.BookingEngine
                         {
                             if (reader.Read())
                             {
-                                count = GarletorDB.SQLGetId(reader, 0);
+                                count = SdlDB.SQLGetId(reader, 0);
                                 // A NULL or negative result from the reader is clamped to zero.
                                 if (count < 0) count = 0;
                             }
@@ -443,7 +443,7 @@ namespace LANREVO.BookingEngine
             }
             catch (Exception e)
             {
-                GarletorDB.WriteLog(e, pVenueID, GarletorDB.LogType.System);
+                SdlDB.WriteLog(e, pVenueID, SdlDB.LogType.System);
                 throw new Exception("TempReservation : Error in TempReservation table, could not read temp reservation details...\n", e);
             }
 
@@ -458,16 +458,16 @@ namespace LANREVO.BookingEngine
         /// <returns></returns>
         public bool ConvertToReservation()
         {
-            GarletorReservation reservation;
+            SdlReservation reservation;
             int firstRowReservationID = -1;
-            GarletorVenue tvsdlVenue;
+            SdlVenue tvsdlVenue;
 
             try
             {
                 if (!string.IsNullOrEmpty(ReferenceNumber))
                 {
-                    tvsdlVenue = new GarletorVenue();
-                    tvsdlVenue.load(this.VenueID, GarletorDB.newConnection());
+                    tvsdlVenue = new SdlVenue();
+                    tvsdlVenue.load(this.VenueID, SdlDB.newConnection());
 
                     string groupName = string.Empty;
 
@@ -555,7 +555,7 @@ namespace LANREVO.BookingEngine
                                         }
                                         catch (Exception ex)
                                         {
-                                            GarletorDB.WriteLog(ex, (this.VenueID > 0 ? this.VenueID : -1), GarletorDB.LogType.BookSaveErrors);
+                                            SdlDB.WriteLog(ex, (this.VenueID > 0 ? this.VenueID : -1), SdlDB.LogType.BookSaveErrors);
                                         }
                                     }
                                 }
@@ -568,7 +568,7 @@ namespace LANREVO.BookingEngine
                                 }
                                 catch (Exception ex1)
                                 {
-                                    GarletorDB.WriteLog(ex1, (this.VenueID > 0 ? this.VenueID : -1), GarletorDB.LogType.BookSaveErrors);
+                                    SdlDB.WriteLog(ex1, (this.VenueID > 0 ? this.VenueID : -1), SdlDB.LogType.BookSaveErrors);
                                 }
                             }
 
@@ -578,7 +578,7 @@ namespace LANREVO.BookingEngine
                             }
                             catch (Exception ex1)
                             {
-                                GarletorDB.WriteLog(ex1, (this.VenueID > 0 ? this.VenueID : -1), GarletorDB.LogType.BookSaveErrors);
+                                SdlDB.WriteLog(ex1, (this.VenueID > 0 ? this.VenueID : -1), SdlDB.LogType.BookSaveErrors);
                             }
                             try
                             {
@@ -591,7 +591,7 @@ namespace LANREVO.BookingEngine
                             }
                             catch (Exception ex1)
                             {
-                                GarletorDB.WriteLog(ex1, (this.VenueID > 0 ? this.VenueID : -1), GarletorDB.LogType.BookSaveErrors);
+                                SdlDB.WriteLog(ex1, (this.VenueID > 0 ? this.VenueID : -1), SdlDB.LogType.BookSaveErrors);
                             }
                         }
                     }
@@ -601,14 +601,14 @@ namespace LANREVO.BookingEngine
                     {
                         chargeAccomodation(firstRowReservationID);
                     }
-                    catch (Exception e1) { GarletorDB.WriteLog(e1, (this.VenueID > 0 ? this.VenueID : -1), GarletorDB.LogType.BookSaveErrors); }
+                    catch (Exception e1) { SdlDB.WriteLog(e1, (this.VenueID > 0 ? this.VenueID : -1), SdlDB.LogType.BookSaveErrors); }
 
                     updateBookingSaved();
                 }
             }
             catch (Exception kill)
             {
-                GarletorDB.WriteLog(kill, (this.VenueID > 0 ? this.VenueID : -1), GarletorDB.LogType.BookSaveErrors);
+                SdlDB.WriteLog(kill, (this.VenueID > 0 ? this.VenueID : -1), SdlDB.LogType.BookSaveErrors);
             }
             finally
             {
@@ -617,7 +617,7 @@ namespace LANREVO.BookingEngine
                 if ((!string.IsNullOrEmpty(this.ReferenceNumber)) && (firstRowReservationID > 0))
                 {
                     this.sendBookingEmail(this.BookingID);
-                    GarletorReservation.SetLastSaved(firstRowReservationID);
+                    SdlReservation.SetLastSaved(firstRowReservationID);
                 }
             }
 
@@ -628,7 +628,7 @@ namespace LANREVO.BookingEngine
         // of a webresnumber send fail
         private static bool updateWebResNumber(int pBookingID, string pWebResNumber)
         {
-            SqlConnection connection = GarletorDB.newConnection();
+            SqlConnection connection = SdlDB.newConnection();
             bool result = false;
 
             if (pBookingID < 0) return false;
@@ -650,7 +650,7 @@ namespace LANREVO.BookingEngine
             catch (Exception e)
             {
                 connection.Close();
-                GarletorDB.WriteLog(e, -1, GarletorDB.LogType.System);
+                SdlDB.WriteLog(e, -1, SdlDB.LogType.System);
 
                 throw new Exception(@"BookingTemp : Error in BookingTemp table, could not update booking (BookingID : " + pBookingID.ToString()
                     + ", ReferenceNumber : " + pWebResNumber + ")...\n", e);
@@ -673,7 +673,7 @@ namespace LANREVO.BookingEngine
                 {
                     if (extra.ProductID > 0)
                     {
-                        GarletorTransaction transaction = new GarletorTransaction();
+                        SdlTransaction transaction = new SdlTransaction();
                         transaction.ExtraProductDescription = string.IsNullOrEmpty(extra.Description) ? string.Empty : extra.Description;
                         transaction.DateEffective = pRoom.DateArrive;
                         transaction.ChannelID = ChannelID;
@@ -707,7 +707,7 @@ namespace LANREVO.BookingEngine
             {
                 if (pRoom.DiscountAmount == 0) return;
 
-                GarletorTransaction transaction = new GarletorTransaction();
+                SdlTransaction transaction = new SdlTransaction();
                 transaction.DateEffective = pRoom.DateArrive;
                 transaction.ChannelID = ChannelID;
                 transaction.VenueID = pRoom.VenueID;
@@ -725,7 +725,7 @@ namespace LANREVO.BookingEngine
         /// </summary>
         /// <param name="pReservation"></param>
         /// <param name="pVCSRefNum"></param>
-        private void saveDepositAmmount(GarletorReservation pReservation, string pVCSRefNum)
+        private void saveDepositAmmount(SdlReservation pReservation, string pVCSRefNum)
         {
             // A deposit is posted only on an ungrouped reservation or on the group primary itself.
             // It also needs a positive accommodation total and a non-zero deposit.
@@ -733,8 +733,8 @@ namespace LANREVO.BookingEngine
             {
                 if ((pReservation.AccommodationTotal > 0) && (pReservation.DepositTotal != 0))
                 {
-                    string channelName = GarletorChannels.GetChannelName(pReservation.ChannelID);
-                    GarletorTransaction transDeposit = new GarletorTransaction();
+                    string channelName = SdlChannels.GetChannelName(pReservation.ChannelID);
+                    SdlTransaction transDeposit = new SdlTransaction();
                     transDeposit.BankDate = DateTime.Today;
                     transDeposit.DateEffective = pReservation.DateArrival;
                     transDeposit.ChannelID = pReservation.ChannelID;
@@ -742,7 +742,7 @@ namespace LANREVO.BookingEngine
                     transDeposit.Row_ReservationID = pReservation.Row_ReservationID;
                     transDeposit.PaymentTypeID = 12;
                     transDeposit.OnAccount = ((this.AccountID > 0) || (this.AgentID > 0));
-                    transDeposit.Comments = "Deposit - " + GarletorTransaction.GetPaymentTypeText(12);
+                    transDeposit.Comments = "Deposit - " + SdlTransaction.GetPaymentTypeText(12);
                     if (!string.IsNullOrEmpty(channelName)) transDeposit.Comments += " (" + channelName + ")";
                     transDeposit.Amount = pReservation.DepositTotal;
                     transDeposit.CreditCardReference = pVCSRefNum;
@@ -757,16 +757,16 @@ namespace LANREVO.BookingEngine
         /// <param name="pGroupReservationID"></param>
         private void chargeAccomodation(int pGroupReservationID)
         {
-            GarletorReservation reservation = new GarletorReservation();
+            SdlReservation reservation = new SdlReservation();
             reservation.load(pGroupReservationID);
 
-            string currencySymbole = GarletorVenues.GetCurrencySymbol(reservation.VenueID, reservation.ChannelID);
-            GarletorVenue venue = new GarletorVenue();
-            venue.load(reservation.VenueID, GarletorDB.newConnection());
+            string currencySymbole = SdlVenues.GetCurrencySymbol(reservation.VenueID, reservation.ChannelID);
+            SdlVenue venue = new SdlVenue();
+            venue.load(reservation.VenueID, SdlDB.newConnection());
             string retMessages = "";
             // The two flags are exact opposites. When there is no account and no agent, the charge
             // goes to nett; otherwise it goes to the company.
-            GarletorTransaction.ChargeAccommodation(reservation,
+            SdlTransaction.ChargeAccommodation(reservation,
                 ((reservation.AccountID <= 0) && ((this.AgentID <= 0))), // chargeToNett
                 ((reservation.AccountID > 0) || (this.AgentID > 0)), // chargeToCompany
                 false,
@@ -794,12 +794,12 @@ namespace LANREVO.BookingEngine
         /// </summary>
         private void updateBookingSaved()
         {
-            SqlConnection connection = GarletorDB.newConnection();
+            SqlConnection connection = SdlDB.newConnection();
             try
             {
                 connection.Open();
 
-                string sql = @"UPDATE BookingTemp SET Saved=" + GarletorDB.SQLBoolean(true) + @" " +
+                string sql = @"UPDATE BookingTemp SET Saved=" + SdlDB.SQLBoolean(true) + @" " +
                     "WHERE BookingID='" + this.BookingID.ToString() + "'";
 
                 SqlCommand cmd = new SqlCommand(sql, connection);
@@ -810,7 +810,7 @@ namespace LANREVO.BookingEngine
             catch (Exception e)
             {
                 connection.Close();
-                GarletorDB.WriteLog(e, -1, GarletorDB.LogType.System);
+                SdlDB.WriteLog(e, -1, SdlDB.LogType.System);
 
                 throw new Exception(@"BookingTemp : Error in BookingTemp table, could not update booking (BookingID " + this.BookingID.ToString()
                     + ")...\n", e);
@@ -848,8 +848,8 @@ namespace LANREVO.BookingEngine
             }
             catch (Exception e)
             {
-                GarletorDB.WriteLog(e, -1, GarletorDB.LogType.System);
-                GarletorDB.WriteLog("Emails could not be sent! \n LANREVO.BookingEngine.TempBooking.sendBookingEmail() | " + e.Message, -1, GarletorDB.LogType.System, false);
+                SdlDB.WriteLog(e, -1, SdlDB.LogType.System);
+                SdlDB.WriteLog("Emails could not be sent! \n LANREVO.BookingEngine.TempBooking.sendBookingEmail() | " + e.Message, -1, SdlDB.LogType.System, false);
             }
         }
 
@@ -884,7 +884,7 @@ namespace LANREVO.BookingEngine
                     @" ,BT.VenueID" + // 14
                     " FROM BookingTemp BT" +
                     " INNER JOIN BookingTempRooms BTR ON BTR.BookingID = BT.BookingID" +
-                    " WHERE (BT.DateCreated >= @StartDate AND BT.DateCreated <= @EndDate) AND BT.Saved=" + GarletorDB.SQLBoolean(true) +
+                    " WHERE (BT.DateCreated >= @StartDate AND BT.DateCreated <= @EndDate) AND BT.Saved=" + SdlDB.SQLBoolean(true) +
                     " AND BT.ReferenceNumber IS NOT NULL";
 
                 if (pVenueID > 0) strsql += " AND BT.VenueID=" + pVenueID.ToString();
@@ -892,7 +892,7 @@ namespace LANREVO.BookingEngine
 
                 strsql += " ORDER BY BT.ChannelID, BT.VenueID, BT.DateCreated,BT.BookingID";
 
-                using (SqlConnection dbcon = GarletorDB.newConnection())
+                using (SqlConnection dbcon = SdlDB.newConnection())
                 {
                     dbcon.Open();
                     using (SqlCommand dbcmd = new SqlCommand(strsql, dbcon))
@@ -907,22 +907,22 @@ namespace LANREVO.BookingEngine
                                 while (dbread.Read())
                                 {
                                     SRS.OnlineDeposits deposit = new SRS.OnlineDeposits();
-                                    deposit.VenueName = GarletorDB.SQLGetString(dbread, 0);
-                                    deposit.DateCreated = GarletorDB.SQLGetDateTime(dbread[1]);
-                                    deposit.DateArrival = GarletorDB.SQLGetDateTime(dbread[2]);
-                                    deposit.DateDeparture = GarletorDB.SQLGetDateTime(dbread[3]);
-                                    deposit.Guest = GarletorDB.SQLGetString(dbread, 4);
-                                    deposit.DepositTotal = GarletorDB.SQLGetDecimal(dbread, 5);
-                                    deposit.AccommodationTotal = GarletorDB.SQLGetDecimal(dbread, 6);
-                                    deposit.WebResNumber = GarletorDB.SQLGetString(dbread, 7);
-                                    deposit.ChannelName = GarletorDB.SQLGetString(dbread, 8);
-                                    decimal comissionperc = GarletorDB.SQLGetDecimal(dbread, 10);
+                                    deposit.VenueName = SdlDB.SQLGetString(dbread, 0);
+                                    deposit.DateCreated = SdlDB.SQLGetDateTime(dbread[1]);
+                                    deposit.DateArrival = SdlDB.SQLGetDateTime(dbread[2]);
+                                    deposit.DateDeparture = SdlDB.SQLGetDateTime(dbread[3]);
+                                    deposit.Guest = SdlDB.SQLGetString(dbread, 4);
+                                    deposit.DepositTotal = SdlDB.SQLGetDecimal(dbread, 5);
+                                    deposit.AccommodationTotal = SdlDB.SQLGetDecimal(dbread, 6);
+                                    deposit.WebResNumber = SdlDB.SQLGetString(dbread, 7);
+                                    deposit.ChannelName = SdlDB.SQLGetString(dbread, 8);
+                                    decimal comissionperc = SdlDB.SQLGetDecimal(dbread, 10);
                                     // Fees are the commission percentage of the deposit. For
                                     // example, a deposit of 1000 at 5% gives fees of 50.
                                     if (comissionperc != 0) deposit.Fees = deposit.DepositTotal * (comissionperc / 100);
                                     else deposit.Fees = 0;
-                                    deposit.Company = GarletorDB.SQLGetString(dbread, 12);
-                                    deposit.IntegratorName = GarletorDB.SQLGetString(dbread, 13);
+                                    deposit.Company = SdlDB.SQLGetString(dbread, 12);
+                                    deposit.IntegratorName = SdlDB.SQLGetString(dbread, 13);
                                     // A NULL reference would throw here unless SQLGetString
                                     // returns a non-null value.
                                     deposit.MerchantRef = deposit.WebResNumber.Replace("S-", "");
@@ -939,7 +939,7 @@ namespace LANREVO.BookingEngine
                                     // 50 give total fees of 57.50 and VAT of 7.50, and the client
                                     // is paid 1000 - 57.50 = 942.50. With no fees the client
                                     // payout is reported as 0.
-                                    deposit.TotalFees = deposit.Fees + (deposit.Fees * ((decimal)GarletorDB.SAVATPercentage / 100));
+                                    deposit.TotalFees = deposit.Fees + (deposit.Fees * ((decimal)SdlDB.SAVATPercentage / 100));
                                     deposit.FeesVat = deposit.TotalFees - deposit.Fees;
                                     deposit.PayClient = deposit.TotalFees > 0 ? deposit.DepositTotal - deposit.TotalFees : 0;
 

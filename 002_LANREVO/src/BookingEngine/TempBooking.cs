@@ -60,7 +60,7 @@ namespace LANREVO.BookingEngine
                 }
 
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
 
@@ -68,17 +68,17 @@ namespace LANREVO.BookingEngine
                     {
                         // The ID parameter is added in both cases; only the UPDATE statement uses
                         // it.
-                        cmd.Parameters.Add("@ExtraID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(ExtraID);
+                        cmd.Parameters.Add("@ExtraID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(ExtraID);
 
-                        cmd.Parameters.Add("@RoomID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(RoomID);
-                        cmd.Parameters.Add("@BookingID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(BookingID);
-                        cmd.Parameters.Add("@ProductID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(ProductID);
-                        cmd.Parameters.Add("@VenueID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(VenueID);
+                        cmd.Parameters.Add("@RoomID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(RoomID);
+                        cmd.Parameters.Add("@BookingID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(BookingID);
+                        cmd.Parameters.Add("@ProductID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(ProductID);
+                        cmd.Parameters.Add("@VenueID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(VenueID);
 
-                        cmd.Parameters.Add("@Name", SqlDbType.VarChar).Value = GarletorDB.setStringPar(Name, true);
-                        cmd.Parameters.Add("@Description", SqlDbType.VarChar).Value = GarletorDB.setStringPar(Description, true);
+                        cmd.Parameters.Add("@Name", SqlDbType.VarChar).Value = SdlDB.setStringPar(Name, true);
+                        cmd.Parameters.Add("@Description", SqlDbType.VarChar).Value = SdlDB.setStringPar(Description, true);
 
-                        cmd.Parameters.Add("@Quantity", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(Quantity);
+                        cmd.Parameters.Add("@Quantity", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(Quantity);
                         cmd.Parameters.Add("@Price", SqlDbType.Decimal).Value = Price;
 
 
@@ -117,7 +117,7 @@ namespace LANREVO.BookingEngine
             {
                 string strSql = "SELECT RoomID,BookingID,ProductID,VenueID,Name,Description,Quantity,Price FROM BookingTempExtras WHERE ExtraID=" + pExtraID;
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
                     using (SqlCommand cmd = new SqlCommand(strSql, con))
@@ -128,14 +128,14 @@ namespace LANREVO.BookingEngine
                             {
 
                                 ExtraID = pExtraID;
-                                RoomID = GarletorDB.SQLGetId(r, 0);
-                                BookingID = GarletorDB.SQLGetId(r, 1);
-                                ProductID = GarletorDB.SQLGetId(r, 2);
-                                VenueID = GarletorDB.SQLGetId(r, 3);
-                                Name = GarletorDB.SQLGetString(r, 4);
-                                Description = GarletorDB.SQLGetString(r, 5);
-                                Quantity = GarletorDB.SQLGetId(r, 6);
-                                Price = GarletorDB.SQLGetDecimal(r, 7);
+                                RoomID = SdlDB.SQLGetId(r, 0);
+                                BookingID = SdlDB.SQLGetId(r, 1);
+                                ProductID = SdlDB.SQLGetId(r, 2);
+                                VenueID = SdlDB.SQLGetId(r, 3);
+                                Name = SdlDB.SQLGetString(r, 4);
+                                Description = SdlDB.SQLGetString(r, 5);
+                                Quantity = SdlDB.SQLGetId(r, 6);
+                                Price = SdlDB.SQLGetDecimal(r, 7);
 
                             }
                         }
@@ -161,7 +161,7 @@ namespace LANREVO.BookingEngine
             {
                 string strSql = "SELECT ExtraID FROM BookingTempExtras WHERE RoomID=" + pRoomID;
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
                     using (SqlCommand cmd = new SqlCommand(strSql, con))
@@ -170,7 +170,7 @@ namespace LANREVO.BookingEngine
                         {
                             while (r.Read())
                             {
-                                TempExtra newBooking = new TempExtra(GarletorDB.SQLGetId(r, 0));
+                                TempExtra newBooking = new TempExtra(SdlDB.SQLGetId(r, 0));
                                 mTempBookings.Add(newBooking);
                             }
                         }
@@ -249,34 +249,34 @@ namespace LANREVO.BookingEngine
                 }
 
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
 
                     using (SqlCommand cmd = new SqlCommand(strSql, con))
                     {
-                        cmd.Parameters.Add("@GuestID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(GuestID);
-                        cmd.Parameters.Add("@RoomID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(RoomID);
-                        cmd.Parameters.Add("@BookingID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(BookingID);
+                        cmd.Parameters.Add("@GuestID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(GuestID);
+                        cmd.Parameters.Add("@RoomID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(RoomID);
+                        cmd.Parameters.Add("@BookingID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(BookingID);
 
-                        cmd.Parameters.Add("@Title", SqlDbType.VarChar).Value = GarletorDB.setStringPar(Title,true);
-                        cmd.Parameters.Add("@LastName", SqlDbType.VarChar).Value = GarletorDB.setStringPar(LastName,false);
-                        cmd.Parameters.Add("@FirstName", SqlDbType.VarChar).Value = GarletorDB.setStringPar(FirstName,true);
-                        cmd.Parameters.Add("@ETA", SqlDbType.VarChar).Value = GarletorDB.setStringPar(ETA,true);
-                        cmd.Parameters.Add("@Email", SqlDbType.VarChar).Value = GarletorDB.setStringPar(Email,true);
-                        cmd.Parameters.Add("@PhoneNumber", SqlDbType.VarChar).Value = GarletorDB.setStringPar(PhoneNumber, true);
-                        cmd.Parameters.Add("@MobileNumber", SqlDbType.VarChar).Value = GarletorDB.setStringPar(MobileNumber, true);
-                        cmd.Parameters.Add("@IDPassport", SqlDbType.VarChar).Value = GarletorDB.setStringPar(IDPassport, true);
-                        cmd.Parameters.Add("@Nationality", SqlDbType.VarChar).Value = GarletorDB.setStringPar(Nationality, true);
-                        cmd.Parameters.Add("@ModeOfTravel", SqlDbType.VarChar).Value = GarletorDB.setStringPar(ModeOfTravel, true);
-                        cmd.Parameters.Add("@BusinessSource", SqlDbType.VarChar).Value = GarletorDB.setStringPar(BusinessSource, true);
-                        cmd.Parameters.Add("@SpecialRequirements", SqlDbType.VarChar).Value = GarletorDB.setStringPar(SpecialRequirements,true);
+                        cmd.Parameters.Add("@Title", SqlDbType.VarChar).Value = SdlDB.setStringPar(Title,true);
+                        cmd.Parameters.Add("@LastName", SqlDbType.VarChar).Value = SdlDB.setStringPar(LastName,false);
+                        cmd.Parameters.Add("@FirstName", SqlDbType.VarChar).Value = SdlDB.setStringPar(FirstName,true);
+                        cmd.Parameters.Add("@ETA", SqlDbType.VarChar).Value = SdlDB.setStringPar(ETA,true);
+                        cmd.Parameters.Add("@Email", SqlDbType.VarChar).Value = SdlDB.setStringPar(Email,true);
+                        cmd.Parameters.Add("@PhoneNumber", SqlDbType.VarChar).Value = SdlDB.setStringPar(PhoneNumber, true);
+                        cmd.Parameters.Add("@MobileNumber", SqlDbType.VarChar).Value = SdlDB.setStringPar(MobileNumber, true);
+                        cmd.Parameters.Add("@IDPassport", SqlDbType.VarChar).Value = SdlDB.setStringPar(IDPassport, true);
+                        cmd.Parameters.Add("@Nationality", SqlDbType.VarChar).Value = SdlDB.setStringPar(Nationality, true);
+                        cmd.Parameters.Add("@ModeOfTravel", SqlDbType.VarChar).Value = SdlDB.setStringPar(ModeOfTravel, true);
+                        cmd.Parameters.Add("@BusinessSource", SqlDbType.VarChar).Value = SdlDB.setStringPar(BusinessSource, true);
+                        cmd.Parameters.Add("@SpecialRequirements", SqlDbType.VarChar).Value = SdlDB.setStringPar(SpecialRequirements,true);
                         // AddressDetails must be set before saving; a null value throws here.
-                        cmd.Parameters.Add("@AddressCountry", SqlDbType.VarChar).Value = GarletorDB.setStringPar(AddressDetails.Country, true);
-                        cmd.Parameters.Add("@AddressProvince", SqlDbType.VarChar).Value = GarletorDB.setStringPar(AddressDetails.Province, true);
-                        cmd.Parameters.Add("@AddressCity", SqlDbType.VarChar).Value = GarletorDB.setStringPar(AddressDetails.City, true);
-                        cmd.Parameters.Add("@Address", SqlDbType.VarChar).Value = GarletorDB.setStringPar(AddressDetails.Address, true);
-                        cmd.Parameters.Add("@AddressPostalCode", SqlDbType.VarChar).Value = GarletorDB.setStringPar(AddressDetails.PostalCode, true);
+                        cmd.Parameters.Add("@AddressCountry", SqlDbType.VarChar).Value = SdlDB.setStringPar(AddressDetails.Country, true);
+                        cmd.Parameters.Add("@AddressProvince", SqlDbType.VarChar).Value = SdlDB.setStringPar(AddressDetails.Province, true);
+                        cmd.Parameters.Add("@AddressCity", SqlDbType.VarChar).Value = SdlDB.setStringPar(AddressDetails.City, true);
+                        cmd.Parameters.Add("@Address", SqlDbType.VarChar).Value = SdlDB.setStringPar(AddressDetails.Address, true);
+                        cmd.Parameters.Add("@AddressPostalCode", SqlDbType.VarChar).Value = SdlDB.setStringPar(AddressDetails.PostalCode, true);
 
 
                         if (GuestID <= 0)
@@ -312,7 +312,7 @@ namespace LANREVO.BookingEngine
             {
                 string strSql = "SELECT RoomID,BookingID,Title,LastName,FirstName,ETA,Email,PhoneNumber,MobileNumber,IDPassport,Nationality,ModeOfTravel,BusinessSource,SpecialRequirements,AddressCountry,AddressProvince,AddressCity,Address,AddressPostalCode FROM BookingTempGuests WHERE GuestID=" + pGuestID;
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
                     using (SqlCommand cmd = new SqlCommand(strSql, con))
@@ -323,27 +323,27 @@ namespace LANREVO.BookingEngine
                             {
 
                                 GuestID = pGuestID;
-                                RoomID = GarletorDB.SQLGetId(r, 0);
-                                BookingID = GarletorDB.SQLGetId(r, 1);
-                                Title = GarletorDB.SQLGetString(r, 2);
-                                LastName = GarletorDB.SQLGetString(r, 3);
-                                FirstName = GarletorDB.SQLGetString(r, 4);
-                                ETA = GarletorDB.SQLGetString(r, 5);
-                                Email = GarletorDB.SQLGetString(r, 6);
-                                PhoneNumber = GarletorDB.SQLGetString(r, 7);
-                                MobileNumber = GarletorDB.SQLGetString(r, 8);
-                                IDPassport = GarletorDB.SQLGetString(r, 9);
-                                Nationality = GarletorDB.SQLGetString(r, 10);
-                                ModeOfTravel = GarletorDB.SQLGetString(r, 11);
-                                BusinessSource = GarletorDB.SQLGetString(r, 12);
-                                SpecialRequirements = GarletorDB.SQLGetString(r, 13);
+                                RoomID = SdlDB.SQLGetId(r, 0);
+                                BookingID = SdlDB.SQLGetId(r, 1);
+                                Title = SdlDB.SQLGetString(r, 2);
+                                LastName = SdlDB.SQLGetString(r, 3);
+                                FirstName = SdlDB.SQLGetString(r, 4);
+                                ETA = SdlDB.SQLGetString(r, 5);
+                                Email = SdlDB.SQLGetString(r, 6);
+                                PhoneNumber = SdlDB.SQLGetString(r, 7);
+                                MobileNumber = SdlDB.SQLGetString(r, 8);
+                                IDPassport = SdlDB.SQLGetString(r, 9);
+                                Nationality = SdlDB.SQLGetString(r, 10);
+                                ModeOfTravel = SdlDB.SQLGetString(r, 11);
+                                BusinessSource = SdlDB.SQLGetString(r, 12);
+                                SpecialRequirements = SdlDB.SQLGetString(r, 13);
                                 AddressDetails = new GuestAddressDetails()
                                                      {
-                                                         Country = GarletorDB.SQLGetString(r, 14),
-                                                         Province = GarletorDB.SQLGetString(r, 15),
-                                                         City = GarletorDB.SQLGetString(r, 16),
-                                                         Address = GarletorDB.SQLGetString(r, 17),
-                                                         PostalCode = GarletorDB.SQLGetString(r, 18),
+                                                         Country = SdlDB.SQLGetString(r, 14),
+                                                         Province = SdlDB.SQLGetString(r, 15),
+                                                         City = SdlDB.SQLGetString(r, 16),
+                                                         Address = SdlDB.SQLGetString(r, 17),
+                                                         PostalCode = SdlDB.SQLGetString(r, 18),
                                                      };
                             }
                         }
@@ -369,7 +369,7 @@ namespace LANREVO.BookingEngine
             {
                 string strSql = "SELECT GuestID FROM BookingTempGuests WHERE RoomID=" + pRoomID;
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
                     using (SqlCommand cmd = new SqlCommand(strSql, con))
@@ -378,7 +378,7 @@ namespace LANREVO.BookingEngine
                         {
                             while (r.Read())
                             {
-                                TempGuest newBooking = new TempGuest(GarletorDB.SQLGetId(r, 0));
+                                TempGuest newBooking = new TempGuest(SdlDB.SQLGetId(r, 0));
                                 mTempBookings.Add(newBooking);
                             }
                         }
@@ -409,9 +409,9 @@ namespace LANREVO.BookingEngine
         /// <summary>
         /// Maps a temporary guest onto a new, unsaved contact for the given venue.
         /// </summary>
-        public GarletorContact ToReservationContact(int pVenueID)
+        public SdlContact ToReservationContact(int pVenueID)
         {
-            GarletorContact newContact = new GarletorContact();
+            SdlContact newContact = new SdlContact();
             try
             {
 
@@ -536,32 +536,32 @@ namespace LANREVO.BookingEngine
                 }
 
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
 
                     using (SqlCommand cmd = new SqlCommand(strSql, con))
                     {
-                        cmd.Parameters.Add("@RoomID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(RoomID);
+                        cmd.Parameters.Add("@RoomID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(RoomID);
 
-                        cmd.Parameters.Add("@BookingID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(BookingID);
-                        cmd.Parameters.Add("@ProductID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(ProductID);
-                        cmd.Parameters.Add("@ProductTypeID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(ProductTypeID);
-                        cmd.Parameters.Add("@VenueID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(VenueID);
+                        cmd.Parameters.Add("@BookingID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(BookingID);
+                        cmd.Parameters.Add("@ProductID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(ProductID);
+                        cmd.Parameters.Add("@ProductTypeID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(ProductTypeID);
+                        cmd.Parameters.Add("@VenueID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(VenueID);
 
-                        cmd.Parameters.Add("@DateArrive", SqlDbType.DateTime).Value = GarletorDB.SQLGetDateTime(DateArrive);
-                        cmd.Parameters.Add("@DateDepart", SqlDbType.DateTime).Value = GarletorDB.SQLGetDateTime(DateDepart);
-                        cmd.Parameters.Add("@Adults", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(Adults);
-                        cmd.Parameters.Add("@Child1", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(Child1);
-                        cmd.Parameters.Add("@Child2", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(Child2);
-                        cmd.Parameters.Add("@Child3", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(Child3);
+                        cmd.Parameters.Add("@DateArrive", SqlDbType.DateTime).Value = SdlDB.SQLGetDateTime(DateArrive);
+                        cmd.Parameters.Add("@DateDepart", SqlDbType.DateTime).Value = SdlDB.SQLGetDateTime(DateDepart);
+                        cmd.Parameters.Add("@Adults", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(Adults);
+                        cmd.Parameters.Add("@Child1", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(Child1);
+                        cmd.Parameters.Add("@Child2", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(Child2);
+                        cmd.Parameters.Add("@Child3", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(Child3);
 
                         cmd.Parameters.Add("@Amount", SqlDbType.Decimal).Value = Amount;
                         cmd.Parameters.Add("@DepositAmount", SqlDbType.Decimal).Value = DepositAmount;
                         cmd.Parameters.Add("@DiscountAmount", SqlDbType.Decimal).Value = DiscountAmount;
                         cmd.Parameters.Add("@AdultsAmount", SqlDbType.Decimal).Value = AdultsAmount;
                         cmd.Parameters.Add("@ChildrensAmount", SqlDbType.Decimal).Value = ChildrensAmount;
-                        cmd.Parameters.Add("@RateNameID", SqlDbType.Int).Value = GarletorDB.SQLSetIdParm(RateNameID);
+                        cmd.Parameters.Add("@RateNameID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(RateNameID);
                         cmd.Parameters.Add("@Remarks", SqlDbType.NVarChar).Value = Remarks;
 
                         // After an insert, RoomID takes the new ID from the OUTPUT clause, which
@@ -673,7 +673,7 @@ namespace LANREVO.BookingEngine
             {
                 string strSql = "SELECT BookingID,ProductID,VenueID,DateArrive,DateDepart,Adults,Child1,Child2,Child3,Amount,DepositAmount,DiscountAmount,AdultsAmount,ChildrensAmount,RateNameID,Remarks FROM BookingTempRooms WHERE RoomID=" + pRoomID;
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
                     using (SqlCommand cmd = new SqlCommand(strSql, con))
@@ -684,9 +684,9 @@ namespace LANREVO.BookingEngine
                             {
                                 RoomID = pRoomID;
 
-                                BookingID = GarletorDB.SQLGetId(r, 0);
-                                ProductID = GarletorDB.SQLGetId(r, 1);
-                                VenueID = GarletorDB.SQLGetId(r, 2);
+                                BookingID = SdlDB.SQLGetId(r, 0);
+                                ProductID = SdlDB.SQLGetId(r, 1);
+                                VenueID = SdlDB.SQLGetId(r, 2);
                                 // NULL dates load as DateTime.MinValue and NULL counts as -1,
                                 // which keeps "not set" distinct from a count of 0.
                                 DateArrive = r.IsDBNull(3) ? DateTime.MinValue : r.GetDateTime(3);
@@ -695,13 +695,13 @@ namespace LANREVO.BookingEngine
                                 Child1 = r.IsDBNull(6) ? -1 : r.GetInt32(6);
                                 Child2 = r.IsDBNull(7) ? -1 : r.GetInt32(7);
                                 Child3 = r.IsDBNull(8) ? -1 : r.GetInt32(8);
-                               Amount = GarletorDB.SQLGetDecimal(r, 9);
-                               DepositAmount = GarletorDB.SQLGetDecimal(r, 10);
-                               DiscountAmount = GarletorDB.SQLGetDecimal(r, 11);
-                               AdultsAmount = GarletorDB.SQLGetDecimal(r, 12);
-                               ChildrensAmount = GarletorDB.SQLGetDecimal(r, 13);
-                               RateNameID = GarletorDB.SQLGetId(r, 14);
-                               Remarks = GarletorDB.SQLGetString(r, 15);
+                               Amount = SdlDB.SQLGetDecimal(r, 9);
+                               DepositAmount = SdlDB.SQLGetDecimal(r, 10);
+                               DiscountAmount = SdlDB.SQLGetDecimal(r, 11);
+                               AdultsAmount = SdlDB.SQLGetDecimal(r, 12);
+                               ChildrensAmount = SdlDB.SQLGetDecimal(r, 13);
+                               RateNameID = SdlDB.SQLGetId(r, 14);
+                               Remarks = SdlDB.SQLGetString(r, 15);
                             }
                         }
 
@@ -734,7 +734,7 @@ namespace LANREVO.BookingEngine
             {
                 string strSql = @" SELECT RoomID FROM BookingTempRooms WHERE BookingID=" + pBookingID;
 
-                using (SqlConnection con = GarletorDB.newConnection())
+                using (SqlConnection con = SdlDB.newConnection())
                 {
                     con.Open();
                     using (SqlCommand cmd = new SqlCommand(strSql, con))
@@ -745,7 +745,7 @@ namespace LANREVO.BookingEngine
                             {
                                 // Each room issues its own query and loads its guests and extras,
                                 // so one booking costs several round trips per room.
-                                TempRoom newBooking = new TempRoom(GarletorDB.SQLGetId(r, 0));
+                                TempRoom newBooking = new TempRoom(SdlDB.SQLGetId(r, 0));
                                 tempRooms.Add(newBooking);
                             }
                         }
@@ -765,14 +765,14 @@ namespace LANREVO.BookingEngine
         /// agent, account or channel, the guests become contacts, and the first free room of the
         /// right type is assigned.
         /// </summary>
-        public GarletorReservation ToReservation(int pAccountID, int pAgentID, int pChannelID, int pFromVenueID, string pRefrerenceNo)
+        public SdlReservation ToReservation(int pAccountID, int pAgentID, int pChannelID, int pFromVenueID, string pRefrerenceNo)
         {
 
-            GarletorReservation newRes = new GarletorReservation();
+            SdlReservation newRes = new SdlReservation();
 
             try
             {
-                int mainProductTypeID = GarletorRoom.GetProductTypeID(ProductID, VenueID);
+                int mainProductTypeID = SdlRoom.GetProductTypeID(ProductID, VenueID);
 
                 // Returns null when the product has no type at this venue, so callers must check
                 // for null before using the result.
@@ -848,7 +848,7 @@ namespace LANREVO.BookingEngine
                 // and account branches set PayByName and only the agent branch sets a commission.
                 if (pAgentID > 0)
                 {
-                    GarletorAgent oAgent = new GarletorAgent(pAgentID);
+                    SdlAgent oAgent = new SdlAgent(pAgentID);
 
                     newRes.PayByName = oAgent.AccountName;
                     newRes.BookedByName = oAgent.AccountName;
@@ -859,7 +859,7 @@ namespace LANREVO.BookingEngine
                 }
                 else if (pAccountID > 0)
                 {
-                    GarletorAccount.AccContactDetails oAccountDetails = GarletorAccount.GetAccountContactDetails(pAccountID);
+                    SdlAccount.AccContactDetails oAccountDetails = SdlAccount.GetAccountContactDetails(pAccountID);
 
                     newRes.PayByName = oAccountDetails.CompanyName;
                     newRes.BookedByName = oAccountDetails.CompanyName;
@@ -871,7 +871,7 @@ namespace LANREVO.BookingEngine
                 else
                 {
 
-                    GarletorChannels.ChannelBookedByDetails cBy = GarletorChannels.GetChannelBookedByDetails(pChannelID);
+                    SdlChannels.ChannelBookedByDetails cBy = SdlChannels.GetChannelBookedByDetails(pChannelID);
 
                     newRes.BookedByName = cBy.ChannelName;
                     newRes.BookedByContactPerson = cBy.ContactPerson;
@@ -882,8 +882,8 @@ namespace LANREVO.BookingEngine
 
                 // Contacts are cleared first so only this room's guests end up on the reservation.
                 newRes.clearContacts();
-                List<GarletorContact> newContacts = getReservationContacts();
-                foreach (GarletorContact newCont in newContacts)
+                List<SdlContact> newContacts = getReservationContacts();
+                foreach (SdlContact newCont in newContacts)
                 {
                    newRes.addContact(newCont);
                    if (!string.IsNullOrEmpty(newCont.SpecialRequirements))
@@ -901,7 +901,7 @@ namespace LANREVO.BookingEngine
 
                 // Falls back to the booked ProductID when no room of the type is free for the
                 // dates and channel, and marks the reservation as temp storage.
-                int newProductID = GarletorRoom.getFirstAvailRoom(mainProductTypeID, this.DateArrive, this.DateDepart, VenueID, pChannelID, string.Empty);
+                int newProductID = SdlRoom.getFirstAvailRoom(mainProductTypeID, this.DateArrive, this.DateDepart, VenueID, pChannelID, string.Empty);
                 if (newProductID <= 0)
                 {
                     newProductID = ProductID;
@@ -926,9 +926,9 @@ namespace LANREVO.BookingEngine
         /// <summary>
         /// Builds, saves and returns one contact per guest of this room, in list order.
         /// </summary>
-        List<GarletorContact> getReservationContacts()
+        List<SdlContact> getReservationContacts()
         {
-            List<GarletorContact> newContacts = new List<GarletorContact>();
+            List<SdlContact> newContacts = new List<SdlContact>();
 
             foreach (TempGuest tg in this.Guests)
             {
@@ -937,7 +937,7 @@ namespace LANREVO.BookingEngine
                 if (tg.RoomID == this.RoomID)
                 {
 
-                    GarletorContact newContact = tg.ToReservationContact(VenueID);
+                    SdlContact newContact = tg.ToReservationContact(VenueID);
                     // Each contact is saved as soon as it is built, so contacts exist in the
                     // database even if the reservation is never stored.
                     newContact.save();

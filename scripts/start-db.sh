@@ -1,0 +1,44 @@
+#!/usr/bin/env bash
+# Starts the PostgreSQL cluster that stands in for SQL Server (127.0.0.1:5433, database/role lordalia) and creates
+# the database from 018_BelraBex/Database/Schema.sql through the SQL Server stand-in. Safe to run twice: when the
+# cluster is up and the schema file is unchanged, it only checks and returns.
+set -euo pipefail
+root=$(cd "$(dirname "$0")/.." && pwd)
+PGBIN=${PGBIN:-$(ls -d /usr/lib/postgresql/15/bin 2>/dev/null || ls -d /usr/lib/postgresql/*/bin | tail -1)}
+PGDATA=${LORDALIA_PGDATA:-/var/tmp/lordalia-pg}
+PORT=5433
+SCHEMA="$root/018_BelraBex/Database/Schema.sql"
+CONN="Host=127.0.0.1;Port=$PORT;Database=lordalia;Username=lordalia;Password=lordalia"
+EXE="$root/stubs/SqlServerStandIn/bin/Debug/SqlServerStandIn.exe"
+
+as_pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
+psql_pg() { as_pg "$PGBIN/psql" -h 127.0.0.1 -p $PORT -U postgres -d postgres -v ON_ERROR_STOP=1 -qtA "$@"; }
+
+if [ ! -s "$PGDATA/PG_VERSION" ]; then
+  mkdir -p "$PGDATA"
+  [ "$(id -u)" = 0 ] && chown postgres: "$PGDATA"
+  chmod 700 "$PGDATA"
+  as_pg "$PGBIN/initdb" -D "$PGDATA" -U postgres -A trust -E UTF8 --locale=C.UTF-8 >/dev/null
+fi
+if ! as_pg "$PGBIN/pg_ctl" -D "$PGDATA" status >/dev/null 2>&1; then
+  as_pg "$PGBIN/pg_ctl" -D "$PGDATA" -w -l "$PGDATA/server.log" \
+    -o "-c listen_addresses=127.0.0.1 -p $PORT -k /tmp -c fsync=off -c max_connections=200" start >/dev/null
+fi
+
+# role and database
+psql_pg -c "DO \$\$BEGIN IF NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname='lordalia') THEN CREATE ROLE lordalia LOGIN PASSWORD 'lordalia'; END IF; END\$\$;"
+sum=$(sha1sum "$SCHEMA" | cut -d' ' -f1)
+have=$(cat "$PGDATA/lordalia-schema.sha1" 2>/dev/null || true)
+exists=$(psql_pg -c "SELECT 1 FROM pg_database WHERE datname='lordalia'")
+if [ "$exists" = 1 ] && [ "$sum" = "$have" ]; then
+  exit 0
+fi
+# the schema changed (or first start): build the database afresh
+psql_pg -c "DROP DATABASE IF EXISTS lordalia WITH (FORCE)"
+psql_pg -c "CREATE DATABASE lordalia OWNER lordalia ENCODING 'UTF8' TEMPLATE template0"
+rm -f "$PGDATA/lordalia-schema.sha1"
+if [ ! -f "$EXE" ]; then
+  dotnet build "$root/stubs/SqlServerStandIn/SqlServerStandIn.csproj" -nologo -v q -clp:ErrorsOnly >/dev/null
+fi
+mono "$EXE" --create-schema "$SCHEMA" "$CONN"
+echo "$sum" > "$PGDATA/lordalia-schema.sha1"

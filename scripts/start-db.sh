@@ -2,17 +2,18 @@
 # Starts the PostgreSQL cluster that stands in for SQL Server (127.0.0.1:5433, database/role lordalia) and creates
 # the database from 018_BelraBex/Database/Schema.sql through the SQL Server stand-in. Safe to run twice: when the
 # cluster is up and the schema file is unchanged, it only checks and returns.
+# LORDALIA_PGDATA (default /var/tmp/lordalia-pg) and LORDALIA_PGPORT (default 5433) move the cluster.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 PGBIN=${PGBIN:-$(ls -d /usr/lib/postgresql/15/bin 2>/dev/null || ls -d /usr/lib/postgresql/*/bin | tail -1)}
 PGDATA=${LORDALIA_PGDATA:-/var/tmp/lordalia-pg}
-PORT=5433
+PORT=${LORDALIA_PGPORT:-5433}
 SCHEMA="$root/018_BelraBex/Database/Schema.sql"
 CONN="Host=127.0.0.1;Port=$PORT;Database=lordalia;Username=lordalia;Password=lordalia"
 EXE="$root/stubs/SqlServerStandIn/bin/Debug/SqlServerStandIn.exe"
 
 as_pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
-psql_pg() { as_pg "$PGBIN/psql" -h 127.0.0.1 -p $PORT -U postgres -d postgres -v ON_ERROR_STOP=1 -qtA "$@"; }
+psql_pg() { PGOPTIONS="-c client_min_messages=warning" as_pg "$PGBIN/psql" -h 127.0.0.1 -p $PORT -U postgres -d postgres -v ON_ERROR_STOP=1 -qtA "$@"; }
 
 if [ ! -s "$PGDATA/PG_VERSION" ]; then
   mkdir -p "$PGDATA"
@@ -37,7 +38,7 @@ fi
 psql_pg -c "DROP DATABASE IF EXISTS lordalia WITH (FORCE)"
 psql_pg -c "CREATE DATABASE lordalia OWNER lordalia ENCODING 'UTF8' TEMPLATE template0"
 rm -f "$PGDATA/lordalia-schema.sha1"
-if [ ! -f "$EXE" ]; then
+if [ ! -f "$EXE" ] || [ -n "$(find "$root/stubs/SqlServerStandIn/src" -newer "$EXE" -name '*.cs' | head -1)" ]; then
   dotnet build "$root/stubs/SqlServerStandIn/SqlServerStandIn.csproj" -nologo -v q -clp:ErrorsOnly >/dev/null
 fi
 mono "$EXE" --create-schema "$SCHEMA" "$CONN"

@@ -1,54 +1,81 @@
 // Stands in for the CurrencyCodes library (unknown third-party code, not to be had): ISO 4217 currencies
-// looked up by their numeric code, giving the alphabetic code and the symbol.
+// looked up by their numeric code, giving the name, the alphabetic code and the symbol.
 using System.Collections.Generic;
 
 namespace CurrencyCodes
 {
-    public class Currency
+    /// <summary>
+    /// One ISO 4217 currency. CurrencyCodeID is its number (IDs are positive for every known code).
+    /// </summary>
+    public class CurrencyCode
     {
-        public int Number { get; private set; }
-        public string Code { get; private set; }
-        public string Symbol { get; private set; }
+        public int CurrencyCodeID { get; set; }
+        public string Name { get; set; }
+        public string Code { get; set; }
+        public int Number { get; set; }
+        public string Symbol { get; set; }
 
-        public Currency(int pNumber, string pCode, string pSymbol)
+        public CurrencyCode()
         {
-            Number = pNumber;
-            Code = pCode;
-            Symbol = pSymbol;
+            CurrencyCodeID = -1;
+            Name = "";
+            Code = "";
+            Symbol = "";
         }
     }
 
     public class CurrencyCodes
     {
-        private static readonly Dictionary<int, Currency> mCurrencies = new Dictionary<int, Currency>();
+        private static readonly List<CurrencyCode> mCurrencies = new List<CurrencyCode>();
 
         static CurrencyCodes()
         {
-            Add(36, "AUD", "$"); Add(72, "BWP", "P"); Add(124, "CAD", "$"); Add(156, "CNY", "\u00a5");
-            Add(208, "DKK", "kr"); Add(356, "INR", "\u20b9"); Add(392, "JPY", "\u00a5"); Add(404, "KES", "KSh");
-            Add(426, "LSL", "L"); Add(454, "MWK", "MK"); Add(480, "MUR", "\u20a8"); Add(504, "MAD", "DH");
-            Add(516, "NAD", "N$"); Add(554, "NZD", "$"); Add(566, "NGN", "\u20a6"); Add(578, "NOK", "kr");
-            Add(646, "RWF", "FRw"); Add(690, "SCR", "\u20a8"); Add(710, "ZAR", "R"); Add(748, "SZL", "E");
-            Add(752, "SEK", "kr"); Add(756, "CHF", "CHF"); Add(784, "AED", "AED"); Add(800, "UGX", "USh");
-            Add(826, "GBP", "\u00a3"); Add(834, "TZS", "TSh"); Add(840, "USD", "$"); Add(894, "ZMK", "ZK");
-            Add(967, "ZMW", "ZK"); Add(932, "ZWL", "$"); Add(943, "MZN", "MT"); Add(973, "AOA", "Kz");
-            Add(978, "EUR", "\u20ac");
+            Add(36, "AUD", "$", "Australian Dollar"); Add(72, "BWP", "P", "Botswana Pula"); Add(124, "CAD", "$", "Canadian Dollar");
+            Add(156, "CNY", "\u00a5", "Chinese Yuan"); Add(208, "DKK", "kr", "Danish Krone"); Add(356, "INR", "\u20b9", "Indian Rupee");
+            Add(392, "JPY", "\u00a5", "Japanese Yen"); Add(404, "KES", "KSh", "Kenyan Shilling"); Add(426, "LSL", "L", "Lesotho Loti");
+            Add(454, "MWK", "MK", "Malawian Kwacha"); Add(480, "MUR", "\u20a8", "Mauritian Rupee"); Add(504, "MAD", "DH", "Moroccan Dirham");
+            Add(516, "NAD", "N$", "Namibian Dollar"); Add(554, "NZD", "$", "New Zealand Dollar"); Add(566, "NGN", "\u20a6", "Nigerian Naira");
+            Add(578, "NOK", "kr", "Norwegian Krone"); Add(646, "RWF", "FRw", "Rwandan Franc"); Add(690, "SCR", "\u20a8", "Seychellois Rupee");
+            Add(710, "ZAR", "R", "South African Rand"); Add(748, "SZL", "E", "Swazi Lilangeni"); Add(752, "SEK", "kr", "Swedish Krona");
+            Add(756, "CHF", "CHF", "Swiss Franc"); Add(784, "AED", "AED", "UAE Dirham"); Add(800, "UGX", "USh", "Ugandan Shilling");
+            Add(826, "GBP", "\u00a3", "Pound Sterling"); Add(834, "TZS", "TSh", "Tanzanian Shilling"); Add(840, "USD", "$", "US Dollar");
+            Add(894, "ZMK", "ZK", "Zambian Kwacha (old)"); Add(967, "ZMW", "ZK", "Zambian Kwacha"); Add(932, "ZWL", "$", "Zimbabwe Dollar");
+            Add(943, "MZN", "MT", "Mozambican Metical"); Add(973, "AOA", "Kz", "Angolan Kwanza"); Add(978, "EUR", "\u20ac", "Euro");
         }
 
-        private static void Add(int pNumber, string pCode, string pSymbol)
+        private static void Add(int pNumber, string pCode, string pSymbol, string pName)
         {
-            mCurrencies[pNumber] = new Currency(pNumber, pCode, pSymbol);
+            mCurrencies.Add(new CurrencyCode { CurrencyCodeID = pNumber, Number = pNumber, Code = pCode, Symbol = pSymbol, Name = pName });
         }
 
         /// <summary>
-        /// The currency with this ISO 4217 number; throws KeyNotFoundException for an unknown number.
+        /// Every known currency.
         /// </summary>
-        public Currency Get(int pNumber)
+        public List<CurrencyCode> CurrCodes
         {
-            Currency currency;
-            if (!mCurrencies.TryGetValue(pNumber, out currency))
-                throw new KeyNotFoundException("Unknown ISO 4217 currency number " + pNumber);
-            return currency;
+            get { return new List<CurrencyCode>(mCurrencies); }
+        }
+
+        /// <summary>
+        /// The currency with this ISO 4217 number, or null for an unknown number.
+        /// </summary>
+        public CurrencyCode Get(int pNumber)
+        {
+            return mCurrencies.Find(C => C.Number == pNumber);
+        }
+
+        public CurrencyCode GetCurrencyCode(int pNumber)
+        {
+            return Get(pNumber);
+        }
+
+        /// <summary>
+        /// The alphabetic code for this ISO 4217 number, or "" when the number is unknown.
+        /// </summary>
+        public string GetCode(int pNumber)
+        {
+            CurrencyCode lCurrency = Get(pNumber);
+            return lCurrency == null ? "" : lCurrency.Code;
         }
 
         /// <summary>
@@ -56,8 +83,8 @@ namespace CurrencyCodes
         /// </summary>
         public string GetSymbol(int pNumber)
         {
-            Currency currency;
-            return mCurrencies.TryGetValue(pNumber, out currency) ? currency.Symbol : "";
+            CurrencyCode lCurrency = Get(pNumber);
+            return lCurrency == null ? "" : lCurrency.Symbol;
         }
     }
 }

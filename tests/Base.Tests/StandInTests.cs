@@ -25,12 +25,12 @@ namespace Base.Tests
                 using (IDatabase lDB = DatabaseHandler.GetDatabaseHandler())
                 {
                     DbTransaction lTran = lDB.BeginTransaction();
-                    lDB.CreateCommand("INSERT INTO SdVenues (VenueID, Name, IsActive, DateCreated) VALUES (@VenueID, @Name, " + DatabaseHandler.SQLBoolean(false) + ", NULL)", lTran);
+                    lDB.CreateCommand("INSERT INTO SdVenues (VenueID, Name, IsRental, LastBackupDate) VALUES (@VenueID, @Name, " + DatabaseHandler.SQLBoolean(false) + ", NULL)", lTran);
                     lDB.AddParameter("@VenueID", DbType.Int32, 987654, ParameterDirection.Input);
                     lDB.AddParameter("@Name", DbType.String, Utils.SQLStringPar("  ", true), ParameterDirection.Input);
                     Assert.Equal(1, lDB.ExecuteNonQuery());
 
-                    lDB.CreateCommand("SELECT VenueID, Name, IsActive, DateCreated FROM SdVenues WHERE VenueID=@VenueID");
+                    lDB.CreateCommand("SELECT VenueID, Name, IsRental, LastBackupDate FROM SdVenues WHERE VenueID=@VenueID");
                     lDB.AddParameter("@VenueID", DbType.Int32, 987654);
                     using (DbDataReader lReader = lDB.ExecuteReader())
                     {

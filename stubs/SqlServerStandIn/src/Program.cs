@@ -32,6 +32,15 @@ DO $$ BEGIN
     CREATE OPERATOR - (LEFTARG = timestamp, RIGHTARG = integer, FUNCTION = standin_sub_days);
   END IF;
 END $$;
+-- ISNULL(<subquery>, <number>): the number converted to the subquery's type, as SQL Server does
+CREATE OR REPLACE FUNCTION standin_isnull(timestamp, integer) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, TIMESTAMP ''1900-01-01'' + $2 * INTERVAL ''1 day'')';
+CREATE OR REPLACE FUNCTION standin_isnull(date, integer) RETURNS date LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, DATE ''1900-01-01'' + $2)';
+CREATE OR REPLACE FUNCTION standin_isnull(integer, integer) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
+CREATE OR REPLACE FUNCTION standin_isnull(smallint, integer) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
+CREATE OR REPLACE FUNCTION standin_isnull(bigint, bigint) RETURNS bigint LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
+CREATE OR REPLACE FUNCTION standin_isnull(numeric, numeric) RETURNS numeric LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
+CREATE OR REPLACE FUNCTION standin_isnull(double precision, double precision) RETURNS double precision LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
+CREATE OR REPLACE FUNCTION standin_isnull(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
 CREATE OR REPLACE FUNCTION standin_decrypt(data bytea, pass text) RETURNS text LANGUAGE plpgsql IMMUTABLE AS $$
 BEGIN
   RETURN pgp_sym_decrypt(data, pass);
@@ -172,7 +181,7 @@ END $$;
                 if (table && sql.StartsWith("(") && sql.EndsWith(")")) sql = sql.Substring(1, sql.Length - 2);
                 return sql;
             };
-            string argList = string.Join(", ", pars.Select(p => p[0].ToLowerInvariant() + " " + p[1]));
+            string argList = string.Join(", ", pars.Select(p => p[1]));
             string returnsPg;
             if (table)
             {

@@ -168,6 +168,13 @@ namespace SqlServerStandIn
                         return;
                     }
                 case StmtKind.SelectAssign: SelectAssign(s.Tokens, ctx); return;
+                case StmtKind.ExecDynamic:
+                    {
+                        // EXEC (<string expression>) / EXEC sp_executesql @sql: the text is run as a batch of its own
+                        object text = Scalar(s.Tokens, "text", ctx);
+                        if (text is string) Run(TSqlBatch.Parse((string)text), ctx);
+                        return;
+                    }
                 default: Exec(s.Tokens, ctx); return;
             }
         }
@@ -243,12 +250,24 @@ namespace SqlServerStandIn
             }
             var targets = new List<string>();
             var q = new List<Tok> { new Tok(TokKind.Word, "SELECT"), new Tok(TokKind.Space, " ") };
-            foreach (var item in SplitTop(toks.GetRange(sel + 1, from - sel - 1)))
+            int listStart = sel + 1;
+            while (listStart < from && toks[listStart].Kind == TokKind.Space) listStart++;
+            if (listStart < from && toks[listStart].Is("TOP"))
+            {
+                int j = listStart + 1;
+                while (toks[j].Kind == TokKind.Space) j++;
+                if (toks[j].Kind == TokKind.LParen) while (toks[j].Kind != TokKind.RParen) j++;
+                q.AddRange(toks.GetRange(listStart, j + 1 - listStart));
+                q.Add(new Tok(TokKind.Space, " "));
+                listStart = j + 1;
+            }
+            int prefix = q.Count;
+            foreach (var item in SplitTop(toks.GetRange(listStart, from - listStart)))
             {
                 var sig = item.Where(x => x.Kind != TokKind.Space).ToList();
                 int eq = item.FindIndex(x => x.Kind == TokKind.Op && x.Text == "=");
                 targets.Add(sig[0].Text.TrimStart('@'));
-                if (q.Count > 2) q.Add(new Tok(TokKind.Comma, ","));
+                if (q.Count > prefix) q.Add(new Tok(TokKind.Comma, ","));
                 q.AddRange(item.Skip(eq + 1));
             }
             q.Add(new Tok(TokKind.Space, " "));
@@ -295,7 +314,7 @@ namespace SqlServerStandIn
                 NpgsqlParameter p;
                 if (v.Param != null && v.Type == null)
                 {
-                    p = v.Param.ToNpgsql(true);
+                    p = v.Param.ToNpgsql(System.Text.RegularExpressions.Regex.IsMatch(sql, "@" + n + @"\s+IS\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
                     p.Value = v.Value ?? DBNull.Value;
                     if (!(v.Value is DBNull) && v.Value != null && p.NpgsqlDbType == NpgsqlDbType.Smallint) p.Value = Convert.ToInt16(StandInParameter.ToBool(v.Value) ? 1 : 0);
                 }

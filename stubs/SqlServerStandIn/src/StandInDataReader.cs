@@ -35,7 +35,8 @@ namespace SqlServerStandIn
             {
                 string raw = inner.GetName(i);
                 string name;
-                if (names != null && names.TryGetValue(raw, out name) && string.Equals(name, raw, StringComparison.OrdinalIgnoreCase)) colNames[i] = name;
+                if (raw == "?column?" || raw.StartsWith("standin_")) colNames[i] = "";   // SQL Server gives an unnamed expression no name
+                else if (names != null && names.TryGetValue(raw, out name) && string.Equals(name, raw, StringComparison.OrdinalIgnoreCase)) colNames[i] = name;
                 else if (catalog != null && catalog.Names.TryGetValue(raw, out name)) colNames[i] = name;
                 else colNames[i] = raw;
                 Type t = inner.GetFieldType(i);

@@ -114,7 +114,7 @@ namespace SqlServerStandIn
         readonly StandInConnection connection;
         internal readonly NpgsqlTransaction Inner;
         internal StandInTransaction(StandInConnection c, NpgsqlTransaction inner) { connection = c; Inner = inner; }
-        protected override DbConnection DbConnection { get { return connection; } }
+        protected override DbConnection DbConnection { get { return Inner.Connection == null ? null : connection; } }   // null once committed or rolled back, as SqlTransaction
         public override IsolationLevel IsolationLevel { get { return Inner.IsolationLevel; } }
         public override void Commit() { Inner.Commit(); }
         public override void Rollback() { Inner.Rollback(); }

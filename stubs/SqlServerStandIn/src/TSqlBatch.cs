@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace SqlServerStandIn
 {
-    internal enum StmtKind { Sql, Declare, SetVar, SelectAssign, If, While, Block, Noop, Break, Continue, Return }
+    internal enum StmtKind { Sql, ExecDynamic, Declare, SetVar, SelectAssign, If, While, Block, Noop, Break, Continue, Return }
 
     internal sealed class Stmt
     {
@@ -45,7 +45,8 @@ namespace SqlServerStandIn
         /// <summary>True when the batch is plain statements only (no variables, no control flow).</summary>
         public static bool IsPlain(List<Stmt> list)
         {
-            return list.All(s => s.Kind == StmtKind.Sql || s.Kind == StmtKind.Noop);
+            // @@ROWCOUNT is kept by the statement-by-statement run
+            return list.All(s => s.Kind == StmtKind.Noop || (s.Kind == StmtKind.Sql && !s.Tokens.Any(x => x.Kind == TokKind.SysVar && x.Text.Equals("@@ROWCOUNT", StringComparison.OrdinalIgnoreCase))));
         }
 
         void Skip() { while (i < t.Count && (t[i].Kind == TokKind.Space || t[i].Kind == TokKind.Semi)) i++; }
@@ -112,6 +113,10 @@ namespace SqlServerStandIn
             int second = k + 1; while (second < toks.Count && toks[second].Kind == TokKind.Space) second++;
             if (first.Is("DECLARE")) return new Stmt { Kind = StmtKind.Declare, Tokens = toks.Skip(second).ToList() };
             if (first.Is("PRINT")) return Noop();
+            if ((first.Is("EXEC") || first.Is("EXECUTE")) && second < toks.Count && toks[second].Kind == TokKind.LParen)
+                return new Stmt { Kind = StmtKind.ExecDynamic, Tokens = toks.Skip(second).ToList() };
+            if ((first.Is("EXEC") || first.Is("EXECUTE")) && second < toks.Count && toks[second].Text.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+                return new Stmt { Kind = StmtKind.ExecDynamic, Tokens = toks.Skip(second + 1).TakeWhile(x => x.Kind != TokKind.Comma).ToList() };
             if (first.Is("SET"))
             {
                 if (second < toks.Count && toks[second].Kind == TokKind.Param)
@@ -121,9 +126,18 @@ namespace SqlServerStandIn
                 }
                 return Noop();   // SET NOCOUNT ON, SET DATEFORMAT ... : session options PostgreSQL doesn't need
             }
-            if (first.Is("SELECT") && second < toks.Count && toks[second].Kind == TokKind.Param)
+            if (first.Is("SELECT"))
             {
-                int op = second + 1; while (op < toks.Count && toks[op].Kind == TokKind.Space) op++;
+                // SELECT [TOP n | TOP (n)] @x = ...
+                int v = second;
+                if (v < toks.Count && toks[v].Is("TOP"))
+                {
+                    v++; while (v < toks.Count && toks[v].Kind == TokKind.Space) v++;
+                    if (v < toks.Count && toks[v].Kind == TokKind.LParen) { while (v < toks.Count && toks[v].Kind != TokKind.RParen) v++; }
+                    v++; while (v < toks.Count && toks[v].Kind == TokKind.Space) v++;
+                }
+                int op = v + 1; while (op < toks.Count && toks[op].Kind == TokKind.Space) op++;
+                if (v < toks.Count && toks[v].Kind == TokKind.Param)
                 if (op < toks.Count && toks[op].Kind == TokKind.Op && toks[op].Text == "=")
                     return new Stmt { Kind = StmtKind.SelectAssign, Tokens = toks };
             }

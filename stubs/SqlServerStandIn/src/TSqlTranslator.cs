@@ -139,6 +139,16 @@ namespace SqlServerStandIn
                     if (n2 < e && t[n2].Kind == TokKind.Temp) return "DROP TABLE IF EXISTS " + Expr(n2, e);
                 }
             }
+            if (f.Is("ALTER"))
+            {
+                // ALTER INDEX ALL ON t REBUILD  ->  REINDEX TABLE t
+                int n = Next(s, e), all = Next(n, e), on = Next(all, e);
+                if (n < e && t[n].Is("INDEX") && all < e && t[all].Is("ALL") && on < e && t[on].Is("ON"))
+                {
+                    int reb = FindWord(on, e, "REBUILD", "REORGANIZE");
+                    return "REINDEX TABLE " + Expr(Next(on, e), reb < 0 ? e : reb).Trim();
+                }
+            }
             if (f.Is("UPDATE")) return Update(s, e);
             if (f.Is("DELETE")) return Delete(s, e);
             if (f.Is("INSERT")) return Insert(s, e);
@@ -460,8 +470,9 @@ namespace SqlServerStandIn
                     case TokKind.String:
                         if (infoSchema)
                         {
-                            string lit = k.Text.ToLowerInvariant();
-                            sb.Append(lit == "'dbo'" ? "'public'" : lit);
+                            // names are folded to lower case; constants such as 'BASE TABLE' or 'FOREIGN KEY' stay
+                            string lit = k.Text.Any(char.IsLower) ? k.Text.ToLowerInvariant() : k.Text;
+                            sb.Append(lit.Equals("'dbo'", StringComparison.OrdinalIgnoreCase) ? "'public'" : lit);
                         }
                         else sb.Append(k.Text);
                         break;
@@ -538,14 +549,35 @@ namespace SqlServerStandIn
             return any;
         }
 
+        string pendingColumns;
+
         int Word(int i, int s, int e, StringBuilder sb, ref string limit)
         {
             var k = t[i];
+            if (pendingColumns != null && !k.Is("AS"))
+            {
+                sb.Append(k.Text + pendingColumns);
+                Names[k.Text.ToLowerInvariant()] = k.Text;
+                pendingColumns = null;
+                return i;
+            }
             string u = k.Upper;
             int n = Next(i, e);
             bool call = n < e && t[n].Kind == TokKind.LParen;
             if (IsDbDbo(i, e)) return SkipDbDbo(i, e);
             if (u == "DBO" && n < e && t[n].Kind == TokKind.Dot) return n;
+            if (u == "INFORMATION_SCHEMA" && n + 1 < e && t[n].Kind == TokKind.Dot && t[n + 1].IsName)
+            {
+                // SQL Server lists only the database's own tables there; PostgreSQL lists its catalogs too
+                string view = t[n + 1].Name.ToLowerInvariant();
+                string schemaColumn = view == "routines" ? "routine_schema" : view == "schemata" ? "schema_name" : "table_schema";
+                sb.Append("(SELECT * FROM information_schema." + view + " WHERE " + schemaColumn + " = current_schema())");
+                int a = Next(n + 1, e);
+                bool alias = a < e && t[a].IsName && !(t[a].Is("WHERE") || t[a].Is("INNER") || t[a].Is("LEFT") || t[a].Is("RIGHT") || t[a].Is("JOIN") || t[a].Is("ON") || t[a].Is("ORDER") || t[a].Is("GROUP") || t[a].Is("WITH") || t[a].Is("CROSS") || t[a].Is("UNION"));
+                if (a < e && t[a].Is("AS")) alias = true;
+                if (!alias) sb.Append(" AS " + view);
+                return n + 1;
+            }
             if (u == "WITH" && call && IsHint(n, Match(n, e))) return Match(n, e);
             if (u == "SELECT")
             {
@@ -613,6 +645,7 @@ namespace SqlServerStandIn
 
         static string AsTimestamp(string x)
         {
+            if (x.StartsWith("(TIMESTAMP '1900-01-01'")) return x;
             double d;
             if (double.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                 return "(TIMESTAMP '1900-01-01' + (" + x + ") * INTERVAL '1 day')";
@@ -621,7 +654,7 @@ namespace SqlServerStandIn
 
         static readonly Dictionary<int, string> Styles = new Dictionary<int, string>
         {
-            {1,"MM/DD/YY"},{101,"MM/DD/YYYY"},{2,"YY.MM.DD"},{102,"YYYY.MM.DD"},{3,"DD/MM/YY"},{103,"DD/MM/YYYY"},{4,"DD.MM.YY"},{104,"DD.MM.YYYY"},
+            {0,"Mon DD YYYY HH12:MIAM"},{100,"Mon DD YYYY HH12:MIAM"},{9,"Mon DD YYYY HH12:MI:SS:MSAM"},{109,"Mon DD YYYY HH12:MI:SS:MSAM"},{1,"MM/DD/YY"},{101,"MM/DD/YYYY"},{2,"YY.MM.DD"},{102,"YYYY.MM.DD"},{3,"DD/MM/YY"},{103,"DD/MM/YYYY"},{4,"DD.MM.YY"},{104,"DD.MM.YYYY"},
             {5,"DD-MM-YY"},{105,"DD-MM-YYYY"},{6,"DD Mon YY"},{106,"DD Mon YYYY"},{7,"Mon DD, YY"},{107,"Mon DD, YYYY"},{8,"HH24:MI:SS"},{108,"HH24:MI:SS"},
             {10,"MM-DD-YY"},{110,"MM-DD-YYYY"},{11,"YY/MM/DD"},{111,"YYYY/MM/DD"},{12,"YYMMDD"},{112,"YYYYMMDD"},{20,"YYYY-MM-DD HH24:MI:SS"},{120,"YYYY-MM-DD HH24:MI:SS"},
             {21,"YYYY-MM-DD HH24:MI:SS.MS"},{121,"YYYY-MM-DD HH24:MI:SS.MS"},{23,"YYYY-MM-DD"},{126,"YYYY-MM-DD\"T\"HH24:MI:SS.MS"}
@@ -637,7 +670,14 @@ namespace SqlServerStandIn
                 case "GETDATE": return "LOCALTIMESTAMP";
                 case "GETUTCDATE": return "(now() AT TIME ZONE 'utc')";
                 case "NEWID": return "gen_random_uuid()";
-                case "ISNULL": return "COALESCE(" + string.Join(", ", Args(open, close)) + ")";
+                case "ISNULL":
+                    {
+                        var a = Args(open, close);
+                        double num;
+                        if (a.Count == 2 && a[0].StartsWith("(") && double.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out num))
+                            return "standin_isnull(" + a[0] + ", " + a[1] + ")";
+                        return "COALESCE(" + string.Join(", ", a) + ")";
+                    }
                 case "COUNT": case "COUNT_BIG":
                     return u == "COUNT" ? "CAST(count(" + Expr(open + 1, close) + ") AS integer)" : "count(" + Expr(open + 1, close) + ")";
                 case "LEN": return "length(rtrim(" + Expr(open + 1, close) + "))";
@@ -669,6 +709,9 @@ namespace SqlServerStandIn
                 case "DATEADD":
                     {
                         var a = Args(open, close);
+                        var parts = SplitCommas(open + 1, close);
+                        int d0 = First(parts[2][0], parts[2][1]);
+                        if (t[d0].Is("DATEDIFF")) a[2] = "(TIMESTAMP '1900-01-01' + (" + a[2] + ") * INTERVAL '1 day')";
                         string unit = DatePartUnit(a[0]);
                         if (unit == "doy" || unit == "dow") unit = "day";
                         string one = unit == "quarter" ? "3 month" : "1 " + unit;
@@ -712,7 +755,8 @@ namespace SqlServerStandIn
                         if (parts.Count > 2 && int.TryParse(Raw(parts[2][0], parts[2][1]), out style) && Styles.ContainsKey(style))
                         {
                             if (IsCharType(type)) return "CAST(to_char(" + AsTimestamp(x) + ", '" + Styles[style] + "') AS " + type + ")";
-                            if (type == "timestamp" || type == "date") return "CAST(to_timestamp(" + x + ", '" + Styles[style] + "') AS " + type + ")";
+                            // day-first text needs its pattern; PostgreSQL reads the other styles as they are
+                            if ((type == "timestamp" || type == "date") && Styles[style].StartsWith("DD")) return "CAST(to_timestamp(" + x + ", '" + Styles[style] + "') AS " + type + ")";
                         }
                         return "CAST(" + x + " AS " + type + ")";
                     }
@@ -735,6 +779,18 @@ namespace SqlServerStandIn
                     {
                         var a = Args(open, close);
                         return "to_regclass(lower(replace(replace(replace(" + a[0] + ", 'dbo.', ''), '[', ''), ']', '')))";
+                    }
+                case "ISNUMERIC":
+                    return "(CASE WHEN CAST(" + Expr(open + 1, close).Trim() + " AS text) ~ '^\\s*[-+]?([0-9]+\\.?[0-9]*|\\.[0-9]+)\\s*$' THEN 1 ELSE 0 END)";
+                case "STRING_SPLIT":
+                    {
+                        // a table source: value (and ordinal, SQL Server 2022's third argument)
+                        var a = Args(open, close);
+                        int after = Next(close, t.Count);
+                        bool aliased = after < t.Count && (t[after].Is("AS") || (t[after].IsName && !t[after].Is("WHERE") && !t[after].Is("ORDER") && !t[after].Is("GROUP") && !t[after].Is("ON") && !t[after].Is("INNER") && !t[after].Is("LEFT") && !t[after].Is("CROSS") && !t[after].Is("JOIN")));
+                        string src = "unnest(string_to_array(" + a[0] + ", " + a[1] + ")) WITH ORDINALITY";
+                        if (aliased) { pendingColumns = "(value, ordinal)"; return src; }
+                        return src + " AS standin_split(value, ordinal)";
                     }
                 case "IIF":
                     {

@@ -26,6 +26,23 @@ namespace LANREVO
         /// </summary>
         private GuestOnlineAccount() { }
 
+        /// <summary>
+        /// Sends a message the caller has built (recipients included) through the SMS web service. True only when
+        /// the service reports the first recipient OK; a failure is logged for the venue, user and number and gives false.
+        /// </summary>
+        public static bool SendSMS(LanteLio.SdlSMSService.SMSMessage pMessage, int pUserID, string pVenueName, string pNumber)
+        {
+            try
+            {
+                return SdlSMS.sendSMSMessage(pMessage).ResultList[0].OK;
+            }
+            catch (Exception ex)
+            {
+                SdlDB.WriteLog("SMS could not be sent! | " + pVenueName + " | user " + pUserID + " | " + pNumber + " | " + ex.Message, -1, SdlDB.LogType.System, false);
+                return false;
+            }
+        }
+
         #region Downloads table
 
         [Serializable]

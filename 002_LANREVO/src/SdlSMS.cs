@@ -90,7 +90,7 @@ namespace LANREVO
         /// The proxy is disposed in the finally block even when the call throws. The exception
         /// still reaches SendSMS, which logs it.
         /// </summary>
-        private static SMSServerResponse sendSMSMessage(SMSMessage sms)
+        internal static SMSServerResponse sendSMSMessage(SMSMessage sms)
         {
             SMSServerResponse _Response;
             NuxSMSWebService _Service = new NuxSMSWebService();

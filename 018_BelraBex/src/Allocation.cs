@@ -7,9 +7,7 @@ using SBase;
 
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using SdlDbHandlers.reservation;
 
-using BaseClasses.BaseCache;
 
 namespace BelraBex
 {

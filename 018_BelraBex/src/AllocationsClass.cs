@@ -9,8 +9,6 @@ using SBase;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 
-using BaseClasses.BaseCache;
-using SdhReservation = SdlDbHandlers.reservation.SdhReservation;
 
 namespace BelraBex
 {
@@ -52,7 +50,7 @@ namespace BelraBex
                     
                             allocation.mAccountID = db.SQLGetId(res, 0);
                             // One extra name lookup per row read.
-                            allocation.mName = SdlAccount.GetName(db.SQLGetId(res, 0));
+                            allocation.mName = GarletorAccount.GetName(db.SQLGetId(res, 0));
                             allocation.mIsLocked = db.SQLGetBoolean(res, 1);
                         }//EndOf While Loop
                     }//End of Using
@@ -211,7 +209,7 @@ namespace BelraBex
                             allocation.AccountID = db.SQLGetId(res, 7);
                             // One extra account-name lookup per row; large venues pay one call per
                             // allocation.
-                            allocation.AccountName = SdlAccount.GetName(db.SQLGetId(res, 7));
+                            allocation.AccountName = GarletorAccount.GetName(db.SQLGetId(res, 7));
                             allocation.Locked = db.SQLGetBoolean(res, 8);
                             allocations.Add(allocation);
                         }

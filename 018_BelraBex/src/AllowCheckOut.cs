@@ -8,9 +8,7 @@ using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 
 using BaseClasses;
-using BaseClasses.BaseCache;
 
-using SdlDbHandlers.reservation;
 
 namespace BelraBex
 { 
@@ -208,7 +206,7 @@ namespace BelraBex
                             }
                             else
                             {
-                                noInvoiceString1 += SdlAccount.GetName(checkInvoicedAccount.ID);
+                                noInvoiceString1 += GarletorAccount.GetName(checkInvoicedAccount.ID);
                             }
                             noInvoiceString1 += "\n";
                         }
@@ -221,7 +219,7 @@ namespace BelraBex
                             }
                             else
                             {
-                                hasOutstandingInvoicedString1 += SdlAccount.GetName(checkInvoicedAccount.ID);
+                                hasOutstandingInvoicedString1 += GarletorAccount.GetName(checkInvoicedAccount.ID);
                             }
                             hasOutstandingInvoicedString1 += "\n";
                         }
@@ -233,7 +231,7 @@ namespace BelraBex
                             }
                             else
                             {
-                                hasOutstandingNonInvoicedString1 += SdlAccount.GetName(checkInvoicedAccount.ID);
+                                hasOutstandingNonInvoicedString1 += GarletorAccount.GetName(checkInvoicedAccount.ID);
                             }
                             hasOutstandingNonInvoicedString1 += "\n";
                         }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using System.Windows.Forms;
-using BaseClasses.BaseCache;
 using CurrencyCodes;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
@@ -32,7 +31,7 @@ namespace BelraBex
         /// <param name="pRes">The reservation as a reference.</param>
         /// <param name="pWholeGroup">Whether to update the whole group of this reservation.</param>
         /// <returns>Returns true if saving was susccessful.</returns>
-        public static bool UpdateReservationExchangeRate(ref SdlDbHandlers.reservation.SdhReservation pRes, bool pWholeGroup, decimal pExchangeRate)
+        public static bool UpdateReservationExchangeRate(ref SdhReservation pRes, bool pWholeGroup, decimal pExchangeRate)
         {
             // Returns false, saving nothing, when foreign currency is off or the venue's currency
             // is not found.
@@ -63,7 +62,7 @@ namespace BelraBex
             else
             {
                 // The whole group comes from the group folio; an empty list returns false.
-                resIDList = SdlDbHandlers.reservation.SdhGroupReservation.GetResersFromGroupID(pRes.GroupReservationFolio);
+                resIDList = SdhGroupReservation.GetResersFromGroupID(pRes.GroupReservationFolio);
             }
 
             if (resIDList.Count <= 0)

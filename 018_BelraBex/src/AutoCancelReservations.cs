@@ -5,12 +5,11 @@ using System.Text;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 using Base;
-using Base.SdlSMSService;
 using System.Data;
 using System.Data.Common;
-using LANREVO.SdlDB;
 using LANREVO;
-using LANREVO.PMS2EMAIL;
+using LanteLio.PMS2EMAIL;
+using LanteLio.SdlSMSService;
 using NReco.ImageGenerator;
 using SBase;
 using System.Windows.Forms;
@@ -388,7 +387,7 @@ namespace BelraBex
 
         private static void createAutoCancelNote(BaseClasses.AutoCancelReservationsClass.AutoCancelReservationStruct pRes)
         {
-            SdlNote fnNote = new SdlNote(-1);
+            GarletorNote fnNote = new GarletorNote(-1);
             fnNote.NoteID = -1;
             
             fnNote.Description = "Reservation " + pRes.ReservationID.ToString() + " (folio) has been sent a cancellation warning and will be cancelled on " + pRes.AutoCancelDate.ToString() + ". You can extend the cancellation date on the reservation";
@@ -538,9 +537,9 @@ namespace BelraBex
             return pSent;
         }
 
-        private static Base.SdlSMSService.SMSRecipient[] getSMSRecipients(int pResID)
+        private static LanteLio.SdlSMSService.SMSRecipient[] getSMSRecipients(int pResID)
         {
-            List<Base.SdlSMSService.SMSRecipient> pArray = new List<Base.SdlSMSService.SMSRecipient>();
+            List<LanteLio.SdlSMSService.SMSRecipient> pArray = new List<LanteLio.SdlSMSService.SMSRecipient>();
 
             SdhReservation fnRes = new SdhReservation();
             fnRes.Load(pResID);
@@ -559,7 +558,7 @@ namespace BelraBex
                     rec.Seq_No = 1;
                     pArray.Add(rec);
                 }
-                else if (SdlAccount.GetAccountEmailCell(fnRes.AgentID, out pAccountName, out custTel1))
+                else if (GarletorAccount.GetAccountEmailCell(fnRes.AgentID, out pAccountName, out custTel1))
                 {
                     SMSRecipient rec = new SMSRecipient();
                     rec.Name = String.Empty;
@@ -600,7 +599,7 @@ namespace BelraBex
                 {
                     pArray.Add(fnBillTo.EmailAddress);
                 }
-                else if (SdlAccount.GetAccountEmailCell(fnRes.AgentID, out pAccountName, out pEmail))  //see if the account has an email address
+                else if (GarletorAccount.GetAccountEmailCell(fnRes.AgentID, out pAccountName, out pEmail))  //see if the account has an email address
                 {
                     // For the account fallback, the first out value is the one added to the
                     // recipient list.

@@ -6,7 +6,7 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlTypes;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -27,7 +27,7 @@ namespace BelraBex
                     {
                         // The table is cleared before inserting, so the saved list replaces every
                         // stored rule. A failure part way leaves only the rows inserted so far.
-                        lDb.CreateCommand("DELETE FROM GarletorAutomateEntries", null);
+                        lDb.CreateCommand("DELETE FROM SdlAutomateEntries", null);
                         lDb.ExecuteNonQuery();
                         
                         foreach (AutomateEntry lAutomateEntry in pAutomateEntries)
@@ -35,8 +35,8 @@ namespace BelraBex
                             // Each row gets a fresh sequence ID, so IDs change on every save. Text
                             // values go through Utils.SQLString and are joined into the statement
                             // rather than passed as parameters.
-                            lSQL = string.Concat("INSERT INTO GarletorAutomateEntries ( AutomateEntryID,Active,SendDOC,SendSMS,DOCName,SMSText,RuleValue,DOCID) VALUES (",
-                                                 GarletorSequence.GetNextValue("GarletorAutomateEntries").ToString(), ",",
+                            lSQL = string.Concat("INSERT INTO SdlAutomateEntries ( AutomateEntryID,Active,SendDOC,SendSMS,DOCName,SMSText,RuleValue,DOCID) VALUES (",
+                                                 SdlSequence.GetNextValue("SdlAutomateEntries").ToString(), ",",
                                                  DatabaseHandler.SQLBoolean(lAutomateEntry.Active), ",",
                                                  DatabaseHandler.SQLBoolean(lAutomateEntry.SendDOC), ",",
                                                  DatabaseHandler.SQLBoolean(lAutomateEntry.SendSMS), ",",
@@ -67,7 +67,7 @@ namespace BelraBex
 
             try
             {
-                lSQL = "SELECT Active,SendDOC,SendSMS,DOCName,SMSText,RuleValue,DOCID FROM GarletorAutomateEntries";
+                lSQL = "SELECT Active,SendDOC,SendSMS,DOCName,SMSText,RuleValue,DOCID FROM SdlAutomateEntries";
                 using (DatabaseInterface.IDatabase lDb = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     lDb.CreateCommand(lSQL, null);

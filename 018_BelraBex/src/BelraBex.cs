@@ -304,7 +304,7 @@ namespace BelraBex
                 if (SdlCache.ProductTypes.Count > 0)
                 {
                     Node node;
-                    bool stockEnabled = Devices.MayExecuteApp(Global.ExecuteApp.IC);
+                    bool stockEnabled = Devices.MayExecuteApp((int)Enums.ShAppTypes.POS);
                     SdhTerminal scrTerminal = SdhTerminals.Load(ActiveTerminalID);
 
                     // A room ID that is not in the cache leaves room null. The minibar check below

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlTypes;
 using System.Net;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {

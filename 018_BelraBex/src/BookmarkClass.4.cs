@@ -9,21 +9,17 @@ using NightsbridgePosApi;
 using Newtonsoft.Json;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using SPMS;
 using System.Security.Cryptography;
 using CurrencyCodes;
-using UnameClass;
 using System.Xml.Serialization;
 using System.Drawing.Imaging;
 using Zapper.QRCode;
-using jsreport.Types;
 using LANREVO;
 
 namespace BelraBex
 {
-    public class BookmarkClass
+    public partial class BookmarkClass
     {
-        private SdlVenueInfo mActiveVenue;
 
         #region getTransactions
 

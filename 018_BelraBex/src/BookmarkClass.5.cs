@@ -17,17 +17,12 @@ using Newtonsoft.Json;
 
 using NReco.ImageGenerator;
 
-using Zapper.qrcode;
 
-using jsreport.Client;
 
-using CreateRecord;
 
 using Base;
 
-using MenuA7 = Base.Menu7;
 
-using TransFinSQL;
 
 using NightsbridgePosApi;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SpmsUpdateDatabaseNs;
 
 namespace BelraBex {
     public partial class BookmarkClass {

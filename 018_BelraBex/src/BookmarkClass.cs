@@ -6,8 +6,6 @@ using System.Linq;
 using SBase;
 using Newtonsoft.Json;
 using Zapper.QRCode;
-using DataSynch;
-using DalvirioCS;
 namespace BelraBex
 {
 	public partial class BookmarkClass

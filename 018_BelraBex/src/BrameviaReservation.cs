@@ -7,14 +7,14 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Base;
-using Structs;
+using static BelraBex.Structs;
 using BaseClasses;
 using System.Runtime.InteropServices;
 
 namespace BelraBex
 {
 	[GuidAttribute("DF65BDF0-6E67-4A8C-A13B-2CE12503504B")]
-	public partial class BrameviaReservation
+	public partial class SdhReservation
 	{
 		#region Member Variables
 
@@ -47,7 +47,7 @@ namespace BelraBex
 		private string mCancelReason;
 		private int mCancelByUserID;
 		private int mResponsibleUserID;
-		private List<GarletorContact> mContacts;
+		private List<SdlContact> mContacts;
 		private decimal mBalanceGuest;
 		private decimal mBalanceCompany;
 		private DateTime mDepositDate;
@@ -164,7 +164,7 @@ namespace BelraBex
 		/// Holds a second instance, likely for comparing against the edited copy. Nothing in this
 		/// class sets it.
 		/// </summary>
-		public BrameviaReservation OriginalClass { get; set; }
+		public SdhReservation OriginalClass { get; set; }
 		public bool KeyCardCreated { get; set; }
 		public bool ExcludeLocalPricePDF { get; set; }
 		public bool ExcludeForeignPricePDF { get; set; }
@@ -338,7 +338,7 @@ namespace BelraBex
 				// the id still in the field, so the delete must run before the field is
 				// overwritten. This also runs when the old id is already -1.
 				if (value <= 0)
-					BrameviaCustomRate.Delete(mCustomRateID);
+					SdhCustomRate.Delete(mCustomRateID);
 				else
 					RateNameID = 1;
 
@@ -584,12 +584,12 @@ namespace BelraBex
 		/// Created on first read, so callers never see null. Assigning null is allowed; the next
 		/// read replaces it with a new empty list.
 		/// </summary>
-		public List<GarletorContact> Contacts
+		public List<SdlContact> Contacts
 		{
 			get
 			{
 				if (mContacts == null)
-					mContacts = new List<GarletorContact>();
+					mContacts = new List<SdlContact>();
 				return mContacts;
 			}
 			set{ mContacts = value;}
@@ -1067,10 +1067,6 @@ namespace BelraBex
 		#region Delegates and events
 
 		/// <summary>
-		/// Carries a message text to listeners.
-		/// </summary>
-		public delegate void delBlockRoomTell(string pMsg);
-		/// <summary>
 		/// Static, so handlers are shared by every reservation and stay attached until removed. The
 		/// empty delegate lets the event be raised without a null check.
 		/// </summary>
@@ -1082,9 +1078,9 @@ namespace BelraBex
 
 		/// <summary>
 		/// Sentinels are assigned straight to the fields, not through the properties. Setting
-		/// CustomRateID here would otherwise call BrameviaCustomRate.Delete on a brand-new object.
+		/// CustomRateID here would otherwise call SdhCustomRate.Delete on a brand-new object.
 		/// </summary>
-		public BrameviaReservation()
+		public SdhReservation()
 		{
 			// Text fields start as empty strings, not null. The deposit, commission and
 			// charge-to-master flags start on.
@@ -1116,7 +1112,7 @@ namespace BelraBex
 		/// Same defaults as the parameterless constructor. They are set before Load so that a
 		/// failed or skipped load still leaves the sentinels in place.
 		/// </summary>
-		public BrameviaReservation(int pResID)
+		public SdhReservation(int pResID)
 		{
 			mETA			    = "";
 			mETD			    = "";
@@ -1153,10 +1149,10 @@ namespace BelraBex
 		/// <summary>
 		/// An empty id list returns an empty list without querying. A null list throws on Count.
 		/// </summary>
-		public List<BrameviaReservation> LoadReservations(List<int> pResIDs)
+		public List<SdhReservation> LoadReservations(List<int> pResIDs)
 		{
 			if (pResIDs.Count <= 0)
-				return new List<BrameviaReservation>();
+				return new List<SdhReservation>();
 
 			return Load(pResIDs);
 		}
@@ -1165,10 +1161,10 @@ namespace BelraBex
 		/// A null or empty filter returns an empty list rather than every booking. This stops an
 		/// unfiltered load of the whole table.
 		/// </summary>
-		public List<BrameviaReservation> LoadReservations(String pWhere, List<Structs.DBParam> pParams = null)
+		public List<SdhReservation> LoadReservations(String pWhere, List<Structs.DBParam> pParams = null)
 		{
 			if (String.IsNullOrEmpty(pWhere))
-				return new List<BrameviaReservation>();
+				return new List<SdhReservation>();
 
 			return Load(pWhere, pParams);
 		}

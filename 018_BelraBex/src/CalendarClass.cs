@@ -8,6 +8,7 @@ using System.Drawing;
 using DatabaseHandlers.DatabaseInterface;
 using DatabaseHandlers;
 using BelraBex;
+using static BelraBex.Enums;
 
 namespace BelraBex {
 

@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
-    using Enums;
+    using static BelraBex.Enums;
 
     /// <summary>
     /// Builds the cash-up views and performs the cash-up itself. Report state is kept in static
@@ -1726,8 +1726,8 @@ namespace BelraBex
 
                 if (lstAllCashDemoninations != null)
                 {
-                    lstCoins = lstAllCashDemoninations.Where(D => D.CashDenominationType == (int)EnumCashDenominationTypes.Coins).OrderBy(D => D.Value).ToList();
-                    lstCash = lstAllCashDemoninations.Where(D => D.CashDenominationType == (int)EnumCashDenominationTypes.Notes).OrderBy(D => D.Value).ToList();
+                    lstCoins = lstAllCashDemoninations.Where(D => D.CashDenominationType == (int)Enums.CashDenominationType.Coin).OrderBy(D => D.Value).ToList();
+                    lstCash = lstAllCashDemoninations.Where(D => D.CashDenominationType == (int)Enums.CashDenominationType.Note).OrderBy(D => D.Value).ToList();
                 }
                 int totalNumberOfGrids = (lstCash != null ? lstCash.Count : 0);
 
@@ -2531,7 +2531,7 @@ namespace BelraBex
                             }
                             else if (accountId > 0)//account
                             {
-                                _guest = SdlAccount.GetName(accountId);
+                                _guest = GarletorAccount.GetName(accountId);
                             }
 
                             item.Guest = _guest;

@@ -4,7 +4,7 @@ using System.Linq;
 using DatabaseHandlers;
 using BaseClasses;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 using BelraBex;
 
 namespace BelraBex
@@ -132,7 +132,7 @@ namespace BelraBex
             item.Description = "< ALL >";
             list.Add(item);
 
-            foreach (GarletorUser user in GarletorCache.Users.Where(U => U.IsActive))
+            foreach (SdlUser user in GarletorCache.Users.Where(U => U.IsActive))
             {
                 item = default(SearchUserComboModel);
                 item.ID = user.UserID;
@@ -958,9 +958,9 @@ namespace BelraBex
             try
             {
                 //Chargetypes
-                mStrSQL = "SELECT GarletorProducts.ProductID, GarletorProducts.Name, GarletorProducts.Description,SdTransactions.Amount " +
-                          "FROM SdTransactions INNER JOIN GarletorProducts ON GarletorProducts.ProductID=SdTransactions.ProductID " +
-                          "WHERE SdTransactions.ProductID IS NOT NULL AND SdTransactions.CashUpNumber=" + mCashUpID.ToString() + " ORDER BY GarletorProducts.Name";
+                mStrSQL = "SELECT SdlProducts.ProductID, SdlProducts.Name, SdlProducts.Description,SdTransactions.Amount " +
+                          "FROM SdTransactions INNER JOIN SdlProducts ON SdlProducts.ProductID=SdTransactions.ProductID " +
+                          "WHERE SdTransactions.ProductID IS NOT NULL AND SdTransactions.CashUpNumber=" + mCashUpID.ToString() + " ORDER BY SdlProducts.Name";
 
 
                 using (DatabaseInterface.IDatabase mDB = DatabaseHandler.GetDatabaseHandler(""))
@@ -985,9 +985,9 @@ namespace BelraBex
                     }
 
                     //Levies
-                    mStrSQL = "SELECT GarletorLevies.LevyID, GarletorLevies.Name, GarletorLevies.Description,SdTransactions.Amount " +
-                              "FROM SdTransactions INNER JOIN GarletorLevies ON GarletorLevies.LevyID=SdTransactions.LevyID " +
-                              "WHERE SdTransactions.LevyID IS NOT NULL AND SdTransactions.CashUpNumber=" + mCashUpID.ToString() + " ORDER BY GarletorLevies.Name";
+                    mStrSQL = "SELECT SdlLevies.LevyID, SdlLevies.Name, SdlLevies.Description,SdTransactions.Amount " +
+                              "FROM SdTransactions INNER JOIN SdlLevies ON SdlLevies.LevyID=SdTransactions.LevyID " +
+                              "WHERE SdTransactions.LevyID IS NOT NULL AND SdTransactions.CashUpNumber=" + mCashUpID.ToString() + " ORDER BY SdlLevies.Name";
 
                     // Charges and levies share one running total, so the "Total Sales" row covers
                     // both.
@@ -1023,9 +1023,9 @@ namespace BelraBex
                     }
 
                     //Expense
-                    mStrSQL = "SELECT SdTransactions.ExpenseTypeID, GarletorExpenseTypes.Name, GarletorExpenseTypes.Description,SdTransactions.Amount " +
-                              "FROM SdTransactions INNER JOIN GarletorExpenseTypes ON GarletorExpenseTypes.ExpenseTypeID=SdTransactions.ExpenseTypeID " +
-                              "WHERE SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID NOT IN " + GarletorCache.GetExpensePayments() + " AND SdTransactions.CashUpNumber=" + mCashUpID.ToString() + " ORDER BY GarletorExpenseTypes.Name";
+                    mStrSQL = "SELECT SdTransactions.ExpenseTypeID, SdlExpenseTypes.Name, SdlExpenseTypes.Description,SdTransactions.Amount " +
+                              "FROM SdTransactions INNER JOIN SdlExpenseTypes ON SdlExpenseTypes.ExpenseTypeID=SdTransactions.ExpenseTypeID " +
+                              "WHERE SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID NOT IN " + GarletorCache.GetExpensePayments() + " AND SdTransactions.CashUpNumber=" + mCashUpID.ToString() + " ORDER BY SdlExpenseTypes.Name";
                     mDB.CreateCommand(mStrSQL, null);
 
                     using (System.Data.Common.DbDataReader drow = mDB.ExecuteReader())
@@ -1058,11 +1058,11 @@ namespace BelraBex
                     }
 
                     //Payment types plus Expense Payments
-                    mStrSQL = "SELECT SdTransactions.PaymentTypeID, isnull(GarletorPaymentTypes.Name,GarletorExpenseTypes.Name), isnull(GarletorPaymentTypes.Description,GarletorExpenseTypes.Description),SdTransactions.Amount " +
-                              "FROM SdTransactions LEFT JOIN GarletorPaymentTypes ON GarletorPaymentTypes.PaymentTypeID=SdTransactions.PaymentTypeID " +
-                              "LEFT JOIN GarletorExpenseTypes ON GarletorExpenseTypes.ExpenseTypeID=SdTransactions.ExpenseTypeID " +
+                    mStrSQL = "SELECT SdTransactions.PaymentTypeID, isnull(SdlPaymentTypes.Name,SdlExpenseTypes.Name), isnull(SdlPaymentTypes.Description,SdlExpenseTypes.Description),SdTransactions.Amount " +
+                              "FROM SdTransactions LEFT JOIN SdlPaymentTypes ON SdlPaymentTypes.PaymentTypeID=SdTransactions.PaymentTypeID " +
+                              "LEFT JOIN SdlExpenseTypes ON SdlExpenseTypes.ExpenseTypeID=SdTransactions.ExpenseTypeID " +
                               "WHERE (SdTransactions.PaymentTypeID IS NOT NULL OR (SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID IN " + GarletorCache.GetExpensePayments() + "))" +
-                              " AND SdTransactions.CashUpNumber=" + mCashUpID.ToString() + " ORDER BY GarletorPaymentTypes.Name,GarletorExpenseTypes.Name";
+                              " AND SdTransactions.CashUpNumber=" + mCashUpID.ToString() + " ORDER BY SdlPaymentTypes.Name,SdlExpenseTypes.Name";
                     mDB.CreateCommand(mStrSQL, null);
 
                     using (System.Data.Common.DbDataReader drow = mDB.ExecuteReader())

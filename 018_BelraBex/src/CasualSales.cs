@@ -113,11 +113,11 @@ namespace BelraBex
                 //Checked-in/out reservations
                 if (SdlCache.ActiveVenueFromDB.ActiveOutsInPOS)
                 {
-                    sb.AppendLine(" AND (SdReservations.ReservationStatusID=" + ((int)SdhReservations.ReservationStatusEnum.CheckedIn).ToString() + " OR SdReservations.ReservationStatusID=" + ((int)SdhReservations.ReservationStatusEnum.CheckedOut).ToString() + ")");
+                    sb.AppendLine(" AND (SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString() + " OR SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.CheckedOut).ToString() + ")");
                 }
                 else
                 {
-                    sb.AppendLine(" AND SdReservations.ReservationStatusID=" + ((int)SdhReservations.ReservationStatusEnum.CheckedIn).ToString());
+                    sb.AppendLine(" AND SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString());
                 }
                 
                 //Order

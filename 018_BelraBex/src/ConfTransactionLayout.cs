@@ -8,7 +8,6 @@ using System.Text;
 
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using ClassFactory;
 using SBase;
 
 namespace BelraBex
@@ -1852,7 +1851,7 @@ namespace BelraBex
 			pTranDispInfo.mContactID = pTransaction.ContactID;
 
 			if (pTransaction.AccountID > 0)
-				pTranDispInfo.mAllocated = SdlAccount.GetName(pTransaction.AccountID);
+				pTranDispInfo.mAllocated = GarletorAccount.GetName(pTransaction.AccountID);
 			else
 				pTranDispInfo.mAllocated = mConference.GetContactDisplayName(pTransaction.ContactID);
 

@@ -7,8 +7,8 @@ using System.Threading.Tasks;
 using System.Data;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using LanteLio.Client;
 using LanteLio;
+using static LanteLio.Client;
 
 namespace BelraBex
 {
@@ -2065,7 +2065,7 @@ namespace BelraBex
 		/// <returns></returns>
 		public static object GetOutOfDateNotes(bool pDoCount, DateTime pStartDate)
 		{
-			List<SdlNote> rList = new List<SdlNote>();
+			List<GarletorNote> rList = new List<GarletorNote>();
 			int iCount = 0;
 
 			try
@@ -2076,7 +2076,7 @@ namespace BelraBex
 				}
 				else
 				{
-					rList = SdlNote.LoadAllOverdue(-1, pStartDate);
+					rList = GarletorNote.LoadAllOverdue(-1, pStartDate);
 				}
 			}
 			catch (Exception ex)
@@ -2583,7 +2583,7 @@ namespace BelraBex
 
 		public static List<EmployeeTaskNotesModel> EmployeeTaskNotes(int pUserID, Enums.NoteEntityStatusTypes pTypeID, DateTime pDate)
 		{
-			List<SdlNote> lstNotes = new List<SdlNote>();
+			List<GarletorNote> lstNotes = new List<GarletorNote>();
 			List<EmployeeTaskNotesModel> lstTaskNotes = new List<EmployeeTaskNotesModel>();
 
 			try
@@ -2591,11 +2591,11 @@ namespace BelraBex
 				//LoadNotes
 				if (pTypeID == Enums.NoteEntityStatusTypes.New)
 				{
-					lstNotes = SdlNote.LoadAllNotes(pUserID, pDate);
+					lstNotes = GarletorNote.LoadAllNotes(pUserID, pDate);
 				}
 				else
 				{
-					lstNotes = SdlNote.LoadAllOverdue(pUserID, pDate);
+					lstNotes = GarletorNote.LoadAllOverdue(pUserID, pDate);
 				}
 
 
@@ -2610,7 +2610,7 @@ namespace BelraBex
 				}
 
 				//Populate EmployeeUserNotesList
-				foreach (SdlNote note in lstNotes)
+				foreach (GarletorNote note in lstNotes)
 				{
 					EmployeeTaskNotesModel ix = new EmployeeTaskNotesModel();
 					ix.Description = note.Description;
@@ -2638,7 +2638,7 @@ namespace BelraBex
 		}
 		public static bool CompleteEmployeeTaskNotes(List<int> pNoteIDs, int pActiveUserID)
 		{
-			return SdlNote.MarkCompleted(pNoteIDs);
+			return GarletorNote.MarkCompleted(pNoteIDs);
 		}
 		#endregion Employee Task Notes
 

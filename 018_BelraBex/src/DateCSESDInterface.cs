@@ -7,6 +7,7 @@ using System.Text;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {

@@ -11,7 +11,6 @@ using SBase;
 
 using Newtonsoft.Json;
 
-using BelraBex.ReportSharedClasses.Model;
 
 namespace BelraBex
 {

@@ -1,12 +1,9 @@
 using System;
-using CyvavelUtils;
-using Structs;
+using static BelraBex.Structs;
 using System.Linq;
 using DatabaseHandlers;
 using BaseClasses;
-using jsreport.Client;
 using System.Data.Odbc;
-using Dashboard;
 
 namespace BelraBex
 {
@@ -489,7 +486,7 @@ namespace BelraBex
 		{
 			// Loads the day-end data again instead of reusing the report's list, so the removal
 			// done while building the report does not apply here.
-			Structs.AccountingReconStruct sAccReconStruct = GarletorMonthEnds.GetGuestLedgerReportData(pReconID, true);
+			Structs.AccountingReconStruct sAccReconStruct = SdlMonthEnds.GetGuestLedgerReportData(pReconID, true);
 
 			System.Collections.Generic.List<GuestLedgerRow> lRowsList = new System.Collections.Generic.List<GuestLedgerRow>();
 			GuestLedgerRow row;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BaseClasses;
 using System.Data.SqlClient;
-using LorridexApplication.Class;
 using DatabaseHandlers;
 
 namespace BelraBex

@@ -4,15 +4,9 @@ using System.Web;
 using System.Web.Security;
 using System.Web.SessionState;
 using System.ComponentModel;
-using DataHandlers;
 using BaseClasses;
-using BaseClasses.Misc;
-using Structs;
-using BusinessStructs;
-using SysPosAPI;
-using CashUp;
+using static BelraBex.Structs;
 using NightsbridgePosApi;
-using Interfaces;
 
 namespace BelraBex{
     public partial class DayEndAnalysisClass{ 
@@ -30,7 +24,7 @@ namespace BelraBex{
 
             // The report data is loaded again on every call, so expanding several summary lines
             // repeats the load for the same period.
-            AccountingReconStruct lReportData = GarletorMonthEnds.GetDebtorLedgerReportData(pReconID, true);
+            AccountingReconStruct lReportData = SdlMonthEnds.GetDebtorLedgerReportData(pReconID, true);
 
             TagStruct lTagItem = pItem.Tag;
 

@@ -77,9 +77,9 @@ namespace BelraBex
                     // displayed it is the only entry, so the outer loop runs once and the
                     // PosRevenueID filters inside are bypassed, which puts every transaction into
                     // a single pass.
-                    var RevenueCenters = new List<GarletorLookupElement>
+                    var RevenueCenters = new List<SdlLookupElement>
                     {
-                        new GarletorLookupElement()
+                        new SdlLookupElement()
                         {
                             ID = -1,
                             name = "Unspecified"
@@ -144,7 +144,7 @@ namespace BelraBex
                     // A single pass produces one centre's block of Sales, Levies, Returns, Total
                     // Sales, Expenses, credit notes and the centre total. Every row list and dedup
                     // list is recreated here so that nothing carries over between centres.
-                    foreach (GarletorLookupElement RevenueCenter in RevenueCenters)
+                    foreach (SdlLookupElement RevenueCenter in RevenueCenters)
                     {
                         CreditNoteExcl = 0.00M;
                         CreditNoteTax = 0.00M;

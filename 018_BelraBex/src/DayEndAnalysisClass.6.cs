@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Base.Structs;
-using GarletorAccountingExports = DatabaseHandlers.GarletorAccountingExports;
-using GarletorMonthEnds = DatabaseHandlers.GarletorMonthEnds;
 using Base;
 using System.Data.SqlTypes;
-using Enums = Base.Enums;
-using Structs = Base.Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -31,7 +27,7 @@ namespace BelraBex
             _Bal.OpeningBalance = pOpeningBalance;
             _Bal.PrevCloseDate = pPrevCloseDate;
 
-            AccountingExportStruct dt = GarletorAccountingExports.GetAccountingExportData(pReconID, _Bal, pDateExported);
+            AccountingExportStruct dt = SdlAccountingExports.GetAccountingExportData(pReconID, _Bal, pDateExported);
 
             Enums.ReportAccountingType _AccountingType = Enums.ReportAccountingType.CloseAndPost;
 
@@ -43,7 +39,7 @@ namespace BelraBex
             // Close-and-post reads the data set passed in. Every other accounting type fetches its
             // own summary data and ignores pReportData, whose default is an empty struct with null
             // lists.
-            AccountingExportStruct reportdata = !(AccountingType == Enums.ReportAccountingType.CloseAndPost) ? GarletorMonthEnds.GetAcountingSummaryData(AccountingType, pReconID) : pReportData;
+            AccountingExportStruct reportdata = !(AccountingType == Enums.ReportAccountingType.CloseAndPost) ? SdlMonthEnds.GetAcountingSummaryData(AccountingType, pReconID) : pReportData;
 
             string pFolio = string.Empty;
 
@@ -58,7 +54,7 @@ namespace BelraBex
 
                 var _InvoicedInvoices = new List<int>();
                 var _Invoices = new List<int>();
-                GarletorVenueInfo _Venue = null;
+                SdlVenueInfo _Venue = null;
 
                 double _Tax = 0;
                 // A tax percentage that cannot be parsed leaves _Tax at 0 instead of stopping the

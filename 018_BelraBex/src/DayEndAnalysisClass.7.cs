@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Structs;
+using static BelraBex.Structs;
 using SBase;
-using GarletorClasses;
 
 namespace BelraBex
 {
@@ -489,18 +488,18 @@ namespace BelraBex
             bool _accountBalanceBF;
             Structs.AccountingReconStruct _stataccount;
             Structs.AccountingExportStruct _exportData;
-            List<GarletorMonthEnds.DayEndModel> _DayEnds = GarletorMonthEnds.ListDayEnds();
+            List<SdlMonthEnds.DayEndModel> _DayEnds = SdlMonthEnds.ListDayEnds();
 
             _previousClosingTotal = 0;
             _dayEndTotal = 0;
             _debtorClosingTotal = 0;
 
             #region Check Ledgers and DayEnd Totals first
-            foreach (GarletorMonthEnds.DayEndModel _dayend in _DayEnds)
+            foreach (SdlMonthEnds.DayEndModel _dayend in _DayEnds)
             {
                 #region DepositLedgerReport
 
-                _stataccount = GarletorMonthEnds.GetDepositLedgerReportData(_dayend.No, true);
+                _stataccount = SdlMonthEnds.GetDepositLedgerReportData(_dayend.No, true);
 
                 if (!Compare(Math.Round(_stataccount.DepositLedgerOpening, 2, MidpointRounding.AwayFromZero),
                              Math.Round(_previousClosingTotal, 2, MidpointRounding.AwayFromZero)))
@@ -520,7 +519,7 @@ namespace BelraBex
 
                 #region OnHandBalances
 
-                _exportData = GarletorMonthEnds.GetAcountingSummaryData(Enums.ReportAccountingType.DayEnd, _dayend.No);
+                _exportData = SdlMonthEnds.GetAcountingSummaryData(Enums.ReportAccountingType.DayEnd, _dayend.No);
 
                 decimal _onHandAllTotal;
 
@@ -537,7 +536,7 @@ namespace BelraBex
 
                 #region GuestLedgerReport
 
-                _stataccount = GarletorMonthEnds.GetGuestLedgerReportData(_dayend.No, true);
+                _stataccount = SdlMonthEnds.GetGuestLedgerReportData(_dayend.No, true);
 
                 // The guest ledger opening is compared rounded to one decimal place, while the
                 // deposit and debtor openings are rounded to two.
@@ -605,7 +604,7 @@ namespace BelraBex
 
                 #region Debtors
 
-                _stataccount = GarletorMonthEnds.GetDebtorLedgerReportData(_dayend.No, true);
+                _stataccount = SdlMonthEnds.GetDebtorLedgerReportData(_dayend.No, true);
 
                 if (!Compare(Math.Round(_stataccount.DebtorLedgerOpening, 2, MidpointRounding.AwayFromZero),
                             Math.Round(_debtorClosingTotal, 2, MidpointRounding.AwayFromZero)))
@@ -695,7 +694,7 @@ namespace BelraBex
         public static void VerifyDayEndSummary(Enums.ReportAccountingType pReportAccountingType)
         {
             Structs.AccountingExportStruct _exportData;
-            List<GarletorMonthEnds.DayEndModel> _DayEnds = GarletorMonthEnds.ListDayEnds();
+            List<SdlMonthEnds.DayEndModel> _DayEnds = SdlMonthEnds.ListDayEnds();
             Enums.ReportAccountingType _reportType = Enums.ReportAccountingType.DayEnd;
 
             switch (pReportAccountingType)
@@ -714,9 +713,9 @@ namespace BelraBex
             decimal _previousClosingTotal = 0;
 
             #region Check Ledgers and DayEnd Totals first
-            foreach (GarletorMonthEnds.DayEndModel _dayend in _DayEnds)
+            foreach (SdlMonthEnds.DayEndModel _dayend in _DayEnds)
             {
-                _exportData = GarletorMonthEnds.GetAcountingSummaryData(_reportType, _dayend.No);
+                _exportData = SdlMonthEnds.GetAcountingSummaryData(_reportType, _dayend.No);
 
                 AccountingSummaryExportModel _result = AccountingSummaryExportPrintReport(_exportData, _dayend.No, _reportType,
                     true);

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Linq;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -13,14 +13,14 @@ namespace BelraBex
         /// code, tax rate and payment, deposit or expense kind. The ledger data is fetched again
         /// for pReconID on every call. Returns an empty list when nothing matches.
         /// </summary>
-        public static List<TrailBalanceRow> TrailBalancePrintReportSubItems(TrailBalanceRow pItem, int pReconID, Structs.Enums.ReportAccountingType AccountingType)
+        public static List<TrailBalanceRow> TrailBalancePrintReportSubItems(TrailBalanceRow pItem, int pReconID, Enums.ReportAccountingType AccountingType)
         {
             string strFolio = string.Empty;
             List<TrailBalanceRow> subItems = new List<TrailBalanceRow>();
-            GarletorVenueInfo ActiveVenue = null;
+            SdlVenueInfo ActiveVenue = null;
             try
             {
-                Structs.AccountingExportStruct reportdata = GarletorMonthEnds.GetAcountingSummaryData(AccountingType, pReconID);
+                Structs.AccountingExportStruct reportdata = SdlMonthEnds.GetAcountingSummaryData(AccountingType, pReconID);
                 TagStruct SearchTag = (TagStruct)pItem.Tag;
                 TagStruct CalcTag = new TagStruct();
                 List<int> includedInvoices = new List<int>();
@@ -41,7 +41,7 @@ namespace BelraBex
                     if (SearchTag.GLCode != mSuppliersGLCode)
                     {
                         // Outside close-and-post, the ExcludeOthers flags are not compared.
-                        if ((AccountingType == Structs.Enums.ReportAccountingType.CloseAndPost && (SearchTag.ExcludeOthers && ThisTag.ExcludeOthers || !SearchTag.ExcludeOthers && !ThisTag.ExcludeOthers)) || AccountingType != Structs.Enums.ReportAccountingType.CloseAndPost)
+                        if ((AccountingType == Enums.ReportAccountingType.CloseAndPost && (SearchTag.ExcludeOthers && ThisTag.ExcludeOthers || !SearchTag.ExcludeOthers && !ThisTag.ExcludeOthers)) || AccountingType != Enums.ReportAccountingType.CloseAndPost)
                         {
                             if (SearchTag.IsExpense == ThisTag.IsExpense)
                             {
@@ -56,7 +56,7 @@ namespace BelraBex
                                             // recorded here before the recon and GL filters run.
                                             // That makes the Contains check further down true for
                                             // any invoice met so far in the loop.
-                                            if (AccountingType == Structs.Enums.ReportAccountingType.CloseAndPost && (transactionStruct.InvoiceID > 0 && !levyInvoicesAdded.Contains(transactionStruct.InvoiceID)))
+                                            if (AccountingType == Enums.ReportAccountingType.CloseAndPost && (transactionStruct.InvoiceID > 0 && !levyInvoicesAdded.Contains(transactionStruct.InvoiceID)))
                                                 levyInvoicesAdded.Add(transactionStruct.InvoiceID);
                                             if ((transactionStruct.ReconID == pReconID || transactionStruct.IsReversal))
                                             {
@@ -65,7 +65,7 @@ namespace BelraBex
                                                     // In close-and-post, invoice-linked transactions are
                                                     // rolled up into one row per invoice. Every other
                                                     // transaction gets its own row.
-                                                    if (transactionStruct.InvoiceID > 0 && AccountingType == Structs.Enums.ReportAccountingType.CloseAndPost)
+                                                    if (transactionStruct.InvoiceID > 0 && AccountingType == Enums.ReportAccountingType.CloseAndPost)
                                                     {
                                                         if (levyInvoicesAdded != null && levyInvoicesAdded.Count > 0)
                                                         {
@@ -89,7 +89,7 @@ namespace BelraBex
                                                                         // AdjustNegativeAmount flips the sign only in
                                                                         // close-and-post, and both the total and the tax are
                                                                         // flipped together.
-                                                                        if (AccountingType == Structs.Enums.ReportAccountingType.CloseAndPost && transactionStruct.AdjustNegativeAmount)
+                                                                        if (AccountingType == Enums.ReportAccountingType.CloseAndPost && transactionStruct.AdjustNegativeAmount)
                                                                         {
                                                                             inclTax *= -1;
                                                                             excl_tax *= -1;
@@ -156,7 +156,7 @@ namespace BelraBex
                                                             if (SearchTag.IsPayment && SearchTag.IsDeposit == (isDeposit(transactionStruct, reportdata.Balances.CloseDate)))
                                                             {
                                                                 decimal amount = transactionStruct.Amount;
-                                                                if (AccountingType == Structs.Enums.ReportAccountingType.CloseAndPost && transactionStruct.AdjustNegativeAmount)
+                                                                if (AccountingType == Enums.ReportAccountingType.CloseAndPost && transactionStruct.AdjustNegativeAmount)
                                                                     amount = amount * -1;
                                                                 strFolio = string.Empty;
                                                                 if (transactionStruct.ReservationID > 0)
@@ -224,7 +224,7 @@ namespace BelraBex
                                                                 if (pItem.TaxPercentage == null || string.IsNullOrEmpty(pItem.TaxPercentage))
                                                                 {
                                                                     decimal amount = transactionStruct.Amount;
-                                                                    if (AccountingType == Structs.Enums.ReportAccountingType.CloseAndPost && transactionStruct.AdjustNegativeAmount)
+                                                                    if (AccountingType == Enums.ReportAccountingType.CloseAndPost && transactionStruct.AdjustNegativeAmount)
                                                                         amount *= -1;
                                                                     TrailBalanceRow new_row = new TrailBalanceRow();
                                                                     new_row.Debtor = reportdata.Balances.Debtor;
@@ -263,7 +263,7 @@ namespace BelraBex
                                                                 {
                                                                     decimal amount = transactionStruct.Amount;
                                                                     decimal taxamount = transactionStruct.TaxAmount;
-                                                                    if (AccountingType == Structs.Enums.ReportAccountingType.CloseAndPost && transactionStruct.AdjustNegativeAmount)
+                                                                    if (AccountingType == Enums.ReportAccountingType.CloseAndPost && transactionStruct.AdjustNegativeAmount)
                                                                     {
                                                                         amount *= -1;
                                                                         taxamount *= -1;
@@ -482,7 +482,7 @@ namespace BelraBex
         /// <summary>
         /// Convenience overload that discards the VAT total returned by the full version.
         /// </summary>
-        public static List<AccountingSummaryDepositsModel> AccountingSummaryDeposits(Structs.AccountingExportStruct ReportData, AccountingSummaryDepositsReportType pReportType, Structs.Enums.ReportAccountingType pAccountingType, int pReconID)
+        public static List<AccountingSummaryDepositsModel> AccountingSummaryDeposits(Structs.AccountingExportStruct ReportData, AccountingSummaryDepositsReportType pReportType, Enums.ReportAccountingType pAccountingType, int pReconID)
         {
             decimal totalVAT = 0;
             return AccountingSummaryDeposits(ReportData, pReportType, pAccountingType, pReconID, out totalVAT);

@@ -5,8 +5,6 @@ using SBase;
 using System.Collections.Generic;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using jsreport.Client;
-using jsreport.Types;
 using NReco.ImageGenerator;
 using Size = System.Drawing.Size;
 using Color = System.Drawing.Color;

@@ -159,7 +159,7 @@ namespace BelraBex
             {
               while (Reader.Read())
               {
-                Enums.ShAppTypes tmpType = SdlSerial.getProductCodeEnum(Db.SQLGetId(Reader, 0).ToString());
+                Enums.ShAppTypes tmpType = (Enums.ShAppTypes)SdlSerial.getProductCodeEnum(Db.SQLGetId(Reader, 0).ToString());
 
                 if (Enum.IsDefined(typeof(Enums.ShAppTypes), tmpType))
                 {
@@ -239,7 +239,7 @@ namespace BelraBex
       string[] Arr = SubstringSerial(ResultSerial);
       try
       {
-        if (Arr.Length <= 3)
+        if (Arr.Length <= 4)
         {
           ExInfo.MayExecute = false;
           ExInfo.ExecuteMessage = "Serial number not valid for this venue.\n\nPlease contact Lordalia support.";

@@ -143,7 +143,7 @@ namespace BelraBex
         /// succeeds are the stored backlogs worked through: unsigned invoices, then credit notes,
         /// then write-offs, all from ESDStartDate on.
         /// </summary>
-        public static void SignInvoice(SdhInvoice pInvoice, int pExpTransID, SdhTransaction pTran, GarletorVenueInfo pActiveVenue, int pActiveUserID)
+        public static void SignInvoice(SdhInvoice pInvoice, int pExpTransID, SdhTransaction pTran, SdlVenueInfo pActiveVenue, int pActiveUserID)
         {
             // An invoice with no transactions sends nothing to the device, and no login is
             // attempted.
@@ -417,7 +417,7 @@ namespace BelraBex
         /// <param name="pActiveVenue"></param>
         /// <param name="pActiveUserID"></param>
         /// <returns></returns>
-        private static bool logIn(GarletorVenueInfo pActiveVenue, int pActiveUserID)
+        private static bool logIn(SdlVenueInfo pActiveVenue, int pActiveUserID)
         {
             // Login carries the POS serial number as the signature, empty content, and
             // codeType/zipCode 0.
@@ -434,7 +434,7 @@ namespace BelraBex
         /// <param name="pInvoice"></param>
         /// <param name="pActiveVenue"></param>
         /// <returns></returns>
-        private static bool signInvoice(SdhInvoice pInvoice, int pCreditNoteTransID, SdhTransaction pWriteOffTran, GarletorVenueInfo pActiveVenue, int pActiveUserID)
+        private static bool signInvoice(SdhInvoice pInvoice, int pCreditNoteTransID, SdhTransaction pWriteOffTran, SdlVenueInfo pActiveVenue, int pActiveUserID)
         {
             // The full invoice is dumped to the Dev2 log only on machines where IsLordaliaPC is
             // true.
@@ -749,7 +749,7 @@ namespace BelraBex
         /// <param name="pData">Data to be communicated to the ESD</param>
         /// <param name="pActiveVenue">The current venue handling the transactionse</param>
         /// <returns></returns>
-        private static string doRequest(JObject pData, GarletorVenueInfo pActiveVenue, int pActiveUserID)
+        private static string doRequest(JObject pData, SdlVenueInfo pActiveVenue, int pActiveUserID)
         {
             string lResponse = string.Empty;
             try

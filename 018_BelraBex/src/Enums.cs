@@ -85,7 +85,8 @@ namespace BelraBex
                 Employees,
                 DatabaseActivities,
                 StockControl,
-                Suppliers
+                Suppliers,
+                Housekeeping
             }
             public enum AccountingSystem
             {
@@ -93,7 +94,22 @@ namespace BelraBex
                 SageOneAccounting,
                 Xero,
                 Sage200,
-                Pastel
+                Pastel,
+                None = Other,
+                AccountingSystem_Pastel = Pastel,
+                AccountingSystem_Test = 5,
+                QuickBooks = 6,
+                Simply = 7,
+                SimplySell = 8,
+                PastelPartnerSage = 13,
+                Sage = SageOneAccounting,
+                QuickBooksOnline = QuickBooks,
+                SagePastel = Pastel,
+                MyOB = 14,
+                AX2009 = 15,
+                MicrosDGFile = 16,
+                FpNav = 17,
+                Navision = 18
             }
             /// <summary>
             /// Starts at 1. The others follow implicitly: Levy = 2 … SubCategory = 6.
@@ -116,7 +132,8 @@ namespace BelraBex
             {
                 MonthEnd = 1,
                 DayEnd,
-                CloseAndPost
+                CloseAndPost,
+                Journal
             }
             /// <summary>
             /// Values are powers of two, so they can be ORed together (General | Address = 17), but
@@ -184,7 +201,15 @@ namespace BelraBex
                 SelfServiceEGuest,
                 DebtorInvoice,
                 DebtorProforma,
-                PurchaseOrder
+                PurchaseOrder,
+                ProForma = ProFormaInvoice,
+                Quote = Quotation,
+                SelfService = SelfServiceCheckIn,
+                Debit = PurchaseOrder + 1,
+                Credit,
+                Foreign,
+                Split,
+                Unknown = -1
             }
             public enum PosTableType
             {
@@ -457,7 +482,9 @@ namespace BelraBex
                 TourOperator,
                 IntTourOperator,
                 CorporateCompany,
-                InternetChannelOrWebsitePortal
+                InternetChannelOrWebsitePortal,
+                Customer = 2,
+                operators = 4
             }
             public enum ProductTypeConsts
             {
@@ -498,7 +525,12 @@ namespace BelraBex
                 EmployeeCommissionPos,
                 EmployeeCommissionRes,
                 EmployeeCommissionConf,
-                BPayRefund
+                BPayRefund,
+                CreditCard = RefundCreditCard,
+                Returns = 15,
+                Shrinkage = 16,
+                CushCheque = 20,
+                Discrepancies = StockTakeVariance
             }
             /// <summary>
             /// Explicit jumps leave 6, 10, 11, 19 and 21 unused. Derived values: BankTransfer = 4,
@@ -594,12 +626,18 @@ namespace BelraBex
                 packages = 2,
                 internet = 3,
                 all = 4,
+                noRateReservation
             }
             public enum MeasurementTypes
             {
                 Unit = 0,
                 Volume,
-                Weight
+                Weight,
+                PerUnit = Unit,
+                Litre = Volume,
+                liters = Volume,
+                Kilogram = Weight,
+                mililiters
             }
             /// <summary>
             /// do not change order or delete as it looks up the Rate type in database, Keep perUnit first
@@ -935,7 +973,14 @@ namespace BelraBex
                 IsAccommodation = 0,
                 NonAccommodation,
                 IsConference,
-                IsNone
+                IsNone,
+                Accommodation = IsAccommodation,
+                UseRooms = IsAccommodation,
+                Normal = NonAccommodation,
+                SessionRoom = IsConference,
+                Rental = IsNone + 1,
+                IsCategory,
+                Scales
             }
         #endregion
 
@@ -955,6 +1000,8 @@ namespace BelraBex
                 Special,
                 Staff,
                 Educational,
+                DayVisit,
+                Cancelled
             }
             /// <summary>
             /// Provisional is 0, so a default reservation status is Provisional.
@@ -968,13 +1015,15 @@ namespace BelraBex
                 InHouse,
                 CheckedOut,
                 ActiveOut,
-                Blocked
+                Blocked,
+                Pending = Provisional
             }
             public enum ReturnedTypes
             {
                 None = 0,
                 Empties,
-                Returns
+                Returns,
+                VoidStock
             }
             public enum StatusChangeAllowed
             {
@@ -1097,7 +1146,9 @@ namespace BelraBex
                 AirBNB = 545,
                 TravelFindMe = 548,
                 Su = 549,
-                Tourvest = 556
+                Tourvest = 556,
+                MagixMobile = 557,
+                EasyHotel = 558
             }
 
             public enum TransactionViewConsts
@@ -1105,6 +1156,7 @@ namespace BelraBex
                 Summary = 0,
                 Detailed,
                 Invoice,
+                Itemisation
             }
             public enum MealCategoryTimes
             {
@@ -1300,7 +1352,9 @@ namespace BelraBex
                 [System.Runtime.Serialization.EnumMember]
                 ECOM = 65536,
                 [System.Runtime.Serialization.EnumMember]
-                SAOOS = 131072
+                SAOOS = 131072,
+                [System.Runtime.Serialization.EnumMember]
+                APIServer = 8227
             }
 
             /// <summary>
@@ -1423,6 +1477,639 @@ namespace BelraBex
         {
             TellTrace
         }
+        #endregion
+
+        #region "Server codes"
+            /// <summary>
+            /// The database dialect the syntax table answers for; the server talks to SQL Server.
+            /// </summary>
+            public enum GarletorDBName
+            {
+                MSSQL,
+                Access
+            }
+            public static GarletorDBName GarletorDB = GarletorDBName.MSSQL;
+
+            /// <summary>
+            /// The values of SdVenues.AccountingSystemType. Kept as int constants because callers
+            /// compare them with the venue's int setting both with and without a cast. The first
+            /// five share their numbers with AccountingSystem.
+            /// </summary>
+            public static class AccountingSystems
+            {
+                public const int None = (int)AccountingSystem.Other;
+                public const int SageOne = (int)AccountingSystem.SageOneAccounting;
+                public const int Pastel = (int)AccountingSystem.Pastel;
+                public const int Sage300 = 9;
+                public const int Sage50 = 10;
+                public const int Paisley = 11;
+                public const int FpNav = (int)AccountingSystem.FpNav;
+            }
+            public enum AccountingPackage
+            {
+                AccountingPackage_Pastel = (int)AccountingSystem.Pastel
+            }
+            public enum Pastel_AccountTypes
+            {
+                Sales = 1,
+                Cost_of_Sales,
+                Current_Liabilities
+            }
+            public enum Xero_AccountTypes
+            {
+                Sales = 1,
+                Current_Liability
+            }
+            public enum LedgerTypes
+            {
+                Gift = 50,
+                Wages
+            }
+            /// <summary>
+            /// Same numbers as GLType, named after the rows of the GL code grid.
+            /// </summary>
+            public enum GLCodeType
+            {
+                Product = (int)GLType.Product,
+                Levy = (int)GLType.Levy,
+                Payment = (int)GLType.PaymentType,
+                Expense = (int)GLType.ExpenseType,
+                Stock = (int)GLType.Category,
+                StockSubCategory = (int)GLType.SubCategory
+            }
+
+            /// <summary>
+            /// Product type kinds (SdlProductTypes.ProductTypeType) as the Dashboard names them.
+            /// Typed as ProductTypeTypes so they compare with SdhProductType.ProductTypeType.
+            /// </summary>
+            public static class RoomBookingType
+            {
+                public const ProductTypeTypes RoomCategory = ProductTypeTypes.IsAccommodation;
+                public const ProductTypeTypes Non_Accomodation = ProductTypeTypes.NonAccommodation;
+                public const ProductTypeTypes Venue = ProductTypeTypes.IsConference;
+            }
+            public enum ProductCategory
+            {
+                Accommodation = (int)ProductTypeTypes.IsAccommodation
+            }
+            public enum eProductType
+            {
+                Accommodation = (int)ProductTypeTypes.IsAccommodation
+            }
+            public enum ProductTypeType
+            {
+                POS = (int)ProductTypeTypes.NonAccommodation,
+                Room = (int)ProductTypeTypes.IsAccommodation
+            }
+            /// <summary>
+            /// System product type IDs (below 1000), and Room as the kind of an accommodation type.
+            /// </summary>
+            public static class ProductTypes
+            {
+                public const ProductTypeTypes Room = ProductTypeTypes.IsAccommodation;
+                public const int Accommodation = 4;
+                public const int CharityDonation = 5;
+            }
+            /// <summary>
+            /// System product IDs; they follow ProductConsts.
+            /// </summary>
+            public enum Product
+            {
+                Accommodation = (int)ProductConsts.Unallocated,
+                Gratuities = (int)ProductConsts.GratuityDebit,
+                AccommodationCancellationFee = (int)ProductConsts.CancellationFee
+            }
+            public enum SpecialProducts
+            {
+                Gratuities = (int)ProductConsts.GratuityDebit
+            }
+            public enum SpecialCategoryProductID
+            {
+                Accommodation = (int)ProductConsts.Unallocated
+            }
+            public enum ProductRatingTypes
+            {
+                Unit = (int)RateTypeConsts.perUnit,
+                Person = (int)RateTypeConsts.perPerson
+            }
+            public enum PackageExtrasRuleConsts
+            {
+                AccommExtras = 0,
+                AccommNoExtras,
+                ExtrasNoAccom
+            }
+            public enum RateName
+            {
+                Custom = (int)RateNameIDConsts.Custom
+            }
+            public enum RateLevyType
+            {
+                Accommodation = 1,
+                Value
+            }
+            public enum LevyRateType
+            {
+                TaxExclusive = 1,
+                Incent,
+                MarkupPerTax
+            }
+            public enum LevyRateTypes
+            {
+                Composite = 4
+            }
+            public enum eLevyRateTypes
+            {
+                OnlyOnRate = 5
+            }
+
+            /// <summary>
+            /// SdReservations.ReservationStatusID values, named as the callers name them. The stored
+            /// statuses are those of ReservationStatusConsts (0 to 5); the rest are states a
+            /// reservation row never stores, numbered past them.
+            /// </summary>
+            public enum ReservationStatus
+            {
+                Provisional = (int)ReservationStatusConsts.Provisional,
+                Confirmed = (int)ReservationStatusConsts.Confirmed,
+                InHouse = (int)ReservationStatusConsts.InHouse,
+                RoomsOccupied = (int)ReservationStatusConsts.InHouse,
+                CheckedOut = (int)ReservationStatusConsts.CheckedOut,
+                Out = (int)ReservationStatusConsts.ActiveOut,
+                Blocked = (int)ReservationStatusConsts.Blocked,
+                Block = (int)ReservationStatusConsts.Blocked,
+                Cancelled = 6,
+                Canceled = Cancelled,
+                NoShow,
+                NotArrived,
+                Waitlist,
+                Quote,
+                PaidCheckedOut
+            }
+            public enum ReservationStatusType
+            {
+                Option = (int)ReservationStatusConsts.Provisional,
+                DueOut = (int)ReservationStatusConsts.Confirmed,
+                CheckedOut = (int)ReservationStatusConsts.CheckedOut,
+                Forecast = (int)ReservationStatusConsts.Blocked,
+                Cancelled = (int)ReservationStatus.Cancelled
+            }
+            public enum ReservationStatusTypes
+            {
+                Cancelled = (int)ReservationStatus.Cancelled
+            }
+            public enum ReservationSatus
+            {
+                Original = (int)ReservationStatusConsts.Provisional
+            }
+            public enum Status
+            {
+                InHouse = (int)ReservationStatusConsts.InHouse,
+                CheckedOut = (int)ReservationStatusConsts.CheckedOut,
+                CheckedOutWithBalance = (int)ReservationStatusConsts.ActiveOut
+            }
+            public enum statuses
+            {
+                Provisional = (int)ReservationStatusConsts.Provisional,
+                Confirmed = (int)ReservationStatusConsts.Confirmed,
+                Checkedin = (int)ReservationStatusConsts.InHouse,
+                Activeout = (int)ReservationStatusConsts.ActiveOut
+            }
+            /// <summary>
+            /// SdReservations.ResTypeID values; they follow ReservationTypes.
+            /// </summary>
+            public enum ReservationType
+            {
+                Complimentary = (int)ReservationTypes.Complimentary,
+                NoCharge = (int)ReservationTypes.Special,
+                Group = (int)ReservationTypes.DayVisit + 1
+            }
+
+            /// <summary>
+            /// Expense type IDs as the folio code names them; they follow ExpenseTypeConsts.
+            /// </summary>
+            public enum ExpenseType
+            {
+                Commission = (int)ExpenseTypeConsts.Commissions,
+                ManualCommission = (int)ExpenseTypeConsts.CommissionsPaid,
+                Transfer = 8,
+                PaymentToCard = (int)ExpenseTypeConsts.RefundCreditCard,
+                WriteOffs = (int)ExpenseTypeConsts.WriteOff,
+                Gratuity = (int)ExpenseTypeConsts.GratuityDebit,
+                Gratuities = (int)ExpenseTypeConsts.GratuityDebit,
+                CommissionGroup = 31,
+                Adjustment,
+                TrustCard
+            }
+            public enum ExpenseTypes
+            {
+                GRV = (int)ExpenseTypeConsts.Purchases,
+                Commission = (int)ExpenseTypeConsts.Commissions,
+                ChannelCommission = (int)ExpenseTypeConsts.CommissionsPaid,
+                CreditResDeposit = (int)ExpenseTypeConsts.DepositRefund,
+                ROC = (int)ExpenseTypeConsts.RetainedCredit,
+                DepositRetained = (int)ExpenseTypeConsts.RetainedCredit,
+                Writeoff = (int)ExpenseTypeConsts.WriteOff,
+                CreditNote = (int)ExpenseTypeConsts.CreditNoteSales,
+                Gratuities = (int)ExpenseTypeConsts.GratuityDebit,
+                Change = 34,
+                Cancel,
+                PaymentType,
+                Sundry,
+                Bartender,
+                Chef,
+                Driver,
+                Levy,
+                Write_Off = (int)ExpenseTypeConsts.WriteOff,
+                Commission_Payment = (int)ExpenseTypeConsts.CommissionsPaid,
+                AccountTransactions = (int)ExpenseType.Transfer,
+                Refund = (int)ExpenseTypeConsts.Refund,
+                Refund_to_Credit_Card = (int)ExpenseTypeConsts.RefundCreditCard,
+                Refund_from_Credit_Card = (int)ExpenseTypeConsts.RefundCreditCard,
+                RefundToVisa = (int)ExpenseTypeConsts.RefundCreditCard,
+                RefundToEFT = (int)ExpenseTypeConsts.RefundBankTransfer,
+                Refund_to_Client_Credit = (int)ExpenseTypeConsts.RetainedCredit,
+                Gratuity = (int)ExpenseTypeConsts.GratuityDebit,
+                Hotel_Directs = 82,
+                Bar_Close,
+                RoomAssetSale,
+                WriteoffSale,
+                WriteoffAutoInv,
+                WriteOnCollection,
+                Adjust_Costs,
+                Adjust_Prices
+            }
+            public enum eExpenseType
+            {
+                Commission = (int)ExpenseTypeConsts.Commissions
+            }
+            public enum SdlExpenseTypeIDs
+            {
+                Refund = (int)ExpenseTypeConsts.Refund,
+                CreditCorrection = 42,
+                DebitCorrection,
+                EBTopup,
+                EBRedemption
+            }
+            public enum BillType
+            {
+                CreditNotes = (int)ExpenseTypeConsts.CreditNoteSales
+            }
+            public enum PaymentType
+            {
+                Refund = 30,
+                Voucher,
+                CampusVisa
+            }
+            public enum SdlPaymentTypeIDs
+            {
+                InternetCC = (int)PaymentTypeConsts.InternetCC
+            }
+            public enum PaymentDeviceType
+            {
+                POSIntergrated = 1
+            }
+            public enum PaymentDeviceTypes
+            {
+                SPMS2 = 2
+            }
+            public enum ESiDevices
+            {
+                InspurESD = (int)ESDDevice.InspurIS100,
+                DateCSESD = (int)ESDDevice.DateCSFP700,
+                IT4ESD = 6
+            }
+            public enum InterfacesESD
+            {
+                EASYPAY = 7
+            }
+            public enum Channels
+            {
+                BDC = (int)ChannelID.BookingCom
+            }
+            /// <summary>
+            /// Channels whose bookings come in through a web service of their own.
+            /// </summary>
+            public enum WebResChannels
+            {
+                NightsBridgeWs = (int)ChannelID.NBridge
+            }
+            public enum OrderStates
+            {
+                Open = 0,
+                Completed,
+                Cancelled
+            }
+            public enum PosTabTypeID
+            {
+                TakeOut = 2
+            }
+
+            /// <summary>
+            /// Fixed IDs the CRS download uses for the rows it creates.
+            /// </summary>
+            public enum Constants
+            {
+                KMASTRCard = (int)CreditCardTypeConsts.MasterCard,
+                KVISACard = (int)CreditCardTypeConsts.Visa,
+                KAMERCard = (int)CreditCardTypeConsts.AmericanExpress,
+                KDINERCard = (int)CreditCardTypeConsts.DinersClub,
+                KRateTypeUnit = (int)RateTypeConsts.perUnit,
+                KRateTypepp = (int)RateTypeConsts.perPerson,
+                kCustomRate = (int)RateNameIDConsts.Custom,
+                kNormContact = (int)ContactTypeConsts.Customer,
+                ktourOperator = (int)AccountTypeConsts.TourOperator,
+                kCompanyBooker = (int)AccountTypeConsts.Company
+            }
+            public enum AccountTypes
+            {
+                STAFFACC = (int)AccountTypeConsts.Staff,
+                Account = (int)AccountTypeConsts.Patron
+            }
+            public enum ContactType
+            {
+                Guest = (int)ContactTypeConsts.Customer
+            }
+            [Flags]
+            public enum ContactFlags
+            {
+                Guardian = 1,
+                Other = 2
+            }
+            /// <summary>
+            /// The same bits as ContactDataTypes.
+            /// </summary>
+            public enum ContactTypeRequiredData
+            {
+                GeneralData = (int)ContactDataTypes.General,
+                EmployeeData = (int)ContactDataTypes.Employee,
+                FamilyData = (int)ContactDataTypes.Family,
+                CommHistData = (int)ContactDataTypes.CommHist,
+                AddressData = (int)ContactDataTypes.Address,
+                ProfileData = (int)ContactDataTypes.Profile,
+                InterestData = (int)ContactDataTypes.Interest,
+                TasksData = (int)ContactDataTypes.Tasks
+            }
+            /// <summary>
+            /// Menu IDs checked with UserMayExecute.
+            /// </summary>
+            public enum ResMenus
+            {
+                CheckInInvoice = 302
+            }
+            public enum UserResources
+            {
+                ALLOW_EMPLOYEE_PRICE_MENU = 303,
+                ALLOW_NON_STAFF_EMPLOYEE_PRICE_MENU
+            }
+        #endregion
+
+        #region "Codes named by the folio, cash-up, export and device code"
+            /// <summary>
+            /// Payment methods of the online accounting API (Sage One); AccountTransactions is the
+            /// PMS payment type of transfers between accounts, which is not exported.
+            /// </summary>
+            public enum PaymentMethods
+            {
+                Cash = 1,
+                Cheque = 2,
+                CreditCard = 3,
+                EFT = 4,
+                AccountTransactions = (int)PaymentTypeConsts.Transfer
+            }
+            /// <summary>
+            /// SdlPaymentTypes.PaymentTypeID; the same numbers as PaymentTypeConsts. Cheque2 is the
+            /// second cheque type (6).
+            /// </summary>
+            public enum ePaymentType
+            {
+                Cash = (int)PaymentTypeConsts.Cash,
+                CreditCard = (int)PaymentTypeConsts.CreditCard,
+                Cheque = (int)PaymentTypeConsts.Cheque,
+                BankTransfer = (int)PaymentTypeConsts.BankTransfer,
+                PostalOrder = (int)PaymentTypeConsts.PostalOrder,
+                Cheque2 = 6,
+                DebitCard = (int)PaymentTypeConsts.DebitCard,
+                InternetTransfer = (int)PaymentTypeConsts.InternetTransfer,
+                Transfer = (int)PaymentTypeConsts.Transfer,
+                InternetCC = (int)PaymentTypeConsts.InternetCC,
+                ForexCash = (int)PaymentTypeConsts.ForexCash,
+                ForexTravellersCheque = (int)PaymentTypeConsts.ForexTravellersCheques,
+                Change = (int)PaymentTypeConsts.Change,
+                mPay = (int)PaymentTypeConsts.mPay
+            }
+            /// <summary>
+            /// SdlExpenseTypes.ExpenseTypeID of the month-end expense columns.
+            /// </summary>
+            public enum eExpType
+            {
+                Discount = (int)ExpenseTypeConsts.Discount,
+                CreditNote = (int)ExpenseTypeConsts.CreditNoteSales,
+                Rooms = 60,
+                HouseKeeping,
+                Maintenance,
+                CreditCardTransFee
+            }
+            /// <summary>
+            /// Expense type IDs of the export's cash and float movements. Constants, so that
+            /// ToString gives the number the SQL needs.
+            /// </summary>
+            public static class iExpenseType
+            {
+                public const int PaymentRefund = (int)ExpenseTypeConsts.Refund;
+                public const int CancellationFee = 64;
+                public const int PettyCash = 65;
+                public const int PettyCashVariance = 66;
+                public const int FloatIN = 67;
+                public const int FloatOut = 68;
+            }
+            /// <summary>
+            /// Expense type IDs of bank and cash transfers, advances and claims that the export
+            /// leaves out of sales.
+            /// </summary>
+            public enum CyvaVelExpenseTypes
+            {
+                XType_Discount = (int)ExpenseTypeConsts.Discount,
+                XType_CInTransfer = 69,
+                XType_CAdvance,
+                XType_Cash2Bank,
+                XType_Bank2Cash,
+                XType_SDClaim
+            }
+            /// <summary>
+            /// Expense type IDs the accounting export keeps apart from the other expenses.
+            /// </summary>
+            public enum STransTypes
+            {
+                Account_Transfer_In = (int)ExpenseType.Transfer,
+                CreditNote = (int)ExpenseTypeConsts.CreditNoteSales,
+                Account_Transfer_Out = 79,
+                CreditCard_Transfer,
+                Vat
+            }
+            public enum ExpensesTypeIDs
+            {
+                Transfer = (int)ExpenseType.Transfer
+            }
+            /// <summary>
+            /// Expense type IDs of the deposit and damage charges that are not mapped as sales.
+            /// </summary>
+            public static class SdlExpenses
+            {
+                public enum ExpenseTypes
+                {
+                    RetainedCredit = (int)ExpenseTypeConsts.RetainedCredit,
+                    Deposit = (int)ExpenseTypeConsts.DepositBalanceDue,
+                    MainCleaning = 75,
+                    BlanketCleaning,
+                    RoomDamage,
+                    Compensation
+                }
+            }
+            public static class SdlConstants
+            {
+                public const ProductTypeTypes TYPE_ACCOMMODATION = ProductTypeTypes.IsAccommodation;
+                public enum AccountTypes
+                {
+                    RetainedComm = 74
+                }
+                public enum AccountingSystems
+                {
+                    Pastel = (int)AccountingSystem.Pastel,
+                    Dynamics = 12
+                }
+                /// <summary>
+                /// What an image sent to the web site belongs to.
+                /// </summary>
+                public enum ImageSendType
+                {
+                    Product = 1,
+                    ProductType,
+                    ExtraProduct,
+                    VenueMainLogo,
+                    VenueGeneral
+                }
+            }
+            /// <summary>
+            /// The venue's AccountingSystem as int constants (the callers compare them with the int).
+            /// </summary>
+            public static class AccountingSystemTypes
+            {
+                public const int Xero = (int)AccountingSystem.Xero;
+                public const int Pastel = (int)AccountingSystem.Pastel;
+            }
+            public static class SdlEnums
+            {
+                public enum EProductType
+                {
+                    Accommodation = (int)ProductTypeTypes.IsAccommodation,
+                    Conference = (int)ProductTypeTypes.IsConference
+                }
+            }
+            /// <summary>
+            /// ProductType_CBook is the kind of the conference booking types; Gratuity is the
+            /// gratuity product.
+            /// </summary>
+            public enum ProductType
+            {
+                ProductType_CBook = (int)ProductTypeTypes.IsConference,
+                Gratuity = (int)ProductConsts.GratuityDebit
+            }
+            /// <summary>
+            /// SdReservations.ReservationStatusID as the group code names them.
+            /// </summary>
+            public enum ReservationStatusIDs
+            {
+                Provisional = (int)ReservationStatusConsts.Provisional,
+                Confirmed = (int)ReservationStatusConsts.Confirmed,
+                CheckedIn = (int)ReservationStatusConsts.InHouse,
+                CheckedOut = (int)ReservationStatusConsts.CheckedOut,
+                NoShow = (int)ReservationStatus.NoShow,
+                Waiting = (int)ReservationStatus.Waitlist
+            }
+            public enum RateNameIDs
+            {
+                Standard = (int)RateNameIDConsts.Custom + 1
+            }
+            /// <summary>
+            /// Menu IDs of the group functions checked with UserMayExecute.
+            /// </summary>
+            public enum SecuDef
+            {
+                Make_Master_Room = 305,
+                Remove_From_Group
+            }
+            /// <summary>
+            /// Fiscal devices of the interface settings (ESDDeviceID), after ESDDevice and ESiDevices.
+            /// </summary>
+            public enum ESDDeviceTypes
+            {
+                ISA = 8,
+                K3
+            }
+            /// <summary>
+            /// SdlAccountTypes.AccountTypeID and SdlContactTypes.ContactTypeID of the setup lists;
+            /// the same numbers as AccountTypeConsts and ContactTypeConsts.
+            /// </summary>
+            public static class ETableEntries
+            {
+                public enum eTableId2
+                {
+                    GuestContactType = (int)ContactTypeConsts.Customer,
+                    CustomerAccountType = (int)AccountTypeConsts.Patron,
+                    TravelAgent = (int)AccountTypeConsts.TravelAgent,
+                    TourOperator = (int)AccountTypeConsts.TourOperator,
+                    Company = (int)AccountTypeConsts.Company,
+                    Other = (int)AccountTypeConsts.Other,
+                    EmployeeAccount = (int)AccountTypeConsts.Staff,
+                    PCOAccount = (int)AccountTypeConsts.PCO,
+                    PCOContactType = (int)ContactTypeConsts.PCO,
+                    InternetBooking = (int)AccountTypeConsts.Portal_Channel,
+                    Int_TourOperator = (int)AccountTypeConsts.IntTourOperator,
+                    SupplierAccount = (int)AccountTypeConsts.Supplier,
+                    DepositAccount = (int)AccountTypeConsts.DepositAccount
+                }
+            }
+            /// <summary>
+            /// Command codes and frame bytes of the Datecs fiscal printer protocol
+            /// (frame: 01 LEN SEQ CMD DATA 05 BCC 03).
+            /// </summary>
+            public static class GlobalConstants
+            {
+                public enum ESDCommands
+                {
+                    StartOfPackage = 0x01,
+                    EndOfTransmission = 0x03,
+                    EndOfText = 0x05,
+                    SetTransaction = 0x30,
+                    SetItem = 0x31,
+                    SetSubTotal3 = 0x33,
+                    SetTender_EFT = 0x35,
+                    ClearTransaction = 0x38,
+                    SetDate = 0x3D,
+                    OrderNumber = 0x71
+                }
+            }
+            /// <summary>
+            /// Table and column names of SdTransactions, for SQL built from names.
+            /// </summary>
+            public static class Sdd
+            {
+                public const string sdTransactions = "SdTransactions";
+                public const string fTransactionID = "TransactionID";
+                public const string fComments = "Comments";
+                public const string fChangeReason = "ChangeReason";
+                public const string fCancel_TransactionID = "Cancel_TransactionID";
+                public const string fForexSymbol = "ForexSymbol";
+                public const string fInvRecp = "InvRecp";
+                public const string fIsStockProcessed = "IsStockProcessed";
+                public const string fLevyID = "LevyID";
+                public const string fLevySource_TransactionID = "LevySource_TransactionID";
+                public const string fModifier_TransactionID = "Modifier_TransactionID";
+                public const string fPOSComment = "POSComment";
+                public const string fPOSReceipt = "POSReceipt";
+                public const string fPosTabID = "PosTabID";
+                public const string fTransferedFrom_ReservationID = "TransferedFrom_ReservationID";
+            }
         #endregion
     }
 }

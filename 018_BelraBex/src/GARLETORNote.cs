@@ -275,7 +275,7 @@ namespace BelraBex
                 {
                     // The id comes from the shared sequence before the insert, so the object
                     // already holds its new id even if the insert later fails.
-                    this.mNoteID = GarletorSequence.GetNextValue("SdNotes");
+                    this.mNoteID = SdlSequence.GetNextValue("SdNotes");
                     // The creator is set only when the note is first inserted. Updates keep
                     // whatever UserCreatedID the note already had.
                     this.mUserCreatedID = pActiveUserID;
@@ -353,7 +353,7 @@ namespace BelraBex
             lSql.Append(",(CASE WHEN");
             lSql.Append(" ((SELECT IsConference FROM SdReservations WHERE ReservationID = SdNotes.ReservationID) = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + ") OR ((SELECT IsConfRoom FROM SdReservations WHERE ReservationID = SdNotes.ReservationID) = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + ")");
             lSql.Append(" THEN ' - Conf ' + (SELECT GroupName FROM SdReservations WHERE ReservationID = SdNotes.ReservationID)");
-            lSql.Append(" ELSE ' - Room ' + (SELECT Name FROM GarletorProducts WHERE ProductID = (SELECT ProductID FROM SdReservations WHERE ReservationID = SdNotes.ReservationID)) +' ' + (SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + GarletorCache.GetSharedTableName("SdContacts") + " WHERE ContactID = (SELECT ContactID FROM SdReservations WHERE ReservationID = SdNotes.ReservationID))");
+            lSql.Append(" ELSE ' - Room ' + (SELECT Name FROM SdlProducts WHERE ProductID = (SELECT ProductID FROM SdReservations WHERE ReservationID = SdNotes.ReservationID)) +' ' + (SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + GarletorCache.GetSharedTableName("SdContacts") + " WHERE ContactID = (SELECT ContactID FROM SdReservations WHERE ReservationID = SdNotes.ReservationID))");
             lSql.Append(" END)");
             // Guest and company tables are read through GarletorCache.GetSharedTableName rather
             // than by a fixed name.
@@ -362,7 +362,7 @@ namespace BelraBex
             lSql.Append(",' - (Quote) ' + (SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + GarletorCache.GetSharedTableName("SdContacts") + " WHERE ContactID = (SELECT ContactID FROM SdQuotes WHERE QuoteID = SdNotes.QuoteID))");
             lSql.Append(",UserCreatedID");
             lSql.Append(",EmployeeGroupID");
-            lSql.Append(",(SELECT G.GroupName FROM GarletorEmployeeGroups G WHERE G.EmployeeGroupID=SdNotes.EmployeeGroupID)");
+            lSql.Append(",(SELECT G.GroupName FROM SdlEmployeeGroups G WHERE G.EmployeeGroupID=SdNotes.EmployeeGroupID)");
             // FOR XML PATH('') joins the names of all group members into one string, each followed
             // by ", ", for example "Ann Lee, Tom Hart, ".
             lSql.Append(",(SELECT CAST((SELECT U.Firstname + ' ' + U.Lastname FROM SdUsers U WHERE U.UserID = Sx.UserID) AS NVARCHAR) + ', ' as [text()] FROM SxEmployeeGroups Sx WHERE Sx.EmployeeGroupID = SdNotes.EmployeeGroupID  FOR XML PATH(''))");
@@ -487,7 +487,7 @@ namespace BelraBex
         private static string getCeratedByUserName(int pUserCreatedID)
         {
             string userName=string.Empty;
-            foreach (GarletorUser su in GarletorCache.Users)
+            foreach (SdlUser su in GarletorCache.Users)
             {
 
                 if (su.UserID == pUserCreatedID)

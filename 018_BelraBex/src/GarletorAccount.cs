@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using SBase;
 
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using MelvaDex;
 
 namespace BelraBex
 {
@@ -95,7 +95,7 @@ namespace BelraBex
         private string mBankAccountNumber = "";
         private string mBankSwiftCode = "";
 
-        private List<GarletorContact> mAccountContacts;
+        private List<SdlContact> mAccountContacts;
         private sPosAccount mStaffPosAccount;
 
         public string AddressPostalAddress { get { return mAddressPostalAddress; } set { mAddressPostalAddress = value; } }
@@ -233,7 +233,7 @@ namespace BelraBex
             public int RoundOption;
         }
 
-        public List<GarletorContact> AccountContacts { get { return mAccountContacts; } set { mAccountContacts = value; } }
+        public List<SdlContact> AccountContacts { get { return mAccountContacts; } set { mAccountContacts = value; } }
 
         private decimal mCreditLimit = 0.00M;
 
@@ -532,7 +532,7 @@ namespace BelraBex
 
             if (String.IsNullOrEmpty(name))
             {
-                error = new k<string, string>(MelvaDex.GarletorResources.getValue("strNoName"), MelvaDex.GarletorResources.getValue("strAccounts"));
+                error = new KeyValuePair<string, string>(SBase.GarletorResources.getValue("strNoName"), SBase.GarletorResources.getValue("strAccounts"));
                 return false;
             }
             return this.save("", -1, pActiveUserID);
@@ -550,7 +550,7 @@ namespace BelraBex
                 if (this.mAccountID <= 0)
                 {
                     isnew = true;
-                    this.mAccountID = GarletorSequence.GetNextValue("SdAccounts");
+                    this.mAccountID = SdlSequence.GetNextValue("SdAccounts");
                     cCommand = "INSERT INTO " + GarletorCache.GetSharedTableName("SdAccounts") + " ( AccountTypeID,CountryID,Name,Description,VATRegNo,CompanyRegNo,Comment,Email,AddrWebURL,RedFlag,CCardID,BankID,IsActive,IsDebtor,IsCreditor,BlockPos,DepositRequired,AccountNumber,ContactID"
                         + GarletorCache.GetFieldName(",RateNameID") + GarletorCache.GetFieldName(",RealTime_RateNameID") + ",VenueID,Taxed,CompanyName,MerchantNumber,WebGUIDno,TelNumberCell,TelNumberWork,FaxNumberWork,AddressPostalAddress,AddressPostalProv,AddressPostalCode,AddressPostalCity,AddressPostalCntryID"
                         + ",AddressWorkAddress,AddressWorkProv,AddressWorkCode,AddressWorkCity,AddressWorkCntryID,SpecialAutoDisplay,SpecialText" + GarletorCache.GetFieldName(",Responsible_UserID") + ",CCardTypeID,CCardNumber,CCardHolderName,CCardCVVCode,CCardExpMonth,CCardExpYear,BankAccountTypeID,BankName,BankBranchName,BankBranchCode,BankAccountHolder,BankAccountNumber,BankSwiftCode,AccountID,PosAccIsActive"
@@ -568,7 +568,7 @@ namespace BelraBex
                     }
                     catch (Exception exOld)
                     {
-                        MelvaDex.Utils.WriteLog(exOld, MelvaDex.Utils.LogType.Error);
+                        SBase.Utils.WriteLog(exOld, SBase.Utils.LogType.Error);
                     }
 
                     cCommand = "UPDATE " + GarletorCache.GetSharedTableName("SdAccounts") + " SET AccountTypeID = @AccountTypeID,CountryID=@CountryID,Name=@Name,Description=@Description,VATRegNo=@VATRegNo,CompanyRegNo=@CompanyRegNo," +
@@ -697,75 +697,75 @@ namespace BelraBex
 
                 if (pOldAccount.name != this.name)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's name from '" + pOldAccount.name + "' to '" + this.name + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's name from '" + pOldAccount.name + "' to '" + this.name + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AccountNumber != this.AccountNumber)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's account number from '" + pOldAccount.AccountNumber + "' to '" + this.AccountNumber + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's account number from '" + pOldAccount.AccountNumber + "' to '" + this.AccountNumber + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.mVATRegNo != this.mVATRegNo)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's tax reg number from '" + pOldAccount.mVATRegNo + "' to '" + this.mVATRegNo + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's tax reg number from '" + pOldAccount.mVATRegNo + "' to '" + this.mVATRegNo + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.mCompanyRegNo != this.mCompanyRegNo)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's company reg number from '" + pOldAccount.mCompanyRegNo + "' to '" + this.mCompanyRegNo + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's company reg number from '" + pOldAccount.mCompanyRegNo + "' to '" + this.mCompanyRegNo + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.emailAddress != this.emailAddress)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's email address from '" + pOldAccount.emailAddress + "' to '" + this.emailAddress + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's email address from '" + pOldAccount.emailAddress + "' to '" + this.emailAddress + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressPostalAddress != this.AddressPostalAddress)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's postal address from '" + pOldAccount.AddressPostalAddress + "' to '" + this.AddressPostalAddress + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's postal address from '" + pOldAccount.AddressPostalAddress + "' to '" + this.AddressPostalAddress + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressPostalCity != this.AddressPostalCity)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's postal address city from '" + pOldAccount.AddressPostalCity + "' to '" + this.AddressPostalCity + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's postal address city from '" + pOldAccount.AddressPostalCity + "' to '" + this.AddressPostalCity + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressPostalCntry != this.AddressPostalCntry)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's postal address country from '" + pOldAccount.AddressPostalCntry + "' to '" + this.AddressPostalCntry + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's postal address country from '" + pOldAccount.AddressPostalCntry + "' to '" + this.AddressPostalCntry + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressPostalProv != this.AddressPostalProv)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's postal address province from '" + pOldAccount.AddressPostalProv + "' to '" + this.AddressPostalProv + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's postal address province from '" + pOldAccount.AddressPostalProv + "' to '" + this.AddressPostalProv + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressPostalCode != this.AddressPostalCode)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's postal address code from '" + pOldAccount.AddressPostalCode + "' to '" + this.AddressPostalCode + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's postal address code from '" + pOldAccount.AddressPostalCode + "' to '" + this.AddressPostalCode + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressWorkAddress != this.AddressWorkAddress)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's work address from '" + pOldAccount.AddressWorkAddress + "' to '" + this.AddressWorkAddress + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's work address from '" + pOldAccount.AddressWorkAddress + "' to '" + this.AddressWorkAddress + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressWorkCity != this.AddressWorkCity)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's work address city from '" + pOldAccount.AddressWorkCity + "' to '" + this.AddressWorkCity + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's work address city from '" + pOldAccount.AddressWorkCity + "' to '" + this.AddressWorkCity + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressWorkCntry != this.AddressWorkCntry)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's work address country from '" + pOldAccount.AddressWorkCntry + "' to '" + this.AddressWorkCntry + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's work address country from '" + pOldAccount.AddressWorkCntry + "' to '" + this.AddressWorkCntry + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressWorkProv != this.AddressWorkProv)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's work address province from '" + pOldAccount.AddressWorkProv + "' to '" + this.AddressWorkProv + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's work address province from '" + pOldAccount.AddressWorkProv + "' to '" + this.AddressWorkProv + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.AddressWorkCode != this.AddressWorkCode)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's work address code from '" + pOldAccount.AddressWorkCode + "' to '" + this.AddressWorkCode + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's work address code from '" + pOldAccount.AddressWorkCode + "' to '" + this.AddressWorkCode + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.telNo != this.telNo)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's tel number from '" + pOldAccount.telNo + "' to '" + this.telNo + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's tel number from '" + pOldAccount.telNo + "' to '" + this.telNo + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.cellNo != this.cellNo)
                 {
-                    GarletorActivityLog.AddActivity("User changed account's cell number from '" + pOldAccount.cellNo + "' to '" + this.cellNo + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's cell number from '" + pOldAccount.cellNo + "' to '" + this.cellNo + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
                 if (pOldAccount.ResponsibleUserID != this.ResponsibleUserID)
                 {
-                    List<GarletorUser> lUserList = (GarletorCache.Users == null) ? null : GarletorCache.Users.FindAll(delegate(GarletorUser U) { return U.UserID == pOldAccount.ResponsibleUserID || U.UserID == this.ResponsibleUserID; });
+                    List<SdlUser> lUserList = (GarletorCache.Users == null) ? null : GarletorCache.Users.FindAll(delegate(SdlUser U) { return U.UserID == pOldAccount.ResponsibleUserID || U.UserID == this.ResponsibleUserID; });
                     string lOldUserName = "";
                     string lNewUserName = "";
                     if (lUserList != null && lUserList.Count > 0)
@@ -778,13 +778,13 @@ namespace BelraBex
                             { lNewUserName = lUserList[i].Firstname + " " + lUserList[i].Lastname; }
                         }
                     }
-                    GarletorActivityLog.AddActivity("User changed account's responsible person from '" + lOldUserName + "' to '" + lNewUserName + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
+                    SdlActivityLog.AddActivity("User changed account's responsible person from '" + lOldUserName + "' to '" + lNewUserName + "'", Enums.ActivityCategory.Account, this.mAccountID, pActiveUserID);
                 }
 
             }
             catch (Exception ex)
             {
-                MelvaDex.Utils.WriteLog(ex, MelvaDex.Utils.LogType.Error);
+                SBase.Utils.WriteLog(ex, SBase.Utils.LogType.Error);
             }
 
         }
@@ -887,7 +887,7 @@ namespace BelraBex
             return retVal;
         }
 
-        public static GarletorContact GetMainContact(int pAccountID)
+        public static SdlContact GetMainContact(int pAccountID)
         {
             int lContactID = -1;
             string cCommand;
@@ -921,7 +921,7 @@ namespace BelraBex
                     throw new Exception("Error getting main contact for account " + pAccountID.ToString(), ex);
                 }
             }
-            return new GarletorContact(lContactID);
+            return new SdlContact(lContactID);
         }
 
         public static List<int> GetContactIDs(int pAccountID)
@@ -956,9 +956,9 @@ namespace BelraBex
         {
             List<Structs.AccountContactDetails> lDetails = new List<Structs.AccountContactDetails>();
 
-            List<GarletorContact> lContactList = GetContacts(pAccountID);
+            List<SdlContact> lContactList = GetContacts(pAccountID);
             string lAccountName = GetName(pAccountID);
-            foreach (GarletorContact lContact in lContactList)
+            foreach (SdlContact lContact in lContactList)
             {
                 lDetails.Add(new Structs.AccountContactDetails()
                 {
@@ -970,7 +970,7 @@ namespace BelraBex
                     ContactTelNo = lContact.TelNumberWork,
                     ContactMobile = lContact.TelNumberCell,
                     ContactFax = lContact.FaxNumberWork,
-                    ContactCountry = GarletorCountries.getName(lContact.CountryID),
+                    ContactCountry = SdlCountries.getName(lContact.CountryID),
                     ContactProv = lContact.AddressWorkProv,
                     ContactCity = lContact.AddressWorkCity,
                     ContactAddress = lContact.AddressWorkAddress,
@@ -983,11 +983,11 @@ namespace BelraBex
         public static Structs.AccountContactDetails GetContactDetails(int pAccountID, int pContactID)
         {
 
-            GarletorContact lContact = GetContact(pAccountID, pContactID);
+            SdlContact lContact = GetContact(pAccountID, pContactID);
             if (lContact.ContactID <= 0 && pContactID > 0)
             {
                 ////contact not linked to the account
-                lContact = new GarletorContact(pContactID);
+                lContact = new SdlContact(pContactID);
 
             }
 
@@ -1002,7 +1002,7 @@ namespace BelraBex
                 ContactTelNo = lContact.TelNumberWork,
                 ContactMobile = lContact.TelNumberCell,
                 ContactFax = lContact.FaxNumberWork,
-                ContactCountry = GarletorCountries.getName(lContact.CountryID),
+                ContactCountry = SdlCountries.getName(lContact.CountryID),
                 ContactProv = lContact.AddressWorkProv,
                 ContactCity = lContact.AddressWorkCity,
                 ContactAddress = lContact.AddressWorkAddress,
@@ -1010,38 +1010,38 @@ namespace BelraBex
             });
         }
 
-        public static GarletorContact GetAccountContact(int pAccountID, string pBookedByContactPerson)
+        public static SdlContact GetAccountContact(int pAccountID, string pBookedByContactPerson)
         {
-            List<GarletorContact> lContact = GarletorAccount.GetContacts(pAccountID, pBookedByContactPerson);
+            List<SdlContact> lContact = GarletorAccount.GetContacts(pAccountID, pBookedByContactPerson);
             if (lContact != null && lContact.Count > 0)
             {
                 return lContact[0];
             }
-            return new GarletorContact();
+            return new SdlContact();
         }
 
-        public static List<GarletorContact> GetContacts(int pAccountID)
+        public static List<SdlContact> GetContacts(int pAccountID)
         {
-            GarletorContact lContact = new GarletorContact();
+            SdlContact lContact = new SdlContact();
             string lContactTable = GarletorCache.GetSharedTableName("SdContacts");
             return lContact.Load("WHERE " + lContactTable + ".AccountID=" + pAccountID.ToString());
         }
 
-        public static GarletorContact GetContact(int pAccountID, int pContactID)
+        public static SdlContact GetContact(int pAccountID, int pContactID)
         {
-            GarletorContact lContact = new GarletorContact();
+            SdlContact lContact = new SdlContact();
             string lContactTable = GarletorCache.GetSharedTableName("SdContacts");
-            List<GarletorContact> lContactList = lContact.Load("WHERE " + lContactTable + ".AccountID=" + pAccountID.ToString() + " AND " + lContactTable + ".ContactID =" + pContactID.ToString());
+            List<SdlContact> lContactList = lContact.Load("WHERE " + lContactTable + ".AccountID=" + pAccountID.ToString() + " AND " + lContactTable + ".ContactID =" + pContactID.ToString());
             if (lContactList != null && lContactList.Count > 0)
             {
                 return lContactList[0];
             }
-            return new GarletorContact();
+            return new SdlContact();
         }
 
-        public static List<GarletorContact> GetContacts(int pAccountID, string pBookedByContactPerson)
+        public static List<SdlContact> GetContacts(int pAccountID, string pBookedByContactPerson)
         {
-            GarletorContact lContact = new GarletorContact();
+            SdlContact lContact = new SdlContact();
             string lContactTable = GarletorCache.GetSharedTableName("SdContacts");
             return lContact.Load("WHERE " + lContactTable + ".AccountID=" + pAccountID.ToString() + " and ((" + lContactTable + ".Firstname + ' ' + " + lContactTable + ".Lastname) = '" + (pBookedByContactPerson ?? "").Replace("'", "''") + "')");
         }
@@ -1156,7 +1156,7 @@ namespace BelraBex
 
         public static bool CheckAccountExists(int pAccountID, string pAccountNumber)
         {
-            int ldetailCount = MelvaDex.Utils.CountRows(GarletorCache.GetSharedTableName("SdAccounts"), "WHERE AccountID<>" + pAccountID.ToString() + " AND AccountNumber='" + (pAccountNumber ?? "").Replace("'", "''") + "'");
+            int ldetailCount = SBase.Utils.CountRows(GarletorCache.GetSharedTableName("SdAccounts"), "WHERE AccountID<>" + pAccountID.ToString() + " AND AccountNumber='" + (pAccountNumber ?? "").Replace("'", "''") + "'");
             return ldetailCount > 0;
         }
 
@@ -1168,7 +1168,7 @@ namespace BelraBex
                 return GarletorCache.ActiveVenue.DefaultReservationRateNameID;
             }
             string cCommand;
-            cCommand = "SELECT RateNameID FROM GarletorAgentRates WHERE AccountID=" + pAccountID.ToString() + " AND IsDefaultRate=" + DatabaseHandler.SQLBoolean(true);
+            cCommand = "SELECT RateNameID FROM SdlAgentRates WHERE AccountID=" + pAccountID.ToString() + " AND IsDefaultRate=" + DatabaseHandler.SQLBoolean(true);
             using (IDatabase lSQLDB = DatabaseHandler.GetDatabaseHandler())
             {
                 lSQLDB.CreateCommand(cCommand);
@@ -1191,7 +1191,7 @@ namespace BelraBex
         {
             int lRateID = -1;
             string cCommand;
-            cCommand = "SELECT RateNameID FROM GarletorAgentRates WHERE AccountID=" + pAccountID.ToString() + " AND IsDefaultRealTimeRate=" + DatabaseHandler.SQLBoolean(true);
+            cCommand = "SELECT RateNameID FROM SdlAgentRates WHERE AccountID=" + pAccountID.ToString() + " AND IsDefaultRealTimeRate=" + DatabaseHandler.SQLBoolean(true);
             using (IDatabase lSQLDB = DatabaseHandler.GetDatabaseHandler())
             {
                 lSQLDB.CreateCommand(cCommand);

@@ -9,11 +9,11 @@ using DatabaseHandlers.DatabaseInterface;
 using SBase;
 using LANREVO;
 
-using static Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
-    public partial class GarletorAccountingExports
+    public partial class SdlAccountingExports
     {
         /// <summary>
         /// Builds the revenue analysis categories for the active venue's analysis type. With pPost
@@ -35,9 +35,9 @@ namespace BelraBex
             {
                 string strSQL = @"SELECT G.PosRevenueID,
                                          G.GLAccount,
-                                         (SELECT TOP 1 M.Pastel_InternalID FROM GarletorPastelMappings M WITH (NOLOCK) WHERE M.PosRevenueID=G.PosRevenueID),
-                                         (SELECT TOP 1 M.InternalGUID FROM GarletorPastelMappings M WITH (NOLOCK) WHERE M.PosRevenueID=G.PosRevenueID)                                        
-                                  FROM GarletorGlCodes G WITH (NOLOCK) 
+                                         (SELECT TOP 1 M.Pastel_InternalID FROM SdlPastelMappings M WITH (NOLOCK) WHERE M.PosRevenueID=G.PosRevenueID),
+                                         (SELECT TOP 1 M.InternalGUID FROM SdlPastelMappings M WITH (NOLOCK) WHERE M.PosRevenueID=G.PosRevenueID)                                        
+                                  FROM SdlGlCodes G WITH (NOLOCK) 
                                   WHERE G.PosRevenueID IS NOT NULL";
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler())
@@ -328,13 +328,13 @@ namespace BelraBex
                     // for the same product or levy.
                     strSQL = @"SELECT GLAccount,
                                               GLAccountDescription,
-                                              (SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE ( (G.ProductID IS NOT NULL AND GarletorPastelMappings.ProductID=G.ProductID AND GarletorPastelMappings.CloseID IS NULL) OR (GarletorPastelMappings.LevyID=G.LevyID AND GarletorPastelMappings.CloseID IS NULL))),
+                                              (SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE ( (G.ProductID IS NOT NULL AND SdlPastelMappings.ProductID=G.ProductID AND SdlPastelMappings.CloseID IS NULL) OR (SdlPastelMappings.LevyID=G.LevyID AND SdlPastelMappings.CloseID IS NULL))),
                                               G.ProductID,
                                               G.LevyID,
                                               NULL,
                                               NULL,
                                               G.PosRevenueID
-                                        FROM GarletorGLCodes G WITH (NOLOCK) WHERE ProductID IS NOT NULL OR LevyID IS NOT NULL
+                                        FROM SdlGLCodes G WITH (NOLOCK) WHERE ProductID IS NOT NULL OR LevyID IS NOT NULL
                                         GROUP BY GLAccount,GLAccountDescription,G.ProductID,G.LevyID,G.PosRevenueID";
                 }
                 else
@@ -344,11 +344,11 @@ namespace BelraBex
                     // category and subcategory are not filled from the database.
                     strSQL = @"SELECT GLAccount,
                                               GLAccountDescription,
-                                              (SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE ( ((GarletorGLCodes.Purchase_ProductID IS NOT NULL) AND (GarletorPastelMappings.Purchase_ProductID=GarletorGLCodes.Purchase_ProductID)) ) AND GarletorPastelMappings.CloseID IS NULL),
+                                              (SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE ( ((SdlGLCodes.Purchase_ProductID IS NOT NULL) AND (SdlPastelMappings.Purchase_ProductID=SdlGLCodes.Purchase_ProductID)) ) AND SdlPastelMappings.CloseID IS NULL),
                                               Purchase_ProductID,
                                               NULL,
                                               NULL
-                                        FROM GarletorGLCodes WHERE Purchase_ProductID IS NOT NULL";
+                                        FROM SdlGLCodes WHERE Purchase_ProductID IS NOT NULL";
                 }
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler())
@@ -541,10 +541,10 @@ namespace BelraBex
                 {
                     strSQL = @"SELECT GLAccount,
                                       GLAccountDescription,
-                                      (SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.PaymentTypeID=GarletorGLCodes.PaymentTypeID AND GarletorPastelMappings.CloseID IS NULL),
-                                      (SELECT TOP 1 GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE GarletorPastelMappings.PaymentTypeID=GarletorGLCodes.PaymentTypeID AND GarletorPastelMappings.CloseID IS NULL),
+                                      (SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.PaymentTypeID=SdlGLCodes.PaymentTypeID AND SdlPastelMappings.CloseID IS NULL),
+                                      (SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.PaymentTypeID=SdlGLCodes.PaymentTypeID AND SdlPastelMappings.CloseID IS NULL),
                                        PaymentTypeID
-                               FROM GarletorGLCodes WHERE PaymentTypeID IS NOT NULL";
+                               FROM SdlGLCodes WHERE PaymentTypeID IS NOT NULL";
 
                     db.CreateCommand(strSQL);
                     db.SetCommandTimeout(0);
@@ -574,10 +574,10 @@ namespace BelraBex
                     //Expenses
                     strSQL = @"SELECT GLAccount,
                                       GLAccountDescription,
-                                      (SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.ExpenseTypeID=GarletorGLCodes.ExpenseTypeID AND GarletorPastelMappings.CloseID IS NULL),
-                                      (SELECT TOP 1 GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE GarletorPastelMappings.ExpenseTypeID=GarletorGLCodes.ExpenseTypeID AND GarletorPastelMappings.CloseID IS NULL),
+                                      (SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.ExpenseTypeID=SdlGLCodes.ExpenseTypeID AND SdlPastelMappings.CloseID IS NULL),
+                                      (SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.ExpenseTypeID=SdlGLCodes.ExpenseTypeID AND SdlPastelMappings.CloseID IS NULL),
                                        ExpenseTypeID
-                               FROM GarletorGLCodes WHERE ExpenseTypeID IS NOT NULL AND ExpenseTypeID = " + 6;
+                               FROM SdlGLCodes WHERE ExpenseTypeID IS NOT NULL AND ExpenseTypeID = " + 6;
 
                     db.CreateCommand(strSQL);
                     db.SetCommandTimeout(0);

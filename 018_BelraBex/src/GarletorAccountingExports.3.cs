@@ -17,7 +17,7 @@ using BaseClasses;
 
 namespace BelraBex
 {
-	public partial class GarletorAccountingExports
+	public partial class SdlAccountingExports
 	{
 		/// <summary>
 		/// Builds the ledger accounts the venue needs and returns true only if every step
@@ -119,7 +119,7 @@ namespace BelraBex
 					// At most one GRV row is used. The subqueries take the first open mapping,
 					// with a null CloseID, whose expense type matches and whose PosRevenueID
 					// matches or is null on both sides.
-					vSQL = "SELECT GLAccount,GLAccountDescription,(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE ((GarletorGLCodes.ExpenseTypeID IS NOT NULL AND GarletorPastelMappings.ExpenseTypeID=GarletorGLCodes.ExpenseTypeID AND GarletorPastelMappings.CloseID IS NULL AND ((GarletorPastelMappings.PosRevenueID IS NULL AND GarletorGLCodes.PosRevenueID IS NULL) OR GarletorPastelMappings.PosRevenueID=GarletorGLCodes.PosRevenueID)))),(SELECT TOP 1 GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE ((GarletorGLCodes.ExpenseTypeID IS NOT NULL AND GarletorPastelMappings.ExpenseTypeID=GarletorGLCodes.ExpenseTypeID AND GarletorPastelMappings.CloseID IS NULL AND ((GarletorPastelMappings.PosRevenueID IS NULL AND GarletorGLCodes.PosRevenueID IS NULL) OR GarletorPastelMappings.PosRevenueID=GarletorGLCodes.PosRevenueID)))),ExpenseTypeID,GLAccountType,GLAccountTypeID FROM GarletorGLCodes WHERE ExpenseTypeID IS NOT NULL AND ExpenseTypeID = " + ((int) Enums.ExpenseTypes.GRV).ToString();
+					vSQL = "SELECT GLAccount,GLAccountDescription,(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE ((SdlGLCodes.ExpenseTypeID IS NOT NULL AND SdlPastelMappings.ExpenseTypeID=SdlGLCodes.ExpenseTypeID AND SdlPastelMappings.CloseID IS NULL AND ((SdlPastelMappings.PosRevenueID IS NULL AND SdlGLCodes.PosRevenueID IS NULL) OR SdlPastelMappings.PosRevenueID=SdlGLCodes.PosRevenueID)))),(SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE ((SdlGLCodes.ExpenseTypeID IS NOT NULL AND SdlPastelMappings.ExpenseTypeID=SdlGLCodes.ExpenseTypeID AND SdlPastelMappings.CloseID IS NULL AND ((SdlPastelMappings.PosRevenueID IS NULL AND SdlGLCodes.PosRevenueID IS NULL) OR SdlPastelMappings.PosRevenueID=SdlGLCodes.PosRevenueID)))),ExpenseTypeID,GLAccountType,GLAccountTypeID FROM SdlGLCodes WHERE ExpenseTypeID IS NOT NULL AND ExpenseTypeID = " + ((int) Enums.ExpenseTypes.GRV).ToString();
 					vDB.CreateCommand(vSQL);
 					vDB.SetCommandTimeout();
 					using (DbDataReader vReader = vDB.ExecuteReader())
@@ -154,7 +154,7 @@ namespace BelraBex
 						}
 					}
 					
-					vSQL = "SELECT GLAccount,GLAccountDescription,(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE ((GarletorGLCodes.ExpenseTypeID IS NOT NULL AND GarletorPastelMappings.ExpenseTypeID=GarletorGLCodes.ExpenseTypeID AND GarletorPastelMappings.CloseID IS NULL AND ((GarletorPastelMappings.PosRevenueID IS NULL AND GarletorGLCodes.PosRevenueID IS NULL) OR GarletorPastelMappings.PosRevenueID=GarletorGLCodes.PosRevenueID)))),(SELECT TOP 1 GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE ((GarletorGLCodes.ExpenseTypeID IS NOT NULL AND GarletorPastelMappings.ExpenseTypeID=GarletorGLCodes.ExpenseTypeID AND GarletorPastelMappings.CloseID IS NULL AND ((GarletorPastelMappings.PosRevenueID IS NULL AND GarletorGLCodes.PosRevenueID IS NULL) OR GarletorPastelMappings.PosRevenueID=GarletorGLCodes.PosRevenueID)))),GarletorGLCodes.ExpenseTypeID,GarletorGLCodes.PosRevenueID,GarletorGLCodes.GLAccountType,GarletorGLCodes.GLAccountTypeID FROM GarletorGLCodes WHERE ExpenseTypeID IS NOT NULL AND ExpenseTypeID <> " + ((int) Enums.ExpenseTypes.GRV).ToString() + " AND ExpenseTypeID <> " + ((int) Enums.ExpenseTypes.PaymentType).ToString();
+					vSQL = "SELECT GLAccount,GLAccountDescription,(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE ((SdlGLCodes.ExpenseTypeID IS NOT NULL AND SdlPastelMappings.ExpenseTypeID=SdlGLCodes.ExpenseTypeID AND SdlPastelMappings.CloseID IS NULL AND ((SdlPastelMappings.PosRevenueID IS NULL AND SdlGLCodes.PosRevenueID IS NULL) OR SdlPastelMappings.PosRevenueID=SdlGLCodes.PosRevenueID)))),(SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE ((SdlGLCodes.ExpenseTypeID IS NOT NULL AND SdlPastelMappings.ExpenseTypeID=SdlGLCodes.ExpenseTypeID AND SdlPastelMappings.CloseID IS NULL AND ((SdlPastelMappings.PosRevenueID IS NULL AND SdlGLCodes.PosRevenueID IS NULL) OR SdlPastelMappings.PosRevenueID=SdlGLCodes.PosRevenueID)))),SdlGLCodes.ExpenseTypeID,SdlGLCodes.PosRevenueID,SdlGLCodes.GLAccountType,SdlGLCodes.GLAccountTypeID FROM SdlGLCodes WHERE ExpenseTypeID IS NOT NULL AND ExpenseTypeID <> " + ((int) Enums.ExpenseTypes.GRV).ToString() + " AND ExpenseTypeID <> " + ((int) Enums.ExpenseTypes.PaymentType).ToString();
 					vDB.CreateCommand(vSQL);
 					vDB.SetCommandTimeout();
 					using (DbDataReader vReader1 = vDB.ExecuteReader())
@@ -344,7 +344,7 @@ namespace BelraBex
 
 			try
 			{
-				vSQL = "SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.TaxID=" + pTaxID.ToString();
+				vSQL = "SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.TaxID=" + pTaxID.ToString();
 				using (IDatabase vDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
 				{
 					vDB.CreateCommand(vSQL);
@@ -381,7 +381,7 @@ namespace BelraBex
 			string vSQL = "";
 			try
 			{
-				vSQL = "SELECT TOP 1 GarletorPastelMappings.InternalCode FROM GarletorPastelMappings WHERE GarletorPastelMappings." + pDBFieldName + "=" + pTaxID.ToString();
+				vSQL = "SELECT TOP 1 SdlPastelMappings.InternalCode FROM SdlPastelMappings WHERE SdlPastelMappings." + pDBFieldName + "=" + pTaxID.ToString();
 				using (IDatabase vDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
 				{
 					vDB.CreateCommand(vSQL);
@@ -417,7 +417,7 @@ namespace BelraBex
 			string vSQL = "";
 			try
 			{
-				vSQL = "SELECT TOP 1 GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE GarletorPastelMappings." + pDBFieldName + "='" + (pValue ?? "").Replace("'", "''") + "'";
+				vSQL = "SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings." + pDBFieldName + "='" + (pValue ?? "").Replace("'", "''") + "'";
 				using (IDatabase vDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
 				{
 					vDB.CreateCommand(vSQL);
@@ -479,7 +479,7 @@ namespace BelraBex
 		{
 			DbTransaction vTrans = null;
 			pMessage = string.Empty;
-			VenueDetailStruct vvenueDetail = GarletorCache.ActiveVenueFromDB;
+			SdlVenueInfo vvenueDetail = GarletorCache.ActiveVenueFromDB;
 			using (IDatabase vDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
 			{
 				try
@@ -512,7 +512,7 @@ namespace BelraBex
 				mIsPost = true;
 				// A batch that already has an export date is a re-post. A re-post sends only
 				// customers, invoices and credits, and it does not update the posting date again.
-				mRePost = pExportID > 1 && Utils.CountRows("GarletorAccountingExports", "WHERE DateExported IS NOT NULL AND AccountingExportID=" + pExportID.ToString()) > 0;
+				mRePost = pExportID > 1 && Utils.CountRows("SdlAccountingExports", "WHERE DateExported IS NOT NULL AND AccountingExportID=" + pExportID.ToString()) > 0;
 				List<JObject> vObjectsC = new List<JObject>();
 				List<JObject> vObjectsI = new List<JObject>();
 
@@ -554,7 +554,7 @@ namespace BelraBex
 
 					// The posting date is saved only after every section in this branch has
 					// succeeded.
-					SavePostingDate(pExportID);
+					SavePostingDate(pExportID, Enums.ReportAccountingType.CloseAndPost);
 				}
 
 				mRePost = mIsPost = false;

@@ -6,7 +6,7 @@ using SBase;
 
 namespace BelraBex {
 
-    public partial class GarletorAccountingExports {
+    public partial class SdlAccountingExports {
 
         /// <summary>
         /// Export suppliers to Pastel
@@ -33,7 +33,7 @@ namespace BelraBex {
                 // Only suppliers with at least one goods received header count, and the venue's
                 // own account is left out. The two trailing subqueries pull the existing mapping
                 // ID and guid, which is how a supplier that was exported before is recognised.
-                string sSql = "SELECT AccountID,Name,VATRegNo,Email,AddrWebURL,TelNumberCell,TelNumberWork,FaxNumberWork,AddressPostalAddress,AddressPostalCity,AddressPostalCode,AddressPostalProv,AddressPostalCntryID,AccountNumber,(SELECT ISNULL(FirstName,'') + ' ' + ISNULL(LastName,'') FROM " + GarletorCache.GetSharedTableName("SdContacts") + " WHERE " + GarletorCache.GetSharedTableName("SdContacts") + ".ContactID=" + GarletorCache.GetSharedTableName("SdAccounts") + ".ContactID),(SELECT GarletorPastelMappings.Pastel_Supplier_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.Pastel_Supplier_InternalID IS NOT NULL AND GarletorPastelMappings.AccountID=" + GarletorCache.GetSharedTableName("SdAccounts") + ".AccountID),(SELECT GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE GarletorPastelMappings.InternalGuid IS NOT NULL AND GarletorPastelMappings.AccountID=" + GarletorCache.GetSharedTableName("SdAccounts") + ".AccountID) FROM " + GarletorCache.GetSharedTableName("SdAccounts") + " WHERE AccountID IN (SELECT SupplierID FROM GarletorGoodsReceivedHeader WHERE SupplierID IS NOT NULL AND SupplierID <> " + GarletorCache.ActiveVenue.AccountID + "";
+                string sSql = "SELECT AccountID,Name,VATRegNo,Email,AddrWebURL,TelNumberCell,TelNumberWork,FaxNumberWork,AddressPostalAddress,AddressPostalCity,AddressPostalCode,AddressPostalProv,AddressPostalCntryID,AccountNumber,(SELECT ISNULL(FirstName,'') + ' ' + ISNULL(LastName,'') FROM " + GarletorCache.GetSharedTableName("SdContacts") + " WHERE " + GarletorCache.GetSharedTableName("SdContacts") + ".ContactID=" + GarletorCache.GetSharedTableName("SdAccounts") + ".ContactID),(SELECT SdlPastelMappings.Pastel_Supplier_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.Pastel_Supplier_InternalID IS NOT NULL AND SdlPastelMappings.AccountID=" + GarletorCache.GetSharedTableName("SdAccounts") + ".AccountID),(SELECT SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.InternalGuid IS NOT NULL AND SdlPastelMappings.AccountID=" + GarletorCache.GetSharedTableName("SdAccounts") + ".AccountID) FROM " + GarletorCache.GetSharedTableName("SdAccounts") + " WHERE AccountID IN (SELECT SupplierID FROM SdlGoodsReceivedHeader WHERE SupplierID IS NOT NULL AND SupplierID <> " + GarletorCache.ActiveVenue.AccountID + "";
                 switch (pReportAccountingType) {
                     case Enums.ReportAccountingType.CloseAndPost:
                         sSql += " AND " + getIDString(pStartExportID, pExportID);
@@ -42,13 +42,13 @@ namespace BelraBex {
                     // including this one. When no earlier reconciliation exists, the lower bound
                     // is dropped, so the first day end takes in every earlier delivery.
                     case Enums.ReportAccountingType.DayEnd:
-                        sSql += " AND (((SELECT TOP 1 SalesReconDate FROM SdSalesRecon WHERE SalesReconID < " + pExportID + " ORDER BY SalesReconID DESC) IS NULL) OR (GarletorGoodsReceivedHeader.DateTimeReceived > (SELECT TOP 1 SalesReconDate FROM SdSalesRecon WHERE SalesReconID < " + pExportID + " ORDER BY SalesReconID DESC)))";
-                        sSql += " AND (GarletorGoodsReceivedHeader.DateTimeReceived <= (SELECT SalesReconDate FROM SdSalesRecon WHERE SalesReconID = " + pExportID + "))";
+                        sSql += " AND (((SELECT TOP 1 SalesReconDate FROM SdSalesRecon WHERE SalesReconID < " + pExportID + " ORDER BY SalesReconID DESC) IS NULL) OR (SdlGoodsReceivedHeader.DateTimeReceived > (SELECT TOP 1 SalesReconDate FROM SdSalesRecon WHERE SalesReconID < " + pExportID + " ORDER BY SalesReconID DESC)))";
+                        sSql += " AND (SdlGoodsReceivedHeader.DateTimeReceived <= (SELECT SalesReconDate FROM SdSalesRecon WHERE SalesReconID = " + pExportID + "))";
                         break;
                     // Same window as the day end, but bounded by month end dates.
                     case Enums.ReportAccountingType.MonthEnd:
-                        sSql += " AND (((SELECT TOP 1 MonthEndDate FROM GarletorMonthEnds WHERE MonthEndID < " + pExportID + " ORDER BY MonthEndID DESC) IS NULL) OR (GarletorGoodsReceivedHeader.DateTimeReceived > (SELECT TOP 1 MonthEndDate FROM GarletorMonthEnds WHERE MonthEndID < " + pExportID + " ORDER BY MonthEndID DESC)))";
-                        sSql += " AND (GarletorGoodsReceivedHeader.DateTimeReceived <= (SELECT MonthEndDate FROM GarletorMonthEnds WHERE MonthEndID = " + pExportID + "))";
+                        sSql += " AND (((SELECT TOP 1 MonthEndDate FROM SdlMonthEnds WHERE MonthEndID < " + pExportID + " ORDER BY MonthEndID DESC) IS NULL) OR (SdlGoodsReceivedHeader.DateTimeReceived > (SELECT TOP 1 MonthEndDate FROM SdlMonthEnds WHERE MonthEndID < " + pExportID + " ORDER BY MonthEndID DESC)))";
+                        sSql += " AND (SdlGoodsReceivedHeader.DateTimeReceived <= (SELECT MonthEndDate FROM SdlMonthEnds WHERE MonthEndID = " + pExportID + "))";
                         break;
                 }
                 // Closes the IN subquery that the period filters were added into.

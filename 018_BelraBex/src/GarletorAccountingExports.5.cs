@@ -4,7 +4,6 @@ using System.Linq;
 using SBase;
 using System.Data;
 using System.Data.Common;
-using SLog;
 using NightsbridgePosApi;
 using System.Web.Services;
 using System.Windows.Forms;
@@ -13,15 +12,15 @@ using Newtonsoft.Json.Linq;
 using Zapper.QRCode;
 using Newtonsoft.Json;
 using System.IO.Compression;
-using jsreport.Client;
 using NReco.ImageGenerator;
 using DatabaseHandlers.DatabaseInterface;
 using DatabaseHandlers;
 using Microsoft.Win32;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {
-    public partial class GarletorAccountingExports
+    public partial class SdlAccountingExports
     {
 
         /// <summary>
@@ -52,16 +51,16 @@ namespace BelraBex
                     "TransactionID," +
                     "SdTransactions.DateCreated," +
                     "SdInvoices.Comments," +
-                    "isnull((SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.Pastel_InternalID IS NOT NULL AND GarletorPastelMappings.AccountID=SdInvoices.AccountID), (SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.ReservationID=SdInvoices.ReservationID and GarletorPastelMappings.contactid=SdInvoices.contactid))," +
-                    "(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.TransactionID=SdTransactions.TransactionID)," +
+                    "isnull((SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.Pastel_InternalID IS NOT NULL AND SdlPastelMappings.AccountID=SdInvoices.AccountID), (SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.ReservationID=SdInvoices.ReservationID and SdlPastelMappings.contactid=SdInvoices.contactid))," +
+                    "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.TransactionID=SdTransactions.TransactionID)," +
                     "SdTransactions.ReservationID," +
                     "ISNULL((SELECT Name FROM " + GarletorCache.GetSharedTableName("SdAccounts") + " WHERE " + GarletorCache.GetSharedTableName("SdAccounts") + ".AccountID=SdInvoices.AccountID)," +
                     "(SELECT (ISNULL(FirstName,'') + ' ' + ISNULL(LastName, '')) FROM " + GarletorCache.GetSharedTableName("SdContacts") + " WHERE " + GarletorCache.GetSharedTableName("SdContacts") + ".ContactID=SdInvoices.ContactID))," +
                     "SdInvoices.ContactID," +
                     "SdInvoices.AccountID," +
                     "(SELECT AccountNumber FROM " + GarletorCache.GetSharedTableName("SdAccounts") + " WHERE " + GarletorCache.GetSharedTableName("SdAccounts") + ".AccountID=SdInvoices.AccountID)," +
-                    "isnull((SELECT TOP 1 GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE GarletorPastelMappings.Pastel_InternalID IS NOT NULL AND GarletorPastelMappings.AccountID=SdInvoices.AccountID), (SELECT TOP 1 GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE GarletorPastelMappings.ReservationID=SdInvoices.ReservationID and GarletorPastelMappings.contactid=SdInvoices.contactid))," +
-                    "(SELECT TOP 1 GarletorPastelMappings.InternalGuid FROM GarletorPastelMappings WHERE GarletorPastelMappings.TransactionID=SdTransactions.TransactionID)" +
+                    "isnull((SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.Pastel_InternalID IS NOT NULL AND SdlPastelMappings.AccountID=SdInvoices.AccountID), (SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.ReservationID=SdInvoices.ReservationID and SdlPastelMappings.contactid=SdInvoices.contactid))," +
+                    "(SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.TransactionID=SdTransactions.TransactionID)" +
                     " FROM SdTransactions INNER JOIN SdInvoices ON SdTransactions.CreditNote_InvoiceID=SdInvoices.InvoiceID" +
                     " WHERE SdTransactions.ExpenseTypeID=" + ((int)STransTypes.CreditNote).ToString() +
                     (pAccountID > 0 ? " AND SdInvoices.AccountID=" + pAccountID.ToString() : "") +
@@ -149,15 +148,15 @@ namespace BelraBex
                         // grouped by GL account.
                         if (pIsDetailedReport)
                         {
-                            SQLLines += ",(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE (";
-                            SQLLines += "(GarletorPastelMappings.ProductID = GarletorGLCodes.ProductID) OR (GarletorPastelMappings.LevyID = GarletorGLCodes.LevyID)) AND GarletorPastelMappings.CloseID IS NULL";
+                            SQLLines += ",(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE (";
+                            SQLLines += "(SdlPastelMappings.ProductID = SdlGLCodes.ProductID) OR (SdlPastelMappings.LevyID = SdlGLCodes.LevyID)) AND SdlPastelMappings.CloseID IS NULL";
 
                             SQLLines += ")";
                         }
                         else
                         {
-                            SQLLines += ",(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE (";
-                            SQLLines += "(GarletorPastelMappings.ProductID IN (SELECT G2.ProductID FROM GarletorGLCodes G2 WITH (NOLOCK) WHERE G2.GLAccount = GarletorGLCodes.GLAccount)) OR (GarletorPastelMappings.LevyID IN (SELECT G2.LevyID FROM GarletorGLCodes G2 WITH (NOLOCK) WHERE G2.GLAccount = GarletorGLCodes.GLAccount))) AND GarletorPastelMappings.CloseID IS NULL";
+                            SQLLines += ",(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE (";
+                            SQLLines += "(SdlPastelMappings.ProductID IN (SELECT G2.ProductID FROM SdlGLCodes G2 WITH (NOLOCK) WHERE G2.GLAccount = SdlGLCodes.GLAccount)) OR (SdlPastelMappings.LevyID IN (SELECT G2.LevyID FROM SdlGLCodes G2 WITH (NOLOCK) WHERE G2.GLAccount = SdlGLCodes.GLAccount))) AND SdlPastelMappings.CloseID IS NULL";
 
                             SQLLines += ")";
                         }
@@ -178,7 +177,7 @@ namespace BelraBex
                         // product has an accommodation product type. Otherwise it is 0.
                         SQLLines += ",Tax1Perc," +
                             "GLAccount," +
-                            "ISNULL(CASE WHEN ISNULL((SELECT TOP 1 G.ProductID FROM GarletorGLCodes G WHERE G.GLAccount=GarletorGLCodes.GLAccount), -1) IN (SELECT GarletorProducts.ProductID FROM GarletorProducts WHERE GarletorProducts.ProductTypeID IN (SELECT GarletorProductTypes.ProductTypeID FROM GarletorProductTypes WHERE GarletorProductTypes.ProductTypeType=" + ((int)SProdTypeTypes.Accomodation).ToString() + ")) THEN 1 ELSE 0 END, 0)," +
+                            "ISNULL(CASE WHEN ISNULL((SELECT TOP 1 G.ProductID FROM SdlGLCodes G WHERE G.GLAccount=SdlGLCodes.GLAccount), -1) IN (SELECT SdlProducts.ProductID FROM SdlProducts WHERE SdlProducts.ProductTypeID IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.IsAccommodation).ToString() + ")) THEN 1 ELSE 0 END, 0)," +
                             "Tax1_TaxID" +
                             (pIsDetailedReport ? ",DateCreated" +
                             ",DateEffective" +
@@ -189,11 +188,11 @@ namespace BelraBex
                             ",SdTransactions.LevyID" +
                             ",SdTransactions.MainCategoryID" +
                             ",SdTransactions.MainSubCategoryID" : "") + 
-                            ",(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.PosRevenueID = " + GetPosRevIDString("SdTransactions") + ")" +
+                            ",(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.PosRevenueID = " + GetPosRevIDString("SdTransactions") + ")" +
                             ",(SELECT " + GetPosRevIDString("SdTransactions") + ")" +
-                            ",(SELECT TOP 1 G2.GLAccount FROM GarletorGLCodes G2 WHERE G2.PosRevenueID = " + GetPosRevIDString("SdTransactions") + ")" +
-                            " FROM SdTransactions LEFT OUTER JOIN GarletorGLCodes ON " +
-                            " (((SdTransactions.ProductID IS NOT NULL) AND (SdTransactions.ProductID=GarletorGLCodes.ProductID)) OR (SdTransactions.LevyID=GarletorGLCodes.LevyID))" +
+                            ",(SELECT TOP 1 G2.GLAccount FROM SdlGLCodes G2 WHERE G2.PosRevenueID = " + GetPosRevIDString("SdTransactions") + ")" +
+                            " FROM SdTransactions LEFT OUTER JOIN SdlGLCodes ON " +
+                            " (((SdTransactions.ProductID IS NOT NULL) AND (SdTransactions.ProductID=SdlGLCodes.ProductID)) OR (SdTransactions.LevyID=SdlGLCodes.LevyID))" +
                             " WHERE (SdTransactions.ProductID IS NOT NULL OR SdTransactions.LevyID IS NOT NULL)" +
                             " AND SdTransactions.Cancel_TransactionID IS NULL " +
                             " AND SdTransactions.TransactionID IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.InvoiceID=" + InvoicesInList[iIndex].ToString() +
@@ -206,7 +205,7 @@ namespace BelraBex
                         // because the revenue centre lookup uses them.
                         if (!pIsDetailedReport)
                         {
-                            SQLLines += " GROUP BY GarletorGLCodes.GLAccount,GarletorGLCodes.GLAccountDescription,Tax1_TaxID";
+                            SQLLines += " GROUP BY SdlGLCodes.GLAccount,SdlGLCodes.GLAccountDescription,Tax1_TaxID";
                             if (!GarletorCache.ActiveVenue.PostSummary)
                                 SQLLines += ",SdTransactions.UnitPrice,SdTransactions.Tax1";
                             SQLLines += ",SdTransactions.Tax1Perc,SdTransactions.TaxTypeID,SdTransactions.POSTerminalIDs,SdTransactions.TerminalID";
@@ -286,7 +285,7 @@ namespace BelraBex
                         // There is no accommodation column, so the column after GLAccount is the
                         // tax ID and every later index is one lower than in the charge query.
                         SQLLines = "SELECT GLAccountDescription," +
-                            (pIsDetailedReport ? "Quantity" : "SUM(Quantity)") + ",TaxTypeID,(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.ExpenseTypeID IN (SELECT G.ExpenseTypeID FROM GarletorGLCodes G WITH (NOLOCK) WHERE G.ExpenseTypeID IS NOT NULL AND G.GLAccount=GarletorGLCodes.GLAccount) AND GarletorPastelMappings.CloseID IS NULL)";
+                            (pIsDetailedReport ? "Quantity" : "SUM(Quantity)") + ",TaxTypeID,(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.ExpenseTypeID IN (SELECT G.ExpenseTypeID FROM SdlGLCodes G WITH (NOLOCK) WHERE G.ExpenseTypeID IS NOT NULL AND G.GLAccount=SdlGLCodes.GLAccount) AND SdlPastelMappings.CloseID IS NULL)";
 
                         if (!pIsDetailedReport && GarletorCache.ActiveVenue.PostSummary)
                             SQLLines += ",(sum(Amount)/sum(Quantity)),sum(Amount),((sum(Amount)-sum(Tax1))/sum(Quantity)),(sum(Amount)-sum(Tax1)),sum(Tax1)";
@@ -305,11 +304,11 @@ namespace BelraBex
                             ",SdTransactions.ProductID" +
                             ",ISNULL((SELECT " + GarletorCache.GetSharedTableName("SdAccounts") + ".Name FROM " + GarletorCache.GetSharedTableName("SdAccounts") + " WHERE " + GarletorCache.GetSharedTableName("SdAccounts") + ".AccountID = SdTransactions.AccountID), (SELECT ISNULL(FirstName, '') + ' ' + ISNULL(LastName, '') FROM " + GarletorCache.GetSharedTableName("SdContacts") + " WHERE " + GarletorCache.GetSharedTableName("SdContacts") + ".ContactID = SdTransactions.ContactID))" +
                             ",SdTransactions.ExpenseTypeID" : "") +
-                            " FROM SdTransactions LEFT OUTER JOIN GarletorGLCodes ON " +
-                            "SdTransactions.ExpenseTypeID=GarletorGLCodes.ExpenseTypeID" +
+                            " FROM SdTransactions LEFT OUTER JOIN SdlGLCodes ON " +
+                            "SdTransactions.ExpenseTypeID=SdlGLCodes.ExpenseTypeID" +
                             " WHERE (SdTransactions.ExpenseTypeID IS NOT NULL)" +
                             " AND SdTransactions.Cancel_TransactionID IS NULL " +
-                            " AND SdTransactions.ExpenseTypeID IN (SELECT GarletorExpenseTypes.ExpenseTypeID FROM GarletorExpenseTypes WHERE GarletorExpenseTypes.ShowRefund=" + DatabaseHandler.SQLBoolean(false) + ") AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.CreditNote).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Account_Transfer_Out).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Account_Transfer_In).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.CreditCard_Transfer).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Vat).ToString() +
+                            " AND SdTransactions.ExpenseTypeID IN (SELECT SdlExpenseTypes.ExpenseTypeID FROM SdlExpenseTypes WHERE SdlExpenseTypes.ShowRefund=" + DatabaseHandler.SQLBoolean(false) + ") AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.CreditNote).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Account_Transfer_Out).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Account_Transfer_In).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.CreditCard_Transfer).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Vat).ToString() +
                             " AND SdTransactions.TransactionID IN (" +
                             "SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.InvoiceID=" + InvoicesInList[iIndex].ToString() +
                             " AND SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(false) +
@@ -320,7 +319,7 @@ namespace BelraBex
                         {
                             // There are no terminal columns here, because this query reads no
                             // revenue centre fields.
-                            SQLLines += " GROUP BY GarletorGLCodes.GLAccount,GarletorGLCodes.GLAccountDescription,Tax1_TaxID";
+                            SQLLines += " GROUP BY SdlGLCodes.GLAccount,SdlGLCodes.GLAccountDescription,Tax1_TaxID";
                             if (!GarletorCache.ActiveVenue.PostSummary)
                                 SQLLines += ",SdTransactions.UnitPrice,SdTransactions.Tax1";
                             SQLLines += ",SdTransactions.Tax1Perc,SdTransactions.TaxTypeID";
@@ -377,7 +376,7 @@ namespace BelraBex
                         // amount as Amount × perc / (100 + perc). For example, 115 at 15% gives
                         // tax 15 and exclusive 100. This query has no GROUP BY, so even a summary
                         // report gets one line per allocation.
-                        SQLLines = "SELECT GLAccountDescription,TaxTypeID,(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.ExpenseTypeID IN (SELECT GC.ExpenseTypeID FROM GarletorGLCodes GC WITH (NOLOCK) WHERE GC.ExpenseTypeID IS NOT NULL AND GC.GLAccount = (SELECT GLAccount FROM GarletorGLCodes WITH (NOLOCK) WHERE GarletorGLCodes.ExpenseTypeID=SdTransactions.ExpenseTypeID)) AND GarletorPastelMappings.CloseID IS NULL)" +
+                        SQLLines = "SELECT GLAccountDescription,TaxTypeID,(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.ExpenseTypeID IN (SELECT GC.ExpenseTypeID FROM SdlGLCodes GC WITH (NOLOCK) WHERE GC.ExpenseTypeID IS NOT NULL AND GC.GLAccount = (SELECT GLAccount FROM SdlGLCodes WITH (NOLOCK) WHERE SdlGLCodes.ExpenseTypeID=SdTransactions.ExpenseTypeID)) AND SdlPastelMappings.CloseID IS NULL)" +
                             ",SxInvoiceTransaction.Amount,(SxInvoiceTransaction.Amount-(SxInvoiceTransaction.Amount*(cast(Tax1Perc as decimal(12,2))/(100+cast(Tax1Perc as decimal(12,2)))))),(SxInvoiceTransaction.Amount*(cast(Tax1Perc as decimal(12,2))/(100+cast(Tax1Perc as decimal(12,2)))))" +
                             ",Tax1Perc," +
                             "GLAccount" +
@@ -390,11 +389,11 @@ namespace BelraBex
                             ",SdTransactions.ExpenseTypeID" +
                             " FROM SxInvoiceTransaction INNER JOIN SdTransactions ON " +
                             "SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID" +
-                            " LEFT OUTER JOIN GarletorGLCodes ON " +
-                            "SdTransactions.ExpenseTypeID=GarletorGLCodes.ExpenseTypeID" +
+                            " LEFT OUTER JOIN SdlGLCodes ON " +
+                            "SdTransactions.ExpenseTypeID=SdlGLCodes.ExpenseTypeID" +
                             " WHERE (SdTransactions.ExpenseTypeID IS NOT NULL)" +
                             " AND SdTransactions.Cancel_TransactionID IS NULL " +
-                            " AND SdTransactions.ExpenseTypeID IN (SELECT GarletorExpenseTypes.ExpenseTypeID FROM GarletorExpenseTypes WHERE GarletorExpenseTypes.ShowRefund=" + DatabaseHandler.SQLBoolean(false) + ") AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.CreditNote).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Account_Transfer_Out).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Account_Transfer_In).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.CreditCard_Transfer).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Vat).ToString() +
+                            " AND SdTransactions.ExpenseTypeID IN (SELECT SdlExpenseTypes.ExpenseTypeID FROM SdlExpenseTypes WHERE SdlExpenseTypes.ShowRefund=" + DatabaseHandler.SQLBoolean(false) + ") AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.CreditNote).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Account_Transfer_Out).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Account_Transfer_In).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.CreditCard_Transfer).ToString() + " AND SdTransactions.ExpenseTypeID<>" + ((int)STransTypes.Vat).ToString() +
                             " AND SdTransactions.TransactionID IN (" +
                             "SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.InvoiceID=" + InvoicesInList[iIndex].ToString() +
                             " AND SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(true) +
@@ -453,7 +452,7 @@ namespace BelraBex
 
                 // Nothing is sent when the venue uses Sage300. The built documents are still
                 // returned for reporting.
-                if (pDoPost && GarletorCache.ActiveVenue.AccountingSystem != SAccountingSystems.Sage300)
+                if (pDoPost && GarletorCache.ActiveVenue.AccountingSystem != Enums.AccountingSystems.Sage300)
                 {
                     foreach (JObject JO in pObjList)
                     {
@@ -470,7 +469,7 @@ namespace BelraBex
 
                                 // The returned ID is linked to the source transaction. This link
                                 // is what the exclusion filter on the header query checks later.
-                                GarletorAccountingExports.AddLinkStruct temp = initStruct();
+                                SdlAccountingExports.AddLinkStruct temp = initStruct();
                                 temp.UpdateFieldName = "Pastel_InternalID";
                                 temp.Pastel_InternalID = (int)O["ID"];
                                 temp.TransactionID = ((int)JO["TransactionID"]);

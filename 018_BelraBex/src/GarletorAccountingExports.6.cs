@@ -5,11 +5,12 @@ using System.Linq;
 using DatabaseHandlers;
 using Newtonsoft.Json.Linq;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {
-    public partial class GarletorAccountingExports
+    public partial class SdlAccountingExports
     {
 	    /// <summary>
 	    /// Builds one JSON entry per matched line item, in the fixed order receipts, supplier

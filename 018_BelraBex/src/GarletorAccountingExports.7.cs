@@ -12,7 +12,7 @@ namespace BelraBex
   /// <summary>
   /// 
   /// </summary>
-  public partial class GarletorAccountingExports
+  public partial class SdlAccountingExports
   {
     /// <summary>
     /// Parses the accounting package's reply and stores each returned reference against its local
@@ -576,7 +576,7 @@ namespace BelraBex
         switch (pReportAccountingType)//Set the table name to update and the properties to be updated
         {
           case Enums.ReportAccountingType.MonthEnd:
-            pTable = @"GarletorMonthEnds";
+            pTable = @"SdlMonthEnds";
             pDateColumnName = @"MonthEndDate";
             pReportingNumberColumnName = @"MonthEndID";
             pReportingNumberColumnName2 = @"MonthEndID";
@@ -588,7 +588,7 @@ namespace BelraBex
             pReportingNumberColumnName2 = @"SalesReconID";
             break;
           case Enums.ReportAccountingType.CloseAndPost:
-            pTable = @"GarletorAccountingExports";
+            pTable = @"SdlAccountingExports";
             pDateColumnName = @"DateClosed";
             pReportingNumberColumnName = @"Pastel_ExportID";
             pReportingNumberColumnName2 = @"AccountingExportID";
@@ -620,13 +620,13 @@ namespace BelraBex
         switch (pReportAccountingType)
         {
           case Enums.ReportAccountingType.MonthEnd:
-            sbGetDepStillToAllocate.Append(@"GarletorMonthEnds");
+            sbGetDepStillToAllocate.Append(@"SdlMonthEnds");
             break;
           case Enums.ReportAccountingType.DayEnd:
             sbGetDepStillToAllocate.Append(@"SdSalesRecon");
             break;
           case Enums.ReportAccountingType.CloseAndPost:
-            sbGetDepStillToAllocate.Append(@"GarletorAccountingExports");
+            sbGetDepStillToAllocate.Append(@"SdlAccountingExports");
             break;
         }
         sbGetDepStillToAllocate.Append(@" E WITH (NOLOCK)");
@@ -690,13 +690,13 @@ namespace BelraBex
         switch (pReportAccountingType)
         {
           case Enums.ReportAccountingType.MonthEnd:
-            sbUpdateDepStillToAllocate.Append(@"GarletorMonthEnds");
+            sbUpdateDepStillToAllocate.Append(@"SdlMonthEnds");
             break;
           case Enums.ReportAccountingType.DayEnd:
             sbUpdateDepStillToAllocate.Append(@"SdSalesRecon");
             break;
           case Enums.ReportAccountingType.CloseAndPost:
-            sbUpdateDepStillToAllocate.Append(@"GarletorAccountingExports");
+            sbUpdateDepStillToAllocate.Append(@"SdlAccountingExports");
             break;
           // An unlisted type returns false before any SQL is built.
           default:
@@ -750,7 +750,7 @@ namespace BelraBex
 
       try
       {
-        string pSql = @"UPDATE GarletorPastelMappings";
+        string pSql = @"UPDATE SdlPastelMappings";
         pSql += " SET IsAllocated=" + DatabaseHandler.SQLBoolean(pIsAllocated);
         // Every mapping row with this GUID is updated, which can be more than one row, such as a
         // payment linked to several transactions.
@@ -789,10 +789,10 @@ namespace BelraBex
           case 3:
             // Ascending order means this returns the lowest exported ID, which is the earliest
             // one.
-            pSql += @"SELECT TOP 1 AccountingExportID FROM GarletorAccountingExports (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY AccountingExportID ASC";
+            pSql += @"SELECT TOP 1 AccountingExportID FROM SdlAccountingExports (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY AccountingExportID ASC";
             break;
           case 1:
-            pSql += @"SELECT TOP 1 MonthEndID FROM GarletorMonthEnds (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY MonthEndID ASC";
+            pSql += @"SELECT TOP 1 MonthEndID FROM SdlMonthEnds (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY MonthEndID ASC";
             break;
           case 2:
             pSql += @"SELECT TOP 1 SalesReconID FROM SdSalesRecon (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY SalesReconID ASC";
@@ -835,7 +835,7 @@ namespace BelraBex
         using (IDatabase db = DatabaseHandler.GetDatabaseHandler())
         {
           // Only the export record with ID 1 is stamped with the current time.
-          pSql = @"UPDATE GarletorAccountingExports SET DateExported=@DatePosted WHERE AccountingExportID=1 ";
+          pSql = @"UPDATE SdlAccountingExports SET DateExported=@DatePosted WHERE AccountingExportID=1 ";
           db.CreateCommand(pSql, null);
           db.AddParameter("@DatePosted", System.Data.DbType.DateTime, System.DateTime.Now, System.Data.ParameterDirection.Input);
           using (System.Data.Common.DbDataReader oReader = db.ExecuteReader())
@@ -891,13 +891,13 @@ namespace BelraBex
         return 1;
       }
 
-      if (SBase.Utils.CountRows("GarletorPastelMappings") <= 0)
+      if (SBase.Utils.CountRows("SdlPastelMappings") <= 0)
       {
         return 1;
       }
 
       // An all-empty GUID counts the same as a missing one.
-      int pUnmappedCount = SBase.Utils.CountRows("GarletorPastelMappings", @" WHERE GLAccount IS NOT NULL AND (((InternalGuID IS NULL) OR(InternalGuID = '" + Guid.Empty.ToString() + @"')) AND (InternalCode IS NULL) AND (Pastel_InternalID IS NULL))");
+      int pUnmappedCount = SBase.Utils.CountRows("SdlPastelMappings", @" WHERE GLAccount IS NOT NULL AND (((InternalGuID IS NULL) OR(InternalGuID = '" + Guid.Empty.ToString() + @"')) AND (InternalCode IS NULL) AND (Pastel_InternalID IS NULL))");
       if (pUnmappedCount > 0)
       {
         return pUnmappedCount;

@@ -11,14 +11,14 @@ using SBase;
 
 namespace BelraBex
 {
-    public partial class GarletorAccountingExports
+    public partial class SdlAccountingExports
     {
 
         public static bool CheckPastelIDsOnProducts()
         {
             using (var dbHandler = DatabaseHandler.GetDatabaseHandler(""))
             {
-                dbHandler.CreateCommand("SELECT Pastel_InternalID FROM GarletorPastelMappings WITH (NOLOCK) WHERE GLAccount IS NOT NULL");
+                dbHandler.CreateCommand("SELECT Pastel_InternalID FROM SdlPastelMappings WITH (NOLOCK) WHERE GLAccount IS NOT NULL");
                 dbHandler.SetCommandTimeout(0);
                 using (var reader = dbHandler.ExecuteReader())
                 {
@@ -50,30 +50,30 @@ namespace BelraBex
             // Each clause finds GL code rows whose product, purchase product, levy, expense type
             // or payment type has no mapping row carrying a GL account; a row matching any one
             // clause counts.
-            lWhereExpression += "(GarletorGLCodes.ProductID IS NOT NULL AND GarletorGLCodes.ProductID NOT IN (SELECT GarletorPastelMappings.ProductID FROM GarletorPastelMappings WITH (NOLOCK) WHERE GarletorPastelMappings.ProductID IS NOT NULL AND GLAccount IS NOT NULL))";
-            lWhereExpression += " OR (GarletorGLCodes.Purchase_ProductID IS NOT NULL AND GarletorGLCodes.Purchase_ProductID NOT IN (SELECT GarletorPastelMappings.Purchase_ProductID FROM GarletorPastelMappings WITH (NOLOCK) WHERE GarletorPastelMappings.Purchase_ProductID IS NOT NULL AND GLAccount IS NOT NULL))";
-            lWhereExpression += " OR (GarletorGLCodes.LevyID IS NOT NULL AND GarletorGLCodes.LevyID NOT IN (SELECT GarletorPastelMappings.LevyID FROM GarletorPastelMappings WITH (NOLOCK) WHERE GarletorPastelMappings.LevyID IS NOT NULL AND GLAccount IS NOT NULL))";
-            lWhereExpression += " OR (GarletorGLCodes.ExpenseTypeID IS NOT NULL AND GarletorGLCodes.ExpenseTypeID NOT IN (SELECT GarletorPastelMappings.ExpenseTypeID FROM GarletorPastelMappings WITH (NOLOCK) WHERE GarletorPastelMappings.ExpenseTypeID IS NOT NULL AND GLAccount IS NOT NULL))";
-            lWhereExpression += " OR (GarletorGLCodes.PaymentTypeID IS NOT NULL AND GarletorGLCodes.PaymentTypeID NOT IN (SELECT GarletorPastelMappings.PaymentTypeID FROM GarletorPastelMappings WITH (NOLOCK) WHERE GarletorPastelMappings.PaymentTypeID IS NOT NULL AND GLAccount IS NOT NULL))";
+            lWhereExpression += "(SdlGLCodes.ProductID IS NOT NULL AND SdlGLCodes.ProductID NOT IN (SELECT SdlPastelMappings.ProductID FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.ProductID IS NOT NULL AND GLAccount IS NOT NULL))";
+            lWhereExpression += " OR (SdlGLCodes.Purchase_ProductID IS NOT NULL AND SdlGLCodes.Purchase_ProductID NOT IN (SELECT SdlPastelMappings.Purchase_ProductID FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.Purchase_ProductID IS NOT NULL AND GLAccount IS NOT NULL))";
+            lWhereExpression += " OR (SdlGLCodes.LevyID IS NOT NULL AND SdlGLCodes.LevyID NOT IN (SELECT SdlPastelMappings.LevyID FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.LevyID IS NOT NULL AND GLAccount IS NOT NULL))";
+            lWhereExpression += " OR (SdlGLCodes.ExpenseTypeID IS NOT NULL AND SdlGLCodes.ExpenseTypeID NOT IN (SELECT SdlPastelMappings.ExpenseTypeID FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.ExpenseTypeID IS NOT NULL AND GLAccount IS NOT NULL))";
+            lWhereExpression += " OR (SdlGLCodes.PaymentTypeID IS NOT NULL AND SdlGLCodes.PaymentTypeID NOT IN (SELECT SdlPastelMappings.PaymentTypeID FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.PaymentTypeID IS NOT NULL AND GLAccount IS NOT NULL))";
             lWhereExpression += ")";
             // With payments excluded, payment-type rows never count, and neither do the listed
             // expense types or those flagged to show a refund.
             if (GarletorCache.ActiveVenue.PastelExcludePayments)
             { 
                 lWhereExpression += " AND (";
-                lWhereExpression += "GarletorGLCodes.PaymentTypeID IS NULL AND (GarletorGLCodes.ExpenseTypeID IS NULL";
-                lWhereExpression += " OR (GarletorGLCodes.ExpenseTypeID IS NOT NULL AND";
+                lWhereExpression += "SdlGLCodes.PaymentTypeID IS NULL AND (SdlGLCodes.ExpenseTypeID IS NULL";
+                lWhereExpression += " OR (SdlGLCodes.ExpenseTypeID IS NOT NULL AND";
                 // These expense type IDs are left out of the unmapped count when the venue
                 // excludes payments, as are payment types and refund-style expense types below.
-                lWhereExpression += " GarletorGLCodes.ExpenseTypeID <> " + 6.ToString();
-                lWhereExpression += " AND GarletorGLCodes.ExpenseTypeID <> " + 19.ToString();
-                lWhereExpression += " AND GarletorGLCodes.ExpenseTypeID <> " + 17.ToString();
-                lWhereExpression += " AND GarletorGLCodes.ExpenseTypeID <> " + 18.ToString();
-                lWhereExpression += " AND GarletorGLCodes.ExpenseTypeID NOT IN (SELECT E.ExpenseTypeID FROM GarletorExpenseTypes E where E.ShowRefund = " + DatabaseHandler.SQLBoolean(true) + ")";
+                lWhereExpression += " SdlGLCodes.ExpenseTypeID <> " + 6.ToString();
+                lWhereExpression += " AND SdlGLCodes.ExpenseTypeID <> " + 19.ToString();
+                lWhereExpression += " AND SdlGLCodes.ExpenseTypeID <> " + 17.ToString();
+                lWhereExpression += " AND SdlGLCodes.ExpenseTypeID <> " + 18.ToString();
+                lWhereExpression += " AND SdlGLCodes.ExpenseTypeID NOT IN (SELECT E.ExpenseTypeID FROM SdlExpenseTypes E where E.ShowRefund = " + DatabaseHandler.SQLBoolean(true) + ")";
                 lWhereExpression += ")))";
             }
 
-            return SBase.Utils.CountRows("GarletorGLCodes", lWhereExpression);
+            return SBase.Utils.CountRows("SdlGLCodes", lWhereExpression);
         }
 
         public static List<Structs.AccountingExportData> loadAccountsExported(int pFrom)
@@ -89,9 +89,9 @@ namespace BelraBex
                 // 30, pFrom 31 gives 31 to 60. A pFrom of 0 returns only 29 rows, as no row is
                 // numbered 0.
                 if (pFrom >= 0)
-                    lSQL += " FROM(SELECT ROW_NUMBER() OVER(ORDER BY AccountingExportID DESC) AS RowNum, * FROM GarletorAccountingExports WITH (NOLOCK)) AS Exports WHERE RowNum >= " + (pFrom) + " AND RowNum < " + (pFrom + 30) + " ORDER BY RowNum";
+                    lSQL += " FROM(SELECT ROW_NUMBER() OVER(ORDER BY AccountingExportID DESC) AS RowNum, * FROM SdlAccountingExports WITH (NOLOCK)) AS Exports WHERE RowNum >= " + (pFrom) + " AND RowNum < " + (pFrom + 30) + " ORDER BY RowNum";
                 else
-                    lSQL += " FROM GarletorAccountingExports (NOLOCK) ORDER BY AccountingExportID DESC";
+                    lSQL += " FROM SdlAccountingExports (NOLOCK) ORDER BY AccountingExportID DESC";
                 using (var lDbHandler = DatabaseHandler.GetDatabaseHandler(""))
                 { 
                     lDbHandler.CreateCommand(lSQL);
@@ -133,7 +133,7 @@ namespace BelraBex
             {
                 using (var lDbHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
-                    string lSQL = "SELECT OpenBalance, CloseBalance, DateClosed FROM GarletorAccountingExports WHERE AccountingExportID=" + pExportID;
+                    string lSQL = "SELECT OpenBalance, CloseBalance, DateClosed FROM SdlAccountingExports WHERE AccountingExportID=" + pExportID;
                     lDbHandler.CreateCommand(lSQL);
                     using (DbDataReader lReader = lDbHandler.ExecuteReader())
                     {

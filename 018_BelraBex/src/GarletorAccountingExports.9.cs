@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Structs;
-using DM = GarletorDAL.DataManager;
+using static BelraBex.Structs;
 using SBase;
-using GarletorCacheLevel1;
-using SHD;
-using ClientServerMessages;
-using StateObjects;
 
 namespace BelraBex
 {
-    public partial class GarletorAccountingExports    
+    public partial class SdlAccountingExports    
     {
         /// <summary>
         /// Builds the summary lines for an export or a close-and-post run from
@@ -57,9 +52,9 @@ namespace BelraBex
                 }
                 //Sales
 
-                List<GarletorLookupElement> RevList = new List<GarletorLookupElement>()
+                List<SdlLookupElement> RevList = new List<SdlLookupElement>()
                 {
-                    new GarletorLookupElement() { ID = -1, name = "Unspecified" }
+                    new SdlLookupElement() { ID = -1, name = "Unspecified" }
                 };
 
                 // The -1 "Unspecified" entry stays first so that rows with no revenue centre get
@@ -93,7 +88,7 @@ namespace BelraBex
                                 List<BalanceStruct> bs = new List<BalanceStruct>();
                                 if (GarletorCache.ActiveVenue.MapRevCentres)
                                 {
-                                    foreach (GarletorLookupElement re in RevList)
+                                    foreach (SdlLookupElement re in RevList)
                                     {
                                         bs.Add(new BalanceStruct()
                                         {
@@ -195,7 +190,7 @@ namespace BelraBex
                                                     List<BalanceStruct> bs = new List<BalanceStruct>();
                                                     if (GarletorCache.ActiveVenue.MapRevCentres)
                                                     {
-                                                        foreach (GarletorLookupElement re in RevList)
+                                                        foreach (SdlLookupElement re in RevList)
                                                         {
                                                             bs.Add(new BalanceStruct()
                                                             {
@@ -289,7 +284,7 @@ namespace BelraBex
                                 List<BalanceStruct> bs = new List<BalanceStruct>();
                                 if (GarletorCache.ActiveVenue.MapRevCentres)
                                 {
-                                    foreach (GarletorLookupElement re in RevList)
+                                    foreach (SdlLookupElement re in RevList)
                                     {
                                         bs.Add(new BalanceStruct()
                                         {
@@ -376,7 +371,7 @@ namespace BelraBex
                                 // get one balance with no PosRevenueID set.
                                 if (GarletorCache.ActiveVenue.MapRevCentres && !IsPayment)
                                 {
-                                    foreach (GarletorLookupElement re in RevList)
+                                    foreach (SdlLookupElement re in RevList)
                                     {
                                         bs.Add(new BalanceStruct()
                                         {

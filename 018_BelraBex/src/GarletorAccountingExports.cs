@@ -1,9 +1,8 @@
+using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SBase;
-using GarletorLoyaltyClasses;
-using SHDClassLibraries;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,7 +11,7 @@ using System.Linq;
 
 namespace BelraBex
 {
-    public partial class GarletorAccountingExports
+    public partial class SdlAccountingExports
     {
         /// <summary>
         /// Builds the full tax-type list for the active venue's accounting system and appends it to
@@ -137,19 +136,19 @@ namespace BelraBex
                 }
 
                 xSQL = @"SELECT TaxID,Percentage,Name,
-                        (SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.TaxID=GarletorTaxes.TaxID),
+                        (SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.TaxID=SdlTaxes.TaxID),
                         RuleActive,RulePercentage,
-                        (SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM GarletorPastelMappings WHERE GarletorPastelMappings.TaxID=(GarletorTaxes.TaxID * -1)),
-                        (SELECT TOP 1 GarletorPastelMappings.InternalCode FROM GarletorPastelMappings WHERE GarletorPastelMappings.TaxID=GarletorTaxes.TaxID),
-                        (SELECT TOP 1 GarletorPastelMappings.InternalCode FROM GarletorPastelMappings WHERE GarletorPastelMappings.TaxID=(GarletorTaxes.TaxID * -1))
-                      FROM GarletorTaxes WHERE (IsActive=" + DatabaseHandler.SQLBoolean(true);
+                        (SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.TaxID=(SdlTaxes.TaxID * -1)),
+                        (SELECT TOP 1 SdlPastelMappings.InternalCode FROM SdlPastelMappings WHERE SdlPastelMappings.TaxID=SdlTaxes.TaxID),
+                        (SELECT TOP 1 SdlPastelMappings.InternalCode FROM SdlPastelMappings WHERE SdlPastelMappings.TaxID=(SdlTaxes.TaxID * -1))
+                      FROM SdlTaxes WHERE (IsActive=" + DatabaseHandler.SQLBoolean(true);
                 if (GarletorCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.Sage50)
                 {
                     // Sage50 also sends inactive taxes that already appear on reconciled,
                     // month-end or exported transactions, so those historical rates still get a
                     // mapping.
                     xSQL += " OR ((IsActive=" + DatabaseHandler.SQLBoolean(false) + ") AND ((SELECT COUNT(*) FROM SdTransactions WITH (NOLOCK) " +
-                            " WHERE Tax1_TaxID=GarletorTaxes.TaxID AND (SalesReconID IS NOT NULL OR MonthEndID IS NOT NULL " +
+                            " WHERE Tax1_TaxID=SdlTaxes.TaxID AND (SalesReconID IS NOT NULL OR MonthEndID IS NOT NULL " +
                             " OR Pastel_ExportID IS NOT NULL)) > 0))";
                 }
                 xSQL += @")";
@@ -222,7 +221,7 @@ namespace BelraBex
                     foreach (var xItem in xTaxList)
                     {
                         string xMessage = "";
-                        if (!getWebResponse("TaxType/Save", xItem, ref xMessage))
+                        if (!getWebResponse("TaxType/Save", xItem, ref xMessage, 0, true))
                         {
                             xSuccess = false;
                             // Each distinct failure text is added once, on its own line, so
@@ -290,13 +289,13 @@ namespace BelraBex
             TaxMappings xMap = new TaxMappings();
 
             string xSql = @"SELECT TaxID,Percentage,Name,RuleActive,RulePercentage,
-                    (SELECT TOP 1 GarletorPastelMappings.InternalCode FROM GarletorPastelMappings WHERE GarletorPastelMappings.TaxID=GarletorTaxes.TaxID),
-                    (SELECT TOP 1 GarletorPastelMappings.InternalCode FROM GarletorPastelMappings WHERE GarletorPastelMappings.TaxID=(GarletorTaxes.TaxID * -1)),
+                    (SELECT TOP 1 SdlPastelMappings.InternalCode FROM SdlPastelMappings WHERE SdlPastelMappings.TaxID=SdlTaxes.TaxID),
+                    (SELECT TOP 1 SdlPastelMappings.InternalCode FROM SdlPastelMappings WHERE SdlPastelMappings.TaxID=(SdlTaxes.TaxID * -1)),
                     IsActive
-                    FROM GarletorTaxes WHERE (IsActive=" + DatabaseHandler.SQLBoolean(true) + 
+                    FROM SdlTaxes WHERE (IsActive=" + DatabaseHandler.SQLBoolean(true) + 
                      " OR ((IsActive=" + DatabaseHandler.SQLBoolean(false) + ") " +
                            "AND ((SELECT COUNT(*) FROM SdTransactions WITH (NOLOCK) " +
-                                "WHERE Tax1_TaxID=GarletorTaxes.TaxID AND (SalesReconID IS NOT NULL OR MonthEndID IS NOT NULL " +
+                                "WHERE Tax1_TaxID=SdlTaxes.TaxID AND (SalesReconID IS NOT NULL OR MonthEndID IS NOT NULL " +
                                 "OR Pastel_ExportID IS NOT NULL)) > 0)))";
             using (IDatabase xDB = DatabaseHandler.GetDatabaseHandler())
             {
@@ -493,29 +492,29 @@ namespace BelraBex
                      GarletorCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.None 
                     ? "" : " AND SdTransactions.SalesReconID >= ISNULL((SELECT TOP 1 D.SalesReconID FROM SdSalesRecon D WITH (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY D.SalesReconID DESC) + 1,-2)"
                     ) +
-                    " AND ((SELECT COUNT(M.MonthEndID) FROM GarletorMonthEnds M WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0) AND ((SELECT COUNT(A.AccountingExportID) FROM GarletorAccountingExports A WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0))";
+                    " AND ((SELECT COUNT(M.MonthEndID) FROM SdlMonthEnds M WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0) AND ((SELECT COUNT(A.AccountingExportID) FROM SdlAccountingExports A WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0))";
 
                 string xWhereClauseMonth = "(SdTransactions.MonthEndID IS NOT NULL" +
                     (GarletorCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.Sage300 ||
                      GarletorCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.SageOne ||
                      GarletorCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.None
-                    ? "" : " AND SdTransactions.MonthEndID > ISNULL((SELECT TOP 1 M.MonthEndID FROM GarletorMonthEnds M WITH (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY M.MonthEndID DESC),0)"
+                    ? "" : " AND SdTransactions.MonthEndID > ISNULL((SELECT TOP 1 M.MonthEndID FROM SdlMonthEnds M WITH (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY M.MonthEndID DESC),0)"
                     ) +
-                    " AND ((SELECT COUNT(D.SalesReconID) FROM SdSalesRecon D WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0) AND ((SELECT COUNT(A.AccountingExportID) FROM GarletorAccountingExports A WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0))";
+                    " AND ((SELECT COUNT(D.SalesReconID) FROM SdSalesRecon D WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0) AND ((SELECT COUNT(A.AccountingExportID) FROM SdlAccountingExports A WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0))";
 
                 string xWhereClauseExport = "(SdTransactions.Pastel_ExportID IS NOT NULL" +
                     (GarletorCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.Sage300 ||
                      GarletorCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.SageOne ||
                      GarletorCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.None
-                    ? "" : " AND SdTransactions.Pastel_ExportID > ISNULL((SELECT TOP 1 A.AccountingExportID FROM GarletorAccountingExports A WITH (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY A.AccountingExportID DESC),0)"
+                    ? "" : " AND SdTransactions.Pastel_ExportID > ISNULL((SELECT TOP 1 A.AccountingExportID FROM SdlAccountingExports A WITH (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY A.AccountingExportID DESC),0)"
                     ) +
-                    " AND ((SELECT COUNT(D.SalesReconID) FROM SdSalesRecon D WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0) AND ((SELECT COUNT(M.MonthEndID) FROM GarletorMonthEnds M WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0))";
+                    " AND ((SELECT COUNT(D.SalesReconID) FROM SdSalesRecon D WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0) AND ((SELECT COUNT(M.MonthEndID) FROM SdlMonthEnds M WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0))";
 
                 string xSQL = "SELECT RC.PosRevenueID,RC.Name," +
-                     "(ISNULL((SELECT TOP 1 G.GLAccount FROM GarletorGLCodes G WITH (NOLOCK) WHERE G.PosRevenueID=RC.PosRevenueID),RC.Name))," +
-                     "(SELECT TOP 1 M.Pastel_InternalID FROM GarletorPastelMappings M WITH (NOLOCK) WHERE M.PosRevenueID=RC.PosRevenueID)," +
-                     "(SELECT TOP 1 M.InternalGUID FROM GarletorPastelMappings M WITH (NOLOCK) WHERE M.PosRevenueID=RC.PosRevenueID),RC.IsActive " +
-                     "FROM GarletorPOSRevenueCentres RC WITH (NOLOCK) WHERE " +
+                     "(ISNULL((SELECT TOP 1 G.GLAccount FROM SdlGLCodes G WITH (NOLOCK) WHERE G.PosRevenueID=RC.PosRevenueID),RC.Name))," +
+                     "(SELECT TOP 1 M.Pastel_InternalID FROM SdlPastelMappings M WITH (NOLOCK) WHERE M.PosRevenueID=RC.PosRevenueID)," +
+                     "(SELECT TOP 1 M.InternalGUID FROM SdlPastelMappings M WITH (NOLOCK) WHERE M.PosRevenueID=RC.PosRevenueID),RC.IsActive " +
+                     "FROM SdlPOSRevenueCentres RC WITH (NOLOCK) WHERE " +
                      "((RC.IsActive=" + DatabaseHandler.SQLBoolean(true) + ") OR " +
                               "((RC.IsActive=" + DatabaseHandler.SQLBoolean(false) + ") " +
                                 "AND (RC.PosRevenueID IN (" +

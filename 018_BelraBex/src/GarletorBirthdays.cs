@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SBase;
-using GarletorCollections;
 using DatabaseHandlers.DatabaseInterface;
 using System.Data;
 using System.Data.Common;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlTypes;
 using System.Data.Common;
-using Structs;
+using static BelraBex.Structs;
 namespace BelraBex
 {
     /// <summary>
@@ -306,19 +306,19 @@ namespace BelraBex
                 // positions 0 to 22 below depend on this exact select order.
                 string wordy = "SELECT " +
                     " GLCodeID,GLAccount,GLAccountDescription,DefaultAccount,VenueID,ExpenseTypeID,ProductID,LevyID,PaymentTypeID," +
-                    "ReverseAccount,GenerateReversal,AccountingSystem,Created,(SELECT TOP 1 GarletorPastelMappings.Pastel_InternalID FROM " +
-                    "GarletorPastelMappings WITH (NOLOCK) WHERE GarletorPastelMappings.CloseID IS NULL AND GarletorPastelMappings.Pastel_InternalID " +
+                    "ReverseAccount,GenerateReversal,AccountingSystem,Created,(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM " +
+                    "SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.CloseID IS NULL AND SdlPastelMappings.Pastel_InternalID " +
                     "IS NOT NULL AND (" + getSelectGLaccountString("ProductID", "CategoryID") + " OR " + getSelectGLaccountString("ProductID", "SubCategoryID") + " OR " + 
                     getSelectGLaccountString("ProductID") + " OR " + getSelectGLaccountString("Purchase_ProductID", "Purchase_CategoryID") + " OR " +
                     getSelectGLaccountString("Purchase_ProductID","Purchase_SubCategoryID") + " OR " +
                     getSelectGLaccountString("Purchase_ProductID") + " OR " +
-                    getSelectGLaccountString("LevyID") + " OR " + getSelectGLaccountString("PaymentTypeID") + " OR " + getSelectGLaccountString("ExpenseTypeID") + ")),(SELECT TOP 1 GarletorPastelMappings.InternalGUID FROM " +
-                    "GarletorPastelMappings WITH (NOLOCK) WHERE GarletorPastelMappings.CloseID IS NULL AND GarletorPastelMappings.InternalGUID " +
+                    getSelectGLaccountString("LevyID") + " OR " + getSelectGLaccountString("PaymentTypeID") + " OR " + getSelectGLaccountString("ExpenseTypeID") + ")),(SELECT TOP 1 SdlPastelMappings.InternalGUID FROM " +
+                    "SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.CloseID IS NULL AND SdlPastelMappings.InternalGUID " +
                     "IS NOT NULL AND (" + getSelectGLaccountString("ProductID", "CategoryID") + " OR " + getSelectGLaccountString("ProductID", "SubCategoryID") + " OR " +
                     getSelectGLaccountString("ProductID") + " OR " + getSelectGLaccountString("Purchase_ProductID", "Purchase_CategoryID") + " OR " +
                     getSelectGLaccountString("Purchase_ProductID","Purchase_SubCategoryID") + " OR " +
                     getSelectGLaccountString("Purchase_ProductID") + " OR " +
-                    getSelectGLaccountString("LevyID") + " OR " + getSelectGLaccountString("PaymentTypeID") + " OR " + getSelectGLaccountString("ExpenseTypeID") + ")),Purchase_ProductID,PosRevenueID,CategoryID,SubCategoryID,GLAccountType,GLAccountTypeID,Purchase_CategoryID,Purchase_SubCategoryID FROM GarletorGLCodes WITH (NOLOCK) " + pWhere;
+                    getSelectGLaccountString("LevyID") + " OR " + getSelectGLaccountString("PaymentTypeID") + " OR " + getSelectGLaccountString("ExpenseTypeID") + ")),Purchase_ProductID,PosRevenueID,CategoryID,SubCategoryID,GLAccountType,GLAccountTypeID,Purchase_CategoryID,Purchase_SubCategoryID FROM SdlGLCodes WITH (NOLOCK) " + pWhere;
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -390,21 +390,21 @@ namespace BelraBex
             try
             {
                 string wordy = "SELECT";
-                wordy += " GarletorProducts.ProductID";
-                wordy += ",GarletorProducts.Name + ' (RC ' + GarletorPOSRevenueCentres.Name + ')'";
-                wordy += ",GarletorPOSRevenueCentres.PosRevenueID";
-                wordy += ",GarletorPOSRevenueCentres.Name";
-                wordy += " FROM GarletorProducts";
-                wordy += " INNER JOIN GarletorProductTypes ON GarletorProductTypes.ProductTypeID = GarletorProducts.ProductTypeID";
-                wordy += " INNER JOIN SxCategoryStorageArea ON GarletorProductTypes.ProductTypeID = SxCategoryStorageArea.CategoryID";
+                wordy += " SdlProducts.ProductID";
+                wordy += ",SdlProducts.Name + ' (RC ' + SdlPOSRevenueCentres.Name + ')'";
+                wordy += ",SdlPOSRevenueCentres.PosRevenueID";
+                wordy += ",SdlPOSRevenueCentres.Name";
+                wordy += " FROM SdlProducts";
+                wordy += " INNER JOIN SdlProductTypes ON SdlProductTypes.ProductTypeID = SdlProducts.ProductTypeID";
+                wordy += " INNER JOIN SxCategoryStorageArea ON SdlProductTypes.ProductTypeID = SxCategoryStorageArea.CategoryID";
                 wordy += " INNER JOIN SdPosTerminals ON SdPosTerminals.PosTerminalID = SxCategoryStorageArea.TerminalID";
-                wordy += " INNER JOIN GarletorPOSRevenueCentres ON SdPosTerminals.RevGroup = GarletorPOSRevenueCentres.POSRevenueID";
+                wordy += " INNER JOIN SdlPOSRevenueCentres ON SdPosTerminals.RevGroup = SdlPOSRevenueCentres.POSRevenueID";
                 // A pair is included if product, product type, terminal and revenue centre are all
                 // active and the product is sold. It is also included if any uncancelled
                 // transaction exists for that product on that terminal, whatever its active flags
                 // say.
-                wordy += " WHERE ((GarletorProducts.IsActive = 1 AND GarletorProductTypes.IsActive = 1 AND SdPosTerminals.IsActive = 1 AND GarletorPOSRevenueCentres.IsActive = 1 AND GarletorProducts.NeverSold = 0)";
-                wordy += " OR ((SELECT COUNT(*) FROM SdTransactions T WITH (NOLOCK) WHERE T.ProductID = GarletorProducts.ProductID AND T.Cancel_TransactionID IS NULL AND T.POSTerminalIDs = TRIM(SdPosTerminals.TerminalNo)) > 0))";
+                wordy += " WHERE ((SdlProducts.IsActive = 1 AND SdlProductTypes.IsActive = 1 AND SdPosTerminals.IsActive = 1 AND SdlPOSRevenueCentres.IsActive = 1 AND SdlProducts.NeverSold = 0)";
+                wordy += " OR ((SELECT COUNT(*) FROM SdTransactions T WITH (NOLOCK) WHERE T.ProductID = SdlProducts.ProductID AND T.Cancel_TransactionID IS NULL AND T.POSTerminalIDs = TRIM(SdPosTerminals.TerminalNo)) > 0))";
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     db.CreateCommand(wordy, null);
@@ -456,11 +456,11 @@ namespace BelraBex
             // The SubCategoryID exclusion is needed because "SubCategoryID" also ends with
             // "CategoryID". Without it, subcategory ids would be compared with ProductTypeID.
             if (pField2Name.EndsWith("CategoryID") && !pField2Name.EndsWith("SubCategoryID"))
-                ret = "(GarletorPastelMappings." + pFieldName + " IS NOT NULL AND GarletorPastelMappings." + pFieldName + " IN (SELECT P.ProductID FROM GarletorProducts P WITH (NOLOCK) WHERE P.ProductTypeID=GarletorGLCodes." + pField2Name + ")";
+                ret = "(SdlPastelMappings." + pFieldName + " IS NOT NULL AND SdlPastelMappings." + pFieldName + " IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) WHERE P.ProductTypeID=SdlGLCodes." + pField2Name + ")";
             else if (pField2Name.EndsWith("SubCategoryID"))//mappings only work on productid and category so this is a catch-all
-                ret = "(GarletorPastelMappings." + pFieldName + " IS NOT NULL AND GarletorPastelMappings." + pFieldName + " IN (SELECT P.ProductID FROM GarletorProducts P WITH (NOLOCK) WHERE P.SubCategoryID=GarletorGLCodes." + pField2Name + ")";
+                ret = "(SdlPastelMappings." + pFieldName + " IS NOT NULL AND SdlPastelMappings." + pFieldName + " IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) WHERE P.SubCategoryID=SdlGLCodes." + pField2Name + ")";
             else
-                ret = "(GarletorPastelMappings." + pFieldName + " IS NOT NULL AND GarletorPastelMappings." + pFieldName + "=GarletorGLCodes." + pField2Name;
+                ret = "(SdlPastelMappings." + pFieldName + " IS NOT NULL AND SdlPastelMappings." + pFieldName + "=SdlGLCodes." + pField2Name;
             // Closes the parenthesis opened at the start of each form above.
             ret += ")";
             return ret;
@@ -476,7 +476,7 @@ namespace BelraBex
             int ret = -1;
             try
             {
-                string wordy = "SELECT GLCodeID FROM GarletorGLCodes";
+                string wordy = "SELECT GLCodeID FROM SdlGLCodes";
                 if (productID > 0)
                 {
                     wordy = wordy + " WHERE ProductID=" + productID.ToString();
@@ -518,7 +518,7 @@ namespace BelraBex
 
             try
             {
-                wordy = "SELECT GLAccount FROM GarletorGLCodes WHERE GLCodeID=" + pGLCodeID.ToString();
+                wordy = "SELECT GLAccount FROM SdlGLCodes WHERE GLCodeID=" + pGLCodeID.ToString();
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -540,7 +540,7 @@ namespace BelraBex
 
             try
             {
-                wordy = "SELECT GLAccountDescription FROM GarletorGLCodes WHERE GLCodeID=" + pGLCodeID.ToString();
+                wordy = "SELECT GLAccountDescription FROM SdlGLCodes WHERE GLCodeID=" + pGLCodeID.ToString();
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -568,7 +568,7 @@ namespace BelraBex
 
             try
             {
-                wordy = "SELECT DefaultAccount FROM GarletorGLCodes WHERE GLCodeID=" + pCodeID.ToString();
+                wordy = "SELECT DefaultAccount FROM SdlGLCodes WHERE GLCodeID=" + pCodeID.ToString();
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -596,7 +596,7 @@ namespace BelraBex
 
             try
             {
-                wordy = "SELECT ReverseAccount FROM GarletorGLCodes WHERE GLCodeID=" + pCodeID.ToString();
+                wordy = "SELECT ReverseAccount FROM SdlGLCodes WHERE GLCodeID=" + pCodeID.ToString();
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -628,7 +628,7 @@ namespace BelraBex
 
             try
             {
-                string wordy = "SELECT Pastel_InternalID FROM GarletorPastelMappings WHERE GLAccount='" + (pGLAccount ?? "").Replace("'", "''") + "'";
+                string wordy = "SELECT Pastel_InternalID FROM SdlPastelMappings WHERE GLAccount='" + (pGLAccount ?? "").Replace("'", "''") + "'";
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -652,7 +652,7 @@ namespace BelraBex
             DateTime ret = DateTime.MinValue.Date;
             try
             {
-                string wordy = "SELECT Created FROM GarletorGLCodes WHERE GLCodeID=" + pGLCodeID.ToString();
+                string wordy = "SELECT Created FROM SdlGLCodes WHERE GLCodeID=" + pGLCodeID.ToString();
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -675,7 +675,7 @@ namespace BelraBex
             bool ret = false;
             try
             {
-                string wordy = "SELECT GenerateReversal FROM GarletorGLCodes WHERE GLCodeID=" + pCodeID.ToString();
+                string wordy = "SELECT GenerateReversal FROM SdlGLCodes WHERE GLCodeID=" + pCodeID.ToString();
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -708,7 +708,7 @@ namespace BelraBex
                     trans = db.BeginTransaction();
                     try
                     {
-                        wordy = "DELETE FROM GarletorGLCodes";
+                        wordy = "DELETE FROM SdlGLCodes";
                         if (GarletorCache.ActiveVenue.MapRevCentres)
                             wordy += " WHERE PosRevenueID IS NULL";
                         db.CreateCommand(wordy, trans);
@@ -728,7 +728,7 @@ namespace BelraBex
                                 // Every saved code gets a new id from GarletorSequence, and the
                                 // caller's objects are updated through the list. Ids held from
                                 // before the save no longer match the table.
-                                pGLCodes[i].mGLCodeID = GarletorSequence.GetNextValue("GarletorGLCodes");
+                                pGLCodes[i].mGLCodeID = SdlSequence.GetNextValue("SdlGLCodes");
                                 wordy = GetInsertString(pGLCodes[i]);
                                 try
                                 {
@@ -771,7 +771,7 @@ namespace BelraBex
                     trans = db.BeginTransaction();
                     try
                     {
-                        wordy = "DELETE FROM GarletorGLCodes WHERE PosRevenueID IS NOT NULL";
+                        wordy = "DELETE FROM SdlGLCodes WHERE PosRevenueID IS NOT NULL";
                         db.CreateCommand(wordy, trans);
                         db.ExecuteNonQuery();
                     }
@@ -787,7 +787,7 @@ namespace BelraBex
                             GarletorGLCode gl = new GarletorGLCode();
                             gl.GLAccount = pCategories[i].Description;
                             gl.PosRevenueID = pCategories[i].PosRevenueID;
-                            gl.mGLCodeID = GarletorSequence.GetNextValue("GarletorGLCodes");
+                            gl.mGLCodeID = SdlSequence.GetNextValue("SdlGLCodes");
                             wordy = GetInsertString(gl);
                             try
                             {
@@ -819,7 +819,7 @@ namespace BelraBex
         /// </summary>
         public static string GetInsertString(GarletorGLCode pGLCode)
         {
-            return "INSERT INTO GarletorGLCodes (GLCodeID,GLAccount,GLAccountDescription,DefaultAccount,VenueID,ExpenseTypeID,ProductID,LevyID,PaymentTypeID,"
+            return "INSERT INTO SdlGLCodes (GLCodeID,GLAccount,GLAccountDescription,DefaultAccount,VenueID,ExpenseTypeID,ProductID,LevyID,PaymentTypeID,"
                 + "ReverseAccount,GenerateReversal,AccountingSystem,Purchase_ProductID,PosRevenueID,CategoryID,SubCategoryID,GLAccountType,GLAccountTypeID," +
                 "Purchase_CategoryID,Purchase_SubCategoryID) VALUES ("
                 + SBase.Utils.SQLSetIdStr(pGLCode.mGLCodeID) + ","
@@ -859,13 +859,13 @@ namespace BelraBex
                 // collapses them to one row. On an empty table this returns no row at all, which
                 // the later count check covers.
                 string wordy = "SELECT DISTINCT " +
-                                     "(SELECT COUNT(*) AS Expr1 FROM GarletorPaymentTypes WHERE (PaymentTypeID NOT IN " +
-                                     "(SELECT PaymentTypeID FROM GarletorGLCodes AS GarletorGLCodes_1 WHERE (PaymentTypeID = GarletorPaymentTypes.PaymentTypeID))) " +
-                                     "AND (IsActive =" + DatabaseHandler.SQLBoolean(true) + ")) AS Expr1, (SELECT COUNT(*) AS Expr1 FROM GarletorProducts WHERE NeverSold = " + DatabaseHandler.SQLBoolean(false) + " " +
-                                     "AND (ProductID NOT IN (SELECT ProductID FROM GarletorGLCodes AS GarletorGLCodes_2 WHERE (ProductID = GarletorProducts.ProductID))) " +
-                                     "AND (IsActive = " + DatabaseHandler.SQLBoolean(true) + ")) AS Expr2, (SELECT COUNT(*) AS Expr1 FROM GarletorLevies WHERE (LevyID NOT IN (SELECT LevyID FROM GarletorGLCodes AS GarletorGLCodes_3 " +
-                                     "WHERE (LevyID = GarletorLevies.LevyID))) AND (IsActive = " + DatabaseHandler.SQLBoolean(true) + ")) AS Expr3, (SELECT COUNT(*) AS Expr1 FROM GarletorExpenseTypes WHERE (ExpenseTypeID NOT IN (SELECT ExpenseTypeID FROM " +
-                                     "GarletorGLCodes AS GarletorGLCodes_4 WHERE (ExpenseTypeID = GarletorExpenseTypes.ExpenseTypeID))) AND (IsActive = " + DatabaseHandler.SQLBoolean(true) + ")) AS Expr4 FROM GarletorGLCodes";
+                                     "(SELECT COUNT(*) AS Expr1 FROM SdlPaymentTypes WHERE (PaymentTypeID NOT IN " +
+                                     "(SELECT PaymentTypeID FROM SdlGLCodes AS SdlGLCodes_1 WHERE (PaymentTypeID = SdlPaymentTypes.PaymentTypeID))) " +
+                                     "AND (IsActive =" + DatabaseHandler.SQLBoolean(true) + ")) AS Expr1, (SELECT COUNT(*) AS Expr1 FROM SdlProducts WHERE NeverSold = " + DatabaseHandler.SQLBoolean(false) + " " +
+                                     "AND (ProductID NOT IN (SELECT ProductID FROM SdlGLCodes AS SdlGLCodes_2 WHERE (ProductID = SdlProducts.ProductID))) " +
+                                     "AND (IsActive = " + DatabaseHandler.SQLBoolean(true) + ")) AS Expr2, (SELECT COUNT(*) AS Expr1 FROM SdlLevies WHERE (LevyID NOT IN (SELECT LevyID FROM SdlGLCodes AS SdlGLCodes_3 " +
+                                     "WHERE (LevyID = SdlLevies.LevyID))) AND (IsActive = " + DatabaseHandler.SQLBoolean(true) + ")) AS Expr3, (SELECT COUNT(*) AS Expr1 FROM SdlExpenseTypes WHERE (ExpenseTypeID NOT IN (SELECT ExpenseTypeID FROM " +
+                                     "SdlGLCodes AS SdlGLCodes_4 WHERE (ExpenseTypeID = SdlExpenseTypes.ExpenseTypeID))) AND (IsActive = " + DatabaseHandler.SQLBoolean(true) + ")) AS Expr4 FROM SdlGLCodes";
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     db.CreateCommand(wordy, null);
@@ -882,7 +882,7 @@ namespace BelraBex
                             count += reader.GetInt32(3);
                         }
                     }
-                    wordy = "SELECT COUNT(*) FROM GarletorGLCodes WHERE GLAccount IS NULL OR GLAccountDescription IS NULL";
+                    wordy = "SELECT COUNT(*) FROM SdlGLCodes WHERE GLAccount IS NULL OR GLAccountDescription IS NULL";
                     db.CreateCommand(wordy, null);
                     using (DbDataReader reader = db.ExecuteReader())
                     {
@@ -890,7 +890,7 @@ namespace BelraBex
                             count += reader.GetInt32(0);
                     }
 
-                    wordy = "SELECT COUNT(*) FROM GarletorGLCodes";
+                    wordy = "SELECT COUNT(*) FROM SdlGLCodes";
                     db.CreateCommand(wordy, null);
                     using (DbDataReader reader = db.ExecuteReader())
                     {

@@ -375,7 +375,7 @@ namespace BelraBex
                 string cmdStr = "SELECT VenueID,GuestRevuActive,GuestRevuManual,SurveyEmailAddress,eGuestSurvActive,eGuestSurvUID,eGuestSurvPDW,EstID,RevinateActive,RevinateUsername,RevinatePassword,EverlyticActive,EverlyticAPIKey,EverlyticUserName,CRSSync,CRSAddress,CRSTimerSpeed,AutoMoveTempBookings,TorqueActive,MajesticActive,BDCReviewUserID,ESDActive,ESDDeviceID,ESDHostName,ESDPort,ESDPosSerialNumber,ESDPosVendor,ESDStartDate,ESDTerminalID,KeyCardHostName,KeyCardPortNumber,KeyCardUserGroup,KeyCardUserType,KeyCardLicenseCode,KeyCardApplicationName,PreventNonZeroCutCard,AllowDuplicateKeyCards,KeyCardProvider,KeyCardDeviceID,KeyCardTrackOnly,ESDPortName,GOSEmailDocument,GOSHTMLText,GOSHTMLDocID,ActiveCampaignActive,ActiveCampaignAPIKey,ActiveCampaignAccName,ThirdPartyServer,ActivityProvider,ActivityResellerID ";
                 // NOLOCK reads without waiting for writers, so a row that is being saved at the
                 // same moment may be read part-way through the update.
-                cmdStr += "FROM GarletorInterfaces WITH (NOLOCK) WHERE VenueID > 0";
+                cmdStr += "FROM SdlInterfaces WITH (NOLOCK) WHERE VenueID > 0";
                 using (DatabaseHandlers.DatabaseInterface.IDatabase iDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
                     iDB.CreateCommand(cmdStr);
@@ -479,7 +479,7 @@ namespace BelraBex
 			GarletorInterfaces oldSetting = Load();
             try
             {
-                string cmdStr = @"UPDATE GarletorInterfaces SET " +
+                string cmdStr = @"UPDATE SdlInterfaces SET " +
                                 "GuestRevuActive=@GuestRevuActive,GuestRevuManual=@GuestRevuManual,SurveyEmailAddress=@SurveyEmailAddress,eGuestSurvActive=@eGuestSurvActive,eGuestSurvUID=@eGuestSurvUID,eGuestSurvPDW=@eGuestSurvPDW,EstID=@EstID,RevinateActive=@RevinateActive,RevinateUsername=@RevinateUsername,RevinatePassword=@RevinatePassword,EverlyticActive=@EverlyticActive,EverlyticAPIKey=@EverlyticAPIKey,EverlyticUserName=@EverlyticUserName,CRSSync=@CRSSync,CRSAddress=@CRSAddress,CRSTimerSpeed=@CRSTimerSpeed,AutoMoveTempBookings=@AutoMoveTempBookings,TorqueActive=@TorqueActive,MajesticActive=@MajesticActive,BDCReviewUserID=@BDCReviewUserID,ESDActive=@ESDActive,ESDDeviceID=@ESDDeviceID,ESDHostName=@ESDHostName,ESDPort=@ESDPort,ESDPosSerialNumber=@ESDPosSerialNumber,ESDPosVendor=@ESDPosVendor,ESDStartDate=@ESDStartDate,ESDTerminalID=@ESDTerminalID,KeyCardHostName=@KeyCardHostName,KeyCardPortNumber=@KeyCardPortNumber,KeyCardUserGroup=@KeyCardUserGroup,KeyCardUserType=@KeyCardUserType,KeyCardLicenseCode=@KeyCardLicenseCode,KeyCardApplicationName=@KeyCardApplicationName,PreventNonZeroCutCard=@PreventNonZeroCutCard,AllowDuplicateKeyCards=@AllowDuplicateKeyCards,KeyCardProvider=@KeyCardProvider,KeyCardDeviceID=@KeyCardDeviceID,KeyCardTrackOnly=@KeyCardTrackOnly,ESDPortName=@ESDPortName,ActiveCampaignActive=@ActiveCampaignActive,ActiveCampaignAPIKey=@ActiveCampaignAPIKey,ActiveCampaignAccName=@ActiveCampaignAccName,ThirdPartyServer=@ThirdPartyServer,ActivityProvider=@ActivityProvider,ActivityResellerID=@ActivityResellerID" + 
                                 @" WHERE VenueID=@VenueID";
                 using (DatabaseHandlers.DatabaseInterface.IDatabase iDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
@@ -549,11 +549,11 @@ namespace BelraBex
 					{
 						if(pInterfaceSettings.CRSSync)
 						{
-                            GarletorActivityLog.AddActivity(GarletorCache.UserDisplayName(pActiveUserID) + @" selected the Central Reservations Active setting on the Interface settings", Enums.ActivityCategory.System, -1,pActiveUserID);
+                            SdlActivityLog.AddActivity(GarletorCache.UserDisplayName(pActiveUserID) + @" selected the Central Reservations Active setting on the Interface settings", Enums.ActivityCategory.System, -1,pActiveUserID);
 						}
 						else
                         {
-                            GarletorActivityLog.AddActivity(GarletorCache.UserDisplayName(pActiveUserID) + @" deselected the Central Reservations Active setting on the interface settings", Enums.ActivityCategory.System, -1, pActiveUserID);
+                            SdlActivityLog.AddActivity(GarletorCache.UserDisplayName(pActiveUserID) + @" deselected the Central Reservations Active setting on the interface settings", Enums.ActivityCategory.System, -1, pActiveUserID);
                         }
 					}
 					// The cache is rebuilt from the database rather than set to
@@ -618,7 +618,7 @@ namespace BelraBex
                 mCRSAddress = pUrl;
                 // VenueID is an int, so concatenating it into the SQL cannot change the statement.
                 // The address goes in as a parameter.
-                cmdStr = "UPDATE GarletorInterfaces SET CRSAddress=@CRSAddress WHERE VenueID=" + mVenueID.ToString();
+                cmdStr = "UPDATE SdlInterfaces SET CRSAddress=@CRSAddress WHERE VenueID=" + mVenueID.ToString();
                 using (DatabaseHandlers.DatabaseInterface.IDatabase iDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
                     iDB.CreateCommand(cmdStr);
@@ -647,7 +647,7 @@ namespace BelraBex
 			bool bState = false;
 			try
 			{
-				cmdStr = "UPDATE GarletorInterfaces SET GOSEmailDocument=@GOSEmailDocument,GOSHTMLText=@GOSHTMLText,GOSHTMLDocID=@GOSHTMLDocID WHERE VenueID=" + GarletorCache.ActiveVenue.VenueID.ToString();
+				cmdStr = "UPDATE SdlInterfaces SET GOSEmailDocument=@GOSEmailDocument,GOSHTMLText=@GOSHTMLText,GOSHTMLDocID=@GOSHTMLDocID WHERE VenueID=" + GarletorCache.ActiveVenue.VenueID.ToString();
 				using (DatabaseHandlers.DatabaseInterface.IDatabase iDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
 				{
 					iDB.CreateCommand(cmdStr);
@@ -684,7 +684,7 @@ namespace BelraBex
 			try
 			{
 				string cmdStr = "SELECT  GOSEmailDocument,GOSHTMLText,GOSHTMLDocID ";
-				cmdStr += "FROM GarletorInterfaces WITH (NOLOCK) WHERE VenueID=" + GarletorCache.ActiveVenue.VenueID.ToString();
+				cmdStr += "FROM SdlInterfaces WITH (NOLOCK) WHERE VenueID=" + GarletorCache.ActiveVenue.VenueID.ToString();
 				using (DatabaseHandlers.DatabaseInterface.IDatabase iDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
 				{
 					iDB.CreateCommand(cmdStr);
@@ -718,7 +718,7 @@ namespace BelraBex
             try
             {
                 mCRSTimerSpeed = timerSpeed;
-                cmdStr = "UPDATE GarletorInterfaces SET CRSTimerSpeed=" + SBase.Utils.SQLSetIdStr(mCRSTimerSpeed) + " WHERE VenueID=" + mVenueID.ToString();
+                cmdStr = "UPDATE SdlInterfaces SET CRSTimerSpeed=" + SBase.Utils.SQLSetIdStr(mCRSTimerSpeed) + " WHERE VenueID=" + mVenueID.ToString();
                 using (DatabaseHandlers.DatabaseInterface.IDatabase iDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
                     iDB.CreateCommand(cmdStr);

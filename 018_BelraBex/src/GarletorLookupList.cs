@@ -11,9 +11,9 @@ namespace BelraBex
    /// Holds id/name pairs read from one lookup table and binds them to a ComboBox through its "val"
    /// and "name" members.
    /// </summary>
-   public class GarletorLookupList
+   public class SdlLookupList
    {
-      private List<GarletorLookupElement> mList;
+      private List<SdlLookupElement> mList;
       private string mTableName;
       private string mIDColumn;
       private string mNameColumn;
@@ -22,14 +22,14 @@ namespace BelraBex
       // End of Variables
 
       // Constructors
-      public GarletorLookupList() { }
+      public SdlLookupList() { }
 
       /// <summary>
       /// Builds the query from these strings as given and loads at once; the where and order
       /// clauses are pasted in verbatim, so each must include its own WHERE or ORDER BY keyword or
       /// be empty.
       /// </summary>
-      public GarletorLookupList(string tableName, string idColumn, string nameColumn, string whereClause, string orderClause)
+      public SdlLookupList(string tableName, string idColumn, string nameColumn, string whereClause, string orderClause)
       {
          mTableName = tableName;
          mIDColumn = idColumn;
@@ -44,7 +44,7 @@ namespace BelraBex
       /// </summary>
       public bool initialize(System.Type listType)
       {
-         mList = new List<GarletorLookupElement>();
+         mList = new List<SdlLookupElement>();
          return true;
       }
 
@@ -56,7 +56,7 @@ namespace BelraBex
       public void insertTopValue(ComboBox cb, int ID, string name, bool IsActive)
       {
 
-         GarletorLookupElement le = new GarletorLookupElement(ID, name, IsActive);
+         SdlLookupElement le = new SdlLookupElement(ID, name, IsActive);
 
          // When the entry is already present the method returns before rebinding, so the ComboBox
          // keeps its current binding.
@@ -82,7 +82,7 @@ namespace BelraBex
       }
 
 
-      public List<GarletorLookupElement> list
+      public List<SdlLookupElement> list
       {
          get
          {
@@ -100,12 +100,12 @@ namespace BelraBex
       /// </summary>
       protected virtual void load()
       {
-         initialize(typeof(GarletorLookupElement));
+         initialize(typeof(SdlLookupElement));
 
          string strSQL;
          // These three tables are read without an IsActive column, and their entries are built
          // with IsActive false.
-         if (mTableName == "GarletorTitles")
+         if (mTableName == "SdlTitles")
             strSQL = "SELECT " + mIDColumn + "," + mNameColumn + ", IsActive FROM " + mTableName + " " + mWhereClause + " " + mOrderClause;
          else if (mTableName == "SlDependantTypes" || mTableName == "SlTaskStatuses" || mTableName == "SlCampaignStatuses")
             strSQL = "SELECT " + mIDColumn + "," + mNameColumn + " FROM " + mTableName + " " + mWhereClause + " " + mOrderClause;
@@ -120,12 +120,12 @@ namespace BelraBex
             {
                while (reader.Read() == true)
                {
-                  if (mTableName == "GarletorTitles")
-                     mList.Add(new GarletorLookupElement(reader.GetInt32(0), reader.GetString(1), reader.GetBoolean(2)));
+                  if (mTableName == "SdlTitles")
+                     mList.Add(new SdlLookupElement(reader.GetInt32(0), reader.GetString(1), reader.GetBoolean(2)));
                   else if (mTableName == "SlDependantTypes" || mTableName == "SlTaskStatuses" || mTableName == "SlCampaignStatuses")
-                     mList.Add(new GarletorLookupElement(reader.GetInt32(0), reader.GetString(1), false));
+                     mList.Add(new SdlLookupElement(reader.GetInt32(0), reader.GetString(1), false));
                   else
-                     mList.Add(new GarletorLookupElement(reader.GetInt32(0), reader.GetString(1), reader.GetBoolean(2)));
+                     mList.Add(new SdlLookupElement(reader.GetInt32(0), reader.GetString(1), reader.GetBoolean(2)));
                }
             }
          }

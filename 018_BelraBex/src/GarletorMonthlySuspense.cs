@@ -22,7 +22,7 @@ namespace BelraBex {
             try {
                 // pMonthEndID is an int, so concatenating it into the SQL text can only add digits
                 // and a sign.
-                var lsSql = @"SELECT SuspenseID,MonthEndID,ReservationID,PosTabID,ContactID,AccountID,Deposits,Payments,CreditNotes,DebtorsBalance,DateEffective FROM GarletorMonthlySuspense WHERE MonthEndID=" + pMonthEndID.ToString();
+                var lsSql = @"SELECT SuspenseID,MonthEndID,ReservationID,PosTabID,ContactID,AccountID,Deposits,Payments,CreditNotes,DebtorsBalance,DateEffective FROM SdlMonthlySuspense WHERE MonthEndID=" + pMonthEndID.ToString();
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(string.Empty)) {
                     db.CreateCommand(lsSql, null);
                     using (var Reader = db.ExecuteReader()) {
@@ -74,7 +74,7 @@ namespace BelraBex {
                 // The opening balance is copied from the GLCloseBalance of MonthEndID minus one,
                 // so month-end IDs are assumed to run in sequence with no gaps. If that row is
                 // missing, ISNULL makes the opening balance 0.
-                var sql = @"UPDATE GarletorMonthEnds SET GLOpenBalance=ISNULL((SELECT op.GLCloseBalance FROM GarletorMonthEnds as op WHERE op.MonthEndID=@PrevID),0), GLCloseBalance=@CloseBalance, GLDateCreated = @Date WHERE MonthEndID = @ID";
+                var sql = @"UPDATE SdlMonthEnds SET GLOpenBalance=ISNULL((SELECT op.GLCloseBalance FROM SdlMonthEnds as op WHERE op.MonthEndID=@PrevID),0), GLCloseBalance=@CloseBalance, GLDateCreated = @Date WHERE MonthEndID = @ID";
                 using (IDatabase lcDB = DatabaseHandler.GetDatabaseHandler(string.Empty)) {
                     lcDB.CreateCommand(sql, null);
                     lcDB.AddParameter("@Date", DbType.DateTime, System.DateTime.Now, ParameterDirection.Input);
@@ -86,7 +86,7 @@ namespace BelraBex {
                     // false is returned.
                     if (lnRowsAfected <= 0) return false;
 
-                    sql = @"INSERT INTO GarletorMonthlySuspense ( SuspenseID,MonthEndID,ReservationID,PosTabID,ContactID,AccountID,Deposits,Payments,CreditNotes,DebtorsBalance,DateEffective) VALUES (@SuspenseID,@MonthEndID,@ReservationID,@PosTabID,@ContactID,@AccountID,@Deposits,@Payments,@CreditNotes,@DebtorsBalance,@DateEffective)";
+                    sql = @"INSERT INTO SdlMonthlySuspense ( SuspenseID,MonthEndID,ReservationID,PosTabID,ContactID,AccountID,Deposits,Payments,CreditNotes,DebtorsBalance,DateEffective) VALUES (@SuspenseID,@MonthEndID,@ReservationID,@PosTabID,@ContactID,@AccountID,@Deposits,@Payments,@CreditNotes,@DebtorsBalance,@DateEffective)";
                     if (pDetails != null) {
                         foreach (var susp in pDetails) {
                             // The command is rebuilt for each row so that each insert starts with
@@ -95,10 +95,10 @@ namespace BelraBex {
                             // Each SuspenseID comes from GarletorSequence, one call per row. A
                             // non-positive value aborts the loop, and rows inserted before it stay
                             // as they are, because no transaction is opened here.
-                            lRecordId = GarletorSequence.GetNextValue("GarletorMonthlySuspense");
+                            lRecordId = SdlSequence.GetNextValue("SdlMonthlySuspense");
                             
                             if (lRecordId <= 0) {
-                                throw new System.Exception("GarletorMonthlySuspense: SuspenseID could not be retrieved from getNextValue() !");
+                                throw new System.Exception("SdlMonthlySuspense: SuspenseID could not be retrieved from getNextValue() !");
                             }
                             lcDB.AddParameter("@SuspenseID", DbType.Int32, lRecordId, ParameterDirection.Input);
                             // MonthEndID is taken from each detail, not from pMonthEndID, so the
@@ -139,7 +139,7 @@ namespace BelraBex {
                 // Only month ends at or after the earliest one with a GLDateCreated are listed,
                 // and only those with no GLDateCreated yet. If none has a GL, the floor is -1, so
                 // every month end without a GL is returned.
-                var lsSql = @"SELECT Outstanding.MonthEndID FROM GarletorMonthEnds AS Outstanding WHERE Outstanding.MonthEndID >= ISNULL((SELECT TOP 1 SUB.MonthEndID FROM GarletorMonthEnds AS SUB WHERE SUB.GLDateCreated IS NOT NULL ORDER BY SUB.MonthEndID ASC), -1) AND Outstanding.GLDateCreated IS NULL";
+                var lsSql = @"SELECT Outstanding.MonthEndID FROM SdlMonthEnds AS Outstanding WHERE Outstanding.MonthEndID >= ISNULL((SELECT TOP 1 SUB.MonthEndID FROM SdlMonthEnds AS SUB WHERE SUB.GLDateCreated IS NOT NULL ORDER BY SUB.MonthEndID ASC), -1) AND Outstanding.GLDateCreated IS NULL";
                 using (DatabaseHandlers.DatabaseInterface.IDatabase lcDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(string.Empty)) {
                     lcDB.CreateCommand(lsSql, null);
 

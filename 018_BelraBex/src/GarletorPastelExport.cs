@@ -142,7 +142,7 @@ namespace BelraBex
 
             // The field initialisers already create these objects. The checks only matter if the
             // initialisers are removed.
-            if (mCustomer == null) { mCustomer = new GarletorContact(-1); }
+            if (mCustomer == null) { mCustomer = new SdlContact(-1); }
             if (mAccount == null) { mAccount = new GarletorAccount(); }
             if (mGLCode == null) { mGLCode = new GarletorGLCode(); }
         }
@@ -159,7 +159,7 @@ namespace BelraBex
         #region Members
 
         private GarletorGLCode mGLCode = new GarletorGLCode();
-        private GarletorContact mCustomer = new GarletorContact(-1);
+        private SdlContact mCustomer = new SdlContact(-1);
         private GarletorAccount mAccount = new GarletorAccount();
         private PastelSageFileHandler mExportFileHandler = new PastelSageFileHandler();
         private Boolean mIsDayEnd;
@@ -424,25 +424,25 @@ namespace BelraBex
                         // The FULL OUTER JOIN is followed by a WHERE on SdTransactions columns.
                         // Because of that, only GL code rows that have matching transactions in
                         // the chosen period reach the totals.
-                        pSQLStr = " FULL OUTER JOIN SdTransactions ON GarletorGLCodes.ProductID=SdTransactions.ProductID" + GetChargesSQLWhere();
+                        pSQLStr = " FULL OUTER JOIN SdTransactions ON SdlGLCodes.ProductID=SdTransactions.ProductID" + GetChargesSQLWhere();
                         getSummarisedTransactionInfo(pSQLStr, Enums.incomeTypes.sales);
 
-                        pSQLStr = " FULL OUTER JOIN SdTransactions ON GarletorGLCodes.LevyID=SdTransactions.LevyID" + GetLeviesSQLWhere();
+                        pSQLStr = " FULL OUTER JOIN SdTransactions ON SdlGLCodes.LevyID=SdTransactions.LevyID" + GetLeviesSQLWhere();
                         getSummarisedTransactionInfo(pSQLStr, Enums.incomeTypes.levies);
 
-                        pSQLStr = " FULL OUTER JOIN SdTransactions ON GarletorGLCodes.ExpenseTypeID=SdTransactions.ExpenseTypeID" + GetExpensesSQLWhere();
+                        pSQLStr = " FULL OUTER JOIN SdTransactions ON SdlGLCodes.ExpenseTypeID=SdTransactions.ExpenseTypeID" + GetExpensesSQLWhere();
                         getSummarisedTransactionInfo(pSQLStr, Enums.incomeTypes.expenses);
 
-                        pSQLStr = " FULL OUTER JOIN SdTransactions ON GarletorGLCodes.PaymentTypeID=SdTransactions.PaymentTypeID" + GetPaymentsSQLWhere();
+                        pSQLStr = " FULL OUTER JOIN SdTransactions ON SdlGLCodes.PaymentTypeID=SdTransactions.PaymentTypeID" + GetPaymentsSQLWhere();
                         getSummarisedTransactionInfo(pSQLStr, Enums.incomeTypes.payments);
 
                         // A reversal can belong to any of the four kinds of item, so the join
                         // matches on any of their ids. A transaction that matches more than one GL
                         // code row is counted once for each row it matches.
-                        pSQLStr = " FULL OUTER JOIN SdTransactions ON GarletorGLCodes.ProductID=SdTransactions.ProductID " +
-                        "OR  GarletorGLCodes.LevyID=SdTransactions.LevyID " +
-                        "OR  GarletorGLCodes.PaymentTypeID=SdTransactions.PaymentTypeID " +
-                        "OR  GarletorGLCodes.ExpenseTypeID=SdTransactions.ExpenseTypeID" + GetReversalsSQLWhere();
+                        pSQLStr = " FULL OUTER JOIN SdTransactions ON SdlGLCodes.ProductID=SdTransactions.ProductID " +
+                        "OR  SdlGLCodes.LevyID=SdTransactions.LevyID " +
+                        "OR  SdlGLCodes.PaymentTypeID=SdTransactions.PaymentTypeID " +
+                        "OR  SdlGLCodes.ExpenseTypeID=SdTransactions.ExpenseTypeID" + GetReversalsSQLWhere();
                         getSummarisedTransactionInfo(pSQLStr, Enums.incomeTypes.reversals);
                     }
 
@@ -703,7 +703,7 @@ namespace BelraBex
                             }
                             else if (intExpenseTypeId > 0)
                             {
-                                foreach (GarletorExpenseType et in GarletorCache.ExpenseTypes)
+                                foreach (SdlExpenseType et in GarletorCache.ExpenseTypes)
                                 {
                                     if (et.ExpenseTypeID == intExpenseTypeId)
                                     {
@@ -718,7 +718,7 @@ namespace BelraBex
                         {
                             if (intPaymentTypeID > 0)
                             {
-                                foreach (GarletorPaymentType pt in GarletorCache.PaymentTypes)
+                                foreach (SdlPaymentType pt in GarletorCache.PaymentTypes)
                                 {
                                     if (pt.PaymentTypeID == intPaymentTypeID)
                                     {
@@ -779,9 +779,9 @@ namespace BelraBex
             // The scalar subqueries take the first GLCodeID, ProductID and LevyID found for each
             // GL account number. When several GL code rows share an account, the product, levy and
             // reversal settings come from whichever row is returned first.
-            strSQL = "SELECT GarletorGLCodes.GLAccount,(SELECT TOP 1 GarletorGLCodes_5.GLCodeID FROM GarletorGLCodes AS GarletorGLCodes_5 WHERE (GLAccount = GarletorGLCodes.GLAccount))" +
-            ",(SELECT TOP 1 GarletorGLCodes_1.ProductID FROM GarletorGLCodes AS GarletorGLCodes_1 WHERE (GLAccount = GarletorGLCodes.GLAccount))" +
-            ",(SELECT TOP 1 GarletorGLCodes_2.LevyID FROM GarletorGLCodes AS GarletorGLCodes_2 WHERE (GLAccount = GarletorGLCodes.GLAccount))"
+            strSQL = "SELECT SdlGLCodes.GLAccount,(SELECT TOP 1 SdlGLCodes_5.GLCodeID FROM SdlGLCodes AS SdlGLCodes_5 WHERE (GLAccount = SdlGLCodes.GLAccount))" +
+            ",(SELECT TOP 1 SdlGLCodes_1.ProductID FROM SdlGLCodes AS SdlGLCodes_1 WHERE (GLAccount = SdlGLCodes.GLAccount))" +
+            ",(SELECT TOP 1 SdlGLCodes_2.LevyID FROM SdlGLCodes AS SdlGLCodes_2 WHERE (GLAccount = SdlGLCodes.GLAccount))"
              + ((pIncomeType == Enums.incomeTypes.reversals) ? ",(SUM(SdTransactions.Amount) * -1)" : ",SUM(SdTransactions.Amount)")
              + ((pIncomeType == Enums.incomeTypes.reversals) ? ",(SUM(SdTransactions.Tax1) * -1)" : ",SUM(SdTransactions.Tax1)")
              + ",SdTransactions.Tax1_TaxID,SdTransactions.Tax1Perc,SdTransactions.PaymentTypeID";
@@ -792,7 +792,7 @@ namespace BelraBex
             // Rows are grouped by GL account, tax id, tax percentage and payment type, and also by
             // AccountID when accounts are grouped. Each group becomes one export line, so a change
             // to the SELECT list must be mirrored in this GROUP BY.
-            strSQL += " FROM GarletorGLCodes" + pSQLstr + " GROUP BY GarletorGLCodes.GLAccount";
+            strSQL += " FROM SdlGLCodes" + pSQLstr + " GROUP BY SdlGLCodes.GLAccount";
             if (mGroupAccounts)
             {
                 strSQL += ",SdTransactions.AccountID";
@@ -800,7 +800,7 @@ namespace BelraBex
             strSQL += ",SdTransactions.Tax1_TaxID,SdTransactions.Tax1Perc,SdTransactions.PaymentTypeID";
             // Groups whose amounts net to zero are left out entirely, including any reversal row
             // they would have produced.
-            strSQL += " HAVING (SUM(SdTransactions.Amount) <> 0) ORDER BY GarletorGLCodes.GLAccount";
+            strSQL += " HAVING (SUM(SdTransactions.Amount) <> 0) ORDER BY SdlGLCodes.GLAccount";
 
             using (var db = DatabaseHandler.GetDatabaseHandler(""))
             {

@@ -13,7 +13,7 @@ namespace BelraBex
         private int mAccountingType;
         private DateTime mExportDate;
         private GarletorGLCode mGLCode = new GarletorGLCode();
-        private GarletorContact mCustomer = new GarletorContact(-1);
+        private SdlContact mCustomer = new SdlContact(-1);
         private GarletorAccount mAccount = new GarletorAccount();
         private PastelSageFileHandler mExportFileHandler = new PastelSageFileHandler();
 
@@ -121,8 +121,8 @@ namespace BelraBex
             mExportID = pExportID;
             // This constructor loads the closed date for type 3 but leaves mAccountingType at 0,
             // so DoExportSummary treats the instance as type 0.
-            mExportDate = GarletorAccountingExports.GetClosedAccountingDate(pExportID, 3);
-            if (mCustomer == null) mCustomer = new GarletorContact(-1);
+            mExportDate = SdlAccountingExports.GetClosedAccountingDate(pExportID, 3);
+            if (mCustomer == null) mCustomer = new SdlContact(-1);
             if (mAccount == null) mAccount = new GarletorAccount();
             if (mGLCode == null) mGLCode = new GarletorGLCode();
         }
@@ -131,8 +131,8 @@ namespace BelraBex
         {
             mExportID = pExportID;
             mAccountingType = pAccountingType;
-            mExportDate = GarletorAccountingExports.GetClosedAccountingDate(pExportID, pAccountingType);
-            if (mCustomer == null) mCustomer = new GarletorContact(-1);
+            mExportDate = SdlAccountingExports.GetClosedAccountingDate(pExportID, pAccountingType);
+            if (mCustomer == null) mCustomer = new SdlContact(-1);
             if (mAccount == null) mAccount = new GarletorAccount();
             if (mGLCode == null) mGLCode = new GarletorGLCode();
         }
@@ -209,11 +209,11 @@ namespace BelraBex
             {
                 // This is read before any writing, so a failed first run leaves the export
                 // unposted.
-                bool vPosted = Utils.CountRows("GarletorAccountingExports", "WHERE DateExported IS NOT NULL AND AccountingExportID=" + mExportID.ToString()) > 0;
+                bool vPosted = Utils.CountRows("SdlAccountingExports", "WHERE DateExported IS NOT NULL AND AccountingExportID=" + mExportID.ToString()) > 0;
 
                 createWriters();
                 List<JObject> vData = new List<JObject>();
-                if (GarletorAccountingExports.Debtors(false, ref vData, mExportID, mExportID, out vMessage))
+                if (SdlAccountingExports.Debtors(false, ref vData, mExportID, mExportID, out vMessage))
                 {
                     foreach (JObject vCustomer in vData)
                     {
@@ -224,7 +224,7 @@ namespace BelraBex
                 }
 
                 vData = new List<JObject>();
-                if (GarletorAccountingExports.TaxInvoices(false, ref vData, false, mExportID, mExportID, out vMessage, -1))
+                if (SdlAccountingExports.TaxInvoices(false, ref vData, false, mExportID, mExportID, out vMessage, -1))
                 {
                     foreach (JObject vInvoice in vData)
                     {
@@ -246,7 +246,7 @@ namespace BelraBex
                 }
 
                 vData = new List<JObject>();
-                if (GarletorAccountingExports.RetainedCredits(false, ref vData, mExportID, mExportID, out vMessage, -1))
+                if (SdlAccountingExports.RetainedCredits(false, ref vData, mExportID, mExportID, out vMessage, -1))
                 {
                     foreach (JObject vCredit in vData)
                     {
@@ -261,7 +261,7 @@ namespace BelraBex
 
                 vData = new List<JObject>();
                 List<JObject> vPayments = new List<JObject>();
-                if (GarletorAccountingExports.CreditNotes(false, ref vData, ref vPayments, false, mExportID, mExportID, out vMessage, -1))
+                if (SdlAccountingExports.CreditNotes(false, ref vData, ref vPayments, false, mExportID, mExportID, out vMessage, -1))
                 {
                     foreach (JObject vCreditNote in vData)
                     {
@@ -292,7 +292,7 @@ namespace BelraBex
                 }
 
                 vData = new List<JObject>();
-                if (GarletorAccountingExports.Payments(false, ref vData, mExportID, mExportID, out vMessage, -1))
+                if (SdlAccountingExports.Payments(false, ref vData, mExportID, mExportID, out vMessage, -1))
                 {
                     foreach (JObject vPayment in vData)
                     {
@@ -318,7 +318,7 @@ namespace BelraBex
                 }
 
                 vData = new List<JObject>();
-                if (GarletorAccountingExports.ExpenseAllocations(false, ref vData, mExportID, mExportID, out vMessage, -1))
+                if (SdlAccountingExports.ExpenseAllocations(false, ref vData, mExportID, mExportID, out vMessage, -1))
                 {
                     foreach (JObject vAlloc in vData)
                     {
@@ -336,7 +336,7 @@ namespace BelraBex
                     vData = new List<JObject>();
                     // The detail export always asks for suppliers as CloseAndPost, whatever type
                     // the instance was constructed with.
-                    if (GarletorAccountingExports.Suppliers(false, ref vData, mExportID, mExportID, out vMessage, Enums.ReportAccountingType.CloseAndPost))
+                    if (SdlAccountingExports.Suppliers(false, ref vData, mExportID, mExportID, out vMessage, Enums.ReportAccountingType.CloseAndPost))
                     {
                         foreach (JObject vSupplier in vData)
                         {
@@ -347,7 +347,7 @@ namespace BelraBex
                     }
 
                     vData = new List<JObject>();
-                    if (GarletorAccountingExports.SupplierInvoices(false, ref vData, mExportID, mExportID, out vMessage, -1))
+                    if (SdlAccountingExports.SupplierInvoices(false, ref vData, mExportID, mExportID, out vMessage, -1))
                     {
                         foreach (JObject vInvoice in vData)
                         {
@@ -366,7 +366,7 @@ namespace BelraBex
                 closeWriters();
                 if (!vPosted)
                 {
-                    GarletorAccountingExports.SavePostingDate(mExportID, Enums.ReportAccountingType.CloseAndPost);
+                    SdlAccountingExports.SavePostingDate(mExportID, Enums.ReportAccountingType.CloseAndPost);
                 }
             }
             catch (Exception ex)
@@ -391,7 +391,7 @@ namespace BelraBex
             string vMessage = "";
             try
             {
-                bool vPosted = Utils.CountRows("GarletorAccountingExports", "WHERE DateExported IS NOT NULL AND AccountingExportID=" + mExportID.ToString()) > 0;
+                bool vPosted = Utils.CountRows("SdlAccountingExports", "WHERE DateExported IS NOT NULL AND AccountingExportID=" + mExportID.ToString()) > 0;
 
                 createWriters();
 
@@ -400,15 +400,15 @@ namespace BelraBex
                 // types 1 and 2.
                 if (mAccountingType == 3)
                 {
-                    vAccExportStruct = GarletorAccountingExports.GetAccountingExportData(mExportID, out JObject vExportData);
+                    vAccExportStruct = SdlAccountingExports.GetAccountingExportData(mExportID, out JObject vExportData);
                 }
                 switch (mAccountingType)
                 {
                     case 1:
-                        vAccExportStruct = GarletorMonthEnds.GetAcountingSummaryData(Enums.ReportAccountingType.MonthEnd, mExportID);
+                        vAccExportStruct = SdlMonthEnds.GetAcountingSummaryData(Enums.ReportAccountingType.MonthEnd, mExportID);
                         break;
                     case 2:
-                        vAccExportStruct = GarletorMonthEnds.GetAcountingSummaryData(Enums.ReportAccountingType.DayEnd, mExportID);
+                        vAccExportStruct = SdlMonthEnds.GetAcountingSummaryData(Enums.ReportAccountingType.DayEnd, mExportID);
                         break;
                     default:
                         // CloseAndPost
@@ -424,9 +424,9 @@ namespace BelraBex
 
                 // The summary line items come from the export struct. Their close date becomes the
                 // posting date passed to the *New builders.
-                vAccPostData.LineItems = GarletorAccountingExports.DoSummaryTotals(vAccExportStruct, (Enums.ReportAccountingType)mAccountingType, mExportID);
+                vAccPostData.LineItems = SdlAccountingExports.DoSummaryTotals(vAccExportStruct, (Enums.ReportAccountingType)mAccountingType, mExportID);
 
-                List<GarletorAccountingExports.PastelMapping> vMapping = GarletorAccountingExports.GetMapping(out vMessage);
+                List<SdlAccountingExports.PastelMapping> vMapping = SdlAccountingExports.GetMapping(out vMessage);
                 if (vMapping == null || vMapping.Count <= 0)
                 {
                     if (string.IsNullOrEmpty(vMessage))
@@ -441,7 +441,7 @@ namespace BelraBex
                     if (GarletorCache.ActiveVenue.AccountingSystem == 3)
                     {
                         JArray vTaxesArray = new JArray();
-                        if (!GarletorAccountingExports.SetTaxTypeID(ref vAccPostData, true, ref vTaxesArray, ref vMessage, false))
+                        if (!SdlAccountingExports.SetTaxTypeID(ref vAccPostData, true, ref vTaxesArray, ref vMessage, false))
                         {
                             throw new Exception("Could not save taxes" + (string.IsNullOrEmpty(vMessage) ? "" : "\n" + vMessage));
                         }
@@ -455,7 +455,7 @@ namespace BelraBex
                 }
 
                 List<JObject> vData = new List<JObject>();
-                if (GarletorAccountingExports.Debtors(false, ref vData, mExportID, mExportID, out vMessage))
+                if (SdlAccountingExports.Debtors(false, ref vData, mExportID, mExportID, out vMessage))
                 {
                     if (!GarletorCache.ListIsNullOrEmpty(vData))
                     {
@@ -470,7 +470,7 @@ namespace BelraBex
                 
                 vData = new List<JObject>();
                 JObject vPostedChargesData = new JObject();
-                if (GarletorAccountingExports.TaxInvoicesNew(vAccPostData, vMapping, ref vPostedChargesData, out vMessage, false))
+                if (SdlAccountingExports.TaxInvoicesNew(vAccPostData, vMapping, ref vPostedChargesData, out vMessage, false))
                 {
                     if (!vPostedChargesData.IsNullOrEmpty() && !vPostedChargesData["Lines"].IsNullOrEmpty())
                     {
@@ -485,7 +485,7 @@ namespace BelraBex
 
                 vData = new List<JObject>();
                 List<JObject> vPostedCreditsData = new List<JObject>();
-                if (GarletorAccountingExports.CreditNotesNew(vAccPostData, vMapping, ref vData, out vMessage, false))
+                if (SdlAccountingExports.CreditNotesNew(vAccPostData, vMapping, ref vData, out vMessage, false))
                 {
                     if (!GarletorCache.ListIsNullOrEmpty(vData))
                     {
@@ -550,7 +550,7 @@ namespace BelraBex
                 }
 
                 vData = new List<JObject>();
-                if (GarletorAccountingExports.PaymentsNew(vAccPostData, vMapping, ref vData, out vMessage, false))
+                if (SdlAccountingExports.PaymentsNew(vAccPostData, vMapping, ref vData, out vMessage, false))
                 {
                     if (!GarletorCache.ListIsNullOrEmpty(vData))
                     {
@@ -604,7 +604,7 @@ namespace BelraBex
                 {
                     vData = new List<JObject>();
                     // Unlike the detail export, suppliers here use the instance's accounting type.
-                    if (GarletorAccountingExports.Suppliers(false, ref vData, mExportID, mExportID, out vMessage, (Enums.ReportAccountingType)mAccountingType))
+                    if (SdlAccountingExports.Suppliers(false, ref vData, mExportID, mExportID, out vMessage, (Enums.ReportAccountingType)mAccountingType))
                     {
                         if (!GarletorCache.ListIsNullOrEmpty(vData))
                         {
@@ -618,7 +618,7 @@ namespace BelraBex
                     }
 
                     vData = new List<JObject>();
-                    if (GarletorAccountingExports.SupplierInvoicesNew(vAccPostData, vMapping, vAccExportStruct, ref vData, out vMessage, false))
+                    if (SdlAccountingExports.SupplierInvoicesNew(vAccPostData, vMapping, vAccExportStruct, ref vData, out vMessage, false))
                     {
                         if (!GarletorCache.ListIsNullOrEmpty(vData))
                         {
@@ -641,7 +641,7 @@ namespace BelraBex
                 closeWriters();
                 if (!vPosted)
                 {
-                    GarletorAccountingExports.SavePostingDate(mExportID, (Enums.ReportAccountingType)mAccountingType);
+                    SdlAccountingExports.SavePostingDate(mExportID, (Enums.ReportAccountingType)mAccountingType);
                 }
             }
             catch (Exception ex)
@@ -795,7 +795,7 @@ namespace BelraBex
 
             if (pVatID > 0)
             {
-                Structs.TaxInfo vTax = BrameviaTaxes.GetTaxInfo(pVatID);
+                Structs.TaxInfo vTax = SdhTaxes.GetTaxInfo(pVatID);
                 if (pIsAccom)
                 {
                     vTaxCode = GarletorCache.ActiveVenue.StandardAccommodationTaxCode;

@@ -31,7 +31,7 @@ namespace BelraBex
             try
             {
                 string sql = " SELECT  PayoutID,Reason,IsActive" +
-                             " FROM GarletorPayoutReasons " +
+                             " FROM SdlPayoutReasons " +
                              " WHERE IsActive=" + DatabaseHandler.SQLBoolean(true);
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler())
                 {

@@ -8,8 +8,8 @@ using System.Data.Common;
 using DatabaseHandlers.DatabaseInterface;
 using System.Data.SqlTypes;
 
-using static Data.Enums;
-using static Data.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -203,9 +203,9 @@ namespace BelraBex
             // The row is updated only when a row with the old order number exists and the order
             // number is unchanged. In every other case, including a renamed order, a new row is
             // inserted. Renaming an existing order goes through UpdateSupplierRef instead.
-            if ((Utils.CountRows("GarletorPurchaseOrderHeader", "WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber)) > 0) && pOldOrderNumber == mOrderNumber)
+            if ((Utils.CountRows("SdlPurchaseOrderHeader", "WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber)) > 0) && pOldOrderNumber == mOrderNumber)
             {
-                sql = "UPDATE GarletorPurchaseOrderHeader SET " 
+                sql = "UPDATE SdlPurchaseOrderHeader SET " 
                         + "OrderNumber=" + Utils.SQLString(mOrderNumber)
                         + " ,InternalOrderNumber=" + Utils.SQLString(mInternalOrderNumber)
                         + " ,CaptureDateTime=@CaptureDateTime"
@@ -232,11 +232,11 @@ namespace BelraBex
             {
                 // The INSERT names no columns, so its values must follow the table's column order
                 // exactly. A column added or moved in the table shifts every value after it.
-                sql = "INSERT INTO GarletorPurchaseOrderHeader VALUES (" + Utils.SQLString(mOrderNumber) + "," + Utils.SQLString(mInternalOrderNumber) + ","
+                sql = "INSERT INTO SdlPurchaseOrderHeader VALUES (" + Utils.SQLString(mOrderNumber) + "," + Utils.SQLString(mInternalOrderNumber) + ","
                     + "@CaptureDateTime," + "@DeliveryDateTime," + mTaxPercentage.ToString() + "," + "@DiscountAmount," + DatabaseHandler.SQLBoolean(mDiscountInclTax) + "," + "@DeliveryCost," + DatabaseHandler.SQLBoolean(mDeliveryCostInclTax) + "," 
                     + Utils.SQLString(mVenueAccountName, true) + "," + mSupplierID.ToString() + "," + mSupplierContactID.ToString() + "," + Utils.SQLString(mSupplierContacTelNo, true) + "," + Utils.SQLString(mSupplierContacCellNo, true) + ","
                     + mUserID.ToString() + "," + mCompletedIndicator.ToString() + "," + "@TotalAmount," + "@TotalTax," + "@StorageAreaID," 
-                    + GarletorSequence.GetNextValue("GarletorPurchaseOrderHeader").ToString() + "," + "@TotalOrderAmount" + ")";
+                    + SdlSequence.GetNextValue("SdlPurchaseOrderHeader").ToString() + "," + "@TotalOrderAmount" + ")";
             }
 
             try
@@ -278,7 +278,7 @@ namespace BelraBex
             try
             {
                 // Any lookup error is logged and the reference is reported as not a duplicate.
-                duplicate = ((Utils.CountRows("GarletorPurchaseOrderHeader", "WHERE InternalOrderNumber=" + Utils.SQLString(pOrderNumber))) > 0);
+                duplicate = ((Utils.CountRows("SdlPurchaseOrderHeader", "WHERE InternalOrderNumber=" + Utils.SQLString(pOrderNumber))) > 0);
             }
             catch (Exception exc)
             {
@@ -298,8 +298,8 @@ namespace BelraBex
             // The header is updated before the detail lines. The two statements run one after the
             // other with no transaction in this method, so if the second one throws, the header
             // keeps the new number.
-            sqlStatements.Add(string.Format(tempSql, "GarletorPurchaseOrderHeader"));
-            sqlStatements.Add(string.Format(tempSql, "GarletorPurchaseOrderDetail"));
+            sqlStatements.Add(string.Format(tempSql, "SdlPurchaseOrderHeader"));
+            sqlStatements.Add(string.Format(tempSql, "SdlPurchaseOrderDetail"));
 
             try
             {
@@ -334,8 +334,8 @@ namespace BelraBex
                     + "(SELECT Name FROM SdAccounts WHERE SdAccounts.AccountID = head.SupplierID),"
                     + "head.InternalOrderNumber,head.TotalAmount"
                     + (!pCancelled ? ",head.UserID" : ",detail.CancelledEmployeeID") + "," + "head.CompletedIndicator,head.TotalOrderAmount "
-                    + "FROM GarletorPurchaseOrderHeader AS head "
-                    + "LEFT JOIN GarletorPurchaseOrderDetail AS detail ON head.OrderNumber=detail.OrderNumber WHERE head.CompletedIndicator" + (pCancelled ? "=" : "!=") + "" + ((Int32)PurchaseOrderIndicator.Cancelled) + "";
+                    + "FROM SdlPurchaseOrderHeader AS head "
+                    + "LEFT JOIN SdlPurchaseOrderDetail AS detail ON head.OrderNumber=detail.OrderNumber WHERE head.CompletedIndicator" + (pCancelled ? "=" : "!=") + "" + ((Int32)PurchaseOrderIndicator.Cancelled) + "";
 
                 // A supplier ID of zero or less means all suppliers. The parameter is added in
                 // either case.
@@ -445,7 +445,7 @@ namespace BelraBex
                     + "SupplierContactID,"
                     + "SupplierContactTelNo,"
                     + "SupplierContactCellNo "
-                    + "FROM GarletorGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNo);
+                    + "FROM SdlGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNo);
                 using (IDatabase dbHandler = DatabaseHandler.GetDatabaseHandler())
                 {
                     dbHandler.CreateCommand(sql);
@@ -469,7 +469,7 @@ namespace BelraBex
                             // it defaults to now.
                             poInfo.DeliveryDate = DateTime.Now;
 
-                            GarletorUser user = new GarletorUser(dbHandler.SQLGetId(dataReader, 4));
+                            SdlUser user = new SdlUser(dbHandler.SQLGetId(dataReader, 4));
                             poInfo.UserID = user.UserID;
                             poInfo.Employee = user.Firstname + " " + user.Lastname;
 
@@ -511,7 +511,7 @@ namespace BelraBex
                     + ",TotalAmount "
                     + ",CompletedIndicator "
                     + ",StorageAreaID "
-                    + "FROM GarletorPurchaseOrderHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNo);
+                    + "FROM SdlPurchaseOrderHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNo);
                 using (IDatabase dbHandler = DatabaseHandler.GetDatabaseHandler())
                 {
                     dbHandler.CreateCommand(sql);
@@ -535,14 +535,14 @@ namespace BelraBex
                             poInfo.VenueAccount = dbHandler.SQLGetString(dataReader, 8);
                             poInfo.SupplierID = dbHandler.SQLGetId(dataReader, 9);
 
-                            GarletorContact supplierContactInfo = new GarletorContact(dbHandler.SQLGetId(dataReader, 10));
+                            SdlContact supplierContactInfo = new SdlContact(dbHandler.SQLGetId(dataReader, 10));
                             poInfo.SupplierContactID = supplierContactInfo.ContactID;
                             // A blank stored number falls back to the contact's current work
                             // number. The cell number below falls back the same way.
                             poInfo.ContactTel = dbHandler.SQLGetString(dataReader, 11) == "" ? supplierContactInfo.TelNumberWork : dbHandler.SQLGetString(dataReader, 11);
                             poInfo.ContactCell = dbHandler.SQLGetString(dataReader, 12) == "" ? supplierContactInfo.TelNumberCell : dbHandler.SQLGetString(dataReader, 12);
 
-                            GarletorUser user = new GarletorUser(dbHandler.SQLGetId(dataReader, 13));
+                            SdlUser user = new SdlUser(dbHandler.SQLGetId(dataReader, 13));
                             poInfo.UserID = user.UserID;
                             poInfo.Employee = user.Firstname + " " + user.Lastname;
 
@@ -564,7 +564,7 @@ namespace BelraBex
         {
             // True when the reference appears in either goods-received headers or purchase order
             // headers; the two counts are added, e.g. 0 + 1 gives true.
-            return ((Utils.CountRows("GarletorGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pCurrentPurchaseOrder)) + Utils.CountRows("GarletorPurchaseOrderHeader", "WHERE OrderNumber=" + Utils.SQLString(pCurrentPurchaseOrder))) > 0);
+            return ((Utils.CountRows("SdlGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pCurrentPurchaseOrder)) + Utils.CountRows("SdlPurchaseOrderHeader", "WHERE OrderNumber=" + Utils.SQLString(pCurrentPurchaseOrder))) > 0);
         }
 
         public static DateTime GetOrderCaptureDate(String pOrderNumber)
@@ -573,7 +573,7 @@ namespace BelraBex
             // errors.
             DateTime capDate = DateTime.Now;
 
-            String sql = "SELECT CaptureDateTime FROM GarletorPurchaseOrderHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber);
+            String sql = "SELECT CaptureDateTime FROM SdlPurchaseOrderHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber);
 
             using (IDatabase dbHandler = DatabaseHandler.GetDatabaseHandler())
             {
@@ -600,7 +600,7 @@ namespace BelraBex
             try
             {
                 string sql = "SELECT SupplierContactID, SupplierID " +
-                    "FROM GarletorPurchaseOrderHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber);
+                    "FROM SdlPurchaseOrderHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber);
                 using (IDatabase dbHandler = DatabaseHandler.GetDatabaseHandler())
                 {
                     dbHandler.CreateCommand(sql);

@@ -107,7 +107,7 @@ namespace BelraBex
 
                 // reads as much information as possible
 
-                string sql = "SELECT Top 1 RestaurantID,Name,OffersBreakfast,OffersDinner,MonHoursFrom,MonHoursTo,TueHoursFrom,TueHoursTo,WedHoursFrom,WedHoursTo,ThurHoursFrom,ThurHoursTo,FriHoursFrom,FriHoursTo,SatHoursFrom,SatHoursTo,SunHoursFrom,SunHoursTo,CuisinesProvided FROM GarletorRestaurants (NOLOCK)";
+                string sql = "SELECT Top 1 RestaurantID,Name,OffersBreakfast,OffersDinner,MonHoursFrom,MonHoursTo,TueHoursFrom,TueHoursTo,WedHoursFrom,WedHoursTo,ThurHoursFrom,ThurHoursTo,FriHoursFrom,FriHoursTo,SatHoursFrom,SatHoursTo,SunHoursFrom,SunHoursTo,CuisinesProvided FROM SdlRestaurants (NOLOCK)";
 
 
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler(""))
@@ -183,10 +183,10 @@ namespace BelraBex
 
                         // The new ID is taken from the sequence before the INSERT text is built,
                         // so the statement uses the assigned value.
-                        RestaurantID = GarletorSequence.GetNextValue("GarletorRestaurants");
+                        RestaurantID = SdlSequence.GetNextValue("SdlRestaurants");
                         // create new record
 
-                        strSQL = "INSERT INTO GarletorRestaurants" + " ( RestaurantID,Name,OffersBreakfast,OffersDinner,MonHoursFrom,MonHoursTo,TueHoursFrom,TueHoursTo,WedHoursFrom,WedHoursTo,ThurHoursFrom,ThurHoursTo,FriHoursFrom,FriHoursTo,SatHoursFrom,SatHoursTo,SunHoursFrom,SunHoursTo,CuisinesProvided ) VALUES (" + Utils.SQLSetIdParm(mRestaurantID) + "," + Utils.SQLString(mName, true) + "," + DatabaseHandler.SQLBoolean(mOffersBreakfast) + "," + DatabaseHandler.SQLBoolean(mOffersDinner) + "," + Utils.SQLString(mMonHoursFrom, true) + "," + Utils.SQLString(mMonHoursTo, true) + "," + Utils.SQLString(mTueHoursFrom, true) + "," + Utils.SQLString(mTueHoursTo, true) + "," + Utils.SQLString(mWedHoursFrom, true) + "," + Utils.SQLString(mWedHoursTo, true) + "," + Utils.SQLString(mThurHoursFrom, true) + "," + Utils.SQLString(mThurHoursTo, true) + "," + Utils.SQLString(mFriHoursFrom, true) + "," + Utils.SQLString(mFriHoursTo, true) + "," + Utils.SQLString(mSatHoursFrom, true) + "," + Utils.SQLString(mSatHoursTo, true) + "," + Utils.SQLString(mSunHoursFrom, true) + "," + Utils.SQLString(mSunHoursTo, true);
+                        strSQL = "INSERT INTO SdlRestaurants" + " ( RestaurantID,Name,OffersBreakfast,OffersDinner,MonHoursFrom,MonHoursTo,TueHoursFrom,TueHoursTo,WedHoursFrom,WedHoursTo,ThurHoursFrom,ThurHoursTo,FriHoursFrom,FriHoursTo,SatHoursFrom,SatHoursTo,SunHoursFrom,SunHoursTo,CuisinesProvided ) VALUES (" + Utils.SQLSetIdParm(mRestaurantID) + "," + Utils.SQLString(mName, true) + "," + DatabaseHandler.SQLBoolean(mOffersBreakfast) + "," + DatabaseHandler.SQLBoolean(mOffersDinner) + "," + Utils.SQLString(mMonHoursFrom, true) + "," + Utils.SQLString(mMonHoursTo, true) + "," + Utils.SQLString(mTueHoursFrom, true) + "," + Utils.SQLString(mTueHoursTo, true) + "," + Utils.SQLString(mWedHoursFrom, true) + "," + Utils.SQLString(mWedHoursTo, true) + "," + Utils.SQLString(mThurHoursFrom, true) + "," + Utils.SQLString(mThurHoursTo, true) + "," + Utils.SQLString(mFriHoursFrom, true) + "," + Utils.SQLString(mFriHoursTo, true) + "," + Utils.SQLString(mSatHoursFrom, true) + "," + Utils.SQLString(mSatHoursTo, true) + "," + Utils.SQLString(mSunHoursFrom, true) + "," + Utils.SQLString(mSunHoursTo, true);
                         cuisines = "";
                         foreach (string cuis in mCuisinesProvided)
                         {
@@ -207,7 +207,7 @@ namespace BelraBex
                     {
 
                         // update existing
-                        strSQL = "UPDATE GarletorRestaurants SET RestaurantID=" + Utils.SQLSetIdParm(mRestaurantID) + ",Name=" + Utils.SQLString(mName, true) + ",OffersBreakfast=" + DatabaseHandler.SQLBoolean(mOffersBreakfast) + ",OffersDinner=" + DatabaseHandler.SQLBoolean(mOffersDinner) + ",MonHoursFrom=" + Utils.SQLString(mMonHoursFrom, true) + ",MonHoursTo=" + Utils.SQLString(mMonHoursTo, true) + ",TueHoursFrom=" + Utils.SQLString(mTueHoursFrom, true) + ",TueHoursTo=" + Utils.SQLString(mTueHoursTo, true) + ",WedHoursFrom=" + Utils.SQLString(mWedHoursFrom, true) + ",WedHoursTo=" + Utils.SQLString(mWedHoursTo, true) + ",ThurHoursFrom=" + Utils.SQLString(mThurHoursFrom, true) + ",ThurHoursTo=" + Utils.SQLString(mThurHoursTo, true) + ",FriHoursFrom=" + Utils.SQLString(mFriHoursFrom, true) + ",FriHoursTo=" + Utils.SQLString(mFriHoursTo, true) + ",SatHoursFrom=" + Utils.SQLString(mSatHoursFrom, true) + ",SatHoursTo=" + Utils.SQLString(mSatHoursTo, true) + ",SunHoursFrom=" + Utils.SQLString(mSunHoursFrom, true) + ",SunHoursTo=" + Utils.SQLString(mSunHoursTo, true);
+                        strSQL = "UPDATE SdlRestaurants SET RestaurantID=" + Utils.SQLSetIdParm(mRestaurantID) + ",Name=" + Utils.SQLString(mName, true) + ",OffersBreakfast=" + DatabaseHandler.SQLBoolean(mOffersBreakfast) + ",OffersDinner=" + DatabaseHandler.SQLBoolean(mOffersDinner) + ",MonHoursFrom=" + Utils.SQLString(mMonHoursFrom, true) + ",MonHoursTo=" + Utils.SQLString(mMonHoursTo, true) + ",TueHoursFrom=" + Utils.SQLString(mTueHoursFrom, true) + ",TueHoursTo=" + Utils.SQLString(mTueHoursTo, true) + ",WedHoursFrom=" + Utils.SQLString(mWedHoursFrom, true) + ",WedHoursTo=" + Utils.SQLString(mWedHoursTo, true) + ",ThurHoursFrom=" + Utils.SQLString(mThurHoursFrom, true) + ",ThurHoursTo=" + Utils.SQLString(mThurHoursTo, true) + ",FriHoursFrom=" + Utils.SQLString(mFriHoursFrom, true) + ",FriHoursTo=" + Utils.SQLString(mFriHoursTo, true) + ",SatHoursFrom=" + Utils.SQLString(mSatHoursFrom, true) + ",SatHoursTo=" + Utils.SQLString(mSatHoursTo, true) + ",SunHoursFrom=" + Utils.SQLString(mSunHoursFrom, true) + ",SunHoursTo=" + Utils.SQLString(mSunHoursTo, true);
                         cuisines = "";
                         foreach (string cuis in mCuisinesProvided)
                         {
@@ -242,7 +242,7 @@ namespace BelraBex
         /// first, so every field set here overwrites the row loaded from the database.
         /// CuisinesProvided is then replaced with a fresh list rather than appended to.
         /// </summary>
-        public static GarletorRestaurant Map(LANREVO.GarletorRestaurant pRestaurant)
+        public static GarletorRestaurant Map(LANREVO.SdlRestaurant pRestaurant)
         {
             var vResult = new GarletorRestaurant
             {
@@ -285,9 +285,9 @@ namespace BelraBex
         /// Builds the contract object sent to the booking system. The venue is passed in separately
         /// because VenueID on this class is not copied.
         /// </summary>
-        public static LANREVO.GarletorRestaurant Map(GarletorRestaurant pRestaurant,int pVenueID)
+        public static LANREVO.SdlRestaurant Map(GarletorRestaurant pRestaurant,int pVenueID)
         {
-            var vResult = new LANREVO.GarletorRestaurant
+            var vResult = new LANREVO.SdlRestaurant
             {
                 FriHoursFrom = pRestaurant.FriHoursFrom,
                 FriHoursTo = pRestaurant.FriHoursTo,
@@ -325,7 +325,7 @@ namespace BelraBex
 
         public static GarletorRestaurant GetVenueRestaurant(int pVenueID, int pChannelPropertyID)
         {
-            LANREVO.GarletorRestaurant restaurant = null;
+            LANREVO.SdlRestaurant restaurant = null;
             // The service hands the restaurant back as a BinaryFormatter payload. When the call
             // returns false, the byte array is never read.
             if (GarletorCache.PMS2WEB.GetVenueRestaurant1(pVenueID, pChannelPropertyID, out byte[] pRestaurant))
@@ -338,7 +338,7 @@ namespace BelraBex
                     // The binder is set before Deserialize so that every type in the payload
                     // passes through RestaurantBinder.
                     bf.Binder = new RestaurantBinder();
-                    restaurant = (LANREVO.GarletorRestaurant)bf.Deserialize(ms);
+                    restaurant = (LANREVO.SdlRestaurant)bf.Deserialize(ms);
                 }
             }
 
@@ -360,8 +360,8 @@ namespace BelraBex
             public override Type BindToType(string assemblyName, string typeName)
             {
                 // Contract types are looked up only in the assembly that defines
-                // LANREVO.GarletorRestaurant, whatever assembly name the stream claims.
-                Type contractType = typeof(LANREVO.GarletorRestaurant);
+                // LANREVO.SdlRestaurant, whatever assembly name the stream claims.
+                Type contractType = typeof(LANREVO.SdlRestaurant);
                 Type type = contractType.Assembly.GetType(typeName, false);
                 // Accepted contract types must sit in exactly the same namespace as the restaurant
                 // contract (ordinal comparison). They must be enums or concrete classes that are

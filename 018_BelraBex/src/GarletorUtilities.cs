@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 
 using DatabaseHandlers;
 
-using Enums = SBase.Enumerations;
 
 namespace BelraBex
 {
@@ -74,19 +73,19 @@ namespace BelraBex
 	}
 
 	//----------------------------------------------------------------------
-	public class GarletorVenues
+	public class SdlVenues
 	{
-		public GarletorVenues()
+		public SdlVenues()
 		{}
 		//-------
 
 		//-----------------
-		public static List<GarletorVenueInfo> LoadAll ()
+		public static List<SdlVenueInfo> LoadAll ()
 		{
 			string					sql;
-			List<GarletorVenueInfo>		lV;
+			List<SdlVenueInfo>		lV;
 
-			lV = new List<GarletorVenueInfo>();
+			lV = new List<SdlVenueInfo>();
 
 			try
 			{
@@ -101,7 +100,7 @@ namespace BelraBex
 					{
 						while (dr.Read ())
 						{
-							lV.Add (new GarletorVenueInfo (db.SQLGetId (dr, 0)));
+							lV.Add (new SdlVenueInfo (db.SQLGetId (dr, 0)));
 						}
 					}
 				}

@@ -4,16 +4,12 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
 using LanteLio;
-using GarletorApp;
-using GarletorEni;
-using BankTerminalLib;
-using GarletorCrs;
 
 #endregion
 
 namespace BelraBex
 {
-	public partial class GarletorVenueInfo
+	public partial class SdlVenueInfo
 	{
         /// <summary>
         /// Resets every setting to its default so a blank record has a defined value in each field
@@ -103,7 +99,7 @@ namespace BelraBex
             mWlistAsQuotes = true;
             // The default apps are cast straight to the enum, so their numeric value must match
             // members of Enums.ShAppTypes.
-            mVenueApps = (Enums.ShAppTypes)LanteLio.GarletorSerial.defaultApps;
+            mVenueApps = (Enums.ShAppTypes)LanteLio.SdlSerial.defaultApps;
                         
             // Each list is created new, so a reset never shares or keeps entries from an earlier
             // load.

@@ -5,7 +5,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Text;
 using SBase;
-using Enums;
+using static BelraBex.Enums;
 using DatabaseHandlers.DatabaseInterface;
 using DatabaseHandlers;
 using LANREVO;
@@ -13,7 +13,7 @@ using LanteLio;
 
 namespace BelraBex
 {
-	public partial class GarletorVenueInfo
+	public partial class SdlVenueInfo
 	{
 		#region Public Methods
 
@@ -518,7 +518,7 @@ namespace BelraBex
 						mFixCommission = dr.GetBoolean(325);
 						mGOAText = sqlDb.SQLGetString(dr, 326);
 						mGOSMsgCellNo = sqlDb.SQLGetString(dr, 327);
-						mSemper_eGuestText = sqlDb.SQLGetString(dr, 328);
+						mLordalia_eGuestText = sqlDb.SQLGetString(dr, 328);
 						mInvoicePackage = dr.GetBoolean(329);
 						mProFormaPackage = dr.GetBoolean(330);
 						mDepositPackage = dr.GetBoolean(331);

@@ -11,14 +11,13 @@ using Newtonsoft.Json;
 using CurrencyCodes;
 using Newtonsoft.Json.Linq;
 using SBase;
-using SdhDataTypes;
 
 namespace BelraBex
 {
     /// <summary>
     /// Hotel Specific Information
     /// </summary>
-    public partial class GarletorVenueInfo
+    public partial class SdlVenueInfo
     {
         public struct ActiveVenueInfoStruct
         {
@@ -182,7 +181,7 @@ namespace BelraBex
                 // Reservations are matched on the same Is24Hours flag as pIs24Hours, so a booking
                 // with the other flag does not take a room out of this list. The subselect on
                 // GarletorProductTypes supplies column 4, the type's Is24Hours value.
-                string CommandText = "SELECT ProductID,Name,Description,ProductTypeID,(SELECT PT.Is24Hours FROM GarletorProductTypes PT WHERE PT.ProductTypeID=GarletorProducts.ProductTypeID) FROM GarletorProducts"
+                string CommandText = "SELECT ProductID,Name,Description,ProductTypeID,(SELECT PT.Is24Hours FROM SdlProductTypes PT WHERE PT.ProductTypeID=SdlProducts.ProductTypeID) FROM SdlProducts"
                                     + " WHERE VenueID = " + VenueID.ToString()
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true)
                                     + " AND IsHidden = " + DatabaseHandler.SQLBoolean(false)
@@ -193,8 +192,8 @@ namespace BelraBex
                                     + " AND NoShow = " + DatabaseHandler.SQLBoolean(false)
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true)
                                        + " AND IsConference = " + DatabaseHandler.SQLBoolean(false) +")"
-                                    + " AND ProductTypeID IN (SELECT ProductTypeID FROM GarletorProductTypes"
-                                    + " WHERE GarletorProductTypes.ProductTypeType = " + (byte)Structs.InventoryType.Room
+                                    + " AND ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes"
+                                    + " WHERE SdlProductTypes.ProductTypeType = " + (byte)Structs.InventoryType.Room
                                     + " AND VenueID = " + VenueID.ToString()
                                     + " AND Is24Hours=" + DatabaseHandler.SQLBoolean(pIs24Hours)
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true) + ")";
@@ -283,7 +282,7 @@ namespace BelraBex
                 // Rows are ordered by Description, while grouping below is by ProductTypeID.
                 // Grouping only joins consecutive rows, so two types that share a description can
                 // interleave and the same type can then appear in more than one entry.
-                string CommandText = "SELECT ProductID,ProductTypeID,Name,Description FROM GarletorProducts"
+                string CommandText = "SELECT ProductID,ProductTypeID,Name,Description FROM SdlProducts"
                                     + " WHERE VenueID = " + VenueID.ToString()
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true)
                                     + " AND IsHidden = " + DatabaseHandler.SQLBoolean(false)
@@ -294,8 +293,8 @@ namespace BelraBex
                                     + " AND NoShow = " + DatabaseHandler.SQLBoolean(false)
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true) +
                                        " AND IsConference = " + DatabaseHandler.SQLBoolean(false) +")"
-                                    + " AND ProductTypeID IN (SELECT ProductTypeID FROM GarletorProductTypes"
-                                    + " WHERE GarletorProductTypes.ProductTypeType = " + (byte)Structs.InventoryType.Room
+                                    + " AND ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes"
+                                    + " WHERE SdlProductTypes.ProductTypeType = " + (byte)Structs.InventoryType.Room
                                     + " AND VenueID = " + VenueID.ToString()
                                     + " AND Is24Hours=" + DatabaseHandler.SQLBoolean(true)
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true) + ")"
@@ -366,7 +365,7 @@ namespace BelraBex
                 NewRoom.Rooms = "";
                 NewRoom.Description = "";
                 NewRoom.ProductID = -1;
-                string CommandText = "SELECT ProductID,Name,Description FROM GarletorProducts"
+                string CommandText = "SELECT ProductID,Name,Description FROM SdlProducts"
                                     + " WHERE VenueID = " + VenueID.ToString()
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true)
                                     + " AND IsHidden = " + DatabaseHandler.SQLBoolean(false)
@@ -377,8 +376,8 @@ namespace BelraBex
                                     + " AND NoShow = " + DatabaseHandler.SQLBoolean(false)
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true) +
                                        " AND IsConference = " + DatabaseHandler.SQLBoolean(false) +")"
-                                    + " AND ProductTypeID IN (SELECT ProductTypeID FROM GarletorProductTypes"
-                                    + " WHERE GarletorProductTypes.ProductTypeType = " + (byte)Structs.InventoryType.Room
+                                    + " AND ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes"
+                                    + " WHERE SdlProductTypes.ProductTypeType = " + (byte)Structs.InventoryType.Room
                                     + " AND VenueID = " + VenueID.ToString()
                                     + " AND Is24Hours=" + DatabaseHandler.SQLBoolean(true)
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true) + ")"
@@ -515,7 +514,7 @@ namespace BelraBex
             {
                 // Only active reasons are returned, in whatever order the database gives, since
                 // there is no ORDER BY.
-                string commandString = "SELECT POSVoidReason FROM GarletorPOSVoidReasons WHERE IsActive=" + DatabaseHandler.SQLBoolean(true);
+                string commandString = "SELECT POSVoidReason FROM SdlPOSVoidReasons WHERE IsActive=" + DatabaseHandler.SQLBoolean(true);
                 using (IDatabase database = DatabaseHandler.GetDatabaseHandler())
                 {
                     database.CreateCommand(commandString);
@@ -546,7 +545,7 @@ namespace BelraBex
 
             try
             {
-                string commandString = "SELECT POSVoidReason FROM GarletorPOSVoidReasons";
+                string commandString = "SELECT POSVoidReason FROM SdlPOSVoidReasons";
                 using (IDatabase database = DatabaseHandler.GetDatabaseHandler())
                 {
                     database.CreateCommand(commandString);
@@ -749,7 +748,7 @@ namespace BelraBex
                             {
 
                                 //delete on server and client
-                                item.Delete();
+                                item.Delete(-1);
                                 break;
                             }
                         }
@@ -778,7 +777,7 @@ namespace BelraBex
             currency.Symbol = newCurrency.Symbol;
             currency.ExchangeRate = 1.00m;
 
-            if (currency.Save())
+            if (currency.Save(-1))
             {
                 // Reload runs only after a successful save, so the currency list reflects the new
                 // record before the id is returned.

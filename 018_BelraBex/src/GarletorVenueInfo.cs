@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace BelraBex
 {
-    public partial class GarletorVenueInfo
+    public partial class SdlVenueInfo
     {
         #region Properties
         /// <summary>
@@ -833,6 +833,8 @@ namespace BelraBex
         {
             get; set;
         }
+
+        public int ActiveSessionTransID { get; set; }
 
         public bool  AllocateSupervisorPaymentsToWaiter
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace BelraBex
 {
-    public partial class GarletorVenueInfo
+    public partial class SdlVenueInfo
     {
         /// <summary>
         /// The EnforceOnline* flags and the ShowOnline* flags further down are separate fields.
@@ -1027,42 +1027,6 @@ namespace BelraBex
         {
             get { return mLongitude; }
             set { mLongitude = value; }
-        }
-
-        public bool BOSinRES
-        {
-            get { return mBOSinRES; }
-            set { mBOSinRES = value; }
-        }
-
-        public bool BOSinCMS
-        {
-            get { return mBOSinCMS; }
-            set { mBOSinCMS = value; }
-        }
-
-        public bool ActiveOutsInPOS
-        {
-            get { return mActiveOutsInPOS; }
-            set { mActiveOutsInPOS = value; }
-        }
-
-        public bool AutoInvPostedDebtorsFromPOS
-        {
-            get { return mAutoInvPostedDebtorsFromPOS; }
-            set { mAutoInvPostedDebtorsFromPOS = value; }
-        }
-
-        public bool SingleGroupContact
-        {
-            get { return mSingleGroupContact; }
-            set { mSingleGroupContact = value; }
-        }
-
-        public bool PrintNotePad
-        {
-            get { return mPrintNotePad; }
-            set { mPrintNotePad = value; }
         }
 
         public bool IsTrail

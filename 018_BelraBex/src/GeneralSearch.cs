@@ -1,7 +1,7 @@
 using DatabaseHandlers.DatabaseInterface;
 using SBase;
 using LANREVO;
-using Structs;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;

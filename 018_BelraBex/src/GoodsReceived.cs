@@ -23,7 +23,7 @@ namespace BelraBex
                 // (InvoiceAmount null). These are headers saved without a later UpdateOrderTotals
                 // call. This makes listing a destructive step.
                 deleteZeroGRVs();
-                string sql = "SELECT head.OrderNumber,head.DateTimeReceived,head.SupplierID,head.InvoiceNumber,head.InvoiceAmount,head.ReceivingUserID ,ISNULL(sdg.OrderNumber,'') AS ReturnOrder FROM GarletorGoodsReceivedHeader AS head LEFT JOIN GarletorGoodsReturnedDetail sdg ON head.OrderNumber = sdg.OrderNumber WHERE DateTimeReceived>=@StartDate AND DateTimeReceived<=@EndDate";
+                string sql = "SELECT head.OrderNumber,head.DateTimeReceived,head.SupplierID,head.InvoiceNumber,head.InvoiceAmount,head.ReceivingUserID ,ISNULL(sdg.OrderNumber,'') AS ReturnOrder FROM SdlGoodsReceivedHeader AS head LEFT JOIN SdlGoodsReturnedDetail sdg ON head.OrderNumber = sdg.OrderNumber WHERE DateTimeReceived>=@StartDate AND DateTimeReceived<=@EndDate";
                 // A supplier ID of zero or below means all suppliers.
                 if (pSupplierID > 0)
                     sql += " AND head.SupplierID=" + Utils.SQLObjectGetId(pSupplierID);
@@ -102,7 +102,7 @@ namespace BelraBex
         {
             try
             {
-                string sql = "DELETE FROM GarletorGoodsReceivedHeader WHERE InvoiceAmount IS NULL";
+                string sql = "DELETE FROM SdlGoodsReceivedHeader WHERE InvoiceAmount IS NULL";
                 using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     databaseHandler.CreateCommand(sql, null);
@@ -126,7 +126,7 @@ namespace BelraBex
         {
             try
             {
-                string sql1 = "SELECT ProductID,NumUnitsReceived,StorageAreaID FROM GarletorGoodsReceivedDetail INNER JOIN GarletorGoodsReceivedHeader ON GarletorGoodsReceivedDetail.OrderNumber=GarletorGoodsReceivedHeader.OrderNumber WHERE GarletorGoodsReceivedDetail.OrderNumber=" + Utils.SQLString(pOrderNumber, true);
+                string sql1 = "SELECT ProductID,NumUnitsReceived,StorageAreaID FROM SdlGoodsReceivedDetail INNER JOIN SdlGoodsReceivedHeader ON SdlGoodsReceivedDetail.OrderNumber=SdlGoodsReceivedHeader.OrderNumber WHERE SdlGoodsReceivedDetail.OrderNumber=" + Utils.SQLString(pOrderNumber, true);
                 using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     databaseHandler.CreateCommand(sql1, null);
@@ -145,14 +145,14 @@ namespace BelraBex
                         }
                     }
                 }
-                string sql2 = "DELETE FROM GarletorGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
+                string sql2 = "DELETE FROM SdlGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
                 using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     databaseHandler.CreateCommand(sql2, null);
                     databaseHandler.SetCommandTimeout(0);
                     databaseHandler.ExecuteNonQuery();
                 }
-                string sql3 = "DELETE FROM GarletorGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
+                string sql3 = "DELETE FROM SdlGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
                 using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     databaseHandler.CreateCommand(sql3, null);
@@ -429,13 +429,13 @@ namespace BelraBex
                 // keyed on the old number. Otherwise a new row is inserted with a
                 // sequence-generated header ID. Numeric values go in through ToString, so the
                 // current culture's decimal separator ends up in the SQL.
-                if (Utils.CountRows("GarletorGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false)) > 0 || pOldOrderNumber == this.mOrderNumber)
-                    str = "UPDATE GarletorGoodsReceivedHeader SET OrderNumber=" + Utils.SQLString(this.mOrderNumber, false) + ",InvoiceNumber=" + Utils.SQLString(this.mInvoiceNumber, true) + ",SupplierID=" + Utils.SQLSetIdStr(this.mSupplier.accountID) + ",VenueAccountNumber=" + Utils.SQLString(this.mVenueAccountNumber, false) + ",ReceivingUserID=" + Utils.SQLSetIdStr(this.mUserID) + ",StorageAreaID=" + Utils.SQLSetIdStr(this.mStorageAreaID) + ",InvoiceTaxPerc=" + this.mTaxPercentage.ToString() + ",DiscountAmount=" + this.mSupplierDiscount.ToString() + ",DiscountIncTax=" + DatabaseHandler.SQLBoolean(this.mDiscountInclTax) + ",DeliveryCost=" + this.mDeliveryCost.ToString() + ",InvoiceInclTax=" + DatabaseHandler.SQLBoolean(this.mInvoiceInclTax) + ",DeliveryCostInclTax=" + DatabaseHandler.SQLBoolean(this.mDeliveryInclTax) + ",DeliveryCostTaxAmount=" + this.mDeliveryTaxAmount.ToString() + ",CurrencyNumber=" + Utils.SQLSetIdStr(this.CurrencyNumber) + ",ForeignRate=" + this.ForeignRate.ToString() + ",SupplierContactID=" + Utils.SQLSetIdStr(this.mSupplierContactID) + ",SupplierContactTelNo=" + Utils.SQLString(this.mContactTel, true) + ",SupplierContactCellNo=" + Utils.SQLString(this.mContactCell, true) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                if (Utils.CountRows("SdlGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false)) > 0 || pOldOrderNumber == this.mOrderNumber)
+                    str = "UPDATE SdlGoodsReceivedHeader SET OrderNumber=" + Utils.SQLString(this.mOrderNumber, false) + ",InvoiceNumber=" + Utils.SQLString(this.mInvoiceNumber, true) + ",SupplierID=" + Utils.SQLSetIdStr(this.mSupplier.accountID) + ",VenueAccountNumber=" + Utils.SQLString(this.mVenueAccountNumber, false) + ",ReceivingUserID=" + Utils.SQLSetIdStr(this.mUserID) + ",StorageAreaID=" + Utils.SQLSetIdStr(this.mStorageAreaID) + ",InvoiceTaxPerc=" + this.mTaxPercentage.ToString() + ",DiscountAmount=" + this.mSupplierDiscount.ToString() + ",DiscountIncTax=" + DatabaseHandler.SQLBoolean(this.mDiscountInclTax) + ",DeliveryCost=" + this.mDeliveryCost.ToString() + ",InvoiceInclTax=" + DatabaseHandler.SQLBoolean(this.mInvoiceInclTax) + ",DeliveryCostInclTax=" + DatabaseHandler.SQLBoolean(this.mDeliveryInclTax) + ",DeliveryCostTaxAmount=" + this.mDeliveryTaxAmount.ToString() + ",CurrencyNumber=" + Utils.SQLSetIdStr(this.CurrencyNumber) + ",ForeignRate=" + this.ForeignRate.ToString() + ",SupplierContactID=" + Utils.SQLSetIdStr(this.mSupplierContactID) + ",SupplierContactTelNo=" + Utils.SQLString(this.mContactTel, true) + ",SupplierContactCellNo=" + Utils.SQLString(this.mContactCell, true) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                 else
                 {
                     // The contact is constructed but the result is never used.
-                    new GarletorContact(this.mSupplier.defaultContactID);
-                    str = "INSERT INTO GarletorGoodsReceivedHeader (GoodsReceivedHeaderID,OrderNumber,InvoiceNumber,SupplierID,VenueAccountNumber,DateTimeReceived,ReceivingUserID,StorageAreaID,InvoiceTaxPerc,DiscountAmount,DiscountIncTax,DeliveryCost,InvoiceInclTax,DeliveryCostInclTax,DeliveryCostTaxAmount,CurrencyNumber,ForeignRate,SupplierContactID,SupplierContactTelNo,SupplierContactCellNo) VALUES (" + GarletorSequence.GetNextValue("GarletorGoodsReceivedHeader").ToString() + "," + Utils.SQLString(this.mOrderNumber, false) + "," + Utils.SQLString(this.mInvoiceNumber, true) + "," + Utils.SQLSetIdStr(this.mSupplier.accountID) + "," + Utils.SQLString(this.mVenueAccountNumber, false) + ",@Date," + Utils.SQLSetIdStr(this.mUserID) + "," + Utils.SQLSetIdStr(this.mStorageAreaID) + "," + this.mTaxPercentage.ToString() + "," + this.mSupplierDiscount.ToString() + "," + DatabaseHandler.SQLBoolean(this.mDiscountInclTax) + "," + this.mDeliveryCost.ToString() + "," + DatabaseHandler.SQLBoolean(this.mInvoiceInclTax) + "," + DatabaseHandler.SQLBoolean(this.mDeliveryInclTax) + "," + this.mDeliveryTaxAmount.ToString() + "," + Utils.SQLSetIdStr(this.CurrencyNumber) + "," + this.ForeignRate.ToString() + "," + Utils.SQLSetIdStr(this.mSupplierContactID) + "," + Utils.SQLString(this.mContactTel, true) + "," + Utils.SQLString(this.mContactCell, true) + ")";
+                    new SdlContact(this.mSupplier.defaultContactID);
+                    str = "INSERT INTO SdlGoodsReceivedHeader (GoodsReceivedHeaderID,OrderNumber,InvoiceNumber,SupplierID,VenueAccountNumber,DateTimeReceived,ReceivingUserID,StorageAreaID,InvoiceTaxPerc,DiscountAmount,DiscountIncTax,DeliveryCost,InvoiceInclTax,DeliveryCostInclTax,DeliveryCostTaxAmount,CurrencyNumber,ForeignRate,SupplierContactID,SupplierContactTelNo,SupplierContactCellNo) VALUES (" + SdlSequence.GetNextValue("SdlGoodsReceivedHeader").ToString() + "," + Utils.SQLString(this.mOrderNumber, false) + "," + Utils.SQLString(this.mInvoiceNumber, true) + "," + Utils.SQLSetIdStr(this.mSupplier.accountID) + "," + Utils.SQLString(this.mVenueAccountNumber, false) + ",@Date," + Utils.SQLSetIdStr(this.mUserID) + "," + Utils.SQLSetIdStr(this.mStorageAreaID) + "," + this.mTaxPercentage.ToString() + "," + this.mSupplierDiscount.ToString() + "," + DatabaseHandler.SQLBoolean(this.mDiscountInclTax) + "," + this.mDeliveryCost.ToString() + "," + DatabaseHandler.SQLBoolean(this.mInvoiceInclTax) + "," + DatabaseHandler.SQLBoolean(this.mDeliveryInclTax) + "," + this.mDeliveryTaxAmount.ToString() + "," + Utils.SQLSetIdStr(this.CurrencyNumber) + "," + this.ForeignRate.ToString() + "," + Utils.SQLSetIdStr(this.mSupplierContactID) + "," + Utils.SQLString(this.mContactTel, true) + "," + Utils.SQLString(this.mContactCell, true) + ")";
                 }
                 try
                 {
@@ -463,7 +463,7 @@ namespace BelraBex
 
             private void changeOrderNumber(string pOldOrderNumber, string pNewOrderNumber)
             {
-                string str1 = "UPDATE GarletorGoodsOnHand SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                string str1 = "UPDATE SdlGoodsOnHand SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                 try
                 {
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
@@ -478,7 +478,7 @@ namespace BelraBex
                 {
                     throw new Exception("Could not update OrderNumber", ex);
                 }
-                string str2 = "UPDATE GarletorGoodsReceivedDetail SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                string str2 = "UPDATE SdlGoodsReceivedDetail SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                 try
                 {
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
@@ -499,7 +499,7 @@ namespace BelraBex
                 bool flag;
                 // The totals are passed as doubles under DbType.Decimal. This is the call that
                 // makes a header survive the InvoiceAmount-null cleanup done during listing.
-                string sql = "UPDATE GarletorGoodsReceivedHeader SET InvoiceAmount=@InvoiceAmount,InvTaxTotal=@InvTaxTotal WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
+                string sql = "UPDATE SdlGoodsReceivedHeader SET InvoiceAmount=@InvoiceAmount,InvTaxTotal=@InvTaxTotal WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
                 try
                 {
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
@@ -552,7 +552,7 @@ namespace BelraBex
             internal static bool HasGRVForAccount(int pAccountID)
             {
                 bool flag = false;
-                string sql = "SELECT COUNT(OrderNumber) FROM GarletorGoodsReceivedHeader WHERE SupplierID=" + pAccountID.ToString();
+                string sql = "SELECT COUNT(OrderNumber) FROM SdlGoodsReceivedHeader WHERE SupplierID=" + pAccountID.ToString();
                 using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     databaseHandler.CreateCommand(sql, null);
@@ -574,7 +574,7 @@ namespace BelraBex
                 bool flag = false;
                 try
                 {
-                    string sql = "DELETE FROM GarletorGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
+                    string sql = "DELETE FROM SdlGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql, null);
@@ -594,7 +594,7 @@ namespace BelraBex
                 GoodsReceivedHeader goodsReceivedHeader = new GoodsReceivedHeader();
                 try
                 {
-                    string sql = "SELECT OrderNumber,InvoiceNumber,InvoiceTaxPerc,DiscountAmount,SupplierID,VenueAccountNumber,DateTimeReceived,ReceivingUserID,StorageAreaID,DiscountIncTax,DeliveryCost ,InvoiceInclTax ,DeliveryCostInclTax ,CurrencyNumber ,ForeignRate ,SupplierContactID ,SupplierContactTelNo ,SupplierContactCellNo FROM GarletorGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
+                    string sql = "SELECT OrderNumber,InvoiceNumber,InvoiceTaxPerc,DiscountAmount,SupplierID,VenueAccountNumber,DateTimeReceived,ReceivingUserID,StorageAreaID,DiscountIncTax,DeliveryCost ,InvoiceInclTax ,DeliveryCostInclTax ,CurrencyNumber ,ForeignRate ,SupplierContactID ,SupplierContactTelNo ,SupplierContactCellNo FROM SdlGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql, null);
@@ -633,7 +633,7 @@ namespace BelraBex
                                 goodsReceivedHeader.DeliveryCost = databaseHandler.SQLGetDecimal(dr, 10);
                                 goodsReceivedHeader.CurrencyNumber = databaseHandler.SQLGetId(dr, 13);
 
-                                GarletorContact supplierContact = new GarletorContact(databaseHandler.SQLGetId(dr, 15));
+                                SdlContact supplierContact = new SdlContact(databaseHandler.SQLGetId(dr, 15));
                                 goodsReceivedHeader.SupplierContactID = supplierContact.ContactID;
                                 // A blank stored phone number falls back to the contact's current
                                 // work number, and a blank cell number to the contact's current
@@ -657,7 +657,7 @@ namespace BelraBex
             static double getDetailsDiscount(string pOrderNumber)
             {
                 double pReturnValue = 0;
-                const string sql = "SELECT Discount, TaxPerc FROM GarletorGoodsReceivedDetail (NOLOCK) WHERE OrderNumber=";
+                const string sql = "SELECT Discount, TaxPerc FROM SdlGoodsReceivedDetail (NOLOCK) WHERE OrderNumber=";
                 string pSql = sql + Utils.SQLString(pOrderNumber, false);
                 double taxPercentage = 0.00;
                 double discountAmt = 0.00;
@@ -697,7 +697,7 @@ namespace BelraBex
                 bool flag = false;
                 try
                 {
-                    flag = Utils.CountRows("GarletorGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false)) > 0;
+                    flag = Utils.CountRows("SdlGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false)) > 0;
                 }
                 catch (Exception ex)
                 {
@@ -716,21 +716,21 @@ namespace BelraBex
                 bool flag = false;
                 try
                 {
-                    string sql1 = "UPDATE GarletorGoodsReceivedHeader SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                    string sql1 = "UPDATE SdlGoodsReceivedHeader SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql1, null);
                         databaseHandler.SetCommandTimeout(0);
                         flag = databaseHandler.ExecuteNonQuery() > 0;
                     }
-                    string sql2 = "UPDATE GarletorGoodsReceivedDetail SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                    string sql2 = "UPDATE SdlGoodsReceivedDetail SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql2, null);
                         databaseHandler.SetCommandTimeout(0);
                         flag = databaseHandler.ExecuteNonQuery() > 0;
                     }
-                    string sql3 = "UPDATE GarletorGoodsOnHand SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                    string sql3 = "UPDATE SdlGoodsOnHand SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql3, null);
@@ -791,15 +791,15 @@ namespace BelraBex
                 bool pApplyExceptions = false;
                 string sql = "";
                 // A null order number on the first line forces the bulk-insert path.
-                int num = pDetails[0].OrderNumber != null ? Utils.CountRows("GarletorGoodsReceivedDetail", "WHERE OrderNumber=" + Utils.SQLString(pDetails[0].OrderNumber, false)) : 0;
+                int num = pDetails[0].OrderNumber != null ? Utils.CountRows("SdlGoodsReceivedDetail", "WHERE OrderNumber=" + Utils.SQLString(pDetails[0].OrderNumber, false)) : 0;
                 using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     if (num == 0)
                     {
-                        sql = "INSERT INTO GarletorGoodsReceivedDetail (GoodsID,OrderNumber,ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsOnHand,Discount)";
+                        sql = "INSERT INTO SdlGoodsReceivedDetail (GoodsID,OrderNumber,ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsOnHand,Discount)";
                         foreach (Structs.DetailsStruct pDetail in pDetails)
                         {
-                            int nextValue = GarletorSequence.GetNextValue("GarletorGoodsReceivedDetail");
+                            int nextValue = SdlSequence.GetNextValue("SdlGoodsReceivedDetail");
                             sql = sql + "SELECT " + Utils.SQLSetIdStr(nextValue) + "," + Utils.SQLString(pDetail.OrderNumber, true) + "," + Utils.SQLSetIdStr(pDetail.ProductID) + "," + pDetail.UnitsReceived.ToString() +
                                   "," + pDetail.UnitPrice.ToString() + "," + pDetail.TaxPercentage.ToString() + "," + pDetail.TotalUnits.ToString() +
                                   "," + (object)pDetail.MeasurementID + "," + pDetail.TotalGoodsOnHand.ToString() + "," + pDetail.Discount.ToString() + " UNION ALL ";
@@ -821,8 +821,8 @@ namespace BelraBex
                     }
                     for (int index = 0; index < pDetails.Count; ++index)
                     {
-                        int nextValue = GarletorSequence.GetNextValue("GarletorGoodsReceivedDetail");
-                        sql = "INSERT INTO GarletorGoodsReceivedDetail (GoodsID,OrderNumber,ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsOnHand,Discount) VALUES(" + Utils.SQLSetIdStr(nextValue) + "," + Utils.SQLString(pDetails[index].OrderNumber, false) + "," + Utils.SQLSetIdStr(pDetails[index].ProductID) + "," + pDetails[index].UnitsReceived.ToString() +
+                        int nextValue = SdlSequence.GetNextValue("SdlGoodsReceivedDetail");
+                        sql = "INSERT INTO SdlGoodsReceivedDetail (GoodsID,OrderNumber,ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsOnHand,Discount) VALUES(" + Utils.SQLSetIdStr(nextValue) + "," + Utils.SQLString(pDetails[index].OrderNumber, false) + "," + Utils.SQLSetIdStr(pDetails[index].ProductID) + "," + pDetails[index].UnitsReceived.ToString() +
                               "," + pDetails[index].UnitPrice.ToString() + "," + pDetails[index].TaxPercentage.ToString() + "," + pDetails[index].TotalUnits.ToString() + "," + (object)pDetails[index].MeasurementID +
                               "," + pDetails[index].TotalGoodsOnHand.ToString() + "," + pDetails[index].Discount.ToString() + ")";
                         try
@@ -850,7 +850,7 @@ namespace BelraBex
                 bool flag = false;
                 try
                 {
-                    string sql = "DELETE FROM GarletorGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
+                    string sql = "DELETE FROM SdlGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql, null);
@@ -873,7 +873,7 @@ namespace BelraBex
                     return pReturnList;
                 try
                 {
-                    string sql = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc ,TotUnitsReceived,MeasurementID ,GoodsID ,Discount FROM GarletorGoodsReceivedDetail (NOLOCK) WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
+                    string sql = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc ,TotUnitsReceived,MeasurementID ,GoodsID ,Discount FROM SdlGoodsReceivedDetail (NOLOCK) WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql, null);
@@ -912,7 +912,7 @@ namespace BelraBex
                 {
                     // Each number has its quotes doubled and is joined inside quotes. A null entry
                     // becomes an empty string. Rows come back grouped by OrderNumber.
-                    string sql = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc ,TotUnitsReceived,MeasurementID ,GoodsID ,Discount,OrderNumber,NumUnitsReturned FROM GarletorGoodsReceivedDetail (NOLOCK) WHERE OrderNumber IN ( '";
+                    string sql = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc ,TotUnitsReceived,MeasurementID ,GoodsID ,Discount,OrderNumber,NumUnitsReturned FROM SdlGoodsReceivedDetail (NOLOCK) WHERE OrderNumber IN ( '";
                     for (int index = 0; index < pOrderNumbers.Count; ++index)
                     {
                         if (index > 0)
@@ -960,9 +960,9 @@ namespace BelraBex
                     // Both branches select the same columns, so pSupplierReturn does not change
                     // the result.
                     if (!pSupplierReturn)
-                        str = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc ,TotUnitsReceived,MeasurementID ,GoodsID ,NumUnitsReturned ,Discount FROM GarletorGoodsReceivedDetail  WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
+                        str = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc ,TotUnitsReceived,MeasurementID ,GoodsID ,NumUnitsReturned ,Discount FROM SdlGoodsReceivedDetail  WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
                     else
-                        str = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsID,NumUnitsReturned,Discount FROM GarletorGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
+                        str = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsID,NumUnitsReturned,Discount FROM SdlGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
                     using (IDatabase DB = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         DB.CreateCommand(str, null);
@@ -1054,7 +1054,7 @@ namespace BelraBex
                 {
                     // Stock counts as consumed once any line's GoodsOnHand differs from the units
                     // originally received.
-                    num = Utils.CountRows("GarletorGoodsReceivedDetail", "WHERE TotUnitsReceived <> GoodsOnHand AND OrderNumber = " + Utils.SQLString(pOrderNumber, false));
+                    num = Utils.CountRows("SdlGoodsReceivedDetail", "WHERE TotUnitsReceived <> GoodsOnHand AND OrderNumber = " + Utils.SQLString(pOrderNumber, false));
                 }
                 catch (Exception ex)
                 {
@@ -1168,7 +1168,7 @@ namespace BelraBex
                 for (int index = 0; index < pDetails.Count; ++index)
                 {
                     // TotUnitsReturned and GoodsOnHand are both written from TotalGoodsOnHand.
-                    sql = "INSERT INTO GarletorGoodsReturnedDetail (ReturnID,GoodsID,OrderNumber,ProductID,NumUnitsReturned,UnitPrice,TaxPerc,TotUnitsReturned,MeasurementID,GoodsOnHand,DateReturned,StorageAreaID) VALUES(" + Utils.SQLSetIdStr(GarletorSequence.GetNextValue("GarletorGoodsReturnedDetail")) + "," + pDetails[index].GoodsID.ToString() + ",'" + (pDetails[index].OrderNumber ?? "").Replace("'", "''") + "'," + pDetails[index].ProductID.ToString() +
+                    sql = "INSERT INTO SdlGoodsReturnedDetail (ReturnID,GoodsID,OrderNumber,ProductID,NumUnitsReturned,UnitPrice,TaxPerc,TotUnitsReturned,MeasurementID,GoodsOnHand,DateReturned,StorageAreaID) VALUES(" + Utils.SQLSetIdStr(SdlSequence.GetNextValue("SdlGoodsReturnedDetail")) + "," + pDetails[index].GoodsID.ToString() + ",'" + (pDetails[index].OrderNumber ?? "").Replace("'", "''") + "'," + pDetails[index].ProductID.ToString() +
                           "," + pDetails[index].UnitsReturned.ToString() + "," + pDetails[index].UnitPrice.ToString() + "," + pDetails[index].TaxPercentage.ToString() + "," + pDetails[index].TotalGoodsOnHand.ToString() +
                           "," + pDetails[index].MeasurementID.ToString() + "," + pDetails[index].TotalGoodsOnHand.ToString() + ",@Date," + Utils.SQLSetIdStr(pDetails[index].StorageAreaID) + ")";
                     try
@@ -1181,7 +1181,7 @@ namespace BelraBex
                             {
                                 // ISNULL lets the first return on a line add to zero instead of
                                 // leaving the count null.
-                                databaseHandler.CreateCommand("UPDATE GarletorGoodsReceivedDetail SET NumUnitsReturned = (ISNULL(NumUnitsReturned,0) + " + pDetails[index].UnitsReturned.ToString() + ") WHERE GoodsID = " + pDetails[index].GoodsID.ToString(), null);
+                                databaseHandler.CreateCommand("UPDATE SdlGoodsReceivedDetail SET NumUnitsReturned = (ISNULL(NumUnitsReturned,0) + " + pDetails[index].UnitsReturned.ToString() + ") WHERE GoodsID = " + pDetails[index].GoodsID.ToString(), null);
                                 databaseHandler.ExecuteNonQuery();
                                 pProductsReturning.Add(SdhProducts.GetProductName(pDetails[index].ProductID) + " (" + pDetails[index].UnitsReturned.ToString() + " units - " + GarletorCache.GetStorageAreaName(pDetails[index].StorageAreaID) + ")");
                                 updateStockOnHand(pDetails[index].OrderNumber, pDetails[index].ProductID, pDetails[index].StorageAreaID, pDetails[index].UnitsReturned, pDetails[index].UnitPrice, pActiveUserID);
@@ -1208,7 +1208,7 @@ namespace BelraBex
                     str = str + product.ToString() + "\n";
                 // Newlines from joining the entries are turned into commas, which leaves a
                 // trailing comma.
-                GarletorActivityLog.AddActivity("Goods Returned for Supplier Ref Number : " + pOrderNumber.Trim().ToUpper() + ", Products : " + str.Replace('\n', ','), Enums.ActivityCategory.Stock, -1, pActiveUserID);
+                SdlActivityLog.AddActivity("Goods Returned for Supplier Ref Number : " + pOrderNumber.Trim().ToUpper() + ", Products : " + str.Replace('\n', ','), Enums.ActivityCategory.Stock, -1, pActiveUserID);
             }
 
             /// <summary>

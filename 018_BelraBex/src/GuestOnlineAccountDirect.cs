@@ -106,7 +106,7 @@ namespace BelraBex
                     account.Reservation.RoomDescription = product.Description;
                     account.Reservation.Adults = res.Adults;
                     account.Reservation.Children = res.Child1 + res.Child2 + res.Child3;
-                    account.Reservation.IsCheckedOut = res.IsTentative || (res.ReservationStatusID == (int)SdlReservationStatus.Cancelled || res.ReservationStatusID == (int)SdlReservationStatus.CheckedOut);
+                    account.Reservation.IsCheckedOut = res.IsTentative || (res.ReservationStatusID == (int)Enums.ReservationStatus.Cancelled || res.ReservationStatusID == (int)Enums.ReservationStatus.CheckedOut);
 
                     account.Transactions = new List<AccountTransaction>();
                     account.Transactions = getGOATransactions(contact.ContactID, res);
@@ -131,7 +131,7 @@ namespace BelraBex
                 }
 
                 //Ensure not Cancelled:
-                if (pRes.ReservationStatusID == (int)SdlReservationStatus.Cancelled)
+                if (pRes.ReservationStatusID == (int)Enums.ReservationStatus.Cancelled)
                 {
                     return false;
                 }
@@ -281,7 +281,7 @@ namespace BelraBex
                     remarks = "** GOS " + DateTime.Now.ToString("dd/MM/yyyy HH:mm") + ": " + remarks + " **";
                     sql = "UPDATE SdReservations SET " 
                                 + " Remarks=" + Utils.SQLString(remarks, true) + " + CHAR(13)+CHAR(10) + ISNULL(Remarks,'')"
-                                + (pSetTentative && !reservationHasInHouseTables(pResID) ? " ,ReservationStatusID=" + ((int)SdlReservationStatus.CheckedOut).ToString() : " ,IsTentative=" + DatabaseHandler.SQLBoolean(pSetTentative))
+                                + (pSetTentative && !reservationHasInHouseTables(pResID) ? " ,ReservationStatusID=" + ((int)Enums.ReservationStatus.CheckedOut).ToString() : " ,IsTentative=" + DatabaseHandler.SQLBoolean(pSetTentative))
                                 + " WHERE ReservationID=" + pResID.ToString();
 
                     using (IDatabase dbh = DatabaseHandler.GetDatabaseHandler(""))
@@ -399,7 +399,7 @@ namespace BelraBex
                 #region PARAMETERIZED SMS SENDING (does not require iAPPS/Connector service access)
 
                 //Send SMS
-                Base.SdlSMSService.SMSMessage sms = new Base.SdlSMSService.SMSMessage();
+                LanteLio.SdlSMSService.SMSMessage sms = new LanteLio.SdlSMSService.SMSMessage();
                 sms.CustomerID = "<SMS_CUSTOMER_ID>";
                 sms.SenderName = "Lordalia - Guest Online Service";
                 sms.SenderEMail = "guestservice@lordalia.example";
@@ -421,13 +421,13 @@ namespace BelraBex
                         + (string.IsNullOrEmpty(c.EmailAddress) ? "" : "\nEmail:" + c.EmailAddress)
                         + "\nRequest: " + pRemarks.Trim();
 
-                sms.Recipient = new Base.SdlSMSService.SMSRecipient[1];
-                sms.Recipient[0] = new Base.SdlSMSService.SMSRecipient();
+                sms.Recipient = new LanteLio.SdlSMSService.SMSRecipient[1];
+                sms.Recipient[0] = new LanteLio.SdlSMSService.SMSRecipient();
                 sms.Recipient[0].Name = venue.Name;
                 sms.Recipient[0].Mobile = System.Text.RegularExpressions.Regex.Replace(toMobile, @"\s+", ""); //Removes any kind of whitespace
                 sms.Recipient[0].Seq_No = 1;
 
-                if (GuestOnlineAccount.SendSMS(sms, logInUserId, venue.Name, toMobile)) //Log:
+                if (LANREVO.GuestOnlineAccount.SendSMS(sms, logInUserId, venue.Name, toMobile)) //Log:
                 {
                     //Log
                     SdlActivityLog.AddActivity("Guest Online Service - Automatic SMS Message containing Guest Request Sent to " + toMobile + ", Guest: " + guestName, Enums.ActivityCategory.System, pResID, logInUserId);
@@ -465,8 +465,8 @@ namespace BelraBex
 
                 //Constrct CC-Payment Transaction
                 SdhTransaction trans = new SdhTransaction(Enums.TransactionTypes.Income);
-                trans.PaymentTypeID = (int)SdlPaymentTypes.PayToken.CreditCardOnline;
-                trans.Comments = SdlPaymentTypes.GetPaymentTypeDescription((int)SdlPaymentTypes.PayToken.CreditCardOnline);
+                trans.PaymentTypeID = (int)Enums.PaymentTypeConsts.InternetCC;
+                trans.Comments = SdlPaymentTypes.GetPaymentTypeDescription((int)Enums.PaymentTypeConsts.InternetCC);
                 trans.CreditCardReference = pPaymentData.Reference;
                 trans.Amount = -Math.Abs(pPaymentData.Amount);
                 trans.ContactID = pContactID;

@@ -4,6 +4,7 @@ using System.Linq;
 using SBase;
 using DatabaseHandlers;
 using System.Data.Common;
+using static LANREVO.ExtensionMethods;
 
 namespace BelraBex
 {
@@ -40,7 +41,7 @@ namespace BelraBex
             {
                 string sqlLocations = "SELECT " +
                                 "HC.LocationID, HC.Name, HC.IsActive " +
-                                "FROM GarletorHousekeepingLocations AS HC " +
+                                "FROM SdlHousekeepingLocations AS HC " +
                                 "WHERE HC.IsActive=" + DatabaseHandler.SQLBoolean(true);
 
                 using (DatabaseInterface.IDatabase oDatabaseHandler = DatabaseHandler.GetDatabaseHandler())
@@ -84,10 +85,10 @@ namespace BelraBex
             try
             {
                 string sqlRooms = " SELECT P.ProductID, P.LocationID, H.Name, P.ProductTypeID " +
-                                  " FROM GarletorProducts AS P " +
-                                  " INNER JOIN GarletorProductTypes AS PT ON PT.ProductTypeID = P.ProductTypeID " +
-                                  " LEFT JOIN GarletorHousekeepingLocations AS H ON H.LocationID = P.LocationID " +
-                                  " WHERE PT.ProductTypeType=" + ((int)ProductTypeType.Room).ToString() +
+                                  " FROM SdlProducts AS P " +
+                                  " INNER JOIN SdlProductTypes AS PT ON PT.ProductTypeID = P.ProductTypeID " +
+                                  " LEFT JOIN SdlHousekeepingLocations AS H ON H.LocationID = P.LocationID " +
+                                  " WHERE PT.ProductTypeType=" + ((int)Enums.ProductTypeType.Room).ToString() +
                                   " AND P.IsActive=" + DatabaseHandler.SQLBoolean(true) +
                                   " AND P.IsHidden=" + DatabaseHandler.SQLBoolean(false) +
                                   " ORDER BY P.DispSequence ASC";
@@ -148,7 +149,7 @@ namespace BelraBex
                 // expected to exist in the cache, or Name throws.
                 string srcStatus = oNewStatus?.Name ?? "none";
                 string destStatus = oNewProductStatus.Name;
-                GarletorActivityLog.AddActivity("User updated room (" + pRoom.Name + ") status from '" + srcStatus + "' to '" + destStatus + "'", Enums.ActivityCategory.Housekeeping, pRoom.ProductID, pUserID);
+                SdlActivityLog.AddActivity("User updated room (" + pRoom.Name + ") status from '" + srcStatus + "' to '" + destStatus + "'", Enums.ActivityCategory.Housekeeping, pRoom.ProductID, pUserID);
 
             }
 

@@ -43,7 +43,7 @@ namespace BelraBex {
         /// down does not trigger the backlog pass. Returns early when the invoice has no
         /// transactions.
         /// </summary>
-        public static void SignInvoice(SdhInvoice pInvoice, Int32 pExpTransID, SdhTransaction pTran, GarletorVenueInfo pActiveVenue) {
+        public static void SignInvoice(SdhInvoice pInvoice, Int32 pExpTransID, SdhTransaction pTran, SdlVenueInfo pActiveVenue) {
             if (GarletorCache.ListIsNullOrEmpty<SdhTransaction>(pInvoice.Transactions))
                 return;
             InspurESDInterface.ConnectionType esdConnectionType = ConnectionType.Network;

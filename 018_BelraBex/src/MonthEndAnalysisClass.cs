@@ -207,14 +207,14 @@ namespace BelraBex
         private static decimal calculateClosingBalance(int pMonthEndID)
         {
             decimal Result = 0, TotalRoomCharges = 0, TotalCharges = 0, TotalPayments = 0, TotalReverseValues = 0;
-            SdlPastelExport Export = new SdlPastelExport();
+            GarletorPastelExport Export = new GarletorPastelExport();
             string SQL = "";
             try
             {
                 // If no row matches, DateChanged stays at the current time and the reversal query
                 // runs with that date.
                 DateTime DateChanged = getMonthEndDate(pMonthEndID);
-                Export = new SdlPastelExport(pMonthEndID, DateChanged, false);
+                Export = new GarletorPastelExport(pMonthEndID, DateChanged, false);
                 string SQLOne = "SELECT SUM(SdTransactions.Amount) FROM SdTransactions";
                 SQL = SQLOne + Export.GetChargesSQLWhere() + "";
                 using (IDatabase DB = DatabaseHandler.GetDatabaseHandler(""))

@@ -1,7 +1,7 @@
 using NightsbridgePosApi.Api;
 using NightsbridgePosApi.Models;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -179,7 +179,7 @@ namespace BelraBex
                     }
                     else if (T.ExpenseTypeID > 0)
                     {
-                        string expenseTypeName = GarletorExpenseTypes.GetExpenseTypeName(T.ExpenseTypeID);
+                        string expenseTypeName = SdlExpenseTypes.GetExpenseTypeName(T.ExpenseTypeID);
 
                         var nbExtra = new NightsbridgePosApi.Models.Extra();
                         nbExtra.AccountID = pNightsBridgeRoom.AccountID;

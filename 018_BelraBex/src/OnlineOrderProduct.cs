@@ -181,7 +181,7 @@ namespace BelraBex
                         // The new ID is taken from the sequence and kept on the object before the
                         // insert runs. If the insert then fails, the object still holds that ID,
                         // and a retry will issue an UPDATE instead of an INSERT.
-                        mOnlineOrderProductID = GarletorSequence.GetNextValue("OnlineOrderProducts");
+                        mOnlineOrderProductID = SdlSequence.GetNextValue("OnlineOrderProducts");
                         lSQL = "INSERT INTO OnlineOrderProducts " +
                                "(OnlineOrderProductID, " +
                                "OrderID, " +
@@ -339,7 +339,7 @@ namespace BelraBex
                             // The sequence value is assigned to the line before its insert. On
                             // rollback, earlier lines in the list keep their new IDs even though
                             // their rows were undone.
-                            product.mOnlineOrderProductID = GarletorSequence.GetNextValue("OnlineOrderProducts");
+                            product.mOnlineOrderProductID = SdlSequence.GetNextValue("OnlineOrderProducts");
 
                             lSQL = "INSERT INTO OnlineOrderProducts " +
                                    "(OnlineOrderProductID, " +

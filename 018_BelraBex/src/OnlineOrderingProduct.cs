@@ -9,6 +9,7 @@ using DatabaseHandlers.DatabaseInterface;
 using System.Data.Common;
 using System.Data.SqlClient;
 using static BelraBex.Structs;
+using static LANREVO.ExtensionMethods;
 
 
 namespace BelraBex
@@ -256,7 +257,7 @@ namespace BelraBex
             string s = "SELECT  P.OnlineOrderingProductID,P.ProductID,P.ProductName, P.ProductDescription, P.ImageID, P.HasModifier,C.ProductTypeID ,C.SubCategoryID ,P.SelectOnlyOneModifier,P.IsActive,P.Price," +
                        "C.CategoryID2 ,C.CategoryID3 ,C.CategoryID4 ,C.CategoryID5 " +
                        ",C.SubCategoryID2 ,C.SubCategoryID3 ,C.SubCategoryID4 ,C.SubCategoryID5 " +
-                       " FROM OnlineOrderingProducts AS P (NOLOCK) INNER JOIN GarletorProducts C ON C.ProductID = P.ProductID" +
+                       " FROM OnlineOrderingProducts AS P (NOLOCK) INNER JOIN SdlProducts C ON C.ProductID = P.ProductID" +
                        " WHERE P.IsActive=" + DatabaseHandler.SQLBoolean(!pViewInactive);
                 // A product ID of zero or less loads every product in the chosen active state.
                 if (pProductID > 0)
@@ -283,7 +284,7 @@ namespace BelraBex
                         // does not carry it over.
                         if (pImage && ImageID > 0)
                         {
-                            GarletorImage Image = new GarletorImage(ImageID);
+                            SdlImage Image = new SdlImage(ImageID);
                             Base64Image = Image == null || Image.ImageThumb == null ? null : Image.ImageThumb.ToBase64String();
                         }
                         else
@@ -377,7 +378,7 @@ namespace BelraBex
                 {
                     if (!string.IsNullOrEmpty(Base64Image))
                     {
-                        var image = new GarletorImage(ImageID);
+                        var image = new SdlImage(ImageID);
                         image.Image = Base64Image.Base64StringToBitmap();
                         image.Save();
 
@@ -385,7 +386,7 @@ namespace BelraBex
                     }
                     else if (ImageID > 0)
                     {
-                        var image = new GarletorImage(ImageID);
+                        var image = new SdlImage(ImageID);
                         image.Delete();
 
                         ImageID = -1;
@@ -728,7 +729,7 @@ namespace BelraBex
             try
             {
                 s = "SELECT SP.ProductTypeID , SP.Name , SC.StorageAreaID "+
-                    " from GarletorProductTypes  AS SP INNER JOIN SxCategoryStorageArea SC ON SP.ProductTypeID = SC.CategoryID "+
+                    " from SdlProductTypes  AS SP INNER JOIN SxCategoryStorageArea SC ON SP.ProductTypeID = SC.CategoryID "+
                     "Where SC.TerminalID = " + pTerminalID.ToString() + " AND SP.IsActive = " + DatabaseHandler.SQLBoolean(true);
                 objCat = new SelectedOnlineOrderCategories();
                 objCat.Name = "ALL";
@@ -827,7 +828,7 @@ namespace BelraBex
                         for (int i = 0; i < pCat.Count; i++)
                         {
                             s = "INSERT INTO SxCategoryStorageArea (LinkID,TerminalID, CategoryID, StorageAreaID, Printer, Printer2, CombinedPrint, UseRecipeStorageArea) " +
-                                      "VALUES (" + GarletorSequence.GetNextValue("SxCategoryStorageArea").ToString() + "," + Utils.SQLSetIdStr(pTerminalID) + ","
+                                      "VALUES (" + SdlSequence.GetNextValue("SxCategoryStorageArea").ToString() + "," + Utils.SQLSetIdStr(pTerminalID) + ","
                                                  + Utils.SQLSetIdStr(pCat[i].CategoryID) + ","
                                                  + Utils.SQLSetIdStr(pCat[i].StorageAreaID) + ","
                                                  + Utils.SQLString(pCat[i].Printer, true) + ","
@@ -858,7 +859,7 @@ namespace BelraBex
             {
                 try
                 {
-                    string s = "UPDATE GarletorProductTypes SET "
+                    string s = "UPDATE SdlProductTypes SET "
                       + " IsActive=" + DatabaseHandler.SQLBoolean(!pDeactivate) + " WHERE ProductTypeID=" + pCatID.ToString();
                     tdbc.CreateCommand(s);
                     lSaved = tdbc.ExecuteNonQuery() > 0;

@@ -106,8 +106,8 @@ namespace BelraBex
                 // keeps a category from appearing once per product.
                 string lSQL = " SELECT DISTINCT PT.ProductTypeID ,PT.Name ,PT.Description ,PT.OnlineOrderingDisplayIndex" +
                           " FROM OnlineOrderingProducts OP" +
-                          " INNER JOIN GarletorProducts P ON P.ProductID = OP.ProductID" +
-                          " INNER JOIN GarletorProductTypes PT ON (PT.ProductTypeID = P.ProductTypeID OR " +
+                          " INNER JOIN SdlProducts P ON P.ProductID = OP.ProductID" +
+                          " INNER JOIN SdlProductTypes PT ON (PT.ProductTypeID = P.ProductTypeID OR " +
                           " PT.ProductTypeID = P.CategoryID2 OR" +
                           " PT.ProductTypeID = P.CategoryID3 OR" +
                           " PT.ProductTypeID = P.CategoryID4 OR" +
@@ -199,14 +199,14 @@ namespace BelraBex
             {
                 string lSQL = " SELECT DISTINCT PT.ProductTypeID ,PT.Name ,PT.Description ,PT.OnlineOrderingDisplayIndex" +
                           " FROM OnlineOrderingProducts OP" +
-                          " INNER JOIN GarletorProducts P ON P.ProductID = OP.ProductID" +
+                          " INNER JOIN SdlProducts P ON P.ProductID = OP.ProductID" +
                           " INNER JOIN " +
                           " SxCategoryStorageArea SXC ON (P.ProductTypeID = SXC.CategoryID OR " +
                           " P.CategoryID2 = SXC.CategoryID OR" +
                           " P.CategoryID3 = SXC.CategoryID OR" +
                           " P.CategoryID4 = SXC.CategoryID OR" +
                           " P.CategoryID5 = SXC.CategoryID)" +
-                          " INNER JOIN GarletorProductTypes PT ON " +  
+                          " INNER JOIN SdlProductTypes PT ON " +  
                           " PT.ProductTypeID = SXC.CategoryID " +
                           " WHERE SXC.TerminalID=@TerminalID" +
                           " AND PT.IsActive=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true);

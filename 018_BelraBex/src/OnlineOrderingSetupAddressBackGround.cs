@@ -4,6 +4,7 @@ using DatabaseHandlers.DatabaseInterface;
 using System.Data;
 using System;
 using System.Data.Common;
+using static LANREVO.ExtensionMethods;
 
 namespace BelraBex
 {
@@ -57,7 +58,7 @@ namespace BelraBex
                             if (dr.Read())
                             {
                                 BackGroundImageID = tdbc.SQLGetId(dr, 0);
-                                GarletorImage Image = new GarletorImage(BackGroundImageID);
+                                SdlImage Image = new SdlImage(BackGroundImageID);
                                 Base64Image = Image == null || Image.Image == null ? null : Image.Image.ToBase64String();
                             }
                         }
@@ -88,7 +89,7 @@ namespace BelraBex
                 {
                     if (!string.IsNullOrEmpty(Base64Image))
                     {
-                        var image = new GarletorImage(BackGroundImageID);
+                        var image = new SdlImage(BackGroundImageID);
                         image.Image = Base64Image.Base64StringToBitmap();
                         image.Save();
 
@@ -96,7 +97,7 @@ namespace BelraBex
                     }
                     else if (BackGroundImageID > 0)
                     {
-                        var image = new GarletorImage(BackGroundImageID);
+                        var image = new SdlImage(BackGroundImageID);
                         image.Delete();
 
                         BackGroundImageID = -1;

@@ -4,6 +4,7 @@ using System.Data.Common;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 using SBase;
+using static LANREVO.ExtensionMethods;
 
 namespace BelraBex
 {
@@ -60,7 +61,7 @@ namespace BelraBex
                         {
                             this.mImageID = mDatabase.SQLGetId(mRead, 0);
 
-                            GarletorImage mGarletorImage = new GarletorImage(this.mImageID);
+                            SdlImage mGarletorImage = new SdlImage(this.mImageID);
 
                             this.mBase64Image = mGarletorImage == null || mGarletorImage.Image == null ? null : mGarletorImage.Image.ToBase64String();
                         }
@@ -88,7 +89,7 @@ namespace BelraBex
                 {
                     if (!string.IsNullOrEmpty(this.Base64Image))
                     {
-                        GarletorImage mGarletorImage = new GarletorImage(this.ImageID);
+                        SdlImage mGarletorImage = new SdlImage(this.ImageID);
                         
                         mGarletorImage.Image = this.Base64Image.Base64StringToBitmap();
 
@@ -101,7 +102,7 @@ namespace BelraBex
                     //REMOVE
                     else if (this.ImageID > 0)
                     {
-                        GarletorImage mGarletorImage = new GarletorImage(this.ImageID);
+                        SdlImage mGarletorImage = new SdlImage(this.ImageID);
 
                         mGarletorImage.Delete();
 
@@ -169,8 +170,8 @@ namespace BelraBex
             {
                 if (pImageID > -1)
                 {
-                    var mGarletorImage = new GarletorImage(pImageID);
-                    pImgBase64 = Convert.ToBase64String(GarletorImage.ConvertToByteArray(mGarletorImage.Image));   
+                    var mGarletorImage = new SdlImage(pImageID);
+                    pImgBase64 = Convert.ToBase64String(SdlImage.ConvertToByteArray(mGarletorImage.Image));   
                 }
             }
             catch (Exception ex)

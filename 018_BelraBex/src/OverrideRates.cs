@@ -12,13 +12,13 @@ namespace BelraBex
     public class OverrideRates
     {
         private bool mIsQuote = false;
-        private BrameviaQuote mQuote;
+        private SdhQuote mQuote;
         private bool mIsGroup = false;
         private bool mChargeMaster = false;
-        private List<BrameviaReservation> mGroup;
-        private BrameviaReservation mRes;
+        private List<SdhReservation> mGroup;
+        private SdhReservation mRes;
         private int mRateNameID = -1;
-        private List<BrameviaTransaction> mTranArray = new List<BrameviaTransaction>();
+        private List<SdhTransaction> mTranArray = new List<SdhTransaction>();
         private List<Item> mDataTableItems;
         private bool mUseCustomTax = false;
         private decimal mCustomTaxAmount = 0;
@@ -28,11 +28,11 @@ namespace BelraBex
         public struct GenerateInfo
         {
             public bool IsQuote;
-            public BrameviaQuote Quote;
+            public SdhQuote Quote;
             public bool IsGroup;
             public bool ChargeMaster;
-            public List<BrameviaReservation> Group;
-            public BrameviaReservation Res;
+            public List<SdhReservation> Group;
+            public SdhReservation Res;
             public bool UseCustomTax;
             public decimal CustomTaxAmount;
             public int RateNameID;
@@ -58,7 +58,7 @@ namespace BelraBex
         /// </summary>
         public OverrideRates(GenerateInfo pGenerateInfo)
         {
-            mTranArray = new List<BrameviaTransaction>();
+            mTranArray = new List<SdhTransaction>();
 
             if (pGenerateInfo.IsQuote)
             {
@@ -97,7 +97,7 @@ namespace BelraBex
         /// </summary>
         public bool Generate()
         {
-            BrameviaTransaction tran = new BrameviaTransaction(Enums.TransactionTypes.Income);
+            SdhTransaction tran = new SdhTransaction(Enums.TransactionTypes.Income);
             List<DateTime> lDates = null;
             int i = 0;
 
@@ -126,7 +126,7 @@ namespace BelraBex
             {
                 if (mGroup != null)
                 {
-                    foreach (BrameviaReservation res in mGroup)
+                    foreach (SdhReservation res in mGroup)
                     {
                         lDates = GarletorCache.GetDates(res.DateArrival, res.DateDeparture, false);
                         if (lDates != null)
@@ -140,7 +140,7 @@ namespace BelraBex
                                     res.Child2, res.Child3, lDates[i]);
                             }
 
-                            GarletorActivityLog.AddActivity("User overrode rates", Enums.ActivityCategory.Reservation, res.ReservationID, mActiveUserID);
+                            SdlActivityLog.AddActivity("User overrode rates", Enums.ActivityCategory.Reservation, res.ReservationID, mActiveUserID);
                         }
                     }
                 }
@@ -156,7 +156,7 @@ namespace BelraBex
                         generateTransactions(mRes.ReservationID, -1, mRes.AgentID, mRes.Adults, mRes.Child1, mRes.Child2, mRes.Child3, lDates[i]);
                     }
 
-                    GarletorActivityLog.AddActivity("User overrode rates", Enums.ActivityCategory.Reservation, mRes.ReservationID, mActiveUserID);
+                    SdlActivityLog.AddActivity("User overrode rates", Enums.ActivityCategory.Reservation, mRes.ReservationID, mActiveUserID);
                 }
             }
 
@@ -203,18 +203,18 @@ namespace BelraBex
 
         private void saveTran(int prodID, int resID, int groupFolio, int accID, DateTime effDate, int qty, decimal unitPrice, Enums.GuestTypes pTypeOfGuest)
         {
-            BrameviaTransaction tran = null;
+            SdhTransaction tran = null;
             // mRes is replaced with the booking loaded from resID on every call. After Generate,
             // mRes holds the last booking charged, not the one passed in.
-            mRes = new BrameviaReservation(resID);
+            mRes = new SdhReservation(resID);
 
-            tran = new BrameviaTransaction(Enums.TransactionTypes.Income);
+            tran = new SdhTransaction(Enums.TransactionTypes.Income);
             tran.ProductID = prodID;
             tran.DateEffective = effDate;
 
-            if (BrameviaRateNames.IsPackage(mRateNameID)) tran.PackageID = mRateNameID;
+            if (SdhRateNames.IsPackage(mRateNameID)) tran.PackageID = mRateNameID;
 
-            BrameviaMonthRates.GetRateType(tran.ProductID, mRateNameID, tran.DateEffective);
+            SdhMonthRates.GetRateType(tran.ProductID, mRateNameID, tran.DateEffective);
 
             // The amount is the unit price times the guest count. For example, 2 adults at 150.00
             // gives Quantity 2 and Amount 300.00. A zero amount saves nothing.
@@ -227,7 +227,7 @@ namespace BelraBex
                 //Calculate tax
                 if (tran.ProductID > 0)
                 {
-                    List<Structs.TaxInfo> taxInfo = BrameviaTaxes.GetTaxInfos(BrameviaProducts.GetProductTypeID(tran.ProductID), resID);
+                    List<Structs.TaxInfo> taxInfo = SdhTaxes.GetTaxInfos(SdhProducts.GetProductTypeID(tran.ProductID), resID);
 
                     if (taxInfo != null)
                     {
@@ -318,17 +318,17 @@ namespace BelraBex
                         // passed alongside it.
                         if (mChargeMaster)
                         {
-                            BrameviaReservation gRes = new BrameviaReservation(groupFolio);
+                            SdhReservation gRes = new SdhReservation(groupFolio);
                             tran.Create(gRes.AgentID, gRes.ReservationID, resID, tran.ProductID, -1, false, false, false, false, mActiveUserID);
                         }
                         else
                         {
-                            BrameviaTransaction.SaveReservationTransaction(ref tran, mActiveUserID);
+                            SdhTransaction.SaveReservationTransaction(ref tran, mActiveUserID);
                         }
                     }
                     else
                     {
-                        BrameviaTransaction.SaveReservationTransaction(ref tran, mActiveUserID);
+                        SdhTransaction.SaveReservationTransaction(ref tran, mActiveUserID);
                     }
                 }
                 // The saved charge is added to the running list first. Only after that is
@@ -349,7 +349,7 @@ namespace BelraBex
         {
             List<Item> items = new List<Item>();
 
-            BrameviaMonthRates rates = new BrameviaMonthRates(pDateArrival.Month, pDateArrival.Year, pRateNameID);
+            SdhMonthRates rates = new SdhMonthRates(pDateArrival.Month, pDateArrival.Year, pRateNameID);
             if (rates == null) return items;
             if (rates.mRateVals == null) return items;
             if (rates.mRateVals.Count <= 0) return items;
@@ -360,15 +360,15 @@ namespace BelraBex
                 {
                     if (rates.mRateVals[i].mProductTypeID > 0)
                     {
-                        if (BrameviaProducts.GetProductTypeID(pProductID) == rates.mRateVals[i].mProductTypeID)
+                        if (SdhProducts.GetProductTypeID(pProductID) == rates.mRateVals[i].mProductTypeID)
                         {
                             // Prices are looked up for the given adult count on the arrival date.
                             // Later months of a stay are not looked up here.
-                            Structs.RateAmmountValuesStruct ammounVals = BrameviaTransactionGenerate.getRateAmount(pAdults, pDateArrival, rates.mRateVals[i]);
+                            Structs.RateAmmountValuesStruct ammounVals = SdhTransactionGenerate.getRateAmount(pAdults, pDateArrival, rates.mRateVals[i]);
                             items.Add(new Item()
                             {
                                 ProductID = pProductID,
-                                Description = BrameviaProducts.GetProductDescription(pProductID),
+                                Description = SdhProducts.GetProductDescription(pProductID),
                                 Adult = ammounVals.Adult,
                                 Child1 = ammounVals.Child1,
                                 Child2 = ammounVals.Child2,
@@ -377,13 +377,13 @@ namespace BelraBex
                             });
                         }
                     }
-                    else if (BrameviaRateNames.IsPackage(pRateNameID))
+                    else if (SdhRateNames.IsPackage(pRateNameID))
                     {
-                        Structs.RateAmmountValuesStruct ammounVals = BrameviaTransactionGenerate.getRateAmount(pAdults, pDateArrival, rates.mRateVals[i]);
+                        Structs.RateAmmountValuesStruct ammounVals = SdhTransactionGenerate.getRateAmount(pAdults, pDateArrival, rates.mRateVals[i]);
                         items.Add(new Item()
                         {
                             ProductID = rates.mRateVals[i].mProductID,
-                            Description = BrameviaProducts.GetProductDescription(rates.mRateVals[i].mProductID),
+                            Description = SdhProducts.GetProductDescription(rates.mRateVals[i].mProductID),
                             Adult = ammounVals.Adult,
                             Child1 = ammounVals.Child1,
                             Child2 = ammounVals.Child2,

@@ -163,7 +163,7 @@ namespace BelraBex
         {
             if (GarletorCache.PaymentDevices != null)
             {
-                foreach (GarletorPaymentDevices device in GarletorCache.PaymentDevices)
+                foreach (SdlPaymentDevices device in GarletorCache.PaymentDevices)
                 {
                     if (device.PaymentDeviceID == pPaymentDeviceID) return device.ModelID;
                 }

@@ -30,7 +30,7 @@ namespace BelraBex
             {
                 if (lAcc.mAccountID == pAccID) return (lAcc.mAccountTypeID == 7);
             }
-            Structs.AccountsStruct[] lAccs = SdlAccount.GetAccountsStruct(string.Empty);
+            List<Structs.AccountsStruct> lAccs = GarletorAccount.GetAccountsStruct(string.Empty);
             foreach (var lAcc in lAccs)
             {
                 if (lAcc.mAccountID == pAccID) return (lAcc.mAccountTypeID == 7);
@@ -47,7 +47,7 @@ namespace BelraBex
             decimal lRetVal = 0;
             string lStrSQlStatement = string.Empty;
             int lAccID = -1;
-            SdlAccount lAcc = null;
+            GarletorAccount lAcc = null;
             if (pAccountID > 0)
             {
                 lAccID = pAccountID;
@@ -83,7 +83,7 @@ namespace BelraBex
             }
 
             if (lAccID <= 0) return pAmountPrice;
-            lAcc = new SdlAccount(lAccID);
+            lAcc = new GarletorAccount(lAccID);
             if (lAcc.accountTypeID != (int)Enums.AccountTypes.STAFFACC) return pAmountPrice;
             if (!lAcc.StaffPosAccount.IsActive) return pAmountPrice;
             // When cost price is used, tax is added first and then the account's percentage is

@@ -784,7 +784,7 @@ namespace BelraBex
                     {
                         // Credit card commission expenses are sent with the TIP suffix, and all
                         // other expenses with EXP.
-                        bool isCCCommision = T.ExpenseTypeID == (int)Base.ExpensesTypes.ccCommission;
+                        bool isCCCommision = T.ExpenseTypeID == (int)Enums.eExpType.CreditCardTransFee;
                         string category = SdlCache.ExpenseTypes.First(e => e.ExpenseTypeID == T.ExpenseTypeID).Name;
 
                         SocketDataConverter.SocketTranDetails expTranDetails = new SocketDataConverter.SocketTranDetails

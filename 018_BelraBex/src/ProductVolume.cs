@@ -50,7 +50,7 @@ namespace BelraBex
             {
                 // Sizes with an amount of zero or more come first in ascending order; negative
                 // amounts sort after all of them, also ascending.
-                string strSQL = "SELECT VolumeID,Name,IsActive,AmountInML FROM GarletorProductVolumes ORDER BY CASE WHEN AmountInML >= 0 THEN 1 ELSE 2 END,AmountInML";
+                string strSQL = "SELECT VolumeID,Name,IsActive,AmountInML FROM SdlProductVolumes ORDER BY CASE WHEN AmountInML >= 0 THEN 1 ELSE 2 END,AmountInML";
 
                 // Opens a new handler for this call and disposes it before returning, so no
                 // connection is held between loads.
@@ -92,8 +92,8 @@ namespace BelraBex
             // the insert then fails.
             if (mVolumeID <= 0)
             {
-                mVolumeID = GarletorSequence.GetNextValue("GarletorProductVolumes");
-                strSQL = "INSERT INTO GarletorProductVolumes "
+                mVolumeID = SdlSequence.GetNextValue("SdlProductVolumes");
+                strSQL = "INSERT INTO SdlProductVolumes "
                         + "( "
                         + "VolumeID,Name,AmountInML,IsActive"
                         + ") VALUES ("
@@ -105,7 +105,7 @@ namespace BelraBex
             }
             else
             {
-                strSQL = "UPDATE GarletorProductVolumes SET "
+                strSQL = "UPDATE SdlProductVolumes SET "
                         + "Name=" + Utils.SQLString(mName) + ","
                         + "AmountInML=" + mAmountInML.ToString() + ","
                         + "IsActive=" + DatabaseHandler.SQLBoolean(mIsActive)

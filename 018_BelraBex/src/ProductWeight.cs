@@ -49,7 +49,7 @@ namespace BelraBex
             {
                 // Non-negative amounts sort first in ascending order and negative amounts after
                 // them, so 0, 250 and 1000 come before -5.
-                string strSQL = "SELECT WeightID,Name,IsActive,AmountInMG FROM GarletorProductWeights ORDER BY CASE WHEN AmountInMG >= 0 THEN 1 ELSE 2 END,AmountInMG";
+                string strSQL = "SELECT WeightID,Name,IsActive,AmountInMG FROM SdlProductWeights ORDER BY CASE WHEN AmountInMG >= 0 THEN 1 ELSE 2 END,AmountInMG";
 
                 // Each load opens and disposes its own handler, so no connection is shared with
                 // callers.
@@ -91,8 +91,8 @@ namespace BelraBex
             {
                 // The sequence value is taken before the insert, so a failed insert still leaves
                 // the new ID set on this object.
-                mWeightID = GarletorSequence.GetNextValue("GarletorProductWeights");
-                strSQL = "INSERT INTO GarletorProductWeights "
+                mWeightID = SdlSequence.GetNextValue("SdlProductWeights");
+                strSQL = "INSERT INTO SdlProductWeights "
                         + "( "
                         + "WeightID,Name,AmountInMG,IsActive"
                         + ") VALUES ("
@@ -104,7 +104,7 @@ namespace BelraBex
             }
             else
             {
-                strSQL = "UPDATE GarletorProductWeights SET "
+                strSQL = "UPDATE SdlProductWeights SET "
                         + "Name=" + Utils.SQLString(mName) + ","
                         + "AmountInMG=" + mAmountInMG.ToString() + ","
                         + "IsActive=" + DatabaseHandler.SQLBoolean(mIsActive)

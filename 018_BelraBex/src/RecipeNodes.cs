@@ -1,8 +1,8 @@
-using Enums;
+using static BelraBex.Enums;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
-using Structs;
+using static BelraBex.Structs;
 using BelraBex;
 
 namespace BelraBex
@@ -52,7 +52,7 @@ namespace BelraBex
             List<RecipeNode> nodes = new List<RecipeNode>();
             try
             {
-                List<WebRecipeStruct> recipes = Recipes.LoadAllWebRecipes();
+                List<WebRecipeStruct> recipes = Recipes.LoadAllWebRecipes(true, DateTime.Now);
                 List<int> recipeIDs = new List<int>();
                 recipes.ForEach(delegate(WebRecipeStruct R)
                 {

@@ -322,7 +322,7 @@ namespace BelraBex {
                         }
                     }
 
-                    SdlCache.CalculationType mTotalValues;
+                    ProductCalculationType.CalculationType mTotalValues;
                     Structs.RecipeCostingsStruct mCosting = new() {
                         RecipeID = mRecipe.RecipeID,
                         RecipeName = mRecipe.Name,

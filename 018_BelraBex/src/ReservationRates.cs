@@ -180,7 +180,7 @@ namespace BelraBex
                     // The new LinkID is drawn only after the INSERT text is chosen, because the
                     // INSERT/UPDATE test needs the old value. The id is kept on the object, so a
                     // second Save of the same object updates the row.
-                    if (LinkID <= 0) LinkID = GarletorSequence.GetNextValue("SxReservationRates");
+                    if (LinkID <= 0) LinkID = SdlSequence.GetNextValue("SxReservationRates");
 
                     db.AddParameter("@LinkID", DbType.Int32, LinkID, ParameterDirection.Input);
                     db.AddParameter("@Date", DbType.DateTime, Date, ParameterDirection.Input);

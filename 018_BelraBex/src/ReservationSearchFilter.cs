@@ -73,7 +73,7 @@ namespace BelraBex
         {
             var serachResult = new List<SearchResultsModel>();
             string shiftDescription;
-            GarletorReservationStatus garletorReservationStatus; 
+            SdlReservationStatus garletorReservationStatus; 
             try
             {
                 using (var db = DatabaseHandler.GetDatabaseHandler(""))
@@ -144,7 +144,7 @@ namespace BelraBex
                         {
                             ReservationSearchFilter.SearchResultsModel srm = new ReservationSearchFilter.SearchResultsModel();
                             srm.UserName = "";
-                            foreach (GarletorUser item in GarletorCache.Users)
+                            foreach (SdlUser item in GarletorCache.Users)
                             {
                                 // User and product names are looked up in the cache, not joined in
                                 // SQL. With no match the field stays empty.

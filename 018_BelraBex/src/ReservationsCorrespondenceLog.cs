@@ -144,7 +144,7 @@ namespace BelraBex
                                                                             ",EmailBody" +
                                                                             ",SentDate" +
                     ") " +
-                    "VALUES (" + GarletorSequence.GetNextValue("SdReservationCorrespondenceLog") +
+                    "VALUES (" + SdlSequence.GetNextValue("SdReservationCorrespondenceLog") +
                     "," + pReservationID +
                     "," + pUserID +
                     "," + SBase.Utils.SQLString(vUserName, false) +

@@ -199,7 +199,7 @@ namespace BelraBex
 				rateName.PackageDetails = PackageDetails.EditorDetails;
 
 			if (rateName.Save())
-				GarletorActivityLog.AddActivity("User added rate(s) - " + rateName.Name, Enums.ActivityCategory.Rates, rateName.RateNameID, pActiveUserID);
+				SdlActivityLog.AddActivity("User added rate(s) - " + rateName.Name, Enums.ActivityCategory.Rates, rateName.RateNameID, pActiveUserID);
 			else
 			{
 				tmpResponse = new Structs.ResponseStruct() { ID = -1, Result = false, CaptionText = string.Empty, MessageText = "Could not save Rate Name !" };

@@ -132,7 +132,7 @@ namespace BelraBex
                 {
                     // Only new transactions get an activity log entry; the edit path logs through
                     // EditTransaction's own message.
-                    GarletorActivityLog.AddActivity(string.Format("Activitar booking '{0}' created", vTran.Comments), Enums.ActivityCategory.Transaction, pBookingData.ReservationID, pActiveUserID);
+                    SdlActivityLog.AddActivity(string.Format("Activitar booking '{0}' created", vTran.Comments), Enums.ActivityCategory.Transaction, pBookingData.ReservationID, pActiveUserID);
                     return true;
                 }
             }
@@ -179,7 +179,7 @@ namespace BelraBex
                 {
                     vActivitiesCategory.IsActive = true;
                     vActivitiesCategory.Save();
-                    GarletorActivityLog.AddActivity(string.Format("Reactivated product category '{0}' for activitar", vActivitiesCategory.Name), Enums.ActivityCategory.Products, -1, GarletorCache.ActiveVenue.InterfaceUserID);
+                    SdlActivityLog.AddActivity(string.Format("Reactivated product category '{0}' for activitar", vActivitiesCategory.Name), Enums.ActivityCategory.Products, -1, GarletorCache.ActiveVenue.InterfaceUserID);
                 }
             }
             else
@@ -190,7 +190,7 @@ namespace BelraBex
                 vProdType.Description = ACTIVITIES_CATEGORY_NAME;
                 vProdType.VenueID = GarletorCache.ActiveVenue.VenueID;
                 vProdType.Save();
-                GarletorActivityLog.AddActivity(string.Format("Created product category '{0}' for activitar", vProdType.Name), Enums.ActivityCategory.Products, -1, GarletorCache.ActiveVenue.InterfaceUserID);
+                SdlActivityLog.AddActivity(string.Format("Created product category '{0}' for activitar", vProdType.Name), Enums.ActivityCategory.Products, -1, GarletorCache.ActiveVenue.InterfaceUserID);
                 vActivitiesCategory = vProdType;
             }
             return vActivitiesCategory;
@@ -223,7 +223,7 @@ namespace BelraBex
                     // as a newly created one.
                     vServiceProduct.MaySwopForActivity = true;
                     vServiceProduct.Save();
-                    GarletorActivityLog.AddActivity(string.Format("Reactivated product '{0}' for activitar", vServiceProduct.Name), Enums.ActivityCategory.Products, vServiceProduct.ProductID, GarletorCache.ActiveVenue.InterfaceUserID);
+                    SdlActivityLog.AddActivity(string.Format("Reactivated product '{0}' for activitar", vServiceProduct.Name), Enums.ActivityCategory.Products, vServiceProduct.ProductID, GarletorCache.ActiveVenue.InterfaceUserID);
                 }
             }
             else
@@ -236,7 +236,7 @@ namespace BelraBex
                 vProduct.VenueID = GarletorCache.ActiveVenue.VenueID;
                 vProduct.MaySwopForActivity = true;
                 vProduct.Save();
-                GarletorActivityLog.AddActivity(string.Format("Created product '{0}' for activitar", vProduct.Name), Enums.ActivityCategory.Products, vProduct.ProductID, GarletorCache.ActiveVenue.InterfaceUserID);
+                SdlActivityLog.AddActivity(string.Format("Created product '{0}' for activitar", vProduct.Name), Enums.ActivityCategory.Products, vProduct.ProductID, GarletorCache.ActiveVenue.InterfaceUserID);
                 vServiceProduct = vProduct;
             }
 

@@ -5,7 +5,7 @@ using System.Globalization;
 using DatabaseHandlers.DatabaseInterface;
 using DatabaseHandlers;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {

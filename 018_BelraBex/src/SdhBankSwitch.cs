@@ -100,7 +100,7 @@ namespace BelraBex
             string lPassedPath = "";
 
             // lPassedPath is always empty, so the path is always C:\term.conf.
-            string lFilePath = lPassedPath + "C:\\term.conf";
+            string lFilePath = Path.Combine(lPassedPath == "" ? "C:\\" : lPassedPath, "term.conf");
 
 			string currentLine = "";
 			messageInitialise();

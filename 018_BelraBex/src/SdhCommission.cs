@@ -612,7 +612,7 @@ namespace BelraBex
 
         public static decimal GetQuoteCommissionTaxAmount(decimal pAmount, SdhReservation pRes)
         {
-            var wIsTaxable = SdlAccount.IsTaxable(pRes.OtherAccID);
+            var wIsTaxable = GarletorAccount.IsTaxable(pRes.OtherAccID);
             var commType = SdlExpenseTypes.GetExpenseType((short)Enums.ExpenseType.Commission);
 
             if (!wIsTaxable || !commType.IsTaxable)
@@ -650,7 +650,7 @@ namespace BelraBex
 
                 if (pRes.OtherAccID > 0)
                 {
-                    var wIsTaxable = SdlAccount.IsTaxable(pRes.OtherAccID);
+                    var wIsTaxable = GarletorAccount.IsTaxable(pRes.OtherAccID);
                     var wReservations = new List<SdhReservation>();
                     var wTArray = new List<SdhTransaction>();
                     var isGrpResLine = false;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 using SBase;
 using DatabaseHandlers;
-using Structs;
-using Enums;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {

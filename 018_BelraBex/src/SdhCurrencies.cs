@@ -5,7 +5,7 @@ using System.Linq;
 using CurrencyCodes;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Enums;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {

@@ -1,7 +1,7 @@
 using System;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Enums;
+using static BelraBex.Enums;
 using SBase;
 
 namespace BelraBex

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using DatabaseHandlers;
-using Enums;
+using static BelraBex.Enums;
 using SBase;
 
 namespace BelraBex

@@ -249,7 +249,7 @@ namespace BelraBex
 
 				// The four closing parentheses end the status test, the OR list and the clause
 				// opened above.
-				sub += ") OR (((SELECT ReservationStatusID FROM SdReservations WHERE ReservationID = SdTransactions_1.ReservationID)=" + ((int)enmReservationStatus.Confirmed) + ") OR ((SELECT ReservationStatusID FROM SdReservations WHERE ReservationID = SdTransactions_1.ReservationID)=" + ((int)enmReservationStatus.InHouse) + "))))";
+				sub += ") OR (((SELECT ReservationStatusID FROM SdReservations WHERE ReservationID = SdTransactions_1.ReservationID)=" + ((int)Enums.ReservationStatusConsts.Confirmed) + ") OR ((SELECT ReservationStatusID FROM SdReservations WHERE ReservationID = SdTransactions_1.ReservationID)=" + ((int)Enums.ReservationStatusConsts.InHouse) + "))))";
 
 			}
 

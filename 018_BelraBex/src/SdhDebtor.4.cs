@@ -5,27 +5,18 @@ using System.Data.Common;
 using System.Linq;
 using System.Text;
 using BaseClasses;
-using BaseClasses.Documents;
-using BaseClasses.SharedTables;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Structs;
+using static BelraBex.Structs;
 using Base;
-using DatabaseHandlers.DatabaseSchema;
 using NightsbridgePosApi;
-using Structs.Database;
-using BaseClasses.Messaging;
 using LANREVO;
 using System.Net.Mail;
-using BelraBex.AccountingInterface;
 using CurrencyCodes;
 using LanteLio;
 using System.Security.Cryptography;
-using BelraBex.Reporting;
 using static System.Net.Mime.MediaTypeNames;
-using jsreport.Client;
 using Zapper.QRCode;
-using jsreport.Types;
 using System.Management;
 using System.Security;
 using NReco.ImageGenerator;
@@ -137,7 +128,7 @@ namespace BelraBex {
                         lMyCommand = lMyCommand + " AND SdTransactions.AccountID IS NOT NULL";
 
                     }
-                    lMyCommand = lMyCommand + " AND DateEffective<=@Date AND SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID <>" + ((int)ExpenseEnum.RetainCredit).ToString() + " AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE " +
+                    lMyCommand = lMyCommand + " AND DateEffective<=@Date AND SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID <>" + ((int)Enums.ExpenseTypeConsts.RetainedCredit).ToString() + " AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE " +
                         "SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND ((SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(false) +
                         " and SxInvoiceTransaction.InvoiceID in (select sdinvoices.invoiceid from sdinvoices where sdinvoices.iscancelled=" + DatabaseHandler.SQLBoolean(false) + " and sdinvoices.issuedate<=@Date)) OR " +
                         "(SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(true) + " and SxInvoiceTransaction.DateCreated<=@Date)))";
@@ -220,7 +211,7 @@ namespace BelraBex {
                         lMyCommand = lMyCommand + " AND SdTransactions.AccountID IS NOT NULL";
 
                     }
-                    lMyCommand = lMyCommand + " AND DateCreated<=@Date AND SdTransactions.ExpenseTypeID=" + ((int)ExpenseEnum.RetainCredit).ToString() + " AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE " +
+                    lMyCommand = lMyCommand + " AND DateCreated<=@Date AND SdTransactions.ExpenseTypeID=" + ((int)Enums.ExpenseTypeConsts.RetainedCredit).ToString() + " AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE " +
                         "SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND ((SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(false) +
                         " and SxInvoiceTransaction.InvoiceID in (select sdinvoices.invoiceid from sdinvoices where sdinvoices.iscancelled=" + DatabaseHandler.SQLBoolean(false) + " and sdinvoices.issuedate<=@Date)) OR " +
                         "(SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(true) + " and SxInvoiceTransaction.DateCreated<=@Date)))";

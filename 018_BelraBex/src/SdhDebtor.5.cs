@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using System.Text;
-using Structs;
-using Enums;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 using System.Data.SqlTypes;
 using Base;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using DatabaseExecuteHandlers;
-using DatabaseExecuteHandlers.Queries;
-using DatabaseExecuteHandlers.Queries.Select;
-using DatabaseExecuteHandlers.Queries.Update;
-using BelraBex.API.Core;
 
 namespace BelraBex {
     public partial class SdhDebtor {
@@ -115,7 +110,7 @@ namespace BelraBex {
 
             // Levy and Change expense types are left out; payments of any type are included.
             sql += " AND DateEffective<=@EndDate " +
-                    "AND (PaymentTypeID IS NOT NULL OR (ExpenseTypeID IS NOT NULL AND ExpenseTypeID<>" + ((int)DBEnums.ExpenseTypes.Levy).ToString() + " AND ExpenseTypeID<>" + ((int)DBEnums.ExpenseTypes.Change).ToString() + ")) " +
+                    "AND (PaymentTypeID IS NOT NULL OR (ExpenseTypeID IS NOT NULL AND ExpenseTypeID<>" + ((int)Enums.ExpenseTypes.Levy).ToString() + " AND ExpenseTypeID<>" + ((int)Enums.ExpenseTypes.Change).ToString() + ")) " +
                     "AND SdTransactions.ReservationID IS NOT NULL " +
                     "AND SdTransactions.AccountID=" + pAccountID.ToString() + " AND ((SELECT IsActive FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID=SdTransactions.AccountID) = " + DatabaseHandler.SQLBoolean(true) + ") " +
                     "AND SdTransactions.TransactionID IN " +

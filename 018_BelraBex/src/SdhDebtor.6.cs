@@ -4,8 +4,8 @@ using System.Data.Common;
 using System.Collections.Generic;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Structs;
-using Enums;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 using BaseClasses;
 
 namespace BelraBex

@@ -6,25 +6,15 @@ using System.Data;
 using System.Data.SqlTypes;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Enums;
-using MiscFunctions;
-using Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 #endregion
 
 namespace BelraBex
 {
-    public class SdhDebtor
+    public partial class SdhDebtor
     {
-        public int AccountID { get; set; }
-        public int ReservationID { get; set; }
-        public List<DebtorTrans> PaymentAllocations { get; set; }
-        public List<DebtorInvoice> DebtorInvoices { get; set; }
-        public List<DebtorTrans> DebtorPayments { get; set; }
-        public List<DebtorTrans> DebtorExpenses { get; set; }
-
-        public List<DebtorCommTrans> DebtorCommisionsPaid { get; set; }
-
        
         /// <summary>
         /// Builds the billing picture of one reservation for either an agent account or a guest

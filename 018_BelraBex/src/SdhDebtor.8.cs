@@ -1,12 +1,11 @@
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Structs;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Text;
-using Cyvavel.Types;
 using System.Data.SqlTypes;
 
 namespace BelraBex
@@ -104,7 +103,7 @@ namespace BelraBex
                                 mDescription = aDataBase.SQLGetString(aReader, 2),
                                 mAmount = aDataBase.SQLGetDecimal(aReader, 3),
                                 mReservationID = aDataBase.SQLGetId(aReader, 4),
-                                mType = Cyvavel.Types.Enums.TransType.Pay
+                                mType = Enums.TransType.Pay
                             };
                             pResAllocDetails.DebtorPayments.Add(aTransact);
                         }
@@ -139,7 +138,7 @@ namespace BelraBex
                                 mReservationID = aDataBase.SQLGetId(aReader, 4),
                                 mCreditNotePaid = aReader.GetBoolean(5),
                                 mExpenseTypeID = aDataBase.SQLGetId(aReader, 6),
-                                mType = Cyvavel.Types.Enums.TransType.Expense
+                                mType = Enums.TransType.Expense
                             };
                             pResAllocDetails.DebtorExpenses.Add(aChargeTrans);
                         }
@@ -215,7 +214,7 @@ namespace BelraBex
                                     mAmount = aDataBase.SQLGetDecimal(aReader, 3),
                                     mReservationID = aDataBase.SQLGetId(aReader, 4),
                                     mCreditNotePaid = aReader.GetBoolean(5),
-                                    mType = Cyvavel.Types.Enums.TransType.Expense
+                                    mType = Enums.TransType.Expense
                                 };
                                 pResAllocDetails.DebtorExpenses.Add(aChargeTrans);
                             }

@@ -2,7 +2,6 @@ namespace BelraBex
 {
 	using DatabaseHandlers;
 	using DatabaseHandlers.DatabaseInterface;
-	using ObbeLiaLib;
 	using System;
 	using System.Collections.Generic;
 	using System.Data;
@@ -84,7 +83,7 @@ namespace BelraBex
                     + " AND (DATEDIFF(dd, R.DateArrival, R.DateDepart)  > (SELECT COUNT(*) FROM SdTransactions"
                     + " INNER JOIN SdlProducts ON SdTransactions.ProductID=SdlProducts.ProductID"
                     + " INNER JOIN SdlProductTypes ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID"
-                    + " WHERE SdlProductTypes.ProductTypeType=" + (int)SdlProducts.ProductType.ACCOMMODATION + " AND SdTransactions.Amount<>0 AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.TransferedFrom_ReservationID=R.ReservationID))";
+                    + " WHERE SdlProductTypes.ProductTypeType=" + (int)Enums.ProductTypeTypes.IsAccommodation + " AND SdTransactions.Amount<>0 AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.TransferedFrom_ReservationID=R.ReservationID))";
 
                 if (pOnlyHistoric)
                 {
@@ -288,7 +287,7 @@ namespace BelraBex
 					sb.Append(" (SELECT COUNT(*) FROM SdTransactions");
 					sb.Append(" INNER JOIN SdlProducts ON SdTransactions.ProductID=SdlProducts.ProductID");
 					sb.Append(" INNER JOIN SdlProductTypes ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID");
-					sb.Append(" WHERE SdlProductTypes.ProductTypeType=" + (int)SdlProducts.ProductType.ACCOMMODATION);
+					sb.Append(" WHERE SdlProductTypes.ProductTypeType=" + (int)Enums.ProductTypeTypes.IsAccommodation);
 					sb.Append(" AND SdTransactions.Amount<>0 AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.TransferedFrom_ReservationID=SdReservations.ReservationID))");
 				}
 				else
@@ -413,7 +412,7 @@ namespace BelraBex
 					sb.Append(" (SELECT COUNT(*) FROM SdTransactions");
 					sb.Append(" INNER JOIN SdlProducts ON SdTransactions.ProductID=SdlProducts.ProductID");
 					sb.Append(" INNER JOIN SdlProductTypes ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID");
-					sb.Append(" WHERE SdlProductTypes.ProductTypeType=" + (int)SdlProducts.ProductType.ACCOMMODATION);
+					sb.Append(" WHERE SdlProductTypes.ProductTypeType=" + (int)Enums.ProductTypeTypes.IsAccommodation);
 					sb.Append(" AND SdTransactions.Amount<>0 AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.TransferedFrom_ReservationID=SdReservations.ReservationID))");
 				}
 				else

@@ -9,12 +9,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Enums;
-using Globals;
+using static BelraBex.Enums;
 using SBase;
 using LanteLio;
-using Structs;
-using ActivityCategory = Enums.ActivityCategory;
+using static BelraBex.Structs;
+using ActivityCategory = BelraBex.Enums.ActivityCategory;
 using SdlResources = SBase.SdlResources;
 
 namespace BelraBex
@@ -316,7 +315,7 @@ namespace BelraBex
                 switch (pField)
                 {
                     case "IntTourOperatorID":
-                        s = "User changed the groups international tour operator to '" + SdlAccount.GetName(pVal) + "'";
+                        s = "User changed the groups international tour operator to '" + GarletorAccount.GetName(pVal) + "'";
                         break;
                     case "RateNameID":
                         s = "User changed group rate from '" + SdhRateNames.GetRateName(pOldGroupRateNameID) + "' to '" + SdhRateNames.GetRateName(pVal) + "'";
@@ -334,13 +333,13 @@ namespace BelraBex
                         s = "User changed group reservation business source to '" + SdlReferals.getName(pVal) + "'";
                         break;
                     case "Other_AccountID":
-                        s = "User changed group booked by to '" + SdlAccount.GetName(pVal) + "'";
+                        s = "User changed group booked by to '" + GarletorAccount.GetName(pVal) + "'";
                         break;
                     case "Account_ContactID":
                         s = "User changed group booked by contact person to '" + SdlContact.GetNameSurname(pVal) + "'";
                         break;
                     case "Agent_AccountID":
-                        s = "User changed group pay by to '" + SdlAccount.GetName(pVal) + "'";
+                        s = "User changed group pay by to '" + GarletorAccount.GetName(pVal) + "'";
                         break;
                     case "Payment_ContactID":
                         s = "User changed group pay by contact to '" + SdlContact.GetNameSurname(pVal) + "'";
@@ -1191,7 +1190,7 @@ namespace BelraBex
                                         ri.ResID = resID;
                                         ri.AccID = accID;
                                         ri.ContactID = -1;
-                                        ri.Name = SdlAccount.GetName(accID);
+                                        ri.Name = GarletorAccount.GetName(accID);
                                         turnList.Add(ri);
                                     }
                                     if (accID2 > 0)
@@ -1199,7 +1198,7 @@ namespace BelraBex
                                         ri.ResID = resID;
                                         ri.AccID = accID2;
                                         ri.ContactID = -1;
-                                        ri.Name = SdlAccount.GetName(accID2);
+                                        ri.Name = GarletorAccount.GetName(accID2);
                                         turnList.Add(ri);
                                     }
                                 }
@@ -1247,7 +1246,7 @@ namespace BelraBex
                             // room.
                             if (db.SQLGetBoolean(reader, 1))
                             {
-                                prodID = (int)SystemProductIDs.Unallocated;
+                                prodID = (int)Enums.ProductConsts.Unallocated;
                                 prodName = "Unallocated";
                                 prodType = "Unallocated";
                             }
@@ -2567,7 +2566,7 @@ namespace BelraBex
                             {
                                 if (prodType.ProductTypeID == SdlCache.Products[i].ProductTypeID)
                                 {
-                                    if (prodType.ProductTypeType == ProductTypeTypeIDs.FreeSalePartySizeupto && prodType.VenueID == SdlCache.ActiveVenue.VenueID)
+                                    if (prodType.ProductTypeType == Enums.ProductTypeTypes.IsConference && prodType.VenueID == SdlCache.ActiveVenue.VenueID)
                                     {
                                         listItem.ProductDisplayName = SdhProducts.GetProductName(prodID) + " - " + SdhProducts.GetProductDescription(prodID);
                                         listItem.prodID = prodID;
@@ -3112,7 +3111,7 @@ namespace BelraBex
                         }
                         // charges the reservation
                         if (response.Result && SdlCache.ActiveVenue.AutomateTransactions(toRes) == AutomateTransConsts.Always
-                            && toRes.ResTypeID != (int)ReservationTypeIDs.Cancelled)
+                            && toRes.ResTypeID != (int)Enums.ReservationTypes.Cancelled)
                         {
                             SdhTransactionGenerate tranGen = new SdhTransactionGenerate(pActiveTerminalID);
                             // The last argument is true only when the copy still has no folio,

@@ -6,6 +6,7 @@ using System.Threading;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 using SBase;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {
@@ -532,7 +533,7 @@ namespace BelraBex
                     {
                         if (AccountID > 0)
                         {
-                            SdlAccount lAcc = new SdlAccount(AccountID);
+                            GarletorAccount lAcc = new GarletorAccount(AccountID);
                             this.BuyerAddress = lAcc.BuyerAddress;
                             this.BuyerLPONumber = lAcc.BuyerLPONumber;
                             this.BuyerRegName = lAcc.BuyerRegName;
@@ -2331,7 +2332,7 @@ namespace BelraBex
                 return false;
 	
             // we cannot allow cancellation if the reservation status is past CheckedIn
-	        if (SdhReservation.GetReservationStatusID(pResID) > (int)ReservationStatuses.CheckedIn)
+	        if (SdhReservation.GetReservationStatusID(pResID) > (int)Enums.ReservationStatusConsts.InHouse)
                 return false;
 
             SdhInvoice lInv = new SdhInvoice(pInvoiceID);
@@ -2843,7 +2844,7 @@ namespace BelraBex
                             mAccItem.Description = mtran.Comments;
                             mAccItem.ReservationID = mtran.ReservationID.ToString();
                             mAccItem.TransactionID = mtran.TransactionID;
-                            mAccItem.accountID = (mtran.AccountID > 0) ? SdlAccount.GetName(mtran.AccountID) : "Guest";
+                            mAccItem.accountID = (mtran.AccountID > 0) ? GarletorAccount.GetName(mtran.AccountID) : "Guest";
                             mAccItem.Amount = lAlloc.Amount;
                             mAccItem.InvoiceID = mtran.InvoiceID;
                             if (mtran.PaymentTypeID > 0)
@@ -2864,7 +2865,7 @@ namespace BelraBex
                             mAccItem.Description = lTran.Comments;
                             mAccItem.ReservationID = lTran.ReservationID.ToString();
                             mAccItem.TransactionID = lTran.TransactionID;
-                            mAccItem.accountID = (lTran.AccountID > 0) ? SdlAccount.GetName(lTran.AccountID) : "Guest";
+                            mAccItem.accountID = (lTran.AccountID > 0) ? GarletorAccount.GetName(lTran.AccountID) : "Guest";
                             mAccItem.Amount = lTran.Amount;
                             mAccItem.InvoiceID = lTran.InvoiceID;
                             if (lTran.PaymentTypeID > 0)

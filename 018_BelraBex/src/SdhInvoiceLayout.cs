@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DatabaseHandlers.DatabaseInterface;
-using Structs;
+using static BelraBex.Structs;
 using System.Linq;
 using SBase;
 

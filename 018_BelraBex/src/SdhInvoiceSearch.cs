@@ -1,6 +1,6 @@
 using System;
 using DatabaseHandlers.DatabaseInterface;
-using Structs;
+using static BelraBex.Structs;
 using System.Collections.Generic;
 
 namespace BelraBex

@@ -8,13 +8,11 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using SBase;
-using Structs = SBase.Structs;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 using BelraBex;
 using static System.Net.WebRequestMethods;
 using LanteLio;
-using Enums = SBase.Enums;
 using Newtonsoft.Json.Linq;
 using static System.Net.Mime.MediaTypeNames;
 using System.Threading;
@@ -983,7 +981,7 @@ namespace BelraBex
 		/// transaction. The delete and all inserts commit together or roll back together. The
 		/// month, year, rate name and package flag of the whole set come from the first row.
 		/// </summary>
-		public bool Save(bool pIsAccom, int pProductID, bool pIsLinkedRateExtras, bool pDeleteAll, bool pApplyToChilren, List<int> pProductTypeIDs = null)
+		public bool Save(bool pIsAccom, int pProductID, bool pIsLinkedRateExtras, bool pDeleteAll, bool pApplyToChilren = false, List<int> pProductTypeIDs = null)
 		{
             // A range load holds rows from several months. The delete below only targets the month
             // and year of the first row, so saving a range-loaded object is refused.
@@ -2044,11 +2042,11 @@ namespace BelraBex
 
 						if (!recipeFound)
 						{
-							List<int> rProds = LanteLio.Recipes.GetRecipeProductIDs(p.ProductID, DateTime.Now);
+							List<int> rProds = Recipes.GetRecipeProductIDs(p.ProductID, DateTime.Now);
 							foreach (int Id in rProds)
 							{
 								SdhProduct rp = SdhProducts.GetProduct(Id);
-								decimal rLink = LanteLio.Recipes.GetRecipeProductQty(p.ProductID, Id, DateTime.Now);
+								decimal rLink = Recipes.GetRecipeProductQty(p.ProductID, Id, DateTime.Now);
 								// The link quantity is divided by the ingredient's sales quantity,
 								// or by 1 when that is zero.
 								rLink = Convert.ToDecimal(rLink) / ((rp.SalesQuantity > 0) ? rp.SalesQuantity : 1);
@@ -2496,7 +2494,7 @@ namespace BelraBex
 				int month = i + 1;
 				bool rateOk = !HasEntry(pRateNameID, pYear, month);
 				string monthText = (new DateTime(pYear, month, 1)).ToString("MMMM");
-				mr.Add(new f<string, bool>(monthText, rateOk));
+				mr.Add(new KeyValuePair<string, bool>(monthText, rateOk));
 			}
 			return mr;
 		}

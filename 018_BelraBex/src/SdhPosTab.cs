@@ -8,8 +8,6 @@ using SBase;
 using LanteLio;
 using System.Linq;
 using CurrencyCodes;
-using Enums = LanteLio.Enums;
-using Structs = LanteLio.Structs;
 using System.Threading;
 using System.IO;
 using System.Windows.Forms;
@@ -19,60 +17,37 @@ namespace BelraBex
 {
     public class SdhPosTab
     {
-        [DllImport("winspool.drv", EntryPoint = "OpenPrinter", CharSet = CharSet.Unicode,
-            CallingConvention =
-            CallingConvention.StdCall)]
-        private static extern long OpenPrinter(string pPrinterName, ref IntPtr phPrinter, int pDefault);
+        private static long OpenPrinter(string pPrinterName, ref IntPtr phPrinter, int pDefault) { return Winspool.RawPrinting.OpenPrinter(pPrinterName, ref phPrinter, pDefault); }
 
         // StartDocPrinter
 
-        [DllImport("winspool.drv", EntryPoint = "StartDocPrinter", CharSet = CharSet.Unicode,
-            CallingConvention =
-            CallingConvention.StdCall)]
-        private static extern long StartDocPrinter(IntPtr hPrinter, Int32 Level, ref DOCINFO pDocInfo);
+        private static long StartDocPrinter(IntPtr hPrinter, Int32 Level, ref DOCINFO pDocInfo) { return Winspool.RawPrinting.StartDocPrinter(hPrinter, Level, pDocInfo.pDocName, pDocInfo.pDataType); }
 
 
         // StartPagePrinter
 
-        [DllImport("winspool.drv", EntryPoint = "StartPagePrinter", CharSet = CharSet.Unicode,
-            ExactSpelling = true, CallingConvention =
-            CallingConvention.StdCall)]
-        private static extern long StartPagePrinter(IntPtr hPrinter);
+        private static long StartPagePrinter(IntPtr hPrinter) { return Winspool.RawPrinting.StartPagePrinter(hPrinter); }
 
 
         // WritePrinter
 
-        [DllImport("winspool.drv", EntryPoint = "WritePrinter", CharSet = CharSet.Ansi,
-            ExactSpelling = true, CallingConvention =
-            CallingConvention.StdCall)]
-        private static extern long WritePrinter(IntPtr hPrinter, string data, Int32 buf, ref Int32 pcWritten);
+        private static long WritePrinter(IntPtr hPrinter, string data, Int32 buf, ref Int32 pcWritten) { return Winspool.RawPrinting.WritePrinter(hPrinter, data, buf, ref pcWritten); }
 
-        [DllImport("winspool.drv", SetLastError = true, ExactSpelling = true, CallingConvention =
-            CallingConvention.StdCall)]
-        public static extern bool WritePrinter(IntPtr hPrinter, IntPtr pBytes, int dwCount, out int dwWritten);
+        public static bool WritePrinter(IntPtr hPrinter, IntPtr pBytes, int dwCount, out int dwWritten) { return Winspool.RawPrinting.WritePrinter(hPrinter, pBytes, dwCount, out dwWritten); }
 
         // EndPagePrinter
 
-        [DllImport("winspool.drv", EntryPoint = "EndPagePrinter", CharSet = CharSet.Unicode,
-            ExactSpelling = true, CallingConvention =
-            CallingConvention.StdCall)]
-        private static extern long EndPagePrinter(IntPtr hPrinter);
+        private static long EndPagePrinter(IntPtr hPrinter) { return Winspool.RawPrinting.EndPagePrinter(hPrinter); }
 
 
         // EndDocPrinter
 
-        [DllImport("winspool.drv", EntryPoint = "EndDocPrinter", CharSet = CharSet.Unicode,
-            ExactSpelling = true, CallingConvention =
-            CallingConvention.StdCall)]
-        private static extern long EndDocPrinter(IntPtr hPrinter);
+        private static long EndDocPrinter(IntPtr hPrinter) { return Winspool.RawPrinting.EndDocPrinter(hPrinter); }
 
 
         // ClosePrinter
 
-        [DllImport("winspool.drv", EntryPoint = "ClosePrinter", CharSet = CharSet.Unicode,
-            ExactSpelling = true, CallingConvention =
-            CallingConvention.StdCall)]
-        private static extern long ClosePrinter(IntPtr hPrinter);
+        private static long ClosePrinter(IntPtr hPrinter) { return Winspool.RawPrinting.ClosePrinter(hPrinter); }
 
         // Structure and API declarions:
 
@@ -1685,7 +1660,7 @@ namespace BelraBex
                                     telInterface.PostedToStr = "Folio - " + telInterface.ReservationID;
                                 else
                                     if (telInterface.AccountID > 0)
-                                    telInterface.PostedToStr = SdlAccount.GetName(telInterface.AccountID);
+                                    telInterface.PostedToStr = GarletorAccount.GetName(telInterface.AccountID);
                                 else
                                     telInterface.PostedToStr = " ";
                                 telInterface.From = db.SQLGetId(dr, 3).ToString();
@@ -1748,7 +1723,7 @@ namespace BelraBex
                                         POSInterface.PostedToStr = "Folio - " + POSInterface.ReservationID;
                                     else
                                         if (POSInterface.AccountID > 0)
-                                        POSInterface.PostedToStr = SdlAccount.GetName(POSInterface.AccountID);
+                                        POSInterface.PostedToStr = GarletorAccount.GetName(POSInterface.AccountID);
                                     else
                                         POSInterface.PostedToStr = " ";
                                     POSInterface.From = db.SQLGetString(dr, 3);
@@ -1797,7 +1772,7 @@ namespace BelraBex
                                         POSInterface.PostedToStr = "Folio - " + POSInterface.ReservationID;
                                     else
                                         if (POSInterface.AccountID > 0)
-                                        POSInterface.PostedToStr = SdlAccount.GetName(POSInterface.AccountID);
+                                        POSInterface.PostedToStr = GarletorAccount.GetName(POSInterface.AccountID);
                                     else
                                         POSInterface.PostedToStr = " ";
                                     POSInterface.From = " ";
@@ -1960,7 +1935,7 @@ namespace BelraBex
                         //Update table log
                         if (isUpdated & pTakeHold && prevHolderUserID > 0)
                         {
-                            SdlActivityLog.AddActivity("Table : " + GetName(pPosTabID) + " - User, " + SdlUsers.getUserFirstLastName(pActiveUserID) + ", has taken hold of this table.", LanteLio.Enums.ActivityCategory.POS, pPosTab: pPosTabID, pUserID: pActiveUserID);
+                            SdlActivityLog.AddActivity("Table : " + GetName(pPosTabID) + " - User, " + SdlUsers.getUserFirstLastName(pActiveUserID) + ", has taken hold of this table.", Enums.ActivityCategory.POS, pTag: pPosTabID, pUserID: pActiveUserID);
                         }
                     }
                 }
@@ -2202,7 +2177,7 @@ namespace BelraBex
                                                     Departure = departure,
                                                     ContactID = contactID,
                                                     AccountID = agentAccID,
-                                                    Name = SdlAccount.GetName(agentAccID).Trim()
+                                                    Name = GarletorAccount.GetName(agentAccID).Trim()
                                                 };
 
                                                 tagInfoList.Add(tagInfo);
@@ -2220,7 +2195,7 @@ namespace BelraBex
                                                     Departure = departure,
                                                     ContactID = contactID,
                                                     AccountID = otherAccID,
-                                                    Name = SdlAccount.GetName(otherAccID).Trim()
+                                                    Name = GarletorAccount.GetName(otherAccID).Trim()
                                                 };
 
                                                 tagInfoList.Add(tagInfo);
@@ -2278,7 +2253,7 @@ namespace BelraBex
                                                             };
 
                                                             if (tagInfo.AccountID > 0)
-                                                                tagInfo.Name = SdlAccount.GetName(tagInfo.AccountID).Trim();
+                                                                tagInfo.Name = GarletorAccount.GetName(tagInfo.AccountID).Trim();
                                                             else if (tagInfo.ContactID > 0)
                                                             {
                                                                 var con = SdlContact.getContact(tagInfo.ContactID);
@@ -2310,7 +2285,7 @@ namespace BelraBex
                                                     Departure = departure,
                                                     ContactID = -1,
                                                     AccountID = db.SQLGetId(dr, 7),
-                                                    Name = SdlAccount.GetName(db.SQLGetId(dr, 7)).Trim()
+                                                    Name = GarletorAccount.GetName(db.SQLGetId(dr, 7)).Trim()
                                                 };
 
                                                 tagInfoList.Add(tagInfo);
@@ -2327,7 +2302,7 @@ namespace BelraBex
                                                     Departure = departure,
                                                     ContactID = -1,
                                                     AccountID = db.SQLGetId(dr, 8),
-                                                    Name = SdlAccount.GetName(db.SQLGetId(dr, 8)).Trim()
+                                                    Name = GarletorAccount.GetName(db.SQLGetId(dr, 8)).Trim()
                                                 };
 
                                                 tagInfoList.Add(tagInfo);
@@ -2346,7 +2321,7 @@ namespace BelraBex
                                                     Departure = departure,
                                                     ContactID = -1,
                                                     AccountID = db.SQLGetId(dr, 9),
-                                                    Name = SdlAccount.GetName(db.SQLGetId(dr, 9)).Trim()
+                                                    Name = GarletorAccount.GetName(db.SQLGetId(dr, 9)).Trim()
                                                 };
 
                                                 tagInfoList.Add(tagInfo);

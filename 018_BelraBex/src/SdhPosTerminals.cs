@@ -15,7 +15,7 @@ namespace BelraBex
             try
             {
                 string vSql = "SELECT POSRevenueID, Name " +
-                              "FROM GarletorPOSRevenueCentres " +
+                              "FROM SdlPOSRevenueCentres " +
                               "WHERE IsActive=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true);
 
                 using (IDatabase vDatabase = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))

@@ -5,8 +5,8 @@ using System.Data.Common;
 using System.Linq;
 using System.Text;
 
-using Structs;
-using Enums;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 using SBase;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
@@ -2824,8 +2824,8 @@ namespace BelraBex
                 decimal pSalesQuantity,
                 bool pCreateVenueTrans,
                 int pActiveUserID,
-                decimal pCostPrice,
-                string pOrderNumber,
+                decimal pCostPrice = 0,
+                string pOrderNumber = "",
                 string pBarcode = "",
                 int pTransactionID = -1)
         {

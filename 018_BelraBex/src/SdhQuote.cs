@@ -590,9 +590,7 @@ namespace BelraBex
                     {
                         while (dr.Read())
                         {
-                            // The name shown as AccountName is looked up from BookedByContactID in
-                            // column 3, not from the account column.
-                            string AccountName = SdlAccount.GetName(oDB.SQLGetId(dr, 3));
+                            string AccountName = GarletorAccount.GetName(oDB.SQLGetId(dr, 2));
                             quote = new SdhQuotesList();
                             quote.QuoteID = oDB.SQLGetId(dr, 0);
                             quote.ContactID = oDB.SQLGetId(dr, 1);
@@ -1607,11 +1605,11 @@ namespace BelraBex
                 {
                     // Notes go to the conference parent when there is one, otherwise to the last
                     // saved reservation.
-                    SdlNote.TransferNoteFromQuoteToReservation(pQuote.QuoteID, lMainReservation.ConfResID);
+                    GarletorNote.TransferNoteFromQuoteToReservation(pQuote.QuoteID, lMainReservation.ConfResID);
                 }
                 else//No Conference Transfer notes to mainreservation
                 {
-                    SdlNote.TransferNoteFromQuoteToReservation(pQuote.QuoteID, lMainReservation.ReservationID);
+                    GarletorNote.TransferNoteFromQuoteToReservation(pQuote.QuoteID, lMainReservation.ReservationID);
                 }
 
                 // The quote records the last saved reservation as its folio and stays active.

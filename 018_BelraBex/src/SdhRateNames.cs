@@ -1,8 +1,8 @@
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Enums;
+using static BelraBex.Enums;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -256,7 +256,7 @@ namespace BelraBex
 			// already first, and -1 means it is not in the list, so both are left as they are.
 			if (pAccountID > 0 && posRateNames.Count > 0)
 			{
-				int defaultReservationRateNameID = SdlAccount.GetDefaultReservationRateNameID(pAccountID);
+				int defaultReservationRateNameID = GarletorAccount.GetDefaultReservationRateNameID(pAccountID);
 				if (defaultReservationRateNameID > 0)
 				{
 					int num = posRateNames.FindIndex((PosRateNames x) => x.RateNameID == defaultReservationRateNameID);

@@ -3,7 +3,6 @@ using System.Data.Common;
 using SBase;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using SharedClasses;
 
 namespace BelraBex
 {

@@ -273,7 +273,7 @@ namespace BelraBex
                                                     Departure = departure,
                                                     ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6),
                                                     AccountID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7),
-                                                    Name = SdlAccount.GetName(pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7)).Trim()
+                                                    Name = GarletorAccount.GetName(pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7)).Trim()
                                                 };
                                                 reserTagInfoList.Add(reserTagInfo);
                                             }
@@ -307,7 +307,7 @@ namespace BelraBex
                                                 Departure = departure,
                                                 ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6),
                                                 AccountID = id,
-                                                Name = SdlAccount.GetName(id).Trim()
+                                                Name = GarletorAccount.GetName(id).Trim()
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
@@ -331,7 +331,7 @@ namespace BelraBex
                                                     AccountID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader1, 1)
                                                 };
                                                 if (reserTagInfo.AccountID > 0)
-                                                    reserTagInfo.Name = SdlAccount.GetName(reserTagInfo.AccountID).Trim();
+                                                    reserTagInfo.Name = GarletorAccount.GetName(reserTagInfo.AccountID).Trim();
                                                 else if (reserTagInfo.ContactID > 0)
                                                     reserTagInfo.Name = SdlContact.GetNameSurname(reserTagInfo.ContactID);
                                                 reserTagInfoList.Add(reserTagInfo);
@@ -353,7 +353,7 @@ namespace BelraBex
                                                 Departure = departure,
                                                 ContactID = -1,
                                                 AccountID = id,
-                                                Name = SdlAccount.GetName(id).Trim()
+                                                Name = GarletorAccount.GetName(id).Trim()
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
@@ -369,7 +369,7 @@ namespace BelraBex
                                                 Departure = departure,
                                                 ContactID = -1,
                                                 AccountID = id,
-                                                Name = SdlAccount.GetName(id).Trim()
+                                                Name = GarletorAccount.GetName(id).Trim()
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
@@ -387,7 +387,7 @@ namespace BelraBex
                                                 Departure = departure,
                                                 ContactID = -1,
                                                 AccountID = id1,
-                                                Name = SdlAccount.GetName(id1).Trim()
+                                                Name = GarletorAccount.GetName(id1).Trim()
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }

@@ -15,52 +15,9 @@ using SBase;
 
 namespace BelraBex
 {
-    [Guid("DF65BDF0-6E67-4A8C-A13B-2CE12503504B")]
-    public class SdhReservation
+    public partial class SdhReservation
     {
 
-        private short mAdults;
-        private short mChild1;
-        private short mChild2;
-        private short mChild3;
-        private string mVoucher;
-
-        public int IntTourOperatorID { get; set; }
-        public int ChannelID { get; set; }
-        public int ReservationID { get; set; }
-        public int ResReasonID { get; set; }
-        public int VenueID { get; set; }
-        public int ContactID { get; set; }
-        public int ReferalID { get; set; }
-        public int RateNameID { get; set; }
-        public int OtherAccID { get; set; }
-        public int AgentID { get; set; }
-        public int AgentID2 { get; set; }
-        public int GroupReservationFolio { get; set; }
-        public List<GarletorContact> Contacts { get; set; }
-        public int ProductID { get; set; }
-        public int ReservationStatusID { get; set; }
-        public DateTime DateArrival { get; set; }
-        public DateTime DateDeparture { get; set; }
-        public string ETA { get; set; }
-        public string ETD { get; set; }
-        public short Adults { get; set; }
-        public short Child1 { get; set; }
-        public short Child2 { get; set; }
-        public short Child3 { get; set; }
-        public string WebResNumber { get; set; }
-        public string Voucher { get; set; }
-        public string UserText1 { get; set; }
-        public string UserText3 { get; set; }
-        public string Remarks { get; set; }
-        public bool IsActive { get; set; }
-        public bool IsConference { get; set; }
-
-        public bool Is24Hours { get; set; }
-        public bool NoShow { get; set; }
-        public bool AgentAsked { get; set; }
-        public int MarketCatID { get; set; }
-        public int ReservationText3ID { get; set; }
  
         /// <summary>
         /// Lists reservations that are no longer active, with the summed amount of their
@@ -133,7 +90,7 @@ namespace BelraBex
                             }
                             else
                             {
-                                aRes.PaymentBy = GarletorContact.GetTitleNameSurname(lContactID);
+                                aRes.PaymentBy = SdlContact.GetTitleNameSurname(lContactID);
                             }
                             aRes.Balance = cBalanceLocal;
                             refReservations.Add(aRes);

@@ -571,7 +571,7 @@ namespace BelraBex
                         {
                             WebResNumber = this.WebResNumber,
                             VenueID = this.VenueID,
-                            ReportType = LANREVO.BDCReportingAPI.BookingComReportType.NoShowReport,
+                            ReportType = LANREVO.BDCReportingAPI.BookingComReportType.NoShow,
                             WaiveNoShowFees = pWaiveNoShowFees
                         };
                         break;
@@ -593,7 +593,7 @@ namespace BelraBex
                             WebResNumber = this.WebResNumber,
                             ReservationID = this.ReservationID,
                             VenueID = this.VenueID,
-                            ReportType = LANREVO.BDCReportingAPI.BookingComReportType.ConfigInvalid
+                            ReportType = LANREVO.BDCReportingAPI.BookingComReportType.CCInvalid
                         };
                         break;
                     case Enums.BookingComReportType.CancelDueToInvalidCC:

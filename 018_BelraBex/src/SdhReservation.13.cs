@@ -2,7 +2,7 @@ using DatabaseHandlers;
 using System;
 using System.Collections.Generic;
 using static SBase.Utils;
-using static Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -309,11 +309,11 @@ namespace BelraBex
 
                 string sql = "UPDATE SdReservations SET ";
 
-                if (pChannelID == (int)globalChannel.EasyHotel)
+                if (pChannelID == (int)Enums.ChannelID.EasyHotel)
                 {
                     // The InHouse status sets the in-house flag. Every other status sets the
                     // check-out flag.
-                    if (pReservationStatusID == (int)ReservationStatus.InHouse)
+                    if (pReservationStatusID == (int)Enums.ReservationStatus.InHouse)
                     {
                         sql += " IPMagixInHouseUpdated=@Updated";
                     }

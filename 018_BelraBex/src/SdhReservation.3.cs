@@ -4,10 +4,10 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using DatabaseHandlers;
-using DatabaseHandlers.SqlHandler;
 using System.Data.Common;
 using DatabaseHandlers.DatabaseInterface;
-using Structs;
+using static BelraBex.Structs;
+using RateInfo = LANREVO.rateInfo;
 
 
 
@@ -225,7 +225,7 @@ namespace BelraBex
             try
             {
                 lTmpRes = new SdhReservation(pResID);
-                AutomateWebCorrespondence.DoAutomatedCorrespondence(DatabaseHandlers.Enums.AutomatedCorrespondenceType.Reservations, null, lTmpRes, null, false);
+                AutomateWebCorrespondence.DoAutomatedCorrespondence(Enums.AutomatedCorrespondenceType.Reservations, null, lTmpRes, null, false);
 
                 if (SdlCache.ActiveVenue.AutomateTransactions(lTmpRes) == Enums.AutomateTransConsts.Always)
                 {
@@ -395,9 +395,9 @@ namespace BelraBex
                                 }
 
 
-                                SdhTransaction.CancelAllTransactions(lNewReservation.ReservationID, false, "Converted to waitlist", pActiveUserID);
+                                SdhTransaction.CancelAllTransactions(lNewReservation.ReservationID, false, "Converted to waitlist", pActiveUserID, false);
                                 SdlActivityLog.AddActivity(@"User converted reservation #" + lOldReservation.ReservationID.ToString() + " to waitlist #" + lWaitlistQuote.QuoteID.ToString(),
-                                    DatabaseHandlers.Enums.ActivityCategory.Reservation, lNewReservation.ReservationID, pActiveUserID);
+                                    Enums.ActivityCategory.Reservation, lNewReservation.ReservationID, pActiveUserID);
                             }
                         }
                     }
@@ -424,7 +424,7 @@ namespace BelraBex
                                 }
                             }
 
-                            SdhTransaction.CancelAllTransactions(lGroupReservation.ReservationID, false, "Converted to waitlist", pActiveUserID);
+                            SdhTransaction.CancelAllTransactions(lGroupReservation.ReservationID, false, "Converted to waitlist", pActiveUserID, false);
                             SdlActivityLog.AddActivity(@"User Converted Reservation " + lOldReservation.ReservationID.ToString() + "to waitlist " +
                                                        lWaitlistQuote.QuoteID.ToString(),
                                                     Enums.ActivityCategory.Reservation, lGroupReservation.ReservationID, pActiveUserID);
@@ -798,7 +798,7 @@ namespace BelraBex
                     AccountID = pRes.AgentID,
                     InvoiceID = -1,
                     ActiveUserID = pActiveUserID,
-                    HTMLDocType = DatabaseHandlers.Enums.HTMLDocType.Custom,
+                    HTMLDocType = Enums.HTMLDocType.Custom,
                     InvoiceType = Enums.InvoiceType.Custom,
                     UseGroupPax = true,
                     Email = true,
@@ -817,7 +817,7 @@ namespace BelraBex
                     AccountID = pRes.AgentID,
                     InvoiceID = -1,
                     ActiveUserID = pActiveUserID,
-                    HTMLDocType = DatabaseHandlers.Enums.HTMLDocType.Custom,
+                    HTMLDocType = Enums.HTMLDocType.Custom,
                     InvoiceType = Enums.InvoiceType.Custom,
                     UseGroupPax = true,
                     Email = true,
@@ -836,7 +836,7 @@ namespace BelraBex
                     AccountID = pRes.AgentID,
                     InvoiceID = -1,
                     ActiveUserID = pActiveUserID,
-                    HTMLDocType = DatabaseHandlers.Enums.HTMLDocType.Custom,
+                    HTMLDocType = Enums.HTMLDocType.Custom,
                     InvoiceType = Enums.InvoiceType.Custom,
                     UseGroupPax = true,
                     Email = true,
@@ -855,7 +855,7 @@ namespace BelraBex
                     AccountID = pRes.AgentID,
                     InvoiceID = -1,
                     ActiveUserID = pActiveUserID,
-                    HTMLDocType = DatabaseHandlers.Enums.HTMLDocType.Custom,
+                    HTMLDocType = Enums.HTMLDocType.Custom,
                     InvoiceType = Enums.InvoiceType.Custom,
                     UseGroupPax = true,
                     Email = true,
@@ -874,7 +874,7 @@ namespace BelraBex
                 // matches.
                 if (pRes.PaymentContactID > 0)
                 {
-                    List<Structs.AccountContactDetails> accContacts = SdlAccount.GetContactDetails(lDocVariables.AccountID);
+                    List<Structs.AccountContactDetails> accContacts = GarletorAccount.GetContactDetails(lDocVariables.AccountID);
                     SdhHTMLDoc doc = new SdhHTMLDoc(lDocVariables.HTMLDocID);
                     SdhReservation.GetDocumentWithVariables(ref doc, lDocVariables, pActiveUserID);
 
@@ -888,25 +888,25 @@ namespace BelraBex
                             BelraBex.SdhReservation.SendHtmlDocEmail(pActiveUserID, acd.ContactEmail, doc);
                             List<string> lToEmails = new List<string>();
                             lToEmails.Add(acd.ContactEmail);
-                            ReservationsCorrespondenceLog.AddCorrospondenceLog(lDocVariables.ReservationID, pActiveUserID, doc.Name, DatabaseHandlers.Enums.CorrespondenceMethod.Automatic, doc.HTMLBody, lToEmails);
+                            ReservationsCorrespondenceLog.AddCorrospondenceLog(lDocVariables.ReservationID, pActiveUserID, doc.Name, Enums.CorrespondenceMethod.Automatic, doc.HTMLBody, lToEmails);
                             break;
                         }
                     }
 
-                    SdhHTMLDoc.UpdateEmailedHTMLDocFields(-1, pRes.ReservationID, lDocVariables.HTMLDocType, DatabaseHandlers.Enums.UpdateDocsFieldsEnums.Confirmation, pActiveUserID, doc);
+                    SdhHTMLDoc.UpdateEmailedHTMLDocFields(-1, pRes.ReservationID, lDocVariables.HTMLDocType, Enums.UpdateDocsFieldsEnums.Confirmation, pActiveUserID, doc);
                 }
                 else if (string.IsNullOrEmpty(email))
                 {
                     string email2 = "";
                     string cell = "";
-                    SdlAccount.GetAccountEmailCell(lDocVariables.AccountID, out email2, out cell);
+                    GarletorAccount.GetAccountEmailCell(lDocVariables.AccountID, out email2, out cell);
                     SdhHTMLDoc doc = new SdhHTMLDoc(lDocVariables.HTMLDocID);
                     SdhReservation.GetDocumentWithVariables(ref doc, lDocVariables, pActiveUserID);
                     BelraBex.SdhReservation.SendHtmlDocEmail(pActiveUserID, email2, doc);
                     List<string> lToEmails = new List<string>();
                     lToEmails.Add(email2);
-                    ReservationsCorrespondenceLog.AddCorrospondenceLog(lDocVariables.ReservationID, pActiveUserID, doc.Name, DatabaseHandlers.Enums.CorrespondenceMethod.Automatic, doc.HTMLBody, lToEmails);
-                    SdhHTMLDoc.UpdateEmailedHTMLDocFields(-1, pRes.ReservationID, lDocVariables.HTMLDocType, DatabaseHandlers.Enums.UpdateDocsFieldsEnums.Confirmation, pActiveUserID, doc);
+                    ReservationsCorrespondenceLog.AddCorrospondenceLog(lDocVariables.ReservationID, pActiveUserID, doc.Name, Enums.CorrespondenceMethod.Automatic, doc.HTMLBody, lToEmails);
+                    SdhHTMLDoc.UpdateEmailedHTMLDocFields(-1, pRes.ReservationID, lDocVariables.HTMLDocType, Enums.UpdateDocsFieldsEnums.Confirmation, pActiveUserID, doc);
                 }
             }
             else
@@ -917,8 +917,8 @@ namespace BelraBex
                 BelraBex.SdhReservation.SendHtmlDocEmail(pActiveUserID, email, doc);
                 List<string> lToEmails = new List<string>();
                 lToEmails.Add(email);
-                ReservationsCorrespondenceLog.AddCorrospondenceLog(lDocVariables.ReservationID, pActiveUserID, doc.Name, DatabaseHandlers.Enums.CorrespondenceMethod.Automatic, doc.HTMLBody, lToEmails);
-                SdhHTMLDoc.UpdateEmailedHTMLDocFields(-1, pRes.ReservationID, lDocVariables.HTMLDocType, DatabaseHandlers.Enums.UpdateDocsFieldsEnums.Confirmation, pActiveUserID, doc);
+                ReservationsCorrespondenceLog.AddCorrospondenceLog(lDocVariables.ReservationID, pActiveUserID, doc.Name, Enums.CorrespondenceMethod.Automatic, doc.HTMLBody, lToEmails);
+                SdhHTMLDoc.UpdateEmailedHTMLDocFields(-1, pRes.ReservationID, lDocVariables.HTMLDocType, Enums.UpdateDocsFieldsEnums.Confirmation, pActiveUserID, doc);
             }
         }
 
@@ -956,13 +956,13 @@ namespace BelraBex
         {
             try
             {
-                if (pDocVariables.HTMLDocType == DatabaseHandlers.Enums.HTMLDocType.GuestStatement ||
-                    pDocVariables.HTMLDocType == DatabaseHandlers.Enums.HTMLDocType.CompanyStatement)
+                if (pDocVariables.HTMLDocType == Enums.HTMLDocType.GuestStatement ||
+                    pDocVariables.HTMLDocType == Enums.HTMLDocType.CompanyStatement)
                 {
                     doc.AddStatementVariables(pDocVariables.HTMLDocID, pDocVariables.ReservationID, pDocVariables.ContactID, pDocVariables.AccountID, pDocVariables.InvoiceID, pActiveUserId,
                         pDocVariables.HTMLDocType, pDocVariables.InvoiceType, pDocVariables.UseGroupPax, pDocVariables.Email, pDocVariables.StatementType, pDocVariables.EndDate);
                 }
-                else if (pDocVariables.HTMLDocType == DatabaseHandlers.Enums.HTMLDocType.PaymentReceipt)
+                else if (pDocVariables.HTMLDocType == Enums.HTMLDocType.PaymentReceipt)
                 {
                     doc.AddPaymentVariables(pDocVariables.HTMLDocID, pDocVariables.ReservationID, pDocVariables.ContactID, pDocVariables.AccountID, pDocVariables.InvoiceID, pActiveUserId,
                         pDocVariables.HTMLDocType, pDocVariables.InvoiceType, pDocVariables.UseGroupPax, pDocVariables.Email, pDocVariables.TranID);

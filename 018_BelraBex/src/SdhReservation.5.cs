@@ -1,4 +1,4 @@
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -15,7 +15,7 @@ namespace BelraBex
     using SBase;
     using DatabaseHandlers.DatabaseInterface;
     using DatabaseHandlers;
-    using Enums;
+    using static BelraBex.Enums;
 
     public partial class SdhReservation
     {
@@ -211,7 +211,7 @@ namespace BelraBex
                                                 viewReservation.ContactID = myDataBase.SQLGetId(myReader, 6);
                                                 viewReservation.AccountID = nTA_Other_AccountID;
                                                 viewReservation.Room = "Conference";
-                                                viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myReader, 7));
+                                                viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myReader, 7));
                                                 viewReservation.Group = "";
                                                 viewReservation.ArrivalDate = dateArrival;
                                                 viewReservation.DepartureDate = dateDepart;
@@ -225,7 +225,7 @@ namespace BelraBex
                                             viewReservation.ContactID = myDataBase.SQLGetId(myReader, 6);
                                             viewReservation.AccountID = nTA_Other_AccountID;
                                             viewReservation.Room = "Conference";
-                                            viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myReader, 7));
+                                            viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myReader, 7));
                                             viewReservation.Group = "";
                                             viewReservation.ArrivalDate = dateArrival;
                                             viewReservation.DepartureDate = dateDepart;
@@ -282,7 +282,7 @@ namespace BelraBex
                                                 viewReservation.ContactID = myDataBase.SQLGetId(myReader, 6);
                                                 viewReservation.AccountID = nTA_Agent_AccountID;
                                                 viewReservation.Room = "Conference";
-                                                viewReservation.Name = SdlAccount.GetName(nTA_Agent_AccountID);
+                                                viewReservation.Name = GarletorAccount.GetName(nTA_Agent_AccountID);
                                                 viewReservation.Group = "";
                                                 viewReservation.ArrivalDate = dateArrival;
                                                 viewReservation.DepartureDate = dateDepart;
@@ -296,7 +296,7 @@ namespace BelraBex
                                             viewReservation.ContactID = myDataBase.SQLGetId(myReader, 6);
                                             viewReservation.AccountID = nTA_Agent_AccountID;
                                             viewReservation.Room = "Conference";
-                                            viewReservation.Name = SdlAccount.GetName(nTA_Agent_AccountID);
+                                            viewReservation.Name = GarletorAccount.GetName(nTA_Agent_AccountID);
                                             viewReservation.Group = "";
                                             viewReservation.ArrivalDate = dateArrival;
                                             viewReservation.DepartureDate = dateDepart;
@@ -318,7 +318,7 @@ namespace BelraBex
                                             // the previous name.
                                             if (myDataBase.SQLGetId(myInnovReader, 1) > 0)
                                             {
-                                                viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myInnovReader, 1));
+                                                viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myInnovReader, 1));
                                             }
                                             else
                                                 if (myDataBase.SQLGetId(myInnovReader, 0) > 0)
@@ -363,7 +363,7 @@ namespace BelraBex
                                                 viewReservation.ContactID = -1;
                                                 viewReservation.AccountID = myDataBase.SQLGetId(myReader, 7);
                                                 viewReservation.Room = roomType;
-                                                viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myReader, 7));
+                                                viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myReader, 7));
                                                 viewReservation.Group = group; ;
                                                 viewReservation.ArrivalDate = dateArrival;
                                                 viewReservation.DepartureDate = dateDepart;
@@ -377,7 +377,7 @@ namespace BelraBex
                                             viewReservation.ContactID = -1;
                                             viewReservation.AccountID = myDataBase.SQLGetId(myReader, 7);
                                             viewReservation.Room = roomType;
-                                            viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myReader, 7));
+                                            viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myReader, 7));
                                             viewReservation.Group = group; ;
                                             viewReservation.ArrivalDate = dateArrival;
                                             viewReservation.DepartureDate = dateDepart;
@@ -396,7 +396,7 @@ namespace BelraBex
                                                 viewReservation.ContactID = -1;
                                                 viewReservation.AccountID = myDataBase.SQLGetId(myReader, 8);
                                                 viewReservation.Room = roomType;
-                                                viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myReader, 8));
+                                                viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myReader, 8));
                                                 viewReservation.Group = group; ;
                                                 viewReservation.ArrivalDate = dateArrival;
                                                 viewReservation.DepartureDate = dateDepart;
@@ -410,7 +410,7 @@ namespace BelraBex
                                             viewReservation.ContactID = -1;
                                             viewReservation.AccountID = myDataBase.SQLGetId(myReader, 8);
                                             viewReservation.Room = roomType;
-                                            viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myReader, 8));
+                                            viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myReader, 8));
                                             viewReservation.Group = group; ;
                                             viewReservation.ArrivalDate = dateArrival;
                                             viewReservation.DepartureDate = dateDepart;
@@ -432,7 +432,7 @@ namespace BelraBex
                                                 viewReservation.ContactID = -1;
                                                 viewReservation.AccountID = myDataBase.SQLGetId(myReader, 9);
                                                 viewReservation.Room = roomType;
-                                                viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myReader, 9));
+                                                viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myReader, 9));
                                                 viewReservation.Group = group; ;
                                                 viewReservation.ArrivalDate = dateArrival;
                                                 viewReservation.DepartureDate = dateDepart;
@@ -446,7 +446,7 @@ namespace BelraBex
                                             viewReservation.ContactID = -1;
                                             viewReservation.AccountID = myDataBase.SQLGetId(myReader, 9);
                                             viewReservation.Room = roomType;
-                                            viewReservation.Name = SdlAccount.GetName(myDataBase.SQLGetId(myReader, 9));
+                                            viewReservation.Name = GarletorAccount.GetName(myDataBase.SQLGetId(myReader, 9));
                                             viewReservation.Group = group; ;
                                             viewReservation.ArrivalDate = dateArrival;
                                             viewReservation.DepartureDate = dateDepart;
@@ -565,7 +565,7 @@ namespace BelraBex
                             cBillAccount.AccountID = myDataBase.SQLGetId(myReader, 0);
                             cBillAccount.ContactID = myDataBase.SQLGetId(myReader, 1);
                             if (cBillAccount.AccountID > 0)
-                                cBillAccount.DisplayText = SdlAccount.GetName(cBillAccount.AccountID);
+                                cBillAccount.DisplayText = GarletorAccount.GetName(cBillAccount.AccountID);
                             else
                                 cBillAccount.DisplayText = SdlContact.GetNameSurname(cBillAccount.ContactID);
                             colBillAccount.Add(cBillAccount);

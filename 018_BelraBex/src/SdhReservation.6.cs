@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using DatabaseHandlers;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 using System.Runtime.InteropServices;
 using System.Linq;
 using System.Data;
 using BelraBex;
-using Enums;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {

@@ -5,8 +5,6 @@ using System.Data.Common;
 using System.Collections.Generic;
 using DatabaseHandlers;
 using System.Xml.XPath;
-using Constants;
-using SdlSPMS;
 using DatabaseHandlers.DatabaseInterface;
 
 namespace BelraBex

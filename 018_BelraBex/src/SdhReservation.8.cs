@@ -7,256 +7,13 @@ using System.Linq;
 using System.Runtime.InteropServices;
 
 using SBase;
-using DatabaseHandlers.Sql;
-using DatabaseHandlers.Types;
 using DatabaseHandlers.DatabaseInterface;
 using DatabaseHandlers;
 
 namespace BelraBex
 {
-    [Guid("DF65BDF0-6E67-4A8C-A13B-2CE12503504B")]
-    public class SdhReservation
+    public partial class SdhReservation
     {
-        #region Properties
-
-        List<SdlContact> mContacts;
-
-        #region HasVirtualCardPayment
-
-        public bool HasVirtualCardPayment { get; set; }
-
-        #endregion
-
-        #region CorrespondenceSentTotal
-
-        public int CorrespondenceSentTotal { get; set; }
-
-        #endregion
-
-        #region ForceLongStayRule
-
-        public bool ForceLongStayRule { get; set; }
-
-        #endregion
-
-        #region ChannelID
-
-        public int ChannelID { get; set; }
-
-        #endregion
-
-        #region ReservationID
-
-        public int ReservationID { get; set; }
-
-        #endregion
-
-        #region VenueID
-
-        public int VenueID { get; set; }
-
-        #endregion
-
-        #region ContactID
-
-        public int ContactID { get; set; }
-
-        #endregion
-
-        #region CancelReason
-
-        public String CancelReason { get; set; }
-
-        #endregion
-
-        #region ProductID
-
-        public int ProductID { get; set; }
-
-        #endregion
-
-        #region ReservationStatusID
-
-        public int ReservationStatusID { get; set; }
-
-        #endregion
-
-        #region DateCreated
-
-        public DateTime DateCreated { get; set; }
-
-        #endregion
-
-        #region DateArrival
-
-        public DateTime DateArrival { get; set; }
-
-        #endregion
-
-        #region DepositDate
-
-        public DateTime DepositDate { get; set; }
-
-        #endregion
-
-        #region DepositAmount
-
-        public decimal DepositAmount { get; set; }
-
-        #endregion
-
-        #region BalanceGuest
-
-        public decimal BalanceGuest { get; set; }
-
-        #endregion
-
-        #region BalanceCompany
-
-        public decimal BalanceCompany { get; set; }
-
-        #endregion
-
-        #region GroupName
-
-        public String GroupName { get; set; }
-
-        #endregion
-
-        #region Adults
-
-        public Int16 Adults { get; set; }
-
-        #endregion
-
-        #region Child1
-
-        public Int16 Child1 { get; set; }
-
-        #endregion
-
-        #region Child2
-
-        public Int16 Child2 { get; set; }
-
-        #endregion
-
-        #region Child3
-
-        public Int16 Child3 { get; set; }
-
-        #endregion
-
-        #region WebResNumber
-
-        public string WebResNumber { get; set; }
-
-        #endregion
-
-        #region IntChecked
-
-        public bool IntChecked { get; set; }
-
-        #endregion
-
-        #region IsActive
-
-        public bool IsActive { get; set; }
-
-        #endregion
-
-        #region IsConference
-
-        public bool IsConference { get; set; }
-
-        #endregion
-
-        #region IsConfRoom
-
-        public bool IsConfRoom { get; set; }
-
-        #endregion
-
-        #region StartTime
-
-        public String StartTime { get; set; }
-
-        #endregion
-
-        #region EndTime
-
-        public String EndTime { get; set; }
-
-        #endregion
-
-        #region Is24Hours
-
-        public bool Is24Hours { get; set; }
-
-        #endregion
-
-        #region NoShow
-
-        public bool NoShow { get; set; }
-
-        #endregion
-
-        #region ChargeMaster
-
-        public bool ChargeMaster { get; set; }
-
-        #endregion
-
-        #region VCCCardNumber
-
-        public string VCCCardNumber { get; set; }
-
-        #endregion
-
-        #region VCCSeriesCode
-
-        public string VCCSeriesCode { get; set; }
-
-        #endregion
-
-        #region VCCExpireDate
-
-        public string VCCExpireDate { get; set; }
-
-        #endregion
-
-        #region CardType
-
-        public string CardType { get; set; }
-
-        #endregion
-
-        #region VCCChargeStartDate
-
-        public DateTime VCCChargeStartDate { get; set; }
-
-        #endregion
-
-        #region VCCChargeEndDate
-
-        public DateTime VCCChargeEndDate { get; set; }
-
-        #endregion
-
-        #region VCCMaxAmount
-
-        public decimal VCCMaxAmount { get; set; }
-
-        #endregion
-
-        #region VCCChargedAmount
-
-        public decimal VCCChargedAmount { get; set; }
-
-        #endregion
-
-        #endregion
-
         #region Static Functions
 
         /// <summary>
@@ -304,7 +61,7 @@ namespace BelraBex
                 "(SELECT A.Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " A (NOLOCK) WHERE A.AccountID=R.Other_AccountID)," + //Booked By Name
                 "R.ChannelID,R.Adults,(R.Child1 + R.Child2 + R.Child3),R.AccomodationTotal,R.ReservationStatusID," +
                 "R.DepositAmount,(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.ReservationID = R.ReservationID AND T.PaymentTypeID IS NOT NULL AND T.DateEffective > T.BankDate AND T.Cancel_TransactionID IS NULL),R.HasVirtualCardPayment,R.VCCCardNumber,R.DepositDate," +
-                "CAST((CASE WHEN (R.IsActive=" + DatabaseHandler.SQLBoolean(true) + " AND R.ReservationStatusID=" + ((int)SBase.Enums.ReservationStatusConsts.Pending).ToString() + " AND R.DepositDate<@DepositDate) THEN " + DatabaseHandler.SQLBoolean(true) + " ELSE " + DatabaseHandler.SQLBoolean(false) + " END) as bit) as DepositOverdue," + //Deposit Overdue
+                "CAST((CASE WHEN (R.IsActive=" + DatabaseHandler.SQLBoolean(true) + " AND R.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.Pending).ToString() + " AND R.DepositDate<@DepositDate) THEN " + DatabaseHandler.SQLBoolean(true) + " ELSE " + DatabaseHandler.SQLBoolean(false) + " END) as bit) as DepositOverdue," + //Deposit Overdue
                 "(SELECT RD.DepositInvoiceSent FROM ReservationDocuments RD WHERE RD.ReservationID=R.ReservationID),(SELECT RD.ConfirmationSent FROM ReservationDocuments RD WHERE RD.ReservationID = R.ReservationID),(SELECT RD.eGuestSent FROM ReservationDocuments RD WHERE RD.ReservationID = R.ReservationID),(SELECT RD.AutoCancelWarningSent FROM ReservationDocuments RD WHERE RD.ReservationID = R.ReservationID),(SELECT RD.eGuestRecieved FROM ReservationDocuments RD WHERE RD.ReservationID = R.ReservationID)," + //Sent
                 "R.Group_ReservationID,R.BalanceGuest,R.BalanceCompany,CAST(CASE WHEN (CancelReason IS NULL AND Cancel_UserID IS NULL) THEN " + DatabaseHandler.SQLBoolean(false) + " ELSE " + DatabaseHandler.SQLBoolean(true) + " END AS BIT) AS IsCancelled,R.VCCMaxAmount,R.VCCChargedAmount,R.VCCSeriesCode,(SELECT C.EmailAddress FROM " + SdlCache.GetSharedTableName("SdContacts") + " C (NOLOCK) WHERE C.ContactID=R.ContactID) AS GuestEmail,R.ContactID,R.Agent_AccountID," +
                 "R.Other_AccountID,R.VCCExpireDate,R.VCCChargeStartDate,R.VCCChargeEndDate,(SELECT COUNT(LogEntryID) FROM SdReservationCorrespondenceLog RC WHERE RC.ReservationID=R.ReservationID),R.Is24Hours,R.StartTime,R.EndTime,(SELECT RD.DepositInvoiceDateSent FROM ReservationDocuments RD WHERE RD.ReservationID=R.ReservationID),(SELECT RD.ConfirmationDateSent FROM ReservationDocuments RD WHERE RD.ReservationID=R.ReservationID),(SELECT RD.eGuestDateSent FROM ReservationDocuments RD WHERE RD.ReservationID=R.ReservationID),(SELECT RD.eGuestDateRecieved FROM ReservationDocuments RD WHERE RD.ReservationID=R.ReservationID)," +
@@ -336,7 +93,7 @@ namespace BelraBex
                     else
                     {
                         lSql += " AND R.WebResNumber IS NOT NULL";
-                        if (pFilterData.ChannelID == (int)SBase.Enums.WebResChannels.NightsBridgeWs)
+                        if (pFilterData.ChannelID == (int)Enums.WebResChannels.NightsBridgeWs)
                         {
                             lSql += " AND ((R.ChannelID = " + pFilterData.ChannelID.ToString() + ") OR (R.WebResNumber LIKE '%NB %'))";
                         }
@@ -351,11 +108,11 @@ namespace BelraBex
                 // through the enum and written back as its integer.
                 if (pFilterData.ReservationStatusID < 0)
                 {
-                    lSql += " AND (R.ReservationStatusID=" + ((int)SBase.Enums.ReservationStatusConsts.Pending).ToString() + " OR R.ReservationStatusID=" + ((int)SBase.Enums.ReservationStatusConsts.Confirmed).ToString() + ")";
+                    lSql += " AND (R.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.Pending).ToString() + " OR R.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.Confirmed).ToString() + ")";
                 }
                 else
                 {
-                    SBase.Enums.ReservationStatusConsts lResStatus = (SBase.Enums.ReservationStatusConsts)Enum.ToObject(typeof(SBase.Enums.ReservationStatusConsts), pFilterData.ReservationStatusID);
+                    Enums.ReservationStatusConsts lResStatus = (Enums.ReservationStatusConsts)Enum.ToObject(typeof(Enums.ReservationStatusConsts), pFilterData.ReservationStatusID);
                     lSql += " AND R.ReservationStatusID=" + ((int)lResStatus).ToString();
                 }
 
@@ -597,7 +354,7 @@ namespace BelraBex
                               "SdReservations.DepositAmount," +
                               "SdReservations.DepositDate " +
                               "FROM SdReservations  WHERE SdReservations.IsActive=" + DatabaseHandler.SQLBoolean(true) + " AND SdReservations.DateArrival>=@DateArrival AND " +
-                              "SdReservations.ReservationStatusID=" + ((int)SBase.Enums.ReservationStatusConsts.Pending).ToString() + " AND " +
+                              "SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.Pending).ToString() + " AND " +
                               "SdReservations.IsConfRoom=" + DatabaseHandler.SQLBoolean(false) +
                               " AND ((SdReservations.Group_ReservationID IS NOT NULL AND SdReservations.Group_ReservationID=SdReservations.ReservationID AND ChargeMaster=" + DatabaseHandler.SQLBoolean(true) + ") OR (SdReservations.Group_ReservationID IS NULL) OR" +
                               " (SdReservations.Group_ReservationID IS NOT NULL AND ChargeMaster=" + DatabaseHandler.SQLBoolean(false) + ")) " +

@@ -5,7 +5,7 @@ using System.Data.SqlTypes;
 using System.Collections.Generic;
 using System.Linq;
 using DatabaseHandlers;
-using Structs;
+using static BelraBex.Structs;
 using DatabaseHandlers.DatabaseInterface;
 using SBase;
 
@@ -108,9 +108,9 @@ namespace BelraBex
         /// Lists every guest linked to the booking, one entry per linked contact; a non-positive ID
         /// gives an empty list without querying.
         /// </summary>
-        public static List<GuestInfo> GetContactsArray(int pResID)
+        public static List<Structs.GuestInfo> GetContactsArray(int pResID)
         {
-            List<GuestInfo> contacts = new List<GuestInfo>();
+            List<Structs.GuestInfo> contacts = new List<Structs.GuestInfo>();
             if (pResID <= 0)
             {
                 return contacts;
@@ -134,7 +134,7 @@ namespace BelraBex
                     {
                         while (objDataReader.Read())
                         {
-                            GuestInfo guest = new GuestInfo();
+                            Structs.GuestInfo guest = new Structs.GuestInfo();
                             guest.Name = objDatabaseCommand.SQLGetString(objDataReader, 0);
                             guest.Cell = objDatabaseCommand.SQLGetString(objDataReader, 1);
                             guest.Tel = objDatabaseCommand.SQLGetString(objDataReader, 2);
@@ -174,7 +174,7 @@ namespace BelraBex
 
             if (pRes.OtherAccID > 0)
             {
-                percentage = SdlAccount.getDepositPercentage(pRes.OtherAccID);
+                percentage = GarletorAccount.getDepositPercentage(pRes.OtherAccID);
             }
             else if (pRes.IsConference)
             {

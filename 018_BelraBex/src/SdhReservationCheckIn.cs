@@ -10,8 +10,6 @@ using LANREVO;
 using System.Data;
 using System.Linq;
 using Base;
-using Enums = Base.Enums;
-using Structs = LANREVO.Structs;
 using System.Text;
 using Newtonsoft.Json;
 using System.Data.Common;
@@ -258,12 +256,12 @@ namespace BelraBex
                                 if (SdhTransaction.CheckTransactionsExist(ReservationID, -1, ContactID))
                                     SdhTransaction.CancelContactTransactions(ReservationID, ContactID, SdlCache.ActiveVenue.InterfaceUserID);
 
-                                if (SdlCache.ActiveVenue.AutomateTransactions(res) != Globalpx.AutomateMode.None)
+                                if (SdlCache.ActiveVenue.AutomateTransactions(res) != Enums.AutomateTransConsts.None)
                                 {
                                     SdhTransactionGenerate generate = new SdhTransactionGenerate();
 
                                     if (res.GroupReservationFolio <= 0)
-                                        generate.ChargeReservation(res, true, res.RateNameID, SdlCache.ActiveVenue.InterfaceUserID);
+                                        generate.ChargeReservation(res, true, res.RateNameID, SdlCache.ActiveVenue.InterfaceUserID, true);
                                     else
                                         generate.ChargeGroupReservations(res.GroupReservationFolio, res.ChargeMaster, SdlCache.ActiveVenue.InterfaceUserID, res.DateArrival);
                                 }

@@ -6,8 +6,8 @@ using SBase;
 using DatabaseHandlers.DatabaseInterface;
 using System.Collections.Generic;
 using System.Linq;
-using BelraBex.Enums;
-using BelraBex.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {

@@ -1,7 +1,7 @@
 using DatabaseHandlers;
 using SBase;
-using BelraBex.Enums;
-using BelraBex.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data;

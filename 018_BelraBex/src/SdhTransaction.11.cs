@@ -2,7 +2,6 @@ using DatabaseHandlers.DatabaseInterface;
 using Newtonsoft.Json;
 using SBase;
 using BelraBex;
-using LanteLio.OtherClasses;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -11,6 +10,7 @@ using System.Linq;
 using static BelraBex.Enums;
 using static BelraBex.Structs;
 using static BelraBex.Tables;
+using Environment = System.Environment;
 
 namespace BelraBex
 {
@@ -86,7 +86,7 @@ namespace BelraBex
                         }
                         if (isCnExpense)
                         {
-                            GarletorActivityLog.AddActivity("User reversed Credit Note", Enums.ActivityCategory.Reservation, pReservationID, pActiveUserID);
+                            SdlActivityLog.AddActivity("User reversed Credit Note", Enums.ActivityCategory.Reservation, pReservationID, pActiveUserID);
                         }
 
                         // Only reservations that had a row passed to CancelTransaction are
@@ -108,7 +108,7 @@ namespace BelraBex
                 UpdateBalances(cancelReservationIds);
 
                 // This is logged against pReservationID even when no transaction was reversed.
-                GarletorActivityLog.AddActivity("User reversed transaction(s)", Enums.ActivityCategory.Reservation, pReservationID, pActiveUserID);
+                SdlActivityLog.AddActivity("User reversed transaction(s)", Enums.ActivityCategory.Reservation, pReservationID, pActiveUserID);
 
                 var msg = string.Empty;
                 if (hasTipPaid != null && hasTipPaid.Count > 0)
@@ -163,7 +163,7 @@ namespace BelraBex
             {
                 // Stock is returned only for products that already have goods-received rows. A
                 // small product uses its master product's rows.
-                if (Utils.CountRows("GarletorGoodsReceivedDetail", "WHERE ProductId=" + Utils.SQLSetIdStr((pProduct.IsSmallProduct) ? pProduct.MasterProductID : pProduct.ProductID)) <= 0)
+                if (Utils.CountRows("SdlGoodsReceivedDetail", "WHERE ProductId=" + Utils.SQLSetIdStr((pProduct.IsSmallProduct) ? pProduct.MasterProductID : pProduct.ProductID)) <= 0)
                 {
                     return;
                 }
@@ -206,11 +206,11 @@ namespace BelraBex
                         }
                     }
 
-                    if (Utils.CountRows("GarletorGoodsReceivedDetail", "WHERE ProductId=" + Utils.SQLSetIdStr((pProduct.IsSmallProduct) ? pProduct.MasterProductID : pProduct.ProductID) + " AND UnitPrice=" + CostPrice) > 0)
+                    if (Utils.CountRows("SdlGoodsReceivedDetail", "WHERE ProductId=" + Utils.SQLSetIdStr((pProduct.IsSmallProduct) ? pProduct.MasterProductID : pProduct.ProductID) + " AND UnitPrice=" + CostPrice) > 0)
                     {
                         // Only one existing lot with a matching unit price gets the quantity back,
                         // because of TOP (1).
-                        sql = "UPDATE TOP (1) GarletorGoodsReceivedDetail" +
+                        sql = "UPDATE TOP (1) SdlGoodsReceivedDetail" +
                             " SET GoodsOnHand=(GoodsOnHand + @QtyUnits)" +
                             " WHERE ProductId=" + Utils.SQLSetIdStr((pProduct.IsSmallProduct) ? pProduct.MasterProductID : pProduct.ProductID) + " AND UnitPrice=@CostPrice";
                         db.CreateCommand(sql);
@@ -264,7 +264,7 @@ namespace BelraBex
                         sql += " SET ProductID=" + Utils.SQLSetIdStr(pNewID) + ",Comments = " + SQLString(Sdd.sdTransactions, Sdd.fComments, SdhProducts.GetProductDescription(pNewID), true);
                         break;
                     case UpdateType.PaymentType:
-                        sql += " SET PaymentTypeID=" + Utils.SQLSetIdStr(pNewID) + ",Comments = " + SQLString(Sdd.sdTransactions, Sdd.fComments, GarletorPaymentTypes.GetPaymentTypeDescription(pNewID), true);
+                        sql += " SET PaymentTypeID=" + Utils.SQLSetIdStr(pNewID) + ",Comments = " + SQLString(Sdd.sdTransactions, Sdd.fComments, SdlPaymentTypes.GetPaymentTypeDescription(pNewID), true);
                         break;
                     case UpdateType.Folio:
                         sql += " SET ReservationID=" + Utils.SQLSetIdStr(pNewID);

@@ -145,10 +145,10 @@ namespace BelraBex
                     //-- cancel rentals
 
                     vSql = "SELECT TransactionID FROM SdTransactions " +
-                               "INNER JOIN GarletorProducts ON SdTransactions.ProductID=GarletorProducts.ProductID " +
-                               "INNER JOIN GarletorProductTypes ON GarletorProducts.ProductTypeID=GarletorProductTypes.ProductTypeID " +
+                               "INNER JOIN SdlProducts ON SdTransactions.ProductID=SdlProducts.ProductID " +
+                               "INNER JOIN SdlProductTypes ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID " +
                                "WHERE Cancel_TransactionID IS NULL AND SdTransactions.TransferedFrom_ReservationID=" + pResID.ToString() + " AND " +
-                               "((SdTransactions.Package_RateNameID > 0) OR (GarletorProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.Rental).ToString() + "))";
+                               "((SdTransactions.Package_RateNameID > 0) OR (SdlProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.Rental).ToString() + "))";
 
                     // Second pass reuses the same connection for package-rate charges and rental
                     // products. A CRS charge that is also a rental can match both passes, but once
@@ -188,9 +188,9 @@ namespace BelraBex
             // reservation; any count above zero means accommodation has been invoiced.
             vSql = "SELECT COUNT(*) FROM SxInvoiceTransaction WHERE IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND TransactionID IN " +
                    "(SELECT TransactionID FROM SdTransactions " +
-                   "INNER JOIN GarletorProducts ON SdTransactions.ProductID=GarletorProducts.ProductID " +
-                   "INNER JOIN GarletorProductTypes ON GarletorProducts.ProductTypeID=GarletorProductTypes.ProductTypeID " +
-                   "WHERE SdTransactions.Cancel_TransactionID IS NULL AND (GarletorProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.Rental).ToString() + " OR GarletorProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.SessionRoom).ToString() + ") AND " +
+                   "INNER JOIN SdlProducts ON SdTransactions.ProductID=SdlProducts.ProductID " +
+                   "INNER JOIN SdlProductTypes ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID " +
+                   "WHERE SdTransactions.Cancel_TransactionID IS NULL AND (SdlProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.Rental).ToString() + " OR SdlProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.SessionRoom).ToString() + ") AND " +
                    "SdTransactions.ReservationID=" + Utils.SQLSetIdStr(pResID) + ")";
 
             try
@@ -702,11 +702,10 @@ namespace BelraBex
                             }
 
                             List<SdhTransaction> vTrans = vGenerate.ChargeReservation(vBooking,
-                                checkRate:true,
-                                rateNameId:            vBooking.RateNameID,
-                                userID:                pActiveUserID,
-                                dailyCharge:           true,
-                                manualRoomRateChange:  false);
+                                pDoSave:true,
+                                pRateNameID:            vBooking.RateNameID,
+                                pActiveUserID:                pActiveUserID,
+                                pCheckTranExist:           true);
                             // For delegate bookings a missing rate aborts the run. For conference
                             // rooms below, the same check's result is ignored.
                             string vResult = checkRatesDefined(vConferenceBooking.ResTypeID, vTrans);
@@ -739,11 +738,10 @@ namespace BelraBex
                             if (vAutomaticAccomCharge && vConferenceBooking.GroupReservationFolio <= 0)
                             {
                                 List<SdhTransaction> vTrans = vGenerate.ChargeReservation(vRoom,
-                                    checkRate:true,
-                                    rateNameId:            vRoom.RateNameID,
-                                    userID:                pActiveUserID,
-                                    dailyCharge:           true,
-                                    manualRoomRateChange:  false);
+                                    pDoSave:true,
+                                    pRateNameID:            vRoom.RateNameID,
+                                    pActiveUserID:                pActiveUserID,
+                                    pCheckTranExist:           true);
                                 checkRatesDefined(vConferenceBooking.ResTypeID, vTrans);
                             }
 

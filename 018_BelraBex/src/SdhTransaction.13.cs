@@ -627,7 +627,7 @@ namespace BelraBex {
                     inv.AccountID = pAccID > 0 ? pAccID : -1;
                     inv.ContactID = pAccID > 0 ? -1 : SdhReservation.GetContactID(pRes.ReservationID);
                     inv.VenueID = SdlCache.ActiveVenue.VenueID;
-                    inv.Comments = "Folio: " + pRes.ReservationID.ToString() + " - " + (pAccID > 0 ? SdlAccount.GetName(pAccID) : SdhReservation.GetGuestName(pRes.ReservationID));
+                    inv.Comments = "Folio: " + pRes.ReservationID.ToString() + " - " + (pAccID > 0 ? GarletorAccount.GetName(pAccID) : SdhReservation.GetGuestName(pRes.ReservationID));
                     inv.Transactions = t;
                     string errorMessage = string.Empty;
                     if (inv.SaveInvoice(pActiveUserID, out errorMessage)) {

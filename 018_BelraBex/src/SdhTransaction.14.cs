@@ -6,7 +6,7 @@ using System.Linq;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -272,7 +272,7 @@ namespace BelraBex
            pAccountID > 0)
         {
           var lAccountname = string.Empty;
-          lAccountname = SdlAccount.GetName(pAccountID);
+          lAccountname = GarletorAccount.GetName(pAccountID);
           lT = new SdhTransaction();
           lT.Load(pTransactionID);
 
@@ -306,7 +306,7 @@ namespace BelraBex
             // For a different folio the log shows the folio number instead.
             if (pData.AccountID > -1)
             {              
-              lAccountname = SdlAccount.GetName(pData.AccountID);
+              lAccountname = GarletorAccount.GetName(pData.AccountID);
             }
             else
             {
@@ -725,7 +725,7 @@ namespace BelraBex
         // the method still returns true, because the payment is already saved.
         try
         {
-          var lActivity = new SdlNote();
+          var lActivity = new GarletorNote();
           lActivity.ReservationID = lTran.ReservationID;
           lActivity.UserID = SdlCache.ActiveVenue.EmployeeNotifyID;
           // Group notification replaces the single employee: UserID -1 and the first group member
@@ -745,7 +745,7 @@ namespace BelraBex
             lActivity.Description += lContact.Firstname + " " + lContact.Lastname;
             if (lTran.AccountID > 0)
             {
-              lActivity.Description += ", " + SdlAccount.GetName(lTran.AccountID);
+              lActivity.Description += ", " + GarletorAccount.GetName(lTran.AccountID);
             }
             if (lRes.GroupReservationFolio > 0)
             {
@@ -781,7 +781,7 @@ namespace BelraBex
           else
           {
             lActivity.AccountID = lTran.AccountID;
-            lActivity.Description += SdlAccount.GetName(lTran.AccountID);
+            lActivity.Description += GarletorAccount.GetName(lTran.AccountID);
           }
           lActivity.Save(SdlCache.ActiveVenue.InterfaceUserID);
         }

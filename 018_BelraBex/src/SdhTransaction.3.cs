@@ -201,7 +201,7 @@ namespace BelraBex
             mAccountID = pAccountID;
             mOriginator_UserID = pOriginator_UserID;
             
-            EditTransaction("Account changed to " + SdlAccount.GetName(pAccountID), pActiveUserID, pUpdateStock, pExcludeLevies);
+            EditTransaction("Account changed to " + GarletorAccount.GetName(pAccountID), pActiveUserID, pUpdateStock, pExcludeLevies);
         }
 
         public void UpdateReservationID(int pResID, int pContactID, int pActiveUserID)

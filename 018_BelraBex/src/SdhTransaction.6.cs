@@ -191,7 +191,7 @@ namespace BelraBex
             // The agent takes precedence over the contact as the bill-to name.
             if (lRes.AgentID > 0)
             {
-                lBillTo = SdlAccount.GetName(lRes.AgentID);
+                lBillTo = GarletorAccount.GetName(lRes.AgentID);
             }
             else
                 if (lRes.ContactID > 0)

@@ -652,11 +652,11 @@ namespace BelraBex
                     }
                     if (pAccountID > 0)
                     {
-                        rReason += "Account changed to " + SdlAccount.GetName(pAccountID) + " from " + SdlAccount.GetName(rTran.AccountID);
+                        rReason += "Account changed to " + GarletorAccount.GetName(pAccountID) + " from " + GarletorAccount.GetName(rTran.AccountID);
                     }
                     else
                     {
-                        rReason += "Removed from account " + SdlAccount.GetName(rTran.AccountID);
+                        rReason += "Removed from account " + GarletorAccount.GetName(rTran.AccountID);
                     }
                 }
                 rTran.ReservationID = pResID;
@@ -880,7 +880,7 @@ namespace BelraBex
                                 rTran.IsCashSale = false;
                                 rTran.AccountID = pPayRespAccountID;
                                 rTran.ContactID = pPayRespContactID;
-                                rTran.EditTransaction("Account charged to " + SdlAccount.GetName(pPayRespAccountID), pActiveUserID);
+                                rTran.EditTransaction("Account charged to " + GarletorAccount.GetName(pPayRespAccountID), pActiveUserID);
                             }
                         }
                     }

@@ -11,8 +11,6 @@ using System.Data.Common;
 using DatabaseHandlers.DatabaseInterface;
 using DatabaseHandlers;
 
-using lmDatamanager;
-using ShdCodes;
 
 using Base;
 using BaseClasses;
@@ -176,7 +174,7 @@ namespace BelraBex
                                     }//if
                                 }
 
-                                string accn = SdlAccount.GetName(pParam.pTransactions[i].mAccountID);
+                                string accn = GarletorAccount.GetName(pParam.pTransactions[i].mAccountID);
 
                                 if (System.Math.Abs(AccountCharges) > 0.005M)
                                 {
@@ -356,7 +354,7 @@ namespace BelraBex
                             int ResID = mDB.SQLGetId(mRd, 9);
                             if (UserID == -1 && ResID > 0)
                             {
-                                Trans.StaffMember = SdlAccount.GetName(ResID);
+                                Trans.StaffMember = GarletorAccount.GetName(ResID);
                             }
                             else if (UserID > 0)
                             {

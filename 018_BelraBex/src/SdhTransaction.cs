@@ -475,6 +475,7 @@ namespace BelraBex
         public decimal ForexExchangeRate { get { return mForexExchangeRate; } set { mForexExchangeRate = value; } }
         public string ForexSymbol { get { return mForexSymbol; } set { mForexSymbol = value; } }
         public int ChangeTransactionID { get { return mChangeTransactionID; } set { mChangeTransactionID = value; } }
+        public int SessionTransID { get; set; }
 
         public short Adults { get { return mAdults; } set { mAdults = value; } }
         public short Child1 { get { return mChild1; } set { mChild1 = value; } }

@@ -6,7 +6,7 @@ using System.Linq;
 using Base;
 using DatabaseHandlers;
 using SBase;
-using BelraBex.Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -787,7 +787,7 @@ namespace BelraBex
 		{
 			if (pPackageRateID <= 0 || pRateProductID <= 0 || pAccProductID <= 0 || !SdhRateNames.IsPackage(pPackageRateID) || !SdhProducts.IsAccommodation(pAccProductID) || SdhProducts.IsAccommodation(pRateProductID))
 				return;
-			GarletorMealCategory mealCategory = GarletorMealCategories.GetMealCategory(pRateProductID);
+			SdlMealCategory mealCategory = SdlMealCategories.GetMealCategory(pRateProductID);
 			if (mealCategory != null && !mealCategory.ChargeOnArrival)
 				pEffectiveDate = pEffectiveDate.AddDays(1.0);
 		}
@@ -1856,13 +1856,13 @@ namespace BelraBex
 					mLevyTran.Adults = pPaxAmounts != null ? pPaxAmounts.Adult : pQty;
 					break;
 				case Enums.GuestTypes.Child1:
-					mLevyTran.Child1 = pPaxAmounts != null ? (int) pPaxAmounts.Child1 : pQty;
+					mLevyTran.Child1 = pPaxAmounts != null ? (short) pPaxAmounts.Child1 : pQty;
 					break;
 				case Enums.GuestTypes.Child2:
-					mLevyTran.Child2 = pPaxAmounts != null ? (int) pPaxAmounts.Child2 : pQty;
+					mLevyTran.Child2 = pPaxAmounts != null ? (short) pPaxAmounts.Child2 : pQty;
 					break;
 				case Enums.GuestTypes.Child3:
-					mLevyTran.Child3 = pPaxAmounts != null ? (int) pPaxAmounts.Child3 : pQty;
+					mLevyTran.Child3 = pPaxAmounts != null ? (short) pPaxAmounts.Child3 : pQty;
 					break;
 			}
 			if (pIsPackage && SdhRateNames.IsPackage(pRateNameID))

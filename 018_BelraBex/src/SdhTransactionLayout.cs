@@ -3425,7 +3425,7 @@ namespace BelraBex
             info.mContactID = trans.ContactID;
             info.mTransactionID = trans.TransactionID;
 
-            if (trans.AccountID > 0) info.mAllocated = SdlAccount.GetName(trans.AccountID);
+            if (trans.AccountID > 0) info.mAllocated = GarletorAccount.GetName(trans.AccountID);
             else info.mAllocated = mRes.GetContactDisplayName(trans.ContactID);
 
             // These start at zero, so a group with an empty list gives a row with zero totals and
@@ -3930,7 +3930,7 @@ namespace BelraBex
             info.mContactID = trans.ContactID;
             info.mTransactionID = trans.TransactionID;
 
-            if (trans.AccountID > 0) info.mAllocated = SdlAccount.GetName(trans.AccountID);
+            if (trans.AccountID > 0) info.mAllocated = GarletorAccount.GetName(trans.AccountID);
             else info.mAllocated = mRes.GetContactDisplayName(trans.ContactID);
 
             info.mQuantity = 0;

@@ -6,19 +6,10 @@ using System.Linq;
 
 using SBase;
 using DatabaseHandlers;
-using BelraBex.ImportWrapper;
-using BelraBex.Enums;
-using SPMS2.Enums;
-using GarletorSPMS.SPMS2;
-using BelraBex.MiddlewareWrapper.Activitar.ActivitarData;
+using static BelraBex.Enums;
 
 using DatabaseHandlers.DatabaseInterface;
-using static BelraBex.AutomatedCorrespondenceManager;
-using static BelraBex.Enums.Enums;
-using static BelraBex.Quotes;
-using static BelraBex.ReportStatusManager;
-using BelraBex.Enums;
-using BelraBex.Venue;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {
@@ -171,7 +162,7 @@ namespace BelraBex
                             else if (!isRefund)
                             {
                                 //load payment comment
-                                foreach (GarletorPaymentType paymentType in GarletorCache.PaymentTypes)
+                                foreach (SdlPaymentType paymentType in GarletorCache.PaymentTypes)
                                 {
                                     if (paymentType.PaymentTypeID == mPaymentTypeID)
                                     {
@@ -282,7 +273,7 @@ namespace BelraBex
                             {
                                 SdhPosTab tab = new SdhPosTab();
                                 tab.Load(this.mPosTabID);
-                                if (this.mReturnedType != ReturnTypes.NoReturn)
+                                if (this.mReturnedType != Enums.ReturnedTypes.None)
                                 {
                                     mAmount = -mAmount;
                                     mTax1 = -mTax1;
@@ -419,12 +410,12 @@ namespace BelraBex
                         {
                             // Quotes and transactions take ids from separate sequences; for quotes
                             // the booking id fills the QuoteID column.
-                            mTransactionID = GarletorSequence.GetNextValue("SdQuoteTransactions");
+                            mTransactionID = SdlSequence.GetNextValue("SdQuoteTransactions");
                             sql = "INSERT INTO SdQuoteTransactions (QuoteTransactionID,QuoteID,";
                         }
                         else
                         {
-                            mTransactionID = GarletorSequence.GetNextValue("SdTransactions");
+                            mTransactionID = SdlSequence.GetNextValue("SdTransactions");
                             sql = "INSERT INTO SdTransactions (TransactionID,ReservationID,";
                         }
 
@@ -439,7 +430,7 @@ namespace BelraBex
                         // gives 50.
                         mUnitPrice = this.mAmount / mQuantity;
 
-                        mTax1Perc = this.calcTaxPercentage(this.mTax1, this.mAmount);
+                        mTax1Perc = calcTaxPercentage(this.mTax1, this.mAmount);
 
                         // The column list and the value list below are matched by position;
                         // adding, removing or reordering one requires the same change in the
@@ -674,7 +665,7 @@ namespace BelraBex
                 // A retained deposit on a booking also posts a matching negative expense to the
                 // account, or to the venue's account when the line has none, linked back through
                 // RetainedCreditSource_TransactionID.
-                if (mAmount > 0 && this.mReservationID > 0 && mExpenseTypeID == (int)GarletorPOSEnums.ExpenseTypes.DepositRetained)
+                if (mAmount > 0 && this.mReservationID > 0 && mExpenseTypeID == (int)Enums.ExpenseTypes.DepositRetained)
                 {
                     int _AccountID = mAccountID;
                     if (_AccountID <= 0)
@@ -691,7 +682,7 @@ namespace BelraBex
                     tran.ExpenseTypeID = mExpenseTypeID;
                     tran.TerminalID = mTerminalID;
                     tran.DateEffective = DateTime.Now;
-                    tran.Comments = GarletorExpenseTypes.GetExpenseTypeDescription(mExpenseTypeID) + " - (" + mReservationID.ToString() + " - " + SdhReservation.GetGuestName(this.mReservationID) + ")";
+                    tran.Comments = SdlExpenseTypes.GetExpenseTypeDescription(mExpenseTypeID) + " - (" + mReservationID.ToString() + " - " + SdhReservation.GetGuestName(this.mReservationID) + ")";
                     tran.RetainedCreditSource_TransactionID = this.TransactionID;
                     tran.ConfResID = -1;
                     tran.SaveResTran(pUserID, true);

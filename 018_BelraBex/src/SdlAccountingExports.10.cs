@@ -6,9 +6,6 @@ using DatabaseHandlers.DatabaseInterface;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Data;
-using SBase.ClassLibrary;
-using SBase.Classes;
-using SBase.Classes.sd_interface;
 using SBase;
 
 

@@ -12,7 +12,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Web;
 using TCPClient;
-using static Enums;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {
@@ -155,7 +155,7 @@ namespace BelraBex
             bool success = true;
             try
             {
-                Activation sysInfo = SdlCache.ActiveVenueFromDB;
+                SdlVenueInfo sysInfo = SdlCache.ActiveVenueFromDB;
                 // If the taxes step fails, both the post and repost flags are cleared before
                 // returning. The flags are static, so they must not stay set for a later run.
                 if (!SetTaxTypeID(ref pData, true, ref array, ref pMessage, true))
@@ -455,8 +455,8 @@ namespace BelraBex
                     // venue's zero-tax item ID.
                     if (SdlCache.ActiveVenue.AccountingSystem == 2)
                         zeroTax = lineItems[i].TaxTypeCode == "NONE";
-                    else if (SdlCache.ActiveVenue.AccountingSystem == (int)LanteLio.SdlIntegrationInterface.AccountingSystems.Xero
-                        || SdlCache.ActiveVenue.AccountingSystem == (int)LanteLio.SdlIntegrationInterface.AccountingSystems.MyOB)
+                    else if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Xero
+                        || SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.MyOB)
                         zeroTax = lineItems[i].TaxAmount == 0;
                     else
                         zeroTax = (int)lineItem["TaxTypeId"] == SdlCache.ActiveVenue.PastelZeroTaxItemID;
@@ -471,7 +471,7 @@ namespace BelraBex
                         lineItem["TaxPercentage"] = 0d;
                         lineItem["TaxTypeCode"] = "NONE";
                         // MyOB gets an empty tax code instead of NONE.
-                        if (SdlCache.ActiveVenue.AccountingSystem == (int)LanteLio.SdlIntegrationInterface.AccountingSystems.MyOB)
+                        if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.MyOB)
                             lineItem["TaxTypeCode"] = "";
                     }
                     // The tax total is summed after the zero-tax override, so overridden lines add
@@ -549,7 +549,7 @@ namespace BelraBex
                 pObjClass["TotalTax"] = totalTax;
                 string res = "";
                 // For Navision the invoice object is built and returned, but it is not sent.
-                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)SdlIntegrationInterface.AccountingSystems.Navision)
+                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Navision)
                 {
                     if (!getWebResponse("TaxInvoice/Save", fixSageQTYBug(pObjClass), ref res, (int)pObjClass["InvoiceID"], false))
                     {

@@ -18,17 +18,12 @@ namespace BelraBex
     using DatabaseHandlers;
     using DatabaseHandlers.DatabaseInterface;
 
-    using Enums.SdlEnums;
 
     using Newtonsoft.Json.Linq;
 
-    using Structs;
+    using static BelraBex.Structs;
 
-    using YearEnd;
 
-    using Alnobex.Common;
-    using Alnobex.Modules.Javascript;
-    using AlnobexUtils;
     using Newtonsoft.Json;
 
     public partial class SdlAccountingExports

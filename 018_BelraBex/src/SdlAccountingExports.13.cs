@@ -25,10 +25,10 @@ namespace BelraBex
         private static int getSageID(List<int> pTransactions, string pFieldName, int pCloseID)
         {
             int id = 0;
-            if (SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystem.Simply ||
-                SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystem.SimplySell ||
-                SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystem.QuickBooks ||
-                SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystem.None)
+            if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Simply ||
+                SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SimplySell ||
+                SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.QuickBooks ||
+                SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.None)
                 return id;
 
             try
@@ -76,10 +76,10 @@ namespace BelraBex
         private static int getSageID(string pValue, string pFieldName)
         {
             int id = -1;
-            if (SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystem.Simply ||
-                SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystem.SimplySell ||
-                SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystem.QuickBooks ||
-                SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystem.None)
+            if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Simply ||
+                SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SimplySell ||
+                SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.QuickBooks ||
+                SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.None)
                 return id;
 
             try
@@ -380,7 +380,7 @@ namespace BelraBex
                 }
                 // Simply builds the objects but never posts them. Invoices are saved one at a
                 // time, so a failure partway leaves the earlier ones saved and linked.
-                if (pDoPost && (SdlCache.ActiveVenue.AccountingSystem != Enums.AccountingSystem.Simply))
+                if (pDoPost && (SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Simply))
                 {
                     foreach (var obj in pObjList)
                     {

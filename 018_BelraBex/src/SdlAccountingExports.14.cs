@@ -10,12 +10,9 @@ using SBase;
 using Base;
 using LANREVO;
 using DatabaseHandlers.DatabaseInterface;
-using LANREVO.Structures;
 using System.Management;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Base.Documents;
-using SBase.CrowdControl;
 
 namespace BelraBex
 {
@@ -124,7 +121,7 @@ namespace BelraBex
             {
                 // Revenue-centre codes are saved before the per-row links, and this happens even
                 // when some later addLink calls fail.
-                SdlGLCode.SaveRevenueCentreCodes(pMappings);
+                GarletorGLCode.SaveRevenueCentreCodes(pMappings);
 
                 for (int i = 0; i < pMappings.Count; i++)
                 {

@@ -9,14 +9,14 @@ namespace BelraBex
 
   using SBase;
 
-  using Enums;
+  using static BelraBex.Enums;
 
   using Utils = SBase.Utils;
 
 
   #endregion
 
-  public class SdlAccountingExports
+  public partial class SdlAccountingExports
   {
     /// <summary>
     /// Builds ledger transactions and GRV invoices for one export and fills pAccountingData with

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 
@@ -96,7 +96,7 @@ namespace BelraBex
                 AccountingLineItem lNewItem = lItem;
                 bool lFound = false;
 
-                if (SdlCache.ActiveVenue.AccountingSystem == (int)SBase.Constants.AccountingSystems.Sage)
+                if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Sage)
                 {
                     // Items with no tax get code NONE and are treated as found, so the fallback
                     // below is skipped.
@@ -146,7 +146,7 @@ namespace BelraBex
                             lNewItem.TaxTypeCode = lItemTax["InternalCode"].ToString();
                             lNewItem.TaxID = Convert.ToInt32(lItemTax["TaxID"]);
 
-                            if (SdlCache.ActiveVenue.AccountingSystem == (int)SBase.Constants.AccountingSystems.QuickBooks)
+                            if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.QuickBooks)
                             {
                                 lNewItem.TaxTypeCode = lItemTax["Name"].ToString();
                             }
@@ -165,7 +165,7 @@ namespace BelraBex
                     lNewItem.TaxTypeCode = getInternalCode(lItem.TaxID, "TaxID");
                     lNewItem.TaxID = lItem.TaxID;
 
-                    if (SdlCache.ActiveVenue.AccountingSystem == (int)SBase.Constants.AccountingSystems.QuickBooks)
+                    if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.QuickBooks)
                     {
                         var lTaxInfo = SdlCache.GetTaxInfo(lItem.TaxID);
                         if (!String.IsNullOrEmpty(lTaxInfo.mName))
@@ -201,7 +201,7 @@ namespace BelraBex
             JArray lTaxes = new JArray();
             if (pUpdateTaxes)
             {
-                if (!Taxes(ref lTaxes, ref pMessage, SdlCache.ActiveVenue.AccountingSystem == (int)SBase.Constants.AccountingSystems.Pastel)) return false;
+                if (!Taxes(ref lTaxes, ref pMessage, SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Pastel)) return false;
             }
 
             //Accommodation
@@ -209,7 +209,7 @@ namespace BelraBex
                  + " WHERE Pastel_ExportID=" + pExportID.ToString()
                  + " AND IsLongStay=" + DatabaseHandler.SQLBoolean(false)
                  + " AND ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts WHERE SdlProducts.ProductTypeID IN "
-                 + "(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)SBase.Constants.ProductTypes.Accommodation).ToString() + "))";
+                 + "(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.IsAccommodation).ToString() + "))";
             DB.CreateCommand(lSql, pTrans);
             DB.SetCommandTimeout(0);
             DB.ExecuteNonQuery();
@@ -220,7 +220,7 @@ namespace BelraBex
                  + SdlCache.ActiveVenue.PastelZeroTaxItemID.ToString() + ") WHERE Pastel_ExportID=" + pExportID.ToString()
                  + " AND IsLongStay=" + DatabaseHandler.SQLBoolean(false)
                  + " AND ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts WHERE SdlProducts.ProductTypeID IN "
-                 + "(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)SBase.Constants.ProductTypes.F_B).ToString() + "))";
+                 + "(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.NonAccommodation).ToString() + "))";
             DB.CreateCommand(lSql, pTrans);
             DB.SetCommandTimeout(0);
             DB.ExecuteNonQuery();
@@ -241,7 +241,7 @@ namespace BelraBex
                  + SdlCache.ActiveVenue.PastelZeroTaxItemID.ToString() + ") WHERE Pastel_ExportID=" + pExportID.ToString()
                  + " AND IsLongStay=" + DatabaseHandler.SQLBoolean(false)
                  + " AND (Tax1Perc != 0) AND ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts WHERE SdlProducts.ProductTypeID IN "
-                 + "(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)SBase.Constants.ProductTypes.Other).ToString() + "))";
+                 + "(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.IsNone).ToString() + "))";
             DB.CreateCommand(lSql, pTrans);
             DB.SetCommandTimeout(0);
             DB.ExecuteNonQuery();
@@ -250,7 +250,7 @@ namespace BelraBex
             lSql = "UPDATE SdTransactions SET TaxTypeID=" + SdlCache.ActiveVenue.PastelZeroTaxItemID.ToString() + " WHERE Pastel_ExportID=" + pExportID.ToString()
                  + " AND IsLongStay=" + DatabaseHandler.SQLBoolean(false)
                  + " AND (Tax1Perc = 0) AND ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts WHERE SdlProducts.ProductTypeID IN "
-                 + "(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)SBase.Constants.ProductTypes.Other).ToString() + "))";
+                 + "(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)Enums.ProductTypeTypes.IsNone).ToString() + "))";
             DB.CreateCommand(lSql, pTrans);
             DB.SetCommandTimeout(0);
             DB.ExecuteNonQuery();
@@ -440,7 +440,7 @@ namespace BelraBex
             try
             {
                 var lVenueFromDB = SdlCache.ActiveVenueFromDB;
-                if (SdlCache.ActiveVenue.AccountingSystem != (int)SBase.Constants.AccountingSystems.Pastel && SdlCache.ActiveVenue.AccountingSystem != (int)SBase.Constants.AccountingSystems.Sage)
+                if (SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Pastel && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Sage)
                 {
                     return true;
                 }
@@ -490,7 +490,7 @@ namespace BelraBex
 
                 if (SdlCache.ActiveVenue.MapRevCentres)
                 {
-                    if (!AnalysisCategories(ref lObjList, ref pMessage, SdlCache.ActiveVenue.AccountingSystem == (int)SBase.Constants.AccountingSystems.Pastel))
+                    if (!AnalysisCategories(ref lObjList, ref pMessage, SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Pastel))
                     {
                         Done = false;
                     }

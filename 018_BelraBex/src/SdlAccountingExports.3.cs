@@ -24,7 +24,7 @@ namespace BelraBex
             // QuickBooks Online never gets a customer category. For other systems a category ID of
             // zero or less means it has not been created yet, so it is created first and its
             // returned ID is used below.
-            if (SdlCache.ActiveVenue.PastelCustomerCatGuest <= 0 && SdlCache.ActiveVenue.AccountingSystem != SDLCommon.SdlEnums.AccountingIntegrationEnums.QuickBooksOnline)
+            if (SdlCache.ActiveVenue.PastelCustomerCatGuest <= 0 && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.QuickBooksOnline)
             {
                 string_ = string.Empty;
                 jObject = new JObject();
@@ -80,7 +80,7 @@ namespace BelraBex
 
             // Only Sage Pastel gets a deposit control account, so for other systems pObjList holds
             // just the guest entry.
-            if (SdlCache.ActiveVenue.AccountingSystem == SDLCommon.SdlEnums.AccountingIntegrationEnums.SagePastel)
+            if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SagePastel)
             {
                 if (SdlCache.ActiveVenue.PastelCatDeposit <= 0)
                 {
@@ -132,7 +132,7 @@ namespace BelraBex
 
             // For QuickBooks Online nothing is sent here, and the method returns true with the
             // built list in pObjList.
-            if (SdlCache.ActiveVenue.AccountingSystem != SDLCommon.SdlEnums.AccountingIntegrationEnums.QuickBooksOnline)
+            if (SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.QuickBooksOnline)
             {
                 foreach (JObject pItem in pObjList)
                 {

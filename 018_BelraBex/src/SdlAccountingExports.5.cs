@@ -5,7 +5,6 @@ namespace BelraBex
     using DatabaseHandlers.DatabaseInterface;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using CyvavelPosApi;
     using NReco.ImageGenerator;
     using LanteLio;
     using System;
@@ -20,11 +19,9 @@ namespace BelraBex
     using System.Windows.Forms;
     using System.Xml.Serialization;
     using TCPClient;
-    using jsreport.Client;
-    using jsreport.Types;
     using LANREVO;
-    using SPMSClasses;
     using Utils = SBase.Utils;
+    using static BelraBex.Enums;
     /// <summary>
     /// SDL Accounting exports handler
     /// </summary>

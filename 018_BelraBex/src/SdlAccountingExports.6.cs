@@ -46,16 +46,16 @@ namespace BelraBex
 		{
 			try
 			{
-				SdlGLCode GLCodeObj = new SdlGLCode();
-				List<SdlGLCode> GLAccounts = GLCodeObj.loadall(" WHERE PosRevenueID IS NULL");
+				GarletorGLCode GLCodeObj = new GarletorGLCode();
+				List<GarletorGLCode> GLAccounts = GLCodeObj.loadall(" WHERE PosRevenueID IS NULL");
 
-				SdlGLCode oldProdGlCode = GLAccounts.Find(delegate(SdlGLCode C) { return C.ProductID == pProduct.ProductID; });
-				SdlGLCode newCatGlAccount = GLAccounts.Find(delegate(SdlGLCode C) { return C.CategoryID == pNewCategoryID; });
+				GarletorGLCode oldProdGlCode = GLAccounts.Find(delegate(GarletorGLCode C) { return C.ProductID == pProduct.ProductID; });
+				GarletorGLCode newCatGlAccount = GLAccounts.Find(delegate(GarletorGLCode C) { return C.CategoryID == pNewCategoryID; });
 				// Old lookups run only for positive ids, so -1 from a new product never matches a
 				// row.
-				SdlGLCode oldCatGlAccount = pOldCategoryID > 0 ? GLAccounts.Find(delegate(SdlGLCode C) { return C.CategoryID == pOldCategoryID; }) : null;
-				SdlGLCode newSubGlAccount = GLAccounts.Find(delegate(SdlGLCode C) { return C.SubCategoryID == pNewSubCategoryID; });
-				SdlGLCode oldSubGlAccount = pOldSubCategoryID > 0 ? GLAccounts.Find(delegate(SdlGLCode C) { return C.SubCategoryID == pOldSubCategoryID; }) : null;
+				GarletorGLCode oldCatGlAccount = pOldCategoryID > 0 ? GLAccounts.Find(delegate(GarletorGLCode C) { return C.CategoryID == pOldCategoryID; }) : null;
+				GarletorGLCode newSubGlAccount = GLAccounts.Find(delegate(GarletorGLCode C) { return C.SubCategoryID == pNewSubCategoryID; });
+				GarletorGLCode oldSubGlAccount = pOldSubCategoryID > 0 ? GLAccounts.Find(delegate(GarletorGLCode C) { return C.SubCategoryID == pOldSubCategoryID; }) : null;
 
 				bool catHasAccount = newCatGlAccount != null && !String.IsNullOrEmpty(newCatGlAccount.GLAccount);
 				bool subHasAccount = newSubGlAccount != null && !String.IsNullOrEmpty(newSubGlAccount.GLAccount);
@@ -126,7 +126,7 @@ namespace BelraBex
 			}
 		}
 
-		private static bool updateProdGlCode(IDatabase DB, DbTransaction trans, SdhProduct pProduct, SdlGLCode pProdGlAccount, SdlGLCode newCatGlAccount, List<PastelMapping> pMappings)
+		private static bool updateProdGlCode(IDatabase DB, DbTransaction trans, SdhProduct pProduct, GarletorGLCode pProdGlAccount, GarletorGLCode newCatGlAccount, List<PastelMapping> pMappings)
 		{
 			bool didChange = false;
 			String cmd = "";
@@ -154,7 +154,7 @@ namespace BelraBex
 			// If there is no new account, the result only reflects whether old rows were deleted.
 			if (newCatGlAccount == null || String.IsNullOrEmpty(newCatGlAccount.GLAccount)) return didChange;
 
-			SdlGLCode Obj = new SdlGLCode()
+			GarletorGLCode Obj = new GarletorGLCode()
 			{
 				GLCodeID = SdlSequence.GetNextValue("SdlGLCodes"),
 				IsNonAccom = SdlCache.IsNonAccommodation(pProduct.ProductID),
@@ -162,7 +162,7 @@ namespace BelraBex
 				GLAccount = newCatGlAccount.GLAccount,
 				GLAccountDescription = newCatGlAccount.GLAccountDescription,
 			};
-			cmd = SdlGLCode.GetInsertString(Obj);
+			cmd = GarletorGLCode.GetInsertString(Obj);
 			DB.CreateCommand(cmd, trans);
 			DB.SetCommandTimeout(0);
 			DB.ExecuteNonQuery();

@@ -6,6 +6,7 @@ using SBase;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using DatabaseHandlers.DatabaseInterface;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {
@@ -328,13 +329,13 @@ namespace BelraBex
 						+ "(SELECT SdlExpenseTypes.ExpenseTypeID FROM SdlExpenseTypes WHERE SdlExpenseTypes.ShowRefund="+DatabaseHandler.SQLBoolean(true)+") AND "
 						+ getIDString(pStartExportID, pExportID)
 						+ (pAccountID > 0 ? " AND SdTransactions.AccountID=" + pAccountID : "")
-						+ " AND SdTransactions.ExpenseTypeID<>" + (int)ExpenseTypes.AccountTransactions 
-						+ " AND SdTransactions.ExpenseTypeID<>" + (int)ExpenseTypes.Refund_from_Credit_Card
-						+ " AND SdTransactions.ExpenseTypeID<>" + (int)ExpenseTypes.Hotel_Directs
-						+ " AND SdTransactions.ExpenseTypeID<>" + (int)ExpenseTypes.Refund
-						+ " AND SdTransactions.ExpenseTypeID<>" + (int)ExpenseTypes.Refund_to_Credit_Card
-						+ " AND SdTransactions.ExpenseTypeID<>" + (int)ExpenseTypes.Refund_to_Client_Credit
-						+ " AND SdTransactions.ExpenseTypeID<>" + (int)ExpenseTypes.Bar_Close;
+						+ " AND SdTransactions.ExpenseTypeID<>" + (int)Enums.ExpenseTypes.AccountTransactions 
+						+ " AND SdTransactions.ExpenseTypeID<>" + (int)Enums.ExpenseTypes.Refund_from_Credit_Card
+						+ " AND SdTransactions.ExpenseTypeID<>" + (int)Enums.ExpenseTypes.Hotel_Directs
+						+ " AND SdTransactions.ExpenseTypeID<>" + (int)Enums.ExpenseTypes.Refund
+						+ " AND SdTransactions.ExpenseTypeID<>" + (int)Enums.ExpenseTypes.Refund_to_Credit_Card
+						+ " AND SdTransactions.ExpenseTypeID<>" + (int)Enums.ExpenseTypes.Refund_to_Client_Credit
+						+ " AND SdTransactions.ExpenseTypeID<>" + (int)Enums.ExpenseTypes.Bar_Close;
 	                SQL += exludeUploaded("TransactionID", "SdTransactions.TransactionID");
 
 					db.CreateCommand(SQL);
@@ -381,13 +382,13 @@ namespace BelraBex
 							payment["Comments"] = ((int)payment["ResID"] > 0 ? payment["ResID"] + " - " : "") + payment["Debtor"];
 
 							var paymentMethod = PaymentMethods.Cash;
-					        if (expID == (int) ExpenseTypes.RefundToEFT)
+					        if (expID == (int) Enums.ExpenseTypes.RefundToEFT)
 					        {
 					            payment["BankAccountId"] = db.SQLGetId(dr, 6);
 	                            payment["BankAccountGuid"] = db.SQLGetGuid(dr, 21);
 								paymentMethod = PaymentMethods.CreditCard;
 					        }
-					        else if (expID == (int) ExpenseTypes.RefundToVisa)
+					        else if (expID == (int) Enums.ExpenseTypes.RefundToVisa)
 					        {
 					            payment["BankAccountId"] = db.SQLGetId(dr, 7);
 	                            payment["BankAccountGuid"] = db.SQLGetGuid(dr, 22);
@@ -420,9 +421,6 @@ namespace BelraBex
 					#endregion
 
 					#region MisSuppliersLoop
-					// In this query, column 8 is looked up by the venue's own AccountID, not the
-					// transaction's account. Every refund here therefore resolves to the same
-					// mapped customer id.
 					SQL = "SELECT TransactionID,Comments,Amount,"
 						+ "DateEffective,SdTransactions.ExpenseTypeID,"
 						+ "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.PaymentTypeID=" + (int)PaymentMethods.Cash
@@ -431,8 +429,7 @@ namespace BelraBex
 						+ " AND SdlPastelMappings.CloseID IS NULL),"
 						+ "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.PaymentTypeID=" + (int)PaymentMethods.CreditCard
 						+ " AND SdlPastelMappings.CloseID IS NULL),"
-	                    + "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.Pastel_InternalID IS NOT NULL AND SdlPastelMappings.AccountID="
-						+ SdlCache.ActiveVenue.AccountID + "),"
+	                    + "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.Pastel_InternalID IS NOT NULL AND SdlPastelMappings.AccountID=SdTransactions.AccountID),"
 						+ "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.TransactionID=SdTransactions.TransactionID),"
 						+ "DateCreated,DateEffective,ReservationID,Quantity,ISNULL((SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE "
 						+ SdlCache.GetSharedTableName("SdAccounts") + ".AccountID=SdTransactions.AccountID),(SELECT (ISNULL(FirstName,'') + ' ' + ISNULL(LastName, '')) FROM "
@@ -451,8 +448,8 @@ namespace BelraBex
 	                    + "(SELECT TOP 1 SdlPastelMappings.InternalGuid "
 						+ "FROM SdlPastelMappings WHERE SdlPastelMappings.ReservationID=SdTransactions.ReservationID and SdlPastelMappings.contactid=SdTransactions.contactid)) "
 						+ "FROM SdTransactions LEFT OUTER JOIN SdlGLCodes ON SdTransactions.ExpenseTypeID=SdlGLCodes.ExpenseTypeID WHERE (SdTransactions.ExpenseTypeID ="
-						+ (int)ExpenseTypes.Refund + " OR SdTransactions.ExpenseTypeID ="+ (int)ExpenseTypes.Refund_to_Credit_Card+" OR SdTransactions.ExpenseTypeID = "
-						+ (int)ExpenseTypes.Refund_to_Client_Credit+") AND " + getIDString(pStartExportID, pExportID)
+						+ (int)Enums.ExpenseTypes.Refund + " OR SdTransactions.ExpenseTypeID ="+ (int)Enums.ExpenseTypes.Refund_to_Credit_Card+" OR SdTransactions.ExpenseTypeID = "
+						+ (int)Enums.ExpenseTypes.Refund_to_Client_Credit+") AND " + getIDString(pStartExportID, pExportID)
 						+ (pAccountID > 0 ? " AND SdTransactions.AccountID=" + pAccountID : "");
 					SQL += exludeUploaded("TransactionID", "SdTransactions.TransactionID");
 
@@ -500,13 +497,13 @@ namespace BelraBex
 							// method CreditCard. Refund_to_Client_Credit takes the credit-card
 							// columns (7 and 22) with method EFT. Plain Refund stays on the cash
 							// mapping.
-							if (expID == (int)ExpenseTypes.Refund_to_Credit_Card)
+							if (expID == (int)Enums.ExpenseTypes.Refund_to_Credit_Card)
 							{
 								payment["BankAccountId"] = db.SQLGetId(dr, 6);
 								payment["BankAccountGuid"] = db.SQLGetGuid(dr, 21);
 								paymentMethod = PaymentMethods.CreditCard;
 							}
-							else if (expID == (int)ExpenseTypes.Refund_to_Client_Credit)
+							else if (expID == (int)Enums.ExpenseTypes.Refund_to_Client_Credit)
 					        {
 					            payment["BankAccountId"] = db.SQLGetId(dr, 7);
 								payment["BankAccountGuid"] = db.SQLGetGuid(dr, 22);
@@ -536,7 +533,7 @@ namespace BelraBex
 					SQL = "SELECT TransactionID,Comments,Amount,"
 						+ "DateEffective,SdTransactions.ExpenseTypeID,"
 						+ "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.ExpenseTypeID="
-	                                        + (int)ExpenseTypes.Bar_Close + " AND SdlPastelMappings.CloseID IS NULL),"
+	                                        + (int)Enums.ExpenseTypes.Bar_Close + " AND SdlPastelMappings.CloseID IS NULL),"
 	                                        + "isnull((SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.Pastel_InternalID IS NOT NULL AND SdlPastelMappings.AccountID=SdTransactions.AccountID), "
 	                                        + "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.ReservationID=SdTransactions.ReservationID and SdlPastelMappings.contactid=SdTransactions.contactid)),"
 						+ "(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.TransactionID=SdTransactions.TransactionID),"
@@ -545,7 +542,7 @@ namespace BelraBex
 						+ SdlCache.GetSharedTableName("SdContacts") + " WHERE " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID=SdTransactions.ContactID)),"
 						+ "SdTransactions.contactid,SdTransactions.AccountID,(SELECT AccountNumber FROM " + SdlCache.GetSharedTableName("SdAccounts") 
 						+ " WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID=SdTransactions.AccountID),GLAccount,GLAccountDescription,"
-						+ "(SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.ExpenseTypeID=" + (int)ExpenseTypes.Bar_Close
+						+ "(SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.ExpenseTypeID=" + (int)Enums.ExpenseTypes.Bar_Close
 						+ " AND SdlPastelMappings.CloseID IS NULL),"
 						+ "(SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.InvoiceID = (SELECT TOP 1 InvoiceID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.TransactionID = SdTransactions.TransactionID AND SxInvoiceTransaction.IsCancelled = "+ DatabaseHandler.SQLBoolean(false) +")),"
 						+ "(SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.TransactionID=SdTransactions.TransactionID),"
@@ -553,7 +550,7 @@ namespace BelraBex
 	                    + "(SELECT TOP 1 SdlPastelMappings.InternalGuid "
 						+ "FROM SdlPastelMappings WHERE SdlPastelMappings.ReservationID=SdTransactions.ReservationID and SdlPastelMappings.contactid=SdTransactions.contactid)) "
 						+ "FROM SdTransactions LEFT OUTER JOIN SdlGLCodes ON SdTransactions.ExpenseTypeID=SdlGLCodes.ExpenseTypeID WHERE SdTransactions.ExpenseTypeID ="
-						+ (int)ExpenseTypes.Bar_Close + (pAccountID > 0 ? " AND SdTransactions.AccountID=" + pAccountID : "") + " AND " + getIDString(pStartExportID, pExportID);
+						+ (int)Enums.ExpenseTypes.Bar_Close + (pAccountID > 0 ? " AND SdTransactions.AccountID=" + pAccountID : "") + " AND " + getIDString(pStartExportID, pExportID);
 					// In this query the account filter comes before the ID-range condition. The
 					// resulting rows are the same as with the order used in the other queries.
 					SQL += exludeUploaded("TransactionID", "SdTransactions.TransactionID");

@@ -8,8 +8,6 @@ using DatabaseHandlers;
 using Newtonsoft.Json.Linq;
 using SBase;
 using LANREVO;
-using SBaseHDS;
-using Enums = SBaseHDS.Enums;
 
 namespace BelraBex
 {

@@ -1,4 +1,3 @@
-using jsreport.Types;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -8,6 +7,7 @@ using DatabaseHandlers.DatabaseInterface;
 using System.Linq;
 using System.Web;
 using SBase;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {

@@ -6,6 +6,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Runtime.CompilerServices;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {

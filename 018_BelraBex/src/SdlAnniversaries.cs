@@ -4,7 +4,7 @@ namespace BelraBex {
 	using System.Data;
 	using DatabaseHandlers;
 	using DatabaseHandlers.DatabaseInterface;
-	using Structs;
+	using static BelraBex.Structs;
 
 	public class SdlAnniversaries
 	{

@@ -1255,7 +1255,7 @@ namespace BelraBex
                     (mFaxNumberWork.Trim().Length <= 0) ||
                     (EmailAddress != null && EmailAddress.Trim().Length <= 0)) //missing info, get from account
                 {
-                    SdlAccount accounts = new SdlAccount(accountID);
+                    GarletorAccount accounts = new GarletorAccount(accountID);
                     if (mTelNumberWork.Trim().Length <= 0)
                     {
                         mTelNumberWork = accounts.telNo;
@@ -3303,7 +3303,7 @@ namespace BelraBex
                                 }
                             }
                             //Generate a new SdlNote
-                            SdlNote lvNote = new SdlNote();
+                            GarletorNote lvNote = new GarletorNote();
                             lvNote.UserID = SdlCache.Interfaces.BDCReviewUserID;
                             lvNote.Description = "A review has been received" + description + ". Please click on Open to open the Review " +
                                 "and reply to the review to ensure you receive a high rating within Booking.com and counter any negative perceptions of your venue.";

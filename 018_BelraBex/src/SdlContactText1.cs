@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Common;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using SharedClasses;
 
 namespace BelraBex
 {

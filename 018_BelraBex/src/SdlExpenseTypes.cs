@@ -6,10 +6,9 @@ using System.Linq;
 using System.Data.SqlTypes;
 using System.Data.Common;
 using SBase;
-using SData;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -155,9 +154,9 @@ namespace BelraBex
             {
                 // For these systems the pending check drops the "after the last exported batch"
                 // bound and relies only on the other export routes never having been used.
-                bool excludeOldTransWithSalesReconId = SdlCache.ActiveVenue.AccountingSystem == (int)Constants.AI_Accounting.System.Pastel
-                                                    || SdlCache.ActiveVenue.AccountingSystem == (int)Constants.AI_Accounting.System.PastelPartnerSage
-                                                    || SdlCache.ActiveVenue.AccountingSystem == (int)Constants.AI_Accounting.System.None;
+                bool excludeOldTransWithSalesReconId = SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Pastel
+                                                    || SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.PastelPartnerSage
+                                                    || SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.None;
 
                 // A transaction counts as not yet exported through its SalesReconID only while no
                 // month end and no accounting export has ever been exported; filter2 and filter3
@@ -198,7 +197,7 @@ namespace BelraBex
                                 "SdlExpenseTypes.TaxID" +
                                     (pCheckTransExist ? ",CASE WHEN EXISTS (SELECT 1 FROM SdTransactions WITH (NOLOCK) WHERE ((" + filter3 + ") OR (" + filter1 + ") OR (" + filter2 + ")) AND SdTransactions.ExpenseTypeID=SdlExpenseTypes.ExpenseTypeID) THEN 'TRUE' ELSE 'FALSE' END AS TransExist" :
                                                        ",(SELECT 'FALSE')") +
-                         " FROM SdlExpenseTypes WHERE ExpenseTypeID NOT IN (" + ((int)Constants.TransType.Adjust_Costs).ToString() + "," + ((int)Constants.TransType.Adjust_Prices).ToString() + ")" +
+                         " FROM SdlExpenseTypes WHERE ExpenseTypeID NOT IN (" + ((int)Enums.ExpenseTypes.Adjust_Costs).ToString() + "," + ((int)Enums.ExpenseTypes.Adjust_Prices).ToString() + ")" +
                          " ORDER BY SdlExpenseTypes.ExpenseTypeID, SdlExpenseTypes.Name";
 
                 //create command and reader

@@ -55,8 +55,8 @@ namespace BelraBex
 
         public GLAccountCombos ComboItems { get; set; }
 
-        private List<SdlGLCode> mGLCodes = new List<SdlGLCode>();
-        private SdlGLCode mNewGLCode = new SdlGLCode();
+        private List<GarletorGLCode> mGLCodes = new List<GarletorGLCode>();
+        private GarletorGLCode mNewGLCode = new GarletorGLCode();
 
         public struct Account
         {
@@ -78,7 +78,7 @@ namespace BelraBex
         /// </summary>
         public SdlGLCodesWeb(List<Account> pXeroAccounts)
         {
-            SdlGLCode lDBInterface = new SdlGLCode();
+            GarletorGLCode lDBInterface = new GarletorGLCode();
 
             mGLCodes = lDBInterface.loadall("");
 
@@ -415,7 +415,7 @@ namespace BelraBex
         public GLCodesTableRow GetCodeInfo(int pProductID, int pPaymentID, int pExpenseID, int pLevyID, int pPurchase_ProductID, int pCategoryID
                                             , int pSubCategoryID, int pPurchCategoryID, int pPurchSubCategoryID)
         {
-            SdlGLCode lGlCode = getGLCode(pProductID, pPaymentID, pExpenseID, pLevyID, pPurchase_ProductID, pCategoryID, pSubCategoryID, pPurchCategoryID, pPurchSubCategoryID);
+            GarletorGLCode lGlCode = getGLCode(pProductID, pPaymentID, pExpenseID, pLevyID, pPurchase_ProductID, pCategoryID, pSubCategoryID, pPurchCategoryID, pPurchSubCategoryID);
 
             GLCodesTableRow lRow = new GLCodesTableRow();
             // -1 marks "not set" for these reference fields. Product and sub-category rows
@@ -555,11 +555,11 @@ namespace BelraBex
         /// before it, so if several IDs were positive the last one would win. Every caller in this
         /// class passes exactly one positive ID and -1 for the rest.
         /// </summary>
-        private SdlGLCode getGLCode(int pProductID, int pPaymentID, int pExpenseID, int pLevyID, int pPurchase_ProductID, int pCategoryID, int pSubCategoryID, int pPurchCategoryID, int pPurchSubCategoryID)
+        private GarletorGLCode getGLCode(int pProductID, int pPaymentID, int pExpenseID, int pLevyID, int pPurchase_ProductID, int pCategoryID, int pSubCategoryID, int pPurchCategoryID, int pPurchSubCategoryID)
         {
             // When no ID is positive, mNewGLCode is returned. This is one shared instance that
             // stays blank.
-            SdlGLCode lGlCode = mNewGLCode;
+            GarletorGLCode lGlCode = mNewGLCode;
 
             if (pProductID > 0) { lGlCode = mGLCodes.Find(G => G.ProductID == pProductID); }
             if (pCategoryID > 0) { lGlCode = mGLCodes.Find(G => G.CategoryID == pCategoryID); }

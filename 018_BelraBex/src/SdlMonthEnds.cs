@@ -7,12 +7,9 @@ using System.Collections.Concurrent;
 using System.Data;
 using System.Data.SqlTypes;
 using System.Text;
-using GoodsReceived;
-using GuestLedger;
-using MonthEnds;
-using SalesHeader;
 using SBase;
 using System.Threading.Tasks;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {
@@ -1186,7 +1183,7 @@ namespace BelraBex
             var retval = new List<Structs.AccountingGRVInvoices>();
             if (invoices != null && invoices.Count > 0)
             {
-                List<Structs.DetailsStruct> details = GoodsReceivedDetails.LoadGoodsReceivedDetails(GRVNumbers);
+                List<Structs.DetailsStruct> details = GoodsReceived.GoodsReceivedDetails.LoadGoodsReceivedDetails(GRVNumbers);
 
                 if (details != null && details.Count > 0)
                 {

@@ -92,9 +92,9 @@ namespace BelraBex
             {
                 // For these accounting systems the "newer than the last exported batch" filter is
                 // dropped below, so any transaction linked to a batch counts.
-                Boolean lAccountingExported = ((SdlCache.ActiveVenue.AccountingSystem == SaleDataLib.eSaleDataLibAccountingSystem.AX2009) ||
-                                               (SdlCache.ActiveVenue.AccountingSystem == SaleDataLib.eSaleDataLibAccountingSystem.MicrosDGFile) ||
-                                               (SdlCache.ActiveVenue.AccountingSystem == SaleDataLib.eSaleDataLibAccountingSystem.Pastel));
+                Boolean lAccountingExported = ((SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.AX2009) ||
+                                               (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.MicrosDGFile) ||
+                                               (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Pastel));
                 //Added 09-Jul-2014: accounting interfaces
                 String lAccountCheckIfSalesRecon = "(SdTransactions.SalesReconID IS NOT NULL" + (lAccountingExported ? "" : " AND SdTransactions.SalesReconID >= ISNULL((SELECT TOP 1 D.SalesReconID FROM SdSalesRecon D WITH (NOLOCK) WHERE DateExported IS NOT NULL ORDER BY D.SalesReconID DESC) + 1,-2)") + " AND ((SELECT COUNT(M.MonthEndID) FROM SdlMonthEnds M WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0) AND ((SELECT COUNT(A.AccountingExportID) FROM SdlAccountingExports A WITH (NOLOCK) WHERE DateExported IS NOT NULL) <= 0))";
                 // A transaction counts only when it belongs to a month end after the last exported

@@ -6,10 +6,7 @@ using System.Data.Common;
 using System.Text;
 using System.Threading;
 using SBase;
-using SDB = SBase.Data;
-using SDV = SBase.Data.View;
 using System.Data.OleDb;
-using BelraBex.User_Classes;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 

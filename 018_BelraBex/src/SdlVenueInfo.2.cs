@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.SqlTypes;
 using System.Drawing.Imaging;
-using static LanteLio.Enums;
+using static BelraBex.Enums;
 
 namespace BelraBex
 {
@@ -311,7 +311,7 @@ namespace BelraBex
 
             mGOAText = String.Empty;
             mGOSMsgCellNo = String.Empty;
-            mSemper_eGuestText = String.Empty;
+            mLordalia_eGuestText = String.Empty;
 
             mReportServers = "";
 
@@ -676,7 +676,7 @@ namespace BelraBex
 
             mGOAText = String.Empty;
             mGOSMsgCellNo = String.Empty;
-            mSemper_eGuestText = String.Empty;
+            mLordalia_eGuestText = String.Empty;
 
             mReportServers = "";
 

@@ -11,8 +11,8 @@ namespace BelraBex
 	using System.Drawing;
 	using DatabaseHandlers;
 	using DatabaseHandlers.DatabaseInterface;
-	using DatabaseHandlers.SqlClient;
 	using System.Threading;
+	using static LANREVO.ExtensionMethods;
 
 	#endregion
 
@@ -944,7 +944,7 @@ namespace BelraBex
 
 		public bool Save()
 		{
-			return doSave(mVenueID);
+			return doSave(mVenueID, false);
 		}
 
 		#endregion

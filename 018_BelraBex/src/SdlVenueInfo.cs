@@ -9,9 +9,8 @@ using System.Security.Cryptography;
 using System.Web;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using Lordalia.LanguageFunctions;
 using LanteLio;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {

@@ -111,12 +111,12 @@ namespace BelraBex
                 {
 
                     // get the correct country name
-                    GarletorCountry temCountry = GarletorCache.CountryGet(pParams.NationalityName);
+                    SdlCountry temCountry = GarletorCache.CountryGet(pParams.NationalityName);
                     pParams.NationalityName = temCountry.Name;
 
                     MemoryStream pStream = null;
                     byte[] buffer = null;
-                    GarletorBilkers[] pBilkersList = null;
+                    SdlBilkers[] pBilkersList = null;
 
                     if (GarletorCache.PMS2WEB.SearchBilkers(pParams.Firstname, pParams.Lastname, pParams.IdentityNo, pParams.PassportNo, pParams.NationalityName, pParams.OffenceDescription,
                                                        pParams.OffensiveCatName, pParams.CaseNumber, out buffer))
@@ -124,7 +124,7 @@ namespace BelraBex
 
                         pStream = new MemoryStream(buffer);
                         BinaryFormatter bf = new BinaryFormatter();
-                        pBilkersList = (GarletorBilkers[])bf.Deserialize(pStream);
+                        pBilkersList = (SdlBilkers[])bf.Deserialize(pStream);
                         pStream.Close();
 
 
@@ -183,8 +183,8 @@ namespace BelraBex
             try
             {
                 MemoryStream pStream = null;
-                GarletorContact pContact = null;
-                GarletorBilkers pBilkers = null;
+                LANREVO.SdlContact pContact = null;
+                SdlBilkers pBilkers = null;
                 DisplayUndesirableMoreInfo pDisplayUndesirableMoreInfo = new DisplayUndesirableMoreInfo();
 
                 byte[] buffer = null;
@@ -192,7 +192,7 @@ namespace BelraBex
                 {
                     pStream = new MemoryStream(buffer);
                     BinaryFormatter bf = new BinaryFormatter();
-                    pContact = (GarletorContact)bf.Deserialize(pStream);
+                    pContact = (LANREVO.SdlContact)bf.Deserialize(pStream);
                     pStream.Close();
 
                     pDisplayUndesirableMoreInfo.FirstName = pContact.FirstName == null ? "" : pContact.FirstName;
@@ -206,7 +206,7 @@ namespace BelraBex
                 {
                     pStream = new MemoryStream(buffer);
                     BinaryFormatter bf = new BinaryFormatter();
-                    pBilkers = (GarletorBilkers)bf.Deserialize(pStream);
+                    pBilkers = (SdlBilkers)bf.Deserialize(pStream);
                     pStream.Close();
 
                     if (pBilkers == null)

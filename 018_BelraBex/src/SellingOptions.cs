@@ -69,7 +69,7 @@ namespace BelraBex
             List<SellingOptions> pList = new List<SellingOptions>();
             try
             {
-                sql = "SELECT POSCommentID,POSComment,IsActive,Price,Quantity,GroupID ,ProductID,OnlineModifierDescription FROM GarletorPOSComments ORDER BY GroupID";
+                sql = "SELECT POSCommentID,POSComment,IsActive,Price,Quantity,GroupID ,ProductID,OnlineModifierDescription FROM SdlPOSComments ORDER BY GroupID";
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler())
                 {
                     db.CreateCommand(sql, null);
@@ -106,9 +106,9 @@ namespace BelraBex
 
             if (mCommentID <= 0)
             {
-                mCommentID = GarletorSequence.GetNextValue("GarletorPOSComments");
+                mCommentID = SdlSequence.GetNextValue("SdlPOSComments");
 
-                sql = "INSERT INTO GarletorPOSComments (POSCommentID,POSComment,IsActive,Price,Quantity,GroupID,ProductID,OnlineModifierDescription) VALUES (" +
+                sql = "INSERT INTO SdlPOSComments (POSCommentID,POSComment,IsActive,Price,Quantity,GroupID,ProductID,OnlineModifierDescription) VALUES (" +
                       Utils.SQLSetIdStr(mCommentID) + "," +
                       Utils.SQLString(mComment) + "," +
                       DatabaseHandler.SQLBoolean(mIsActive) + "," +
@@ -120,7 +120,7 @@ namespace BelraBex
             }
             else
             {
-                sql = "UPDATE GarletorPOSComments SET " +
+                sql = "UPDATE SdlPOSComments SET " +
                       "POSComment=" + Utils.SQLString(mComment) + ",IsActive=" + DatabaseHandler.SQLBoolean(mIsActive) + ",Price=" + mPrice.ToString() +",Quantity=" + mQuantity.ToString() + ",GroupID=" + Utils.SQLSetIdStr(mGroupID) + "" +
                       ",ProductID=" + Utils.SQLSetIdStr(mProductID) + ",OnlineModifierDescription=" + Utils.SQLString(mOnlineModifierDescription) +
                       " WHERE POSCommentID=" + mCommentID.ToString();

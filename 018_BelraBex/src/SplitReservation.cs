@@ -106,7 +106,7 @@ namespace BelraBex
             int stat;
             // A status of zero is kept as it is. Any other status becomes Booked on the new
             // reservations.
-            stat = masterRes.ReservationStatusID == 0 ? masterRes.ReservationStatusID : (int)ReservationList.ReservationState.Booked;
+            stat = masterRes.ReservationStatusID == 0 ? masterRes.ReservationStatusID : (int)Enums.ReservationStatusConsts.Confirmed;
 
 
             // Only the first selected item is used, because every path through the body ends in a

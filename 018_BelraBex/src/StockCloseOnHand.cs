@@ -363,7 +363,7 @@ namespace BelraBex
                         }
 
                         // smaller units
-                        SdlCache.CalculationType vCalc;
+                        ProductCalculationType.CalculationType vCalc;
                         // vCalc is a struct, so every path must assign the fields that are read
                         // afterwards. With no price, gross profit is recorded as 0.
                         if (vSmallerUnitSellingPrice > 0)

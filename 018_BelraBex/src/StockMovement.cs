@@ -298,7 +298,7 @@ namespace BelraBex {
 								// the transaction's CategoryID. Example: a selling price of 115
 								// and a CalcTax result of 15 give a SalesPrice of 100.
 								decimal taxUnits = aDatabase.SQLGetDecimal(dr, 5);
-								decimal taxPer = SdhTaxes.GetTaxPercentage(SdhTaxes.GetTaxID(aDatabase.SQLGetId(dr,7)));
+								decimal taxPer = SdhTaxes.GetTaxPercentage(SdhTaxes.GetTaxID(aDatabase.SQLGetId(dr,7)), -1);
 								decimal taxAmount = SdlCache.CalcTax(taxUnits,taxPer);
 								SalesStruct newSale = new SalesStruct();
 								newSale.TransactionID = aDatabase.SQLGetId(dr, 0);
@@ -316,7 +316,7 @@ namespace BelraBex {
 						if (dr.HasRows) {
 							while (dr.Read()) {
 									decimal taxUnits = aDatabase.SQLGetDecimal(dr, 5);
-									decimal taxPer = SdhTaxes.GetTaxPercentage(SdhTaxes.GetTaxID(aDatabase.SQLGetId(dr,7)));
+									decimal taxPer = SdhTaxes.GetTaxPercentage(SdhTaxes.GetTaxID(aDatabase.SQLGetId(dr,7)), -1);
 									decimal taxAmount = SdlCache.CalcTax(taxUnits,taxPer);
 									SalesStruct newSale = new SalesStruct();
 									newSale.TransactionID = aDatabase.SQLGetId(dr, 0);

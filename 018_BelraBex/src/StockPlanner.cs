@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SBase;
-using Structs;
+using static BelraBex.Structs;
 
 namespace BelraBex
 {
@@ -34,8 +34,8 @@ namespace BelraBex
 				strSQL += "	G.ProductID, ";
 				strSQL += "	G.StorageAreaID,";
 				strSQL += "	SUM(G.BalanceAvail) ";
-				strSQL += "FROM GarletorGoodsOnHand AS G ";
-				strSQL += "INNER JOIN GarletorProducts AS P ON G.ProductID = P.ProductID ";
+				strSQL += "FROM SdlGoodsOnHand AS G ";
+				strSQL += "INNER JOIN SdlProducts AS P ON G.ProductID = P.ProductID ";
 				strSQL += "WHERE P.IsActive = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + " ";
 				strSQL += "AND P.CanBePurchased = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + " ";
 				strSQL += "AND P.StockItem = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + " ";

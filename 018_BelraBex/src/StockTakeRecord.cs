@@ -129,7 +129,7 @@ namespace BelraBex
 
             string sql = "SELECT MAX(Date) AS LatestDate " +
                          "FROM ( SELECT StockTakenDateTime AS Date " +
-                                "FROM GarletorStockSchedule " +
+                                "FROM SdlStockSchedule " +
                                 "WHERE ScheduleID!=@ScheduleID " +
                                  "UNION ALL " +
                                  "SELECT CloseDate AS Date " +
@@ -270,13 +270,13 @@ namespace BelraBex
                 {
                     // The chosen backdate is logged before completion so that the audit trail
                     // shows which date the stock take used.
-                    GarletorActivityLog.AddActivity("User selected a stock take recorded date of \"" + pRecordDate.ToString("dd/MM/yyyy HH:mm:ss") + "\", for stock take #" + pScheduleID.ToString(), Enums.ActivityCategory.Stock, -1, pActiveUserID);
+                    SdlActivityLog.AddActivity("User selected a stock take recorded date of \"" + pRecordDate.ToString("dd/MM/yyyy HH:mm:ss") + "\", for stock take #" + pScheduleID.ToString(), Enums.ActivityCategory.Stock, -1, pActiveUserID);
                 }
 
                 // The schedule is completed only after every product has saved without an
                 // exception.
                 StockTakeSchedule.CompleteStockTake(pScheduleID, pActiveUserID, pRecordDate);
-                GarletorActivityLog.AddActivity("User completed stock take #" + pScheduleID.ToString(), Enums.ActivityCategory.Stock, -1, pActiveUserID);
+                SdlActivityLog.AddActivity("User completed stock take #" + pScheduleID.ToString(), Enums.ActivityCategory.Stock, -1, pActiveUserID);
 
             }
             catch (Exception ex)
@@ -316,7 +316,7 @@ namespace BelraBex
             bool processOK = false;
 
             // Balance available may already have been recorded, but we need to correct it because the stock take prematurely finished
-            string sql = "UPDATE GarletorStockTake SET BalanceAvailable=@Balance WHERE ScheduleID=@ScheduleID AND StorageAreaID=@StorageAreaID AND ProductID=@ProdID";
+            string sql = "UPDATE SdlStockTake SET BalanceAvailable=@Balance WHERE ScheduleID=@ScheduleID AND StorageAreaID=@StorageAreaID AND ProductID=@ProdID";
 
             using (IDatabase Db = DatabaseHandler.GetDatabaseHandler())
             {

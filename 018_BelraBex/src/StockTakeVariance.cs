@@ -49,7 +49,7 @@ namespace BelraBex
 
             try
             {
-                string query = "SELECT ProductID,StockTakeDateTime,BalanceAvailable,UnitsRecorded,CAST(IsTransCreated AS BIT) AS IsTransCreated,Reason,CostPrice,VarianceCost FROM GarletorStockTake WHERE ScheduleID=@ScheduleID";
+                string query = "SELECT ProductID,StockTakeDateTime,BalanceAvailable,UnitsRecorded,CAST(IsTransCreated AS BIT) AS IsTransCreated,Reason,CostPrice,VarianceCost FROM SdlStockTake WHERE ScheduleID=@ScheduleID";
                 using (DatabaseHandlers.DatabaseInterface.IDatabase conn = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
                     conn.CreateCommand(query);
@@ -455,7 +455,7 @@ namespace BelraBex
             #endregion
 
             #region Update On Stock Take and Box Office
-            GarletorVenueInfo activeVenueFromDB = GarletorCache.ActiveVenueFromDB;
+            SdlVenueInfo activeVenueFromDB = GarletorCache.ActiveVenueFromDB;
             List<Structs.DetailsStruct> gvDetails = new List<Structs.DetailsStruct>();
             double totalAmount = 0;
             // A single order number is shared by every surplus line in this run.
@@ -578,7 +578,7 @@ namespace BelraBex
                     DeliveryDate = DateTime.Now,
                 };
 
-                gvHeader.Save();
+                gvHeader.Save("");
                 // Order totals are updated after the header row exists.
                 GoodsReceived.GoodsReceivedHeader.UpdateOrderTotals(orderNumber, totalAmount, 0.00);
                 GoodsReceived.GoodsReceivedDetails.Save(gvDetails);
@@ -616,7 +616,7 @@ namespace BelraBex
 
                 decimal varianceCost = SdhProduct.GetProductCurrentCostPrice(pProduct, variance, pStockTakeData.StorageAreaID);
 
-                string query = "UPDATE GarletorStockTake SET " +
+                string query = "UPDATE SdlStockTake SET " +
                                 " IsTransCreated = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) +
                                 ",CostPrice=@CostPrice"+
                                 ((string.IsNullOrEmpty(pItem.Reason) ? "" : ",Reason=@Reason")) +
@@ -653,7 +653,7 @@ namespace BelraBex
             try
             {
                 // The newest variance order, by date received, decides the next number.
-                string query = "SELECT TOP 1 OrderNumber FROM GarletorGoodsReceivedHeader WHERE OrderNumber LIKE 'LORDALIA VARIANCE%' ORDER BY DateTimeReceived DESC";
+                string query = "SELECT TOP 1 OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber LIKE 'LORDALIA VARIANCE%' ORDER BY DateTimeReceived DESC";
 
                 using (DatabaseHandlers.DatabaseInterface.IDatabase conn = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -684,7 +684,7 @@ namespace BelraBex
         {
             try
             {
-                string query = "UPDATE GarletorStockSchedule SET DateStockUpdated=@DateStockUpdated WHERE ScheduleID=" + SBase.Utils.SQLSetIdStr(pScheduleID);
+                string query = "UPDATE SdlStockSchedule SET DateStockUpdated=@DateStockUpdated WHERE ScheduleID=" + SBase.Utils.SQLSetIdStr(pScheduleID);
                 using (DatabaseHandlers.DatabaseInterface.IDatabase conn = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
                     conn.CreateCommand(query);
@@ -706,7 +706,7 @@ namespace BelraBex
             DateTime retVal = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
             try
             {
-                string query = "SELECT DateStockUpdated FROM GarletorStockSchedule WHERE ScheduleID=" + SBase.Utils.SQLSetIdStr(pScheduleID);
+                string query = "SELECT DateStockUpdated FROM SdlStockSchedule WHERE ScheduleID=" + SBase.Utils.SQLSetIdStr(pScheduleID);
                 using (DatabaseHandlers.DatabaseInterface.IDatabase conn = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
                     conn.CreateCommand(query);
@@ -753,7 +753,7 @@ namespace BelraBex
                     string reasonParameter = "@Reason" + reasonParameters.Count.ToString();
                     // All updates are batched into one command, with a separate numbered parameter
                     // for each row.
-                    query += " UPDATE GarletorStockTake SET Reason=" + reasonParameter +
+                    query += " UPDATE SdlStockTake SET Reason=" + reasonParameter +
                              " WHERE ScheduleID=" + SBase.Utils.SQLSetIdStr(pScheduleID) +
                              " AND ProductID=" + SBase.Utils.SQLSetIdStr(item.ProductID);
                     // A null reason is written as DBNull, which clears the stored reason.
@@ -817,7 +817,7 @@ namespace BelraBex
                             decimal oldUnits = getTotalInMeasurement(product, pItemProduct.UnitsRecorded, pItemProduct.SmallerUnitsRecorded);
 
 
-                            query = "UPDATE GarletorStockTake SET UnitsRecorded=@UnitsRecorded ,UserID=" + SBase.Utils.SQLSetIdStr(pActiveUserID) +
+                            query = "UPDATE SdlStockTake SET UnitsRecorded=@UnitsRecorded ,UserID=" + SBase.Utils.SQLSetIdStr(pActiveUserID) +
                                     " WHERE ProductID=" + SBase.Utils.SQLSetIdStr(item.ProductID) + 
                                     " AND ScheduleID=" + SBase.Utils.SQLSetIdStr(pScheduleID);
                             conn.CreateCommand(query);
@@ -828,7 +828,7 @@ namespace BelraBex
                             if(retValue)
                             {
                                 //variance logging
-                                GarletorActivityLog.AddActivity("User adjusted variances for stock take #" + pScheduleID.ToString() + ", Storage Area: " + GarletorCache.GetStorageAreaName(pStorageAreaID) + ", Stock Take Scheduled Date/Time: " + System.DateTime.Now.ToString() + ", Product: " + product.Description + ", PreviousQty: " + oldUnits.ToString("0.000") + ", NewQty: " + units.ToString("0.000"), Enums.ActivityCategory.Stock, -1, pActiveUserID);
+                                SdlActivityLog.AddActivity("User adjusted variances for stock take #" + pScheduleID.ToString() + ", Storage Area: " + GarletorCache.GetStorageAreaName(pStorageAreaID) + ", Stock Take Scheduled Date/Time: " + System.DateTime.Now.ToString() + ", Product: " + product.Description + ", PreviousQty: " + oldUnits.ToString("0.000") + ", NewQty: " + units.ToString("0.000"), Enums.ActivityCategory.Stock, -1, pActiveUserID);
                             }
                         }
                     }

@@ -23,7 +23,7 @@ namespace BelraBex
             {
                 // All four columns are read by position below, so changing the column order here
                 // means changing the reader indexes too.
-                lStoredProcName = @"SELECT AreaID,Name,Products ,IsActive FROM GarletorStorageAreas";
+                lStoredProcName = @"SELECT AreaID,Name,Products ,IsActive FROM SdlStorageAreas";
 
                 using (IDatabase lDatabaseHelper = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -158,7 +158,7 @@ namespace BelraBex
             {
                 // The ID is taken from the sequence before the INSERT runs, so it is already set
                 // on this object even if the INSERT later fails.
-                this.mAreaID = GarletorSequence.GetNextValue("GarletorStorageAreas");
+                this.mAreaID = SdlSequence.GetNextValue("SdlStorageAreas");
                 if (this.mProducts.Count > 0)
                 {
                     foreach (var lPT in this.mProducts)
@@ -175,7 +175,7 @@ namespace BelraBex
                     }
                 }
 
-                lSqlString = @"INSERT INTO GarletorStorageAreas (AreaID,Name,Products,IsActive) VALUES (" + Utils.SQLSetIdParm(this.mAreaID) + "," + Utils.SQLString(this.mName) + "," + Utils.SQLString(lProducts, true) + "," + DatabaseHandler.SQLBoolean(this.mIsActive) + ")";
+                lSqlString = @"INSERT INTO SdlStorageAreas (AreaID,Name,Products,IsActive) VALUES (" + Utils.SQLSetIdParm(this.mAreaID) + "," + Utils.SQLString(this.mName) + "," + Utils.SQLString(lProducts, true) + "," + DatabaseHandler.SQLBoolean(this.mIsActive) + ")";
             }
             else
             {
@@ -192,7 +192,7 @@ namespace BelraBex
                     }
                 }
 
-                lSqlString = @"UPDATE GarletorStorageAreas SET AreaID=" + Utils.SQLSetIdParm(this.mAreaID) + ",Name=" + Utils.SQLString(this.mName) + ",Products=" + Utils.SQLString(lProducts, true) + ",IsActive=" + DatabaseHandler.SQLBoolean(this.mIsActive) + " WHERE AreaID=" + this.mAreaID;
+                lSqlString = @"UPDATE SdlStorageAreas SET AreaID=" + Utils.SQLSetIdParm(this.mAreaID) + ",Name=" + Utils.SQLString(this.mName) + ",Products=" + Utils.SQLString(lProducts, true) + ",IsActive=" + DatabaseHandler.SQLBoolean(this.mIsActive) + " WHERE AreaID=" + this.mAreaID;
             }
 
             try

@@ -483,6 +483,8 @@ namespace BelraBex
             public bool IsPaymentMade;
             public bool IsPayment;
             public int PosRevenueID;
+            public int ProductID;
+            public int LevyID;
         }
 
         public struct AccountingPostData
@@ -3665,6 +3667,49 @@ public int PosRevenueID;
             public String Name;
             public Int32 Reservations;
             public Int32 TotalDue;
+        }
+
+        /// <summary>
+        /// The category of an activity that belongs to no other category; the other categories
+        /// are those of Enums.ActivityCategory, which start at 1.
+        /// </summary>
+        public class ClassCategory
+        {
+            public enum ENUMClassCategory
+            {
+                Miscellaneous = 0
+            }
+        }
+
+        /// <summary>
+        /// The table behind one setup list: its name, key column, display column and the name of
+        /// its entries used in messages.
+        /// </summary>
+        public struct TableData
+        {
+            public string mTableName;
+            public string mFieldNameID;
+            public string mDisplay1FieldName;
+            public string mDataName;
+        }
+
+        /// <summary>
+        /// The kind of a product type (SdlProductTypes.ProductTypeType); Room is an accommodation
+        /// type.
+        /// </summary>
+        public enum InventoryType : byte
+        {
+            Room = (byte)Enums.ProductTypeTypes.IsAccommodation
+        }
+
+        /// <summary>
+        /// Commission expense type IDs of a debtor's statement; they follow Enums.ExpenseType.
+        /// </summary>
+        public enum Expenses
+        {
+            Commission = (int)Enums.ExpenseType.Commission,
+            SplitPayment = (int)Enums.ExpenseType.ManualCommission,
+            AdjCommission = (int)Enums.ExpenseType.CommissionGroup
         }
     }
 }

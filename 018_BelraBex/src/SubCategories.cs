@@ -22,7 +22,7 @@ namespace BelraBex
             List<SubCategory> lSubCategories = new List<SubCategory>();
             try
             {
-                lStoredProcName = @"SELECT SubCategoryID,Name,Description,ProductTypeID ,IsActive ,OnlineOrderingDisplayIndex FROM GarletorSubCategories";
+                lStoredProcName = @"SELECT SubCategoryID,Name,Description,ProductTypeID ,IsActive ,OnlineOrderingDisplayIndex FROM SdlSubCategories";
 
                 using (IDatabase lDatabaseHelper = DatabaseHandler.GetDatabaseHandler(""))
                 {

@@ -131,11 +131,11 @@ namespace BelraBex
                     {
                         // The log uses the name from before the save, so a rename made in the same
                         // save is not what appears in the log.
-                        GarletorActivityLog.AddActivity("User activated subcategory '" + lOldSubCategory.Name + "'", Enums.ActivityCategory.System, -1, pActiveUserID);
+                        SdlActivityLog.AddActivity("User activated subcategory '" + lOldSubCategory.Name + "'", Enums.ActivityCategory.System, -1, pActiveUserID);
                     }
                     else if (lOldSubCategory.IsActive && !this.mIsActive)
                     {
-                        GarletorActivityLog.AddActivity("User deactivated subcategory '" + lOldSubCategory.Name + "'", Enums.ActivityCategory.System, -1, pActiveUserID);
+                        SdlActivityLog.AddActivity("User deactivated subcategory '" + lOldSubCategory.Name + "'", Enums.ActivityCategory.System, -1, pActiveUserID);
                     }
                 }
                 return true;
@@ -152,13 +152,13 @@ namespace BelraBex
             {
                 // The new ID is set on the object before the INSERT runs and stays there even if
                 // the INSERT fails.
-                this.mSubCategoryID = GarletorSequence.GetNextValue("GarletorSubCategories");
-                lSqlString = @"INSERT INTO GarletorSubCategories (SubCategoryID,Name,Description,ProductTypeID,IsActive,OnlineOrderingDisplayIndex) VALUES (" + Utils.SQLSetIdParm(this.mSubCategoryID) + "," + Utils.SQLString(this.mName) + "," + Utils.SQLString(this.mDescription, true) + "," + Utils.SQLSetIdParm(this.mProductTypeID) + "," + DatabaseHandler.SQLBoolean(this.mIsActive) + "," + this.mOnlineOrderingDisplayIndex.ToString() + ")";
+                this.mSubCategoryID = SdlSequence.GetNextValue("SdlSubCategories");
+                lSqlString = @"INSERT INTO SdlSubCategories (SubCategoryID,Name,Description,ProductTypeID,IsActive,OnlineOrderingDisplayIndex) VALUES (" + Utils.SQLSetIdParm(this.mSubCategoryID) + "," + Utils.SQLString(this.mName) + "," + Utils.SQLString(this.mDescription, true) + "," + Utils.SQLSetIdParm(this.mProductTypeID) + "," + DatabaseHandler.SQLBoolean(this.mIsActive) + "," + this.mOnlineOrderingDisplayIndex.ToString() + ")";
 
             }
             else
             {
-                lSqlString = @"UPDATE GarletorSubCategories SET  SubCategoryID=" + Utils.SQLSetIdParm(this.mSubCategoryID) + ",Name=" + Utils.SQLString(this.mName) + ",Description=" + Utils.SQLString(this.mDescription, true) + ",ProductTypeID=" + Utils.SQLSetIdParm(this.mProductTypeID) + ",IsActive=" + DatabaseHandler.SQLBoolean(this.mIsActive) + ",OnlineOrderingDisplayIndex=" + this.mOnlineOrderingDisplayIndex.ToString() + " WHERE SubCategoryID=" + this.mSubCategoryID;
+                lSqlString = @"UPDATE SdlSubCategories SET  SubCategoryID=" + Utils.SQLSetIdParm(this.mSubCategoryID) + ",Name=" + Utils.SQLString(this.mName) + ",Description=" + Utils.SQLString(this.mDescription, true) + ",ProductTypeID=" + Utils.SQLSetIdParm(this.mProductTypeID) + ",IsActive=" + DatabaseHandler.SQLBoolean(this.mIsActive) + ",OnlineOrderingDisplayIndex=" + this.mOnlineOrderingDisplayIndex.ToString() + " WHERE SubCategoryID=" + this.mSubCategoryID;
 
             }
 
@@ -192,7 +192,7 @@ namespace BelraBex
             SubCategory lSubCategory = new SubCategory();
             try
             {
-                lStoredProcName = @"SELECT SubCategoryID,Name,Description,ProductTypeID ,IsActive ,OnlineOrderingDisplayIndex FROM GarletorSubCategories WHERE SubCategoryID ="
+                lStoredProcName = @"SELECT SubCategoryID,Name,Description,ProductTypeID ,IsActive ,OnlineOrderingDisplayIndex FROM SdlSubCategories WHERE SubCategoryID ="
                     + pSubCategoryID.ToString();
 
                 using (IDatabase lDatabaseHelper = DatabaseHandler.GetDatabaseHandler(""))

@@ -15,7 +15,7 @@ namespace BelraBex
                     return true; //Skip if no CRS defined.
 
                 string strErr;
-                return GarletorContact.RetrieveBDCGuestReviews(out strErr);
+                return SdlContact.RetrieveBDCGuestReviews(out strErr);
             }
             catch (Exception e)
             {

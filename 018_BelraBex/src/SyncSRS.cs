@@ -8,6 +8,7 @@ using DatabaseHandlers.DatabaseInterface;
 using SBase;
 using BaseClasses;
 using LANREVO;
+using RateInfo = LANREVO.rateInfo;
 using System.Data.SqlTypes;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -155,7 +156,7 @@ namespace BelraBex
                     PMSRates.mRateVals = new List<SdhMonthRates.kRateVals>();
 
                     
-                    for (int x = 0; x < CRSRate.mRateVals.Count; x++)
+                    for (int x = 0; x < CRSRate.mRateVals.Length; x++)
                     {
 
                         if (CRSRate.mRateVals[x].mRateNameID > 0)
@@ -872,7 +873,7 @@ namespace BelraBex
                 string description = "Exchange rate \"" + RESCurrency.Code + "\" (" + RESCurrency.Symbol
                                      + ") is not setup or missing for this reservation.\nPlease setup the exchange rate and then update the transactions.";
 
-                SdlNote newNote = new SdlNote(-1);
+                GarletorNote newNote = new GarletorNote(-1);
                 newNote.Description = description;                
                 newNote.ReservationID = pRes.ReservationID;
                 newNote.DueDate = DateTime.Now.Date;
@@ -1589,7 +1590,7 @@ namespace BelraBex
                 }
 
                 if (pIsUpload)
-                { CRSRes.InternationalGroundHandler = SdlAccount.GetName(PMSRes.IntTourOperatorID); }
+                { CRSRes.InternationalGroundHandler = GarletorAccount.GetName(PMSRes.IntTourOperatorID); }
                 else
                 {
                     int pTourOrID = -1;
@@ -1609,7 +1610,7 @@ namespace BelraBex
 
                         if (pTourOrID <= 0)
                         {
-                            SdlAccount account = new SdlAccount(-1)
+                            GarletorAccount account = new GarletorAccount(-1)
                                                     {
                                                         name = tour.Trim(),
                                                         CompanyName = tour.Trim(),                                                        
@@ -1620,7 +1621,7 @@ namespace BelraBex
                             account.Save(mActiveVenue.InterfaceUserID, out saveResult);
 
                             pTourOrID = account.accountID;
-                            SdlAccount.Reload();
+                            GarletorAccount.Reload();
                         }
 
                     }
@@ -1670,7 +1671,7 @@ namespace BelraBex
                 groupAccID = -1;
 
                 if (pIsUpload)
-                { CRSRes.BookedByName = SdlAccount.GetName(PMSRes.OtherAccID); }
+                { CRSRes.BookedByName = GarletorAccount.GetName(PMSRes.OtherAccID); }
                 else
                 {
                     int accountID = -1;
@@ -1689,7 +1690,7 @@ namespace BelraBex
                                     {
                                         if (accInfo.CompanyName.ToUpper().Trim() == booker.ToUpper().Trim())
                                         {
-                                            SdlAccount Oaccount = new SdlAccount(account.mAccountID);
+                                            GarletorAccount Oaccount = new GarletorAccount(account.mAccountID);
 
                                             if (!String.IsNullOrEmpty(accInfo.CompanyName))
                                             {
@@ -1725,7 +1726,7 @@ namespace BelraBex
                                             if (Oaccount.Save(mActiveVenue.InterfaceUserID, out saveResult))
                                             { groupAccID = account.mAccountID; }
 
-                                            SdlAccount.Reload();
+                                            GarletorAccount.Reload();
                                             break;
                                         }
                                     }
@@ -1738,7 +1739,7 @@ namespace BelraBex
 
                         if (accountID <= 0)
                         {                            
-                            SdlAccount bkdbyAccount = new SdlAccount(-1);
+                            GarletorAccount bkdbyAccount = new GarletorAccount(-1);
                             if (CRSRes.AccountInfos != null && CRSRes.AccountInfos.Count > 0)
                             {
                                 foreach (LANREVO.SdlAccount.AccountInfo accInfo in CRSRes.AccountInfos)
@@ -1775,7 +1776,7 @@ namespace BelraBex
                             object saveResult;
                             bkdbyAccount.Save(mActiveVenue.InterfaceUserID, out saveResult);
                             accountID = bkdbyAccount.accountID;
-                            SdlAccount.Reload();
+                            GarletorAccount.Reload();
                         }                        
                     }
 
@@ -1918,7 +1919,7 @@ namespace BelraBex
                         if (PMSRes.OtherAccID > 0 && CRSRes.BookedByContactPerson.Trim() != "")
                         {
                             bool done = false;
-                            SdlContact bkdbyContact = SdlAccount.GetAccountContact(PMSRes.OtherAccID, CRSRes.BookedByContactPerson.Trim());
+                            SdlContact bkdbyContact = GarletorAccount.GetAccountContact(PMSRes.OtherAccID, CRSRes.BookedByContactPerson.Trim());
                             if (SdlContact.GetNameSurname(bkdbyContact.ContactID) == CRSRes.BookedByContactPerson)
                             {
                                 done = true;
@@ -1994,7 +1995,7 @@ namespace BelraBex
                                     {
                                         if (accInfo.CompanyName.ToUpper().Trim() == booker.ToUpper().Trim())
                                         {
-                                            SdlAccount Oaccount = new SdlAccount(account.mAccountID);
+                                            GarletorAccount Oaccount = new GarletorAccount(account.mAccountID);
 
                                             if (!String.IsNullOrEmpty(accInfo.CompanyName))
                                             {
@@ -2037,7 +2038,7 @@ namespace BelraBex
 
                         if (accountID <= 0)
                         {                            
-                            SdlAccount account = new SdlAccount(-1);
+                            GarletorAccount account = new GarletorAccount(-1);
                             if (CRSRes.AccountInfos != null && CRSRes.AccountInfos.Count > 0)
                             {
                                 foreach (LANREVO.SdlAccount.AccountInfo accInfo in CRSRes.AccountInfos)
@@ -2082,7 +2083,7 @@ namespace BelraBex
                     
                     if (PMSRes.AgentID > 0 && PMSRes.PaymentContactID <= 0)
                     {
-                        List<int> ContactIDs = SdlAccount.GetContactIDs(PMSRes.AgentID);
+                        List<int> ContactIDs = GarletorAccount.GetContactIDs(PMSRes.AgentID);
                         if (ContactIDs != null && ContactIDs.Count > 0)
                         { PMSRes.PaymentContactID = ContactIDs[0]; }   
 
@@ -2199,7 +2200,7 @@ namespace BelraBex
 
                 DateTime pNewVenueDateTime = DateTime.Now ;
 
-                SdlCache.Accounts = SdlAccount.GetAccountsStruct("");
+                SdlCache.Accounts = GarletorAccount.GetAccountsStruct("");
 
                 while (mPMS2WEB.DownloadInfoToPMS(mActiveVenue.VenueID,
                                                     out pArray, out pNewVenueDateTime))
@@ -2550,7 +2551,7 @@ namespace BelraBex
                                             pTranslatedResponse += ", which was received from eRes\r\n"
                                                             + "The booking has been cancelled in your system and can be found under Cancelled Reservations";
 
-                                            SdlNote Rnote = new SdlNote(-1);
+                                            GarletorNote Rnote = new GarletorNote(-1);
                                             Rnote.Description = pTranslatedResponse;
                                             Rnote.ReservationID = PMSRes.ReservationID;
                                             Rnote.DueDate = DateTime.Now.Date;

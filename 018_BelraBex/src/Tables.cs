@@ -151,7 +151,7 @@ namespace BelraBex
       /// Returns a quoted SQL literal: trimmed, cut to the column length, with single quotes
       /// doubled.
       /// </summary>
-      public static string SQLString(string pTableName, string pColumnName, string pString, bool pMayNull)
+      public static string SQLString(string pTableName, string pColumnName, string pString, bool pMayNull = false)
       {
          return (setString(true, pTableName, pColumnName, pString, pMayNull));
 
@@ -260,7 +260,7 @@ namespace BelraBex
                                  // for its name and once for its description; if it is not cached
                                  // this throws after the update has already run.
                                  if(changeID(t.mName, c.mName, pMainProductID, oldID))
-                                    GarletorActivityLog.AddActivity("User merged two products: " + GarletorCache.Products.Find(delegate (SdhProduct PP) { return PP.ProductID == oldID; }).Name + " and " + GarletorCache.Products.Find(delegate (SdhProduct PP) { return PP.ProductID == oldID; }).Description, Enums.ActivityCategory.System, -1, pActiveUserID);
+                                    SdlActivityLog.AddActivity("User merged two products: " + GarletorCache.Products.Find(delegate (SdhProduct PP) { return PP.ProductID == oldID; }).Name + " and " + GarletorCache.Products.Find(delegate (SdhProduct PP) { return PP.ProductID == oldID; }).Description, Enums.ActivityCategory.System, -1, pActiveUserID);
                               }
                                  
                            }
@@ -345,7 +345,7 @@ namespace BelraBex
                   // afterwards.
                   if (cont == 2)
                   {
-                     name = GarletorContact.GetNameSurname(oldID);
+                     name = SdlContact.GetNameSurname(oldID);
                   }
                   foreach (Table t in GarletorCache.Tables)
                   {

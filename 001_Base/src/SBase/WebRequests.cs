@@ -36,6 +36,8 @@ namespace SBase
             public string Data { get; set; }
             /// <summary>Sends UserName/Password as a Basic Authorization header.</summary>
             public bool AuthorizeHeader { get; set; }
+            /// <summary>Sends UserName/Password as the request's network credentials.</summary>
+            public bool DoCredentials { get; set; }
             public string UserName { get; set; }
             public string Password { get; set; }
             public List<ExtraHeader> ExtraHeaders { get; set; }
@@ -63,6 +65,10 @@ namespace SBase
                 if (pRequest.AuthorizeHeader)
                 {
                     lRequest.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(pRequest.UserName + ":" + pRequest.Password));
+                }
+                if (pRequest.DoCredentials)
+                {
+                    lRequest.Credentials = new NetworkCredential(pRequest.UserName, pRequest.Password);
                 }
                 if (pRequest.ExtraHeaders != null)
                 {

@@ -13,6 +13,7 @@ namespace LanteLio.SdlSMSService {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://nux.co.za/webservices/")]
     public enum SMSType {
         sms,
+        Normal,
     }
 
     [System.SerializableAttribute()]

@@ -47,7 +47,7 @@ namespace BelraBex.PMS2WEB {
         /// serves all of them.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/DownloadVenueProducts", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadVenueProducts", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadVenueProducts(int venueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // The string must equal this C# method's name. Invoke looks that method up on the
             // class to get its SOAP action, namespaces and parameter layout, so renaming one
@@ -89,7 +89,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/DownloadSpecials", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadSpecials", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadSpecials([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // No input parameters, so the wrapped request is an empty DownloadSpecials element.
             // Unlike DownloadVenueSpecials, no venue id is sent.
@@ -120,7 +120,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/DownloadVenueSpecials", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadVenueSpecials", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadVenueSpecials(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             object[] results = this.Invoke("DownloadVenueSpecials", new object[] {
                         pVenueID});
@@ -150,7 +150,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/DownloadChannelVenueSpecial", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadChannelVenueSpecial", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadChannelVenueSpecial(int pChannelID, int pVenueID, System.DateTime pDate, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // pDate is written as xsd:dateTime, and its Kind decides the form. Utc adds a Z, Local
             // adds this machine's offset, and Unspecified adds no offset. The same clock time can
@@ -187,7 +187,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/UploadChannelVenueSpecials", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadChannelVenueSpecials", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadChannelVenueSpecials(int pChannelID, int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer) {
             // The buffer travels base64-encoded inside the request and grows by a third: 3,000
             // bytes become 4,000 characters. Here it comes last, after the two ids; in the website
@@ -221,7 +221,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/DownloadImage", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadImage", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadImage(int pVenueID, int pImgID, int pTagID, bool pIsAccomm, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // The ids and the flag are sent by position. Swapping pImgID and pTagID in this array
             // still compiles, because both are int, but sends each value under the other's element
@@ -260,7 +260,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/UpdateChannelVenueRateInfoNew", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UpdateChannelVenueRateInfoNew", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateChannelVenueRateInfoNew(int pChannelID, int pVenueID, string pPriceText, string pRateName, int pRateNameID, string pCompanyPriceText, string pCompRateName, int pCompRateNameID, string pRateDesc, bool pIsPackage, string pCurrencySymbol) {
             // Eleven values sent by position, with the standard and company rates as parallel
             // groups: pPriceText with pCompanyPriceText, pRateName with pCompRateName, pRateNameID
@@ -315,7 +315,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/UpdateChannelVenueRateInfoOwnWebsite", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UpdateChannelVenueRateInfoOwnWebsite", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateChannelVenueRateInfoOwnWebsite([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer, int pChannelID, int pVenueID, string pRateDesc, string pRateDesc2, string pRateDesc3, string pRateDesc4, bool pIsPackage, bool pIsPackage2, bool pIsPackage3, bool pIsPackage4) {
             // The four rate descriptions pair by position with the four package flags: pRateDesc
             // with pIsPackage, pRateDesc2 with pIsPackage2, and so on up to 4. The buffer is the
@@ -369,7 +369,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/UpdateChannelVenueRateInfoOwnWebsiteV2", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UpdateChannelVenueRateInfoOwnWebsiteV2", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateChannelVenueRateInfoOwnWebsiteV2([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer, int pChannelID, int pVenueID, string pRateDesc, string pRateDesc2, string pRateDesc3, string pRateDesc4, bool pIsPackage, bool pIsPackage2, bool pIsPackage3, bool pIsPackage4, bool pIsPackageInclusive1, bool pIsPackageInclusive2, bool pIsPackageInclusive3, bool pIsPackageInclusive4) {
             // Same layout as UpdateChannelVenueRateInfoOwnWebsite, with four inclusive flags added
             // at the end. The first inclusive flag is numbered 1 while its package flag has no
@@ -431,7 +431,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/UpdateChannelManagerRateInfo", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UpdateChannelManagerRateInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateChannelManagerRateInfo(int pChannelID, int pVenueID, string pRateName, int pRateNameID, string pRateDesc, bool pIsPackage, string pCurrencySymbol) {
             // Seven values by position. The rate is identified by both pRateName and pRateNameID,
             // and both are always sent.
@@ -472,7 +472,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/UpdateChannelManagerRateInfo1", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UpdateChannelManagerRateInfo1", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateChannelManagerRateInfo1(int pChannelPropertyID, int pChannelID, int pVenueID, string pRateName, int pRateNameID, string pRateDesc, bool pIsPackage, string pCurrencySymbol) {
             // Same values as UpdateChannelManagerRateInfo, with pChannelPropertyID placed first so
             // that every other value moves one place along. Both ids are ints, so mixing up
@@ -516,7 +516,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/UpdateChannelManagerRateInfo2", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UpdateChannelManagerRateInfo2", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateChannelManagerRateInfo2([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer) {
             // The whole request is the buffer. Nothing here builds or checks its content; whatever
             // bytes the caller supplies are base64-encoded and sent.
@@ -546,7 +546,7 @@ namespace BelraBex.PMS2WEB {
         
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.crs-host.example/crs/RemoveChannelManagementRates", RequestNamespace="http://services.crs-host.example/crs/", ResponseNamespace="http://services.crs-host.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/RemoveChannelManagementRates", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool RemoveChannelManagementRates(int pChannelID, int pVenueID) {
             // Only a bool comes back and there is no out value. Faults and transport errors throw
             // from Invoke instead of producing false.

@@ -5,7 +5,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/GetBDCGuestReviews", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetBDCGuestReviews", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetBDCGuestReviews(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer, out string pMessage) {
             // Invoke returns the wire results in a fixed order: the return value at index 0, then
             // each out parameter in declaration order. The indexes below depend on that order, so
@@ -63,7 +63,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/UploadBDCGuestReview", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadBDCGuestReview", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadBDCGuestReview([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer, out string pMessage) {
             // Only the buffer goes on the wire. The venue must therefore be identified inside the
             // uploaded data or by the authentication header.
@@ -106,7 +106,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/GetLordaliaChannelAgents", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetLordaliaChannelAgents", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetLordaliaChannelAgents(int pVenueID, int pChannelID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // The argument order must match the wire order, venue then channel. Both are int, so a
             // swap still compiles but queries the wrong pair.
@@ -144,7 +144,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/UploadLordaliaChannelAgents", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadLordaliaChannelAgents", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadLordaliaChannelAgents(int pVenueID, int pChannelID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer) {
             // Three inputs in wire order: venue, channel, then data. Only the bool comes back, so
             // the server gives no reason on failure.
@@ -181,7 +181,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/VenueAuthorised", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/VenueAuthorised", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool VenueAuthorised(int pVenueID, int pChannelID) {
             // This only reads the authorisation state for a venue and channel. Granting
             // authorisation is a separate operation.
@@ -216,7 +216,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/GetChannelRoomRates", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetChannelRoomRates", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetChannelRoomRates(int pVenueID, int pChannelID, int pChannelPropertyID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // Three int keys in wire order: venue, channel, then the channel's own property id. A
             // swap compiles silently.
@@ -254,7 +254,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/DeleteVenueRoomType", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteVenueRoomType", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DeleteVenueRoomType(int pProdTypeID, int pVenueID) {
             // Unlike most calls here, the product type id comes before the venue id. Two int
             // parameters swapped by mistake would target another record, and the compiler cannot
@@ -292,7 +292,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/DeleteVenueRates", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteVenueRates", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DeleteVenueRates(int venueID) {
             // Removes rates for the whole venue in one call; no narrower key is sent.
             object[] results = this.Invoke("DeleteVenueRates", new object[] {
@@ -324,7 +324,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/GetVenueChannelCurrencyNumber", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetVenueChannelCurrencyNumber", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public int GetVenueChannelCurrencyNumber(int pChannelID, int pVenueID) {
             // Channel comes before venue here, the reverse of most calls in this class.
             object[] results = this.Invoke("GetVenueChannelCurrencyNumber", new object[] {
@@ -360,7 +360,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/GetVenueChannelsIsCurrencyInUse", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetVenueChannelsIsCurrencyInUse", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetVenueChannelsIsCurrencyInUse(int pVenueID, int pCurrencyNumber) {
             // Venue then currency number. The number is the same kind of value
             // GetVenueChannelCurrencyNumber returns.
@@ -395,7 +395,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/GetVenueChannelsSaveComms", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetVenueChannelsSaveComms", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetVenueChannelsSaveComms(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // Despite the Get prefix, this returns data in result slot 1 and sends nothing but the
             // venue id.
@@ -428,7 +428,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/DownloadVenueChannels", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadVenueChannels", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadVenueChannels(int venueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] channelBuffer) {
             // Channel settings for one venue come back in slot 1. The returned buffer is the form
             // UploadVenueChannels takes.
@@ -461,7 +461,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/UploadVenueChannels", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadVenueChannels", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadVenueChannels([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] channelBuffer, out string pMessage) {
             // The upload carries only the buffer, so the venue must be inside the data. The
             // message comes back in slot 1.
@@ -494,7 +494,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/DownloadIntegratorChannels", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadIntegratorChannels", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadIntegratorChannels(string pName, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] channelBuffer) {
             // This is keyed by a name string rather than an id. A null name is sent as an absent
             // element.
@@ -528,7 +528,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/SaveContractAgreement", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/SaveContractAgreement", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SaveContractAgreement(int pVenueID, int pChannelID, System.DateTime pDateAccepted, string pIP_Address) {
             // Wire order is venue, channel, accept date, then address. The DateTime is serialized
             // with its Kind, so local and UTC values reach the server differently.
@@ -567,7 +567,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/CRSCompare", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/CRSCompare", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool CRSCompare(int venueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] roomBuffer) {
             // One request yields two buffers.
             object[] results = this.Invoke("CRSCompare", new object[] {
@@ -606,7 +606,7 @@ namespace BelraBex.PMS2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-crs.example/crs/AuthoriseVenue", RequestNamespace="http://services.pms-crs.example/crs/", ResponseNamespace="http://services.pms-crs.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/AuthoriseVenue", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool AuthoriseVenue(int pChannelID, int pVenueID, int pIntegratorID) {
             // Channel comes first, then venue, then integrator. All three are int, so a wrong
             // order compiles.

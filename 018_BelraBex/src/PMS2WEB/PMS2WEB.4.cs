@@ -42,7 +42,7 @@ namespace BelraBex.PMS2WEB {
         /// attribute. Whatever that member holds when the call starts is what the service receives.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/GetRateDescription", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetRateDescription", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public string GetRateDescription(int pVenueID, int pChannelID, int pRateNameID) {
             // Because the parameter style is Wrapped, the parameter names become the request's
             // element names. Renaming pVenueID, pChannelID or pRateNameID changes the wire
@@ -85,7 +85,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/GetRatesLinkedToChannel", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetRatesLinkedToChannel", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public string[] GetRatesLinkedToChannel(bool pOwnWebsite, int pVenueID, string pRateChannels) {
             object[] results = this.Invoke("GetRatesLinkedToChannel", new object[] {
                         pOwnWebsite,
@@ -122,7 +122,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/RemoveChannelManagementRates2", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/RemoveChannelManagementRates2", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool RemoveChannelManagementRates2(int pChannelID, int pVenueID, int pChannelPropertyID) {
             object[] results = this.Invoke("RemoveChannelManagementRates2", new object[] {
                         pChannelID,
@@ -155,7 +155,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/RemoveChannelProperty", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/RemoveChannelProperty", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool RemoveChannelProperty(int pChannelPropertyID, int pVenueID) {
             object[] results = this.Invoke("RemoveChannelProperty", new object[] {
                         pChannelPropertyID,
@@ -184,7 +184,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/UpdatePropertyHotelcode", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UpdatePropertyHotelcode", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdatePropertyHotelcode(int pChannelPropertyID, int pVenueID, string pHotelcode) {
             object[] results = this.Invoke("UpdatePropertyHotelcode", new object[] {
                         pChannelPropertyID,
@@ -215,7 +215,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/RemoveChannelManagementRateCodes", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/RemoveChannelManagementRateCodes", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool RemoveChannelManagementRateCodes(int pChannelID, int pVenueID) {
             object[] results = this.Invoke("RemoveChannelManagementRateCodes", new object[] {
                         pChannelID,
@@ -244,7 +244,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/UpdateChannelVenueRateInfo", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UpdateChannelVenueRateInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateChannelVenueRateInfo(int pChannelID, int pVenueID, string pPriceText, string pRateName, int pRateNameID, string pCompanyPriceText, string pCompRateName, int pCompRateNameID) {
             // The argument array must list all eight values in the same order as the signature.
             // The serializer maps them by position onto the wrapped request's elements.
@@ -287,7 +287,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/DownloadAvailableVenues", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadAvailableVenues", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadAvailableVenues(System.DateTime pArrival, System.DateTime pDeparture, int pCountryID, string pProvince, string pCity, string pVenueType, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // Only the six inputs are sent. The out buffer has no slot in this array.
             object[] results = this.Invoke("DownloadAvailableVenues", new object[] {
@@ -332,7 +332,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/CreateGroupFromPMS", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/CreateGroupFromPMS", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool CreateGroupFromPMS([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer) {
             // The buffer is passed by reference into the argument array. Changing it before an
             // async call completes can change what gets serialized.
@@ -365,7 +365,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/CheckIfCRSGroupIDExists", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/CheckIfCRSGroupIDExists", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool CheckIfCRSGroupIDExists(int pCRS_groupID) {
             object[] results = this.Invoke("CheckIfCRSGroupIDExists", new object[] {
                         pCRS_groupID});
@@ -392,7 +392,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/GetDepositPercentage", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetDepositPercentage", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetDepositPercentage(int pVenueID, int pChannelID, out float pDepositPerc) {
             object[] results = this.Invoke("GetDepositPercentage", new object[] {
                         pVenueID,
@@ -424,7 +424,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/GetReservationsForInvoiceDetailedReport", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetReservationsForInvoiceDetailedReport", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetReservationsForInvoiceDetailedReport(int pVenueID, System.DateTime pStartDate, System.DateTime pEndDate, bool pIsOwnWebsite, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] data) {
             object[] results = this.Invoke("GetReservationsForInvoiceDetailedReport", new object[] {
                         pVenueID,
@@ -460,7 +460,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/GetReservationsForInvoiceReport", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetReservationsForInvoiceReport", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetReservationsForInvoiceReport(bool pIsOwnWebsite, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] data) {
             object[] results = this.Invoke("GetReservationsForInvoiceReport", new object[] {
                         pIsOwnWebsite});
@@ -490,7 +490,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/GetRateNameID", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetRateNameID", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public int GetRateNameID(int pChannelID, int pVenueID, bool pIsPublicRate) {
             object[] results = this.Invoke("GetRateNameID", new object[] {
                         pChannelID,
@@ -521,7 +521,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.pms-vendor.example/crs/DownloadInfoToPMS", RequestNamespace="http://services.pms-vendor.example/crs/", ResponseNamespace="http://services.pms-vendor.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadInfoToPMS", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadInfoToPMS(int venueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] infoBuffer, out System.DateTime lastDownloaded) {
             object[] results = this.Invoke("DownloadInfoToPMS", new object[] {
                         venueID});

@@ -56,7 +56,7 @@ namespace BelraBex.PMS2WEB {
         /// Renaming that field without updating this string breaks authentication for the call.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/LoadChannelRoomTypeImages", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/LoadChannelRoomTypeImages", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool LoadChannelRoomTypeImages(int pVenueID, int pChannelID, int pChannelPropertyID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] roomTypeBuffer, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // The SOAP action, the request element names and the namespace come from the attribute
             // above. Invoke throws a SoapException when the service returns a fault, so no out
@@ -105,7 +105,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/GetAllRoomTypeFacilities", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetAllRoomTypeFacilities", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetAllRoomTypeFacilities([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // This operation takes no request parameters, so an empty array is passed. The
             // response still carries two parts: index 0 is the success flag and index 1 is the
@@ -136,7 +136,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/ProductTypeExists", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/ProductTypeExists", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool ProductTypeExists(int pChannelID, int pVenueID, string pProductTypeDesc, int pProductTypeID, out int pOutProductTypeID) {
             object[] results = this.Invoke("ProductTypeExists", new object[] {
                         pChannelID,
@@ -175,7 +175,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/GetChannelPropertyID", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetChannelPropertyID", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetChannelPropertyID(int pChannelID, int pVenueID, string pHotelCode, int pProductTypeID, out int pChannelPropertyID) {
             object[] results = this.Invoke("GetChannelPropertyID", new object[] {
                         pChannelID,
@@ -211,7 +211,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/UploadProductTypeInfo", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadProductTypeInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadProductTypeInfo([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer, out int pProductTypeID) {
             object[] results = this.Invoke("UploadProductTypeInfo", new object[] {
                         dataBuffer});
@@ -241,7 +241,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/GetHotelCode", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetHotelCode", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetHotelCode(int pVenueID, SyncType pSyncType, out string pHotelCode) {
             object[] results = this.Invoke("GetHotelCode", new object[] {
                         pVenueID,
@@ -273,7 +273,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/GetHotelCode1", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetHotelCode1", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetHotelCode1(int pChannelPropertyID, out string pHotelCode) {
             object[] results = this.Invoke("GetHotelCode1", new object[] {
                         pChannelPropertyID});
@@ -302,7 +302,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/GetLegalEntityID", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetLegalEntityID", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetLegalEntityID(int pVenueID, SyncType pSyncType, out string pLegalEntityID) {
             object[] results = this.Invoke("GetLegalEntityID", new object[] {
                         pVenueID,
@@ -334,7 +334,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/GetRateCodeInfos", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetRateCodeInfos", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetRateCodeInfos(int pVenueID, SyncType pSyncType, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // The venue and sync type are sent in this order. The rate code data comes back only
             // as an opaque byte buffer at index 1.
@@ -366,7 +366,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/IsRateOnline", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/IsRateOnline", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool IsRateOnline(int pVenueID, int pRateNameID) {
             object[] results = this.Invoke("IsRateOnline", new object[] {
                         pVenueID,
@@ -397,7 +397,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/IsRoomOnline", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/IsRoomOnline", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool IsRoomOnline(int pVenueID, int pProductID) {
             object[] results = this.Invoke("IsRoomOnline", new object[] {
                         pVenueID,
@@ -426,7 +426,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/IsRateLinkedToChannel", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/IsRateLinkedToChannel", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool IsRateLinkedToChannel(int pVenueID, int pChannelID, int pRateNameID) {
             object[] results = this.Invoke("IsRateLinkedToChannel", new object[] {
                         pVenueID,
@@ -458,7 +458,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/IsRateLinkedToChannels", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/IsRateLinkedToChannels", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool IsRateLinkedToChannels(int pVenueID, int pRateNameID) {
             object[] results = this.Invoke("IsRateLinkedToChannels", new object[] {
                         pVenueID,
@@ -487,7 +487,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/GetVenueAttractions", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetVenueAttractions", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetVenueAttractions(int pVenueID, bool pIsActive, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             object[] results = this.Invoke("GetVenueAttractions", new object[] {
                         pVenueID,
@@ -518,7 +518,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/GetVenueAttractions1", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetVenueAttractions1", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetVenueAttractions1(int pVenueID, int pChannelPropertyID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             object[] results = this.Invoke("GetVenueAttractions1", new object[] {
                         pVenueID,
@@ -548,7 +548,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.hospitality.example/crs/SaveVenueAttractions", RequestNamespace="http://services.hospitality.example/crs/", ResponseNamespace="http://services.hospitality.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/SaveVenueAttractions", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SaveVenueAttractions([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer) {
             object[] results = this.Invoke("SaveVenueAttractions", new object[] {
                         dataBuffer});

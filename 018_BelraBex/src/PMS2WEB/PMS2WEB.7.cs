@@ -16,7 +16,7 @@ namespace BelraBex.PMS2WEB {
         /// is matched by string, so renaming that member silently breaks every call here.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/DownloadTransactions", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadTransactions", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadTransactions(int pRow_ReservationID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // Invoke returns the wrapped response in declaration order: slot 0 is the method's
             // return value and each out parameter follows it. Swapping these indexes breaks the
@@ -66,7 +66,7 @@ namespace BelraBex.PMS2WEB {
         /// DownloadTransactions: a flag first, then the buffer.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/DownloadContactInfo", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadContactInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadContactInfo(int pRow_ContactID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             object[] results = this.Invoke("DownloadContactInfo", new object[] {
                         pRow_ContactID});
@@ -94,7 +94,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/DownloadBilkerImages", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadBilkerImages", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadBilkerImages(int pBilkerID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // The images arrive as a single base64 buffer. Large image sets are held entirely in
             // memory, both in the SOAP response and in this array.
@@ -124,7 +124,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/SearchBilkers", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/SearchBilkers", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SearchBilkers(string pFirstName, string pLastName, string pIDNumber, string pPassportNumber, string pNationality, string pOffenceDescription, string pCategory, string pCaseNumber, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // The array order must match the parameter order above, because the wrapped literal
             // request is built positionally from the method signature. Any of these strings may be
@@ -171,7 +171,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/DownloadBilkerInfo", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadBilkerInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadBilkerInfo(int pRow_ContactID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             object[] results = this.Invoke("DownloadBilkerInfo", new object[] {
                         pRow_ContactID});
@@ -199,7 +199,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/DownloadBilkerInfo2", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadBilkerInfo2", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadBilkerInfo2(int pContactID, int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // The contact is identified by its own id plus the venue, unlike DownloadBilkerInfo,
             // which sends a single id. The two operations are not interchangeable.
@@ -231,7 +231,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/UploadBilkerInfo", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadBilkerInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadBilkerInfo([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] bilkerBuffer) {
             // Only the success flag comes back. Use UploadBilkerInfo1 when the caller needs the id
             // assigned to the new record.
@@ -260,7 +260,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/UploadBilkerInfo1", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadBilkerInfo1", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadBilkerInfo1([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] bilkerBuffer, out int bilkerID) {
             object[] results = this.Invoke("UploadBilkerInfo1", new object[] {
                         bilkerBuffer});
@@ -290,7 +290,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/DownloadReservations", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadReservations", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DownloadReservations(System.DateTime StartDate, System.DateTime EndDate, int VenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] dataBuffer) {
             // Each DateTime is serialised as an xs:dateTime whose offset depends on its Kind.
             // Local and Unspecified values can therefore land on different instants on the server,
@@ -325,7 +325,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/SetWebUpdated", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/SetWebUpdated", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SetWebUpdated(int row_ResID, int resID, int venueID) {
             // This marks a single reservation as synchronised for the venue. A true result is the
             // only confirmation, so the caller should not treat the record as sent until it
@@ -359,7 +359,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/SetWebUpdated1", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/SetWebUpdated1", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SetWebUpdated1(int row_ResID, int resID, int groupID, int venueID) {
             // This behaves like SetWebUpdated but also carries groupID. Keep groupID in the same
             // position in the array as in the signature.
@@ -394,7 +394,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/SetWebUpdated2", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/SetWebUpdated2", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SetWebUpdated2(int row_ResID, int resID, int groupID, int venueID, System.DateTime LastDownloaded) {
             // LastDownloaded is sent as an extra fifth value. The same DateTime Kind caution that
             // applies to DownloadReservations applies here.
@@ -431,7 +431,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/ResetWebUpdated", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/ResetWebUpdated", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool ResetWebUpdated([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer, int venueID) {
             // The ids to reset travel packed in a base64 buffer rather than as separate arguments,
             // together with the venue they belong to.
@@ -462,7 +462,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/DeleteVenueRooms", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteVenueRooms", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DeleteVenueRooms(int venueID) {
             // This removes the venue's rooms on the service side. Nothing in this proxy asks for
             // confirmation or allows the change to be undone, so only call it deliberately.
@@ -491,7 +491,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/DeleteVenueProducts", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteVenueProducts", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DeleteVenueProducts(int venueID) {
             // This removes the venue's products on the service side. As with DeleteVenueRooms,
             // only the boolean result tells whether it happened.
@@ -520,7 +520,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/UploadImageInfo", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadImageInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadImageInfo([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] imageBuffer, string pTableName, string pImageFieldName, int pVenueID, int pTagID, string pTagFieldName) {
             // The table and field names are passed through to the service as plain strings. They
             // must name the target the service expects, and pTagID together with pTagFieldName
@@ -560,7 +560,7 @@ namespace BelraBex.PMS2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/crs/UploadImageInfoNew", RequestNamespace="http://services.example/crs/", ResponseNamespace="http://services.example/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadImageInfoNew", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UploadImageInfoNew([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] imageBuffer) {
             // This is the single-buffer variant: everything UploadImageInfo passes as separate
             // arguments must already be encoded inside imageBuffer.

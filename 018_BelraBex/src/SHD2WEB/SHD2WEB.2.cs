@@ -6,6 +6,7 @@ namespace BelraBex.SHD2WEB {
     using System.Web.Services.Protocols;
     using System.Xml.Serialization;
     using System.ComponentModel;
+    using LanteLio;
     
     
     public partial class SHD2WEB : System.Web.Services.Protocols.SoapHttpClientProtocol {
@@ -50,7 +51,7 @@ namespace BelraBex.SHD2WEB {
         /// set on the proxy before the call, or the header does not carry the caller's credentials.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/SendHTMLEmail", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/SendHTMLEmail", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public void SendHTMLEmail(string pEmailBody, string pSubject, string[] pTo, string[] pCC, string[] pBCC) {
             // Invoke finds the operation by this string, not by the C# method name. If the method
             // is renamed, this string and the action in the attribute must stay as the service
@@ -105,7 +106,7 @@ namespace BelraBex.SHD2WEB {
         }
 
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/IsAdministrator", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/IsAdministrator", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool IsAdministrator(int pUserID) {
             // This call blocks the calling thread until the service answers or the request times
             // out. If it is called on the UI thread, the form stops responding meanwhile. A SOAP
@@ -139,7 +140,7 @@ namespace BelraBex.SHD2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/IsAgent", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/IsAgent", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool IsAgent(int pUserID) {
             object[] results = this.Invoke("IsAgent", new object[] {
                         pUserID});
@@ -169,7 +170,7 @@ namespace BelraBex.SHD2WEB {
         /// Unlike the other operations this one has no SoapHeader attribute, so LoadUserStatuses
         /// goes out without the authentication header.
         /// </summary>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/LoadUserStatuses", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/LoadUserStatuses", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool LoadUserStatuses() {
             // The operation takes no parameters, so an empty argument array is sent.
             object[] results = this.Invoke("LoadUserStatuses", new object[0]);
@@ -202,7 +203,7 @@ namespace BelraBex.SHD2WEB {
         /// text inside the XML response and is decoded into bytes here.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/TicketsReport", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/TicketsReport", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool TicketsReport(int pClientID, int pActiveUserID, int pResponsibleUserID, int pCreatedUserID, int pTicketPriorityID, int pTicketStatusID, int pContactMethodID, System.DateTime pDateAmended, bool pHasDateAmended, System.DateTime pDateCreatedStart, System.DateTime pDateCreatedEnd, bool pHasDateCreated, string[] pHandledProducts, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] pTicketsDetails) {
             object[] results = this.Invoke("TicketsReport", new object[] {
                         pClientID,
@@ -260,7 +261,7 @@ namespace BelraBex.SHD2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/SRSReport", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/SRSReport", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SRSReport(System.DateTime pStart, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] pSRSDetails) {
             object[] results = this.Invoke("SRSReport", new object[] {
                         pStart});
@@ -293,7 +294,7 @@ namespace BelraBex.SHD2WEB {
         /// p-prefixed names beside it.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/InvoiceReport", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/InvoiceReport", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool InvoiceReport(int pReportType, int pClientID, string filter, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] pInvoiceDetails) {
             object[] results = this.Invoke("InvoiceReport", new object[] {
                         pReportType,
@@ -330,7 +331,7 @@ namespace BelraBex.SHD2WEB {
         /// this spelling unless the service's contract changes with it.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/AccountReport", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/AccountReport", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool AccountReport(int pAreaID, System.DateTime effiveDate, string filter, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] pAccountsDetails) {
             object[] results = this.Invoke("AccountReport", new object[] {
                         pAreaID,
@@ -366,7 +367,7 @@ namespace BelraBex.SHD2WEB {
         /// name, it must match what ProductsSalesReport returns, not what reads well.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/ProductsSalesReport", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/ProductsSalesReport", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool ProductsSalesReport(int pAreaID, System.DateTime startDate, System.DateTime endDate, string filter, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] pAccountsDetails) {
             object[] results = this.Invoke("ProductsSalesReport", new object[] {
                         pAreaID,
@@ -405,7 +406,7 @@ namespace BelraBex.SHD2WEB {
         /// Renaming it breaks the mapping of the response.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/ClientByDateReport", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/ClientByDateReport", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool ClientByDateReport(bool pIsSummary, System.DateTime pDate, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] reportInfo) {
             object[] results = this.Invoke("ClientByDateReport", new object[] {
                         pIsSummary,
@@ -436,7 +437,7 @@ namespace BelraBex.SHD2WEB {
         }
         
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/AnnualIncreaseReport", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/AnnualIncreaseReport", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool AnnualIncreaseReport(int pAreaID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] reportInfo) {
             object[] results = this.Invoke("AnnualIncreaseReport", new object[] {
                         pAreaID});
@@ -468,7 +469,7 @@ namespace BelraBex.SHD2WEB {
         /// usable list is left to the caller.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/GetClientsActiveSHDProducts", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/GetClientsActiveSHDProducts", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetClientsActiveSHDProducts(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] pProductsList) {
             object[] results = this.Invoke("GetClientsActiveSHDProducts", new object[] {
                         pVenueID});
@@ -500,7 +501,7 @@ namespace BelraBex.SHD2WEB {
         /// built by XmlSerializer, so SdlSerialProductsDTO must match the service's schema.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/GetProductsForSerial", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/GetProductsForSerial", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public SdlSerialProductsDTO GetProductsForSerial(int VenueID) {
             object[] results = this.Invoke("GetProductsForSerial", new object[] {
                         VenueID});
@@ -533,7 +534,7 @@ namespace BelraBex.SHD2WEB {
         /// is no separate success flag as in the report methods.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/GetClientsWCFConnectionString", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/GetClientsWCFConnectionString", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public string GetClientsWCFConnectionString(int pVenueID) {
             object[] results = this.Invoke("GetClientsWCFConnectionString", new object[] {
                         pVenueID});
@@ -564,7 +565,7 @@ namespace BelraBex.SHD2WEB {
         /// for the caller to decode.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/GetClientBackupsFileNames", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/GetClientBackupsFileNames", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetClientBackupsFileNames(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] pBackupsFileNamesList) {
             object[] results = this.Invoke("GetClientBackupsFileNames", new object[] {
                         pVenueID});
@@ -597,7 +598,7 @@ namespace BelraBex.SHD2WEB {
         /// separate byte array, so each call is a full round trip of its own.
         /// </summary>
         [System.Web.Services.Protocols.SoapHeader("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.example/GetClientBackupsFileDetails", RequestNamespace="http://internal.example/", ResponseNamespace="http://internal.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/GetClientBackupsFileDetails", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetClientBackupsFileDetails(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] out byte[] pBackupDetailsList) {
             object[] results = this.Invoke("GetClientBackupsFileDetails", new object[] {
                         pVenueID});

@@ -12,7 +12,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/SaveNewProductLead", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/SaveNewProductLead", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SaveNewProductLead(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductCode) {
             // The string passed to Invoke must match this method's own name, because the base
             // class looks up the call's serialization mapping by that name. The array must list
@@ -64,7 +64,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/UpdateProducts", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/UpdateProducts", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateProducts(int ClientID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductCode) {
             // With the wrapped literal style, parameter names become the request's element names.
             // So ClientID here and pVenueID in the lead calls are what the service reads, and
@@ -99,7 +99,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/UpdateProductLeads", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/UpdateProductLeads", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateProductLeads(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductCode) {
             object[] results = this.Invoke("UpdateProductLeads", new object[] {
                         pVenueID,
@@ -131,7 +131,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/UpdateAllowedDevices", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/UpdateAllowedDevices", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateAllowedDevices(int ClientID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductCode) {
             object[] results = this.Invoke("UpdateAllowedDevices", new object[] {
                         ClientID,
@@ -162,7 +162,7 @@ namespace BelraBex.SHD2WEB {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/DeleteProducts", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/DeleteProducts", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DeleteProducts(int ClientID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductCode) {
             // Same call shape as UpdateProducts: a client number plus one serialized product
             // block, with a bool reply.
@@ -195,7 +195,7 @@ namespace BelraBex.SHD2WEB {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/DeleteSHDProducts", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/DeleteSHDProducts", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DeleteSHDProducts([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductsList) {
             // No client or venue number goes with this call. Which records it touches rests
             // entirely on the serialized bytes in pProductsList.
@@ -228,7 +228,7 @@ namespace BelraBex.SHD2WEB {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/DeleteProspectProducts", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/DeleteProspectProducts", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DeleteProspectProducts(int ProspectID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductCode) {
             // The number here is a prospect's, not a client's, though the byte block has the same
             // parameter name as in the client calls.
@@ -261,7 +261,7 @@ namespace BelraBex.SHD2WEB {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/DeleteProductLeads", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/DeleteProductLeads", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool DeleteProductLeads(int VenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductCode) {
             // Keyed by venue number like the other product-lead calls, whereas the product calls
             // use a client number.
@@ -295,7 +295,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/SaveCreatedProduct", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/SaveCreatedProduct", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SaveCreatedProduct([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductCode) {
             // Only the serialized product goes out; no client or venue number accompanies it.
             object[] results = this.Invoke("SaveCreatedProduct", new object[] {
@@ -326,7 +326,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/UpdateSHDProducts", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/UpdateSHDProducts", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateSHDProducts([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductsList) {
             object[] results = this.Invoke("UpdateSHDProducts", new object[] {
                         pProductsList});
@@ -356,7 +356,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/SaveClient", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/SaveClient", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SaveClient([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pClient) {
             // pClient is written as base64 text inside its element. The bytes are not inspected on
             // this side, so their layout is whatever the service expects.
@@ -388,7 +388,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/ConvertProspect", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/ConvertProspect", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool ConvertProspect(int pProspectID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pClient) {
             // The prospect number and the serialized client go in one request, so the service
             // receives both together rather than through separate save and delete calls.
@@ -422,7 +422,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/SaveProspect", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/SaveProspect", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SaveProspect([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProspect) {
             object[] results = this.Invoke("SaveProspect", new object[] {
                         pProspect});
@@ -452,7 +452,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/SaveRemark", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/SaveRemark", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SaveRemark([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pRemarks) {
             // SaveRemark and SaveProspectRemarks take the same single byte block, so only the
             // operation name tells the service whose remarks they are.
@@ -484,7 +484,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/SaveProspectRemarks", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/SaveProspectRemarks", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool SaveProspectRemarks([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pRemarks) {
             object[] results = this.Invoke("SaveProspectRemarks", new object[] {
                         pRemarks});
@@ -514,7 +514,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/UpdateClientFromPMS", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/UpdateClientFromPMS", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool UpdateClientFromPMS(int VenueID, int Rooms, int VersionMajor, int VersionMinor, int VersionBuild, int VersionRevision, string Website, bool AllowSMSService, bool ActivateSurveyInterface, bool ActivateMajesticInterface) {
             object[] results = this.Invoke("UpdateClientFromPMS", new object[] {
                         VenueID,
@@ -564,7 +564,7 @@ namespace BelraBex.SHD2WEB {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/UpdateClientFromPMS1", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.lordalia.co.za/UpdateClientFromPMS1", RequestNamespace="http://internal.lordalia.co.za/", ResponseNamespace="http://internal.lordalia.co.za/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public string UpdateClientFromPMS1(int VenueID, int Rooms, int VersionMajor, int VersionMinor, int VersionBuild, int VersionRevision, string Website, bool AllowSMSService, bool ActivateSurveyInterface, bool ActivateMajesticInterface, int pConfRooms, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] pProductsList) {
             // The first ten values repeat UpdateClientFromPMS in the same order. pConfRooms and
             // pProductsList follow at the end, and the reply is a string instead of a bool.

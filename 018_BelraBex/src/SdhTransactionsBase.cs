@@ -589,11 +589,11 @@ namespace BelraBex
                         if (this.RecipeExclusions.Count > 0)
                         {
                             // Recipe exclusions are stored as one comma-separated string, such as
-                            // "4,9,12"; an empty list stores an empty string.
+                            // "4,9,12"; an empty list stores NULL.
                             exclusions = string.Join(",", this.RecipeExclusions.Select(x => x.ToString()).ToArray());
                         }
 
-                        db.AddParameter("@RecipeExclusions", DbType.String, Utils.SQLStringPar(exclusions), ParameterDirection.Input);
+                        db.AddParameter("@RecipeExclusions", DbType.String, Utils.SQLStringPar(exclusions, true), ParameterDirection.Input);
 
                         db.AddParameter("@ExportDate", DbType.DateTime, mExportDate, ParameterDirection.Input);
 

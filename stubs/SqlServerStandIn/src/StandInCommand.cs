@@ -215,7 +215,8 @@ namespace SqlServerStandIn
                 string type = string.Join("", sig.Skip(k).Take((eq < 0 ? sig.Count : eq) - k).Select(x => x.Text));
                 var v = new Var { Type = TSqlTranslator.MapType(type) };
                 ctx.Vars[name] = v;
-                if (eq >= 0) v.Value = Scalar(sig.Skip(eq + 1).ToList(), v.Type, ctx);
+                // the initial value keeps its spaces: DECLARE @n int = (SELECT MAX(x) FROM t)
+                if (eq >= 0) v.Value = Scalar(part.Skip(part.IndexOf(sig[eq]) + 1).ToList(), v.Type, ctx);
             }
         }
 

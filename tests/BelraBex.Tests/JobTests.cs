@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using static BelraBex.Structs;
+
+namespace BelraBex.Tests
+{
+    /// <summary>The server's jobs, each through its own classes on the database stand-in.</summary>
+    public class JobTests
+    {
+        public JobTests()
+        {
+            Venue.Use();
+        }
+
+        private static SdhTransaction Post(int pResID, int pContactID, decimal pAmount, int pProductID, int pPaymentTypeID)
+        {
+            SdhTransaction lTran = new SdhTransaction(Enums.TransactionTypes.Income)
+            {
+                Amount = pAmount, Quantity = 1, ContactID = pContactID, ReservationID = pResID, PaymentTypeID = pPaymentTypeID,
+                ProductID = pProductID, DateEffective = DateTime.Today, Comments = pPaymentTypeID > 0 ? "Cash" : "Accommodation"
+            };
+            return SdhTransaction.SaveNewTransaction(lTran, -1, pResID, pProductID, pPaymentTypeID, false, Venue.User);
+        }
+
+        private static SdhTransaction Loaded(int pTranID)
+        {
+            SdhTransaction lTran = new SdhTransaction();
+            Assert.True(lTran.Load(pTranID));
+            return lTran;
+        }
+
+        [Fact]
+        public void A_reservation_is_created_loaded_and_saved()
+        {
+            int lContactID = Venue.NewContact("Ada", "Lovelace " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+
+            SdhReservation lRes = new SdhReservation();
+            Assert.True(lRes.Load(lResID));
+            Assert.Equal(Venue.RoomID, lRes.ProductID);
+            Assert.Equal(lContactID, lRes.ContactID);
+            Assert.Equal(2, (lRes.DateDeparture.Date - lRes.DateArrival.Date).Days);
+
+            lRes.DateDeparture = lRes.DateArrival.Date.AddDays(3);
+            lRes.Remarks = "Late arrival";
+            ResponseStruct lSaved = SdhReservation.Save(lRes, Venue.User);
+            Assert.True(lSaved.Result, lSaved.MessageText);
+
+            SdhReservation lLoaded = new SdhReservation();
+            Assert.True(lLoaded.Load(lResID));
+            Assert.Equal(lRes.DateArrival.Date.AddDays(3), lLoaded.DateDeparture.Date);
+            Assert.Equal("Late arrival", lLoaded.Remarks);
+        }
+
+        [Fact]
+        public void A_room_takes_no_second_stay_over_the_same_nights_but_one_from_the_departure_day()
+        {
+            int lContactID = Venue.NewContact("Barbara", "Liskov " + Venue.Tag());
+            SdhReservation lFirst = new SdhReservation();
+            Assert.True(lFirst.Load(Venue.NewReservation(lContactID)));
+
+            SdhReservation lOverlap = new SdhReservation { ProductID = Venue.RoomID, ContactID = lContactID, Adults = 1,
+                DateArrival = lFirst.DateArrival.Date.AddDays(1), DateDeparture = lFirst.DateDeparture.Date.AddDays(1) };
+            Assert.False(lOverlap.Save(Venue.User));
+
+            SdhReservation lNext = new SdhReservation { ProductID = Venue.RoomID, ContactID = lContactID, Adults = 1,
+                DateArrival = lFirst.DateDeparture.Date, DateDeparture = lFirst.DateDeparture.Date.AddDays(1) };
+            Assert.True(lNext.Save(Venue.User));
+        }
+
+        [Fact]
+        public void A_charge_and_a_payment_on_a_folio_leave_their_difference_as_balance()
+        {
+            int lContactID = Venue.NewContact("Alan", "Turing " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            decimal lBefore = SdhTransaction.CalcReservationBalance(lResID);
+
+            SdhTransaction lCharge = Post(lResID, lContactID, 450m, Venue.RoomID, -1);
+            SdhTransaction lPayment = Post(lResID, lContactID, -200m, -1, (int)Enums.PaymentTypeConsts.Cash);
+
+            Assert.True(lCharge.TransactionID > 0);
+            Assert.True(lPayment.TransactionID > 0);
+            Assert.Equal(lBefore + 250m, SdhTransaction.CalcReservationBalance(lResID));
+            Assert.Equal(lBefore + 450m, SdhTransaction.CalcChargesOnReservation(lResID, true));
+        }
+
+        [Fact]
+        public void An_invoice_made_from_a_reservation_takes_its_charges()
+        {
+            int lContactID = Venue.NewContact("Grace", "Hopper " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            SdhTransaction lCharge = Post(lResID, lContactID, 300m, Venue.RoomID, -1);
+
+            SdhInvoice lInvoice = new SdhInvoice { ReservationID = lResID, ContactID = lContactID, AccountID = -1, IssueDate = DateTime.Today };
+            Assert.True(lInvoice.AddTransaction(lCharge.TransactionID));
+            string lMessage;
+            Assert.True(lInvoice.SaveInvoice(Venue.User, out lMessage), lMessage);
+            Assert.True(lInvoice.InvoiceID > 0);
+
+            SdhInvoice lLoaded = new SdhInvoice(lInvoice.InvoiceID);
+            Assert.Equal(lResID, lLoaded.ReservationID);
+            Assert.Equal(lInvoice.InvoiceID, Loaded(lCharge.TransactionID).InvoiceID);
+            decimal lTax; int lTaxID;
+            Assert.Equal(300m, SdhInvoice.GetInvoiceAmount(lInvoice.InvoiceID, false, out lTax, out lTaxID));
+
+            // An invoice of payments alone is refused.
+            SdhInvoice lPaymentsOnly = new SdhInvoice { ReservationID = lResID, ContactID = lContactID };
+            lPaymentsOnly.AddTransaction(Post(lResID, lContactID, -300m, -1, (int)Enums.PaymentTypeConsts.Cash));
+            Assert.False(lPaymentsOnly.SaveInvoice(Venue.User, out lMessage));
+        }
+
+        [Fact]
+        public void A_cash_up_stamps_the_users_open_transactions_once()
+        {
+            int lContactID = Venue.NewContact("Edsger", "Dijkstra " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            SdhTransaction lPayment = Post(lResID, lContactID, -120m, -1, (int)Enums.PaymentTypeConsts.Cash);
+
+            Assert.True(Cashup.AnyOutstandingCashups(Venue.User));
+            ResponseStruct lDone = Cashup.PerformCashup(Venue.User, Venue.User, 120m);
+            Assert.True(lDone.Result, lDone.MessageText);
+            Assert.Equal(lDone.ID, Loaded(lPayment.TransactionID).CashUpNumber);
+            Assert.False(Cashup.AnyOutstandingCashups(Venue.User));
+
+            // Nothing is left open, so a second cash-up does nothing.
+            Assert.False(Cashup.PerformCashup(Venue.User, Venue.User, 0m).Result);
+        }
+
+        [Fact]
+        public void Goods_received_raise_a_products_stock_on_hand()
+        {
+            decimal lBefore = SdhProducts.GetCurrentBalanceInStorageArea(Venue.StockProductID, Venue.StoreID);
+            string lOrder = "GRV" + Venue.Tag();
+            GoodsReceived.GoodsReceivedHeader lHeader = new GoodsReceived.GoodsReceivedHeader
+            {
+                OrderNumber = lOrder, InvoiceNumber = "INV-" + lOrder, Supplier = new GarletorAccount(), VenueAccountNumber = "Venue Account",
+                StorageAreaID = Venue.StoreID, UserID = Venue.User, TaxPercentage = 15, DeliveryDate = DateTime.Today
+            };
+            Assert.True(lHeader.Save(""));
+            Assert.True(GoodsReceived.GoodsReceivedDetails.Save(new List<DetailsStruct> { new DetailsStruct
+            {
+                OrderNumber = lOrder, ProductID = Venue.StockProductID, UnitsReceived = 12, UnitPrice = 40m, TaxPercentage = 15, TotalUnits = 12, TotalGoodsOnHand = 12
+            } }));
+            Assert.True(GoodsOnHand.Save(0, new List<GoodsOnHand> { new GoodsOnHand
+            {
+                OrderNumber = lOrder, ProductID = Venue.StockProductID, StorageAreaID = Venue.StoreID, UnitsReceived = 12, UnitPrice = 40, TaxPercentage = 15, ReceivingUserID = Venue.User
+            } }));
+
+            Assert.Equal(lBefore + 12m, SdhProducts.GetCurrentBalanceInStorageArea(Venue.StockProductID, Venue.StoreID));
+            Assert.Single(GoodsReceived.GoodsReceivedDetails.GetGoodsReceivedDetails(lOrder));
+
+            // A product that is not a stock item keeps no stock.
+            Assert.True(GoodsOnHand.Save(0, new List<GoodsOnHand> { new GoodsOnHand
+            {
+                OrderNumber = lOrder, ProductID = Venue.RoomID, StorageAreaID = Venue.StoreID, UnitsReceived = 5, UnitPrice = 1, ReceivingUserID = Venue.User
+            } }));
+            Assert.Equal(0m, SdhProducts.GetCurrentBalanceInStorageArea(Venue.RoomID, Venue.StoreID));
+        }
+
+        [Fact]
+        public void Merging_contacts_fills_the_main_contacts_gaps_and_moves_the_reservations()
+        {
+            string lTag = Venue.Tag();
+            int lMainID = Venue.NewContact("Main", "Merge " + lTag);
+            SdlContact lDuplicate = new SdlContact { Firstname = "Dup", Lastname = "Merge " + lTag, EmailAddress = lTag + "@example.com", TelNumberCell = "0821234567" };
+            Assert.True(lDuplicate.Save(Venue.User));
+            int lResID = Venue.NewReservation(lDuplicate.ContactID);
+
+            Assert.True(SdlContact.MergeContactInfo(new List<int> { lMainID, lDuplicate.ContactID }, lMainID, Venue.User));
+
+            SdlContact lMain = new SdlContact(lMainID);
+            Assert.Equal("Main", lMain.Firstname);
+            Assert.Equal(lTag + "@example.com", lMain.EmailAddress);
+            Assert.Equal("0821234567", lMain.TelNumberCell);
+            SdhReservation lRes = new SdhReservation();
+            Assert.True(lRes.Load(lResID));
+            Assert.Equal(lMainID, lRes.ContactID);
+        }
+
+        [Fact]
+        public void A_tax_mapped_to_an_accounting_code_reads_back_and_an_empty_code_unmaps_it()
+        {
+            string lName = "VAT " + Venue.Tag();
+            SdhTaxes.Save(-1, new TaxInfo { mName = lName, mPercentage = 15, mDescription = "", mTaxNumber = "" });
+            int lTaxID = SdhTaxes.LoadAll().Single(T => T.mName == lName).mTaxID;
+            string lMessage;
+
+            Assert.True(SdlAccountingExports.SaveTaxMappings(new List<SdlAccountingExports.TaxMappings> {
+                new SdlAccountingExports.TaxMappings { TaxID = lTaxID, InternalCode = "VAT15" } }, 2, out lMessage), lMessage);
+            Assert.Equal("VAT15", SdlAccountingExports.GetTaxMappings().Single(M => M.TaxID == lTaxID && !M.IsPurchases).InternalCode);
+
+            Assert.True(SdlAccountingExports.SaveTaxMappings(new List<SdlAccountingExports.TaxMappings> {
+                new SdlAccountingExports.TaxMappings { TaxID = lTaxID, InternalCode = "" } }, 2, out lMessage), lMessage);
+            Assert.Equal("", SdlAccountingExports.GetTaxMappings().Single(M => M.TaxID == lTaxID && !M.IsPurchases).InternalCode);
+            SdhTaxes.Save(lTaxID, new TaxInfo { mTaxID = lTaxID, mVenueID = 1, mName = lName, mPercentage = 15, mDescription = "", mTaxNumber = "", mIsActive = false });
+        }
+
+        [Fact]
+        public void The_module_check_refuses_every_app_when_the_venue_has_no_serial()
+        {
+            Assert.True(string.IsNullOrEmpty(SdlCache.ActiveVenue.ExpireValue));
+
+            Devices.DeviceExecuteInfo lInfo = Devices.MayExecuteApp(new Devices.DeviceInfo { AppType = 2048, MacAddress = "00:11:22:33:44:55" });
+            Assert.False(lInfo.MayExecute);
+            Assert.Contains("Serial number not valid", lInfo.ExecuteMessage);
+            Assert.False(Devices.MayExecuteApp(8204));
+        }
+    }
+}

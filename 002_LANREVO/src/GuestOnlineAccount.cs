@@ -43,6 +43,24 @@ namespace LANREVO
             }
         }
 
+        /// <summary>
+        /// One in-house guest offered an online-account notification: who, where, how to reach them, and which
+        /// channels the operator ticked.
+        /// </summary>
+        [Serializable]
+        public struct GuestsStruct
+        {
+            public int ContactID;
+            public int ResID;
+            public string Room;
+            public string Name;
+            public string Email;
+            public string Cell;
+            public bool SendEmail;
+            public bool SendSMS;
+            public bool LinkIsActive;
+        }
+
         #region Downloads table
 
         [Serializable]

@@ -5,12 +5,13 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Net;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace JalvaVel
 {
+    using JalvaVel.LordaliaWCF;
     public class PayBayInterface
     {
         private static string mBaseUrl = @"http://localhost:9991/api/";

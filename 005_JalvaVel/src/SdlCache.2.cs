@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.Structs;
+using CurrencyCodes;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace JalvaVel
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SdlCache
     {
         /// <summary>

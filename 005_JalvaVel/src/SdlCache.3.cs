@@ -47,65 +47,65 @@ namespace JalvaVel
 		private static int mActiveVenueID = -1;
 		private static int mActiveVenueForceDayEndDays = 0;
 		private static int mActiveVenueInterfaceUserID = 1;
-		private static LordaliaWCF.Structs.POSRemoteRes mActiveVenuePOSRemoteRes = new LordaliaWCF.Structs.POSRemoteRes();
+		private static BelraBex.Structs.POSRemoteRes mActiveVenuePOSRemoteRes = new BelraBex.Structs.POSRemoteRes();
 
 		private static string mAccountTableName = "";
 		private static string mContactTableName = "";
 
-		private static List<LordaliaWCF.SdlPaymentDevices> mPaymentDevices = null;
+		private static List<BelraBex.SdlPaymentDevices> mPaymentDevices = null;
 
-		private static List<LordaliaWCF.SdlUser> mUsers = null;
+		private static List<BelraBex.SdlUser> mUsers = null;
 		private static LordaliaWCF.SdlInterfaces mInterfaces = null;
-		private static List<LordaliaWCF.SdhRateName> mRateNames = null;
-		private static List<LordaliaWCF.Structs.AccountsStruct> mAccounts = null;
+		private static List<BelraBex.SdhRateName> mRateNames = null;
+		private static List<BelraBex.Structs.AccountsStruct> mAccounts = null;
 
-		private static List<LordaliaWCF.SdlMarketCategory> mMarketCategories = null;
-		private static List<LordaliaWCF.SdlReservationTextThree> mReservationText3s = null;
-		private static List<LordaliaWCF.SdhProductType> mProductTypes = null;
-		private static List<LordaliaWCF.SdlReservationType> mResTypes = null;
-		private static List<LordaliaWCF.SdhProduct> mProducts = null;
-		private static List<LordaliaWCF.SdlReservationStatus> mReservationStatuses = null;
-		private static List<LordaliaWCF.SdlContactText1> mContacText1s = null;
-		private static List<LordaliaWCF.SdlContactText2> mContacText2s = null;
-		private static List<LordaliaWCF.SdlCountry> mCountries = null;
-		private static List<LordaliaWCF.SdlReferal> mReferals = null;
-		private static List<LordaliaWCF.SdlPaymentType> mPayments = null;
-		private static List<LordaliaWCF.SdlExpenseType> mExpenseTypes = null;
-		private static List<LordaliaWCF.Structs.LevyInfo> mLevies = null;
+		private static List<BelraBex.SdlMarketCategory> mMarketCategories = null;
+		private static List<BelraBex.SdlReservationTextThree> mReservationText3s = null;
+		private static List<BelraBex.SdhProductType> mProductTypes = null;
+		private static List<BelraBex.SdlReservationType> mResTypes = null;
+		private static List<BelraBex.SdhProduct> mProducts = null;
+		private static List<BelraBex.SdlReservationStatus> mReservationStatuses = null;
+		private static List<BelraBex.SdlContactText1> mContacText1s = null;
+		private static List<BelraBex.SdlContactText2> mContacText2s = null;
+		private static List<BelraBex.SdlCountry> mCountries = null;
+		private static List<BelraBex.SdlReferal> mReferals = null;
+		private static List<BelraBex.SdlPaymentType> mPayments = null;
+		private static List<BelraBex.SdlExpenseType> mExpenseTypes = null;
+		private static List<BelraBex.Structs.LevyInfo> mLevies = null;
 		private static bool mMayCalculateBalance = false;
 
-		private static List<LordaliaWCF.SdlReservationReason> mReservationReasons = null;
-		private static List<LordaliaWCF.SdlMealCategory> mMealCategory = null;
+		private static List<BelraBex.SdlReservationReason> mReservationReasons = null;
+		private static List<BelraBex.SdlMealCategory> mMealCategory = null;
 
-		private static List<LordaliaWCF.SdhProductStatus> mProductStatuses = null;
+		private static List<BelraBex.SdhProductStatus> mProductStatuses = null;
 
 		private static List<LordaliaWCF.SdhBudget> mBudgets = null;
 
-		private static List<LordaliaWCF.CurrencyCode> mCurrencyCodes = null;
+		private static List<CurrencyCodes.CurrencyCode> mCurrencyCodes = null;
 
-		private static List<LordaliaWCF.Structs.TaxInfo> mTaxes = null;
+		private static List<BelraBex.Structs.TaxInfo> mTaxes = null;
 
-		private static List<LordaliaWCF.Structs.AppSecurityInfo> mAppSecurities = null;
-		private static LordaliaWCF.SdhInvoiceLayout mInvoiceLayout = null;
+		private static List<BelraBex.Structs.AppSecurityInfo> mAppSecurities = null;
+		private static BelraBex.SdhInvoiceLayout mInvoiceLayout = null;
 
 		private static int mActiveUserRow = 0;
 
 		private static SdImages.SdlImages mImages = null;
-		private static List<LordaliaWCF.SubCategory> mSubCategories;
-		private static List<LordaliaWCF.StorageArea> mStorageAreas;
-		private static List<LordaliaWCF.PredefinedTable> mPredefinedTables;
-		private static List<LordaliaWCF.SellingOptions> mSellingOptions;
+		private static List<BelraBex.SubCategory> mSubCategories;
+		private static List<BelraBex.StorageArea> mStorageAreas;
+		private static List<BelraBex.PredefinedTable> mPredefinedTables;
+		private static List<BelraBex.SellingOptions> mSellingOptions;
 
 		private static List<string> mIssueReasons;
 
-		private static List<LordaliaWCF.ProductVolume> mProductVolumes;
-		private static List<LordaliaWCF.ProductWeight> mProductWeights;
-		private static List<LordaliaWCF.Structs.AutomateEntry> mAutomateCorrespondence;
+		private static List<BelraBex.ProductVolume> mProductVolumes;
+		private static List<BelraBex.ProductWeight> mProductWeights;
+		private static List<BelraBex.Structs.AutomateEntry> mAutomateCorrespondence;
 
-		private static List<LordaliaWCF.Table> mDatabaseTables = null;
+		private static List<BelraBex.Table> mDatabaseTables = null;
 
-		private static List<LordaliaWCF.SdlPOSRateRules> mPosRateRules = null;
-		private static List<LordaliaWCF.SdlModifierRules> mModifierRules = null;
+		private static List<BelraBex.SdlPOSRateRules> mPosRateRules = null;
+		private static List<BelraBex.SdlModifierRules> mModifierRules = null;
 		#endregion
 		#region Software Analysis and Execution
 		public static bool IsLordaliaDevelopmentPC()
@@ -202,9 +202,9 @@ namespace JalvaVel
 		/// use, storing them on the cached table. A table whose column list comes back empty is
 		/// fetched again on every call. Returns null when no table has the name.
 		/// </summary>
-		public static List<LordaliaWCF.Column> TableColumns(string pTableName)
+		public static List<BelraBex.Column> TableColumns(string pTableName)
 		{
-			foreach (LordaliaWCF.Table lTable in DatabaseTables)
+			foreach (BelraBex.Table lTable in DatabaseTables)
 			{
 				if (lTable.mName.ToUpper() == pTableName.ToUpper())
 				{
@@ -225,10 +225,10 @@ namespace JalvaVel
 		/// </summary>
 		public static int UIColumnLength(string pTableName, string pColumnName)
 		{
-			List<LordaliaWCF.Column> lTableColumns = TableColumns(pTableName);
+			List<BelraBex.Column> lTableColumns = TableColumns(pTableName);
 			if (lTableColumns != null)
 			{
-				foreach (LordaliaWCF.Column lColumn in lTableColumns)
+				foreach (BelraBex.Column lColumn in lTableColumns)
 				{
 					if (lColumn.mName.ToUpper() == pColumnName.ToUpper())
 					{
@@ -452,7 +452,7 @@ namespace JalvaVel
 		}
 		public static void UpdateDevStock()
         {
-            if (IsLordaliaPC())
+            if (LANREVO.SdlDB.IsLordaliaPC())
             {
                 string mc = System.Environment.MachineName.ToUpper();
                 if (mc == "DEV02-PC" || mc == "DEV02-LAPTOP")

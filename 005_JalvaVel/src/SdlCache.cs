@@ -1,13 +1,16 @@
 using System;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Elegant.Ui;
 using SdImages;
-using JalvaVel.LordaliaWCF.Structs;
+using CurrencyCodes;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace JalvaVel
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SdlCache
     {
         #region public members
@@ -246,7 +249,7 @@ namespace JalvaVel
         { get { return mActiveVenueVATRegNo; } set { mActiveVenueVATRegNo = value; } }
 
 
-        public static JalvaVel.LordaliaWCF.Structs.POSRemoteRes ActiveVenuePOSRemoteRes
+        public static BelraBex.Structs.POSRemoteRes ActiveVenuePOSRemoteRes
         {
             get { return mActiveVenuePOSRemoteRes; }
             set { mActiveVenuePOSRemoteRes = value; }

@@ -14,10 +14,12 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
+using PMS2WEB = BelraBex.PMS2WEB;
+using PMS2EMAIL = LanteLio.PMS2EMAIL;
 using Microsoft.Win32;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using Newtonsoft.Json;
 using System.ServiceModel;
 using System.ServiceModel.Description;
@@ -26,6 +28,7 @@ using System.Diagnostics;
 
 namespace JalvaVel
 {
+    using JalvaVel.LordaliaWCF;
     public class SdlDB
     {
         #region delegates
@@ -35,10 +38,10 @@ namespace JalvaVel
         #region private variables
 
         private static bool mActive = false;
-        private static JalvaVel.PMS2WEB.PMS2WEB mPMS2WEB;
+        private static BelraBex.PMS2WEB.PMS2WEB mPMS2WEB;
         private static JalvaVel.SHD2WEB.SHD2WEB mSHD2WEB = null;
-        private static JalvaVel.PMS2EMAIL.PMS2EMAIL mPMS2EMAIL = null;
-        private static JalvaVel.GuestAPI.GuestAPI mGuestAPI = null;
+        private static LanteLio.PMS2EMAIL.PMS2EMAIL mPMS2EMAIL = null;
+        private static BelraBex.GuestAPI mGuestAPI = null;
         private static string mReportsPath = "";
         private static ShAppTypes mCurrentApp = ShAppTypes.ShBOS;
         private static string mLordaliaAPIConnection = "";
@@ -86,7 +89,7 @@ namespace JalvaVel
         public void initialise()
         {
             mSHD2WEB = new SHD2WEB.SHD2WEB();
-            mGuestAPI = new GuestAPI.GuestAPI();
+            mGuestAPI = new BelraBex.GuestAPI();
 
             SHD2WEB.AuthenticationHeader eh = new SHD2WEB.AuthenticationHeader();
             eh.UserID = 1234;
@@ -377,7 +380,7 @@ namespace JalvaVel
                 sqlstr = "IF NOT EXISTS (SELECT * FROM SsScripts WHERE ScriptID=" + pScript.mScriptID.ToString() + ") "
                        + "BEGIN "
                         + "INSERT INTO SsScripts (ScriptID,Name,ReplicationOnly,Script) "
-                       + "VALUES ('" + SQLSetIdStr(pScript.mScriptID) + "'," + "'" + pScript.mName + "'," + "'" + SQLBoolean(pScript.mReplicationOnly) + "'," + "'" + pScript.mScript + "')"
+                       + "VALUES ('" + SQLSetIdStr(pScript.mScriptID) + "'," + "'" + pScript.mName.Replace("'", "''") + "'," + "'" + SQLBoolean(pScript.mReplicationOnly) + "'," + "'" + pScript.mScript.Replace("'", "''") + "')"
                        + " END";
 
                 DBServer.SetDataSet1(sqlstr);
@@ -640,7 +643,7 @@ namespace JalvaVel
             }
         }
 
-        public static GuestAPI.GuestAPI GuestAPI
+        public static BelraBex.GuestAPI GuestAPI
         {
             get { return mGuestAPI; }
         }
@@ -917,7 +920,7 @@ namespace JalvaVel
 
         public static bool Is64bitOS()
         {
-            return Environment.GetEnvironmentVariable("ProgramFiles(x86)") != null;
+            return System.Environment.GetEnvironmentVariable("ProgramFiles(x86)") != null;
         }
 
 
@@ -998,7 +1001,52 @@ namespace JalvaVel
             public DateTime AppHandle;
         }
 
-        public enum LogType { SRV, POS, CRS, RES, CMS, System, API, ACCTG, Otrum, GOA, eGuest, Apps, NBI, Debug, Payments, WEBHOST, KeyCards };
+        public enum LogType { SRV, POS, CRS, RES, CMS, System, API, ACCTG, Otrum, GOA, eGuest, Apps, NBI, Debug, Payments, WEBHOST, KeyCards,
+            Error, Exception, Admin, Info, ERROR, Pos, TabletPOS, FullLogging, BCS_HTTP_REQUEST_PARSE, SdlError, General, ErrorMessage, DB, ChangeUserPassword,
+            CTRL_WRITE, BIDFOODS, ALL, Write_PreserveException, SuRep, SemperError, ReservationsScreen, Reservation, LogError, LOGERROR, Journal, Events, CashUpErr, API_WRITE, FORM };
+
+        /// <summary>The kinds of program the client runs as (CurrentApp), under the names the windows use.</summary>
+        public static class SdlApps
+        {
+            public const ShAppTypes Semper3 = ShAppTypes.ShBOS;
+            public const ShAppTypes Conference = ShAppTypes.CMS;
+            public const ShAppTypes Cashbook = ShAppTypes.ShBANK;
+            public const ShAppTypes Portal = ShAppTypes.WEB;
+            public const ShAppTypes Pos = ShAppTypes.POS;
+            public const ShAppTypes AUTH_POS = ShAppTypes.POS;
+            public const ShAppTypes AUTH_BAR = ShAppTypes.ShCSales;
+        }
+
+        /// <summary>Payment types a POS cash-up settles (SdlPaymentTypes ids).</summary>
+        public enum CASH_PAYMENT_TYPES
+        {
+            CASH = (int)PaymentTypeConsts.Cash,
+            CREDIT_CARD = (int)PaymentTypeConsts.CreditCard,
+            BANK_TRANSFER = (int)PaymentTypeConsts.BankTransfer,
+            PAYOUT = (int)PaymentTypeConsts.PayOut,
+            CLOSED_TO_ACCOUNT = 23,
+            CLOSED_TO_RESERVATION = 24,
+            COMPLIMENTRY = 25
+        }
+
+        /// <summary>Account types (SdAccounts.AccountTypeID).</summary>
+        public enum SdAccountType
+        {
+            Agent = (int)AccountTypeConsts.TravelAgent,
+            WEB = (int)AccountTypeConsts.Portal_Channel
+        }
+
+        /// <summary>Reservation statuses (SdReservations.ReservationStatusID).</summary>
+        public enum SdReservationStatus
+        {
+            Confirmed = (int)ReservationStatusConsts.Confirmed
+        }
+
+        /// <summary>Accounting systems (the venue's AccountingSystem).</summary>
+        public enum enumAccountingSypstem
+        {
+            Xero = (int)AccountingSystem.Xero
+        }
 
         #endregion
 
@@ -1010,8 +1058,8 @@ namespace JalvaVel
         {
             try
             {
-                Config configDS = new Config();
-                configDS.ReadXml(AppDomain.CurrentDomain.BaseDirectory + "\\Lordalia.config");
+                SBase.Config configDS = new SBase.Config();
+                configDS.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lordalia.config"));
 
                 string currentHostAddress = "";
 
@@ -1031,7 +1079,7 @@ namespace JalvaVel
             }
             catch (Exception ex)
             {
-                Config configDS = new Config();
+                SBase.Config configDS = new SBase.Config();
                 
                 configDS.AppSettings.AddAppSettingsRow("DB_MACHINE:8000/LordaliaServer",
                 "Data Source=DB_MACHINE\\lordalia;Initial Catalog=Lordalia0101b;Provider=SQLOLEDB.1;", @"C:\LordaliaReportsPath\", @"C:\lm2000\", "true");
@@ -1065,8 +1113,8 @@ namespace JalvaVel
 
         public static string getHostAddress()
         {
-            Config configDS = new Config();
-            configDS.ReadXml(AppDomain.CurrentDomain.BaseDirectory + "\\Lordalia.config");
+            SBase.Config configDS = new SBase.Config();
+            configDS.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lordalia.config"));
 
             string currentHostAddress = "";
 
@@ -1086,7 +1134,7 @@ namespace JalvaVel
             {
                 BasicHttpBinding binding = new BasicHttpBinding()
                 {
-                    Security = { Transport = { ClientCredentialType = HttpClientCredentialType.Windows }, Mode = BasicHttpSecurityMode.None },
+                    Security = { Mode = BasicHttpSecurityMode.None },
                     MaxBufferPoolSize = int.MaxValue,
                     MaxReceivedMessageSize = int.MaxValue,
                     MaxBufferSize = int.MaxValue,
@@ -1099,7 +1147,7 @@ namespace JalvaVel
 
                 foreach (var op in chanFac.Endpoint.Contract.Operations)
                 {
-                    var dataContractBehavior = op.Behaviors[typeof(DataContractSerializerOperationBehavior)] as DataContractSerializerOperationBehavior;
+                    var dataContractBehavior = op.Behaviors.Find<DataContractSerializerOperationBehavior>();
 
                     if (dataContractBehavior != null)
                         dataContractBehavior.MaxItemsInObjectGraph = int.MaxValue;
@@ -1119,7 +1167,7 @@ namespace JalvaVel
         private void readSHDConfig()
         {
             string stringFromFile = "";
-            string connectionFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(SdlDB)).CodeBase) + @"\SemperSHD.config";
+            string connectionFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(SdlDB)).CodeBase).LocalPath), "SemperSHD.config");
             connectionFile = connectionFile.Replace("file:\\", "");
 
             try
@@ -1150,7 +1198,7 @@ namespace JalvaVel
 
                 if (string.IsNullOrEmpty(mLordaliaAPIConnection))
                 {
-                    if (SdlCache.IsLordaliaPC())
+                    if (LANREVO.SdlDB.IsLordaliaPC())
                     {
                         mLordaliaAPIConnection = "https://internal.vendor.example/LordaliaAPIDebug";
                     }
@@ -1260,6 +1308,11 @@ namespace JalvaVel
         public static void WriteLog(Exception pException, LogType pLogType)
         {
             WriteLog("", pException, pLogType);
+        }
+
+        public static void WriteLog(string pMessage)
+        {
+            WriteLog(pMessage, null, LogType.System);
         }
 
         public static void WriteLog(string pMessage, Exception pException, LogType pLogType)
@@ -1524,11 +1577,11 @@ namespace JalvaVel
 
         #region Device setup
 
-        public static DevicesDeviceExecuteInfo InsertNewDevice(ShAppTypes pCurrentApp)
+        public static Devices.DeviceExecuteInfo InsertNewDevice(ShAppTypes pCurrentApp)
         {
             var macAddress = GetMACAddress();
 
-            DevicesDeviceInfo deviceInfo = new DevicesDeviceInfo()
+            Devices.DeviceInfo deviceInfo = new Devices.DeviceInfo()
             {
                 MacAddress = macAddress,
                 AppType = Convert.ToInt32(pCurrentApp)

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using PMS2EMAIL = LanteLio.PMS2EMAIL;
 
 namespace JalvaVel
 {

@@ -31,7 +31,9 @@ namespace BelraBex
                 Expense,
                 Invoice,
                 Reservation,
-                Refund
+                Refund,
+                // the desktop forms' (010) names
+                TransTypeInvoice = Invoice
             }
             /// <summary>
             /// Its numbering is separate from SalesDepartment: Conference is 2 in both, but
@@ -126,7 +128,10 @@ namespace BelraBex
             [Serializable]
             public enum SkinTypes
             {
-                Skin1 = 1
+                Skin1 = 1,
+                // the desktop forms' (010) names
+                Van,
+                Standard = Skin1
             }
             public enum ReportAccountingType
             {
@@ -174,13 +179,17 @@ namespace BelraBex
                 Waitlist = 0,
                 Quote,
                 Cancellation,
-                None
+                None,
+                Reservation,
+                // the desktop forms' (010) names
+                GroupFin = Reservation
             }
             public enum DefaultTerminalNo
             {
                 Acc = 1,
                 Conf,
-                POSAdmin
+                POSAdmin,
+                NoAllocation
             }
             public enum HTMLDocType
             {
@@ -209,6 +218,36 @@ namespace BelraBex
                 Credit,
                 Foreign,
                 Split,
+                // the client's (008) names of the same documents
+                Invoice = TaxInvoice,
+                Proforma = ProFormaInvoice,
+                ProformaInvoice = ProFormaInvoice,
+                Deposit = DepositInvoice,
+                CasualInvoice = CasualTaxInvoice,
+                CasualProforma = CasualProFormaInvoice,
+                CasualProForma = CasualProFormaInvoice,
+                CasualPerforma = CasualProFormaInvoice,
+                DebtorProForma = DebtorProforma,
+                Waitlisting = Waitlist,
+                Statement = GuestStatement,
+                // the client's (008) other documents
+                PreArrival = Split + 1,
+                CasualSale,
+                ProformaCasualLink,
+                InvoiceCasualLink,
+                InvoiceDeposit,
+                CheckOutReg,
+                CheckOut,
+                WaitListGuest,
+                QuoteGuest,
+                Spec,
+                DepositRequest,
+                CashSale,
+                Tax,
+                Print,
+                PaymentCard,
+                Email,
+                Account,
                 Unknown = -1
             }
             public enum PosTableType
@@ -217,7 +256,8 @@ namespace BelraBex
                 InHouse,
                 CasualSale,
                 TakeOut,
-                Delivery
+                Delivery,
+                PosOrders
             }
             public enum GroupSkinInvoiceType
             {
@@ -257,6 +297,8 @@ namespace BelraBex
             {
                 Percentage = 1,
                 perUnit,
+                // the desktop forms' (010) names
+                Fixed = perUnit
             }
             /// <summary>
             /// Explicit values, because these numbers are kept as stored codes, not positions.
@@ -265,7 +307,14 @@ namespace BelraBex
             {
                 DeductLevyFromRatePrice = 1,
                 DeductAllFromRatePrice = 2,
-                AddToRatePrice = 3
+                AddToRatePrice = 3,
+                // the desktop forms' (010) names
+                DeductLevyFromRate = DeductLevyFromRatePrice,
+                DeductAllFromRate = DeductAllFromRatePrice,
+                AddToRate = AddToRatePrice,
+                Nightly = DeductLevyFromRatePrice,
+                Inhouse = DeductAllFromRatePrice,
+                Restaurant = AddToRatePrice
             }
             public enum AutomatedCorrespondenceType
             {
@@ -290,7 +339,64 @@ namespace BelraBex
                 Housekeeping,
                 AutomatedCorrespondence,
                 CustomDocuments,
-                Products
+                Products,
+                // the cash-up's and stock take's (016) categories
+                Login,
+                Ui,
+                StockTake,
+                Productivity,
+                Printing,
+                CashUp,
+                // the desktop forms' (010) names
+                Report,
+                Security,
+                Audit,
+                Configuration,
+                WebUpload,
+                Notes,
+                Hardware,
+                Warning,
+                Reservations = Reservation,
+                A5_Reservation = Reservation,
+                kReservation = Reservation,
+                activityResBookSpecRemarkChanged = Reservation,
+                Accommodation = Reservation,
+                acGuest = Contact,
+                Contacts = Contact,
+                ContactsMerged = Contact,
+                REGISTERED_CUST = Contact,
+                search = Contact,
+                Accounts = Account,
+                ActivityAccounts = Account,
+                DebtorPayment = Account,
+                _Stock = Stock,
+                GoodsReceived = Stock,
+                StockIssueCategory = Stock,
+                Recipe = Stock,
+                Product = Products,
+                RateName = Rates,
+                Conferencing = Conference,
+                Events = Conference,
+                InvoiceCancel = Invoice,
+                Financial = Transaction,
+                PayIn = Transaction,
+                IsSecurity = Security,
+                PackageAccess = Security,
+                Edited = Audit,
+                Edit = Audit,
+                eModifications = Audit,
+                Modified_Records = Audit,
+                UpdateItem = Audit,
+                Administration = Configuration,
+                PropertySettings = Configuration,
+                SEMSETUP = Configuration,
+                SettingsProtected = Configuration,
+                Venue = Configuration,
+                VenueMaintenance = Configuration,
+                System_Update = System,
+                CRS = WebUpload,
+                Misc = System,
+                eInformation = System
             }
             public enum NoteEntity
             {
@@ -300,7 +406,11 @@ namespace BelraBex
                 None,
                 Quote,
                 User,
-                EmployeeGroups
+                EmployeeGroups,
+                // the desktop forms' (010) names
+                Account = Company,
+                EmployeeGroup = EmployeeGroups,
+                General = None
             }
             public enum NoteEntityStatusTypes
             {
@@ -351,7 +461,14 @@ namespace BelraBex
                 [System.Runtime.Serialization.EnumMember]
                 Accounting = 16,
                 [System.Runtime.Serialization.EnumMember]
-                DayEnd = 32
+                DayEnd = 32,
+                // the desktop forms' (010) names
+                SETUP = SetupAdmin,
+                FRONT_DESK = FrontDesk,
+                SALES = Reservations,
+                STOCK_CONTROL = StockControl,
+                ACCOUNTING = Accounting,
+                DAY_END = DayEnd
             };
             public enum  CashDenominationType
             {
@@ -392,7 +509,9 @@ namespace BelraBex
                 MonthEnd,
                 Company,
                 CompanyDebtors,
-                Stock
+                Stock,
+                // the desktop forms' (010) names
+                Reports_APPS_AccountTrack = Debtors
             }
             public enum ReportType
             {
@@ -405,7 +524,9 @@ namespace BelraBex
                 Backup = 0,
                 Download,
                 Other,
-                Documentation
+                Documentation,
+                // the desktop forms' (010) names
+                PDF_BACKUP = Documentation
             }
             public enum SdlDBName
             {
@@ -530,7 +651,17 @@ namespace BelraBex
                 Returns = 15,
                 Shrinkage = 16,
                 CushCheque = 20,
-                Discrepancies = StockTakeVariance
+                Discrepancies = StockTakeVariance,
+                // the cash-up's (016) names: the employee commissions, and its gratuity and rounding types
+                // (ids after ExpenseType's, which share SdlExpenseTypes)
+                POSCommission = EmployeeCommissionPos,
+                ReservationsCommission = EmployeeCommissionRes,
+                ConferenceCommission = EmployeeCommissionConf,
+                PosGratuity = 42,
+                ConferenceGratuity,
+                AccommodationGratuity,
+                GratuityThresholdPOS,
+                Rounding
             }
             /// <summary>
             /// Explicit jumps leave 6, 10, 11, 19 and 21 unused. Derived values: BankTransfer = 4,
@@ -626,7 +757,15 @@ namespace BelraBex
                 packages = 2,
                 internet = 3,
                 all = 4,
-                noRateReservation
+                noRateReservation,
+                // the desktop forms' (010) names
+                RateConferenceOnly,
+                ALLRATES = all,
+                JUST_RATES = rates,
+                JUST_PACKAGES = packages,
+                ACCOMODATION = standard,
+                Liability = rates,
+                RateExtEntity = all
             }
             public enum MeasurementTypes
             {
@@ -637,7 +776,34 @@ namespace BelraBex
                 Litre = Volume,
                 liters = Volume,
                 Kilogram = Weight,
-                mililiters
+                mililiters,
+                Volumes = Volume,
+                Weights = Weight,
+                Liquid = Volume,
+                Units = Unit,
+                Dry = Weight,
+                // the desktop forms' (010) names
+                Gram = Weight,
+                GRAM = Weight,
+                Kgs = Weight,
+                MassBased = Weight,
+                Millilitre = Volume,
+                MILLILITRE = Volume,
+                Litres = Volume,
+                VolumeBased = Volume,
+                None = Unit,
+                NONE = Unit,
+                NotSpecified = Unit,
+                Unspecified = Unit,
+                Fixed = Unit,
+                Portion = Unit,
+                Bulk = Weight,
+                // the stock take's (016) names
+                Grams = Weight,
+                Solid = Weight,
+                Mls = Volume,
+                Item = Unit,
+                Other = mililiters + 1
             }
             /// <summary>
             /// do not change order or delete as it looks up the Rate type in database, Keep perUnit first
@@ -646,7 +812,11 @@ namespace BelraBex
             {
                 perUnit = 0,
                 perPerson,
-                Sliding
+                Sliding,
+                // the desktop forms' (010) names
+                kUnit = perUnit,
+                kPerPerson = perPerson,
+                kSlidingScale = Sliding
             }
             //The day names's integer value corresponds to the day_type value in sh_DayNameLookup
             public enum DayType
@@ -892,7 +1062,9 @@ namespace BelraBex
                 PhoneHome = 4,
                 PhoneWork = 8,
                 PhoneCell = 16,
-                Fax = 32
+                Fax = 32,
+                // the desktop forms' (010) names
+                Mobile = PhoneCell
             }
             public enum CreditCardTypeConsts
             {
@@ -980,7 +1152,31 @@ namespace BelraBex
                 SessionRoom = IsConference,
                 Rental = IsNone + 1,
                 IsCategory,
-                Scales
+                Scales,
+                NORMAL = Normal,
+                CATEGORY = IsCategory,
+                RECIPE = Scales + 1,
+                // the desktop forms' (010) names
+                Activity,
+                Service,
+                Membership,
+                TicketType,
+                Loose,
+                ForConfiguration,
+                Accom = IsAccommodation,
+                Room = IsAccommodation,
+                ROOM = IsAccommodation,
+                Rooms = IsAccommodation,
+                Conference = IsConference,
+                Conferencing = IsConference,
+                Category = IsCategory,
+                Other = NonAccommodation,
+                Product = NonAccommodation,
+                Sales = NonAccommodation,
+                Inventory = NonAccommodation,
+                PRODUCTLINE = NonAccommodation,
+                Resource = Rental,
+                AV = Rental
             }
         #endregion
 
@@ -1001,7 +1197,9 @@ namespace BelraBex
                 Staff,
                 Educational,
                 DayVisit,
-                Cancelled
+                Cancelled,
+                // the desktop forms' (010) names
+                @short = DayVisit
             }
             /// <summary>
             /// Provisional is 0, so a default reservation status is Provisional.
@@ -1030,7 +1228,10 @@ namespace BelraBex
                 None = 0,
                 CheckOut,
                 ActiveOut,
-                Allowed
+                Allowed,
+                // the desktop forms' (010) names
+                IsAllowed_Skip_To_ChangeStatus,
+                IsAllowed = Allowed
             }
 
             public enum DiscountReasons
@@ -1054,7 +1255,11 @@ namespace BelraBex
                 PFAccount,
                 PFCustom,
                 PFDeposit,
-                PFDepositAcc
+                PFDepositAcc,
+                // the desktop forms' (010) names
+                Reservation = Guest,
+                Adjustments,
+                AccountAdjustments
             }
             public enum InvoiceTypeConsts
             {
@@ -1062,14 +1267,27 @@ namespace BelraBex
                 Account,
                 AccountOnly,
                 GroupGuest,
-                GroupAccount
+                GroupAccount,
+                Reservation,
+                GroupResponsible,
+                // the desktop forms' (010) names
+                SimpleReservationInvoice = Guest,
+                SimpleAccountInvoice = Account,
+                GroupReservationInvoice = GroupGuest,
+                GroupAccountInvoice = GroupAccount,
+                Corporate = AccountOnly,
+                LevGuest = Guest,
+                LevAcco = Account,
+                Proforma = Account
             }
             public enum InvResp
             {
                 Guest = 1,
                 Account,
                 OtherGuest,
-                Group
+                Group,
+                // the desktop forms' (010) names
+                Other = OtherGuest
             }
             public enum InvoiceFormat
             {
@@ -1156,7 +1374,14 @@ namespace BelraBex
                 Summary = 0,
                 Detailed,
                 Invoice,
-                Itemisation
+                Itemisation,
+                // the client's (008) views: the invoice lines of a reservation, else every line
+                Reservation = Invoice,
+                Arrival = Detailed,
+                ShowZeroValueLines = Detailed,
+                TransactionViewConst_Folio = Detailed,
+                ALL_TRANSACTIONS = Detailed,
+                ConfBookingTransactions = Detailed
             }
             public enum MealCategoryTimes
             {
@@ -1354,7 +1579,17 @@ namespace BelraBex
                 [System.Runtime.Serialization.EnumMember]
                 SAOOS = 131072,
                 [System.Runtime.Serialization.EnumMember]
-                APIServer = 8227
+                APIServer = 8227,
+                // the desktop forms' (010) names
+                GetSetUp = 8227,
+                Pos = POS,
+                Res = RES,
+                Cms = CMS,
+                ConferencenManagement = CMS,
+                Accommodation = RES,
+                Restaurant_Pub = POS,
+                Desk = POS,
+                None = ShTests
             }
 
             /// <summary>
@@ -1408,7 +1643,23 @@ namespace BelraBex
         {
             Income = 0,
             Expense,
-            OpenBalance
+            OpenBalance,
+            Room = Income,
+                // the desktop forms' (010) names
+            NONE = Income,
+            None = Income,
+            kNone = Income,
+            Charge = Income,
+            UndefinedTransaction = Income,
+            ANY = Income,
+            Adjustment = Income,
+            Debit = Income,
+            Normal = Income,
+            Payment = Income,
+            Primary = Income,
+            Sales = Income,
+            Sasha = Income,
+            txMisc = Income
         }
         #endregion
 
@@ -1431,14 +1682,23 @@ namespace BelraBex
         {
             None = 0,
             Always = 1,
-            DayEnd =2 
+            DayEnd =2,
+                // the desktop forms' (010) names
+            Never = None,
+            Constantly = Always,
+            AtDayEnd = DayEnd,
+            YesCharge = Always,
+            AUTO_ROOMCHARGE = Always,
+            Avatar = Always
         }
         public enum BookingComReportType
         {
             CCInvalid = 1,
             StayChanged = 2,
             NoShow = 3,
-            CancelDueToInvalidCC = 4
+            CancelDueToInvalidCC = 4,
+                // the desktop forms' (010) names
+            CANCEL
         }
         public enum CorrespondenceMethod
         {
@@ -1561,6 +1821,46 @@ namespace BelraBex
                 POS = (int)ProductTypeTypes.NonAccommodation,
                 Room = (int)ProductTypeTypes.IsAccommodation
             }
+            // the desktop forms' (010) rights, expense and payment ids, by the names they use
+            /// <summary>Rights of the group list menu (SdlAppSecurity ids).</summary>
+            public static class ElementTypes
+            {
+                public const int Reservation_MakeMaster = 202;
+                public const int Reservation_Reservation = 205;
+                public const int Reservation_RemoveFromGroup = 206;
+            }
+            /// <summary>Rights the login and the cancelled-reservations list check (SdlAppSecurity ids).</summary>
+            public static class ShMethods
+            {
+                public const int PerformDayEnd = 101;
+                public const int MayLogin = 114;
+            }
+            public static class Actions
+            {
+                public const int WS_Initiation_CanRes = 503;
+            }
+            public enum ExpenseTypeEnum
+            {
+                CommPaid = ExpenseTypeConsts.CommissionsPaid,
+                Cashup_Gratuity = ExpenseTypeConsts.GratuityDebit,
+                MisCharge_C_N = ExpenseTypeConsts.CreditNoteSales,
+                Cashup_ServiceFee = ExpenseTypeConsts.Rounding + 1,
+                Cashup_TradingFee,
+                MisCharge
+            }
+            public enum PaymentTypeEnum
+            {
+                PaymentType_PayOut_1 = PaymentTypeConsts.PayOut
+            }
+            public enum ReservationStatuses
+            {
+                Current = ReservationStatusConsts.InHouse
+            }
+            /// <summary>ISO 4217 numbers of the currencies the forms name.</summary>
+            public enum FENNOLIOCurrencyCodes
+            {
+                ZAR = 710
+            }
             /// <summary>
             /// System product type IDs (below 1000), and Room as the kind of an accommodation type.
             /// </summary>
@@ -1569,6 +1869,8 @@ namespace BelraBex
                 public const ProductTypeTypes Room = ProductTypeTypes.IsAccommodation;
                 public const int Accommodation = 4;
                 public const int CharityDonation = 5;
+                // the desktop forms' (010) name: the unallocated product's transfers
+                public const int UnallocateTransfer = (int)ProductConsts.Unallocated;
             }
             /// <summary>
             /// System product IDs; they follow ProductConsts.
@@ -1643,7 +1945,15 @@ namespace BelraBex
                 NotArrived,
                 Waitlist,
                 Quote,
-                PaidCheckedOut
+                PaidCheckedOut,
+                // the desktop forms' (010) names
+                ResInComplete,
+                Active = Confirmed,
+                ArrivedCheckedIn = InHouse,
+                DepartedCheckedOut = CheckedOut,
+                Checked_out = CheckedOut,
+                Cancel = Cancelled,
+                Cancelled_NoShow = NoShow
             }
             public enum ReservationStatusType
             {
@@ -1655,7 +1965,11 @@ namespace BelraBex
             }
             public enum ReservationStatusTypes
             {
-                Cancelled = (int)ReservationStatus.Cancelled
+                Cancelled = (int)ReservationStatus.Cancelled,
+                // the desktop forms' (010) names
+                InHouse = (int)ReservationStatusConsts.InHouse,
+                CheckedIn = (int)ReservationStatusConsts.InHouse,
+                DepartedWithOutPayment = (int)ReservationStatusConsts.ActiveOut
             }
             public enum ReservationSatus
             {
@@ -1698,7 +2012,16 @@ namespace BelraBex
                 Gratuities = (int)ExpenseTypeConsts.GratuityDebit,
                 CommissionGroup = 31,
                 Adjustment,
-                TrustCard
+                TrustCard,
+                // the cash-up's (016) expense types
+                ChequePayment,
+                AccountLoyaltyPoints,
+                Breakages,
+                VoucherPayments,
+                VoucherRedeem,
+                StaffFood,
+                SalesRepresentative,
+                ReplacedVoucher
             }
             public enum ExpenseTypes
             {
@@ -1736,7 +2059,10 @@ namespace BelraBex
                 WriteoffAutoInv,
                 WriteOnCollection,
                 Adjust_Costs,
-                Adjust_Prices
+                Adjust_Prices,
+                // the desktop forms' (010) names
+                LordaliaECommerce = (int)ExpenseTypeConsts.BPayRefund,
+                ActivityPayment
             }
             public enum eExpenseType
             {
@@ -1758,7 +2084,15 @@ namespace BelraBex
             {
                 Refund = 30,
                 Voucher,
-                CampusVisa
+                CampusVisa,
+                // the cash-up's (016) names
+                Cash = PaymentTypeConsts.Cash,
+                CreditCard = PaymentTypeConsts.CreditCard,
+                Chq = PaymentTypeConsts.Cheque,
+                DirectoryTransfer = PaymentTypeConsts.BankTransfer,
+                PartialCashPayment = PaymentTypeConsts.PayOut,
+                PartialCreditCard = CampusVisa + 1,
+                Nedbank
             }
             public enum SdlPaymentTypeIDs
             {

@@ -39,6 +39,10 @@ namespace BelraBex
         /// The document with the bookmarks filled in; the template until variables are added.
         /// </summary>
         public string HTMLBody { get; set; }
+        /// <summary>
+        /// A document only for the web (eGuest/self-service); the client's document list leaves it out.
+        /// </summary>
+        public bool WebOnly { get; set; }
 
         #endregion
 

@@ -8,7 +8,7 @@ namespace JalvaVel.LordaliaWCF
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="GarletorContactType", Namespace="http://schemas.datacontract.org/2004/07/BelraBex")]
     [System.SerializableAttribute()]
-    public partial class GarletorContactType : GarletorLookupElement {
+    public partial class GarletorContactType : BelraBex.SdlLookupElement {
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private int ContactTypeIDField;

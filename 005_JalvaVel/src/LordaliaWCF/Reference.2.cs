@@ -1,4 +1,5 @@
 namespace JalvaVel.LordaliaWCF {
+    using BelraBex;
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]

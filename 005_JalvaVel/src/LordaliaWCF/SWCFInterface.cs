@@ -17,7 +17,7 @@ namespace JalvaVel.LordaliaWCF {
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private System.Collections.Generic.List<JalvaVel.LordaliaWCF.SdlContact> AccountContactsField;
+        private System.Collections.Generic.List<BelraBex.SdlContact> AccountContactsField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private string AccountNumberField;
@@ -222,7 +222,7 @@ namespace JalvaVel.LordaliaWCF {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public System.Collections.Generic.List<JalvaVel.LordaliaWCF.SdlContact> AccountContacts {
+        public System.Collections.Generic.List<BelraBex.SdlContact> AccountContacts {
             get {
                 return this.AccountContactsField;
             }

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 
 namespace JalvaVel.LordaliaWCF
 {
+    using BelraBex;
     /// <summary>
     /// Data contract for SdhDebtors.
     /// </summary>

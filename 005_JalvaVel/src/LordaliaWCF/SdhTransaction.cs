@@ -289,7 +289,7 @@ namespace JalvaVel.LordaliaWCF {
         private int ProductIDField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private JalvaVel.LordaliaWCF.Enums.ProductTypeTypes ProductTypeTypeField;
+        private BelraBex.Enums.ProductTypeTypes ProductTypeTypeField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private decimal PromotionalValueField;
@@ -340,7 +340,7 @@ namespace JalvaVel.LordaliaWCF {
         private string ReturnedReasonField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private JalvaVel.LordaliaWCF.Enums.ReturnedTypes ReturnedTypeField;
+        private BelraBex.Enums.ReturnedTypes ReturnedTypeField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private int Reversed_CashUpNumberField;
@@ -409,7 +409,7 @@ namespace JalvaVel.LordaliaWCF {
         private int TransactionIDField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private JalvaVel.LordaliaWCF.Enums.TransactionTypes TransactionTypeField;
+        private BelraBex.Enums.TransactionTypes TransactionTypeField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private decimal UnitPriceField;
@@ -1360,7 +1360,7 @@ namespace JalvaVel.LordaliaWCF {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public JalvaVel.LordaliaWCF.Enums.ProductTypeTypes ProductTypeType {
+        public BelraBex.Enums.ProductTypeTypes ProductTypeType {
             get {
                 return this.ProductTypeTypeField;
             }
@@ -1530,7 +1530,7 @@ namespace JalvaVel.LordaliaWCF {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public JalvaVel.LordaliaWCF.Enums.ReturnedTypes ReturnedType {
+        public BelraBex.Enums.ReturnedTypes ReturnedType {
             get {
                 return this.ReturnedTypeField;
             }
@@ -1760,7 +1760,7 @@ namespace JalvaVel.LordaliaWCF {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public JalvaVel.LordaliaWCF.Enums.TransactionTypes TransactionType {
+        public BelraBex.Enums.TransactionTypes TransactionType {
             get {
                 return this.TransactionTypeField;
             }

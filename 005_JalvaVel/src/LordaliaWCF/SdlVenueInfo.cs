@@ -1,4 +1,5 @@
 namespace JalvaVel.LordaliaWCF {
+    using BelraBex;
     using System.Runtime.Serialization;
     using System;
     

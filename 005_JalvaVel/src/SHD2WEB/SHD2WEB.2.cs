@@ -485,12 +485,12 @@ namespace JalvaVel.SHD2WEB {
 		
 		[System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
 		[System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://internal.vendor.example/GetProductsForSerial", RequestNamespace="http://internal.vendor.example/", ResponseNamespace="http://internal.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
-        public SdlSerialProductsDTO GetProductsForSerial(int VenueID) {
+        public LanteLio.SdlSerialProductsDTO GetProductsForSerial(int VenueID) {
 			// This is the only report-style call that returns a typed object. results[0] is
 			// deserialized straight into SdlSerialProductsDTO, and there is no out value.
 			object[] results = this.Invoke("GetProductsForSerial", new object[] {
 						VenueID});
-			return ((SdlSerialProductsDTO)(results[0]));
+			return ((LanteLio.SdlSerialProductsDTO)(results[0]));
 		}
 		
 		public void GetProductsForSerialAsync(int VenueID) {

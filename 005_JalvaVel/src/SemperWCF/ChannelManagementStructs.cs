@@ -1,5 +1,10 @@
-namespace JalvaVel.SemperWCF
+namespace JalvaVel.LordaliaWCF
 {
+    using BelraBex;
+    using SdlVenueChannel = LANREVO.SdlVenueChannel;
+    using SdlChannelVenueSpecial = LANREVO.SdlChannelVenueSpecial;
+    using ChannelProperty = LANREVO.ChannelProperty;
+    using SdlChannel = LANREVO.SdlChannel;
     using System.Runtime.Serialization;
     
     

@@ -1,4 +1,5 @@
-namespace JalvaVel.SemperWCF {
+namespace JalvaVel.LordaliaWCF {
+    using BelraBex;
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -29,7 +29,7 @@ using System.Diagnostics;
 namespace JalvaVel
 {
     using JalvaVel.LordaliaWCF;
-    public class SdlDB
+    public partial class SdlDB
     {
         #region delegates
         public delegate void delRefreshCalender(bool products, bool bookings);

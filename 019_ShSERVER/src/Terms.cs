@@ -1,15 +1,16 @@
+extern alias JalvaVelClient;
 using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using JalvaVel;
+using JalvaVelClient::JalvaVel;
 
 
 namespace ShSERVER 
 {
-  public class Terms : JalvaVel.FormTemplate
+  public class Terms : FormTemplate
   {
 		private System.Windows.Forms.Label TermsLabel;
 		private System.Windows.Forms.Button CancelTermsButton;

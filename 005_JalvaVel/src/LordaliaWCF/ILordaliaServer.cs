@@ -58,6 +58,8 @@ namespace JalvaVel.LordaliaWCF
         [OperationContract]
         decimal CalculateDepositOnReservation(int p1, int p2, int p3);
         [OperationContract]
+        decimal CalculateTax(ref bool p1, decimal p2, int p3, int p4, DateTime p5, int p6, ref string p7, short p8);
+        [OperationContract]
         int CalculatePaymentsOnReservation(int p1, bool p2, bool p3);
         [OperationContract]
         int CalculateReservationBalance(int p1);
@@ -522,7 +524,7 @@ namespace JalvaVel.LordaliaWCF
         [OperationContract]
         void InitialiseReservation(ref SdhReservation p1);
         [OperationContract]
-        void InitialiseTransaction(ref SdhTransaction p1, string p2);
+        void InitialiseTransaction(ref SdhTransaction p1, TransactionTypes p2);
         [OperationContract]
         bool InsertAccountRates(ref SdhAccountRates p1, AccountRatesInfo p2);
         [OperationContract]
@@ -1137,6 +1139,17 @@ namespace JalvaVel.LordaliaWCF
         void UpdateProductMonthRate(int p1, int p2, int p3, int p4, decimal p5);
         [OperationContract]
         bool UpdatePurchaseOrderSupplierRef(string p1, string p2);
+        // the desktop forms' (010) purchase orders: the server's GarletorPurchaseOrderHeader.Save(p2 = old order
+        // number), PurchaseOrderDetails.Save, GarletorPurchaseOrderHeader.GetExistingPurchaseOrderInfo and
+        // PurchaseOrderDetails.GetExistingPurchaseOrderTableInfo
+        [OperationContract]
+        bool SavePurchaseOrderHeader(ref GarletorPurchaseOrderHeader p1, string p2);
+        [OperationContract]
+        bool SavePurchaseOrderDetails(List<PurchaseOrderDetailsStruct> p1);
+        [OperationContract]
+        PurchaseOrderInfo GetExistingPurchaseOrderInfo(string p1, bool p2);
+        [OperationContract]
+        List<PurchaseOrderTableInfo> GetExistingPurchaseOrderTableInfo(string p1, bool p2, decimal p3);
         [OperationContract]
         void UpdateRecipeCost(int p1, decimal p2);
         [OperationContract]

@@ -16,5 +16,18 @@ namespace ShSERVER.Properties {
                 return defaultInstance;
             }
         }
+        
+        /// <summary>
+        /// The address the server's ILordaliaServer service listens on (host:port/path, without http://),
+        /// the counterpart of the client's DBServerString in Lordalia.config.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("127.0.0.1:8000/LordaliaServer")]
+        public string DBServerString {
+            get {
+                return ((string)(this["DBServerString"]));
+            }
+        }
     }
 }

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using BelraBex;
+using Xunit;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
+
+namespace Server.Tests
+{
+    /// <summary>Calls through the client channel to the hosted LordaliaServer.</summary>
+    [Collection("Server")]
+    public class LordaliaServerTests
+    {
+        private readonly ServerFixture mFixture;
+
+        public LordaliaServerTests(ServerFixture pFixture)
+        {
+            mFixture = pFixture;
+        }
+
+        [Fact]
+        public void GetDataSet1_returns_the_rows_of_the_clients_sql()
+        {
+            DataSet lData = mFixture.Server.GetDataSet1("SELECT VenueID, Name FROM SdVenues WITH (NOLOCK) WHERE VenueID=1");
+
+            DataRow lRow = Assert.Single(lData.Tables[0].Rows.Cast<DataRow>());
+            Assert.Equal("Lordalia", lRow["Name"]);
+        }
+
+        [Fact]
+        public void SetDataSet2_and_GetDataSet2_pass_the_clients_parameters()
+        {
+            int lTitleID = 900000 + new Random().Next(99999);
+            var lParams = new List<DBParam>
+            {
+                new DBParam { Name = "@TitleID", DBType = DbType.Int32, Value = lTitleID },
+                new DBParam { Name = "@Name", DBType = DbType.String, Value = "Server test title" }
+            };
+            mFixture.Server.SetDataSet2("INSERT INTO SdlTitles (TitleID, Name) VALUES (@TitleID, @Name)", lParams);
+
+            DataSet lData = mFixture.Server.GetDataSet2("SELECT Name FROM SdlTitles WHERE TitleID=@TitleID", lParams.Take(1).ToList());
+            Assert.Equal("Server test title", Assert.Single(lData.Tables[0].Rows.Cast<DataRow>())["Name"]);
+            Assert.Equal(1, mFixture.Server.SetDataSet1("DELETE FROM SdlTitles WHERE TitleID=" + lTitleID));
+        }
+
+        [Fact]
+        public void A_saved_reservation_loads_back_by_its_id()
+        {
+            SdhReservation lRes = mFixture.Server.LoadReservation();
+            lRes.DateArrival = DateTime.Today.AddDays(10);
+            lRes.DateDeparture = DateTime.Today.AddDays(12);
+            lRes.Adults = 2;
+            lRes.Remarks = "Server round trip";
+
+            Assert.True(mFixture.Server.SaveReservation(ref lRes, 1));
+            Assert.True(lRes.ReservationID > 0);
+
+            SdhReservation lLoaded = mFixture.Server.LoadReservation1(lRes.ReservationID);
+            Assert.Equal(lRes.ReservationID, lLoaded.ReservationID);
+            Assert.Equal(DateTime.Today.AddDays(10), lLoaded.DateArrival.Date);
+            Assert.Equal(DateTime.Today.AddDays(12), lLoaded.DateDeparture.Date);
+            Assert.Equal("Server round trip", lLoaded.Remarks);
+        }
+
+        [Fact]
+        public void An_added_activity_reads_back_for_its_reservation()
+        {
+            int lTag = 900000 + new Random().Next(99999);
+            mFixture.Server.AddActivity("Server test activity " + lTag, ActivityCategory.Reservation, lTag, 1);
+
+            List<ActivityDetails> lActivities = mFixture.Server.GetActivities(DateTime.Today, DateTime.Today, lTag, "", false);
+
+            ActivityDetails lActivity = Assert.Single(lActivities);
+            Assert.Equal("Server test activity " + lTag, lActivity.Description);
+            Assert.Equal(1, lActivity.UserID);
+        }
+
+        [Fact]
+        public void MayExecuteApp_refuses_a_venue_without_a_serial()
+        {
+            // The seeded venue has no ExpiryValue: no app may run.
+            Assert.False(mFixture.Server.MayExecuteApp((int)ShAppTypes.RES));
+        }
+    }
+}

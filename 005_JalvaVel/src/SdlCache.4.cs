@@ -546,10 +546,11 @@ namespace JalvaVel
             return lSubCategory == null ? "Unknown" : lSubCategory.Name;
         }
 
-        public static SubCategory GetProductSubCategory(int pProductID)
+        /// <summary>The product's sub-category id (-1 for an unknown product), as the server's SdhProducts.GetProductSubCategory.</summary>
+        public static int GetProductSubCategory(int pProductID)
         {
             SdhProduct lProduct = GetProduct(pProductID);
-            return lProduct == null ? null : GetSubCategory(lProduct.SubCategoryID);
+            return lProduct == null ? -1 : lProduct.SubCategoryID;
         }
 
         public static string GetMealDescription(int pMealCategoryID)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ClosedXML.Excel;
 using Microsoft.Office.Interop.Excel;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 
 namespace DorraVan {
     public partial class BookmarkClass {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Interop.Word;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 
 namespace DorraVan
 {
@@ -32,12 +32,12 @@ namespace DorraVan
 
             // True when the venue does not summarise packages and the app is not Cashbook. It
             // sends charges down the package-name path instead of the package-details path.
-            bool lSummarise = !mActiveVenue.InvoiceSummarisePackages && SdlDB.CurrentApp != SdlDB.AppType.Cashbook;
+            bool lSummarise = !mActiveVenue.InvoiceSummarisePackages && SdlDB.CurrentApp != SdlDB.SdlApps.Cashbook;
             // Applies only in Cashbook with a negative summarise-by setting. A missing invoice
             // setup leaves this false.
             bool lSeperateRow = mActiveVenue.ConfInvoiceSetup != null &&
                                 mActiveVenue.ConfInvoiceSetup.ConfPackagesSummariseBy < 0 &&
-                                SdlDB.CurrentApp == SdlDB.AppType.Cashbook;
+                                SdlDB.CurrentApp == SdlDB.SdlApps.Cashbook;
 
             // Bookmarks are handled in the order the document's collection returns them. Each one
             // is filled independently.

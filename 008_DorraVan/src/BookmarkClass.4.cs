@@ -13,7 +13,7 @@ namespace DorraVan
         /// bookmarks, so TranSummary shows only what the transaction bookmarks before it in
         /// document order have already added up.
         /// </summary>
-        public Application LoadVer6WordBookMarks(Application pWordApp, List<JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo> pTrans, string pDocName, int pReportProductID, JalvaVel.SemperWCF.SdhReservation pRes, JalvaVel.SemperWCF.Enums.HTMLDocType pHTMLDocType, int pAccountID, int pContactID)
+        public Application LoadVer6WordBookMarks(Application pWordApp, List<BelraBex.SdhTransaction.sTransDispInfo> pTrans, string pDocName, int pReportProductID, BelraBex.SdhReservation pRes, BelraBex.Enums.HTMLDocType pHTMLDocType, int pAccountID, int pContactID)
         {
             int num = 0;
             decimal num2 = 0m;
@@ -33,9 +33,9 @@ namespace DorraVan
             bool alreadyhit = false;
             // Conference only: packages are itemised when the setup's ConfPackagesSummariseBy is
             // negative. Only the TRans2 and Transactions tables honour this flag.
-            bool flag = mActiveVenue.ConfInvoiceSetup != null && mActiveVenue.ConfInvoiceSetup.ConfPackagesSummariseBy < 0 && JalvaVel.SdlDB.CurrentApp == JalvaVel.SdhEnums.EnApps.Conference;
+            bool flag = mActiveVenue.ConfInvoiceSetup != null && mActiveVenue.ConfInvoiceSetup.ConfPackagesSummariseBy < 0 && JalvaVel.SdlDB.CurrentApp == JalvaVel.SdlDB.SdlApps.Conference;
             // Outside Conference, packages are itemised when the venue does not summarise them.
-            bool flag2 = !mActiveVenue.InvoiceSummarisePackages && JalvaVel.SdlDB.CurrentApp != JalvaVel.SdhEnums.EnApps.Conference;
+            bool flag2 = !mActiveVenue.InvoiceSummarisePackages && JalvaVel.SdlDB.CurrentApp != JalvaVel.SdlDB.SdlApps.Conference;
             foreach (Bookmark bookmark in pWordApp.ActiveDocument.Bookmarks)
             {
                 string a;
@@ -54,8 +54,8 @@ namespace DorraVan
                         bookmark.Select();
                         switch (pHTMLDocType)
                         {
-                            case JalvaVel.SemperWCF.Enums.HTMLDocType.PaymentCard:
-                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Tax:
+                            case BelraBex.Enums.HTMLDocType.PaymentCard:
+                            case BelraBex.Enums.HTMLDocType.Tax:
                                 if (mActiveVenue.InvoiceMessage != null)
                                 {
                                     // Two carriage returns go between blocks only after an earlier
@@ -72,8 +72,8 @@ namespace DorraVan
                                 }
 
                                 break;
-                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Account:
-                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Statement:
+                            case BelraBex.Enums.HTMLDocType.Account:
+                            case BelraBex.Enums.HTMLDocType.Statement:
                                 if (mActiveVenue.ProFormaMessage != null)
                                 {
                                     if (alreadyhit)
@@ -87,7 +87,7 @@ namespace DorraVan
                                 }
 
                                 break;
-                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit:
+                            case BelraBex.Enums.HTMLDocType.Deposit:
                                 if (mActiveVenue.DepositMessage != null)
                                 {
                                     decimal depositAmount = pRes.DepositAmount;
@@ -113,7 +113,7 @@ namespace DorraVan
                                 }
 
                                 break;
-                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Waitlist:
+                            case BelraBex.Enums.HTMLDocType.Waitlist:
                                 if (mActiveVenue.WaitlistMessage != null)
                                 {
                                     if (alreadyhit)
@@ -127,7 +127,7 @@ namespace DorraVan
                                 }
 
                                 break;
-                            case JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation:
+                            case BelraBex.Enums.HTMLDocType.Quotation:
                                 if (mActiveVenue.QuotationMessage != null)
                                 {
                                     if (alreadyhit)
@@ -201,7 +201,7 @@ namespace DorraVan
                         {
                             // Conference has its own cancellation policy text. The other apps use
                             // CancellationPolicy.
-                            if (JalvaVel.SdlDB.CurrentApp == JalvaVel.SdhEnums.EnApps.Conference)
+                            if (JalvaVel.SdlDB.CurrentApp == JalvaVel.SdlDB.SdlApps.Conference)
                             {
                                 if (mActiveVenue.CancellationPolicyConference != null)
                                 {
@@ -251,7 +251,7 @@ namespace DorraVan
                             bookmark.Select();
                             if (pTrans != null)
                             {
-                                JalvaVel.SemperWCF.SdhMonthRates sdhMonthRates = new JalvaVel.SemperWCF.SdhMonthRates();
+                                BelraBex.SdhMonthRates sdhMonthRates = new BelraBex.SdhMonthRates();
                                 // The row flags are reset per table so that one table's rows do
                                 // not make the next table insert an extra row.
                                 hadExpRows = false;
@@ -259,7 +259,7 @@ namespace DorraVan
                                 // The total sums each amount rounded to cents, so it matches the
                                 // sum of the printed rows and not the unrounded sum.
                                 decimal num11 = 0m;
-                                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T in pTrans)
+                                foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                                 {
                                     // First pass: only zero-tax rows are counted and only product
                                     // and levy rows are drawn. Payments and expenses are drawn in
@@ -327,7 +327,7 @@ namespace DorraVan
                                                     // a load.
                                                     if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                                     {
-                                                        JalvaVel.SemperWCF.ISemperServer dBServer = JalvaVel.SdlDB.DBServer;
+                                                        JalvaVel.LordaliaWCF.ILordaliaServer dBServer = JalvaVel.SdlDB.DBServer;
                                                         int mPackageID = T.mPackageID;
                                                         dateEffective = T.mDateEffective;
                                                         int month = dateEffective.Month;
@@ -343,7 +343,7 @@ namespace DorraVan
                                                         // of that type shares one invoice description.
                                                         if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                                         {
-                                                            JalvaVel.SemperWCF.SdhMonthRates.kRateVals kRateVals = sdhMonthRates.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID);
+                                                            BelraBex.SdhMonthRates.kRateVals kRateVals = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID);
                                                             if (kRateVals != null)
                                                             {
                                                                 text3 = kRateVals.mInvoiceDescription;
@@ -351,7 +351,7 @@ namespace DorraVan
                                                         }
                                                         else
                                                         {
-                                                            JalvaVel.SemperWCF.SdhMonthRates.kRateVals kRateVals2 = sdhMonthRates.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
+                                                            BelraBex.SdhMonthRates.kRateVals kRateVals2 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
                                                             if (kRateVals2 != null)
                                                             {
                                                                 text3 = kRateVals2.mInvoiceDescription;
@@ -386,7 +386,7 @@ namespace DorraVan
                                                 string text4 = "";
                                                 if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                                 {
-                                                    foreach (JalvaVel.SemperWCF.SdhRateName rN in JalvaVel.SdlCache.RateNames)
+                                                    foreach (BelraBex.SdhRateName rN in JalvaVel.SdlCache.RateNames)
                                                     {
                                                         if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
                                                         {
@@ -445,7 +445,7 @@ namespace DorraVan
                                 // Second pass over the same zero-tax rows. Only payments and
                                 // expenses are drawn here; the totals were already counted in the
                                 // first pass.
-                                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T in pTrans)
+                                foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                                 {
                                     if (!(T.mTax != 0m))
                                     {
@@ -482,7 +482,7 @@ namespace DorraVan
                                                     int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
                                                     if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                                     {
-                                                        JalvaVel.SemperWCF.ISemperServer dBServer2 = JalvaVel.SdlDB.DBServer;
+                                                        JalvaVel.LordaliaWCF.ILordaliaServer dBServer2 = JalvaVel.SdlDB.DBServer;
                                                         int mPackageID2 = T.mPackageID;
                                                         dateEffective = T.mDateEffective;
                                                         int month2 = dateEffective.Month;
@@ -495,11 +495,11 @@ namespace DorraVan
                                                     {
                                                         if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                                         {
-                                                            text5 = sdhMonthRates.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
+                                                            text5 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
                                                         }
                                                         else
                                                         {
-                                                            text5 = sdhMonthRates.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
+                                                            text5 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
                                                         }
                                                     }
 
@@ -527,7 +527,7 @@ namespace DorraVan
                                                 string text6 = "";
                                                 if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                                 {
-                                                    foreach (JalvaVel.SemperWCF.SdhRateName rN2 in JalvaVel.SdlCache.RateNames)
+                                                    foreach (BelraBex.SdhRateName rN2 in JalvaVel.SdlCache.RateNames)
                                                     {
                                                         if (rN2.RateNameID == T.mRateNameID && rN2.IsPackage && !string.IsNullOrEmpty(rN2.PackageDetails))
                                                         {
@@ -605,7 +605,7 @@ namespace DorraVan
                                 {
                                     // Expenses of every tax rate add into the expense net (num8)
                                     // and into the tax total (num7).
-                                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T2 in pTrans)
+                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T2 in pTrans)
                                     {
                                         if (T2.mExpenseTypeID > 0)
                                         {
@@ -642,11 +642,11 @@ namespace DorraVan
                                     // Holds the levy ids already summarised, so each levy gets at
                                     // most one row even when many transactions carry it.
                                     List<int> list = new List<int>();
-                                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T3 in pTrans)
+                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T3 in pTrans)
                                     {
                                         int num12 = -1;
                                         decimal num13 = 0m;
-                                        foreach (JalvaVel.SemperWCF.SdhTransaction item3 in T3.mTransacts)
+                                        foreach (BelraBex.SdhTransaction item3 in T3.mTransacts)
                                         {
                                             // Only the first transaction holding a levy sums it.
                                             // Its total comes from every transaction in pTrans.
@@ -660,9 +660,9 @@ namespace DorraVan
                                             // with the last levy id.
                                             num12 = item3.LevyID;
                                             list.Add(item3.LevyID);
-                                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T4 in pTrans)
+                                            foreach (BelraBex.SdhTransaction.sTransDispInfo T4 in pTrans)
                                             {
-                                                foreach (JalvaVel.SemperWCF.SdhTransaction item4 in T4.mTransacts)
+                                                foreach (BelraBex.SdhTransaction item4 in T4.mTransacts)
                                                 {
                                                     if (item4.LevyID == item3.LevyID)
                                                     {
@@ -739,8 +739,8 @@ namespace DorraVan
                                 bookmark.Select();
                                 if (pTrans != null)
                                 {
-                                    JalvaVel.SemperWCF.SdhMonthRates sdhMonthRates2 = new JalvaVel.SemperWCF.SdhMonthRates();
-                                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T5 in pTrans)
+                                    BelraBex.SdhMonthRates sdhMonthRates2 = new BelraBex.SdhMonthRates();
+                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T5 in pTrans)
                                     {
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.InsertAfter(T5.mDateEffectiveShort);
@@ -755,7 +755,7 @@ namespace DorraVan
                                                 int productTypeID2 = JalvaVel.SdlCache.GetProductTypeID(T5.mProductID);
                                                 if (sdhMonthRates2.mRateVals == null || sdhMonthRates2.mRateVals[0].mRateNameID != T5.mPackageID)
                                                 {
-                                                    JalvaVel.SemperWCF.ISemperServer dBServer3 = JalvaVel.SdlDB.DBServer;
+                                                    JalvaVel.LordaliaWCF.ILordaliaServer dBServer3 = JalvaVel.SdlDB.DBServer;
                                                     int mPackageID3 = T5.mPackageID;
                                                     dateEffective = T5.mDateEffective;
                                                     int month3 = dateEffective.Month;
@@ -768,11 +768,11 @@ namespace DorraVan
                                                 {
                                                     if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID2))
                                                     {
-                                                        text7 = sdhMonthRates2.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T5.mProductID)?.mInvoiceDescription;
+                                                        text7 = sdhMonthRates2.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T5.mProductID)?.mInvoiceDescription;
                                                     }
                                                     else
                                                     {
-                                                        text7 = sdhMonthRates2.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID2)?.mInvoiceDescription;
+                                                        text7 = sdhMonthRates2.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID2)?.mInvoiceDescription;
                                                     }
                                                 }
 
@@ -800,7 +800,7 @@ namespace DorraVan
                                             string text8 = "";
                                             if (mayShowPackageDetails(pHTMLDocType) && T5.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                             {
-                                                foreach (JalvaVel.SemperWCF.SdhRateName rN3 in JalvaVel.SdlCache.RateNames)
+                                                foreach (BelraBex.SdhRateName rN3 in JalvaVel.SdlCache.RateNames)
                                                 {
                                                     if (rN3.RateNameID == T5.mRateNameID && rN3.IsPackage && !string.IsNullOrEmpty(rN3.PackageDetails))
                                                     {
@@ -859,7 +859,7 @@ namespace DorraVan
                         decimal num19 = 0m;
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T6 in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo T6 in pTrans)
                             {
                                 // Levy rows add into num14. A levy row that also has no tax is
                                 // counted in num15 as well, and line 762 takes num14 back out.
@@ -893,8 +893,8 @@ namespace DorraVan
                             d = num16 - num17;
                             switch (pHTMLDocType)
                             {
-                                case JalvaVel.SemperWCF.Enums.HTMLDocType.PaymentCard:
-                                case JalvaVel.SemperWCF.Enums.HTMLDocType.Tax:
+                                case BelraBex.Enums.HTMLDocType.PaymentCard:
+                                case BelraBex.Enums.HTMLDocType.Tax:
                                     // The seven figures go every third cell: net, tax, taxed
                                     // gross, untaxed, total before levies, levies and total. The
                                     // template must follow this grid. Other document types write
@@ -926,8 +926,8 @@ namespace DorraVan
                                     pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
                                     pWordApp.Selection.InsertAfter(num19.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     break;
-                                case JalvaVel.SemperWCF.Enums.HTMLDocType.Account:
-                                case JalvaVel.SemperWCF.Enums.HTMLDocType.Statement:
+                                case BelraBex.Enums.HTMLDocType.Account:
+                                case BelraBex.Enums.HTMLDocType.Statement:
                                     pWordApp.Selection.InsertAfter(num17.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
                                     pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
@@ -964,11 +964,11 @@ namespace DorraVan
                     bookmark.Select();
                     if (pTrans != null)
                     {
-                        JalvaVel.SemperWCF.SdhMonthRates sdhMonthRates3 = new JalvaVel.SemperWCF.SdhMonthRates();
+                        BelraBex.SdhMonthRates sdhMonthRates3 = new BelraBex.SdhMonthRates();
                         hadExpRows = false;
                         hadToInsertRows = false;
                         decimal num20 = 0m;
-                        foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T7 in pTrans)
+                        foreach (BelraBex.SdhTransaction.sTransDispInfo T7 in pTrans)
                         {
                             // Mirror of the TransactionsExclVate table for rows with non-zero tax.
                             // Because the totals keep adding, each amount counts in at most one of
@@ -1014,7 +1014,7 @@ namespace DorraVan
                                             int productTypeID3 = JalvaVel.SdlCache.GetProductTypeID(T7.mProductID);
                                             if (sdhMonthRates3.mRateVals == null || sdhMonthRates3.mRateVals[0].mRateNameID != T7.mPackageID)
                                             {
-                                                JalvaVel.SemperWCF.ISemperServer dBServer4 = JalvaVel.SdlDB.DBServer;
+                                                JalvaVel.LordaliaWCF.ILordaliaServer dBServer4 = JalvaVel.SdlDB.DBServer;
                                                 int mPackageID4 = T7.mPackageID;
                                                 dateEffective = T7.mDateEffective;
                                                 int month4 = dateEffective.Month;
@@ -1027,11 +1027,11 @@ namespace DorraVan
                                             {
                                                 if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID3))
                                                 {
-                                                    text9 = sdhMonthRates3.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T7.mProductID)?.mInvoiceDescription;
+                                                    text9 = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T7.mProductID)?.mInvoiceDescription;
                                                 }
                                                 else
                                                 {
-                                                    text9 = sdhMonthRates3.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID3)?.mInvoiceDescription;
+                                                    text9 = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID3)?.mInvoiceDescription;
                                                 }
                                             }
 
@@ -1059,7 +1059,7 @@ namespace DorraVan
                                         string text10 = "";
                                         if (mayShowPackageDetails(pHTMLDocType) && T7.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                         {
-                                            foreach (JalvaVel.SemperWCF.SdhRateName rN4 in JalvaVel.SdlCache.RateNames)
+                                            foreach (BelraBex.SdhRateName rN4 in JalvaVel.SdlCache.RateNames)
                                             {
                                                 if (rN4.RateNameID == T7.mRateNameID && rN4.IsPackage && !string.IsNullOrEmpty(rN4.PackageDetails))
                                                 {
@@ -1104,7 +1104,7 @@ namespace DorraVan
                             }
                         }
 
-                        foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T8 in pTrans)
+                        foreach (BelraBex.SdhTransaction.sTransDispInfo T8 in pTrans)
                         {
                             if (!(T8.mTax == 0m))
                             {
@@ -1135,7 +1135,7 @@ namespace DorraVan
                                             int productTypeID4 = JalvaVel.SdlCache.GetProductTypeID(T8.mProductID);
                                             if (sdhMonthRates3.mRateVals == null || sdhMonthRates3.mRateVals[0].mRateNameID != T8.mPackageID)
                                             {
-                                                JalvaVel.SemperWCF.ISemperServer dBServer5 = JalvaVel.SdlDB.DBServer;
+                                                JalvaVel.LordaliaWCF.ILordaliaServer dBServer5 = JalvaVel.SdlDB.DBServer;
                                                 int mPackageID5 = T8.mPackageID;
                                                 dateEffective = T8.mDateEffective;
                                                 int month5 = dateEffective.Month;
@@ -1148,11 +1148,11 @@ namespace DorraVan
                                             {
                                                 if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID4))
                                                 {
-                                                    text11 = sdhMonthRates3.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T8.mProductID)?.mInvoiceDescription;
+                                                    text11 = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T8.mProductID)?.mInvoiceDescription;
                                                 }
                                                 else
                                                 {
-                                                    text11 = sdhMonthRates3.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID4)?.mInvoiceDescription;
+                                                    text11 = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID4)?.mInvoiceDescription;
                                                 }
                                             }
 
@@ -1180,7 +1180,7 @@ namespace DorraVan
                                         string text12 = "";
                                         if (mayShowPackageDetails(pHTMLDocType) && T8.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                         {
-                                            foreach (JalvaVel.SemperWCF.SdhRateName rN5 in JalvaVel.SdlCache.RateNames)
+                                            foreach (BelraBex.SdhRateName rN5 in JalvaVel.SdlCache.RateNames)
                                             {
                                                 if (rN5.RateNameID == T8.mRateNameID && rN5.IsPackage && !string.IsNullOrEmpty(rN5.PackageDetails))
                                                 {
@@ -1250,8 +1250,8 @@ namespace DorraVan
                 bookmark.Select();
                 if (pTrans != null)
                 {
-                    JalvaVel.SemperWCF.SdhMonthRates sdhMonthRates4 = new JalvaVel.SemperWCF.SdhMonthRates();
-                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T9 in pTrans)
+                    BelraBex.SdhMonthRates sdhMonthRates4 = new BelraBex.SdhMonthRates();
+                    foreach (BelraBex.SdhTransaction.sTransDispInfo T9 in pTrans)
                     {
                         // Unlike the split tables, these totals count payments, expenses and
                         // products, but not levy-only rows.
@@ -1294,7 +1294,7 @@ namespace DorraVan
                                     int productTypeID5 = JalvaVel.SdlCache.GetProductTypeID(T9.mProductID);
                                     if (sdhMonthRates4.mRateVals == null || sdhMonthRates4.mRateVals[0].mRateNameID != T9.mPackageID)
                                     {
-                                        JalvaVel.SemperWCF.ISemperServer dBServer6 = JalvaVel.SdlDB.DBServer;
+                                        JalvaVel.LordaliaWCF.ILordaliaServer dBServer6 = JalvaVel.SdlDB.DBServer;
                                         int mPackageID6 = T9.mPackageID;
                                         dateEffective = T9.mDateEffective;
                                         int month6 = dateEffective.Month;
@@ -1308,7 +1308,7 @@ namespace DorraVan
                                     {
                                         if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID5))
                                         {
-                                            JalvaVel.SemperWCF.SdhMonthRates.kRateVals kRateVals3 = sdhMonthRates4.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T9.mProductID);
+                                            BelraBex.SdhMonthRates.kRateVals kRateVals3 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T9.mProductID);
                                             if (kRateVals3 != null)
                                             {
                                                 text13 = kRateVals3.mInvoiceDescription;
@@ -1316,7 +1316,7 @@ namespace DorraVan
                                         }
                                         else
                                         {
-                                            JalvaVel.SemperWCF.SdhMonthRates.kRateVals kRateVals4 = sdhMonthRates4.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID5);
+                                            BelraBex.SdhMonthRates.kRateVals kRateVals4 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID5);
                                             if (kRateVals4 != null)
                                             {
                                                 text13 = kRateVals4.mInvoiceDescription;
@@ -1351,7 +1351,7 @@ namespace DorraVan
                                 string text14 = "";
                                 if (mayShowPackageDetails(pHTMLDocType) && T9.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                 {
-                                    foreach (JalvaVel.SemperWCF.SdhRateName rN6 in JalvaVel.SdlCache.RateNames)
+                                    foreach (BelraBex.SdhRateName rN6 in JalvaVel.SdlCache.RateNames)
                                     {
                                         if (rN6.RateNameID == T9.mRateNameID && rN6.IsPackage && !string.IsNullOrEmpty(rN6.PackageDetails))
                                         {
@@ -1466,7 +1466,7 @@ namespace DorraVan
                         pWordApp.Selection.InsertRowsBelow(ref count);
                     }
 
-                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo T10 in pTrans)
+                    foreach (BelraBex.SdhTransaction.sTransDispInfo T10 in pTrans)
                     {
                         if (T10.mPaymentTypeID > 0 || T10.mExpenseTypeID > 0)
                         {
@@ -1494,7 +1494,7 @@ namespace DorraVan
                                     int productTypeID6 = JalvaVel.SdlCache.GetProductTypeID(T10.mProductID);
                                     if (sdhMonthRates4.mRateVals == null || sdhMonthRates4.mRateVals[0].mRateNameID != T10.mPackageID)
                                     {
-                                        JalvaVel.SemperWCF.ISemperServer dBServer7 = JalvaVel.SdlDB.DBServer;
+                                        JalvaVel.LordaliaWCF.ILordaliaServer dBServer7 = JalvaVel.SdlDB.DBServer;
                                         int mPackageID7 = T10.mPackageID;
                                         dateEffective = T10.mDateEffective;
                                         int month7 = dateEffective.Month;
@@ -1507,11 +1507,11 @@ namespace DorraVan
                                     {
                                         if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID6))
                                         {
-                                            text15 = sdhMonthRates4.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductID == T10.mProductID)?.mInvoiceDescription;
+                                            text15 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T10.mProductID)?.mInvoiceDescription;
                                         }
                                         else
                                         {
-                                            text15 = sdhMonthRates4.mRateVals.FirstOrDefault((JalvaVel.SemperWCF.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID6)?.mInvoiceDescription;
+                                            text15 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID6)?.mInvoiceDescription;
                                         }
                                     }
 
@@ -1540,7 +1540,7 @@ namespace DorraVan
                                 string text16 = "";
                                 if (mayShowPackageDetails(pHTMLDocType) && T10.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                 {
-                                    foreach (JalvaVel.SemperWCF.SdhRateName rN7 in JalvaVel.SdlCache.RateNames)
+                                    foreach (BelraBex.SdhRateName rN7 in JalvaVel.SdlCache.RateNames)
                                     {
                                         if (rN7.RateNameID == T10.mRateNameID && rN7.IsPackage && !string.IsNullOrEmpty(rN7.PackageDetails))
                                         {

@@ -11,18 +11,18 @@ namespace DorraVan
         /// <summary>
         /// Sums mAmount over the transactions; a null list gives 0.
         /// </summary>
-        private decimal getBalance(List<JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo> pTrans)
+        private decimal getBalance(List<BelraBex.SdhTransaction.sTransDispInfo> pTrans)
         {
             decimal lBalance = 0;
 
             if (pTrans != null)
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo tran in pTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo tran in pTrans)
                     lBalance = lBalance + tran.mAmount;
 
             return lBalance;
         }
 
-        public Word.Application LoadPurchaseOrderBookMarks(Word.Application pWordApp, List<JalvaVel.SemperWCF.Structs.PurchaseOrderDetailsStruct> pProductDetailsList, decimal pTaxPercentage, decimal pDeliveryTaxAmount, decimal pDiscountTaxAmount, decimal pDiscountAmount, decimal pDeliveryAmount, string pOrderNo)
+        public Word.Application LoadPurchaseOrderBookMarks(Word.Application pWordApp, List<BelraBex.Structs.PurchaseOrderDetailsStruct> pProductDetailsList, decimal pTaxPercentage, decimal pDeliveryTaxAmount, decimal pDiscountTaxAmount, decimal pDiscountAmount, decimal pDeliveryAmount, string pOrderNo)
         {
             // Interop calls take ref object arguments, so the counts and unit types are boxed once
             // here and reused for every move.
@@ -47,7 +47,7 @@ namespace DorraVan
                             decimal netAmount = 0;
                             book.Select();
 
-                            foreach (JalvaVel.SemperWCF.Structs.PurchaseOrderDetailsStruct item in pProductDetailsList)
+                            foreach (BelraBex.Structs.PurchaseOrderDetailsStruct item in pProductDetailsList)
                             {
                                 // The tax portion of a tax-inclusive price, not the price without
                                 // tax. With 15% tax and PriceIncl 115.00, this is 115.00 - 100.00
@@ -139,7 +139,7 @@ namespace DorraVan
                             decimal totalNetAmount = 0, totalGrossAmount = 0, totalAmount = 0;
                             book.Select();
 
-                            foreach (JalvaVel.SemperWCF.Structs.PurchaseOrderDetailsStruct P in pProductDetailsList)
+                            foreach (BelraBex.Structs.PurchaseOrderDetailsStruct P in pProductDetailsList)
                             {
                                 // Throws if the product is not in the cached Products list, since
                                 // Find returns null.
@@ -157,7 +157,7 @@ namespace DorraVan
 
                                 switch (JalvaVel.SdlCache.GetProductMeasurementType(P.ProductID))
                                 {
-                                    case JalvaVel.SemperWCF.Enums.MeasurementTypes.Volumes:
+                                    case BelraBex.Enums.MeasurementTypes.Volumes:
                                         // A MeasurementID of zero or below, or a name of
                                         // "Unspecified", falls back to "Litre". A positive ID with
                                         // no matching volume makes Find return null and throws.
@@ -167,7 +167,7 @@ namespace DorraVan
                                             productMeasurements = "Litre";
                                         }
                                         break;
-                                    case JalvaVel.SemperWCF.Enums.MeasurementTypes.Weights:
+                                    case BelraBex.Enums.MeasurementTypes.Weights:
                                         // Same fallback rule for weights, with "Kilogram".
                                         productMeasurements = ProductUOM > 0 ? JalvaVel.SdlCache.ProductWeights.Find(W => W.WeightID == ProductUOM).Name.ToString() : "Kilogram";
                                         if (productMeasurements == "Unspecified")

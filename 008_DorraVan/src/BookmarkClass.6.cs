@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Interop.Word;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 
 namespace DorraVan
 {
     public partial class BookmarkClass
     {
 
-        private SdhReservation mRes;
+        // mRes is declared once, in BookmarkClass.cs.
 
         /// <summary>
         /// This fills the bookmarks of the active Word document. A function sheet is filled when

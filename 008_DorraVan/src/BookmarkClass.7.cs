@@ -1,8 +1,8 @@
 using Microsoft.Office.Interop.Word;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data;

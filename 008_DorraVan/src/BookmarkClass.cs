@@ -2,14 +2,14 @@ namespace DorraVan
 {
     public partial class BookmarkClass
     {
-        private JalvaVel.SemperWCF.SdhReservation mRes;
+        private BelraBex.SdhReservation mRes;
         /// <summary>
         /// Fills the "Heading" and "Details" bookmarks of the active document, then adds
         /// hyperlinks. Any other bookmark name is left untouched. pBalance and pUnAllocated are
         /// passed by value, so the totals built here reach the caller only through the
         /// addHyperlinks call, not through the parameters.
         /// </summary>
-        public Microsoft.Office.Interop.Word.Application LoadStatementBookMarks(Microsoft.Office.Interop.Word.Application pWordApp, decimal pBalance, decimal pUnAllocated, JalvaVel.SemperWCF.SdhDebtor pDebtor, FennolioWordStatementClass.StatementType pStatementType, System.DateTime pStartDate, System.DateTime pEndDate, JalvaVel.SemperWCF.SdhReservation pRes, int pAccountID, int pContactID)
+        public Microsoft.Office.Interop.Word.Application LoadStatementBookMarks(Microsoft.Office.Interop.Word.Application pWordApp, decimal pBalance, decimal pUnAllocated, BelraBex.SdhDebtor pDebtor, FennolioWordStatementClass.StatementType pStatementType, System.DateTime pStartDate, System.DateTime pEndDate, BelraBex.SdhReservation pRes, int pAccountID, int pContactID)
         {
             // The incoming balance and unallocated values are always discarded; both totals are
             // rebuilt from zero from the debtor's lists.
@@ -50,7 +50,7 @@ namespace DorraVan
                             System.Collections.Generic.List<int> invoicesWithAllocatedTrans = new System.Collections.Generic.List<int>();
                             decimal runningBalance;
                             runningBalance = default(decimal);
-                            JalvaVel.SemperWCF.Structs.DebtorInvoice DInv;
+                            BelraBex.Structs.DebtorInvoice DInv;
                             int pos;
                             decimal allocatedSoFar;
                             decimal invoiceNetInv;
@@ -80,7 +80,7 @@ namespace DorraVan
                                             allocatedSoFar = default(decimal);
                                             if (!(pDebtor.PaymentAllocations == null))
                                             {
-                                                foreach (JalvaVel.SemperWCF.Structs.DebtorTrans DTran in pDebtor.PaymentAllocations)
+                                                foreach (BelraBex.Structs.DebtorTrans DTran in pDebtor.PaymentAllocations)
                                                 {
                                                     if (DTran.mInvoiceID == DInv.mInvoiceID)
                                                     {
@@ -132,7 +132,7 @@ namespace DorraVan
                                             // balance.
                                             if (!(pDebtor.PaymentAllocations == null))
                                             {
-                                                foreach (JalvaVel.SemperWCF.Structs.DebtorTrans DTran in pDebtor.PaymentAllocations)
+                                                foreach (BelraBex.Structs.DebtorTrans DTran in pDebtor.PaymentAllocations)
                                                 {
                                                     if (DTran.mInvoiceID == DInv.mInvoiceID)
                                                     {
@@ -176,7 +176,7 @@ namespace DorraVan
                                 // hidden, as is one outside the period.
                                 if (!(pDebtor.DebtorPayments == null))
                                 {
-                                    JalvaVel.SemperWCF.Structs.DebtorTrans DPayment;
+                                    BelraBex.Structs.DebtorTrans DPayment;
                                     int i = 0;
                                     for (; i < pDebtor.DebtorPayments.Count; i++)
                                     {
@@ -236,7 +236,7 @@ namespace DorraVan
                                 first = false;
                                 if (!(pDebtor.DebtorExpenses == null))
                                 {
-                                    JalvaVel.SemperWCF.Structs.DebtorTrans DExpense;
+                                    BelraBex.Structs.DebtorTrans DExpense;
                                     int i = 0;
                                     for (; i < pDebtor.DebtorExpenses.Count; i++)
                                     {
@@ -305,7 +305,7 @@ namespace DorraVan
                                         allocationsFound = false;
                                         if (!(pDebtor.DebtorPayments == null))
                                         {
-                                            JalvaVel.SemperWCF.Structs.DebtorTrans DPayment;
+                                            BelraBex.Structs.DebtorTrans DPayment;
                                             int j = 0;
                                             for (; j < pDebtor.DebtorPayments.Count; j++)
                                             {
@@ -374,7 +374,7 @@ namespace DorraVan
                                                     pWordApp.Selection.InsertAfter(System.Convert.ToChar(13).ToString());
                                                     if (!(pDebtor.PaymentAllocations == null))
                                                     {
-                                                        JalvaVel.SemperWCF.Structs.DebtorTrans Alloc;
+                                                        BelraBex.Structs.DebtorTrans Alloc;
                                                         int k = 0;
                                                         // Each matching allocation gets its own line. If one
                                                         // payment was split across several allocations to
@@ -409,7 +409,7 @@ namespace DorraVan
                                         // between its payments and expenses.
                                         if (!(pDebtor.DebtorExpenses == null))
                                         {
-                                            JalvaVel.SemperWCF.Structs.DebtorTrans DExpense;
+                                            BelraBex.Structs.DebtorTrans DExpense;
                                             int j = 0;
                                             for (; j < pDebtor.DebtorExpenses.Count; j++)
                                             {
@@ -470,7 +470,7 @@ namespace DorraVan
                                                     pWordApp.Selection.InsertAfter(System.Convert.ToChar(13).ToString());
                                                     if (!(pDebtor.PaymentAllocations == null))
                                                     {
-                                                        JalvaVel.SemperWCF.Structs.DebtorTrans Alloc;
+                                                        BelraBex.Structs.DebtorTrans Alloc;
                                                         int k = 0;
                                                         for (; k < pDebtor.PaymentAllocations.Count; k++)
                                                         {
@@ -501,7 +501,7 @@ namespace DorraVan
                                 first = false;
                                 if (!(pDebtor.DebtorCommisionsPaid == null))
                                 {
-                                    JalvaVel.SemperWCF.Structs.DebtorCommTrans DComm;
+                                    BelraBex.Structs.DebtorCommTrans DComm;
                                     int j = 0;
                                     for (; j < pDebtor.DebtorCommisionsPaid.Count; j++)
                                     {

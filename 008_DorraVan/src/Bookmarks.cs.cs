@@ -7,7 +7,7 @@ using JalvaVel;
 
 namespace DorraVan
 {
-    public class BookmarkClass
+    public partial class BookmarkClass
     {
         /// <summary>
         /// Fills every recognised bookmark in the active document and returns the same Application
@@ -15,7 +15,7 @@ namespace DorraVan
         /// nothing, while header blocks are always written. Each call inserts text again, so
         /// running it twice on one document duplicates the content.
         /// </summary>
-        public Word.Application LoadWordInvoiceBookMarks(Word.Application pWordApp, List<JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo> pTrans, List<JalvaVel.SemperWCF.SdhReservation> pReses)
+        public Word.Application LoadWordInvoiceBookMarks(Word.Application pWordApp, List<BelraBex.SdhTransaction.sTransDispInfo> pTrans, List<BelraBex.SdhReservation> pReses)
         {
 
             object count = 1;
@@ -59,7 +59,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 // Charge rows are products or levies. The else branch also prints
                                 // items that have no product, levy, expense or payment ID. Items
@@ -121,7 +121,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 // Payments and expenses are listed together in a single pass, so
                                 // they appear in the order they have in pTrans rather than grouped
@@ -146,7 +146,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 // This excludes only accommodation products, so payments,
                                 // expenses, levies and items without a product all appear here,
@@ -198,7 +198,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (item.mProductID > 0 || item.mLevyID > 0)
                                 {
@@ -279,7 +279,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (item.mPaymentTypeID > 0 || item.mExpenseTypeID > 0)
                                 {
@@ -300,7 +300,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (!SdlCache.IsAccommodation(item.mProductID))
                                 {
@@ -336,7 +336,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 // Payments and expenses produce identical rows here. Splitting
                                 // them only matters if one branch is changed later. An item with
@@ -370,7 +370,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (!SdlCache.IsAccommodation(item.mProductID))
                                 {
@@ -405,7 +405,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (item.mProductID > 0 || item.mLevyID > 0)
                                 {
@@ -465,7 +465,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 // The v4 payment rows keep the tax column, unlike the v2 and v3
                                 // payment layouts, so their columns line up with TRPay_Hdv4.
@@ -504,7 +504,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pReses != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhReservation item in pReses)
+                            foreach (BelraBex.SdhReservation item in pReses)
                             {
                                 // Product name and description come from the cache and the title
                                 // with surname from the database, one lookup per reservation.
@@ -550,7 +550,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 // Four separate passes group the output as products, then levies,
                                 // then expenses, then payments, whatever the order of pTrans. An
@@ -586,7 +586,7 @@ namespace DorraVan
                                 }
                             }
 
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (item.mLevyID > 0)
                                 {
@@ -606,7 +606,7 @@ namespace DorraVan
                                     pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString()); //cr
                                 }
                             }
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (item.mExpenseTypeID > 0)
                                 {
@@ -624,7 +624,7 @@ namespace DorraVan
                                     pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString()); //cr
                                 }
                             }
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (item.mPaymentTypeID > 0)
                                 {
@@ -671,7 +671,7 @@ namespace DorraVan
                         WordBook.Select();
                         if (pTrans != null)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (item.mPaymentTypeID > 0 || item.mExpenseTypeID > 0)
                                 {
@@ -730,7 +730,7 @@ namespace DorraVan
 
                             // Payments and expenses are written in a second pass so they always
                             // follow all charge rows in the table.
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo item in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo item in pTrans)
                             {
                                 if (item.mPaymentTypeID > 0 || item.mExpenseTypeID > 0)
                                 {

@@ -1,8 +1,8 @@
 using ClosedXML.Excel;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,7 +12,7 @@ using System.Windows.Forms;
 using System.Linq;
 namespace DorraVan
 {
-    public class ClosedXML
+    public partial class ClosedXML
     {
         private int mLastCol;
         private int mLastRow;
@@ -41,7 +41,21 @@ namespace DorraVan
             Right = 2,
             Left = 3,
             All = 4,
+            // the names the report callers use: Excel's edge names, the inside or outside lines of a range,
+            // no lines, and the weights (the weight comes from setBorders/setBordersThin, so these mean all sides)
+            bottom = Bottom,
+            EdgeBottom = Bottom,
+            inside = 5,
+            outside = 6,
+            bsNone = 7,
+            Medium = All,
+            Thin = All,
         }
+
+        /// <summary>
+        /// The text number format ("@"), for setRowFormat/setColFormat.
+        /// </summary>
+        public string mTextFormat = "@";
 
         private struct RevenueStruct
         {
@@ -175,6 +189,7 @@ namespace DorraVan
                 // sheet 1.
                 setActiveSheet(1);
                 mWorkBook.SaveAs(mFileName);
+                addCharts();
                 try
                 {
                     if (File.Exists(mFileName))
@@ -223,6 +238,7 @@ namespace DorraVan
                 }
                 setActiveSheet(1);
                 mWorkBook.SaveAs(mFileName);
+                addCharts();
                 // Returns an empty string when the save did not produce a file, and also on any
                 // exception.
                 if (File.Exists(mFileName))
@@ -1564,6 +1580,18 @@ namespace DorraVan
                         range.Style.Border.RightBorder = pStyle;
                         range.Style.Border.RightBorderColor = color;
                         break;
+                    case BorderSide.inside:
+                        range.Style.Border.InsideBorder = pStyle;
+                        range.Style.Border.InsideBorderColor = color;
+                        break;
+                    case BorderSide.outside:
+                        range.Style.Border.OutsideBorder = pStyle;
+                        range.Style.Border.OutsideBorderColor = color;
+                        break;
+                    case BorderSide.bsNone:
+                        range.Style.Border.OutsideBorder = XLBorderStyleValues.None;
+                        range.Style.Border.InsideBorder = XLBorderStyleValues.None;
+                        break;
                 }
             }
         }
@@ -2193,6 +2221,15 @@ namespace DorraVan
         public void setColFormatText(int pCol)
         {
             mWorkSheet.Column(pCol).Style.NumberFormat.Format = "@";
+        }
+
+        /// <summary>
+        /// Removes the manual page breaks of the sheet, so the report pages by the print settings alone.
+        /// </summary>
+        public void RemovePageBreaks()
+        {
+            mWorkSheet.PageSetup.RowBreaks.Clear();
+            mWorkSheet.PageSetup.ColumnBreaks.Clear();
         }
 
         public void setColProperties(int pCol, int pWidth, int pFontSize, string pFormat, HorizontalAlignment pAlignment)

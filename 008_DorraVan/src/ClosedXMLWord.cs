@@ -15,6 +15,7 @@ namespace DorraVan
     public class ClosedXMLWord
     {
         private string mFileName;
+        private string mTempFileName;
         private WordprocessingDocument mWordprocessingDocument;
 
         /// <summary>
@@ -55,7 +56,7 @@ namespace DorraVan
                 // 12, at 5 Mar 2024 09:07:03 gives "Order._12_5_3_2024_9_7_3.doc". The date parts
                 // are not zero-padded, and the copy always ends in ".doc" whatever the template's
                 // own extension.
-                object res = (object)(JalvaVel.SdlCache.GetReportPath(pReportProductID) + @"Temp\" + this.mFileName.Trim().Substring(0, this.mFileName.Trim().Length - 4) + "_") + (object)pResID.ToString() + (object)"_" + (object)DateTime.Now.Day.ToString() + (object)"_" + (object)DateTime.Now.Month.ToString() + (object)"_" + (object)DateTime.Now.Year.ToString() + (object)"_" + (object)DateTime.Now.Hour.ToString() + (object)"_" + (object)DateTime.Now.Minute.ToString() + (object)"_" + (object)DateTime.Now.Second.ToString() + ".doc";
+                object res = (JalvaVel.SdlCache.GetReportPath(pReportProductID) + @"Temp\" + this.mFileName.Trim().Substring(0, this.mFileName.Trim().Length - 4) + "_") + (object)pResID.ToString() + (object)"_" + (object)DateTime.Now.Day.ToString() + (object)"_" + (object)DateTime.Now.Month.ToString() + (object)"_" + (object)DateTime.Now.Year.ToString() + (object)"_" + (object)DateTime.Now.Hour.ToString() + (object)"_" + (object)DateTime.Now.Minute.ToString() + (object)"_" + (object)DateTime.Now.Second.ToString() + ".doc";
                 // The name only changes once per second, so a second copy made within the same
                 // second would clash with the first; deleting the old file lets the copy go ahead.
                 if (File.Exists(res.ToString()))
@@ -64,6 +65,7 @@ namespace DorraVan
                 // attributes and would otherwise not open for writing.
                 SdlDB.SetFileReadonlyFalse(JalvaVel.SdlCache.GetReportPath(pReportProductID) + this.mFileName);
                 File.Copy(JalvaVel.SdlCache.GetReportPath(pReportProductID) + this.mFileName, res.ToString());
+                mTempFileName = res.ToString();
                 mWordprocessingDocument = WordprocessingDocument.Open(res.ToString(), true);
             }
             catch (Exception ex)
@@ -110,10 +112,9 @@ namespace DorraVan
             try
             {
                 this.SaveWord();
-                // mFileName is the bare template name, not the full path of the Temp copy, so this
-                // check is made against the current working directory.
-                if (File.Exists(this.mFileName))
-                    Process.Start(this.mFileName);
+                // The merged copy in Temp is opened, not the template.
+                if (File.Exists(this.mTempFileName))
+                    Process.Start(this.mTempFileName);
             }
             catch (Exception ex)
             {

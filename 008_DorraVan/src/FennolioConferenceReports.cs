@@ -7,7 +7,7 @@ using System.Data;
 using System.Drawing.Drawing2D;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 using DorraVan;
 
 namespace DorraVan
@@ -92,14 +92,14 @@ namespace DorraVan
 
             // The Tenders application takes its transactions from the conference layout, while
             // other applications use the general layout. Both request the print document type.
-            if (SdlDB.CurrentApp == JalvaVel.SemperWCF.Enums.SdlCurrentApp.Tenders)
+            if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
                 {
-                var cout = SdlDB.DBServer.LoadConfTransactionLayout(JalvaVel.SemperWCF.Enums.TransactionViewConsts.ConfBookingTransactions, mRes, pTrans, JalvaVel.SemperWCF.Enums.HTMLDocType.Print, true);
+                var cout = SdlDB.DBServer.LoadConfTransactionLayout(BelraBex.Enums.TransactionViewConsts.ConfBookingTransactions, mRes, pTrans, BelraBex.Enums.HTMLDocType.Print, true);
                 this.mTrans = cout.Transactions;
                 }
             else
                 {
-                var cout = SdlDB.DBServer.LoadTransactionLayout(JalvaVel.SemperWCF.Enums.TransactionViewConsts.ConfBookingTransactions, mRes, pTrans, JalvaVel.SemperWCF.Enums.HTMLDocType.Print, true);
+                var cout = SdlDB.DBServer.LoadTransactionLayout(BelraBex.Enums.TransactionViewConsts.ConfBookingTransactions, mRes, pTrans, BelraBex.Enums.HTMLDocType.Print, true);
                 this.mTrans = cout.Transactions;
                 }
 

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using DBServer = JalvaVel.SdlDB.DBServer;
-using sTransDispInfo = JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo;
+using static JalvaVel.SdlDB;
+using sTransDispInfo = BelraBex.SdhTransaction.sTransDispInfo;
 
 namespace DorraVan
 {

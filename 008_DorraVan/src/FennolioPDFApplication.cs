@@ -19,7 +19,7 @@ namespace DorraVan
     /// </summary>
     public class FennolioPDFApplication
     {
-        private JalvaVel.SemperWCF.SdlVenueInfo mActiveVenue;
+        private BelraBex.SdlVenueInfo mActiveVenue;
 
         /// <summary>
         /// Right edge in points for separator lines and for centring the logo on A4 pages.
@@ -40,21 +40,21 @@ namespace DorraVan
 
         private bool mIsGuest;
 
-        private List<JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo> mTrans;
+        private List<BelraBex.SdhTransaction.sTransDispInfo> mTrans;
 
-        private JalvaVel.SemperWCF.SdhReservation mRes;
+        private BelraBex.SdhReservation mRes;
 
         private bool mShowLocalRates = true;
 
         private bool mShowForeignRates = true;
 
-        private List<JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo> mfilteredTran = new List<JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo>();
+        private List<BelraBex.SdhTransaction.sTransDispInfo> mfilteredTran = new List<BelraBex.SdhTransaction.sTransDispInfo>();
 
-        private List<JalvaVel.SemperWCF.SdhReservation> mReses;
+        private List<BelraBex.SdhReservation> mReses;
 
-        private JalvaVel.SemperWCF.Enums.HTMLDocType mHTMLDocType;
+        private BelraBex.Enums.HTMLDocType mHTMLDocType;
 
-        private JalvaVel.SemperWCF.Structs.ResExchangeCurrencyInfo mResCurrencyInfo;
+        private BelraBex.Structs.ResExchangeCurrencyInfo mResCurrencyInfo;
 
         private int mLayout;
 
@@ -87,13 +87,13 @@ namespace DorraVan
         /// foreign-currency lookup just below sits outside the try, so an exception there reaches
         /// the caller.
         /// </summary>
-        public FennolioPDFApplication(JalvaVel.SemperWCF.Enums.HTMLDocType pHTMLDocType, int pInvoiceID, JalvaVel.SemperWCF.SdhReservation pRes, List<JalvaVel.SemperWCF.SdhReservation> pReses, List<JalvaVel.SemperWCF.SdhTransaction> pTrans, JalvaVel.SemperWCF.SdlContact pContact, JalvaVel.SemperWCF.SdlAccount pAccount, bool pIsEmail, bool pIsGuest, bool pUseGroupPax, bool pDoSort = true, bool pSavePOSSlip = false, int pPosTabID = -1, string pTableName = "")
+        public FennolioPDFApplication(BelraBex.Enums.HTMLDocType pHTMLDocType, int pInvoiceID, BelraBex.SdhReservation pRes, List<BelraBex.SdhReservation> pReses, List<BelraBex.SdhTransaction> pTrans, BelraBex.SdlContact pContact, JalvaVel.LordaliaWCF.SdlAccount pAccount, bool pIsEmail, bool pIsGuest, bool pUseGroupPax, bool pDoSort = true, bool pSavePOSSlip = false, int pPosTabID = -1, string pTableName = "")
         {
             if (JalvaVel.SdlCache.ActiveVenueActivateForeignCurrency)
             {
                 // Waitlists, quotations and casual sales have no stored reservation to hold a
                 // rate, so -1 asks for the default exchange info.
-                if (pHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Waitlist || pHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation || pHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+                if (pHTMLDocType == BelraBex.Enums.HTMLDocType.Waitlist || pHTMLDocType == BelraBex.Enums.HTMLDocType.Quotation || pHTMLDocType == BelraBex.Enums.HTMLDocType.CasualSale)
                 {
                     mResCurrencyInfo = JalvaVel.SdlDB.DBServer.GetExchangeCurrencyInfo(-1);
                 }
@@ -109,7 +109,7 @@ namespace DorraVan
                 // Casual documents ignore pRes on purpose. They always print against the blank
                 // reservation loaded below, so reservation fields such as the reference number and
                 // voucher stay empty.
-                if (pHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice && pHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma)
+                if (pHTMLDocType != BelraBex.Enums.HTMLDocType.CasualInvoice && pHTMLDocType != BelraBex.Enums.HTMLDocType.CasualProForma)
                 {
                     mRes = pRes;
                 }
@@ -122,7 +122,7 @@ namespace DorraVan
                 // there would be no amount column left to print.
                 mShowLocalRates = !JalvaVel.SdlCache.ActiveVenueActivateForeignCurrency || !mRes.ExcludeLocalPricePDF;
                 mShowForeignRates = !mRes.ExcludeForeignPricePDF;
-                if (pHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+                if (pHTMLDocType != BelraBex.Enums.HTMLDocType.CasualSale)
                 {
                     // Picks who the document is addressed to from the billed account. Booked-by is
                     // used when the account is the reservation's other account. Payment contact is
@@ -187,21 +187,21 @@ namespace DorraVan
                 mInvoiceID = pInvoiceID;
                 mHTMLDocType = pHTMLDocType;
                 mUseGroupPax = pUseGroupPax;
-                if (JalvaVel.SdlDB.CurrentApp == JalvaVel.SdlDB.dbApps.Conference)
+                if (JalvaVel.SdlDB.CurrentApp == JalvaVel.SdlDB.SdlApps.Conference)
                 {
                     // The conference layout is taken as is, and a missing list becomes empty
                     // rather than null.
-                    mTrans = JalvaVel.SdlDB.DBServer.LoadConfTransactionLayout(JalvaVel.SemperWCF.Enums.TransactionViewConsts.TransactionViewConst_Folio, mRes, pTrans, pHTMLDocType, pDoSort).Transactions ?? new List<JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo>();
+                    mTrans = JalvaVel.SdlDB.DBServer.LoadConfTransactionLayout(BelraBex.Enums.TransactionViewConsts.TransactionViewConst_Folio, mRes, pTrans, pHTMLDocType, pDoSort).Transactions ?? new List<BelraBex.SdhTransaction.sTransDispInfo>();
                 }
                 else
                 {
-                    JalvaVel.SemperWCF.SdhTransactionLayout transactionLayout = JalvaVel.SdlDB.DBServer.LoadTransactionLayoutForPDF(JalvaVel.SemperWCF.Enums.TransactionViewConsts.TransactionViewConst_Folio, mRes, pTrans, pHTMLDocType, pDoSort);
+                    BelraBex.SdhTransactionLayout transactionLayout = JalvaVel.SdlDB.DBServer.LoadTransactionLayoutForPDF(BelraBex.Enums.TransactionViewConsts.TransactionViewConst_Folio, mRes, pTrans, pHTMLDocType, pDoSort);
                     if (transactionLayout.Transactions != null)
                     {
-                        JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo displayInfo;
-                        foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in transactionLayout.Transactions)
+                        BelraBex.SdhTransaction.sTransDispInfo displayInfo;
+                        foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in transactionLayout.Transactions)
                         {
-                            displayInfo = default(JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo);
+                            displayInfo = default(BelraBex.SdhTransaction.sTransDispInfo);
                             // Till-table lines already include their levies in mAmount. Taking
                             // them out here stops them counting twice, because rows later print
                             // mAmount + mLevies. Example: amount 115 with levies 15 is stored as
@@ -227,24 +227,24 @@ namespace DorraVan
                 string title = string.Empty;
                 switch (mHTMLDocType)
                 {
-                    case JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit:
+                    case BelraBex.Enums.HTMLDocType.Deposit:
                         title = mActiveVenue.DepositHeader;
                         break;
-                    case JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice:
-                    case JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice:
+                    case BelraBex.Enums.HTMLDocType.Invoice:
+                    case BelraBex.Enums.HTMLDocType.CasualInvoice:
                         title = mActiveVenue.InvoiceHeader;
                         break;
-                    case JalvaVel.SemperWCF.Enums.HTMLDocType.ProForma:
-                    case JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma:
+                    case BelraBex.Enums.HTMLDocType.ProForma:
+                    case BelraBex.Enums.HTMLDocType.CasualProForma:
                         title = mActiveVenue.ProFormaHeader;
                         break;
-                    case JalvaVel.SemperWCF.Enums.HTMLDocType.Waitlist:
+                    case BelraBex.Enums.HTMLDocType.Waitlist:
                         title = mActiveVenue.WaitlistHeader;
                         break;
-                    case JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation:
+                    case BelraBex.Enums.HTMLDocType.Quotation:
                         title = mActiveVenue.QuotationHeader;
                         break;
-                    case JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale:
+                    case BelraBex.Enums.HTMLDocType.CasualSale:
                         title = "Quotation";
                         break;
                 }
@@ -274,11 +274,11 @@ namespace DorraVan
                     path = path.Replace(">", "");
                     path = path.Replace("|", "");
                 }
-                else if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice)
+                else if (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualProForma || mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice)
                 {
                     path = "Casual Sale";
                 }
-                else if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+                else if (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualSale)
                 {
                     path = "Quotation";
                 }
@@ -303,7 +303,7 @@ namespace DorraVan
                 // createNewPage also sets mRow to the top of the page.
                 createNewPage();
                 string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                if (JalvaVel.SdlCache.IsSemperDevelopmentPC())
+                if (JalvaVel.SdlCache.IsLordaliaDevelopmentPC())
                 {
                     // On a development machine, the fonts are looked for under the source tree
                     // root instead of next to the executable.
@@ -349,7 +349,7 @@ namespace DorraVan
                 {
                     if (pIsEmail)
                     {
-                        JalvaVel.SemperWCF.SdlContact emailContact = pContact;
+                        BelraBex.SdlContact emailContact = pContact;
                         // Without an e-mail address, the file is simply opened so the user still
                         // gets the document.
                         if (emailContact == null || emailContact.EmailAddress == null || emailContact.EmailAddress == "")
@@ -465,11 +465,11 @@ namespace DorraVan
             int gutterWidth = 60;
             int priceColumnWidth = 70;
             int foreignColumnWidth = ((JalvaVel.SdlCache.ActiveVenueActivateForeignCurrency && mShowForeignRates) ? 70 : 0);
-            JalvaVel.SemperWCF.SdhPosTab posTab = JalvaVel.SdlDB.DBServer.LoadPosTab2(pPosTabID);
+            BelraBex.SdhPosTab posTab = JalvaVel.SdlDB.DBServer.LoadPosTab2(pPosTabID);
             // The logo goes through a temp BMP because sharpPDF adds images by file path.
             if (mActiveVenue.LogoImageID > 0 && Directory.Exists(JalvaVel.SdlCache.GetReportPath() + "Temp"))
             {
-                JalvaVel.SemperWCF.SdlImage logo = JalvaVel.SdlDB.DBServer.LoadImage(mActiveVenue.LogoImageID);
+                BelraBex.SdlImage logo = JalvaVel.SdlDB.DBServer.LoadImage(mActiveVenue.LogoImageID);
                 if (logo.Image != null)
                 {
                     logoWidth = logo.Image.Width;
@@ -543,7 +543,7 @@ namespace DorraVan
             row.rowHeight = 15;
             row[0].addText(pDocName, mFontBold, 12);
             table.addRow(row);
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice || mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice)
             {
                 row = table.createRow();
                 row.rowHeight = 15;
@@ -553,7 +553,7 @@ namespace DorraVan
                 table.addRow(row);
             }
             addTable(table, left + 67);
-            JalvaVel.SemperWCF.SdhInvoice invoice = null;
+            BelraBex.SdhInvoice invoice = null;
             if (mInvoiceID > 0)
             {
                 invoice = JalvaVel.SdlDB.DBServer.LoadInvoice();
@@ -561,7 +561,7 @@ namespace DorraVan
                 addText(invoice.IssueDate.ToString("dddd dd MMMM yyyy HH:mm:ss"), left, mFontBold, fontSize);
                 nextRow();
             }
-            if (mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma && mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice && mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+            if (mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualProForma && mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualInvoice && mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualSale)
             {
                 table = newTable();
                 table.tableHeader.addColumn(200, sharpPDF.Enumerators.predefinedAlignment.AlignLeft, sharpPDF.Enumerators.predefinedVerticalAlignment.VAlignMiddle);
@@ -665,7 +665,7 @@ namespace DorraVan
                 mLevyMoreThanZero = false;
                 // The loop stops at the first line with a non-zero levy. Without the break, only
                 // the last line would decide.
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                 {
                     mLevyMoreThanZero = transaction.mLevies != decimal.Zero;
                     if (mLevyMoreThanZero)
@@ -682,7 +682,7 @@ namespace DorraVan
                     table.tableHeader.addColumn(foreignColumnWidth, sharpPDF.Enumerators.predefinedAlignment.AlignRight, sharpPDF.Enumerators.predefinedVerticalAlignment.VAlignMiddle);
                 }
                 table.addRow(getTranHeaderESDFormat(table));
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                 {
                     // Product lines first. Payments and expenses have no product and are handled
                     // in the next pass.
@@ -719,7 +719,7 @@ namespace DorraVan
                     leviesExcl += transaction.mLevies - transaction.mLevyTaxes;
                     hasSales = true;
                 }
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                 {
                     if (transaction.mPaymentTypeID <= 0 && transaction.mExpenseTypeID <= 0)
                     {
@@ -814,7 +814,7 @@ namespace DorraVan
                     List<Levy> combinedLevies = new List<Levy>();
                     if (JalvaVel.SdlCache.ActiveVenueInvoiceStandardSummary)
                     {
-                        foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                        foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                         {
                             // Summary levies come from each line's levy ID list. Only the first
                             // line seen for an ID counts, and it uses that line's whole levy
@@ -843,9 +843,9 @@ namespace DorraVan
                     }
                     // Transaction levies add up every sub-transaction with the same LevyID across
                     // all lines, net of Tax1, giving one entry per ID.
-                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                    foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                     {
-                        foreach (JalvaVel.SemperWCF.SdhTransaction transact in transaction.mTransacts)
+                        foreach (BelraBex.SdhTransaction transact in transaction.mTransacts)
                         {
                             if (transact.LevyID <= 0 || levyIDs.Contains(transact.LevyID))
                             {
@@ -854,9 +854,9 @@ namespace DorraVan
                             Levy levy = default(Levy);
                             levy.LevyID = transact.LevyID;
                             levyIDs.Add(transact.LevyID);
-                            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo otherTransaction in mTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo otherTransaction in mTrans)
                             {
-                                foreach (JalvaVel.SemperWCF.SdhTransaction otherTransact in otherTransaction.mTransacts)
+                                foreach (BelraBex.SdhTransaction otherTransact in otherTransaction.mTransacts)
                                 {
                                     if (otherTransact.LevyID == transact.LevyID)
                                     {
@@ -1069,7 +1069,7 @@ namespace DorraVan
                 // baseline, under the last row.
                 mPage.drawLine(left, mRow + 28, mMaxRight, mRow + 28);
             }
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice || mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice)
             {
                 if (!string.IsNullOrEmpty(mActiveVenue.InvoiceMessage))
                 {
@@ -1083,7 +1083,7 @@ namespace DorraVan
         /// Full A4 layout: venue header, addressee, stay details, transaction table with subtotals
         /// and summary, then messages, ESD data, banking details and policy.
         /// </summary>
-        private void addInvoiceText(string docName, JalvaVel.SemperWCF.SdlContact contact, JalvaVel.SemperWCF.SdlAccount account)
+        private void addInvoiceText(string docName, BelraBex.SdlContact contact, JalvaVel.LordaliaWCF.SdlAccount account)
         {
             int valueX = 110;
             // On A4, the table spans the page width less 65 points of margins.
@@ -1125,7 +1125,7 @@ namespace DorraVan
             totalsLineStart = mMaxRight - totalsLineStart;
             if (mActiveVenue.LogoImageID > 0 && Directory.Exists(JalvaVel.SdlCache.GetReportPath() + "Temp"))
             {
-                JalvaVel.SemperWCF.SdlImage logo = JalvaVel.SdlDB.DBServer.LoadImage(mActiveVenue.LogoImageID);
+                BelraBex.SdlImage logo = JalvaVel.SdlDB.DBServer.LoadImage(mActiveVenue.LogoImageID);
                 if (logo.Image != null)
                 {
                     logoWidth = logo.Image.Width;
@@ -1199,21 +1199,21 @@ namespace DorraVan
             row.rowHeight = 15;
             row[0].addText(docName, mFontBold, 12);
             table.addRow(row);
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualProForma || mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice)
             {
                 row = table.createRow();
                 row.rowHeight = 15;
                 row[0].addText("Reference : Cash Sale", mFontBold, 8);
                 table.addRow(row);
             }
-            else if (mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+            else if (mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualSale)
             {
                 row = table.createRow();
                 row.rowHeight = 15;
                 row[0].addText("Reference No. " + mRes.ReservationID, mFontBold, 8);
                 table.addRow(row);
             }
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice || mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice)
             {
                 row = table.createRow();
                 row.rowHeight = 15;
@@ -1222,12 +1222,12 @@ namespace DorraVan
                 table.addRow(row);
             }
             addTable(table, 30);
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualSale)
             {
                 addText("To whom it may concern", 30, mFont, 8);
                 nextRow();
             }
-            JalvaVel.SemperWCF.SdhInvoice invoice = null;
+            BelraBex.SdhInvoice invoice = null;
             if (mInvoiceID > 0)
             {
                 invoice = JalvaVel.SdlDB.DBServer.LoadInvoice();
@@ -1240,9 +1240,9 @@ namespace DorraVan
                 addText(DateTime.Now.ToString("dddd dd MMMM yyyy"), 30, mFontBold, 8);
                 nextRow();
             }
-            if (mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma && mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice)
+            if (mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualProForma && mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualInvoice)
             {
-                if (mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+                if (mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualSale)
                 {
                     address = string.Empty;
                     if (contact == null)
@@ -1458,7 +1458,7 @@ namespace DorraVan
                     row[5].addText(JalvaVel.SdlCache.GetRateName(mRes.RateNameID), mFont, 8);
                     table.addRow(row);
                 }
-                if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit)
+                if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Deposit)
                 {
                     row = table.createRow();
                     row.rowHeight = 15;
@@ -1486,7 +1486,7 @@ namespace DorraVan
                     row[2].addText("No of Rooms :", mFontBold, 8);
                     if (mReses != null)
                     {
-                        if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.ProForma || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice)
+                        if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Deposit || mHTMLDocType == BelraBex.Enums.HTMLDocType.ProForma || mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice)
                         {
                             // Only the group master folio that is charged for the group shows the
                             // group's room count. Other folios count as one room.
@@ -1499,7 +1499,7 @@ namespace DorraVan
                                 row[3].addText("1", mFont, 8);
                             }
                         }
-                        else if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation)
+                        else if (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualSale || mHTMLDocType == BelraBex.Enums.HTMLDocType.Quotation)
                         {
                             row[3].addText(mReses.Count.ToString(), mFont, 8);
                         }
@@ -1512,14 +1512,14 @@ namespace DorraVan
                     int adults = 0;
                     if (mReses != null)
                     {
-                        if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.ProForma || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice)
+                        if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Deposit || mHTMLDocType == BelraBex.Enums.HTMLDocType.ProForma || mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice)
                         {
                             // Group totals widen the date range to cover all members. A split
                             // reservation contributes only the master folio's own adults instead
                             // of being added again. This branch also needs mUseGroupPax.
                             if (mRes.ChargeMaster && mRes.ReservationID == mRes.GroupReservationFolio && mUseGroupPax)
                             {
-                                foreach (JalvaVel.SemperWCF.SdhReservation reservation in mReses)
+                                foreach (BelraBex.SdhReservation reservation in mReses)
                                 {
                                     if (reservation.DateArrival < dateArrival)
                                     {
@@ -1552,7 +1552,7 @@ namespace DorraVan
                         {
                             // Quotations and casual sales always total the group. Here the date
                             // range is only widened by split reservations.
-                            foreach (JalvaVel.SemperWCF.SdhReservation reservation in mReses)
+                            foreach (BelraBex.SdhReservation reservation in mReses)
                             {
                                 if (reservation.Split_ReservationID > 0)
                                 {
@@ -1596,11 +1596,11 @@ namespace DorraVan
                     if (mReses != null)
                     {
                         int children = 0;
-                        if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.ProForma || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice)
+                        if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Deposit || mHTMLDocType == BelraBex.Enums.HTMLDocType.ProForma || mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice)
                         {
                             if (mRes.ChargeMaster && mRes.ReservationID == mRes.GroupReservationFolio && mUseGroupPax)
                             {
-                                foreach (JalvaVel.SemperWCF.SdhReservation reservation in mReses)
+                                foreach (BelraBex.SdhReservation reservation in mReses)
                                 {
                                     if (reservation.Split_ReservationID > 0)
                                     {
@@ -1626,7 +1626,7 @@ namespace DorraVan
                         }
                         else
                         {
-                            foreach (JalvaVel.SemperWCF.SdhReservation reservation in mReses)
+                            foreach (BelraBex.SdhReservation reservation in mReses)
                             {
                                 if (reservation.Split_ReservationID > 0)
                                 {
@@ -1675,7 +1675,7 @@ namespace DorraVan
                 sectionTax = default(decimal);
                 sectionExcl = default(decimal);
                 mLevyMoreThanZero = false;
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                 {
                     mLevyMoreThanZero = transaction.mLevies != decimal.Zero;
                     if (mLevyMoreThanZero)
@@ -1703,7 +1703,7 @@ namespace DorraVan
                 table.tableHeader.addColumn(totalColumnWidth, sharpPDF.Enumerators.predefinedAlignment.AlignRight, sharpPDF.Enumerators.predefinedVerticalAlignment.VAlignMiddle);
                 table.tableHeader.addColumn(foreignColumnWidth, sharpPDF.Enumerators.predefinedAlignment.AlignRight, sharpPDF.Enumerators.predefinedVerticalAlignment.VAlignMiddle);
                 table.addRow(getTranHeader(table));
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                 {
                     if (transaction.mProductID <= 0)
                     {
@@ -1777,18 +1777,18 @@ namespace DorraVan
                 }
                 // Levy lines print on their own only when their source transaction is not in this
                 // list. Levies whose source is present are already inside that line's amounts.
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo levyTransaction in mTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo levyTransaction in mTrans)
                 {
                     if (levyTransaction.mLevyID <= 0)
                     {
                         continue;
                     }
                     bool sourceFound = false;
-                    foreach (JalvaVel.SemperWCF.SdhTransaction levyTransact in levyTransaction.mTransacts)
+                    foreach (BelraBex.SdhTransaction levyTransact in levyTransaction.mTransacts)
                     {
-                        foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo otherTransaction in mTrans)
+                        foreach (BelraBex.SdhTransaction.sTransDispInfo otherTransaction in mTrans)
                         {
-                            foreach (JalvaVel.SemperWCF.SdhTransaction otherTransact in otherTransaction.mTransacts)
+                            foreach (BelraBex.SdhTransaction otherTransact in otherTransaction.mTransacts)
                             {
                                 if (otherTransact.TransactionID == levyTransact.LevySource_TransactionID)
                                 {
@@ -1910,7 +1910,7 @@ namespace DorraVan
                 sectionLevies = default(decimal);
                 sectionTax = default(decimal);
                 sectionExcl = default(decimal);
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                 {
                     if (transaction.mPaymentTypeID <= 0 && transaction.mExpenseTypeID <= 0)
                     {
@@ -2240,12 +2240,12 @@ namespace DorraVan
             {
                 mPage.drawLine(30, mRow + 28, mMaxRight, mRow + 28);
             }
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualSale)
             {
                 nextRow(7);
                 addText("This is a quote only. Please contact us if you wish to make a booking.", 30, mFont, 7);
             }
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice || mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice)
             {
                 if (!string.IsNullOrEmpty(mActiveVenue.InvoiceMessage))
                 {
@@ -2253,7 +2253,7 @@ namespace DorraVan
                     addText(mActiveVenue.InvoiceMessage, 30, mFont, 7);
                 }
             }
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.ProForma || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.ProForma || mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualProForma)
             {
                 if (!string.IsNullOrEmpty(mActiveVenue.ProFormaMessage))
                 {
@@ -2263,7 +2263,7 @@ namespace DorraVan
             }
             // Only deposits reach this block. #amount# and #date# in the venue message are
             // replaced with the reservation's deposit values.
-            if (mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma && mHTMLDocType != JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice && mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit && !string.IsNullOrEmpty(mActiveVenue.DepositMessage))
+            if (mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualProForma && mHTMLDocType != BelraBex.Enums.HTMLDocType.CasualInvoice && mHTMLDocType == BelraBex.Enums.HTMLDocType.Deposit && !string.IsNullOrEmpty(mActiveVenue.DepositMessage))
             {
                 decimal depositAmount = mRes.DepositAmount;
                 DateTime depositDate = mRes.DepositDate;
@@ -2273,12 +2273,12 @@ namespace DorraVan
                 nextRow(7);
                 addText(depositMessage, 30, mFont, 7);
             }
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Waitlist && !string.IsNullOrEmpty(mActiveVenue.WaitlistMessage))
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Waitlist && !string.IsNullOrEmpty(mActiveVenue.WaitlistMessage))
             {
                 nextRow(7);
                 addText(mActiveVenue.WaitlistMessage, 30, mFont, 7);
             }
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation && !string.IsNullOrEmpty(mActiveVenue.QuotationMessage))
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Quotation && !string.IsNullOrEmpty(mActiveVenue.QuotationMessage))
             {
                 nextRow(7);
                 addText(mActiveVenue.QuotationMessage, 30, mFont, 7);
@@ -2347,7 +2347,7 @@ namespace DorraVan
             }
             if (mayShowCancellationPolicy())
             {
-                if (JalvaVel.SdlDB.CurrentApp == JalvaVel.SdlDB.dbApps.Conference)
+                if (JalvaVel.SdlDB.CurrentApp == JalvaVel.SdlDB.SdlApps.Conference)
                 {
                     if (!string.IsNullOrEmpty(mActiveVenue.CancellationPolicyConference))
                     {
@@ -2367,7 +2367,7 @@ namespace DorraVan
                     addText(mActiveVenue.CancellationPolicy, 30, mFont, 7);
                 }
             }
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Quotation)
             {
                 nextRow();
                 nextRow();
@@ -2403,7 +2403,7 @@ namespace DorraVan
             if (JalvaVel.SdlCache.ActiveVenueInvoiceStandardSummary)
             {
                 List<int> summaryLevyIDs = new List<int>();
-                foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+                foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
                 {
                     if (string.IsNullOrEmpty(object.ReferenceEquals(transaction.mLevyIDs, null) ? "" : transaction.mLevyIDs.ToString()) || transaction.mName.Contains("Table ("))
                     {
@@ -2427,7 +2427,7 @@ namespace DorraVan
                 }
             }
             List<int> levyIDs = new List<int>();
-            foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo transaction in mTrans)
+            foreach (BelraBex.SdhTransaction.sTransDispInfo transaction in mTrans)
             {
                 // Takes the IDs into a list first, then scans all transactions once per distinct
                 // ID.
@@ -2440,9 +2440,9 @@ namespace DorraVan
                     levy = default(Levy);
                     levy.LevyID = levyID;
                     levyIDs.Add(levyID);
-                    foreach (JalvaVel.SemperWCF.SdhTransaction.sTransDispInfo otherTransaction in mTrans)
+                    foreach (BelraBex.SdhTransaction.sTransDispInfo otherTransaction in mTrans)
                     {
-                        foreach (JalvaVel.SemperWCF.SdhTransaction transact in otherTransaction.mTransacts)
+                        foreach (BelraBex.SdhTransaction transact in otherTransaction.mTransacts)
                         {
                             if (transact.LevyID == levyID)
                             {
@@ -2506,23 +2506,23 @@ namespace DorraVan
         private int getLayout()
         {
             int result = mActiveVenue.InvoiceFormat;
-            if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.ProForma)
+            if (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualProForma || mHTMLDocType == BelraBex.Enums.HTMLDocType.ProForma)
             {
                 result = mActiveVenue.WordProformaTemplate;
             }
-            else if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice)
+            else if (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice || mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice)
             {
                 result = mActiveVenue.WordInvoiceTemplate;
             }
-            else if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit)
+            else if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Deposit)
             {
                 result = mActiveVenue.WordDepositTemplate;
             }
-            else if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation || mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualSale)
+            else if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Quotation || mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualSale)
             {
                 result = mActiveVenue.WordQuotationTemplate;
             }
-            else if (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Waitlist)
+            else if (mHTMLDocType == BelraBex.Enums.HTMLDocType.Waitlist)
             {
                 result = mActiveVenue.WordWaitlistTemplate;
             }
@@ -2556,7 +2556,7 @@ namespace DorraVan
         /// </summary>
         private bool mayShowBankingDetails()
         {
-            if ((mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit && mActiveVenue.DepositBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.ProForma && mActiveVenue.ProFormaBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma && mActiveVenue.ProFormaBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation && mActiveVenue.QuotationBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice && mActiveVenue.InvoiceBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice && mActiveVenue.CasualInvoiceBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma && mActiveVenue.CasualProformaBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.DebtorProForma && mActiveVenue.DebtorProformaBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.DebtorInvoice && mActiveVenue.DebtorInvoiceBanking) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Waitlist && mActiveVenue.WaitlistBanking))
+            if ((mHTMLDocType == BelraBex.Enums.HTMLDocType.Deposit && mActiveVenue.DepositBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.ProForma && mActiveVenue.ProFormaBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualProForma && mActiveVenue.ProFormaBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.Quotation && mActiveVenue.QuotationBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice && mActiveVenue.InvoiceBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice && mActiveVenue.CasualInvoiceBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualProForma && mActiveVenue.CasualProformaBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.DebtorProForma && mActiveVenue.DebtorProformaBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.DebtorInvoice && mActiveVenue.DebtorInvoiceBanking) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.Waitlist && mActiveVenue.WaitlistBanking))
             {
                 return true;
             }
@@ -2565,7 +2565,7 @@ namespace DorraVan
 
         private bool mayShowCancellationPolicy()
         {
-            if ((mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Deposit && mActiveVenue.DepositCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.ProForma && mActiveVenue.ProFormaCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma && mActiveVenue.ProFormaCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Quotation && mActiveVenue.QuotationCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Invoice && mActiveVenue.InvoiceCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualInvoice && mActiveVenue.CasualInvoiceCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.CasualProForma && mActiveVenue.CasualProformaCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.DebtorProForma && mActiveVenue.DebtorProformaCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.DebtorInvoice && mActiveVenue.DebtorInvoiceCancel) || (mHTMLDocType == JalvaVel.SemperWCF.Enums.HTMLDocType.Waitlist && mActiveVenue.WaitlistCancel))
+            if ((mHTMLDocType == BelraBex.Enums.HTMLDocType.Deposit && mActiveVenue.DepositCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.ProForma && mActiveVenue.ProFormaCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualProForma && mActiveVenue.ProFormaCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.Quotation && mActiveVenue.QuotationCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.Invoice && mActiveVenue.InvoiceCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualInvoice && mActiveVenue.CasualInvoiceCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.CasualProForma && mActiveVenue.CasualProformaCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.DebtorProForma && mActiveVenue.DebtorProformaCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.DebtorInvoice && mActiveVenue.DebtorInvoiceCancel) || (mHTMLDocType == BelraBex.Enums.HTMLDocType.Waitlist && mActiveVenue.WaitlistCancel))
             {
                 return true;
             }

@@ -11,8 +11,8 @@ using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
 
 namespace DorraVan
 {
@@ -88,7 +88,7 @@ namespace DorraVan
                 else
                     mReportProductID = mRes.ProductID;
 
-                if (SdlDB.CurrentApp == AppEnum.Conference)
+                if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
                 {
                     ConfTransactionLayout objLayout = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.ShowZeroValueLines, mRes, pTrans, pHTMLDocType, pDoSort);
                     mTrans = objLayout.Transactions;

@@ -9,8 +9,8 @@ using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
 using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using Word1 = Microsoft.Office.Interop.Word;
 
 namespace DorraVan
@@ -70,7 +70,7 @@ namespace DorraVan
         return;
       }
       if (pRes == null &&
-          mWaitlistType == WaitListTypeConsts.Reservation)
+          pWaitlistType == WaitListTypeConsts.Reservation)
       {
         return;
       }
@@ -91,7 +91,7 @@ namespace DorraVan
       // The passed transactions are replaced by the pro forma set for the reservation's agent
       // account and arrival date.
       pTrans = SdlDB.DBServer.GetProFormaTransactions(-1, pRes, pTrans, lBill, SdlCache.ActiveUserID, pRes.DateArrival);
-      if (SdlDB.CurrentApp == ShAppTypes.Conference)
+      if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
       {
         ConfTransactionLayout lTransLayout = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.Arrival, mRes, pTrans, HTMLDocType.PreArrival, true);
         mTrans = lTransLayout.Transactions;
@@ -107,7 +107,7 @@ namespace DorraVan
       // in ExecuteButton_Click.
       mWordArray = lVariableClass.LoadWordClassVariables(mRes, null, mContact, -1, mTrans, mReses);
       // The eGuest button is shown only in the hotel application.
-      eGuestBtn.Visible = SdlDB.CurrentApp == ShAppTypes.Hotel;
+      eGuestBtn.Visible = SdlDB.CurrentApp == SdlDB.SdlApps.Semper3;
     }
     public FennolioWordApplication(SdhReservation pRes, int pContactID, List<SdhTransaction> pTrans, List<SdhReservation> pReses, WaitListTypeConsts pWaitlistType )
     {
@@ -117,7 +117,7 @@ namespace DorraVan
         return;
       }
       if (pRes == null &&
-          mWaitlistType == WaitListTypeConsts.Reservation)
+          pWaitlistType == WaitListTypeConsts.Reservation)
       {
         return;
       }
@@ -135,7 +135,7 @@ namespace DorraVan
       lBill.ContactID = pContactID;
       lBill.DisplayText = "";
       pTrans = SdlDB.DBServer.GetProFormaTransactions(-1, pRes, pTrans, lBill, SdlCache.ActiveUserID, pRes.DateArrival);
-      if (SdlDB.CurrentApp == ShAppTypes.Conference)
+      if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
       {
         ConfTransactionLayout lTransLayout = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.Arrival, mRes, pTrans, HTMLDocType.PreArrival, true);
         mTrans = lTransLayout.Transactions;
@@ -148,7 +148,7 @@ namespace DorraVan
       loadReports();
       VariableClass lVariableClass = new VariableClass();
       mWordArray = lVariableClass.LoadWordClassVariables(mRes, null, mContact, -1, mTrans, mReses);
-      eGuestBtn.Visible = SdlDB.CurrentApp == ShAppTypes.Hotel;
+      eGuestBtn.Visible = SdlDB.CurrentApp == SdlDB.SdlApps.Semper3;
     }
 
     /// <summary>
@@ -185,7 +185,7 @@ namespace DorraVan
       SdhTransaction lTrans = SdlDB.DBServer.LoadTransaction(TransactionTypes.Room);
       List<SdhTransaction> lTranses = SdlDB.DBServer.GetReservationGroupTransactions(lTrans, mRes.ReservationID, false);
 
-      if (SdlDB.CurrentApp == ShAppTypes.Conference)
+      if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
       {
         ConfTransactionLayout lTransLayout = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.Arrival, mRes, lTranses, HTMLDocType.PreArrival, true);
         mTrans = lTransLayout.Transactions;
@@ -240,7 +240,7 @@ namespace DorraVan
         mWaitlistType = WaitListTypeConsts.Reservation;
         SdhTransaction lTrans = SdlDB.DBServer.LoadTransaction(TransactionTypes.Room);
         List<SdhTransaction> lTranses = SdlDB.DBServer.GetReservationGroupTransactions(lTrans, mRes.ReservationID, false);
-        if (SdlDB.CurrentApp == ShAppTypes.Conference)
+        if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
         {
           ConfTransactionLayout lTransLayout = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.Arrival, mRes, lTranses, HTMLDocType.PreArrival, true);
           mTrans = lTransLayout.Transactions;
@@ -307,7 +307,7 @@ namespace DorraVan
       SdhTransaction lTrans = SdlDB.DBServer.LoadTransaction(TransactionTypes.Room);
       List<SdhTransaction> lTranses = SdlDB.DBServer.GetReservationGroupTransactions(lTrans, mRes.ReservationID, false);
 
-      if (SdlDB.CurrentApp == ShAppTypes.Conference)
+      if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
       {
         ConfTransactionLayout lTransLayout = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.Arrival, mRes, lTranses, HTMLDocType.PreArrival, true);
         mTrans = lTransLayout.Transactions;
@@ -368,7 +368,7 @@ namespace DorraVan
       {
         mRes.GroupReservationFolio = -1;
       }
-      if (SdlDB.CurrentApp == ShAppTypes.Hotel)
+      if (SdlDB.CurrentApp == SdlDB.SdlApps.Semper3)
       {
         mRes.CustomRateID = pQuote.CustomRateID;
       }
@@ -433,7 +433,7 @@ namespace DorraVan
           return;
         case 1:
           mWaitlistType = WaitListTypeConsts.Reservation;
-          if (SdlDB.CurrentApp == ShAppTypes.Conference)
+          if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
           {
             ConfTransactionLayout lConfTransLayout = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.Reservation, mRes, lTranses, HTMLDocType.PreArrival, true);
             mTrans = lConfTransLayout.Transactions;
@@ -780,6 +780,98 @@ namespace DorraVan
     private string doWordAppMerge(bool showWord)
     {
       return doWordAppMerge(showWord, true);
+    }
+
+    /// <summary>
+    /// Merges mDocName for the reservation: a copy in the temp folder gets the merge fields, the
+    /// pictures and the bookmarks filled. For e-mail the copy is saved (as PDF when the venue
+    /// converts documents) and Word closed; with pSendEmail it is also sent to the e-mail contact
+    /// (or the contact) here, otherwise the caller attaches the returned path. For print the
+    /// document is shown (as PDF when converted) when showWord is set, or else printed. Returns
+    /// the merged file's path.
+    /// </summary>
+    private string doWordAppMerge(bool showWord, bool pSendEmail)
+    {
+      string lPath = "";
+      try
+      {
+        if (string.IsNullOrEmpty(mDocName) || !File.Exists(getPath() + mDocName))
+        {
+          MessageBox.Show(this, string.Format(SdlResources.getValue("strCustFileNotLoc"), getPath(), mDocName), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+          return lPath;
+        }
+        if (mWordApp == null)
+        {
+          mWordApp = new Microsoft.Office.Interop.Word.Application();
+        }
+        mWordApp.Visible = false;
+        lPath = Open();
+        mOutput.Activate();
+        mWordApp.ActiveDocument.Select();
+        FindAndReplaceAll();
+        FindAndReplaceImages();
+        mWordApp = new BookmarkClass().LoadWordAppBookMarks(mWordApp, mTrans, mReses, mRes, mContact.ContactID);
+
+        if (mSendFormat == SendFormatEnum.Email || mSendFormat == SendFormatEnum.EmailDirect)
+        {
+          if (mActiveVenue.ConvertCustomDocsPDF)
+          {
+            Save2PDF(out lPath, false);
+          }
+          else
+          {
+            mWordApp.ActiveDocument.Save();
+            mWordApp.ActiveDocument.Saved = true;
+            closeWord();
+          }
+          if (pSendEmail && !string.IsNullOrEmpty(lPath))
+          {
+            SdlContact lTo = (mEmailContact != null && !string.IsNullOrEmpty(mEmailContact.EmailAddress)) ? mEmailContact : mContact;
+            string lMessage = "Dear " + SdlCache.DisplayName(lTo) + ",\n\nPlease review the attached file(s).";
+            if (mSendFormat == SendFormatEnum.EmailDirect)
+              new SdlMapiEmail().sendDirectOutlook(lMessage, lTo.EmailAddress, null, null, new[] { lPath });
+            else
+              new SdlMapiEmail().sendClient(lMessage, new[] { lTo.EmailAddress }, null, null, new[] { lPath });
+          }
+        }
+        else if (showWord)
+        {
+          if (mActiveVenue.ConvertCustomDocsPDF)
+          {
+            Save2PDF(out lPath, true);
+          }
+          else
+          {
+            mWordApp.ActiveDocument.Save();
+            mWordApp.Visible = true;
+            mWordApp.Activate();
+            mWordApp = null;
+          }
+        }
+        else
+        {
+          object lFalse = false;
+          object lMissing = System.Reflection.Missing.Value;
+          mWordApp.ActiveDocument.Save();
+          WdAlertLevel lOldAlert = mWordApp.DisplayAlerts;
+          mWordApp.DisplayAlerts = WdAlertLevel.wdAlertsNone;
+          mWordApp.ActiveDocument.PrintOutOld(ref lFalse, ref lFalse, ref lMissing, ref lMissing, ref lMissing, ref lMissing,
+            ref lMissing, ref lMissing, ref lMissing, ref lMissing, ref lFalse, ref lMissing, ref lMissing, ref lMissing);
+          mWordApp.DisplayAlerts = lOldAlert;
+          while (mWordApp.BackgroundPrintingStatus > 0)
+          {
+            System.Threading.Thread.Sleep(250);
+          }
+          closeWord();
+        }
+      }
+      catch (Exception ex)
+      {
+        // Word is shut down before the exception is passed on, so no hidden Word stays open.
+        closeWord();
+        throw new Exception("Could not export to Microsoft Word", ex);
+      }
+      return lPath;
     }
 
     /// <summary>
@@ -1384,7 +1476,7 @@ namespace DorraVan
       var lCon = SdlCache.GetContact(pContactID);
       if (lCon == null)
         return lResult;
-      GuestOnlineAccountGuestsStruct lGuest = new GuestOnlineAccountGuestsStruct();
+      LANREVO.GuestOnlineAccount.GuestsStruct lGuest = new LANREVO.GuestOnlineAccount.GuestsStruct();
       lGuest.ResID = mRes.ReservationID;
       lGuest.ContactID = pContactID;
       lGuest.Email = lCon.EmailAddress;

@@ -15,8 +15,8 @@ using DocumentFormat.OpenXml.Wordprocessing;
 using DocumentFormat.OpenXml.Packaging;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
 using Word = Microsoft.Office.Interop.Word;
 
 #endregion
@@ -52,7 +52,7 @@ namespace DorraVan
             switch (fmt)
             {
                 case (Int32)SdhVenue.FormatType.HTML:
-                    HTMLDocs.FennolioHTMLDocumentClass htmlDoc = new HTMLDocs.FennolioHTMLDocumentClass(HTMLDocType.CasualInvoice, pInvoiceID, null, null, pTrans, null, null, false, false, pDoSort);
+                    DorraVan.FennolioHTMLDocumentClass htmlDoc = new DorraVan.FennolioHTMLDocumentClass(HTMLDocType.CasualInvoice, pInvoiceID, null, null, pTrans, null, null, false, false, pDoSort);
                     break;
                 case (Int32)SdhVenue.FormatType.Word:
                     // Word format
@@ -68,7 +68,7 @@ namespace DorraVan
                 case (Int32)SdhVenue.FormatType.PDF:
                     // The argument after pDoSort is false here, while SaveCasualInvoicePDF passes
                     // true together with a POS table id and name.
-                    HTMLDocs.FennolioPDFApplication pdfDoc = new HTMLDocs.FennolioPDFApplication(HTMLDocType.CasualInvoice, pInvoiceID, null, null, pTrans, null, null, false, false, true, pDoSort, false, -1, "");
+                    DorraVan.FennolioPDFApplication pdfDoc = new DorraVan.FennolioPDFApplication(HTMLDocType.CasualInvoice, pInvoiceID, null, null, pTrans, null, null, false, false, true, pDoSort, false, -1, "");
                     break;
                 case (Int32)SdhVenue.FormatType.Ver6Word:
                     FennolioVer6WordClass ver6Doc = new FennolioVer6WordClass(HTMLDocType.CasualInvoice, pInvoiceID, null, null, pTrans, null, null, false, false, true, pDoSort, pRoomName, pPosTableName);
@@ -100,7 +100,7 @@ namespace DorraVan
             switch (fmt)
             {
                 case (Int32)SdhVenue.FormatType.HTML:
-                    HTMLDocs.FennolioHTMLDocumentClass htmlDoc = new HTMLDocs.FennolioHTMLDocumentClass(HTMLDocType.CheckOutReg, pInvoiceID, res, null, pTrans, guest, company, false, false, pDoSort);
+                    DorraVan.FennolioHTMLDocumentClass htmlDoc = new DorraVan.FennolioHTMLDocumentClass(HTMLDocType.CheckOutReg, pInvoiceID, res, null, pTrans, guest, company, false, false, pDoSort);
                     break;
                 case (Int32)SdhVenue.FormatType.Word:
                     // Word format
@@ -111,7 +111,7 @@ namespace DorraVan
                     doWordAppMerge("CasualInvoice.doc");       
                     break;
                 case (Int32)SdhVenue.FormatType.PDF:
-                    HTMLDocs.FennolioPDFApplication pdfDoc = new HTMLDocs.FennolioPDFApplication(HTMLDocType.CheckOutReg, pInvoiceID, res, null, pTrans, guest, company, false, false, true, pDoSort, false, -1, "");
+                    DorraVan.FennolioPDFApplication pdfDoc = new DorraVan.FennolioPDFApplication(HTMLDocType.CheckOutReg, pInvoiceID, res, null, pTrans, guest, company, false, false, true, pDoSort, false, -1, "");
                     break;
                 case (Int32)SdhVenue.FormatType.Ver6Word:
                     FennolioVer6WordClass ver6Doc = new FennolioVer6WordClass(HTMLDocType.CheckOutReg, pInvoiceID, res, null, pTrans, guest, company, false, false, true, pDoSort, pRoomName, pPosTableName);
@@ -143,7 +143,7 @@ namespace DorraVan
                 company = SdlDB.DBServer.LoadAccount(res.AgentID > 0 ? res.AgentID : res.OtherAccID);
             }
             
-            HTMLDocs.FennolioPDFApplication pdfDoc = new HTMLDocs.FennolioPDFApplication(HTMLDocType.CheckOutReg, pInvoiceID, res, null, pTrans, guest, company, false, false, true, pDoSort, true, pPosTabID, pTableName);
+            DorraVan.FennolioPDFApplication pdfDoc = new DorraVan.FennolioPDFApplication(HTMLDocType.CheckOutReg, pInvoiceID, res, null, pTrans, guest, company, false, false, true, pDoSort, true, pPosTabID, pTableName);
         }
         #endregion
 
@@ -175,7 +175,7 @@ namespace DorraVan
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
                 if (this.mWordApp == null)
-                    this.mWordApp = (Word.Application)System.Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                    this.mWordApp = new Word.Application();
 
                 // Word stays hidden while the merge runs, so the user does not see the
                 // placeholders being replaced.

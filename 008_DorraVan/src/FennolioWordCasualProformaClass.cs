@@ -15,8 +15,8 @@ using DocumentFormat.OpenXml.Wordprocessing;
 using DocumentFormat.OpenXml.Packaging;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
 using Word = Microsoft.Office.Interop.Word;
 #endregion
 
@@ -49,7 +49,7 @@ namespace DorraVan
             switch (fmt)
             {
                 case (Int32)SdhVenue.FormatType.HTML:
-                    HTMLDocs.FennolioHTMLDocumentClass htmlDoc = new HTMLDocs.FennolioHTMLDocumentClass(HTMLDocType.CasualPerforma, -1, null, null, pTrans, null, null, false, false, pDoSort);
+                    DorraVan.FennolioHTMLDocumentClass htmlDoc = new DorraVan.FennolioHTMLDocumentClass(HTMLDocType.CasualPerforma, -1, null, null, pTrans, null, null, false, false, pDoSort);
                     break;
                 case (Int32)SdhVenue.FormatType.Word:
                     // Word format
@@ -62,7 +62,7 @@ namespace DorraVan
                     doWordAppMerge("CasualProforma.doc");    
                     break;
                 case (Int32)SdhVenue.FormatType.PDF:
-                    HTMLDocs.FennolioPDFApplication pdfDoc = new HTMLDocs.FennolioPDFApplication(HTMLDocType.CasualPerforma, -1, null, null, pTrans, null, null, false, false, true, pDoSort, false, -1, "");
+                    DorraVan.FennolioPDFApplication pdfDoc = new DorraVan.FennolioPDFApplication(HTMLDocType.CasualPerforma, -1, null, null, pTrans, null, null, false, false, true, pDoSort, false, -1, "");
                     break;
                 case (Int32)SdhVenue.FormatType.Ver6Word:
                     FennolioVer6WordClass ver6Doc = new FennolioVer6WordClass(HTMLDocType.CasualPerforma, -1, null, null, pTrans, null, null, false, false, true, pDoSort, pRoomName, pPosTableName);
@@ -91,7 +91,7 @@ namespace DorraVan
             switch (fmt)
             {
                 case (Int32)SdhVenue.FormatType.HTML:
-                    HTMLDocs.FennolioHTMLDocumentClass htmlDoc = new HTMLDocs.FennolioHTMLDocumentClass(HTMLDocType.CheckOut, -1, res, null, pTrans, guest, company, false, false, pDoSort);
+                    DorraVan.FennolioHTMLDocumentClass htmlDoc = new DorraVan.FennolioHTMLDocumentClass(HTMLDocType.CheckOut, -1, res, null, pTrans, guest, company, false, false, pDoSort);
                     break;
                 case (Int32)SdhVenue.FormatType.Word:
                     // Word format
@@ -102,7 +102,7 @@ namespace DorraVan
                     doWordAppMerge("CasualProforma.doc");    
                     break;
                 case (Int32)SdhVenue.FormatType.PDF:
-                    HTMLDocs.FennolioPDFApplication pdfDoc = new HTMLDocs.FennolioPDFApplication(HTMLDocType.CheckOut, -1, res, null, pTrans, guest, company, false, false, true, pDoSort, false, -1, "");
+                    DorraVan.FennolioPDFApplication pdfDoc = new DorraVan.FennolioPDFApplication(HTMLDocType.CheckOut, -1, res, null, pTrans, guest, company, false, false, true, pDoSort, false, -1, "");
                     break;
                 case (Int32)SdhVenue.FormatType.Ver6Word:
                     FennolioVer6WordClass ver6Doc = new FennolioVer6WordClass(HTMLDocType.CheckOut, -1, res, null, pTrans, guest, company, false, false, true, pDoSort, pRoomName, pPosTableName);
@@ -138,7 +138,7 @@ namespace DorraVan
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
                 if (this.mWordApp == null)
-                    this.mWordApp = (Word.Application)System.Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                    this.mWordApp = new Word.Application();
 
                 this.mWordApp.Visible = false;
                 this.Open(docName);

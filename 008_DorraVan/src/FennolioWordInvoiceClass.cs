@@ -5,9 +5,9 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace DorraVan
 {
@@ -71,7 +71,7 @@ namespace DorraVan
             mReses = pResers;
             mContact = SdlDB.DBServer.LoadContact(-1);
 
-            if (SdlDB.CurrentApp == SdlConsts.SdentAppType.Dental)
+            if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
             {
                 ConfTransactionLayout mConfTransDetails = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.Reservation, mRes, pTrans, HTMLDocType.Invoice, true);
                 mTrans = mConfTransDetails.Transactions;
@@ -157,7 +157,7 @@ namespace DorraVan
                     // for now just conferences vs standards - seems to be all that teams need
                     mReportProductID = mRes.IsConference ? SdlDB.DBServer.GetFirstVenueProductIDFromConference(mRes.ReservationID) : mRes.ProductID;
 
-                    if (SdlDB.CurrentApp == SdlConsts.SdentAppType.Dental)
+                    if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
                     {
                         ConfTransactionLayout mConfTransDetails = SdlDB.DBServer.LoadConfTransactionLayout(TransactionViewConsts.Reservation, mRes, tempTrans, HTMLDocType.Invoice, true);
                         mTrans = mConfTransDetails.Transactions;
@@ -301,10 +301,7 @@ namespace DorraVan
                 
                 if (mWordApp == null)
                 {
-                    // This is Word's COM class ID. The instance is created late-bound from it, so
-                    // no fixed Office version is needed at compile time.
-                    Type typ = Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046"));
-                    mWordApp = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(typ);
+                    mWordApp = new Microsoft.Office.Interop.Word.Application();
                 }
 
                 mWordApp.Visible = false;

@@ -9,12 +9,12 @@ namespace DorraVan
     {
         Microsoft.Office.Interop.Word.Document mOutput;
         Microsoft.Office.Interop.Word.Application mWordApp = null;
-        JalvaVel.SemperWCF.SdlContact mContact;
-        JalvaVel.SemperWCF.SdhTransaction mTran;
+        BelraBex.SdlContact mContact;
+        BelraBex.SdhTransaction mTran;
         bool mEmail;
         List<VariableClass.mergeStruct> mWordArray = new List<VariableClass.mergeStruct>();
         
-        public FennolioWordPaymentReceiptClass(JalvaVel.SemperWCF.SdhTransaction pTran, bool pShowWord, bool pEmail, JalvaVel.SemperWCF.SdlContact pContact)
+        public FennolioWordPaymentReceiptClass(BelraBex.SdhTransaction pTran, bool pShowWord, bool pEmail, BelraBex.SdlContact pContact)
         {
             // Nothing is opened or merged when the database is inactive.
             if (!JalvaVel.SdlDB.Active)
@@ -23,7 +23,7 @@ namespace DorraVan
             doWordAppMerge(pTran, pShowWord, pEmail, pContact);
         }
 
-        private void doWordAppMerge(JalvaVel.SemperWCF.SdhTransaction pTran, bool pShowWord, bool pEmail, JalvaVel.SemperWCF.SdlContact pContact)
+        private void doWordAppMerge(BelraBex.SdhTransaction pTran, bool pShowWord, bool pEmail, BelraBex.SdlContact pContact)
         {
             try
             {
@@ -33,12 +33,12 @@ namespace DorraVan
                 string strFileName = "PaymentReceipt.doc";
                 if (strFileName.Trim() == "")
                 {
-                    System.Windows.Forms.MessageBox.Show(null, JalvaVel.SdlResources.getValue("strErrFileName"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    System.Windows.Forms.MessageBox.Show(null, SBase.SdlResources.getValue("strErrFileName"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
                 if (!System.IO.File.Exists(JalvaVel.SdlCache.GetReportPath() + strFileName))
                 {
-                    System.Windows.Forms.MessageBox.Show(null, string.Format(JalvaVel.SdlResources.getValue("strCustFileNotLoc"), JalvaVel.SdlCache.GetReportPath(), strFileName), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    System.Windows.Forms.MessageBox.Show(null, string.Format(SBase.SdlResources.getValue("strCustFileNotLoc"), JalvaVel.SdlCache.GetReportPath(), strFileName), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
                 Cursor SvdCsr = Cursor.Current;
@@ -57,7 +57,7 @@ namespace DorraVan
                 FindAndReplaceAll();
                 if (pShowWord)
                 {
-                    JalvaVel.SemperWCF.SdlVenueInfo venueInfo = JalvaVel.SdlDB.DBServer.GetActiveVenue();
+                    BelraBex.SdlVenueInfo venueInfo = JalvaVel.SdlDB.DBServer.GetActiveVenue();
                     if (mEmail)
                     {
                         // If there is no usable address, the document is displayed the same way as

@@ -11,10 +11,10 @@ namespace DorraVan
     using System;
     using System.Data;
     using System.Windows.Forms;
-    using ClosedXML.Excel;
+    using global::ClosedXML.Excel;
     using JalvaVel;
     using System.Threading;
-    using JalvaVel.SemperWCF;
+    using JalvaVel.LordaliaWCF;
     using Microsoft.Office.Interop.Word;
     using System.Diagnostics;
 

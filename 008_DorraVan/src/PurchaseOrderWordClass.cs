@@ -1,7 +1,7 @@
 using Microsoft.Office.Interop.Word;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -94,9 +94,7 @@ namespace DorraVan
 
                 if (this.mWordApp == null)
                 {
-                    // CoClass ID of Word.Application. Creating it by CLSID binds to whichever Word
-                    // is installed, rather than to one interop version.
-                    this.mWordApp = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                    this.mWordApp = new Microsoft.Office.Interop.Word.Application();
                 }
 
                 this.mWordApp.Visible = false;
@@ -218,7 +216,7 @@ namespace DorraVan
             // Substring uses the trimmed length but runs on the untrimmed name. Invalid filename
             // characters in the order number become "-". Example: order "PO/7" gives
             // "PurchaseOrder_PO-7_5_3_2024_9_7_3.doc".
-            object tmpFileName = (object)(JalvaVel.SdlCache.GetReportPath() + @"Temp\" + strFileName.Substring(0, strFileName.Trim().Length - 4) + "_" + this.cleanFileName(this.mOrderNo) + "_") + (object)DateTime.Now.Day.ToString() + (object)"_" + (object)DateTime.Now.Month.ToString() + (object)"_" + (object)DateTime.Now.Year.ToString() + (object)"_" + (object)DateTime.Now.Hour.ToString() + (object)"_" + (object)DateTime.Now.Minute.ToString() + (object)"_" + (object)DateTime.Now.Second.ToString() + ".doc";
+            object tmpFileName = (JalvaVel.SdlCache.GetReportPath() + @"Temp\" + strFileName.Substring(0, strFileName.Trim().Length - 4) + "_" + this.cleanFileName(this.mOrderNo) + "_") + (object)DateTime.Now.Day.ToString() + (object)"_" + (object)DateTime.Now.Month.ToString() + (object)"_" + (object)DateTime.Now.Year.ToString() + (object)"_" + (object)DateTime.Now.Hour.ToString() + (object)"_" + (object)DateTime.Now.Minute.ToString() + (object)"_" + (object)DateTime.Now.Second.ToString() + ".doc";
             if (!Directory.Exists(JalvaVel.SdlCache.GetReportPath() + @"Temp\"))
                 Directory.CreateDirectory(JalvaVel.SdlCache.GetReportPath() + @"Temp\");
             if (File.Exists(tmpFileName.ToString()))

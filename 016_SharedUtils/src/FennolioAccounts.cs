@@ -164,7 +164,7 @@ namespace SharedUtils
 
             }
 
-            foreach (JalvaVel.SemperWCF.Structs.AccountsStruct lSarAccounts in  JalvaVel.SdlCache.Accounts)
+            foreach (BelraBex.Structs.AccountsStruct lSarAccounts in  JalvaVel.SdlCache.Accounts)
             {
                 if (lSarAccounts.mIsActive)
                 {
@@ -182,7 +182,7 @@ namespace SharedUtils
                         if (lIndex != itmp)
                         {
                             lIndex = itmp;
-                            foreach (JalvaVel.SemperWCF.SdlAccountType lSAT in JalvaVel.SdlCache.LuAccountTypes)
+                            foreach (JalvaVel.LordaliaWCF.SdlAccountType lSAT in JalvaVel.SdlCache.LuAccountTypes)
                             {
                                 if (lSAT.AccountTypeID  == lSarAccounts.mAccountTypeID)
                                 {
@@ -431,7 +431,7 @@ namespace SharedUtils
                 // Fallback for inactive accounts, which loadAccounts never adds. Assigning an item
                 // that is not in the list has no visible effect, but the stored ID and name still
                 // take that account.
-                foreach (JalvaVel.SemperWCF.Structs.AccountsStruct lSarAccounts in JalvaVel.SdlCache.Accounts)
+                foreach (BelraBex.Structs.AccountsStruct lSarAccounts in JalvaVel.SdlCache.Accounts)
                 {
                     if(!lSarAccounts.mIsActive)
                     {

@@ -1,8 +1,8 @@
 using JalvaVel;
 using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using BelraBex;
-using BelraBex.Enums;
+using static BelraBex.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -13,6 +13,7 @@ using System.Linq;
 
 namespace SharedUtils
 {
+    using SdlCache = JalvaVel.SdlCache;
     public class FennolioCashOnHand : FormTemplate
     {
         public DialogResult Result;
@@ -46,7 +47,7 @@ namespace SharedUtils
         decimal closeToRes = 0;
         decimal closeToAcc = 0;
 
-        SuhCashUp.DisplayFinalTotal mCashupTotals = null;
+        SuhCashUp.DisplayFinalTotal mCashupTotals;
 
         public SuhSuperVisorForm mSuperVisorPass = null;
         int mSuperVisorUserID = -1;

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 
 namespace SharedUtils
 {
@@ -199,7 +200,7 @@ namespace SharedUtils
             foreach ( SdhProductType prodType in SdlCache.ProductTypes )
             {
                 if (    prodType.IsActive 
-                    &&  prodType.ProductTypeType        == JalvaVel.SemperWCF.Enums.ProductTypeTypes.CATEGORY
+                    &&  prodType.ProductTypeType        == BelraBex.Enums.ProductTypeTypes.CATEGORY
                     &&  prodType.ProductTypeID          >= 1000
                    )
                 {
@@ -224,6 +225,99 @@ namespace SharedUtils
             mIgnore = true;
                 CategoryComboBox.Text = "< ALL >";
             mIgnore = false;
+        }
+
+        /// <summary>
+        /// Rebuilds the sub-category combo: "&lt; ALL &gt;" (ID -1), then the active sub-categories
+        /// of the chosen category by name.
+        /// </summary>
+        private void    loadSubCategories()
+        {
+            int lCategoryID     = CategoryComboBox.SelectedItem == null ? -1 : ((SdlCache.ComboStruct)CategoryComboBox.SelectedItem).mID;
+
+            SubCatComboBox.BeginUpdate();
+            SubCatComboBox.Items.Clear();
+
+            SdlCache.ComboStruct def        = new SdlCache.ComboStruct();
+            def.mDesc                       = "< ALL >";
+            def.mID                         = -1;
+            SubCatComboBox.Items.Add( def );
+
+            foreach ( SubCategory subCat in SdlCache.SubCategories.Where( S => S.IsActive && S.ProductTypeID == lCategoryID ).OrderBy( S => S.Name ) )
+            {
+                SdlCache.ComboStruct tmpSub = new SdlCache.ComboStruct();
+                tmpSub.mDesc    = subCat.Name;
+                tmpSub.mID      = subCat.SubCategoryID;
+                SubCatComboBox.Items.Add( tmpSub );
+            }
+
+            SubCatComboBox.EndUpdate();
+
+            mIgnore = true;
+                SubCatComboBox.SelectedIndex = 0;
+            mIgnore = false;
+        }
+
+        /// <summary>
+        /// Lists the products, optionally only those whose category is linked to mStorageAreaID.
+        /// </summary>
+        private void    loadProducts( bool pByStorageArea )
+        {
+            fillProducts( pByStorageArea, "" );
+        }
+
+        /// <summary>
+        /// Lists the products whose name or description contains pSearch (any case).
+        /// </summary>
+        private void    loadProducts( string pSearch )
+        {
+            fillProducts( mStockTake && (mStorageAreaID > 0), pSearch.Trim() );
+        }
+
+        /// <summary>
+        /// Fills the list with active products that are not accommodation and not excluded,
+        /// stock items only for stock control, stock takes and goods received, narrowed by the
+        /// chosen category and sub-category. Products already checked stay checked.
+        /// </summary>
+        private void    fillProducts( bool pByStorageArea, string pSearch )
+        {
+            int lCategoryID     = (CategoryComboBox.Visible && CategoryComboBox.SelectedItem != null) ? ((SdlCache.ComboStruct)CategoryComboBox.SelectedItem).mID : -1;
+            int lSubCatID       = (SubCatComboBox.Visible && SubCatComboBox.SelectedItem != null) ? ((SdlCache.ComboStruct)SubCatComboBox.SelectedItem).mID : -1;
+            bool lStockOnly     = mStockControl || mStockTake || mGoodsReceived;
+
+            ProductListView.BeginUpdate();
+            mIgnore = true;
+            ProductListView.Items.Clear();
+
+            foreach ( SdhProduct prod in SdlCache.Products )
+            {
+                if (   !prod.IsActive
+                    || ( mExlude != null && mExlude.Contains( prod.ProductID ) )
+                    || SdlCache.IsAccommodation( prod.ProductID )
+                    || ( lStockOnly && !prod.IsStockItem )
+                    || ( lCategoryID > 0 && prod.ProductTypeID != lCategoryID )
+                    || ( lSubCatID > 0 && prod.SubCategoryID != lSubCatID )
+                    || ( pByStorageArea && !SdlCache.IsCategoryAndStorageLinkedToTerminal( prod.ProductTypeID, mStorageAreaID ) ) )
+                {
+                    continue;
+                }
+                if ( pSearch.Length > 0
+                    && ( prod.Name ?? "" ).IndexOf( pSearch, StringComparison.OrdinalIgnoreCase ) < 0
+                    && ( prod.Description ?? "" ).IndexOf( pSearch, StringComparison.OrdinalIgnoreCase ) < 0 )
+                {
+                    continue;
+                }
+                ListViewItem lviItem        = new ListViewItem( prod.Name );
+                lviItem.SubItems.Add( prod.Description );
+                lviItem.Tag                 = prod.ProductID;
+                lviItem.Checked             = mSelectedIDs != null && mSelectedIDs.Contains( prod.ProductID );
+                ProductListView.Items.Add( lviItem );
+            }
+
+            mIgnore = false;
+            FennolioListViewSorterClass.SortListView( ProductListView, 0, FennolioListViewSorterClass.dataType.Text);
+
+            ProductListView.EndUpdate();
         }
 
         public FennolioProductSelect( bool pStockControl, bool pGoodsReceived, List<int> pExcludeIDs):base()
@@ -262,7 +356,7 @@ namespace SharedUtils
             {
                 if ( 
                       prodType.IsActive 
-                   && prodType.ProductTypeType == JalvaVel.SemperWCF.Enums.ProductTypeTypes.CATEGORY 
+                   && prodType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.CATEGORY 
                    && !mExlude.Contains( prodType.ProductTypeID )
                    )
                 {
@@ -296,8 +390,8 @@ namespace SharedUtils
                 {
                     // Only NORMAL and RECIPE types count as product types. Category types are left
                     // out.
-                    if (   prodType.ProductTypeType == JalvaVel.SemperWCF.Enums.ProductTypeTypes.NORMAL 
-                        || prodType.ProductTypeType == JalvaVel.SemperWCF.Enums.ProductTypeTypes.RECIPE 
+                    if (   prodType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.NORMAL 
+                        || prodType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.RECIPE 
                         )
                     {
                         if ( !mExlude.Contains( prodType.ProductTypeID ) )

@@ -44,7 +44,7 @@ namespace SharedUtils {
 				mDescriptionString = "Please enter a reason";
 			}
 			ReasonLabel.Text = mDescriptionString;
-            this.buttonKeyboard.Visible = JalvaVel.SdlDB.CurrentApp == SdlDB.Apps.Pos;
+            this.buttonKeyboard.Visible = JalvaVel.SdlDB.CurrentApp == SdlDB.SdlApps.Pos;
 
             // buttons
             this.FennolioOkCancel.OKButton.Enabled = false;
@@ -72,7 +72,7 @@ namespace SharedUtils {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(FennolioReason));
             this.ReasonLabel = new System.Windows.Forms.Label();
             this.ReasonTextBox = new System.Windows.Forms.TextBox();
-            this.FennolioOkCancel = new SharedUtils.FennolioOkCancel();
+            this.FennolioOkCancel = new WelroVex.FennolioOkCancel();
             this.buttonKeyboard = new SharedUtils.NoSelectButton();
             this.SuspendLayout();
             // 

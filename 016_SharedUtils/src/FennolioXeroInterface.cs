@@ -41,7 +41,7 @@ namespace SharedUtils
         private System.Windows.Forms.WebBrowser WebBrowserXero;
         private System.Windows.Forms.Button buttonClose;
 
-        public FennolioXeroInterface(JalvaVel.LordaliaWCF.Enums.ReportAccountingType pAccountingType, int pReconID, string pOpenFormName)
+        public FennolioXeroInterface(BelraBex.Enums.ReportAccountingType pAccountingType, int pReconID, string pOpenFormName)
         {
             InitializeComponent();
 
@@ -107,7 +107,7 @@ namespace SharedUtils
             {
                 theMessageUrl = "http://localhost:52289/ConnectXero.aspx";
             }
-            else if (SdlCache.IsLordaliaPC())
+            else if (LANREVO.SdlDB.IsLordaliaPC())
             {
                 theMessageUrl = "https://internal.vendor.example/AccountingInterfacedebug/ConnectXero.aspx";
             }

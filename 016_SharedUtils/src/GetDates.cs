@@ -78,13 +78,13 @@ namespace SharedUtils
         {
             // The venue time must contain ':'. Without one, IndexOf returns -1 and Substring
             // throws, even during construction.
-            int hour = Convert.ToInt32(GarletorCache.ActiveVenueTimeDepart.Substring(0, GarletorCache.ActiveVenueTimeDepart.IndexOf(":")));
-            int minute = Convert.ToInt32(GarletorCache.ActiveVenueTimeDepart.Substring(GarletorCache.ActiveVenueTimeDepart.IndexOf(":") + 1));
+            int hour = Convert.ToInt32(SdlCache.ActiveVenueTimeDepart.Substring(0, SdlCache.ActiveVenueTimeDepart.IndexOf(":")));
+            int minute = Convert.ToInt32(SdlCache.ActiveVenueTimeDepart.Substring(SdlCache.ActiveVenueTimeDepart.IndexOf(":") + 1));
 
-            if (GarletorDB.CurrentApp == GarletorDB.App.IMPERIAL)
+            if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
             {
-                hour = Convert.ToInt32(GarletorCache.ActiveVenueCMSTimeDepart.Substring(0, GarletorCache.ActiveVenueCMSTimeDepart.IndexOf(":")));
-                minute = Convert.ToInt32(GarletorCache.ActiveVenueCMSTimeDepart.Substring(GarletorCache.ActiveVenueCMSTimeDepart.IndexOf(":") + 1));
+                hour = Convert.ToInt32(SdlCache.ActiveVenueCMSTimeDepart.Substring(0, SdlCache.ActiveVenueCMSTimeDepart.IndexOf(":")));
+                minute = Convert.ToInt32(SdlCache.ActiveVenueCMSTimeDepart.Substring(SdlCache.ActiveVenueCMSTimeDepart.IndexOf(":") + 1));
             }
 
             if (StartDatePicker.Value > EndDatePicker.Value)
@@ -102,13 +102,13 @@ namespace SharedUtils
 
         private void EndDatePicker_ValueChanged(object sender, EventArgs e)
         {
-            int hour = Convert.ToInt32(GarletorCache.ActiveVenueTimeArrive.Substring(0, GarletorCache.ActiveVenueTimeArrive.IndexOf(":")));
-            int minute = Convert.ToInt32(GarletorCache.ActiveVenueTimeArrive.Substring(GarletorCache.ActiveVenueTimeArrive.IndexOf(":") + 1));
+            int hour = Convert.ToInt32(SdlCache.ActiveVenueTimeArrive.Substring(0, SdlCache.ActiveVenueTimeArrive.IndexOf(":")));
+            int minute = Convert.ToInt32(SdlCache.ActiveVenueTimeArrive.Substring(SdlCache.ActiveVenueTimeArrive.IndexOf(":") + 1));
 
-            if (GarletorDB.CurrentApp == GarletorDB.App.IMPERIAL)
+            if (SdlDB.CurrentApp == SdlDB.SdlApps.Conference)
             {
-                hour = Convert.ToInt32(GarletorCache.ActiveVenueCMSTimeArrive.Substring(0, GarletorCache.ActiveVenueCMSTimeArrive.IndexOf(":")));
-                minute = Convert.ToInt32(GarletorCache.ActiveVenueCMSTimeArrive.Substring(GarletorCache.ActiveVenueCMSTimeArrive.IndexOf(":") + 1));
+                hour = Convert.ToInt32(SdlCache.ActiveVenueCMSTimeArrive.Substring(0, SdlCache.ActiveVenueCMSTimeArrive.IndexOf(":")));
+                minute = Convert.ToInt32(SdlCache.ActiveVenueCMSTimeArrive.Substring(SdlCache.ActiveVenueCMSTimeArrive.IndexOf(":") + 1));
             }
 
             if (EndDatePicker.Value < StartDatePicker.Value)

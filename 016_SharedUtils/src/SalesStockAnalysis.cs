@@ -7,12 +7,13 @@ using System;
 using System.Linq;
 using System.Data.SqlTypes;
 using System.Threading;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 namespace SharedUtils
 {
+    using ClosedXML = DorraVan.ClosedXML;
     public partial class SalesStockAnalysis : FormTemplate
     {
         public enum reportType { UnProcessedSales, StockOnHandClosed };
@@ -246,6 +247,18 @@ namespace SharedUtils
                 if ((comboBoxFromStockClose.Items.Count > 0) && (comboBoxFromStockClose.SelectedIndex <= 0)) comboBoxFromStockClose.SelectedIndex = 0;
                 if ((comboBoxToStockClose.Items.Count > 0) && (comboBoxToStockClose.SelectedIndex <= 0)) comboBoxToStockClose.SelectedIndex = 0;
             }
+        }
+
+        /// <summary>
+        /// The stock close chosen in the From (1) or To (2) combo box, or -1 when that box is
+        /// hidden or nothing is chosen.
+        /// </summary>
+        private int getSelectedComboBoxItem(int pComboBox)
+        {
+            System.Object lItem = pComboBox == 1 ? mComboboxFromSelectedItem : mComboboxToSelectedItem;
+            if (lItem == null)
+                return -1;
+            return ((SdlCache.ComboStruct)lItem).mID;
         }
 
         private void buttonGenerate_Click(object sender, EventArgs e)
@@ -606,7 +619,7 @@ namespace SharedUtils
                             lSQL = "SELECT T.ReservationID,T.AccountID,P.Name,P.Description,ISNULL((SELECT SdlProductTypes.Name FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeID=T.CategoryID), 'Reservations/Conference') AS Category,AVG(T.UnitPrice) AS AvgUnitAmount,SUM(T.Quantity) AS Quantity,SUM(T.Amount) " +
                                             "FROM SdTransactions T " +
                                             "LEFT JOIN SdlProducts P ON T.ProductID = P.ProductID " +
-                                            "WHERE T.StockUpdated=" + SdlDB.SQLBoolean(false) + " AND T.ProductID IS NOT NULL AND (SELECT SdlProductTypes.IsMiniBar FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeID=T.CategoryID)=" + SdlDB.SQLBoolean(false) + " AND T.DateCreated > @StartDate AND T.DateCreated <= @EndDate AND T.Cancel_TransactionID IS NULL AND P.ProductTypeID IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)ProductTypeType.Stock).ToString() + ") AND CAST((CASE WHEN P.IsSmallProduct=" + SdlDB.SQLBoolean(true) + " THEN " + SdlDB.SQLBoolean(true) + " ELSE CASE WHEN P.IsRecipe=" + SdlDB.SQLBoolean(true) + " THEN " + SdlDB.SQLBoolean(true) + " ELSE P.StockItem END END) AS INT)=" + SdlDB.SQLBoolean(true) + " " +
+                                            "WHERE T.StockUpdated=" + SdlDB.SQLBoolean(false) + " AND T.ProductID IS NOT NULL AND (SELECT SdlProductTypes.IsMiniBar FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeID=T.CategoryID)=" + SdlDB.SQLBoolean(false) + " AND T.DateCreated > @StartDate AND T.DateCreated <= @EndDate AND T.Cancel_TransactionID IS NULL AND P.ProductTypeID IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" + ((int)BelraBex.Enums.ProductTypeType.POS).ToString() + ") AND CAST((CASE WHEN P.IsSmallProduct=" + SdlDB.SQLBoolean(true) + " THEN " + SdlDB.SQLBoolean(true) + " ELSE CASE WHEN P.IsRecipe=" + SdlDB.SQLBoolean(true) + " THEN " + SdlDB.SQLBoolean(true) + " ELSE P.StockItem END END) AS INT)=" + SdlDB.SQLBoolean(true) + " " +
                                             "GROUP BY T.ReservationID,T.AccountID,P.Name,P.Description,T.CategoryID " +
                                             "ORDER BY T.ReservationID,T.AccountID,Category,P.Name";
                             // DateTime.MinValue is the marker for "no start date";

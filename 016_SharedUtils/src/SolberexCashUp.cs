@@ -11,7 +11,8 @@ using BelraBex;
 
 namespace SharedUtils
 {
-    public partial class SolberexCashUp : FormTemplate
+    using SdlCache = JalvaVel.SdlCache;
+    public partial class SuhCashUp : FormTemplate
     {
         private ListView loadPerUserCashUp(int pCashUpID, int pUserID, bool pIsConsolidated = false)
         {

@@ -5,13 +5,15 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 using DorraVan;
 using BelraBex;
-using SemperWCF = JalvaVel.SemperWCF;
+using SemperWCF = BelraBex;
 
 namespace SharedUtils
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
     public partial class StockControl : FormTemplate
     {
         public enum reportType
@@ -595,7 +597,7 @@ namespace SharedUtils
             tTemp.mID = -1;
             SubCategoryComboBox.Items.Add(tTemp);
             SubCategoryComboBox.SelectedItem = tTemp;
-            foreach (SemperWCF.SubCategory tSubCategory in SdlCache.SubCategories.Where(S => S.IsActive == true && S.CategoryID == ((SdlCache.ComboStruct)CategoryComboBox.SelectedItem).mID))
+            foreach (SemperWCF.SubCategory tSubCategory in SdlCache.SubCategories.Where(S => S.IsActive == true && S.ProductTypeID == ((SdlCache.ComboStruct)CategoryComboBox.SelectedItem).mID))
             {
                 tTemp = new SdlCache.ComboStruct();
                 tTemp.mDesc = tSubCategory.Name;
@@ -1875,6 +1877,49 @@ namespace SharedUtils
             // The dictionary indexer throws if the service returns no entry for the product.
             tProductCostPrice = SdlDB.DBServer.GetCostPricesForProductInStorageArea(new List<int> { pProduct.ProductID }, pStorageAreaID)[pProduct.ProductID];
             return (tProductCostPrice.AverageCostPrice * (tAverageBalanceValue));
+        }
+
+        /// <summary>
+        /// Fills pComboBox with "&lt; ALL &gt;" (id -1), which is selected, then the active
+        /// categories by name. The margins report lists only categories linked to its storage
+        /// area, and the stock transfer only those linked to the From area, when one is chosen.
+        /// </summary>
+        private void LoadCategories(ComboBox pComboBox)
+        {
+            ComboBox tStorageComboBox = pComboBox == CategoryGMComboBox ? StorageAreaGMComboBox : (mReportType == reportType.StockTransfer ? FromStorageComboBox : null);
+            int tStorageAreaID = (tStorageComboBox != null && tStorageComboBox.SelectedItem is SdlCache.ComboStruct) ? ((SdlCache.ComboStruct)tStorageComboBox.SelectedItem).mID : -1;
+            List<SdlCache.ComboStruct> tTempList = new List<SdlCache.ComboStruct>();
+            SdlCache.ComboStruct tTemp = new SdlCache.ComboStruct();
+            pComboBox.BeginUpdate();
+            pComboBox.Items.Clear();
+            tTemp.mDesc = "< ALL >";
+            tTemp.mID = -1;
+            pComboBox.Items.Add(tTemp);
+            pComboBox.SelectedItem = tTemp;
+            foreach (SdhProductType tProductType in SdlCache.ProductTypes.Where(P => P.IsActive && P.ProductTypeType == SemperWCF.Enums.ProductTypeTypes.CATEGORY && P.ProductTypeID >= 1000))
+            {
+                if (tStorageAreaID > 0 && !SdlCache.IsCategoryAndStorageLinkedToTerminal(tProductType.ProductTypeID, tStorageAreaID))
+                    continue;
+                tTemp = new SdlCache.ComboStruct();
+                tTemp.mDesc = tProductType.Name;
+                tTemp.mID = tProductType.ProductTypeID;
+                tTempList.Add(tTemp);
+            }
+            tTempList.Sort(delegate (SdlCache.ComboStruct x, SdlCache.ComboStruct y) { return (x.mDesc.CompareTo(y.mDesc)); });
+            foreach (SdlCache.ComboStruct tItem in tTempList)
+            {
+                pComboBox.Items.Add(tItem);
+            }
+            pComboBox.EndUpdate();
+        }
+
+        /// <summary>
+        /// The transfer's category list follows the area stock is taken from.
+        /// </summary>
+        private void FromStorageComboBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            LoadCategories(CategoryComboBox);
+            LoadSubCategories();
         }
 
         private void CategoryComboBox_SelectedIndexChanged(object sender, EventArgs e)

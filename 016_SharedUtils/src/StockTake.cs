@@ -7,13 +7,14 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 
-using LordaliaWCF = JalvaVel.LordaliaWCF;
-using LordaliaEnums = JalvaVel.LordaliaWCF.Enums;
+using LordaliaWCF = BelraBex;
+using LordaliaEnums = BelraBex.Enums;
 using JalvaVel;
 using DorraVan;
 
 namespace SharedUtils
 {
+    using ClosedXML = DorraVan.ClosedXML;
     public partial class StockTake : FormTemplate
     {
         /// <summary>

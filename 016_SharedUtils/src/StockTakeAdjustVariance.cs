@@ -3,8 +3,8 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
 
 namespace SharedUtils
 {
@@ -347,11 +347,11 @@ namespace SharedUtils
                 var measurementType = SdlCache.GetProductMeasurementType(pMasterProduct.ProductID);
                 switch (measurementType)
                 {
-                    case JalvaVel.SemperWCF.Enums.MeasurementTypes.Liquid:
+                    case BelraBex.Enums.MeasurementTypes.Liquid:
                         // Example: 500 shows as "500 ml" and 1500 shows as "1.5 litre".
                         outSmallMeasurement = pSmallProd.SalesQuantity < 1000 ? pSmallProd.SalesQuantity.ToString("0.####") + " ml" : (pSmallProd.SalesQuantity / 1000).ToString("0.####") + " litre";
                         break;
-                    case JalvaVel.SemperWCF.Enums.MeasurementTypes.Weight:
+                    case BelraBex.Enums.MeasurementTypes.Weight:
                         // Example: 500 shows as "500 mg", 2500 as "2.5 g", and 2000000 as "2 kg".
                         outSmallMeasurement = pSmallProd.SalesQuantity < 1000000 ?
                             (pSmallProd.SalesQuantity > 999 ? (pSmallProd.SalesQuantity / 1000).ToString("0.####") + " g" : pSmallProd.SalesQuantity + " mg") :
@@ -367,10 +367,10 @@ namespace SharedUtils
             }
 
             //get measurement from master units
-            var mainMeasurementType = (JalvaVel.SemperWCF.Enums.MeasurementTypes)pMasterProduct.MeasurementTypeID;
+            var mainMeasurementType = (BelraBex.Enums.MeasurementTypes)pMasterProduct.MeasurementTypeID;
             switch (mainMeasurementType)
             {
-                case JalvaVel.SemperWCF.Enums.MeasurementTypes.Liquid:
+                case BelraBex.Enums.MeasurementTypes.Liquid:
                     if (pMasterProduct.IsBulkProduct)
                     {
                         outMeasurement = "L";
@@ -390,7 +390,7 @@ namespace SharedUtils
                         }
                     }
                     break;
-                case JalvaVel.SemperWCF.Enums.MeasurementTypes.Weight:
+                case BelraBex.Enums.MeasurementTypes.Weight:
                     if (pMasterProduct.IsBulkProduct)
                     {
                         outMeasurement = "kg";
@@ -407,7 +407,7 @@ namespace SharedUtils
                         }
                     }
                     break;
-                case JalvaVel.SemperWCF.Enums.MeasurementTypes.Units:
+                case BelraBex.Enums.MeasurementTypes.Units:
                     outMeasurement = "Units";
                     break;
                 default:

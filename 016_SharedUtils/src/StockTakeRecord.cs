@@ -8,8 +8,8 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
 
 namespace SharedUtils
 {
@@ -364,11 +364,11 @@ namespace SharedUtils
             }
 
             if (mChangedRecordDate)
-                SdlDB.DBServer.AddActivity("User selected a stock take recorded date of \"" + recordedDate.ToString("dd/MM/yyyy HH:mm:ss") + "\", for stock take #" + mScheduleID.ToString(), JalvaVel.SemperWCF.Enums.ActivityCategory.StockTake, -1, SdlCache.ActiveUserID);
+                SdlDB.DBServer.AddActivity("User selected a stock take recorded date of \"" + recordedDate.ToString("dd/MM/yyyy HH:mm:ss") + "\", for stock take #" + mScheduleID.ToString(), BelraBex.Enums.ActivityCategory.StockTake, -1, SdlCache.ActiveUserID);
 
             // Completion runs even if rows were removed or some saves returned false.
             SdlDB.DBServer.CompleteStockTakeSchedule1(mScheduleID, SdlCache.ActiveUserID, recordedDate);
-            SdlDB.DBServer.AddActivity("User completed stock take #" + mScheduleID.ToString(), JalvaVel.SemperWCF.Enums.ActivityCategory.StockTake, -1, SdlCache.ActiveUserID);
+            SdlDB.DBServer.AddActivity("User completed stock take #" + mScheduleID.ToString(), BelraBex.Enums.ActivityCategory.StockTake, -1, SdlCache.ActiveUserID);
             
             this.Close();
         }
@@ -410,7 +410,7 @@ namespace SharedUtils
         {
             bool applicationOpenedByUser;
             StockTake.GenerateStockListReport(mScheduleID, false, -1, false, false, out applicationOpenedByUser);
-            SdlDB.DBServer.AddActivity("User generated a stock take report for stock take # " + mScheduleID.ToString(), JalvaVel.SemperWCF.Enums.ActivityCategory.StockTake, -1, SdlCache.ActiveUserID);
+            SdlDB.DBServer.AddActivity("User generated a stock take report for stock take # " + mScheduleID.ToString(), BelraBex.Enums.ActivityCategory.StockTake, -1, SdlCache.ActiveUserID);
         }
 
         private void buttonAddProduct_Click(object sender, EventArgs e)
@@ -625,7 +625,7 @@ namespace SharedUtils
 
             foreach (SdhProductType pt in SdlCache.ProductTypes)
             { 
-                if (pt.IsActive && pt.ProductTypeType == JalvaVel.SemperWCF.Enums.ProductTypeTypes.Category && pt.ProductTypeID >= 1000)
+                if (pt.IsActive && pt.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Category && pt.ProductTypeID >= 1000)
                 {
                     combo = new SdlCache.ComboStruct();
                     combo.mDesc = pt.Name;
@@ -639,6 +639,53 @@ namespace SharedUtils
             CategoryComboBox.EndUpdate();
 
             loadSubCategories();
+        }
+
+        /// <summary>
+        /// Fills the sub-category filter with "&lt; All &gt;" (ID -1) first, then the active
+        /// sub-categories of the chosen category, sorted by name.
+        /// </summary>
+        private void loadSubCategories()
+        {
+            int catID = CategoryComboBox.SelectedItem == null ? -1 : ((SdlCache.ComboStruct)CategoryComboBox.SelectedItem).mID;
+            List<SdlCache.ComboStruct> allSubs = new List<SdlCache.ComboStruct>();
+            SdlCache.ComboStruct combo = new SdlCache.ComboStruct();
+
+            SubCatComboBox.BeginUpdate();
+            SubCatComboBox.Items.Clear();
+            combo.mDesc = "< All >";
+            combo.mID = -1;
+            SubCatComboBox.Items.Add(combo);
+            SubCatComboBox.SelectedItem = combo;
+
+            foreach (SubCategory sc in SdlCache.SubCategories)
+            {
+                if (sc.IsActive && sc.ProductTypeID == catID)
+                {
+                    combo = new SdlCache.ComboStruct();
+                    combo.mDesc = sc.Name;
+                    combo.mID = sc.SubCategoryID;
+                    allSubs.Add(combo);
+                }
+            }
+            allSubs.Sort((x, y) => x.mDesc.CompareTo(y.mDesc));
+            foreach (SdlCache.ComboStruct s in allSubs)
+                SubCatComboBox.Items.Add(s);
+            SubCatComboBox.EndUpdate();
+        }
+
+        /// <summary>
+        /// Shows the row when its product is in the chosen category and sub-category (ID -1 for
+        /// all), and hides it otherwise.
+        /// </summary>
+        private void checkProduct(DataGridViewRow pRow)
+        {
+            int catID = ((SdlCache.ComboStruct)CategoryComboBox.SelectedItem).mID;
+            int subCatID = ((SdlCache.ComboStruct)SubCatComboBox.SelectedItem).mID;
+            SdhProduct product = SdlCache.GetProduct((int)pRow.Cells["hdrProduct"].Tag);
+            pRow.Visible = product != null
+                && (catID <= 0 || product.ProductTypeID == catID)
+                && (subCatID <= 0 || product.SubCategoryID == subCatID);
         }
 
         /// <summary>

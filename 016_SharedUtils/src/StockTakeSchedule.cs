@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 namespace SharedUtils
 {
@@ -41,7 +41,7 @@ namespace SharedUtils
         {
             SdlCache.ComboStruct mObjAdd = new SdlCache.ComboStruct();
 
-            foreach (JalvaVel.SemperWCF.StorageArea pArea in JalvaVel.SdlCache.StorageAreas)
+            foreach (BelraBex.StorageArea pArea in JalvaVel.SdlCache.StorageAreas)
             {
                 // Only active areas are offered for selection.
                 if (pArea.IsActive == true)
@@ -55,6 +55,31 @@ namespace SharedUtils
             StorageAreaComboBox.DisplayMember = "Name";
         }
 
+        /// <summary>
+        /// Saves a schedule for the chosen area on the chosen day, then looks up its new ID so the
+        /// caller can open it; DoReload tells the caller to refresh its list.
+        /// </summary>
+        private void CreateButton_Click(object sender, EventArgs e)
+        {
+            if (StorageAreaComboBox.SelectedItem == null)
+            {
+                MessageBox.Show("Please select a storage area !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
+
+            BelraBex.StockTakeSchedule lSchedule = new BelraBex.StockTakeSchedule();
+            lSchedule.StorageAreaID = ((SdlCache.ComboStruct)StorageAreaComboBox.SelectedItem).mID;
+            lSchedule.ScheduleDate = ScheduleDatePicker.Value.Date;
+
+            if (SdlDB.DBServer.SaveStockTakeSchedule(lSchedule))
+            {
+                mStorageAreaID = lSchedule.StorageAreaID;
+                mScheduleID = getThisScheduleID(lSchedule);
+                mDoReload = true;
+                this.Close();
+            }
+        }
+
         private void ButtonCancel_Click(object sender, EventArgs e)
         {
             this.Close();
@@ -64,7 +89,7 @@ namespace SharedUtils
         /// Returns the highest active ScheduleID for the area and the exact ScheduledDateTime, or
         /// -1 when no row comes back.
         /// </summary>
-        private int getThisScheduleID(JalvaVel.SemperWCF.StockTakeSchedule pSchedule)
+        private int getThisScheduleID(BelraBex.StockTakeSchedule pSchedule)
         {
             int mID = -1;
 

@@ -5,8 +5,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
 using SdlDB = JalvaVel.SdlDB;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Structs;
 
 namespace SharedUtils
 {
@@ -130,9 +130,9 @@ namespace SharedUtils
 
                 // Each amount is split into its whole part and a smaller-unit remainder. The last
                 // call's pp is the one used for the smaller-unit labels below.
-                SdlCache.doStockProductFractionUnits(p, ref q, out f, out pp);
-                SdlCache.doStockProductFractionUnits(p, ref qr, out fr, out pp);
-                SdlCache.doStockProductFractionUnits(p, ref qf, out qfr, out pp);
+                SdlCache.doStockProductFractionUnits(p, ref q, ref f, ref pp);
+                SdlCache.doStockProductFractionUnits(p, ref qr, ref fr, ref pp);
+                SdlCache.doStockProductFractionUnits(p, ref qf, ref qfr, ref pp);
 
                 ListViewItem i;
                 string salesStr = "";

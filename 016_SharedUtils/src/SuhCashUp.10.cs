@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing.Printing;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF;
+using static BelraBex.Structs;
+using JalvaVel.LordaliaWCF;
 using System.Windows.Forms;
 using System.Data;
-using Elegant.Ui;
 
 namespace SharedUtils
 {
@@ -26,7 +25,7 @@ namespace SharedUtils
             var mReport = new List<string>();
 
             // Other apps, or a missing terminal, get an empty report with no footer.
-            if (SdlDB.CurrentApp != Config.SimphonyVenue ||
+            if (SdlDB.CurrentApp != SdlDB.SdlApps.Pos ||
                 mPosTerm == null)
                 return mReport;
 

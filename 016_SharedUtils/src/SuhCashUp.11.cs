@@ -1,6 +1,6 @@
 namespace SharedUtils
 {
-  using Elegant.Ui;
+  using SdlCache = JalvaVel.SdlCache;
   using JalvaVel;
   using BelraBex;
   using System;
@@ -230,7 +230,10 @@ namespace SharedUtils
             Expense,
             Payment,
             AlteredTransactions,
-            Returns
+            Returns,
+            Receipt,
+            Return,
+            Reversal
         }
 
         private enum summaryReportTransType

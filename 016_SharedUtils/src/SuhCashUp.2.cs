@@ -6,9 +6,9 @@ using System.Data.SqlTypes;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace SharedUtils
 {
@@ -22,7 +22,7 @@ namespace SharedUtils
         /// </summary>
         private void CashUpButton_Click(object sender, EventArgs e)
         {
-            if (SdlDB.CurrentApp == ActiveApp.Pos && mPosTerm != null)
+            if (SdlDB.CurrentApp == SdlDB.SdlApps.Pos && mPosTerm != null)
             {
                 if (!SdlCache.ActiveUserMayExecute(1011, this))
                     return;
@@ -158,7 +158,7 @@ namespace SharedUtils
                     // does a Yes to the clock-out question; either one suppresses the report.
                     var result = DialogResult.No;
                     
-                    if (SdlDB.CurrentApp == ActiveApp.Pos && mPosTerm != null)
+                    if (SdlDB.CurrentApp == SdlDB.SdlApps.Pos && mPosTerm != null)
                     {
                         // With PrintLocalCashup the print is forced and the user is only told.
                         // Without it, the user chooses whether to print on the terminal printer.
@@ -217,7 +217,7 @@ namespace SharedUtils
                             {
                                 // Print failures are only logged, so the cash-up itself is never
                                 // rolled back because of a print error.
-                                SdlDB.WriteLog(ex, LogType.Pos);
+                                SdlDB.WriteLog(ex, SdlDB.LogType.Pos);
                             }
                         }
                     }

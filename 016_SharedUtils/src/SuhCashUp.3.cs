@@ -12,6 +12,8 @@ using DorraVan;
 
 namespace SharedUtils
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
     public partial class SuhCashUp : JalvaVel.FormTemplate
     {
         /// <summary>
@@ -400,16 +402,16 @@ namespace SharedUtils
             // Zero or a negative user ID matches every user in SdUsers instead of a single user.
             if (pUserID > 0)
             {
-                if (pTranType == TranType.Both || pTranType == TranType.Active)
+                if (pTranType == TranType.All || pTranType == TranType.Active)
                     retS += "(" + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") + "UserID = " + pUserID.ToString() +
                         " AND " + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") +
                         "CashUpNumber IS NULL AND SdTransactions.Reversed_CashUpNumber IS NULL AND " +
                         (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") + "Cancel_TransactionID IS NULL)";
 
-                if (pTranType == TranType.Both)
+                if (pTranType == TranType.All)
                     retS += " OR ";
 
-                if (pTranType == TranType.Both || pTranType == TranType.Reversals)
+                if (pTranType == TranType.All || pTranType == TranType.Reversals)
                     retS += "(" + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") + "Change_UserID = " + pUserID.ToString() +
                         " AND " + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") +
                         "CashUpNumber IS NOT NULL AND SdTransactions.Reversed_CashUpNumber IS NULL AND " +
@@ -417,16 +419,16 @@ namespace SharedUtils
             }
             else
             {
-                if (pTranType == TranType.Both || pTranType == TranType.Active)
+                if (pTranType == TranType.All || pTranType == TranType.Active)
                     retS += "(" + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") +
                         "UserID IN (SELECT U2.UserID FROM SdUsers U2 WITH (NOLOCK)"
                         + ") AND " + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") +
                         "CashUpNumber IS NULL AND SdTransactions.Reversed_CashUpNumber IS NULL AND " + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") + "Cancel_TransactionID IS NULL)";
 
-                if (pTranType == TranType.Both)
+                if (pTranType == TranType.All)
                     retS += " OR ";
 
-                if (pTranType == TranType.Both || pTranType == TranType.Reversals)
+                if (pTranType == TranType.All || pTranType == TranType.Reversals)
                     retS += "(" + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") + "Change_UserID IN (SELECT U2.UserID FROM SdUsers U2 WITH (NOLOCK)" +
                         ") AND " + (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") + "CashUpNumber IS NOT NULL AND SdTransactions.Reversed_CashUpNumber IS NULL AND " +
                         (string.IsNullOrEmpty(pTableName) ? "" : pTableName + ".") + "Cancel_TransactionID IS NOT NULL)";
@@ -459,7 +461,7 @@ namespace SharedUtils
 
             try
             {
-                JalvaVel.SemperWCF.SdlUser tmpUser = SdlCache.GetUserFromUserID(pUserID);
+                BelraBex.SdlUser tmpUser = SdlCache.GetUserFromUserID(pUserID);
                 bool DoCashUp = true;
                 decimal iTotalCashOnHand = 0;
                 if (tmpUser.FloatControl)
@@ -693,7 +695,7 @@ namespace SharedUtils
             // mID -1 stands for all users in the search.
             SdlCache.ComboStruct tmpStruct = new SdlCache.ComboStruct() { mID = -1, mDesc = " < ALL > " };
             UserComboBox.Items.Add(tmpStruct); //All
-            foreach (JalvaVel.SemperWCF.SdlUser user in SdlCache.Users)
+            foreach (BelraBex.SdlUser user in SdlCache.Users)
             {
                 tmpStruct = new SdlCache.ComboStruct() { mID = user.UserID, mDesc = user.Firstname + " " + user.Lastname };
                 UserComboBox.Items.Add(tmpStruct);

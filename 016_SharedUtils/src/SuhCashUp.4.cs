@@ -1,7 +1,7 @@
 using DorraVan;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Enums;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -567,8 +567,8 @@ namespace SharedUtils
             lNextId = SdlDB.DBServer.GetnextValueSequence("SxConsCashup");
 
             string lRecordAdd = "INSERT INTO SxConsCashup (LinkID,ConsCashUpNumber,CashUpNumber,CashUp_UserID,DateCashedUp) VALUES (" + SdlDB.SQLSetIdStr(lNextId) + "," + SdlDB.SQLSetIdStr(pConsCashUpID) + "," + SdlDB.SQLSetIdStr(pCashUpID) + "," + SdlDB.SQLSetIdStr(SdlCache.ActiveUser.UserID) + ",@DateCashedUp)";
-            List<JalvaVel.SemperWCF.Structs.DBParam> lParams = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-            lParams.Add(new JalvaVel.SemperWCF.Structs.DBParam { Name = "@DateCashedUp", DBType = DbType.DateTime, Value = pDate });
+            List<BelraBex.Structs.DBParam> lParams = new List<BelraBex.Structs.DBParam>();
+            lParams.Add(new BelraBex.Structs.DBParam { Name = "@DateCashedUp", DBType = DbType.DateTime, Value = pDate });
             SdlDB.DBServer.SetDataSet2(lRecordAdd, lParams);
         }
         catch { }
@@ -697,6 +697,19 @@ namespace SharedUtils
             mCashUpSearchID = -1;
             return;
         }
+        loadHistory();
+    }
+
+    /// <summary>
+    /// The history search follows the chosen user (-1 for all users).
+    /// </summary>
+    private void UserComboBox_SelectedIndexChanged(object sender, EventArgs e)
+    {
+        if (mIgnore || UserComboBox.SelectedItem == null)
+            return;
+        SdlCache.ComboStruct lUser = (SdlCache.ComboStruct)UserComboBox.SelectedItem;
+        mUserIDSearch = lUser.mID;
+        mUserIDSearchDesc = lUser.mDesc;
         loadHistory();
     }
 

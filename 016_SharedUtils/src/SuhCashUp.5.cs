@@ -5,14 +5,13 @@ using JalvaVel;
 using System.Windows.Forms;
 using System.Drawing;
 using DorraVan;
-using JalvaVel.SdlShared;
 using JalvaVel.LordaliaWCF;
 using System;
 using System.Data.SqlClient;
-using Lordalia;
 
 namespace SharedUtils
 {
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhCashUp : FormTemplate
     {
         /// <summary>

@@ -4,7 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using JalvaVel.LordaliaWCF;
 
 namespace SharedUtils
 {
@@ -25,7 +25,7 @@ namespace SharedUtils
 
             // Outside the POS app, or without a terminal, the caller gets an empty list and a
             // zeroed Totals.
-            if ((SdlDB.CurrentApp != Enums.AppType.POS) || (mPosTerm == null))
+            if ((SdlDB.CurrentApp != SdlDB.SdlApps.Pos) || (mPosTerm == null))
             {
                 return result;
             }
@@ -468,7 +468,7 @@ namespace SharedUtils
                 case summaryReportTransType.Charges:
                     // Grouping by category happens only on a POS terminal. Everywhere else,
                     // charges group by product.
-                    if (((SdlDB.CurrentApp == Enums.AppType.POS) && (mPosTerm != null)) && pSummariseChargesByCat)
+                    if (((SdlDB.CurrentApp == SdlDB.SdlApps.Pos) && (mPosTerm != null)) && pSummariseChargesByCat)
                     {
                         sql = "SELECT CategoryID, SdlProductTypes.Name, SdlProductTypes.Description, SUM(Amount) " +
                               "FROM SdTransactions " +

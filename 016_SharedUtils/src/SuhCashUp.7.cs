@@ -18,7 +18,7 @@ namespace SharedUtils
         /// </summary>
         private int printEmployeeCommissions(int pRow, int pUserID, int pCashUpID)
         {
-            JalvaVel.SemperWCF.SdlUser lUser = JalvaVel.SdlDB.DBServer.LoadUser(pUserID);
+            BelraBex.SdlUser lUser = JalvaVel.SdlDB.DBServer.LoadUser(pUserID);
 
             // An unknown user or a non-positive ID writes nothing, so the caller's row position
             // stays where it was.
@@ -33,7 +33,7 @@ namespace SharedUtils
                 // A block is written only when the user has a positive percentage for that area
                 // and getEmployeeCommissions returns true.
                 EmployeeCommStruct lEmpStruct = new EmployeeCommStruct();
-                if (getEmployeeCommissions(pCashUpID, lUser,JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.POSCommission, out lEmpStruct))
+                if (getEmployeeCommissions(pCashUpID, lUser,BelraBex.Enums.ExpenseTypeConsts.POSCommission, out lEmpStruct))
                 {
                     pRow++;
                     mExcel.setCellValue(pRow, 1, "Employee Commission - POS");
@@ -81,7 +81,7 @@ namespace SharedUtils
             if (lUser.CommPercOnAccomSales > 0)
             {
                 EmployeeCommStruct lEmpStruct = new EmployeeCommStruct();
-                if (getEmployeeCommissions(pCashUpID, lUser, JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ReservationsCommission, out lEmpStruct))
+                if (getEmployeeCommissions(pCashUpID, lUser, BelraBex.Enums.ExpenseTypeConsts.ReservationsCommission, out lEmpStruct))
                 {
                     pRow++;
                     mExcel.setCellValue(pRow, 1, "Employee Commission - Reservations");
@@ -123,7 +123,7 @@ namespace SharedUtils
             if (lUser.CommPercOnConfSales > 0)
             {
                 EmployeeCommStruct lEmpStruct = new EmployeeCommStruct();
-                if (getEmployeeCommissions(pCashUpID, lUser, JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceCommission, out lEmpStruct))
+                if (getEmployeeCommissions(pCashUpID, lUser, BelraBex.Enums.ExpenseTypeConsts.ConferenceCommission, out lEmpStruct))
                 {
                     pRow++;
                     mExcel.setCellValue(pRow, 1, "Employee Commission - Conference");
@@ -169,14 +169,14 @@ namespace SharedUtils
         /// cash-up and works out the commission. It returns false, with a zeroed struct, when
         /// nothing is computed.
         /// </summary>
-        private bool getEmployeeCommissions(int pCashUpID, JalvaVel.SemperWCF.SdlUser pUser, JalvaVel.SemperWCF.Enums.ExpenseTypeConsts pExpenseType, out EmployeeCommStruct outEmpStruct)
+        private bool getEmployeeCommissions(int pCashUpID, BelraBex.SdlUser pUser, BelraBex.Enums.ExpenseTypeConsts pExpenseType, out EmployeeCommStruct outEmpStruct)
         {
             // The out struct is set first, so every false return still hands back zeroed values.
             outEmpStruct = new EmployeeCommStruct();
 
             // Only POS commission is calculated here. Reservations and conference return false, so
             // printEmployeeCommissions writes no block for them.
-            if (pExpenseType == JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ReservationsCommission || pExpenseType == JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceCommission)
+            if (pExpenseType == BelraBex.Enums.ExpenseTypeConsts.ReservationsCommission || pExpenseType == BelraBex.Enums.ExpenseTypeConsts.ConferenceCommission)
             {
                 return false;
             }
@@ -200,13 +200,13 @@ namespace SharedUtils
                     ") THEN Amount" + (pUser.CommCalculateExclTaxes ? " - Tax1" : "") + 
                     " ELSE 0 END) as Sales " +
                  ",SUM(CASE WHEN(" +
-                    "ExpenseTypeID IS NOT NULL AND ExpenseTypeID=" + ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.Discount).ToString() + mExcludeEmployeeCommissionStr +
+                    "ExpenseTypeID IS NOT NULL AND ExpenseTypeID=" + ((int)BelraBex.Enums.ExpenseTypeConsts.Discount).ToString() + mExcludeEmployeeCommissionStr +
                     ") THEN Amount ELSE 0 END) as Discount " +
                  ",SUM(CASE WHEN(" +
-                    "ExpenseTypeID IS NOT NULL AND ExpenseTypeID<>" + ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.Discount).ToString() + mExcludeEmployeeCommissionStr +
+                    "ExpenseTypeID IS NOT NULL AND ExpenseTypeID<>" + ((int)BelraBex.Enums.ExpenseTypeConsts.Discount).ToString() + mExcludeEmployeeCommissionStr +
                     ") THEN Amount ELSE 0 END) as Expenses " +
                  ",SUM(CASE WHEN(" +
-                    "PaymentTypeID IS NOT NULL AND PaymentTypeID=" + ((int)JalvaVel.SemperWCF.Enums.PaymentTypeConsts.CreditCard).ToString() +
+                    "PaymentTypeID IS NOT NULL AND PaymentTypeID=" + ((int)BelraBex.Enums.PaymentTypeConsts.CreditCard).ToString() +
                     ") THEN Amount ELSE 0 END) as CCPayments " +
              "FROM SdTransactions" +
              (pCashUpID > 0 ? " WHERE SdTransactions.CashUpNumber=" + pCashUpID.ToString() :
@@ -214,27 +214,27 @@ namespace SharedUtils
 
             switch (pExpenseType)
             {
-                case JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.POSCommission:
+                case BelraBex.Enums.ExpenseTypeConsts.POSCommission:
                     lSQL += " AND PosTabID IS NOT NULL";
                     break;
-                case JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ReservationsCommission:
+                case BelraBex.Enums.ExpenseTypeConsts.ReservationsCommission:
                     // Reservation sales exclude POS tab rows and conference bookings. Unless
                     // CommInclResExtras is set, only products whose type is Room count.
                     lSQL += " AND PosTabID IS NULL AND ReservationID IS NOT NULL AND Conf_ReservationID IS NULL";
                     if (!pUser.CommInclResExtras)
                     {
                         lSQL += " AND SdTransactions.ProductID IN (SELECT ProductID FROM SdlProducts WHERE ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" +
-                            (int)JalvaVel.SemperWCF.Enums.ProductTypeTypeConsts.Room + "))";
+                            (int)BelraBex.Enums.ProductTypeTypes.IsAccommodation + "))";
                     }
                     break;
-                case JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceCommission:
+                case BelraBex.Enums.ExpenseTypeConsts.ConferenceCommission:
                     // Conference sales exclude POS tab rows. Unless CommInclConfExtras is set,
                     // only products whose type is ConferenceRoom count.
                     lSQL += " AND PosTabID IS NULL AND Conf_ReservationID IS NOT NULL";
                     if (!pUser.CommInclConfExtras)
                     {
                         lSQL += " AND SdTransactions.ProductID IN (SELECT ProductID FROM SdlProducts WHERE ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes WHERE SdlProductTypes.ProductTypeType=" +
-                            (int)JalvaVel.SemperWCF.Enums.ProductTypeTypeConsts.ConferenceRoom + "))";
+                            (int)BelraBex.Enums.ProductTypeTypes.IsConference + "))";
                     }
                     break;
             }
@@ -559,27 +559,27 @@ namespace SharedUtils
                 // Rounding, commission and gratuity types are left out because those rows have
                 // their own sections of the cash-up.
                 lWhereStr = " SdTransactions.ExpenseTypeID IS NOT NULL AND" +
-                    " SdTransactions.ExpenseTypeID NOT IN (" + ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.Rounding).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.POSCommission).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ReservationsCommission).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceCommission).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.PosGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.AccommodationGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.GratuityThresholdPOS).ToString() + ")" +
+                    " SdTransactions.ExpenseTypeID NOT IN (" + ((int)BelraBex.Enums.ExpenseTypeConsts.Rounding).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.POSCommission).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ReservationsCommission).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ConferenceCommission).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.PosGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.AccommodationGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ConferenceGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.GratuityThresholdPOS).ToString() + ")" +
                     pCashupWhereStr;
             }
             else
             {
                 lWhereStr = "SdTransactions.ExpenseTypeID IS NOT NULL AND" +
-                    " SdTransactions.ExpenseTypeID NOT IN (" + ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.Rounding).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.POSCommission).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ReservationsCommission).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceCommission).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.PosGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.AccommodationGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.GratuityThresholdPOS).ToString() + ") AND" +
+                    " SdTransactions.ExpenseTypeID NOT IN (" + ((int)BelraBex.Enums.ExpenseTypeConsts.Rounding).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.POSCommission).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ReservationsCommission).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ConferenceCommission).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.PosGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.AccommodationGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ConferenceGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.GratuityThresholdPOS).ToString() + ") AND" +
                     " SdTransactions.PosTabID IS NOT NULL AND (((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = SdTransactions.PosTabID) IS NOT NULL) OR (((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = SdTransactions.PosTabID) IS NOT NULL) OR (SdTransactions.ReservationID IS NOT NULL OR SdTransactions.AccountID IS NOT NULL)))"
                     + pCashupWhereStr;
             }
@@ -628,10 +628,10 @@ namespace SharedUtils
             // leaves out.
             lWhereStr = " SdTransactions.ExpenseTypeID IS NOT NULL AND" +
                     " ((SdTransactions.ExpenseTypeID IN (" +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.PosGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.AccommodationGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceGratuity).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.GratuityThresholdPOS).ToString() +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.PosGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.AccommodationGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ConferenceGratuity).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.GratuityThresholdPOS).ToString() +
                     ")))" + pCashupWhereStr;
 
             lWhereStr += " GROUP BY SdTransactions.DateCreated, SdTransactions.ReservationID, SdTransactions.DateEffective," +
@@ -673,9 +673,9 @@ namespace SharedUtils
             // The three commission types listed here are the ones the expenses section leaves out.
             lWhereStr = " SdTransactions.ExpenseTypeID IS NOT NULL AND" +
                     " ((SdTransactions.ExpenseTypeID  IN (" +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.POSCommission).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ConferenceCommission).ToString() + "," +
-                    ((int)JalvaVel.SemperWCF.Enums.ExpenseTypeConsts.ReservationsCommission).ToString() +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.POSCommission).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ConferenceCommission).ToString() + "," +
+                    ((int)BelraBex.Enums.ExpenseTypeConsts.ReservationsCommission).ToString() +
                     ")))" + pCashupWhereStr;
 
             lWhereStr += " GROUP BY SdTransactions.DateCreated, SdTransactions.ReservationID, SdTransactions.DateEffective," +

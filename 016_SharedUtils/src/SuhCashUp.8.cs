@@ -117,7 +117,7 @@ namespace SharedUtils
                                 ",(SELECT tmpT.Reversed_CashUpNumber FROM SdTransactions tmpT WHERE tmpT.TransactionID=SdTransactions.TransactionID) FROM SdTransactions WHERE "
                                 + pWhereStr;
                 DataTable tempTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(tempSqlStr));
-                List<JalvaVel.LordaliaWCF.SdhCurrency> tempCurrList = SdlDB.DBServer.LoadAllCurrencies();
+                List<BelraBex.SdhCurrency> tempCurrList = SdlDB.DBServer.LoadAllCurrencies();
                 foreach (DataRow tempRow in tempTable.Rows)
                 {
                     tempChargedByUserName = string.Empty;
@@ -185,7 +185,7 @@ namespace SharedUtils
                     // If the currency ID is not in the loaded list, the symbol is left blank.
                     if (SdlDB.SQLGetDecimal(tempRow[10]) != 0)
                     {
-                        JalvaVel.LordaliaWCF.SdhCurrency tmpCurr = SdlCache.GetCurrency(SdlDB.SQLGetId(tempRow[9]), tempCurrList);
+                        BelraBex.SdhCurrency tmpCurr = SdlCache.GetCurrency(SdlDB.SQLGetId(tempRow[9]), tempCurrList);
                         string currSymbol = (tmpCurr != null ? tmpCurr.Symbol : "");
                         item.ForexCurrSymbol = currSymbol;
                         item.ForexAmount = SdlDB.SQLGetDecimal(tempRow[10]);

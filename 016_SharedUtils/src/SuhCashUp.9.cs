@@ -12,6 +12,7 @@ using JalvaVel.Properties;
 
 namespace SharedUtils
 {
+    using SdlCache = JalvaVel.SdlCache;
 
   /// <summary>
   /// Cash Up reports.
@@ -127,21 +128,21 @@ namespace SharedUtils
           {
             TagStruct ta = (TagStruct)tag;
 
-            // Detail rows take a font colour from their transaction type; altered transactions are
-            // red.
-            if (ta.pType == CashupTranType.Sale)
+            // Detail rows take a font colour from the type printCashupData tags them with: sales
+            // (Charge), expenses (Payment), payments (Receipt), returns; altered transactions are red.
+            if (ta.pType == CashupTranType.Charge)
             {
               mExcel.setRowFontColor(mRow, Color.DarkGreen);
             }
-            else if (ta.pType == CashupTranType.Expense)
+            else if (ta.pType == CashupTranType.Payment)
             {
               mExcel.setRowFontColor(mRow, Color.Orange);
             }
-            else if (ta.pType == CashupTranType.Payment)
+            else if (ta.pType == CashupTranType.Receipt)
             {
               mExcel.setRowFontColor(mRow, Color.Blue);
             }
-            else if (ta.pType == CashupTranType.Returns)
+            else if (ta.pType == CashupTranType.Return)
             {
               mExcel.setRowFontColor(mRow, Color.Purple);
             }
@@ -307,7 +308,7 @@ namespace SharedUtils
             decimal finalComputerTotal = 0;
             decimal paymentAmount = 0;
 
-            foreach (JalvaVel.LordaliaWCF.Structs.UserCashupPayments dp in mUserCashOnHand)
+            foreach (BelraBex.Structs.UserCashupPayments dp in mUserCashOnHand)
             {
               // Do not process the totals.  Get the computer value.
               if (dp.Name == "Total Cash on Hand")
@@ -451,7 +452,7 @@ namespace SharedUtils
           mUserCashOnHand = SdlDB.DBServer.LoadUserCashPayments(Convert.ToInt32(pCashUpID), pIsConsolidated);
           if (mUserCashOnHand != null)
           {
-            foreach (JalvaVel.LordaliaWCF.Structs.UserCashupPayments dp in mUserCashOnHand)
+            foreach (BelraBex.Structs.UserCashupPayments dp in mUserCashOnHand)
             {
               if (dp.Name == "Total Cash on Hand")
                 continue;
@@ -537,7 +538,7 @@ namespace SharedUtils
       // computed sides.
       userCashAmount = userPayoutAmount = computerCashAmount = computerPayoutAmount = 0;
 
-      List<JalvaVel.LordaliaWCF.Structs.UserCashupPayments> ccl = SdlDB.DBServer.LoadUserCashPayments((Int32)pCashUpID, pIsConsolidated);
+      List<BelraBex.Structs.UserCashupPayments> ccl = SdlDB.DBServer.LoadUserCashPayments((Int32)pCashUpID, pIsConsolidated);
       if (ccl != null)
       {
         // Get the client entered data.

@@ -10,11 +10,11 @@ using System.Drawing.Printing;
 using BelraBex;
 using JalvaVel;
 using DorraVan;
-using JalvaVel.SdlErrorReporter;
 using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 namespace SharedUtils
 {
+    using SdlCache = JalvaVel.SdlCache;
     /// <summary>
     /// Summary description for SuhCashUp.
     /// </summary>
@@ -124,6 +124,176 @@ namespace SharedUtils
         private Button SearchHistoryButton;
         private DateTimePicker StartDateTimePicker;
         private DateTimePicker EndDateTimePicker;
+
+        /// <summary>
+        /// Opens the cash-up for one user (the prompt at log-out): only that user's transactions
+        /// are cashed up.
+        /// </summary>
+        public SuhCashUp(int pUserID) : this(pUserID, null)
+        {
+            mSingleUser = true;
+        }
+
+        /// <summary>
+        /// Opens the cash-up screen for the given user; pPosTerm is the POS terminal whose till
+        /// printer takes the cash-up slips (null away from the POS).
+        /// </summary>
+        public SuhCashUp(int pUserID, SdhTerminal pPosTerm)
+        {
+            InitializeComponent();
+            mUserID = pUserID;
+            mCashUpID = -1;
+            mPosTerm = pPosTerm;
+            PosLocalCahsups = new Dictionary<int, List<string>>();
+            mFont = new Font(TransactionListView.Font, FontStyle.Regular);
+            mFontBold = new Font(TransactionListView.Font, FontStyle.Bold);
+            mChargesCategoriesNames = new List<string>();
+            mChargesPostedCategoriesNames = new List<string>();
+            mHistoryStartDate = DateTime.Today.AddDays(-1);
+            mHistoryEndDate = DateTime.Today;
+            this.MaximumSize = new Size(673, 380);
+            this.MinimumSize = new Size(673, 380);
+            loadPrinters();
+            doMainScreen();
+        }
+
+        /// <summary>
+        /// Shows a user's cash-up in the transaction list: pCashUpID -1 gives the transactions
+        /// not yet cashed up, a consolidated cash-up covers all its cash-ups. Each section has a
+        /// "+" line (tagged with its description) that expands into its transactions, and each
+        /// block ends in a bold total; the totals are kept in mReportTotals.
+        /// </summary>
+        private void PrintCashUpDisplay(int pUserID, int pCashUpID = -1, bool pIsConsolidated = false)
+        {
+            Cursor tmpCursor = Cursor.Current;
+            Cursor.Current = Cursors.WaitCursor;
+            mDisplayItems = new DisplayData();
+            mReportTotals = new DisplayFinalTotal();
+            mChargesCategoriesNames = new List<string>();
+            mChargesPostedCategoriesNames = new List<string>();
+
+            mDisplayItems.Sales = getChargeDataForCashUpView(pUserID, pCashUpID, false, pIsConsolidated);
+            mDisplayItems.Returns = getReturnsDataForCashUpView(pUserID, pCashUpID, false, pIsConsolidated);
+            mDisplayItems.Expenses = getExpenseDataForCashUpView(pUserID, pCashUpID, false, pIsConsolidated);
+            mDisplayItems.Gratuities = getGratuitiesDataForCashUpView(pUserID, pCashUpID, false, pIsConsolidated);
+            mDisplayItems.EmployeeCommissions = getEmployeeCommissionsDataForCashUpView(pUserID, pCashUpID, pIsConsolidated);
+            mDisplayItems.Cash = getPaymentDataForCashUpView(pUserID, pCashUpID, false, PaymentTranType.Cash, pIsConsolidated);
+            mDisplayItems.CreditCard = getPaymentDataForCashUpView(pUserID, pCashUpID, false, PaymentTranType.CreditCard, pIsConsolidated);
+            mDisplayItems.Transfer = getPaymentDataForCashUpView(pUserID, pCashUpID, false, PaymentTranType.Transfer, pIsConsolidated);
+            mDisplayItems.OtherTotalPayment = getPaymentDataForCashUpView(pUserID, pCashUpID, false, PaymentTranType.OtherTotalPayments, pIsConsolidated);
+            mDisplayItems.Payout = getPaymentDataForCashUpView(pUserID, pCashUpID, false, PaymentTranType.PayoutPayments, pIsConsolidated);
+            if (mShowPostings)
+            {
+                mDisplayItems.PostedSales = getChargeDataForCashUpView(pUserID, pCashUpID, true, pIsConsolidated);
+                mDisplayItems.PostedReturns = getReturnsDataForCashUpView(pUserID, pCashUpID, true, pIsConsolidated);
+                mDisplayItems.PostedExpenses = getExpenseDataForCashUpView(pUserID, pCashUpID, true, pIsConsolidated);
+                mDisplayItems.PostedGratuities = getGratuitiesDataForCashUpView(pUserID, pCashUpID, true, pIsConsolidated);
+                mDisplayItems.PostedPayments = getPaymentDataForCashUpView(pUserID, pCashUpID, true, PaymentTranType.AllPayments, pIsConsolidated);
+            }
+
+            List<ListViewItem> lItems = new List<ListViewItem>();
+            // A section line: "+ <description>" with its total in the amount column; the
+            // description in the tag is what printCashupData expands.
+            Action<string, CashupTranType, DataModel, bool> addSection = (pDescription, pType, pData, pBold) =>
+            {
+                if (pData.Item == null || pData.Item.Count == 0) return;
+                ListViewItem lItem = new ListViewItem("+ " + pDescription);
+                for (int i = 0; i < 7; i++) lItem.SubItems.Add(string.Empty);
+                lItem.SubItems.Add(pData.TotalAmount.ToString("0.00"));
+                lItem.Tag = new TagStruct { Description = pDescription, pType = pType, Amount = pData.TotalAmount };
+                lItem.Font = pBold ? mFontBold : mFont;
+                lItems.Add(lItem);
+            };
+            // A bold total line: the label in the comments column and the amount beside it, as
+            // the report colours columns 8 and 9 of these lines.
+            Action<string, decimal> addTotal = (pDescription, pAmount) =>
+            {
+                ListViewItem lItem = new ListViewItem(string.Empty);
+                for (int i = 0; i < 6; i++) lItem.SubItems.Add(string.Empty);
+                lItem.SubItems.Add(pDescription);
+                lItem.SubItems.Add(pAmount.ToString("0.00"));
+                lItem.Tag = new TagStruct { Description = pDescription, Amount = pAmount };
+                lItem.Font = mFontBold;
+                lItems.Add(lItem);
+            };
+            // The sales of one list summed per category, in the order the categories first occur.
+            Func<DataModel, string, List<string>, DataModel> byCategory = (pData, pCategory, pNames) =>
+            {
+                pNames.Add(pCategory);
+                List<CashupItem> lMatch = pData.Item.Where(i => (i.Category ?? string.Empty) == pCategory).ToList();
+                return new DataModel { Item = lMatch, TotalAmount = lMatch.Sum(i => i.Amount) };
+            };
+
+            //Sales
+            addSection("Sales", CashupTranType.Charge, mDisplayItems.Sales, false);
+            if (mDisplayItems.Sales.Item != null)
+            {
+                foreach (string lCategory in mDisplayItems.Sales.Item.Select(i => i.Category ?? string.Empty).Distinct().ToList())
+                {
+                    addSection(lCategory, CashupTranType.Charge, byCategory(mDisplayItems.Sales, lCategory, mChargesCategoriesNames), false);
+                }
+            }
+            addSection("Returns", CashupTranType.Return, mDisplayItems.Returns, false);
+            mReportTotals.TotalSales = mDisplayItems.Sales.TotalAmount;
+            mReportTotals.TotalReturns = mDisplayItems.Returns.TotalAmount;
+            addTotal("Total Sales", mReportTotals.TotalSales + mReportTotals.TotalReturns);
+
+            //Postings to reservations and accounts
+            if (mShowPostings)
+            {
+                if (mDisplayItems.PostedSales.Item != null)
+                {
+                    foreach (string lCategory in mDisplayItems.PostedSales.Item.Select(i => i.Category ?? string.Empty).Distinct().ToList())
+                    {
+                        DataModel lPosted = byCategory(mDisplayItems.PostedSales, lCategory, new List<string>());
+                        mChargesPostedCategoriesNames.Add("Posted " + lCategory);
+                        addSection("Posted " + lCategory, CashupTranType.Charge, lPosted, false);
+                    }
+                }
+                mReportTotals.TotalPostedSales = mDisplayItems.PostedSales.TotalAmount;
+                mReportTotals.TotalPostedReturns = mDisplayItems.PostedReturns.TotalAmount;
+                addTotal("Posted Sales", mReportTotals.TotalPostedSales + mReportTotals.TotalPostedReturns);
+                addSection("Posted Expenses", CashupTranType.Payment, mDisplayItems.PostedExpenses, true);
+                addSection("Posted Payments", CashupTranType.Receipt, mDisplayItems.PostedPayments, true);
+                addSection("Posted Gratuities", CashupTranType.Payment, mDisplayItems.PostedGratuities, true);
+                mReportTotals.TotalPostedExpenses = mDisplayItems.PostedExpenses.TotalAmount;
+                mReportTotals.TotalPostedPayments = mDisplayItems.PostedPayments.TotalAmount;
+                mReportTotals.TotalPostedGratuities = mDisplayItems.PostedGratuities.TotalAmount;
+            }
+
+            //Expenses
+            addSection("Expenses", CashupTranType.Payment, mDisplayItems.Expenses, false);
+            addSection("Gratuities", CashupTranType.Payment, mDisplayItems.Gratuities, false);
+            addSection("Employee Commissions", CashupTranType.Payment, mDisplayItems.EmployeeCommissions, false);
+            mReportTotals.TotalExpense = mDisplayItems.Expenses.TotalAmount;
+            mReportTotals.TotalGratuities = mDisplayItems.Gratuities.TotalAmount;
+            mReportTotals.TotalEmployeeCommissions = mDisplayItems.EmployeeCommissions.TotalAmount;
+            addTotal("Expenses Total", mReportTotals.TotalExpense + mReportTotals.TotalGratuities + mReportTotals.TotalEmployeeCommissions);
+
+            //Payments
+            addSection("Cash", CashupTranType.Receipt, mDisplayItems.Cash, false);
+            addSection("Credit Card", CashupTranType.Receipt, mDisplayItems.CreditCard, false);
+            addSection("Transfer", CashupTranType.Receipt, mDisplayItems.Transfer, false);
+            addSection("Total Other Payments", CashupTranType.Receipt, mDisplayItems.OtherTotalPayment, false);
+            addSection("Payout", CashupTranType.Receipt, mDisplayItems.Payout, false);
+            mReportTotals.TotalCash = mDisplayItems.Cash.TotalAmount;
+            mReportTotals.TotalCreditCard = mDisplayItems.CreditCard.TotalAmount;
+            mReportTotals.TotalTransfer = mDisplayItems.Transfer.TotalAmount;
+            mReportTotals.TotalOtherTotalPayment = mDisplayItems.OtherTotalPayment.TotalAmount;
+            mReportTotals.TotalPayout = mDisplayItems.Payout.TotalAmount;
+            mReportTotals.totalPayment = mReportTotals.TotalCash + mReportTotals.TotalCreditCard + mReportTotals.TotalTransfer + mReportTotals.TotalOtherTotalPayment + mReportTotals.TotalPayout;
+            addTotal("Total Payments", mReportTotals.totalPayment);
+
+            // Sales and expenses carry the opposite sign to the payments taken for them, so a
+            // balanced cash-up totals zero.
+            mReportTotals.TotalRevenue = mReportTotals.TotalSales + mReportTotals.TotalReturns + mReportTotals.TotalExpense + mReportTotals.TotalGratuities + mReportTotals.TotalEmployeeCommissions;
+            mReportTotals.TotalBalance = mReportTotals.TotalRevenue + mReportTotals.totalPayment;
+            addTotal("Balance", mReportTotals.TotalBalance);
+
+            mItems = lItems.ToArray();
+            transactionListView(mItems);
+            Cursor.Current = tmpCursor;
+        }
 
         protected override void Dispose( bool disposing )
         {

@@ -5,13 +5,15 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using JalvaVel.LordaliaWCF;
+using static BelraBex.Structs;
 using BelraBex;
 using DorraVan;
 
 namespace SharedUtils
-{ public partial class SuhCashUpManagement : FormTemplate
+{ using ClosedXML = DorraVan.ClosedXML;
+  using SdlCache = JalvaVel.SdlCache;
+  public partial class SuhCashUpManagement : FormTemplate
   { public SuhCashUpManagement(SdhTerminal pPosTerm = null)
     { InitializeComponent();
       MaximumSize = new System.Drawing.Size(246, 440);
@@ -26,7 +28,7 @@ namespace SharedUtils
       mIgnore = false;
       // The Bar and POS apps hide the app filters, so the list is moved up and lengthened into the
       // freed space.
-      if ((int)SdlDB.CurrentApp == (int)SdlDB.AUTH_APPS.AUTH_BAR || (int)SdlDB.CurrentApp == (int)SdlDB.AUTH_APPS.AUTH_POS)
+      if ((int)SdlDB.CurrentApp == (int)SdlDB.SdlApps.AUTH_BAR || (int)SdlDB.CurrentApp == (int)SdlDB.SdlApps.AUTH_POS)
       { AccomCheckBox.Visible = false;
         POSCheckBox.Visible = false;
         ConfCheckBox.Visible = false;
@@ -34,7 +36,7 @@ namespace SharedUtils
         CashUpListView.Top = 89;
         CashUpListView.Height = 270;
       }
-      if ((int)SdlDB.CurrentApp == (int)SdlDB.AUTH_APPS.AUTH_POS) generateReport.Visible = true;
+      if ((int)SdlDB.CurrentApp == (int)SdlDB.SdlApps.AUTH_POS) generateReport.Visible = true;
       Size = new System.Drawing.Size(255, 440);
       loadCashUps();
     }
@@ -331,6 +333,116 @@ namespace SharedUtils
       }
     }
 
+    /// <summary>
+    /// The filters of the home panel, as the server's cash-up management reads them.
+    /// </summary>
+    private CashupManagement.CashUpManagementData getCashUpManagementData()
+    { var user = UsersComboBox.SelectedItem is SdlCache.ComboStruct ? (SdlCache.ComboStruct)UsersComboBox.SelectedItem : new SdlCache.ComboStruct {mID = -1, mDesc = "< ALL >"};
+      return new CashupManagement.CashUpManagementData
+      { UserDesc = UsersComboBox.Text, UserID = user.mID,
+        FromDate = FromDateTimePicker.Value.Date, ToDate = ToDateTimePicker.Value.Date.AddDays(1).AddSeconds(-1),
+        ShowAllChecked = ShowAllCheckBox.Checked, AccomChecked = AccomCheckBox.Checked, ConfChecked = ConfCheckBox.Checked, POSChecked = POSCheckBox.Checked,
+        ShowAllEnabled = ShowAllCheckBox.Enabled && ShowAllCheckBox.Visible, AccomEnabled = AccomCheckBox.Enabled && AccomCheckBox.Visible,
+        ConfEnabled = ConfCheckBox.Enabled && ConfCheckBox.Visible, POSEnabled = POSCheckBox.Enabled && POSCheckBox.Visible };
+    }
+
+    /// <summary>
+    /// Lists the days in the date range with cash-ups (for the chosen user and applications),
+    /// with their number of cash-ups; each row's Tag is its date.
+    /// </summary>
+    private void loadCashUps()
+    { if (mIgnore || !SdlDB.Active)
+        return;
+      fillCashUpList(SdlDB.DBServer.LoadCashUpManagement(getCashUpManagementData()));
+    }
+
+    /// <summary>
+    /// One row for the whole date range, for the summarized view.
+    /// </summary>
+    private void loadSummarizedCashUps()
+    { if (mIgnore || !SdlDB.Active)
+        return;
+      fillCashUpList(SdlDB.DBServer.LoadSummarizedCashUps(getCashUpManagementData()));
+    }
+
+    private void fillCashUpList(List<CashupManagement.CashupManagementUsers> pDays)
+    { mCashUpEmployees.Clear();
+      CashUpListView.BeginUpdate();
+      CashUpListView.Items.Clear();
+      foreach (var day in pDays ?? new List<CashupManagement.CashupManagementUsers>())
+      { var date = System.DateTime.ParseExact(day.Date, "yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
+        var item = new ListViewItem(day.Date);
+        item.SubItems.Add(day.EmployeeCount);
+        item.Tag = date;
+        mCashUpEmployees[date] = day.Employees ?? new List<int>();
+        CashUpListView.Items.Add(item);
+      }
+      CashUpListView.EndUpdate();
+      GenerateButton.Enabled = SummarizeCashupButton.Enabled = CashUpListView.SelectedItems.Count == 1;
+    }
+
+    private static decimal toAmount(string pText)
+    { decimal amount;
+      return decimal.TryParse(pText, out amount) ? amount : 0M;
+    }
+
+    /// <summary>
+    /// The cash-ups of the chosen day, one row per cash-up; the Tag is (cash-up number, user).
+    /// </summary>
+    private void loadPerUserCashUp()
+    { var day = (System.DateTime)CashUpListView.SelectedItems[0].Tag;
+      var data = getCashUpManagementData();
+      var items = new List<ListViewItem>();
+      foreach (var row in SdlDB.DBServer.LoadPerUserCashUp(data.UserID, data.UserDesc, day, mCashUpEmployees.ContainsKey(day) ? mCashUpEmployees[day] : new List<int>()))
+      { var item = new ListViewItem(row.User);
+        foreach (var text in new[] { row.CashupNumberID.ToString(), row.CashupDate, row.Sales, row.Expenses, row.Returns, row.Revenue, row.Posting, row.PostedExpenses,
+          row.Cash, row.Payout, row.CashOnHand, row.CreditCard, row.Transfer, row.OtherTotalPayment, row.TotalPayments, row.PostedPayments, row.Grautities,
+          row.GratuitiesPosted, row.Balance, row.EmployeeCommissions, row.floatReceived, row.Over })
+          item.SubItems.Add(text ?? "");
+        item.Tag = new KeyValuePair<int, int>(row.CashupNumberID, row.UserID);
+        items.Add(item);
+      }
+      mItems = items.ToArray();
+      usersListView(mItems);
+    }
+
+    /// <summary>
+    /// Per user, one "+" row summing the user's cash-ups over the date range; its cash-ups are
+    /// kept in mExpandedList and shown beneath it when it is expanded.
+    /// </summary>
+    private void loadSummarizedUserCashUp()
+    { var data = getCashUpManagementData();
+      var users = mCashUpEmployees.Values.SelectMany(u => u).Distinct().ToList();
+      var items = new List<ListViewItem>();
+      mExpandedList = new List<DisplaySummarizedCashupModel>();
+      mShowUserIDs = new List<int>();
+      foreach (var row in SdlDB.DBServer.LoadSummarizedUserCashUps(data.UserID, data.UserDesc, data.FromDate, data.ToDate, users))
+      { var ids = (row.CashupNumberIDs ?? "").Split(new[] {',', ' '}, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+        if (row.SubRow)
+        { mExpandedList.Add(new DisplaySummarizedCashupModel
+          { displayName = row.User, cashupNumbers = ids, cashupID = row.CashupNumberID.ToString(), time = row.CashupDate, subRow = true,
+            salesIncl = toAmount(row.Sales), expenses = toAmount(row.Expenses), returns = toAmount(row.Returns), revenue = toAmount(row.Revenue),
+            postedSales = toAmount(row.Posting), postedExpense = toAmount(row.PostedExpenses), cash = toAmount(row.Cash), payoutPayments = toAmount(row.Payout),
+            cashOnHand = toAmount(row.CashOnHand), creditCard = toAmount(row.CreditCard), transfers = toAmount(row.Transfer), otherPayments = toAmount(row.OtherTotalPayment),
+            totalPayments = toAmount(row.TotalPayments), postedPayments = toAmount(row.PostedPayments), gratuities = toAmount(row.Grautities),
+            gratuitiesPosted = toAmount(row.GratuitiesPosted), Balance = toAmount(row.Balance), employeeComissions = toAmount(row.EmployeeCommissions),
+            floatReceived = toAmount(row.floatReceived), shortOver = toAmount(row.Over),
+            tag = new TagStruct {CashupID = row.CashupNumberID, UserID = row.UserID, Description = row.User} });
+          continue;
+        }
+        var item = new ListViewItem((data.UserDesc == "< ALL >" ? "+" : "") + row.User);
+        foreach (var text in new[] { row.CashupNumberIDs, row.CashupDate, row.Sales, row.Expenses, row.Returns, row.Revenue, row.Posting, row.PostedExpenses,
+          row.Cash, row.Payout, row.CashOnHand, row.CreditCard, row.Transfer, row.OtherTotalPayment, row.TotalPayments, row.PostedPayments, row.Grautities,
+          row.GratuitiesPosted, row.Balance, row.EmployeeCommissions, row.floatReceived, row.Over })
+          item.SubItems.Add(text ?? "");
+        item.Tag = new TagStruct {CashupID = ids.Count > 0 ? ids[0] : row.CashupNumberID, CashupIDs = ids, UserID = row.UserID, Description = row.User};
+        mShowUserIDs.Add(row.UserID);
+        items.Add(item);
+      }
+      mItems = items.ToArray();
+      usersListView(mItems);
+    }
+
     private void usersListView(ListViewItem[] pItems)
     { UsersListView.BeginUpdate();
       UsersListView.Items.Clear();
@@ -514,7 +626,7 @@ namespace SharedUtils
       dialogResult = DialogResult.No;
       // The default is No, so the spreadsheet is produced unless this is the POS app with a
       // terminal attached and the user answers Yes.
-      if ((int)SdlDB.CurrentApp == (int)SdlDB.AUTH_APPS.AUTH_POS)
+      if ((int)SdlDB.CurrentApp == (int)SdlDB.SdlApps.AUTH_POS)
         if (mPosTerm != null)
           dialogResult = MessageBox.Show(@"Would you like to print the report at the terminal printer?", "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
@@ -1371,7 +1483,7 @@ namespace SharedUtils
 
       // Outside the POS app, or with no terminal, an empty list is returned. The caller only
       // prints when the list has lines.
-      if ((int)SdlDB.CurrentApp != (int)SdlDB.AUTH_APPS.AUTH_POS)
+      if ((int)SdlDB.CurrentApp != (int)SdlDB.SdlApps.AUTH_POS)
         return strPrintLineArrayList;
 
       if (mPosTerm == null)
@@ -1996,6 +2108,7 @@ namespace SharedUtils
     List<UserCashupPayments> mUserCashOnHand;
     List<int> mShowUserIDs = new List<int>(); //n Show UserIDs formatted (+/-)
     List<DisplaySummarizedCashupModel> mExpandedList = new List<DisplaySummarizedCashupModel>();
+    Dictionary<System.DateTime, List<int>> mCashUpEmployees = new Dictionary<System.DateTime, List<int>>(); //the users with cash-ups on each listed day
     decimal mFloatAmount;
     /// <summary>
     /// This holds one summarized sub-row. cashupID is the text shown in the Nr column, and the

@@ -603,7 +603,8 @@ CREATE TABLE [dbo].[SdlAutomateEntries] (
 GO
 CREATE TABLE [dbo].[SdlBankAccountTypes] (
     [BankAccountTypeID] int NOT NULL PRIMARY KEY,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [IsActive] bit NOT NULL DEFAULT (1)
 )
 GO
 CREATE TABLE [dbo].[SdlBudgets] (
@@ -619,7 +620,8 @@ CREATE TABLE [dbo].[SdlCashDenominations] (
 GO
 CREATE TABLE [dbo].[SdlCCardTypes] (
     [CCardTypeID] int NOT NULL PRIMARY KEY,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [IsActive] bit NOT NULL DEFAULT (1)
 )
 GO
 CREATE TABLE [dbo].[SdlChangedRooms] (
@@ -694,7 +696,8 @@ CREATE TABLE [dbo].[SdlEmployeeGroups] (
 GO
 CREATE TABLE [dbo].[SdlEthnicities] (
     [EthnicityID] int NOT NULL PRIMARY KEY,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [IsActive] bit NOT NULL DEFAULT (1)
 )
 GO
 CREATE TABLE [dbo].[SdlExpenseTypes] (
@@ -900,7 +903,8 @@ CREATE TABLE [dbo].[SdlIssueReasons] (
 GO
 CREATE TABLE [dbo].[SdlLanguages] (
     [LanguageID] int NOT NULL PRIMARY KEY,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [IsActive] bit NOT NULL DEFAULT (1)
 )
 GO
 CREATE TABLE [dbo].[SdlLevies] (
@@ -1307,12 +1311,14 @@ CREATE TABLE [dbo].[SdlReferals] (
 GO
 CREATE TABLE [dbo].[SdlRelationshipTypes] (
     [RelationshipTypeID] int NOT NULL PRIMARY KEY,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [IsActive] bit NOT NULL DEFAULT (1)
 )
 GO
 CREATE TABLE [dbo].[SdlReligions] (
     [ReligionID] int NOT NULL PRIMARY KEY,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [IsActive] bit NOT NULL DEFAULT (1)
 )
 GO
 CREATE TABLE [dbo].[SdlReportFavorites] (
@@ -1482,7 +1488,8 @@ CREATE TABLE [dbo].[SdlTaxes] (
 GO
 CREATE TABLE [dbo].[SdlTitles] (
     [TitleID] int NOT NULL PRIMARY KEY,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [IsActive] bit NOT NULL DEFAULT (1)
 )
 GO
 CREATE TABLE [dbo].[SdMonthRates] (
@@ -2125,11 +2132,12 @@ CREATE TABLE [dbo].[SdTreeNodes] (
     [VenueID] int NULL
 )
 GO
--- PrefCellSize/PrefRoomDescSize, read by SdlUser.Load without a NULL check, default to SdlUser's 18 and 160.
+-- PrefCellSize/PrefRoomDescSize, read by SdlUser.Load without a NULL check, default to SdlUser's 18 and 160; AuthApps (cast to
+-- Enums.ShAppTypes) to 0, no app.
 CREATE TABLE [dbo].[SdUsers] (
     [UserID] int NOT NULL PRIMARY KEY,
     [AcceptedTerms] bit NOT NULL DEFAULT (0),
-    [AuthApps] int NULL,
+    [AuthApps] int NULL DEFAULT (0),
     [AutoLogOffTime] int NULL,
     [AutoLogout] bit NOT NULL DEFAULT (0),
     [CommCalculateExclTaxes] bit NOT NULL DEFAULT (0),
@@ -2462,12 +2470,12 @@ CREATE TABLE [dbo].[SdVenues] (
     [KeyCardUserType] nvarchar(255) NULL,
     [LanguagesSpoken] nvarchar(255) NULL,
     [LastBackupDate] datetime NULL,
-    [Latitude] float NULL,
+    [Latitude] float NULL DEFAULT (0),
     [LevyHeading] nvarchar(255) NULL,
     [LinesToSkip] tinyint NULL DEFAULT (0),
     [Location] nvarchar(255) NULL,
     [Logo_ImageID] int NULL,
-    [Longitude] float NULL,
+    [Longitude] float NULL DEFAULT (0),
     [LongStayTaxCode] int NULL,
     [LunchEndTime] nvarchar(255) NULL,
     [Main_ImageID] int NULL,
@@ -2588,7 +2596,7 @@ CREATE TABLE [dbo].[SdVenues] (
     [ReserSkin] tinyint NULL DEFAULT (1),
     [Reservation_RateNameID] int NULL,
     [ResetReserColor] bit NOT NULL DEFAULT (0),
-    [ResResponsibleText] nvarchar(max) NULL,
+    [ResResponsibleText] nvarchar(max) NULL DEFAULT (N''),
     [ReviewCleanScore] real NULL,
     [ReviewComfortScore] real NULL,
     [ReviewLocationScore] real NULL,
@@ -2649,7 +2657,7 @@ CREATE TABLE [dbo].[SdVenues] (
     [TelBusiness] nvarchar(255) NULL,
     [TelFax] nvarchar(255) NULL,
     [TelMobile] nvarchar(255) NULL,
-    [TentativeText] nvarchar(max) NULL,
+    [TentativeText] nvarchar(max) NULL DEFAULT (N''),
     [TimeArrive] nvarchar(255) NULL,
     [TimeDayEnd] nvarchar(255) NULL,
     [TimeDepart] nvarchar(255) NULL,
@@ -2667,7 +2675,7 @@ CREATE TABLE [dbo].[SdVenues] (
     [UserField3Label] nvarchar(255) NULL,
     [UserLabel] nvarchar(255) NULL,
     [VATRegNo] nvarchar(255) NULL,
-    [VenueSupport] nvarchar(255) NULL,
+    [VenueSupport] nvarchar(255) NULL DEFAULT (N''),
     [VenueType] nvarchar(255) NULL,
     [Version] nvarchar(255) NULL,
     [WaitlistBanking] bit NOT NULL DEFAULT (0),
@@ -2679,13 +2687,13 @@ CREATE TABLE [dbo].[SdVenues] (
     [Watermark_ImageID] int NULL,
     [WebCancellationPolicy] nvarchar(max) NULL,
     [WebCancellationPolicy2] nvarchar(max) NULL,
-    [WebCGUIDno] uniqueidentifier NULL,
+    [WebCGUIDno] uniqueidentifier NULL DEFAULT (NEWID()),
     [WebCheckIPDelay] int NULL,
-    [WebDescription] nvarchar(max) NULL,
+    [WebDescription] nvarchar(max) NULL DEFAULT (N''),
     [WebDescriptionShort] nvarchar(max) NULL,
     [WebPingHostDelay] int NULL,
     [WebPortNo] int NULL,
-    [WebService] nvarchar(255) NULL,
+    [WebService] nvarchar(255) NULL DEFAULT (N''),
     [WebSite] nvarchar(255) NULL,
     [WebsiteBackgroundColorB] nvarchar(255) NULL,
     [WebsiteBackgroundColorG] nvarchar(255) NULL,
@@ -2705,7 +2713,7 @@ CREATE TABLE [dbo].[SdVenues] (
     [WebsiteVenueNameColorB] nvarchar(255) NULL,
     [WebsiteVenueNameColorG] nvarchar(255) NULL,
     [WebsiteVenueNameColorR] nvarchar(255) NULL,
-    [WebVGUIDno] uniqueidentifier NULL,
+    [WebVGUIDno] uniqueidentifier NULL DEFAULT (NEWID()),
     [WlistAsQuotes] bit NOT NULL DEFAULT (0),
     [WordDepositTemplate] int NULL,
     [WordInvoiceTemplate] int NULL,
@@ -2757,7 +2765,8 @@ CREATE TABLE [dbo].[SlInvoiceLayout] (
 GO
 CREATE TABLE [dbo].[SlStatus] (
     [StatusID] int NOT NULL PRIMARY KEY,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [IsActive] bit NOT NULL DEFAULT (1)
 )
 GO
 CREATE TABLE [dbo].[SsLoggedInUsers] (
@@ -3192,8 +3201,9 @@ GO
 INSERT INTO [dbo].[SdVenues] ([VenueID], [Name], [CurrencySymbol], [NumberOfRooms], [TimeArrive], [TimeDepart])
     VALUES (1, N'Lordalia', N'R', 10, N'14:00', N'10:00')
 GO
-INSERT INTO [dbo].[SdUsers] ([UserID], [Username], [Password], [Firstname], [Lastname], [IsActive], [IsSuperUser])
-    VALUES (1, N'admin', EncryptByPassPhrase(N'admin', N'admin'), N'System', N'Administrator', 1, 1)
+-- the admin may run the desktop apps: ShBOS (1), RES (2), CMS (128), CSS (256), POS (2048) of Enums.ShAppTypes
+INSERT INTO [dbo].[SdUsers] ([UserID], [Username], [Password], [Firstname], [Lastname], [IsActive], [IsSuperUser], [AuthApps])
+    VALUES (1, N'admin', EncryptByPassPhrase(N'admin', N'admin'), N'System', N'Administrator', 1, 1, 2435)
 GO
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'AutoCancelReservations', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'DashboardItems', 100, 1)

@@ -795,7 +795,7 @@ namespace BelraBex
                 NONE = Unit,
                 NotSpecified = Unit,
                 Unspecified = Unit,
-                Fixed = Unit,
+                Fixed = mililiters + 1,
                 Portion = Unit,
                 Bulk = Weight,
                 // the stock take's (016) names
@@ -803,7 +803,9 @@ namespace BelraBex
                 Solid = Weight,
                 Mls = Volume,
                 Item = Unit,
-                Other = mililiters + 1
+                Other = mililiters + 1,
+                // the desktop forms' (010) names
+                ProductKG = Weight
             }
             /// <summary>
             /// do not change order or delete as it looks up the Rate type in database, Keep perUnit first
@@ -1294,7 +1296,11 @@ namespace BelraBex
                 Version5Docs =1,
                 NewTemplates,
                 HTML,
-                PDF
+                PDF,
+                // the desktop forms' (010) names
+                Doc = Version5Docs,
+                Word = NewTemplates,
+                Pdf = PDF
             }
             public enum ImportedDocTypes
             {
@@ -1589,7 +1595,9 @@ namespace BelraBex
                 Accommodation = RES,
                 Restaurant_Pub = POS,
                 Desk = POS,
-                None = ShTests
+                None = ShTests,
+                // the desktop forms' (010) names
+                PMS = RES
             }
 
             /// <summary>
@@ -2337,6 +2345,32 @@ namespace BelraBex
                 {
                     Accommodation = (int)ProductTypeTypes.IsAccommodation,
                     Conference = (int)ProductTypeTypes.IsConference
+                }
+                // the desktop forms' (010) goods-received list: its rights (SdlAppSecurity ids), the supplier
+                // accounts, and its reports with the stored procedures that give their data
+                public enum SdhPermissionType
+                {
+                    GrvsDelete = 903,
+                    GrvsView = 908
+                }
+                public enum SdhAccountType
+                {
+                    Supplier = AccountTypeConsts.Supplier
+                }
+                public enum SdhReportType
+                {
+                    GoodsReceived = 1,
+                    GoodsReceivedCategory,
+                    GoodsReceivedPerSupplier,
+                    GoodsReturned,
+                    GoodsReceivedGoodsReturned
+                }
+                public enum SdhReportStoreProcedure
+                {
+                    SproStockListSummaryEnhanced = 1,
+                    SproReportGetGRVPerCategory,
+                    SproReportGetGRVPerSupplier,
+                    SproReportGoodsReturned
                 }
             }
             /// <summary>

@@ -9,9 +9,12 @@ namespace BelraBex
     /// <summary>
     /// A kind of account (SdlAccountTypes): venue, travel agent, company, supplier ...
     /// </summary>
+    [System.Runtime.Serialization.DataContract(Name = "SdlAccountType", Namespace = "http://schemas.datacontract.org/2004/07/BelraBex")]
     public class GarletorAccountType
     {
+        [System.Runtime.Serialization.DataMember]
         public int AccountTypeID { get; set; }
+        [System.Runtime.Serialization.DataMember]
         public string Name { get; set; }
 
         public GarletorAccountType()

@@ -14,6 +14,7 @@ namespace BelraBex
     /// GLPastelID and InternalGUID are filled only when loading, from open GarletorPastelMappings
     /// rows. GetInsertString never writes them, and never writes Created.
     /// </summary>
+    [System.Runtime.Serialization.DataContract(Name = "SdlGLCode", Namespace = "http://schemas.datacontract.org/2004/07/BelraBex")]
     public class GarletorGLCode
     {
         private int mGLCodeID;
@@ -33,66 +34,79 @@ namespace BelraBex
         private Guid mInternalGUID;
         private int mPurchase_ProductID;
 
+        [System.Runtime.Serialization.DataMember]
         public int GLCodeID
         {
             get { return mGLCodeID; }
             set { mGLCodeID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public string GLAccount
         {
             get { return mGLAccount; }
             set { mGLAccount = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public string GLAccountDescription
         {
             get { return mGLAccountDescription; }
             set { mGLAccountDescription = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public string DefaultAccount
         {
             get { return mDefaultAccount; }
             set { mDefaultAccount = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public string ReverseAccount
         {
             get { return mReverseAccount; }
             set { mReverseAccount = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public bool GenerateReversal
         {
             get { return mGenerateReversal; }
             set { mGenerateReversal = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public int VenueID
         {
             get { return mVenueID; }
             set { mVenueID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public int ProductID
         {
             get { return mProductID; }
             set { mProductID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public int LevyID
         {
             get { return mLevyID; }
             set { mLevyID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public int PaymentTypeID
         {
             get { return mPaymentTypeID; }
             set { mPaymentTypeID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public int ExpenseTypeID
         {
             get { return mExpenseTypeID; }
             set { mExpenseTypeID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public string AccountingSystem
         {
             get { return mAccountingSystem; }
             set { mAccountingSystem = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public DateTime Created
         {
             get { return mCreated; }
@@ -102,66 +116,79 @@ namespace BelraBex
         /// Filled only by loadall, from the first open mapping that matches any of this code's
         /// links. It stays -1 when no open mapping matches.
         /// </summary>
+        [System.Runtime.Serialization.DataMember]
         public int GLPastelID
         {
             get { return mGLPastelID; }
             set { mGLPastelID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public Guid InternalGUID
         {
             get { return mInternalGUID; }
             set { mInternalGUID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public int Purchase_ProductID
         {
             get { return mPurchase_ProductID; }
             set { mPurchase_ProductID = value; }
         }
+        [System.Runtime.Serialization.DataMember]
         public string RCProdName
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public string RevCentreName
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public int PosRevenueID
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public bool IsNonAccom
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public int CategoryID
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public int Purchase_CategoryID
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public int Purchase_SubCategoryID
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public int SubCategoryID
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public string GLAccountType
         {
             get;
             set;
         }
+        [System.Runtime.Serialization.DataMember]
         public int GLAccountTypeID
         {
             get;

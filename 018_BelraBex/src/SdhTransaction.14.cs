@@ -888,6 +888,7 @@ namespace BelraBex
 
     #region SDUBUGWEBSTRUCT
 
+    [System.Serializable]
     public struct sTransDispInfo
     {
       public int mReservationID;

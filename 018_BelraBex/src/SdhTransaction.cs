@@ -8,6 +8,7 @@ namespace BelraBex
 {
     // A class to represent the SDH TransactionMN!
 
+    [System.Serializable]
     public partial class SdhTransaction
     {
         /// <summary>

@@ -20,6 +20,7 @@ namespace BelraBex
         /// Shown through ToString, so a list or combo box displaying this record shows DisplayText;
         /// a null DisplayText shows as blank.
         /// </summary>
+        [System.Serializable]
         public struct BillAccount
         {
             public int ContactID;

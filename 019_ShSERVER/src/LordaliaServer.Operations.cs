@@ -237,9 +237,9 @@ namespace ShSERVER
             SdhProduct.UpdateStockOnHand(p1, p2, p3, p3, p4, p5, p6, p7);
         }
 
-        public int CalculatePaymentsOnReservation(int p1, bool p2, bool p3)
+        public decimal CalculatePaymentsOnReservation(int p1, bool p2, bool p3)
         {
-            return WholeAmount(SdhTransaction.CalcPaymentsOnReservation(p1, p2, p3));
+            return SdhTransaction.CalcPaymentsOnReservation(p1, p2, p3);
         }
 
         public void DeleteCustomRate(int p1)
@@ -319,9 +319,9 @@ namespace ShSERVER
             SdhTransaction.UpdateID(p1, p2, p3, p4);
         }
 
-        public int CalculateReservationBalance(int p1)
+        public decimal CalculateReservationBalance(int p1)
         {
-            return WholeAmount(SdhTransaction.CalcReservationBalance(p1));
+            return SdhTransaction.CalcReservationBalance(p1);
         }
 
         public void ChangeReservationGroupAllocation(int p1, bool p2)
@@ -476,9 +476,9 @@ namespace ShSERVER
             p1.AddHeader(p2);
         }
 
-        public int CalculateBalanceOnGroup(int p1)
+        public decimal CalculateBalanceOnGroup(int p1)
         {
-            return WholeAmount(SdhTransaction.CalcBalanceOnGroup(p1));
+            return SdhTransaction.CalcBalanceOnGroup(p1);
         }
 
         public decimal CalculateChargesOnConference(int p1)
@@ -1183,6 +1183,21 @@ namespace ShSERVER
         public PurchaseOrderInfo GetExistingPurchaseOrderInfo(string p1, bool p2)
         {
             return GarletorPurchaseOrderHeader.GetExistingPurchaseOrderInfo(p1, p2);
+        }
+
+        public ResponseStruct GetAllowCheckOutMsg(int p1, bool p2, bool p3)
+        {
+            return AllowCheckOut.GetAllowCheckOutMsg(p1, p2, p3);
+        }
+
+        public GoodsReceived.GoodsReceivedHeader GetGRVHeaderDetails(string p1, bool p2)
+        {
+            return GoodsReceived.GoodsReceivedHeader.GetGRVHeaderDetails(p1, p2);
+        }
+
+        public bool SaveGoodsOnHand(int p1, List<GoodsOnHand> p2)
+        {
+            return GoodsOnHand.Save(p1, p2);
         }
 
         public List<PurchaseOrderTableInfo> GetExistingPurchaseOrderTableInfo(string p1, bool p2, decimal p3)

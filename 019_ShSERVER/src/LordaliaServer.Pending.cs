@@ -29,7 +29,10 @@ namespace ShSERVER
 
         public decimal GetProductPriceWeb(int p1, int p2)
         {
-            throw NotOnServer("GetProductPriceWeb");
+            // the product's selling price on the rate today (one unit)
+            List<SdhTransaction> lTrans = new SdhTransactionGenerate().getPriceWeb(p1, p2, DateTime.Today, 1, 0, 0, 0, 0, false, -1, -1, false);
+            SdhTransaction lTran = lTrans == null ? null : lTrans.FirstOrDefault(t => t.ProductID == p2);
+            return lTran == null ? 0 : lTran.Amount;
         }
 
         public bool SendGOANotification(ref string p1, LANREVO.GuestOnlineAccount.GuestsStruct p2, bool p3, int p4, bool p5)
@@ -44,12 +47,13 @@ namespace ShSERVER
 
         public void AddInvoiceTransactions(ref SdhInvoice p1, List<int> p2)
         {
-            throw NotOnServer("AddInvoiceTransactions");
+            p1.AddTransactions(p2);
         }
 
         public bool DataBaseBackup(out string p1, out string p2, int p3)
         {
-            throw NotOnServer("DataBaseBackup");
+            // a replication replica (SymDS client) makes no backup of its own
+            return SBase.Utils.DataBaseBackup(p3, SdlCache.ActiveVenue.IsSymDSSlave, out p1, out p2);
         }
 
         public string GetExportedTaxInvoiceNumber(int p1, int p2)
@@ -84,7 +88,12 @@ namespace ShSERVER
 
         public void CancelChannelReservation(ref string p1, CancelChannelRes p2)
         {
-            throw NotOnServer("CancelChannelReservation");
+            // the cancellation goes to the channel manager (PMS2WEB), binary-serialised as the proxy's other uploads
+            using (MemoryStream lStream = new MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(lStream, p2);
+                SdlCache.PMS2WEB.CancelChannelReservation(lStream.ToArray(), out p1);
+            }
         }
 
         public void DeleteAllWebsiteRates(int p1)
@@ -94,7 +103,12 @@ namespace ShSERVER
 
         public void FixTransactionTax(ref List<SdhTransaction> p1, int p2)
         {
-            throw NotOnServer("FixTransactionTax");
+            // the commission transactions without tax (GetTransactionTax) get the commission tax
+            foreach (SdhTransaction lTran in p1)
+            {
+                SdhCommission.FixTax(new CommFixTax { mTransactionID = lTran.TransactionID, mAccountID = lTran.AccountID, mComments = lTran.Comments, mAmount = lTran.Amount }, p2);
+            }
+            p1 = GetTransactionTax();
         }
 
         public byte[] GenerateManageByDepartmentReport(DateTime p1, DateTime p2, bool p3)
@@ -109,7 +123,16 @@ namespace ShSERVER
 
         public List<AirbnbCancelReason> GetAirbnbCancelReasons(int p1, int p2, string p3)
         {
-            throw NotOnServer("GetAirbnbCancelReasons");
+            // the channel manager's reasons for the booking (PMS2WEB, a binary-serialised list as the proxy's other lists)
+            byte[] lBytes;
+            if (!SdlCache.PMS2WEB.GetAirBNBCancelReasons(p1, p2, p3, out lBytes) || lBytes == null)
+            {
+                return null;
+            }
+            using (MemoryStream lStream = new MemoryStream(lBytes))
+            {
+                return (List<AirbnbCancelReason>)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(lStream);
+            }
         }
 
         public LANREVO.SdlProduct[] GetAllProducts()
@@ -119,7 +142,7 @@ namespace ShSERVER
 
         public List<FileInfo> GetBackups(int p1)
         {
-            throw NotOnServer("GetBackups");
+            return SBase.Utils.GetBackups(p1);
         }
 
         public TimeAndAttendance GetClockInOutPerUser(int p1)
@@ -129,12 +152,12 @@ namespace ShSERVER
 
         public bool GetCommissionDeducted(int p1, int p2)
         {
-            throw NotOnServer("GetCommissionDeducted");
+            return SdhAccountRates.GetCommDeducted(p1, p2);
         }
 
         public double GetCommissionPercentage(int p1, int p2)
         {
-            throw NotOnServer("GetCommissionPercentage");
+            return SdhAccountRates.GetCommPercentage(p1, p2);
         }
 
         public string GetDebtorAllocationsSQL(bool p1, string p2, string p3, string p4)
@@ -149,7 +172,9 @@ namespace ShSERVER
 
         public string GetPaymentResponsibilityName(int p1)
         {
-            throw NotOnServer("GetPaymentResponsibilityName");
+            // the folio's paying account (Agent_AccountID), else its guest
+            PaymentResponsibility lResponsibility = SdhReservation.GetPaymentResponsibility(p1);
+            return lResponsibility.PaymentResponsibilityID > 0 ? SdlCache.GetAccountName(lResponsibility.PaymentResponsibilityID) : SdlContact.GetTitleNameSurname(lResponsibility.ContactID);
         }
 
         public List<ReportInfo> GetReportsList(bool p1)
@@ -159,7 +184,20 @@ namespace ShSERVER
 
         public List<SdhTransaction> GetTransactionTax()
         {
-            throw NotOnServer("GetTransactionTax");
+            // the commission transactions on taxed accounts that carry no tax yet
+            List<CommFixTax> lComms = SdhCommission.GetCommissionTrans();
+            if (lComms == null)
+            {
+                return null;
+            }
+            List<SdhTransaction> lTrans = new List<SdhTransaction>();
+            foreach (CommFixTax lComm in lComms)
+            {
+                SdhTransaction lTran = new SdhTransaction(TransactionTypes.Expense);
+                lTran.Load(lComm.mTransactionID);
+                lTrans.Add(lTran);
+            }
+            return lTrans;
         }
 
         public List<WebRoomType> GetWebRoomTypes(int p1, int p2)
@@ -169,12 +207,14 @@ namespace ShSERVER
 
         public List<ComboStruct> GetZapperCurrencies()
         {
-            throw NotOnServer("GetZapperCurrencies");
+            // the currencies Zapper takes; the venue stores the number (ZapperCurrencyID), SdlImage sends the name
+            return Enum.GetValues(typeof(Zapper.QRCode.Enums.Currency)).Cast<Zapper.QRCode.Enums.Currency>()
+                .Select(c => new ComboStruct { ID = (int)c, Text = c.ToString(), IsActive = true }).ToList();
         }
 
         public bool IsLordaliaBpayClient(int p1)
         {
-            throw NotOnServer("IsLordaliaBpayClient");
+            return LanteLio.BankingDetails.IsLordaliaBpayClient(p1);
         }
 
         public List<SdhBudget> LoadAllBudgets()
@@ -189,7 +229,18 @@ namespace ShSERVER
 
         public List<SdhHTMLDoc> LoadHTMLDocs(bool p1)
         {
-            throw NotOnServer("LoadHTMLDocs");
+            // the venue's HTML documents; the self-service ones are for the web only (p1: with them)
+            List<SdhHTMLDoc> lDocs = new List<SdhHTMLDoc>();
+            foreach (DataRow lRow in FillDataSet("SELECT HTMLDocID FROM SdHTMLDocs ORDER BY Name", null, CommandType.Text).Tables[0].Rows)
+            {
+                SdhHTMLDoc lDoc = new SdhHTMLDoc(Convert.ToInt32(lRow[0]));
+                lDoc.WebOnly = lDoc.HTMLDocType == HTMLDocType.SelfServiceCheckIn || lDoc.HTMLDocType == HTMLDocType.SelfServiceEGuest;
+                if (p1 || !lDoc.WebOnly)
+                {
+                    lDocs.Add(lDoc);
+                }
+            }
+            return lDocs;
         }
 
         public void PosPrintTransDetailDocket(List<SdhTransaction> p1, SdhTerminal p2, string p3, bool p4, string p5, string p6, int p7, long p8, bool p9, int p10, int p11)
@@ -199,12 +250,12 @@ namespace ShSERVER
 
         public string RestoreDatabase(out bool p1, string p2, bool p3)
         {
-            throw NotOnServer("RestoreDatabase");
+            return SBase.Utils.DataBaseRestore(p2, out p1, p3);
         }
 
         public bool TransferTransactionToPOS(List<int> p1, int p2, int p3)
         {
-            throw NotOnServer("TransferTransactionToPOS");
+            return SdhTransaction.TransferTransToPOS(p1, p2, p3);
         }
 
         public bool UpdateGLMapping(out string p1, int p2)

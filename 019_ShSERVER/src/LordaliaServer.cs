@@ -28,15 +28,6 @@ namespace ShSERVER
             return new FaultException("The operation " + pOperation + " is not available on this server.");
         }
 
-        /// <summary>
-        /// An amount for the operations whose contract returns int (the client tests it against 0): rounded away
-        /// from zero, so that any balance left shows as one.
-        /// </summary>
-        private static int WholeAmount(decimal pAmount)
-        {
-            return (int)(pAmount > 0 ? Math.Ceiling(pAmount) : Math.Floor(pAmount));
-        }
-
         /// <summary>Adds the client's parameters (DBParam: name, DbType, value) to the current command.</summary>
         private static void AddParameters(IDatabase pDB, List<DBParam> pParams)
         {

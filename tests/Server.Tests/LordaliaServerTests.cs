@@ -83,5 +83,47 @@ namespace Server.Tests
             // The seeded venue has no ExpiryValue: no app may run.
             Assert.False(mFixture.Server.MayExecuteApp((int)ShAppTypes.RES));
         }
+
+        [Fact]
+        public void A_lookup_list_reads_its_rows_active_flag()
+        {
+            int lReligionID = 900000 + new Random().Next(99999);
+            mFixture.Server.SetDataSet1("INSERT INTO SdlReligions (ReligionID, Name) VALUES (" + lReligionID + ", N'Server test religion')");
+            try
+            {
+                SdlLookupElement lElement = Assert.Single(mFixture.Server.GetLookupReligions().list, e => e.ID == lReligionID);
+                Assert.Equal("Server test religion", lElement.name);
+                Assert.True(lElement.IsActive);
+            }
+            finally
+            {
+                mFixture.Server.SetDataSet1("DELETE FROM SdlReligions WHERE ReligionID=" + lReligionID);
+            }
+        }
+
+        [Fact]
+        public void The_seeded_admin_loads_with_the_desk_apps_it_may_run()
+        {
+            SdlUser lUser = mFixture.Server.LoadUser(1);
+
+            Assert.Equal("admin", lUser.LoginName);
+            Assert.True(lUser.AuthApps.HasFlag(ShAppTypes.RES));
+        }
+
+        [Fact]
+        public void Account_types_reach_the_client_as_its_list_items()
+        {
+            // a list's items travel under their data-contract name: the server's GarletorAccountType goes as SdlAccountType
+            int lTypeID = 900000 + new Random().Next(99999);
+            mFixture.Server.SetDataSet1("INSERT INTO SdlAccountTypes (AccountTypeID, Name) VALUES (" + lTypeID + ", N'Server test type')");
+            try
+            {
+                Assert.Equal("Server test type", Assert.Single(mFixture.Server.LoadAllAccountTypes(), t => t.AccountTypeID == lTypeID).Name);
+            }
+            finally
+            {
+                mFixture.Server.SetDataSet1("DELETE FROM SdlAccountTypes WHERE AccountTypeID=" + lTypeID);
+            }
+        }
     }
 }

@@ -52,7 +52,7 @@ namespace JalvaVel.LordaliaWCF
         [OperationContract]
         AutomateTransConsts AutomateVenueTransactions(SdhReservation p1);
         [OperationContract]
-        int CalculateBalanceOnGroup(int p1);
+        decimal CalculateBalanceOnGroup(int p1);
         [OperationContract]
         decimal CalculateChargesOnConference(int p1);
         [OperationContract]
@@ -60,9 +60,9 @@ namespace JalvaVel.LordaliaWCF
         [OperationContract]
         decimal CalculateTax(ref bool p1, decimal p2, int p3, int p4, DateTime p5, int p6, ref string p7, short p8);
         [OperationContract]
-        int CalculatePaymentsOnReservation(int p1, bool p2, bool p3);
+        decimal CalculatePaymentsOnReservation(int p1, bool p2, bool p3);
         [OperationContract]
-        int CalculateReservationBalance(int p1);
+        decimal CalculateReservationBalance(int p1);
         [OperationContract]
         decimal CalculateReservationContactAccountBalance(int p1, int p2, int p3, bool p4);
         [OperationContract]
@@ -1150,6 +1150,15 @@ namespace JalvaVel.LordaliaWCF
         PurchaseOrderInfo GetExistingPurchaseOrderInfo(string p1, bool p2);
         [OperationContract]
         List<PurchaseOrderTableInfo> GetExistingPurchaseOrderTableInfo(string p1, bool p2, decimal p3);
+        // the desktop forms' (010) check-out check: BelraBex.AllowCheckOut.GetAllowCheckOutMsg(p1 reservation or group id, p2 entire group, p3 conference)
+        [OperationContract]
+        ResponseStruct GetAllowCheckOutMsg(int p1, bool p2, bool p3);
+        // the desktop forms' (010) goods received: BelraBex.GoodsReceived.GoodsReceivedHeader.GetGRVHeaderDetails(p1 order number, p2 copy)
+        // and GoodsOnHand.Save(p1 old number of units, p2)
+        [OperationContract]
+        GoodsReceived.GoodsReceivedHeader GetGRVHeaderDetails(string p1, bool p2);
+        [OperationContract]
+        bool SaveGoodsOnHand(int p1, List<GoodsOnHand> p2);
         [OperationContract]
         void UpdateRecipeCost(int p1, decimal p2);
         [OperationContract]

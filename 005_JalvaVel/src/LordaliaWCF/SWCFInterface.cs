@@ -11,7 +11,7 @@ namespace JalvaVel.LordaliaWCF {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="SdlAccount", Namespace="http://schemas.datacontract.org/2004/07/BelraBex")]
     [System.SerializableAttribute()]
-    public class SdlAccount : object, System.Runtime.Serialization.IExtensibleDataObject {
+    public partial class SdlAccount : object, System.Runtime.Serialization.IExtensibleDataObject {
         
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;

@@ -1,0 +1,33 @@
+#!/usr/bin/env bash
+# Starts the front desk client (010_WelroVex, WelroVex.exe under Mono) against the server on 127.0.0.1: first the
+# server (scripts/start-server.sh, which starts the database stand-in too) unless one already answers at
+# 127.0.0.1:8000/LordaliaServer (the DBServerString of the client's Lordalia.config), then the client on $DISPLAY,
+# or under Xvfb (xvfb-run) when there is no display. Closing the client stops the server this script started.
+# First login: user admin, password admin (the seed data of 018_BelraBex/Database/Schema.sql, venue "Lordalia").
+set -euo pipefail
+root=$(cd "$(dirname "$0")/.." && pwd)
+export MONO_IOMAP=all
+url="http://127.0.0.1:8000/LordaliaServer"
+exe="$root/010_WelroVex/bin/Debug/WelroVex.exe"
+if [ ! -f "$exe" ]; then
+  dotnet build "$root/010_WelroVex/WelroVex.csproj" -nologo -v q -clp:ErrorsOnly
+fi
+
+server=""
+if ! curl -s -o /dev/null "$url"; then
+  "$root/scripts/start-server.sh" > "${TMPDIR:-/tmp}/lordalia-server.log" 2>&1 &
+  server=$!
+  trap 'kill $server 2>/dev/null || true' EXIT
+  for _ in $(seq 1 120); do
+    curl -s -o /dev/null "$url" && break
+    kill -0 $server 2>/dev/null || { echo "the server stopped; see ${TMPDIR:-/tmp}/lordalia-server.log" >&2; exit 1; }
+    sleep 1
+  done
+fi
+
+cd "$(dirname "$exe")"
+if [ -n "${DISPLAY:-}" ]; then
+  mono "$exe"
+else
+  xvfb-run -a -s "-screen 0 1280x1024x24" mono "$exe"
+fi

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using BelraBex;
+using SharedUtils;
+using Xunit;
+
+namespace Documents.Tests
+{
+    [Collection("Client")]
+    public class StockAndCashUpTests : IDisposable
+    {
+        private readonly FakeServer mServer = new FakeServer();
+        private readonly string mReports;
+
+        public StockAndCashUpTests()
+        {
+            mReports = mServer.Install();
+            BelraBex.SdlCache.ActiveVenue = new SdlVenueInfo();
+        }
+
+        public void Dispose()
+        {
+            try { System.IO.Directory.Delete(mReports, true); } catch (System.IO.IOException) { }
+        }
+
+        private static T Find<T>(Control pParent) where T : Control
+        {
+            foreach (Control lChild in pParent.Controls)
+            {
+                if (lChild is T) return (T)lChild;
+                T lFound = Find<T>(lChild);
+                if (lFound != null) return lFound;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void TheStockTakeVarianceCountsTheSmallerUnitsAsPartsOfTheMasterUnit()
+        {
+            // A 750 ml bottle sold in 25 ml tots: 10 bottles on hand, 8 bottles and 6 tots counted.
+            JalvaVel.SdlCache.Products = new List<SdhProduct>
+            {
+                new SdhProduct { ProductID = 10, Name = "Brandy", SalesQuantity = 750, MeasurementTypeID = (int)Enums.MeasurementTypes.Liquid, SmallUnitsProductID = 11 },
+                new SdhProduct { ProductID = 11, Name = "Brandy tot", SalesQuantity = 25, MeasurementTypeID = (int)Enums.MeasurementTypes.Liquid }
+            };
+            mServer.Answers["LoadAllProductVolumes"] = a => new List<ProductVolume>();
+            ListView lList = new ListView();
+            ListViewItem lItem = new ListViewItem("Brandy") { Tag = 10 };
+            foreach (string lText in new[] { "750 ml", "01/03/2026", "10", "0", "8", "0", "-2", "0", "", "", "", "", "120.00" })
+                lItem.SubItems.Add(lText);
+            lList.Items.Add(lItem);
+
+            using (StockTakeAdjustVariance lForm = new StockTakeAdjustVariance(lList.Items, 5, 1))
+            {
+                lForm.Show();
+                DataGridView lGrid = Find<DataGridView>(lForm);
+                lGrid.Rows[0].Cells["hdrUnitsRecordedSmaller"].Value = 6m;
+
+                // 8 + 6 x 25/750 = 8.2 counted against 10: short 1 bottle and 24 tots
+                Assert.Equal(-1m, JalvaVel.SdlCache.GetStockCellAmount(lGrid.Rows[0].Cells["hdrVariance"].Value.ToString()));
+                Assert.Equal(-24m, JalvaVel.SdlCache.GetStockCellAmount(lGrid.Rows[0].Cells["hdrVarianceSmallerUnit"].Value.ToString()));
+            }
+        }
+
+        [Fact]
+        public void TheCashOnHandTotalAddsTheCountedNotesAndCoinsByDenomination()
+        {
+            mServer.Answers["LoadAllCashDemoninations"] = a => new List<SdlCashDenominations>
+            {
+                new SdlCashDenominations { Value = 100m, CashDenominationType = (int)Enums.CashDenominationType.Note },
+                new SdlCashDenominations { Value = 50m, CashDenominationType = (int)Enums.CashDenominationType.Note },
+                new SdlCashDenominations { Value = 5m, CashDenominationType = (int)Enums.CashDenominationType.Coin },
+                new SdlCashDenominations { Value = 1m, CashDenominationType = (int)Enums.CashDenominationType.Coin }
+            };
+            mServer.Answers["LoadAllUsers"] = a => new List<SdlUser> { new SdlUser { UserID = 3, Firstname = "Ann", FloatAmount = 200m } };
+            mServer.Answers["LoadAllExpenseTypes"] = a => new List<SdlExpenseType>();
+            mServer.Answers["LoadAllPaymentTypes"] = a => new List<SdlPaymentType>();
+            mServer.Answers["GetDataSet1"] = a =>
+            {
+                DataTable lTable = new DataTable();
+                lTable.Columns.Add("Amount", typeof(decimal));
+                lTable.Rows.Add(0m);
+                DataSet lSet = new DataSet();
+                lSet.Tables.Add(lTable);
+                return lSet;
+            };
+
+            using (FennolioCashOnHand lForm = new FennolioCashOnHand("Ann", new SuhCashUp.DisplayFinalTotal(), 3))
+            {
+                lForm.Show();
+                DataGridView lGrid = Find<DataGridView>(lForm);
+                // notes in the first two columns, coins in the last two, each by value
+                Assert.Equal(new[] { "50", "100" }, new[] { lGrid.Rows[0].Cells[0].Value, lGrid.Rows[1].Cells[0].Value });
+                Assert.Equal(new[] { "1", "5" }, new[] { lGrid.Rows[0].Cells[2].Value, lGrid.Rows[1].Cells[2].Value });
+
+                foreach (var lCount in new[] { Tuple.Create(1, 1, "2"), Tuple.Create(0, 1, "1"), Tuple.Create(1, 3, "3") })
+                {
+                    lGrid.CurrentCell = lGrid.Rows[lCount.Item1].Cells[lCount.Item2];
+                    lGrid.CurrentCell.Value = lCount.Item3;
+                }
+
+                // 2 x 100 + 1 x 50 + 3 x 5
+                Assert.Equal("265.00", lGrid.Rows[3].Cells[3].Value);
+                Assert.Equal("Total Entered", lGrid.Rows[3].Cells[2].Value);
+            }
+        }
+    }
+}

@@ -18,22 +18,34 @@ namespace LANREVO
     /// Object holding information needed for a channel request to cancel an online channel reservation.
     /// </summary>
     [Serializable]
+    [System.Runtime.Serialization.DataContract(Name = "CancelChannelRes", Namespace = "http://schemas.datacontract.org/2004/07/ChannelManagement.Classes")]
     public class CancelChannelRes
     {
+        [System.Runtime.Serialization.DataMember]
         public int ChannelID;
+        [System.Runtime.Serialization.DataMember]
         public int VenueID;
+        [System.Runtime.Serialization.DataMember]
         public int ChannelPropertyID;
+        [System.Runtime.Serialization.DataMember]
         public string WebResNumber;
+        [System.Runtime.Serialization.DataMember]
         public string CancelReason;
+        [System.Runtime.Serialization.DataMember]
         public string CancelSubReason;
+        [System.Runtime.Serialization.DataMember]
         public string MessageToGuest;
+        [System.Runtime.Serialization.DataMember]
         public string MessageToChannel;
     }
 
     [Serializable]
+    [System.Runtime.Serialization.DataContract(Name = "AirbnbCancelReason", Namespace = "http://schemas.datacontract.org/2004/07/ChannelManagement.Classes")]
     public class AirbnbCancelReason
     {
+        [System.Runtime.Serialization.DataMember]
         public string Reason;
+        [System.Runtime.Serialization.DataMember]
         public List<string> SubReasons;
     }
 

@@ -39,7 +39,7 @@ namespace JalvaVel
 
         private static bool mActive = false;
         private static BelraBex.PMS2WEB.PMS2WEB mPMS2WEB;
-        private static JalvaVel.SHD2WEB.SHD2WEB mSHD2WEB = null;
+        private static BelraBex.SHD2WEB.SHD2WEB mSHD2WEB = null;
         private static LanteLio.PMS2EMAIL.PMS2EMAIL mPMS2EMAIL = null;
         private static BelraBex.GuestAPI mGuestAPI = null;
         private static string mReportsPath = "";
@@ -88,10 +88,10 @@ namespace JalvaVel
 
         public void initialise()
         {
-            mSHD2WEB = new SHD2WEB.SHD2WEB();
+            mSHD2WEB = new BelraBex.SHD2WEB.SHD2WEB();
             mGuestAPI = new BelraBex.GuestAPI();
 
-            SHD2WEB.AuthenticationHeader eh = new SHD2WEB.AuthenticationHeader();
+            BelraBex.SHD2WEB.AuthenticationHeader eh = new BelraBex.SHD2WEB.AuthenticationHeader();
             eh.UserID = 1234;
             eh.Password = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("1234"));
 
@@ -620,7 +620,7 @@ namespace JalvaVel
             get { return mPMS2WEB; }
         }
 
-        public static SHD2WEB.SHD2WEB SHD2WEB
+        public static BelraBex.SHD2WEB.SHD2WEB SHD2WEB
         {
             get { return mSHD2WEB; }
         }

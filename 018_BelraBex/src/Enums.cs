@@ -17,7 +17,14 @@ namespace BelraBex
                 ProductType,
                 PaymentType,
                 ExpenseType,
-                Levy
+                Levy,
+                // the reports' (014) names
+                byProduct = Product,
+                byPayment = PaymentType,
+                PayType = PaymentType,
+                byExpense = ExpenseType,
+                byLevy = Levy,
+                ProdType = ProductType
             }
             /// <summary>
             /// Implicit values 0–6 with Unspecified as 0, so an unset or default field reads as
@@ -111,7 +118,10 @@ namespace BelraBex
                 AX2009 = 15,
                 MicrosDGFile = 16,
                 FpNav = 17,
-                Navision = 18
+                Navision = 18,
+                // the reports' (014) names
+                CloudSeh = 9001,
+                Sage50UK = 9002
             }
             /// <summary>
             /// Starts at 1. The others follow implicitly: Levy = 2 … SubCategory = 6.
@@ -138,7 +148,20 @@ namespace BelraBex
                 MonthEnd = 1,
                 DayEnd,
                 CloseAndPost,
-                Journal
+                Journal,
+                // the reports' (014) names
+                ACC_EXPORT_HTML = 9001,
+                AccrualStandard = 9002,
+                Close = 9003,
+                Export = 9004,
+                PastelSage = 9005,
+                Period = 9006,
+                Reconciliation = 9007,
+                SalesRecon = 9008,
+                pastel = 9009,
+                sage = 9010,
+                xero = 9011,
+                xeroInvoices = 9012
             }
             /// <summary>
             /// Values are powers of two, so they can be ORed together (General | Address = 17), but
@@ -271,7 +294,15 @@ namespace BelraBex
                 All,
                 Charges,
                 Levies,
-                Expenses
+                Expenses,
+                // the reports' (014) names
+                Charge = Charges,
+                ChargesOnly = Charges,
+                ExpenseOnly = Expenses,
+                Levy = Levies,
+                LevyOnly = Levies,
+                None = 9001,
+                Payment_Cash = 9002
             }
             /// <summary>
             /// The first six members have the same values as ReservationStatusConsts (0–5). The
@@ -396,7 +427,11 @@ namespace BelraBex
                 System_Update = System,
                 CRS = WebUpload,
                 Misc = System,
-                eInformation = System
+                eInformation = System,
+                // the reports' (014) names
+                DayEnds = 9001,
+                ReservationCharge = 9002,
+                Setup = 9003
             }
             public enum NoteEntity
             {
@@ -486,7 +521,28 @@ namespace BelraBex
                 AccountPostingSummary,
                 GLReconciliation,
                 GLMovement,
-                TrialBalance
+                TrialBalance,
+                // the reports' (014) names
+                Debtors = 9001,
+                DepositsHeld = 9002,
+                HouseStats = 9003,
+                MonthEndGenericTotals = 9004,
+                MonthEndSummary = 9005,
+                REP_CASHFLOW_ANALY = Cashflow,
+                REP_CASH_SUMMARY = CashflowSummary,
+                REP_DEBT_MON_MOVE = MonthlyMovement,
+                REP_GL_RECON = GLReconciliation,
+                REP_GL_RECON_MON = GLMovement,
+                REP_GL_SUMMARY = AccountPostingSummary,
+                REP_INCOME_ANALY = IncomeAnalysis,
+                REP_MONTH_END_BAL = MonthEndBalance,
+                REP_POSTING_SUMMARY = PostingSummary,
+                REP_TRIAL_BALANCE = TrialBalance,
+                RoomAvailable = 9016,
+                RoomByRoomStats = 9017,
+                RoomStatistics = 9018,
+                Transactions = 9019,
+                VelroraMonthEnd = 9020
             }
             /// <summary>
             /// 1 is skipped: casting 1 gives an undefined value, not a type.
@@ -511,13 +567,28 @@ namespace BelraBex
                 CompanyDebtors,
                 Stock,
                 // the desktop forms' (010) names
-                Reports_APPS_AccountTrack = Debtors
+                Reports_APPS_AccountTrack = Debtors,
+                // the reports' (014) names
+                MonthEnds = MonthEnd,
+                StockControl = Stock,
+                CompanyReport = Company,
+                Favourites = 9001,
+                MgmtReports = 9002,
+                MonthEndAnalysis = 9003,
+                R = 9004
             }
             public enum ReportType
             {
                 AllOutstandingBalanceReport = 0,
                 OutstandingBalanceReport,
-                ForeCastingGroupsReport
+                ForeCastingGroupsReport,
+                // the reports' (014) names
+                AllBalances = 9001,
+                BalancesForSpecifiedPeriod = 9002,
+                ForecastingGroupReport = 9003,
+                InHouseOutstanding = 9004,
+                InHouseOutstandingCreditOnly = 9005,
+                InHouseOutstandingDebitOnly = 9006
             }
             public enum FTPFileType
             {
@@ -605,7 +676,11 @@ namespace BelraBex
                 CorporateCompany,
                 InternetChannelOrWebsitePortal,
                 Customer = 2,
-                operators = 4
+                operators = 4,
+                // the reports' (014) names
+                Agent = 9001,
+                Ledger = 9002,
+                RecurringSKA = 9003
             }
             public enum ProductTypeConsts
             {
@@ -898,7 +973,13 @@ namespace BelraBex
                 Refunds,
                 UnpaidTips,
                 Tips,
-                RetainedTips
+                RetainedTips,
+                // the reports' (014) names
+                CFL_COMPAID = CommPaid,
+                CFL_COMWOFF = CommWriteOff,
+                CFL_PAYMENT = PayRec,
+                CFL_DEPOSIT = DepRec,
+                CFL_REFUND = Refunds
             }
             /// <summary>
             /// 1 is unused. Inhouse starts at 2, so these codes do not line up with
@@ -973,7 +1054,81 @@ namespace BelraBex
                 GuestOnlineComments,
                 PayPercentage,
                 BookingsAndCancellations,
-                MealPlanCustomLayout1
+                MealPlanCustomLayout1,
+                // the reports' (014) names
+                AccListing = 9001,
+                AccListingOriginalRates = 9002,
+                ActivityFrequency = 9003,
+                ArrivalsAndDepartures = 9004,
+                AutoGeneratedEmails = 9005,
+                AvailRooms = 9006,
+                AvailRoomsProd = AvailabilityByProduct,
+                Availability = 9007,
+                AverageDay = 9008,
+                AveragePerGuestPerNight = 9009,
+                BookingAndCancellations = BookingsAndCancellations,
+                BookingCancel = 9010,
+                BookingSummary = 9011,
+                Bought_In = 9012,
+                Bug26891 = 9013,
+                BusinessSourceMethod = 9014,
+                CRSDoubleBooking = 9015,
+                CancelRes = cancelled,
+                CanceledReservs = 9016,
+                Cancelled = 9017,
+                CancelledInquiries = 9018,
+                CancelledReservation = 9019,
+                CancelledReservations = 9020,
+                CancelledTransaction = 9021,
+                CanclePercentage = CancelledPercentage,
+                CheckingInHistory = 9022,
+                ConfListing = 9023,
+                ConvertedInquiries = 9024,
+                CurRes = current,
+                Current = 9025,
+                DetailedArrivals = 9026,
+                DoubleResCheck = DoubleBookings,
+                ExpectedOut = 9027,
+                FrequencyReport = 9028,
+                GOSServiceRequest = 9029,
+                GOSServiceRequests = 9030,
+                HistoryAndForecast = 9031,
+                IncomeAnalysisByRoom = IncomeByRoom,
+                InhouseReservationsandTVGuests = 9032,
+                InquirySummary = 9033,
+                ListByCountry = 9034,
+                MealPlanCustomLayout = MealPlanCustomLayout1,
+                ModifiedReservations = 9035,
+                MonthlyBookingsByRoom = 9036,
+                NewB = 9037,
+                NewRes = created,
+                NoShow = NowShow,
+                NoShows = 9038,
+                OOOInOut = 9039,
+                OOOYearlyExp = 9040,
+                OccupacyTimeline = 9041,
+                PackagesByType = 9042,
+                Paxlist = PaxList,
+                PaymentPercentage = PayPercentage,
+                PercPayment = 9043,
+                ProductAvailability = 9044,
+                RejoinedResScreen = 9045,
+                ReservationActivityAccounting = 9046,
+                ReservationRevenue = 9047,
+                ReservationSponsor = 9048,
+                ReservationsCustom1 = 9049,
+                ReservationsCustom2 = 9050,
+                ReservationsCustom3 = 9051,
+                ReservationsCustom4 = 9052,
+                ReservationsCustom5 = 9053,
+                ReservationsListDaily = 9054,
+                ReservationsWithComp = 9055,
+                ReservsByProdType = ReservationsByProductType,
+                RoomOccupancy = 9056,
+                RoomTypeHistoryForecast = RoomTypeHF,
+                RoomTypeSalesHistory = 9057,
+                RoomsAvailable = 9058,
+                RoomsSold = 9059
             }
             /// <summary>
             /// A different bucket set from AgeingDays: days7 and days120 are added and it ends at
@@ -995,7 +1150,12 @@ namespace BelraBex
                 levies,
                 expenses,
                 reversals,
-                payments
+                payments,
+                // the reports' (014) names
+                INC_CHARGES = sales,
+                INC_LEVIES = levies,
+                INC_EXPENSES = expenses,
+                INC_REVERSALS = reversals
             }
             /// <summary>
             /// Starts at 1, so 0 is not a defined invoice type.
@@ -1016,7 +1176,11 @@ namespace BelraBex
             {
                 BookedBy = 0,
                 BusinessSource,
-                Nationality
+                Nationality,
+                // the reports' (014) names
+                ReportByBookedBy = 9001,
+                ReportByBusinessSource = 9002,
+                ReportByNationality = 9003
             }
             public enum FennolioTransactionReportName
             {
@@ -1025,7 +1189,19 @@ namespace BelraBex
                 RateOccupancy,
                 IncomeBySalesType,
                 CashFlowForecast,
-                ManageByDept
+                ManageByDept,
+                // the reports' (014) names
+                AddToResBalance = 9001,
+                AverageRate = 9002,
+                EmployeeMeals = 9003,
+                EmployeeMealsDetail = 9004,
+                ManageDept = 9005,
+                PropertySales = 9006,
+                RatesForReservation = 9007,
+                RevenueBySalesTypes = 9008,
+                RevenueCentre = 9009,
+                RoomTotals = 9010,
+                TransactionLog = 9011
             }
             public enum MonthEndFilter
             {
@@ -1034,7 +1210,9 @@ namespace BelraBex
                 Levies,
                 Expenses,
                 Payments,
-                Reversals
+                Reversals,
+                // the reports' (014) names
+                MEF_ALL = All
             }
             /// <summary>
             /// Powers of two, so export kinds can be ORed (Debtors | Receipts = 10). Like
@@ -1164,7 +1342,7 @@ namespace BelraBex
                 Membership,
                 TicketType,
                 Loose,
-                ForConfiguration,
+                ForConfiguration = IsCategory,
                 Accom = IsAccommodation,
                 Room = IsAccommodation,
                 ROOM = IsAccommodation,
@@ -1178,7 +1356,16 @@ namespace BelraBex
                 Inventory = NonAccommodation,
                 PRODUCTLINE = NonAccommodation,
                 Resource = Rental,
-                AV = Rental
+                AV = Rental,
+                // the reports' (014) names
+                ConferenceRooms = IsConference,
+                Standard = Normal,
+                Extra = 9001,
+                Food = 9002,
+                Function = 9003,
+                Ground = 9004,
+                Hotel = 9005,
+                Services = 9006
             }
         #endregion
 
@@ -1189,7 +1376,13 @@ namespace BelraBex
                 ForwardBookingsAgainstLastYearActuals = 0,
                 VarianceSummary,
                 BookingsByStatus,
-                BookingsByStatusDetail
+                BookingsByStatusDetail,
+                // the reports' (014) names
+                Arrival = 9001,
+                Booking = 9002,
+                BookingsByStatusReportDetailed = 9003,
+                Period = 9004,
+                RejoinedbyMonth = 9005
             }
             public enum ReservationTypes
             {
@@ -1216,7 +1409,12 @@ namespace BelraBex
                 CheckedOut,
                 ActiveOut,
                 Blocked,
-                Pending = Provisional
+                Pending = Provisional,
+                // the reports' (014) names
+                In_House = InHouse,
+                Departed = CheckedOut,
+                Option = Provisional,
+                Reservation = Confirmed
             }
             public enum ReturnedTypes
             {
@@ -1697,7 +1895,9 @@ namespace BelraBex
             AtDayEnd = DayEnd,
             YesCharge = Always,
             AUTO_ROOMCHARGE = Always,
-            Avatar = Always
+            Avatar = Always,
+            // the reports' (014) names
+            True = Always
         }
         public enum BookingComReportType
         {
@@ -1822,12 +2022,18 @@ namespace BelraBex
             }
             public enum eProductType
             {
-                Accommodation = (int)ProductTypeTypes.IsAccommodation
+                Accommodation = (int)ProductTypeTypes.IsAccommodation,
+                // the reports' (014) names
+                Conference = (int)ProductTypeTypes.IsConference
             }
             public enum ProductTypeType
             {
                 POS = (int)ProductTypeTypes.NonAccommodation,
-                Room = (int)ProductTypeTypes.IsAccommodation
+                Room = (int)ProductTypeTypes.IsAccommodation,
+                // the reports' (014) names
+                Accommodation = Room,
+                Conference = (int)ProductTypeTypes.IsConference,
+                Restaurant = POS
             }
             // the desktop forms' (010) rights, expense and payment ids, by the names they use
             /// <summary>Rights of the group list menu (SdlAppSecurity ids).</summary>
@@ -1862,7 +2068,9 @@ namespace BelraBex
             }
             public enum ReservationStatuses
             {
-                Current = ReservationStatusConsts.InHouse
+                Current = ReservationStatusConsts.InHouse,
+                // the reports' (014) names
+                NoShow = (int)ReservationStatus.NoShow
             }
             /// <summary>ISO 4217 numbers of the currencies the forms name.</summary>
             public enum FENNOLIOCurrencyCodes
@@ -1961,7 +2169,14 @@ namespace BelraBex
                 DepartedCheckedOut = CheckedOut,
                 Checked_out = CheckedOut,
                 Cancel = Cancelled,
-                Cancelled_NoShow = NoShow
+                Cancelled_NoShow = NoShow,
+                // the reports' (014) names
+                ActiveOut = Out,
+                rsActiveOut = Out,
+                BlockedRoom = Blocked,
+                ConfirmedReservation = Confirmed,
+                CancelPending = 9001,
+                DepartOrNoShow = 9002
             }
             public enum ReservationStatusType
             {
@@ -1969,7 +2184,9 @@ namespace BelraBex
                 DueOut = (int)ReservationStatusConsts.Confirmed,
                 CheckedOut = (int)ReservationStatusConsts.CheckedOut,
                 Forecast = (int)ReservationStatusConsts.Blocked,
-                Cancelled = (int)ReservationStatus.Cancelled
+                Cancelled = (int)ReservationStatus.Cancelled,
+                // the reports' (014) names
+                Unavailable = 9001
             }
             public enum ReservationStatusTypes
             {
@@ -2003,7 +2220,10 @@ namespace BelraBex
             {
                 Complimentary = (int)ReservationTypes.Complimentary,
                 NoCharge = (int)ReservationTypes.Special,
-                Group = (int)ReservationTypes.DayVisit + 1
+                Group = (int)ReservationTypes.DayVisit + 1,
+                // the reports' (014) names
+                Cancelled = 9001,
+                NonDeduct = 9002
             }
 
             /// <summary>
@@ -2029,7 +2249,13 @@ namespace BelraBex
                 VoucherRedeem,
                 StaffFood,
                 SalesRepresentative,
-                ReplacedVoucher
+                ReplacedVoucher,
+                // the reports' (014) names
+                DiscountAbsorbedRoom = 9001,
+                ExcludedDiscount = 9002,
+                OtherDiscount = 9003,
+                Tips = 9004,
+                TravelAgentCommission = 9005
             }
             public enum ExpenseTypes
             {
@@ -2070,7 +2296,15 @@ namespace BelraBex
                 Adjust_Prices,
                 // the desktop forms' (010) names
                 LordaliaECommerce = (int)ExpenseTypeConsts.BPayRefund,
-                ActivityPayment
+                ActivityPayment,
+                // the reports' (014) names
+                CashRefunded = 9001,
+                CreditCardRefunded = 9002,
+                EFTPOSRefunded = 9003,
+                HRS = 9004,
+                ProductCancellationFee = 9005,
+                ServiceCharge1 = 9006,
+                ServiceCharge2 = 9007
             }
             public enum eExpenseType
             {
@@ -2339,8 +2573,42 @@ namespace BelraBex
                 public const int Xero = (int)AccountingSystem.Xero;
                 public const int Pastel = (int)AccountingSystem.Pastel;
             }
+            /// <summary>The supplier documents of the accounting exports (SdTransactions.ExpenseTypeID), as the reports (014) name them.</summary>
+            public enum enumExpenseTypes
+            {
+                Purchase_Invoice = ExpenseTypeConsts.Purchases,
+                Credit_Note = ExpenseTypeConsts.CreditNoteSales,
+                Commission_Invoice = ExpenseTypeConsts.Commissions,
+                Rental_Invoice = 9001
+            }
             public static class SdlEnums
             {
+                // the reports' (014) names: account types (SdAccounts.AccountTypeID) and contact types (SdContacts.ContactTypeID)
+                public enum AccountType
+                {
+                    Venue = AccountTypeConsts.Venue,
+                    Customer = AccountTypeConsts.Patron,
+                    TravelAgent = AccountTypeConsts.TravelAgent,
+                    TourOperator = AccountTypeConsts.TourOperator,
+                    Company = AccountTypeConsts.Company,
+                    Other = AccountTypeConsts.Other,
+                    Staff = AccountTypeConsts.Staff,
+                    PCO = AccountTypeConsts.PCO,
+                    InternetChannel = AccountTypeConsts.Portal_Channel,
+                    IntTourOperator = AccountTypeConsts.IntTourOperator,
+                    Supplier = AccountTypeConsts.Supplier
+                }
+                public enum ContactType
+                {
+                    Guest = ContactTypeConsts.Customer,
+                    Employee = ContactTypeConsts.Employee,
+                    TravelAgent = ContactTypeConsts.TravelAgent,
+                    TourOperator = ContactTypeConsts.TourOperator,
+                    Company = ContactTypeConsts.Company,
+                    Other = ContactTypeConsts.Other,
+                    PCO = ContactTypeConsts.PCO,
+                    IntTourOperator = ContactTypeConsts.IntTourOperator
+                }
                 public enum EProductType
                 {
                     Accommodation = (int)ProductTypeTypes.IsAccommodation,
@@ -2380,7 +2648,11 @@ namespace BelraBex
             public enum ProductType
             {
                 ProductType_CBook = (int)ProductTypeTypes.IsConference,
-                Gratuity = (int)ProductConsts.GratuityDebit
+                Gratuity = (int)ProductConsts.GratuityDebit,
+                // the reports' (014) names
+                Accommodation = (int)ProductTypeTypes.IsAccommodation,
+                Hotel = (int)ProductTypeTypes.IsAccommodation,
+                Pay = 9001
             }
             /// <summary>
             /// SdReservations.ReservationStatusID as the group code names them.

@@ -1200,6 +1200,11 @@ namespace ShSERVER
             return GoodsOnHand.Save(p1, p2);
         }
 
+        public string SaveStockTransferInfoList(List<StockTransferInfo> p1, int p2, DateTime p3, int p4)
+        {
+            return GoodsOnHand.SaveStockTransferInfoList(p1, p2, p3, p4);
+        }
+
         public List<PurchaseOrderTableInfo> GetExistingPurchaseOrderTableInfo(string p1, bool p2, decimal p3)
         {
             return PurchaseOrderDetails.GetExistingPurchaseOrderTableInfo(p1, p2, p3);

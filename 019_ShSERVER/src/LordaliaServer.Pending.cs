@@ -12,18 +12,21 @@ using static BelraBex.Enums;
 namespace ShSERVER
 {
     /// <summary>
-    /// Operations of the contract that no server code does yet (no BelraBex method for the job, or a type the
-    /// contract names that no server part defines): the call fails with a fault that names the operation.
+    /// Operations with no server method of the contract's name: the ones whose job the server's code or data can do
+    /// run it (001's backups, 018's classes, the PMS2WEB channel-manager proxy); where no code or data for the job
+    /// exists anywhere (each says what is missing), the call fails with a fault that names the operation.
     /// </summary>
     public partial class LordaliaServer
     {
         public int UploadImageToCRS(int p1, int p2, int p3, int p4, SdlConstants.ImageSendType p5, byte[] p6)
         {
+            // not here: no PMS2WEB operation returns the CRS image id this returns; the image-map store exists nowhere
             throw NotOnServer("UploadImageToCRS");
         }
 
         public bool PrintPosCashUp(SdhTerminal p1, List<string> p2)
         {
+            // not here: server-side POS printing runs through the POS print queue (003 pulls jobs from a POSApp/Slips API); no job store or API exists
             throw NotOnServer("PrintPosCashUp");
         }
 
@@ -37,11 +40,13 @@ namespace ShSERVER
 
         public bool SendGOANotification(ref string p1, LANREVO.GuestOnlineAccount.GuestsStruct p2, bool p3, int p4, bool p5)
         {
+            // not here: no code builds or sends the guest online-account invitation (its link and message)
             throw NotOnServer("SendGOANotification");
         }
 
         public void AddImagesMap(SdlImageMap p1)
         {
+            // not here: no table or class stores the product image to CRS image map
             throw NotOnServer("AddImagesMap");
         }
 
@@ -58,31 +63,37 @@ namespace ShSERVER
 
         public string GetExportedTaxInvoiceNumber(int p1, int p2)
         {
+            // not here: no mapping keeps the accounting system's invoice number per export (TaxInvoiceNumber is per invoice, Pastel/Sage only)
             throw NotOnServer("GetExportedTaxInvoiceNumber");
         }
 
         public SdlImage GetImage(string p1, int p2, int p3)
         {
+            // not here: the product image slots by product type and index (the client's CRS product class) exist in no server code
             throw NotOnServer("GetImage");
         }
 
         public byte[] GetManageByDepartmentReportDayEnd(int p1, int p2, bool p3)
         {
+            // not here: no code or definition of the manage-by-department workbook exists
             throw NotOnServer("GetManageByDepartmentReportDayEnd");
         }
 
         public bool PostToPastel(int p1)
         {
+            // not here: no code posts an export to the older Pastel system (accounting system 0)
             throw NotOnServer("PostToPastel");
         }
 
         public void SaveUserTimeAndAttendance(TimeAndAttendance p1)
         {
+            // not here: no table holds time-and-attendance clockings
             throw NotOnServer("SaveUserTimeAndAttendance");
         }
 
         public bool SaveUserTimeAndAttendance(TimeAndAttendance p1, bool p2)
         {
+            // not here: no table holds time-and-attendance clockings
             throw NotOnServer("SaveUserTimeAndAttendance");
         }
 
@@ -98,7 +109,8 @@ namespace ShSERVER
 
         public void DeleteAllWebsiteRates(int p1)
         {
-            throw NotOnServer("DeleteAllWebsiteRates");
+            // the venue's rates on the web site (the CRS, through PMS2WEB), uploaded afresh after
+            SdlCache.PMS2WEB.DeleteVenueRates(p1);
         }
 
         public void FixTransactionTax(ref List<SdhTransaction> p1, int p2)
@@ -113,11 +125,13 @@ namespace ShSERVER
 
         public byte[] GenerateManageByDepartmentReport(DateTime p1, DateTime p2, bool p3)
         {
+            // not here: no code or definition of the manage-by-department workbook exists
             throw NotOnServer("GenerateManageByDepartmentReport");
         }
 
         public byte[] GenerateProductMovementAnalysisReport(int p1, int p2, int p3, int p4, int p5)
         {
+            // not here: no code or definition of the product-movement workbook exists
             throw NotOnServer("GenerateProductMovementAnalysisReport");
         }
 
@@ -137,6 +151,7 @@ namespace ShSERVER
 
         public LANREVO.SdlProduct[] GetAllProducts()
         {
+            // not here: the client's CRS product (Active, ProductType, PMS2ProdID) exists in no server part
             throw NotOnServer("GetAllProducts");
         }
 
@@ -147,6 +162,7 @@ namespace ShSERVER
 
         public TimeAndAttendance GetClockInOutPerUser(int p1)
         {
+            // not here: no table holds time-and-attendance clockings
             throw NotOnServer("GetClockInOutPerUser");
         }
 
@@ -162,11 +178,13 @@ namespace ShSERVER
 
         public string GetDebtorAllocationsSQL(bool p1, string p2, string p3, string p4)
         {
+            // not here: no server code defines the debtor-allocation sub-query this returns
             throw NotOnServer("GetDebtorAllocationsSQL");
         }
 
         public GOSWebLinkData GetGOSWebLinkData(int p1, int p2, bool p3)
         {
+            // not here: no code builds the guest online-service link or its activation text
             throw NotOnServer("GetGOSWebLinkData");
         }
 
@@ -179,6 +197,7 @@ namespace ShSERVER
 
         public List<ReportInfo> GetReportsList(bool p1)
         {
+            // not here: no table or catalogue lists the reports (ids, names, headers)
             throw NotOnServer("GetReportsList");
         }
 
@@ -202,6 +221,7 @@ namespace ShSERVER
 
         public List<WebRoomType> GetWebRoomTypes(int p1, int p2)
         {
+            // not here: WebRoomType is the channel manager's class; no server code reads or converts it
             throw NotOnServer("GetWebRoomTypes");
         }
 
@@ -219,11 +239,13 @@ namespace ShSERVER
 
         public List<SdhBudget> LoadAllBudgets()
         {
+            // not here: SdhBudget has no members on either side; nothing to load into it
             throw NotOnServer("LoadAllBudgets");
         }
 
         public List<TimeAndAttendance> LoadAllClockedInUsers(DateTime p1, DateTime p2)
         {
+            // not here: no table holds time-and-attendance clockings
             throw NotOnServer("LoadAllClockedInUsers");
         }
 
@@ -245,6 +267,7 @@ namespace ShSERVER
 
         public void PosPrintTransDetailDocket(List<SdhTransaction> p1, SdhTerminal p2, string p3, bool p4, string p5, string p6, int p7, long p8, bool p9, int p10, int p11)
         {
+            // not here: server-side POS printing runs through the POS print queue (003); no job store or docket layout exists
             throw NotOnServer("PosPrintTransDetailDocket");
         }
 
@@ -260,16 +283,20 @@ namespace ShSERVER
 
         public bool UpdateGLMapping(out string p1, int p2)
         {
-            throw NotOnServer("UpdateGLMapping");
+            // the accounting tables (Pastel / Sage mappings) brought up to date; the mapping data itself stays on the server
+            string lMappingData = "";
+            return SdlAccountingExports.UpdateMapping(p2, ref lMappingData, out p1);
         }
 
         public LANREVO.SdlProduct UpdateProduct(LANREVO.SdlProduct p1)
         {
+            // not here: the client's CRS product (PMS2ProdID) exists in no server part
             throw NotOnServer("UpdateProduct");
         }
 
         public bool UploadRoomTypeInfo(out string p1, WebRoomType p2, int p3)
         {
+            // not here: WebRoomType is the channel manager's class; no server code serialises it for PMS2WEB
             throw NotOnServer("UploadRoomTypeInfo");
         }
     }

@@ -1159,6 +1159,9 @@ namespace JalvaVel.LordaliaWCF
         GoodsReceived.GoodsReceivedHeader GetGRVHeaderDetails(string p1, bool p2);
         [OperationContract]
         bool SaveGoodsOnHand(int p1, List<GoodsOnHand> p2);
+        // the desktop forms' (010) stock transfer: GoodsOnHand.SaveStockTransferInfoList(p1, p2 to storage area, p3 effective date, p4 user)
+        [OperationContract]
+        string SaveStockTransferInfoList(List<StockTransferInfo> p1, int p2, DateTime p3, int p4);
         [OperationContract]
         void UpdateRecipeCost(int p1, decimal p2);
         [OperationContract]

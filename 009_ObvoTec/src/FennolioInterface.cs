@@ -333,9 +333,9 @@ namespace ObvoTec
                     // The product ID is an int from the server, and the date goes in as a typed
                     // parameter rather than concatenated text.
                     sql += " WHERE DateEffective>=@DateEffective AND ProductID=" + iProductID.ToString();
-                    JalvaVel.LordaliaWCF.Structs.DBParam param;
-                    var paramList = new System.Collections.Generic.List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-                    param = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                    BelraBex.Structs.DBParam param;
+                    var paramList = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+                    param = new BelraBex.Structs.DBParam();
                     param.Name = "@DateEffective";
                     param.DBType = System.Data.DbType.DateTime;
                     param.Value = FilterDateTimePicker.Value;
@@ -389,9 +389,9 @@ namespace ObvoTec
                     }
                     else
                         sql += " WHERE EffDate>=@EffDate";
-                    JalvaVel.LordaliaWCF.Structs.DBParam param;
-                    var paramList = new System.Collections.Generic.List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-                    param = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                    BelraBex.Structs.DBParam param;
+                    var paramList = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+                    param = new BelraBex.Structs.DBParam();
                     param.Name = "@EffDate";
                     param.DBType = System.Data.DbType.DateTime;
                     param.Value = FilterDateTimePicker.Value;
@@ -474,9 +474,9 @@ namespace ObvoTec
                     sql = "SELECT EffDate,ReservationID,AccountID,Extention,Description,Cost,PosName,IsPosted,TelTransactionID FROM SdTelTransactions";
                     sql += " WHERE EffDate>=@EffDate";
                 }
-                JalvaVel.LordaliaWCF.Structs.DBParam param;
-                var paramList = new System.Collections.Generic.List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-                param = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                BelraBex.Structs.DBParam param;
+                var paramList = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+                param = new BelraBex.Structs.DBParam();
                 param.Name = "@EffDate";
                 param.DBType = System.Data.DbType.DateTime;
                 param.Value = FilterDateTimePicker.Value;

@@ -5,10 +5,11 @@ using System.Drawing;
 
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace ObvoTec
 {
+    using SdlCache = JalvaVel.SdlCache;
 	/// <summary>
 	/// Dialog for editing the posting extensions of the active venue's active accommodation
 	/// products. All rows are written back on Save.

@@ -5,6 +5,7 @@ namespace ObvoTec
 {
     using System.IO;
     using JalvaVel;
+    using PMSAPI;
     public partial class SuhPosSetupForm : JalvaVel.FormTemplate
     {
         /// <summary>
@@ -168,7 +169,7 @@ namespace ObvoTec
             ProductStruct tProdStruct;
             this.ProductComboBox.BeginUpdate();
             this.ProductComboBox.Items.Clear();
-            foreach (JalvaVel.SemperWCF.SdhProduct tProduct in SdlCache.Products)
+            foreach (BelraBex.SdhProduct tProduct in SdlCache.Products)
             {
                 // Accommodation and conference products are left out of the list of products that
                 // can take POS charges.

@@ -6,7 +6,8 @@ using System.Data;
 using System.Data.SqlTypes;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using Enums = BelraBex.Enums;
+using Structs = BelraBex.Structs;
 using SharedUtils;
 
 namespace ObvoTec
@@ -16,8 +17,8 @@ namespace ObvoTec
 	/// </summary>
 	public class SuhPostForm : JalvaVel.FormTemplate 
 	{
-		private JalvaVel.SemperWCF.SdhTransaction mTran=null;
-		private JalvaVel.SemperWCF.SdhReservation mRes=null;
+		private BelraBex.SdhTransaction mTran=null;
+		private BelraBex.SdhReservation mRes=null;
 		private bool mIsTelephone=true;
 		private int mPosTelID=-1;
 		// controls
@@ -68,7 +69,7 @@ namespace ObvoTec
             PosDebListView.Location = new System.Drawing.Point(10,50);
             PostToGroupBox.Location = new System.Drawing.Point(192,5);
 			// create
-			mTran=SdlDB.DBServer.LoadTransaction(Enums.TransactionTypes.Normal);
+			mTran=SdlDB.DBServer.LoadTransaction(Enums.TransactionTypes.Income);
 			mRes=SdlDB.DBServer.LoadReservation();
 
 			// setup
@@ -469,7 +470,7 @@ namespace ObvoTec
 				// 
 				// Start copy 
 				//
-				SdlDB.DBServer.InitialiseTransaction(ref mTran,Enums.TransactionTypes.Normal);
+				SdlDB.DBServer.InitialiseTransaction(ref mTran,Enums.TransactionTypes.Income);
 				mTran.UserID=SdlCache.ActiveUser.UserID;
 				mTran.DateEffective=effDate;
 				mTran.Comments=comment.Trim();
@@ -604,7 +605,7 @@ namespace ObvoTec
                 // 
                 // Start copy 
                 //
-                SdlDB.DBServer.InitialiseTransaction(ref mTran, Enums.TransactionTypes.Normal);
+                SdlDB.DBServer.InitialiseTransaction(ref mTran, Enums.TransactionTypes.Income);
                 mTran.UserID = SdlCache.ActiveUser.UserID;
                 mTran.DateEffective = effDate;
                 mTran.Comments = comment.Trim();

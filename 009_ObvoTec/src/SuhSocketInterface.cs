@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System.Net;
 using System.Net.Sockets;
 using System.Data;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
-using JalvaVel.SemperWCF.Enums;
+using static BelraBex.Enums;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -19,6 +19,9 @@ using System.Text.RegularExpressions;
 
 namespace ObvoTec
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
+    using PMSAPI;
 
     public class SuhSocketInterface
     {
@@ -859,9 +862,9 @@ namespace ObvoTec
             try
             {
                 if (SdlCache.ActiveVenueActiveOutsInPOS)
-                    qry = "SELECT Name,ReservationID,Group_ReservationID,(SELECT (ISNULL(Firstname,'') + ' ' + Lastname)),SdlReservationStatuses.Description,GroupName,DateArrival, DateDepart FROM SdReservations INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " ON SdReservations.ContactID=" + SdlCache.GetSharedTableName("SdContacts") + ".ContactID FULL OUTER JOIN SdlProducts ON SdlProducts.ProductID=SdReservations.ProductID INNER JOIN SdlReservationStatuses ON SdlReservationStatuses.ReservationStatusID=SdReservations.ReservationStatusID WHERE (SdReservations.ReservationStatusID=" + ((int)ReservationOptions.Arrived).ToString() + " OR SdReservations.ReservationStatusID=" + ((int)ReservationOptions.Departed).ToString() + ") AND SdReservations.IsActive=" + JalvaVel.SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND SdReservations.POSBlock=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + JalvaVel.SdlDB.SQLBoolean(false) + " ORDER BY Lastname";
+                    qry = "SELECT Name,ReservationID,Group_ReservationID,(SELECT (ISNULL(Firstname,'') + ' ' + Lastname)),SdlReservationStatuses.Description,GroupName,DateArrival, DateDepart FROM SdReservations INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " ON SdReservations.ContactID=" + SdlCache.GetSharedTableName("SdContacts") + ".ContactID FULL OUTER JOIN SdlProducts ON SdlProducts.ProductID=SdReservations.ProductID INNER JOIN SdlReservationStatuses ON SdlReservationStatuses.ReservationStatusID=SdReservations.ReservationStatusID WHERE (SdReservations.ReservationStatusID=" + ((int)ReservationStatusConsts.InHouse).ToString() + " OR SdReservations.ReservationStatusID=" + ((int)ReservationStatusConsts.ActiveOut).ToString() + ") AND SdReservations.IsActive=" + JalvaVel.SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND SdReservations.POSBlock=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + JalvaVel.SdlDB.SQLBoolean(false) + " ORDER BY Lastname";
                 else
-                    qry = "SELECT Name,ReservationID,Group_ReservationID,(SELECT (ISNULL(Firstname,'') + ' ' + Lastname)),SdlReservationStatuses.Description,GroupName,DateArrival, DateDepart FROM SdReservations INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " ON SdReservations.ContactID=" + SdlCache.GetSharedTableName("SdContacts") + ".ContactID FULL OUTER JOIN SdlProducts ON SdlProducts.ProductID=SdReservations.ProductID INNER JOIN SdlReservationStatuses ON SdlReservationStatuses.ReservationStatusID=SdReservations.ReservationStatusID WHERE SdReservations.ReservationStatusID=" + ((int)ReservationOptions.Arrived).ToString() + " AND SdReservations.IsActive=" + JalvaVel.SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND SdReservations.POSBlock=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + JalvaVel.SdlDB.SQLBoolean(false) + " ORDER BY Lastname";
+                    qry = "SELECT Name,ReservationID,Group_ReservationID,(SELECT (ISNULL(Firstname,'') + ' ' + Lastname)),SdlReservationStatuses.Description,GroupName,DateArrival, DateDepart FROM SdReservations INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " ON SdReservations.ContactID=" + SdlCache.GetSharedTableName("SdContacts") + ".ContactID FULL OUTER JOIN SdlProducts ON SdlProducts.ProductID=SdReservations.ProductID INNER JOIN SdlReservationStatuses ON SdlReservationStatuses.ReservationStatusID=SdReservations.ReservationStatusID WHERE SdReservations.ReservationStatusID=" + ((int)ReservationStatusConsts.InHouse).ToString() + " AND SdReservations.IsActive=" + JalvaVel.SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND SdReservations.POSBlock=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + JalvaVel.SdlDB.SQLBoolean(false) + " ORDER BY Lastname";
 
                 DataTable tb = JalvaVel.SdlDB.GetDataSetTable(JalvaVel.SdlDB.DBServer.GetDataSet1(qry));
 
@@ -912,7 +915,7 @@ namespace ObvoTec
         {
             StringBuilder builder = new StringBuilder();
 
-            List<JalvaVel.SemperWCF.Structs.ReservationProductDetails> prodList = new List<JalvaVel.SemperWCF.Structs.ReservationProductDetails>();
+            List<BelraBex.Structs.ReservationProductDetails> prodList = new List<BelraBex.Structs.ReservationProductDetails>();
 
             if (pResID <= 0)
                 return string.Empty;
@@ -983,9 +986,9 @@ namespace ObvoTec
                     " AND R.NoShow=" + JalvaVel.SdlDB.SQLBoolean(false);
 
                 if (SdlCache.ActiveVenueActiveOutsInPOS)
-                    whereTxt += " AND (R.ReservationStatusID=" + ((int)ReservationOptions.Arrived).ToString() + " OR R.ReservationStatusID=" + ((int)ReservationOptions.Departed).ToString() + ")";
+                    whereTxt += " AND (R.ReservationStatusID=" + ((int)ReservationStatusConsts.InHouse).ToString() + " OR R.ReservationStatusID=" + ((int)ReservationStatusConsts.ActiveOut).ToString() + ")";
                 else
-                    whereTxt += " AND R.ReservationStatusID=" + ((int)ReservationOptions.Arrived).ToString();
+                    whereTxt += " AND R.ReservationStatusID=" + ((int)ReservationStatusConsts.InHouse).ToString();
                 
 
                 // =========== Get "Reservation Contacts"
@@ -1105,7 +1108,7 @@ namespace ObvoTec
             StringBuilder data = new StringBuilder();
             try
             {
-                qry = "SELECT AccountID,Name,AccountNumber,HasCreditLimit,CreditLimit FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountTypeID>=" + ((int)BuiltInAccountTypeOptions.Customer).ToString() + "  AND AccountTypeID<>" + ((int)BuiltInAccountTypeOptions.Supplier).ToString() + " AND BlockPos=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND IsActive=" + JalvaVel.SdlDB.SQLBoolean(true) + "" + " AND AccountID IS NOT NULL ORDER BY Name";
+                qry = "SELECT AccountID,Name,AccountNumber,HasCreditLimit,CreditLimit FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountTypeID>=" + ((int)AccountType.Customer).ToString() + "  AND AccountTypeID<>" + ((int)AccountTypeConsts.Supplier).ToString() + " AND BlockPos=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND IsActive=" + JalvaVel.SdlDB.SQLBoolean(true) + "" + " AND AccountID IS NOT NULL ORDER BY Name";
                 DataTable tb = JalvaVel.SdlDB.GetDataSetTable(JalvaVel.SdlDB.DBServer.GetDataSet1(qry));
 
                 if (pDoBalance)

@@ -134,7 +134,7 @@ namespace ObvoTec
 
             ProductComboBox.BeginUpdate();
             ProductComboBox.Items.Clear();
-            foreach (JalvaVel.LordaliaWCF.SdhProduct lProduct in JalvaVel.SdlCache.Products)
+            foreach (BelraBex.SdhProduct lProduct in JalvaVel.SdlCache.Products)
             {
                 ProductStruct lS;
                 lS.mDesc = lProduct.Description;
@@ -257,14 +257,14 @@ namespace ObvoTec
         {
             if (ProductComboBox.SelectedItem == null)
             {
-                MessageBox.Show(JalvaVel.SdlResources.getValue("strProdChargeTo"), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(SBase.SdlResources.getValue("strProdChargeTo"), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             if (TxtDelRadioButton.Checked == true)
             {
                 if (DelComboBox.SelectedItem == null)
                 {
-                    MessageBox.Show(JalvaVel.SdlResources.getValue("strSelDelimiter"), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(SBase.SdlResources.getValue("strSelDelimiter"), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
             }

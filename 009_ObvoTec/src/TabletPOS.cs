@@ -1,9 +1,10 @@
 using Newtonsoft.Json.Linq;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.WebRequests;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
+using static SBase.WebRequests;
+using WebRequests = SBase.WebRequests;
 using SharedUtils;
 using System;
 using System.Collections.Generic;
@@ -15,6 +16,9 @@ using System.Threading;
 
 namespace ObvoTec
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
+    using PMSAPI;
     public class TabletPOS
     {
         public delegate void finishedFunc();
@@ -221,7 +225,7 @@ namespace ObvoTec
                         else
                         {
                             this.mActiveVenue = SdlDB.DBServer.GetActiveVenue();
-                            this.mTran = SdlDB.DBServer.LoadTransaction(TransactionTypes.Charge);
+                            this.mTran = SdlDB.DBServer.LoadTransaction(TransactionTypes.Income);
                             this.mDefaultTax = SdlCache.GetTaxInfo(SdlCache.GetDefaultTaxID());
                             this.mRes = SdlDB.DBServer.LoadReservation();
                             this.mPosTerminals = new SdlPosTerminals();
@@ -259,7 +263,7 @@ namespace ObvoTec
                                         requestStruct.AuthorizeHeader = true;
                                         requestStruct.Method = "GET";
                                         requestStruct.ContentType = "application/json";
-                                        requestStruct.LogType = SdlDB.LogType.TabletPOS;
+                                        requestStruct.LogType = SBase.Utils.LogType.TabletPOS;
                                         requestStruct.Data = "";
                                         data = WebRequests.DoWebRequest(requestStruct);
                                         // An empty response from the payments call skips this
@@ -327,7 +331,7 @@ namespace ObvoTec
                                                         requestStruct.AuthorizeHeader = true;
                                                         requestStruct.Method = "GET";
                                                         requestStruct.ContentType = "application/json";
-                                                        requestStruct.LogType = SdlDB.LogType.TabletPOS;
+                                                        requestStruct.LogType = SBase.Utils.LogType.TabletPOS;
                                                         requestStruct.Data = "";
                                                         data = WebRequests.DoWebRequest(requestStruct);
                                                         if (!string.IsNullOrEmpty(data))
@@ -379,7 +383,7 @@ namespace ObvoTec
                                                                     // nonzero. A negative total still gets posted.
                                                                     if (this.mTableTotal != 0m)
                                                                     {
-                                                                        this.mTran = SdlDB.DBServer.LoadTransaction(TransactionTypes.Charge);
+                                                                        this.mTran = SdlDB.DBServer.LoadTransaction(TransactionTypes.Income);
                                                                         int num2 = -1;
                                                                         int num3 = -1;
                                                                         this.mTran.DateEffective = DateTime.Now;

@@ -4,12 +4,13 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System.Data.SqlClient;
-using Structs = JalvaVel.SemperWCF.Structs;
+using Structs = BelraBex.Structs;
 
 namespace PMSAPI
 {
+    using JalvaVel.LordaliaWCF;
     public class APIFunctions
     {
         #region Enums
@@ -77,7 +78,7 @@ namespace PMSAPI
         public APIFunctions()
         {
             mRes = SdlDB.DBServer.LoadReservation();
-            mTran = SdlDB.DBServer.LoadTransaction(Enums.TransactionTypes.Guest);
+            mTran = SdlDB.DBServer.LoadTransaction(Enums.TransactionTypes.Income);
             mPosInfo = new PosInfo();
             mPosInfo.LoadAll();
         }
@@ -99,21 +100,21 @@ namespace PMSAPI
 
             try
             {
-                // When in-house stayovers are enabled for the venue both arrivals and stayovers
-                // are listed; otherwise only arrivals.
+                // When active-outs are enabled in POS for the venue both in-house guests and
+                // active-outs are listed; otherwise only in-house guests.
                 if (SdlCache.ActiveVenueActiveOutsInPOS)
                 {
                     sqlStr = "SELECT Name,ReservationID,Group_ReservationID,Lastname,SdlReservationStatuses.Description,GroupName " +
                              " FROM SdReservations INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " ON SdReservations.ContactID=" + SdlCache.GetSharedTableName("SdContacts") + ".ContactID " +
                              " FULL OUTER JOIN SdlProducts ON SdlProducts.ProductID=SdReservations.ProductID " +
-                             " INNER JOIN SdlReservationStatuses ON SdlReservationStatuses.ReservationStatusID=SdReservations.ReservationStatusID WHERE (SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatuses.Arrival).ToString() + " OR SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatuses.Stayover).ToString() + ") AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom=" + SdlDB.SQLBoolean(false) + " AND SdReservations.POSBlock=" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) + " ORDER BY Lastname";
+                             " INNER JOIN SdlReservationStatuses ON SdlReservationStatuses.ReservationStatusID=SdReservations.ReservationStatusID WHERE (SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString() + " OR SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.ActiveOut).ToString() + ") AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom=" + SdlDB.SQLBoolean(false) + " AND SdReservations.POSBlock=" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) + " ORDER BY Lastname";
                 }
                 else
                 {
                     sqlStr = "SELECT Name,ReservationID,Group_ReservationID,Lastname,SdlReservationStatuses.Description,GroupName " +
                              " FROM SdReservations INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " ON SdReservations.ContactID=" + SdlCache.GetSharedTableName("SdContacts") + ".ContactID " +
                              " FULL OUTER JOIN SdlProducts ON SdlProducts.ProductID=SdReservations.ProductID " +
-                             " INNER JOIN SdlReservationStatuses ON SdlReservationStatuses.ReservationStatusID=SdReservations.ReservationStatusID WHERE SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatuses.Arrival).ToString() + " AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom=" + SdlDB.SQLBoolean(false) + " AND SdReservations.POSBlock=" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) + " ORDER BY Lastname";
+                             " INNER JOIN SdlReservationStatuses ON SdlReservationStatuses.ReservationStatusID=SdReservations.ReservationStatusID WHERE SdReservations.ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString() + " AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom=" + SdlDB.SQLBoolean(false) + " AND SdReservations.POSBlock=" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) + " ORDER BY Lastname";
                 }
 
                 DataTable dt = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sqlStr));
@@ -183,8 +184,8 @@ namespace PMSAPI
         }
 
         /// <summary>
-        /// True only when every &lt;CASPAY&gt;...&lt;CASPAYEOF&gt; block in pData names a payment
-        /// type in the cache. Empty input, a missing cache or a parse error all give false; input
+        /// True only when every &lt;CASPAY&gt;, &lt;GSTPAY&gt; and &lt;ACCPAY&gt; block in pData names a
+        /// payment type in the cache. Empty input, a missing cache or a parse error all give false; input
         /// with no blocks gives true.
         /// </summary>
         public bool paymentExist(string pData)
@@ -197,16 +198,17 @@ namespace PMSAPI
                 // Each pass removes the block it checked from pData, so the loop ends once no
                 // marker is left. A start marker with no end marker makes Substring throw, which
                 // ends in false.
-                while (pData.ToUpper().Trim().Contains("<CASPAY>"))
+                foreach (string tag in new string[] { "CASPAY", "GSTPAY", "ACCPAY" })
+                while (pData.ToUpper().Trim().Contains("<" + tag + ">"))
                 {
-                    var start = pData.IndexOf("<CASPAY>");
-                    var end = pData.IndexOf("<CASPAYEOF>");
+                    var start = pData.IndexOf("<" + tag + ">");
+                    var end = pData.IndexOf("<" + tag + "EOF>");
 
-                    var substring = pData.Substring(start, end - start) + "<CASPAYEOF>";
+                    var substring = pData.Substring(start, end - start) + "<" + tag + "EOF>";
                     pData = pData.Replace(substring, "");
 
-                    substring = substring.Replace("<CASPAY>", "");
-                    substring = substring.Replace("<CASPAYEOF>", "");
+                    substring = substring.Replace("<" + tag + ">", "");
+                    substring = substring.Replace("<" + tag + "EOF>", "");
                     
                     NewTranStruct ts = getPayDetails(substring);
                     bool exists = false;
@@ -308,7 +310,7 @@ namespace PMSAPI
                 {
                     tranStruct.Reference = mRes.GroupReservationFolio.ToString();
                 }
-                SdlDB.DBServer.InitialiseTransaction(ref mTran, Enums.TransactionTypes.Guest);
+                SdlDB.DBServer.InitialiseTransaction(ref mTran, Enums.TransactionTypes.Income);
                 mTran.UserID = mActiveVenue.InterfaceUserID;
                 mTran.DateEffective = DateTime.Now;
                 mTran.Comments = tranStruct.Receipt + " - " + DateTime.Now.ToString();
@@ -366,7 +368,7 @@ namespace PMSAPI
                 // both cases end in false.
                 if (accId > 0)
                 {
-                    SdlDB.DBServer.InitialiseTransaction(ref mTran, Enums.TransactionTypes.Guest);
+                    SdlDB.DBServer.InitialiseTransaction(ref mTran, Enums.TransactionTypes.Income);
                     mTran.UserID = mActiveVenue.InterfaceUserID;
                     mTran.DateEffective = DateTime.Now;
                     mTran.Comments = tranStruct.Receipt + " - " + DateTime.Now.ToString();
@@ -644,8 +646,8 @@ namespace PMSAPI
                 }
             }
 
-            // Expenses are loaded with the Tip transaction type, the same as tips.
-            mTran = SdlDB.DBServer.LoadTransaction((pIsTip | pIsExpense ? Enums.TransactionTypes.Tip : Enums.TransactionTypes.Guest));
+            // Expenses are loaded with the Expense transaction type, the same as tips.
+            mTran = SdlDB.DBServer.LoadTransaction((pIsTip | pIsExpense ? Enums.TransactionTypes.Expense : Enums.TransactionTypes.Income));
             int userId = !string.IsNullOrEmpty(tranStruct.WaiterName) ? SdlDB.DBServer.GetEmployeeID(tranStruct.WaiterName) : mActiveVenue.InterfaceUserID;
             // An unknown waiter name, or a lookup returning zero or less, falls back to the
             // venue's interface user.
@@ -895,7 +897,7 @@ namespace PMSAPI
                 DataTable dt = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql));
                 foreach (DataRow dr in dt.Rows)
                 {
-                    tr = SdlDB.DBServer.LoadTransaction(Enums.TransactionTypes.Guest);
+                    tr = SdlDB.DBServer.LoadTransaction(Enums.TransactionTypes.Income);
                     if (SdlDB.DBServer.LoadTransaction1(ref tr, SdlDB.SQLGetId(dr[0])))
                     {
                         SdlCache.AddTranToTranArray(tr, ref trans);

@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization.Json;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 
 namespace PMSAPI
 {
+    using JalvaVel.LordaliaWCF;
     public class PMSAPI : IPMSAPI
     {
         #region GetOptions
@@ -227,7 +228,7 @@ namespace PMSAPI
                     {
                         if (pData.ToUpper().Trim().StartsWith("<GSTTIP>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<GSTTIP>"), pData.IndexOf("<GSTTIPEOF>")) + "<GSTTIPEOF>";
+                            Data = pData.Substring(pData.IndexOf("<GSTTIP>"), pData.IndexOf("<GSTTIPEOF>") - pData.IndexOf("<GSTTIP>")) + "<GSTTIPEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -250,7 +251,7 @@ namespace PMSAPI
                         }
                         else if (pData.ToUpper().Trim().StartsWith("<ACCTIP>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<ACCTIP>"), pData.IndexOf("<ACCTIPEOF>")) + "<ACCTIPEOF>";
+                            Data = pData.Substring(pData.IndexOf("<ACCTIP>"), pData.IndexOf("<ACCTIPEOF>") - pData.IndexOf("<ACCTIP>")) + "<ACCTIPEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -273,7 +274,7 @@ namespace PMSAPI
                         }
                         else if (pData.ToUpper().Trim().StartsWith("<CASPAY>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<CASPAY>"), pData.IndexOf("<CASPAYEOF>")) + "<CASPAYEOF>";
+                            Data = pData.Substring(pData.IndexOf("<CASPAY>"), pData.IndexOf("<CASPAYEOF>") - pData.IndexOf("<CASPAY>")) + "<CASPAYEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -296,7 +297,7 @@ namespace PMSAPI
                         }
                         else if (pData.ToUpper().Trim().StartsWith("<GSTPAY>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<GSTPAY>"), pData.IndexOf("<GSTPAYEOF>")) + "<GSTPAYEOF>";
+                            Data = pData.Substring(pData.IndexOf("<GSTPAY>"), pData.IndexOf("<GSTPAYEOF>") - pData.IndexOf("<GSTPAY>")) + "<GSTPAYEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
                             Data = Data.Replace("<GSTPAY>", "");
@@ -319,7 +320,7 @@ namespace PMSAPI
 
                         else if (pData.ToUpper().Trim().StartsWith("<ACCPAY>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<ACCPAY>"), pData.IndexOf("<ACCPAYEOF>")) + "<ACCPAYEOF>";
+                            Data = pData.Substring(pData.IndexOf("<ACCPAY>"), pData.IndexOf("<ACCPAYEOF>") - pData.IndexOf("<ACCPAY>")) + "<ACCPAYEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -342,7 +343,7 @@ namespace PMSAPI
                         }
                         else if (pData.ToUpper().Trim().StartsWith("<CASTIP>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<CASTIP>"), pData.IndexOf("<CASTIPEOF>")) + "<CASTIPEOF>";
+                            Data = pData.Substring(pData.IndexOf("<CASTIP>"), pData.IndexOf("<CASTIPEOF>") - pData.IndexOf("<CASTIP>")) + "<CASTIPEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -366,7 +367,7 @@ namespace PMSAPI
                         }
                         else if (pData.ToUpper().Trim().StartsWith("<CASSALE>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<CASSALE>"), pData.IndexOf("<CASSALEEOF>")) + "<CASSALEEOF>";
+                            Data = pData.Substring(pData.IndexOf("<CASSALE>"), pData.IndexOf("<CASSALEEOF>") - pData.IndexOf("<CASSALE>")) + "<CASSALEEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -388,7 +389,7 @@ namespace PMSAPI
                         }
                         else if (pData.ToUpper().Trim().StartsWith("<GSTSALE>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<GSTSALE>"), pData.IndexOf("<GSTSALEEOF>")) + "<GSTSALEEOF>";
+                            Data = pData.Substring(pData.IndexOf("<GSTSALE>"), pData.IndexOf("<GSTSALEEOF>") - pData.IndexOf("<GSTSALE>")) + "<GSTSALEEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -411,7 +412,7 @@ namespace PMSAPI
 
                         else if (pData.ToUpper().Trim().StartsWith("<ACCSALE>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<ACCSALE>"), pData.IndexOf("<ACCSALEEOF>")) + "<ACCSALEEOF>";
+                            Data = pData.Substring(pData.IndexOf("<ACCSALE>"), pData.IndexOf("<ACCSALEEOF>") - pData.IndexOf("<ACCSALE>")) + "<ACCSALEEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -433,7 +434,7 @@ namespace PMSAPI
                         }
                         else if (pData.ToUpper().Trim().StartsWith("<CASEXP>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<CASEXP>"), pData.IndexOf("<CASEXPEOF>")) + "<CASEXPEOF>";
+                            Data = pData.Substring(pData.IndexOf("<CASEXP>"), pData.IndexOf("<CASEXPEOF>") - pData.IndexOf("<CASEXP>")) + "<CASEXPEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -455,7 +456,7 @@ namespace PMSAPI
                         }
                         else if (pData.ToUpper().Trim().StartsWith("<GSTEXP>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<GSTEXP>"), pData.IndexOf("<GSTEXPEOF>")) + "<GSTEXPEOF>";
+                            Data = pData.Substring(pData.IndexOf("<GSTEXP>"), pData.IndexOf("<GSTEXPEOF>") - pData.IndexOf("<GSTEXP>")) + "<GSTEXPEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 
@@ -478,7 +479,7 @@ namespace PMSAPI
 
                         else if (pData.ToUpper().Trim().StartsWith("<ACCEXP>"))
                         {
-                            Data = pData.Substring(pData.IndexOf("<ACCEXP>"), pData.IndexOf("<ACCEXPEOF>")) + "<ACCEXPEOF>";
+                            Data = pData.Substring(pData.IndexOf("<ACCEXP>"), pData.IndexOf("<ACCEXPEOF>") - pData.IndexOf("<ACCEXP>")) + "<ACCEXPEOF>";
                             i = System.Text.RegularExpressions.Regex.Matches(pData, System.Text.RegularExpressions.Regex.Escape(Data)).Count;
                             pData = pData.Replace(Data, "");
 

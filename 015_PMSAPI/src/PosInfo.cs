@@ -3,12 +3,13 @@ using System.Data;
 using System.Security.Cryptography;
 using System.IO;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace PMSAPI
 {
+    using JalvaVel.LordaliaWCF;
     public class PosInfo
     {
         private int mProductID = 0;

@@ -1963,6 +1963,21 @@ CREATE TABLE [dbo].[SdTelTransactions] (
     [TaxAmount] decimal(18,4) NULL DEFAULT (0)
 )
 GO
+-- Time and attendance: one row per clocking (BelraBex.TimeAndAttendance). An open shift has DateTimeClockout at the
+-- datetime maximum; the original times stay at the minimum / maximum until a supervisor changes a time.
+CREATE TABLE [dbo].[SdTimeAndAttendance] (
+    [TimeAndAttendanceID] int NOT NULL PRIMARY KEY,
+    [UserID] int NOT NULL,
+    [DateTimeClockin] datetime NOT NULL,
+    [DateTimeClockout] datetime NOT NULL DEFAULT ('9999-12-31T23:59:59.997'),
+    [ClockOutUserID] int NOT NULL DEFAULT (0),
+    [OriginalClockInDate] datetime NOT NULL DEFAULT ('1753-01-01T00:00:00'),
+    [OriginalClockOutDate] datetime NOT NULL DEFAULT ('9999-12-31T23:59:59.997'),
+    [ChangedClockInUserID] int NOT NULL DEFAULT (0),
+    [ChangedClockOutUserID] int NOT NULL DEFAULT (0),
+    [Rate] decimal(18,4) NOT NULL DEFAULT (0)
+)
+GO
 CREATE TABLE [dbo].[SdTransactions] (
     [TransactionID] int NOT NULL PRIMARY KEY,
     [AccountID] int NULL,
@@ -3330,6 +3345,7 @@ INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdSurveys', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdTelSetup', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdTelTransactions', 100, 1)
+INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdTimeAndAttendance', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdTransactions', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdTreeLayouts', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdTreeNodes', 100, 1)

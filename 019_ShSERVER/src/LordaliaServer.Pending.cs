@@ -85,18 +85,6 @@ namespace ShSERVER
             throw NotOnServer("PostToPastel");
         }
 
-        public void SaveUserTimeAndAttendance(TimeAndAttendance p1)
-        {
-            // not here: no table holds time-and-attendance clockings
-            throw NotOnServer("SaveUserTimeAndAttendance");
-        }
-
-        public bool SaveUserTimeAndAttendance(TimeAndAttendance p1, bool p2)
-        {
-            // not here: no table holds time-and-attendance clockings
-            throw NotOnServer("SaveUserTimeAndAttendance");
-        }
-
         public void CancelChannelReservation(ref string p1, CancelChannelRes p2)
         {
             // the cancellation goes to the channel manager (PMS2WEB), binary-serialised as the proxy's other uploads
@@ -158,12 +146,6 @@ namespace ShSERVER
         public List<FileInfo> GetBackups(int p1)
         {
             return SBase.Utils.GetBackups(p1);
-        }
-
-        public TimeAndAttendance GetClockInOutPerUser(int p1)
-        {
-            // not here: no table holds time-and-attendance clockings
-            throw NotOnServer("GetClockInOutPerUser");
         }
 
         public bool GetCommissionDeducted(int p1, int p2)
@@ -241,12 +223,6 @@ namespace ShSERVER
         {
             // not here: SdhBudget has no members on either side; nothing to load into it
             throw NotOnServer("LoadAllBudgets");
-        }
-
-        public List<TimeAndAttendance> LoadAllClockedInUsers(DateTime p1, DateTime p2)
-        {
-            // not here: no table holds time-and-attendance clockings
-            throw NotOnServer("LoadAllClockedInUsers");
         }
 
         public List<SdhHTMLDoc> LoadHTMLDocs(bool p1)

@@ -111,6 +111,33 @@ namespace Server.Tests
         }
 
         [Fact]
+        public void A_clock_in_then_clock_out_reads_back_for_the_user()
+        {
+            int lUserID = 900000 + new Random().Next(99999);
+            DateTime lIn = DateTime.Today.AddHours(8);
+            mFixture.Server.SaveUserTimeAndAttendance(new TimeAndAttendance { UserID = lUserID, DateTimeClockin = lIn });
+            try
+            {
+                TimeAndAttendance lOpen = mFixture.Server.GetClockInOutPerUser(lUserID);
+                Assert.Equal(lIn, lOpen.DateTimeClockin);
+                Assert.Equal(System.Data.SqlTypes.SqlDateTime.MaxValue.Value, lOpen.DateTimeClockout);
+
+                lOpen.DateTimeClockout = lIn.AddHours(7.5);
+                lOpen.ClockOutUserID = 1;
+                mFixture.Server.SaveUserTimeAndAttendance(lOpen);
+
+                TimeAndAttendance lShift = Assert.Single(mFixture.Server.LoadAllClockedInUsers(DateTime.Today, DateTime.Today), t => t.UserID == lUserID);
+                Assert.Equal(lOpen.TimeAndAttendanceID, lShift.TimeAndAttendanceID);
+                Assert.Equal(lIn.AddHours(7.5), lShift.DateTimeClockout);
+                Assert.Equal(1, lShift.ClockOutUserID);
+            }
+            finally
+            {
+                mFixture.Server.SetDataSet1("DELETE FROM SdTimeAndAttendance WHERE UserID=" + lUserID);
+            }
+        }
+
+        [Fact]
         public void Account_types_reach_the_client_as_its_list_items()
         {
             // a list's items travel under their data-contract name: the server's GarletorAccountType goes as SdlAccountType

@@ -10,6 +10,8 @@ namespace JalvaVel
     public class LordaliaMessageBox : Form
     {
         public string Result = string.Empty;
+        // the three buttons, left to right (callers compare Result with their Text)
+        public Button btn1 = new Button(), btn2 = new Button(), btn3 = new Button();
 
         public LordaliaMessageBox(string pMessage, string pCaption, string pButton1, string pButton2, string pButton3)
         {
@@ -28,12 +30,13 @@ namespace JalvaVel
             lButtons.Dock = DockStyle.Bottom;
             lButtons.FlowDirection = FlowDirection.RightToLeft;
             lButtons.Height = 40;
-            foreach (string lText in new[] { pButton3, pButton2, pButton1 })
+            btn1.Text = pButton1;
+            btn2.Text = pButton2;
+            btn3.Text = pButton3;
+            foreach (Button lButton in new[] { btn3, btn2, btn1 })
             {
-                if (string.IsNullOrEmpty(lText))
+                if (string.IsNullOrEmpty(lButton.Text))
                     continue;
-                Button lButton = new Button();
-                lButton.Text = lText;
                 lButton.Click += (s, e) => { Result = ((Button)s).Text; Close(); };
                 lButtons.Controls.Add(lButton);
             }

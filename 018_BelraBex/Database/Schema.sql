@@ -524,6 +524,13 @@ CREATE TABLE [dbo].[SdImages] (
     [WebGUIDno] uniqueidentifier NULL
 )
 GO
+-- The web site's (CRS) image id of a product's image slot (1..4) once it is uploaded (SdlImageMap, AddImagesMap).
+CREATE TABLE [dbo].[SdImagesMap] (
+    [ProductID] int NOT NULL,
+    [ImageIndex] int NOT NULL,
+    [CRSImageID] int NOT NULL
+)
+GO
 CREATE TABLE [dbo].[SdInvoices] (
     [InvoiceID] int NOT NULL PRIMARY KEY,
     [AccountID] int NULL,

@@ -121,7 +121,8 @@ namespace BelraBex
                 Navision = 18,
                 // the reports' (014) names
                 CloudSeh = 9001,
-                Sage50UK = 9002
+                Sage50UK = 9002,
+                SpecialAccounts = 9003
             }
             /// <summary>
             /// Starts at 1. The others follow implicitly: Levy = 2 … SubCategory = 6.
@@ -666,7 +667,10 @@ namespace BelraBex
                 Portal_Channel,
                 IntTourOperator,
                 Supplier,
-                DepositAccount
+                DepositAccount,
+                // the reports' (014) names
+                NotAssigned = 0,
+                FITStay = Patron
             }
             public enum AccountType
             {
@@ -1365,7 +1369,8 @@ namespace BelraBex
                 Function = 9003,
                 Ground = 9004,
                 Hotel = 9005,
-                Services = 9006
+                Services = 9006,
+                Levy = 9007
             }
         #endregion
 
@@ -2033,7 +2038,8 @@ namespace BelraBex
                 // the reports' (014) names
                 Accommodation = Room,
                 Conference = (int)ProductTypeTypes.IsConference,
-                Restaurant = POS
+                Restaurant = POS,
+                AccessoryWithStay = (int)ProductTypeTypes.Extra
             }
             // the desktop forms' (010) rights, expense and payment ids, by the names they use
             /// <summary>Rights of the group list menu (SdlAppSecurity ids).</summary>
@@ -2087,6 +2093,8 @@ namespace BelraBex
                 public const int CharityDonation = 5;
                 // the desktop forms' (010) name: the unallocated product's transfers
                 public const int UnallocateTransfer = (int)ProductConsts.Unallocated;
+                // the reports' (014) name: the mini-bar's product type kind
+                public const int Mini_Bar = (int)ProductTypeTypes.NonAccommodation;
             }
             /// <summary>
             /// System product IDs; they follow ProductConsts.
@@ -2095,7 +2103,9 @@ namespace BelraBex
             {
                 Accommodation = (int)ProductConsts.Unallocated,
                 Gratuities = (int)ProductConsts.GratuityDebit,
-                AccommodationCancellationFee = (int)ProductConsts.CancellationFee
+                AccommodationCancellationFee = (int)ProductConsts.CancellationFee,
+                // the reports' (014) name
+                ServiceCharge = 9001
             }
             public enum SpecialProducts
             {
@@ -2176,7 +2186,8 @@ namespace BelraBex
                 BlockedRoom = Blocked,
                 ConfirmedReservation = Confirmed,
                 CancelPending = 9001,
-                DepartOrNoShow = 9002
+                DepartOrNoShow = 9002,
+                Transferred = 9003
             }
             public enum ReservationStatusType
             {
@@ -2255,7 +2266,13 @@ namespace BelraBex
                 ExcludedDiscount = 9002,
                 OtherDiscount = 9003,
                 Tips = 9004,
-                TravelAgentCommission = 9005
+                TravelAgentCommission = 9005,
+                SubAccountTransfer = Transfer,
+                CalculatedVAT = (int)STransTypes.Vat,
+                ServiceCharge = (int)ExpenseTypes.ServiceCharge1,
+                ProductionLevyCommission = 9006,
+                CalculatedDisplayVAT = 9007,
+                ApplyAccommodationTax = 9008
             }
             public enum ExpenseTypes
             {
@@ -2304,7 +2321,8 @@ namespace BelraBex
                 HRS = 9004,
                 ProductCancellationFee = 9005,
                 ServiceCharge1 = 9006,
-                ServiceCharge2 = 9007
+                ServiceCharge2 = 9007,
+                PABX = 9008
             }
             public enum eExpenseType
             {
@@ -2596,7 +2614,8 @@ namespace BelraBex
                     PCO = AccountTypeConsts.PCO,
                     InternetChannel = AccountTypeConsts.Portal_Channel,
                     IntTourOperator = AccountTypeConsts.IntTourOperator,
-                    Supplier = AccountTypeConsts.Supplier
+                    Supplier = AccountTypeConsts.Supplier,
+                    Bank = 9001
                 }
                 public enum ContactType
                 {

@@ -40,14 +40,23 @@ namespace ShSERVER
 
         public bool SendGOANotification(ref string p1, LANREVO.GuestOnlineAccount.GuestsStruct p2, bool p3, int p4, bool p5)
         {
-            // not here: no code builds or sends the guest online-account invitation (its link and message)
+            // not here: no code, setting or web-service call gives the guest online-account page's address the invitation links to
             throw NotOnServer("SendGOANotification");
         }
 
         public void AddImagesMap(SdlImageMap p1)
         {
-            // not here: no table or class stores the product image to CRS image map
-            throw NotOnServer("AddImagesMap");
+            // the CRS image id of the product's image slot (SdImagesMap); an uploaded slot uploaded again takes the new id
+            List<DBParam> lParams = new List<DBParam>
+            {
+                new DBParam { Name = "@ProductID", DBType = DbType.Int32, Value = p1.ProductID },
+                new DBParam { Name = "@ImageIndex", DBType = DbType.Int32, Value = p1.ImageIndex },
+                new DBParam { Name = "@CRSImageID", DBType = DbType.Int32, Value = p1.CRSImageID }
+            };
+            if (Execute("UPDATE SdImagesMap SET CRSImageID=@CRSImageID WHERE ProductID=@ProductID AND ImageIndex=@ImageIndex", lParams, CommandType.Text) == 0)
+            {
+                Execute("INSERT INTO SdImagesMap (ProductID, ImageIndex, CRSImageID) VALUES (@ProductID, @ImageIndex, @CRSImageID)", lParams, CommandType.Text);
+            }
         }
 
         public void AddInvoiceTransactions(ref SdhInvoice p1, List<int> p2)
@@ -63,8 +72,8 @@ namespace ShSERVER
 
         public string GetExportedTaxInvoiceNumber(int p1, int p2)
         {
-            // not here: no mapping keeps the accounting system's invoice number per export (TaxInvoiceNumber is per invoice, Pastel/Sage only)
-            throw NotOnServer("GetExportedTaxInvoiceNumber");
+            // the accounting system's reference kept in the mappings (Xero: the invoice's Guid, by Post_InvoiceID)
+            return SdlAccountingExports.TaxInvoiceNumber(p1, p2);
         }
 
         public SdlImage GetImage(string p1, int p2, int p3)
@@ -139,8 +148,17 @@ namespace ShSERVER
 
         public LANREVO.SdlProduct[] GetAllProducts()
         {
-            // not here: the client's CRS product (Active, ProductType, PMS2ProdID) exists in no server part
-            throw NotOnServer("GetAllProducts");
+            // the venue's products on the web site (CRS), as the channel manager (PMS2WEB) sends them to the client's
+            // internet form (010 SuhInternetForm.loadProductsFromWeb): a binary-serialised SdlProduct[]
+            byte[] lBytes;
+            if (!SdlCache.PMS2WEB.DownloadVenueProducts(SdlCache.ActiveVenue.VenueID, out lBytes) || lBytes == null)
+            {
+                return null;
+            }
+            using (MemoryStream lStream = new MemoryStream(lBytes))
+            {
+                return (LANREVO.SdlProduct[])new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(lStream);
+            }
         }
 
         public List<FileInfo> GetBackups(int p1)
@@ -158,15 +176,29 @@ namespace ShSERVER
             return SdhAccountRates.GetCommPercentage(p1, p2);
         }
 
+        /// <summary>
+        /// A sub-query (one amount, 0 when none) for the caller's SELECT: the account (debtor) payments and expenses
+        /// allocated to the live invoices of the reservation in column p4 -- as SdhDebtor's allocationsSQL counts them
+        /// (allocated payment lines, transactions on no reservation), banked up to the caller's parameter p3 and, with
+        /// p1, from its parameter p2 on (p2/p3 are parameter names the caller binds, e.g. "@DateArrival").
+        /// </summary>
         public string GetDebtorAllocationsSQL(bool p1, string p2, string p3, string p4)
         {
-            // not here: no server code defines the debtor-allocation sub-query this returns
-            throw NotOnServer("GetDebtorAllocationsSQL");
+            string lFalse = DatabaseHandlers.DatabaseHandler.SQLBoolean(false);
+            string lTrue = DatabaseHandlers.DatabaseHandler.SQLBoolean(true);
+            return "SELECT ISNULL(SUM(SxInvoiceTransaction.Amount), 0) FROM SxInvoiceTransaction (NOLOCK) " +
+                "INNER JOIN SdInvoices (NOLOCK) ON SxInvoiceTransaction.InvoiceID=SdInvoices.InvoiceID " +
+                "INNER JOIN SdTransactions (NOLOCK) ON SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID " +
+                "WHERE SdInvoices.ReservationID=" + p4 + " AND SdInvoices.AccountID IS NOT NULL AND SdInvoices.IsCancelled=" + lFalse +
+                " AND SxInvoiceTransaction.IsCancelled=" + lFalse + " AND SxInvoiceTransaction.IsPayment=" + lTrue + " AND SxInvoiceTransaction.IsAllocated=" + lTrue +
+                " AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ReservationID IS NULL" +
+                " AND (SdTransactions.PaymentTypeID IS NOT NULL OR SdTransactions.ExpenseTypeID IS NOT NULL)" +
+                " AND SdTransactions.BankDate<=" + p3 + (p1 ? " AND SdTransactions.BankDate>=" + p2 : "");
         }
 
         public GOSWebLinkData GetGOSWebLinkData(int p1, int p2, bool p3)
         {
-            // not here: no code builds the guest online-service link or its activation text
+            // not here: no code, setting or web-service call gives the guest online-service page's address (the WebLink)
             throw NotOnServer("GetGOSWebLinkData");
         }
 

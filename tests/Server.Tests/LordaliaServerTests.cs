@@ -1,3 +1,4 @@
+extern alias JalvaVelClient;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -6,6 +7,7 @@ using BelraBex;
 using Xunit;
 using static BelraBex.Enums;
 using static BelraBex.Structs;
+using Client = JalvaVelClient::JalvaVel;
 
 namespace Server.Tests
 {
@@ -134,6 +136,72 @@ namespace Server.Tests
             finally
             {
                 mFixture.Server.SetDataSet1("DELETE FROM SdTimeAndAttendance WHERE UserID=" + lUserID);
+            }
+        }
+
+        [Fact]
+        public void Debtor_allocations_sum_the_reservations_allocated_account_payments_banked_by_the_end_date()
+        {
+            int lID = 900000 + new Random().Next(90000);
+            string lSQL = mFixture.Server.GetDebtorAllocationsSQL(false, "@DateArrival", "@DateDepart", "@ResID");
+            // two account payments allocated to the reservation's invoice: one banked in the period, one after it
+            mFixture.Server.SetDataSet1("INSERT INTO SdInvoices (InvoiceID, ReservationID, AccountID) VALUES (" + lID + ", " + lID + ", 5)");
+            mFixture.Server.SetDataSet1("INSERT INTO SdTransactions (TransactionID, AccountID, PaymentTypeID, Amount, BankDate) VALUES (" + lID + ", 5, 1, -100, '" + DateTime.Today.ToString("yyyy-MM-dd") + "'), (" + (lID + 1) + ", 5, 1, -40, '" + DateTime.Today.AddDays(5).ToString("yyyy-MM-dd") + "')");
+            mFixture.Server.SetDataSet1("INSERT INTO SxInvoiceTransaction (InvoiceID, TransactionID, Amount, IsPayment, IsAllocated) VALUES (" + lID + ", " + lID + ", -100, 1, 1), (" + lID + ", " + (lID + 1) + ", -40, 1, 1)");
+            try
+            {
+                DataSet lData = mFixture.Server.GetDataSet2("SELECT (" + lSQL + ")", new List<DBParam>
+                {
+                    new DBParam { Name = "@ResID", DBType = DbType.Int32, Value = lID },
+                    new DBParam { Name = "@DateArrival", DBType = DbType.DateTime, Value = DateTime.Today.AddDays(-1) },
+                    new DBParam { Name = "@DateDepart", DBType = DbType.DateTime, Value = DateTime.Today.AddDays(1) }
+                });
+                Assert.Equal(-100m, Convert.ToDecimal(lData.Tables[0].Rows[0][0]));
+            }
+            finally
+            {
+                mFixture.Server.SetDataSet1("DELETE FROM SxInvoiceTransaction WHERE InvoiceID=" + lID);
+                mFixture.Server.SetDataSet1("DELETE FROM SdTransactions WHERE TransactionID IN (" + lID + ", " + (lID + 1) + ")");
+                mFixture.Server.SetDataSet1("DELETE FROM SdInvoices WHERE InvoiceID=" + lID);
+            }
+        }
+
+        [Fact]
+        public void The_exported_xero_invoice_number_is_the_mappings_guid()
+        {
+            int lExportID = 900000 + new Random().Next(99999);
+            Guid lGuid = Guid.NewGuid();
+            mFixture.Server.SetDataSet2("INSERT INTO SdlPastelMappings (Post_InvoiceID, InternalGuid) VALUES (@ID, @Guid)", new List<DBParam>
+            {
+                new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lExportID },
+                new DBParam { Name = "@Guid", DBType = DbType.Guid, Value = lGuid }
+            });
+            try
+            {
+                Assert.Equal(lGuid.ToString(), mFixture.Server.GetExportedTaxInvoiceNumber(lExportID, (int)AccountingSystem.Xero));
+            }
+            finally
+            {
+                mFixture.Server.SetDataSet1("DELETE FROM SdlPastelMappings WHERE Post_InvoiceID=" + lExportID);
+            }
+        }
+
+        [Fact]
+        public void An_image_map_is_stored_and_a_new_upload_of_the_slot_replaces_its_crs_id()
+        {
+            int lProductID = 900000 + new Random().Next(99999);
+            mFixture.Server.AddImagesMap(new Client.LordaliaWCF.SdlImageMap { ProductID = lProductID, ImageIndex = 2, CRSImageID = 41 });
+            mFixture.Server.AddImagesMap(new Client.LordaliaWCF.SdlImageMap { ProductID = lProductID, ImageIndex = 2, CRSImageID = 42 });
+            try
+            {
+                DataSet lData = mFixture.Server.GetDataSet1("SELECT ImageIndex, CRSImageID FROM SdImagesMap WHERE ProductID=" + lProductID);
+                DataRow lRow = Assert.Single(lData.Tables[0].Rows.Cast<DataRow>());
+                Assert.Equal(2, Convert.ToInt32(lRow["ImageIndex"]));
+                Assert.Equal(42, Convert.ToInt32(lRow["CRSImageID"]));
+            }
+            finally
+            {
+                mFixture.Server.SetDataSet1("DELETE FROM SdImagesMap WHERE ProductID=" + lProductID);
             }
         }
 

@@ -4,11 +4,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Edits the booking's alternative-currency rate and chooses which price the invoice leaves
     /// out. Saving applies the rate to this booking, or to its whole group.

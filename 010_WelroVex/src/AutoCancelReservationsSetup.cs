@@ -2,11 +2,14 @@ using System;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SdlDB;
-using JalvaVel.SemperWCF;
+using static JalvaVel.SdlDB;
+using BelraBex;
 
 namespace WelroVex
 {
+    using AutoCancelReservationsClass = BaseClasses.AutoCancelReservationsClass;
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class AutoCancelReservationsSetup : UserControl
     {
         /// <summary>

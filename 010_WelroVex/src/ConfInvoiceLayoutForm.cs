@@ -3,11 +3,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 /// <summary>
 /// Settings window for how conference, accommodation, non-accommodation and payment/expense lines
 /// are grouped and worded on invoices, plus PDF options. Every choice is stored as a number on the

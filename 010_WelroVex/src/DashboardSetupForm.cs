@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using SharedUtils;
-using LANREVO.GuestRegistrationSetup;
+using static LANREVO.GuestRegistrationSetup;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class EGuestProducts : FormTemplate
     {
         /// <summary>

@@ -4,14 +4,16 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using SharedUtils;
 
 #endregion
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
  public partial class ExtraProductSetup : FormTemplate
  {
 

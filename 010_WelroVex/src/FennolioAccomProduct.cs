@@ -6,17 +6,19 @@ using System.Drawing;
 using System.Windows.Forms;
 using SdImages;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using SharedUtils;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Editing control for one SdhProduct. One of the initialise overloads must run first to set
     /// mProduct; each of them ends in initProduct, which fills the controls from it.
     /// </summary>
-    public class FennolioAccomProduct : UserControl 
+    public partial class FennolioAccomProduct : UserControl 
     {
         public SdhProduct mProduct;
         /// <summary>

@@ -5,11 +5,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System.Linq;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class FennolioAccount : System.Windows.Forms.UserControl
     {
         private SdlAccount mAccount = null;
@@ -1676,15 +1678,15 @@ namespace WelroVex
             // written.
             if (lFrm.CustID > 0)
             {
-                List<JalvaVel.SemperWCF.Structs.DBParam> lParam = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                JalvaVel.SemperWCF.Structs.DBParam dbParamTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> lParam = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam dbParamTemp = new BelraBex.Structs.DBParam();
 
                 dbParamTemp.Name = "@AccountID";
                 dbParamTemp.DBType = DbType.Int32;
                 dbParamTemp.Value = mAccount.accountID;
                 lParam.Add(dbParamTemp);
 
-                dbParamTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                dbParamTemp = new BelraBex.Structs.DBParam();
                 dbParamTemp.Name = "@ContactID";
                 dbParamTemp.DBType = DbType.Int32;
                 dbParamTemp.Value = lFrm.CustID;
@@ -1712,15 +1714,15 @@ namespace WelroVex
             // in that case.
             if( lSelectIndex > 0 )
             {                
-                List<JalvaVel.SemperWCF.Structs.DBParam> lParam = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                JalvaVel.SemperWCF.Structs.DBParam dbParamTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> lParam = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam dbParamTemp = new BelraBex.Structs.DBParam();
 
                 dbParamTemp.Name = "@AccountID";
                 dbParamTemp.DBType = DbType.Int32;
                 dbParamTemp.Value = SdlDB.SQLSetIdParm( -1 );
                 lParam.Add(dbParamTemp);
 
-                dbParamTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                dbParamTemp = new BelraBex.Structs.DBParam();
                 dbParamTemp.Name = "@ContactID";
                 dbParamTemp.DBType = DbType.Int32;
                 dbParamTemp.Value = lSelectIndex;
@@ -1734,14 +1736,14 @@ namespace WelroVex
                 {
                     mAccount.defaultContactID = -1;
 
-                    lParam = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                    dbParamTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                    lParam = new List<BelraBex.Structs.DBParam>();
+                    dbParamTemp = new BelraBex.Structs.DBParam();
                     dbParamTemp.Name = "@ContactID";
                     dbParamTemp.DBType = DbType.Int32;
                     dbParamTemp.Value = SdlDB.SQLSetIdParm( -1 );
                     lParam.Add(dbParamTemp);
 
-                    dbParamTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                    dbParamTemp = new BelraBex.Structs.DBParam();
                     dbParamTemp.Name = "@AccountID";
                     dbParamTemp.DBType = DbType.Int32;
                     dbParamTemp.Value = mAccount.accountID;
@@ -1792,7 +1794,7 @@ namespace WelroVex
 
             int tlSelectedRateID = this.FennolioRateNames.getActiveRateNameID();
             // One rate name may appear only once per account.
-            foreach (JalvaVel.SemperWCF.Structs.AccountRatesInfo tlInfo in mAccountRates.AgentRates )
+            foreach (BelraBex.Structs.AccountRatesInfo tlInfo in mAccountRates.AgentRates )
             {
                 if (tlInfo.mRateNameID == tlSelectedRateID)
                 {
@@ -1801,7 +1803,7 @@ namespace WelroVex
                 }
             }
 
-            JalvaVel.SemperWCF.Structs.AccountRatesInfo tlRate = new JalvaVel.SemperWCF.Structs.AccountRatesInfo();
+            BelraBex.Structs.AccountRatesInfo tlRate = new BelraBex.Structs.AccountRatesInfo();
 
             tlRate.mAgentRateID = -1;
             tlRate.mAccountID = mAccount.accountID;
@@ -1930,15 +1932,15 @@ namespace WelroVex
             // A new account (id -1) gets no contact link, so -1 is returned even after OK.
             if (lFrm.ShowDialog() == DialogResult.OK && pAccount.accountID != -1)
             {
-                List<JalvaVel.SemperWCF.Structs.DBParam> lParam = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                JalvaVel.SemperWCF.Structs.DBParam dbParamTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> lParam = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam dbParamTemp = new BelraBex.Structs.DBParam();
 
                 dbParamTemp.Name = "@AccountID";
                 dbParamTemp.DBType = DbType.Int32;
                 dbParamTemp.Value = SdlDB.SQLSetIdParm( pAccount.accountID );
                 lParam.Add(dbParamTemp);
 
-                dbParamTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                dbParamTemp = new BelraBex.Structs.DBParam();
                 dbParamTemp.Name = "@ContactID";
                 dbParamTemp.DBType = DbType.Int32;
                 dbParamTemp.Value = SdlDB.SQLSetIdParm( lFrm.ContactID );
@@ -1982,7 +1984,7 @@ namespace WelroVex
         {
             // A single info object is reused for every insert; this assumes InsertAccountRates
             // copies the values it receives.
-            JalvaVel.SemperWCF.Structs.AccountRatesInfo tlRateInfo = new JalvaVel.SemperWCF.Structs.AccountRatesInfo();
+            BelraBex.Structs.AccountRatesInfo tlRateInfo = new BelraBex.Structs.AccountRatesInfo();
 
             if (SdlCache.RateNames != null)
             {
@@ -1996,7 +1998,7 @@ namespace WelroVex
                         continue;
 
                     bool tlFound = false;
-                    foreach (JalvaVel.SemperWCF.Structs.AccountRatesInfo tlInfo in mAccountRates.AgentRates)
+                    foreach (BelraBex.Structs.AccountRatesInfo tlInfo in mAccountRates.AgentRates)
                     {
                         if (tlInfo.mRateNameID == tlRate.RateNameID)
                         {
@@ -2191,7 +2193,7 @@ namespace WelroVex
             mRatesDataTable.Rows.Clear();
 
 
-            foreach (JalvaVel.SemperWCF.Structs.AccountRatesInfo tlInfo in mAccountRates.AgentRates)
+            foreach (BelraBex.Structs.AccountRatesInfo tlInfo in mAccountRates.AgentRates)
             {
                 tlValues = new object[5];
                 tlValues[0] = tlInfo.mRateNameID;
@@ -2235,7 +2237,7 @@ namespace WelroVex
 
         private void AddCustomRate()
         {
-            JalvaVel.SemperWCF.Structs.AccountRatesInfo tlRateInfo = new JalvaVel.SemperWCF.Structs.AccountRatesInfo();
+            BelraBex.Structs.AccountRatesInfo tlRateInfo = new BelraBex.Structs.AccountRatesInfo();
             tlRateInfo.mAgentRateID = -1;
             tlRateInfo.mAccountID = mAccount.accountID;
             tlRateInfo.mRateNameID = 1;
@@ -2287,7 +2289,7 @@ namespace WelroVex
             // below gets a value.
             checkValues();
 
-            JalvaVel.SemperWCF.Structs.AccountRatesInfo tlInfo = new JalvaVel.SemperWCF.Structs.AccountRatesInfo();
+            BelraBex.Structs.AccountRatesInfo tlInfo = new BelraBex.Structs.AccountRatesInfo();
 
             if(mRatesDataTable.Rows.Count > 0)
             {

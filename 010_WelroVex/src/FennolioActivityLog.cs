@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public partial class FennolioActivityLog : FormTemplate
 	{
 		/// <summary>

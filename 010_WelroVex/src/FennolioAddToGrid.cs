@@ -98,7 +98,7 @@ namespace WelroVex
 
                 if (pShowOnly == showType.RecipeProducts)
                 {
-                    foreach (JalvaVel.SemperWCF.SdhProduct product in JalvaVel.SdlCache.Products)
+                    foreach (BelraBex.SdhProduct product in JalvaVel.SdlCache.Products)
                     {
                         // Each filter lists only products of the active venue, so a name shared
                         // with another venue's product still appears once here.
@@ -112,7 +112,7 @@ namespace WelroVex
                 {
                     // Other excludes recipes, product IDs below 1000, and anything the cache marks
                     // as accommodation or conference.
-                    foreach (JalvaVel.SemperWCF.SdhProduct product in JalvaVel.SdlCache.Products)
+                    foreach (BelraBex.SdhProduct product in JalvaVel.SdlCache.Products)
                     {
                         if (product.VenueID == JalvaVel.SdlCache.ActiveVenueID)
                             if (product.IsActive)
@@ -127,7 +127,7 @@ namespace WelroVex
                 {
                     // This filter keeps only inactive products, unlike every other product filter
                     // here.
-                    foreach (JalvaVel.SemperWCF.SdhProduct product in JalvaVel.SdlCache.Products)
+                    foreach (BelraBex.SdhProduct product in JalvaVel.SdlCache.Products)
                     {
                         if (product.VenueID == JalvaVel.SdlCache.ActiveVenueID)
                             if (!product.IsActive)
@@ -143,7 +143,7 @@ namespace WelroVex
                 {
                     // All takes active products of ID 1000 or more except accommodation and
                     // conference ones, recipes included.
-                    foreach (JalvaVel.SemperWCF.SdhProduct product in JalvaVel.SdlCache.Products)
+                    foreach (BelraBex.SdhProduct product in JalvaVel.SdlCache.Products)
                     {
                         if (product.VenueID == JalvaVel.SdlCache.ActiveVenueID)
                             if (product.IsActive)
@@ -158,7 +158,7 @@ namespace WelroVex
                     Text = "Choose Master Product";
                     // Candidates for a master product must be active stock items of the same
                     // measurement type that are never sold in smaller units.
-                    foreach (JalvaVel.SemperWCF.SdhProduct product in JalvaVel.SdlCache.Products.Where(a => a.VenueID == JalvaVel.SdlCache.ActiveVenueID &&
+                    foreach (BelraBex.SdhProduct product in JalvaVel.SdlCache.Products.Where(a => a.VenueID == JalvaVel.SdlCache.ActiveVenueID &&
                         a.IsActive && a.IsStockItem && a.MeasurementTypeID == mMeasurementTypeID && a.NeverSoldSmallerUnits))
                         AddComboBox.Items.Add(product.Name);
                 }
@@ -193,7 +193,7 @@ namespace WelroVex
 
                 if (pShowOnly == showType.StorageAreas)
                 {
-                    foreach (JalvaVel.SemperWCF.StorageArea location in JalvaVel.SdlCache.StorageAreas)
+                    foreach (BelraBex.StorageArea location in JalvaVel.SdlCache.StorageAreas)
                     {
                         if (location.IsActive)
                             AddComboBox.Items.Add(location.Name);
@@ -203,16 +203,16 @@ namespace WelroVex
                 {
                     // Category lists skip IDs below 1000; for an unlisted show type such as
                     // RecipeProducts no category is added and the list is empty.
-                    foreach (JalvaVel.SemperWCF.SdhProductType prodType in JalvaVel.SdlCache.ProductTypes)
+                    foreach (BelraBex.SdhProductType prodType in JalvaVel.SdlCache.ProductTypes)
                     {
                         if (prodType.VenueID == JalvaVel.SdlCache.ActiveVenueID)
                             if (prodType.IsActive)
                                 if (prodType.ProductTypeID >= 1000)
-                                    if ((pShowOnly == showType.Accommodation) && (prodType.ProductTypeType == JalvaVel.SemperWCF.Enums.ProductTypeTypes.Accommodation))
+                                    if ((pShowOnly == showType.Accommodation) && (prodType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Accommodation))
                                         AddComboBox.Items.Add(prodType.Name);
-                                    else if ((pShowOnly == showType.Conference) && (prodType.ProductTypeType == JalvaVel.SemperWCF.Enums.ProductTypeTypes.Conferencing))
+                                    else if ((pShowOnly == showType.Conference) && (prodType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Conferencing))
                                         AddComboBox.Items.Add(prodType.Name);
-                                    else if ((pShowOnly == showType.Other || pShowOnly == showType.OtherRecipes) && (prodType.ProductTypeType == JalvaVel.SemperWCF.Enums.ProductTypeTypes.Loose))
+                                    else if ((pShowOnly == showType.Other || pShowOnly == showType.OtherRecipes) && (prodType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Loose))
                                         AddComboBox.Items.Add(prodType.Name);
                                     else if (pShowOnly == showType.Minibar && prodType.IsMiniBar)
                                         AddComboBox.Items.Add(prodType.Name);
@@ -315,7 +315,7 @@ namespace WelroVex
 
             if (mStorageAreas)
             {
-                foreach (JalvaVel.SemperWCF.StorageArea location in JalvaVel.SdlCache.StorageAreas)
+                foreach (BelraBex.StorageArea location in JalvaVel.SdlCache.StorageAreas)
                 {
                     if (AddComboBox.SelectedItem.ToString() == location.Name)
                     {
@@ -328,7 +328,7 @@ namespace WelroVex
             {
                 // This search ignores venue and active state, so with duplicate product names the
                 // first match in cache order wins, which may differ from the listed product.
-                foreach (JalvaVel.SemperWCF.SdhProduct product in JalvaVel.SdlCache.Products)
+                foreach (BelraBex.SdhProduct product in JalvaVel.SdlCache.Products)
                 {
                     if (AddComboBox.SelectedItem.ToString() == product.Name)
                     {
@@ -339,7 +339,7 @@ namespace WelroVex
             }
             else
             {
-                foreach (JalvaVel.SemperWCF.SdhProductType prodType in JalvaVel.SdlCache.ProductTypes)
+                foreach (BelraBex.SdhProductType prodType in JalvaVel.SdlCache.ProductTypes)
                 {
                     if (AddComboBox.SelectedItem.ToString() == prodType.Name)
                     {

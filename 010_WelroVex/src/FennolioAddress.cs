@@ -3,10 +3,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class FennolioAddress : System.Windows.Forms.UserControl
     {
         /// <summary>

@@ -4,10 +4,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Read-only view of one attachment's tab. All data loads once in the constructor, so the form
     /// does not change if the tab is edited while it is open.

@@ -7,10 +7,12 @@ using System.IO;
 
 using SharedUtils;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Summary description for Attachments.
     /// </summary>
@@ -280,7 +282,7 @@ namespace WelroVex
 
                 // The activity is logged against the reservation id even when the dialog was
                 // opened for an account or contact.
-                SdlDB.DBServer.AddActivity("User added an attachment to a reservation", JalvaVel.LordaliaWCF.Enums.ActivityCategory.Events, mReservationID, SdlCache.ActiveUserID);
+                SdlDB.DBServer.AddActivity("User added an attachment to a reservation", BelraBex.Enums.ActivityCategory.Events, mReservationID, SdlCache.ActiveUserID);
                 doEnable();
             }
         }
@@ -329,7 +331,7 @@ namespace WelroVex
                     {
                         ListViewAttachments.Items.Remove(ListViewAttachments.SelectedItems[0]);
 
-                        SdlDB.DBServer.AddActivity("User removed an attachment from a reservation", JalvaVel.LordaliaWCF.Enums.ActivityCategory.Events, mReservationID, SdlCache.ActiveUserID);
+                        SdlDB.DBServer.AddActivity("User removed an attachment from a reservation", BelraBex.Enums.ActivityCategory.Events, mReservationID, SdlCache.ActiveUserID);
                         doEnable();
                     }
             }

@@ -9,6 +9,7 @@ using SharedUtils;
 
 namespace WelroVex
 {
+    using SdlDB = JalvaVel.SdlDB;
 	/// <summary>
 	/// Summary description for FennolioBookAtVenueSearch.
 	/// </summary>
@@ -433,7 +434,7 @@ namespace WelroVex
 
 				FennolioBookAtVenue frmAcceptAccRes = new FennolioBookAtVenue(venueId, dateTimePickerArrival.Value, dateTimePickerDeparture.Value, isBookNow);
 				frmAcceptAccRes.Show();
-				SdlDB.DBServer.AddActivity("User created a new booking at " + listViewVenues.FocusedItem.SubItems[2].Text.Trim(), JalvaVel.LordaliaWCF.Enums.ActivityCategory.search, -1, SdlCache.ActiveUserID);
+				SdlDB.DBServer.AddActivity("User created a new booking at " + listViewVenues.FocusedItem.SubItems[2].Text.Trim(), BelraBex.Enums.ActivityCategory.search, -1, SdlCache.ActiveUserID);
 			}
 		}
 
@@ -494,7 +495,7 @@ namespace WelroVex
 					// when "Undefined" is selected.
 					if (SdlDB.PMS2WEB.DownloadAvailableVenues(dateTimePickerArrival.Value, dateTimePickerDeparture.Value,
 								Convert.ToInt32(CountrycomboBox.SelectedValue), ProvincecomboBox.Text,
-								CitycomboBox.Text, comboBoxVenueType.SelectedIndex > 0 ? comboBoxVenueType.SelectedItem.ToString() : "", ref vns))
+								CitycomboBox.Text, comboBoxVenueType.SelectedIndex > 0 ? comboBoxVenueType.SelectedItem.ToString() : "", out vns))
 					{
 
 						System.IO.MemoryStream ms = new System.IO.MemoryStream(vns);
@@ -545,7 +546,7 @@ namespace WelroVex
 			ProvincecomboBox.Items.Clear();
 			CitycomboBox.Items.Clear();
 
-			JalvaVel.LordaliaWCF.SdlCountry country = (JalvaVel.LordaliaWCF.SdlCountry)CountrycomboBox.SelectedItem;
+			BelraBex.SdlCountry country = (BelraBex.SdlCountry)CountrycomboBox.SelectedItem;
 
 			if (country != null)
 			{
@@ -555,14 +556,14 @@ namespace WelroVex
 						ProvLabel.Text = country.ProvStateStr + " / State :";
 					// The province items are SdlDivision objects, not strings, and the cast in
 					// ProvincecomboBox_SelectedIndexChanged relies on this.
-					foreach (JalvaVel.LordaliaWCF.SdlDivision div in country.divisions)
+					foreach (BelraBex.SdlDivision div in country.divisions)
 						ProvincecomboBox.Items.Add(div);
 				}
 				else
 				{
 					// For countries without divisions, cities are listed directly and the province
 					// stays empty.
-					foreach (JalvaVel.LordaliaWCF.SdlCity city in country.cities)
+					foreach (BelraBex.SdlCity city in country.cities)
 					{
 						CitycomboBox.Items.Add(city.Name);
 					}
@@ -574,12 +575,12 @@ namespace WelroVex
 		{
 			CitycomboBox.Text = "";
 
-			JalvaVel.LordaliaWCF.SdlDivision div = (JalvaVel.LordaliaWCF.SdlDivision)ProvincecomboBox.SelectedItem;
+			BelraBex.SdlDivision div = (BelraBex.SdlDivision)ProvincecomboBox.SelectedItem;
 			if (div != null)
 			{
 				// Typed province text gives no SelectedItem, so the city list is kept as it was.
 				CitycomboBox.Items.Clear();
-				foreach (JalvaVel.LordaliaWCF.SdlCity city in div.cities)
+				foreach (BelraBex.SdlCity city in div.cities)
 				{
 					CitycomboBox.Items.Add(city.Name);
 				}

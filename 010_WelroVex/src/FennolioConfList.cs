@@ -4,12 +4,14 @@ using System.Drawing;
 using System.Data;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Lists active conference bookings departing today or later; selecting one sets mConfID and
 	/// closes the dialog. mConfID stays -1 when the dialog is closed without a choice.

@@ -5,12 +5,14 @@ using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
 using JalvaVel;
-using JalvaVel.SdlDB;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using static JalvaVel.SdlDB;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Summary description for FennolioCopyConf.
     /// </summary>

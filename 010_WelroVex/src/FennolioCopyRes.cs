@@ -3,12 +3,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Copies a reservation to new dates and a free room. Guests, agents, contacts and rate name
 	/// carry over. The group link and status are offered, and the custom rate is kept or
@@ -23,7 +25,7 @@ namespace WelroVex
 		/// </summary>
 		public static event openResFunc	callerOpenResFunc;
 
-		private JalvaVel.SemperWCF.SdhReservation mRes;
+		private BelraBex.SdhReservation mRes;
 		/// <summary>
 		/// Set while Load seeds the dates and nights, so the change handlers don't recheck dates or
 		/// reload rooms halfway through.
@@ -42,7 +44,7 @@ namespace WelroVex
 		private System.Windows.Forms.ColumnHeader columnProducts;
 		private System.Windows.Forms.GroupBox RoomsGroupBox;
 
-		public FennolioCopyRes(int pResID, JalvaVel.SemperWCF.SdhReservation pRes)
+		public FennolioCopyRes(int pResID, BelraBex.SdhReservation pRes)
 		{
 			InitializeComponent();
 
@@ -99,7 +101,7 @@ namespace WelroVex
 				tRes.InterNationalGroundHandler = mRes.InterNationalGroundHandler;
                 tRes.Remarks = mRes.Remarks;
 
-                foreach (JalvaVel.SemperWCF.SdlContact tContact in mRes.Contacts)
+                foreach (BelraBex.SdlContact tContact in mRes.Contacts)
 					SdlDB.DBServer.AddContact1(ref tRes, tContact.ContactID, tContact.HaveAccount);
     
 				tRes.RateNameID = mRes.RateNameID;

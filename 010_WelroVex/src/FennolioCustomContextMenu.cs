@@ -11,8 +11,8 @@ namespace WelroVex
     /// </summary>
 	public class FennolioCustomContextMenu : System.Windows.Forms.UserControl
 	{
-        private JalvaVel.SemperWCF.SdhReservation mRes;
-        private JalvaVel.SemperWCF.SdlContact mContact;
+        private BelraBex.SdhReservation mRes;
+        private BelraBex.SdlContact mContact;
         private System.Windows.Forms.ContextMenu ReserContextMenu;
         private System.Windows.Forms.MenuItem menuItemGuestName;
         private System.Windows.Forms.MenuItem menuItem18;
@@ -67,7 +67,7 @@ namespace WelroVex
         /// <summary>
         /// Global Variables
         /// </summary>
-        private JalvaVel.SemperWCF.SdlVenueInfo mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
+        private BelraBex.SdlVenueInfo mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
         private System.ComponentModel.Container components = null;
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace WelroVex
         public delegate void openTranFunc(Int32 reservationID);
         public delegate void openGroupListFunc(Int32 reservationID);
         public delegate void openGroupFunc(Int32 groupResID);
-        public delegate void openChargeFunc(JalvaVel.SemperWCF.SdhReservation res, Int32 accountID, Boolean autoCharge);
+        public delegate void openChargeFunc(BelraBex.SdhReservation res, Int32 accountID, Boolean autoCharge);
         public delegate void moveBookingFunc();
 
         public FennolioCustomContextMenu(int reserID, bool showMoveBooking, Control control, Point pos)
@@ -579,7 +579,7 @@ namespace WelroVex
 				// before SaveReservation so the save persists the new ContactID.
 				if (JalvaVel.SdlDB.DBServer.TransactionInvoicedOnBillAccount(mRes.ReservationID, mRes.OtherAccID, mRes.ContactID))
 				{
-					MessageBox.Show(JalvaVel.SdlResources.getValue("strTransactionP1")  + "\n" + JalvaVel.SdlResources.getValue("strTransactionP2"), JalvaVel.SdlResources.getValue("strTransInvoiced"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(SBase.SdlResources.getValue("strTransactionP1")  + "\n" + SBase.SdlResources.getValue("strTransactionP2"), SBase.SdlResources.getValue("strTransInvoiced"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				else
 				{
@@ -737,7 +737,7 @@ namespace WelroVex
 			// such check.
 			if (JalvaVel.SdlCache.IsLockedByCRS(mRes))
 			{
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 
@@ -753,7 +753,7 @@ namespace WelroVex
 
 			if (JalvaVel.SdlCache.IsLockedByCRS(mRes))
 			{
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 
@@ -772,7 +772,7 @@ namespace WelroVex
             // The move is blocked while the conference room linked through ConfResID is locked.
             if (JalvaVel.SdlDB.DBServer.IsRoomLocked(mRes.ConfResID))
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strResLockConf"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strResLockConf"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -808,7 +808,7 @@ namespace WelroVex
 
 			if (JalvaVel.SdlCache.IsLockedByCRS(mRes))
 			{
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 			
@@ -817,7 +817,7 @@ namespace WelroVex
 				// Group charges are generated only when the venue automation answers YesCharge.
 				// Allocation then moves the relevant charges according to the group's ChargeMaster
 				// setting.
-				if (JalvaVel.SdlDB.DBServer.AutomateVenueTransactions(mRes) == JalvaVel.SemperWCF.Enums.AutomateTransConsts.YesCharge)
+				if (JalvaVel.SdlDB.DBServer.AutomateVenueTransactions(mRes) == BelraBex.Enums.AutomateTransConsts.YesCharge)
 					autoBill();
 
 				doAllocation();
@@ -833,7 +833,7 @@ namespace WelroVex
 
 			if (JalvaVel.SdlCache.IsLockedByCRS(mRes))
 			{
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 			
@@ -846,7 +846,7 @@ namespace WelroVex
 				mRes.GroupReservationFolio = mRes.ReservationID;
 
 				if (JalvaVel.SdlDB.DBServer.SaveReservation(ref mRes, JalvaVel.SdlCache.ActiveUserID))
-					JalvaVel.SdlDB.DBServer.AddActivity("User converted reservation #" + mRes.ReservationID.ToString() + " to group", JalvaVel.SemperWCF.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
+					JalvaVel.SdlDB.DBServer.AddActivity("User converted reservation #" + mRes.ReservationID.ToString() + " to group", BelraBex.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
 			}
 
 			performRefresh();
@@ -859,13 +859,13 @@ namespace WelroVex
 
 			if (JalvaVel.SdlCache.IsLockedByCRS(mRes))
 			{
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 			
 			if (mRes.ReservationID != mRes.GroupReservationFolio)
 			{
-				List<JalvaVel.SemperWCF.SdhReservation> resArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
+				List<BelraBex.SdhReservation> resArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
 				if (resArr != null)
 				{
 					// When the group bills to the master (ChargeMaster), changing the master
@@ -873,7 +873,7 @@ namespace WelroVex
 					// without refreshing.
 					if (mRes.ChargeMaster)
 					{
-                        if (MessageBox.Show(this, JalvaVel.SdlResources.getValue("strChangeAllo") + "\n\n" + JalvaVel.SdlResources.getValue("strWishToCont"), JalvaVel.SdlResources.getValue("strPayResp"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+                        if (MessageBox.Show(this, SBase.SdlResources.getValue("strChangeAllo") + "\n\n" + SBase.SdlResources.getValue("strWishToCont"), SBase.SdlResources.getValue("strPayResp"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                             return ;
 					}
 
@@ -884,7 +884,7 @@ namespace WelroVex
 					{
 						resArr[i].GroupReservationFolio = mRes.ReservationID;
                         
-                        JalvaVel.SemperWCF.SdhReservation res = resArr[i];
+                        BelraBex.SdhReservation res = resArr[i];
 						JalvaVel.SdlDB.DBServer.SaveReservation(ref res, JalvaVel.SdlCache.ActiveUserID);
 					}
 
@@ -897,10 +897,10 @@ namespace WelroVex
 						doAllocation();
 				}
 				else
-                    MessageBox.Show(this, JalvaVel.SdlResources.getValue("strErrLoadGroupRes"), JalvaVel.SdlResources.getValue("strGroup"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, SBase.SdlResources.getValue("strErrLoadGroupRes"), SBase.SdlResources.getValue("strGroup"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			else
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strResGroupMast"), JalvaVel.SdlResources.getValue("strMastRoom"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strResGroupMast"), SBase.SdlResources.getValue("strMastRoom"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 
             performRefresh();
 		}
@@ -924,19 +924,19 @@ namespace WelroVex
             // presumably because it could not stand alone outside the group.
             if (mRes.Adults == 0 && mRes.Child1 == 0 && mRes.Child2 == 0 && mRes.Child3 == 0)
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strNoOfAdults"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strNoOfAdults"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
 
             if (JalvaVel.SdlCache.IsLockedByCRS(mRes))
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
 
             if (JalvaVel.SdlDB.DBServer.IsDisableRemoveFromGroup(mRes.ConfResID))
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strResLockConf"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strResLockConf"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
 
@@ -947,7 +947,7 @@ namespace WelroVex
                 List<Int32> groupProducts = JalvaVel.SdlDB.DBServer.GetGroupProducts(mRes.GroupReservationFolio);
                 if (groupProducts != null && groupProducts.Count > 1)
                 {
-                    MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCantRemoveMast"), JalvaVel.SdlResources.getValue("strRemoveFromGroup"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(this, SBase.SdlResources.getValue("strCantRemoveMast"), SBase.SdlResources.getValue("strRemoveFromGroup"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return false;
                 }
             }
@@ -963,8 +963,8 @@ namespace WelroVex
                     // group folio. One entry goes on the group and a mirror entry on the
                     // reservation.
                     Int32 tempID = mRes.ConfResID > 0 ? mRes.ConfResID : mRes.GroupReservationFolio;
-                    JalvaVel.SdlDB.DBServer.AddActivity("User removed reservation #" + mRes.ReservationID.ToString() + " from group", mRes.ConfResID > 0 ? JalvaVel.SemperWCF.Enums.ActivityCategory.Conference : JalvaVel.SemperWCF.Enums.ActivityCategory.Reservation, tempID, JalvaVel.SdlCache.ActiveUserID);
-                    JalvaVel.SdlDB.DBServer.AddActivity("User removed reservation from group #" + tempID, mRes.ConfResID > 0 ? JalvaVel.SemperWCF.Enums.ActivityCategory.Conference : JalvaVel.SemperWCF.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
+                    JalvaVel.SdlDB.DBServer.AddActivity("User removed reservation #" + mRes.ReservationID.ToString() + " from group", mRes.ConfResID > 0 ? BelraBex.Enums.ActivityCategory.Conference : BelraBex.Enums.ActivityCategory.Reservation, tempID, JalvaVel.SdlCache.ActiveUserID);
+                    JalvaVel.SdlDB.DBServer.AddActivity("User removed reservation from group #" + tempID, mRes.ConfResID > 0 ? BelraBex.Enums.ActivityCategory.Conference : BelraBex.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
                     // Transactions must be pulled back before the group fields are reset, because
                     // transferResTrans uses ConfResID and GroupReservationFolio to find the
                     // group's transactions.
@@ -979,13 +979,13 @@ namespace WelroVex
                 }
                 else
                 {
-                    MessageBox.Show(this, JalvaVel.SdlResources.getValue("strTransCancInv"), JalvaVel.SdlResources.getValue("strRemoveFromGroup"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(this, SBase.SdlResources.getValue("strTransCancInv"), SBase.SdlResources.getValue("strRemoveFromGroup"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return false;
                 }
             }
             else
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCancInv"), JalvaVel.SdlResources.getValue("strRemoveFromGroup"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strCancInv"), SBase.SdlResources.getValue("strRemoveFromGroup"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
         }
@@ -1005,7 +1005,7 @@ namespace WelroVex
 
             if (JalvaVel.SdlCache.IsLockedByCRS(mRes))
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strCRSDisabled"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             
@@ -1013,13 +1013,13 @@ namespace WelroVex
             // and confirmed, and ReservationID must be positive.
             if (mRes.ReservationID > 0 && mRes.ReservationStatusID <= 1)
 			{
-                if (MessageBox.Show(this, JalvaVel.SdlResources.getValue("strChangeResNoShow"), JalvaVel.SdlResources.getValue("strHNoShow"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                if (MessageBox.Show(this, SBase.SdlResources.getValue("strChangeResNoShow"), SBase.SdlResources.getValue("strHNoShow"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 				{
 					// For the group master, a second confirmation applies No Show to the whole
 					// group.
 					if (mRes.GroupReservationFolio > 0 && mRes.ReservationID == mRes.GroupReservationFolio)
 					{
-                        if (MessageBox.Show(this, JalvaVel.SdlResources.getValue("strActChangeNoShow"), JalvaVel.SdlResources.getValue("strGroup"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                        if (MessageBox.Show(this, SBase.SdlResources.getValue("strActChangeNoShow"), SBase.SdlResources.getValue("strGroup"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 						{
 							mRes.NoShow = true;
 							JalvaVel.SdlDB.DBServer.ChangeGroupNoShow(mRes.ReservationID, mRes.GroupReservationFolio, true);
@@ -1032,7 +1032,7 @@ namespace WelroVex
 								JalvaVel.SdlDB.DBServer.ChangeGroupVals(mRes.ReservationID, mRes.GroupReservationFolio, "ReservationStatusID", 4, false);
 							}
 
-                            JalvaVel.SdlDB.DBServer.AddActivity(JalvaVel.SdlResources.getValue("strResChangeNoShow"), JalvaVel.SemperWCF.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
+                            JalvaVel.SdlDB.DBServer.AddActivity(SBase.SdlResources.getValue("strResChangeNoShow"), BelraBex.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
 							JalvaVel.SdlDB.DBServer.SaveReservation(ref mRes, JalvaVel.SdlCache.ActiveUserID);
 						}
 					}
@@ -1046,7 +1046,7 @@ namespace WelroVex
 							mRes.NoShow = true;
 							mRes.ReservationStatusID = 4;
 
-							JalvaVel.SdlDB.DBServer.AddActivity(JalvaVel.SdlResources.getValue("strResChangeNoShow"), JalvaVel.SemperWCF.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
+							JalvaVel.SdlDB.DBServer.AddActivity(SBase.SdlResources.getValue("strResChangeNoShow"), BelraBex.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
 							JalvaVel.SdlDB.DBServer.SaveReservation(ref mRes, JalvaVel.SdlCache.ActiveUserID);
 						}
 					}
@@ -1101,8 +1101,8 @@ namespace WelroVex
         /// </summary>
         private void openDocs(Boolean pIsGuest, Boolean pIsGroup)
         {
-			List<JalvaVel.SemperWCF.SdhTransaction> tranArr1 = null;
-			List<JalvaVel.SemperWCF.SdhTransaction> tranArr2 = getResTrans(pIsGuest, pIsGroup);
+			List<BelraBex.SdhTransaction> tranArr1 = null;
+			List<BelraBex.SdhTransaction> tranArr2 = getResTrans(pIsGuest, pIsGroup);
 
 			if (pIsGuest)
 			{
@@ -1123,12 +1123,12 @@ namespace WelroVex
 			if (pIsGroup)
 			{
 				DorraVan.FennolioWordApplication TheWord;
-				TheWord = new DorraVan.FennolioWordApplication(mRes, JalvaVel.SdlDB.DBServer.GetContactID(mRes.GroupReservationFolio), tranArr1, JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio), JalvaVel.SemperWCF.Enums.WaitListTypeConsts.GroupFin);
+				TheWord = new DorraVan.FennolioWordApplication(mRes, JalvaVel.SdlDB.DBServer.GetContactID(mRes.GroupReservationFolio), tranArr1, JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio), BelraBex.Enums.WaitListTypeConsts.GroupFin);
 				TheWord.ShowDialog(this);
 			}
 			else
 			{
-				DorraVan.FennolioWordApplication TheWord = new DorraVan.FennolioWordApplication(mRes, mContact.ContactID, tranArr1, JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio), JalvaVel.SemperWCF.Enums.WaitListTypeConsts.GroupFin);
+				DorraVan.FennolioWordApplication TheWord = new DorraVan.FennolioWordApplication(mRes, mContact.ContactID, tranArr1, JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio), BelraBex.Enums.WaitListTypeConsts.GroupFin);
 				TheWord.ShowDialog(this);
 			}
         }
@@ -1142,8 +1142,8 @@ namespace WelroVex
 		
 		private void transferResTrans()
 		{
-			List<JalvaVel.SemperWCF.SdhTransaction> tranArr = null;
-			JalvaVel.SemperWCF.SdhTransaction tranSearch = JalvaVel.SdlDB.DBServer.LoadTransaction(JalvaVel.SemperWCF.Enums.TransactionTypes.Charge);
+			List<BelraBex.SdhTransaction> tranArr = null;
+			BelraBex.SdhTransaction tranSearch = JalvaVel.SdlDB.DBServer.LoadTransaction(BelraBex.Enums.TransactionTypes.Charge);
 
 			// The source of transactions matches how the booking is billed: the conference when it
 			// charges to the conference, otherwise the group folio, otherwise the booking alone.
@@ -1216,14 +1216,14 @@ namespace WelroVex
 		private void GenerateInvoices(Boolean pIsGuest, Boolean pIsProforma)
 		{
 			Cursor.Current = Cursors.WaitCursor;
-			JalvaVel.SemperWCF.SdhInvoice Invoice = JalvaVel.SdlDB.DBServer.LoadInvoice();
-			List<JalvaVel.SemperWCF.SdhTransaction> TranArr2 = null;
-			List<JalvaVel.SemperWCF.SdhTransaction> TranArr3;
+			BelraBex.SdhInvoice Invoice = JalvaVel.SdlDB.DBServer.LoadInvoice();
+			List<BelraBex.SdhTransaction> TranArr2 = null;
+			List<BelraBex.SdhTransaction> TranArr3;
 			string errMessage = "";
-			List<JalvaVel.SemperWCF.SdhReservation> LstResCo;
-			JalvaVel.SemperWCF.SdlAccount account;
-			List<JalvaVel.SemperWCF.SdhReservation> LstRes;
-			List<JalvaVel.SemperWCF.SdhTransaction> TranArr;
+			List<BelraBex.SdhReservation> LstResCo;
+			JalvaVel.LordaliaWCF.SdlAccount account;
+			List<BelraBex.SdhReservation> LstRes;
+			List<BelraBex.SdhTransaction> TranArr;
 			string errMessage2 = "";
 
 			// Pro-forma prints straight from the current transactions without saving an invoice. A
@@ -1235,18 +1235,18 @@ namespace WelroVex
 				{
 					if (mRes.GroupReservationFolio > 0)
 					{
-						List<JalvaVel.SemperWCF.SdhReservation> grpResArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
+						List<BelraBex.SdhReservation> grpResArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
 
 						// Group bookings print as type LevGuest and single bookings as Guest.
 						// Company printing follows the same split with LevAcco and Corporate.
-						new DorraVan.FennolioWordInvoiceClass(-1, true, false, mRes, mContact.ContactID, null, getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0)), null, JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.LevGuest, true, Invoice.UseGroupPax);
+						new DorraVan.FennolioWordInvoiceClass(-1, true, false, mRes, mContact.ContactID, null, getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0)), null, BelraBex.Enums.InvoiceTypeConsts.LevGuest, true, Invoice.UseGroupPax);
 					}
 					else
 					{
-						new DorraVan.FennolioWordInvoiceClass(-1, true, false, mRes, mContact.ContactID, null, getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0)), null, JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.Guest, true, Invoice.UseGroupPax);
+						new DorraVan.FennolioWordInvoiceClass(-1, true, false, mRes, mContact.ContactID, null, getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0)), null, BelraBex.Enums.InvoiceTypeConsts.Guest, true, Invoice.UseGroupPax);
 					}
 				}
-                else if (MessageBox.Show(this, JalvaVel.SdlResources.getValue("strInvCompletesRes"), JalvaVel.SdlResources.getValue("strInvoiced"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                else if (MessageBox.Show(this, SBase.SdlResources.getValue("strInvCompletesRes"), SBase.SdlResources.getValue("strInvoiced"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 				{
                     Invoice.ReservationID = mRes.ReservationID;
                     // For a guest invoice AccountID is -1 and ContactID is set. For a company
@@ -1289,11 +1289,11 @@ namespace WelroVex
                                 LstResCo = null;
                                 LstResCo = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
 
-                                new DorraVan.FennolioWordInvoiceClass(Invoice.InvoiceID, false, false, mRes, mContact.ContactID, null, Invoice.Transactions, LstResCo, JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.LevGuest, false, Invoice.UseGroupPax);
+                                new DorraVan.FennolioWordInvoiceClass(Invoice.InvoiceID, false, false, mRes, mContact.ContactID, null, Invoice.Transactions, LstResCo, BelraBex.Enums.InvoiceTypeConsts.LevGuest, false, Invoice.UseGroupPax);
                             }
                             else
                             {
-                                new DorraVan.FennolioWordInvoiceClass(Invoice.InvoiceID, false, false, mRes, mContact.ContactID, null, Invoice.Transactions, null, JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.Guest, false, Invoice.UseGroupPax);
+                                new DorraVan.FennolioWordInvoiceClass(Invoice.InvoiceID, false, false, mRes, mContact.ContactID, null, Invoice.Transactions, null, BelraBex.Enums.InvoiceTypeConsts.Guest, false, Invoice.UseGroupPax);
                             }
 						}
 						else
@@ -1316,16 +1316,16 @@ namespace WelroVex
 					if (mRes.GroupReservationFolio > 0)
 					{
 						LstRes = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
-						new DorraVan.FennolioWordInvoiceClass(-1, true, false, mRes, mRes.PaymentContactID, account, getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0)), LstRes, JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.LevAcco, true, Invoice.UseGroupPax);
+						new DorraVan.FennolioWordInvoiceClass(-1, true, false, mRes, mRes.PaymentContactID, account, getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0)), LstRes, BelraBex.Enums.InvoiceTypeConsts.LevAcco, true, Invoice.UseGroupPax);
 					}
 					else
 					{
-						new DorraVan.FennolioWordInvoiceClass(-1, true, false, mRes, mRes.PaymentContactID, account, getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0)), null, JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.Corporate, true, Invoice.UseGroupPax);
+						new DorraVan.FennolioWordInvoiceClass(-1, true, false, mRes, mRes.PaymentContactID, account, getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0)), null, BelraBex.Enums.InvoiceTypeConsts.Corporate, true, Invoice.UseGroupPax);
 					}
 				}
 				else
 				{
-                    if (MessageBox.Show(this, JalvaVel.SdlResources.getValue("strInvCompletesRes"), JalvaVel.SdlResources.getValue("strInvoiced"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                    if (MessageBox.Show(this, SBase.SdlResources.getValue("strInvCompletesRes"), SBase.SdlResources.getValue("strInvoiced"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 					{
 						Invoice.ReservationID = mRes.ReservationID;
 						Invoice.AccountID = mRes.AgentID;
@@ -1357,14 +1357,14 @@ namespace WelroVex
 							{
 								if (mRes.GroupReservationFolio > 0)
 								{
-                                    List<JalvaVel.SemperWCF.SdhReservation> grpResArr = null;
+                                    List<BelraBex.SdhReservation> grpResArr = null;
                                     grpResArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
 
-                                    new DorraVan.FennolioWordInvoiceClass(Invoice.InvoiceID, false, false, mRes, mRes.PaymentContactID, account, Invoice.Transactions, grpResArr, JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.LevAcco, false, Invoice.UseGroupPax);
+                                    new DorraVan.FennolioWordInvoiceClass(Invoice.InvoiceID, false, false, mRes, mRes.PaymentContactID, account, Invoice.Transactions, grpResArr, BelraBex.Enums.InvoiceTypeConsts.LevAcco, false, Invoice.UseGroupPax);
                                 }
                                 else
 								{
-                                    new DorraVan.FennolioWordInvoiceClass(Invoice.InvoiceID, false, false, mRes, mRes.PaymentContactID, account, Invoice.Transactions, null, JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.Corporate, false, Invoice.UseGroupPax);
+                                    new DorraVan.FennolioWordInvoiceClass(Invoice.InvoiceID, false, false, mRes, mRes.PaymentContactID, account, Invoice.Transactions, null, BelraBex.Enums.InvoiceTypeConsts.Corporate, false, Invoice.UseGroupPax);
 								}
 							}
 							else
@@ -1388,11 +1388,11 @@ namespace WelroVex
 		/// Guest transactions have no account (AccountID &lt;= 0) and carry the booking's contact;
 		/// company ones carry its AgentID. Returns null when none match.
 		/// </summary>
-		private List<JalvaVel.SemperWCF.SdhTransaction> getResTrans(Boolean pIsGuest, Boolean pIsGroup)
+		private List<BelraBex.SdhTransaction> getResTrans(Boolean pIsGuest, Boolean pIsGroup)
 		{
-			List<JalvaVel.SemperWCF.SdhTransaction> tranArr1 = null;
-			List<JalvaVel.SemperWCF.SdhTransaction> tranArr2 = null;
-			JalvaVel.SemperWCF.SdhTransaction tranSearch = JalvaVel.SdlDB.DBServer.LoadTransaction(JalvaVel.SemperWCF.Enums.TransactionTypes.Charge);
+			List<BelraBex.SdhTransaction> tranArr1 = null;
+			List<BelraBex.SdhTransaction> tranArr2 = null;
+			BelraBex.SdhTransaction tranSearch = JalvaVel.SdlDB.DBServer.LoadTransaction(BelraBex.Enums.TransactionTypes.Charge);
 
 			if (pIsGroup)
 				tranArr1 = JalvaVel.SdlDB.DBServer.GetReservationGroupTransactions(tranSearch, mRes.GroupReservationFolio, true);
@@ -1422,9 +1422,9 @@ namespace WelroVex
 			return tranArr2;
 		}
 
-		private void createInvTranArrayIndividually(ref List<JalvaVel.SemperWCF.SdhTransaction> tranArr, Boolean pIsGuest)
+		private void createInvTranArrayIndividually(ref List<BelraBex.SdhTransaction> tranArr, Boolean pIsGuest)
 		{
-			List<JalvaVel.SemperWCF.SdhTransaction> tranArr2 = getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0));
+			List<BelraBex.SdhTransaction> tranArr2 = getResTrans(pIsGuest, (mRes.GroupReservationFolio > 0));
 
 			if (tranArr2 != null)
 			{
@@ -1455,10 +1455,10 @@ namespace WelroVex
 		private void doAllocation()
 		{
 			Boolean isInvoiced = false;
-			JalvaVel.SemperWCF.SdhInvoice inv = JalvaVel.SdlDB.DBServer.LoadInvoice();
-			List<JalvaVel.SemperWCF.SdhReservation> resArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
-			JalvaVel.SemperWCF.SdhTransaction tranSearch = JalvaVel.SdlDB.DBServer.LoadTransaction(JalvaVel.SemperWCF.Enums.TransactionTypes.Charge);
-			List<JalvaVel.SemperWCF.SdhTransaction> tranArr2 = null;
+			BelraBex.SdhInvoice inv = JalvaVel.SdlDB.DBServer.LoadInvoice();
+			List<BelraBex.SdhReservation> resArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
+			BelraBex.SdhTransaction tranSearch = JalvaVel.SdlDB.DBServer.LoadTransaction(BelraBex.Enums.TransactionTypes.Charge);
+			List<BelraBex.SdhTransaction> tranArr2 = null;
 			// Without ChargeMaster, the transaction list is fetched once for the group folio and
 			// reused for every member in the loop.
 			if (!mRes.ChargeMaster)
@@ -1466,7 +1466,7 @@ namespace WelroVex
 
 			if (resArr != null)
 			{
-				foreach (JalvaVel.SemperWCF.SdhReservation res in resArr)
+				foreach (BelraBex.SdhReservation res in resArr)
 				{
 					isInvoiced = false;
 					if (mRes.ChargeMaster)
@@ -1486,7 +1486,7 @@ namespace WelroVex
 
 					if (isInvoiced)
 					{
-                        if (MessageBox.Show(this, JalvaVel.SdlResources.getValue("strTransInvCancel"), JalvaVel.SdlResources.getValue("strTransRespons"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                        if (MessageBox.Show(this, SBase.SdlResources.getValue("strTransInvCancel"), SBase.SdlResources.getValue("strTransRespons"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 						{
 							if (mRes.ChargeMaster)
 								JalvaVel.SdlDB.DBServer.CancelReservationInvoice(inv, res.ReservationID, JalvaVel.SdlCache.ActiveUserID);
@@ -1497,7 +1497,7 @@ namespace WelroVex
 
 					if (tranArr2 != null)
 					{
-						foreach (JalvaVel.SemperWCF.SdhTransaction tran in tranArr2)
+						foreach (BelraBex.SdhTransaction tran in tranArr2)
 						{
 							if (tran.LevyID > 0 || tran.PackageID > 0 || tran.ExpenseTypeID > 0 || JalvaVel.SdlCache.IsAccommodation(tran.ProductID) || JalvaVel.SdlCache.IsConference(tran.ProductID))
 							{
@@ -1511,7 +1511,7 @@ namespace WelroVex
 										{
 											if (tran.ReservationID != mRes.GroupReservationFolio)
 											{
-												JalvaVel.SemperWCF.SdhTransaction newTran = tran;
+												BelraBex.SdhTransaction newTran = tran;
 												JalvaVel.SdlDB.DBServer.UpdateReservationID(ref newTran, mRes.GroupReservationFolio, -1, JalvaVel.SdlCache.ActiveUserID);
 											}
 										}
@@ -1519,7 +1519,7 @@ namespace WelroVex
 										{
 											if (tran.OriginalReservationID == res.ReservationID && tran.ReservationID != res.ReservationID)
 											{
-												JalvaVel.SemperWCF.SdhTransaction newTran = tran;
+												BelraBex.SdhTransaction newTran = tran;
 												JalvaVel.SdlDB.DBServer.UpdateReservationID(ref newTran, res.ReservationID, res.ContactID, JalvaVel.SdlCache.ActiveUserID);
 											}
 										}
@@ -1532,7 +1532,7 @@ namespace WelroVex
 											{
 												if (tran.ReservationID != mRes.GroupReservationFolio)
 												{
-													JalvaVel.SemperWCF.SdhTransaction newTran = tran;
+													BelraBex.SdhTransaction newTran = tran;
 													JalvaVel.SdlDB.DBServer.UpdateReservationID(ref newTran, mRes.GroupReservationFolio, -1, JalvaVel.SdlCache.ActiveUserID);
 												}
 											}
@@ -1540,7 +1540,7 @@ namespace WelroVex
 											{
 												if (tran.OriginalReservationID == res.ReservationID && tran.ReservationID != res.ReservationID)
 												{
-													JalvaVel.SemperWCF.SdhTransaction newTran = tran;
+													BelraBex.SdhTransaction newTran = tran;
 													JalvaVel.SdlDB.DBServer.UpdateReservationID(ref newTran, res.ReservationID, res.ContactID, JalvaVel.SdlCache.ActiveUserID);
 												}
 											}
@@ -1553,7 +1553,7 @@ namespace WelroVex
 											// product and that source is in the same list.
 											if (tran.LevyID > 0)
 											{
-												foreach (JalvaVel.SemperWCF.SdhTransaction levyTran in tranArr2)
+												foreach (BelraBex.SdhTransaction levyTran in tranArr2)
 												{
 													if (tran.LevySource_TransactionID == levyTran.TransactionID)
 													{
@@ -1571,7 +1571,7 @@ namespace WelroVex
 												{
 													if (tran.ReservationID != mRes.GroupReservationFolio)
 													{
-														JalvaVel.SemperWCF.SdhTransaction newTran = tran;
+														BelraBex.SdhTransaction newTran = tran;
 														JalvaVel.SdlDB.DBServer.UpdateReservationID(ref newTran, mRes.GroupReservationFolio, -1, JalvaVel.SdlCache.ActiveUserID);
 													}
 												}
@@ -1579,7 +1579,7 @@ namespace WelroVex
 												{
 													if (tran.OriginalReservationID == res.ReservationID && tran.ReservationID != res.ReservationID)
 													{
-														JalvaVel.SemperWCF.SdhTransaction newTran = tran;
+														BelraBex.SdhTransaction newTran = tran;
 														JalvaVel.SdlDB.DBServer.UpdateReservationID(ref newTran, res.ReservationID, res.ContactID, JalvaVel.SdlCache.ActiveUserID);
 													}
 												}
@@ -1604,7 +1604,7 @@ namespace WelroVex
 			// arrival date.
 			checkOverCharge();
 
-			JalvaVel.SemperWCF.SdhTransactionGenerate Generate = JalvaVel.SdlDB.DBServer.LoadTransactionGenerate(JalvaVel.SdlCache.ActiveTerminal.TerminalNo);
+			BelraBex.SdhTransactionGenerate Generate = JalvaVel.SdlDB.DBServer.LoadTransactionGenerate(JalvaVel.SdlCache.ActiveTerminal.TerminalNo);
 			JalvaVel.SdlDB.DBServer.ChargeGroupReservations(ref Generate, mRes.GroupReservationFolio, mRes.ChargeMaster, JalvaVel.SdlCache.ActiveUserID, mRes.DateArrival);
 
 			Cursor.Current = Cursors.Default;
@@ -1613,7 +1613,7 @@ namespace WelroVex
 		private void checkOverCharge()
 		{
 			List<string> messageArr = null;
-			List<JalvaVel.SemperWCF.SdhReservation> resArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
+			List<BelraBex.SdhReservation> resArr = JalvaVel.SdlDB.DBServer.GetGroupReservations(mRes.GroupReservationFolio);
 
 			if (resArr == null)
 				return;
@@ -1634,7 +1634,7 @@ namespace WelroVex
 					message += msg + "\n";
 				}
 
-                MessageBox.Show(this, message, JalvaVel.SdlResources.getValue("strTrans"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, message, SBase.SdlResources.getValue("strTrans"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 
 			Cursor.Current = Cursors.Default;

@@ -2,11 +2,13 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class FennolioDashBoard : JalvaVel.FormTemplate
     {
         private System.ComponentModel.IContainer components = null;
@@ -118,7 +120,7 @@ namespace WelroVex
         {
             try
             {
-                DashboardIncomeAnalysisModel data;
+                BelraBex.Dashboard.IncomeAnalysisModel data;
 
                 // The -1 and the chosen date passed as both range ends ask the server for one
                 // day's figures. Every label and bar below comes from this single result.

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using FQ = JalvaVel.FALCONQuery;
 using SW = SuhVingCardInterface.stripeWriter;
 using JalvaVel;
 using System;

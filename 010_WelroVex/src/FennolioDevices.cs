@@ -4,10 +4,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class FennolioDevices : FormTemplate
     {
         private string mThisMacAddr;
@@ -36,12 +38,12 @@ namespace WelroVex
 
         private void loadALLDevices()
         {
-            List<DevicesDeviceInfo> lDev = SdlDB.DBServer.LoadAllDevices();
+            List<BelraBex.Devices.DeviceInfo> lDev = SdlDB.DBServer.LoadAllDevices();
 
             DevicesListView.Items.Clear();
             DevicesListView.BeginUpdate();
 
-            foreach (DevicesDeviceInfo dev in lDev)
+            foreach (BelraBex.Devices.DeviceInfo dev in lDev)
             {
                 // Exact, case-sensitive match against this machine's address. When unchecked,
                 // every device is shown.
@@ -71,7 +73,7 @@ namespace WelroVex
             {
                 foreach (ListViewItem lstItem in DevicesListView.CheckedItems)
                 {
-                    DevicesDeviceInfo curDevice = (DevicesDeviceInfo)lstItem.Tag;
+                    BelraBex.Devices.DeviceInfo curDevice = (BelraBex.Devices.DeviceInfo)lstItem.Tag;
 
                     // Entries with PrimaryID of zero or less are skipped without notice.
                     if (curDevice.PrimaryID > 0)

@@ -4,11 +4,13 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
   /// <summary>
   /// Lists employee groups and lets the user create, edit or deactivate them; deleting only marks a
   /// group inactive and saves it.
@@ -111,8 +113,7 @@ namespace WelroVex
 
       if ( groupID > 0 )
       {
-        // First throws if no group matches, so the null check below never catches a missing group.
-        SdlEmployeeGroup eg = mEmployeeGroups.First( g => g.EmployeeGroupID == groupID );
+        SdlEmployeeGroup eg = mEmployeeGroups.FirstOrDefault( g => g.EmployeeGroupID == groupID );
         if ( eg != null )
         {
           // mark it in-active

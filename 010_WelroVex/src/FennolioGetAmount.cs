@@ -4,10 +4,12 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Asks for a write-off amount for an invoice and keeps it below what has not yet been written
 	/// off; Amount reads zero after Cancel.

@@ -6,11 +6,14 @@ using System.Linq;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using LANREVO;
 
 namespace WelroVex
 {
+    using SdlContact = BelraBex.SdlContact;
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
   /// <summary>
   /// Right-click menu for the bookings of one group. Nothing is shown unless the database is active
   /// and at least one row is selected; all actions call back through static handlers set by the
@@ -186,35 +189,33 @@ namespace WelroVex
     public delegate void openResFunc(int reservationID);
     private static event openResFunc callerOpenResFunc;
     /// <summary>
-    /// The add accessor assigns instead of combining, so each subscription replaces the previous
-    /// handler; only one listener per action is kept, shared by all instances because the fields
-    /// are static.
+    /// Subscribers are combined; the events are shared by all instances because the fields are static.
     /// </summary>
-    public static event openResFunc callerOpenResFunc1 { add { callerOpenResFunc = value; } remove { callerOpenResFunc -= value; } }
+    public static event openResFunc callerOpenResFunc1 { add { callerOpenResFunc += value; } remove { callerOpenResFunc -= value; } }
 
     public delegate void refreshFunc(int groupResID);
     private static event refreshFunc callerRefreshFunc;
-    public static event refreshFunc callerRefreshFunc1 { add { callerRefreshFunc = value; } remove { callerRefreshFunc -= value; } }
+    public static event refreshFunc callerRefreshFunc1 { add { callerRefreshFunc += value; } remove { callerRefreshFunc -= value; } }
 
     public delegate void moveBookingFunc(int reservationID);
     private static event moveBookingFunc callerMoveBookingFunc;
-    public static event moveBookingFunc callerMoveBookingFunc1 { add { callerMoveBookingFunc = value; } remove { callerMoveBookingFunc -= value; } }
+    public static event moveBookingFunc callerMoveBookingFunc1 { add { callerMoveBookingFunc += value; } remove { callerMoveBookingFunc -= value; } }
 
     public delegate void cancelSelectedFunc(List<int> resers);
     private static event cancelSelectedFunc callerCancelSelectedFunc;
-    public static event cancelSelectedFunc callerCancelSelectedFunc1 { add { callerCancelSelectedFunc = value; } remove { callerCancelSelectedFunc -= value; } }
+    public static event cancelSelectedFunc callerCancelSelectedFunc1 { add { callerCancelSelectedFunc += value; } remove { callerCancelSelectedFunc -= value; } }
 
     public delegate void cancelResFunc(int reservationID);
     private static event cancelResFunc callerCancelResFunc;
-    public static event cancelResFunc callerCancelResFunc1 { add { callerCancelResFunc = value; } remove { callerCancelResFunc -= value; } }
+    public static event cancelResFunc callerCancelResFunc1 { add { callerCancelResFunc += value; } remove { callerCancelResFunc -= value; } }
 
     public delegate void changeDatesFunc(List<int> resers);
     private static event changeDatesFunc callerChangeDatesFunc;
-    public static event changeDatesFunc callerChangeDatesFunc1 { add { callerChangeDatesFunc = value; } remove { callerChangeDatesFunc -= value; } }
+    public static event changeDatesFunc callerChangeDatesFunc1 { add { callerChangeDatesFunc += value; } remove { callerChangeDatesFunc -= value; } }
 
     public delegate void removeBookingFunc(List<int> resers);
     private static event removeBookingFunc callerRemoveBookingFunc;
-    public static event removeBookingFunc callerRemoveBookingFunc1 { add { callerRemoveBookingFunc = value; } remove { callerRemoveBookingFunc -= value; } }
+    public static event removeBookingFunc callerRemoveBookingFunc1 { add { callerRemoveBookingFunc += value; } remove { callerRemoveBookingFunc -= value; } }
 
     /// <summary>
     /// The id is cast to int, so pResID must be a boxed int; a reservation that fails to load makes
@@ -245,7 +246,7 @@ namespace WelroVex
     private void transferResTrans(SdhReservation pRes)
     {
       List<SdhTransaction> trans = null;
-      SdhTransaction t = SdlDB.DBServer.LoadTransaction(JalvaVel.SemperWCF.Enums.TransactionTypes.NONE);
+      SdhTransaction t = SdlDB.DBServer.LoadTransaction(BelraBex.Enums.TransactionTypes.NONE);
       // With a group folio the whole group's transactions are searched; otherwise only this
       // booking's.
       if (pRes.GroupReservationFolio > 0)
@@ -272,7 +273,7 @@ namespace WelroVex
       bool AskCancelInv = false;
       SdhInvoice inv = SdlDB.DBServer.LoadInvoice();
       List<SdhReservation> reservations = SdlDB.DBServer.GetGroupReservations(pRes.GroupReservationFolio);
-      SdhTransaction t = SdlDB.DBServer.LoadTransaction(JalvaVel.SemperWCF.Enums.TransactionTypes.NONE);
+      SdhTransaction t = SdlDB.DBServer.LoadTransaction(BelraBex.Enums.TransactionTypes.NONE);
       List<SdhTransaction> trans = null;
       // Without ChargeMaster the group's transactions are loaded once and reused for every booking
       // in the loop.
@@ -401,7 +402,7 @@ namespace WelroVex
           // The change is logged before the invoiced-bill check, so it is recorded even when that
           // check blocks the change.
           SdlDB.DBServer.AddActivity("Contact changed from " + SdlDB.DBServer.GetContactNameSurname(res.ContactID) + " to " + SdlDB.DBServer.GetContactNameSurname(f.CustID),
-            JalvaVel.SemperWCF.Enums.ActivityCategory.Reservations, res.ReservationID, SdlCache.ActiveUserID);
+            BelraBex.Enums.ActivityCategory.Reservations, res.ReservationID, SdlCache.ActiveUserID);
         }
 
         if (SdlDB.DBServer.TransactionInvoicedOnBillAccount(res.ReservationID, res.OtherAccID, res.ContactID))
@@ -421,7 +422,7 @@ namespace WelroVex
 
     private void menuItemOpenRes_Click(System.Object sender, System.EventArgs e)
     {
-      if (!SdlCache.ActiveUserMayExecute((int)JalvaVel.SemperWCF.Enums.ElementTypes.Reservation_Reservation, this))
+      if (!SdlCache.ActiveUserMayExecute((int)BelraBex.Enums.ElementTypes.Reservation_Reservation, this))
         return;
 
       if (callerOpenResFunc == null) return;
@@ -435,7 +436,7 @@ namespace WelroVex
 
     private void menuItemMakeMaster_Click(System.Object sender, System.EventArgs e)
     {
-      if (!SdlCache.ActiveUserMayExecute((int)JalvaVel.SemperWCF.Enums.ElementTypes.Reservation_MakeMaster, this))
+      if (!SdlCache.ActiveUserMayExecute((int)BelraBex.Enums.ElementTypes.Reservation_MakeMaster, this))
         return;
 
       int groupID = -1;
@@ -488,7 +489,7 @@ namespace WelroVex
 
     private void menuItemRemoveFromGroup_Click(System.Object sender, System.EventArgs e)
     {
-      if (!SdlCache.ActiveUserMayExecute((int)JalvaVel.SemperWCF.Enums.ElementTypes.Reservation_RemoveFromGroup, this))
+      if (!SdlCache.ActiveUserMayExecute((int)BelraBex.Enums.ElementTypes.Reservation_RemoveFromGroup, this))
         return;
 
       SdhReservation res = null;

@@ -1,3 +1,5 @@
+using BelraBex;
+using static BelraBex.Enums;
 namespace WelroVex
 {
 	using System;
@@ -10,7 +12,6 @@ namespace WelroVex
 
 	using JalvaVel;
 	using JalvaVel.LordaliaWCF;
-	using JalvaVel.LordaliaWCF.Enums;
 
 	/// <summary>
 	/// Summary description for FennolioHelpFiles.

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
@@ -21,8 +21,8 @@ namespace WelroVex
 		private System.Windows.Forms.DataGridTableStyle mLevyTableStyle;
 		private System.Windows.Forms.DataGrid dataGrid;
 		private System.ComponentModel.Container components = null;
-		private JalvaVel.SemperWCF.Enums.LevyRateTypeEnum mLevyRateTypeEnum = JalvaVel.SemperWCF.Enums.LevyRateTypeEnum.Nightly;
-		public JalvaVel.SemperWCF.Enums.LevyRateTypeEnum LevyRateTypeEnum
+		private BelraBex.Enums.LevyRateTypeEnum mLevyRateTypeEnum = BelraBex.Enums.LevyRateTypeEnum.Nightly;
+		public BelraBex.Enums.LevyRateTypeEnum LevyRateTypeEnum
 		{
 			get{ return mLevyRateTypeEnum; }
 			set{ mLevyRateTypeEnum=value; }
@@ -145,7 +145,7 @@ namespace WelroVex
 			mDataView.AllowNew = false;
 		}
 
-        private void refreshGrid(List<JalvaVel.SemperWCF.Structs.RateLevyInfo> levies)
+        private void refreshGrid(List<BelraBex.Structs.RateLevyInfo> levies)
 		{
             // The grid is detached while rows are rebuilt, then bound to mDataView so the
             // add/delete limits apply.
@@ -153,7 +153,7 @@ namespace WelroVex
 
 			mLevyTable.Rows.Clear();
 
-            foreach (JalvaVel.SemperWCF.Structs.LevyInfo levy in JalvaVel.SdlCache.Levies)
+            foreach (BelraBex.Structs.LevyInfo levy in JalvaVel.SdlCache.Levies)
             {
                 // A levy linked to the rate but now inactive, or from another venue, gets no row,
                 // so it is dropped at the next save.
@@ -176,7 +176,7 @@ namespace WelroVex
         /// <summary>
         /// True when levyID appears in levies. A null or empty list gives false.
         /// </summary>
-        private bool checkID(int levyID, List<JalvaVel.SemperWCF.Structs.RateLevyInfo> levies)
+        private bool checkID(int levyID, List<BelraBex.Structs.RateLevyInfo> levies)
 		{
 			if (levies!=null)
 				for (int count=0; count<levies.Count; count++)
@@ -198,7 +198,7 @@ namespace WelroVex
 			initialise(rateLevyInfos);
 		}
 
-        public void initialise(List<JalvaVel.SemperWCF.Structs.RateLevyInfo> levyInfos)
+        public void initialise(List<BelraBex.Structs.RateLevyInfo> levyInfos)
 		{
 			if (!SdlDB.Active)
 				return;
@@ -225,11 +225,11 @@ namespace WelroVex
             {
                 switch (levyInfos[0].mLevyRateType)
                 {
-                    case 1: mLevyRateTypeEnum = JalvaVel.SemperWCF.Enums.LevyRateTypeEnum.Nightly;
+                    case 1: mLevyRateTypeEnum = BelraBex.Enums.LevyRateTypeEnum.Nightly;
                         break;
-                    case 2: mLevyRateTypeEnum = JalvaVel.SemperWCF.Enums.LevyRateTypeEnum.Inhouse;
+                    case 2: mLevyRateTypeEnum = BelraBex.Enums.LevyRateTypeEnum.Inhouse;
                         break;
-                    case 3: mLevyRateTypeEnum = JalvaVel.SemperWCF.Enums.LevyRateTypeEnum.Restaurant;
+                    case 3: mLevyRateTypeEnum = BelraBex.Enums.LevyRateTypeEnum.Restaurant;
                         break;
                     default:
                         break;
@@ -237,7 +237,7 @@ namespace WelroVex
             }
             else
             {
-                mLevyRateTypeEnum = JalvaVel.SemperWCF.Enums.LevyRateTypeEnum.Nightly;
+                mLevyRateTypeEnum = BelraBex.Enums.LevyRateTypeEnum.Nightly;
             }
 
             // The table is rebuilt here and the Include ticks are set from levyInfos.
@@ -250,11 +250,11 @@ namespace WelroVex
 			return SdlDB.DBServer.PutLevies(rateNameID, getChecked());
 		}
 
-        public List<JalvaVel.SemperWCF.Structs.RateLevyInfo> getChecked()
+        public List<BelraBex.Structs.RateLevyInfo> getChecked()
 		{
 			bool dummy=true;
 
-            List<JalvaVel.SemperWCF.Structs.RateLevyInfo> rateLevyInfos = new List<JalvaVel.SemperWCF.Structs.RateLevyInfo>();
+            List<BelraBex.Structs.RateLevyInfo> rateLevyInfos = new List<BelraBex.Structs.RateLevyInfo>();
 
 			if (mLevyTable.Rows.Count>0)
 			{
@@ -273,7 +273,7 @@ namespace WelroVex
 				if (repeated<=0)
 					return rateLevyInfos;
 
-				rateLevyInfos = new List<JalvaVel.SemperWCF.Structs.RateLevyInfo>();
+				rateLevyInfos = new List<BelraBex.Structs.RateLevyInfo>();
 
 				int repeatedcount=new int(), checkcount=new int();
 				for (repeatedcount=0; repeatedcount < mLevyTable.Rows.Count; repeatedcount++)
@@ -285,10 +285,10 @@ namespace WelroVex
 						{
                             // Only mLevyID is filled in. The other fields keep the defaults from
                             // initialiseLevyInfo.
-                            JalvaVel.SemperWCF.Structs.LevyInfo info = initialiseLevyInfo();
+                            BelraBex.Structs.LevyInfo info = initialiseLevyInfo();
                             info.mLevyID=Convert.ToInt32(mLevyTable.Rows[repeatedcount].ItemArray[0]);
 
-                            JalvaVel.SemperWCF.Structs.RateLevyInfo rateLevyInfo = new JalvaVel.SemperWCF.Structs.RateLevyInfo();
+                            BelraBex.Structs.RateLevyInfo rateLevyInfo = new BelraBex.Structs.RateLevyInfo();
 
                             rateLevyInfo.mLevyInfo = info;
                             // Every entry gets the same rate type: the property value at the time
@@ -306,9 +306,9 @@ namespace WelroVex
             return rateLevyInfos;
 		}
 
-        private JalvaVel.SemperWCF.Structs.LevyInfo initialiseLevyInfo()
+        private BelraBex.Structs.LevyInfo initialiseLevyInfo()
 		{
-            return new JalvaVel.SemperWCF.Structs.LevyInfo() { 
+            return new BelraBex.Structs.LevyInfo() { 
                 mLevyID = -1, 
                 mVenueID = -1,
                 mName = "",
@@ -316,7 +316,7 @@ namespace WelroVex
                 mIsActive = false,
                 mAccomOnly = false,
                 mAmount = 0.00,
-                mAmountType = JalvaVel.SemperWCF.Enums.LevyAmountTypes.Fixed
+                mAmountType = BelraBex.Enums.LevyAmountTypes.Fixed
             };
 		}
 	}

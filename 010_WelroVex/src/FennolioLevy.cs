@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Form for choosing a month rate, ticking its levies and picking how they are charged; the
     /// three radio buttons map one-to-one onto LevyRateTypeEnum.
@@ -183,7 +185,7 @@ namespace WelroVex
             // 
             // FennolioLevies
             // 
-            this.FennolioLevies.LevyRateTypeEnum = JalvaVel.SemperWCF.Enums.LevyRateTypeEnum.DeductLevyFromRate;
+            this.FennolioLevies.LevyRateTypeEnum = BelraBex.Enums.LevyRateTypeEnum.DeductLevyFromRate;
             resources.ApplyResources(this.FennolioLevies, "FennolioLevies");
             this.FennolioLevies.Name = "FennolioLevies";
             // 

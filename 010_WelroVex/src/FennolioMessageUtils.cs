@@ -4,10 +4,12 @@ using System.Data;
 using System.Linq;
 using JalvaVel;
 using System.Windows.Forms;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     #region RatePerDayForm
 
     public class RatePerDayForm : FormTemplate

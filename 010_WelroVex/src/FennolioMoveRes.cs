@@ -5,11 +5,13 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class FennolioMoveRes : FormTemplate
     {
         #region Declaration Region
@@ -99,8 +101,8 @@ namespace WelroVex
                 return false;
             }
 
-            if (mRes.ReservationStatusID == (int)SdhReservation.ReservationStatuses.CHECKED_IN
-                || mRes.ReservationStatusID == (int)SdhReservation.ReservationStatuses.CHECKED_OUT)
+            if (mRes.ReservationStatusID == (int)ReservationStatusConsts.InHouse
+                || mRes.ReservationStatusID == (int)ReservationStatusConsts.CheckedOut)
             {
                 MessageBox.Show(this, "You may not move a reservation with this status.",
                     "Semper", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

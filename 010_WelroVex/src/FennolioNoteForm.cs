@@ -24,13 +24,13 @@ namespace WelroVex
         public static event OpenQuoteForm openQuoteForm;
         public static event OpenResForm openResForm;
         public static event OpenDebtorDetailForm openDebtorDetailForm;
-        JalvaVel.SemperWCF.SdlNote mNote;
+        SdlNote mNote;
         bool mFromForm;
         public bool mNoteSaved
         {
             get { return mSaved; }
         }
-        private JalvaVel.SemperWCF.Enums.NoteEntity mNoteType;
+        private BelraBex.Enums.NoteEntity mNoteType;
         public int mNoteID
         {
             get { return mNote.NoteID; }
@@ -43,8 +43,8 @@ namespace WelroVex
             : base()
         {
             InitializeComponent();
-            mNoteType = JalvaVel.SemperWCF.Enums.NoteEntity.None;
-            initialise(-1, -1, SdlCache.ActiveUser.UserID, JalvaVel.SemperWCF.Enums.NoteEntity.None);
+            mNoteType = BelraBex.Enums.NoteEntity.None;
+            initialise(-1, -1, SdlCache.ActiveUser.UserID, BelraBex.Enums.NoteEntity.None);
             PopulateNoteTypesComboBox();
         }
         /// <summary>
@@ -56,12 +56,12 @@ namespace WelroVex
         {
             InitializeComponent();
             mFromForm = pFromForm;
-            mNoteType = JalvaVel.SemperWCF.Enums.NoteEntity.None;
-            initialise(-1, pNoteID, -1, JalvaVel.SemperWCF.Enums.NoteEntity.None);
+            mNoteType = BelraBex.Enums.NoteEntity.None;
+            initialise(-1, pNoteID, -1, BelraBex.Enums.NoteEntity.None);
             if (!mFromForm)
                 PopulateNoteTypesComboBox();
         }
-        public FennolioNoteForm(int pEntityID, JalvaVel.SemperWCF.Enums.NoteEntity pNoteType, bool pFromForm)
+        public FennolioNoteForm(int pEntityID, BelraBex.Enums.NoteEntity pNoteType, bool pFromForm)
             : base()
         {
             InitializeComponent();
@@ -81,7 +81,7 @@ namespace WelroVex
         /// Used after opening a linked record. It reloads the note but keeps text the user typed
         /// and has not saved yet.
         /// </summary>
-        private void initialise(int pEntityID, int pNoteID, int pUserID, JalvaVel.SemperWCF.Enums.NoteEntity pNoteEntity, string pNoteDescription)
+        private void initialise(int pEntityID, int pNoteID, int pUserID, BelraBex.Enums.NoteEntity pNoteEntity, string pNoteDescription)
         {
             initialise(pEntityID, pNoteID, pUserID, pNoteEntity);
             textBoxDescription.Text = pNoteDescription;
@@ -92,7 +92,7 @@ namespace WelroVex
         /// follows whichever link id is set. The checks run in order: reservation, contact,
         /// account, quote, group, user.
         /// </summary>
-        private void initialise(int pEntityID, int pNoteID, int pUserID, JalvaVel.SemperWCF.Enums.NoteEntity pNoteEntity)
+        private void initialise(int pEntityID, int pNoteID, int pUserID, BelraBex.Enums.NoteEntity pNoteEntity)
         {
             mNote = SdlDB.DBServer.LoadNote(pNoteID);
             // If the note is addressed to a group with no individual user, the assignee combo
@@ -116,30 +116,30 @@ namespace WelroVex
 
                 switch (pNoteEntity)
                 {
-                    case JalvaVel.SemperWCF.Enums.NoteEntity.Reservation:
+                    case BelraBex.Enums.NoteEntity.Reservation:
                         mNote.ReservationID = pEntityID;
                         string tPropertyName = JalvaVel.SdlCache.GetProductName(JalvaVel.SdlDB.DBServer.GetReservationProductID(pEntityID));
                         string tGuestName    = JalvaVel.SdlDB.DBServer.GetGuestName(pEntityID);
                         labelNote.Text = "Folio: " + pEntityID.ToString() + (tPropertyName != "" ? " - Room " + tPropertyName : "") + (tGuestName != "" ? " " + tGuestName : "");
                         break;
-                    case JalvaVel.SemperWCF.Enums.NoteEntity.Contact:
+                    case BelraBex.Enums.NoteEntity.Contact:
                         mNote.ContactID = pEntityID;
                         labelNote.Text = "Contact: " + SdlDB.DBServer.GetContactNameSurname(pEntityID);
                         break;
-                    case JalvaVel.SemperWCF.Enums.NoteEntity.Account:
+                    case BelraBex.Enums.NoteEntity.Account:
                         mNote.AccountID = pEntityID;
                         labelNote.Text = "Company: " + SdlDB.DBServer.GetAccountName(pEntityID);
                         break;
-                    case JalvaVel.SemperWCF.Enums.NoteEntity.Quote:
+                    case BelraBex.Enums.NoteEntity.Quote:
                         mNote.QuoteID = pEntityID;
                         string tcust = SdlDB.DBServer.GetGuestDisplayName(pEntityID);
                         labelNote.Text = "Quote ID: " + pEntityID.ToString() + (tcust != "" ? " " + tcust : "");
                         break;
-                    case JalvaVel.SemperWCF.Enums.NoteEntity.EmployeeGroup:
+                    case BelraBex.Enums.NoteEntity.EmployeeGroup:
                         mNote.EmployeeGroupID = pEntityID;
                         labelNote.Text = "Group: " + mNote.EmployeeGroupName;
                         break;
-                    case JalvaVel.SemperWCF.Enums.NoteEntity.User:
+                    case BelraBex.Enums.NoteEntity.User:
                         // The first chain shows the keyboard button along with the others, and the
                         // second hides the others again. The net effect is that only
                         // KeyboardButton stays visible, moved into the Add button's slot.
@@ -277,40 +277,40 @@ namespace WelroVex
             SdlCache.ComboStruct tComboStruct = new SdlCache.ComboStruct();
 
             tComboStruct = new SdlCache.ComboStruct();
-            tComboStruct.mID = (int)JalvaVel.SemperWCF.Enums.NoteEntity.Reservation;
-            tComboStruct.mDesc = JalvaVel.SemperWCF.Enums.NoteEntity.Reservation.ToString();
+            tComboStruct.mID = (int)BelraBex.Enums.NoteEntity.Reservation;
+            tComboStruct.mDesc = BelraBex.Enums.NoteEntity.Reservation.ToString();
             comboBoxNoteTypes.Items.Add(tComboStruct);
             if (mNote.ReservationID > 0) comboBoxNoteTypes.SelectedItem = tComboStruct;
 
             tComboStruct = new SdlCache.ComboStruct();
-            tComboStruct.mID = (int)JalvaVel.SemperWCF.Enums.NoteEntity.Contact;
-            tComboStruct.mDesc = JalvaVel.SemperWCF.Enums.NoteEntity.Contact.ToString();
+            tComboStruct.mID = (int)BelraBex.Enums.NoteEntity.Contact;
+            tComboStruct.mDesc = BelraBex.Enums.NoteEntity.Contact.ToString();
             comboBoxNoteTypes.Items.Add(tComboStruct);
             if (mNote.ContactID > 0) comboBoxNoteTypes.SelectedItem = tComboStruct;
 
             tComboStruct = new SdlCache.ComboStruct();
-            tComboStruct.mID = (int)JalvaVel.SemperWCF.Enums.NoteEntity.Account;
+            tComboStruct.mID = (int)BelraBex.Enums.NoteEntity.Account;
             tComboStruct.mDesc = "Company/Agent";
             comboBoxNoteTypes.Items.Add(tComboStruct);
             if (mNote.AccountID > 0) comboBoxNoteTypes.SelectedItem = tComboStruct;
 
             tComboStruct = new SdlCache.ComboStruct();
-            tComboStruct.mID = (int)JalvaVel.SemperWCF.Enums.NoteEntity.Quote;
-            tComboStruct.mDesc = JalvaVel.SemperWCF.Enums.NoteEntity.Quote.ToString();
+            tComboStruct.mID = (int)BelraBex.Enums.NoteEntity.Quote;
+            tComboStruct.mDesc = BelraBex.Enums.NoteEntity.Quote.ToString();
             comboBoxNoteTypes.Items.Add(tComboStruct);
             if (mNote.QuoteID > 0) comboBoxNoteTypes.SelectedItem = tComboStruct;
 
             tComboStruct = new SdlCache.ComboStruct();
-            tComboStruct.mID = (int)JalvaVel.SemperWCF.Enums.NoteEntity.User;
-            tComboStruct.mDesc = JalvaVel.SemperWCF.Enums.NoteEntity.User.ToString();
+            tComboStruct.mID = (int)BelraBex.Enums.NoteEntity.User;
+            tComboStruct.mDesc = BelraBex.Enums.NoteEntity.User.ToString();
             comboBoxNoteTypes.Items.Add(tComboStruct);
-            if (mNoteType == JalvaVel.SemperWCF.Enums.NoteEntity.User) comboBoxNoteTypes.SelectedItem = tComboStruct;
+            if (mNoteType == BelraBex.Enums.NoteEntity.User) comboBoxNoteTypes.SelectedItem = tComboStruct;
 
             tComboStruct = new SdlCache.ComboStruct();
-            tComboStruct.mID = (int)JalvaVel.SemperWCF.Enums.NoteEntity.EmployeeGroup;
+            tComboStruct.mID = (int)BelraBex.Enums.NoteEntity.EmployeeGroup;
             tComboStruct.mDesc = "Groups";
             comboBoxNoteTypes.Items.Add(tComboStruct);
-            if (mNoteType == JalvaVel.SemperWCF.Enums.NoteEntity.EmployeeGroup) comboBoxNoteTypes.SelectedItem = tComboStruct;
+            if (mNoteType == BelraBex.Enums.NoteEntity.EmployeeGroup) comboBoxNoteTypes.SelectedItem = tComboStruct;
 
             // If no link matched, the first entry (Reservation) is chosen, so SelectedItem is
             // never null afterwards.
@@ -329,7 +329,7 @@ namespace WelroVex
             
             switch (((SdlCache.ComboStruct)comboBoxNoteTypes.SelectedItem).mID)
             {
-                case (int)JalvaVel.SemperWCF.Enums.NoteEntity.Reservation:
+                case (int)BelraBex.Enums.NoteEntity.Reservation:
                     // A reservation or quote can be linked only when the host application has
                     // subscribed the matching static event. Otherwise the click does nothing
                     // beyond the cleared links.
@@ -347,7 +347,7 @@ namespace WelroVex
                         labelAddNoteType.Visible = false;
                     }
                     break;
-                case (int)JalvaVel.SemperWCF.Enums.NoteEntity.Contact:
+                case (int)BelraBex.Enums.NoteEntity.Contact:
                     SuhSearchContactForm tGuestSearch = new SuhSearchContactForm("", "");
                     tGuestSearch.ShowDialog(this);
                     mNote.ContactID = tGuestSearch.CustID;
@@ -361,8 +361,8 @@ namespace WelroVex
                         labelAddNoteType.Visible = false;
                     }
                     break;
-                case (int)JalvaVel.SemperWCF.Enums.NoteEntity.Account:
-                    SuhAccountsContacts accComp = new SuhAccountsContacts();
+                case (int)BelraBex.Enums.NoteEntity.Account:
+                    SuhAccountContacts accComp = new SuhAccountContacts();
                     accComp.ShowDialog(this);
                     mNote.AccountID = accComp.AccountID;
                     if (mNote.AccountID > 0)
@@ -375,7 +375,7 @@ namespace WelroVex
                         labelAddNoteType.Visible = false;
                     }
                     break;
-                case (int)JalvaVel.SemperWCF.Enums.NoteEntity.Quote:
+                case (int)BelraBex.Enums.NoteEntity.Quote:
                     if (openQuotesForm == null) return;
                     mNote.QuoteID = openQuotesForm(true);
                     if (mNote.QuoteID > 0)
@@ -390,9 +390,9 @@ namespace WelroVex
                     }
                     break;
 
-                case (int)JalvaVel.SemperWCF.Enums.NoteEntity.User:
+                case (int)BelraBex.Enums.NoteEntity.User:
                     break;
-                case (int)JalvaVel.SemperWCF.Enums.NoteEntity.EmployeeGroup:
+                case (int)BelraBex.Enums.NoteEntity.EmployeeGroup:
                     SuhEmployeeGroup SME = new SuhEmployeeGroup();
                     SME.ShowDialog(this);
                     mNote.EmployeeGroupID = SME.GroupID;
@@ -417,14 +417,14 @@ namespace WelroVex
         /// </summary>
         private void buttonOpen_Click(object sender, EventArgs e)
         {
-            JalvaVel.SemperWCF.Enums.NoteEntity noteEntity = JalvaVel.SemperWCF.Enums.NoteEntity.None;
+            BelraBex.Enums.NoteEntity noteEntity = BelraBex.Enums.NoteEntity.None;
             int entityid = -1;
             if (!string.IsNullOrEmpty(mNote.BDCReviewID))
             {
                 FennolioReviewForm tReviewForm = new FennolioReviewForm(mNote.BDCReviewID);
                 tReviewForm.ShowDialog(this);
                 entityid = mNote.ContactID;
-                noteEntity = JalvaVel.SemperWCF.Enums.NoteEntity.Contact;
+                noteEntity = BelraBex.Enums.NoteEntity.Contact;
             }
             else if (mNote.ReservationID > 0)
             {
@@ -433,35 +433,35 @@ namespace WelroVex
                 if (openResForm == null) return;
                 openResForm(mNote.ReservationID);
                 entityid = mNote.ReservationID;
-                noteEntity = JalvaVel.SemperWCF.Enums.NoteEntity.Reservation;
+                noteEntity = BelraBex.Enums.NoteEntity.Reservation;
             }
             else if (mNote.ContactID > 0)
             {
                 SuhContact tContact = new SuhContact(mNote.ContactID);
                 tContact.ShowDialog(this);
                 entityid = mNote.ContactID;
-                noteEntity = JalvaVel.SemperWCF.Enums.NoteEntity.Contact;
+                noteEntity = BelraBex.Enums.NoteEntity.Contact;
             }
             else if (mNote.AccountID > 0)
             {
                 if (openDebtorDetailForm == null) return;
                 openDebtorDetailForm(mNote.AccountID);
                 entityid = mNote.AccountID;
-                noteEntity = JalvaVel.SemperWCF.Enums.NoteEntity.Account;
+                noteEntity = BelraBex.Enums.NoteEntity.Account;
             }
             else if (mNote.QuoteID > 0)
             {
                 if (openQuoteForm == null) return;
                 openQuoteForm(mNote.QuoteID);
                 entityid = mNote.QuoteID;
-                noteEntity = JalvaVel.SemperWCF.Enums.NoteEntity.Quote;
+                noteEntity = BelraBex.Enums.NoteEntity.Quote;
             }
             else if (mNote.EmployeeGroupID > 0)
             {
                 SuhEmployeeGroup tEmployeeGroup = new SuhEmployeeGroup(mNote.EmployeeGroupID);
                 tEmployeeGroup.ShowDialog(this);
                 entityid = mNote.EmployeeGroupID;
-                noteEntity = JalvaVel.SemperWCF.Enums.NoteEntity.EmployeeGroup;
+                noteEntity = BelraBex.Enums.NoteEntity.EmployeeGroup;
             }
             // If no link id was set, entityid stays -1 and noteEntity stays None.
             initialise(entityid, mNote.NoteID, -1, noteEntity, textBoxDescription.Text);
@@ -533,7 +533,7 @@ namespace WelroVex
                     if (SdlDB.DBServer.SaveNote(ref mNote, SdlCache.ActiveUserID))
                     {
                         tSaved = true;
-                        JalvaVel.SdlDB.DBServer.AddActivity("User added a new note : #" + mNote.NoteID.ToString(), JalvaVel.SemperWCF.Enums.ActivityCategory.Audit, mNote.ReservationID, JalvaVel.SdlCache.ActiveUserID);
+                        JalvaVel.SdlDB.DBServer.AddActivity("User added a new note : #" + mNote.NoteID.ToString(), BelraBex.Enums.ActivityCategory.Audit, mNote.ReservationID, JalvaVel.SdlCache.ActiveUserID);
                     }
                     else tSaved = false;
                 }
@@ -569,7 +569,7 @@ namespace WelroVex
                             if (SdlDB.DBServer.SaveNote(ref mNote, SdlCache.ActiveUserID))
                             {
                                 tSaved = true;
-                                JalvaVel.SdlDB.DBServer.AddActivity("User added a new note : #" + mNote.NoteID.ToString(), JalvaVel.SemperWCF.Enums.ActivityCategory.Audit, mNote.ReservationID, JalvaVel.SdlCache.ActiveUserID);
+                                JalvaVel.SdlDB.DBServer.AddActivity("User added a new note : #" + mNote.NoteID.ToString(), BelraBex.Enums.ActivityCategory.Audit, mNote.ReservationID, JalvaVel.SdlCache.ActiveUserID);
                             }
 			                else
 			                {
@@ -583,7 +583,7 @@ namespace WelroVex
                         if (JalvaVel.SdlDB.DBServer.SaveNote(ref mNote, JalvaVel.SdlCache.ActiveUserID)) 
                         {
                             tSaved = true;
-                            JalvaVel.SdlDB.DBServer.AddActivity("User updated a new note : #" + mNote.NoteID.ToString(), JalvaVel.SemperWCF.Enums.ActivityCategory.Audit, mNote.ReservationID, JalvaVel.SdlCache.ActiveUserID);
+                            JalvaVel.SdlDB.DBServer.AddActivity("User updated a new note : #" + mNote.NoteID.ToString(), BelraBex.Enums.ActivityCategory.Audit, mNote.ReservationID, JalvaVel.SdlCache.ActiveUserID);
                         }
                         else tSaved = false;
                     }
@@ -613,7 +613,7 @@ namespace WelroVex
                             if (SdlDB.DBServer.SaveNote(ref mNote, SdlCache.ActiveUserID))
                             {
                                 tSaved = true;
-                                JalvaVel.SdlDB.DBServer.AddActivity("User added a new note : #" + mNote.NoteID.ToString(), JalvaVel.SemperWCF.Enums.ActivityCategory.Audit, mNote.ReservationID, JalvaVel.SdlCache.ActiveUserID);
+                                JalvaVel.SdlDB.DBServer.AddActivity("User added a new note : #" + mNote.NoteID.ToString(), BelraBex.Enums.ActivityCategory.Audit, mNote.ReservationID, JalvaVel.SdlCache.ActiveUserID);
                             }
 			                else
 			                {
@@ -658,11 +658,11 @@ namespace WelroVex
         /// </summary>
         private void comboBoxNoteTypes_SelectedIndexChanged(object sender, EventArgs e)
         {
-            buttonAdd.Enabled = (comboBoxNoteTypes.Text != JalvaVel.SemperWCF.Enums.NoteEntity.User.ToString());
+            buttonAdd.Enabled = (comboBoxNoteTypes.Text != BelraBex.Enums.NoteEntity.User.ToString());
             SdlCache.ComboStruct tCombo = (SdlCache.ComboStruct)comboBoxNoteTypes.SelectedItem;
-            if (tCombo.mID == (int)JalvaVel.SemperWCF.Enums.NoteEntity.EmployeeGroup)
+            if (tCombo.mID == (int)BelraBex.Enums.NoteEntity.EmployeeGroup)
                 fennolioUsersComboBox.initialiseUserGroups(-1);
-            else if (mPreviousNoteEntity == (int)JalvaVel.SemperWCF.Enums.NoteEntity.EmployeeGroup)
+            else if (mPreviousNoteEntity == (int)BelraBex.Enums.NoteEntity.EmployeeGroup)
                 fennolioUsersComboBox.initialise(true);
             mPreviousNoteEntity = tCombo.mID;
         }

@@ -4,17 +4,19 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using WelroVex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class FennolioNotesForm : FormTemplate
     {
         #region Private Variables
 
         private List<SdlNote> mNotes;
-        private SemperWCF.Enums.NoteEntity mNoteEntity = SemperWCF.Enums.NoteEntity.General;
+        private BelraBex.Enums.NoteEntity mNoteEntity = BelraBex.Enums.NoteEntity.General;
         private int mNoteEntityID = -1;
         private bool mFromForm;
         private bool mDailyReminder = false;
@@ -40,7 +42,7 @@ namespace WelroVex
             fennolioUsersComboBoxUsers.comboBoxUsers.SelectionChangeCommitted += new EventHandler(comboBoxUsers_SelectionChangeCommitted);
             FennolioUsersComboBox.UserStruct lUserStruct = (FennolioUsersComboBox.UserStruct)fennolioUsersComboBoxUsers.comboBoxUsers.SelectedItem;
             mUserID = lUserStruct.userID;
-            initialise(-1, SemperWCF.Enums.NoteEntity.General);
+            initialise(-1, BelraBex.Enums.NoteEntity.General);
         }
 
         public FennolioNotesForm()
@@ -50,10 +52,10 @@ namespace WelroVex
             fennolioUsersComboBoxUsers.comboBoxUsers.SelectionChangeCommitted += new EventHandler(comboBoxUsers_SelectionChangeCommitted);
             FennolioUsersComboBox.UserStruct lUserStruct = (FennolioUsersComboBox.UserStruct)fennolioUsersComboBoxUsers.comboBoxUsers.SelectedItem;
             mUserID = lUserStruct.userID;
-            initialise(-1, SemperWCF.Enums.NoteEntity.General);
+            initialise(-1, BelraBex.Enums.NoteEntity.General);
         }
 
-        public FennolioNotesForm(int pNoteEntityID, SemperWCF.Enums.NoteEntity pNoteEntity,bool pFromForm)
+        public FennolioNotesForm(int pNoteEntityID, BelraBex.Enums.NoteEntity pNoteEntity,bool pFromForm)
         {
             InitializeComponent();
             this.mFromForm = pFromForm;
@@ -77,7 +79,7 @@ namespace WelroVex
                 initialise(-1, mNoteEntity);
         }
 
-        private void initialise(int pNoteEntityID, SemperWCF.Enums.NoteEntity pNoteEntity)
+        private void initialise(int pNoteEntityID, BelraBex.Enums.NoteEntity pNoteEntity)
         {
             mNoteEntity = pNoteEntity;
             mNoteEntityID = pNoteEntityID;
@@ -163,7 +165,7 @@ namespace WelroVex
                         if (lForm.mNoteSaved == true)
                         {   // Only log if the save was successful
                             // User edited a note (ActivityCategory - 1 [Notes])
-                            SdlDB.DBServer.AddActivity("User edited a note : #" + lNote.NoteID.ToString(), SemperWCF.Enums.ActivityCategory.Notes, lNote.ReservationID, SdlCache.ActiveUserID);
+                            SdlDB.DBServer.AddActivity("User edited a note : #" + lNote.NoteID.ToString(), BelraBex.Enums.ActivityCategory.Notes, lNote.ReservationID, SdlCache.ActiveUserID);
                         }
                         break;
                     }
@@ -200,7 +202,7 @@ namespace WelroVex
                             // for tracking back to the booking.
                             SdlDB.DBServer.SaveNote(ref lUpdateNote, SdlCache.ActiveUserID);
                             // User completed a note (Act category - 1 [Notes]) - add reservation so we can track to the booking properly
-                            SdlDB.DBServer.AddActivity("User completed a note : #" + lNote.NoteID.ToString(), SemperWCF.Enums.ActivityCategory.Notes, lNote.ReservationID, SdlCache.ActiveUserID);
+                            SdlDB.DBServer.AddActivity("User completed a note : #" + lNote.NoteID.ToString(), BelraBex.Enums.ActivityCategory.Notes, lNote.ReservationID, SdlCache.ActiveUserID);
 
                             break;
                         }

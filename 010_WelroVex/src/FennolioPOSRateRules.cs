@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System.Drawing;
 using System.Text;
-using JalvaVel.SemperWCF.Enums;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class FennolioPosRateRules : FormTemplate
     {
         private int mRateNameID = -1;

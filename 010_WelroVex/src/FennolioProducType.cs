@@ -4,12 +4,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
 using SharedUtils;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using SdImages;
-using JalvaVel.SemperWCF.Enums;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Summary description for FennolioProducType.
     /// </summary>
@@ -19,7 +21,7 @@ namespace WelroVex
         /// Category being edited; every initialise overload sets it, and most handlers dereference
         /// it without a null check, so initialise must run before the user can interact.
         /// </summary>
-        private JalvaVel.SemperWCF.SdhProductType mType;
+        private BelraBex.SdhProductType mType;
         public String SelectedName
         {
             get { return mType.Name; }

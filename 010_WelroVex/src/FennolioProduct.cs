@@ -8,11 +8,13 @@ using System.Text;
 using System.Windows.Forms;
 using JalvaVel;
 using SharedUtils;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class FennolioProduct : UserControl
     {
         #region data members

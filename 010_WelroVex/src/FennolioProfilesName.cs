@@ -2,8 +2,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using JalvaVel;
-using DBServer = JalvaVel.SdlDB.DBServer;
-using JalvaVel.LordaliaWCF.SdlProfiles;
+using static JalvaVel.SdlDB;
+using static BelraBex.SdlProfiles;
 
 namespace WelroVex
 {

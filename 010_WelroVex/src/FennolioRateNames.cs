@@ -5,12 +5,14 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.SdlProfiles;
-using DBServer = JalvaVel.SdlDB.DBServer;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.SdlProfiles;
+using static JalvaVel.SdlDB;
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Drop-down of rate names loaded from the database and filtered against the cached rate-name
 	/// list.

@@ -5,11 +5,13 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class FennolioRateNamesList : System.Windows.Forms.UserControl
 	{
 		public System.Windows.Forms.ListView mRatesListView;

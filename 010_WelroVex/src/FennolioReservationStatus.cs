@@ -4,12 +4,13 @@ using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
 using WelroVex;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.SdlExtensions;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class FennolioReservationStatus : UserControl
     {
         public delegate void StatusChangedFunc();
@@ -343,7 +344,7 @@ namespace WelroVex
             {
                 // Any error counts as "no open tabs", so checkout goes on; it is always logged,
                 // and the message box appears only on a PC that passes IsLordaliaPC.
-                if (SdlCache.IsLordaliaPC())
+                if (LANREVO.SdlDB.IsLordaliaPC())
                 {
                     MessageBox.Show("ERROR - Please see Debug Log for details : " + ex.Message);
                 }

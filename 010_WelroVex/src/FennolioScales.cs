@@ -5,10 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class FennolioScales : JalvaVel.FormTemplate
     {
         private DataView mScalesDataView;

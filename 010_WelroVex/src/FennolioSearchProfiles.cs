@@ -4,10 +4,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class FennolioSearchProfiles : JalvaVel.FormTemplate
 	{
     	private System.Windows.Forms.Button button_Cancel;
@@ -21,16 +23,16 @@ namespace WelroVex
 		private System.Windows.Forms.Button button_Remove;
 		private System.Windows.Forms.Button button_Ok;
 		private System.ComponentModel.Container components = null;
-		private System.Collections.Generic.List<JalvaVel.SemperWCF.SdlProfiles.profileClass>  mClasses;
-		private System.Collections.Generic.List<JalvaVel.SemperWCF.SdlProfiles.profileInstance> mInstances;
+		private System.Collections.Generic.List<BelraBex.SdlProfiles.profileClass>  mClasses;
+		private System.Collections.Generic.List<BelraBex.SdlProfiles.profileInstance> mInstances;
 		
 		public FennolioSearchProfiles()
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 
-			mClasses = new System.Collections.Generic.List<JalvaVel.SemperWCF.SdlProfiles.profileClass>();
-			mInstances = new System.Collections.Generic.List<JalvaVel.SemperWCF.SdlProfiles.profileInstance>();
+			mClasses = new System.Collections.Generic.List<BelraBex.SdlProfiles.profileClass>();
+			mInstances = new System.Collections.Generic.List<BelraBex.SdlProfiles.profileInstance>();
 		}
 
 		public ListBox Selected
@@ -45,7 +47,7 @@ namespace WelroVex
 		{
             SdlDB.DBServer.LoadProfileClasses( ref mClasses);
 			listBox_Classes.Items.Clear();	
-			foreach(JalvaVel.SemperWCF.SdlProfiles.profileClass aProfileClass in mClasses)
+			foreach(BelraBex.SdlProfiles.profileClass aProfileClass in mClasses)
 			{
 				listBox_Classes.Items.Add(aProfileClass.mName);
 			}            
@@ -63,14 +65,14 @@ namespace WelroVex
 
 			SdlDB.DBServer.LoadInstances(mClasses[listBox_Classes.SelectedIndex].mID, ref mInstances);
 
-			foreach (JalvaVel.SemperWCF.SdlProfiles.profileInstance itemProfileInstance in mInstances)
+			foreach (BelraBex.SdlProfiles.profileInstance itemProfileInstance in mInstances)
 			{
 				if (listBox_Selected.Items.Count > 0)
 				{
 					bool found = true;
 					foreach (object obj_item in listBox_Selected.Items)
 					{
-						if ((int)((JalvaVel.SemperWCF.SdlDisplayValue)obj_item).Value == itemProfileInstance.mID)
+						if ((int)((BelraBex.SdlDisplayValue)obj_item).Value == itemProfileInstance.mID)
 						{
 							found = false;
 						}
@@ -84,7 +86,7 @@ namespace WelroVex
 				}
 				else
 				{
-					JalvaVel.SemperWCF.SdlDisplayValue profileInstance = SdlDB.DBServer.LoadDisplayValues(itemProfileInstance.mID, itemProfileInstance.mName);
+					BelraBex.SdlDisplayValue profileInstance = SdlDB.DBServer.LoadDisplayValues(itemProfileInstance.mID, itemProfileInstance.mName);
 					listBox_Instances.Items.Add(profileInstance);
 				}
 			}

@@ -7,15 +7,17 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
-using DPUruNet;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using SuhVingCardInterface;
 using Action = System.Action;
 
 namespace WelroVex {
+    using Environment = System.Environment;
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Semper Support Form
 	/// </summary>

@@ -109,7 +109,7 @@ namespace WelroVex
 
 		private void OKButton_Click(object sender, System.EventArgs e)
 		{
-				if(String.Compare(InputTextBox.Text.Trim(), SdlDB.getSemperPassword(), true) == 0)
+				if(String.Compare(InputTextBox.Text.Trim(), SdlDB.getLordaliaPassword(), true) == 0)
 			{
 				mResult = true;
 				Close();

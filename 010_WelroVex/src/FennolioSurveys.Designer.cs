@@ -161,13 +161,13 @@ namespace WelroVex
             mCommand = "SELECT (CASE WHEN (SdSurveys.ContactID IS NULL) THEN Reviewer ELSE (SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID=SdSurveys.ContactID) END),CompletedDate,ReservationID,(SELECT SdVenues.Name FROM SdVenues WHERE SdVenues.VenueID=(SELECT SdReservations.VenueID FROM SdReservations WHERE SdReservations.ReservationID=SdSurveys.ReservationID)),Result1,Result2,Result3,Link,BDCReviewID,Source,Reply,Positive,Negative FROM SdSurveys";
             bool mFirst = false;
 
-            List<JalvaVel.SemperWCF.Structs.DBParam> mParams = new List<JalvaVel.SemperWCF.Structs.DBParam>();
+            List<BelraBex.Structs.DBParam> mParams = new List<BelraBex.Structs.DBParam>();
             if (pContactID > 0)
             {
                 mCommand = mCommand + " WHERE ContactID=@ContactID";
                 mFirst = true;
 
-                mParams.Add(new JalvaVel.SemperWCF.Structs.DBParam() { DBType = DbType.Int32, Name = "@ContactID", Value = pContactID });
+                mParams.Add(new BelraBex.Structs.DBParam() { DBType = DbType.Int32, Name = "@ContactID", Value = pContactID });
             }
 
             if (pFrom > SqlDateTime.MinValue.Value)
@@ -176,7 +176,7 @@ namespace WelroVex
                 mCommand += " CompletedDate >= @StartDate";
                 mFirst = true;
 
-                mParams.Add(new JalvaVel.SemperWCF.Structs.DBParam() { DBType = DbType.DateTime, Name = "@StartDate", Value = pFrom.Date });
+                mParams.Add(new BelraBex.Structs.DBParam() { DBType = DbType.DateTime, Name = "@StartDate", Value = pFrom.Date });
             }
 
             if (pTo > SqlDateTime.MinValue.Value)
@@ -185,7 +185,7 @@ namespace WelroVex
                 mCommand += " CompletedDate < @EndDate";
                 mFirst = true;
 
-                mParams.Add(new JalvaVel.SemperWCF.Structs.DBParam() { DBType = DbType.DateTime, Name = "@EndDate", Value = pTo.Date.AddDays(1) });
+                mParams.Add(new BelraBex.Structs.DBParam() { DBType = DbType.DateTime, Name = "@EndDate", Value = pTo.Date.AddDays(1) });
             }
 
             mCommand += " ORDER BY CompletedDate";

@@ -38,7 +38,7 @@ namespace WelroVex
                 string lastErr;
                 if (SdlDB.DBServer.RetrieveBDCGRPropertyScores(out lastErr))
                 {
-                    JalvaVel.SemperWCF.SdlVenueInfo v = SdlDB.DBServer.GetActiveVenue();
+                    BelraBex.SdlVenueInfo v = SdlDB.DBServer.GetActiveVenue();
 
                     // The scores are appended to the captions set in the designer, so this must
                     // run only once per form or the values would repeat.

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 #endregion
 

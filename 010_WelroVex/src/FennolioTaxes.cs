@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {

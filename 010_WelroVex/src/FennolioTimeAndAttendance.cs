@@ -6,10 +6,12 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class FennolioTimeAndAttendance : FormTemplate
     {
         private Rectangle rectangle;
@@ -869,9 +871,9 @@ namespace WelroVex
         }
         private void dataGridView_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
         {
-            // Every row is looped over, but only the last row's cell rectangle is kept, so both
-            // pickers end up placed over the last row's clock cells.
-            for (int row = 0; row < dataGridView.Rows.Count; row++)
+            // The pickers follow the clock cells of the row being edited (the current cell's row).
+            int row = dataGridView.CurrentCell == null ? -1 : dataGridView.CurrentCell.RowIndex;
+            if (row >= 0)
             {
                 rectangle = dataGridView.GetCellDisplayRectangle(4, row, true);
                 dtp.Size = new Size(rectangle.Width, rectangle.Height);

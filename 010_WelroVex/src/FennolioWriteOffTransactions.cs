@@ -6,12 +6,14 @@ using System.Linq;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Dialog that writes off part of an invoice balance per tax rate; each rate with a non-zero
     /// write-off becomes one misc transaction allocated back to the invoice.

@@ -37,7 +37,7 @@ namespace WelroVex
             ReceivingUserComboBox.Items.Clear();
             // Only active users allowed to execute right 903 are offered as the receiving
             // employee.
-            foreach (JalvaVel.LordaliaWCF.SdlUser user in SdlCache.Users.Where(U => U.IsActive && SdlCache.UserMayExecute(U, 903)))
+            foreach (BelraBex.SdlUser user in SdlCache.Users.Where(U => U.IsActive && SdlCache.UserMayExecute(U, 903)))
             {
                 empinfo = new SdlCache.EmployeeInfo()
                 {

@@ -6,9 +6,9 @@ using System.Drawing;
 using System.Data;
 using System.Linq;
 
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 using JalvaVel;
 
@@ -19,6 +19,9 @@ using LANREVO;
 
 namespace WelroVex
 {
+    using SdlUser = BelraBex.SdlUser;
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class GoodsReceive : FormTemplate
     {
         private SdlAccount mAccount;
@@ -845,7 +848,7 @@ namespace WelroVex
         /// </summary>
         private void ChangeSupplierButton_Click(object sender, EventArgs e)
         {
-            var form = new SuhAccountsContacts(SuhAccountsContacts.AccountTypes.SupplierAndVenue);
+            var form = new SuhAccountContacts(SuhAccountContacts.AccountTypes.SupplierAndVenue);
             form.ShowDialog(this);
             // Choosing the venue's own account forces the tax, delivery and discount to zero and
             // locks those fields.

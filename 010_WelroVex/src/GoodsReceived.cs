@@ -5,7 +5,6 @@ using System.Drawing;
 using JalvaVel;
 using SharedUtils;
 using ZenviDex;
-using Elegant.Ui;
 using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
@@ -14,6 +13,7 @@ using System.Collections.Generic;
 
 namespace WelroVex
 {
+    using SdlEnums = BelraBex.Enums.SdlEnums;
 	public partial class GoodsReceived : JalvaVel.FormTemplate
 	{
 		private System.ComponentModel.IContainer components;
@@ -128,7 +128,7 @@ namespace WelroVex
 			// least one active stock item exists.
 			bool stockItemExists = false;
 			//check products first if there are stock items available.
-			foreach(JalvaVel.SemperWCF.SdhProduct prod in SdlCache.Products)
+			foreach(BelraBex.SdhProduct prod in SdlCache.Products)
 			{
 				if(prod.IsActive && prod.IsStockItem)	//if any one of the stock items is active show the GRV form
 				{
@@ -309,7 +309,7 @@ namespace WelroVex
 
 			// Besides active supplier accounts, the venue's own account is listed, so deliveries
 			// recorded against the venue itself can be filtered too.
-			foreach (JalvaVel.SemperWCF.Structs.AccountsStruct supplier in SdlCache.Accounts.Where(a => a.mIsActive && (a.mAccountTypeID == (int)SdlEnums.SdhAccountType.Supplier || a.mAccountID == SdlCache.ActiveVenueAccountID)))
+			foreach (BelraBex.Structs.AccountsStruct supplier in SdlCache.Accounts.Where(a => a.mIsActive && (a.mAccountTypeID == (int)SdlEnums.SdhAccountType.Supplier || a.mAccountID == SdlCache.ActiveVenueAccountID)))
 			{
 				SuppliersComboBox.Items.Add(new SdlCache.ComboStruct() { mID = supplier.mAccountID, mDesc = supplier.mName });
 			}

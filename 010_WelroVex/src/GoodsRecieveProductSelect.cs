@@ -5,11 +5,13 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using SharedUtils;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class GoodsRecieveProductSelect : FormTemplate
     {
 

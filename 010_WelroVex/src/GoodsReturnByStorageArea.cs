@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SdlDB;
+using BelraBex;
+using static BelraBex.Structs;
+using static JalvaVel.SdlDB;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class GoodsReturnByStorageArea : FormTemplate
     {
         /// <summary>

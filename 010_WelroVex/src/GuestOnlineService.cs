@@ -5,11 +5,13 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using SharedUtils;
 
 namespace WelroVex {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class GuestOnlineService : FormTemplate {
         /// <summary>
         /// Raised with the reservation id when a row is double-clicked. The event is static, so

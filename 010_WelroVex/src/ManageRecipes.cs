@@ -6,13 +6,15 @@ using System.Data;
 using System.Data.SqlTypes;
 using SharedUtils;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using MessageBox = System.Windows.Forms.MessageBox;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class ManageRecipes : FormTemplate
     {
         #region Fields

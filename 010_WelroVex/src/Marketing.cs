@@ -94,7 +94,7 @@ namespace WelroVex {
                 // Subitem 4 is the Mobile column. A guest is added only when a number is present
                 // and the Mobile flag is set in the stored flags. The Tag is cast straight to the
                 // enum, so it must always hold an Int32.
-                if (!String.IsNullOrEmpty(item.SubItems[4].Text) && ((JalvaVel.SemperWCF.Enums.CommunicationType)item.SubItems[0].Tag & JalvaVel.SemperWCF.Enums.CommunicationType.Mobile) == JalvaVel.SemperWCF.Enums.CommunicationType.Mobile) {
+                if (!String.IsNullOrEmpty(item.SubItems[4].Text) && ((BelraBex.Enums.CommunicationType)item.SubItems[0].Tag & BelraBex.Enums.CommunicationType.Mobile) == BelraBex.Enums.CommunicationType.Mobile) {
                     Sms.AddContact((Int32)item.Tag);
                 }
             }
@@ -124,7 +124,7 @@ namespace WelroVex {
                 // Subitem 3 is the Email column. The address must be non-empty, the Email flag
                 // must be set, and the text must contain both "@" and ".". This is only a rough
                 // shape check; "a@b." still passes.
-                if (!String.IsNullOrEmpty(item.SubItems[3].Text) && ((JalvaVel.SemperWCF.Enums.CommunicationType)item.SubItems[0].Tag & JalvaVel.SemperWCF.Enums.CommunicationType.Email) == JalvaVel.SemperWCF.Enums.CommunicationType.Email && item.SubItems[3].Text.Contains("@") && item.SubItems[3].Text.Contains(".") ) {
+                if (!String.IsNullOrEmpty(item.SubItems[3].Text) && ((BelraBex.Enums.CommunicationType)item.SubItems[0].Tag & BelraBex.Enums.CommunicationType.Email) == BelraBex.Enums.CommunicationType.Email && item.SubItems[3].Text.Contains("@") && item.SubItems[3].Text.Contains(".") ) {
                     emlArray.Add(item.SubItems[3].Text);
                 }
             }

@@ -10,12 +10,14 @@ using System.Threading;
 using JalvaVel;
 using SDKSampleCSharp;
 using SharedUtils;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using DBServer = JalvaVel.SdlDB.DBServer;
+using BelraBex;
+using static BelraBex.Structs;
+using static JalvaVel.SdlDB;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class PurchaseOrder : FormTemplate
     {
         #region Private Members
@@ -407,7 +409,7 @@ namespace WelroVex
         {
             // Ignored while the form is still initialising.
             if (mIgnore) { return; }
-            SuhAccountsContacts selectForm = new SuhAccountsContacts(SuhAccountsContacts.AccountTypes.SupplierAndVenue);
+            SuhAccountContacts selectForm = new SuhAccountContacts(SuhAccountContacts.AccountTypes.SupplierAndVenue);
             selectForm.ShowDialog(this);
             mContactID = selectForm.ContactID;
 

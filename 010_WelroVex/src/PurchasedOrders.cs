@@ -7,11 +7,13 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public partial class PurchasedOrders : FormTemplate
 	{
 

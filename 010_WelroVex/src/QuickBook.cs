@@ -5,11 +5,13 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using DorraVan;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	#region QuickBook
 
 	public partial class QuickBook : FormTemplate
@@ -1343,7 +1345,7 @@ namespace WelroVex
 
 		private void BookByChangeButton_Click(object sender, EventArgs e)
 		{
-			SuhAccountsContacts suhAccCont = new SuhAccountsContacts();
+			SuhAccountContacts suhAccCont = new SuhAccountContacts();
 			suhAccCont.ShowDialog(this);
 			this.mAccountID = suhAccCont.AccountID;
 			if (this.mAccountID > 0)

@@ -6,10 +6,12 @@ using System.Windows.Forms;
 
 using JalvaVel;
 using SharedUtils;
-using JalvaVel.LordaliaWCF;  /*  to deal with the WCF  */  
+using BelraBex;  /*  to deal with the WCF  */  
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public partial class StockOnHand : JalvaVel.FormTemplate
 	{
         #region MEMBERS

@@ -1,5 +1,5 @@
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -9,6 +9,8 @@ using WelroVex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Dialog that sets the status of one product from the active statuses in
 	/// SdlCache.ProductStatuses, each row drawn in that status's colours.

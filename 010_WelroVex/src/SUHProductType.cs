@@ -4,11 +4,13 @@ using System.Windows.Forms;
 
 using JalvaVel;
 using WelroVex;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     #region Class SuhProductType
     /// <summary>
     /// Dialog that edits a product category, or a room type in the hotel edition, through the

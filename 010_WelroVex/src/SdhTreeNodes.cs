@@ -2,8 +2,8 @@ using System;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using System.Data;
 using System.Collections.Generic;
 using System.Drawing;
@@ -11,6 +11,8 @@ using System.Linq;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Builds and prunes a TreeView whose nodes each carry a NodeInfo in Tag; the strip and info
 	/// methods cast every Tag to NodeInfo, so nodes from other sources must not be mixed in.
@@ -124,7 +126,7 @@ namespace WelroVex
 											System.Windows.Forms.TreeNode thisNode2 = this.addNode( thisNode, lNewNode2);  //new node = subcategory node, aside thisnode=category node
 											if( SdlCache.Products.Count > 0 )
 											{
-												foreach(JalvaVel.SemperWCF.SdhProduct pProduct in SdlCache.Products)
+												foreach(BelraBex.SdhProduct pProduct in SdlCache.Products)
 												{
 													if(pProduct.IsActive)
 													{
@@ -217,7 +219,7 @@ namespace WelroVex
 								// nothing appears twice.
 								if( SdlCache.Products.Count > 0 )
 								{
-									foreach(JalvaVel.SemperWCF.SdhProduct pProduct in SdlCache.Products)
+									foreach(BelraBex.SdhProduct pProduct in SdlCache.Products)
 									{
 										if(pProduct.IsActive)
 										{

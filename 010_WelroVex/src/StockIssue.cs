@@ -4,10 +4,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using JalvaVel;
-using JalvaVel.SdlControls;
 
-using WelroVex.BarCodeReading;
-using JalvaVel.LordaliaWCF.Request;
 
 namespace WelroVex
 {
@@ -76,10 +73,10 @@ namespace WelroVex
             CategoriesComboBox.SelectedItem = mStruct;
             mAllow = true;
 
-            foreach (JalvaVel.LordaliaWCF.SdhProductType pSubCategory in SdlCache.ProductTypes)
+            foreach (BelraBex.SdhProductType pSubCategory in SdlCache.ProductTypes)
             {
                 // Only active entries of the CATEGORY type are listed.
-                if (pSubCategory.IsActive && pSubCategory.ProductTypeType == JalvaVel.LordaliaWCF.Enums.ProductTypeTypes.CATEGORY)
+                if (pSubCategory.IsActive && pSubCategory.ProductTypeType == BelraBex.Enums.ProductTypeTypes.CATEGORY)
                 {
                     mStruct = new SdlCache.ComboStruct();
                     mStruct.mDesc = pSubCategory.Name;
@@ -110,7 +107,7 @@ namespace WelroVex
             //Users
             UsersComboBox.Items.Clear();
             UsersComboBox.BeginUpdate();
-            foreach (JalvaVel.LordaliaWCF.SdlUser pUser in SdlCache.Users)
+            foreach (BelraBex.SdlUser pUser in SdlCache.Users)
             {
                 if (pUser.IsActive)
                 {
@@ -142,7 +139,7 @@ namespace WelroVex
                 StorageAreaComboBox.Items.Add(mComboStruct);
             }
 
-            foreach (JalvaVel.LordaliaWCF.StorageArea pArea in SdlCache.StorageAreas)
+            foreach (BelraBex.StorageArea pArea in SdlCache.StorageAreas)
             {
                 if (pArea.IsActive)
                 {

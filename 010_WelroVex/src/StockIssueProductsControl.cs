@@ -6,13 +6,15 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class StockIssueProductsControl : UserControl
     {
         #region struct

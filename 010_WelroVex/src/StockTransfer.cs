@@ -9,12 +9,14 @@ using System.Windows.Forms;
 
 using SharedUtils;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public partial class StockTransfer : FormTemplate
 	{
 		private List<int> mLoadedStorageAreaIDs;

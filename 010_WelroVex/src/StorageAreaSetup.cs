@@ -2,12 +2,13 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using JalvaVel;
-using JalvaVel.Controls;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Edits an existing storage area when given a positive ID, otherwise creates a new one. The
     /// name is checked for entry and duplicates, and the active state can be changed.

@@ -4,12 +4,14 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 using JalvaVel;
-using JalvaVel.SdlDB;
+using static JalvaVel.SdlDB;
 
 
 namespace WelroVex {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SubCategorySetup : JalvaVel.FormTemplate {
 		private SubCategory mSubCategory;
 		int mOriginalProductTypeID;
@@ -78,11 +80,11 @@ namespace WelroVex {
 			if (lProductType != null) {
 				// Picks which list the type picker shows; an unknown or missing product type falls
 				// back to Other.
-				if (lProductType.ProductTypeType == JalvaVel.LordaliaWCF.Enums.ProductTypeTypes.Accommodation) {
+				if (lProductType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Accommodation) {
 					lShowType = FennolioAddToGrid.showType.Accommodation;
-				} else if (lProductType.ProductTypeType ==JalvaVel.LordaliaWCF.Enums.ProductTypeTypes.Conference) {
+				} else if (lProductType.ProductTypeType ==BelraBex.Enums.ProductTypeTypes.Conference) {
 					lShowType = FennolioAddToGrid.showType.Conference;
-				}	else if (lProductType.ProductTypeType == JalvaVel.LordaliaWCF.Enums.ProductTypeTypes.Other) {
+				}	else if (lProductType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Other) {
 					lShowType = FennolioAddToGrid.showType.Other;
 				}else { 
 					lShowType = FennolioAddToGrid.showType.Other;
@@ -135,7 +137,7 @@ namespace WelroVex {
 			}
 			// This runs whether or not the save succeeded, so a failed save is logged too and the
 			// dialog stays open.
-			DBServer.AddActivity("User added/edited a product sub category named " + mSubCategory.Name, JalvaVel.LordaliaWCF.Enums.ActivityCategory.PackageAccess, -1, SdlCache.ActiveUserID);
+			DBServer.AddActivity("User added/edited a product sub category named " + mSubCategory.Name, BelraBex.Enums.ActivityCategory.PackageAccess, -1, SdlCache.ActiveUserID);
 
 		}
 
@@ -166,7 +168,7 @@ namespace WelroVex {
 
 					String msg = "User '" + SdlCache.GetUserDisplayName(SdlCache.ActiveUserID) + "' changed the sub category named '" + mSubCategory.Name +
 						"', from main category '" + SdlCache.GetProductTypeNameFromProductTypeID(mOriginalProductTypeID) + "' to main category '" + SdlCache.GetProductTypeNameFromProductTypeID(mSubCategory.ProductTypeID) + "'";
-					DBServer.AddActivity(msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.PackageAccess, -1, SdlCache.ActiveUserID); 
+					DBServer.AddActivity(msg, BelraBex.Enums.ActivityCategory.PackageAccess, -1, SdlCache.ActiveUserID); 
 				}
 			}
 		}

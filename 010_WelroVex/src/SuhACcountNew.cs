@@ -3,14 +3,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using SharedUtils;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class SuhAccountNew : JalvaVel.FormTemplate
     {
         private SdlContact mContact;

@@ -3,16 +3,17 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using DPUruNet;
 using Elegant.Ui;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Dialog that edits one SdlAccount through the embedded FennolioAccount control. OK validates,
 	/// saves, logs any activation change and reloads the account cache.
@@ -452,7 +453,7 @@ namespace WelroVex
 			// New accounts of type 1 are refused with a message.
 			if (mAccount!=null && mAccount.accountID<=0 && mAccount.accountTypeID==1)
 			{
-				MessageBox.Show(this, JalvaVel.SdlResources.getValue("strNewAVenue"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(this, SBase.SdlResources.getValue("strNewAVenue"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				this.Close();
 			}
 			if (mAccount!=null && mAccount.accountID>0)

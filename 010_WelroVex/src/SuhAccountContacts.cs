@@ -6,16 +6,18 @@ using System.Collections.Generic;
 using System.Linq;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Summary description for SuhAccountContacts.
 	/// </summary>
-	public class SuhAccountContacts : FormTemplate
+	public partial class SuhAccountContacts : FormTemplate
 	{		
 		private System.Windows.Forms.Button CloseButton;
 		private System.Windows.Forms.ColumnHeader columnHeader1;
@@ -187,6 +189,8 @@ namespace WelroVex
 			{
 				return;
 			}
+			if (pickAccount())
+				return;
 			mContactID = getContactListViewContactID();
 
 			// Closes only for a positive ID; otherwise the dialog stays open.
@@ -207,6 +211,8 @@ namespace WelroVex
 			{
 				return;
 			}
+			if (pickAccount())
+				return;
 			mContactID = getContactListViewContactID();
 
 			if (mContactID > 0)

@@ -4,12 +4,14 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Summary description for SuhAccountRates.
 	/// </summary>

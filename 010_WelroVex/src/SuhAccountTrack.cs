@@ -1,7 +1,7 @@
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using SharedUtils;
 using ZenviDex;
 using System;
@@ -14,6 +14,8 @@ using System.Windows.Forms;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhAccountTrack : FormTemplate
 	{
 		public delegate void doubleClickFunc(int reservationID, string pFormName);

@@ -1,5 +1,5 @@
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -8,6 +8,8 @@ using System.Windows.Forms;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhAccountType : FormTemplate
 	{
 		private FennolioOkCancel FennolioOkCancel;

@@ -7,10 +7,13 @@ using System.Windows.Forms;
 using JalvaVel;
 using System.Text;
 using DorraVan;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
+    using ClosedXML = DorraVan.ClosedXML;
 	/// <summary>
 	/// Fix cancelled/inactive reservation with active transactions (FENNOLIO-198)
 	/// </summary>

@@ -51,9 +51,9 @@ namespace WelroVex {
         private void fillTable()
         {
             try {
-                string sql = "SELECT AccountID,Name,Taxed FROM  " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE (AccountTypeID=" + ((int)JalvaVel.SdlConstants.AccountType.Agent).ToString() +
-                    " OR AccountTypeID=" + ((int)JalvaVel.SdlConstants.AccountType.System).ToString() + " OR AccountTypeID=" + ((int)JalvaVel.SdlConstants.AccountType.Product).ToString() +
-                    " OR AccountTypeID=" + ((int)JalvaVel.SdlConstants.AccountType.Tax).ToString() + ") AND IsActive=" + SdlDB.SQLBoolean(true);
+                string sql = "SELECT AccountID,Name,Taxed FROM  " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE (AccountTypeID=" + ((int)BelraBex.Enums.SdlConstants.AccountType.Agent).ToString() +
+                    " OR AccountTypeID=" + ((int)BelraBex.Enums.SdlConstants.AccountType.System).ToString() + " OR AccountTypeID=" + ((int)BelraBex.Enums.SdlConstants.AccountType.Product).ToString() +
+                    " OR AccountTypeID=" + ((int)BelraBex.Enums.SdlConstants.AccountType.Tax).ToString() + ") AND IsActive=" + SdlDB.SQLBoolean(true);
                 
                 foreach (DataRow accountrow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql)).Rows) {
                     int accountID = SdlDB.SQLGetId(accountrow[0]);
@@ -305,7 +305,7 @@ namespace WelroVex {
                 }
                 if (updateSuccessful) {
                     // Only successful updates are logged as user activity.
-                    SdlDB.DBServer.AddActivity("User updated account tax details for: " + SdlDB.DBServer.GetAccountName(accountID), JalvaVel.SemperWCF.Enums.ActivityCategory.Misc, -1, SdlCache.ActiveUserID);
+                    SdlDB.DBServer.AddActivity("User updated account tax details for: " + SdlDB.DBServer.GetAccountName(accountID), BelraBex.Enums.ActivityCategory.Misc, -1, SdlCache.ActiveUserID);
                 }
             }
             catch (Exception ex) {

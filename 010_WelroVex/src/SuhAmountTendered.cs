@@ -10,11 +10,13 @@ using System.Linq;
 using JalvaVel;
 using Elegant.Ui;
 using SharedUtils;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhAmountTendered : FormTemplate
     {
         public enum FormType { AmountAndPercentage, Amount, Qty, Covers, TableName, ScaleAmount }
@@ -407,7 +409,7 @@ namespace WelroVex
             }
             // Only active accounts of type 7 that do not exclude gratuities are offered as a
             // gratuity target.
-            foreach (JalvaVel.SemperWCF.Structs.AccountsStruct ac in SdlCache.Accounts.Where(a => a.mIsActive == true && a.mAccountTypeID == 7 && a.mExcludeGratuities == false).ToList())
+            foreach (BelraBex.Structs.AccountsStruct ac in SdlCache.Accounts.Where(a => a.mIsActive == true && a.mAccountTypeID == 7 && a.mExcludeGratuities == false).ToList())
             {
 
                 uc.userID = -1;

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 
 namespace WelroVex {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhAutomateCorrespondence : FormTemplate {
         /// <summary>
         /// This initializer runs before the constructor body, so the active venue is read even when
@@ -117,10 +119,10 @@ namespace WelroVex {
         private void OK_Clicked() {
             // The cache is replaced before validation because doChecks reads from it. If a check
             // fails, the cache still holds the edited entries.
-            SdlCache.AutomateCorrespondence = new List<JalvaVel.SemperWCF.Structs.AutomateEntry>();
-            JalvaVel.SemperWCF.Structs.AutomateEntry lAutomateEntry;
+            SdlCache.AutomateCorrespondence = new List<BelraBex.Structs.AutomateEntry>();
+            BelraBex.Structs.AutomateEntry lAutomateEntry;
 
-            lAutomateEntry = default(JalvaVel.SemperWCF.Structs.AutomateEntry);
+            lAutomateEntry = default(BelraBex.Structs.AutomateEntry);
             lAutomateEntry.Active = checkBoxRule1.Checked;
             lAutomateEntry.SendSMS = checkBoxSMS1.Checked;
             lAutomateEntry.SendDOC = checkBoxDOC1.Checked;
@@ -131,7 +133,7 @@ namespace WelroVex {
             lAutomateEntry.RuleValue = 0;
             SdlCache.AutomateCorrespondence.Add(lAutomateEntry);
 
-            lAutomateEntry = default(JalvaVel.SemperWCF.Structs.AutomateEntry);
+            lAutomateEntry = default(BelraBex.Structs.AutomateEntry);
             lAutomateEntry.Active = checkBoxRule2.Checked;
             lAutomateEntry.SendSMS = checkBoxSMS2.Checked;
             lAutomateEntry.SendDOC = checkBoxDOC2.Checked;
@@ -140,7 +142,7 @@ namespace WelroVex {
             lAutomateEntry.RuleValue = getValue(textBoxValue2);
             SdlCache.AutomateCorrespondence.Add(lAutomateEntry);
 
-            lAutomateEntry = default(JalvaVel.SemperWCF.Structs.AutomateEntry);
+            lAutomateEntry = default(BelraBex.Structs.AutomateEntry);
             lAutomateEntry.Active = checkBoxRule3.Checked;
             lAutomateEntry.SendSMS = checkBoxSMS3.Checked;
             lAutomateEntry.SendDOC = checkBoxDOC3.Checked;
@@ -149,7 +151,7 @@ namespace WelroVex {
             lAutomateEntry.RuleValue = getValue(textBoxValue3);
             SdlCache.AutomateCorrespondence.Add(lAutomateEntry);
 
-            lAutomateEntry = default(JalvaVel.SemperWCF.Structs.AutomateEntry);
+            lAutomateEntry = default(BelraBex.Structs.AutomateEntry);
             lAutomateEntry.Active = checkBoxRule4.Checked;
             lAutomateEntry.SendSMS = checkBoxSMS4.Checked;
             lAutomateEntry.SendDOC = checkBoxDOC4.Checked;
@@ -158,7 +160,7 @@ namespace WelroVex {
             lAutomateEntry.RuleValue = getValue(textBoxValue4);
             SdlCache.AutomateCorrespondence.Add(lAutomateEntry);
 
-            lAutomateEntry = default(JalvaVel.SemperWCF.Structs.AutomateEntry);
+            lAutomateEntry = default(BelraBex.Structs.AutomateEntry);
             lAutomateEntry.Active = checkBoxRule5.Checked;
             lAutomateEntry.SendSMS = checkBoxSMS5.Checked;
             lAutomateEntry.SendDOC = checkBoxDOC5.Checked;
@@ -167,7 +169,7 @@ namespace WelroVex {
             lAutomateEntry.RuleValue = getValue(textBoxValue5);
             SdlCache.AutomateCorrespondence.Add(lAutomateEntry);
 
-            lAutomateEntry = default(JalvaVel.SemperWCF.Structs.AutomateEntry);
+            lAutomateEntry = default(BelraBex.Structs.AutomateEntry);
             lAutomateEntry.Active = checkBoxRule6.Checked;
             lAutomateEntry.SendSMS = checkBoxSMS6.Checked;
             lAutomateEntry.SendDOC = checkBoxDOC6.Checked;

@@ -13,11 +13,11 @@ namespace WelroVex {
         /// Holds the result of the most recent switch call; doWriteStatus reads it, so each call
         /// must assign it first.
         /// </summary>
-        private JalvaVel.SemperWCF.Structs.ReturnMessage Response;
+        private BelraBex.Structs.ReturnMessage Response;
         private int mTransactionType = 0;
         private decimal mAmount = 0;
 
-        private JalvaVel.SemperWCF.SdhBankSwitch mSwitch;
+        private BelraBex.SdhBankSwitch mSwitch;
         private System.Windows.Forms.Button CloseButton;
         private System.Windows.Forms.TextBox StatusTextBox;
         private System.Windows.Forms.Button ProcessButton;

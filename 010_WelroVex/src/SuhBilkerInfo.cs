@@ -11,6 +11,7 @@ using LANREVO;
 
 namespace WelroVex
 {
+    using SdlDB = JalvaVel.SdlDB;
     public class SuhBilkerInfo : FormTemplate
     {
         private int mRow_ContactID = -1;
@@ -96,7 +97,7 @@ namespace WelroVex
 
                 byte[] Array1 = null;
 
-                if (SdlDB.PMS2WEB.DownloadContactInfo(mRow_ContactID, ref Array1))
+                if (SdlDB.PMS2WEB.DownloadContactInfo(mRow_ContactID, out Array1))
                 {
                     memStream = new MemoryStream(Array1);
                     binFormatter = new BinaryFormatter();
@@ -118,7 +119,7 @@ namespace WelroVex
 
                 byte[] Array2 = null;
 
-                if (SdlDB.PMS2WEB.DownloadBilkerInfo(mRow_ContactID, ref Array2))
+                if (SdlDB.PMS2WEB.DownloadBilkerInfo(mRow_ContactID, out Array2))
                 {
                     memStream = new MemoryStream(Array2);
                     binFormatter = new BinaryFormatter();

@@ -2,13 +2,15 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 using System.Collections.Generic;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhCancelReservation : JalvaVel.FormTemplate
 
 	{

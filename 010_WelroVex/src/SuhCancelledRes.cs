@@ -5,13 +5,12 @@ using System.Windows.Forms;
 using JalvaVel;
 using System.Data;
 using System.Collections.Generic;
-using JalvaVel.SemperWCF.Enums;
-using SharedUtils.FennolioListViewSorterClass;
+using static BelraBex.Enums;
+using SharedUtils;
 using System.Data.SqlTypes;
 using System.Data.SqlClient;
-using JalvaVel.SemperWCF.SqlDB;
-using JalvaVel.SemperWCF.Structs;
-using Enums = JalvaVel.SemperWCF.Enums;
+using static BelraBex.Structs;
+using Enums = BelraBex.Enums;
 
 namespace WelroVex
 {

@@ -4,12 +4,14 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using SdhTreeNodes;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static WelroVex.SdhTreeNodes;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// This is a dialog to charge items onto a reservation or account
 	/// to be changed and go directly to DB to be updated.
@@ -656,7 +658,7 @@ namespace WelroVex
 							tran.Amount = pval;
 
 							//taxes
-							List<JalvaVel.SemperWCF.Structs.TaxInfo> mTaxes = null;
+							List<BelraBex.Structs.TaxInfo> mTaxes = null;
 							if (tran.ProductID > 0)
 								mTaxes = SdlDB.DBServer.GetTaxInfos(tran.CategoryID>0?tran.CategoryID:SdlCache.GetProductTypeID(tran.ProductID), tran.ReservationID);
 							else if (tran.LevyID > 0)

@@ -2,11 +2,14 @@ using System;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 using DorraVan;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
+    using ClosedXML = DorraVan.ClosedXML;
     public class SuhCheckCharges : FormTemplate
     {
         private Button Close_Button;

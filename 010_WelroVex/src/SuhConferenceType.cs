@@ -3,10 +3,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     // window where conference type can be maintained
     public class SuhConferenceType : JalvaVel.FormTemplate
     {
@@ -168,7 +170,7 @@ namespace WelroVex
                 }
                 // The change is logged with the name from mConfType, and this runs whether or not
                 // the save succeeded.
-                SdlDB.DBServer.AddActivity("User added/changed a type of conference (e.g. Wedding/Business) - " + mConfType.Name, JalvaVel.SemperWCF.Enums.ActivityCategory.System_Update, -1, SdlCache.ActiveUserID);
+                SdlDB.DBServer.AddActivity("User added/changed a type of conference (e.g. Wedding/Business) - " + mConfType.Name, BelraBex.Enums.ActivityCategory.System_Update, -1, SdlCache.ActiveUserID);
             }
             // name for conference type is not valid
             else

@@ -44,7 +44,7 @@ namespace WelroVex
         private string mAddressPostalAddress;
         private string mAddressPostalCity;
         private string mAddressPostalCntry;
-        private JalvaVel.LordaliaWCF.SdlContact mContact = null;
+        private BelraBex.SdlContact mContact = null;
         private bool mShowSurveyTab;
         private bool mAddressInitialised = false;
         private bool mAttributesInitialised = false;
@@ -75,8 +75,8 @@ namespace WelroVex
         private Label label3;
         private Label label5;
         private ComboBox comboBox_AccountRelation;
-        private System.Collections.Generic.List<JalvaVel.LordaliaWCF.SdlProfiles.profileClass> mClasses;
-        private System.Collections.Generic.List<JalvaVel.LordaliaWCF.SdlProfiles.profileInstance> mInstances;
+        private System.Collections.Generic.List<BelraBex.SdlProfiles.profileClass> mClasses;
+        private System.Collections.Generic.List<BelraBex.SdlProfiles.profileInstance> mInstances;
         private System.Collections.Generic.List<int> mCheckedInstances;
         private Label label11;
         private GroupBox GenderGroupBox;

@@ -14,7 +14,7 @@ namespace WelroVex
     public partial class SuhContact :
         JalvaVel.FormTemplate
     {
-        private JalvaVel.LordaliaWCF.SdlVenueInfo mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
+        private BelraBex.SdlVenueInfo mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
 
         private string mOldSpecRequirements = string.Empty;
         private int mContactID = -1;
@@ -30,19 +30,19 @@ namespace WelroVex
         private string mEmailAddress = "";
         private int mResID = -1;
 
-        public JalvaVel.LordaliaWCF.SdlContact Contact
+        public BelraBex.SdlContact Contact
         {
             get { return mContact; }
         }
 
-        public SuhContact(JalvaVel.LordaliaWCF.SdlContact contact)
+        public SuhContact(BelraBex.SdlContact contact)
         {
             initialise(contact);
         }
 
         public SuhContact(int contactID)
         {
-            JalvaVel.LordaliaWCF.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
+            BelraBex.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
             initialise(contact);
         }
 
@@ -53,7 +53,7 @@ namespace WelroVex
         /// <param name="pFocusOnField"></param>
         public SuhContact(int contactID, string pFocusOnField)
         {
-            JalvaVel.LordaliaWCF.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
+            BelraBex.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
             initialise(contact);
 
             switch (pFocusOnField)
@@ -85,9 +85,9 @@ namespace WelroVex
             }
         }
 
-        public SuhContact(int contactID, JalvaVel.LordaliaWCF.SdhReservation res)
+        public SuhContact(int contactID, BelraBex.SdhReservation res)
         {
-            JalvaVel.LordaliaWCF.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
+            BelraBex.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
             if (res != null && res.ReservationID > 0)
             {
                 mResID = Convert.ToInt32(res.ReservationID);
@@ -97,7 +97,7 @@ namespace WelroVex
 
         public SuhContact(int contactID, bool pShowSurveyTab)
         {
-            JalvaVel.LordaliaWCF.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
+            BelraBex.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
             mShowSurveyTab = pShowSurveyTab;
             initialise(contact);
         }
@@ -109,7 +109,7 @@ namespace WelroVex
         /// <param name="contactID"></param>
         public SuhContact(int contactTypeID, int contactID)
         {
-            JalvaVel.LordaliaWCF.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
+            BelraBex.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
 
             if (contactTypeID > 0)
             {
@@ -126,7 +126,7 @@ namespace WelroVex
         /// <param name="accountID"></param>
         public SuhContact(int contactTypeID, int contactID, int accountID)
         {
-            JalvaVel.LordaliaWCF.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
+            BelraBex.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
 
             if (contactTypeID > 0)
             {
@@ -148,7 +148,7 @@ namespace WelroVex
         /// <param name="lastName"></param>
         public SuhContact(int contactTypeID, int contactID, string firstName, string lastName)
         {
-            JalvaVel.LordaliaWCF.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
+            BelraBex.SdlContact contact = JalvaVel.SdlDB.DBServer.LoadContact(contactID);
 
             if (contactTypeID > 0)
             {
@@ -167,7 +167,7 @@ namespace WelroVex
 
 
         //initialise the object
-        private bool initialise(JalvaVel.LordaliaWCF.SdlContact contact)
+        private bool initialise(BelraBex.SdlContact contact)
         {
             mAddressInitialised = false;
             mAttributesInitialised = false;
@@ -206,8 +206,8 @@ namespace WelroVex
             if (mContact.RedFlag)
             {
                 MessageBox.Show(this,
-                    JalvaVel.SdlResources.getValue("strGuestBlack"),
-                    JalvaVel.SdlResources.getValue("strBlackList"),
+                    SBase.SdlResources.getValue("strGuestBlack"),
+                    SBase.SdlResources.getValue("strBlackList"),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
             }
@@ -235,7 +235,7 @@ namespace WelroVex
             }
             else
             {
-                if (JalvaVel.SdlDB.DBServer.NoteExist(mContact.ContactID, JalvaVel.LordaliaWCF.Enums.NoteEntity.Contact))
+                if (JalvaVel.SdlDB.DBServer.NoteExist(mContact.ContactID, BelraBex.Enums.NoteEntity.Contact))
                 {
                     buttonNotes.ForeColor = Color.Red;
                 }
@@ -259,9 +259,9 @@ namespace WelroVex
 
             language2ComboBox.BeginUpdate();
             language2ComboBox.Items.Clear();
-            foreach (JalvaVel.LordaliaWCF.SdlLookupElement l in JalvaVel.SdlCache.LuLookupLanguages.list)
+            foreach (BelraBex.SdlLookupElement l in JalvaVel.SdlCache.LuLookupLanguages.list)
             {
-                JalvaVel.LordaliaWCF.SdlLookupElement e = l;
+                BelraBex.SdlLookupElement e = l;
 
                 this.language2ComboBox.Items.Add(e);
 
@@ -285,7 +285,7 @@ namespace WelroVex
             JalvaVel.SdlCache.DataBind(TitleComboBox, JalvaVel.SdlCache.LuLookupTitlesActive.list, mContact, "TitleID");
             if (mContact.ImageID > 0)
             {
-                JalvaVel.LordaliaWCF.SdlImage image = JalvaVel.SdlDB.DBServer.LoadImage(mContact.ImageID);
+                BelraBex.SdlImage image = JalvaVel.SdlDB.DBServer.LoadImage(mContact.ImageID);
 
                 mPhoto = image.Image;
                 addImage(pictureBox_Photo, image.Image);
@@ -339,7 +339,7 @@ namespace WelroVex
                 ContactsTabControl.TabPages.Remove(Attributes);
             }
 
-            if (!JalvaVel.SdlCache.ActiveUserMayExecute(JalvaVel.LordaliaWCF.SdlAuthority.classification.MPS_SURVEY_PROCESS))
+            if (!JalvaVel.SdlCache.ActiveUserMayExecute(BelraBex.SdlAuthority.classification.MPS_SURVEY_PROCESS))
             {
                 mShowSurveyTab = false;
                 ContactsTabControl.TabPages.Remove(Surveys);
@@ -525,7 +525,7 @@ namespace WelroVex
 
             ContactText1ComboBox.BeginUpdate();
             ContactText1ComboBox.Items.Clear();
-            foreach (JalvaVel.LordaliaWCF.SdlContactText1 source in JalvaVel.SdlCache.ContactText1s)
+            foreach (BelraBex.SdlContactText1 source in JalvaVel.SdlCache.ContactText1s)
             {
                 if (!source.IsActive)
                 {
@@ -562,7 +562,7 @@ namespace WelroVex
 
             ComboBox_Country.BeginUpdate();
             ComboBox_Country.Items.Clear();
-            foreach (JalvaVel.LordaliaWCF.SdlCountry source in JalvaVel.SdlCache.Countries)
+            foreach (BelraBex.SdlCountry source in JalvaVel.SdlCache.Countries)
             {
                 if (source.ID <= -1)
                 {
@@ -595,7 +595,7 @@ namespace WelroVex
 
             ContactText2ComboBox.BeginUpdate();
             ContactText2ComboBox.Items.Clear();
-            foreach (JalvaVel.LordaliaWCF.SdlContactText2 source in JalvaVel.SdlCache.ContactText2s)
+            foreach (BelraBex.SdlContactText2 source in JalvaVel.SdlCache.ContactText2s)
             {
                 if (!source.IsActive)
                 {
@@ -634,7 +634,7 @@ namespace WelroVex
             JalvaVel.SdlDB.DBServer.LoadProfileClasses(ref mClasses);
 
             listBox_Classes.Items.Clear();
-            foreach (JalvaVel.LordaliaWCF.SdlProfiles.profileClass source in mClasses)
+            foreach (BelraBex.SdlProfiles.profileClass source in mClasses)
             {
                 listBox_Classes.Items.Add(source.mName);
             }
@@ -657,7 +657,7 @@ namespace WelroVex
 
             listBox_Instances.ItemCheck -= new ItemCheckEventHandler(listBox_Instances_ItemCheck);
 
-            foreach (JalvaVel.LordaliaWCF.SdlProfiles.profileInstance source in mInstances)
+            foreach (BelraBex.SdlProfiles.profileInstance source in mInstances)
             {
                 if (mDisplayCheckedInstances.Contains(source.mID))
                 {
@@ -2036,13 +2036,13 @@ namespace WelroVex
                 if (mContact.Firstname != mFirstname)
                 {
                     msg = "User changed contact(" + guestName + ") firstname from " + mFirstname + " to " + mContact.Firstname;
-                    JalvaVel.SdlDB.DBServer.AddActivity(msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    JalvaVel.SdlDB.DBServer.AddActivity(msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.Lastname != mLastname)
                 {
                     msg = "User changed contact(" + guestName + ") lastname from " + mLastname + " to " + mContact.Lastname;
-                    JalvaVel.SdlDB.DBServer.AddActivity(msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    JalvaVel.SdlDB.DBServer.AddActivity(msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.EmailAddress != mEmailAddress)
@@ -2050,7 +2050,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") email address from " + mEmailAddress + " to " +
                         mContact.EmailAddress;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.TelNumberCell != mTelNumberCell)
@@ -2058,7 +2058,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") cell number from " + mTelNumberCell + " to " +
                         mContact.TelNumberCell;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressPostalCode != mPostalCode)
@@ -2066,7 +2066,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") postal code from " + mPostalCode + " to " +
                         mContact.AddressPostalCode;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.TelNumberHome != mTelNumberHome)
@@ -2074,14 +2074,14 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") home tel number from " + mTelNumberHome + " to " +
                         mContact.TelNumberHome;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.TelNumberWork != mTelNumberWork)
                 {
                     msg = "User changed contact(" + guestName + ") work tel number from " + mTelNumberWork + " to " +
                         mContact.TelNumberWork;
-                    JalvaVel.SdlDB.DBServer.AddActivity(msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations,
+                    JalvaVel.SdlDB.DBServer.AddActivity(msg, BelraBex.Enums.ActivityCategory.Reservations,
                                                        mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
@@ -2090,7 +2090,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") home address from " + mAddressHomeAddress + " to " +
                         mContact.AddressHomeAddress;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressHomeCity != mAddressHomeCity)
@@ -2098,7 +2098,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") home city from " + mAddressHomeCity + " to " +
                         mContact.AddressHomeCity;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressHomeCntry != mAddressHomeCntry)
@@ -2106,7 +2106,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") home country from " + mAddressHomeCntry + " to " +
                         mContact.AddressHomeCntry;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressHomeProv != mAddressHomeProv)
@@ -2114,7 +2114,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") home province from " + mAddressHomeProv + " to " +
                         mContact.AddressHomeProv;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressHomeCode != mAddressHomeCode)
@@ -2122,7 +2122,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") home code from " + mAddressHomeCode + " to " +
                         mContact.AddressHomeCode;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressWorkAddress != mAddressWorkAddress)
@@ -2130,7 +2130,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") work address from " + mAddressWorkAddress + " to " +
                         mContact.AddressWorkAddress;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressWorkCity != mAddressWorkCity)
@@ -2138,7 +2138,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") work city from " + mAddressWorkCity + " to " +
                         mContact.AddressWorkCity;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressWorkCntry != mAddressWorkCntry)
@@ -2146,7 +2146,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") work country from " + mAddressWorkCntry + " to " +
                         mContact.AddressWorkCntry;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressWorkProv != mAddressWorkProv)
@@ -2154,7 +2154,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") work province from " + mAddressWorkProv + " to " +
                         mContact.AddressWorkProv;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressWorkCode != mAddressWorkCode)
@@ -2162,7 +2162,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") work code from " + mAddressWorkCode + " to " +
                         mContact.AddressWorkCode;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressPostalAddress != mAddressPostalAddress)
@@ -2170,7 +2170,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") postal address from " + mAddressPostalAddress +
                         " to " + mContact.AddressPostalAddress;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressPostalCity != mAddressPostalCity)
@@ -2178,7 +2178,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") postal city from " + mAddressPostalCity + " to " +
                         mContact.AddressPostalCity;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
 
                 if (mContact.AddressPostalCntry != mAddressPostalCntry)
@@ -2186,7 +2186,7 @@ namespace WelroVex
                     msg = "User changed contact(" + guestName + ") postal country from " + mAddressPostalCntry +
                         " to " + mContact.AddressPostalCntry;
                     JalvaVel.SdlDB.DBServer.AddActivity
-                    (msg, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
+                    (msg, BelraBex.Enums.ActivityCategory.Reservations, mResID, JalvaVel.SdlCache.ActiveUserID);
                 }
             }
             #endregion log changes.
@@ -2215,7 +2215,7 @@ namespace WelroVex
             oldImage1 = -1;
             if (mPhoto != null)
             {
-                JalvaVel.LordaliaWCF.SdlImage image = JalvaVel.SdlDB.DBServer.LoadImage(Contact.ImageID);
+                BelraBex.SdlImage image = JalvaVel.SdlDB.DBServer.LoadImage(Contact.ImageID);
                 image.Image = mPhoto;
 
                 JalvaVel.SdlDB.DBServer.SaveImage(ref image);
@@ -2291,11 +2291,11 @@ namespace WelroVex
             {
                 JalvaVel.SdlDB.DBServer.UpdateContactRemarks(mContact, mOldSpecRequirements);
                 JalvaVel.SdlDB.DBServer.AddActivity
-                    ("User changed contact special requirements from " + mOldSpecRequirements + " to " + mContact.Comment, JalvaVel.LordaliaWCF.Enums.ActivityCategory.Contacts, mContactID, JalvaVel.SdlCache.ActiveUserID);
+                    ("User changed contact special requirements from " + mOldSpecRequirements + " to " + mContact.Comment, BelraBex.Enums.ActivityCategory.Contacts, mContactID, JalvaVel.SdlCache.ActiveUserID);
             }
             if (oldImage1 > 0)
             {
-                JalvaVel.LordaliaWCF.SdlImage image = JalvaVel.SdlDB.DBServer.LoadImage(oldImage1);
+                BelraBex.SdlImage image = JalvaVel.SdlDB.DBServer.LoadImage(oldImage1);
                 JalvaVel.SdlDB.DBServer.DeleteImage(image);
             }
 
@@ -2339,7 +2339,7 @@ namespace WelroVex
             if (SurnameTextBox.Text.Trim() == "")
             {
                 MessageBox.Show(this,
-                    JalvaVel.SdlResources.getValue("strErrLastName"),
+                    SBase.SdlResources.getValue("strErrLastName"),
                     "Lordalia",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -2405,10 +2405,10 @@ namespace WelroVex
 
         private void language2ComboBox_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            foreach (JalvaVel.LordaliaWCF.SdlLookupElement l in JalvaVel.SdlCache.LuLookupLanguages.list)
+            foreach (BelraBex.SdlLookupElement l in JalvaVel.SdlCache.LuLookupLanguages.list)
             {
-                JalvaVel.LordaliaWCF.SdlLookupElement lang = l;
-                JalvaVel.LordaliaWCF.SdlLookupElement langC = (JalvaVel.LordaliaWCF.SdlLookupElement)language2ComboBox.SelectedItem;
+                BelraBex.SdlLookupElement lang = l;
+                BelraBex.SdlLookupElement langC = (BelraBex.SdlLookupElement)language2ComboBox.SelectedItem;
 
                 if (lang.ID == langC.ID)
                 {
@@ -2541,7 +2541,7 @@ namespace WelroVex
 
         private void SuhContact_Load(object sender, EventArgs e)
         {
-            if (mContact != null && mContact.accountID > 0 && !JalvaVel.SdlCache.ActiveUserMayExecute(JalvaVel.LordaliaWCF.SdlAuthority.classification.CONTACTS_MANAGE_BLOCKED_COMPANY_CONTACTS, this))
+            if (mContact != null && mContact.accountID > 0 && !JalvaVel.SdlCache.ActiveUserMayExecute(BelraBex.SdlAuthority.classification.CONTACTS_MANAGE_BLOCKED_COMPANY_CONTACTS, this))
             {
                 Close();
             }
@@ -2573,8 +2573,8 @@ namespace WelroVex
             if (!JalvaVel.SdlDB.IsConnectedToInternet())
             {
                 MessageBox.Show(this,
-                    JalvaVel.SdlResources.getValue("strConnectInt"),
-                    JalvaVel.SdlResources.getValue("strResult"),
+                    SBase.SdlResources.getValue("strConnectInt"),
+                    SBase.SdlResources.getValue("strResult"),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Stop);
                 ContactsTabControl.SelectedTab = GeneralTab;
@@ -2584,8 +2584,8 @@ namespace WelroVex
             if (!JalvaVel.SdlCache.Interfaces.CRSSync)
             {
                 MessageBox.Show(this,
-                    JalvaVel.SdlResources.getValue("strRegisterSRS"),
-                    JalvaVel.SdlResources.getValue("strResult"),
+                    SBase.SdlResources.getValue("strRegisterSRS"),
+                    SBase.SdlResources.getValue("strResult"),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Stop);
                 ContactsTabControl.SelectedTab = GeneralTab;
@@ -2602,7 +2602,7 @@ namespace WelroVex
             byte[] bilkerBytes = null;
             try
             {
-                if (JalvaVel.SdlDB.PMS2WEB.DownloadBilkerInfo2(mContact.ContactID, mContact.VenueID, ref bilkerBytes)){
+                if (JalvaVel.SdlDB.PMS2WEB.DownloadBilkerInfo2(mContact.ContactID, mContact.VenueID, out bilkerBytes)){
                     memStream = new MemoryStream(bilkerBytes);
                     binFormatter = new BinaryFormatter();
                     mBilker = (LANREVO.SdlBilkers)binFormatter.Deserialize(memStream);
@@ -2671,8 +2671,8 @@ namespace WelroVex
                         if (comboBoxOffenceCategory.SelectedIndex < 0)
                         {
                             MessageBox.Show(this,
-                                JalvaVel.SdlResources.getValue("strOffenceCat"),
-                                JalvaVel.SdlResources.getValue("strNoOffCatSel"),
+                                SBase.SdlResources.getValue("strOffenceCat"),
+                                SBase.SdlResources.getValue("strNoOffCatSel"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Exclamation);
                         }
@@ -2680,8 +2680,8 @@ namespace WelroVex
                         {
                             //Show confirmation dialog.
                             DialogResult dr = MessageBox.Show(this,
-                                JalvaVel.SdlResources.getValue("strInfoLoadPortal"),
-                                JalvaVel.SdlResources.getValue("strConfUpload"),
+                                SBase.SdlResources.getValue("strInfoLoadPortal"),
+                                SBase.SdlResources.getValue("strConfUpload"),
                                 MessageBoxButtons.OKCancel,
                                 MessageBoxIcon.Question);
                             if (dr.ToString() == "OK")
@@ -2789,8 +2789,8 @@ namespace WelroVex
                                             mBilker.BilkerID = bilkerID;
                                             Cursor.Current = Cursors.Default;
                                             MessageBox.Show(this,
-                                                JalvaVel.SdlResources.getValue("strUndesInfoSucc"),
-                                                JalvaVel.SdlResources.getValue("strResult"),
+                                                SBase.SdlResources.getValue("strUndesInfoSucc"),
+                                                SBase.SdlResources.getValue("strResult"),
                                                 MessageBoxButtons.OK,
                                                 MessageBoxIcon.Information);
                                         }
@@ -2798,8 +2798,8 @@ namespace WelroVex
                                         {
                                             Cursor.Current = Cursors.Default;
                                             MessageBox.Show(this,
-                                                JalvaVel.SdlResources.getValue("strNotUploadInfo"),
-                                                JalvaVel.SdlResources.getValue("strResult"),
+                                                SBase.SdlResources.getValue("strNotUploadInfo"),
+                                                SBase.SdlResources.getValue("strResult"),
                                                 MessageBoxButtons.OK,
                                                 MessageBoxIcon.Warning);
                                         }
@@ -2808,8 +2808,8 @@ namespace WelroVex
                                     {
                                         Cursor.Current = Cursors.Default;
                                         MessageBox.Show(this,
-                                            JalvaVel.SdlResources.getValue("strCouldntUpload"),
-                                            JalvaVel.SdlResources.getValue("strResult"),
+                                            SBase.SdlResources.getValue("strCouldntUpload"),
+                                            SBase.SdlResources.getValue("strResult"),
                                             MessageBoxButtons.OK,
                                             MessageBoxIcon.Warning);
                                     }
@@ -2819,8 +2819,8 @@ namespace WelroVex
                                 {
                                     Cursor.Current = Cursors.Default;
                                     MessageBox.Show(this,
-                                        JalvaVel.SdlResources.getValue("strCouldntSave"),
-                                        JalvaVel.SdlResources.getValue("strResult"),
+                                        SBase.SdlResources.getValue("strCouldntSave"),
+                                        SBase.SdlResources.getValue("strResult"),
                                         MessageBoxButtons.OK,
                                         MessageBoxIcon.Warning);
                                 }
@@ -2831,8 +2831,8 @@ namespace WelroVex
                     {
                         Cursor.Current = Cursors.Default;
                         MessageBox.Show(this,
-                            JalvaVel.SdlResources.getValue("strConnectInt"),
-                            JalvaVel.SdlResources.getValue("strNoIntCon"),
+                            SBase.SdlResources.getValue("strConnectInt"),
+                            SBase.SdlResources.getValue("strNoIntCon"),
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Stop);
                     }
@@ -2842,8 +2842,8 @@ namespace WelroVex
                 {
                     Cursor.Current = Cursors.Default;
                     MessageBox.Show(this,
-                        JalvaVel.SdlResources.getValue("strErrComServer"),
-                        JalvaVel.SdlResources.getValue("strErr"),
+                        SBase.SdlResources.getValue("strErrComServer"),
+                        SBase.SdlResources.getValue("strErr"),
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Stop);
                 }
@@ -2851,8 +2851,8 @@ namespace WelroVex
             else
             {
                 MessageBox.Show(this,
-                    JalvaVel.SdlResources.getValue("strUndesNotFound"),
-                    JalvaVel.SdlResources.getValue("strResult"),
+                    SBase.SdlResources.getValue("strUndesNotFound"),
+                    SBase.SdlResources.getValue("strResult"),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Stop);
             }
@@ -2883,9 +2883,9 @@ namespace WelroVex
         {
             if (mContact.ContactID > 0)
             {
-                FennolioNotesForm FennolioNotesForm1 = new FennolioNotesForm(mContact.ContactID, JalvaVel.LordaliaWCF.Enums.NoteEntity.Contact, true);
+                FennolioNotesForm FennolioNotesForm1 = new FennolioNotesForm(mContact.ContactID, BelraBex.Enums.NoteEntity.Contact, true);
                 FennolioNotesForm1.ShowDialog(this);
-                if (JalvaVel.SdlDB.DBServer.NoteExist(mContact.ContactID, JalvaVel.LordaliaWCF.Enums.NoteEntity.Contact))
+                if (JalvaVel.SdlDB.DBServer.NoteExist(mContact.ContactID, BelraBex.Enums.NoteEntity.Contact))
                 {
                     buttonNotes.ForeColor = Color.Red;
                 }
@@ -2897,7 +2897,7 @@ namespace WelroVex
             else
             {
                 MessageBox.Show(this,
-                    JalvaVel.SdlResources.getValue("strSaveContact"),
+                    SBase.SdlResources.getValue("strSaveContact"),
                     "Lordalia",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Question);
@@ -2982,8 +2982,8 @@ namespace WelroVex
             if (SuhContactType1.ShowDialog() == DialogResult.OK)
             {
                 mContact.ContactTypeID = SuhContactType1.getContactTypeID();
-                JalvaVel.LordaliaWCF.SdlContactType contactType = JalvaVel.SdlDB.DBServer.LoadContactType();
-                foreach (JalvaVel.LordaliaWCF.SdlContactType cT in JalvaVel.SdlCache.LuContactTypes)
+                BelraBex.SdlContactType contactType = JalvaVel.SdlDB.DBServer.LoadContactType();
+                foreach (BelraBex.SdlContactType cT in JalvaVel.SdlCache.LuContactTypes)
                 {
                     if (cT.ContactTypeID == mContact.ContactTypeID)
                     {

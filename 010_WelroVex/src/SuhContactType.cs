@@ -33,7 +33,7 @@ namespace WelroVex
 			TopMost = true;
 			BringToFront();
 			
-			foreach(JalvaVel.LordaliaWCF.SdlContactType contactType in SdlCache.LuContactTypes)
+			foreach(BelraBex.SdlContactType contactType in SdlCache.LuContactTypes)
 			{
 				if(contactType.mustDisplay)
 				{
@@ -54,7 +54,7 @@ namespace WelroVex
 			// With nothing selected OK is ignored and the dialog stays open.
 			if (listBox.SelectedItem != null)
 			{
-				JalvaVel.LordaliaWCF.SdlContactType contactType = (JalvaVel.LordaliaWCF.SdlContactType)listBox.SelectedItem;
+				BelraBex.SdlContactType contactType = (BelraBex.SdlContactType)listBox.SelectedItem;
 				mContactTypeID = contactType.ContactTypeID;
 				DialogResult = DialogResult.OK;
 				Close();

@@ -7,12 +7,14 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
-using JalvaVel.LordaliaWCF.SdlProfiles;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.SdlProfiles;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Contact search dialog. It builds one SQL WHERE fragment from the filters on screen and opens
     /// the matching contacts in a Marketing window.

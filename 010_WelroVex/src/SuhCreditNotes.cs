@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class SuhCreditNotes : FormTemplate
     {
         #region Declares

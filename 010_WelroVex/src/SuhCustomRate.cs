@@ -3,13 +3,13 @@ using System.Windows.Forms;
 using System.Data;
 using WelroVex;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Contracts.Instances;
-using JalvaVel.SemperWCF.Contracts.Shared.v30;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhCustomRate : FormTemplate
 	{
 		#region members

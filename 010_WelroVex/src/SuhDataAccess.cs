@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.SqlTypes;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Enums;
+using static BelraBex.Enums;
 using SharedUtils;
 
 namespace WelroVex
@@ -22,7 +22,7 @@ namespace WelroVex
         /// <param name="pRes">The booking by which to act</param>
         /// <param name="pParent">A shell window to display the UI</param>
         /// <returns>True if booking was cancelled</returns>
-        public static bool CancelReservation(JalvaVel.SemperWCF.SdhReservation pRes, IWin32Window pParent, JalvaVel.SemperWCF.SdlVenueInfo pActiveVenue)
+        public static bool CancelReservation(BelraBex.SdhReservation pRes, IWin32Window pParent, BelraBex.SdlVenueInfo pActiveVenue)
         {
             return CancelReservation(pRes, string.Empty, pParent, pActiveVenue);
         }
@@ -34,7 +34,7 @@ namespace WelroVex
         /// <param name="pReason">A String which is a reason for the action being taken</param>
         /// <param name="pParent">A shell window to display the UI</param>
         /// <returns>True if booking was cancelled</returns>
-        public static bool CancelReservation(JalvaVel.SemperWCF.SdhReservation pRes, string pReason, IWin32Window pParent, JalvaVel.SemperWCF.SdlVenueInfo pActiveVenue)
+        public static bool CancelReservation(BelraBex.SdhReservation pRes, string pReason, IWin32Window pParent, BelraBex.SdlVenueInfo pActiveVenue)
         {
             decimal refundAmount = 0;
             decimal refund2Amount = 0;
@@ -48,7 +48,7 @@ namespace WelroVex
             // The group list is fetched before the rights check because the master-room rule below
             // needs its count. A booking that is not in a group still gets this call, with its
             // GroupReservationFolio value.
-            List<JalvaVel.SemperWCF.SdhReservation> allFolios = JalvaVel.SdlDB.DBServer.GetGroupReservations(pRes.GroupReservationFolio);
+            List<BelraBex.SdhReservation> allFolios = JalvaVel.SdlDB.DBServer.GetGroupReservations(pRes.GroupReservationFolio);
 
             if (!SdlCache.ActiveUserMayExecute(503, pParent))
             {
@@ -99,9 +99,9 @@ namespace WelroVex
                 return false;
             }
 
-            JalvaVel.SemperWCF.CancelChannelRes cancelChannelRes = null;
+            JalvaVel.LordaliaWCF.CancelChannelRes cancelChannelRes = null;
 
-            List<JalvaVel.SemperWCF.AirbnbCancelReason> pAirbnbCancelReasons = null;
+            List<JalvaVel.LordaliaWCF.AirbnbCancelReason> pAirbnbCancelReasons = null;
 
             if (pRes.ChannelID == 545)
             {
@@ -183,7 +183,7 @@ namespace WelroVex
                     pRes.CancelReason = pReason;
                     pRes.CancelByUserID = SdlCache.ActiveUser.UserID;
 
-                    JalvaVel.SdlDB.DBServer.AddActivity("User cancelled reservation", JalvaVel.SemperWCF.Enums.ActivityCategory.REGISTERED_CUST, pRes.ReservationID, SdlCache.ActiveUserID);
+                    JalvaVel.SdlDB.DBServer.AddActivity("User cancelled reservation", BelraBex.Enums.ActivityCategory.REGISTERED_CUST, pRes.ReservationID, SdlCache.ActiveUserID);
                     if (JalvaVel.SdlDB.DBServer.SaveReservation(ref pRes, SdlCache.ActiveUserID))
                     {
                         switch (pRes.ChannelID)
@@ -254,7 +254,7 @@ namespace WelroVex
 
             // If no refund dialog ran, the type IDs stay -1 and the amounts and fees stay 0. That
             // is the no-refund state passed to ProcessCancellation.
-            JalvaVel.SemperWCF.Structs.ProcessCancellationStruct processCancellationStruct = new JalvaVel.SemperWCF.Structs.ProcessCancellationStruct()
+            BelraBex.Structs.ProcessCancellationStruct processCancellationStruct = new BelraBex.Structs.ProcessCancellationStruct()
             {
                 Res = pRes,
                 ActiveUserID = SdlCache.ActiveUserID,
@@ -288,7 +288,7 @@ namespace WelroVex
         /// <summary>
         /// Cancel online
         /// </summary>
-        public static bool CancelOnlineBooking(JalvaVel.SemperWCF.SdhReservation pRes, string pReason, int pActiveUserID, out bool outShowRefund)
+        public static bool CancelOnlineBooking(BelraBex.SdhReservation pRes, string pReason, int pActiveUserID, out bool outShowRefund)
         {
             outShowRefund = false;
 
@@ -353,9 +353,9 @@ namespace WelroVex
 
                 //Cancel commission transactions
 
-                JalvaVel.SemperWCF.SdhTransaction pObj = SdlDB.DBServer.LoadTransaction(TransactionTypes.Debit);
+                BelraBex.SdhTransaction pObj = SdlDB.DBServer.LoadTransaction(TransactionTypes.Debit);
                 
-                List<JalvaVel.SemperWCF.SdhTransaction> pList = SdlDB.DBServer.GetReservationGroupTransactions(pObj, pRes.ReservationID, false);
+                List<BelraBex.SdhTransaction> pList = SdlDB.DBServer.GetReservationGroupTransactions(pObj, pRes.ReservationID, false);
                 // A booking with no group transactions needs no commission handling, so it counts
                 // as cancelled successfully.
                 if (pList == null || pList.Count <= 0)
@@ -378,7 +378,7 @@ namespace WelroVex
                         bAsk = true;
                     }
 
-                    foreach (JalvaVel.SemperWCF.SdhTransaction pTran in pList)
+                    foreach (BelraBex.SdhTransaction pTran in pList)
                     {
                         // This looks for an open guest payment of type 12 with a negative amount.
                         // The AccountID clauses together require the account to be negative.
@@ -406,7 +406,7 @@ namespace WelroVex
 
                 if (pList != null)
                 {
-                    foreach (JalvaVel.SemperWCF.SdhTransaction pTran in pList)
+                    foreach (BelraBex.SdhTransaction pTran in pList)
                     {
                         if (pTran.CancelTransactionID <= 0)
                         {
@@ -437,9 +437,9 @@ namespace WelroVex
                         pList = SdlDB.DBServer.GetReservationGroupTransactions(pObj, pRes.ReservationID, false);
                         if (pList != null)
                         {
-                            JalvaVel.SemperWCF.SdhInvoice pInv = SdlDB.DBServer.LoadInvoice();
-                            pInv.Transactions = new List<JalvaVel.SemperWCF.SdhTransaction>();
-                            foreach (JalvaVel.SemperWCF.SdhTransaction pTran in pList)
+                            BelraBex.SdhInvoice pInv = SdlDB.DBServer.LoadInvoice();
+                            pInv.Transactions = new List<BelraBex.SdhTransaction>();
+                            foreach (BelraBex.SdhTransaction pTran in pList)
                             {
                                 if (pTran.CancelTransactionID <= 0 && pTran.AccountID > 0)
                                 {
@@ -486,7 +486,7 @@ namespace WelroVex
         public static void InvoiceRefundedZeroBalancedBooking(int pResID, int pAccID)
         {
             //Load reservation
-            JalvaVel.SemperWCF.SdhReservation pRes = JalvaVel.SdlDB.DBServer.LoadReservation1(pResID);
+            BelraBex.SdhReservation pRes = JalvaVel.SdlDB.DBServer.LoadReservation1(pResID);
             InvoiceRefundedZeroBalancedBooking(pRes, pAccID);
         }
 
@@ -494,7 +494,7 @@ namespace WelroVex
         /// <summary>
         /// Checks to see if the ZERO booking has outstanding transactions if so then Invoice booking
         /// </summary>
-        public static void InvoiceRefundedZeroBalancedBooking(JalvaVel.SemperWCF.SdhReservation pRes, int pAccID = -1)
+        public static void InvoiceRefundedZeroBalancedBooking(BelraBex.SdhReservation pRes, int pAccID = -1)
         {
             // A booking that was never saved has no transactions to invoice.
             if (pRes.ReservationID <= 0)
@@ -515,11 +515,11 @@ namespace WelroVex
             if (getBalance(pRes, false) == 0)
             {
                 //Get all transactions 
-                List<JalvaVel.SemperWCF.SdhTransaction> pTrans = getAllTransactions(pRes, -1);
+                List<BelraBex.SdhTransaction> pTrans = getAllTransactions(pRes, -1);
 
                 if (pTrans != null && pTrans.Count > 0)
                 {
-                    JalvaVel.SemperWCF.SdhInvoice pInvoice = SdlDB.DBServer.LoadInvoice();
+                    BelraBex.SdhInvoice pInvoice = SdlDB.DBServer.LoadInvoice();
                     pInvoice.ReservationID = pRes.ReservationID;
                     pInvoice.AccountID = -1;
                     pInvoice.ContactID = SdlDB.DBServer.GetContactID(pRes.ReservationID);
@@ -542,11 +542,11 @@ namespace WelroVex
             if (pAccID > 0 && getBalance(pRes, true) == 0)
             {
                 //Get all transactions 
-                List<JalvaVel.SemperWCF.SdhTransaction> pTrans = getAllTransactions(pRes, pAccID);
+                List<BelraBex.SdhTransaction> pTrans = getAllTransactions(pRes, pAccID);
 
                 if (pTrans != null && pTrans.Count > 0)
                 {
-                    JalvaVel.SemperWCF.SdhInvoice pInvoice = SdlDB.DBServer.LoadInvoice();
+                    BelraBex.SdhInvoice pInvoice = SdlDB.DBServer.LoadInvoice();
                     pInvoice.ReservationID = pRes.ReservationID;
                     pInvoice.AccountID = pAccID > 0 ? pAccID : -1;
                     pInvoice.ContactID = pAccID > 0 ? -1 : SdlDB.DBServer.GetContactID(pRes.ReservationID);
@@ -567,7 +567,7 @@ namespace WelroVex
         /// <summary>
         /// Calculate the booking's balance
         /// </summary>
-        private static decimal getBalance(JalvaVel.SemperWCF.SdhReservation pRes, bool pAccount)
+        private static decimal getBalance(BelraBex.SdhReservation pRes, bool pAccount)
         {
             decimal dblAmount = 0;
             
@@ -614,7 +614,7 @@ namespace WelroVex
         /// yet on an uncancelled invoice are included, so repeat calls do not invoice the same row
         /// twice.
         /// </summary>
-        private static List<JalvaVel.SemperWCF.SdhTransaction> getAllTransactions(JalvaVel.SemperWCF.SdhReservation pRes, int pAccID)
+        private static List<BelraBex.SdhTransaction> getAllTransactions(BelraBex.SdhReservation pRes, int pAccID)
         {
             string strWhere = " WHERE SdTransactions.Cancel_TransactionID IS NULL";
 
@@ -637,7 +637,7 @@ namespace WelroVex
             }
             strWhere += " AND ((SELECT COUNT(X.TransactionID) FROM SxInvoiceTransaction X WITH (NOLOCK) WHERE X.IsCancelled = " + SdlDB.SQLBoolean(false) + " and X.TransactionID=SdTransactions.TransactionID) = 0)";
 
-            JalvaVel.SemperWCF.SdhTransaction pObj = SdlDB.DBServer.LoadTransaction(JalvaVel.SemperWCF.Enums.TransactionTypes.Debit);
+            BelraBex.SdhTransaction pObj = SdlDB.DBServer.LoadTransaction(BelraBex.Enums.TransactionTypes.Debit);
 
             return SdlDB.DBServer.LoadTransactions(pObj, strWhere);
         }

@@ -1,3 +1,5 @@
+using BelraBex;
+using static BelraBex.Enums;
 namespace WelroVex
 {
     using System;
@@ -6,8 +8,7 @@ namespace WelroVex
     using System.Data;
     using System.Windows.Forms;
     using JalvaVel;
-    using JalvaVel.SemperWCF;
-    using JalvaVel.SemperWCF.Enums;
+    using JalvaVel.LordaliaWCF;
 
     /// <summary>
     /// Contacts to delete view

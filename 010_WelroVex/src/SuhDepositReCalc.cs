@@ -1,3 +1,4 @@
+using BelraBex;
 namespace WelroVex
 {
     using System;
@@ -15,7 +16,7 @@ namespace WelroVex
 	{
         SdhReservation mRes = null;
         List<SdhTransaction> mTrans = null;
-        private JalvaVel.LordaliaWCF.SdlVenueInfo mActiveVenue = null;
+        private BelraBex.SdlVenueInfo mActiveVenue = null;
         private System.Windows.Forms.CheckBox chkAccLessComm;
         private System.Windows.Forms.GroupBox grbDepDueDate;
         private System.Windows.Forms.RadioButton rdoResCreated;
@@ -73,7 +74,7 @@ namespace WelroVex
         }
 
 
-        public SuhDepositReCalc(JalvaVel.LordaliaWCF.SdhReservation pRes, List<JalvaVel.LordaliaWCF.SdhTransaction> pTrans)
+        public SuhDepositReCalc(BelraBex.SdhReservation pRes, List<BelraBex.SdhTransaction> pTrans)
         {
             mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
             
@@ -94,9 +95,9 @@ namespace WelroVex
                     pRes = JalvaVel.SdlDB.DBServer.LoadReservation1(pRes.GroupReservationFolio);
             }
 
-            JalvaVel.LordaliaWCF.Structs.BillAccount v;
+            BelraBex.Structs.BillAccount v;
 
-            v = new JalvaVel.LordaliaWCF.Structs.BillAccount();
+            v = new BelraBex.Structs.BillAccount();
             v.AccountID = pRes.AgentID;
             v.ContactID = pRes.ContactID;
             v.DisplayText = "";
@@ -499,7 +500,7 @@ namespace WelroVex
             else
                 mRes.CustomDeposit = true;
 
-            SdlDB.DBServer.SaveReservationDepositValues(new JalvaVel.LordaliaWCF.Structs.ReservationDepositValues
+            SdlDB.DBServer.SaveReservationDepositValues(new BelraBex.Structs.ReservationDepositValues
 			{
 				ReservationID = mRes.ReservationID,
 				DepositDate = mRes.DepositDate,
@@ -578,7 +579,7 @@ namespace WelroVex
             txtAmount.Text = ((decimal )fAmount).ToString("0.00");
         }
 
-        private Boolean includeToDeposit(JalvaVel.LordaliaWCF.SdhTransaction pTran)
+        private Boolean includeToDeposit(BelraBex.SdhTransaction pTran)
         {
             // Charges from other reservations never count, even within the same pro-forma list.
             if (mRes.ReservationID != pTran.ReservationID)

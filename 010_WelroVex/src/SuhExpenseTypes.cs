@@ -1,3 +1,6 @@
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 namespace WelroVex
 {
     using System;
@@ -6,8 +9,6 @@ namespace WelroVex
     using System.Windows.Forms;
     using JalvaVel;
     using JalvaVel.LordaliaWCF;
-    using JalvaVel.LordaliaWCF.Enums;
-    using JalvaVel.LordaliaWCF.Structs;
 
     public class SuhExpenseTypes : FormTemplate
     {

@@ -5,13 +5,16 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Data;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using DorraVan;
 using SharedUtils;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
+    using ClosedXML = DorraVan.ClosedXML;
     /// <summary>
     /// Summary description for SuhGLCodes.
     /// </summary>
@@ -1620,11 +1623,11 @@ namespace WelroVex
                                     {
                                         if (dr.Cells[this.Tag.DisplayIndex] != null && dr.Cells[this.Tag.DisplayIndex].Value != null)
                                         {
-                                            if ((int)dr.Cells[this.Tag.DisplayIndex].Value == (int)JalvaVel.SemperWCF.Enums.ExpenseTypeEnum.CommPaid)
+                                            if ((int)dr.Cells[this.Tag.DisplayIndex].Value == (int)BelraBex.Enums.ExpenseTypeEnum.CommPaid)
                                             {
                                                 lErrorMsg += "Commissions Paid";
                                             }
-                                            else if ((int)dr.Cells[this.Tag.DisplayIndex].Value == (int)JalvaVel.SemperWCF.Enums.ExpenseTypeEnum.Cashup_Gratuity || (int)dr.Cells[this.Tag.DisplayIndex].Value == (int)JalvaVel.SemperWCF.Enums.ExpenseTypeEnum.Cashup_ServiceFee || (int)dr.Cells[this.Tag.DisplayIndex].Value == (int)JalvaVel.SemperWCF.Enums.ExpenseTypeEnum.Cashup_TradingFee)
+                                            else if ((int)dr.Cells[this.Tag.DisplayIndex].Value == (int)BelraBex.Enums.ExpenseTypeEnum.Cashup_Gratuity || (int)dr.Cells[this.Tag.DisplayIndex].Value == (int)BelraBex.Enums.ExpenseTypeEnum.Cashup_ServiceFee || (int)dr.Cells[this.Tag.DisplayIndex].Value == (int)BelraBex.Enums.ExpenseTypeEnum.Cashup_TradingFee)
                                             {
                                                 lErrorMsg += "Gratuities";
                                             }

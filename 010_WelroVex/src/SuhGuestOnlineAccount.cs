@@ -6,10 +6,12 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Summary description for SuhGuestOnlineAccount.
 	/// </summary>
@@ -38,7 +40,7 @@ namespace WelroVex
         #region Methods
         private void loadAllInhouseGuests(List<int> pResIds = null, List<int> pContactIDs = null)
         {
-            List<GuestOnlineAccountGuestsStruct> _dataSource = new List<GuestOnlineAccountGuestsStruct>();
+            List<LANREVO.GuestOnlineAccount.GuestsStruct> _dataSource = new List<LANREVO.GuestOnlineAccount.GuestsStruct>();
             String _sql = String.Empty;
             // The fourth column is 1 when a GOAActivations row exists for this reservation and
             // contact pair, and drives the Active or Inactive text in the grid.
@@ -98,7 +100,7 @@ namespace WelroVex
                     if (_guest != null)
                     {
                         SdhProduct _product = SdlCache.GetProduct(SdlDB.SQLGetId(row[1]));
-                        _dataSource.Add(new GuestOnlineAccountGuestsStruct() 
+                        _dataSource.Add(new LANREVO.GuestOnlineAccount.GuestsStruct() 
                         {
                             ContactID = _guest.ContactID,
                             ResID = SdlDB.SQLGetId(row[2]),
@@ -119,12 +121,12 @@ namespace WelroVex
         /// Load the given guests to the grid view
         /// </summary>
         /// <param name="pGuests">List of Guests to be loaded onto the grid</param>
-        private void loadGuestsIntoView(List<GuestOnlineAccountGuestsStruct> pGuests)
+        private void loadGuestsIntoView(List<LANREVO.GuestOnlineAccount.GuestsStruct> pGuests)
         {
             this.dataGridView.Rows.Clear();
             if (pGuests != null && pGuests.Count > 0)
             {
-                foreach (GuestOnlineAccountGuestsStruct guest in pGuests)
+                foreach (LANREVO.GuestOnlineAccount.GuestsStruct guest in pGuests)
                 {
                     this.dataGridView.Rows.Add();
 
@@ -191,7 +193,7 @@ namespace WelroVex
                     // The ticked values are copied onto the guest object from the Tag before
                     // sending, because the send call takes the guest object rather than the grid
                     // row.
-                    GuestOnlineAccountGuestsStruct _currentGuest = (GuestOnlineAccountGuestsStruct)row.Tag;
+                    LANREVO.GuestOnlineAccount.GuestsStruct _currentGuest = (LANREVO.GuestOnlineAccount.GuestsStruct)row.Tag;
                     _currentGuest.SendEmail = Convert.ToBoolean(row.Cells[this.hdrSendEmail.Index].Value);
                     _currentGuest.SendSMS = Convert.ToBoolean(row.Cells[this.hdrSendSms.Index].Value);
 

@@ -6,28 +6,22 @@ using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.ComponentModel;
-using MSOffice;
 
 using JalvaVel;
-using JalvaVel.Extended;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Localisation;
-using SdlDB;
-using SdlCache;
-using SdsUI;
-using SdsCommon;
-using SdsUI.Extensions;
-using SdsUI.Extensions.ToolstripRenderers;
+using BelraBex;
+using static BelraBex.Enums;
+using static JalvaVel.SdlDB;
+using static JalvaVel.SdlCache;
 
 using System.Drawing;
 using System.Drawing.Text;
 
 using LANREVO;
-using LANREVO.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhInternetForm : JalvaVel.FormTemplate
     {
 
@@ -42,8 +36,8 @@ namespace WelroVex
             JalvaVel.FennolioValidateText.initialise(this.WorkTelTextBox, JalvaVel.SdlCache.UIColumnLength("SdAccounts", "TelNumberWork"), @"0-9,(,),-, ,+", true);
             JalvaVel.FennolioValidateText.initialise(this.WorkFaxTextBox, JalvaVel.SdlCache.UIColumnLength("SdAccounts", "FaxNumberWork"), @"0-9,(,),-, ,+", true);
 
-            FennolioPhyAddress.initialiseComponent(mActiveVenue, JalvaVel.FennolioAddress.AddressType.venueWork, false);
-            FennolioPosAddress.initialiseComponent(mActiveVenue, JalvaVel.FennolioAddress.AddressType.venuePostal, false);
+            FennolioPhyAddress.initialiseComponent(mActiveVenue, WelroVex.FennolioAddress.AddressType.venueWork, false);
+            FennolioPosAddress.initialiseComponent(mActiveVenue, WelroVex.FennolioAddress.AddressType.venuePostal, false);
 
             NameTxt.DataBindings.Add("Text", mActiveVenue, "Name");
 
@@ -191,7 +185,7 @@ namespace WelroVex
             rates.Columns["Value"].DataType = typeof(int);
             if (JalvaVel.SdlCache.RateNames != null)
             {
-                foreach (JalvaVel.SemperWCF.SdhRateName rate in JalvaVel.SdlCache.RateNames)
+                foreach (BelraBex.SdhRateName rate in JalvaVel.SdlCache.RateNames)
                 {
                     if (rate.IsActive && (rate.RateNameID != 1) && (rate.ConfOnlyRate == false))
                     {
@@ -458,7 +452,7 @@ namespace WelroVex
             try
             {
                 byte[] iBa = null;
-                if (JalvaVel.SdlDB.PMS2WEB.DownloadSpecials(ref iBa))
+                if (JalvaVel.SdlDB.PMS2WEB.DownloadSpecials(out iBa))
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
@@ -568,7 +562,7 @@ namespace WelroVex
             try
             {
                 byte[] iBa = null;
-                if (JalvaVel.SdlDB.PMS2WEB.GetWebRoomProductIdsLinkedToChannel(SdlCache.ActiveVenueID, pChannelID, ref iBa))
+                if (JalvaVel.SdlDB.PMS2WEB.GetWebRoomProductIdsLinkedToChannel(SdlCache.ActiveVenueID, pChannelID, out iBa))
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
@@ -669,7 +663,7 @@ namespace WelroVex
             {
                 mWebProducts = null;
                 byte[] iBa = null;                           
-                if (JalvaVel.SdlDB.PMS2WEB.DownloadVenueProducts(JalvaVel.SdlCache.ActiveVenueID, ref iBa))
+                if (JalvaVel.SdlDB.PMS2WEB.DownloadVenueProducts(JalvaVel.SdlCache.ActiveVenueID, out iBa))
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
@@ -688,7 +682,7 @@ namespace WelroVex
             {
                 mVenueSpecials = null;
                 byte[] iBa = null;                           
-                if (JalvaVel.SdlDB.PMS2WEB.DownloadVenueSpecials(JalvaVel.SdlCache.ActiveVenueID, ref iBa))
+                if (JalvaVel.SdlDB.PMS2WEB.DownloadVenueSpecials(JalvaVel.SdlCache.ActiveVenueID, out iBa))
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
@@ -742,7 +736,7 @@ namespace WelroVex
             try
             {
                 byte[] iBa = null;
-                if (JalvaVel.SdlDB.PMS2WEB.DownloadVenueChannels(JalvaVel.SdlCache.ActiveVenueID, ref iBa))
+                if (JalvaVel.SdlDB.PMS2WEB.DownloadVenueChannels(JalvaVel.SdlCache.ActiveVenueID, out iBa))
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();

@@ -1,7 +1,7 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using LANREVO;
 using System;
 using System.Collections.Generic;
@@ -10,6 +10,8 @@ using System.Windows.Forms;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public partial class SuhInternetForm : JalvaVel.FormTemplate
 	{
 		/// <summary>
@@ -386,17 +388,17 @@ namespace WelroVex
 			// user's confirmation. Nothing is sent unless all three pass.
 			if (!JalvaVel.SdlDB.IsConnectedToInternet())
 			{
-				MessageBox.Show(this, JalvaVel.SdlResources.getValue("strConnectInt"), JalvaVel.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(this, SBase.SdlResources.getValue("strConnectInt"), SBase.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 
 			if (!SdlCache.Interfaces.CRSSync)
 			{
-				MessageBox.Show(this, JalvaVel.SdlResources.getValue("strRegVenue"), JalvaVel.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(this, SBase.SdlResources.getValue("strRegVenue"), SBase.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 
-			if (System.Windows.Forms.MessageBox.Show(this, JalvaVel.SdlResources.getValue("strRemoveVen"), "Semper", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.Yes) return;
+			if (System.Windows.Forms.MessageBox.Show(this, SBase.SdlResources.getValue("strRemoveVen"), "Semper", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.Yes) return;
 
 			try
 			{
@@ -406,12 +408,12 @@ namespace WelroVex
 					// The local CRS-active flag is cleared only after the remote delete reports
 					// success. If it fails, the venue stays marked active.
 					JalvaVel.SdlDB.DBServer.UpdateCRSActive(ref mActiveVenue, false);
-                    System.Windows.Forms.MessageBox.Show(this, JalvaVel.SdlResources.getValue("strVenInfoRem") + "\n\n" + JalvaVel.SdlResources.getValue("strRestartServ"), JalvaVel.SdlResources.getValue("strResult"), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    JalvaVel.SdlDB.DBServer.AddActivity("User successfully removed venue from internet", JalvaVel.SemperWCF.Enums.ActivityCategory.SEMSETUP, -1, SdlCache.ActiveUserID);
+                    System.Windows.Forms.MessageBox.Show(this, SBase.SdlResources.getValue("strVenInfoRem") + "\n\n" + SBase.SdlResources.getValue("strRestartServ"), SBase.SdlResources.getValue("strResult"), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    JalvaVel.SdlDB.DBServer.AddActivity("User successfully removed venue from internet", BelraBex.Enums.ActivityCategory.SEMSETUP, -1, SdlCache.ActiveUserID);
 				}
 				else
 				{
-                    System.Windows.Forms.MessageBox.Show(this, JalvaVel.SdlResources.getValue("strNotRemVen"), JalvaVel.SdlResources.getValue("strResult"), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    System.Windows.Forms.MessageBox.Show(this, SBase.SdlResources.getValue("strNotRemVen"), SBase.SdlResources.getValue("strResult"), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}
 				// The form is enabled again on both the success and failure paths. The catch
 				// re-enables it when an exception is thrown.
@@ -521,7 +523,7 @@ namespace WelroVex
 				TimerSpeedStruct oneSpeed = (TimerSpeedStruct)CRSTimerSpeedComboBox.SelectedItem;
 				JalvaVel.SdlDB.DBServer.UpdateCRSTimer(ref mActiveVenue, oneSpeed.mInterval);
 				JalvaVel.SdlDB.DBServer.SaveVenueInfo(ref mActiveVenue);
-				MessageBox.Show(this, JalvaVel.SdlResources.getValue("strRestartServ"), JalvaVel.SdlResources.getValue("strResult"));
+				MessageBox.Show(this, SBase.SdlResources.getValue("strRestartServ"), SBase.SdlResources.getValue("strResult"));
 			}
 		}
 
@@ -530,7 +532,7 @@ namespace WelroVex
 			JalvaVel.SdlDB.DBServer.UpdateCRSAddress(ref mActiveVenue, textBoxCRSWebServer.Text);
 			SdlCache.Interfaces = null;
 			JalvaVel.SdlDB.PMS2WEB.Url = SdlCache.Interfaces.CRSAddress;
-			MessageBox.Show(this, JalvaVel.SdlResources.getValue("strUpdateSucc"), JalvaVel.SdlResources.getValue("strResult"));
+			MessageBox.Show(this, SBase.SdlResources.getValue("strUpdateSucc"), SBase.SdlResources.getValue("strResult"));
 		}
 		
 		private void comboBoxVenueType_SelectedIndexChanged(object sender, EventArgs e)
@@ -549,8 +551,8 @@ namespace WelroVex
 
 		private void buttonSave_Click(object sender, EventArgs e)
 		{
-			if (doSave()) MessageBox.Show(this, JalvaVel.SdlResources.getValue("strSaveSucc"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Information);
-			else MessageBox.Show(this, JalvaVel.SdlResources.getValue("strSaveNotSucc"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			if (doSave()) MessageBox.Show(this, SBase.SdlResources.getValue("strSaveSucc"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Information);
+			else MessageBox.Show(this, SBase.SdlResources.getValue("strSaveNotSucc"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
 			// The form closes whether or not the save succeeded.
 			this.Close();

@@ -1,72 +1,17 @@
 using System;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System.Windows.Forms;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     #region Main Form Design
 
     public partial class SuhInternetForm : FormTemplate
     {
-        #region Temp Variables
-
-            WebRoomType[] mWebRoomTypes = null;
-            System.Drawing.Bitmap mLogoImage = null;
-            System.Drawing.Bitmap mMainImage = null;
-            System.Drawing.Bitmap mSmallImage = null;
-            System.Drawing.Bitmap mRoomsImage = null;
-            System.Drawing.Bitmap mFacilitiesImage = null;
-
-        #endregion
-
-        #region Control Definition
-
-            private System.Windows.Forms.TabPage tabPageExtraProducts;
-            private System.Windows.Forms.DataGridView dataGridViewExtraProducts;
-            private System.Windows.Forms.DataGridViewTextBoxColumn ExtraProductID;
-            private System.Windows.Forms.DataGridViewTextBoxColumn ExtraProduct;
-            private System.Windows.Forms.DataGridViewTextBoxColumn ExtraDescription;
-            private System.Windows.Forms.DataGridViewTextBoxColumn ExtraUnitPrice;
-            private System.Windows.Forms.DataGridViewTextBoxColumn ExtraMaxQty;
-            private System.Windows.Forms.DataGridViewImageColumn ExtraImage1;
-            private System.Windows.Forms.DataGridViewImageColumn ExtraImage2;
-            private System.Windows.Forms.DataGridViewImageColumn ExtraImage3;
-            private System.Windows.Forms.DataGridViewImageColumn ExtraImage4;
-            private System.Windows.Forms.TabPage tabPageRoomSetup;
-            private System.Windows.Forms.DataGridView dataGridViewSetupRooms;
-            private System.Windows.Forms.CheckedListBox checkedListBoxFacilitiesProvided;
-            private System.Windows.Forms.TextBox textBoxDormsFrom;
-            private System.Windows.Forms.TextBox textBoxSharingFrom;
-            private System.Windows.Forms.TextBox textBoxSinglesFrom;
-            private System.Windows.Forms.TextBox textBoxOther;
-            private System.Windows.Forms.TextBox textBoxYouTube;
-            private System.Windows.Forms.TextBox textBoxMySpace;
-            private System.Windows.Forms.TextBox textBoxTwitter;
-            private System.Windows.Forms.TextBox textBoxFacebook;
-            private System.Windows.Forms.ComboBox comboBoxVenueType;
-            private System.Windows.Forms.ComboBox comboBoxStarGrading;
-            private System.Windows.Forms.CheckedListBox checkedListBoxLocation;
-            private System.Windows.Forms.TabControl tabControlInternet;
-            private System.Windows.Forms.DataGridViewTextBoxColumn ProductTypeID;
-            private System.Windows.Forms.DataGridViewTextBoxColumn RoomType;
-            private System.Windows.Forms.DataGridViewTextBoxColumn Description;
-            private System.Windows.Forms.DataGridViewTextBoxColumn MaxPax;
-            private System.Windows.Forms.DataGridViewTextBoxColumn MaxPaxAdults;
-            private System.Windows.Forms.DataGridViewTextBoxColumn MaxPaxChild1;
-            private System.Windows.Forms.DataGridViewTextBoxColumn MaxPaxChild2;
-            private System.Windows.Forms.DataGridViewTextBoxColumn MaxPaxChild3;
-            private System.Windows.Forms.DataGridViewImageColumn Image1;
-            private System.Windows.Forms.DataGridViewImageColumn Image2;
-            private System.Windows.Forms.DataGridViewImageColumn Image3;
-            private System.Windows.Forms.DataGridViewImageColumn Image4;
-            private System.Windows.Forms.DataGridViewTextBoxColumn VideoLink;
-            private FennolioDatGridTimePicker TypeTime;
-            private System.Windows.Forms.DataGridViewCheckBoxColumn AlwaysVisible;
-
-        #endregion
-
         #region Actions
 
         /// <summary>
@@ -508,7 +453,7 @@ namespace WelroVex
             saveGalleryImages();
 
 
-            SdlDB.DBServer.AddActivity("User updated internet settings", JalvaVel.SemperWCF.Enums.ActivityCategory.Hardware, -1, SdlCache.ActiveUserID);
+            SdlDB.DBServer.AddActivity("User updated internet settings", BelraBex.Enums.ActivityCategory.Hardware, -1, SdlCache.ActiveUserID);
 
             return success;
         }
@@ -793,7 +738,7 @@ namespace WelroVex
 
             // The activity is logged before the removal, so it is recorded even when the removal
             // fails.
-            SdlDB.DBServer.AddActivity("User removed all rooms from internet", JalvaVel.SemperWCF.Enums.ActivityCategory.Hardware, -1, SdlCache.ActiveUserID);
+            SdlDB.DBServer.AddActivity("User removed all rooms from internet", BelraBex.Enums.ActivityCategory.Hardware, -1, SdlCache.ActiveUserID);
 
             bool failure = false;
 

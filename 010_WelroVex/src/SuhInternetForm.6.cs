@@ -9,13 +9,15 @@ using Elegant.Ui;
 
 using LANREVO;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 using System.IO.Compression;
 using SdImages;
 using System.Linq;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhInternetForm : FormTemplate
     {
         #region Events
@@ -168,7 +170,7 @@ namespace WelroVex
                                     if (mRate.mProductID >= 0)
                                     {
                                         // An extra priced as Unit rejects the whole upload.
-                                        if (mRate.mRateType == (int)SdlDB.RateType.Unit)
+                                        if (mRate.mRateType == (int)BelraBex.Enums.RateTypeConsts.perUnit)
                                         {
                                             killSplash(waitDiag, "Public Package rate selected has an invalid rate for the Extra product, " + SdlCache.GetProductDescription(mRate.mProductID) + ".\nRates for the extras must be a Per Person or Per Unit rate");
                                             tabControlInternet.SelectedTab = tabPageChannels;
@@ -204,7 +206,7 @@ namespace WelroVex
                                     // lStatusDummy is always 0, so this test depends only on the
                                     // existence check. When the category exists, its ID comes back
                                     // through lProdTypeDummy.
-                                    if (lStatusDummy == 0 && !SdlDB.PMS2WEB.ProductTypeExists(lUploadData.ChannelID, SdlCache.ActiveVenueID, "Own Website Package Extras", -1, ref lProdTypeDummy))
+                                    if (lStatusDummy == 0 && !SdlDB.PMS2WEB.ProductTypeExists(lUploadData.ChannelID, SdlCache.ActiveVenueID, "Own Website Package Extras", -1, out lProdTypeDummy))
                                     {
                                         waitDiag.changeLabel("Uploading Own Website Package Products Category");
                                         lProdTypeDummy = createOwCRSProdPackageCategory(lUploadData.ChannelID);
@@ -229,7 +231,7 @@ namespace WelroVex
                                         {
                                             if (lProdLite.ProductID == lPMSProdID)
                                             {
-                                                lProdTypeLoaded = true;
+                                                lProductTypeLoaded = true;
 
                                                 if(mWebProducts != null)
                                                 {
@@ -240,12 +242,12 @@ namespace WelroVex
                                                         // upload is skipped.
                                                         if(lProd.ProductTypeID == lProdTypeDummy && lProd.Code == lProdLite.Name && lProd.Description == lProdLite.Description)
                                                         {
-                                                            lProdTypeLoaded = false;
+                                                            lProductTypeLoaded = false;
                                                             break;
                                                         }
                                                     }
                                                 }
-                                                if (lProdTypeLoaded)
+                                                if (lProductTypeLoaded)
                                                 {
                                                     //upload the products here
 
@@ -341,7 +343,7 @@ namespace WelroVex
                 if (lStatus)
                 {
                     waitDiag.kill();
-                    SdlDB.DBServer.AddActivity("User successfully uploaded channel rates", JalvaVel.LordaliaWCF.Enums.ActivityCategory.PropertySettings, -1, SdlCache.ActiveUserID);
+                    SdlDB.DBServer.AddActivity("User successfully uploaded channel rates", BelraBex.Enums.ActivityCategory.PropertySettings, -1, SdlCache.ActiveUserID);
                     MessageBox.Show(this, "Channel Rates uploaded successfully !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 else
@@ -376,7 +378,7 @@ namespace WelroVex
             binFormatter.Serialize(memStream, lCRSProdTypeObj);
             memStream.Close();
 
-            SdlDB.PMS2WEB.UploadProductTypeInfo(memStream.ToArray(), ref TypeRes);
+            SdlDB.PMS2WEB.UploadProductTypeInfo(memStream.ToArray(), out TypeRes);
             
             return TypeRes;
         }

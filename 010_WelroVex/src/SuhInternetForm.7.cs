@@ -9,6 +9,7 @@ using System.IO;
 
 namespace WelroVex
 {
+    using SdlImage = BelraBex.SdlImage;
     public partial class SuhInternetForm : FormTemplate
     {
         #region RESERVATIONS
@@ -210,7 +211,7 @@ namespace WelroVex
                             var lPriority = false;
                             int lRoomTypeID = -1;
                             string lChildPolicy = "";
-                            var lFacilities = new List<LANREVO.WebRoomType.RoomTypeFacility>();
+                            var lFacilities = new List<JalvaVel.LordaliaWCF.WebRoomType.RoomTypeFacility>();
                             string lVideoLink = "";
 
                             // Room types are driven by the setup grid. A row needs both Rooms and
@@ -236,7 +237,7 @@ namespace WelroVex
                                                 // from the web.
                                                 if (Convert.ToInt32(dataGridViewSetupRooms.Rows[r].Cells["Rooms"].Value) > 0)
                                                 {
-                                                    var lNewRoom = new LANREVO.WebRoomType();
+                                                    var lNewRoom = new JalvaVel.LordaliaWCF.WebRoomType();
                                                     getWebRoomType(lType.ProductTypeID, out lRoomTypeID, out lPriority, out lAlwaysVisible, out lChildP);
                                                     lNewRoom.RoomTypeID = lRoomTypeID;
                                                     // Every type is uploaded with display sequence 0.
@@ -472,20 +473,20 @@ namespace WelroVex
                 // GalleryID.
                 for (int i = 0; i < dataGridViewGallery.RowCount; i++)
                 {
-                    if (dataGridViewGallery.Rows[i].Cells["GalleryImage1"].Value != null)
+                    if (dataGridViewGallery.Rows[i].Cells["GalleryImageCol1"].Value != null)
                     {
                         memStream = new MemoryStream();
                         binFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                        binFormatter.Serialize(memStream, dataGridViewGallery.Rows[i].Cells["GalleryImage1"].Value);
+                        binFormatter.Serialize(memStream, dataGridViewGallery.Rows[i].Cells["GalleryImageCol1"].Value);
                         memStream.Close();
 
                         // A null GalleryID is sent as -1. A negative return means failure. Any
                         // other return is the row's GalleryID.
                         lGalleryImageExists =
                             SdlDB.PMS2WEB.UploadGalleryImage(memStream.ToArray(), SdlCache.ActiveVenueID,
-                                                           dataGridViewGallery.Rows[i].Cells["GalleryID"].Value == null ? -1 : System.Convert.ToInt32(dataGridViewGallery.Rows[i].Cells["GalleryID"].Value),
+                                                           dataGridViewGallery.Rows[i].Tag == null ? -1 : System.Convert.ToInt32(dataGridViewGallery.Rows[i].Tag),
                                                            1,
-                                                           dataGridViewGallery.Rows[i].Cells["GalleryImageName1"].Value == null ? "" : dataGridViewGallery.Rows[i].Cells["GalleryImageName1"].Value.ToString());
+                                                           (dataGridViewGallery.Rows[i].Cells["GalleryImageCol1"].Tag as SdlImage) == null ? "" : ((SdlImage)dataGridViewGallery.Rows[i].Cells["GalleryImageCol1"].Tag).Caption ?? "");
                         if (lGalleryImageExists < 0)
                         {
                             MessageBox.Show(this,
@@ -495,26 +496,26 @@ namespace WelroVex
                             lOK = false;
                             break;
                         }
-                        else if (!(dataGridViewGallery.Rows[i].Cells["GalleryID"].Value is int) || (int)dataGridViewGallery.Rows[i].Cells["GalleryID"].Value < 0)
+                        else if (!(dataGridViewGallery.Rows[i].Tag is int) || (int)dataGridViewGallery.Rows[i].Tag < 0)
                         {
-                            dataGridViewGallery.Rows[i].Cells["GalleryID"].Value = lGalleryImageExists;
+                            dataGridViewGallery.Rows[i].Tag = lGalleryImageExists;
                         }
                     }
                     // A failed part stops the whole gallery upload. Later rows and parts are not
                     // sent.
                     if (!lOK) break;
-                    if (dataGridViewGallery.Rows[i].Cells["GalleryImage2"].Value != null)
+                    if (dataGridViewGallery.Rows[i].Cells["GalleryImageCol2"].Value != null)
                     {
                         memStream = new MemoryStream();
                         binFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                        binFormatter.Serialize(memStream, dataGridViewGallery.Rows[i].Cells["GalleryImage2"].Value);
+                        binFormatter.Serialize(memStream, dataGridViewGallery.Rows[i].Cells["GalleryImageCol2"].Value);
                         memStream.Close();
 
                         lGalleryImageExists =
                             SdlDB.PMS2WEB.UploadGalleryImage(memStream.ToArray(), SdlCache.ActiveVenueID,
-                                                           dataGridViewGallery.Rows[i].Cells["GalleryID"].Value == null ? -1 : System.Convert.ToInt32(dataGridViewGallery.Rows[i].Cells["GalleryID"].Value),
+                                                           dataGridViewGallery.Rows[i].Tag == null ? -1 : System.Convert.ToInt32(dataGridViewGallery.Rows[i].Tag),
                                                            2,
-                                                           dataGridViewGallery.Rows[i].Cells["GalleryImageName2"].Value == null ? "" : dataGridViewGallery.Rows[i].Cells["GalleryImageName2"].Value.ToString());
+                                                           (dataGridViewGallery.Rows[i].Cells["GalleryImageCol2"].Tag as SdlImage) == null ? "" : ((SdlImage)dataGridViewGallery.Rows[i].Cells["GalleryImageCol2"].Tag).Caption ?? "");
                         if (lGalleryImageExists < 0)
                         {
                             MessageBox.Show(this,
@@ -524,25 +525,25 @@ namespace WelroVex
                             lOK = false;
                             break;
                         }
-                        else if (!(dataGridViewGallery.Rows[i].Cells["GalleryID"].Value is int) ||
-                                 (int) dataGridViewGallery.Rows[i].Cells["GalleryID"].Value < 0)
+                        else if (!(dataGridViewGallery.Rows[i].Tag is int) ||
+                                 (int) dataGridViewGallery.Rows[i].Tag < 0)
                         {
-                            dataGridViewGallery.Rows[i].Cells["GalleryID"].Value = lGalleryImageExists;
+                            dataGridViewGallery.Rows[i].Tag = lGalleryImageExists;
                         }
                     }
                     if (!lOK) break;
-                    if (dataGridViewGallery.Rows[i].Cells["GalleryImage3"].Value != null)
+                    if (dataGridViewGallery.Rows[i].Cells["GalleryImageCol3"].Value != null)
                     {
                         memStream = new MemoryStream();
                         binFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                        binFormatter.Serialize(memStream, dataGridViewGallery.Rows[i].Cells["GalleryImage3"].Value);
+                        binFormatter.Serialize(memStream, dataGridViewGallery.Rows[i].Cells["GalleryImageCol3"].Value);
                         memStream.Close();
 
                         lGalleryImageExists =
                             SdlDB.PMS2WEB.UploadGalleryImage(memStream.ToArray(), SdlCache.ActiveVenueID,
-                                                           dataGridViewGallery.Rows[i].Cells["GalleryID"].Value == null ? -1 : System.Convert.ToInt32(dataGridViewGallery.Rows[i].Cells["GalleryID"].Value),
+                                                           dataGridViewGallery.Rows[i].Tag == null ? -1 : System.Convert.ToInt32(dataGridViewGallery.Rows[i].Tag),
                                                            3,
-                                                           dataGridViewGallery.Rows[i].Cells["GalleryImageName3"].Value == null ? "" : dataGridViewGallery.Rows[i].Cells["GalleryImageName3"].Value.ToString());
+                                                           (dataGridViewGallery.Rows[i].Cells["GalleryImageCol3"].Tag as SdlImage) == null ? "" : ((SdlImage)dataGridViewGallery.Rows[i].Cells["GalleryImageCol3"].Tag).Caption ?? "");
                         if (lGalleryImageExists < 0)
                         {
                             MessageBox.Show(this,
@@ -552,25 +553,25 @@ namespace WelroVex
                             lOK = false;
                             break;
                         }
-                        else if (!(dataGridViewGallery.Rows[i].Cells["GalleryID"].Value is int) ||
-                                 (int)dataGridViewGallery.Rows[i].Cells["GalleryID"].Value < 0)
+                        else if (!(dataGridViewGallery.Rows[i].Tag is int) ||
+                                 (int)dataGridViewGallery.Rows[i].Tag < 0)
                         {
-                            dataGridViewGallery.Rows[i].Cells["GalleryID"].Value = lGalleryImageExists;
+                            dataGridViewGallery.Rows[i].Tag = lGalleryImageExists;
                         }
                     }
                     if (!lOK) break;
-                    if (dataGridViewGallery.Rows[i].Cells["GalleryImage4"].Value != null)
+                    if (dataGridViewGallery.Rows[i].Cells["GalleryImageCol4"].Value != null)
                     {
                         memStream = new MemoryStream();
                         binFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                        binFormatter.Serialize(memStream, dataGridViewGallery.Rows[i].Cells["GalleryImage4"].Value);
+                        binFormatter.Serialize(memStream, dataGridViewGallery.Rows[i].Cells["GalleryImageCol4"].Value);
                         memStream.Close();
 
                         lGalleryImageExists =
                               SdlDB.PMS2WEB.UploadGalleryImage(memStream.ToArray(), SdlCache.ActiveVenueID,
-                                                           dataGridViewGallery.Rows[i].Cells["GalleryID"].Value == null ? -1 : System.Convert.ToInt32(dataGridViewGallery.Rows[i].Cells["GalleryID"].Value),
+                                                           dataGridViewGallery.Rows[i].Tag == null ? -1 : System.Convert.ToInt32(dataGridViewGallery.Rows[i].Tag),
                                                            4,
-                                                           dataGridViewGallery.Rows[i].Cells["GalleryImageName4"].Value == null ? "" : dataGridViewGallery.Rows[i].Cells["GalleryImageName4"].Value.ToString());
+                                                           (dataGridViewGallery.Rows[i].Cells["GalleryImageCol4"].Tag as SdlImage) == null ? "" : ((SdlImage)dataGridViewGallery.Rows[i].Cells["GalleryImageCol4"].Tag).Caption ?? "");
                         if (lGalleryImageExists < 0)
                         {
                             MessageBox.Show(this,
@@ -580,10 +581,10 @@ namespace WelroVex
                             lOK = false;
                             break;
                         }
-                        else if (!(dataGridViewGallery.Rows[i].Cells["GalleryID"].Value is int) ||
-                                 (int)dataGridViewGallery.Rows[i].Cells["GalleryID"].Value < 0)
+                        else if (!(dataGridViewGallery.Rows[i].Tag is int) ||
+                                 (int)dataGridViewGallery.Rows[i].Tag < 0)
                         {
-                            dataGridViewGallery.Rows[i].Cells["GalleryID"].Value = lGalleryImageExists;
+                            dataGridViewGallery.Rows[i].Tag = lGalleryImageExists;
                         }
                     }
                     if (!lOK) break;
@@ -600,7 +601,7 @@ namespace WelroVex
 
                 if (lOK)
                 {
-                    SdlDB.DBServer.AddActivity("User successfully uploaded Venue Room details (Internet)", JalvaVel.SemperWCF.Enums.ActivityCategory.Edited, -1, SdlCache.ActiveUserID);
+                    SdlDB.DBServer.AddActivity("User successfully uploaded Venue Room details (Internet)", BelraBex.Enums.ActivityCategory.Edited, -1, SdlCache.ActiveUserID);
                     MessageBox.Show(this, "Details uploaded successfully !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
@@ -746,7 +747,7 @@ namespace WelroVex
                 {
                     foreach (var lPT in SdlCache.ProductTypes)
                     {
-                        if (lPT.ProductTypeType == JalvaVel.SemperWCF.Enums.ProductTypeTypes.Accommodation)
+                        if (lPT.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Accommodation)
                         {
                             // The room count is restarted for each type. It counts only active,
                             // visible accommodation products of that type.
@@ -781,7 +782,7 @@ namespace WelroVex
 
                 MessageBox.Show(this, SdlResources.getValue("strResUpdateSucc"), SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 // The activity is logged only after the success message has been dismissed.
-                SdlDB.DBServer.AddActivity("User successfully uploaded reservations", JalvaVel.SemperWCF.Enums.ActivityCategory.Edited, -1, SdlCache.ActiveUserID);
+                SdlDB.DBServer.AddActivity("User successfully uploaded reservations", BelraBex.Enums.ActivityCategory.Edited, -1, SdlCache.ActiveUserID);
             }
             catch
             {
@@ -862,7 +863,7 @@ namespace WelroVex
                 if (lOK)
                 {
                     MessageBox.Show(this, "Specials uploaded successfully", SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    SdlDB.DBServer.AddActivity("User successfully uploaded specials", JalvaVel.SemperWCF.Enums.ActivityCategory.Edited, -1, SdlCache.ActiveUserID);
+                    SdlDB.DBServer.AddActivity("User successfully uploaded specials", BelraBex.Enums.ActivityCategory.Edited, -1, SdlCache.ActiveUserID);
                 }
                 else
                 {

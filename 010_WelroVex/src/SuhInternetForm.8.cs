@@ -7,15 +7,17 @@ using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using LANREVO;
-using DPUruNet;
 using System.Collections.Generic;
 using System.Globalization;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 #endregion
 
 namespace WelroVex
 {
+    using SdlImage = BelraBex.SdlImage;
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhInternetForm : JalvaVel.FormTemplate
 	{
         #region "Gallery"
@@ -346,7 +348,7 @@ namespace WelroVex
             // The form closes itself during Load when there is no internet connection.
             if (!JalvaVel.SdlDB.IsConnectedToInternet())
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strConnectInt"), JalvaVel.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strConnectInt"), SBase.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 this.Close();
                 return;
             }
@@ -444,11 +446,11 @@ namespace WelroVex
             if (JalvaVel.SdlDB.PMS2WEB.RemoveWebRoomsFromChannel(JalvaVel.SdlCache.ActiveVenueID, getSelectedRoomsChannelID(), -1, false, true))
 			{
 				loadRooms();
-				MessageBox.Show(this, JalvaVel.SdlResources.getValue("strRoomRemSucc"), JalvaVel.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				MessageBox.Show(this, SBase.SdlResources.getValue("strRoomRemSucc"), SBase.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 			else
 			{
-				MessageBox.Show(this, JalvaVel.SdlResources.getValue("strNotRemRooms"), JalvaVel.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show(this, SBase.SdlResources.getValue("strNotRemRooms"), SBase.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 		}
         private void CloseRoomsBtn_Click(object sender, EventArgs e)
@@ -460,7 +462,7 @@ namespace WelroVex
             // The connection is checked again here because it can drop after the form has opened.
             if (!JalvaVel.SdlDB.IsConnectedToInternet())
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strConnectInt"), JalvaVel.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strConnectInt"), SBase.SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -695,7 +697,7 @@ namespace WelroVex
                 if (success)
                 {
                     JalvaVel.SdlDB.DBServer.AddActivity("User successfully uploaded extra products details (Internet)",
-                                                       JalvaVel.SemperWCF.Enums.ActivityCategory.WebUpload,
+                                                       BelraBex.Enums.ActivityCategory.WebUpload,
                                                        -1,
                                                        JalvaVel.SdlCache.ActiveUserID);
                     MessageBox.Show(this, "Extra Products details uploaded successfully !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -726,7 +728,7 @@ namespace WelroVex
                 // last argument.
                 if (JalvaVel.SdlDB.PMS2WEB.SaveContractAgreement(JalvaVel.SdlCache.ActiveVenueID, pChannelID, DateTime.Now, string.Empty))
                 {
-                    JalvaVel.SdlDB.DBServer.AddActivity(string.Format("User accepted contract for channel ID: {0}", pChannelID), JalvaVel.SemperWCF.Enums.ActivityCategory.WebUpload, -1, JalvaVel.SdlCache.ActiveUserID);
+                    JalvaVel.SdlDB.DBServer.AddActivity(string.Format("User accepted contract for channel ID: {0}", pChannelID), BelraBex.Enums.ActivityCategory.WebUpload, -1, JalvaVel.SdlCache.ActiveUserID);
                     MessageBox.Show(this, "Saved Contract Agreement !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     loadChannels();
                 }

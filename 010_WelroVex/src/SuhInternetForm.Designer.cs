@@ -1,6 +1,6 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using System;
 using System.Data;
 using System.Drawing;
@@ -11,6 +11,8 @@ using System.Collections;
 using ZenviDex;
 
 namespace WelroVex {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhInternetForm : FormTemplate {
         private bool checkCompulsoryFields(bool pCheckVenueDetails) {
             bool lVenueIsAccom = (mActiveVenue.VenueType != "Activities");
@@ -223,7 +225,7 @@ namespace WelroVex {
                 #region UPLOAD INFORMATIONS
 
                 bool lSuccess = true;
-                JalvaVel.SemperWCF.SdlImage lImage;
+                BelraBex.SdlImage lImage;
 
                 int lRoomsOnline = 0;
                 if (SdlCache.Products != null) {
@@ -236,7 +238,7 @@ namespace WelroVex {
 
                 byte[] lVenueByte = null;
                 LANREVO.SdlVenue lVenue = new LANREVO.SdlVenue();
-                if (SdlDB.PMS2WEB.DownloadVenue(SdlCache.ActiveVenueID, ref lVenueByte)) {
+                if (SdlDB.PMS2WEB.DownloadVenue(SdlCache.ActiveVenueID, out lVenueByte)) {
                     memStream = new MemoryStream(lVenueByte);
                     binFormatter = new BinaryFormatter();
                     lVenue = (LANREVO.SdlVenue)binFormatter.Deserialize(memStream);

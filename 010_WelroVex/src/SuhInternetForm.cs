@@ -4,8 +4,7 @@ using System.Net.NetworkInformation;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.TimerLock;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 using System.Drawing;
 using LANREVO;
@@ -17,6 +16,9 @@ using System.Collections.Generic;
 
 namespace WelroVex
 {
+    using SdlImage = BelraBex.SdlImage;
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     //====================================================================================================
  
     public partial class SuhInternetForm : FormTemplate
@@ -26,7 +28,7 @@ namespace WelroVex
         SdlChannelVenueSpecial[] mVenueSpecials;
         SdlProduct[] mWebProducts;
         SdlRoom[] mWebRooms;
-        JalvaVel.SemperWCF.WebRoomType[] mWebRoomTypes;
+        JalvaVel.LordaliaWCF.WebRoomType[] mWebRoomTypes;
         VenueChannelInfo[] mChannels;
         bool mIgnoreEvents;
         MemoryStream memStream;
@@ -393,76 +395,10 @@ namespace WelroVex
         }
         //------------------------------------------------------------------
 
+        // The handlers below are the form's older version: InitializeComponent (.2) wires none of them (the wired
+        // handlers are in SuhInternetForm.4-.8/.Designer), and they call helpers and types no part holds. Not built.
+#if SUHINTERNETFORM_OLDER_HANDLERS
         #region Internet Tab CRS & Rooms
-
-        //---------------------------------------------------------------
-        private void CRSTimerSpeedComboBox_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            if (mIgnoreEvents)
-                return;
-
-            // The new interval is saved in four places, in this order: the venue record, the
-            // database, the local venue cache and the server cache. Only after that is the timer
-            // info reloaded, so the display reflects the saved value.
-            mActiveVenue.CRSUploadTimeInternal = (string)CRSTimerSpeedComboBox.SelectedItem;
-            // The database returns the stored venue, and that returned object replaces the local
-            // one so that later saves carry its values.
-            mActiveVenue = SdlDB.DBServer.UpdateVenueInfo(ref mActiveVenue);
-            SdlCache.Venues.Update(mActiveVenue);
-
-            SemperCache cache = (SemperCache)SemperCache.NetCache;
-            cache.ServerCache.Update(mActiveVenue);
-            
-
-            loadCRSTimerInfo();
-        }
-        //---------------------------------------------------------------
-
-        //---------------------------------------------------------------
-        private void buttonChange_Click(object sender, EventArgs e)
-        {
-            CRSForm form = new CRSForm();
-            form.ShowDialog();
-            
-            // The CRS settings may have changed in the dialog, so the upload timer is reset
-            // whether the dialog was confirmed or cancelled.
-            resetCRSTimer();
-        }
-        //---------------------------------------------------------------
-
-        //---------------------------------------------------------------
-        private void buttonWebServerChange_Click(object sender, EventArgs e)
-        {
-            WebServerForm form = new WebServerForm();
-
-            form.ShowDialog();
-        }
-        //---------------------------------------------------------------
-
-        //---------------------------------------------------------------
-        private void buttonGetGPS_Click(object sender, EventArgs e)
-        {
-            // The stored coordinates are in radians and are converted to degrees for display. For
-            // example, 0.5 rad * 180 / PI gives about 28.65 degrees.
-            double lat = (Convert.ToDouble(mActiveVenue.VenueLatitude) * 180.0) / Math.PI;
-            double lon = (Convert.ToDouble(mActiveVenue.VenueLongitude) * 180.0) / Math.PI;
-
-            // If both coordinates are zero or negative, as stored or after conversion, the venue
-            // counts as having no position. Fixed default coordinates are then shown and
-            // BuildingForm is opened.
-            if ((mActiveVenue.VenueLatitude <= 0 && mActiveVenue.VenueLongitude <= 0) || ( lat <= 0 && lon <= 0))
-            {
-                LatTextBox.Text = EVAL.LatitudeSemperFormat(-29.336316);
-                LongTextBox.Text = EVAL.LongitudeSemperFormat(26.0377813);
-                BuildingForm.Show(this);
-            }
-            else
-            {
-                LatTextBox.Text = EVAL.LatitudeSemperFormat(lat);
-                LongTextBox.Text = EVAL.LongitudeSemperFormat(lon);
-            }
-        }
-        //---------------------------------------------------------------
 
         //---------------------------------------------------------------
         private void buttonUploadRates_Click(object sender, EventArgs e)
@@ -553,28 +489,6 @@ namespace WelroVex
         //---------------------------------------------------------------
 
         //---------------------------------------------------------------
-        private void buttonAvailability_Click(object sender, EventArgs e)
-        {
-            string ResultStr;
-
-            // Nothing is shown when the inventory call succeeds. Only on failure is its result
-            // text shown and the inventory type change run.
-            if (!FennolioCommon.GetVenueWebInventory(SdlCache.VenueCache.ID, mActiveVenue.MerlinPWD, out ResultStr))
-            {
-                doMessageBox(ResultStr);
-                doChangeWebInventoryType();
-            }
-        }
-        //---------------------------------------------------------------
-
-        //---------------------------------------------------------------
-        private void buttonUploadVenueDetails_Click(object sender, EventArgs e)
-        {
-            doUploadWebsiteDetails();
-        }
-        //---------------------------------------------------------------
-
-        //---------------------------------------------------------------
         private void buttonUploadStarGradings_Click(object sender, EventArgs e)
         {
             doUploadStarGradings();
@@ -583,18 +497,6 @@ namespace WelroVex
         #endregion
 
         #region Websettings Tab
-
-        //---------------------------------------------------------------
-        private void tabControlInternet_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            // The Internet tab's enter logic is run by hand whenever that tab is selected through
-            // the tab control.
-            if (tabControlInternet.SelectedTab == tabPageInternet)
-            {
-                tabPageInternet_Enter(null, null);
-            }
-        }
-        //---------------------------------------------------------------
 
         //---------------------------------------------------------------
         private void buttonAddRoom_Click(object sender, EventArgs e)
@@ -608,134 +510,6 @@ namespace WelroVex
         }
         //-----------------------------------------------------------------
 
-        //---------------------------------------------------------------
-        private void buttonUploadRooms_Click(object sender, EventArgs e)
-        {
-            if (comboBoxRoomsChannel.SelectedIndex < 0)
-                return;
-
-            if (dataGridViewSetupRooms.Rows.Count <= 0)
-                return;
-
-            // The image info for the chosen channel is sent before the room checks below. It
-            // therefore goes out even when no room ends up selected.
-            FennolioCommon.CreateAndUploadImagesInfoByChannel(mActiveVenue.MerlinBookerID , comboBoxRoomsChannel.Text, mActiveVenue);
-
-            if (mRoomsToBeUploaded.Count <= 0)
-            {
-                doMessageBox("At least one room must be selected for uploading");
-            }
-            else
-            {
-                string output = "";
-                string reason = "";
-                int countOfRooms = 0;
-                DataGridViewRow Row;
-
-                for (int i = 0; i < dataGridViewSetupRooms.Rows.Count; i++)
-                {
-                    // The loop ends early once every selected room has been uploaded, so the rest
-                    // of the rows are skipped.
-                    if (mRoomsToBeUploaded.Count <= 0)
-                        break;
-
-                    Row = dataGridViewSetupRooms.Rows[i];
-                    // The ProductTypeID cell must hold an int. The cast throws on null or on any
-                    // other type.
-                    if (mRoomsToBeUploaded.Contains((int)Row.Cells["ProductTypeID"].Value))
-                    {
-                        try
-                        {
-                            //Upload each room's details to Website
-                            FennolioCommon.UploadRoomInformationToWeb(mActiveVenue, Row, out output);
-                        }
-                        catch(Exception ex)
-                        {
-                            JalvaVel.SdlDB.LogError(ex.ToString());
-                            // After an exception, the room upload is tried one more time. If that
-                            // attempt also reports failure, its output is shown and the remaining
-                            // rooms are not uploaded.
-                            if (!FennolioCommon.UploadRoomInformationToWeb(mActiveVenue, Row, out output))
-                            {
-                                doMessageBox(output);
-                                return;
-                            }
-                        }
- 
-                        //Remove from maintain records list of rooms to be uploaded
-                        mRoomsToBeUploaded.Remove((int)Row.Cells["ProductTypeID"].Value);
-                        countOfRooms++;
-                    }
-                }
-
-                try
-                {
-                    // The price list goes out whenever the channel list has entries, even if no
-                    // room was uploaded above.
-                    if (mRoomsInChannelsList.Count > 0)
-                    {
-                        FennolioCommon.UploadRoomProductTypesListWithPricesByChannel(mActiveVenue.MerlinBookerID, comboBoxRoomsChannel.Text, mRoomsInChannelsList, out output, out reason);
-
-                        // An empty output is treated as failure, and the reason text is added to
-                        // the message.
-                        if (string.IsNullOrEmpty(output))
-                        {
-                            doMessageBox("Sorry to Inform you that we cannot upload room prices information at this moment\n" + reason);
-                        }
-                    }
-                }
-                catch(Exception ex)
-                {
-                    // A failed price upload is only logged here. The room count message below is
-                    // still shown.
-                    JalvaVel.SdlDB.LogError(ex.ToString());
-                }
-
-                if (countOfRooms <= 0)
-                {
-                    doMessageBox("No room/s selected for uploading");
-                    return;
-                }
-
-                // The message is chosen by count. For example, 1 gives "1 room was successfully
-                // uploaded." and 3 gives "3 rooms were successfully uploaded."
-                string message = string.Format("{0} {1} successfully uploaded.", countOfRooms, ((countOfRooms > 1) ? "rooms were" : "room was"));
-                doMessageBox(message);
-            }
-        }
-        //---------------------------------------------------------------
-
-        //---------------------------------------------------------------
-        private void buttonRemoveRoomsFromChannel_Click(object sender, EventArgs e)
-        {
-            string output;
-            
-            if (comboBoxRoomsChannel.SelectedIndex < 0)
-            {
-                doMessageBox("Please select channel to remove rooms from.");
-                return;
-            }
-
-            if (dataGridViewSelectRooms.Rows.Count <= 0)
-            {
-                doMessageBox("There are no rooms to be removed");
-                return;
-            }
-            
-            // The output of the removal call is not checked, so the success message is shown
-            // either way.
-            FennolioCommon.RemoveRoomsFromWebsiteChannel(SdlCache.VenueCache.ID, comboBoxRoomsChannel.Text, out output);
-
-            doMessageBox("Rooms successfully removed from " + comboBoxRoomsChannel.Text + " channel");
-        }
-        //---------------------------------------------------------------
-
-        //---------------------------------------------------------------
-        private void CloseRoomsBtn_Click(object sender, EventArgs e)
-        {
-            doCancelRoomsSelected();
-        }
-        //-----------------------------------------------------------------
         #endregion
 
         //---------------------------------------------------------------
@@ -829,7 +603,7 @@ namespace WelroVex
 
             try
             {
-                JalvaVel.SemperWCF.SdlImage sdlImage;
+                BelraBex.SdlImage sdlImage;
                 int res;
 
                 SdlProduct[] prods;
@@ -1106,53 +880,6 @@ namespace WelroVex
         #region Extra Products Tab
         
         //---------------------------------------------------------------
-        private void buttonUploadExtraProducts_Click(object sender, EventArgs e)
-        {
-            // Ignored while the form is still loading.
-            if (mIgnoreEvents)
-                return;
-
-            string output;
-
-            if (FennolioCommon.UploadExtraProducts(out output)) 
-            {
-                // One product object is reused for every row. Its fields are overwritten before
-                // each UpdateProduct call.
-                SdlProduct prod = new SdlProduct();
-                for (int i = 0; i < dataGridViewExtraProducts.Rows.Count; i++)
-                {
-                    DataGridViewRow row = dataGridViewExtraProducts.Rows[i];
-                    // Only rows that have both a CRS product ID and a local product ID are saved.
-                    // Rows without them are skipped without any message.
-                    if (row.Cells["ExtraCRSProductID"].Value != null)
-                    {
-                        if (row.Cells["ExtraProductID"].Value != null)
-                        {
-                            prod.ProductID = Convert.ToInt32(row.Cells["ExtraProductID"].Value);
-                            prod.PMS2ProdID = Convert.ToInt32(row.Cells["ExtraCRSProductID"].Value);
-                            prod.ProductType = SdlConstants.ProductType.ExtraProduct;
-                            // The returned product goes into the server cache, and its CRS ID is
-                            // what is written to the facility ini file.
-                            SdlProduct newProd = SdlDB.DBServer.UpdateProduct(prod);
-                            SemperCache _Cache = ((SemperCache)SemperCache.NetCache);
-                            _Cache.ServerCache.Update(newProd);
-
-                            // We need to do the writing to a ini file also ...
-                            // create 1 file on CRS Server for the Facility Information being created
-                            // upload all Metadata in 1 file for the products added to the CRS Server system
-                            doFacilityProdInFacilIni(newProd.PMS2ProdID);
-                        }
-                    }
-                }
-
-                doMessageBox("Extra Products/Services/Facilities uploaded successfully.");
-            }
-            else
-                doMessageBox(output);
-        }
-        //---------------------------------------------------------------
-        
-        //---------------------------------------------------------------
         private void dataGridViewExtraProducts_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
 
@@ -1253,47 +980,7 @@ namespace WelroVex
         }
         //---------------------------------------------------------------
 
-        //---------------------------------------------------------------
-        private void buttonSelectAll_Click(object sender, EventArgs e)
-        {
-            if (mIgnoreEvents)
-                return;
-
-            foreach (RoomProductsInChannel aRoom in mRoomsInChannelsList)
-            {
-                // Selecting all matches channels without regard to case, and as part of the chosen
-                // text. Unselecting all needs the exact channel text.
-                if(comboBoxRoomsChannel.Text.ToLower().IndexOf(aRoom.Channel.ToLower()) >= 0)
-                    aRoom.IsRemove = false;
-            }
-
-            for (int i = 0; i < dataGridViewSelectRooms.Rows.Count; i++)
-            {
-                // Only the grid checkbox values are set here, and nothing is added to the pending
-                // upload list.
-                dataGridViewSelectRooms.Rows[i].Cells["Upload"].Value = true;
-            }
-        }
-        //---------------------------------------------------------------
-
-        //---------------------------------------------------------------
-        private void buttonUnselectAll_Click(object sender, EventArgs e)
-        {
-            if (mIgnoreEvents)
-                return;
-
-            foreach (RoomProductsInChannel aRoom in mRoomsInChannelsList)
-            {
-                if (comboBoxRoomsChannel.Text == aRoom.Channel)
-                    aRoom.IsRemove = true;
-            }
-
-            for (int i = 0; i < dataGridViewSelectRooms.Rows.Count; i++)
-            {
-                dataGridViewSelectRooms.Rows[i].Cells["Upload"].Value = false;
-            }
-        }        
-        //---------------------------------------------------------------
         #endregion
+#endif
     }
 }

@@ -4,13 +4,15 @@ using System.Data;
 using System.Windows.Forms;
 using System.Linq;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SdlDB;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
+using static JalvaVel.SdlDB;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhInvoiceCreate : FormTemplate
     {
         private DataView mDataView;
@@ -479,7 +481,7 @@ namespace WelroVex
             invoice.Transactions = invoiceTranArr();
             int i;
             SdhTransaction T;
-            string errMsg;
+            string errMsg = "";
 
             // Each selected charge is moved onto this folio and this payer before saving, so group
             // members' charges can go on one invoice. These updates are written straight away,
@@ -533,7 +535,7 @@ namespace WelroVex
                 // Check if continue to save
                 if (invoice.Transactions != null)
                 {
-                    if (DBServer.SaveInvoice(ref invoice, out errMsg, SdlCache.ActiveUserID))
+                    if (DBServer.SaveInvoice(ref invoice, ref errMsg, SdlCache.ActiveUserID))
                     {
                         SuhInvoices.ReproduceInvoice(email, invoice.InvoiceID);
                     }

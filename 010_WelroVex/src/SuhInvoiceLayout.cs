@@ -2,12 +2,14 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhInvoiceLayout : FormTemplate
 	{
 		#region " Vars "
@@ -72,7 +74,7 @@ namespace WelroVex
 
         private System.ComponentModel.Container components = null;
 
-        private LordaliaWCF.SdlVenueInfo mActiveVenue = SdlDB.DBServer.GetActiveVenue();
+        private BelraBex.SdlVenueInfo mActiveVenue = SdlDB.DBServer.GetActiveVenue();
 
         #endregion
 
@@ -91,7 +93,7 @@ namespace WelroVex
 
             // In the portal app the accommodation summary options, the detailed description option
             // and the package options cannot be edited, but they are still loaded and saved.
-            if (SdlDB.CurrentApp == SdlDB.AppType.Portal)
+            if (SdlDB.CurrentApp == SdlDB.SdlApps.Portal)
 			{
 				this.DetailedAccDescCheckBox.Enabled = false;
 				this.GroupBoxAcc.Enabled = false;
@@ -852,7 +854,7 @@ namespace WelroVex
 			// The entry is logged under the Warning category, with -1 passed in the third
 			// argument, for the active user.
 			SdlDB.DBServer.AddActivity("User updated invoice layout settings",
-				JalvaVel.LordaliaWCF.Enums.ActivityCategory.Warning, -1, SdlCache.ActiveUserID);
+				BelraBex.Enums.ActivityCategory.Warning, -1, SdlCache.ActiveUserID);
             this.Close();
 		}
 

@@ -6,13 +6,15 @@ using System.Windows.Forms;
 using System.Data;
 using System.Threading;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using static JalvaVel.SdlDB;
 using SharedUtils;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class SuhInvoiceNew : FormTemplate
     {
         private SdhReservation mRes = null;
@@ -569,7 +571,7 @@ namespace WelroVex
             int i = 0;
             try
             {
-                string sql = "SELECT ReservationID, ContactID, ProductID FROM SdReservations WHERE ReservationStatusID=" + ((int)ResStatus.CheckedIn).ToString();
+                string sql = "SELECT ReservationID, ContactID, ProductID FROM SdReservations WHERE ReservationStatusID=" + ((int)BelraBex.Enums.ReservationStatusConsts.InHouse).ToString();
                 if (isGroup)
                 {
                     sql += " AND Group_ReservationID=" + mRes.GroupReservationFolio.ToString();

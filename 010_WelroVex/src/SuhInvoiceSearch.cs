@@ -7,12 +7,14 @@ using System.Windows.Forms;
 using SharedUtils;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class SuhInvoiceSearch : JalvaVel.FormTemplate
     {
         #region Class variables =========================================================

@@ -28,7 +28,7 @@ namespace WelroVex
 		/// </summary>
 		public static event RefreshFunc refreshFunc;
 
-		JalvaVel.SemperWCF.SdhInvoice	mInvoice;
+		BelraBex.SdhInvoice	mInvoice;
 		
 		private System.Windows.Forms.ListView TranListView;
 		private System.Windows.Forms.Button OpenResButton;
@@ -57,11 +57,11 @@ namespace WelroVex
 		/// Transactions to show in bold in the plain view. Null or empty means nothing is
 		/// highlighted.
 		/// </summary>
-		List<JalvaVel.SemperWCF.Structs.AccountingTransStruct> mTrans;
+		List<BelraBex.Structs.AccountingTransStruct> mTrans;
 
 		private System.ComponentModel.Container components;
 
-		public SuhInvoiceTransView(JalvaVel.SemperWCF.SdhInvoice pInvoice, List<JalvaVel.SemperWCF.Structs.AccountingTransStruct> pTrans = null, String pFormName = "")
+		public SuhInvoiceTransView(BelraBex.SdhInvoice pInvoice, List<BelraBex.Structs.AccountingTransStruct> pTrans = null, String pFormName = "")
 		{
 			InitializeComponent();
 
@@ -262,7 +262,7 @@ namespace WelroVex
 					
 					foreach(AllocDetail lTran in lAllocations)
 					{
-						JalvaVel.SemperWCF.SdhTransaction i = new JalvaVel.SemperWCF.SdhTransaction();
+						BelraBex.SdhTransaction i = new BelraBex.SdhTransaction();
 
 						// Loads the full transaction for each allocation, which costs one server
 						// call per row.
@@ -304,7 +304,7 @@ namespace WelroVex
 				}
 				else
 				{
-					foreach(JalvaVel.SemperWCF.SdhTransaction lTran in mInvoice.Transactions)
+					foreach(BelraBex.SdhTransaction lTran in mInvoice.Transactions)
 					{
 						if (mSelectedFolio <= 0)
 						{
@@ -509,8 +509,8 @@ namespace WelroVex
 			                    "AND TransactionID = " + lTran.TransactionID + " AND InvoiceID = " + mInvoice.InvoiceID + " AND IsCancelled = " + JalvaVel.SdlDB.SQLBoolean(false) + " AND IsAllocated = " + JalvaVel.SdlDB.SQLBoolean(true);
 			    }
 			}
-            List<JalvaVel.SemperWCF.Structs.DBParam> keys = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-            JalvaVel.SemperWCF.Structs.DBParam key = default(JalvaVel.SemperWCF.Structs.DBParam);
+            List<BelraBex.Structs.DBParam> keys = new List<BelraBex.Structs.DBParam>();
+            BelraBex.Structs.DBParam key = default(BelraBex.Structs.DBParam);
             key.Name = "@Date";
             key.DBType = DbType.DateTime;
             key.Value = dialog.NewDate;
@@ -574,7 +574,7 @@ namespace WelroVex
 					if(!retVal)
 					{
 						Cursor.Current = old;
-						MessageBox.Show(this, JalvaVel.SdlResources.getValue("strErrAllocation"), JalvaVel.SdlResources.getValue("strErr"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+						MessageBox.Show(this, SBase.SdlResources.getValue("strErrAllocation"), SBase.SdlResources.getValue("strErr"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
 					}
 					// Balances are recalculated after each reversal, and only when the invoice has

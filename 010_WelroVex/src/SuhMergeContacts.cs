@@ -1,6 +1,6 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,6 +10,8 @@ using System.Windows.Forms;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhMergeContacts : FormTemplate
 	{
 		private struct mergeInfoContact
@@ -144,7 +146,7 @@ namespace WelroVex
 			// Controls stay disabled and the wait cursor stays on until it returns.
 			if (mDoUpdate)
 			{
-				global::JalvaVel.SemperWCF.SdlDBScripts metaDB = SdlDB.DBServer.LoadDBScripts();
+				global::BelraBex.SdlDBScripts metaDB = SdlDB.DBServer.LoadDBScripts();
 				enableControls(enabled: false);
 				base.Cursor = Cursors.WaitCursor;
 				SdlDB.DBServer.DoMetaUpdate(ref metaDB);
@@ -321,8 +323,8 @@ namespace WelroVex
 								// two characters.
 								if (!(table.mName.Trim().ToUpper().Substring(0, 2) == "SV"))
 								{
-									global::JalvaVel.SemperWCF.Column[] array = SdlDB.DBServer.TableColumns(table.mName);
-									foreach (global::JalvaVel.SemperWCF.Column col in array)
+									global::BelraBex.Column[] array = SdlDB.DBServer.TableColumns(table.mName);
+									foreach (global::BelraBex.Column col in array)
 									{
 										if (col.mName == "CONTACTID" || col.mName.IndexOf("_CONTACTID") >= 0)
 										{

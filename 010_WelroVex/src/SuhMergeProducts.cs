@@ -3,10 +3,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Dialog that folds the products listed in MergeListView into the product picked in
 	/// DefaultComboBox, repointing every product column in the database and then deleting the

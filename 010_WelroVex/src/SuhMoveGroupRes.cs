@@ -3,13 +3,14 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.Controls;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Moves every reservation in a group folio to room types picked in the grid, keeping the
     /// group's arrival and departure dates. The Qty column must add up to the group's size.

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using JalvaVel;
-using JalvaVel.SemperWCF.Enums;
+using static BelraBex.Enums;
 
 namespace WelroVex {
 	/// <summary>

@@ -2,15 +2,16 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 using System.Collections.Generic;
 using Elegant.Ui;
-using JalvaVel.UI;
-using JalvaVel.CommonFunctions;
+using static JalvaVel.SdlDB;
 using System.Linq;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhPay : FormTemplate
 	{
 		public bool ConfirmRes = false;
@@ -814,7 +815,7 @@ namespace WelroVex
 								if (PayBayInterface.GetPaymentDeviceType(tran.PaymentDeviceID) == 2) //iPOS 2 only
 								{
 									lReference = string.Empty;
-									if (PayBayInterface.StartTransaction(tran.PaymentDeviceID, Enums.PayBayTransactionType.Sale, ref amount, ref lReference))
+									if (PayBayInterface.StartTransaction(tran.PaymentDeviceID, Enums.PayBayTransactionType.Sale, ref amount, out lReference))
 									{
 										// The device updates amount by ref, with the same sign as
 										// tran.Amount. When it comes back more negative, the
@@ -897,7 +898,7 @@ namespace WelroVex
 			// TransactionID is reset to -1 so it saves as a new row, and the payment type, levy
 			// and product are cleared.
 			SdhTransaction lTran = pTran.DeepCopy();
-			lTran.TransactionType = JalvaVel.LordaliaWCF.Enums.TransactionTypes.Adjustment;
+			lTran.TransactionType = BelraBex.Enums.TransactionTypes.Adjustment;
 			lTran.Comments = SdlCache.GetExpenseTypeDescription(26);
 			lTran.TransactionID = -1;
 			lTran.LevyID = lTran.PaymentTypeID = lTran.ProductID = -1;
@@ -908,7 +909,7 @@ namespace WelroVex
 			lTran.DateEffective = DateTime.Now;
 			lTran.Tip_UserID = pTran.UserID;
 			lTran.IsPOSPrinted = true;
-			List<JalvaVel.LordaliaWCF.Structs.TaxInfo> lTaxes = JalvaVel.SdlCache.GetExpenseTaxInfos(26);
+			List<BelraBex.Structs.TaxInfo> lTaxes = JalvaVel.SdlCache.GetExpenseTaxInfos(26);
 			Boolean lIsLongStay = false;
 			if (lTaxes != null)
 			{

@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using System.Windows.Forms;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhPayAllocate : FormTemplate
     {
         #region Constructors
@@ -363,9 +365,9 @@ namespace WelroVex
 
         #region Declarations
 
-        private JalvaVel.SemperWCF.Structs.ReservationAllocateDetails mGuestPaymentsAndInvoices;
+        private BelraBex.Structs.ReservationAllocateDetails mGuestPaymentsAndInvoices;
         private IDsStruct mTag;
-        private JalvaVel.SemperWCF.SdhDebtor mDebtor;
+        private BelraBex.SdhDebtor mDebtor;
         private System.Windows.Forms.GroupBox UnallocatedGroupBox;
         private GroupBox AllocateGroupBox;
         private ColumnHeader columnHeader1;

@@ -9,7 +9,7 @@ namespace WelroVex {
     /// Form for adding or editing one payment type, bound directly to the loaded object.
     /// </summary>
     public class SuhPaymentTypes : JalvaVel.FormTemplate {
-        JalvaVel.LordaliaWCF.SdlPaymentType mPaymentType = null;
+        BelraBex.SdlPaymentType mPaymentType = null;
 
         private FennolioOkCancel FennolioOkCancel;
         private CheckBox IsActiveCheckBox;
@@ -60,7 +60,7 @@ namespace WelroVex {
                 // The shared cache is refreshed before searching, so an edit always starts from
                 // the server's current list.
                 SdlCache.Payments = SdlDB.DBServer.LoadAllPaymentTypes();
-                foreach (JalvaVel.LordaliaWCF.SdlPaymentType payType in SdlCache.Payments)
+                foreach (BelraBex.SdlPaymentType payType in SdlCache.Payments)
                     if (payType.PaymentTypeID == paymentTypeID)
                     {
                         mPaymentType = payType;

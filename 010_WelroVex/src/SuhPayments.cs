@@ -11,7 +11,7 @@ namespace WelroVex {
     /// expenses.
     /// </summary>
     public class SuhPayments : JalvaVel.FormTemplate {
-        JalvaVel.LordaliaWCF.SdhTransaction[] mTranArray;
+        BelraBex.SdhTransaction[] mTranArray;
         JalvaVel.LordaliaWCF.SdlAccount mAcc = null;
 
         private ListView PayListView;
@@ -28,7 +28,7 @@ namespace WelroVex {
         /// The list is filled from the passed array before the account is loaded; a null array
         /// leaves the list empty but the account name is still shown.
         /// </summary>
-        public SuhPayments(int accountID, JalvaVel.LordaliaWCF.SdhTransaction[] tranArray) {
+        public SuhPayments(int accountID, BelraBex.SdhTransaction[] tranArray) {
             InitializeComponent();
 
             mTranArray = tranArray;
@@ -124,13 +124,13 @@ namespace WelroVex {
 
         }
         #endregion
-        private void loadTrans(JalvaVel.LordaliaWCF.SdhTransaction[] tranArray)
+        private void loadTrans(BelraBex.SdhTransaction[] tranArray)
         {
             if (tranArray != null)
             {
                 PayListView.BeginUpdate();
                 PayListView.Items.Clear();
-                foreach (JalvaVel.LordaliaWCF.SdhTransaction trn in tranArray)
+                foreach (BelraBex.SdhTransaction trn in tranArray)
                 {
                     // Each row's image index is its position in the list, so the first row gets 0,
                     // the second 1.

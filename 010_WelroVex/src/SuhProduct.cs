@@ -4,9 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace WelroVex {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Host form that shows either the general product editor or the room editor, chosen once in
     /// the constructor.
@@ -52,7 +54,7 @@ namespace WelroVex {
             // A new product with a known type is non-accommodation only when that type is a
             // resource; a new product without a type defaults to non-accommodation.
             if ((prodID <= 0) && (prodTypeID > 0))
-                mIsNonAccommodation = SdlCache.GetProductTypesType(prodTypeID) == JalvaVel.LordaliaWCF.Enums.ProductTypeTypes.Resource;
+                mIsNonAccommodation = SdlCache.GetProductTypesType(prodTypeID) == BelraBex.Enums.ProductTypeTypes.Resource;
             else
                 mIsNonAccommodation = (prodID > 0) ? SdlCache.IsNonAccommodation(prodID) : true;
 
@@ -67,7 +69,7 @@ namespace WelroVex {
 
                 // Rooms of an accommodation type get the shorter form, 256 high; anything else
                 // needs 332 for the extra fields.
-                if ((FennolioAccomProduct.mProduct.ProductTypeID > 0) && (SdlCache.GetProductTypesType(prodTypeID) == JalvaVel.LordaliaWCF.Enums.ProductTypeTypes.Accommodation))
+                if ((FennolioAccomProduct.mProduct.ProductTypeID > 0) && (SdlCache.GetProductTypesType(prodTypeID) == BelraBex.Enums.ProductTypeTypes.Accommodation))
                     this.Size = new Size(363, 256);
                 else
                     this.Size = new Size(363, 332);
@@ -115,7 +117,7 @@ namespace WelroVex {
         /// The product's own ID decides the editor; a new one (ID zero or below) always gets the
         /// general editor.
         /// </summary>
-        public SuhProduct(JalvaVel.LordaliaWCF.SdhProduct product) {
+        public SuhProduct(BelraBex.SdhProduct product) {
             InitializeComponent();
 
             if (!SdlDB.Active)
@@ -214,9 +216,9 @@ namespace WelroVex {
                     // The ID given when the form opened, not the saved product's, decides between
                     // a change entry and an add entry.
                     if (mProductId > 0)
-                        SdlDB.DBServer.AddActivity("User changed product properties for " + FennolioProduct.mProduct.Name, JalvaVel.LordaliaWCF.Enums.ActivityCategory.eInformation, mProductId, SdlCache.ActiveUserID);
+                        SdlDB.DBServer.AddActivity("User changed product properties for " + FennolioProduct.mProduct.Name, BelraBex.Enums.ActivityCategory.eInformation, mProductId, SdlCache.ActiveUserID);
                     else {
-                        SdlDB.DBServer.AddActivity("User added a new product - " + FennolioProduct.mProduct.Name + " in the category " + SdlCache.GetProductTypesName(FennolioProduct.mProduct.ProductTypeID), JalvaVel.LordaliaWCF.Enums.ActivityCategory.eModifications, -1, SdlCache.ActiveUserID);
+                        SdlDB.DBServer.AddActivity("User added a new product - " + FennolioProduct.mProduct.Name + " in the category " + SdlCache.GetProductTypesName(FennolioProduct.mProduct.ProductTypeID), BelraBex.Enums.ActivityCategory.eModifications, -1, SdlCache.ActiveUserID);
                         // The new ID is read after Save, which is expected to have filled it in.
                         mNewAddedProductID = FennolioProduct.mProduct.ProductID;
                     }
@@ -229,12 +231,12 @@ namespace WelroVex {
                     mSavedText = FennolioAccomProduct.mProduct.Name;
 
                     if (mProductId > 0) {
-                        SdlDB.DBServer.AddActivity("User changed room properties for " + FennolioAccomProduct.mProduct.Name + "in room type " + SdlCache.GetProductTypesName(FennolioAccomProduct.mProduct.ProductTypeID), JalvaVel.LordaliaWCF.Enums.ActivityCategory.eInformation, mProductId, SdlCache.ActiveUserID);
+                        SdlDB.DBServer.AddActivity("User changed room properties for " + FennolioAccomProduct.mProduct.Name + "in room type " + SdlCache.GetProductTypesName(FennolioAccomProduct.mProduct.ProductTypeID), BelraBex.Enums.ActivityCategory.eInformation, mProductId, SdlCache.ActiveUserID);
                         // A room move adds a second activity entry after the change entry.
                         if (FennolioAccomProduct.ProductTypeIDChanged)
-                            SdlDB.DBServer.AddActivity("User moved room " + FennolioAccomProduct.mProduct.Name + " from room type " + SdlCache.GetProductTypesName(FennolioAccomProduct.OldProductID) + " to room type " + SdlCache.GetProductTypesName(FennolioAccomProduct.mProduct.ProductTypeID), JalvaVel.LordaliaWCF.Enums.ActivityCategory.eInformation, mProductId, SdlCache.ActiveUserID);
+                            SdlDB.DBServer.AddActivity("User moved room " + FennolioAccomProduct.mProduct.Name + " from room type " + SdlCache.GetProductTypesName(FennolioAccomProduct.OldProductID) + " to room type " + SdlCache.GetProductTypesName(FennolioAccomProduct.mProduct.ProductTypeID), BelraBex.Enums.ActivityCategory.eInformation, mProductId, SdlCache.ActiveUserID);
                     } else {
-                        SdlDB.DBServer.AddActivity("User added a new room - " + FennolioAccomProduct.mProduct.Name + " - in room type " + SdlCache.GetProductTypesName(FennolioAccomProduct.mProduct.ProductTypeID), JalvaVel.LordaliaWCF.Enums.ActivityCategory.eInformation, -1, SdlCache.ActiveUserID);
+                        SdlDB.DBServer.AddActivity("User added a new room - " + FennolioAccomProduct.mProduct.Name + " - in room type " + SdlCache.GetProductTypesName(FennolioAccomProduct.mProduct.ProductTypeID), BelraBex.Enums.ActivityCategory.eInformation, -1, SdlCache.ActiveUserID);
                         mNewAddedProductID = FennolioAccomProduct.mProduct.ProductID;
                     }
                     // On a failed save the form stays open with nothing logged.

@@ -5,12 +5,14 @@ using System.Windows.Forms;
 
 using SharedUtils;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Summary description for SuhProductStatus.
     /// </summary>
@@ -20,7 +22,7 @@ namespace WelroVex
         /// When editing an existing status this is the cached object itself, so bound edits change
         /// the cache directly.
         /// </summary>
-        private JalvaVel.SemperWCF.SdhProductStatus mProductStatus;
+        private BelraBex.SdhProductStatus mProductStatus;
 
 
 
@@ -39,7 +41,7 @@ namespace WelroVex
             if (prodStatusID < 0) mProductStatus = JalvaVel.SdlDB.DBServer.LoadProductStatus();
             else if (JalvaVel.SdlCache.ProductStatuses != null)
             {
-                foreach (JalvaVel.SemperWCF.SdhProductStatus ps in JalvaVel.SdlCache.ProductStatuses)
+                foreach (BelraBex.SdhProductStatus ps in JalvaVel.SdlCache.ProductStatuses)
                 {
                     if (ps.ProductStatusID == prodStatusID)
                     {
@@ -89,7 +91,7 @@ namespace WelroVex
             // case-insensitively.
             if (mProductStatus.ProductStatusID < 0 && JalvaVel.SdlCache.ProductStatuses != null)
             {
-                foreach (JalvaVel.SemperWCF.SdhProductStatus ps in JalvaVel.SdlCache.ProductStatuses)
+                foreach (BelraBex.SdhProductStatus ps in JalvaVel.SdlCache.ProductStatuses)
                 {
                     if (string.Compare(ps.Name.Trim(), mProductStatus.Name.Trim(), true) == 0)
                     {
@@ -107,7 +109,7 @@ namespace WelroVex
                 JalvaVel.SdlCache.ProductStatuses = JalvaVel.SdlDB.DBServer.LoadAllProductStatuses();
                 this.Close();
             }
-            else MessageBox.Show(this, JalvaVel.SdlResources.getValue("strProdStatExists"), "Semper");
+            else MessageBox.Show(this, SBase.SdlResources.getValue("strProdStatExists"), "Semper");
         }
         private void Cancel_Clicked()
         {
@@ -151,14 +153,14 @@ namespace WelroVex
             bool result = false;
             if (NameTextBox.Text.Length <= 0)
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strErrNameSpecify"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strErrNameSpecify"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 NameTextBox.Focus();
                 NameTextBox.SelectAll();
                 return result;
             }
             if (DescTextBox.Text.Length <= 0)
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strErrDescSpecify"), "Semper",
+                MessageBox.Show(this, SBase.SdlResources.getValue("strErrDescSpecify"), "Semper",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 DescTextBox.Focus();
                 DescTextBox.SelectAll();
@@ -169,7 +171,7 @@ namespace WelroVex
             SharedUtils.FennolioValidate.mFennolioValidate.IsName(NameTextBox, ref result);
             if (!result)
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strErrInvCharEmpty"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strErrInvCharEmpty"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 NameTextBox.Focus();
                 NameTextBox.SelectAll();
                 return result;
@@ -178,7 +180,7 @@ namespace WelroVex
             SharedUtils.FennolioValidate.mFennolioValidate.IsName(DescTextBox, ref result);
             if (!result)
             {
-                MessageBox.Show(this, JalvaVel.SdlResources.getValue("strInvalidChar"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, SBase.SdlResources.getValue("strInvalidChar"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 DescTextBox.Focus();
                 DescTextBox.SelectAll();
                 return result;

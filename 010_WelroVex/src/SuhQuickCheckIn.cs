@@ -6,12 +6,14 @@ using System.Windows.Forms;
 using ZenviDex;
 using SharedUtils;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhQuickCheckIn : FormTemplate
     {
         public delegate void SuhCalndrRefreshFunc();

@@ -5,15 +5,17 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 using SharedUtils;
 using ObvoTec;
 using DorraVan;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhQuickCheckOut : FormTemplate
     {
         /// <summary>
@@ -683,11 +685,11 @@ namespace WelroVex
                                     // Group folios print with the group reservation invoice type
                                     // and the list of group reservations. Single reservations use
                                     // the simple type with no list.
-                                    new FennolioWordInvoiceClass(aInvoice.InvoiceID, false, false, aRes, contactID, null, aInvoice.Transactions, aGroupReservations, (JalvaVel.SemperWCF.Enums.InvoiceTypeConsts)((int)JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.GroupReservationInvoice), email, aInvoice.UseGroupPax);
+                                    new FennolioWordInvoiceClass(aInvoice.InvoiceID, false, false, aRes, contactID, null, aInvoice.Transactions, aGroupReservations, (BelraBex.Enums.InvoiceTypeConsts)((int)BelraBex.Enums.InvoiceTypeConsts.GroupReservationInvoice), email, aInvoice.UseGroupPax);
                                 }
                                 else
                                 {
-                                    new FennolioWordInvoiceClass(aInvoice.InvoiceID, false, false, aRes, contactID, null, aInvoice.Transactions, null, (JalvaVel.SemperWCF.Enums.InvoiceTypeConsts)((int)JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.SimpleReservationInvoice), email, aInvoice.UseGroupPax);
+                                    new FennolioWordInvoiceClass(aInvoice.InvoiceID, false, false, aRes, contactID, null, aInvoice.Transactions, null, (BelraBex.Enums.InvoiceTypeConsts)((int)BelraBex.Enums.InvoiceTypeConsts.SimpleReservationInvoice), email, aInvoice.UseGroupPax);
                                 }
                             }
                             else 
@@ -747,11 +749,11 @@ namespace WelroVex
                                 aGroupReservations = SdlDB.DBServer.GetGroupReservations(aRes.GroupReservationFolio);
                                 // The account invoice is issued against the reservation's own
                                 // ContactID together with the loaded account.
-                                new FennolioWordInvoiceClass(aInvoice.InvoiceID,false,false, aRes, aRes.ContactID, aAccount, aInvoice.Transactions, aGroupReservations, (JalvaVel.SemperWCF.Enums.InvoiceTypeConsts)((int)JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.GroupAccountInvoice), email, aInvoice.UseGroupPax);
+                                new FennolioWordInvoiceClass(aInvoice.InvoiceID,false,false, aRes, aRes.ContactID, aAccount, aInvoice.Transactions, aGroupReservations, (BelraBex.Enums.InvoiceTypeConsts)((int)BelraBex.Enums.InvoiceTypeConsts.GroupAccountInvoice), email, aInvoice.UseGroupPax);
                             }
                             else
                             {
-                                new FennolioWordInvoiceClass(aInvoice.InvoiceID,false,false, aRes, aRes.ContactID, aAccount, aInvoice.Transactions, null, (JalvaVel.SemperWCF.Enums.InvoiceTypeConsts)((int)JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.SimpleAccountInvoice), email, aInvoice.UseGroupPax);
+                                new FennolioWordInvoiceClass(aInvoice.InvoiceID,false,false, aRes, aRes.ContactID, aAccount, aInvoice.Transactions, null, (BelraBex.Enums.InvoiceTypeConsts)((int)BelraBex.Enums.InvoiceTypeConsts.SimpleAccountInvoice), email, aInvoice.UseGroupPax);
                             }
 
                         }
@@ -779,11 +781,11 @@ namespace WelroVex
                                 List<SdhReservation> aGroupReservations = null;
                                 aGroupReservations = SdlDB.DBServer.GetGroupReservations(aRes.GroupReservationFolio);
 
-                                new FennolioWordInvoiceClass(-1, true, false, aRes, contactID, null, aFilteredAdjustments, aGroupReservations, (JalvaVel.SemperWCF.Enums.InvoiceTypeConsts)((int)JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.GroupReservationInvoice), email, aInvoice.UseGroupPax);
+                                new FennolioWordInvoiceClass(-1, true, false, aRes, contactID, null, aFilteredAdjustments, aGroupReservations, (BelraBex.Enums.InvoiceTypeConsts)((int)BelraBex.Enums.InvoiceTypeConsts.GroupReservationInvoice), email, aInvoice.UseGroupPax);
                             }
                             else
                             {
-                                new FennolioWordInvoiceClass(-1, true, false, aRes, contactID, null, aFilteredAdjustments, null, (JalvaVel.SemperWCF.Enums.InvoiceTypeConsts)((int)JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.SimpleReservationInvoice), email, aInvoice.UseGroupPax);
+                                new FennolioWordInvoiceClass(-1, true, false, aRes, contactID, null, aFilteredAdjustments, null, (BelraBex.Enums.InvoiceTypeConsts)((int)BelraBex.Enums.InvoiceTypeConsts.SimpleReservationInvoice), email, aInvoice.UseGroupPax);
                             }
                         }
                     }
@@ -802,11 +804,11 @@ namespace WelroVex
                                 List<SdhReservation> aGroupReservations = null;
                                 aGroupReservations = SdlDB.DBServer.GetGroupReservations(aRes.GroupReservationFolio);
 
-                                new FennolioWordInvoiceClass(-1, true, false, aRes, aRes.ContactID, aAccount, aFilteredAdjustments, aGroupReservations, (JalvaVel.SemperWCF.Enums.InvoiceTypeConsts)((int)JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.GroupAccountInvoice), email, aInvoice.UseGroupPax);
+                                new FennolioWordInvoiceClass(-1, true, false, aRes, aRes.ContactID, aAccount, aFilteredAdjustments, aGroupReservations, (BelraBex.Enums.InvoiceTypeConsts)((int)BelraBex.Enums.InvoiceTypeConsts.GroupAccountInvoice), email, aInvoice.UseGroupPax);
                             }
                             else
                             {
-                                new FennolioWordInvoiceClass(-1, true, false, aRes, aRes.ContactID, aAccount, aFilteredAdjustments, null, (JalvaVel.SemperWCF.Enums.InvoiceTypeConsts)((int)JalvaVel.SemperWCF.Enums.InvoiceTypeConsts.SimpleAccountInvoice), email, aInvoice.UseGroupPax);
+                                new FennolioWordInvoiceClass(-1, true, false, aRes, aRes.ContactID, aAccount, aFilteredAdjustments, null, (BelraBex.Enums.InvoiceTypeConsts)((int)BelraBex.Enums.InvoiceTypeConsts.SimpleAccountInvoice), email, aInvoice.UseGroupPax);
                             }
                         }
                     }

@@ -1,3 +1,4 @@
+using BelraBex;
 namespace WelroVex
 {
     using JalvaVel;

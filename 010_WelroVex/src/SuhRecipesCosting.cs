@@ -5,11 +5,13 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Form listing each recipe in the given tree with cost, markup, GP % and selling prices;
     /// editing markup, GP or selling incl. recalculates the other columns, and the update button

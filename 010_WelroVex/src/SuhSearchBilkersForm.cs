@@ -5,10 +5,13 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 using LANREVO;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using SdlCountry = BelraBex.SdlCountry;
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Form to search for undesirables.
 	/// </summary>
@@ -157,7 +160,7 @@ namespace WelroVex
 
 				Byte[] bytes = null;
 
-				if(SdlDB.PMS2WEB.SearchBilkers(FirstName,LastName,IDNumber,PassportNumber,Nationality,offenceDescription,Category,CaseNumber, ref bytes))
+				if(SdlDB.PMS2WEB.SearchBilkers(FirstName,LastName,IDNumber,PassportNumber,Nationality,offenceDescription,Category,CaseNumber, out bytes))
 				{
 					SdlBilkers[] Bilker = null;
 					stream = new MemoryStream(bytes);

@@ -5,14 +5,15 @@ using System.Drawing;
 using System.Data.SqlTypes;
 using System.Text;
 using System.Data;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using ObvoTec;
-using DPUruNet;
 using SharedUtils;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class SuhSearchContactForm : JalvaVel.FormTemplate
     {
         private int mCustID;
@@ -56,7 +57,7 @@ namespace WelroVex
         private System.Windows.Forms.ColumnHeader LastVisitedColumn;
         private System.Windows.Forms.ColumnHeader Visits;
         private System.Windows.Forms.Button QuitButton;
-        private JalvaVel.SemperWCF.SdlVenueInfo mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
+        private BelraBex.SdlVenueInfo mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
         private System.Windows.Forms.TextBox WorkTelTextBox;
         private System.Windows.Forms.TextBox WorkFaxTextBox;
         private System.Windows.Forms.TextBox CelTextBox;

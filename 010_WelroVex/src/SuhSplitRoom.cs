@@ -4,10 +4,12 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Summary description for SuhSplitRoom.
 	/// </summary>
@@ -393,7 +395,7 @@ namespace WelroVex
 				if (checkInvoices() == true)
 					return false;
 
-				System.Collections.Generic.List<JalvaVel.LordaliaWCF.Structs.TaxInfo> lTaxInfos = SdlDB.DBServer.GetTaxInfos(SdlCache.GetProductTypeID(mRes.ProductID), mRes.ReservationID);
+				System.Collections.Generic.List<BelraBex.Structs.TaxInfo> lTaxInfos = SdlDB.DBServer.GetTaxInfos(SdlCache.GetProductTypeID(mRes.ProductID), mRes.ReservationID);
 				// The flag is reset on every attempt, so an answer given on an earlier try does
 				// not carry over.
 				mRes.ForceLongStayRule = false;

@@ -2,11 +2,13 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Summary description for SuhTransactionTax.
 	/// </summary>

@@ -5,10 +5,13 @@ using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
 using SharedUtils;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhTransactions : System.Windows.Forms.UserControl
 	{
 		private const int cRefreshTimeSeconds = 10;
@@ -712,8 +715,8 @@ namespace WelroVex
 
 			try
 			{
-				List<LordaliaWCF.Structs.DBParam> pList = new List<LordaliaWCF.Structs.DBParam>();
-				LordaliaWCF.Structs.DBParam param = new LordaliaWCF.Structs.DBParam();
+				List<BelraBex.Structs.DBParam> pList = new List<BelraBex.Structs.DBParam>();
+				BelraBex.Structs.DBParam param = new BelraBex.Structs.DBParam();
 				param.Name = "@DateCreated";
 				param.DBType = DbType.DateTime;
 				// Only the date part is sent, so the range always starts at midnight. For example,

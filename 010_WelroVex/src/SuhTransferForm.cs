@@ -4,10 +4,12 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Summary description for SuhTransferForm.
 	/// </summary>

@@ -3,11 +3,13 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Summary description for SuhTreeViewPackagesForm.
 	/// </summary>
@@ -17,11 +19,11 @@ namespace WelroVex
 		/// SdlTreeNode is held by reference here. Cancel puts back the reference kept at open, but
 		/// edits made through the shared object may still show in it.
 		/// </summary>
-		private JalvaVel.SemperWCF.SdlTreeNode mTreeNodeData;
-		private JalvaVel.SemperWCF.SdlTreeNode mHoldTreeNodeData;
+		private BelraBex.SdlTreeNode mTreeNodeData;
+		private BelraBex.SdlTreeNode mHoldTreeNodeData;
 
 
-		public JalvaVel.SemperWCF.SdlTreeNode TreeNodeData
+		public BelraBex.SdlTreeNode TreeNodeData
 		{
 			get{ return mTreeNodeData; }
 		}
@@ -46,7 +48,7 @@ namespace WelroVex
 			// Without an active database the dialog opens empty and no handlers are wired.
 			if( !SdlDB.Active ) return;
 			
-			mHoldTreeNodeData = mTreeNodeData = (JalvaVel.SemperWCF.SdlTreeNode)pTreeNode.Tag;
+			mHoldTreeNodeData = mTreeNodeData = (BelraBex.SdlTreeNode)pTreeNode.Tag;
 			IconButton.ImageList = SdlCache.ImageList;
 			IconButton.ImageIndex = (int)mTreeNodeData.mImageIndex;
 			

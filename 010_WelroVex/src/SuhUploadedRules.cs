@@ -6,13 +6,15 @@ using System.Drawing;
 using System.Data.SqlTypes;
 using JalvaVel;
 using LANREVO;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using SdlDB = JalvaVel.SdlDB;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public class SuhUploadedRules : FormTemplate
     {
         #region Variables
@@ -105,7 +107,7 @@ namespace WelroVex
                     ListViewItem item = new ListViewItem(getRuleType(_rule.RuleType));
                     item.Tag = _rule.RateRuleID;
                     string itemText = string.Empty;
-                    if (_rule.RuleType == 0 || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.CLOSED_ARRIVAL || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.CLOSED_DEPARTURE)
+                    if (_rule.RuleType == 0 || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.ClosedOnArrival || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.ClosedOnDeparture)
                     {
                         itemText = (_rule.RuleValue == 1 ? "Yes" : "No");
                     }
@@ -165,17 +167,17 @@ namespace WelroVex
             {
                 case 0:
                     return "Closed";
-                case (int)LANREVO.SdlDB.RateRuleType.CLOSED_ARRIVAL:
+                case (int)LANREVO.SdlDB.RateRuleType.ClosedOnArrival:
                     return "Closed On Arrival";
-                case (int)LANREVO.SdlDB.RateRuleType.CLOSED_DEPARTURE:
+                case (int)LANREVO.SdlDB.RateRuleType.ClosedOnDeparture:
                     return "Closed On Departure";
-                case (int)LANREVO.SdlDB.RateRuleType.MAX_STAY:
+                case (int)LANREVO.SdlDB.RateRuleType.MaximumStay:
                     return "Max LOS";
-                case (int)LANREVO.SdlDB.RateRuleType.MIN_STAY:
+                case (int)LANREVO.SdlDB.RateRuleType.MinimumStay:
                     return "Min LOS";
-                case (int)LANREVO.SdlDB.RateRuleType.MAX_ADVANCE:
+                case (int)LANREVO.SdlDB.RateRuleType.MaxAdvance:
                     return "Max Advance";
-                case (int)LANREVO.SdlDB.RateRuleType.MIN_ADVANCE:
+                case (int)LANREVO.SdlDB.RateRuleType.MinAdvance:
                     return "Min Advance";
                 default:
                     return string.Empty;
@@ -228,7 +230,7 @@ namespace WelroVex
                     if (_rule.RuleType >= 0)
                     {
                         string ruleValue = rateRuleListView.SelectedItems[0].SubItems[1].Text;
-                        if (_rule.RuleType == 0 || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.CLOSED_ARRIVAL || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.CLOSED_DEPARTURE)
+                        if (_rule.RuleType == 0 || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.ClosedOnArrival || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.ClosedOnDeparture)
                         {
                             _rule.RuleValue = ruleValue == "Yes" ? 1 : 0;
                         }
@@ -249,7 +251,7 @@ namespace WelroVex
         private void deleteRateRules(List<RateRule.Rule> pRules)
         {
             List<RateRule> lNewRules = new List<RateRule>();
-            if (SdlCache.IsOnlineChannel(mChannelID))
+            if (LANREVO.SdlDB.IsOnlineChannel(mChannelID))
             {
                 for (int i = 0; i < pRules.Count; i++)///convert rules into correct format
                 {
@@ -342,13 +344,13 @@ namespace WelroVex
                 case "Closed":
                     return 0;
                 case "Closed On Arrival":
-                    return (int)LANREVO.SdlDB.RateRuleType.CLOSED_ARRIVAL;
+                    return (int)LANREVO.SdlDB.RateRuleType.ClosedOnArrival;
                 case "Closed On Departure":
-                    return (int)LANREVO.SdlDB.RateRuleType.CLOSED_DEPARTURE;
+                    return (int)LANREVO.SdlDB.RateRuleType.ClosedOnDeparture;
                 case "Max LOS":
-                    return (int)LANREVO.SdlDB.RateRuleType.MAX_STAY;
+                    return (int)LANREVO.SdlDB.RateRuleType.MaximumStay;
                 case "Min LOS":
-                    return (int)LANREVO.SdlDB.RateRuleType.MIN_STAY;
+                    return (int)LANREVO.SdlDB.RateRuleType.MinimumStay;
                 default:
                     return -1;
             }
@@ -386,7 +388,7 @@ namespace WelroVex
                         if (_rule.RuleType >= 0)
                         {
                             string ruleValue = item.SubItems[1].Text;
-                            if (_rule.RuleType == 0 || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.CLOSED_ARRIVAL || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.CLOSED_DEPARTURE)
+                            if (_rule.RuleType == 0 || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.ClosedOnArrival || _rule.RuleType == (int)LANREVO.SdlDB.RateRuleType.ClosedOnDeparture)
                             {
                                 _rule.RuleValue = ruleValue == "Yes" ? 1 : 0;
                             }

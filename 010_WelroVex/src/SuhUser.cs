@@ -2,8 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using DigitalPersona;
 using BioNetACSLib;
 using SDKSampleCSharp;
@@ -15,6 +15,8 @@ using System.Drawing;
 using FennolioValidate = SharedUtils.FennolioValidate;
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Summary description for FennolioUser.
     /// </summary>
@@ -162,7 +164,7 @@ namespace WelroVex
 
             this.textBoxConfPassword.Text = mUser.LoginPassword;
 
-            if (!SdlDB.DBServer.MayExecuteApp(ShAppTypes.Restaurant_Pub))
+            if (!SdlDB.DBServer.MayExecuteApp((int)ShAppTypes.Restaurant_Pub))
             {
                 FloatCheckBox.Visible = false;
                 this.ClientSize = new System.Drawing.Size(295, 551);

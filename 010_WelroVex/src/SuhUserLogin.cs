@@ -187,13 +187,13 @@ namespace WelroVex
         {
             SuhComboBoxUserName.Items.Clear();
 
-            foreach (LordaliaWCF.SdlUser lU in SdlCache.Users)
+            foreach (BelraBex.SdlUser lU in SdlCache.Users)
             {
                 if (lU.IsActive)
                 {
-                    if (SdlDB.CurrentApp == LordaliaWCF.Enums.ShAppTypes.Pos)
+                    if (SdlDB.CurrentApp == BelraBex.Enums.ShAppTypes.Pos)
                     {
-                        if ((lU.AuthApps & LordaliaWCF.Enums.ShAppTypes.Desk) == 0)
+                        if ((lU.AuthApps & BelraBex.Enums.ShAppTypes.Desk) == 0)
                             continue;
                     }
                     else
@@ -437,7 +437,7 @@ namespace WelroVex
                 return;
             }
 
-            string superPass = SdlCache.getSuperPassword();
+            string superPass = SdlDB.getSuperPassword();
 
             if (mLockScreen)
             {
@@ -507,8 +507,8 @@ namespace WelroVex
 
                 if ((SuhTextPassword.Text != superPass) && (SdlDB.DBServer.MustPerformDayEnd()))
                 {
-                    if ((SdlCache.ActiveUserMayExecute(LordaliaWCF.Enums.ShMethods.PerformDayEnd)) &&
-                        (SdlCache.ActiveUserMayExecute(LordaliaWCF.Enums.ShMethods.MayLogin)))
+                    if ((SdlCache.ActiveUserMayExecute(BelraBex.Enums.ShMethods.PerformDayEnd)) &&
+                        (SdlCache.ActiveUserMayExecute(BelraBex.Enums.ShMethods.MayLogin)))
                     {
                         DateTime lLastDayEnd = SdlCache.ActiveSystemDate.AddDays(-SdlCache.ActiveVenueForceDayEndDays);
 
@@ -558,7 +558,7 @@ namespace WelroVex
                 SdlCache.ActiveUser.LastLogin = System.DateTime.Now;
                 if (SdlCache.ActiveUser.DoSave)
                 {
-                    LordaliaWCF.SdlUser lUser = SdlCache.ActiveUser;
+                    BelraBex.SdlUser lUser = SdlCache.ActiveUser;
                     if (SdlDB.DBServer.SaveUser(ref lUser))
                     {
                         SdlCache.ActiveUser = lUser;
@@ -581,7 +581,7 @@ namespace WelroVex
                 SdlCache.ActiveUser.FloatAmount <= 0 &&
                 !SharedUtils.SuhCashUp.AnyOutstandingCashups(SdlCache.ActiveUser.UserID))
             {
-                SharedUtils.SuhAmountTendered lForm = new SharedUtils.SuhAmountTendered("Float Amount",SharedUtils.SuhAmountTendered.FormType.Amount, 0, true);
+                SuhAmountTendered lForm = new SuhAmountTendered("Float Amount",SuhAmountTendered.FormType.Amount, 0, true);
                 lForm.ShowDialog(this);
                 if (lForm.Amount > 0)
                 {
@@ -671,10 +671,10 @@ namespace WelroVex
                 (System.Environment.MachineName == "DEVBOX-C-PC"))
                  return true;
 
-            LordaliaWCF.DevicesDeviceExecuteInfo lDevice;
-            if (SdlDB.CurrentApp == LordaliaWCF.Enums.ShAppTypes.Pos)
+            BelraBex.Devices.DeviceExecuteInfo lDevice;
+            if (SdlDB.CurrentApp == BelraBex.Enums.ShAppTypes.Pos)
             {
-                lDevice = SdlDB.InsertNewDevice(LordaliaWCF.Enums.ShAppTypes.Desk);
+                lDevice = SdlDB.InsertNewDevice(BelraBex.Enums.ShAppTypes.Desk);
             }
             else
             {

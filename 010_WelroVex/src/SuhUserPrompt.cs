@@ -3,15 +3,15 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.BaseMsgBox;
-using JalvaVel.SemperWCF;
-using JalvaVel.WCFUtils;
+using BelraBex;
 
 #endregion Using
 
 #region NameSpace
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 #endregion NameSpace
 
     public class SuhUserPrompt : FormTemplate

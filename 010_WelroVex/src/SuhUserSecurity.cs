@@ -5,14 +5,16 @@ using System.Windows.Forms;
 using System.Drawing;
 using DorraVan;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.WCFUtils;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
+    using ClosedXML = DorraVan.ClosedXML;
 	public class SuhUserSecurity : FormTemplate
 	{
 

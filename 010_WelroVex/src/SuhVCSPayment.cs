@@ -3,12 +3,13 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.WCFUtils;
+using BelraBex;
 
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	public class SuhVCSPayment : FormTemplate
 	{
 		private SdlContact mContact;

@@ -6,12 +6,14 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 
 #endregion
 
 namespace WelroVex {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
   /// <summary>
   /// Summary description for VenueForm.
   /// </summary>

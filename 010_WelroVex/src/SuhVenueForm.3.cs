@@ -2,10 +2,12 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhVenueForm : FormTemplate
     {
         private void OK_Clicked()
@@ -389,7 +391,7 @@ namespace WelroVex
             int ipPort;
             // A port that does not parse leaves ipPort at 0.
             int.TryParse(POSRemoteResIPPortTextBox.Text, out ipPort);
-            mActiveVenue.POSRemoteRes = new JalvaVel.SemperWCF.Structs.POSRemoteRes()
+            mActiveVenue.POSRemoteRes = new BelraBex.Structs.POSRemoteRes()
             {
                 IPAddressString = POSRemoteResIPAddrTextBox.Text,
                 IPPort = ipPort,
@@ -398,7 +400,7 @@ namespace WelroVex
 
             mActiveVenue.NightsBridgeBBID = NightsBridgeBBIDTxb.Text.Trim();
 
-            mActiveVenue.POSRemoteRes = new JalvaVel.SemperWCF.Structs.POSRemoteRes()
+            mActiveVenue.POSRemoteRes = new BelraBex.Structs.POSRemoteRes()
             {
                 IPAddressString = POSRemoteResIPAddrTextBox.Text,
                 IPPort = ipPort,

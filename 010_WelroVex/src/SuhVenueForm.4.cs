@@ -3,12 +3,14 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     #region Form handlers & Functions
     public partial class SuhVenueForm : FormTemplate
     {
@@ -505,7 +507,7 @@ namespace WelroVex
                     do
                     {
                         lWaitDiag = new FennolioWaitDiag("Creating backup file.\n\nPlease wait...", "Creating Database Backup");
-                        lBackedUp = JalvaVel.SdlDB.DBServer.DataBaseBackup(ref lFileName, ref lFilePath, SdlCache.ActiveVenueID);
+                        lBackedUp = JalvaVel.SdlDB.DBServer.DataBaseBackup(out lFileName, out lFilePath, SdlCache.ActiveVenueID);
                         lWaitDiag.kill();
 
                         if (lBackedUp)

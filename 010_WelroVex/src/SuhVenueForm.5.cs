@@ -449,7 +449,7 @@ namespace WelroVex
 			watermark = 3
 		}
 
-		bool ds(JalvaVel.SemperWCF.Structs.ComboStruct C)
+		bool ds(BelraBex.Structs.ComboStruct C)
 		{
 			// Compares an entry's Text with the text of the currency selected in the combo. It
 			// throws when nothing is selected.

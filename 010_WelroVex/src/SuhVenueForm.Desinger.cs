@@ -1,3 +1,6 @@
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 namespace WelroVex
 {
     #region Using Directives
@@ -7,8 +10,6 @@ namespace WelroVex
     using System.Drawing;
     using System.Windows.Forms;
     using JalvaVel;
-    using JalvaVel.LordaliaWCF.Enums;
-    using JalvaVel.LordaliaWCF.Structs;
     using System.CodeDom;
 
     #endregion
@@ -517,7 +518,7 @@ namespace WelroVex
         #endregion Global Declarations
 
         // Lists and DataViews
-        private System.Collections.Generic.List<JalvaVel.LordaliaWCF.Structs.ComboStruct> mZapperCurrencies;
+        private System.Collections.Generic.List<BelraBex.Structs.ComboStruct> mZapperCurrencies;
         /// <summary>
         /// A DataView reflects its source table live. Filter or sort changes on it alter what any
         /// control bound to it shows.

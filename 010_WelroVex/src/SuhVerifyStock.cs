@@ -1,9 +1,10 @@
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 namespace WelroVex
 {
     using JalvaVel;
-    using JalvaVel.SemperWCF;
-    using JalvaVel.SemperWCF.Enums;
-    using JalvaVel.SemperWCF.Structs;
+    using JalvaVel.LordaliaWCF;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -224,7 +225,7 @@ namespace WelroVex
             // losses leaves no goods-received order.
             if (items.Count > 0)
             {
-                GoodsReceivedGoodsReceivedHeader header = SdlDB.DBServer.LoadGoodsReceivedHeader();
+                BelraBex.GoodsReceived.GoodsReceivedHeader header = SdlDB.DBServer.LoadGoodsReceivedHeader();
                 header.DeliveryTaxAmount = header.DeliveryCost = 0M;
                 header.InvoiceInclTax = false;
                 header.DeliveryIncludeTax = header.DiscountInclTax = true;
@@ -1046,7 +1047,7 @@ namespace WelroVex
             }
             if (items.Count > 0)
             {
-                GoodsReceivedGoodsReceivedHeader header = SdlDB.DBServer.LoadGoodsReceivedHeader();
+                BelraBex.GoodsReceived.GoodsReceivedHeader header = SdlDB.DBServer.LoadGoodsReceivedHeader();
                 header.DeliveryTaxAmount = header.DeliveryCost = 0M;
                 header.InvoiceInclTax = false;
                 header.DeliveryIncludeTax = header.DiscountInclTax = true;

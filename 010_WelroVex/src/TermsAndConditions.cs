@@ -15,7 +15,7 @@ namespace WelroVex
     /// Shows the licence terms for one channel and records whether they were accepted. Callers read
     /// mTCsAccepted after the form closes.
     /// </summary>
-    public class TermsAndConditions : FormTemplate
+    public partial class TermsAndConditions : FormTemplate
     {
         #region declarations
         private Button Button_Accept;

@@ -5,12 +5,15 @@ using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
 using LANREVO;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
 namespace WelroVex
 {
+    using GuestRegistrationSetup = LANREVO.GuestRegistrationSetup;
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Guest Registration Setup Form (eGuest / Guest-Online)
     /// </summary>
@@ -385,7 +388,7 @@ namespace WelroVex
                 mRegistrationSetupInfo = null;
                 Byte[] eSetupAsBytes = null;
                 
-                if (JalvaVel.SdlDB.GuestAPI.DownloadGuestRegistrationSetupInfo(mActiveVenue.VenueID, ref eSetupAsBytes))
+                if (JalvaVel.SdlDB.GuestAPI.DownloadGuestRegistrationSetupInfo(mActiveVenue.VenueID, out eSetupAsBytes))
                 {
                     //Transform Byte[] to GuestRegistrationSetup Object
                     MemoryStream eStream = new MemoryStream(eSetupAsBytes);

@@ -1,5 +1,5 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -10,6 +10,8 @@ using System.Windows.Forms;
 
 namespace WelroVex
 {
+    using JalvaVel;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// This class is used to merge multiple accounts into one. 
 	/// Redundant accounts will be deleted.
@@ -475,7 +477,7 @@ namespace WelroVex
 				// The count adds one for the kept account, which is not in the deleted list.
 				// Merging three selected accounts deletes two, so the log says 3.
 				string numberOfDeletedAcc = (deletedAccsList.Count + 1).ToString();
-				JalvaVel.SdlDB.DBServer.AddActivity("User merged  " + numberOfDeletedAcc + "   accounts: " + deletedAccName + " and " + SdlDB.DBServer.GetAccountName(mergeID) , JalvaVel.SemperWCF.Enums.ActivityCategory.UpdateItem, mergeID, JalvaVel.SdlCache.ActiveUserID);
+				JalvaVel.SdlDB.DBServer.AddActivity("User merged  " + numberOfDeletedAcc + "   accounts: " + deletedAccName + " and " + SdlDB.DBServer.GetAccountName(mergeID) , BelraBex.Enums.ActivityCategory.UpdateItem, mergeID, JalvaVel.SdlCache.ActiveUserID);
 				// Do not allow any more updating after this, we must restart or merge
 				// is not ok
 				mExitApplication = true;

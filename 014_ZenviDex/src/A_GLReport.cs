@@ -5,12 +5,15 @@ using System.Drawing;
 using System.Linq;
 using JalvaVel;
 using System.Windows.Forms;
-using JalvaVel.LordaliaWCF;
 using DorraVan;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Builds the month-end GL reconciliation workbook in its constructor. It writes one row per
     /// booking, company, guest or point-of-sale tab, and can save the closing balances as the next

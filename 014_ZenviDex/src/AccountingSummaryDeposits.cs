@@ -6,12 +6,13 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public class AccountingSummaryDeposits : FormTemplate
     {
         public enum ReportType
@@ -290,7 +291,7 @@ namespace ZenviDex
                 labelDepStillToApply.Visible = labelDepAllocated.Visible = false;
 
                 // get amounts to be applied/allocated
-                if (SdlCache.ActiveVenueAccountingSystem == ExternalSystem.Pastel)
+                if (SdlCache.ActiveVenueAccountingSystem == (int)AccountingSystem.Pastel)
                 {
                     StringBuilder lSql = new StringBuilder();
 

@@ -1,12 +1,13 @@
 using Newtonsoft.Json.Linq;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class AccountingSummaryExport : FormTemplate
     {
         #region RalsaNiaData
@@ -452,7 +453,7 @@ namespace ZenviDex
                     for (int i = 0; i < grvInvoices.Count; i++)
                     {
                         var temp = grvInvoices[i];
-                        temp.Details = new List<JalvaVel.SemperWCF.Structs.DetailsStruct>();
+                        temp.Details = new List<BelraBex.Structs.DetailsStruct>();
 
                         if (detailList != null && detailList.Count > 0)
                         {

@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class AccountingSummaryExport : FormTemplate
     {
         /// <summary>

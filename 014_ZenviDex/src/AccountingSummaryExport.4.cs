@@ -4,11 +4,12 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class AccountingSummaryExport : FormTemplate
     {
         /// <summary>

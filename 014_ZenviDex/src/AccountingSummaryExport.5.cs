@@ -5,8 +5,8 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 using Microsoft.Win32;
 
@@ -14,6 +14,7 @@ using Microsoft.Win32;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class AccountingSummaryExport: JalvaVel.FormTemplate
     {
         #region Methods
@@ -151,17 +152,17 @@ namespace ZenviDex
                     
                     // The callback gets the filtered transactions and this form's name to identify
                     // who opened it.
-                    if (tagValue.InvoiceID > 0 && this.openInvoicesFunc != null)
-                        this.openInvoicesFunc(tagValue.InvoiceID, trans, this.Name);
+                    if (tagValue.InvoiceID > 0 && openInvoicesFunc != null)
+                        openInvoicesFunc(tagValue.InvoiceID, trans, this.Name);
                 }
                 else if (ASEListView.SelectedItems[0].ForeColor == System.Drawing.Color.Blue || 
                     ASEListView.SelectedItems[0].ForeColor == System.Drawing.Color.DarkGreen || 
                     ASEListView.SelectedItems[0].ForeColor == System.Drawing.Color.Orange) 
                 {
-                    if (this.callerOpenResFunc != null && tagValue.ReservationID > 0)
-                        this.callerOpenResFunc(tagValue.ReservationID);
-                    else if (this.openDebtorDetailForm != null && tagValue.AccountID > 0)
-                        this.openDebtorDetailForm(tagValue.AccountID);
+                    if (callerOpenResFunc != null && tagValue.ReservationID > 0)
+                        callerOpenResFunc(tagValue.ReservationID);
+                    else if (openDebtorDetailForm != null && tagValue.AccountID > 0)
+                        openDebtorDetailForm(tagValue.AccountID);
                 }
 
             }

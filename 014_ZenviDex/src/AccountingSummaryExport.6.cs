@@ -6,9 +6,9 @@ using System.Linq;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 using DorraVan;
 
@@ -17,6 +17,9 @@ using Account = SharedUtils.FennolioXeroInterface.Account;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class AccountingSummaryExport : FormTemplate
     {
         public bool DoExportNew(bool pDetailed = true)

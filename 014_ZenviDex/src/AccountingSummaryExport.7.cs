@@ -6,14 +6,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.WCFInterfaces;
-using JalvaVel.SemperWCF.ExportedFunctions;
-using JalvaVel.SemperWCF;
-using static ZenviDex.AnnualTurnover;
+using static BelraBex.Structs;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class AccountingSummaryExport : FormTemplate
     {
         /// <summary>

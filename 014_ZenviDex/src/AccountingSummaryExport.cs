@@ -3,16 +3,15 @@ using System.Data.SqlTypes;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using SMSOffice;
 using Newtonsoft.Json;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using SharedUtils;
-using ZenviDex.Properties;
-using SdlDBServer = JalvaVel.SdlDB.DBServer;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class AccountingSummaryExport : FormTemplate
     {
         private int mReconID = -1;
@@ -61,14 +60,18 @@ namespace ZenviDex
         private System.Windows.Forms.Button buttonConnectXero;
         private System.Windows.Forms.Button ViewOnAccSysButton;
 
-        public delegate void openInvoices(List<int> pInvoices);
         public static event openInvoices openInvoicesFunc = null;
 
-        public delegate void OpenResFunc(int reservationID, int roomID, DateTime dateIn, DateTime dateOut);
         public static event OpenResFunc callerOpenResFunc = null;
 
-        public delegate void OpenDebtorDetailForm(int debtorId);
         public static event OpenDebtorDetailForm openDebtorDetailForm = null;
+
+        /// <summary>
+        /// The month end summary of one month end (SuhMonthEndAnalysis passes the selected month end's ID).
+        /// </summary>
+        public AccountingSummaryExport(int pMonthEndID) : this(pMonthEndID, Enums.ReportAccountingType.MonthEnd)
+        {
+        }
 
         public AccountingSummaryExport(int pReconID, Enums.ReportAccountingType pAccountingType)
         {
@@ -104,7 +107,7 @@ namespace ZenviDex
             mAccountingType = pAccountingType;
             // The day end and month end summary comes straight from the database by type and recon
             // ID; the reconciliation constructor builds it with getAccountingExportData instead.
-            mReportData = SdlDBServer.GetAcountingSummaryData(pAccountingType, pReconID);
+            mReportData = SdlDB.DBServer.GetAcountingSummaryData(pAccountingType, pReconID);
 
             // Stored so the list code can find the tax percentage column by position, even if the
             // designer reorders columns.
@@ -149,7 +152,7 @@ namespace ZenviDex
                 // and the parent list should reload.
                 if (mReportData.ExportDate <= SqlDateTime.MinValue.Value)
                 {
-                    DoRefreshList = SdlDBServer.UpdateDateExported(mAccountingType, mReconID);
+                    DoRefreshList = SdlDB.DBServer.UpdateDateExported(mAccountingType, mReconID);
                 }
             }
         }
@@ -161,7 +164,7 @@ namespace ZenviDex
         private void setupPostButton( )
         {
             if(mActiveVenue == null)
-                mActiveVenue = SdlDBServer.GetActiveVenue();
+                mActiveVenue = SdlDB.DBServer.GetActiveVenue();
 
             // Posting stays disabled unless the venue uses Sage50UK with PostSummaryTotals set;
             // for Xero and Other the button is relabelled but left disabled here.
@@ -251,7 +254,7 @@ namespace ZenviDex
             {
                 if (mReportData.ExportDate <= SqlDateTime.MinValue.Value)
                 {
-                    DoRefreshList = SdlDBServer.UpdateDateExported(mAccountingType, mReconID);
+                    DoRefreshList = SdlDB.DBServer.UpdateDateExported(mAccountingType, mReconID);
                 }
             }
         }
@@ -272,7 +275,7 @@ namespace ZenviDex
             {
                 if (mReportData.ExportDate <= SqlDateTime.MinValue.Value)
                 {
-                    DoRefreshList = SdlDBServer.UpdateDateExported(mAccountingType, mReconID);
+                    DoRefreshList = SdlDB.DBServer.UpdateDateExported(mAccountingType, mReconID);
                 }
             }
         }

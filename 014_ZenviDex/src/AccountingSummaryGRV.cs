@@ -1,14 +1,17 @@
 using JalvaVel;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using JalvaVel.LordaliaWCF;
     public class AccountingSummaryGRV : FormTemplate
     {
         private struct Suppliers

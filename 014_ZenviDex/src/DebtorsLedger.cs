@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using System.Drawing;
 
 namespace ZenviDex {
+    using JalvaVel.LordaliaWCF;
 
     /// <summary>
     /// Day-end report form for the receivables (AR) ledger. Every row's Tag is a TagStruct, and the

@@ -4,11 +4,12 @@ using System.Windows.Forms;
 using JalvaVel;
 using System.Linq;
 using System.Collections.Generic;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
 
     public class DepositLedger : JalvaVel.FormTemplate
     {
@@ -640,7 +641,7 @@ namespace ZenviDex
             this.PerformLayout();
         }
         #endregion
-        JalvaVel.SemperWCF.Structs.AccountingReconStruct mReportData;
+        BelraBex.Structs.AccountingReconStruct mReportData;
         System.Windows.Forms.ListViewItem[] mItems;
         DateTime mReportStartDate = DateTime.Now.AddDays(-1);
         DateTime mReportEndDate = DateTime.Now;

@@ -10,13 +10,15 @@ using Newtonsoft.Json;
 
 using DorraVan;
 using JalvaVel;
-using LANREVO;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     //--------------------------------------------------------------------
     //
     //--------------------------------------------------------------------

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 using JalvaVel;
 using DorraVan;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 
 
 /*
@@ -12,6 +12,7 @@ description:
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
    /// <summary>
    /// Builds one worksheet of every unallocated debtor payment or expense with a totals row. The
    /// mRow and mCol cursors are shared with printEstHeaderInfo, so header rows must be written in

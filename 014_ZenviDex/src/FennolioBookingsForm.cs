@@ -7,13 +7,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DorraVan;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
-using static LANREVO.SM_Cache;
+using static BelraBex.Structs;
+using Enums = BelraBex.Enums;
+using BelraBex;
 #endregion
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     public partial class FennolioBookingsForm : FormTemplate
     {
         struct ReportTotal
@@ -155,52 +158,52 @@ namespace ZenviDex
                 {
                     mRow++;
                     mRow++;
-                    mExcelView.setCellFontColor(mRow, 3, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_DEFINITE).FontColor);
-                    mExcelView.setCellColor(mRow, 3, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_DEFINITE).FillColor);
-                    mExcelView.setCellValue(mRow, 3, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_DEFINITE).Description);
-                    mExcelView.setCellFontColor(mRow, 4, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TENTATIVE).FontColor);
-                    mExcelView.setCellColor(mRow, 4, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TENTATIVE).FillColor);
-                    mExcelView.setCellValue(mRow, 4, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TENTATIVE).Description);
-                    mExcelView.setCellFontColor(mRow, 5, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_LOST).FontColor);
-                    mExcelView.setCellColor(mRow, 5, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_LOST).FillColor);
-                    mExcelView.setCellValue(mRow, 5, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_LOST).Description);
-                    mExcelView.setCellFontColor(mRow, 6, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_WAIT_LIST).FontColor);
-                    mExcelView.setCellColor(mRow, 6, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_WAIT_LIST).FillColor);
-                    mExcelView.setCellValue(mRow, 6, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_WAIT_LIST).Description);
-                    mExcelView.setCellFontColor(mRow, 7, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TEMP_HOLD).FontColor);
-                    mExcelView.setCellColor(mRow, 7, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TEMP_HOLD).FillColor);
-                    mExcelView.setCellValue(mRow, 7, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TEMP_HOLD).Description);
-                    mExcelView.setCellFontColor(mRow, 8, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_PRE_BOOK).FontColor);
-                    mExcelView.setCellColor(mRow, 8, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_PRE_BOOK).FillColor);
-                    mExcelView.setCellValue(mRow, 8, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_PRE_BOOK).Description);
+                    mExcelView.setCellFontColor(mRow, 3, SdlCache.GetReservationStatus((int) ReservationStatus.Confirmed).FontColor);
+                    mExcelView.setCellColor(mRow, 3, SdlCache.GetReservationStatus((int) ReservationStatus.Confirmed).FillColor);
+                    mExcelView.setCellValue(mRow, 3, SdlCache.GetReservationStatus((int) ReservationStatus.Confirmed).Description);
+                    mExcelView.setCellFontColor(mRow, 4, SdlCache.GetReservationStatus((int) ReservationStatus.Provisional).FontColor);
+                    mExcelView.setCellColor(mRow, 4, SdlCache.GetReservationStatus((int) ReservationStatus.Provisional).FillColor);
+                    mExcelView.setCellValue(mRow, 4, SdlCache.GetReservationStatus((int) ReservationStatus.Provisional).Description);
+                    mExcelView.setCellFontColor(mRow, 5, SdlCache.GetReservationStatus((int) ReservationStatus.Cancelled).FontColor);
+                    mExcelView.setCellColor(mRow, 5, SdlCache.GetReservationStatus((int) ReservationStatus.Cancelled).FillColor);
+                    mExcelView.setCellValue(mRow, 5, SdlCache.GetReservationStatus((int) ReservationStatus.Cancelled).Description);
+                    mExcelView.setCellFontColor(mRow, 6, SdlCache.GetReservationStatus((int) ReservationStatus.Waitlist).FontColor);
+                    mExcelView.setCellColor(mRow, 6, SdlCache.GetReservationStatus((int) ReservationStatus.Waitlist).FillColor);
+                    mExcelView.setCellValue(mRow, 6, SdlCache.GetReservationStatus((int) ReservationStatus.Waitlist).Description);
+                    mExcelView.setCellFontColor(mRow, 7, SdlCache.GetReservationStatus((int) ReservationStatus.Blocked).FontColor);
+                    mExcelView.setCellColor(mRow, 7, SdlCache.GetReservationStatus((int) ReservationStatus.Blocked).FillColor);
+                    mExcelView.setCellValue(mRow, 7, SdlCache.GetReservationStatus((int) ReservationStatus.Blocked).Description);
+                    mExcelView.setCellFontColor(mRow, 8, SdlCache.GetReservationStatus((int) ReservationStatus.Quote).FontColor);
+                    mExcelView.setCellColor(mRow, 8, SdlCache.GetReservationStatus((int) ReservationStatus.Quote).FillColor);
+                    mExcelView.setCellValue(mRow, 8, SdlCache.GetReservationStatus((int) ReservationStatus.Quote).Description);
                 }
                 else
                 {
-                    mExcelView.setCellFontColor(mRow, 3, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_DEFINITE).FontColor);
-                    mExcelView.setCellColor(mRow, 3, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_DEFINITE).FillColor);
-                    mExcelView.setCellValue(mRow, 3, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_DEFINITE).Description);
+                    mExcelView.setCellFontColor(mRow, 3, SdlCache.GetReservationStatus((int) ReservationStatus.Confirmed).FontColor);
+                    mExcelView.setCellColor(mRow, 3, SdlCache.GetReservationStatus((int) ReservationStatus.Confirmed).FillColor);
+                    mExcelView.setCellValue(mRow, 3, SdlCache.GetReservationStatus((int) ReservationStatus.Confirmed).Description);
                     // Each legend entry spans three narrow monthly columns so the status text
                     // fits.
                     mExcelView.mergeAndCenter(mRow, 3, mRow, 5);
-                    mExcelView.setCellFontColor(mRow, 6, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TENTATIVE).FontColor);
-                    mExcelView.setCellColor(mRow, 6, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TENTATIVE).FillColor);
-                    mExcelView.setCellValue(mRow, 6, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TENTATIVE).Description);
+                    mExcelView.setCellFontColor(mRow, 6, SdlCache.GetReservationStatus((int) ReservationStatus.Provisional).FontColor);
+                    mExcelView.setCellColor(mRow, 6, SdlCache.GetReservationStatus((int) ReservationStatus.Provisional).FillColor);
+                    mExcelView.setCellValue(mRow, 6, SdlCache.GetReservationStatus((int) ReservationStatus.Provisional).Description);
                     mExcelView.mergeAndCenter(mRow, 6, mRow, 8);
-                    mExcelView.setCellFontColor(mRow, 9, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_LOST).FontColor);
-                    mExcelView.setCellColor(mRow, 9, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_LOST).FillColor);
-                    mExcelView.setCellValue(mRow, 9, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_LOST).Description);
+                    mExcelView.setCellFontColor(mRow, 9, SdlCache.GetReservationStatus((int) ReservationStatus.Cancelled).FontColor);
+                    mExcelView.setCellColor(mRow, 9, SdlCache.GetReservationStatus((int) ReservationStatus.Cancelled).FillColor);
+                    mExcelView.setCellValue(mRow, 9, SdlCache.GetReservationStatus((int) ReservationStatus.Cancelled).Description);
                     mExcelView.mergeAndCenter(mRow, 9, mRow, 11);
-                    mExcelView.setCellFontColor(mRow, 12, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_WAIT_LIST).FontColor);
-                    mExcelView.setCellColor(mRow, 12, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_WAIT_LIST).FillColor);
-                    mExcelView.setCellValue(mRow, 12, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_WAIT_LIST).Description);
+                    mExcelView.setCellFontColor(mRow, 12, SdlCache.GetReservationStatus((int) ReservationStatus.Waitlist).FontColor);
+                    mExcelView.setCellColor(mRow, 12, SdlCache.GetReservationStatus((int) ReservationStatus.Waitlist).FillColor);
+                    mExcelView.setCellValue(mRow, 12, SdlCache.GetReservationStatus((int) ReservationStatus.Waitlist).Description);
                     mExcelView.mergeAndCenter(mRow, 12, mRow, 14);
-                    mExcelView.setCellFontColor(mRow, 15, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TEMP_HOLD).FontColor);
-                    mExcelView.setCellColor(mRow, 15, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TEMP_HOLD).FillColor);
-                    mExcelView.setCellValue(mRow, 15, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_TEMP_HOLD).Description);
+                    mExcelView.setCellFontColor(mRow, 15, SdlCache.GetReservationStatus((int) ReservationStatus.Blocked).FontColor);
+                    mExcelView.setCellColor(mRow, 15, SdlCache.GetReservationStatus((int) ReservationStatus.Blocked).FillColor);
+                    mExcelView.setCellValue(mRow, 15, SdlCache.GetReservationStatus((int) ReservationStatus.Blocked).Description);
                     mExcelView.mergeAndCenter(mRow, 15, mRow, 17);
-                    mExcelView.setCellFontColor(mRow, 18, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_PRE_BOOK).FontColor);
-                    mExcelView.setCellColor(mRow, 18, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_PRE_BOOK).FillColor);
-                    mExcelView.setCellValue(mRow, 18, SdlCache.GetReservationStatus((int) MasterIDs.RESERVATION_STATUS_PRE_BOOK).Description);
+                    mExcelView.setCellFontColor(mRow, 18, SdlCache.GetReservationStatus((int) ReservationStatus.Quote).FontColor);
+                    mExcelView.setCellColor(mRow, 18, SdlCache.GetReservationStatus((int) ReservationStatus.Quote).FillColor);
+                    mExcelView.setCellValue(mRow, 18, SdlCache.GetReservationStatus((int) ReservationStatus.Quote).Description);
                     mExcelView.mergeAndCenter(mRow, 18, mRow, 20);
                 }
                 mRow++;

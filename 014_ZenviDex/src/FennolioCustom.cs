@@ -2,11 +2,13 @@ using System;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
 	public partial class FennolioCustom : UserControl
 	{
 		public struct myComboBoxItem

@@ -1,5 +1,7 @@
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     using System;
     using System.Data;
     using System.Drawing;
@@ -9,8 +11,8 @@ namespace ZenviDex
     using System.ComponentModel;
     using DorraVan;
     using Newtonsoft.Json;
-    using JalvaVel.SemperWCF.Structs;
-    using JalvaVel.SemperWCF.Enums;
+    using static BelraBex.Structs;
+    using static BelraBex.Enums;
 
     public partial class FennolioOutStandingBalancesForm : FormTemplate
     {
@@ -94,7 +96,7 @@ namespace ZenviDex
                 // applies no status filter.
                 comboBoxReservationStatus.SelectedItem = cs;
 
-                foreach (JalvaVel.SemperWCF.SdlReservationStatus a in SdlCache.ReservationStatuses)
+                foreach (BelraBex.SdlReservationStatus a in SdlCache.ReservationStatuses)
                 {
                     // Inactive statuses and status 5 (no show, per the existing note) are not
                     // offered in the filter.
@@ -255,13 +257,13 @@ namespace ZenviDex
                 // @DateDepart takes the start date, so the WHERE keeps every stay that overlaps
                 // the chosen range. For a range of 10 to 12, a stay from 8 to 11 passes because 8
                 // <= 12 and 11 >= 10.
-                List<JalvaVel.SemperWCF.Structs.DBParam> lstDataParams = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                JalvaVel.SemperWCF.Structs.DBParam dataParams = new JalvaVel.SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> lstDataParams = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam dataParams = new BelraBex.Structs.DBParam();
                 dataParams.Name = "@DateArrival";
                 dataParams.DBType = System.Data.DbType.DateTime;
                 dataParams.Value = this.dateTimePickerEndDate.Value;
                 lstDataParams.Add(dataParams);
-                dataParams = new JalvaVel.SemperWCF.Structs.DBParam();
+                dataParams = new BelraBex.Structs.DBParam();
                 dataParams.Name = "@DateDepart";
                 dataParams.DBType = System.Data.DbType.DateTime;
                 dataParams.Value = this.dateTimePickerStartDate.Value;

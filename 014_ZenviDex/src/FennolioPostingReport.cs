@@ -6,13 +6,16 @@ using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 using static JalvaVel.SdlDB;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public class FennolioPostingReport
     {
         private const int SupplierPaymentTypeID = 20;
@@ -47,7 +50,7 @@ namespace ZenviDex
         /// Same guards as the short constructor. The layout options and filter are only stored when
         /// both guards pass, so a rejected call keeps the summarised, ungrouped defaults.
         /// </summary>
-        public FennolioPostingReport(int pMonthEndID, bool pSummarise, bool pGroupAccounts, MonthEndFilter pMonthEndFilter, string pDescription)
+        public FennolioPostingReport(int pMonthEndID, bool pSummarise, bool pGroupAccounts, MonthEndFilter pMonthEndFilter = MonthEndFilter.All, string pDescription = "")
         {
             if (!SdlDB.Active) return;
             if (pMonthEndID <= 0) return;

@@ -4,12 +4,14 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using DorraVan;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     /// <summary>
     /// Summary description for FennolioProductTypeList.
     /// </summary>

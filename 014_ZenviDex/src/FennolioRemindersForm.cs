@@ -6,13 +6,16 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF;
+using static BelraBex.Structs;
+using BelraBex;
 using DorraVan;
 
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     /// <summary>
     /// Summary description for FennolioRemindersForm.
     /// </summary>

@@ -6,12 +6,15 @@ using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
-using JalvaVel.LordaliaWCF.Enums;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Accommodation: Forward Bookings Against Last Year Actuals
 	/// Accommodation: Variance Summary

@@ -6,15 +6,18 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using SdlDB = JalvaVel;
 using DorraVan;
 using SharedUtils;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
   public class FennolioTransaction : FormTemplate
   {
     private int mCol = 1, mRow = 1;

@@ -7,6 +7,7 @@ using JalvaVel;
 using DorraVan;
 
 namespace ZenviDex {
+    using ClosedXML = DorraVan.ClosedXML;
 
     /// <summary>
     /// Opens a spreadsheet listing each product on a GRV whose unit price differs from its latest
@@ -38,7 +39,7 @@ namespace ZenviDex {
 
             // Cancel or closing the box without an answer ends the constructor before any fields,
             // the list or the workbook are set up.
-            SemperMessageBox mb = new SemperMessageBox("Would you like to Compare the GRV by the Supplier?", "Semper", "Yes", "No", "Cancel");
+            LordaliaMessageBox mb = new LordaliaMessageBox("Would you like to Compare the GRV by the Supplier?", "Semper", "Yes", "No", "Cancel");
             mb.ShowDialog();
 
             // An empty result is treated the same as Cancel.

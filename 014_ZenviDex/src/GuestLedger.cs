@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SdlDB;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static JalvaVel.SdlDB;
+using static BelraBex.Structs;
 using System.Drawing;
-using JalvaVel.DCs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public class GuestLedger : FormTemplate
     {
         /// <summary>

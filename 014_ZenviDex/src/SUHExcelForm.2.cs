@@ -1,13 +1,12 @@
 using System;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.ReportDesigner;
-using JalvaVel.Library;
-using LANREVO;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhExcelForm : FormTemplate
     {
         /// <summary>

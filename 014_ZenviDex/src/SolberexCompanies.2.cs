@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 
 
-using Excel;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -31,29 +30,16 @@ using System.Diagnostics.Eventing.Reader;
 
 using JalvaVel;
 
-using SdlTools;
 
 
 using DorraVan;
 
-using SharedUtils.Utils;
 
 
 
 using System.Data.SqlTypes;
 
 
-using SharedUtils.Excel;
-
-
-using Semper.Reflex.Server.PMS2CRS;
-using ShMSOffice2018;
-
-using fastJSON;
-
-
-
-using SduGUIComponents;
 
 
 
@@ -62,10 +48,14 @@ using SduGUIComponents;
 
 
 
-using JalvaVel.DB;
-using JalvaVel.SemperWCF.Structs;
 
-using ShMSOffice2019;
+
+
+
+
+
+using static BelraBex.Structs;
+
 
 
 
@@ -76,7 +66,8 @@ using ShMSOffice2019;
 
 namespace ZenviDex
 {
-public partial class SolberexCompanies : FormTemplate
+    using JalvaVel.LordaliaWCF;
+public partial class SuhCompanies : FormTemplate
 
 {
 
@@ -235,9 +226,9 @@ public partial class SolberexCompanies : FormTemplate
                             "FROM SdTransactions AS SdTransactions (NOLOCK) INNER JOIN " +
                             "SdlProducts (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID INNER JOIN SdlProductTypes (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID" +
                             " AND SdTransactions.Package_RateNameID IS NOT NULL AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ProductID IS NOT NULL" + transSql + " AND SdTransactions.VenueID = " + SdlCache.ActiveVenueID + " AND SdTransactions.DateEffective >= @DateArrival AND SdTransactions.DateEffective <= @DateDepart AND (SdlProductTypes.ProductTypeType<>" +
-                            (int)Enumerators.SdProductType.Evaluate +
+                            (int)ProductTypeTypes.IsAccommodation +
                             " AND SdlProductTypes.ProductTypeType<>" +
-                            (int)Enumerators.SdProductType.Conf +
+                            (int)ProductTypeTypes.IsConference +
                             ")),";
 
             }
@@ -251,7 +242,7 @@ public partial class SolberexCompanies : FormTemplate
             "FROM SdTransactions AS SdTransactions (NOLOCK) INNER JOIN " +
             "SdlProducts (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID INNER JOIN " +
             "SdlProductTypes (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ProductID IS NOT NULL" + transSql + " AND SdTransactions.VenueID = "
-              + SdlCache.ActiveVenueID + " " + "AND SdTransactions.DateEffective >= @DateArrival AND SdTransactions.DateEffective <= @DateDepart AND SdlProductTypes.ProductTypeType=" + (int)Enumerators.SdProductType.Evaluate + ") AS 'Accom',"
+              + SdlCache.ActiveVenueID + " " + "AND SdTransactions.DateEffective >= @DateArrival AND SdTransactions.DateEffective <= @DateDepart AND SdlProductTypes.ProductTypeType=" + (int)ProductTypeTypes.IsAccommodation + ") AS 'Accom',"
 
             /* Conference */
             + " (SELECT SUM(SdTransactions.Amount)  " +
@@ -259,7 +250,7 @@ public partial class SolberexCompanies : FormTemplate
             "SdlProducts (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID INNER JOIN " +
             "SdlProductTypes (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ProductID IS NOT NULL" + transSql + " AND SdTransactions.VenueID = " +
             SdlCache.ActiveVenueID + " " + "AND SdTransactions.DateEffective >= @DateArrival AND SdTransactions.DateEffective <= @DateDepart AND SdlProductTypes.ProductTypeType=" +
-            (int)Enumerators.SdProductType.Conf + ") AS 'Conf'";
+            (int)ProductTypeTypes.IsConference + ") AS 'Conf'";
 
 
 
@@ -282,7 +273,7 @@ public partial class SolberexCompanies : FormTemplate
                          " AND SdTransactions.ProductID IS NOT NULL"
                          + transSql + " AND SdTransactions.VenueID = " + SdlCache.ActiveVenueID + " " + "AND SdTransactions.DateEffective " +
                          ">= @DateArrival AND SdTransactions.DateEffective <= @DateDepart AND (SdlProductTypes.ProductTypeType<>" +
-                         (int)Enumerators.SdProductType.Evaluate + " AND SdlProductTypes.ProductTypeType<>" + (int)Enumerators.SdProductType.Conf + ")) AS 'Other',";
+                         (int)ProductTypeTypes.IsAccommodation + " AND SdlProductTypes.ProductTypeType<>" + (int)ProductTypeTypes.IsConference + ")) AS 'Other',";
 
 
 
@@ -316,11 +307,11 @@ public partial class SolberexCompanies : FormTemplate
                 "FROM SdTransactions AS SdTransactions (NOLOCK) " +
                 "WHERE SdTransactions.Cancel_TransactionID IS NULL " +
                 "AND SdTransactions.ExpenseTypeID IS NOT NULL " +
-                "AND SdTransactions.ExpenseTypeID <> " + (int)Enumerators.SdExpenseType.Comm +
-                " AND SdTransactions.ExpenseTypeID <>" + (int)Enumerators.SdExpenseType.Refund +
-                " AND SdTransactions.ExpenseTypeID <>" + (int)Enumerators.SdExpenseType.Levy +
-                " AND SdTransactions.ExpenseTypeID <>" + (int)Enumerators.SdExpenseType.PABX +
-                " AND SdTransactions.ExpenseTypeID <>" + (int)Enumerators.SdExpenseType.Sundry + transSql;
+                "AND SdTransactions.ExpenseTypeID <> " + (int)ExpenseTypeConsts.Commissions +
+                " AND SdTransactions.ExpenseTypeID <>" + (int)ExpenseTypeConsts.Refund +
+                " AND SdTransactions.ExpenseTypeID <>" + (int)ExpenseTypes.Levy +
+                " AND SdTransactions.ExpenseTypeID <>" + (int)ExpenseTypes.PABX +
+                " AND SdTransactions.ExpenseTypeID <>" + (int)ExpenseTypes.Sundry + transSql;
 
             if (pDataType == dataType.CasualSale)
             {
@@ -338,11 +329,11 @@ public partial class SolberexCompanies : FormTemplate
                 "FROM SdTransactions AS SdTransactions (NOLOCK) " +
                 "WHERE SdTransactions.Cancel_TransactionID IS NULL " +
                 "AND SdTransactions.ExpenseTypeID IS NOT NULL " +
-                "AND SdTransactions.ExpenseTypeID <> " + (int)Enumerators.SdExpenseType.Comm +
-                " AND (SdTransactions.ExpenseTypeID = " + (int)Enumerators.SdExpenseType.Refund +
-                " OR SdTransactions.ExpenseTypeID = " + (int)Enumerators.SdExpenseType.Levy +
-                " OR SdTransactions.ExpenseTypeID = " + (int)Enumerators.SdExpenseType.PABX +
-                " OR SdTransactions.ExpenseTypeID = " + (int)Enumerators.SdExpenseType.Sundry
+                "AND SdTransactions.ExpenseTypeID <> " + (int)ExpenseTypeConsts.Commissions +
+                " AND (SdTransactions.ExpenseTypeID = " + (int)ExpenseTypeConsts.Refund +
+                " OR SdTransactions.ExpenseTypeID = " + (int)ExpenseTypes.Levy +
+                " OR SdTransactions.ExpenseTypeID = " + (int)ExpenseTypes.PABX +
+                " OR SdTransactions.ExpenseTypeID = " + (int)ExpenseTypes.Sundry
                 + ")" + transSql;
 
             if (pDataType == dataType.CasualSale)
@@ -374,7 +365,7 @@ public partial class SolberexCompanies : FormTemplate
             selectSql += " (SELECT SUM(SdTransactions.Amount)  " +
             "FROM SdTransactions AS SdTransactions (NOLOCK) " +
             "WHERE SdTransactions.Cancel_TransactionID IS NULL " +
-            "AND SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID=" + (int)Enumerators.SdExpenseType.Comm + transSql;
+            "AND SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID=" + (int)ExpenseTypeConsts.Commissions + transSql;
 
             if (pDataType == dataType.CasualSale)
             {

@@ -4,18 +4,19 @@ using System.Windows.Forms;
 using Newtonsoft.Json;
 using JalvaVel;
 using System.Data.Common;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using DorraVan;
 
 namespace ZenviDex
 {
-    public partial class SolberexCompanies : JalvaVel.FormTemplate
+    using JalvaVel.LordaliaWCF;
+    public partial class SuhCompanies : JalvaVel.FormTemplate
     {
         /// <summary>
         /// The active venue is read once, when the field initialisers run as the form is
         /// constructed, so a venue change made while the window is open is not seen by this form.
         /// </summary>
-        private JalvaVel.SemperWCF.SdlVenueInfo mActiveVenue = SdlDB.DBServer.GetActiveVenue();
+        private BelraBex.SdlVenueInfo mActiveVenue = SdlDB.DBServer.GetActiveVenue();
         private DorraVan.ClosedXML mExcelView;
         /// <summary>
         /// Column and row cursors both start at 1, matching the 1-based cell addressing of
@@ -55,7 +56,7 @@ namespace ZenviDex
         /// The report name is stored before displayReportName runs, and InitializeComponent must
         /// come first so that the designer controls exist before loadControls touches them.
         /// </summary>
-        public SolberexCompanies(ReportName pReportName)
+        public SuhCompanies(ReportName pReportName)
         {
             InitializeComponent();
             mReportName = pReportName;

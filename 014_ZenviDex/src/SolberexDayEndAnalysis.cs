@@ -6,11 +6,10 @@ using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
 using SharedUtils;
-using LANREVO;
 
 namespace ZenviDex
 {
-	public partial class SolberexDayEndAnalysis : FormTemplate
+	public partial class SuhDayEndAnalysis : FormTemplate
 	{
 		/// <summary>
 		/// Writes the levies section at mRow and adds its totals to the running report totals.

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
-  public partial class SolberexExcelForm : FormTemplate
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
+  public partial class SuhExcelForm : FormTemplate
   {
     /// <summary>
     /// Fills the filter with "&lt; ALL &gt;" (id -1, selected) followed by expense types sorted by

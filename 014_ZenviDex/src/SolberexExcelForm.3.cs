@@ -1,6 +1,6 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using DorraVan;
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,9 @@ using System.Windows.Forms;
 
 namespace ZenviDex
 {
-    public partial class SolberexExcelForm : FormTemplate
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
+    public partial class SuhExcelForm : FormTemplate
     {
         private void CRMReport()
         {
@@ -147,7 +149,7 @@ namespace ZenviDex
 
                 // Dates go in as parameters. The venue id is concatenated because it is an integer
                 // from the cache.
-                List<JalvaVel.SemperWCF.Structs.DBParam> p = new List<JalvaVel.SemperWCF.Structs.DBParam>();
+                List<BelraBex.Structs.DBParam> p = new List<BelraBex.Structs.DBParam>();
                 DBParam paramstartdate = new DBParam();
                 paramstartdate.Name = "@StartDate";
                 paramstartdate.DBType = System.Data.DbType.DateTime;

@@ -1,18 +1,20 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using DorraVan;
-using LANREVO;
 using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using SdlDB = JalvaVel.SdlDB;
+using static BelraBex.Enums;
 
 namespace ZenviDex
 {
-	public partial class SolberexExcelForm : JalvaVel.FormTemplate
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
+	public partial class SuhExcelForm : JalvaVel.FormTemplate
 	{
         #region Queries
 

@@ -6,7 +6,7 @@ using SharedUtils;
 
 namespace ZenviDex
 {
-    public partial class SolberexHouseList : FormTemplate
+    public partial class SuhHouseList : FormTemplate
     {
         private void InitializeComponent()
         {
@@ -614,7 +614,7 @@ namespace ZenviDex
             this.Name = "SolberexHouseList";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Reports";
-            this.Load += new EventHandler(this.SolberexHouseList_Load);
+            this.Load += new EventHandler(this.SuhHouseList_Load);
             this.HouseListGroupBox.ResumeLayout(false);
             this.ReportNameGroupBox.ResumeLayout(false);
             this.ColumnGroupBox.ResumeLayout(false);

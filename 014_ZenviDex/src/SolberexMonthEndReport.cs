@@ -5,16 +5,18 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
 	/// <summary>
 	/// Month-end analysis dialog. The running totals and the row cursors are fields because the
 	/// section methods share them and depend on the order in which doMonthEnd calls them.
 	/// </summary>
-	public class SolberexMonthEndReport : JalvaVel.FormTemplate
+	public class SuhMonthEndReport : JalvaVel.FormTemplate
 	{
 		private int mCol = 1;
 		private int mRow = 1;
@@ -44,7 +46,7 @@ namespace ZenviDex
 		private System.Windows.Forms.Label label1;
 		private System.ComponentModel.Container components = null;
 
-		public SolberexMonthEndReport()
+		public SuhMonthEndReport()
 		{
 
 			InitializeComponent();
@@ -65,7 +67,7 @@ namespace ZenviDex
 		#region Windows Form Designer generated code
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SolberexMonthEndReport));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SuhMonthEndReport));
             this.GenerateButton = new System.Windows.Forms.Button();
             this.CloseButton = new System.Windows.Forms.Button();
             this.DepBFCheckBox = new System.Windows.Forms.CheckBox();

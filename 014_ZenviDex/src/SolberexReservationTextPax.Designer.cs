@@ -1,11 +1,10 @@
 using System;
 using System.Windows.Forms;
 using JalvaVel;
-using LANREVO;
 
 namespace ZenviDex
 {
-	partial class SolberexReservationTextPax
+	partial class SuhReservationTextPax
     {
         private System.Windows.Forms.Label EndDateLabl;
         private System.Windows.Forms.DateTimePicker EndDateTimePicker;
@@ -42,7 +41,7 @@ namespace ZenviDex
 		/// </summary>
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SolberexReservationTextPax));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SuhReservationTextPax));
             this.EndDateLabl = new System.Windows.Forms.Label();
             this.EndDateTimePicker = new System.Windows.Forms.DateTimePicker();
             this.StartDateLabl = new System.Windows.Forms.Label();

@@ -6,14 +6,13 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using LANREVO;
 using SdlDB = JalvaVel.SdlDB;
 
 #endregion
 
 namespace ZenviDex
 {
-    public partial class SolberexReservationTextPax : FormTemplate
+    public partial class SuhReservationTextPax : FormTemplate
     {
         #region Fields...
 
@@ -48,7 +47,7 @@ namespace ZenviDex
         #endregion
 
         #region Constructor
-        public SolberexReservationTextPax()
+        public SuhReservationTextPax()
         {
             InitializeComponent();
             this.mReportName = SdlCache.ActiveVenueReservationText1 + " Pax List";
@@ -201,7 +200,7 @@ namespace ZenviDex
             if (SdlCache.MarketCategories != null)
             {
                 longest_row = 0;
-                foreach (JalvaVel.SemperWCF.SdlMarketCategory sdlMarketCategory in SdlCache.MarketCategories)
+                foreach (BelraBex.SdlMarketCategory sdlMarketCategory in SdlCache.MarketCategories)
                 {
                     if (sdlMarketCategory.IsActive)
                     {
@@ -323,10 +322,10 @@ namespace ZenviDex
 
             try
             {
-                List<JalvaVel.SemperWCF.Structs.DBParam> sdlDBParam = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                JalvaVel.SemperWCF.Structs.DBParam oDBParam;
+                List<BelraBex.Structs.DBParam> sdlDBParam = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam oDBParam;
 
-                oDBParam = new JalvaVel.SemperWCF.Structs.DBParam();
+                oDBParam = new BelraBex.Structs.DBParam();
                 oDBParam.Name = "@DateArrival";
                 oDBParam.DBType = DbType.DateTime;
                 // Only the date parts are sent, so the time shown in the pickers does not narrow
@@ -334,7 +333,7 @@ namespace ZenviDex
                 oDBParam.Value = this.StartDateTimePicker.Value.Date;
                 sdlDBParam.Add(oDBParam);
 
-                oDBParam = new JalvaVel.SemperWCF.Structs.DBParam();
+                oDBParam = new BelraBex.Structs.DBParam();
                 oDBParam.Name = "@DateDepart";
                 oDBParam.DBType = DbType.DateTime;
                 oDBParam.Value = this.EndDateTimePicker.Value.Date;

@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
-using Common;
 using DorraVan;
-using System.Windows.Threading;
-using SemperCore;
-using SdlCustom;
-using JalvaVel.PreferenceManager;
 
 namespace ZenviDex
 {
-	public partial class SolberexReservations : FormTemplate
+	public partial class SuhReservations : FormTemplate
     {
 
         private void BookingsAndCancellations()
@@ -45,14 +40,14 @@ namespace ZenviDex
                 ",SdReservations.DateCreated" +
                 ",CancelDate" +
                 ",CancelReason" +
-                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NULL AND T.ReservationID = SdReservations.ReservationID AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType = " + (int)SemperProductType.Room + "))))" +
+                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NULL AND T.ReservationID = SdReservations.ReservationID AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType = " + (int)ProductTypeTypes.IsAccommodation + "))))" +
                 ",(SELECT SUM((DATEDIFF(D, BNResers.DateArrival, BNResers.DateDepart) * (BNResers.Adults + BNResers.Child1 + BNResers.Child2 + BNResers.Child3))) FROM SdReservations AS BNResers (NOLOCK) WHERE BNResers.ReservationID=SdReservations.ReservationID)" +
-                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND ((T.ChangeReason = SdReservations.CancelReason) OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType = " + (int)SemperProductType.Room + "))))" +
+                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND ((T.ChangeReason = SdReservations.CancelReason) OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType = " + (int)ProductTypeTypes.IsAccommodation + "))))" +
                 ",SdReservations.IsActive " +
-                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.ReservationID = SdReservations.ReservationID AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType= " + (int)SemperProductType.Conference + ")))) " +
-                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.ReservationID = SdReservations.Conf_ReservationID AND T.ProductID = SdReservations.ProductID AND T.Cancel_TransactionID IS NOT NULL AND SdReservations.IsConfRoom = 0 AND SdReservations.IsConference = 0  AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType= " + (int)SemperProductType.Room + "))))" +
-                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NULL AND T.ReservationID = SdReservations.ReservationID AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType = " + (int)SemperProductType.Restaurant + "))))" +
-                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType = " + (int)SemperProductType.Restaurant + "))))" +
+                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.ReservationID = SdReservations.ReservationID AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType= " + (int)ProductTypeTypes.IsConference + ")))) " +
+                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.ReservationID = SdReservations.Conf_ReservationID AND T.ProductID = SdReservations.ProductID AND T.Cancel_TransactionID IS NOT NULL AND SdReservations.IsConfRoom = 0 AND SdReservations.IsConference = 0  AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType= " + (int)ProductTypeTypes.IsAccommodation + "))))" +
+                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NULL AND T.ReservationID = SdReservations.ReservationID AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType = " + (int)ProductTypeTypes.NonAccommodation + "))))" +
+                ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType = " + (int)ProductTypeTypes.NonAccommodation + "))))" +
                 " FROM SdReservations (NOLOCK) INNER JOIN SdlReferals (NOLOCK) ON SdlReferals.ReferalID=SdReservations.ReferalID WHERE ";
 
             // When filtering by arrival, both sections use DateArrival. Otherwise the active
@@ -68,7 +63,7 @@ namespace ZenviDex
             // No-shows, conference-room bookings and waiting-list reservations are excluded.
             // Inactive bookings are not excluded here, so they can appear in the first section as
             // well as in the cancelled one.
-            tmpString += " AND SdReservations.NoShow =" + SdlDB.SQLBoolean(false) + " AND SdReservations.IsConfRoom =" + SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID !=" + (int)SemperReservationStatus.WaitingList;
+            tmpString += " AND SdReservations.NoShow =" + SdlDB.SQLBoolean(false) + " AND SdReservations.IsConfRoom =" + SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID !=" + (int)ReservationStatus.Waitlist;
             // The sort key follows the date the rows were filtered on.
             if (filterByArrivalCheckBox.Checked)
                 tmpString += " ORDER BY SdReservations.DateArrival ASC";
@@ -77,17 +72,17 @@ namespace ZenviDex
 
             // Parameters are passed by name and must match the @StartDate and @EndDate
             // placeholders in the text above.
-            List<JalvaVel.SemperWCF.Structs.DBParam> pArray = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-            JalvaVel.SemperWCF.Structs.DBParam dbParam;
+            List<BelraBex.Structs.DBParam> pArray = new List<BelraBex.Structs.DBParam>();
+            BelraBex.Structs.DBParam dbParam;
 
-            dbParam = new JalvaVel.SemperWCF.Structs.DBParam();
+            dbParam = new BelraBex.Structs.DBParam();
             dbParam.Name = "@StartDate";
             dbParam.DBType = DbType.DateTime;
             dbParam.Value = dStart.Date;
             pArray.Add(dbParam);
 
 
-            dbParam = new JalvaVel.SemperWCF.Structs.DBParam();
+            dbParam = new BelraBex.Structs.DBParam();
             dbParam.Name = "@EndDate";
             dbParam.DBType = DbType.DateTime;
             // The end of the range is moved to the last second of the chosen day, so the whole end
@@ -122,13 +117,13 @@ namespace ZenviDex
                             ",SdReservations.DateCreated" +
                             ",CancelDate" +
                             ",CancelReason" +
-                            ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND ((T.ChangeReason = SdReservations.CancelReason) OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType =" + (int)SemperProductType.Room + "))))" +
+                            ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND ((T.ChangeReason = SdReservations.CancelReason) OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType =" + (int)ProductTypeTypes.IsAccommodation + "))))" +
                             ",(SELECT SUM((DATEDIFF(D, BNResers.DateArrival, BNResers.DateDepart) * (BNResers.Adults + BNResers.Child1 + BNResers.Child2 + BNResers.Child3))) FROM SdReservations AS BNResers (NOLOCK) WHERE BNResers.ReservationID=SdReservations.ReservationID) " +
                             ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND (" +
-                            "(T.ChangeReason = 'Conference Cancelled') OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND(((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType =" + (int)SemperProductType.Conference + ")))) " +
-                            ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.ReservationID = SdReservations.Conf_ReservationID AND T.ProductID = SdReservations.ProductID AND T.Cancel_TransactionID IS NOT NULL AND SdReservations.IsConfRoom = 0 AND SdReservations.IsConference = 0  AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType= " + (int)SemperProductType.Room + "))))" +
-                            ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND ((T.ChangeReason = SdReservations.CancelReason) OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType =" + (int)SemperProductType.Restaurant + ")))) " +
-                            ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND ((T.ChangeReason = 'Conference Cancelled') OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType =" + (int)SemperProductType.Restaurant + "))))" +
+                            "(T.ChangeReason = 'Conference Cancelled') OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND(((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType =" + (int)ProductTypeTypes.IsConference + ")))) " +
+                            ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.ReservationID = SdReservations.Conf_ReservationID AND T.ProductID = SdReservations.ProductID AND T.Cancel_TransactionID IS NOT NULL AND SdReservations.IsConfRoom = 0 AND SdReservations.IsConference = 0  AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN(SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType= " + (int)ProductTypeTypes.IsAccommodation + "))))" +
+                            ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND ((T.ChangeReason = SdReservations.CancelReason) OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType =" + (int)ProductTypeTypes.NonAccommodation + ")))) " +
+                            ",(SELECT SUM(T.Amount) FROM SdTransactions T WHERE Cancel_TransactionID IS NOT NULL AND T.ReservationID = SdReservations.ReservationID AND ((T.ChangeReason = 'Conference Cancelled') OR(T.ChangeReason = 'Reservation was Auto-canceled by system, based on auto cancel settings.' AND SdReservations.CancelReason = 'Auto-canceled by system, based on auto cancel settings.')) AND (((SELECT SdlProducts.ProductTypeID FROM SdlProducts(NOLOCK) WHERE SdlProducts.ProductID = T.ProductID) IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes(NOLOCK) WHERE SdlProductTypes.ProductTypeType =" + (int)ProductTypeTypes.NonAccommodation + "))))" +
                             " FROM SdReservations (NOLOCK) INNER JOIN SdlReferals (NOLOCK) ON SdlReferals.ReferalID=SdReservations.ReferalID WHERE ";
 
             // In the non-arrival mode the cancelled section is selected by when the booking was
@@ -142,7 +137,7 @@ namespace ZenviDex
             tmpString = strSQL1;
             // Only inactive bookings are returned, with the same no-show, conference-room and
             // waiting-list exclusions as the first query.
-            tmpString += " AND SdReservations.IsActive =" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow = " + SdlDB.SQLBoolean(false) + " AND SdReservations.IsConfRoom =" + SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID !=" + (int)SemperReservationStatus.WaitingList;
+            tmpString += " AND SdReservations.IsActive =" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow = " + SdlDB.SQLBoolean(false) + " AND SdReservations.IsConfRoom =" + SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID !=" + (int)ReservationStatus.Waitlist;
             // The sort key follows the filter date: arrival, or cancellation date.
             if (filterByArrivalCheckBox.Checked)
                 tmpString += " ORDER BY SdReservations.DateArrival ASC";
@@ -150,16 +145,16 @@ namespace ZenviDex
                 tmpString += " ORDER BY SdReservations.CancelDate ASC";
 
             // This is a fresh list because the second query uses the names @Start and @End.
-            pArray = new List<JalvaVel.SemperWCF.Structs.DBParam>();
+            pArray = new List<BelraBex.Structs.DBParam>();
 
-            dbParam = new JalvaVel.SemperWCF.Structs.DBParam();
+            dbParam = new BelraBex.Structs.DBParam();
             dbParam.Name = "@Start";
             dbParam.DBType = DbType.DateTime;
             dbParam.Value = dStart.Date;
             pArray.Add(dbParam);
 
 
-            dbParam = new JalvaVel.SemperWCF.Structs.DBParam();
+            dbParam = new BelraBex.Structs.DBParam();
             dbParam.Name = "@End";
             dbParam.DBType = DbType.DateTime;
             // Same whole-day widening as for the active query. Both queries must cover the same

@@ -9,19 +9,18 @@ using System.Text;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.Cache;
-using JalvaVel.Committable;
-using JalvaVel.Committable.CommittableForms;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 
-using SdlForms;
 
 using DorraVan;
 #endregion
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class StorageAreaVariance : FormTemplate
     {
         private List<int> mStorageAreas;

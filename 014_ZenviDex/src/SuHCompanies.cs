@@ -3,11 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
-using SYS;
-using SDUI;
 using LanteLio;
-using LANREVO;
-using SU;
 
 namespace ZenviDex
 {

@@ -1,12 +1,13 @@
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
+using static BelraBex.Enums;
 using DorraVan;
 using System;
 using System.Windows.Forms;
+using Enums = BelraBex.Enums;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhDayEndAnalysis : FormTemplate
     {
         /// <summary>

@@ -5,12 +5,15 @@ using System.Data;
 
 using JalvaVel;
 using DorraVan;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuReservationsAnalysis : FormTemplate
     {
         /// <summary>
@@ -563,17 +566,17 @@ namespace ZenviDex
             //Calculate accom, conf and comm nett amounts                        
             sql += ",(SELECT SUM(transAmount) FROM (SELECT CASE WHEN((SdTrans.DateEffective >= @startDate) AND (SdTrans.DateEffective <= @endDate)) " + 
                         "\r\n\t\tTHEN SdTrans.Amount\tELSE 0 end AS transAmount FROM SdTransactions AS SdTrans " + 
-                        "\r\n\t\tWHERE SdTrans.Cancel_TransactionID IS NULL AND ProductID IS NOT NULL AND ProductID IN(SELECT ProductID FROM SdlProducts (NOLOCK) WHERE ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = " + (int)EnumProductTypeType.Accommodation + ")) AND SdTrans.ReservationID = y.ReservationID) AS innerTrans) AS Accom";
+                        "\r\n\t\tWHERE SdTrans.Cancel_TransactionID IS NULL AND ProductID IS NOT NULL AND ProductID IN(SELECT ProductID FROM SdlProducts (NOLOCK) WHERE ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = " + (int)ProductTypeTypes.IsAccommodation + ")) AND SdTrans.ReservationID = y.ReservationID) AS innerTrans) AS Accom";
 
             // Only transactions dated inside the period and not cancelled add to these sums.
             // Amounts are grouped by accommodation, conference or commission expense type, and all
             // three are added into NetAmount later.
             sql += ",(SELECT SUM(transAmount) FROM (SELECT CASE WHEN((SdTrans.DateEffective >= @startDate) AND (SdTrans.DateEffective <= @endDate)) " + 
                         "\r\n\t\tTHEN SdTrans.Amount\tELSE 0 end AS transAmount FROM SdTransactions AS SdTrans " + 
-                        "\r\n\t\tWHERE SdTrans.Cancel_TransactionID IS NULL AND ProductID IS NOT NULL AND ProductID IN(SELECT ProductID FROM SdlProducts (NOLOCK) WHERE ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = " + (int)EnumProductTypeType.Conference + ")) AND SdTrans.ReservationID = y.ReservationID) AS innerTrans) AS Conf";
+                        "\r\n\t\tWHERE SdTrans.Cancel_TransactionID IS NULL AND ProductID IS NOT NULL AND ProductID IN(SELECT ProductID FROM SdlProducts (NOLOCK) WHERE ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = " + (int)ProductTypeTypes.IsConference + ")) AND SdTrans.ReservationID = y.ReservationID) AS innerTrans) AS Conf";
 
             sql += ",(SELECT SUM(transAmount) FROM (SELECT CASE WHEN((SdTrans.DateEffective >= @startDate) AND (SdTrans.DateEffective <= @endDate)) " +
-                        "\r\n\t\t\t\t\tTHEN SdTrans.Amount\tELSE 0 end AS transAmount FROM SdTransactions AS SdTrans (NOLOCK) WHERE SdTrans.Cancel_TransactionID IS NULL AND SdTrans.ExpenseTypeID=" + (int)EnumExpenseType.Commission + " AND SdTrans.ReservationID = y.ReservationID) AS innerTrans) AS Comm";
+                        "\r\n\t\t\t\t\tTHEN SdTrans.Amount\tELSE 0 end AS transAmount FROM SdTransactions AS SdTrans (NOLOCK) WHERE SdTrans.Cancel_TransactionID IS NULL AND SdTrans.ExpenseTypeID=" + (int)ExpenseTypeConsts.Commissions + " AND SdTrans.ReservationID = y.ReservationID) AS innerTrans) AS Comm";
 
 
             //Bednights for comparison
@@ -593,7 +596,7 @@ namespace ZenviDex
                         "\r\n\t\t\t\t\tWHERE ((Year1Res.DateDepart > @compareYear1Start) AND (Year1Res.DateArrival <= @compareYear1End))" +
                         "\r\n\t\t\t\t\tAND (Year1Res.IsConference = 0)" +
                         "\r\n\t\t\t\t\tAND (Year1Res.IsActive = 1) " +
-                        "\r\n\t\t\t\t\tAND (Year1Res.ReservationStatusID <> " + (int)EnumReservationStatusType.Cancelled + ") AND (Year1Res.IsConfRoom = 0)";
+                        "\r\n\t\t\t\t\tAND (Year1Res.ReservationStatusID <> " + (int)ReservationStatus.Cancelled + ") AND (Year1Res.IsConfRoom = 0)";
 
             if (pType == SuReservationAnalysisReportType.ReportByNationality)
                 sql += " AND (SELECT " + countriesTable + ".Name FROM " + countriesTable + " (NOLOCK) WHERE " + countriesTable + ".CountryID = (SELECT TOP 1 " + contactsTable + ".CountryID FROM " + contactsTable + " (NOLOCK) WHERE " + contactsTable + ".ContactID = Year1Res.ContactID and " + contactsTable + ".ContactID IS NOT NULL)) = " + nationalitySql;
@@ -627,7 +630,7 @@ namespace ZenviDex
                             "\r\n\t\t\t\t\t\t\tWHERE ((Year2Res.DateDepart > @compareYear2Start) AND (Year2Res.DateArrival <= @compareYear2End))" +
                             "\r\n\t\t\t\t\t\t\tAND (Year2Res.IsConference = 0)" +
                             "\r\n\t\t\t\t\t\t\tAND (Year2Res.IsActive = 1) " +
-                            "\r\n\t\t\t\t\t\tAND (Year2Res.ReservationStatusID <> " + (int)EnumReservationStatusType.Cancelled + ") AND (Year2Res.IsConfRoom = 0)";
+                            "\r\n\t\t\t\t\t\tAND (Year2Res.ReservationStatusID <> " + (int)ReservationStatus.Cancelled + ") AND (Year2Res.IsConfRoom = 0)";
 
             if (pType == SuReservationAnalysisReportType.ReportByNationality)
                 sql += " AND (SELECT " + countriesTable + ".Name FROM " + countriesTable + " (NOLOCK) WHERE " + countriesTable + ".CountryID = (SELECT TOP 1 " + contactsTable + ".CountryID FROM " + contactsTable + " (NOLOCK) WHERE " + contactsTable + ".ContactID = Year2Res.ContactID and " + contactsTable + ".ContactID IS NOT NULL)) = " + nationalitySql;
@@ -655,7 +658,7 @@ namespace ZenviDex
                                     " AND y.Conf_ReservationID IS NULL AND y.NoShow=" + LANREVO.SdlDB.SQLBoolean(false) +
                                     " AND y.TempStorage=" + LANREVO.SdlDB.SQLBoolean(false) +
                                     " AND y.VenueID=" + SdlCache.ActiveVenueID.ToString() +
-                                    " AND y.ReservationStatusID <> " + ((int)EnumReservationStatusType.Cancelled).ToString() +
+                                    " AND y.ReservationStatusID <> " + ((int)ReservationStatus.Cancelled).ToString() +
                                     addSelectedParameters("y");
 
 
@@ -802,7 +805,7 @@ namespace ZenviDex
             {
                 // Complimentary reservations are left out only when the box is cleared. It starts
                 // checked.
-                av = av + " AND " + pTableAlias + ".ReservationTypeID <>" + ((int)EnumReservationType.Complimentary).ToString();
+                av = av + " AND " + pTableAlias + ".ReservationTypeID <>" + ((int)ReservationType.Complimentary).ToString();
             }
 
             return av;

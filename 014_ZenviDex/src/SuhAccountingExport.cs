@@ -6,18 +6,19 @@ using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
-using SdlUtilities;
 using System.Collections.Generic;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
-using SdlCommonClasses;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using SharedUtils;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
 	public partial class SuhAccountingExport : FormTemplate
 	{
 		/// <summary>
@@ -739,8 +740,8 @@ namespace ZenviDex
                 // Unprocessed no-show reservations departing on or before the close block it. They
                 // are checked first so the user gets this message before the more general one
                 // below.
-                int ignore = SdlDB.DBServer.CountRows1("SdReservations", exportDate, "WHERE DateDepart <= @Date AND NoShow=" + SdlDB.SQLBoolean(true) + "  AND ReservationStatusID<>" + ((int)RoomStatusType.checkedOut).ToString()
-                    + "  AND ReservationStatusID<>" + ((int)RoomStatusType.cancelled).ToString() + " AND IsActive = " + SdlDB.SQLBoolean(true), "@Date");
+                int ignore = SdlDB.DBServer.CountRows1("SdReservations", exportDate, "WHERE DateDepart <= @Date AND NoShow=" + SdlDB.SQLBoolean(true) + "  AND ReservationStatusID<>" + ((int)ReservationStatus.CheckedOut).ToString()
+                    + "  AND ReservationStatusID<>" + ((int)ReservationStatus.Cancelled).ToString() + " AND IsActive = " + SdlDB.SQLBoolean(true), "@Date");
                 if (ignore > 0)
                 {
                     MessageBox.Show(this, "There are No Show reservations that need to be processed before continuing.", "Semper",
@@ -751,7 +752,7 @@ namespace ZenviDex
                 // Any active reservation departing on or before the close must be checked out,
                 // cancelled or complete. Otherwise its charges would fall in a closed period.
                 int count = SdlDB.DBServer.CountRows1("SdReservations", exportDate, "WHERE DateDepart <= @Date AND ReservationStatusID NOT IN (" +
-                     ((int)RoomStatusType.checkedOut).ToString() + "," + ((int)RoomStatusType.cancelled).ToString() + "," + ((int)RoomStatusType.complete).ToString()
+                     ((int)ReservationStatus.CheckedOut).ToString() + "," + ((int)ReservationStatus.Cancelled).ToString() + "," + ((int)ReservationStatus.PaidCheckedOut).ToString()
                      + ")  AND IsActive = " + SdlDB.SQLBoolean(true), "@Date");
                 if (count > 0)
                 {
@@ -965,7 +966,7 @@ namespace ZenviDex
 
                 // Product GL codes are checked for this export only. Account data is checked
                 // across the board after that.
-                if (!SdlDB.DBServer.ValidateGLCodes(ref alertStr, exportID, (int)AccountingCodeType.Product))
+                if (!SdlDB.DBServer.ValidateGLCodes(ref alertStr, exportID, (int)GLCodeType.Product))
                 {
                     MessageBox.Show(this, alertStr, "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;

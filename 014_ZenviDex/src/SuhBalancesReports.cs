@@ -6,13 +6,14 @@ using System.Data;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
 
 #endregion
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
     public partial class SuhBalancesReports : FormTemplate
     {
 

@@ -7,15 +7,18 @@ using System.Linq;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System.Data.Common;
 using System.Resources;
 //Excel
 using DorraVan;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhCMS : FormTemplate
     {
         ClosedXML mExcelView;

@@ -191,7 +191,7 @@ namespace ZenviDex
 				+ "WHERE SdTransactions.Cancel_TransactionID IS NULL AND SdReservations.ChannelID is not null "
 				+ "AND ((SdTransactions.PaymentTypeID is not null and SdTransactions.BankDate>=@StartDate and SdTransactions.BankDate<=@EndDate) "
 				+ "or (SdTransactions.PaymentTypeID is null and SdTransactions.DateEffective>=@StartDate and SdTransactions.DateEffective<=@EndDate)) "
-				+ "AND ((SdTransactions.ProductID is not null AND SdlProductTypes.ProductTypeType = " + (int)eSdlProductTypeTypes.ptRent + ")";
+				+ "AND ((SdTransactions.ProductID is not null AND SdlProductTypes.ProductTypeType = " + (int)ProductTypeTypes.Rental + ")";
 
 			if ((checkBoxPayments.Checked))
 				query = query + " OR (SdTransactions.PaymentTypeID is not null AND SdTransactions.CRS_TransactionID IS NOT NULL)";
@@ -204,16 +204,16 @@ namespace ZenviDex
 			// them outside the AND and drop the date and channel filters.
 			query = query + ")";
 
-			List<JalvaVel.SemperWCF.Structs.DBParam> dbparams = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-			JalvaVel.SemperWCF.Structs.DBParam DBParam;
+			List<BelraBex.Structs.DBParam> dbparams = new List<BelraBex.Structs.DBParam>();
+			BelraBex.Structs.DBParam DBParam;
 
-			DBParam = new JalvaVel.SemperWCF.Structs.DBParam();
+			DBParam = new BelraBex.Structs.DBParam();
 			DBParam.Name = "@StartDate";
 			DBParam.DBType = DbType.DateTime;
 			DBParam.Value = this.mStartDate.Date;
 			dbparams.Add(DBParam);
 
-			DBParam = new JalvaVel.SemperWCF.Structs.DBParam();
+			DBParam = new BelraBex.Structs.DBParam();
 			DBParam.Name = "@EndDate";
 			DBParam.DBType = DbType.DateTime;
 			DBParam.Value = this.mEndDate;

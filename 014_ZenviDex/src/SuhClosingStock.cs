@@ -40,7 +40,7 @@ namespace ZenviDex {
         
         private void loadStockCloseList() {
 
-            List<JalvaVel.SemperWCF.StockCloseStockCloseListItem> oList = SdlDB.DBServer.GetClosingStockList();
+            List<JalvaVel.LordaliaWCF.StockCloseStockCloseListItem> oList = SdlDB.DBServer.GetClosingStockList();
 
             packListView(oList);
         }
@@ -55,13 +55,13 @@ namespace ZenviDex {
         private Button GenerateReportBtn;
 
 
-        private void packListView(List<JalvaVel.SemperWCF.StockCloseStockCloseListItem> pList) {
+        private void packListView(List<JalvaVel.LordaliaWCF.StockCloseStockCloseListItem> pList) {
             // An empty or null list leaves the current items in place rather than clearing them.
             if(pList == null || pList.Count <= 0) { return; }
 
             List<ListViewItem> oItems = new List<ListViewItem>();
 
-            foreach(JalvaVel.SemperWCF.StockCloseStockCloseListItem oItem in pList) {
+            foreach(JalvaVel.LordaliaWCF.StockCloseStockCloseListItem oItem in pList) {
 
                 ListViewItem oNewItem = new ListViewItem(new String[] { 
                       oItem.ClosingStockListID.ToString()

@@ -9,13 +9,15 @@ using System.Data.SqlTypes;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
 
 #endregion
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	/// Commission reports exported to Excel.
 	/// </summary>

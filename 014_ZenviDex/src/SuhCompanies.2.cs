@@ -5,13 +5,13 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.Enums;
-using JalvaVel.Classes;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using JalvaVel.LordaliaWCF;
 	public partial class SuhCompanies : FormTemplate
 	{
 
@@ -492,9 +492,9 @@ namespace ZenviDex
 					if (CompanyRadioButton.Checked)
 					{
 						foreach (AccountsStruct account in SdlCache.Accounts)
-							if (account.mIsActive && account.mAccountTypeID != (int)AccountTypeEnum.NotAssigned
-								&& account.mAccountTypeID != (int)AccountTypeEnum.Company
-								&& account.mAccountTypeID != (int)AccountTypeEnum.FITStay)
+							if (account.mIsActive && account.mAccountTypeID != (int)AccountTypeConsts.NotAssigned
+								&& account.mAccountTypeID != (int)AccountTypeConsts.Company
+								&& account.mAccountTypeID != (int)AccountTypeConsts.FITStay)
 							{
 								cbItem = new myComboBoxItem();
 								cbItem.mDesc = account.mName;
@@ -508,8 +508,8 @@ namespace ZenviDex
 						foreach (AccountsStruct account in SdlCache.Accounts)
 							if (account.mIsActive)
 							{
-								if (account.mAccountTypeID == (int)AccountTypeEnum.Company
-									|| account.mAccountTypeID == (int)AccountTypeEnum.FITStay)
+								if (account.mAccountTypeID == (int)AccountTypeConsts.Company
+									|| account.mAccountTypeID == (int)AccountTypeConsts.FITStay)
 								{
 									cbItem = new myComboBoxItem();
 									cbItem.mDesc = account.mName;

@@ -4,11 +4,14 @@ using System.Windows.Forms;
 using DorraVan;
 using JalvaVel;
 using System.Data.SqlClient;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using LanteLio;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhCompanies : FormTemplate
     {
         /// <summary>

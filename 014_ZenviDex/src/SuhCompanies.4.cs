@@ -1,7 +1,9 @@
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     using JalvaVel;
-    using JalvaVel.SemperWCF;
+    using BelraBex;
+    using SdlCache = JalvaVel.SdlCache;
     using DorraVan;
     using System;
     using System.Windows.Forms;

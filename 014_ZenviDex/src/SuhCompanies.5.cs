@@ -1,15 +1,17 @@
 using System;
 using System.Security.Cryptography;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using Structs = JalvaVel.LordaliaWCF.Structs;
+using Structs = BelraBex.Structs;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using JalvaVel.LordaliaWCF;
         public partial class SuhCompanies : JalvaVel.FormTemplate
         {
         /// <summary>

@@ -6,9 +6,8 @@ using System.Data;
 using JalvaVel;
 using DorraVan;
 using SharedUtils;
+using static BelraBex.Enums;
 
-using JalvaVel.namLicense;
-using JalvaVel.namProductLines;
 
 namespace ZenviDex {
 	public partial class SuhCompanies : FormTemplate {
@@ -267,13 +266,13 @@ namespace ZenviDex {
 				// comparisons include that whole day. For example, a picked day D becomes D
 				// 23:59:59.
 				mEndDate = EndDateTimePicker.Value.Date.AddDays(1).AddSeconds(-1);
-				List<JalvaVel.LordaliaWCF.Structs.DBParam> dbParams = new List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-				JalvaVel.LordaliaWCF.Structs.DBParam arr = new JalvaVel.LordaliaWCF.Structs.DBParam();
+				List<BelraBex.Structs.DBParam> dbParams = new List<BelraBex.Structs.DBParam>();
+				BelraBex.Structs.DBParam arr = new BelraBex.Structs.DBParam();
 				arr.Name = "@DateArrival";
 				arr.DBType = DbType.DateTime;
 				arr.Value = mStartDate;
 				dbParams.Add(arr);
-				JalvaVel.LordaliaWCF.Structs.DBParam dep = new JalvaVel.LordaliaWCF.Structs.DBParam();
+				BelraBex.Structs.DBParam dep = new BelraBex.Structs.DBParam();
 				dep.Name = "@DateDepart";
 				dep.DBType = DbType.DateTime;
 				dep.Value = mEndDate;

@@ -1,11 +1,13 @@
 using System;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
 using DorraVan;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhCompanies : FormTemplate
     {
         public struct IDDescItem
@@ -65,7 +67,11 @@ namespace ZenviDex
         {
             Reservations,
             Accounts,
-            CasualSale
+            CasualSale,
+            // the names of the Solberex pieces
+            Reservation = Reservations,
+            RoomUsage,
+            dtInvoice
         }
 
         /// <summary>
@@ -188,7 +194,7 @@ namespace ZenviDex
             // count to the one account.
             lWhere += " AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) +
                 " AND SdReservations.IsConfRoom=" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) +
-                " AND SdReservations.TempStorage=" + SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID <>" + ((int)ProtelLib.ResStatus.Checkout).ToString() +" AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString() + getStatusWhereString() +
+                " AND SdReservations.TempStorage=" + SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID <>" + ((int)ReservationStatus.CheckedOut).ToString() +" AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString() + getStatusWhereString() +
                 " AND SdReservations.Other_AccountID = " + pAcountID.ToString();
             // The date parameters are bound to mStartDate and mEndDate, not read directly from the
             // pickers.
@@ -222,7 +228,7 @@ namespace ZenviDex
             // remote server is counted.
             lWhere += " AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) +
                 " AND SdReservations.IsConfRoom=" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) +
-                " AND SdReservations.TempStorage=" + SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID <>" + ((int)ProtelLib.ResStatus.Checkout).ToString() + getStatusWhereString() +
+                " AND SdReservations.TempStorage=" + SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID <>" + ((int)ReservationStatus.CheckedOut).ToString() + getStatusWhereString() +
                 " AND SdReservations.Other_AccountID = " + pAcountID.ToString();
             int lCount = server.CountRows2("SdReservations", mStartDate, mEndDate, lWhere, "@DateArrival", "@DateDepart");
             // also look at the same period in the previous year

@@ -10,11 +10,13 @@ using JalvaVel;
 using SharedUtils;
 using System.Security.Principal;
 using DorraVan;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhCompanies : FormTemplate
     {
         private void printReservationListData(string pFilterSQL, string pOrderBy, string pGroupName)
@@ -64,13 +66,13 @@ namespace ZenviDex
                 mStartDate = StartDateTimePicker.Value.Date;
                 mEndDate = EndDateTimePicker.Value.Date.AddDays(1).AddSeconds(-1);
 
-                var Params = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                JalvaVel.SemperWCF.Structs.DBParam lDBParam = new JalvaVel.SemperWCF.Structs.DBParam();
+                var Params = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam lDBParam = new BelraBex.Structs.DBParam();
                 lDBParam.Name = "@DateArrival";
                 lDBParam.DBType = System.Data.DbType.DateTime;
                 lDBParam.Value = mStartDate;
                 Params.Add(lDBParam);
-                lDBParam = new JalvaVel.SemperWCF.Structs.DBParam();
+                lDBParam = new BelraBex.Structs.DBParam();
                 lDBParam.Name = "@DateDepart";
                 lDBParam.DBType = System.Data.DbType.DateTime;
                 lDBParam.Value = mEndDate;
@@ -83,13 +85,13 @@ namespace ZenviDex
                     mCol = 2;
                     bool lData = false;
 
-                    var ParamsLY = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                    var lParams = new JalvaVel.SemperWCF.Structs.DBParam();
+                    var ParamsLY = new List<BelraBex.Structs.DBParam>();
+                    var lParams = new BelraBex.Structs.DBParam();
                     lParams.Name = "@DateArrival";
                     lParams.DBType = System.Data.DbType.DateTime;
                     lParams.Value = mStartDate;
                     ParamsLY.Add(lParams);
-                    lParams = new JalvaVel.SemperWCF.Structs.DBParam();
+                    lParams = new BelraBex.Structs.DBParam();
                     lParams.Name = "@DateDepart";
                     lParams.DBType = System.Data.DbType.DateTime;
                     lParams.Value = mEndDate;
@@ -98,13 +100,13 @@ namespace ZenviDex
                     DateTime lStartDateLY = StartDateTimePicker.Value.Date.AddYears(-1);
                     DateTime lEndDateLY = EndDateTimePicker.Value.Date.AddDays(1).AddSeconds(-1).AddYears(-1);
 
-                    var Params2 = new List<JalvaVel.SemperWCF.Structs.DBParam>();
-                    var lDBParam2 = new JalvaVel.SemperWCF.Structs.DBParam();
+                    var Params2 = new List<BelraBex.Structs.DBParam>();
+                    var lDBParam2 = new BelraBex.Structs.DBParam();
                     lDBParam2.Name = "@DateArrival";
                     lDBParam2.DBType = System.Data.DbType.DateTime;
                     lDBParam2.Value = lStartDateLY;
                     Params2.Add(lDBParam2);
-                    lDBParam2 = new JalvaVel.SemperWCF.Structs.DBParam();
+                    lDBParam2 = new BelraBex.Structs.DBParam();
                     lDBParam2.Name = "@DateDepart";
                     lDBParam2.DBType = System.Data.DbType.DateTime;
                     lDBParam2.Value = lEndDateLY;
@@ -112,7 +114,7 @@ namespace ZenviDex
 
                     foreach (string lIpAddress in lListOfServers)
                     {
-                        ISemperServer lDBServer;
+                        ILordaliaServer lDBServer;
                         if (lIpAddress == SdlDB.getHostAddress())
                         {
                             lDBServer = SdlDB.DBServer;

@@ -8,11 +8,15 @@ using System.Windows.Forms;
 using JalvaVel;
 using System.Data;
 using DorraVan;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public class SuhContacts : FormTemplate
     {
 		/// <summary>
@@ -30,9 +34,9 @@ namespace ZenviDex
         private int mRow = 1;
         private ReportName mReportName;
         private int mComboBoxID = -1;
-        private JalvaVel.SemperWCF.SdlContact mContact;
-        private JalvaVel.SemperWCF.SdlAccount mAccount;
-		private JalvaVel.SemperWCF.SdlCountry mCountry;
+        private BelraBex.SdlContact mContact;
+        private JalvaVel.LordaliaWCF.SdlAccount mAccount;
+		private BelraBex.SdlCountry mCountry;
 		private GroupBox ReportNameGroupBox;
 		private GroupBox ContactTypeGroupBox;
 		private GroupBox CountryGroupBox;
@@ -72,8 +76,8 @@ namespace ZenviDex
 		private CheckBox checkBoxBL;
 		private CheckBox SupplierCheckBox;
 		private CheckBox InternetChannelCheckBox;
-		private List<JalvaVel.SemperWCF.SdlProfiles.profileClass> mClasses = new List<JalvaVel.SemperWCF.SdlProfiles.profileClass>();
-		private List<JalvaVel.SemperWCF.SdlProfiles.profileInstance> mInstances = new List<JalvaVel.SemperWCF.SdlProfiles.profileInstance>();
+		private List<BelraBex.SdlProfiles.profileClass> mClasses = new List<BelraBex.SdlProfiles.profileClass>();
+		private List<BelraBex.SdlProfiles.profileInstance> mInstances = new List<BelraBex.SdlProfiles.profileInstance>();
 
 		private System.ComponentModel.Container components = null;
 
@@ -702,7 +706,7 @@ namespace ZenviDex
             // Selecting the boxed "< ALL >" value matches it by struct value equality, so it
             // becomes the default choice.
             ContactText1ComboBox.SelectedItem = idDesc;
-            foreach (JalvaVel.SemperWCF.SdlContactText1 cText1 in SdlCache.ContactText1s) 
+            foreach (BelraBex.SdlContactText1 cText1 in SdlCache.ContactText1s) 
 			{
 				if( cText1.IsActive == false ) {continue; }
 				idDesc.mID = cText1.ContactText1ID;
@@ -726,7 +730,7 @@ namespace ZenviDex
 			idDesc.mDesc = "< ALL >";
 			ContactText2ComboBox.Items.Add(idDesc);
             ContactText2ComboBox.SelectedItem = idDesc;
-            foreach (JalvaVel.SemperWCF.SdlContactText2 cText2 in SdlCache.ContactText2s) 
+            foreach (BelraBex.SdlContactText2 cText2 in SdlCache.ContactText2s) 
 			{
 				if( cText2.IsActive == false ) {continue; }
 				idDesc.mID = cText2.ContactText2ID;
@@ -1819,7 +1823,7 @@ namespace ZenviDex
                 // mClasses starts at 0. Index 0 loads nothing, which leaves the instances combo
                 // empty.
                 SdlDB.DBServer.LoadInstances(mClasses[ClassesComboBox.SelectedIndex - 1].mID, ref mInstances);
-                foreach (JalvaVel.SemperWCF.SdlProfiles.profileInstance PI in mInstances)
+                foreach (BelraBex.SdlProfiles.profileInstance PI in mInstances)
                 {
                     InstancesComboBox.Items.Add(PI.mName); 
                 }
@@ -1840,7 +1844,7 @@ namespace ZenviDex
 
             SdlDB.DBServer.LoadProfileClasses(ref mClasses);
 
-            foreach (JalvaVel.SemperWCF.SdlProfiles.profileClass PC in this.mClasses)
+            foreach (BelraBex.SdlProfiles.profileClass PC in this.mClasses)
             {
                 ClassesComboBox.Items.Add(PC.mName); 
             }

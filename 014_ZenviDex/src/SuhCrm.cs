@@ -4,12 +4,15 @@ using System.Data;
 using System.Windows.Forms;
 using System.Drawing;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using DorraVan;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
 	public class SuhCRM : JalvaVel.FormTemplate
 	{
 		public enum ReportName
@@ -695,7 +698,7 @@ namespace ZenviDex
 							}
 
 							sWhereStr = sWhereStr + " SdTasks.DueDate >= @Date1 AND "
-								+ "SdTasks.DueDate <= @Date2 AND " + "SdTasks.TaskStatusID = " + ((int) SdTask.TaskStatus.tsPending).ToString();
+								+ "SdTasks.DueDate <= @Date2 AND " + "SdTasks.TaskStatusID = " + ((int) TaskStatusesConsts.Pending).ToString();
 							sOrderStr = " ORDER BY SdTasks.DueDate, SdTasks.CompletedDate ";
 
 							getTasks(this.mReportName, this.mStartDate, this.mEndDate, sWhereStr, sOrderStr);
@@ -726,7 +729,7 @@ namespace ZenviDex
 							}
 
 							sWhereStr = sWhereStr + " SdTasks.CompletedDate >= @Date1 AND "
-								+ "SdTasks.CompletedDate <= @Date2 AND " + "SdTasks.TaskStatusID = " + ((int) SdTask.TaskStatus.tsCompleted).ToString();
+								+ "SdTasks.CompletedDate <= @Date2 AND " + "SdTasks.TaskStatusID = " + ((int) TaskStatusesConsts.Completed).ToString();
 							sOrderStr = " ORDER BY SdTasks.DueDate, SdTasks.CompletedDate ";
 
 							getTasks(this.mReportName, this.mStartDate, this.mEndDate, sWhereStr, sOrderStr);
@@ -757,7 +760,7 @@ namespace ZenviDex
 							}
 
 							sWhereStr = sWhereStr + " SdTasks.DueDate >= @Date1 AND "
-								+ "SdTasks.DueDate <= @Date2 AND " + "SdTasks.TaskStatusID = " + ((int) SdTask.TaskStatus.tsCancelled).ToString();
+								+ "SdTasks.DueDate <= @Date2 AND " + "SdTasks.TaskStatusID = " + ((int) TaskStatusesConsts.Cancelled).ToString();
 							sOrderStr = " ORDER BY SdTasks.DueDate, SdTasks.CompletedDate ";
 
 							getTasks(this.mReportName, this.mStartDate, this.mEndDate, sWhereStr, sOrderStr);
@@ -789,7 +792,7 @@ namespace ZenviDex
 
 
 							sWhereStr = sWhereStr + " SdTasks.DueDate >= @Date1 AND "
-								+ "SdTasks.DueDate <= @Date2 AND " + "SdTasks.TaskStatusID = " + ((int) SdTask.TaskStatus.tsPending).ToString();
+								+ "SdTasks.DueDate <= @Date2 AND " + "SdTasks.TaskStatusID = " + ((int) TaskStatusesConsts.Pending).ToString();
 							sOrderStr = " ORDER BY SdTasks.DueDate, SdTasks.CompletedDate ";
 							// Outstanding tasks ignore the end picker, which is hidden for this
 							// report. The upper bound is the last second of today, so pending
@@ -1113,7 +1116,7 @@ namespace ZenviDex
 					+ "INNER JOIN SdlProducts (NOLOCK) ON SdReservations.ProductID  = SdlProducts.ProductID "
 					+ "INNER JOIN SdlProductTypes (NOLOCK) ON SdlProducts.ProductTypeID = SdlProductTypes.ProductTypeID (NOLOCK) "
 					+ "WHERE  "
-					+ "SdlProductTypes.ProductTypeType=" + ((int) Sdl_ProductType.ptCategories).ToString() + " AND "
+					+ "SdlProductTypes.ProductTypeType=" + ((int) ProductTypeTypes.IsCategory).ToString() + " AND "
 					+ "SdCampaigns.ReferalID      = SdReservations.ReferalID  AND "
 					+ "SdReservations.IsActive    = " + SdlDB.SQLBoolean(true) + " AND "
 					+ "SdReservations.VenueID = " + SdlCache.ActiveVenueID.ToString() + " AND "
@@ -1195,7 +1198,7 @@ namespace ZenviDex
 					+ "INNER JOIN SdlProducts (NOLOCK) ON SdReservations.ProductID  = SdlProducts.ProductID "
 					+ "INNER JOIN SdlProductTypes (NOLOCK) ON SdlProducts.ProductTypeID = SdlProductTypes.ProductTypeID (NOLOCK) "
 					+ "WHERE  "
-					+ "SdlProductTypes.ProductTypeType=" + ((int) Sdl_ProductType.ptCategories).ToString() + " AND "
+					+ "SdlProductTypes.ProductTypeType=" + ((int) ProductTypeTypes.IsCategory).ToString() + " AND "
 					+ "SdReservations.IsActive    = " + SdlDB.SQLBoolean(true) + " AND "
 					+ "SdReservations.VenueID = " + SdlCache.ActiveVenueID.ToString() + " AND "
 					+ "SdTransactions.ReservationID = SdReservations.ReservationID  AND "

@@ -3,11 +3,14 @@ using System.Windows.Forms;
 using System.Data;
 using DorraVan;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using Newtonsoft.Json;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhDayEndAnalysis : FormTemplate
     {
       /// <summary>
@@ -21,7 +24,7 @@ namespace ZenviDex
         // One struct is reused for every query, and each getTaxAmount call overwrites all three of
         // its fields. That is why each block adds the fresh values to the section sums right after
         // its call.
-        TaxAmountStruct taxAmount = default(TaxAmountStruct);
+        SuhExcelForm.TaxAmountStruct taxAmount = default(SuhExcelForm.TaxAmountStruct);
         try
         {
           // With no day-end and no start date there is nothing to select, so no sheet is created.

@@ -5,13 +5,12 @@ using System.Data.SqlTypes;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
 using DorraVan;
-using LANREVO.SU.Reservations;
 using SharedUtils;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhDayEndAnalysis : FormTemplate
     {
         private void getReturns(bool pSummarised, bool pInclReversals)

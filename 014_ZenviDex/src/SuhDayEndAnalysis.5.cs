@@ -6,13 +6,13 @@ using System.Data.SqlTypes;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
 using DorraVan;
 
 #endregion
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhDayEndAnalysis : FormTemplate
     {
         #region Private Methods

@@ -5,12 +5,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using Newtonsoft.Json.Linq;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhDayEndAnalysis : JalvaVel.FormTemplate
     {
         /// <summary>

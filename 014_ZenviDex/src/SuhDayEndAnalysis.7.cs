@@ -7,9 +7,9 @@ using System.Data.SqlTypes;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 using DorraVan;
 
@@ -17,6 +17,8 @@ using DorraVan;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhDayEndAnalysis : FormTemplate
     {
         #region Events
@@ -440,7 +442,7 @@ namespace ZenviDex
                 // Sales, expenses and payments are regenerated before the day-end list is loaded.
                 RegenSalesExpensesPayments();
 
-                loadDayEnds((int)DayEndTypes.DayEnd);
+                loadDayEnds(mRecordsFromSearchValue);
 
                 stockControlActive = SdlDB.DBServer.MayExecuteApp((int)AccessFunctions.StockControl);
             }
@@ -494,7 +496,7 @@ namespace ZenviDex
                                " AND (DATEDIFF(dd, SdReservations.DateArrival, SdReservations.DateDepart)" +
                                " > (SELECT COUNT(*) FROM SdTransactions INNER JOIN SdlProducts" +
                                " ON SdTransactions.ProductID=SdlProducts.ProductID INNER JOIN SdlProductTypes" +
-                               " ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID WHERE SdlProductTypes.ProductTypeType=" + ((int)ProductTypes.Product).ToString() +
+                               " ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID WHERE SdlProductTypes.ProductTypeType=" + ((int)ProductTypeTypes.Product).ToString() +
                                " AND SdTransactions.Amount<>0" +
                                " AND SdTransactions.Cancel_TransactionID IS NULL" +
                                " AND SdTransactions.TransferedFrom_ReservationID=SdReservations.ReservationID))";

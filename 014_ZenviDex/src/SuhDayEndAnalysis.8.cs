@@ -591,14 +591,14 @@ namespace ZenviDex {
 
             // This query is parameterised, unlike the earlier ones, and is sent through
             // GetDataSet2.
-            System.Collections.Generic.List<JalvaVel.LordaliaWCF.Structs.DBParam> dbParams = new System.Collections.Generic.List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-            JalvaVel.LordaliaWCF.Structs.DBParam dbParam;
-            dbParam = new JalvaVel.LordaliaWCF.Structs.DBParam();
+            System.Collections.Generic.List<BelraBex.Structs.DBParam> dbParams = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+            BelraBex.Structs.DBParam dbParam;
+            dbParam = new BelraBex.Structs.DBParam();
             dbParam.Name = "@DayEndDate";
             dbParam.DBType = System.Data.DbType.DateTime;
             dbParam.Value = pDate;
             dbParams.Add(dbParam);
-            dbParam = new JalvaVel.LordaliaWCF.Structs.DBParam();
+            dbParam = new BelraBex.Structs.DBParam();
             dbParam.Name = "@DayEndID";
             dbParam.DBType = System.Data.DbType.Int32;
             dbParam.Value = pReconID;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
 using System.Data;
@@ -146,6 +148,122 @@ namespace ZenviDex
                 mRecordsFromSearchValue += 30;
             }
             loadDayEnds(mRecordsFromSearchValue);
+        }
+
+        private void ButtonManageByDept_Click(object sender, EventArgs e)
+        {
+            if (DayEndsListView.Items != null && DayEndsListView.Items.Count > 0)
+            {
+                // Offers the day ends of the page shown, as the month end form does.
+                List<SdlCache.ComboStruct> vRange = DayEndsListView.Items.Cast<ListViewItem>().Select(I => new SdlCache.ComboStruct { mDesc = I.Text ?? "", mID = (int)I.Tag }).ToList();
+
+                ComboRangeSelector vFromDESelectionForm = new ComboRangeSelector("Manage by Department Day End", vRange);
+                vFromDESelectionForm.ShowDialog();
+
+                // An mID of -1 means that end of the range was not chosen.
+                if (vFromDESelectionForm.FromItem.mID != -1 && vFromDESelectionForm.ToItem.mID != -1)
+                    ManageByDept(vFromDESelectionForm.FromItem.mID, vFromDESelectionForm.ToItem.mID, true);
+            }
+        }
+
+        private void ButtonTrialBalance_Click(object sender, EventArgs e)
+        {
+            if (DayEndsListView.SelectedItems.Count != 1)
+            {
+                ButtonTrialBalance.Enabled = false;
+                return;
+            }
+
+            TrialBalance vTrialBalance = new TrialBalance((int)DayEndsListView.SelectedItems[0].Tag, BelraBex.Enums.ReportAccountingType.DayEnd);
+            if (vTrialBalance.DoDisplay)
+                vTrialBalance.ShowDialog(this);
+            else
+            {
+                MessageBox.Show("No data to display", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                vTrialBalance.Close();
+            }
+        }
+
+        private void CheckBoxViewByTrialBalance_CheckedChanged(object sender, EventArgs e)
+        {
+            // A width of zero hides a column: the day-end balance columns (2-7) or the trial-balance
+            // columns (12-16) are shown, never both.
+            int vBalanceWidth = CheckBoxViewByTrialBalance.Checked ? 0 : 80;
+            int vTrialBalanceWidth = CheckBoxViewByTrialBalance.Checked ? 80 : 0;
+            for (int i = 2; i <= 7; i++)
+                DayEndsListView.Columns[i].Width = vBalanceWidth;
+            for (int i = 12; i <= 16; i++)
+                DayEndsListView.Columns[i].Width = vTrialBalanceWidth;
+        }
+
+        private void DisplayButton_Click(object sender, EventArgs e)
+        {
+            if (DayEndsListView.SelectedItems.Count != 1)
+            {
+                PostingButton.Enabled = false;
+                return;
+            }
+
+            FennolioWaitDiag vDiag = null;
+            try
+            {
+                vDiag = new FennolioWaitDiag("Generating Report . . .", "Accounting Summary Export");
+                bool vEmptyGLCode = SdlDB.DBServer.EmptyGLCodesExist();
+                bool vForceDisplay = false;
+
+                if (vEmptyGLCode)
+                {
+                    vForceDisplay = MessageBox.Show(SdlResources.getValue("strErrGLCodeNotSetup") + "\n\n" + SdlResources.getValue("strErrTransExcl") + "\n\n" + SdlResources.getValue("strWishToCont"), "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+                }
+
+                if (!vEmptyGLCode || vForceDisplay)
+                {
+                    AccountingSummaryExport vAccSummaryForm = new AccountingSummaryExport((int)DayEndsListView.SelectedItems[0].Tag, BelraBex.Enums.ReportAccountingType.DayEnd);
+                    vDiag.kill();
+
+                    if (vAccSummaryForm.DoDisplay)
+                    {
+                        vAccSummaryForm.ShowDialog(this);
+                        loadDayEnds(mRecordsFromSearchValue);
+                    }
+                    else
+                    {
+                        MessageBox.Show("No data to display", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                        if (vAccSummaryForm.DoRefreshList)
+                            loadDayEnds(mRecordsFromSearchValue);
+                        vAccSummaryForm.Close();
+                    }
+                }
+                else
+                {
+                    vDiag.kill();
+                }
+            }
+            catch (Exception ex)
+            {
+                if (vDiag != null && vDiag.Enabled)
+                    vDiag.kill();
+
+                SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+            }
+        }
+
+        private void DepLedgerButton_Click(object sender, EventArgs e)
+        {
+            if (DayEndsListView.SelectedItems.Count == 1)
+                new DepositLedger((int)DayEndsListView.SelectedItems[0].Tag).ShowDialog(this);
+        }
+
+        private void GuestLedgerBalance_Click(object sender, EventArgs e)
+        {
+            if (DayEndsListView.SelectedItems.Count == 1)
+                new GuestLedger((int)DayEndsListView.SelectedItems[0].Tag).ShowDialog(this);
+        }
+
+        private void DebLedgerBalance_Click(object sender, EventArgs e)
+        {
+            if (DayEndsListView.SelectedItems.Count == 1)
+                new DebtorsLedger((int)DayEndsListView.SelectedItems[0].Tag).ShowDialog(this);
         }
 
         private void ManageByDept(int pFromReconID, int pToReconID, bool pIsDayEnd)

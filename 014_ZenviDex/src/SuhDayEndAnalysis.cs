@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Enums;
 using DorraVan;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhDayEndAnalysis : FormTemplate
     {
         private int mTotalQty;
@@ -22,6 +25,8 @@ namespace ZenviDex
         private decimal mPayoutsTotal;
         private decimal mCashTotal;
 
+        public delegate void OpenSuhAllReservationsFunc(DateTime pStartDate, DateTime pEndDate);
+        public delegate void OpenSuhAllResersFunc();
         public static event OpenSuhAllReservationsFunc callerOpenSuhAllReservationsFunc;
         public static event OpenSuhAllResersFunc callerOpenSuhAllResersFunc;
 
@@ -609,7 +614,7 @@ namespace ZenviDex
                 // whatever the user answers; the day end goes on only when "Continue" was chosen.
                 if(lDayEnd.DoClosingStock && hasUnprocessedSales())
                 {
-                    SemperMessageBox lMessageBox = new SemperMessageBox("The following products were sold but were not processed off your stock " +
+                    LordaliaMessageBox lMessageBox = new LordaliaMessageBox("The following products were sold but were not processed off your stock " +
                         "\ndue to being sold via your reservation or conference system. " +
                         "\n\nWould you like to first process these or continue with the Stock Close?", 
                         "Unprocessed Sales", string.Empty, "Continue", "Process");

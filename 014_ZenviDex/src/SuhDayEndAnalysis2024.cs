@@ -4,15 +4,15 @@ using System.Data;
 using System.Globalization;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using SharedUtils;
 using DorraVan;
-using LANREVO;
 using LanteLio;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhDayEndAnalysis : JalvaVel.FormTemplate
     {
         /// <summary>
@@ -260,7 +260,7 @@ namespace ZenviDex
                 // balances are rewritten.
                 bool enabled = (GenerateButton.Enabled = (PastelButton.Enabled = (ReportButton.Enabled = (GenTransButton.Enabled = (ButtonManageByDept.Enabled = (btnManagementSum.Enabled = (OpeningBalanceButton.Enabled = false)))))));
                 closeButton.Enabled = enabled;
-                SdlDB.DBServer.UpdateReconBalances(num, suhOpeningBalance.value, suhOpeningBalance.DebtorLedgerOpening);
+                SdlDB.DBServer.UpdateReconBalances(num, suhOpeningBalance.value.ToString(), suhOpeningBalance.DebtorLedgerOpening);
                 loadDayEnds(mRecordsFromSearchValue);
                 Button closeButton2 = CloseButton;
                 // After the update, only Generate, Verify Reservations and Close are enabled

@@ -5,11 +5,11 @@ using System.Windows.Forms;
 
 using JalvaVel;
 using DorraVan;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhExcelForm : FormTemplate
     {
         /// <summary>

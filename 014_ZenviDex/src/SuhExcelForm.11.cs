@@ -1,7 +1,7 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using DorraVan;
 using System;
 using System.Collections.Generic;
@@ -12,6 +12,8 @@ using System.Windows.Forms;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
 
     public partial class SuhExcelForm : JalvaVel.FormTemplate
     {

@@ -170,13 +170,13 @@ namespace ZenviDex {
                 // text. The start is mStartDate as given; the end has already been pushed to
                 // 23:59:59 of its day, so transactions created at any time on the last day are
                 // counted.
-                System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> aryDPs = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
-                JalvaVel.SemperWCF.Structs.DBParam dbpTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                System.Collections.Generic.List<BelraBex.Structs.DBParam> aryDPs = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam dbpTemp = new BelraBex.Structs.DBParam();
                 dbpTemp.Name = "@DateCreatedStart";
                 dbpTemp.DBType = System.Data.DbType.DateTime;
                 dbpTemp.Value = this.mStartDate;
                 aryDPs.Add(dbpTemp);
-                dbpTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                dbpTemp = new BelraBex.Structs.DBParam();
                 dbpTemp.Name = "@DateCreatedEnd";
                 dbpTemp.DBType = System.Data.DbType.DateTime;
                 dbpTemp.Value = this.mEndDate;
@@ -383,25 +383,25 @@ namespace ZenviDex {
                 ") OR (SdReservations.Group_ReservationID IS NULL) OR " +
                 " (SdReservations.Group_ReservationID IS NOT NULL AND ChargeMaster=" + JalvaVel.SdlDB.SQLBoolean(false) + ")) ORDER BY SdReservations.ReservationID";
 
-                System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> aryDPs = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
-                JalvaVel.SemperWCF.Structs.DBParam dbpTemp;
+                System.Collections.Generic.List<BelraBex.Structs.DBParam> aryDPs = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam dbpTemp;
                 // @DateArrivalEnd is added only for Monthly, matching the extra condition added to
                 // the SQL above. Whichever option is checked must agree in both places or the
                 // query gets a parameter it never uses, or lacks one it needs.
                 if (CurrentRadioButton.Checked || AllRadioButton.Checked) {
-                    dbpTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                    dbpTemp = new BelraBex.Structs.DBParam();
                     dbpTemp.Name = "@DateArrival";
                     dbpTemp.DBType = System.Data.DbType.DateTime;
                     dbpTemp.Value = System.DateTime.Today.Date;
                     aryDPs.Add(dbpTemp);
                 }
                 else if (MonthlyRadioButton.Checked) {
-                    dbpTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                    dbpTemp = new BelraBex.Structs.DBParam();
                     dbpTemp.Name = "@DateArrival";
                     dbpTemp.DBType = System.Data.DbType.DateTime;
                     dbpTemp.Value = pStartDate.Date;
                     aryDPs.Add(dbpTemp);
-                    dbpTemp = new JalvaVel.SemperWCF.Structs.DBParam();
+                    dbpTemp = new BelraBex.Structs.DBParam();
                     dbpTemp.Name = "@DateArrivalEnd";
                     dbpTemp.DBType = System.Data.DbType.DateTime;
                     // This takes the date part of pEndDate, so the 23:59:59 adjustment above has

@@ -6,16 +6,17 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 using Newtonsoft.Json;
 using DorraVan;
 using LanteLio;
-using SuhExcel = ShMSOffice.ClosedXML;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     //-------------------------------------------------------------
     public partial class SuhExcelForm : FormTemplate
     {

@@ -1,40 +1,21 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
-using JalvaVel.LordaliaWCF.Enum;
-using JalvaVel.LordaliaWCF.Requests;
-using JalvaVel.LordaliaWCF.Responses;
-using JalvaVel.LordaliaWCF.Services;
-using LordaliaSUITE.Controls;
-using LordaliaSUITE.Forms;
-using LordaliaSUITE.MarketMatrixWCF;
-using ShDataClasses.Events;
+using static BelraBex.Structs;
 using DorraVan;
-using LANREVO;
-using ZenviDex.Bookings;
-using ZenviDex.Controls;
-using ZenviDex.Create_Functions;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using ShDataClasses.Descriptions;
-using ShDataClasses.Entities;
-using ShDataClasses.Enums;
-using ShDataClasses.Events;
-using ShDataClasses.Logging;
-using SuRateChart;
-using DorraVan;
-using ExcelForm.Controls;
 using SdlDB = JalvaVel.SdlDB;
+using static BelraBex.Enums;
 
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhExcelForm : FormTemplate
     {
         #region In-house debtor transaction report

@@ -5,12 +5,11 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using LANREVO;
 using DorraVan;
-using SemperWCF = JalvaVel.SemperWCF;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhExcelForm : JalvaVel.FormTemplate
     {
         /// <summary>
@@ -36,15 +35,15 @@ namespace ZenviDex
                           " AND SdTransactions.Cancel_TransactionID IS NULL" +
                           " AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID + " " + pWhere;
 
-                List<SemperWCF.Structs.DBParam> lDBParams = new List<SemperWCF.Structs.DBParam>();
-                SemperWCF.Structs.DBParam lParam = new SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> lDBParams = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam lParam = new BelraBex.Structs.DBParam();
 
                 lParam.Name = "@StartDate";
                 lParam.DBType = DbType.DateTime;
                 lParam.Value = pStartDate.Date;
                 lDBParams.Add(lParam);
 
-                lParam = new SemperWCF.Structs.DBParam();
+                lParam = new BelraBex.Structs.DBParam();
                 lParam.Name = "@EndDate";
                 lParam.DBType = DbType.DateTime;
                 lParam.Value = pEndDate;
@@ -100,15 +99,15 @@ namespace ZenviDex
 
             try
             {
-                List<SemperWCF.Structs.DBParam> lDBParams = new List<SemperWCF.Structs.DBParam>();
-                SemperWCF.Structs.DBParam lParam = new SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> lDBParams = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam lParam = new BelraBex.Structs.DBParam();
 
                 lParam.Name = "@DateArrival";
                 lParam.DBType = DbType.DateTime;
                 lParam.Value = pStartDate.Date;
                 lDBParams.Add(lParam);
 
-                lParam = new SemperWCF.Structs.DBParam();
+                lParam = new BelraBex.Structs.DBParam();
                 lParam.Name = "@DateDepart";
                 lParam.DBType = DbType.DateTime;
                 lParam.Value = pEndDate.Date;
@@ -143,15 +142,15 @@ namespace ZenviDex
 
                 try
                 {
-                    List<SemperWCF.Structs.DBParam> lDBParams = new List<SemperWCF.Structs.DBParam>();
-                    SemperWCF.Structs.DBParam lParam = new SemperWCF.Structs.DBParam();
+                    List<BelraBex.Structs.DBParam> lDBParams = new List<BelraBex.Structs.DBParam>();
+                    BelraBex.Structs.DBParam lParam = new BelraBex.Structs.DBParam();
 
                     lParam.Name = "@DateArrival";
                     lParam.DBType = DbType.DateTime;
                     lParam.Value = pStartDate.Date;
                     lDBParams.Add(lParam);
 
-                    lParam = new SemperWCF.Structs.DBParam();
+                    lParam = new BelraBex.Structs.DBParam();
                     lParam.Name = "@DateDepart";
                     lParam.DBType = DbType.DateTime;
                     lParam.Value = pEndDate.Date;
@@ -200,7 +199,7 @@ namespace ZenviDex
                        " ORDER BY " + SdlCache.GetSharedTableName("SdAccounts") + ".Name ";
 
             if (SdlCache.Payments == null) return;
-            foreach (SemperWCF.SdlPaymentType lPayment in SdlCache.Payments)
+            foreach (BelraBex.SdlPaymentType lPayment in SdlCache.Payments)
             {
                 string lWhereStr = " AND SdTransactions.PaymentTypeID = " + lPayment.PaymentTypeID;
                 // The payment-type condition goes before whereStr so that the ORDER BY stays last.
@@ -243,7 +242,7 @@ namespace ZenviDex
                        " ORDER BY " + SdlCache.GetSharedTableName("SdAccounts") + ".Name ";
 
             if (SdlCache.Payments == null) return;
-            foreach (SemperWCF.SdlPaymentType lPayment in SdlCache.Payments)
+            foreach (BelraBex.SdlPaymentType lPayment in SdlCache.Payments)
             {
                 string lWhereStr = " AND SdTransactions.PaymentTypeID = " + lPayment.PaymentTypeID;
                 psTotal = psTotal + getBankDateDetailsAmount(mStartDate, mEndDate, joinStr, lWhereStr + whereStr, lPayment.Name);
@@ -302,15 +301,15 @@ namespace ZenviDex
                   " AND SdTransactions.PaymentTypeID IS NOT NULL " +
                   pWhereStr;
 
-                List<SemperWCF.Structs.DBParam> lDBParams = new List<SemperWCF.Structs.DBParam>();
-                SemperWCF.Structs.DBParam lParam = new SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> lDBParams = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam lParam = new BelraBex.Structs.DBParam();
 
                 lParam.Name = "@StartDate";
                 lParam.DBType = DbType.DateTime;
                 lParam.Value = pStartDate;
                 lDBParams.Add(lParam);
 
-                lParam = new SemperWCF.Structs.DBParam();
+                lParam = new BelraBex.Structs.DBParam();
                 lParam.Name = "@EndDate";
                 lParam.DBType = DbType.DateTime;
                 lParam.Value = pEndDate;
@@ -534,7 +533,7 @@ namespace ZenviDex
             lCompanyStruct.mDesc = "< ALL >";
             pComboBox.Items.Add(lCompanyStruct);
 
-            foreach (SemperWCF.Structs.AccountsStruct lAccount in (from A in SdlCache.Accounts where A.mIsActive == true && A.mAccountID>0 orderby A.mName select A).ToList())
+            foreach (BelraBex.Structs.AccountsStruct lAccount in (from A in SdlCache.Accounts where A.mIsActive == true && A.mAccountID>0 orderby A.mName select A).ToList())
             {
                 // These checks repeat the query's filter, so every account added is active and has
                 // a positive ID.
@@ -561,7 +560,7 @@ namespace ZenviDex
             // first name, but each entry shows SdlCache.DisplayName.
             pComboBox.SelectedIndex = 0;
 
-            foreach (SemperWCF.SdlUser lUser2 in (from U in SdlCache.Users where U.IsActive == true orderby U.Firstname.Trim() select U).ToList())
+            foreach (BelraBex.SdlUser lUser2 in (from U in SdlCache.Users where U.IsActive == true orderby U.Firstname.Trim() select U).ToList())
             {
                 if (lUser2.IsActive == true)
                 {
@@ -595,7 +594,7 @@ namespace ZenviDex
 
             if (!ModifiersRadioButton.Checked)
             {
-                foreach (SemperWCF.SdhProduct lProduct in SdlCache.Products)
+                foreach (BelraBex.SdhProduct lProduct in SdlCache.Products)
                 {
                     if (!InactiveCheckBox.Checked)
                     {
@@ -612,7 +611,7 @@ namespace ZenviDex
             }
             else
             {
-                foreach (SemperWCF.SellingOptions selling in SdlCache.SellingOptions)
+                foreach (BelraBex.SellingOptions selling in SdlCache.SellingOptions)
                 {
                     if (!InactiveCheckBox.Checked)
                     {
@@ -654,7 +653,7 @@ namespace ZenviDex
             lCombo.mID = -1;
             TransComboBox.Items.Add(lCombo);
             TransComboBox.SelectedItem = lCombo;
-            foreach (SemperWCF.Structs.LevyInfo levy in SdlCache.Levies)
+            foreach (BelraBex.Structs.LevyInfo levy in SdlCache.Levies)
             {
                 lCombo = new SdlCache.ComboStruct();
                 lCombo.mDesc = levy.mName + " - " + levy.mDescription;
@@ -687,7 +686,7 @@ namespace ZenviDex
             lCombo.mID = -1;
             TransComboBox.Items.Add(lCombo);
             TransComboBox.SelectedItem = lCombo;
-            foreach (SemperWCF.SdhProductType type in SdlCache.ProductTypes)
+            foreach (BelraBex.SdhProductType type in SdlCache.ProductTypes)
             {
                 if (!InactiveCheckBox.Checked)
                 {

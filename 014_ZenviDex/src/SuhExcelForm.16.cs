@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
 using LanteLio;
-using LANREVO;
 
 using SharedUtils;
 

@@ -3,11 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Security;
 using System.Windows.Forms;
-using JalvaVel.SemperWCF;
-using SemperWCF = JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhExcelForm : JalvaVel.FormTemplate
     {
         /// <summary>
@@ -76,12 +77,12 @@ namespace ZenviDex
                           "INNER JOIN " +
                           "(SELECT (SELECT ISNULL((accom.Amount),0) FROM SdTransactions as accom WITH (NOLOCK) " +
                           "WHERE accom.TransactionID = subTrans.TransactionID AND accom.ProductID IS NOT NULL AND accom.ProductID IN (SELECT prod.ProductID FROM SdlProducts AS prod WITH (NOLOCK) " +
-                          "WHERE prod.ProductTypeID IN (SELECT pt.ProductTypeID FROM SdlProductTypes as pt WITH (NOLOCK) WHERE pt.ProductTypeType = " + (int)JalvaVel.SemperWCF.Enums.ProductTypeTypes.Rooms + " OR pt.ProductTypeType = " + (int)JalvaVel.SemperWCF.Enums.ProductTypeTypes.ConferenceRooms + ")) " +
+                          "WHERE prod.ProductTypeID IN (SELECT pt.ProductTypeID FROM SdlProductTypes as pt WITH (NOLOCK) WHERE pt.ProductTypeType = " + (int)BelraBex.Enums.ProductTypeTypes.Rooms + " OR pt.ProductTypeType = " + (int)BelraBex.Enums.ProductTypeTypes.ConferenceRooms + ")) " +
                           ") AS AccomTrans, " +
                           "(SELECT ISNULL((extra.Amount),0) FROM SdTransactions as extra WITH (NOLOCK) " +
                           "WHERE extra.TransactionID = subTrans.TransactionID AND extra.ProductID IS NULL AND extra.ExpenseTypeID IS NULL AND extra.PaymentTypeID IS NULL AND extra.LevyID IS NULL " +
                           "AND extra.ProductID IN (SELECT prod.ProductID FROM SdlProducts AS prod WITH (NOLOCK) " +
-                          "WHERE prod.ProductTypeID IN (SELECT pt.ProductTypeID FROM SdlProductTypes as pt WITH (NOLOCK) WHERE pt.ProductTypeType = " + (int)JalvaVel.SemperWCF.Enums.ProductTypeTypes.Services + ")) " + 
+                          "WHERE prod.ProductTypeID IN (SELECT pt.ProductTypeID FROM SdlProductTypes as pt WITH (NOLOCK) WHERE pt.ProductTypeType = " + (int)BelraBex.Enums.ProductTypeTypes.Services + ")) " + 
                           ") AS ExtraTrans, " +
                           "(SELECT ISNULL((levy.Amount),0) FROM SdTransactions as levy WITH (NOLOCK) " +
                           "WHERE levy.TransactionID = subTrans.TransactionID AND levy.ExpenseTypeID IS NULL AND levy.PaymentTypeID IS NULL AND levy.LevyID IS NOT NULL) " + 
@@ -150,8 +151,8 @@ namespace ZenviDex
                           "GROUP BY SubTrans.PaymentTypeID; "+
                           "SET @DateAdd = (@DateAdd + 1); "+
                       "END";
-                List<SemperWCF.Structs.DBParam> sqlPars = new List<SemperWCF.Structs.DBParam>();
-                SemperWCF.Structs.DBParam par = new SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> sqlPars = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam par = new BelraBex.Structs.DBParam();
                 // This supplies the @PeriodStart that the script reads and advances. The name must
                 // match the script exactly.
                 par.Name = "@PeriodStart"; par.DBType = System.Data.DbType.DateTime; par.Value = mStartDate;
@@ -203,14 +204,14 @@ namespace ZenviDex
             // When either cache list is null, both totals stay 0.
             if ((JalvaVel.SdlCache.Products != null) && (JalvaVel.SdlCache.ProductTypes != null))
             {
-                foreach (SemperWCF.SdhProductType pType in JalvaVel.SdlCache.ProductTypes)
+                foreach (BelraBex.SdhProductType pType in JalvaVel.SdlCache.ProductTypes)
                 {
                     if (pType.IsActive && pType.Is24Hours)
                     {
-                        if ((pType.ProductTypeType == SemperWCF.Enums.ProductTypeTypes.Rooms) ||
-                            (this.mIncludeConf && (pType.ProductTypeType == SemperWCF.Enums.ProductTypeTypes.ConferenceRooms)))
+                        if ((pType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Rooms) ||
+                            (this.mIncludeConf && (pType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.ConferenceRooms)))
                         {
-                            foreach (SemperWCF.SdhProduct prod in JalvaVel.SdlCache.Products)
+                            foreach (BelraBex.SdhProduct prod in JalvaVel.SdlCache.Products)
                             {
                                 if ((pType.ProductTypeID == prod.ProductTypeID) &&
                                     (prod.IsActive && !prod.IsHidden && this.AccProductTypes.AccProductTypes.Contains(prod.ProductTypeID)))
@@ -273,14 +274,14 @@ namespace ZenviDex
                             // Only products with no reservation on that day count as available.
                             if ((roomCount[count] == 0) && (JalvaVel.SdlCache.Products[count].IsActive == true) && (JalvaVel.SdlCache.Products[count].IsHidden == false))
                             {
-                                foreach (SemperWCF.SdhProductType pType in JalvaVel.SdlCache.ProductTypes)
+                                foreach (BelraBex.SdhProductType pType in JalvaVel.SdlCache.ProductTypes)
                                 {
                                     if (pType.ProductTypeID == JalvaVel.SdlCache.Products[count].ProductTypeID)
                                     {
                                         // These rules follow getTotalRooms, with one addition: the
                                         // type's venue must be the active venue.
                                         if ((pType.IsActive == true) && (pType.Is24Hours == true) &&
-                                            ((pType.ProductTypeType == SemperWCF.Enums.ProductTypeTypes.Rooms) || (this.mIncludeConf == true && pType.ProductTypeType == SemperWCF.Enums.ProductTypeTypes.ConferenceRooms)) &&
+                                            ((pType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Rooms) || (this.mIncludeConf == true && pType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.ConferenceRooms)) &&
                                             ((pType.VenueID == JalvaVel.SdlCache.ActiveVenueID) && (this.AccProductTypes.AccProductTypes.Contains(pType.ProductTypeID)))
                                            )
                                         {
@@ -329,18 +330,18 @@ namespace ZenviDex
                 {
                     for (int y = 0; y < 3; y++)
                     {
-                        List<SemperWCF.Structs.DBParam> sqlPars = new List<SemperWCF.Structs.DBParam>();
+                        List<BelraBex.Structs.DBParam> sqlPars = new List<BelraBex.Structs.DBParam>();
 
                         switch (y)
                         {
                             case 0:
-                                sqlPars.Add(new JalvaVel.SemperWCF.Structs.DBParam
+                                sqlPars.Add(new BelraBex.Structs.DBParam
                                 {
                                     Name = "@DateArrival",
                                     DBType = System.Data.DbType.DateTime,
                                     Value = this.mStartDate.AddDays(i)
                                 });
-                                sqlPars.Add(new JalvaVel.SemperWCF.Structs.DBParam
+                                sqlPars.Add(new BelraBex.Structs.DBParam
                                 {
                                     Name = "@DateDepart",
                                     DBType = System.Data.DbType.DateTime,
@@ -348,13 +349,13 @@ namespace ZenviDex
                                 });
                                 break;
                             case 1:
-                                sqlPars.Add(new JalvaVel.SemperWCF.Structs.DBParam
+                                sqlPars.Add(new BelraBex.Structs.DBParam
                                 {
                                     Name = "@DateArrival",
                                     DBType = System.Data.DbType.DateTime,
                                     Value = this.mStartDate.AddMonths(-1).AddDays(i)
                                 });
-                                sqlPars.Add(new JalvaVel.SemperWCF.Structs.DBParam
+                                sqlPars.Add(new BelraBex.Structs.DBParam
                                 {
                                     Name = "@DateDepart",
                                     DBType = System.Data.DbType.DateTime,
@@ -362,13 +363,13 @@ namespace ZenviDex
                                 });
                                 break;
                             case 2:
-                                sqlPars.Add(new JalvaVel.SemperWCF.Structs.DBParam
+                                sqlPars.Add(new BelraBex.Structs.DBParam
                                 {
                                     Name = "@DateArrival",
                                     DBType = System.Data.DbType.DateTime,
                                     Value = this.mStartDate.AddYears(-1).AddDays(i)
                                 });
-                                sqlPars.Add(new JalvaVel.SemperWCF.Structs.DBParam
+                                sqlPars.Add(new BelraBex.Structs.DBParam
                                 {
                                     Name = "@DateDepart",
                                     DBType = System.Data.DbType.DateTime,
@@ -382,7 +383,7 @@ namespace ZenviDex
                             // Blocked rooms are counted apart from real reservations. Their
                             // capacity is taken from the product type's MaxPax, because they hold
                             // no guest numbers.
-                            if (JalvaVel.SdlDB.SQLGetId(row[1]) != (int)SemperWCF.Enums.ReservationStatus.BlockedRoom)
+                            if (JalvaVel.SdlDB.SQLGetId(row[1]) != (int)BelraBex.Enums.ReservationStatus.BlockedRoom)
                             {
                                 resers[y]++;
                                 // When SQLGetId yields -1 for the guest sum, 0 is added instead.
@@ -430,12 +431,12 @@ namespace ZenviDex
                         // getAvailStatistics.
                         if ((roomCount[count] == 0) && (JalvaVel.SdlCache.Products[count].IsActive && !JalvaVel.SdlCache.Products[count].IsHidden))
                         {
-                            foreach (SemperWCF.SdhProductType pType in JalvaVel.SdlCache.ProductTypes)
+                            foreach (BelraBex.SdhProductType pType in JalvaVel.SdlCache.ProductTypes)
                             {
                                 if (pType.ProductTypeID == JalvaVel.SdlCache.Products[count].ProductTypeID)
                                 {
                                     if ((pType.IsActive && pType.Is24Hours) &&
-                                        ((pType.ProductTypeType == SemperWCF.Enums.ProductTypeTypes.Rooms) || (this.mIncludeConf == true && pType.ProductTypeType == SemperWCF.Enums.ProductTypeTypes.ConferenceRooms)) &&
+                                        ((pType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.Rooms) || (this.mIncludeConf == true && pType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.ConferenceRooms)) &&
                                         ((pType.VenueID == JalvaVel.SdlCache.ActiveVenueID) && (this.AccProductTypes.AccProductTypes.Contains(pType.ProductTypeID)))
                                        )
                                     {
@@ -475,14 +476,14 @@ namespace ZenviDex
                                     JalvaVel.SdlDB.SQLBoolean(true) + this.getSelectedParametersString("SdReservations");
                 for (int i = 0; i < totDays; i++)
                 {
-                    List<SemperWCF.Structs.DBParam> sqlPars = new List<SemperWCF.Structs.DBParam>();
-                    sqlPars.Add(new JalvaVel.SemperWCF.Structs.DBParam
+                    List<BelraBex.Structs.DBParam> sqlPars = new List<BelraBex.Structs.DBParam>();
+                    sqlPars.Add(new BelraBex.Structs.DBParam
                     {
                        Name = "@DateArrival",
                        DBType = System.Data.DbType.DateTime,
                        Value = this.mSelectedStartMonth.AddDays(i)
                     });
-                    sqlPars.Add(new JalvaVel.SemperWCF.Structs.DBParam
+                    sqlPars.Add(new BelraBex.Structs.DBParam
                     {
                        Name = "@DateDepart",
                        DBType = System.Data.DbType.DateTime,
@@ -493,7 +494,7 @@ namespace ZenviDex
                     {
                         // Blocked rooms add to the blocked totals only. Their capacity comes from
                         // the product type's MaxPax.
-                        if (JalvaVel.SdlDB.SQLGetId(row[1]) != (int)SemperWCF.Enums.ReservationStatus.BlockedRoom)
+                        if (JalvaVel.SdlDB.SQLGetId(row[1]) != (int)BelraBex.Enums.ReservationStatus.BlockedRoom)
                         {
                             resers += 1;
                             guests += Convert.ToInt16(JalvaVel.SdlDB.SQLGetId(row[0]) != -1 ? row[0] : 0);

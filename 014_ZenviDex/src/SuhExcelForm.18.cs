@@ -4,11 +4,13 @@ using System.Data;
 using System.Windows.Forms;
 using DorraVan;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
 using System.Linq;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhExcelForm : FormTemplate
     {
         /// <summary>
@@ -86,16 +88,16 @@ namespace ZenviDex
                 {
                     if (onlyAccom)
                     {
-                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductGroupType.Accommodation).ToString() + ")";
+                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductTypeTypes.IsAccommodation).ToString() + ")";
                         if (!String.IsNullOrEmpty(vGetParams.Trim()))
                             vSql += " AND" + vGetParams;
                     }
                     else if (onlyExstra){
-                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductGroupType.Extras).ToString() + ")";
+                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductTypeTypes.NonAccommodation).ToString() + ")";
                     }
                     else if (!ExcludeConferences && mReportName == ReportName.IncomeComparisonByProdType || mReportName == ReportName.IncomeComparisonByProd|| mReportName == ReportName.IncomeComparisonByProdMonthly|| mReportName == ReportName.IncomeComparisonByProdTypeMonthly)
                     {
-                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductGroupType.Misc).ToString() + ")";
+                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductTypeTypes.Other).ToString() + ")";
                         if (!String.IsNullOrEmpty(vGetParams.Trim()))
                             vSql += " AND" + vGetParams;
                     }
@@ -445,17 +447,17 @@ namespace ZenviDex
                 {
                     if (onlyAccom)
                     {
-                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductGroupType.Accommodation).ToString() + ")";
+                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductTypeTypes.IsAccommodation).ToString() + ")";
                         if(!String.IsNullOrEmpty(vGetParams.Trim()))
                             vSql += " AND" + vGetParams;
                     }
                     else if (onlyExstra)
                     {
-                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductGroupType.Extras).ToString() + ")";
+                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductTypeTypes.NonAccommodation).ToString() + ")";
                     }
                     else if (!ExcludeConferences && mReportName == ReportName.IncomeComparisonByProdType || mReportName == ReportName.IncomeComparisonByProd|| mReportName == ReportName.IncomeComparisonByProdMonthly|| mReportName == ReportName.IncomeComparisonByProdTypeMonthly)
                     {
-                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductGroupType.Misc).ToString() + ")";
+                        vSql += " AND (SdlProductTypes.ProductTypeType = " + ((int)ProductTypeTypes.Other).ToString() + ")";
                         if (!String.IsNullOrEmpty(vGetParams.Trim()))
                             vSql += " AND" + vGetParams;
                     }

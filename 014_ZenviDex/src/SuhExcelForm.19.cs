@@ -4,24 +4,20 @@ using System.Windows.Forms;
 
 using Newtonsoft.Json;
 
-using SahList;
-using ShSaharaShared;
 using DorraVan;
 
 using System.Data;
 
-using SuComponents;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Interfaces;
-using Semper.DataLayers.SqlClient;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
-using SMOB.JalvaVel;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhExcelForm : FormTemplate
     {
         #region Revenue

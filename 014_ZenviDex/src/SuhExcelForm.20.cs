@@ -5,6 +5,7 @@ using JalvaVel;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
 	public partial class SuhExcelForm : FormTemplate
 	{
 		/// <summary>

@@ -1,7 +1,7 @@
 using DorraVan;
 using Newtonsoft.Json.Linq;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -11,17 +11,11 @@ using System.Windows.Forms;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
 	// Report Name : "Top Tour Operators"
-	[System.Runtime.InteropServices.Guid("5AFA5032-4E0B-4302-B031-9F81F098C64B")]
 	public partial class SuhExcelForm : JalvaVel.FormTemplate
 	{
-		private ClosedXML mExcelView;
-		private DateTime mStartDate;
-		private DateTime mEndDate;
-		private FennolioProductTypeList AccProductTypes;
-		private CheckBox checkBoxInclCompTypes;
-		private Int32 mCol;
-		private Int32 mRow;
 
 		/// <summary>
 		/// Builds one row per booking company from the reservations overlapping the chosen dates,

@@ -6,14 +6,16 @@ using System.Windows.Forms;
 using VerticalAlignment = System.Windows.Forms.VisualStyles.VerticalAlignment;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 using DorraVan;
 using SharedUtils;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhExcelForm : FormTemplate
     {
         #region Properties
@@ -82,7 +84,8 @@ namespace ZenviDex
             ActivitySchedule,
             ReservationsRevenue,
             CRM,
-            RetainedCredits
+            RetainedCredits,
+            ProductPaymentExpenseTypeIncomeReport
         }
 
         public struct HasTypeAmounts

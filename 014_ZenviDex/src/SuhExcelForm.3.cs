@@ -9,84 +9,11 @@ using JalvaVel;
 using LanteLio;
 using SharedUtils;
 
-using LANREVO;
 
 namespace ZenviDex
 {
     public partial class SuhExcelForm  : FormTemplate
     {
-        //TransactionsGroupBox
-        private  Label lblCompanies;
-        private GroupBox groupBox2;
-        private RadioButton radioButtonLevies;
-        private RadioButton ExpenseTypesRadioButton;
-        private RadioButton ProdTypesRadioButton;
-        private RadioButton PayTypesRadioButton;
-        private RadioButton ProductsRadioButton;
-        private ComboBox TransComboBox;
-        private CheckBox DetailedCheckBox;
-        private CheckBox InactiveCheckBox;
-        private RadioButton BankRadioButton;
-        private RadioButton CaptureRadioButton;
-        private RadioButton EffectiveRadioButton;
-        private Label lblUsers;
-        private ComboBox cmbUsers;
-        private ComboBox cmbAccounts;
-        //IncludeFieldsBox
-        private GroupBox IncludeFieldsBox;
-        private CheckBox checkBoxNationality;
-        private CheckBox checkBoxNoShow;
-        private CheckBox checkBoxUser;
-        private CheckBox checkBoxGuest;
-        private CheckBox checkBoxDeparture;
-        private CheckBox checkBoxBookedBy;
-        private CheckBox checkBoxAccount;
-        private CheckBox checkBoxArrival;
-        //KeyStatsGroupBox
-        private GroupBox KeyStatsGroupBox;
-        private CheckBox UserCatCheckBox;
-        private CheckBox ResPaxCheckBox;
-        private CheckBox NationalityCheckBox;
-        private CheckBox ResTypeCheckBox;
-        private CheckBox BookedByCheckBox;
-        private CheckBox RespCheckBox;
-        private CheckBox BusinessCeckBox;
-        //KeyStatsOptionGroupBox
-        private GroupBox KeyStatsOptionGroupBox;
-        private RadioButton UserCatRadioButton;
-        private RadioButton PayRespRadioButton;
-        private RadioButton BookedByRadioButton;
-        private RadioButton ResPaxRadioButton;
-        private RadioButton ResTypeRadioButton;
-        private RadioButton BSourceRadioButton;
-        private RadioButton NationalityRadioButton;
-        private CheckBox checkBoxIncludeVAT;
-        private Button GenerateButton;
-        private GroupBox groupBox1;
-        //ReportNameGroupBox
-        private GroupBox ReportNameGroupBox;
-        private Label ReportNameLabl;
-        //TransGroupBox
-        private GroupBox TransGroupBox;
-        private CheckBox PaymentsCheckBox;
-        private CheckBox ExpensesCheckBox;
-        private CheckBox ChargesCheckBox;
-        //groupBoxFilter
-        private GroupBox groupBoxFilter;
-        private RadioButton radioButtonArrival;
-        private RadioButton radioButtonDeparture;
-        //grpDepOutstanding
-        private GroupBox grpDepOutstanding;
-        private RadioButton CurrentRadioButton;
-        private RadioButton AllRadioButton;
-        private RadioButton MonthlyRadioButton;
-        private DateTimePicker fromDatePicker;
-        private CheckBox checkBoxInclCompTypes;
-        private Label UsersLabel;
-        private ComboBox UsersComboBox;
-        private CheckBox incInactiveCheckBox;
-        private CheckBox checkBoxShowUnderMain;
-        private FennolioProductTypeList AccProductTypes;
 
         private void InitializeComponent()
         {

@@ -1,5 +1,7 @@
+using BelraBex;
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
     using System;
     using System.Collections.Generic;
     using System.Data;
@@ -7,7 +9,7 @@ namespace ZenviDex
 
     using JalvaVel;
     using JalvaVel.LordaliaWCF;
-    using JalvaVel.LordaliaWCF.Structs;
+    using static BelraBex.Structs;
     using DorraVan;
 
     public partial class SuhExcelForm : FormTemplate
@@ -313,7 +315,7 @@ namespace ZenviDex
                         // The amount is summed over the report's own date range, not the
                         // reservation's full stay. A reservation that straddles the range boundary
                         // may therefore show less income than its total.
-                        mAmount2 = this.getAccomAmountSum(this.mStartDate, this.mEndDate, reservationIDCriteria, true);
+                        mAmount2 = getAccomAmountSum(this.mStartDate, this.mEndDate, reservationIDCriteria, true);
 
                         if (this.mReportName == ReportName.AccomIncomePerProduct)
                         {

@@ -5,21 +5,20 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using ErrorHandling;
-using Microsoft.Reporting.WinForms;
 using Newtonsoft.Json.Linq;
 using System.Net.Sockets;
 using JalvaVel;
 using DorraVan;
 using SharedUtils;
-using LANREVO;
 using SdlDB = JalvaVel.SdlDB;
-using SemperWCF = JalvaVel.SemperWCF;
+using static BelraBex.Enums;
 
 #endregion
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhExcelForm : FormTemplate
     {
         #region mMethods
@@ -38,7 +37,7 @@ namespace ZenviDex
         /// </summary>
         private void returnAmountExclVat(ref decimal pAmountInclVat)
         {
-            List<SemperWCF.Structs.TaxInfo> mTaxInfList = SdlCache.GetExpenseTaxInfos(2);
+            List<BelraBex.Structs.TaxInfo> mTaxInfList = SdlCache.GetExpenseTaxInfos(2);
             decimal mTax = 0;
             if (mTaxInfList != null)
             {
@@ -79,14 +78,14 @@ namespace ZenviDex
 
             try
             {
-                List<SemperWCF.Structs.DBParam> mParamList = new List<SemperWCF.Structs.DBParam>();
-                SemperWCF.Structs.DBParam mParam = new SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> mParamList = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam mParam = new BelraBex.Structs.DBParam();
                 mParam.Name = "@DateArrival";
                 mParam.DBType = System.Data.DbType.DateTime;
                 mParam.Value = pDate1.Date;
                 mParamList.Add(mParam);
 
-                mParam = new SemperWCF.Structs.DBParam();
+                mParam = new BelraBex.Structs.DBParam();
                 mParam.Name = "@DateDepart";
                 mParam.DBType = System.Data.DbType.DateTime;
                 mParam.Value = pDate2.Date;
@@ -239,7 +238,7 @@ namespace ZenviDex
             // product, never every product.
             if (AccProductTypes.AccProductTypes.Count > 0)
             {
-                foreach (SemperWCF.SdhProduct mProd in SdlCache.Products)
+                foreach (BelraBex.SdhProduct mProd in SdlCache.Products)
                 {
                     if (!mProd.IsActive)
                     {
@@ -269,7 +268,7 @@ namespace ZenviDex
             // only reservation rows are filtered on ReservationTypeID here.
             if (!checkBoxInclCompTypes.Checked && !pTableAlias.Contains("SdTransactions"))
             {
-                returnString = returnString + " AND " + pTableAlias + "ReservationTypeID <>" + ((int)SemperWCF.Globals.EReservTypes.Complements).ToString();
+                returnString = returnString + " AND " + pTableAlias + "ReservationTypeID <>" + ((int)ReservationType.Complimentary).ToString();
             }
             return returnString;
         }
@@ -421,7 +420,7 @@ namespace ZenviDex
                                 "select " +
                                 "(SELECT SUM(Amount) FROM SdTransactions WITH (NOLOCK)  INNER JOIN SdlProducts WITH (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID " +
                                            "INNER JOIN SdlProductTypes WITH (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID " +
-                                           "WHERE SdTransactions.Cancel_TransactionID IS NULL AND SdlProductTypes.ProductTypeType = " + ((int)SemperWCF.Globals.EProductTypes.Service).ToString() + " " +
+                                           "WHERE SdTransactions.Cancel_TransactionID IS NULL AND SdlProductTypes.ProductTypeType = " + ((int)ProductTypeTypes.Service).ToString() + " " +
                                            "AND SdTransactions.TransferedFrom_ReservationID IS NOT NULL " +
                                            "AND SdTransactions.ProductID IS NOT NULL " +
                                            "AND SdTransactions.ProductID>1 " +
@@ -438,7 +437,7 @@ namespace ZenviDex
                                            "),(SELECT SUM(Amount) FROM SdTransactions WITH (NOLOCK)  INNER JOIN SdlProducts WITH (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID " +
                                            "INNER JOIN SdlProductTypes WITH (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID " +
                                            "WHERE SdTransactions.Cancel_TransactionID IS NULL AND SdlProductTypes.ProductTypeType = " + ((int)
-                                                SemperWCF.Globals.EProductTypes.Service).ToString() + " " +
+                                                ProductTypeTypes.Service).ToString() + " " +
                                            "AND SdTransactions.TransferedFrom_ReservationID IS NOT NULL " +
                                            "AND SdTransactions.ProductID IS NOT NULL " +
                                            "AND SdTransactions.ProductID>1 " +
@@ -457,7 +456,7 @@ namespace ZenviDex
             // equality would not.
             mSQL2 = mSQL2 + ",(SELECT SUM(Amount) FROM SdTransactions WITH (NOLOCK)  INNER JOIN SdlProducts WITH (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID " +
                     "INNER JOIN SdlProductTypes WITH (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID " +
-                    "WHERE SdTransactions.Cancel_TransactionID IS NULL AND SdlProductTypes.ProductTypeType = " + ((int)SemperWCF.Globals.EProductTypes.Service).ToString() + " " +
+                    "WHERE SdTransactions.Cancel_TransactionID IS NULL AND SdlProductTypes.ProductTypeType = " + ((int)ProductTypeTypes.Service).ToString() + " " +
                     "AND SdTransactions.TransferedFrom_ReservationID IS NOT NULL " +
                     "AND SdTransactions.ProductID IS NOT NULL " +
                     "AND SdTransactions.ProductID>1 " +
@@ -492,10 +491,10 @@ namespace ZenviDex
 
             try
             {
-                List<SemperWCF.Structs.DBParam> mParamList = new List<SemperWCF.Structs.DBParam>();
-                SemperWCF.Structs.DBParam mParam = new SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> mParamList = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam mParam = new BelraBex.Structs.DBParam();
 
-                mParam = new SemperWCF.Structs.DBParam();
+                mParam = new BelraBex.Structs.DBParam();
                 mParam.Name = "@Date";
                 mParam.DBType = System.Data.DbType.DateTime;
                 mParam.Value = mStartDate.Date;
@@ -673,7 +672,7 @@ namespace ZenviDex
 
         private void printReferal(string pSelectedParametersString)
         {
-            foreach (SemperWCF.SdlReferal mRef in SdlCache.Referals)
+            foreach (BelraBex.SdlReferal mRef in SdlCache.Referals)
             {
                 printSource(false, mRef.ReferalID.ToString(), "ReferalID", mRef.Name, "", "", pSelectedParametersString);
             }
@@ -681,7 +680,7 @@ namespace ZenviDex
 
         private void printReservationType(string pSelectedParametersString)
         {
-            foreach (SemperWCF.SdlReservationType mRT in SdlCache.ResTypes)
+            foreach (BelraBex.SdlReservationType mRT in SdlCache.ResTypes)
             {
                 printSource(false, mRT.ReservationTypeID.ToString(), "ReservationTypeID", mRT.Code, "", "", pSelectedParametersString);
             }
@@ -764,7 +763,7 @@ namespace ZenviDex
         {
             if (SdlCache.MarketCategories != null)
             {
-                foreach (SemperWCF.SdlMarketCategory mRef in SdlCache.MarketCategories)
+                foreach (BelraBex.SdlMarketCategory mRef in SdlCache.MarketCategories)
                 {
                     printSource(false, mRef.MarketCategoryID.ToString(), "MarketCategoryID", mRef.Name, "", "", pSelectedParametersString);
                 }

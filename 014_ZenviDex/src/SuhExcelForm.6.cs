@@ -7,7 +7,6 @@ using SharedUtils;
 using System.Text.RegularExpressions;
 
 using Newtonsoft.Json;
-using LANREVO;
 using System.Linq;
 using DorraVan;
 

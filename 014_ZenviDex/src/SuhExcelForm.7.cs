@@ -1,5 +1,6 @@
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     #region Using Directives
 
     using System;
@@ -14,12 +15,11 @@ namespace ZenviDex
     using DorraVan;
 
     using JalvaVel;
-    using JalvaVel.SemperWCF;
-    using JalvaVel.SemperWCF.Structs;
+    using BelraBex;
+    using SdlCache = JalvaVel.SdlCache;
+    using static BelraBex.Structs;
 
     using SharedUtils;
-    using SharedUtils.The;
-    using LANREVO;
     using LanteLio;
     #endregion Using Directives
 

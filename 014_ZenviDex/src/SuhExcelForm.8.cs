@@ -8,17 +8,16 @@ using System.Windows.Forms;
 using Newtonsoft.Json;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using DorraVan;
 
 namespace ZenviDex
 {
-    using static JalvaVel.SemperWCF.Enums;
-    using static JalvaVel.SemperWCF.SemperWCFLib;
-    using static JalvaVel.SemperWCF.SemperWCFLib.SemperWCFEnums;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
+    using static BelraBex.Enums;
 
-    [Guid("5AFA5032-4E0B-4302-B031-9F81F098C64B")]
     public partial class SuhExcelForm : FormTemplate
     {
         /// <summary>

@@ -8,43 +8,21 @@ using System.Linq;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
 using Newtonsoft.Json.Linq;
 
 using DbType = System.Data.DbType;
+using BelraBex;
 
 #endregion
 
 namespace ZenviDex
 {
-	/// <summary>
-	/// The fixed GUID attribute pins the COM identity of this form, so it must stay the same
-	/// wherever the class is registered or looked up by that GUID.
-	/// </summary>
-	[System.Runtime.InteropServices.GuidAttribute("5AFA5032-4E0B-4302-B031-9F81F098C64B")]
-	public class SuhExcelForm : JalvaVel.FormTemplate
+    using SdlCache = JalvaVel.SdlCache;
+    using JalvaVel.LordaliaWCF;
+	public partial class SuhExcelForm : JalvaVel.FormTemplate
 	{
-		#region Fields
-
-		private ClosedXML mExcelView;
-		decimal[] mProductTotals;
-		decimal[] mProductTypeTotals;
-		decimal[] mLeviesTotals;
-		decimal[] mPaymentTotals;
-		decimal[] mExpenseTotals;
-		decimal mDepositsAppliedTotals;
-		decimal mDepositsReceivedTotals;
-		private DateTime mStartDate;
-		private DateTime mEndDate;
-		private System.Windows.Forms.CheckBox incInactiveCheckBox;
-		private System.Windows.Forms.CheckBox checkBoxShowUnderMain;
-		int mCol;
-		int mRow;
-
-		#endregion
-
 		#region Methods
 
 		/// <summary>

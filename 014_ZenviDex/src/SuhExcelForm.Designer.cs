@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
 using System.Data; 
 
 namespace ZenviDex {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhExcelForm : FormTemplate
     {
         private List<int> getFoliosFromRes(DateTime pStartDate, DateTime pEndDate, bool pIsActive, string pWhereStr, bool pDateEffective)

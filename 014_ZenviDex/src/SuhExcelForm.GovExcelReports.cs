@@ -27,8 +27,8 @@ namespace ZenviDex
             // the log and the method simply returns.
             try
             {
-                List<JalvaVel.LordaliaWCF.Structs.DBParam> parameters = new List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-                JalvaVel.LordaliaWCF.Structs.DBParam parameter = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> parameters = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam parameter = new BelraBex.Structs.DBParam();
                 parameter.Name = "@StartDate";
                 parameter.DBType = DbType.DateTime;
                 // Only the date part is passed, so the time of day on the chosen start and end has
@@ -36,7 +36,7 @@ namespace ZenviDex
                 parameter.Value = mStartDate.Date;
                 parameters.Add(parameter);
 
-                parameter = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                parameter = new BelraBex.Structs.DBParam();
                 parameter.Name = "@EndDate";
                 parameter.DBType = DbType.DateTime;
                 parameter.Value = mEndDate.Date;
@@ -53,7 +53,7 @@ namespace ZenviDex
                                     " AND T1.Cancel_TransactionID IS NULL " +
                                     " AND T1.ProductID IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) " +
                                     " WHERE P.ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WITH (NOLOCK) " +
-                                    " WHERE PT.ProductTypeType = " + (int) SdlProductTypes.ChargingType.ISLEVY + "))";
+                                    " WHERE PT.ProductTypeType = " + (int) ProductTypeTypes.Levy + "))";
 
                 // For this venue the levy sums leave out products of type 1019 and subcategory
                 // 1000. Those products are reported in their own columns, added further down for
@@ -86,10 +86,10 @@ namespace ZenviDex
                                 "(SELECT COUNT(*) FROM SdReservations R1 WITH (NOLOCK) WHERE R1.Group_ReservationID = R.Group_ReservationID AND R1.IsActive = 1) END)," +
                                 "(SELECT SUM(T.Amount) FROM SdTransactions T WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T.ReservationID = R.Group_ReservationID) OR " +
                                 "(R.Group_ReservationID IS NULL AND T.ReservationID = R.ReservationID)) AND T.Cancel_TransactionID IS NULL AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) " +
-                                "WHERE P.ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WITH (NOLOCK) WHERE PT.ProductTypeType <> " + (int) (SdlProductTypes.ChargingType.ISLEVY) + "))),(SELECT SUM(T.Tax1) " +
+                                "WHERE P.ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WITH (NOLOCK) WHERE PT.ProductTypeType <> " + (int) (ProductTypeTypes.Levy) + "))),(SELECT SUM(T.Tax1) " +
                                 "FROM SdTransactions T WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T.ReservationID = R.Group_ReservationID) OR (R.Group_ReservationID IS NULL AND T.ReservationID = R.ReservationID)) " +
                                 "AND T.Cancel_TransactionID IS NULL AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) WHERE P.ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WITH (NOLOCK) " +
-                                "WHERE PT.ProductTypeType <> " + (int) (SdlProductTypes.ChargingType.ISLEVY) + "))),(SELECT Name FROM SdlRateNames WITH (NOLOCK) WHERE SdlRateNames.RateNameID=R.RateNameID),(SELECT " +
+                                "WHERE PT.ProductTypeType <> " + (int) (ProductTypeTypes.Levy) + "))),(SELECT Name FROM SdlRateNames WITH (NOLOCK) WHERE SdlRateNames.RateNameID=R.RateNameID),(SELECT " +
                                 "SUBSTRING((SELECT ' , ' + CAST(ST1.InvoiceID AS VARCHAR(50))  AS[text()] FROM SxInvoiceTransaction ST1 WITH (NOLOCK) Where ST1.InvoiceID IS NOT NULL " +
                                 " AND ST1.InvoiceID IN (SELECT Top 10 InvoiceID FROM SxInvoiceTransaction SIT WITH (NOLOCK) WHERE InvoiceID is not null " +
                                 " AND SIT.TransactionID IN (SELECT T2.TransactionID FROM SdTransactions T2 WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T2.ReservationID = R.Group_ReservationID) OR " +
@@ -97,7 +97,7 @@ namespace ZenviDex
                                 "(SELECT SUM(T1.Amount) " + SQLPartString + ")," +
                                 "(SELECT SUM(T1.Tax1) " + SQLPartString + ")," +
                                 "T.BankDate,T.PaymentTypeID," +
-                                "(SELECT SUM(T1.Amount) FROM SdTransactions T1 WITH (NOLOCK) WHERE T1.LevyID IS NOT NULL AND T1.LevySource_TransactionID IN (SELECT T2.TransactionID FROM SdTransactions T2 WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T2.ReservationID = R.Group_ReservationID) OR (R.Group_ReservationID IS NULL AND T2.ReservationID = R.ReservationID)) AND T2.Cancel_TransactionID IS NULL AND T2.ProductID IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) WHERE P.ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WITH (NOLOCK) WHERE PT.ProductTypeType <> " + (int) (SdlProductTypes.ChargingType.ISLEVY) + ")))),(SELECT SUM(T1.Tax1) FROM SdTransactions T1 WITH (NOLOCK) WHERE T1.LevyID IS NOT NULL AND T1.LevySource_TransactionID IN (SELECT T2.TransactionID FROM SdTransactions T2 WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T2.ReservationID = R.Group_ReservationID) OR (R.Group_ReservationID IS NULL AND T2.ReservationID = R.ReservationID)) AND T2.Cancel_TransactionID IS NULL AND T2.ProductID IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) WHERE P.ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WITH (NOLOCK) WHERE PT.ProductTypeType <> " + (int) (SdlProductTypes.ChargingType.ISLEVY) + ")))),R.ReservationID," +
+                                "(SELECT SUM(T1.Amount) FROM SdTransactions T1 WITH (NOLOCK) WHERE T1.LevyID IS NOT NULL AND T1.LevySource_TransactionID IN (SELECT T2.TransactionID FROM SdTransactions T2 WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T2.ReservationID = R.Group_ReservationID) OR (R.Group_ReservationID IS NULL AND T2.ReservationID = R.ReservationID)) AND T2.Cancel_TransactionID IS NULL AND T2.ProductID IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) WHERE P.ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WITH (NOLOCK) WHERE PT.ProductTypeType <> " + (int) (ProductTypeTypes.Levy) + ")))),(SELECT SUM(T1.Tax1) FROM SdTransactions T1 WITH (NOLOCK) WHERE T1.LevyID IS NOT NULL AND T1.LevySource_TransactionID IN (SELECT T2.TransactionID FROM SdTransactions T2 WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T2.ReservationID = R.Group_ReservationID) OR (R.Group_ReservationID IS NULL AND T2.ReservationID = R.ReservationID)) AND T2.Cancel_TransactionID IS NULL AND T2.ProductID IN (SELECT P.ProductID FROM SdlProducts P WITH (NOLOCK) WHERE P.ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WITH (NOLOCK) WHERE PT.ProductTypeType <> " + (int) (ProductTypeTypes.Levy) + ")))),R.ReservationID," +
                                 "(CASE WHEN (T.PaymentTypeID IS NOT NULL) THEN (SELECT SUM(Amount) FROM SdTransactions T1 WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T1.ReservationID = R.Group_ReservationID) OR (R.Group_ReservationID IS NULL AND T1.ReservationID = R.ReservationID)) AND T1.Cancel_TransactionID IS NULL AND T1.PaymentTypeID=T.PaymentTypeID) ELSE (SELECT 0) END)";
 
                 // These four columns exist only for this venue and are placed right after the
@@ -129,7 +129,7 @@ namespace ZenviDex
                 // Commission expenses are summed into their own column. That is why commission is
                 // later kept out of the outstanding-expenses total.
                 strSQL += ",(SELECT SUM(T.Amount) FROM SdTransactions T WITH (NOLOCK) WHERE ((R.Group_ReservationID IS NOT NULL AND T.ReservationID = R.Group_ReservationID) OR (R.Group_ReservationID IS NULL AND T.ReservationID = R.ReservationID)) AND T.Cancel_TransactionID IS NULL AND T.ExpenseTypeID=" +
-                          (int) SdlTransaction.ChargingExpense.COMMISSION + ")";
+                          (int) ExpenseTypeConsts.Commissions + ")";
 
                 strSQL += ",T.ExpenseTypeID AS ExpenseTypeID";
 
@@ -163,7 +163,7 @@ namespace ZenviDex
                           " OR (R.Group_ReservationID IS NULL AND I.ReservationID = R.ReservationID)) AND ((R.ContactID IS NULL OR (R.ContactID IS NOT NULL AND I.ContactID = R.ContactID)) OR " +
                           "(R.Other_AccountID IS NULL OR (R.Other_AccountID IS NOT NULL AND I.AccountID = R.Other_AccountID))) AND sx.IsPayment = " + SdlDB.SQLBoolean(true) + ")) " +
                           " WHERE (R.Group_ReservationID IS NULL OR R.Group_ReservationID = R.ReservationID) AND R.NoShow=" + SdlDB.SQLBoolean(false) + " AND R.IsActive = " + SdlDB.SQLBoolean(true) +
-                          " AND R.ReservationStatusID <> " + (int) SdlReservations.ReservationStatus.CANCELLED +
+                          " AND R.ReservationStatusID <> " + (int) ReservationStatus.Cancelled +
                           " AND T.Cancel_TransactionID IS NULL AND R.DateArrival <= @EndDate AND R.DateDepart > @StartDate";
 
                 // Limits reservations to the accommodation product types listed in
@@ -408,7 +408,7 @@ namespace ZenviDex
                             }
 
                             expenses.Add(new Expense() { ExpenseTypeID = expenseTypeID, Amount = SdlDB.SQLGetDecimal(row[i]) + allocatedAmount });
-                            if (expenseTypeID != (int) SdlTransaction.ChargingExpense.COMMISSION)
+                            if (expenseTypeID != (int) ExpenseTypeConsts.Commissions)
                                 outstandingExpenses += SdlDB.SQLGetDecimal(row[i]) + allocatedAmount;
                         }
 

@@ -3,11 +3,8 @@ using System.Windows.Forms;
 using System.IO.Ports;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using LANREVO;
 using System.Diagnostics;
 using System.Security.Cryptography;
-using SpmsCashUp;
-using SGuestTypes;
 using SharedUtils;
 using JalvaVel;
 using System.Data;
@@ -18,6 +15,7 @@ using Newtonsoft.Json;
 
 namespace ZenviDex
 {   
+    using ClosedXML = DorraVan.ClosedXML;
    [Guid("5AFA5032-4E0B-4302-B031-9F81F098C64B")]
     public partial class SuhExcelForm : FormTemplate
     {
@@ -25,7 +23,7 @@ namespace ZenviDex
       /// This field is filled when the form object is built, before the constructor body and
       /// InitializeComponent run, so the active venue is fixed for the life of this dialog.
       /// </summary>
-      private JalvaVel.LordaliaWCF.SdlVenueInfo mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
+      private BelraBex.SdlVenueInfo mActiveVenue = JalvaVel.SdlDB.DBServer.GetActiveVenue();
       private ClosedXML mExcelView;
       /// <summary>
       /// Row and column counters both begin at 1, and initialiseGlobalVariables puts them back
@@ -89,17 +87,6 @@ namespace ZenviDex
       private decimal mTotalAmount = 0, mTotalTax = 0, mTotalExclTax = 0;
 
       /// <summary>
-      /// Holds one period's tax, excluding-tax and including-tax amounts together. Because this is
-      /// a struct, assigning one field to another copies all three values, so later changes to the
-      /// copy do not affect the source. A new instance starts with all three amounts at zero.
-      /// </summary>
-      private struct TaxAmountStruct
-      {
-         public decimal mTaxAmount;
-         public decimal mExclTaxAmount;
-         public decimal mInclTaxAmount;
-      }
-      /// <summary>
       /// Current figures, the same period last year, month to date, year to date and last year to
       /// date. Each holds its own independent set of amounts.
       /// </summary>
@@ -124,12 +111,6 @@ namespace ZenviDex
 
       private bool mIsLastCol = false;
 
-      /// <summary>
-      /// The switch in printReportName and the code elsewhere pick report behaviour by these names.
-      /// Their underlying integer values follow declaration order, so inserting a member shifts the
-      /// value of every member after it.
-      /// </summary>
-      public enum ReportName { ActiveOutUninvoicedTransactions, AccountDepositReceived, AccountDepositApplied, AccountsPaymentsReceived, AccomIncomePerProduct, AccomIncomePerProductSum, CasualSales, Covers, ChangeOfUser, CompanyDepositSettled, CompanyDepositApplied, CompanyDepositReceived, CompaniesPaymentsReceived, CreditLoggings, DayEnd, DepartmentalPerDayByProduct, DepartmentalPerDayByProductType, DepartmentalPerYearByProduct, DepartmentalPerYearByProductType, DepartmentalSumByProd, DepartmentalSumByProdType, DepositsAppliedReceived, DepositsHeld, DepositsOutstanding, ExchangeRevalutionDif, ExchangeRevalutionDifVAT, GlAnalysisPerDay, GlAnalysisPerDayExcVAT, GlAnalysisSumPerProd, GlAnalysisSumPerProdExcVAT, GlAnalysisSumPerProdType, GlAnalysisSumPerProdTypeExcVAT, InclTransactions, IncomeComparisonByProd, IncomeComparisonByProdMonthly, IncomeComparisonByProdTypeMonthly, IncomeComparisonByProdType, IncomeComparisonByProdTypeYearly, InhouseDebDetailed, InvByGlCode, InvByGlCodeExcVAT, InvBySourceOfBus, InvBySourceOfBusExcVAT, InvByType, InvByTypeExcVAT, InvUnderMainProd, InvUnderMainProdExcVAT, KeyStatistics, KeyStatisticsCheckBox, KeyStatisticsOption, KeyStatisticsYearly, KeyStatisticsYearlyPerMonth, LevyIncome, ManagementStatistics, MonthlyDeposits, MonthlyDepositsNoRefunds, OccReports, PayPercentage, PaymentsbyTerminalsAccount, PaymentsbyTerminalsCompany, PaymentTypes, PostedToAccounts, PostedToReservations, ProductsExtraDetail, RepeatGuests, ReservationsRevenue, ResersTrailDept, ResersTrial, Reservations, RetainedCredits, RevenueByProd, RevenueByProdType, CRM, ReversedTransactions, SalesFromPaymentTerminals, SalesFromPaymentTerminalsInvAccounts, SalesFromPaymentTerminalsInvComp, SalesFromPaymentTerminalsKHAccount, SalesFromPaymentTerminalsKHComp, Terminals, TopTourOperators, TransByGLCode, TransactionExtractReport, Transactions, TurnOver, ActivitySchedule, UninvoicedTransGuest, UninvoicedTransAccount, UninvoicedTransCompany, UninvoicedTransAll, UnInvoicedTransactions, KeyStatisticsOptionNoDate, Iram00100};
       private ReportName mReportName;
 
       private System.Windows.Forms.Label StartDateLabl;

@@ -4,11 +4,12 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
 	public partial class SuhExcelForm : FormTemplate
 	{
 		#region ManagementStats
@@ -53,9 +54,9 @@ namespace ZenviDex
             mCol = 1;
 			// The invoice section begins at row 8, which leaves the rows above free.
 			mRow = 8;
-			mExcelView.setRowFontBold(row: mRow);
+			mExcelView.setRowFontBold(mRow);
 
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setCellValue(mRow, mCol, "INVOICES");
 			mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
 			mRow++;
@@ -63,33 +64,33 @@ namespace ZenviDex
 
 			// Row Info headings
 			mCol = 1;
-			mExcelView.setRowFontBold(row: mRow);
+			mExcelView.setRowFontBold(mRow);
 
-			mExcelView.setColWidth(column: mCol, width: 10);
+			mExcelView.setColWidth(mCol, 10);
 			mExcelView.setCellValue(mRow, mCol, "Folio");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 10);
+			mExcelView.setColWidth(mCol, 10);
 			mExcelView.setCellValue(mRow, mCol, "Product");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
 
-            mExcelView.setColWidth(column: mCol, width: 20);
+            mExcelView.setColWidth(mCol, 20);
 			mExcelView.setCellValue(mRow, mCol, "Description");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
 
-			mExcelView.setColWidth(column: mCol, width: 18);
+			mExcelView.setColWidth(mCol, 18);
 			mExcelView.setColFormatText(mCol);
 			mExcelView.setCellValue(mRow, mCol, "Guest");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setCellValue(mRow, mCol, "Created Date");
 			mExcelView.setCellFormat(mRow, mCol, "dd/MM/yyyy");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
 
-			mExcelView.setColWidth(column: mCol, width: 13);
+			mExcelView.setColWidth(mCol, 13);
 			mExcelView.setCellValue(mRow, mCol, "VAT Amount");
 			mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 13);
+			mExcelView.setColWidth(mCol, 13);
 			mExcelView.setCellValue(mRow, mCol, "Invoice Amount");
 			mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
 			mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
@@ -155,7 +156,7 @@ namespace ZenviDex
 			mCol = 1;
 			mExcelView.setRowFontBold(mRow);
 
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setCellValue(mRow, mCol, "PAYMENTS");
 			mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
 			mRow++;
@@ -163,35 +164,35 @@ namespace ZenviDex
 			mCol = 1;
 			mExcelView.setRowFontBold(mRow);
 
-			mExcelView.setColWidth(column: mCol, width: 10);
+			mExcelView.setColWidth(mCol, 10);
 			mExcelView.setCellValue(mRow, mCol, "Cash");
 			mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
 			mRow++;
 			mCol = 1;
 			mExcelView.setRowFontBold(mRow);
 
-			mExcelView.setColWidth(column: mCol, width: 10);
+			mExcelView.setColWidth(mCol, 10);
 			mExcelView.setCellValue(mRow, mCol, "Folio");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 10);
+			mExcelView.setColWidth(mCol, 10);
 			mExcelView.setCellValue(mRow, mCol, "Product");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
 
-			mExcelView.setColWidth(column: mCol, width: 20);
+			mExcelView.setColWidth(mCol, 20);
 			mExcelView.setCellValue(mRow, mCol, "Discription");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setColFormatText(mCol);
 			mExcelView.setCellValue(mRow, mCol, "Guest");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setCellValue(mRow, mCol, "Created Date");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 20);
+			mExcelView.setColWidth(mCol, 20);
 			mExcelView.setCellValue(mRow, mCol, "VAT Amount");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
 
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setCellValue(mRow, mCol, "Payment Amount");
 			mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
 			mExcelView.setBordersThin(mRow, 1, mRow, mCol = 7, Color.Black);
@@ -220,33 +221,33 @@ namespace ZenviDex
 			mCol = 1;
 			mExcelView.setRowFontBold(mRow);
 
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setCellValue(mRow, mCol, "Credit Card");
 			mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
 			mRow++;
 			// Row Info headings
 			mCol = 1;
 			mExcelView.setRowFontBold(mRow);
-			mExcelView.setColWidth(column: mCol, width: 10);
+			mExcelView.setColWidth(mCol, 10);
 			mExcelView.setCellValue(mRow, mCol, "Folio");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 8);
+			mExcelView.setColWidth(mCol, 8);
 			mExcelView.setCellValue(mRow, mCol, "Product");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 20);
+			mExcelView.setColWidth(mCol, 20);
 			mExcelView.setCellValue(mRow, mCol, "Discription");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 18);
+			mExcelView.setColWidth(mCol, 18);
 			mExcelView.setColFormatText(mCol);
 			mExcelView.setCellValue(mRow, mCol, "Guest");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setCellValue(mRow, mCol, "Created Date");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 13);
+			mExcelView.setColWidth(mCol, 13);
 			mExcelView.setCellValue(mRow, mCol, "VAT Amount");
 			mExcelView.setColAlignment(mCol++, HorizontalAlignment.Left);
-			mExcelView.setColWidth(column: mCol, width: 13);
+			mExcelView.setColWidth(mCol, 13);
 			mExcelView.setCellValue(mRow, mCol, "Payment Amount");
 			mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
 			mExcelView.setBordersThin(mRow, 1, mRow, mCol = 7, Color.Black);
@@ -286,7 +287,7 @@ namespace ZenviDex
 			mCol = 1;
 			mExcelView.setRowFontBold(mRow);
 
-			mExcelView.setColWidth(column: mCol, width: 15);
+			mExcelView.setColWidth(mCol, 15);
 			mExcelView.setCellValue(mRow, mCol, "Stats");
 			// The post-increments move mCol to 3, so the stat labels sit two columns right of the
 			// "Stats" title.
@@ -294,19 +295,19 @@ namespace ZenviDex
 			mCol++;
 
 			mExcelView.setRowFontBold(mRow);
-			mExcelView.setColWidth(column: mCol, width: 20);
+			mExcelView.setColWidth(mCol, 20);
 			mExcelView.setCellValue(mRow, mCol, "Number of Rooms Occupied");
 			mExcelView.setRowFormat(mRow, "0");
 			mExcelView.setColAlignment(mRow++, HorizontalAlignment.Left);
 
 			mExcelView.setRowFontBold(mRow);
-			mExcelView.setColWidth(column: mCol, width: 20);
+			mExcelView.setColWidth(mCol, 20);
 			mExcelView.setCellValue(mRow, mCol, "Number of Beds Occupied");
 			mExcelView.setRowFormat(mRow, "0");
 			mExcelView.setColAlignment(mRow++, HorizontalAlignment.Left);
 
 			mExcelView.setRowFontBold(mRow);
-			mExcelView.setColWidth(column: mCol, width: 20);
+			mExcelView.setColWidth(mCol, 20);
 			mExcelView.setCellValue(mRow, mCol, "Number of Bed Levies");
 			mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
 			mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);

@@ -1,16 +1,16 @@
 using System;
-using ERIS_Reports;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
 using LanteLio;
-using JalvaVel.SemperWCF;
-using LANREVO;
+using BelraBex;
 using Newtonsoft.Json.Linq;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhExcelForm : FormTemplate
     {
         /// <summary>

@@ -3,16 +3,17 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using SdlDB = JalvaVel.SdlDB;
 using DorraVan;
 using LanteLio;
-using LANREVO;
 
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     class SuhGraphReports
     {
         public enum ReportName
@@ -21,7 +22,7 @@ namespace ZenviDex
         }
 
         private SdlVenueInfo mActiveVenue = SdlDB.DBServer.GetActiveVenue();
-        private readonly DorraVan.FennolioExcelApplication1 mExcelView;
+        private readonly DorraVan.ClosedXML mExcelView;
         private int mCol = 1;
         private int mRow = 1;
         private int mPeriod = -1;
@@ -48,7 +49,7 @@ namespace ZenviDex
         public SuhGraphReports(ReportName pReportName)
         {
             mReportName = pReportName;
-            mExcelView = new DorraVan.FennolioExcelApplication1((mReportName).ToString());
+            mExcelView = new DorraVan.ClosedXML((mReportName).ToString());
         }
         public void KeyStatsOptionButtons(DateTime pStartDate, DateTime pEndDate, int pRadioChecked, FennolioProductTypeList pAccProductTypes, bool pCheckBoxIncludeVATChecked, bool pCheckBoxInclCompTypesChecked)
         {
@@ -846,7 +847,7 @@ namespace ZenviDex
             query = "SELECT SUM(Amount) FROM SdTransactions (NOLOCK) " +
                     " INNER JOIN SdReservations (NOLOCK) ON SdTransactions.TransferedFrom_ReservationID =SdReservations.ReservationID " +
                     " INNER JOIN SdlProducts (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID INNER JOIN SdlProductTypes (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID" +
-                    " WHERE SdlProductTypes.ProductTypeType <> " + (int)FennolioProductTypeEnum.Service +
+                    " WHERE SdlProductTypes.ProductTypeType <> " + (int)ProductTypeTypes.Service +
                     " AND SdTransactions.TransferedFrom_ReservationID IS NOT NULL AND SdTransactions.ProductID IS NOT NULL AND SdTransactions.ProductID>1 AND SdTransactions.Cancel_TransactionID IS NULL" +
                     " AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID +
                     " AND SdReservations.ReservationStatusID <> " + 5 + " " +
@@ -889,7 +890,7 @@ namespace ZenviDex
 
         private void returnAmountExclVat(ref decimal pAmountInclVat)
         {
-            List<TaxInfo> expTaxes = SdlCache.GetExpenseTaxInfos((int)ETaxType.ApplyAccommodationTax);
+            List<TaxInfo> expTaxes = SdlCache.GetExpenseTaxInfos((int)ExpenseType.ApplyAccommodationTax);
             decimal myTotTaxes = 0;
 
             if (expTaxes != null)

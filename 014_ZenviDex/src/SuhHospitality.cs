@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Dialog that builds a day-by-day spreadsheet of active, non-no-show reservations overlapping
     /// the chosen period, with one block of rows per calendar day.

@@ -5,16 +5,14 @@ using System.Drawing.Printing;
 using LanteLio;
 using DorraVan;
 using JalvaVel;
-using JalvaVel.SecurityWCF;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.SemperWCF;
+using BelraBex;
 using Newtonsoft.Json.Linq;
-using JalvaVel.SemperWCF.clsAPIProxies.SemperAPI;
 
 using SharedUtils;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhHouseList : FormTemplate
     {
         public enum ReportName
@@ -30,7 +28,8 @@ namespace ZenviDex
             HousekeepingCustom,
             HouseListCustomTwo,
             HouseListSummarised,
-            ArrivalsDeparturesCustom
+            ArrivalsDeparturesCustom,
+            DailyReservations
         }
 
 

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DorraVan;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
-using LANREVO;
+using static BelraBex.Structs;
 using Newtonsoft.Json;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhHouseList : FormTemplate
     {
         /// <summary>

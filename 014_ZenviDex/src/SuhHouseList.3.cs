@@ -1,11 +1,12 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using DorraVan;
-using LANREVO;
 using System.Windows.Forms;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhHouseList : FormTemplate
     {
         #region Printing Header

@@ -4,14 +4,16 @@ using System.Windows.Forms;
 using VisualStyles = System.Windows.Forms.VisualStyles;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
 using SharedUtils;
-using SHD;
+using static BelraBex.Enums;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhHouseList : FormTemplate
     {
         /// <summary>

@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using LanteLio;
 using DorraVan;
-using LANREVO;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhHouseList : FormTemplate
     {
         /// <summary>
@@ -42,12 +43,12 @@ namespace ZenviDex
                 // Arrivals are reservations whose arrival date falls inside the inclusive date
                 // range. RoomOut is always excluded.
                 selectionStr = " AND SdReservations.DateArrival>=@Date1 AND SdReservations.DateArrival<=@Date2" +
-                               " AND SdReservations.ReservationStatusID<>" + (int)RStatus.RoomOut;
+                               " AND SdReservations.ReservationStatusID<>" + (int)ReservationStatusConsts.ActiveOut;
                 if (UseStatusCheckBox.Checked)
                 {
                     // Limits arrivals to statuses numbered below CheckedIn, so guests already
                     // checked in are not listed again.
-                    selectionStr += " AND SdReservations.ReservationStatusID<" + (int)RStatus.CheckedIn;
+                    selectionStr += " AND SdReservations.ReservationStatusID<" + (int)ReservationStatusConsts.InHouse;
                 }
                 // The Group by repeats every selected column. Rows that are identical in all of
                 // them collapse into one, while the ordering stays by arrival and then by
@@ -79,12 +80,12 @@ namespace ZenviDex
             if (DeparturesCheckBox.Checked)
             {
                 selectionStr = " AND SdReservations.DateDepart>=@Date1 AND SdReservations.DateDepart<=@Date2" +
-                               " AND SdReservations.ReservationStatusID<>" + (int)RStatus.RoomOut;
+                               " AND SdReservations.ReservationStatusID<>" + (int)ReservationStatusConsts.ActiveOut;
                 if (UseStatusCheckBox.Checked)
                 {
                     // With status checking on, only guests currently CheckedIn are listed as
                     // departing.
-                    selectionStr += " AND SdReservations.ReservationStatusID=" + (int)RStatus.CheckedIn;
+                    selectionStr += " AND SdReservations.ReservationStatusID=" + (int)ReservationStatusConsts.InHouse;
                 }
                 sortStr =
                     " Group by SdReservations.GroupName,SdReservations.DateArrival, SdReservations.DateDepart, SdReservations.ProductID, SdReservations.ContactID, SdReservations.ReservationID, SdReservations.Adults " +
@@ -206,10 +207,10 @@ namespace ZenviDex
                 // included.
                 selectStr = " AND SdReservations.DateDepart>@Date1 AND SdReservations.DateArrival" +
                             (UseStatusCheckBox.Checked ? "<=" : "<") + "@Date2 AND SdReservations.ReservationStatusID<>" +
-                            (int)RStatus.RoomOut;
+                            (int)ReservationStatusConsts.ActiveOut;
                 if (UseStatusCheckBox.Checked)
                 {
-                    selectStr += " AND SdReservations.ReservationStatusID=" + (int)RStatus.CheckedIn;
+                    selectStr += " AND SdReservations.ReservationStatusID=" + (int)ReservationStatusConsts.InHouse;
                 }
                 orderByStr = " Order By SdlProducts.DispSequence";
                 if (mReportName == ReportName.HousekeepingCustom)
@@ -237,13 +238,13 @@ namespace ZenviDex
             if (ArrivalsCheckBox.Checked && mReportName != ReportName.HouseListSummarised)   // HouseList ARRIVALS
             {
                 selectStr = " AND SdReservations.DateArrival>=@Date1 AND SdReservations.DateArrival<=@Date2" +
-                             " AND SdReservations.ReservationStatusID<>" + (int)RStatus.RoomOut;
+                             " AND SdReservations.ReservationStatusID<>" + (int)ReservationStatusConsts.ActiveOut;
                 if (UseStatusCheckBox.Checked)
                 {
                     // With status checking on, arrivals are limited to statuses numbered below
                     // CheckedIn, meaning not yet in house. Departures further down use <=, so
                     // checked-in guests still show.
-                    selectStr += " AND SdReservations.ReservationStatusID<" + (int)RStatus.CheckedIn;
+                    selectStr += " AND SdReservations.ReservationStatusID<" + (int)ReservationStatusConsts.InHouse;
                 }
                 orderByStr = " Order By SdlProducts.DispSequence";
                 if (mReportName == ReportName.HousekeepingCustom)
@@ -267,10 +268,10 @@ namespace ZenviDex
             if (DeparturesCheckBox.Checked && mReportName != ReportName.HouseListSummarised)  // HouseList - DEPARTURES
             {
                 selectStr = " AND SdReservations.DateDepart>=@Date1 AND SdReservations.DateDepart<=@Date2" +
-                             " AND SdReservations.ReservationStatusID<>" + (int)RStatus.RoomOut;
+                             " AND SdReservations.ReservationStatusID<>" + (int)ReservationStatusConsts.ActiveOut;
                 if (UseStatusCheckBox.Checked)
                 {
-                    selectStr += " AND SdReservations.ReservationStatusID<=" + (int)RStatus.CheckedIn;
+                    selectStr += " AND SdReservations.ReservationStatusID<=" + (int)ReservationStatusConsts.InHouse;
                 }
                 orderByStr = " Order By SdlProducts.DispSequence";
                 if (mReportName == ReportName.HousekeepingCustom)
@@ -374,7 +375,7 @@ namespace ZenviDex
                           " WHERE  SdReservations.IsActive= " + SdlDB.SQLBoolean(pIsActive) +
                           " AND SdReservations.NoShow= " + SdlDB.SQLBoolean(false) +
                           " AND SdReservations.VenueID= " + mActiveVenue.VenueID +
-                          " AND SdReservations.ReservationStatusID<>" + (int)RStatus.RoomOut +
+                          " AND SdReservations.ReservationStatusID<>" + (int)ReservationStatusConsts.ActiveOut +
                           " AND SdReservations.ProductID IS NOT NULL " +
                           " AND SdReservations.IsConference = " + SdlDB.SQLBoolean(false) +
                           pWhereStr + pOrderByStr;
@@ -487,7 +488,7 @@ namespace ZenviDex
                           " WHERE  SdReservations.IsActive= " + SdlDB.SQLBoolean(pIsActive) +
                           " AND SdReservations.NoShow= " + SdlDB.SQLBoolean(false) +
                           " AND SdReservations.VenueID= " + mActiveVenue.VenueID +
-                          " AND SdReservations.ReservationStatusID<>" + (int)RStatus.RoomOut +
+                          " AND SdReservations.ReservationStatusID<>" + (int)ReservationStatusConsts.ActiveOut +
                           " AND SdReservations.ProductID IS NOT NULL " +
                           " AND SdReservations.IsConference = " + SdlDB.SQLBoolean(false) +
                           pWhereStr + pOrderByStr;

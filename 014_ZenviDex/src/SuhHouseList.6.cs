@@ -5,14 +5,16 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Printing;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Enums;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using System.Data;
 using DorraVan;
+using BelraBex;
  
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhHouseList : JalvaVel.FormTemplate
     {
         #region private functions

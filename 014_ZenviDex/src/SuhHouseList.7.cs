@@ -95,11 +95,11 @@ namespace ZenviDex
             sqlCommand = sqlCommand + pWhereStr;
             sqlCommand = sqlCommand + pOrderByStr;
 
-            List<JalvaVel.SemperWCF.Structs.DBParam> lParams = new List<JalvaVel.SemperWCF.Structs.DBParam>();
+            List<BelraBex.Structs.DBParam> lParams = new List<BelraBex.Structs.DBParam>();
 
             // Only the date part is sent, so times of day never narrow the range.
-            lParams.Add(new JalvaVel.SemperWCF.Structs.DBParam { Name = "@Date1", DBType = System.Data.DbType.DateTime, Value = pDate1.Date });
-            lParams.Add(new JalvaVel.SemperWCF.Structs.DBParam { Name = "@Date2", DBType = System.Data.DbType.DateTime, Value = pDate2.Date });
+            lParams.Add(new BelraBex.Structs.DBParam { Name = "@Date1", DBType = System.Data.DbType.DateTime, Value = pDate1.Date });
+            lParams.Add(new BelraBex.Structs.DBParam { Name = "@Date2", DBType = System.Data.DbType.DateTime, Value = pDate2.Date });
             foreach (DataRow row1 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(sqlCommand, lParams)).Rows)
             {
                 rowsFound = true;
@@ -147,7 +147,7 @@ namespace ZenviDex
 
                         //GuestName array.
                         startRow = mRow;
-                        foreach (JalvaVel.SemperWCF.Structs.GuestInfo lReservationContact in SdlDB.DBServer.GetContactsArray(lReservationID))
+                        foreach (BelraBex.Structs.GuestInfo lReservationContact in SdlDB.DBServer.GetContactsArray(lReservationID))
                         {
                             mExcelView.setCellValue(startRow, mCol, lReservationContact.Name);
                             startRow++;
@@ -209,10 +209,10 @@ namespace ZenviDex
                     //GuestName array.
                     startRow = mRow;
 
-                    List<JalvaVel.SemperWCF.Structs.GuestInfo> lReservationContacts = SdlDB.DBServer.GetContactsArray(lReservationID);
+                    List<BelraBex.Structs.GuestInfo> lReservationContacts = SdlDB.DBServer.GetContactsArray(lReservationID);
 
                     // Column 2
-                    foreach (JalvaVel.SemperWCF.Structs.GuestInfo lReservationContact in lReservationContacts)
+                    foreach (BelraBex.Structs.GuestInfo lReservationContact in lReservationContacts)
                     {
                         mExcelView.setCellValue(startRow, mCol, lReservationContact.Name);
                         // In the group report, Cell, Tel and car registration sit one column
@@ -284,7 +284,7 @@ namespace ZenviDex
                     startRow = mRow;
                     // Visits are placed one row per guest, in the same column, aligned with the
                     // guest names above.
-                    foreach (JalvaVel.SemperWCF.Structs.GuestInfo lReservationContact in lReservationContacts)
+                    foreach (BelraBex.Structs.GuestInfo lReservationContact in lReservationContacts)
                     {
                         mExcelView.setCellValue(startRow, mCol, lReservationContact.Visits);
                         startRow++;
@@ -373,7 +373,7 @@ namespace ZenviDex
                     // after all the single-value columns.
                     startRow = mRow;
 
-                    foreach (JalvaVel.SemperWCF.Structs.GuestInfo lReservationContact in lReservationContacts)
+                    foreach (BelraBex.Structs.GuestInfo lReservationContact in lReservationContacts)
                     {
                         // contactCol restarts for each guest, so every guest's values land in the
                         // same columns as the first guest's.

@@ -6,12 +6,15 @@ using System.ComponentModel;
 using System.Drawing;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using DorraVan;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
 	public partial class SuhHouseList : JalvaVel.FormTemplate
 	{
 		#region Excel printing
@@ -296,11 +299,11 @@ namespace ZenviDex
 				// The sheet name matters: "Meals" switches on the meal totals path in
 				// getReservationsCustom.
 				if (mActiveVenue.VenueID == 15891) {
-					mExcelView = new FennolioExcelApplication1("Meals");
+					mExcelView = new ClosedXML("Meals");
 				} else if (mActiveVenue.VenueID == 17290) {
-					mExcelView = new FennolioExcelApplication1("1MD Daily Sheet");
+					mExcelView = new ClosedXML("1MD Daily Sheet");
 				} else { 
-					mExcelView = new FennolioExcelApplication1(mReportName.ToString());
+					mExcelView = new ClosedXML(mReportName.ToString());
 				}
 				// Each run starts a new workbook, so writing begins at cell 1,1.
 				mCol = mRow = 1;

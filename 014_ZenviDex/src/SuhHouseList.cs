@@ -1,17 +1,18 @@
 using System;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SdlDB;
-using JalvaVel.SdlCustomComponents;
+using static JalvaVel.SdlDB;
 using LanteLio;
 using DorraVan;
-using JalvaVel.LordaliaWCF;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhHouseList : FormTemplate
     {
         /// <summary>
@@ -25,7 +26,7 @@ namespace ZenviDex
         private int mCol = 1;
         private int mRow = 1;
 
-        private DorraVan.FennolioExcelApplication1 mExcelView;
+        private DorraVan.ClosedXML mExcelView;
         private int lastRow;
         private int lastCol;
         /// <summary>

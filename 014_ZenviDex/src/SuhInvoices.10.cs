@@ -3,16 +3,18 @@ using System.Data;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using SdlHSU;
+using BelraBex;
 using LanteLio;
 using DorraVan;
 using System.Drawing;
+using static BelraBex.Enums;
 
 
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhInvoices : FormTemplate
     {
         /// <summary>
@@ -370,7 +372,7 @@ namespace ZenviDex
             // transferred transactions. ProductID > 1 leaves out the lowest product IDs.
             sql = "SELECT SUM(Amount) FROM SdTransactions (NOLOCK) " +
             " INNER JOIN SdReservations (NOLOCK) ON SdTransactions.ReservationID = SdReservations.ReservationID " +
-            " AND SdReservations.ReservationStatusID <> " + (int)eReservationStatus.SharerResv + "" +
+            " AND SdReservations.ReservationStatusID <> " + (int)SdlCache.eReservationStatus.SharerResv + "" +
             " INNER JOIN SdlProducts (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID " +
             " INNER JOIN SdlProductTypes (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID " +
             " AND SdlProductTypes.ProductTypeType = " + ((pConfVenue) ? (int)eProductType.Conference : (int)eProductType.Accommodation) + "" +

@@ -4,10 +4,11 @@ using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
 using DorraVan;
-using SemperWCF = JalvaVel.SemperWCF;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhInvoices : FormTemplate
     {
         private void GenerateButton_Click(object sender, EventArgs e)
@@ -352,8 +353,8 @@ namespace ZenviDex
             DataTable ds;
             Decimal lAmount;
             Decimal lTotAmount;
-            List<SemperWCF.Structs.DBParam> lParams;
-            SemperWCF.Structs.DBParam param;
+            List<BelraBex.Structs.DBParam> lParams;
+            BelraBex.Structs.DBParam param;
 
             lAmount = lTotAmount = 0;
             
@@ -374,15 +375,15 @@ namespace ZenviDex
             // payer, with their amounts summed.
             sql += "GROUP BY Trans.CreditNote_InvoiceID,Trans.ReservationID,Trans.DateCreated,Trans.ContactID,Trans.AccountID";
 
-            lParams = new List<SemperWCF.Structs.DBParam>();
-            param = new SemperWCF.Structs.DBParam();
+            lParams = new List<BelraBex.Structs.DBParam>();
+            param = new BelraBex.Structs.DBParam();
             
             param.Name = "@StartDate";
             param.DBType = DbType.DateTime;
             param.Value = mStartDate;
             lParams.Add(param);
 
-            param = new SemperWCF.Structs.DBParam();
+            param = new BelraBex.Structs.DBParam();
             param.Name = "@EndDate";
             param.DBType = DbType.DateTime;
             param.Value = mEndDate;

@@ -41,6 +41,16 @@ namespace ZenviDex
             TaxReturn = 24, //TaxReturn
 
             CreditNotes = 25,
+
+            // the summaries and queries that only set the dates (no number of their own in this list)
+            InvoiceByProduct,
+            InvoiceByGenJournal,
+            RevenueRecon,
+            SummarizedCompanyInvoices,
+            SummarizedAccountInvoices,
+            SummarizedInvoices,
+            InvoiceQueryReport,
+            NotPaidInvoices,
         }
         /// <summary>
         /// Plain value pair of a numeric id and a display name; copies are independent.

@@ -1,12 +1,14 @@
+using static BelraBex.Enums;
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     using System;
     using System.Collections.Generic;
     using System.Data;
     using System.Windows.Forms;
     using System.Data.SqlTypes;
     using JalvaVel;
-    using JalvaVel.SemperWCF.Structs;
+    using static BelraBex.Structs;
     using DorraVan;
 
     /// <summary>
@@ -708,8 +710,8 @@ namespace ZenviDex
                       " LEFT OUTER JOIN SdlAccountTypes (NOLOCK) ON " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID = SdlAccountTypes.AccountTypeID ";
             // This keeps only invoices on an account whose type is bank or company.
             ExtraData = " AND SdInvoices.AccountID IS NOT NULL " +
-                        " AND ( " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID = " + ((int)AccountTypes.AccountType.Bank).ToString() + " OR " + 
-                        SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID    = " + ((int)AccountTypes.AccountType.Company).ToString() + " ) ";
+                        " AND ( " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID = " + ((int)SdlEnums.AccountType.Bank).ToString() + " OR " + 
+                        SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID    = " + ((int)SdlEnums.AccountType.Company).ToString() + " ) ";
             InvoiceDepartmentalTax(mStartDate,
                                    mEndDate,
                                    ExtraData,
@@ -729,8 +731,8 @@ namespace ZenviDex
                       " LEFT OUTER JOIN SdlAccountTypes (NOLOCK) ON " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID = SdlAccountTypes.AccountTypeID ";
             // This keeps only invoices on an account whose type is neither bank nor company.
             ExtraData = " AND SdInvoices.AccountID IS NOT NULL " +
-                        " AND " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID <> " + ((int)AccountTypes.AccountType.Bank).ToString() + 
-                        " AND " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID <>  " + ((int)AccountTypes.AccountType.Company).ToString();
+                        " AND " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID <> " + ((int)SdlEnums.AccountType.Bank).ToString() + 
+                        " AND " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID <>  " + ((int)SdlEnums.AccountType.Company).ToString();
             InvoiceDepartmentalTax(mStartDate,
                                    mEndDate,
                                    ExtraData,

@@ -1,6 +1,6 @@
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using DorraVan;
 using System;
 using System.Collections.Generic;
@@ -9,6 +9,8 @@ using System.Windows.Forms;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhInvoices : FormTemplate
     {
         #region tax dept

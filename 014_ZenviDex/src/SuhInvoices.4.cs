@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using JalvaVel;
-using SharedUtils.Extensions;
 
 namespace ZenviDex
 {
     using System.Data;
-    using ShDocItemType = JalvaVel.LordaliaWCF.Enum.DocItemType;
-    using ShDocType = JalvaVel.LordaliaWCF.Enum.DocType;
 
     public partial class SuhInvoices : FormTemplate
     {
@@ -51,8 +48,8 @@ namespace ZenviDex
             // Account invoices are those linked to an Agent or Travel Agent account; the company
             // version below takes every other account type, so the two reports do not overlap.
             WhereStr = " AND SdInvoices.AccountID IS NOT NULL " +
-                " AND ( " + JalvaVel.SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID = " + ((int)JalvaVel.LordaliaWCF.Enum.AccountType.Agent).ToString() +
-                " OR " + JalvaVel.SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID    = " + ((int)JalvaVel.LordaliaWCF.Enum.AccountType.TravelAgent).ToString() + " ) ";
+                " AND ( " + JalvaVel.SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID = " + ((int)BelraBex.Enums.AccountType.Agent).ToString() +
+                " OR " + JalvaVel.SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID    = " + ((int)BelraBex.Enums.AccountType.TravelAgent).ToString() + " ) ";
             getInvTransactions(mStartDate, mEndDate, WhereStr, JoinStr, pIsCancelled);
         }
 
@@ -67,8 +64,8 @@ namespace ZenviDex
             // Unlike the account report, no parentheses are needed here because both conditions
             // are joined with AND.
             WhereStr = " AND SdInvoices.AccountID IS NOT NULL " +
-                " AND " + JalvaVel.SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID <> " + ((int)JalvaVel.LordaliaWCF.Enum.AccountType.Agent).ToString() +
-                " AND " + JalvaVel.SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID <> " + ((int)JalvaVel.LordaliaWCF.Enum.AccountType.TravelAgent).ToString() + "";
+                " AND " + JalvaVel.SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID <> " + ((int)BelraBex.Enums.AccountType.Agent).ToString() +
+                " AND " + JalvaVel.SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID <> " + ((int)BelraBex.Enums.AccountType.TravelAgent).ToString() + "";
 
             getInvTransactions(mStartDate, mEndDate, WhereStr, JoinStr, pIsCancelled);
         }
@@ -118,10 +115,10 @@ namespace ZenviDex
                        " ORDER BY SdInvoices.InvoiceID,SdTransactions.ProductID,SdTransactions.LevyID, " +
                      "SdTransactions.ExpenseTypeID,SdTransactions.PaymentTypeID";
 
-                List<JalvaVel.LordaliaWCF.Structs.DBParam> dbParam = new List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-                JalvaVel.LordaliaWCF.Structs.DBParam param;
+                List<BelraBex.Structs.DBParam> dbParam = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam param;
 
-                param = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                param = new BelraBex.Structs.DBParam();
                 param.Name = "@StartDate";
                 param.DBType = DbType.DateTime;
                 // Only the date part is sent, so any time picked on the start control is dropped
@@ -129,7 +126,7 @@ namespace ZenviDex
                 param.Value = pStartDate.Date;
                 dbParam.Add(param);
 
-                param = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                param = new BelraBex.Structs.DBParam();
                 param.Name = "@EndDate";
                 param.DBType = DbType.DateTime;
                 // The end bound is the last second of the chosen end day, so a range of 01/03 to
@@ -381,14 +378,14 @@ namespace ZenviDex
                     MyComboBox.Items.Add(myItem);
                     MyComboBox.SelectedItem = myItem;
 
-                    foreach (JalvaVel.LordaliaWCF.Structs.AccountsStruct acc in SdlCache.Accounts)
+                    foreach (BelraBex.Structs.AccountsStruct acc in SdlCache.Accounts)
                     {
                         if (acc.mIsActive)
                         {
                             // Company accounts are every active account that is neither Agent nor
                             // Travel Agent; the Account branch below takes exactly those two
                             // types, so the lists never share an account.
-                            if (acc.mAccountTypeID != (int)JalvaVel.LordaliaWCF.Enum.AccountType.Agent && acc.mAccountTypeID != (int)JalvaVel.LordaliaWCF.Enum.AccountType.TravelAgent)
+                            if (acc.mAccountTypeID != (int)BelraBex.Enums.AccountType.Agent && acc.mAccountTypeID != (int)BelraBex.Enums.AccountType.TravelAgent)
                             {
                                 myItem = new myComboBoxItem();
                                 myItem.mDesc = acc.mName;
@@ -419,11 +416,11 @@ namespace ZenviDex
                     MyComboBox.Items.Add(myItem);
                     MyComboBox.SelectedItem = myItem;
 
-                    foreach (JalvaVel.LordaliaWCF.Structs.AccountsStruct acc in SdlCache.Accounts)
+                    foreach (BelraBex.Structs.AccountsStruct acc in SdlCache.Accounts)
                     {
                         if (acc.mIsActive)
                         {
-                            if (acc.mAccountTypeID == (int)JalvaVel.LordaliaWCF.Enum.AccountType.Agent || acc.mAccountTypeID == (int)JalvaVel.LordaliaWCF.Enum.AccountType.TravelAgent)
+                            if (acc.mAccountTypeID == (int)BelraBex.Enums.AccountType.Agent || acc.mAccountTypeID == (int)BelraBex.Enums.AccountType.TravelAgent)
                             {
                                 myItem = new myComboBoxItem();
                                 myItem.mDesc = acc.mName;
@@ -452,7 +449,7 @@ namespace ZenviDex
         /// columns). Account debtors sort by "name.order"; others by "name (reservationID.order)",
         /// so lines of one debtor stay together in the given order.
         /// </summary>
-        private void addAgedAnalInvoicesSortCol(JalvaVel.LordaliaWCF.Structs.DebtorAgeing pDebtor, int pOrder)
+        private void addAgedAnalInvoicesSortCol(BelraBex.Structs.DebtorAgeing pDebtor, int pOrder)
         {
             mExcelView.setCellValue(mRow, ((ContactDetailsCheckBox.Checked == false) ? 18 : 22),
                (pDebtor.accountID > 0 ? pDebtor.debtorName + "." + pOrder.ToString() :

@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SdlDB;
+using BelraBex;
+using static BelraBex.Structs;
+using static JalvaVel.SdlDB;
 using JalvaVel;
 using DorraVan;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhInvoices : FormTemplate
     {
         /// <summary>

@@ -7,10 +7,11 @@ using System.Windows.Forms;
 
 using JalvaVel;
 using DorraVan;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     using static JalvaVel.SdlDB;
 
     public partial class SuhInvoices: FormTemplate

@@ -105,16 +105,16 @@ namespace ZenviDex
                                 ORDER BY
                                     SdInvoices.InvoiceID";
 
-                List<JalvaVel.LordaliaWCF.Structs.DBParam> lParams = new List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-                JalvaVel.LordaliaWCF.Structs.DBParam lParam;
+                List<BelraBex.Structs.DBParam> lParams = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam lParam;
 
-                lParam = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                lParam = new BelraBex.Structs.DBParam();
                 lParam.Name = "@StartDate";
                 lParam.DBType = System.Data.DbType.DateTime;
                 lParam.Value = pStartDate.Date;
                 lParams.Add(lParam);
 
-                lParam = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                lParam = new BelraBex.Structs.DBParam();
                 lParam.Name = "@EndDate";
                 lParam.DBType = System.Data.DbType.DateTime;
                 // The upper bound is the last second of the end day, so a range of the 1st to the
@@ -184,7 +184,7 @@ namespace ZenviDex
                         // at the venues in isCustomReport. Everywhere else they stay empty.
                         if (this.isCustomReport() && JalvaVel.SdlCache.IsAccommodation(lProductID))
                         {
-                            JalvaVel.LordaliaWCF.SdhProduct lRm = JalvaVel.SdlCache.GetProduct(lProductID);
+                            BelraBex.SdhProduct lRm = JalvaVel.SdlCache.GetProduct(lProductID);
                             lRmName = lRm.Name;
                             lRmDesc = lRm.Description;
                         }
@@ -762,16 +762,16 @@ namespace ZenviDex
                             SdInvoices.IsCancelled =  " + JalvaVel.SdlDB.SQLBoolean(pIsCancelled) +
                                lDateSqlWhere + pWhere;
 
-                List<JalvaVel.LordaliaWCF.Structs.DBParam> lParams = new List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-                JalvaVel.LordaliaWCF.Structs.DBParam lParam;
+                List<BelraBex.Structs.DBParam> lParams = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam lParam;
 
-                lParam = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                lParam = new BelraBex.Structs.DBParam();
                 lParam.Name = "@StartDate";
                 lParam.DBType = System.Data.DbType.DateTime;
                 lParam.Value = pStartDate.Date;
                 lParams.Add(lParam);
 
-                lParam = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                lParam = new BelraBex.Structs.DBParam();
                 lParam.Name = "@EndDate";
                 lParam.DBType = System.Data.DbType.DateTime;
                 // As in the tax return query, the end bound is 23:59:59 on pEndDate. A single-day

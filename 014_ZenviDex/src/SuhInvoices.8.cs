@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 using DorraVan;
 using SharedUtils;
 
@@ -13,6 +13,8 @@ using SharedUtils;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhInvoices : FormTemplate
     {
         #region " Print Commands  "
@@ -107,8 +109,8 @@ namespace ZenviDex
                 + " AND SdTransactions.Cancel_TransactionID IS NULL"
                 + " AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID;
 
-                List<SemperWCF.Structs.DBParam> tParams = new List<SemperWCF.Structs.DBParam>();
-                SemperWCF.Structs.DBParam tParam = new SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> tParams = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam tParam = new BelraBex.Structs.DBParam();
 
                 tParam.Name = "@StartDate";
                 tParam.DBType = System.Data.DbType.DateTime;
@@ -118,7 +120,7 @@ namespace ZenviDex
                 tParam.Value = mStartDate.Date;
                 tParams.Add(tParam);
 
-                tParam = new SemperWCF.Structs.DBParam();
+                tParam = new BelraBex.Structs.DBParam();
 
                 tParam.Name = "@EndDate";
                 tParam.DBType = System.Data.DbType.DateTime;
@@ -127,7 +129,7 @@ namespace ZenviDex
 
                 if (pIsSpecified == true)
                 {
-                    tParam = new SemperWCF.Structs.DBParam();
+                    tParam = new BelraBex.Structs.DBParam();
 
                     tParam.Name = "@GLName";
                     tParam.DBType = System.Data.DbType.String;
@@ -234,11 +236,6 @@ namespace ZenviDex
 
         #region " get data helper functions  "
 
-        private struct FunctionIDProductID
-        {
-            public int mFunctionID;
-            public int mProductID;
-        }
 
 
 
@@ -286,8 +283,8 @@ namespace ZenviDex
                        + " ORDER BY SdReservations.DateArrival";
                 }
 
-                List<SemperWCF.Structs.DBParam> tParams = new List<SemperWCF.Structs.DBParam>();
-                SemperWCF.Structs.DBParam tParam = new SemperWCF.Structs.DBParam();
+                List<BelraBex.Structs.DBParam> tParams = new List<BelraBex.Structs.DBParam>();
+                BelraBex.Structs.DBParam tParam = new BelraBex.Structs.DBParam();
 
 
                 tParam.Name = "@StartDate";
@@ -296,7 +293,7 @@ namespace ZenviDex
                 tParam.Value = pStartDate.Date;
                 tParams.Add(tParam);
 
-                tParam = new SemperWCF.Structs.DBParam();
+                tParam = new BelraBex.Structs.DBParam();
 
                 tParam.Name = "@EndDate";
                 tParam.DBType = System.Data.DbType.DateTime;

@@ -5,14 +5,15 @@ using System.Windows.Forms;
 using System.Linq;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 
 
 using DorraVan;
+using static BelraBex.Enums;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhInvoices : FormTemplate
     {
         /// <summary>

@@ -5,17 +5,20 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
-using JalvaVel.LordaliaWCF.LordaliaWCFValues;
+using static BelraBex.Structs;
 
 using LanteLio;
 using SharedUtils;
 
 using DorraVan;
+using static BelraBex.Enums;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
 	public partial class SuhInvoices : FormTemplate
 	{
 		#region Private data members that represent various property values

@@ -5,14 +5,17 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
-using LANREVO;
 using SdlDB = JalvaVel.SdlDB;
+using static BelraBex.Enums;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     public class SuhMarketing : JalvaVel.FormTemplate
     {
         /// <summary>

@@ -6,13 +6,15 @@ using System.Data;
 using System.Data.SqlTypes;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF.Enums;
+using BelraBex;
+using static BelraBex.Structs;
+using static BelraBex.Enums;
 using SharedUtils;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
 	public class SuhMonthEndAnalysis : FormTemplate
 	{
 		private Button GenerateButton;
@@ -89,7 +91,7 @@ namespace ZenviDex
 				this.PastelButton.Text = "Export to Accounting System";
 
 			// Without an accounting export, the Reports button takes the export button's place.
-			if (SdlCache.ActiveVenueAccountingSystem == (int)AccountingSystemType.NoExport)
+			if (SdlCache.ActiveVenueAccountingSystem == (int)AccountingSystem.None)
 			{
 				ReportsButton.Location = PastelButton.Location;
 				PastelButton.Visible = false;
@@ -616,7 +618,7 @@ namespace ZenviDex
 					// Counts unpaid tips or service charges dated on or before @StartDate. In the
 					// preCheck path, @StartDate is the compare date itself, not the first of the
 					// month.
-					vSQL += ",(SELECT COUNT(TransactionID) FROM SdTransactions WHERE ((SdTransactions.ProductID = " + ((int)SpecialProductType.ServiceCharge).ToString() + ") OR (SdTransactions.ExpenseTypeID = " + ((int)ExpenseType.Tips).ToString() + ")) AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.TipPaid=" + SdlDB.SQLBoolean(false) + " AND DateEffective <= @StartDate)";
+					vSQL += ",(SELECT COUNT(TransactionID) FROM SdTransactions WHERE ((SdTransactions.ProductID = " + ((int)Enums.Product.ServiceCharge).ToString() + ") OR (SdTransactions.ExpenseTypeID = " + ((int)ExpenseType.Tips).ToString() + ")) AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.TipPaid=" + SdlDB.SQLBoolean(false) + " AND DateEffective <= @StartDate)";
 				}
 				else
 				{
@@ -641,9 +643,9 @@ namespace ZenviDex
 					// The SQL adds up three counts of active provisional or confirmed reservations
 					// arriving by @EndDate: non no-shows, no-shows, and no-shows in any status
 					// except transferred or cancelled. Any total above zero blocks the month-end.
-					vSQL = "SELECT (SELECT COUNT(ReservationID) FROM SdReservations WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND NoShow=" + SdlDB.SQLBoolean(false) + " AND DateArrival<=@EndDate AND (ReservationStatusID = " + ((int)SpecialReservationStatus.Provisional).ToString() + " OR ReservationStatusID = " + ((int)SpecialReservationStatus.Confirmed).ToString() + ")) " +
-						   "+(SELECT COUNT(ReservationID) FROM SdReservations WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND NoShow=" + SdlDB.SQLBoolean(true) + " AND DateArrival<=@EndDate AND (ReservationStatusID = " + ((int)SpecialReservationStatus.Provisional).ToString() + " OR ReservationStatusID = " + ((int)SpecialReservationStatus.Confirmed).ToString() + "))";
-					vSQL += "+(SELECT COUNT(ReservationID) FROM SdReservations WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND NoShow=" + SdlDB.SQLBoolean(true) + " AND DateArrival<=@EndDate AND ReservationStatusID <> " + ((int)SpecialReservationStatus.Transferred).ToString() + " AND ReservationStatusID <> " + ((int)SpecialReservationStatus.Cancelled).ToString() + ")";
+					vSQL = "SELECT (SELECT COUNT(ReservationID) FROM SdReservations WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND NoShow=" + SdlDB.SQLBoolean(false) + " AND DateArrival<=@EndDate AND (ReservationStatusID = " + ((int)ReservationStatus.Provisional).ToString() + " OR ReservationStatusID = " + ((int)ReservationStatus.Confirmed).ToString() + ")) " +
+						   "+(SELECT COUNT(ReservationID) FROM SdReservations WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND NoShow=" + SdlDB.SQLBoolean(true) + " AND DateArrival<=@EndDate AND (ReservationStatusID = " + ((int)ReservationStatus.Provisional).ToString() + " OR ReservationStatusID = " + ((int)ReservationStatus.Confirmed).ToString() + "))";
+					vSQL += "+(SELECT COUNT(ReservationID) FROM SdReservations WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND NoShow=" + SdlDB.SQLBoolean(true) + " AND DateArrival<=@EndDate AND ReservationStatusID <> " + ((int)ReservationStatus.Transferred).ToString() + " AND ReservationStatusID <> " + ((int)ReservationStatus.Cancelled).ToString() + ")";
 				}
 				// mLastDate is the newest month-end by ID, or the SQL minimum date when there is
 				// none.
@@ -941,7 +943,7 @@ namespace ZenviDex
 					// Account-number checks apply only to the special-accounts system when summary
 					// posting is off. Missing numbers block the export. Duplicate numbers only
 					// need a confirmation.
-					if (mActiveVenue.AccountingSystem == (int)ListAccountsFromType.SpecialAccounts && !mActiveVenue.PostSummary)
+					if (mActiveVenue.AccountingSystem == (int)AccountingSystem.SpecialAccounts && !mActiveVenue.PostSummary)
 					{
 						List<string> invalidPastelAccounts = SdlDB.DBServer.GetInValidPastelAccounts(vMonthEndID, false);
 						if (invalidPastelAccounts != null && invalidPastelAccounts.Count > 0)
@@ -1085,7 +1087,7 @@ namespace ZenviDex
 			DateTime vDateArrival = DateTime.Today.AddMonths(1);
 			//Here we need to find the Earliest expense date which has a tip date that is either on or after the start of the month (mLastDate)
 			string vSQL = "";
-			vSQL = "select MIN(DateEffective) from SdTransactions where ((ProductID = " + ((int)SpecialProductType.ServiceCharge).ToString() + ") OR (ExpenseTypeID = " + ((int)ExpenseType.Tips).ToString() + ")) and Cancel_TransactionID is null and TipPaid = " + SdlDB.SQLBoolean(false) + " and DateEffective > (SELECT max(MonthEndDate) from SdlMonthEnds Where MonthEndDate < @DateArrival)";
+			vSQL = "select MIN(DateEffective) from SdTransactions where ((ProductID = " + ((int)Enums.Product.ServiceCharge).ToString() + ") OR (ExpenseTypeID = " + ((int)ExpenseType.Tips).ToString() + ")) and Cancel_TransactionID is null and TipPaid = " + SdlDB.SQLBoolean(false) + " and DateEffective > (SELECT max(MonthEndDate) from SdlMonthEnds Where MonthEndDate < @DateArrival)";
 			List<DBParam> vParams = new List<DBParam>();
 			DBParam vDBParam = new DBParam();
 			vDBParam.Name = "@DateArrival";
@@ -1201,7 +1203,7 @@ namespace ZenviDex
 				if (vDiag != null && vDiag.Enabled)
 					vDiag.kill();
 
-				SdlDB.WriteLog(ex, LogType.Error);
+				SdlDB.WriteLog(ex, SdlDB.LogType.Error);
 			}
 		}
 
@@ -1253,7 +1255,7 @@ namespace ZenviDex
 				if (vDiag != null && vDiag.Enabled)
 					vDiag.kill();
 
-				SdlDB.WriteLog(ex, LogType.Error);
+				SdlDB.WriteLog(ex, SdlDB.LogType.Error);
 			}
 		}
 

@@ -13,14 +13,14 @@ namespace ZenviDex
 	{
 		private DorraVan.ClosedXML mExcelView;
 
-		private JalvaVel.SemperWCF.Enums.ReportName mRepType;
+		private BelraBex.Enums.ReportName mRepType;
 
 		private string mRepName;
 		private int mCol;
 		private int mRow;
         private bool mFirstGLRecon;
 
-        private JalvaVel.SemperWCF.SdlVenueInfo mActiveVenue = SdlDB.DBServer.GetActiveVenue();
+        private BelraBex.SdlVenueInfo mActiveVenue = SdlDB.DBServer.GetActiveVenue();
         private System.Windows.Forms.Button GenerateButton;
 		private System.Windows.Forms.Button CloseButton;
 		private System.Windows.Forms.GroupBox ReportNameGroupBox;
@@ -36,7 +36,7 @@ namespace ZenviDex
         private System.DateTime mLastMonthEnd = System.DateTime.Today;
 		private System.ComponentModel.Container components = null;
 
-        public SuhMonthEnds(JalvaVel.SemperWCF.Enums.ReportName pRepType, bool pFirstGLRecon)
+        public SuhMonthEnds(BelraBex.Enums.ReportName pRepType, bool pFirstGLRecon)
         {
             InitializeComponent();
 
@@ -48,39 +48,39 @@ namespace ZenviDex
             mFirstGLRecon = pFirstGLRecon;
 
             mRepType = pRepType;
-			if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_DEBT_MON_MOVE)
+			if (mRepType == BelraBex.Enums.ReportName.REP_DEBT_MON_MOVE)
 				mRepName = "Debtors Monthly Movement";
-			else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_MONTH_END_BAL)
+			else if (mRepType == BelraBex.Enums.ReportName.REP_MONTH_END_BAL)
 				mRepName = "Month End Balance";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_INCOME_ANALY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_INCOME_ANALY)
 				mRepName = "Income Analysis";
-			else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_CASHFLOW_ANALY)
+			else if (mRepType == BelraBex.Enums.ReportName.REP_CASHFLOW_ANALY)
 				mRepName = "Cashflow Detailed Analysis";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_CASH_SUMMARY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_CASH_SUMMARY)
                 mRepName = "Cashflow Summary";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_POSTING_SUMMARY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_POSTING_SUMMARY)
                 mRepName = "Posting Summary";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_GL_SUMMARY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_GL_SUMMARY)
                 mRepName = "Account Posting Summary";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_GL_RECON)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_GL_RECON)
                 mRepName = "GL Reconciliation – Full Reconciliation";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_GL_RECON_MON)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_GL_RECON_MON)
                 mRepName = "GL Reconciliation - Monthly Movement only";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_TRIAL_BALANCE)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_TRIAL_BALANCE)
                 mRepName = "Trial Balance Report";
                         
 			ReportNameLabl.Text = mRepName;
 
 			// The month-end balance report uses the date pickers instead of the list, so the list
 			// is not loaded for it.
-			if (mRepType != JalvaVel.SemperWCF.Enums.ReportName.REP_MONTH_END_BAL)
+			if (mRepType != BelraBex.Enums.ReportName.REP_MONTH_END_BAL)
 				loadMonthEnds();
         }
 
         /// <summary>
         /// Same as the other constructor, with the first-reconciliation flag left false.
         /// </summary>
-        public SuhMonthEnds(JalvaVel.SemperWCF.Enums.ReportName pRepType)
+        public SuhMonthEnds(BelraBex.Enums.ReportName pRepType)
         {
             InitializeComponent();
 
@@ -88,30 +88,30 @@ namespace ZenviDex
                 return;
 
             mRepType = pRepType;
-            if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_DEBT_MON_MOVE)
+            if (mRepType == BelraBex.Enums.ReportName.REP_DEBT_MON_MOVE)
                 mRepName = "Debtors Monthly Movement";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_MONTH_END_BAL)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_MONTH_END_BAL)
                 mRepName = "Month End Balance";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_INCOME_ANALY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_INCOME_ANALY)
                 mRepName = "Income Analysis";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_CASHFLOW_ANALY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_CASHFLOW_ANALY)
                 mRepName = "Cashflow Detailed Analysis";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_CASH_SUMMARY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_CASH_SUMMARY)
                 mRepName = "Cashflow Summary";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_POSTING_SUMMARY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_POSTING_SUMMARY)
                 mRepName = "Posting Summary";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_GL_SUMMARY)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_GL_SUMMARY)
                 mRepName = "Account Posting Summary";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_GL_RECON)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_GL_RECON)
                 mRepName = "GL Reconciliation – Full Reconciliation";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_GL_RECON_MON)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_GL_RECON_MON)
                 mRepName = "GL Reconciliation - Monthly Movement only";
-            else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_TRIAL_BALANCE)
+            else if (mRepType == BelraBex.Enums.ReportName.REP_TRIAL_BALANCE)
                 mRepName = "Trial Balance Report";
             
             ReportNameLabl.Text = mRepName;
 
-			if (mRepType != JalvaVel.SemperWCF.Enums.ReportName.REP_MONTH_END_BAL)
+			if (mRepType != BelraBex.Enums.ReportName.REP_MONTH_END_BAL)
 				loadMonthEnds();
 		}
 		protected override void Dispose( bool disposing )
@@ -241,7 +241,7 @@ namespace ZenviDex
 			{
                 // Only month ends that have at least one transaction are listed, newest first.
                 string Sql = "SELECT MonthEndID,MonthEndDate,DateCreated,UserID FROM SdlMonthEnds WHERE MonthEndID IN (SELECT MonthEndID FROM SdTransactions)";
-                if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_GL_RECON_MON || mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_GL_RECON)
+                if (mRepType == BelraBex.Enums.ReportName.REP_GL_RECON_MON || mRepType == BelraBex.Enums.ReportName.REP_GL_RECON)
                 {
                     // GL reconciliation lists only month ends that already have a GL date, except
                     // on the first reconciliation, which may use any.
@@ -313,9 +313,9 @@ namespace ZenviDex
 
 				Sql = "SELECT MonthEndID FROM SdlMonthEnds WHERE MonthEndDate=@testDate";
 
-				JalvaVel.SemperWCF.Structs.DBParam param;
-				System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> prms = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
-				param = new JalvaVel.SemperWCF.Structs.DBParam();
+				BelraBex.Structs.DBParam param;
+				System.Collections.Generic.List<BelraBex.Structs.DBParam> prms = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+				param = new BelraBex.Structs.DBParam();
 				param.Name = "@testDate";
 				param.DBType = System.Data.DbType.DateTime;
 				param.Value = tempDate;
@@ -358,7 +358,7 @@ namespace ZenviDex
 			mExcelView.setCellValue(mRow, mCol, "Generated on " + DateTime.Now.ToString("dd/MM/yyyy  HH:mm:ss"));
 			mRow++;
 
-			if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_INCOME_ANALY)
+			if (mRepType == BelraBex.Enums.ReportName.REP_INCOME_ANALY)
 			{
 				mRow++;
                 // Income analysis alone gets two explanatory lines with a blank row before and
@@ -394,7 +394,7 @@ namespace ZenviDex
 		// The balance report picks months by date. The other reports use the id from the selected
 		// list item. A From month with no month end gives -1 and stops the report at the <= 0
 		// check below.
-		if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_MONTH_END_BAL)
+		if (mRepType == BelraBex.Enums.ReportName.REP_MONTH_END_BAL)
 		{
 			monthEndIDFrom = getMonthEndID(dateTimePickerFromDate.Value);
 			monthEndIDTo =  getMonthEndID(dateTimePickerToDate.Value);
@@ -418,17 +418,17 @@ namespace ZenviDex
 			// below.
 			switch(mRepType)
 			{
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_POSTING_SUMMARY:
-					FennolioPostingReport PostingReport = new FennolioPostingReport(monthEndIDFrom, true, false, JalvaVel.SemperWCF.Enums.MonthEndFilter.MEF_ALL, "This report displays all transactions (Sales, Expenses, Payments, Corrections) on the selected Month End grouped by GL Code.");
+				case BelraBex.Enums.ReportName.REP_POSTING_SUMMARY:
+					FennolioPostingReport PostingReport = new FennolioPostingReport(monthEndIDFrom, true, false, BelraBex.Enums.MonthEndFilter.MEF_ALL, "This report displays all transactions (Sales, Expenses, Payments, Corrections) on the selected Month End grouped by GL Code.");
 					PostingReport.RunReport();
 					return;
 
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_GL_SUMMARY:
-					FennolioPostingReport PostingReport2 = new FennolioPostingReport(monthEndIDFrom, true, true, JalvaVel.SemperWCF.Enums.MonthEndFilter.MEF_ALL, "This report displays all transactions (Sales, Expenses, Payments, Corrections) on the selected Month End grouped by Account and then GL Code.");
+				case BelraBex.Enums.ReportName.REP_GL_SUMMARY:
+					FennolioPostingReport PostingReport2 = new FennolioPostingReport(monthEndIDFrom, true, true, BelraBex.Enums.MonthEndFilter.MEF_ALL, "This report displays all transactions (Sales, Expenses, Payments, Corrections) on the selected Month End grouped by Account and then GL Code.");
 					PostingReport2.RunReport();
 					return;
 
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_GL_RECON:
+				case BelraBex.Enums.ReportName.REP_GL_RECON:
                     DateTime GLReconMonthEndDate = getMonthEndDate(monthEndIDFrom);
                     this.Cursor = Cursors.WaitCursor;
                     A_GLReport POAnalysis = new A_GLReport(monthEndIDFrom, new DateTime(GLReconMonthEndDate.Year, GLReconMonthEndDate.Month, 1), GLReconMonthEndDate, mFirstGLRecon, true);
@@ -437,7 +437,7 @@ namespace ZenviDex
                     if (mFirstGLRecon)
                         this.Close();
                     return;
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_GL_RECON_MON:
+				case BelraBex.Enums.ReportName.REP_GL_RECON_MON:
 					DateTime GLReconMonlyMonthEndDate = getMonthEndDate(monthEndIDFrom);
 
 					this.Cursor = Cursors.WaitCursor;
@@ -445,7 +445,7 @@ namespace ZenviDex
 					this.Cursor = Cursors.Default;
 				 return;
 				// No report is produced for the trial balance.
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_TRIAL_BALANCE:
+				case BelraBex.Enums.ReportName.REP_TRIAL_BALANCE:
 					return;
                 default:
                     break;
@@ -464,7 +464,7 @@ namespace ZenviDex
 
 			decimal openBal = 0;
 
-			if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_MONTH_END_BAL)
+			if (mRepType == BelraBex.Enums.ReportName.REP_MONTH_END_BAL)
 			{
 				printReportName(ReportNameLabl.Text + " for Months ( " + monthEndDate.Date.ToString("MMMM yyyy") + " to " + getMonthEndDate(monthEndIDTo).ToString("MMMM yyyy") + " )");
 				mRow++;
@@ -481,7 +481,7 @@ namespace ZenviDex
 				mExcelView.setCellValue(mRow++, mCol, "The opening balance displayed in this report is the “From” month opening balance as displayed on your month-end screen.");
 				mExcelView.setCellValue(mRow++, mCol, "The Closing Balance is the Opening balance less that total of all transactions for the period selected.The debtors position is the difference between your opening and closing balance for the period selected.");
 			}
-			else if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_DEBT_MON_MOVE)
+			else if (mRepType == BelraBex.Enums.ReportName.REP_DEBT_MON_MOVE)
 			{
 				printReportName(ReportNameLabl.Text + " for Month End ( " + monthEndIDFrom.ToString() + " - " + monthEndDate.ToString("MMMM yyyy") +  " )");
 				mRow++;
@@ -506,7 +506,7 @@ namespace ZenviDex
 
 			switch(mRepType)
 			{
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_DEBT_MON_MOVE:
+				case BelraBex.Enums.ReportName.REP_DEBT_MON_MOVE:
 					mExcelView.setColWidth(1, 12);
 					mExcelView.setColWidth(2, 15);
 					mExcelView.setColWidth(3, 15);
@@ -565,7 +565,7 @@ namespace ZenviDex
 					getDebtorsMovement(monthEndIDFrom, monthEndDate, openBal);
 					break;
 
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_MONTH_END_BAL:
+				case BelraBex.Enums.ReportName.REP_MONTH_END_BAL:
 					mExcelView.setColWidth(1, 20); // Company/Folio No						
 					mExcelView.setColWidth(2, 12); // Folio No
 					mExcelView.setColWidth(3, 20); // Guest Name
@@ -619,8 +619,8 @@ namespace ZenviDex
 					mExcelView.setPageOrientation(true);
 					break;
 
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_INCOME_ANALY:
-					JalvaVel.SemperWCF.SdlPastelExport pastelExp = SdlDB.DBServer.LoadPastelExport(monthEndIDFrom, monthEndDate, false);
+				case BelraBex.Enums.ReportName.REP_INCOME_ANALY:
+					SdlPastelExport pastelExp = SdlDB.DBServer.LoadPastelExport(monthEndIDFrom, monthEndDate, false);
 
 					mExcelView.setColWidth(1, 8); // Res ID					
 					mExcelView.setColWidth(2, 10); //	Arrival
@@ -651,15 +651,15 @@ namespace ZenviDex
 					mExcelView.setCellValue(mRow, 10, "Levies");
 					mExcelView.setCellValue(mRow, 11, "GP");
 							
-					System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.reportRow> rows = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.reportRow>();
+					System.Collections.Generic.List<BelraBex.Structs.reportRow> rows = new System.Collections.Generic.List<BelraBex.Structs.reportRow>();
 
-					getIncomeAnalysis(monthEndDate, false, JalvaVel.SemperWCF.Enums.incomeTypes.INC_CHARGES, pastelExp, ref rows);
-					getIncomeAnalysis(monthEndDate, false, JalvaVel.SemperWCF.Enums.incomeTypes.INC_LEVIES, pastelExp, ref rows);
-					getIncomeAnalysis(monthEndDate, false, JalvaVel.SemperWCF.Enums.incomeTypes.INC_EXPENSES, pastelExp, ref rows);
+					getIncomeAnalysis(monthEndDate, false, BelraBex.Enums.incomeTypes.INC_CHARGES, pastelExp, ref rows);
+					getIncomeAnalysis(monthEndDate, false, BelraBex.Enums.incomeTypes.INC_LEVIES, pastelExp, ref rows);
+					getIncomeAnalysis(monthEndDate, false, BelraBex.Enums.incomeTypes.INC_EXPENSES, pastelExp, ref rows);
 
 					for (int i = 0; i < rows.Count; i++)
 					{
-						JalvaVel.SemperWCF.Structs.reportRow rptRow = new JalvaVel.SemperWCF.Structs.reportRow();
+						BelraBex.Structs.reportRow rptRow = new BelraBex.Structs.reportRow();
 						rptRow = rows[i];
 						mRow++;
 					mExcelView.setCellValue(mRow, 1, (rptRow.reservationID > 0) ? rptRow.reservationID.ToString() : "");
@@ -693,12 +693,12 @@ namespace ZenviDex
 					mRow++;
 					mExcelView.setRowFontBold(mRow);
 					mExcelView.setCellValue(mRow, 1, "Adjustments of transactions recorded on previous month end plus reversals recorded after this month end");
-					rows = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.reportRow>();
+					rows = new System.Collections.Generic.List<BelraBex.Structs.reportRow>();
 
-					getIncomeAnalysis(monthEndDate, false, JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS, pastelExp, ref rows);
+					getIncomeAnalysis(monthEndDate, false, BelraBex.Enums.incomeTypes.INC_REVERSALS, pastelExp, ref rows);
 					for (int i = 0; i < rows.Count; i++)
 					{
-						JalvaVel.SemperWCF.Structs.reportRow rptRow = new JalvaVel.SemperWCF.Structs.reportRow();
+						BelraBex.Structs.reportRow rptRow = new BelraBex.Structs.reportRow();
 						rptRow = rows[i];
 						mRow++;
 						mExcelView.setCellValue(mRow, 1, (rptRow.reservationID > 0) ? rptRow.reservationID.ToString() : "");
@@ -739,7 +739,7 @@ namespace ZenviDex
 					mExcelView.setPageOrientation(true);
 					break;
 
-				case JalvaVel.SemperWCF.Enums.ReportName.REP_CASHFLOW_ANALY:
+				case BelraBex.Enums.ReportName.REP_CASHFLOW_ANALY:
 					mExcelView.setCellValue(mRow++, 1, "List of all payment received including those recorded in debtors");
 					mExcelView.setCellValue(mRow++, 1, "Payment where the guest name and company name appear are recorded on the company account");
 					mExcelView.setCellValue(mRow++, 1, "Payments where only the guest name appears are recorded on the guest account");
@@ -789,7 +789,7 @@ namespace ZenviDex
 					// refund column aligned with its heading.
 					if (SdlCache.ExpenseTypes != null)
 					{
-						foreach (JalvaVel.SemperWCF.SdlExpenseType ExpType in SdlCache.ExpenseTypes)
+						foreach (BelraBex.SdlExpenseType ExpType in SdlCache.ExpenseTypes)
 						{
 							if (ExpType.IsActive && ExpType.ShowAsRefund)
 							{
@@ -804,20 +804,20 @@ namespace ZenviDex
 					// range.
 					int rCol = 10;
 					int rRow = mRow + 1;
-                    System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.cashFlowReportRow> crows = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.cashFlowReportRow>();
+                    System.Collections.Generic.List<BelraBex.Structs.cashFlowReportRow> crows = new System.Collections.Generic.List<BelraBex.Structs.cashFlowReportRow>();
 
-					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_DEPOSIT);
-					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_PAYMENT);
-					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMPAID);
-					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMWOFF);
+					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, BelraBex.Enums.cashFlowTypes.CFL_DEPOSIT);
+					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, BelraBex.Enums.cashFlowTypes.CFL_PAYMENT);
+					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, BelraBex.Enums.cashFlowTypes.CFL_COMPAID);
+					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, BelraBex.Enums.cashFlowTypes.CFL_COMWOFF);
 					if (SdlCache.ExpenseTypes != null)
 						for (int lp = 0; lp < SdlCache.ExpenseTypes.Count; lp++)
 						if (SdlCache.ExpenseTypes[lp].IsActive && SdlCache.ExpenseTypes[lp].ShowAsRefund)
-							getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_REFUND, SdlCache.ExpenseTypes[lp].ExpenseTypeID);
+							getCashFlow(ref crows, monthEndIDFrom, monthEndDate, false, BelraBex.Enums.cashFlowTypes.CFL_REFUND, SdlCache.ExpenseTypes[lp].ExpenseTypeID);
 
 					for (int i = 0; i < crows.Count; i++)
 					{
-						JalvaVel.SemperWCF.Structs.cashFlowReportRow rptRow = new JalvaVel.SemperWCF.Structs.cashFlowReportRow();
+						BelraBex.Structs.cashFlowReportRow rptRow = new BelraBex.Structs.cashFlowReportRow();
 						rptRow = crows[i];
 						// Rows where every amount is zero are hidden.
 						if (mayShow(rptRow))
@@ -846,7 +846,7 @@ namespace ZenviDex
 								rCol = 10;
 								for (int lp = 0; lp < rptRow.Refunds.Count; lp++)
 								{
-									JalvaVel.SemperWCF.Structs.expenseType refExp = rptRow.Refunds[lp];
+									BelraBex.Structs.expenseType refExp = rptRow.Refunds[lp];
 									if (refExp.amount != 0)
 										mExcelView.setCellValue(mRow, rCol, refExp.amount);
 									mExcelView.setCellFormat(mRow, rCol, mExcelView.getCurrencyFormat());
@@ -865,20 +865,20 @@ namespace ZenviDex
 					mRow++;
 					mExcelView.setRowFontBold(mRow);
 					mExcelView.setCellValue(mRow, 1, "Adjustments of transactions recorded on previous month end plus reversals recorded after this month end");
-                    crows = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.cashFlowReportRow>();
+                    crows = new System.Collections.Generic.List<BelraBex.Structs.cashFlowReportRow>();
 
-					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_DEPOSIT);
-					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_PAYMENT);
-					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMPAID);
-					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMWOFF);
+					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, BelraBex.Enums.cashFlowTypes.CFL_DEPOSIT);
+					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, BelraBex.Enums.cashFlowTypes.CFL_PAYMENT);
+					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, BelraBex.Enums.cashFlowTypes.CFL_COMPAID);
+					getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, BelraBex.Enums.cashFlowTypes.CFL_COMWOFF);
 					if (SdlCache.ExpenseTypes != null)
 						for (int lp = 0; lp < SdlCache.ExpenseTypes.Count; lp++)
 						if (SdlCache.ExpenseTypes[lp].IsActive && SdlCache.ExpenseTypes[lp].ShowAsRefund)
-							getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_REFUND, SdlCache.ExpenseTypes[lp].ExpenseTypeID);
+							getCashFlow(ref crows, monthEndIDFrom, monthEndDate, true, BelraBex.Enums.cashFlowTypes.CFL_REFUND, SdlCache.ExpenseTypes[lp].ExpenseTypeID);
 
 					for (int i = 0; i < crows.Count; i++)
 					{
-						JalvaVel.SemperWCF.Structs.cashFlowReportRow rptRow = new JalvaVel.SemperWCF.Structs.cashFlowReportRow();
+						BelraBex.Structs.cashFlowReportRow rptRow = new BelraBex.Structs.cashFlowReportRow();
 						rptRow = crows[i];
 						if (mayShow(rptRow))
 						{
@@ -906,7 +906,7 @@ namespace ZenviDex
 								rCol = 10;
 								for (int lp = 0; lp < rptRow.Refunds.Count; lp++)
 								{
-									JalvaVel.SemperWCF.Structs.expenseType refExp = rptRow.Refunds[lp];
+									BelraBex.Structs.expenseType refExp = rptRow.Refunds[lp];
 									if (refExp.amount != 0)
 										mExcelView.setCellValue(mRow, rCol, refExp.amount);
 									mExcelView.setCellFormat(mRow, rCol, mExcelView.getCurrencyFormat());
@@ -945,7 +945,7 @@ namespace ZenviDex
 
 					// One total per refund column, in the same order as the headings.
 					if (SdlCache.ExpenseTypes != null)
-						foreach(JalvaVel.SemperWCF.SdlExpenseType expType in SdlCache.ExpenseTypes)
+						foreach(BelraBex.SdlExpenseType expType in SdlCache.ExpenseTypes)
 							if (expType.IsActive && expType.ShowAsRefund)
 							{
 								mExcelView.setCellSumFormula1(mRow, mCol, "=Sum(" + mExcelView.getCellName(rRow, mCol) + ":" + mExcelView.getCellName(mRow - 1, mCol) + ")");
@@ -1001,15 +1001,15 @@ namespace ZenviDex
 
 					try
 					{
-						JalvaVel.SemperWCF.Structs.DBParam param;
-						System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> prms = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
-						param = new JalvaVel.SemperWCF.Structs.DBParam();
+						BelraBex.Structs.DBParam param;
+						System.Collections.Generic.List<BelraBex.Structs.DBParam> prms = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+						param = new BelraBex.Structs.DBParam();
 						param.Name = "@MonthEndID";
 						param.DBType = System.Data.DbType.Int32;
 						param.Value = monthEndIDFrom;
 						prms.Add(param);
 
-						param = new JalvaVel.SemperWCF.Structs.DBParam();
+						param = new BelraBex.Structs.DBParam();
 						param.Name = "@LastDayOfMonth";
 						param.DBType = System.Data.DbType.DateTime;
 						// The last calendar day at midnight. Example: 30 April 2015 00:00, so a
@@ -1145,21 +1145,21 @@ namespace ZenviDex
 					
 					try
 					{
-						JalvaVel.SemperWCF.Structs.DBParam param;
-						System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> prms = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
-						param = new JalvaVel.SemperWCF.Structs.DBParam();
+						BelraBex.Structs.DBParam param;
+						System.Collections.Generic.List<BelraBex.Structs.DBParam> prms = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+						param = new BelraBex.Structs.DBParam();
 						param.Name = "@MonthEndID";
 						param.DBType = System.Data.DbType.Int32;
 						param.Value = monthEndIDFrom;
 						prms.Add(param);
 
-						param = new JalvaVel.SemperWCF.Structs.DBParam();
+						param = new BelraBex.Structs.DBParam();
 						param.Name = "@FirstDayOfMonth";
 						param.DBType = System.Data.DbType.DateTime;
 						param.Value = new DateTime(monthEndDate.Year, monthEndDate.Month, 1);
 						prms.Add(param);
 
-						param = new JalvaVel.SemperWCF.Structs.DBParam();
+						param = new BelraBex.Structs.DBParam();
 						param.Name = "@LastDayOfMonth";
 						param.DBType = System.Data.DbType.DateTime;
 						param.Value = new DateTime(monthEndDate.Year, monthEndDate.Month, DateTime.DaysInMonth(monthEndDate.Year, monthEndDate.Month));
@@ -1256,7 +1256,7 @@ namespace ZenviDex
 					mExcelView.setPageOrientation(true);
 					break;
 
-					case JalvaVel.SemperWCF.Enums.ReportName.REP_CASH_SUMMARY:
+					case BelraBex.Enums.ReportName.REP_CASH_SUMMARY:
 					mExcelView.setCellValue(mRow++, mCol, "This report generates a summary of the cashflow for the user selected month end.");
 					mExcelView.setCellValue(mRow++, 1, "Total payments received, future dated deposits received, refunds paid and the total as reflected in the bank can be viewed on the report.");
 					mRow++;
@@ -1275,9 +1275,9 @@ namespace ZenviDex
 
 					try
 					{
-						JalvaVel.SemperWCF.Structs.DBParam param;
-						System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> prms = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
-						param = new JalvaVel.SemperWCF.Structs.DBParam();
+						BelraBex.Structs.DBParam param;
+						System.Collections.Generic.List<BelraBex.Structs.DBParam> prms = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+						param = new BelraBex.Structs.DBParam();
 						param.Name = "@MonthEndDate";
 						param.DBType = System.Data.DbType.DateTime;
 						param.Value = monthEndDate;
@@ -1328,7 +1328,7 @@ namespace ZenviDex
 			this.Cursor = Cursors.Default;
 		}
 
-		private bool mayShow(JalvaVel.SemperWCF.Structs.cashFlowReportRow cashFindRow)
+		private bool mayShow(BelraBex.Structs.cashFlowReportRow cashFindRow)
 		{
 			// Deposit Received
 			if (cashFindRow.DepRec != 0) return true;
@@ -1345,7 +1345,7 @@ namespace ZenviDex
 			//  Refund Paid
 			if (cashFindRow.Refunds != null)
 			{
-				JalvaVel.SemperWCF.Structs.expenseType item;
+				BelraBex.Structs.expenseType item;
 				for (int lp = 0; lp < cashFindRow.Refunds.Count; lp++)
 				{
 					item = cashFindRow.Refunds[lp];
@@ -1381,20 +1381,20 @@ namespace ZenviDex
 			return openBalance;
 		}
 
-		private void getIncomeAnalysis(DateTime monthEndDate, bool canFees, JalvaVel.SemperWCF.Enums.incomeTypes pType, JalvaVel.SemperWCF.SdlPastelExport pExport, ref System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.reportRow> pRows)
+		private void getIncomeAnalysis(DateTime monthEndDate, bool canFees, BelraBex.Enums.incomeTypes pType, SdlPastelExport pExport, ref System.Collections.Generic.List<BelraBex.Structs.reportRow> pRows)
 		{
 			int saleTypeID = -1;
 			string expName = "";
 			bool showTransaction;
 			// rptRow is reused across rows and loop passes. Every field is reset before a new row
 			// is added, so no value leaks from the previous entry.
-			JalvaVel.SemperWCF.Structs.reportRow rptRow;
-			rptRow = new JalvaVel.SemperWCF.Structs.reportRow();
+			BelraBex.Structs.reportRow rptRow;
+			rptRow = new BelraBex.Structs.reportRow();
 			string Sql = "";
 
 			// Reversals are selected one transaction at a time and negated. The other types are
 			// summed per reservation and account, and per product for charges.
-			if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS)
+			if (pType == BelraBex.Enums.incomeTypes.INC_REVERSALS)
 				Sql = "SELECT (Amount * - 1)";
 			else
 				Sql = "SELECT SUM(Amount)";
@@ -1405,31 +1405,31 @@ namespace ZenviDex
 					"(SELECT TOP 1 Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " (NOLOCK) WHERE Contactid=(SELECT Contactid FROM SdReservations (NOLOCK) WHERE ReservationID=SdTransactions.ReservationID))," +
 					"(SELECT TOP 1 Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " (NOLOCK) WHERE AccountID=SdTransactions.AccountID)";
 
-			if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_CHARGES)
+			if (pType == BelraBex.Enums.incomeTypes.INC_CHARGES)
 				Sql += ",ProductID";
 
-			if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS)
+			if (pType == BelraBex.Enums.incomeTypes.INC_REVERSALS)
 				Sql += ",Comments";
 
-			if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_CHARGES)
+			if (pType == BelraBex.Enums.incomeTypes.INC_CHARGES)
 				Sql += " FROM SdTransactions" + SdlDB.DBServer.GetChargesSQL(pExport);
-			else if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_LEVIES)
+			else if (pType == BelraBex.Enums.incomeTypes.INC_LEVIES)
 				Sql += " FROM SdTransactions" + SdlDB.DBServer.GetLeviesSQL(pExport);
-			else if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_EXPENSES)
+			else if (pType == BelraBex.Enums.incomeTypes.INC_EXPENSES)
 				Sql += " FROM SdTransactions" + SdlDB.DBServer.GetExpensesSQL(pExport) +
 					" AND ExpenseTypeID<>13" +
 					" AND ExpenseTypeID NOT IN (SELECT ExpenseTypeID FROM SdlExpenseTypes (NOLOCK) WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND ShowRefund=" + SdlDB.SQLBoolean(true) + ")";
-			else if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS)
+			else if (pType == BelraBex.Enums.incomeTypes.INC_REVERSALS)
 				Sql += " FROM SdTransactions" + SdlDB.DBServer.GetReversalsSQL(pExport) +
-					" AND ((PaymentTypeID IS NULL AND ExpenseTypeID IS NULL) OR (ExpenseTypeID IS NOT NULL AND ExpenseTypeID<>" + ((int)JalvaVel.SemperWCF.SdlExpenseType.ID.COMMISSION).ToString() + "))";
+					" AND ((PaymentTypeID IS NULL AND ExpenseTypeID IS NULL) OR (ExpenseTypeID IS NOT NULL AND ExpenseTypeID<>" + ((int)ExpenseTypeConsts.Commissions).ToString() + "))";
 
 			// GROUP BY must list every non-aggregate column in the select. ProductID is selected
 			// only for charges, so it is grouped only for charges.
-			if (pType != JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS)
+			if (pType != BelraBex.Enums.incomeTypes.INC_REVERSALS)
 			{
 				Sql += " GROUP BY ReservationID,AccountID";
 				
-				if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_CHARGES)
+				if (pType == BelraBex.Enums.incomeTypes.INC_CHARGES)
 					Sql += ", ProductID";
 			}
 
@@ -1439,11 +1439,11 @@ namespace ZenviDex
 			try
 			{
 				if (pRows == null)
-					pRows = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.reportRow>();
+					pRows = new System.Collections.Generic.List<BelraBex.Structs.reportRow>();
 
-				JalvaVel.SemperWCF.Structs.DBParam param;
-				System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> prms = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
-				param = new JalvaVel.SemperWCF.Structs.DBParam();
+				BelraBex.Structs.DBParam param;
+				System.Collections.Generic.List<BelraBex.Structs.DBParam> prms = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+				param = new BelraBex.Structs.DBParam();
 				param.Name = "@DateChanged";
 				param.DBType = System.Data.DbType.DateTime;
 				param.Value = monthEndDate;
@@ -1455,7 +1455,7 @@ namespace ZenviDex
 
                     // Zero-sum groups are dropped for charges, levies and expenses. Reversal rows
                     // are kept even at zero.
-                    if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS || amt != 0)
+                    if (pType == BelraBex.Enums.incomeTypes.INC_REVERSALS || amt != 0)
                     {
 						int resID = SdlDB.SQLGetId(dr[1]);
 						int accID = SdlDB.SQLGetId(dr[2]);
@@ -1472,9 +1472,9 @@ namespace ZenviDex
 						else if (resID <= 0 && accID > 0)
 							guest = "Debtor";
 
-						if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_CHARGES)
+						if (pType == BelraBex.Enums.incomeTypes.INC_CHARGES)
 							saleTypeID = SdlDB.SQLGetId(dr[7]);
-						if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS)
+						if (pType == BelraBex.Enums.incomeTypes.INC_REVERSALS)
 							expName = SdlDB.SQLGetString(dr[7]);
 
 						showTransaction = false;
@@ -1482,7 +1482,7 @@ namespace ZenviDex
 						// Reversals are never merged. Each reversal is its own row with its
 						// comment as description, because its query has no GROUP BY and its rows
 						// are not summed.
-						if (pType != JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS)
+						if (pType != BelraBex.Enums.incomeTypes.INC_REVERSALS)
 						{
 							for(int lp = 0; lp < pRows.Count; lp++)
 							{
@@ -1496,12 +1496,12 @@ namespace ZenviDex
 									(rptRow.reservationID == resID && rptRow.accountID == accID))
 								{
 									showTransaction = true;
-									if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_CHARGES)
+									if (pType == BelraBex.Enums.incomeTypes.INC_CHARGES)
 									{
 										// Charges of the cancellation sale type go to the
 										// Cancellation Fee column. Every other charge counts as
 										// sales.
-										if (saleTypeID  == (int)JalvaVel.SemperWCF.SdlSaleType.ID.CANCEL)
+										if (saleTypeID  == (int)ProductConsts.CancellationFee)
 										{
 											rptRow.canFee += amt;
 											pRows[lp] = rptRow;
@@ -1512,12 +1512,12 @@ namespace ZenviDex
 											pRows[lp] = rptRow;
 										}
 									} 
-									else if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_LEVIES)
+									else if (pType == BelraBex.Enums.incomeTypes.INC_LEVIES)
 									{
 										rptRow.levies += amt;
 										pRows[lp] = rptRow;
 									}
-									else if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_EXPENSES)
+									else if (pType == BelraBex.Enums.incomeTypes.INC_EXPENSES)
 									{
 										rptRow.expenses += amt;
 										pRows[lp] = rptRow;
@@ -1543,14 +1543,14 @@ namespace ZenviDex
 							rptRow.expenses = 0;
 							rptRow.GP = 0;
 
-							if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_REVERSALS)
+							if (pType == BelraBex.Enums.incomeTypes.INC_REVERSALS)
 							{
 								rptRow.GP = amt;
 								pRows.Add(rptRow);
 							}
-							else if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_CHARGES)
+							else if (pType == BelraBex.Enums.incomeTypes.INC_CHARGES)
 							{
-								if (saleTypeID  == (int)JalvaVel.SemperWCF.SdlSaleType.ID.CANCEL)
+								if (saleTypeID  == (int)ProductConsts.CancellationFee)
 								{
 									rptRow.canFee = amt;
 									pRows.Add(rptRow);
@@ -1561,12 +1561,12 @@ namespace ZenviDex
 									pRows.Add(rptRow);
 								}
 							} 
-							else if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_LEVIES)
+							else if (pType == BelraBex.Enums.incomeTypes.INC_LEVIES)
 							{
 								rptRow.levies = amt;
 								pRows.Add(rptRow);
 							}
-							else if (pType == JalvaVel.SemperWCF.Enums.incomeTypes.INC_EXPENSES)
+							else if (pType == BelraBex.Enums.incomeTypes.INC_EXPENSES)
 							{
 								rptRow.expenses = amt;
 								pRows.Add(rptRow);
@@ -1581,19 +1581,19 @@ namespace ZenviDex
 			}
 		}
 
-		private void getCashFlow(ref System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.cashFlowReportRow> pRows, int monthEndID, DateTime monthEndDate, bool isCancelled, JalvaVel.SemperWCF.Enums.cashFlowTypes pType) 
+		private void getCashFlow(ref System.Collections.Generic.List<BelraBex.Structs.cashFlowReportRow> pRows, int monthEndID, DateTime monthEndDate, bool isCancelled, BelraBex.Enums.cashFlowTypes pType) 
 		{
 			// Without an expense type: -1 matches no refund slot. It is used only for the
 			// non-refund cash-flow types.
 			getCashFlow(ref pRows, monthEndID, monthEndDate, isCancelled, pType, -1);
 		}
 
-		private void getCashFlow(ref System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.cashFlowReportRow> pRows, int monthEndID, DateTime monthEndDate, bool isCancelled, JalvaVel.SemperWCF.Enums.cashFlowTypes pType, int expTypeID) 
+		private void getCashFlow(ref System.Collections.Generic.List<BelraBex.Structs.cashFlowReportRow> pRows, int monthEndID, DateTime monthEndDate, bool isCancelled, BelraBex.Enums.cashFlowTypes pType, int expTypeID) 
 		{
-			JalvaVel.SemperWCF.Structs.expenseType expType;
-			expType = new JalvaVel.SemperWCF.Structs.expenseType();
-			JalvaVel.SemperWCF.Structs.cashFlowReportRow rptRow;
-			rptRow = new JalvaVel.SemperWCF.Structs.cashFlowReportRow();
+			BelraBex.Structs.expenseType expType;
+			expType = new BelraBex.Structs.expenseType();
+			BelraBex.Structs.cashFlowReportRow rptRow;
+			rptRow = new BelraBex.Structs.cashFlowReportRow();
 
 			bool showTransaction = false;
 			string expName = "";
@@ -1612,36 +1612,36 @@ namespace ZenviDex
 			if (isCancelled)
 			{
 				sql +=   " AND T.Cancel_TransactionID IS NOT NULL";
-				sql += " AND (T.PaymentTypeID IS NOT NULL OR (T.ExpenseTypeID IS NOT NULL AND T.ExpenseTypeID=" + ((int)JalvaVel.SemperWCF.SdlExpenseType.ID.COMMISSION).ToString() + "))";
+				sql += " AND (T.PaymentTypeID IS NOT NULL OR (T.ExpenseTypeID IS NOT NULL AND T.ExpenseTypeID=" + ((int)ExpenseTypeConsts.Commissions).ToString() + "))";
 				sql += " AND T.DateChanged<=@DateChanged AND T.TransactionID IN (SELECT C.Cancel_TransactionID FROM SdTransactions C (NOLOCK) WHERE C.TransactionID=T.Cancel_TransactionID AND C.MonthEndID IS NOT NULL AND C.MonthEndID<>" + monthEndID.ToString() + ")";
 			}
 
 			// A deposit is a reservation payment whose effective date is after the month end. A
 			// payment is either one not tied to a reservation or one effective on or before the
 			// month end. Each reservation payment therefore lands in exactly one of the two.
-			if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_REFUND)
+			if (pType == BelraBex.Enums.cashFlowTypes.CFL_REFUND)
 				sql += " AND T.ExpenseTypeID=" + expTypeID.ToString() + " AND T.ExpenseTypeID IS NOT NULL";
-			else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_DEPOSIT)
+			else if (pType == BelraBex.Enums.cashFlowTypes.CFL_DEPOSIT)
 				sql += " AND T.DateEffective>@DateArrival AND T.ReservationID IS NOT NULL AND T.PaymentTypeID IS NOT NULL";
-			else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_PAYMENT)
+			else if (pType == BelraBex.Enums.cashFlowTypes.CFL_PAYMENT)
 				sql += " AND (T.ReservationID IS NULL OR (T.DateEffective<=@DateArrival AND T.ReservationID IS NOT NULL)) AND T.PaymentTypeID IS NOT NULL";
-			else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMPAID)
-				sql += " AND T.CommissionPaid=" + SdlDB.SQLBoolean(true) + ((isCancelled) ? " AND T.Amount<0" : " AND T.Amount>0") + " AND T.ExpenseTypeID=" + ((int)JalvaVel.SemperWCF.SdlExpenseType.ID.COMMISSION).ToString() + " AND T.ExpenseTypeID IS NOT NULL";
-			else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMWOFF)
-				sql += " AND T.CommissionPaid=" + SdlDB.SQLBoolean(true) + ((isCancelled) ? " AND T.Amount<0" : " AND T.Amount>0") + " AND T.ExpenseTypeID=" + ((int)JalvaVel.SemperWCF.SdlExpenseType.ID.COMMWRITEOFF).ToString() + " AND T.ExpenseTypeID IS NOT NULL";
+			else if (pType == BelraBex.Enums.cashFlowTypes.CFL_COMPAID)
+				sql += " AND T.CommissionPaid=" + SdlDB.SQLBoolean(true) + ((isCancelled) ? " AND T.Amount<0" : " AND T.Amount>0") + " AND T.ExpenseTypeID=" + ((int)ExpenseTypeConsts.Commissions).ToString() + " AND T.ExpenseTypeID IS NOT NULL";
+			else if (pType == BelraBex.Enums.cashFlowTypes.CFL_COMWOFF)
+				sql += " AND T.CommissionPaid=" + SdlDB.SQLBoolean(true) + ((isCancelled) ? " AND T.Amount<0" : " AND T.Amount>0") + " AND T.ExpenseTypeID=" + ((int)ExpenseTypeConsts.WriteOff).ToString() + " AND T.ExpenseTypeID IS NOT NULL";
 
 			sql += " GROUP BY T.ReservationID, T.AccountID ORDER BY T.ReservationID";
 
 			try
 			{
 				if (pRows == null)
-					pRows = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.cashFlowReportRow>();
+					pRows = new System.Collections.Generic.List<BelraBex.Structs.cashFlowReportRow>();
 
-				JalvaVel.SemperWCF.Structs.DBParam param;
-				System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> prms = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
+				BelraBex.Structs.DBParam param;
+				System.Collections.Generic.List<BelraBex.Structs.DBParam> prms = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
 				if (isCancelled)
 				{
-					param = new JalvaVel.SemperWCF.Structs.DBParam();
+					param = new BelraBex.Structs.DBParam();
 					param.Name = "@DateChanged";
 					param.DBType = System.Data.DbType.DateTime;
 					param.Value = monthEndDate;
@@ -1649,9 +1649,9 @@ namespace ZenviDex
 				}
 				// @DateArrival is bound only for the deposit and payment types, the only fragments
 				// that use it. @DateChanged is bound only in the reversed pass.
-				if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_PAYMENT || pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_DEPOSIT)
+				if (pType == BelraBex.Enums.cashFlowTypes.CFL_PAYMENT || pType == BelraBex.Enums.cashFlowTypes.CFL_DEPOSIT)
 				{
-					param = new JalvaVel.SemperWCF.Structs.DBParam();
+					param = new BelraBex.Structs.DBParam();
 					param.Name = "@DateArrival";
 					param.DBType = System.Data.DbType.DateTime;
 					param.Value = monthEndDate;
@@ -1694,27 +1694,27 @@ namespace ZenviDex
 									(rptRow.reservationID == resID && rptRow.accountID == accID))
 								{
 									showTransaction = true;
-                                    if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMPAID)
+                                    if (pType == BelraBex.Enums.cashFlowTypes.CFL_COMPAID)
                                     {
                                         rptRow.CommPaid += amt;
                                         pRows[lp] = rptRow;
                                     }
-                                    else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMWOFF)
+                                    else if (pType == BelraBex.Enums.cashFlowTypes.CFL_COMWOFF)
                                     {
                                         rptRow.CommWriteOff += amt;
                                         pRows[lp] = rptRow;
                                     }
-                                    else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_DEPOSIT)
+                                    else if (pType == BelraBex.Enums.cashFlowTypes.CFL_DEPOSIT)
                                     {
                                         rptRow.DepRec += amt;
                                         pRows[lp] = rptRow;
                                     }
-                                    else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_PAYMENT)
+                                    else if (pType == BelraBex.Enums.cashFlowTypes.CFL_PAYMENT)
                                     {
                                         rptRow.PayRec += amt;
                                         pRows[lp] = rptRow;
                                     }
-                                    else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_REFUND)
+                                    else if (pType == BelraBex.Enums.cashFlowTypes.CFL_REFUND)
                                     {
                                         // The refund amount goes to the slot whose expense type
                                         // matches. Slots are created in SdlCache.ExpenseTypes
@@ -1756,7 +1756,7 @@ namespace ZenviDex
 							// Each new row gets a fresh Refunds list with one zero slot per active
 							// refund type, in cache order. The sheet writes these slots from
 							// column 10 onwards, in the same order as the refund headings.
-							rptRow.Refunds = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.expenseType>();
+							rptRow.Refunds = new System.Collections.Generic.List<BelraBex.Structs.expenseType>();
 							if (SdlCache.ExpenseTypes != null)
 								for (int lp = 0; lp < SdlCache.ExpenseTypes.Count; lp++)
 									if (SdlCache.ExpenseTypes[lp].IsActive && SdlCache.ExpenseTypes[lp].ShowAsRefund)
@@ -1769,27 +1769,27 @@ namespace ZenviDex
 										rptRow.Refunds.Add(expType);
 									}
 
-							if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMPAID)
+							if (pType == BelraBex.Enums.cashFlowTypes.CFL_COMPAID)
 							{
 								rptRow.CommPaid = amt;
 								pRows.Add(rptRow);
 							}
-							else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_COMWOFF)
+							else if (pType == BelraBex.Enums.cashFlowTypes.CFL_COMWOFF)
 							{
 								rptRow.CommWriteOff = amt;
 								pRows.Add(rptRow);
 							}
-							else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_DEPOSIT)
+							else if (pType == BelraBex.Enums.cashFlowTypes.CFL_DEPOSIT)
 							{
 								rptRow.DepRec = amt;
 								pRows.Add(rptRow);
 							}
-							else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_PAYMENT)
+							else if (pType == BelraBex.Enums.cashFlowTypes.CFL_PAYMENT)
 							{
 								rptRow.PayRec = amt;
 								pRows.Add(rptRow);
 							}
-							else if (pType == JalvaVel.SemperWCF.Enums.cashFlowTypes.CFL_REFUND)
+							else if (pType == BelraBex.Enums.cashFlowTypes.CFL_REFUND)
 							{
 								// A refund creates a row only if a slot for its type exists.
 								// Otherwise the group is not added at all.
@@ -1851,7 +1851,7 @@ namespace ZenviDex
 			decimal tTax = 0;
 			decimal tBalance = 0;
             		
-			JalvaVel.SemperWCF.SdlPastelExport pastelExp = SdlDB.DBServer.LoadPastelExport(pMonthEndID, pMonthEndDate, false);
+			SdlPastelExport pastelExp = SdlDB.DBServer.LoadPastelExport(pMonthEndID, pMonthEndDate, false);
 
 			// One row per ReservationID/AccountID pair that has a transaction on this month end,
 			// or one reversed on it. Each correlated subquery re-sums its own category for the
@@ -1908,9 +1908,9 @@ namespace ZenviDex
 
 			try
 			{
-				JalvaVel.SemperWCF.Structs.DBParam param;
-				System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam> prms = new System.Collections.Generic.List<JalvaVel.SemperWCF.Structs.DBParam>();
-				param = new JalvaVel.SemperWCF.Structs.DBParam();
+				BelraBex.Structs.DBParam param;
+				System.Collections.Generic.List<BelraBex.Structs.DBParam> prms = new System.Collections.Generic.List<BelraBex.Structs.DBParam>();
+				param = new BelraBex.Structs.DBParam();
 				param.Name = "@DateChanged";
 				param.DBType = System.Data.DbType.DateTime;
 				param.Value = pMonthEndDate;
@@ -2228,7 +2228,7 @@ namespace ZenviDex
 
         private void SuhMonthEnds_Load(object sender, EventArgs e)
         {
-            if (mRepType == JalvaVel.SemperWCF.Enums.ReportName.REP_MONTH_END_BAL)
+            if (mRepType == BelraBex.Enums.ReportName.REP_MONTH_END_BAL)
             {
                 this.Height = 200;
                 this.Width = 300;

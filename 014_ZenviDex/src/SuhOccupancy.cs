@@ -7,6 +7,7 @@ using DorraVan;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
     public partial class SuhOccupancy : FormTemplate
     {
         #region Variables
@@ -57,7 +58,7 @@ namespace ZenviDex
 
             if (SdlCache.ResTypes != null)
             {
-                foreach (JalvaVel.LordaliaWCF.SdlReservationType lItem in SdlCache.ResTypes)
+                foreach (BelraBex.SdlReservationType lItem in SdlCache.ResTypes)
                 {
                     lDescItem = new IDDescItem();
                     lDescItem.mDesc = lItem.Description;
@@ -186,7 +187,7 @@ namespace ZenviDex
                 // lRows counts the qualifying products, and lMaxPax adds up their max pax. Both
                 // must use the same product-type selection as the query filter, or the percentages
                 // will not line up.
-                foreach (JalvaVel.LordaliaWCF.SdhProduct lProduct in SdlCache.Products)
+                foreach (BelraBex.SdhProduct lProduct in SdlCache.Products)
                 {
                     if (lProduct.IsActive && lProduct.VenueID == SdlCache.ActiveVenueID &&
                         SdlCache.IsAccommodation(lProduct.ProductID) && !lProduct.IsHidden && AccProductTypes.AccProductTypes.Contains(lProduct.ProductTypeID))
@@ -340,8 +341,8 @@ namespace ZenviDex
                                 }
                             }
                         
-                            List<JalvaVel.LordaliaWCF.Structs.DBParam> lDbParams = new List<JalvaVel.LordaliaWCF.Structs.DBParam>();
-                            JalvaVel.LordaliaWCF.Structs.DBParam lDbParam = new JalvaVel.LordaliaWCF.Structs.DBParam();
+                            List<BelraBex.Structs.DBParam> lDbParams = new List<BelraBex.Structs.DBParam>();
+                            BelraBex.Structs.DBParam lDbParam = new BelraBex.Structs.DBParam();
                             lDbParam.Name = "@Date";
                             lDbParam.DBType = DbType.DateTime;
                             lDbParam.Value = lDate.Date;

@@ -6,12 +6,15 @@ using System.Windows.Forms;
 
 using LanteLio;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
 	public class SuhOccupancyGraph : FormTemplate
 	{
 		public enum ReportName
@@ -48,7 +51,7 @@ namespace ZenviDex
 			public decimal mAccValue;
 		}
 
-		private FennolioExcelApplication1 mExcelView;
+		private ClosedXML mExcelView;
 		private int mCol = 1;
 		private int mRow = 1;
 		private int mInsertAt;
@@ -1325,12 +1328,12 @@ namespace ZenviDex
 						// subtracted from capacity, so comp stays reduce both occupancy and the
 						// available total. Renaming "SdReservations." to "subR." lets the shared
 						// filter string apply to the aliased subquery.
-						SQLStr += ",(SELECT COUNT(*) FROM SdReservations AS subR (NOLOCK) WHERE ((subR.DateDepart>@Date AND subR.DateArrival<=@Date) OR (subR.DateDepart=@Date AND subR.DateArrival=@Date)) AND subR.IsActive=" + SdlDB.SQLBoolean(true) + " AND subR.VenueID=" + SdlCache.ActiveVenueID.ToString() + " AND subR.NoShow=" + SdlDB.SQLBoolean(false) + " AND subR.ReservationStatusID<>" + ((int)SdlCache.SdlDictionary.eReservationStatus.Reserved).ToString() + pResWhereStr.Replace("SdReservations.", "subR.");
+						SQLStr += ",(SELECT COUNT(*) FROM SdReservations AS subR (NOLOCK) WHERE ((subR.DateDepart>@Date AND subR.DateArrival<=@Date) OR (subR.DateDepart=@Date AND subR.DateArrival=@Date)) AND subR.IsActive=" + SdlDB.SQLBoolean(true) + " AND subR.VenueID=" + SdlCache.ActiveVenueID.ToString() + " AND subR.NoShow=" + SdlDB.SQLBoolean(false) + " AND subR.ReservationStatusID<>" + ((int)SdlCache.eReservationStatus.Reserved).ToString() + pResWhereStr.Replace("SdReservations.", "subR.");
 						SQLStr += " AND subR.ReservationTypeID IN (SELECT SdlReservationTypes.ReservationTypeID FROM SdlReservationTypes (NOLOCK) WHERE SdlReservationTypes.IsComplimentary=" + SdlDB.SQLBoolean(true) + " AND SdlReservationTypes.IsActive=" + SdlDB.SQLBoolean(true) + ")),";
 						// Adds up MaxPax of the product type for each complimentary reservation
 						// that day. The sum is subtracted from bed capacity in the same way as the
 						// room count above.
-						SQLStr += "(SELECT SUM(maxBN) FROM (SELECT (SELECT MaxPax FROM SdlProductTypes (NOLOCK) WHERE ProductTypeID = (SELECT p.ProductTypeID FROM SdlProducts AS p (NOLOCK) WHERE p.ProductID = subR.ProductID)) AS maxBN  FROM SdReservations AS subR (NOLOCK) WHERE ((subR.DateDepart>@Date AND subR.DateArrival<=@Date) OR (subR.DateDepart=@Date AND subR.DateArrival=@Date)) AND subR.IsActive=" + SdlDB.SQLBoolean(true) + " AND subR.VenueID=" + SdlCache.ActiveVenueID.ToString() + " AND subR.NoShow=" + SdlDB.SQLBoolean(false) + " AND subR.ReservationStatusID<>" + ((int)SdlCache.SdlDictionary.eReservationStatus.Reserved).ToString() + pResWhereStr.Replace("SdReservations.", "subR.");
+						SQLStr += "(SELECT SUM(maxBN) FROM (SELECT (SELECT MaxPax FROM SdlProductTypes (NOLOCK) WHERE ProductTypeID = (SELECT p.ProductTypeID FROM SdlProducts AS p (NOLOCK) WHERE p.ProductID = subR.ProductID)) AS maxBN  FROM SdReservations AS subR (NOLOCK) WHERE ((subR.DateDepart>@Date AND subR.DateArrival<=@Date) OR (subR.DateDepart=@Date AND subR.DateArrival=@Date)) AND subR.IsActive=" + SdlDB.SQLBoolean(true) + " AND subR.VenueID=" + SdlCache.ActiveVenueID.ToString() + " AND subR.NoShow=" + SdlDB.SQLBoolean(false) + " AND subR.ReservationStatusID<>" + ((int)SdlCache.eReservationStatus.Reserved).ToString() + pResWhereStr.Replace("SdReservations.", "subR.");
 						SQLStr += " AND subR.ReservationTypeID IN (SELECT SdlReservationTypes.ReservationTypeID FROM SdlReservationTypes (NOLOCK) WHERE SdlReservationTypes.IsComplimentary=" + SdlDB.SQLBoolean(true) + " AND SdlReservationTypes.IsActive=" + SdlDB.SQLBoolean(true) + ")) AS bedsData)";
 					}
 
@@ -1338,7 +1341,7 @@ namespace ZenviDex
 					// departs after it. A same-day arrival and departure also counts for that
 					// date.
 					SQLStr += " FROM SdReservations (NOLOCK) WHERE ((SdReservations.DateDepart>@Date AND SdReservations.DateArrival<=@Date) OR (SdReservations.DateDepart=@Date AND SdReservations.DateArrival=@Date)) AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString();
-					SQLStr += " AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.ReservationStatusID<>" + ((int)SdlCache.SdlDictionary.eReservationStatus.Reserved).ToString() + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) + pResWhereStr;
+					SQLStr += " AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.ReservationStatusID<>" + ((int)SdlCache.eReservationStatus.Reserved).ToString() + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) + pResWhereStr;
 					if (!checkBoxInclCompTypes.Checked)
 					{
 						SQLStr += " AND SdReservations.ReservationTypeID IN (SELECT SdlReservationTypes.ReservationTypeID FROM SdlReservationTypes (NOLOCK) WHERE SdlReservationTypes.IsComplimentary=" + SdlDB.SQLBoolean(false) + " AND SdlReservationTypes.IsActive=" + SdlDB.SQLBoolean(true) + ")";
@@ -1640,7 +1643,7 @@ namespace ZenviDex
 
 			OldCursor = this.Cursor;
 			this.Cursor = Cursors.WaitCursor;
-			mExcelView = new FennolioExcelApplication1(mReportName.ToString());
+			mExcelView = new ClosedXML(mReportName.ToString());
 			mRow = mCol = 1;
 			this.mStartDate = StartDateTimePicker.Value.Date;
 			// The end date is stretched to 23:59:59 so the last day is included in the day count

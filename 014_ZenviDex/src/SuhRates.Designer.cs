@@ -112,16 +112,16 @@ namespace ZenviDex
             
                 if (JalvaVel.SdlCache.Accounts != null)
                 {
-                    foreach (JalvaVel.SemperWCF.Structs.AccountsStruct oAccount in JalvaVel.SdlCache.Accounts)
+                    foreach (BelraBex.Structs.AccountsStruct oAccount in JalvaVel.SdlCache.Accounts)
                     {
                         if (!(oAccount.mIsActive && oAccount.mAccountTypeID >= 2)) continue;
                         mAccountRates = JalvaVel.SdlDB.DBServer.LoadAllAccountRates(oAccount.mAccountID);
                         if (mAccountRates != null && mAccountRates.AgentRates != null)
                         {
-                            foreach (JalvaVel.SemperWCF.Structs.AccountRatesInfo oRate in mAccountRates.AgentRates)
+                            foreach (BelraBex.Structs.AccountRatesInfo oRate in mAccountRates.AgentRates)
                             {
                                 if (JalvaVel.SdlCache.RateNames == null) continue;
-                                foreach (JalvaVel.SemperWCF.SdhRateName oName in JalvaVel.SdlCache.RateNames)
+                                foreach (BelraBex.SdhRateName oName in JalvaVel.SdlCache.RateNames)
                                 {
                                     if (oRate.mRateNameID != oName.RateNameID) continue;
                                     ExcelReport.setCellValue(rwNo, 1, oAccount.mName);

@@ -5,7 +5,7 @@ namespace ZenviDex
     public partial class SuhRates : JalvaVel.FormTemplate
     {
         public enum repType { agentRates };
-        JalvaVel.SemperWCF.SdhAccountRates mAccountRates = null;
+        BelraBex.SdhAccountRates mAccountRates = null;
 
         private repType mRepType;
         private string mRepName;

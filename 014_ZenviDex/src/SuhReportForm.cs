@@ -5,9 +5,9 @@ using System.ComponentModel ;
 using System.Windows.Forms ;
 
 using JalvaVel ;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 
 using Newtonsoft.Json ;
@@ -17,6 +17,8 @@ using DorraVan;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     /// <summary>
     /// Report menu dialog. In the All filter it shows the full report tree with editable favourite
     /// groups for a chosen user; any other filter shows one read-only tree of reports or
@@ -30,7 +32,7 @@ namespace ZenviDex
         /// of this form for the rest of the process. createReports appends to it, so it is only
         /// called while the list is empty.
         /// </summary>
-        private static List<JalvaVel.SemperWCF.Structs.ReportInfo> mReportsArray = new List<JalvaVel.SemperWCF.Structs.ReportInfo>();
+        private static List<BelraBex.Structs.ReportInfo> mReportsArray = new List<BelraBex.Structs.ReportInfo>();
         /// <summary>
         /// Chooses which reports are listed and whether the favourite editing controls are shown.
         /// It is set once per form in initialize.
@@ -86,7 +88,7 @@ namespace ZenviDex
         /// If the database is not active, the form opens with empty trees, because the filter and
         /// the report list are never loaded.
         /// </summary>
-        public SuhReportForm(JalvaVel.SemperWCF.Enums.ReportFilter filter)
+        public SuhReportForm(BelraBex.Enums.ReportFilter filter)
         {
             InitializeComponent();
             if (!JalvaVel.SdlDB.Active)
@@ -103,7 +105,7 @@ namespace ZenviDex
         /// Order matters here. The description is reset first, and mFilter must be set before
         /// loadReports, which branches on it.
         /// </summary>
-        private void initialize(JalvaVel.SemperWCF.Enums.ReportFilter filter)
+        private void initialize(BelraBex.Enums.ReportFilter filter)
         {
             mActiveVenue = SdlDB.DBServer.GetActiveVenue();        
             
@@ -111,7 +113,7 @@ namespace ZenviDex
             
             mFilter = filter;
 
-            if (mFilter == JalvaVel.SemperWCF.Enums.ReportFilter.All)
+            if (mFilter == BelraBex.Enums.ReportFilter.All)
             {
                 // Loads the full tree before the users. Selecting the user below raises
                 // SelectedIndexChanged, which loads that user's favourites into CustomTreeView.
@@ -445,7 +447,7 @@ namespace ZenviDex
                     // In the POS application this check replaces the filter checks. Only the
                     // listed headers are shown, and the report IDs collected below are hidden even
                     // under those headers.
-                    if (SdlDB.CurrentApp == AppAccess.eApps.POS)
+                    if (SdlDB.CurrentApp == SdlDB.SdlApps.Pos)
                     {
                         if (reportInfo.mHeader != "Debtors" &&
                             reportInfo.mHeader != "Invoices" &&
@@ -1475,7 +1477,7 @@ namespace ZenviDex
                     lExcelFormPostedToAccounts.ShowDialog(this);
                     break;
                 case 229:
-                    FennolioTransaction emp5Meals = new FennolioTransaction(JalvaVel.SemperWCF.Enums.FennolioTransactionReportName.EmployeeMeals);
+                    FennolioTransaction emp5Meals = new FennolioTransaction(BelraBex.Enums.FennolioTransactionReportName.EmployeeMeals);
                     emp5Meals.ShowDialog(this);
                     break;
                 case 230:
@@ -1521,7 +1523,7 @@ namespace ZenviDex
                     usage.ShowDialog(this);
                     break;
                 case 241:
-                    FennolioTransaction empMealsDetail = new FennolioTransaction(JalvaVel.SemperWCF.Enums.FennolioTransactionReportName.EmployeeMealsDetail);
+                    FennolioTransaction empMealsDetail = new FennolioTransaction(BelraBex.Enums.FennolioTransactionReportName.EmployeeMealsDetail);
                     empMealsDetail.ShowDialog(this);
                     break;
                 case 246:
@@ -1780,7 +1782,7 @@ namespace ZenviDex
                 createReports();
             }
 
-            foreach (JalvaVel.SemperWCF.Structs.ReportInfo reportInfo in mReportsArray)
+            foreach (BelraBex.Structs.ReportInfo reportInfo in mReportsArray)
             {
                 if (reportInfo.mReportID == reportID)
                 {
@@ -1848,7 +1850,7 @@ namespace ZenviDex
 
             TreeNode lTreeNode;
             ReportInfo lRI;
-            foreach (JalvaVel.SemperWCF.Structs.ReportStruct reportStruct in mReportFavorites.ReportFavorites)
+            foreach (BelraBex.Structs.ReportStruct reportStruct in mReportFavorites.ReportFavorites)
             {
                 lTreeNode = new TreeNode(reportStruct.mName);
                 lTreeNode.Tag = reportStruct.mReportFavoriteID;

@@ -6,16 +6,14 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
-using SdlUserInterface;
+using static BelraBex.Structs;
 using DorraVan;
 
-using ShDRSMan;
-using CRS;
 
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
 	public partial class SuhReservations : JalvaVel.FormTemplate
 	{
 		// Functions

@@ -5,12 +5,14 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.LordaliaWCF;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using DorraVan;
+using Enums = BelraBex.Enums;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhReservations : FormTemplate
     {
         /// <summary>
@@ -52,7 +54,7 @@ namespace ZenviDex
 
             switch(mRepType)
             {
-                case JalvaVel.LordaliaWCF.Enums.repType.CRSDoubleBooking:
+                case BelraBex.Enums.repType.CRSDoubleBooking:
                     printEstHeaderInfo();
                     printReportName(ReportNameLabl.Text + " for "+mStartDate.ToString("dd/MM/yyyy") + " to "+mEndDate.ToString("dd/MM/yyyy"));
                     mRow++;
@@ -62,7 +64,7 @@ namespace ZenviDex
                     Cursor = current;
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.ReservsByProdType:
+                case BelraBex.Enums.repType.ReservsByProdType:
                     printEstHeaderInfo();
                     printReportName(ReportNameLabl.Text + " for " + mStartDate.ToString("dd/MM/yyyy") + " to " + mEndDate.ToString("dd/MM/yyyy"));
                     mRow++;
@@ -75,7 +77,7 @@ namespace ZenviDex
                     Cursor = current;
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.AvailRooms:
+                case BelraBex.Enums.repType.AvailRooms:
                      printEstHeaderInfo();
                      printReportName(ReportNameLabl.Text + " for " + mStartDate.ToString("dd/MM/yyyy") + " to " + mEndDate.ToString("dd/MM/yyyy"));
                      mRow++;
@@ -91,7 +93,7 @@ namespace ZenviDex
                      Cursor = current;
                      break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.AvailRoomsProd:
+                case BelraBex.Enums.repType.AvailRoomsProd:
                      printEstHeaderInfo();
                      printReportName(ReportNameLabl.Text + " for " + mStartDate.ToString("dd/MM/yyyy") + " to " + mEndDate.ToString("dd/MM/yyyy"));
                      mRow++;
@@ -104,7 +106,7 @@ namespace ZenviDex
                      Cursor = current;
                      break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.CanceledReservs:
+                case BelraBex.Enums.repType.CanceledReservs:
                     printEstHeaderInfo();
                     printReportName("Cancelled Reservations with Transactions");
                     mRow++;
@@ -115,7 +117,7 @@ namespace ZenviDex
                     Cursor = current;
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.Paxlist:
+                case BelraBex.Enums.repType.Paxlist:
                     printEstHeaderInfo();
                     printReportName("Pax List");
                     
@@ -132,7 +134,7 @@ namespace ZenviDex
                     Cursor = current;
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.GroupPaxList:
+                case BelraBex.Enums.repType.GroupPaxList:
                     printEstHeaderInfo();
                     printReportName("Group Pax List");
 
@@ -147,10 +149,10 @@ namespace ZenviDex
                     Cursor = current;
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.CurRes:
-                case JalvaVel.LordaliaWCF.Enums.repType.CancelRes:
-                case JalvaVel.LordaliaWCF.Enums.repType.NewRes:
-                case JalvaVel.LordaliaWCF.Enums.repType.NoShows:
+                case BelraBex.Enums.repType.CurRes:
+                case BelraBex.Enums.repType.CancelRes:
+                case BelraBex.Enums.repType.NewRes:
+                case BelraBex.Enums.repType.NoShows:
                     {
                         // This value is replaced with the fixed header row before any cells use
                         // it.
@@ -224,7 +226,7 @@ namespace ZenviDex
                             // The cancelled-reservation layout has 14 columns: it adds the cancel
                             // date and reason before the business source. The other layouts have
                             // 12.
-                            if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.CancelRes)
+                            if (mRepType == BelraBex.Enums.repType.CancelRes)
                             {
                                 mExcelView.setColWidth(11, 17); mExcelView.setColAlignment(11, System.Windows.Forms.HorizontalAlignment.Left);
                                 mExcelView.setColWidth(12, 35);
@@ -239,7 +241,7 @@ namespace ZenviDex
 
                             // Columns 2, 3 and 11 get a date format in both layouts.
                             mExcelView.setColFormat(2, "dd/MM/yyyy"); mExcelView.setColFormat(3, "dd/MM/yyyy"); mExcelView.setColFormat(11, "dd/MM/yyyy");
-                            if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.CancelRes)
+                            if (mRepType == BelraBex.Enums.repType.CancelRes)
                             {
                                 mExcelView.setColFormat(14, "dd/MM/yyyy HH:mm:ss"); mExcelView.setColAlignment(14, System.Windows.Forms.HorizontalAlignment.Left);
                             }
@@ -262,7 +264,7 @@ namespace ZenviDex
                             mExcelView.setCellValue(lRowHeader, 8, "Guest Balance");
                             mExcelView.setCellValue(lRowHeader, 9, "Company Balance");
                             mExcelView.setCellValue(lRowHeader, 10, "Username");
-                            if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.CancelRes)
+                            if (mRepType == BelraBex.Enums.repType.CancelRes)
                             {
                                 mExcelView.setCellValue(lRowHeader, 11, "Date Cancelled");
                                 mExcelView.setCellValue(lRowHeader, 12, "Reason");
@@ -287,7 +289,7 @@ namespace ZenviDex
                             // holds the end date, so the filter is on the cancel date within the
                             // range. The extra columns come back as 10 username, 11 referral name,
                             // 12 cancel date and 13 reason.
-                            if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.CancelRes)
+                            if (mRepType == BelraBex.Enums.repType.CancelRes)
                                 lSQL += ",(SELECT (ISNULL(SdUsers.Lastname,'') + ' ' + ISNULL(SdUsers.Firstname,'')) FROM SdUsers (NOLOCK) WHERE SdUsers.UserID=SdReservations.Cancel_UserID) AS username,SdlReferals.Name,CancelDate,CancelReason FROM SdReservations (NOLOCK) INNER JOIN SdlReferals (NOLOCK) ON SdlReferals.ReferalID=SdReservations.ReferalID WHERE SdReservations.CancelDate>=@DateDepart AND SdReservations.CancelDate<=@DateArrival AND SdReservations.IsActive="+SdlDB.SQLBoolean(false)+" AND SdReservations.CancelDate IS NOT NULL";
                             else
                             {
@@ -295,11 +297,11 @@ namespace ZenviDex
                                 // For new reservations, the creation date runs from the start date
                                 // up to @DateCreated, which is midnight of the day after the end
                                 // date.
-                                if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.NewRes)
+                                if (mRepType == BelraBex.Enums.repType.NewRes)
                                     lSQL += " WHERE SdReservations.DateCreated>=@DateDepart AND SdReservations.DateCreated<=@DateCreated";
-                                else if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.CurRes)
+                                else if (mRepType == BelraBex.Enums.repType.CurRes)
                                     lSQL += " WHERE SdReservations.DateDepart>@DateDepart AND SdReservations.DateArrival<=@DateArrival";
-                                else if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.NoShows)
+                                else if (mRepType == BelraBex.Enums.repType.NoShows)
                                     lSQL += " WHERE SdReservations.DateArrival>=@DateDepart AND SdReservations.DateArrival<=@DateArrival AND SdReservations.NoShow=" + SdlDB.SQLBoolean(true);
                                 // This AND assumes one of the WHERE clauses above was appended.
                                 // All four report types that reach this branch add one.
@@ -318,7 +320,7 @@ namespace ZenviDex
                             param.Value = StartDateTimePicker.Value.Date;
                             lParams.Add(param);
 
-                            if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.NewRes)
+                            if (mRepType == BelraBex.Enums.repType.NewRes)
                             {
                                 param = new DBParam();
                                 param.Name = "@DateCreated";
@@ -370,7 +372,7 @@ namespace ZenviDex
                                 mExcelView.setCellValue(lRowHeader, 8, SdlDB.SQLGetDecimal(row[7]));
                                 mExcelView.setCellValue(lRowHeader, 9, SdlDB.SQLGetDecimal(row[8]));
                                 mExcelView.setCellValue(lRowHeader, 10, SdlDB.SQLGetString(row[10]));
-                                if (mRepType == JalvaVel.LordaliaWCF.Enums.repType.CancelRes)
+                                if (mRepType == BelraBex.Enums.repType.CancelRes)
                                 {
                                     mExcelView.setCellValue(lRowHeader, 11, SdlDB.SQLGetDateTime(row[12]).ToString());
                                     mExcelView.setCellValue(lRowHeader, 12, SdlDB.SQLGetString(row[13]));
@@ -619,7 +621,7 @@ namespace ZenviDex
                     }
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.MealPlan:
+                case BelraBex.Enums.repType.MealPlan:
 
                     printEstHeaderInfo();
                     printReportName(@"Meal Plan");
@@ -645,7 +647,7 @@ namespace ZenviDex
                     Cursor = Cursors.Default;
                     Cursor = current;
                     break;
-                case JalvaVel.LordaliaWCF.Enums.repType.CateringForecast:
+                case BelraBex.Enums.repType.CateringForecast:
 
                     printEstHeaderInfo();
                     printReportName(@"Catering Forecast");
@@ -663,7 +665,7 @@ namespace ZenviDex
                     Cursor = Cursors.Default;
                     Cursor = current;
                     break;
-                case JalvaVel.LordaliaWCF.Enums.repType.QuoteEmails:
+                case BelraBex.Enums.repType.QuoteEmails:
 
                     printEstHeaderInfo();
                     printReportName(@"Quote Emails");
@@ -680,7 +682,7 @@ namespace ZenviDex
                     Cursor = current;
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.Quotes:
+                case BelraBex.Enums.repType.Quotes:
 
                     printEstHeaderInfo();
                     printReportName(@"Quotes");
@@ -696,7 +698,7 @@ namespace ZenviDex
                     Cursor = Cursors.Default;
                     Cursor = current;
                     break;
-                case JalvaVel.LordaliaWCF.Enums.repType.ReservationContact:
+                case BelraBex.Enums.repType.ReservationContact:
                     // When the range is empty or reversed, the end picker is moved to one day
                     // after the start and the end-of-day end date is worked out again.
                     if (mStartDate.Date >= mEndDate.Date)
@@ -718,7 +720,7 @@ namespace ZenviDex
                     Cursor = Cursors.Default;
                     Cursor = current;
                     break;
-                case JalvaVel.LordaliaWCF.Enums.repType.HistoryAndForecast:
+                case BelraBex.Enums.repType.HistoryAndForecast:
                     if (mStartDate.Date >= mEndDate.Date)
                     {
                         EndDateTimePicker.Value = StartDateTimePicker.Value.AddDays(1);
@@ -764,7 +766,7 @@ namespace ZenviDex
                     Cursor = current;
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.ThreeMonthForecast:
+                case BelraBex.Enums.repType.ThreeMonthForecast:
 
                     printEstHeaderInfo();
 
@@ -801,7 +803,7 @@ namespace ZenviDex
                     Cursor = current;
                     break;
 
-                case JalvaVel.LordaliaWCF.Enums.repType.GOSServiceRequests:
+                case BelraBex.Enums.repType.GOSServiceRequests:
                     printEstHeaderInfo();
 
                     printReportName(@"GOS - Service Requests");
@@ -818,7 +820,7 @@ namespace ZenviDex
                     Cursor = Cursors.Default;
                     Cursor = current;
                     break;
-                case JalvaVel.LordaliaWCF.Enums.repType.PercPayment:
+                case BelraBex.Enums.repType.PercPayment:
                     if (mStartDate.Date >= mEndDate.Date)
                     {
                         EndDateTimePicker.Value = StartDateTimePicker.Value.AddDays(1);
@@ -855,7 +857,7 @@ namespace ZenviDex
                         Cursor = Cursors.Default;
                     }
                     break;
-                case JalvaVel.LordaliaWCF.Enums.repType.MealPlanCustomLayout:
+                case BelraBex.Enums.repType.MealPlanCustomLayout:
 
                     printEstHeaderInfo();
                     printReportName(@"Meal Plan - Custom Layout 1");

@@ -7,14 +7,16 @@ using System.Linq;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using DorraVan;
 using SharedUtils;
-using SuhCompanies;
 
 namespace ZenviDex {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhReservations : FormTemplate {
 
         /// <summary>
@@ -27,7 +29,7 @@ namespace ZenviDex {
             if(SdlDB.Active == false) { return; }
 
             try {
-                SdlMapiEmail mMapi = new SdlMapiEmail();
+                BelraBex.SdlMapiEmail mMapi = new BelraBex.SdlMapiEmail();
                 string[] mAttachmentPath = new string[2];
 
                 mRepType = repType.RoomTypeHistoryForecast;
@@ -55,7 +57,7 @@ namespace ZenviDex {
 
             // If nothing is selected, mProductTypeID keeps whatever value it already had.
             if(ProductTypeComboBox != null && ProductTypeComboBox.SelectedItem != null) {
-                myComboBoxItem mytag = (myComboBoxItem)ProductTypeComboBox.SelectedItem;
+                FennolioCustom.myComboBoxItem mytag = (FennolioCustom.myComboBoxItem)ProductTypeComboBox.SelectedItem;
                 mProductTypeID = mytag.mID;
             }
 
@@ -425,8 +427,8 @@ namespace ZenviDex {
                     if(SdlCache.Products != null) {
                         ProductTypeComboBox.BeginUpdate();
                         ProductTypeComboBox.Items.Clear();
-                        myComboBoxItem mComboBoxItem = new myComboBoxItem();
-                        mComboBoxItem = new myComboBoxItem {
+                        FennolioCustom.myComboBoxItem mComboBoxItem = new FennolioCustom.myComboBoxItem();
+                        mComboBoxItem = new FennolioCustom.myComboBoxItem {
 
                             mDesc = "< ALL >",
                             mID = -1
@@ -436,10 +438,10 @@ namespace ZenviDex {
                         ProductTypeComboBox.Items.Add(mComboBoxItem);
                         ProductTypeComboBox.SelectedItem = mComboBoxItem;
 
-                        List<myComboBoxItem> mSortComboBoxItem = new List<myComboBoxItem>();
+                        List<FennolioCustom.myComboBoxItem> mSortComboBoxItem = new List<FennolioCustom.myComboBoxItem>();
                         foreach(SdhProductType mProductType in SdlCache.ProductTypes) {
                             if(mProductType.IsActive == true && mProductType.IsAccommodation == true) {
-                                mComboBoxItem = new myComboBoxItem();
+                                mComboBoxItem = new FennolioCustom.myComboBoxItem();
                                 mComboBoxItem.mDesc = mProductType.Name;
                                 mComboBoxItem.mID = mProductType.ProductTypeID;
                                 mSortComboBoxItem.Add(mComboBoxItem);
@@ -450,7 +452,7 @@ namespace ZenviDex {
                         // them and stays first.
                         mSortComboBoxItem.Sort((x, y) => x.mDesc.CompareTo(y.mDesc));
 
-                        foreach(myComboBoxItem mSortedItem in mSortComboBoxItem) {
+                        foreach(FennolioCustom.myComboBoxItem mSortedItem in mSortComboBoxItem) {
                             ProductTypeComboBox.Items.Add(mSortedItem);
                         }
                         ProductTypeComboBox.EndUpdate();
@@ -461,7 +463,7 @@ namespace ZenviDex {
                     MonthsComboBox.BeginUpdate();
                     MonthsComboBox.Items.Clear();
                     MonthsComboBox.Sorted = false;
-                    myComboBoxItem mItem = new myComboBoxItem();
+                    FennolioCustom.myComboBoxItem mItem = new FennolioCustom.myComboBoxItem();
                     mItem.mID = 1;
                     mItem.mDesc = "January - March";
                     MonthsComboBox.Items.Insert(0, mItem);

@@ -6,10 +6,12 @@ using Newtonsoft.Json;
 using System.Data.SqlClient;
 using System.Data;
 using SharedUtils;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhReservations : FormTemplate
     {
         #region Data Structures

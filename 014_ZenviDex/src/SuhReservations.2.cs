@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Collections.Concurrent;
 
 using JalvaVel;
-using LANREVO;
 using DorraVan;
 
 namespace ZenviDex {

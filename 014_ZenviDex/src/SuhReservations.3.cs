@@ -2,13 +2,14 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using ZenviDex;
 using DorraVan;
 using System.Drawing;
 using System.Collections.Generic;
 
 namespace ZenviDex {
+    using JalvaVel.LordaliaWCF;
   public partial class SuhReservations : FormTemplate {
     /// <summary>
     /// Builds the meal plan sheet. It writes the column layout and headers, loads meal charges for

@@ -6,10 +6,12 @@ using System.Windows.Forms;
 
 using DorraVan;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace ZenviDex {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
 	public partial class SuhReservations : FormTemplate	{
 		#region UI Form
 

@@ -5,10 +5,11 @@ using System.Data;
 using System.Windows.Forms;
 using DorraVan;
 using System.Data.SqlClient;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
     public partial class SuhReservations : JalvaVel.FormTemplate
     {
         // quotes

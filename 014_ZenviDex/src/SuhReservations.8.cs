@@ -6,9 +6,11 @@ using JalvaVel;
 using System.Data;
 using ZenviDex;
 using DorraVan;
+using static BelraBex.Enums;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
     public partial class SuhReservations : FormTemplate
     {
         void ThreeMonthForecast()
@@ -122,7 +124,7 @@ namespace ZenviDex
                 {
                     for (int iYear = 0; iYear < 2; iYear++)
                     {
-                        List<JalvaVel.LordaliaWCF.Structs.DBParam> args = new List<JalvaVel.LordaliaWCF.Structs.DBParam>();
+                        List<BelraBex.Structs.DBParam> args = new List<BelraBex.Structs.DBParam>();
                         DateTime Dt;
                         DateTime Dt2;
                         if (iType < 3)
@@ -146,10 +148,10 @@ namespace ZenviDex
 
                         // The dates go in as parameters, and the SQL below refers to them as
                         // @StartDate and @EndDate.
-                        JalvaVel.LordaliaWCF.Structs.DBParam ValStart = new JalvaVel.LordaliaWCF.Structs.DBParam {Name = "@StartDate", DBType = DbType.DateTime, Value = Dt};
+                        BelraBex.Structs.DBParam ValStart = new BelraBex.Structs.DBParam {Name = "@StartDate", DBType = DbType.DateTime, Value = Dt};
                         args.Add(ValStart);
 
-                        JalvaVel.LordaliaWCF.Structs.DBParam ValEnd = new JalvaVel.LordaliaWCF.Structs.DBParam {Name = "@EndDate", DBType = DbType.DateTime, Value = Dt2};
+                        BelraBex.Structs.DBParam ValEnd = new BelraBex.Structs.DBParam {Name = "@EndDate", DBType = DbType.DateTime, Value = Dt2};
                         args.Add(ValEnd);
 
                         // These are the shared filters for the reservation subqueries. No-shows,

@@ -5,12 +5,14 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Enums;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Enums;
+using static BelraBex.Structs;
 using Newtonsoft.Json;
 
 namespace ZenviDex {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhReservations : FormTemplate {
 
         #region Created Methods
@@ -190,7 +192,7 @@ namespace ZenviDex {
             return getAllPax(pDBFieldName, pDateString, pDate, false);
         }
 
-        private int getRooms(DateTime pDate, RoomType pRoomType, bool pConference) {
+        private int getRooms(DateTime pDate, RoomType pRoomType, bool pConference = false) {
             int retVal = 0;
 
             try {

@@ -8,9 +8,7 @@ using DorraVan;
 using JalvaVel;
 using SharedUtils;
 using SdlB = JalvaVel;
-using LANREVO.Logic;
 using Newtonsoft.Json;
-using JalvaVel.SemperWCF.Models;
 
 namespace ZenviDex
 {
@@ -24,7 +22,7 @@ namespace ZenviDex
         /// </summary>
         private int mProductTypeID = -1;
         private DorraVan.ClosedXML mExcelView;
-        private JalvaVel.SemperWCF.Enums.repType mRepType;
+        private BelraBex.Enums.repType mRepType;
         private string mRepName;
         private int mCol;
         private int mRow;
@@ -85,7 +83,7 @@ namespace ZenviDex
         /// The report type chosen by the caller fixes the caption and which options loadControls
         /// sets up for this dialog.
         /// </summary>
-        public SuhReservations(JalvaVel.SemperWCF.Enums.repType pRepType)
+        public SuhReservations(BelraBex.Enums.repType pRepType)
         {
             //
             // Required for Windows Form Designer support
@@ -104,76 +102,76 @@ namespace ZenviDex
             // leaves mRepName null, and the label is then set to null.
             switch (mRepType)
             {
-                case JalvaVel.SemperWCF.Enums.repType.Current:
+                case BelraBex.Enums.repType.Current:
                     mRepName = "Current Reservations";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.Cancelled:
+                case BelraBex.Enums.repType.Cancelled:
                     mRepName = "Cancelled Reservations";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.NewB:
+                case BelraBex.Enums.repType.NewB:
                     mRepName = "New Reservations";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.NoShow:
+                case BelraBex.Enums.repType.NoShow:
                     mRepName = "No Shows";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.CancelledTransaction:
+                case BelraBex.Enums.repType.CancelledTransaction:
                     mRepName = "Cancelled with Transaction Details";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.PaxList:
+                case BelraBex.Enums.repType.PaxList:
                     mRepName = "Pax List";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.QuoteEmails:
+                case BelraBex.Enums.repType.QuoteEmails:
                     mRepName = "Quote Emails";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.GroupPaxList:
+                case BelraBex.Enums.repType.GroupPaxList:
                     mRepName = "Group Pax List";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.Availability:
+                case BelraBex.Enums.repType.Availability:
                     mRepName = "Availability by Product Type";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.ProductAvailability:
+                case BelraBex.Enums.repType.ProductAvailability:
                     mRepName = "Availability by Product";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.PackagesByType:
+                case BelraBex.Enums.repType.PackagesByType:
                     mRepName = "Reservations by Product Type";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.DoubleResCheck:
+                case BelraBex.Enums.repType.DoubleResCheck:
                     mRepName = "Double bookings";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.IncomeAnalysisByRoom:
+                case BelraBex.Enums.repType.IncomeAnalysisByRoom:
                     mRepName = "Income Analysis by Room";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.CancelledPercentage:
+                case BelraBex.Enums.repType.CancelledPercentage:
                     mRepName = "Cancelled Percentage";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.MealPlan:
+                case BelraBex.Enums.repType.MealPlan:
                     mRepName = "Meal Plan";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.CateringForecast:
+                case BelraBex.Enums.repType.CateringForecast:
                     mRepName = "Catering Forecast";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.Quotes:
+                case BelraBex.Enums.repType.Quotes:
                     mRepName = "Quotes";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.ReservationContact:
+                case BelraBex.Enums.repType.ReservationContact:
                     mRepName = "Reservation Contact";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.RoomTypeSalesHistory:
+                case BelraBex.Enums.repType.RoomTypeSalesHistory:
                     mRepName = "Room Types History and Forecast";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.ThreeMonthForecast:
+                case BelraBex.Enums.repType.ThreeMonthForecast:
                     mRepName = "Three Month Forecast";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.GOSServiceRequest:
+                case BelraBex.Enums.repType.GOSServiceRequest:
                     mRepName = "GOS - Service Requests";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.PaymentPercentage:
+                case BelraBex.Enums.repType.PaymentPercentage:
                     mRepName = "Payment Percentage";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.BookingCancel:
+                case BelraBex.Enums.repType.BookingCancel:
                     mRepName = "Bookings And Cancellations";
                     break;
-                case JalvaVel.SemperWCF.Enums.repType.MealPlanCustomLayout1:
+                case BelraBex.Enums.repType.MealPlanCustomLayout1:
                     mRepName = "Meal Plan - Custom Layout 1";
                     break;
 

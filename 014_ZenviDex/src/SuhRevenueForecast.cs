@@ -6,11 +6,13 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data.SqlTypes;
 using JalvaVel;
-using JalvaVel.SemperWCF;
-using JalvaVel.SemperWCF.Structs;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     /// <summary>
     /// Revenue forecast report, a table with column totals.
     /// </summary>
@@ -211,10 +213,10 @@ namespace ZenviDex
                 // with the reservation it came from. Cancelled transactions (Cancel_TransactionID
                 // set) are left out. This sum covers products whose type is Accommodation or
                 // AccessoryWithStay.
-                string lAccomSQL = @" (ISNULL((SELECT SUM(SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE ((SdTransactions.TransferedFrom_ReservationID IS NULL AND SdTransactions.ReservationID = SdReservations.ReservationID) OR (SdTransactions.TransferedFrom_ReservationID IS NOT NULL AND SdTransactions.TransferedFrom_ReservationID = SdReservations.ReservationID))  AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts (NOLOCK) WHERE SdlProducts.ProductTypeID IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = " + ((int)SdEnums.ProductTypeType.Accommodation).ToString() + " OR ProductTypeType = " + ((int)SdEnums.ProductTypeType.AccessoryWithStay).ToString() + "))),0))";
+                string lAccomSQL = @" (ISNULL((SELECT SUM(SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE ((SdTransactions.TransferedFrom_ReservationID IS NULL AND SdTransactions.ReservationID = SdReservations.ReservationID) OR (SdTransactions.TransferedFrom_ReservationID IS NOT NULL AND SdTransactions.TransferedFrom_ReservationID = SdReservations.ReservationID))  AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts (NOLOCK) WHERE SdlProducts.ProductTypeID IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = " + ((int)ProductTypeTypes.IsAccommodation).ToString() + " OR ProductTypeType = " + ((int)ProductTypeType.AccessoryWithStay).ToString() + "))),0))";
                 // Same attribution rules as the accommodation sum, but only for Extras product
                 // types. ISNULL turns a reservation with no such transactions into 0.
-                string lCharges2 = @" (ISNULL((SELECT SUM(SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE ((SdTransactions.TransferedFrom_ReservationID IS NULL AND SdTransactions.ReservationID = SdReservations.ReservationID) OR (SdTransactions.TransferedFrom_ReservationID IS NOT NULL AND SdTransactions.TransferedFrom_ReservationID = SdReservations.ReservationID))  AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts (NOLOCK) WHERE SdlProducts.ProductTypeID IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = " + ((int)SdEnums.ProductTypeType.Extras).ToString() + "))),0))";
+                string lCharges2 = @" (ISNULL((SELECT SUM(SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE ((SdTransactions.TransferedFrom_ReservationID IS NULL AND SdTransactions.ReservationID = SdReservations.ReservationID) OR (SdTransactions.TransferedFrom_ReservationID IS NOT NULL AND SdTransactions.TransferedFrom_ReservationID = SdReservations.ReservationID))  AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts (NOLOCK) WHERE SdlProducts.ProductTypeID IN (SELECT SdlProductTypes.ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = " + ((int)ProductTypeTypes.NonAccommodation).ToString() + "))),0))";
                 // Unlike the charges and expenses sums, this and the payments sum have no ISNULL,
                 // so a reservation with no levy or payment transactions returns NULL here.
                 string lLevies2 = "(SELECT SUM(SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE ((SdTransactions.TransferedFrom_ReservationID IS NULL AND SdTransactions.ReservationID = SdReservations.ReservationID) OR (SdTransactions.TransferedFrom_ReservationID IS NOT NULL AND SdTransactions.TransferedFrom_ReservationID = SdReservations.ReservationID))  AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.LevyID IS NOT NULL)";
@@ -257,10 +259,10 @@ namespace ZenviDex
                         "(SELECT SdlReservationStatuses.Description FROM SdlReservationStatuses (NOLOCK) WHERE SdlReservationStatuses.ReservationStatusID = SdReservations.ReservationStatusID AND SdReservations.ReservationStatusID IS NOT NULL ) ," +
                         "SdReservations.IsTentative " +
                         "FROM SdReservations (NOLOCK) " +
-                        "WHERE SdReservations.DateArrival >= @StartDate AND SdReservations.DateArrival <= @EndDate AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.ReservationStatusID<>" + ((int)SdEnums.ReservationStatus.Cancelled).ToString() + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) + " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString();
+                        "WHERE SdReservations.DateArrival >= @StartDate AND SdReservations.DateArrival <= @EndDate AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.ReservationStatusID<>" + ((int)ReservationStatus.Cancelled).ToString() + " AND SdReservations.NoShow=" + SdlDB.SQLBoolean(false) + " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString();
                 //Parameters
                 //Apply Accom selection Product selection parameters to SQL
-                lSQL = lSQL + " AND ((SdReservations.ProductID IN (SELECT DISTINCT SdlProducts.ProductID FROM SdlProducts (NOLOCK) WHERE SdlProducts.IsHidden=" + SdlDB.SQLBoolean(false) + " AND SdlProducts.ProductTypeID IN (SELECT DISTINCT SdlProductTypes.ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE (SdlProductTypes.ProductTypeType=" + ((int)SdEnums.ProductTypeType.Accommodation).ToString() + " OR SdlProductTypes.ProductTypeType=" + ((int)SdEnums.ProductTypeType.AccessoryWithStay).ToString() + ")))" + this.getSelectedParametersString("SdReservations");
+                lSQL = lSQL + " AND ((SdReservations.ProductID IN (SELECT DISTINCT SdlProducts.ProductID FROM SdlProducts (NOLOCK) WHERE SdlProducts.IsHidden=" + SdlDB.SQLBoolean(false) + " AND SdlProducts.ProductTypeID IN (SELECT DISTINCT SdlProductTypes.ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE (SdlProductTypes.ProductTypeType=" + ((int)ProductTypeTypes.IsAccommodation).ToString() + " OR SdlProductTypes.ProductTypeType=" + ((int)ProductTypeType.AccessoryWithStay).ToString() + ")))" + this.getSelectedParametersString("SdReservations");
                 //Apply parameters
                 List<DBParam> lParams = new List<DBParam>();
                 DBParam lStartDate = new DBParam();
@@ -439,7 +441,7 @@ namespace ZenviDex
             {
                 // The complimentary exclusion sits inside the same parentheses as the product
                 // filter, so it does not apply to the conference branch added below.
-                lCustomString = lCustomString + " AND " + pTableAlias + "ReservationTypeID <>" + ((int)SdEnums.ReservationType.Complimentary).ToString();
+                lCustomString = lCustomString + " AND " + pTableAlias + "ReservationTypeID <>" + ((int)ReservationType.Complimentary).ToString();
             }
             // Closes the inner group opened by the caller before the conference OR is added.
             lCustomString = lCustomString + ")";

@@ -6,11 +6,13 @@ using System.Linq;
 using System.Windows.Forms;
 using DorraVan;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
+using static BelraBex.Structs;
 using SharedUtils;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
     public partial class SuhRevenueVSBudget : FormTemplate
     {
         /// <summary>
@@ -153,7 +155,7 @@ namespace ZenviDex
                 SQL = "SELECT G.GLAccount, G.GLAccountDescription FROM SdTransactions AS T "
                     + " LEFT JOIN SdlGLCodes AS G ON G.ProductID=T.ProductID "
                     + " WHERE T.ProductID IS NOT NULL "
-                    + " AND T.ProductID IN (SELECT ProductID FROM SDlProducts (NOLOCK) WHERE ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WHERE PT.ProductTypeType=" + ((int)SdlPosProducts.ProductTypeEnum.Storable).ToString() + ")) "
+                    + " AND T.ProductID IN (SELECT ProductID FROM SDlProducts (NOLOCK) WHERE ProductTypeID IN (SELECT PT.ProductTypeID FROM SdlProductTypes PT WHERE PT.ProductTypeType=" + ((int)ProductTypeTypes.Inventory).ToString() + ")) "
                     + " AND DateEffective >= @PreviousDayEndDate "
                     + " AND DateEffective <= @SelectedDayEndDate "
                     + " AND G.VenueID=@VenueID" + ExtraSQL
@@ -455,12 +457,9 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol++, ValueMTD.ToString("0.00"));
                         mTotValM += ValueM;
                         mTotBudgM += BudgM;
-                        // MTD budget and year figure are assigned, not added. Each group total
-                        // shows the value from its last written row, while the value columns are
-                        // summed.
-                        mTotBudgMTD = BudgMTD;
+                        mTotBudgMTD += BudgMTD;
                         mTotValMTD += ValueMTD;
-                        mTotBudgY = ValueY;
+                        mTotBudgY += ValueY;
                         mTotValY += VarY;
 
                         ValueM = 0;

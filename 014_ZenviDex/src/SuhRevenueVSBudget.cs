@@ -5,14 +5,17 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SdlDB;
-using JalvaVel.SemperWCF;
-using JalvaVel.SdlCache;
+using static JalvaVel.SdlDB;
+using BelraBex;
+using static JalvaVel.SdlCache;
 using LanteLio;
 using DorraVan;
 using SharedUtils;
+using static BelraBex.Enums;
 
 namespace ZenviDex {
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
 	public partial class SuhRevenueVSBudget : FormTemplate {
 		#region Initialize
 		SdlVenueInfo mActiveVenue = DBServer.GetActiveVenue();

@@ -8,11 +8,13 @@ using System.Linq;
 using System.Windows.Forms;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using ComboStruct = JalvaVel.SdlCache.ComboStruct;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public partial class SuhStockMovementAnalysis : FormTemplate
     {
         private List<ComboStruct>   mStockCloseItems;

@@ -4,12 +4,15 @@ using System.Data;
 using DorraVan;
 using JalvaVel;
 using System.ComponentModel;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 using System.Collections.Generic;
-using JalvaVel.LordaliaWCF;
+using BelraBex;
 
 namespace ZenviDex
 {
+    using SdlCache = JalvaVel.SdlCache;
+    using ClosedXML = DorraVan.ClosedXML;
+    using JalvaVel.LordaliaWCF;
 	/// <summary>
 	///用户跟踪报表：记录新预订、新交易、作废交易和冲销记录
 	/// </summary>

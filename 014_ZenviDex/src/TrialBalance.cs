@@ -5,14 +5,16 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
-using JalvaVel.SemperWCF.Structs;
-using JalvaVel.SemperWCF;
-using JalvaVel.SdlDB;
+using static BelraBex.Structs;
+using BelraBex;
+using static JalvaVel.SdlDB;
 using Newtonsoft.Json.Linq;
-using JalvaVel.SemperWCF.Enums;
+using static BelraBex.Enums;
 
 namespace ZenviDex
 {
+    using JalvaVel.LordaliaWCF;
+    using SdlCache = JalvaVel.SdlCache;
     public class TrialBalance : FormTemplate
     {
 

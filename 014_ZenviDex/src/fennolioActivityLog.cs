@@ -4,10 +4,11 @@ using System.Drawing;
 using JalvaVel;
 using DorraVan;
 using System.Collections.Generic;
-using JalvaVel.LordaliaWCF.Structs;
+using static BelraBex.Structs;
 
 namespace ZenviDex
 {
+    using ClosedXML = DorraVan.ClosedXML;
     public class FennolioActivityLog : FormTemplate
     {
         private int mCol = 1;

@@ -2104,8 +2104,8 @@ namespace BelraBex
                 Accommodation = (int)ProductConsts.Unallocated,
                 Gratuities = (int)ProductConsts.GratuityDebit,
                 AccommodationCancellationFee = (int)ProductConsts.CancellationFee,
-                // the reports' (014) name
-                ServiceCharge = 9001
+                // the reports' (014) name: the tipped product (A_GLReport: product 2 or expense 26)
+                ServiceCharge = Gratuities
             }
             public enum SpecialProducts
             {
@@ -2265,7 +2265,7 @@ namespace BelraBex
                 DiscountAbsorbedRoom = 9001,
                 ExcludedDiscount = 9002,
                 OtherDiscount = 9003,
-                Tips = 9004,
+                Tips = Gratuity,
                 TravelAgentCommission = 9005,
                 SubAccountTransfer = Transfer,
                 CalculatedVAT = (int)STransTypes.Vat,

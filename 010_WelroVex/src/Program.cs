@@ -1,0 +1,33 @@
+using System;
+using System.Windows.Forms;
+using static BelraBex.Enums;
+
+namespace WelroVex
+{
+    using JalvaVel;
+
+    /// <summary>
+    /// The front desk program: the client core (SdlDB: Lordalia.config and SemperSHD.config beside the exe, the channel
+    /// to the server), the active venue and the session cache, then the main window with the login laid over it.
+    /// </summary>
+    public static class Program
+    {
+        [STAThread]
+        public static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Start();
+            Application.Run(new ShRESForm());
+        }
+
+        /// <summary>Everything the main window needs before it is made (also what a test calls before making one).</summary>
+        public static void Start()
+        {
+            new SdlDB(ShAppTypes.RES);
+            SdlDB.Active = true;
+            SdlCache.ActiveVenueID = SdlDB.DBServer.GetActiveVenue().VenueID;
+            new SdlCache(false);
+        }
+    }
+}

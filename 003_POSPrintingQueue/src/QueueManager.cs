@@ -117,9 +117,9 @@ namespace POSPrintingQueue
                         }
                         catch (Exception ex)
                         {
-                            // The failure reason is taken from the inner exception's message, not
-                            // from the outer exception.
-                            updatePrintQueue(thisSlip.SlipQueueID, ex.InnerException.Message);
+                            // The failure reason is taken from the inner exception's message, or
+                            // from the exception itself when it has no inner one.
+                            updatePrintQueue(thisSlip.SlipQueueID, (ex.InnerException ?? ex).Message);
                         }
                     }
                     else
@@ -132,7 +132,7 @@ namespace POSPrintingQueue
                         }
                         catch (Exception ex)
                         {
-                            updatePrintQueue(thisSlip.SlipQueueID, ex.InnerException.Message);
+                            updatePrintQueue(thisSlip.SlipQueueID, (ex.InnerException ?? ex).Message);
                         }
                     }
                 }
@@ -175,7 +175,7 @@ namespace POSPrintingQueue
                     {
                         // As with slips, one docket failing is reported for that queue entry only,
                         // and the remaining dockets are still attempted.
-                        updatePrintQueue(d.SlipQueueID, ex.InnerException.Message);
+                        updatePrintQueue(d.SlipQueueID, (ex.InnerException ?? ex).Message);
                     }
                 }
             }
@@ -214,7 +214,7 @@ namespace POSPrintingQueue
                     }
                     catch (Exception ex)
                     {
-                        updatePrintQueue(c.SlipQueueID, ex.InnerException.Message);
+                        updatePrintQueue(c.SlipQueueID, (ex.InnerException ?? ex).Message);
                     }
                 }
             }

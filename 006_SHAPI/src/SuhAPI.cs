@@ -87,6 +87,9 @@ namespace SHAPI
 
         private void StartListening()
         {
+          // Listening starts again after an exception, in this loop rather than by recursion.
+          while (true)
+          {
             int bytes = 0;
             byte[] buffer = new byte[1024];
             string data = null;
@@ -143,6 +146,7 @@ namespace SHAPI
                     Thread.Sleep(750);   // just a little rest for the processor
                     mHandler.Shutdown(SocketShutdown.Both);
                     mHandler.Close();
+                    mHandler = null;    // closed: nothing left for the restart to shut down
                 }
             }
             catch (Exception ex)            
@@ -158,10 +162,10 @@ namespace SHAPI
                     mHandler.Close();
                 }
 
-                // Start the Listening again
-                StartListening();
+                // Start the Listening again, after a pause
+                Thread.Sleep(1000);
             }
-
+          }
 
         }
 
@@ -203,7 +207,7 @@ namespace SHAPI
                             "WHERE ContactID=SdReservations.ContactID), " +
                         "BalanceGuest, ETA, ETD " +
                     "FROM SdReservations " +
-                    "WHERE ReservationStatusID=" + ((int)Constants.RESERVATION_STATUSTYPES.Durchgeführt).ToString() + " " +
+                    "WHERE ReservationStatusID=" + ((int)BelraBex.Enums.ReservationStatusConsts.InHouse).ToString() + " " +
                         "AND IsActive=" + SdlDB.SQLBoolean(true) + " " +
                         "AND IsConfRoom=" + SdlDB.SQLBoolean(false) + " " +
                         "AND POSBlock=" + SdlDB.SQLBoolean(false) + " " +

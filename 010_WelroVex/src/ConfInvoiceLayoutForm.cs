@@ -604,7 +604,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 		// Passed by ref, so mActiveVenue may be replaced by whatever the save hands back. The
 		// activity log entry and Close only run after the save call returns.
 		SdlDB.DBServer.SaveVenueInfo(ref mActiveVenue);
-		SdlDB.DBServer.AddActivity("User updated Conference invoice layout settings", ActivityCategory.Venue, -1L, SdlCache.ActiveUserID);
+		SdlDB.DBServer.AddActivity("User updated Conference invoice layout settings", ActivityCategory.Venue, -1, SdlCache.ActiveUserID);
 		Close();
 	}
 

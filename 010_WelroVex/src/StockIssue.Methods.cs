@@ -15,6 +15,15 @@ namespace WelroVex
             return pCombo.SelectedItem == null ? -1 : ((SdlCache.ComboStruct)pCombo.SelectedItem).mID;
         }
 
+        /// <summary>Generate: opens the stock report chosen in ReportsComboBox (its ids are SharedUtils.StockControl.reportType values).</summary>
+        private void reportBtn_Click(object sender, EventArgs e)
+        {
+            if (ReportsComboBox.SelectedItem == null)
+                return;
+            SharedUtils.StockControl lForm = new SharedUtils.StockControl((SharedUtils.StockControl.reportType)comboID(ReportsComboBox));
+            lForm.ShowDialog(this);
+        }
+
         /// <summary>Fills the sub-category filter with "&lt; ALL &gt;" and the active sub-categories of the selected category.</summary>
         private void LoadSubCategories()
         {

@@ -732,7 +732,7 @@ namespace WelroVex
 
 		private void HistoryButton_Click(object sender, EventArgs e)
 		{
-			StockControl lForm = new StockControl(StockControl.reportType.StockTransferReport);
+			StockControl lForm = new StockControl(StockControl.reportType.StockTransfer);
 			lForm.ShowDialog(this);
 		}
 

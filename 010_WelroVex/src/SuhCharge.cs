@@ -673,8 +673,7 @@ namespace WelroVex
 									bool isLongStay = false;
 									string taxlabel = tran.TaxLabel;
 									tran.Tax1 = SdlCache.CalculateTax(ref isLongStay, tran.Amount,
-										mTaxes[0].mTaxID, tran.ProductID, tran.DateEffective, tran.RateNameID, ref taxlabel, tran.Quantity,
-										-1, false);
+										mTaxes[0].mTaxID, tran.ProductID, tran.DateEffective, tran.RateNameID, ref taxlabel, tran.Quantity);
 									tran.Tax1Perc = mTaxes[0].mPercentage;
 									tran.IsLongStay = isLongStay;
 									tran.TaxLabel = taxlabel;

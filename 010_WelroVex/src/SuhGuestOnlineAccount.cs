@@ -83,7 +83,7 @@ namespace WelroVex
             }
             else //// Default list by displaying guests with In-House reservations
             {
-                _sql += " AND res.ReservationStatusID=" + ((int)(ResProcedureStatus.RESSTATUS_INHOUSE)).ToString();
+                _sql += " AND res.ReservationStatusID=" + ((int)(BelraBex.Enums.ReservationStatusConsts.InHouse)).ToString();
             }
 
             _tabGuests = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(_sql));

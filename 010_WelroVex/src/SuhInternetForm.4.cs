@@ -274,7 +274,7 @@ namespace WelroVex
 				vColumnName = dataGridViewSetupChannels.Columns[e.ColumnIndex].Name;
 
 				// Get the current rate rule per channel ID here...
-				SuhRateRules aSuhRateRules = new SuhRateRules(Convert.ToInt32(dataGridViewSetupChannels.Rows[e.RowIndex].Cells["ChannelID"].Value), false, dataGridViewSetupChannels.Rows[e.RowIndex].Cells["ChannelName"].Value.ToString(), Convert.ToInt32(dataGridViewSetupChannels.Rows[e.RowIndex].Cells["SelectRate"].Value), -1);
+				SuhUploadedRules aSuhRateRules = new SuhUploadedRules(Convert.ToInt32(dataGridViewSetupChannels.Rows[e.RowIndex].Cells["ChannelID"].Value), SdlCache.ActiveVenueID, Convert.ToInt32(dataGridViewSetupChannels.Rows[e.RowIndex].Cells["SelectRate"].Value), "", false);
 				aSuhRateRules.ShowDialog();
 				return;
 			}
@@ -339,7 +339,7 @@ namespace WelroVex
 				aColumnName = this.dataGridViewOwnWebsiteChannel.Columns[e.ColumnIndex].Name;
 
 				// Get the current rate rule per channel ID here...
-				SuhRateRules aSuhRateRules = new SuhRateRules(Convert.ToInt32(dataGridViewOwnWebsiteChannel.Rows[e.RowIndex].Cells["OwChannelID"].Value), true, dataGridViewOwnWebsiteChannel.Rows[e.RowIndex].Cells["OwChannelName"].Value.ToString(), Convert.ToInt32(dataGridViewOwnWebsiteChannel.Rows[e.RowIndex].Cells["OwSelectRate"].Value), -1);
+				SuhUploadedRules aSuhRateRules = new SuhUploadedRules(Convert.ToInt32(dataGridViewOwnWebsiteChannel.Rows[e.RowIndex].Cells["OwChannelID"].Value), SdlCache.ActiveVenueID, Convert.ToInt32(dataGridViewOwnWebsiteChannel.Rows[e.RowIndex].Cells["OwSelectRate"].Value), "", true);
 				aSuhRateRules.ShowDialog();
 			}
 			else if (e.ColumnIndex == dataGridViewOwnWebsiteChannel.Columns["OwRoomsbtn"].Index)

@@ -160,11 +160,11 @@ namespace WelroVex
                                             sb.Reset();
                                             sb.Append(lWait.PromptLabelText);
                                             lWait.changeLabel(sb.ToString());
-                                            if (!SdlDB.PMS2WEB.LinkRoomToChannel(SdlCache.ActiveVenueID, lChannelID, lExistingRoomID, lProductID, out lError))
+                                            if (!SdlDB.PMS2WEB.LinkRoomToChannel(SdlCache.ActiveVenueID, lChannelID, lExistingRoomID, lProductID))
                                             {
                                                 MessageBox.Show(this,
                                                                 "Could not upload rooms for " +
-                                                                lVci.mChannel.Name + ", please try again !\n" + lError,
+                                                                lVci.mChannel.Name + ", please try again !",
                                                                 "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                                 lOK = false;
                                             }

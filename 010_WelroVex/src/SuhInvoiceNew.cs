@@ -366,7 +366,7 @@ namespace WelroVex
                 string sql = "SELECT SdTransactions.TransactionID,SdTransactions.DateEffective,(CASE WHEN SdTransactions.ProductID IS NOT NULL THEN (SELECT P.Description FROM SdlProducts P WHERE P.ProductID = SdTransactions.ProductID) END) AS ProductDescription,(CASE WHEN SdTransactions.PaymentTypeID IS NOT NULL THEN (SELECT PT.Description FROM SdlPaymentTypes PT WHERE PT.PaymentTypeID = SdTransactions.PaymentTypeID) END) AS PaymentDescription,(CASE WHEN SdTransactions.LevyID IS NOT NULL THEN (SELECT L.Description FROM SdlLevies L WHERE L.LevyID = SdTransactions.LevyID) END) AS LevyDescription,SdTransactions.Comments,SdTransactions.Amount FROM SdTransactions WHERE Cancel_TransactionID IS NULL AND AccountID=" + accountID.ToString() + " AND ReservationID IS NULL AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + SQLBoolean(false) + ") AND (SdTransactions.ExpenseTypeID IS NULL OR SdTransactions.ExpenseTypeID<>" + ((int)ExpenseTypeIds.Floating).ToString() + ")";
                 if (!ShowCommCheckBox.Checked)
                 {
-                    sql += " AND (SdTransactions.ExpenseTypeID IS NULL OR SdTransactions.ExpenseTypeID<>" + ((int)ExpenseTypeIds.Commission).ToString() + ")";
+                    sql += " AND (SdTransactions.ExpenseTypeID IS NULL OR SdTransactions.ExpenseTypeID<>" + ((int)ExpenseTypeConsts.Commissions).ToString() + ")";
                 }
                 sql += " ORDER BY SdTransactions.DateEffective";
                 DataTable dt = SdlDB.GetDataSetTable(DBServer.GetDataSet1(sql));
@@ -452,7 +452,7 @@ namespace WelroVex
                             {
                                 add = " LEFT OUTER JOIN SdReservations ON SdTransactions.ReservationID=SdReservations.ReservationID WHERE SdReservations.Group_ReservationID="
                                     + mRes.GroupReservationFolio.ToString() + " AND Cancel_TransactionID IS NULL AND AccountID="
-                                    + mRes.AgentID.ToString() + " AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + SQLBoolean(false) + ") AND (ExpenseTypeID<>" + ((int)ExpenseTypeIds.Commission).ToString() + " OR ExpenseTypeID IS NULL)";
+                                    + mRes.AgentID.ToString() + " AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + SQLBoolean(false) + ") AND (ExpenseTypeID<>" + ((int)ExpenseTypeConsts.Commissions).ToString() + " OR ExpenseTypeID IS NULL)";
                             }
                         }
                         else
@@ -463,7 +463,7 @@ namespace WelroVex
                             }
                             else
                             {
-                                add = " WHERE ReservationID=" + mRes.ReservationID.ToString() + " AND Cancel_TransactionID IS NULL AND AccountID=" + mRes.AgentID.ToString() + " AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + SQLBoolean(false) + ") AND (ExpenseTypeID<>" + ((int)ExpenseTypeIds.Commission).ToString() + " OR ExpenseTypeID IS NULL)";
+                                add = " WHERE ReservationID=" + mRes.ReservationID.ToString() + " AND Cancel_TransactionID IS NULL AND AccountID=" + mRes.AgentID.ToString() + " AND SdTransactions.TransactionID NOT IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + SQLBoolean(false) + ") AND (ExpenseTypeID<>" + ((int)ExpenseTypeConsts.Commissions).ToString() + " OR ExpenseTypeID IS NULL)";
                             }
                         }
                         break;
@@ -741,7 +741,7 @@ namespace WelroVex
                         {
                             // Refuses an invoice made only of payments and commissions; at least
                             // one sale or expense must be present.
-                            if (inv.Transactions.All(T => T.PaymentTypeID > 0 || T.ExpenseTypeID == (int)ExpenseTypeIds.Commission))
+                            if (inv.Transactions.All(T => T.PaymentTypeID > 0 || T.ExpenseTypeID == (int)ExpenseTypeConsts.Commissions))
                             {
                                 MessageBox.Show(this, "Payments (Receipts) or Commissions may not be invoiced on their own. At least one sale or expense transaction must be present !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 return;

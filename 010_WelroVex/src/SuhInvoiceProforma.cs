@@ -703,7 +703,7 @@ namespace WelroVex
 					{	// Found values to filter so display form
 						SdhReservation vRes = SdlDB.DBServer.LoadReservation1(mID);
 
-						FennolioWordApplication vProforma = new FennolioWordApplication(vRes, vRes.ContactID, vFilter);
+						FennolioWordApplication vProforma = new FennolioWordApplication(vRes, vRes.ContactID, vFilter, null, WaitListTypeConsts.Reservation);
 						vProforma.ShowDialog(this);
 					}
 				}

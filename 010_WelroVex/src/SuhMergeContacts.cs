@@ -323,7 +323,7 @@ namespace WelroVex
 								// two characters.
 								if (!(table.mName.Trim().ToUpper().Substring(0, 2) == "SV"))
 								{
-									global::BelraBex.Column[] array = SdlDB.DBServer.TableColumns(table.mName);
+									global::BelraBex.Column[] array = SdlDB.DBServer.TableColumns(table.mName).ToArray();
 									foreach (global::BelraBex.Column col in array)
 									{
 										if (col.mName == "CONTACTID" || col.mName.IndexOf("_CONTACTID") >= 0)

@@ -897,7 +897,7 @@ namespace WelroVex
 			// The tip is a deep copy of the payment, turned into an expense-type 26 adjustment.
 			// TransactionID is reset to -1 so it saves as a new row, and the payment type, levy
 			// and product are cleared.
-			SdhTransaction lTran = pTran.DeepCopy();
+			SdhTransaction lTran = SdlCache.DeepCopy(pTran);
 			lTran.TransactionType = BelraBex.Enums.TransactionTypes.Adjustment;
 			lTran.Comments = SdlCache.GetExpenseTypeDescription(26);
 			lTran.TransactionID = -1;
@@ -923,7 +923,7 @@ namespace WelroVex
 						{
 							lTran.Tax1ID = lTaxes[i].mTaxID;
 							string lTaxLabel = lTran.TaxLabel;
-							lTran.Tax1 = JalvaVel.SdlCache.CalculateTax(ref lIsLongStay, lTran.Amount, lTaxes[i].mTaxID, lTran.ProductID, DateTime.Now.Date, lTran.RateNameID, ref lTaxLabel, lTran.Quantity, -1, false);
+							lTran.Tax1 = JalvaVel.SdlCache.CalculateTax(ref lIsLongStay, lTran.Amount, lTaxes[i].mTaxID, lTran.ProductID, DateTime.Now.Date, lTran.RateNameID, ref lTaxLabel, lTran.Quantity);
 							lTran.Tax1Perc = lTaxes[i].mPercentage;
 							lTran.IsLongStay = lIsLongStay;
 							lTran.TaxLabel = lTaxLabel;

@@ -70,8 +70,8 @@ namespace WelroVex
                 }
                 // Checked-in, cancelled, deleted, no-show and inactive reservations are excluded.
                 // A reservation drops off the list as soon as it is checked in.
-                SQL += " WHERE A.DateArrival=@DateArrival AND A.ReservationStatusID<>" + BaseReservationStatus.reservationCheckedIn.ToString() +
-                " AND A.ReservationStatusID<>" + BaseReservationStatus.reservationCancelled.ToString() + " AND A.ReservationStatusID<>" + BaseReservationStatus.reservationDeleted.ToString() +
+                SQL += " WHERE A.DateArrival=@DateArrival AND A.ReservationStatusID<>" + ((int)SdlCache.eReservationStatus.reservationCheckedIn).ToString() +
+                " AND A.ReservationStatusID<>" + ((int)SdlCache.eReservationStatus.reservationCancelled).ToString() + " AND A.ReservationStatusID<>" + ((int)SdlCache.eReservationStatus.reservationDeleted).ToString() +
                 " AND A.NoShow=" + SdlDB.SQLBoolean(false) + " AND A.IsActive=" + SdlDB.SQLBoolean(true);
 
                 List<DBParam> parms = new List<DBParam>();
@@ -144,7 +144,7 @@ namespace WelroVex
                     // Change the reservation status to checked in
                     // We don't want to change the status if the user has given up
                     // This is to avoid the don't save sequence
-                    if (FennolioReservationStatus.ChangeReservationStatus(ref reservation, BaseReservationStatus.reservationCheckedIn))
+                    if (FennolioReservationStatus.ChangeReservationStatus(ref reservation, (int)SdlCache.eReservationStatus.reservationCheckedIn))
                     {                    
                         // Add this activity to the log
                         ActivityCategory activityCategory = ActivityCategory.A5_Reservation;
@@ -297,19 +297,19 @@ namespace WelroVex
                     // A provider not listed here cuts no card and shows no message.
                     switch (SdlCache.Interfaces.KeyCardProvider)
                     {
-                        case clsBKeyCardProvider.cSalto:
+                        case (int)KeyCardProviders.Salto:
                             SuhVingCardInterface.SuhSaltoCardInterface.CheckInGuest(info.ReservationID);
                             break;
-                        case clsBKeyCardProvider.cVingCard:
+                        case (int)KeyCardProviders.Ving:
                             SuhVingCardInterface.SuhVingCardInterface.CheckInGuest(info.ReservationID);
                             break;
-                        case clsBKeyCardProvider.cAdel:
+                        case (int)KeyCardProviders.Adel:
                             SuhVingCardInterface.SuhAdelCardInterface.CheckInGuest(info.ReservationID);
                             break;
-                        case clsBKeyCardProvider.cMiwa:
+                        case (int)KeyCardProviders.Miwa:
                             SuhVingCardInterface.Miwa.CheckInGuest(info.ReservationID);
                             break;
-                            case clsBKeyCardProvider.cHotelTronix:
+                            case (int)KeyCardProviders.HotelTronix:
                             SuhVingCardInterface.HotelTronix.CheckInGuest(info.ReservationID);
                             break;
 

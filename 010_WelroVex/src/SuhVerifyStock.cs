@@ -236,7 +236,7 @@ namespace WelroVex
                                         where S.IsActive
                                         select S).FirstOrDefault<StorageArea>().AreaID;
                 header.SupplierDiscount = 0.0;
-                header.Supplier = SdlDB.DBServer.LoadAccount(SdlCache.ActiveVenueAccountID);
+                header.Supplier = new GarletorAccount { accountID = SdlCache.ActiveVenueAccountID, defaultContactID = SdlDB.DBServer.LoadAccount(SdlCache.ActiveVenueAccountID).defaultContactID };
                 header.VenueAccountNumber = "Venue Account";
                 header.TaxPercentage = SdlCache.GetTaxInfo(SdlCache.GetDefaultTaxID()).mPercentage;
                 header.UserID = SdlCache.ActiveUserID;
@@ -1056,7 +1056,7 @@ namespace WelroVex
                                         where S.IsActive
                                         select S).FirstOrDefault<StorageArea>().AreaID;
                 header.SupplierDiscount = 0.0;
-                header.Supplier = SdlDB.DBServer.LoadAccount(SdlCache.ActiveVenueAccountID);
+                header.Supplier = new GarletorAccount { accountID = SdlCache.ActiveVenueAccountID, defaultContactID = SdlDB.DBServer.LoadAccount(SdlCache.ActiveVenueAccountID).defaultContactID };
                 header.VenueAccountNumber = "Venue Account";
                 header.TaxPercentage = SdlCache.GetTaxInfo(SdlCache.GetDefaultTaxID()).mPercentage;
                 header.UserID = SdlCache.ActiveUserID;

@@ -400,7 +400,7 @@ namespace WelroVex
             catch (Exception eException)
             {
                 mRegistrationSetupInfo = null;
-                LANREVO.SdlDB.WriteLog("Could not Download Guest Registration Setup Info !" + eException, mActiveVenue.VenueID, LANREVO.SdlDB.LogType.Error, false);
+                LANREVO.SdlDB.WriteLog("Could not Download Guest Registration Setup Info !" + eException, mActiveVenue.VenueID, LANREVO.SdlDB.LogType.GuestAPI, false);
                 MessageBox.Show(this, "Could not Download Guest Registration Setup Info !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -544,7 +544,7 @@ namespace WelroVex
                     catch (Exception eException)
                     {
                         mRegistrationSetupInfo = null;
-                        LANREVO.SdlDB.WriteLog("Could not Save Guest Registration Setup Info !" + eException, mActiveVenue.VenueID, LANREVO.SdlDB.LogType.Error, false);
+                        LANREVO.SdlDB.WriteLog("Could not Save Guest Registration Setup Info !" + eException, mActiveVenue.VenueID, LANREVO.SdlDB.LogType.GuestAPI, false);
                         MessageBox.Show(this, "Could not Save Guest Registration Setup Info !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }

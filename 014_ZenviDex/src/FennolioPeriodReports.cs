@@ -105,13 +105,13 @@ namespace ZenviDex
             lTable.Columns.Add("Name", typeof(string));
             lTable.Columns.Add("Number", typeof(string));
             lTable.Columns.Add("Message", typeof(string));
-            LanteLio.SMS[] lSMSs = LanteLio.SMS.getSMSs(" WHERE SMSs.ClientID=" + SdlCache.ActiveVenueID.ToString() + " AND SMSs.DateSend>=? AND SMSs.DateSend<=?",
+            LanteLio.SMS[] lSMSs = LanteLio.SMS.getSMSs(" WHERE SMSs.DateSend>=? AND SMSs.DateSend<=?",
                 StartDateTimePicker.Value.Date, EndDateTimePicker.Value.Date);
             if (lSMSs != null)
             {
                 foreach (LanteLio.SMS lSMS in lSMSs)
                 {
-                    lTable.Rows.Add(lSMS.DateSend, lSMS.GuestName, lSMS.TelNumber, lSMS.SMSData);
+                    if (lSMS.ClientID == SdlCache.ActiveVenueID) lTable.Rows.Add(lSMS.DateSend, lSMS.GuestName, lSMS.TelNumber, lSMS.SMSData);
                 }
             }
             return lTable;

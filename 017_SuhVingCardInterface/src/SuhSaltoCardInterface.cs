@@ -9,13 +9,14 @@ using Microsoft.Win32;
 using System.Diagnostics;
 
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 
 namespace SuhVingCardInterface
 {
+    using JalvaVel.LordaliaWCF;
     public class SuhSaltoCardInterface
     {
 
@@ -28,15 +29,15 @@ namespace SuhVingCardInterface
         /// Only a reply of "0" sets KeyCardCreated. Every other status leaves the reservation able
         /// to be cut again and shows the status text.
         /// </summary>
-        public static void CheckInGuest(int reservationID)
+        public static bool CheckInGuest(int reservationID)
         {
             //Check if we have a reservation
             if (reservationID <= 0)
-                return;
+                return false;
 
             //Make sure the key card interface is active
             if (!SuhVingCardInterface.KeyCardActive())
-                return;
+                return false;
 
             //Update the key card status
             string returnStatus = "X";
@@ -49,7 +50,7 @@ namespace SuhVingCardInterface
             reservation = JalvaVel.SdlDB.DBServer.LoadReservation1(reservationID);
 
             if (reservation == null || reservation.ReservationID <= 0)
-                return;
+                return false;
 
             //Make sure we want to recut
             if (!SdlCache.Interfaces.AllowDuplicateKeyCards)
@@ -59,7 +60,7 @@ namespace SuhVingCardInterface
                 if (reservation.KeyCardCreated)
                 {
                     MessageBox.Show("Re-cut of key cards not permitted.", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    return;
+                    return false;
                 }
             }
 
@@ -179,6 +180,7 @@ namespace SuhVingCardInterface
             }
             else
                 MessageBox.Show("Could not cut keycard.\n\n" + statusMessage, "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return returnStatus == "0";
         }
 
         /// <summary>
@@ -238,8 +240,8 @@ namespace SuhVingCardInterface
         /// <summary>
         /// Sends an ENQ handshake and continues only if the reply is exactly ACK (0x06). Then it
         /// sends Data and waits for a reply containing "CN", which is reported as "0". Any other
-        /// reply is returned as raw text, and an empty string means nothing arrived. Any exception
-        /// gives "X".
+        /// reply is returned as its first field (the error code), and an empty string means nothing
+        /// arrived. Any exception gives "X".
         /// </summary>
         private static string sendDataToSocket(string Data)
         {
@@ -275,8 +277,10 @@ namespace SuhVingCardInterface
                         Stopwatch stopwatch = new Stopwatch();
                         stopwatch.Start();
 
-                        // Each Receive blocks, so the 30-minute limit (1,800,000 ms) is only
-                        // checked between replies. Replies without "CN" keep the loop waiting.
+                        // A Receive waits at most the 30-minute limit (1,800,000 ms). A lone ACK keeps
+                        // the loop waiting; any other answer frame carries an error code (ES, NC, ...).
+                        clientSocket.ReceiveTimeout = 1800000;
+                        retValue = "";
                         while (stopwatch.ElapsedMilliseconds <= 1800000) // 30 minutes 30*60*1000
                         {
                             byte[] bytes = new byte[1024];
@@ -289,7 +293,12 @@ namespace SuhVingCardInterface
 
                                     break;
                                 }
+                                retValue = retValue.Trim('\x02', '\x03', '\r', '\x06').Split('?')[0];
+                                if (retValue.Length > 0)
+                                    break;
                             }
+                            else
+                                break;  // the encoder closed the connection: nothing arrived
                         }
                     }
                 }
@@ -371,9 +380,9 @@ namespace SuhVingCardInterface
                 controlChars.Add(createByte(0, 3, ""));
             }
 
-            //Process data
+            //Process data: code page 437 sends the "│" separator as 179 and keeps a real '?' as 63
             if (!string.IsNullOrEmpty(pData))
-                retValue.AddRange(Encoding.ASCII.GetBytes(pData));
+                retValue.AddRange(Encoding.GetEncoding(437).GetBytes(pData));
 
             retValue.AddRange(controlChars);
 
@@ -388,17 +397,7 @@ namespace SuhVingCardInterface
             if (hasStx)
                 retValue.Insert(0, createByte(0, 2, ""));
 
-            //Replace some characters
-            List<byte> finalData = new List<byte>();
-            for (int i = 0; i < retValue.Count; i++)
-            {
-                // ASCII encoding turns the non-ASCII "│" separator into '?' (63), so each 63 is
-                // rewritten to 179 here. Any real '?' in the field data becomes 179 as well.
-                if (retValue[i] == createByte(0, 63, ""))
-                    finalData.Add(Convert.ToByte(179));
-                else
-                    finalData.Add(retValue[i]);
-            }
+            List<byte> finalData = retValue;
 
             string msg = BitConverter.ToString(finalData.ToArray()).Replace("-", " ");
 

@@ -5,10 +5,11 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using JalvaVel;
-using JalvaVel.SemperWCF;
+using BelraBex;
 
 namespace SuhVingCardInterface
 {
+	using JalvaVel.LordaliaWCF;
 	public partial class SuhVingCardInterface
 	{
 		#region Enums
@@ -153,29 +154,30 @@ namespace SuhVingCardInterface
 		/// unregister and disconnect. Any early failure returns before later steps, and sendData
 		/// has already shown the error.
 		/// </summary>
-		public static void CheckInGuest(int pResID)
+		public static bool CheckInGuest(int pResID)
 		{
 			// Non-positive IDs are ignored silently, with no message.
-			if (pResID <= 0) { return; }
+			if (pResID <= 0) { return false; }
 
-			if (!KeyCardActive()) { return; }
+			if (!KeyCardActive()) { return false; }
 
 			SdhReservation res = SdlDB.DBServer.LoadReservation1(pResID);
-			if (res == null || res.ReservationID <= 0) { return; }
+			if (res == null || res.ReservationID <= 0) { return false; }
 			// The re-cut check runs before connecting, so a refused re-cut never touches the
 			// encoder.
 			if (!SdlCache.Interfaces.AllowDuplicateKeyCards && res.KeyCardCreated)
 			{
 				MessageBox.Show("Re-cut of key cards not permitted.", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				return;
+				return false;
 			}
 
-			if (!sendData(res, Functions.Connect)) { return; }
-			if (!sendData(res, Functions.Register)) { return; }
+			if (!sendData(res, Functions.Connect)) { return false; }
+			if (!sendData(res, Functions.Register)) { return false; }
 
 			// The reservation is marked as cut only when the encoder answers "0". Any other answer
 			// leaves KeyCardCreated unchanged, so the card can be tried again.
-			if (sendData(res, Functions.EncodeRemote))
+			bool l_bEncoded = sendData(res, Functions.EncodeRemote);
+			if (l_bEncoded)
 			{
 				string l_SQL = "UPDATE SdReservations SET KeyCardCreated=" + SdlDB.SQLBoolean(true) + " WHERE ReservationID = " + res.ReservationID.ToString();
 				SdlDB.DBServer.SetDataSet1(l_SQL);
@@ -185,6 +187,7 @@ namespace SuhVingCardInterface
 			// session is closed after a failed encode too.
 			sendData(res, Functions.Unregister);
 			sendData(res, Functions.Disconnect);
+			return l_bEncoded;
 		}
 
 		/// <summary>

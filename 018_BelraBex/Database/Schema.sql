@@ -1558,10 +1558,31 @@ CREATE TABLE [dbo].[SdPosDeliveries] (
 )
 GO
 CREATE TABLE [dbo].[SdPosSetup] (
+    [PosSetupID] int NULL,
     [Directory] nvarchar(255) NULL,
     [PosFileType] int NULL,
     [ProductID] int NULL,
-    [VenueID] int NULL
+    [VenueID] int NULL,
+    [Delimiter] nvarchar(255) NULL,
+    [DateCol] int NOT NULL DEFAULT 0,
+    [DateLen] int NOT NULL DEFAULT 0,
+    [AccountCol] int NOT NULL DEFAULT 0,
+    [AccountLen] int NOT NULL DEFAULT 0,
+    [SplitLen] int NOT NULL DEFAULT 0,
+    [SplitCol] int NOT NULL DEFAULT 0,
+    [RoomLen] int NOT NULL DEFAULT 0,
+    [RoomCol] int NOT NULL DEFAULT 0,
+    [TermCol] int NOT NULL DEFAULT 0,
+    [TermLen] int NOT NULL DEFAULT 0,
+    [TipCol] int NOT NULL DEFAULT 0,
+    [TipLen] int NOT NULL DEFAULT 0,
+    [VatCol] int NOT NULL DEFAULT 0,
+    [VatLen] int NOT NULL DEFAULT 0,
+    [ExcLen] int NOT NULL DEFAULT 0,
+    [ExcCol] int NOT NULL DEFAULT 0,
+    [RecLen] int NOT NULL DEFAULT 0,
+    [RecCol] int NOT NULL DEFAULT 0,
+    [Port] int NULL
 )
 GO
 CREATE TABLE [dbo].[SdPosTabs] (
@@ -2932,6 +2953,7 @@ CREATE TABLE [dbo].[SxPOSRateRules] (
 )
 GO
 CREATE TABLE [dbo].[SxProductTypeTax] (
+    [LinkID] int NULL,
     [ProductTypeID] int NULL,
     [TaxID] int NULL
 )

@@ -7,7 +7,7 @@ using System.Timers;
 
 
 using JalvaVel;
-using JalvaVel.SdlDB;
+using static JalvaVel.SdlDB;
 using JalvaVel.LordaliaWCF;
 
 namespace ShSrv2Web
@@ -18,6 +18,9 @@ namespace ShSrv2Web
         bool mActive;
         System.Timers.Timer mVersionTimer;
         System.Version mVersion;
+
+        /// <summary>The download folder of the upgrade site; a start or test may point it elsewhere.</summary>
+        public static string UpdatesUrl = "https://www.updates.example/download/";
 
         public delegate void delTextMessages(string msg);
         public event delTextMessages evTextMessages;
@@ -34,9 +37,9 @@ namespace ShSrv2Web
             // Send some data to bureau
             try
                 {
-                string sUrl = "https://www.updates.example/download/ShVerify.asp?pLink=" + SdlCache.ActiveVenueID.ToString() + "&pDateTime=" + DateTime.Now.ToString();
+                string sUrl = UpdatesUrl + "ShVerify.asp?pLink=" + SdlCache.ActiveVenueID.ToString() + "&pDateTime=" + DateTime.Now.ToString();
                 WebClient webClient = new WebClient();
-                SdlVenueInfo venue = DBServer.GetActiveVenue();
+                BelraBex.SdlVenueInfo venue = DBServer.GetActiveVenue();
                 byte[] data = webClient.DownloadData(sUrl);
                 string sId = System.Text.Encoding.ASCII.GetString(data).Trim();
                 // Store the support ID locally
@@ -57,7 +60,7 @@ namespace ShSrv2Web
             try
                 {
                 // Access version info stored on Web server
-                HttpWebRequest Wr = (HttpWebRequest)WebRequest.Create("https://www.updates.example/download/SlVersion6.asp");
+                HttpWebRequest Wr = (HttpWebRequest)WebRequest.Create(UpdatesUrl + "SlVersion6.asp");
                 HttpWebResponse Ws = (HttpWebResponse)Wr.GetResponse();
 
                 if (Ws.StatusCode == HttpStatusCode.OK)
@@ -106,7 +109,7 @@ namespace ShSrv2Web
         private bool getUpgradeFile(string upgradeFilename)
             {
             // Download latest files and place it in a local folder
-            string URL = "https://www.updates.example/download/";
+            string URL = UpdatesUrl;
 
             var waitMsg = new FennolioWaitDiag("Downloading upgrade file (" + upgradeFilename + ")\nPlease wait...", "");
 
@@ -118,7 +121,7 @@ namespace ShSrv2Web
 
                 // Concatenate the domain with the Web resource filename to make the new URL
                 fileURL = URL + upgradeFilename;
-                string localPath = Application.StartupPath + @"\" + upgradeFilename;
+                string localPath = Path.Combine(Application.StartupPath, upgradeFilename);
                 if (!isInsideFolder(Application.StartupPath, localPath))
                     {
                     waitMsg.kill();

@@ -274,7 +274,7 @@ namespace POSPrintingQueue.Communication
         {
             // The parameter name is used as the content type for a RequestBody parameter. The
             // value is the object already serialized to JSON, so RestSharp sends it unchanged.
-            return new Parameter
+            return new Parameter(null, null, ParameterType.RequestBody)
             {
                 Name = "application/json",
                 Type = ParameterType.RequestBody,

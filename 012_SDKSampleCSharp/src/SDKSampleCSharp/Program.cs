@@ -11,9 +11,16 @@ namespace SDKSampleCSharp
         [STAThread]
         static void Main()
         {
-            // Both calls must come before any window; this Main opens none.
+            // Both calls must come before any window.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+
+            // The enrolment checks the print against the venue's POS users, so the client core starts first.
+            new JalvaVel.SdlDB(BelraBex.Enums.ShAppTypes.POS);
+            JalvaVel.SdlDB.Active = true;
+            new JalvaVel.SdlCache(false);
+            Scan.callerOnReturn1 += (img1, img2, feature) => Console.WriteLine(feature == null ? "Enrolment failed." : "Enrolled a template of " + feature.Length.ToString() + " bytes.");
+            new Scan().Start();
         }
     }
 }

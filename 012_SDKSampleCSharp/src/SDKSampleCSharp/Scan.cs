@@ -5,11 +5,12 @@ using System.Threading;
 using System.Windows.Forms;
 using iScannerInterface;
 using BioNetACSLib;
-using JalvaVel.SemperWCF;
+using BelraBex;
 using JalvaVel;
 
 namespace SDKSampleCSharp
 {
+    using JalvaVel.LordaliaWCF;
     /// <summary>
     /// Drives two scanner controls: one enrolls a finger over repeated captures, the other
     /// identifies from one capture. Results go out through static events, so every Scan instance
@@ -151,8 +152,9 @@ namespace SDKSampleCSharp
                         LED_CONTROL_DELAY(GREEN_LED, 1000);
                 }
 
-                // Always 0 to 5 for a non-negative iRet; for example 8 gives index 2.
-                int extractIndex = iRet % 6;
+                // A single template lies in slot iRet; a multi-template result packs two slots
+                // (tens, units) and the enrolled template is in the tens slot, e.g. 25 gives 2.
+                int extractIndex = iRet > 10 ? iRet / 10 : iRet;
                 Byte[] featureCode = bioNetACSEnroll.GetFeat(extractIndex);
 
                 AddFinger(featureCode);

@@ -113,6 +113,162 @@ namespace BelraBex.PMS2WEB {
             pCRSReservationID = ((int)(results[1]));
             return ((bool)(results[0]));
         }
+
+        // the operations the desktop forms (010) call, with the arguments they pass
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteImageInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool DeleteImageInfo(string pTableName, string pFieldName, int pVenueID, int pID, string pIDFieldName) {
+            object[] results = this.Invoke("DeleteImageInfo", new object[] {
+                        pTableName,
+                        pFieldName,
+                        pVenueID,
+                        pID,
+                        pIDFieldName});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadGalleryImage", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public int UploadGalleryImage([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] imageBuffer, int pVenueID, int pGalleryID, int pImageNo, string pCaption) {
+            object[] results = this.Invoke("UploadGalleryImage", new object[] {
+                        imageBuffer,
+                        pVenueID,
+                        pGalleryID,
+                        pImageNo,
+                        pCaption});
+            return ((int)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadProductInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool UploadProductInfo([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer, ref int pProductID) {
+            object[] results = this.Invoke("UploadProductInfo", new object[] {
+                        dataBuffer,
+                        pProductID});
+            pProductID = ((int)(results[1]));
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteAllReservations", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool DeleteAllReservations(int pVenueID) {
+            object[] results = this.Invoke("DeleteAllReservations", new object[] {
+                        pVenueID});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteGalleryImageInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool DeleteGalleryImageInfo(int pVenueID, int pImageID) {
+            object[] results = this.Invoke("DeleteGalleryImageInfo", new object[] {
+                        pVenueID,
+                        pImageID});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteRateRules", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool DeleteRateRules([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer, bool pIsOwnWebsite) {
+            object[] results = this.Invoke("DeleteRateRules", new object[] {
+                        dataBuffer,
+                        pIsOwnWebsite});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteVenueInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool DeleteVenueInfo(int pVenueID) {
+            object[] results = this.Invoke("DeleteVenueInfo", new object[] {
+                        pVenueID});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DeleteVenueRoom", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool DeleteVenueRoom(int pRoomID, int pVenueID) {
+            object[] results = this.Invoke("DeleteVenueRoom", new object[] {
+                        pRoomID,
+                        pVenueID});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/DownloadRooms", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool DownloadRooms(int pVenueID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] ref byte[] dataBuffer) {
+            object[] results = this.Invoke("DownloadRooms", new object[] {
+                        pVenueID,
+                        dataBuffer});
+            dataBuffer = ((byte[])(results[1]));
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/GetVenueChannelRateRules", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool GetVenueChannelRateRules(int pVenueID, int pChannelID, int pRateID, [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] ref byte[] dataBuffer) {
+            object[] results = this.Invoke("GetVenueChannelRateRules", new object[] {
+                        pVenueID,
+                        pChannelID,
+                        pRateID,
+                        dataBuffer});
+            dataBuffer = ((byte[])(results[1]));
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/ResetAvailability", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool ResetAvailability(int pVenueID, string pIn1RoomCode, string peResRoomCode, int pMaxRooms) {
+            object[] results = this.Invoke("ResetAvailability", new object[] {
+                        pVenueID,
+                        pIn1RoomCode,
+                        peResRoomCode,
+                        pMaxRooms});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadContactInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool UploadContactInfo([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer, ref int pImageID) {
+            object[] results = this.Invoke("UploadContactInfo", new object[] {
+                        dataBuffer,
+                        pImageID});
+            pImageID = ((int)(results[1]));
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadGalleryImageInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool UploadGalleryImageInfo([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] imageBuffer, int pVenueID, int pImageID) {
+            object[] results = this.Invoke("UploadGalleryImageInfo", new object[] {
+                        imageBuffer,
+                        pVenueID,
+                        pImageID});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadRateInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool UploadRateInfo([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer) {
+            object[] results = this.Invoke("UploadRateInfo", new object[] {
+                        dataBuffer});
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadRoomInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool UploadRoomInfo(LANREVO.SdlRoom pRoom, out string pError) {
+            object[] results = this.Invoke("UploadRoomInfo", new object[] {
+                        pRoom});
+            pError = ((string)(results[1]));
+            return ((bool)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationHeaderValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.lordalia.co.za/crs/UploadVenueInfo", RequestNamespace="http://services.lordalia.co.za/crs/", ResponseNamespace="http://services.lordalia.co.za/crs/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool UploadVenueInfo([System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")] byte[] dataBuffer) {
+            object[] results = this.Invoke("UploadVenueInfo", new object[] {
+                        dataBuffer});
+            return ((bool)(results[0]));
+        }
     }
 
     [System.SerializableAttribute()]

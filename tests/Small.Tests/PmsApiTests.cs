@@ -1,0 +1,64 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Net;
+using System.ServiceModel.Web;
+using BelraBex;
+using JalvaVel;
+using Server.Tests;
+using Xunit;
+
+namespace Small.Tests
+{
+    [Collection("SmallServer")]
+    public class PmsApiTests
+    {
+        public PmsApiTests(ServerFixture pFixture)
+        {
+            SmallServerCollection.Connect(pFixture);
+        }
+
+        [Fact]
+        public void A_batch_posts_its_sale_and_payment_and_the_in_house_guests_are_served_over_http()
+        {
+            string lReceipt = "R" + new Random().Next(100000, 999999);
+            // The POS product and the card payment, saved by the server's own classes (the fixture's database).
+            SdhProduct lSteak = new SdhProduct { ProductTypeID = SdlDB.DBServer.GetPOSProductType(), VenueID = 1, Name = "Steak " + lReceipt, IsActive = true, Price = 115m };
+            Assert.True(lSteak.Save());
+            SdlPaymentType lCard = new SdlPaymentType { Name = "Card " + lReceipt, Description = "Card", IsActive = true };
+            Assert.True(lCard.Save());
+            SdlDB.DBServer.SetDataSet1("INSERT INTO SdlReservationStatuses (ReservationStatusID, Description) SELECT 2, N'In House' WHERE NOT EXISTS (SELECT 1 FROM SdlReservationStatuses WHERE ReservationStatusID=2)");
+            SdlDB.DBServer.SetDataSet1("INSERT INTO SdContacts (ContactID, Firstname, Lastname) VALUES (9015001, N'Ben', N'Okafor')");
+            SdlDB.DBServer.SetDataSet1("INSERT INTO SdReservations (ReservationID, ProductID, ContactID, ReservationStatusID, IsActive) VALUES (9015001, " + lSteak.ProductID + ", 9015001, 2, 1)");
+            SdlCache.Products = null;   // read again with the new product and payment type
+            SdlCache.Payments = null;
+            int lPort = LoopbackHttp.FreePort();
+            WebServiceHost lHost = PMSAPI.Program.StartHost(lPort);
+            try
+            {
+                WebClient lWeb = new WebClient();
+                lWeb.Headers[HttpRequestHeader.ContentType] = "application/json";
+                string lResult = lWeb.UploadString("http://localhost:" + lPort + "/PMSAPI/SaveBatch",
+                    "\"<BATCH><CASSALE>0,,," + lReceipt + ",100.00,15.00,T1,0,Pat Waiter," + lSteak.Name + ",<CASSALEEOF>" +
+                    "<CASPAY>" + lCard.PaymentTypeID + ",,," + lReceipt + ",T1,115.00,Pat Waiter<CASPAYEOF><BATCHEOF>\"");
+
+                Assert.Equal("\"<RESULT>TRUE<EOF>\"", lResult);
+                DataTable lPosted = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("SELECT Amount FROM SdTransactions WHERE POSReceipt='" + lReceipt + "' ORDER BY Amount"));
+                Assert.Equal(new[] { -115m, 115m }, lPosted.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])).ToArray());
+
+                string lGuests = new WebClient().DownloadString("http://localhost:" + lPort + "/PMSAPI/GetInHouseGuests");
+                Assert.StartsWith("\"<GST>", lGuests);
+                Assert.Contains(lSteak.Name + ",9015001,0,Okafor,0.00,In House", lGuests);
+            }
+            finally
+            {
+                lHost.Abort();
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdTransactions WHERE POSReceipt='" + lReceipt + "'");
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdReservations WHERE ReservationID=9015001");
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdContacts WHERE ContactID=9015001");
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdlPaymentTypes WHERE PaymentTypeID=" + lCard.PaymentTypeID);
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdlProducts WHERE ProductID=" + lSteak.ProductID);
+            }
+        }
+    }
+}

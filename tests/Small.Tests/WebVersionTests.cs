@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using ShSrv2Web;
+using Xunit;
+
+namespace Small.Tests
+{
+    public class WebVersionTests
+    {
+        [Fact]
+        public void The_version_line_on_the_web_is_compared_with_the_running_version()
+        {
+            using (LoopbackHttp lWeb = new LoopbackHttp())
+            {
+                lWeb.Answer = pPath => pPath.EndsWith("SlVersion6.asp") ? "6;2;0;upgrade620.exe;7" : "";
+                cWebVersion.UpdatesUrl = lWeb.BaseUrl;
+                List<string> lMessages = new List<string>();
+                cWebVersion lChecker = new cWebVersion();
+                lChecker.evTextMessages += lMessages.Add;
+                lChecker.evCheckMayDownload += () => false;
+                Version lServed;
+
+                lChecker.activate(new Version(6, 2, 0, 7), cWebVersion.eWebCheckUpgrades.Never);
+                Assert.True(lChecker.checkForUpgrades(out lServed));
+                Assert.Equal(new Version(6, 2, 0, 7), lServed);
+                Assert.Contains("No software upgrades needed.", lMessages);
+
+                lChecker.activate(new Version(6, 1, 9, 7), cWebVersion.eWebCheckUpgrades.Never);
+                Assert.False(lChecker.checkForUpgrades(out lServed));
+                Assert.Contains("Upgrade file available...", lMessages);
+                Assert.Equal("upgrade620.exe", lChecker.getUpgradeFilename());
+            }
+        }
+    }
+}

@@ -207,5 +207,24 @@ namespace BelraBex.Tests
             Assert.Contains("Serial number not valid", lInfo.ExecuteMessage);
             Assert.False(Devices.MayExecuteApp(8204));
         }
+
+        [Fact]
+        public void Auto_cancel_settings_are_saved_and_loaded_with_day_counts_kept_positive()
+        {
+            Venue.Use();
+            AutoCancelReservations lSettings = AutoCancelReservations.StaticLoad();
+            lSettings.WarningSubject = "Deposit due " + Venue.Tag();
+            lSettings.WarningDays = -3;
+            lSettings.CancelSMS = true;
+            lSettings.CancelEmail = false;
+            Assert.True(lSettings.Save());
+
+            AutoCancelReservations lLoaded = AutoCancelReservations.StaticLoad();
+            Assert.Equal(lSettings.AutoCancelID, lLoaded.AutoCancelID);
+            Assert.Equal(lSettings.WarningSubject, lLoaded.WarningSubject);
+            Assert.Equal(3, lLoaded.WarningDays);
+            Assert.True(lLoaded.CancelSMS);
+            Assert.False(lLoaded.CancelEmail);
+        }
     }
 }

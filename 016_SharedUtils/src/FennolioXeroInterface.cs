@@ -68,6 +68,16 @@ namespace SharedUtils
             initialize();
         }
 
+        /// <summary>
+        /// Sets the Xero connection up through OAuth without the user logging in to the interface:
+        /// with autoLogin false the form is not meant to be shown and closes itself once the
+        /// authorisation page has answered (as the silent connect with pAutoClose does).
+        /// </summary>
+        public FennolioXeroInterface(string pOpenFormName, bool autoLogin)
+            : this(pOpenFormName, false, !autoLogin)
+        {
+        }
+
         public FennolioXeroInterface(string pInvoice, string pOpenFormName)
         {
             InitializeComponent();

@@ -16,7 +16,9 @@ namespace SharedUtils
     using ClosedXML = DorraVan.ClosedXML;
     public partial class SalesStockAnalysis : FormTemplate
     {
-        public enum reportType { UnProcessedSales, StockOnHandClosed };
+        // The callers' newer names: the reservation/conference sales not yet processed, and the
+        // stock on hand (valued at cost) of one close.
+        public enum reportType { UnProcessedSales, StockOnHandClosed, ReservationsSales = UnProcessedSales, StockReport = StockOnHandClosed, kStockValuation = StockOnHandClosed };
 
         public reportType mReportType;
         private ClosedXML mExcelView;

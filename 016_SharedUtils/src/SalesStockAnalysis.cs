@@ -18,7 +18,7 @@ namespace SharedUtils
     {
         // The callers' newer names: the reservation/conference sales not yet processed, and the
         // stock on hand (valued at cost) of one close.
-        public enum reportType { UnProcessedSales, StockOnHandClosed, ReservationsSales = UnProcessedSales, StockReport = StockOnHandClosed, kStockValuation = StockOnHandClosed };
+        public enum reportType { UnProcessedSales, StockOnHandClosed, ReservationsSales = UnProcessedSales, StockReport = StockOnHandClosed, kStockValuation = StockOnHandClosed, kConsumedStockValuation };
 
         public reportType mReportType;
         private ClosedXML mExcelView;

@@ -50,7 +50,38 @@ namespace SharedUtils
             Pricelist,
             IncomeByType,
             PromotionalLoss,
-            ProductList
+            ProductList,
+            // Menu names for reports above (same report under another name).
+            StockRemaining = StockOnHand,
+            StockRemainingSummary = StockOnHand,
+            StockVarianceSummary = StockTakeVariance,
+            // Menu reports that have no body in generateReport yet.
+            StockAvailability = ProductList + 1,
+            StockPeriodUsage,
+            StockVarianceMovements,
+            StockHistory,
+            StockMovementHistory,
+            StockMovementSummary,
+            StockMovementSummaryRestricted,
+            StockTransactions,
+            StockStoreRemaining,
+            StockLineItemMovement,
+            StockLineItemMovementRestricted,
+            StockSpecificLineItemMovement,
+            StockCostChange,
+            StockCostAdjustment,
+            StockAutoOrder,
+            ManualInsertNLCReport,
+            StockPendingDirectCreditReport,
+            StockAudit,
+            StockJournal,
+            StockJournal2,
+            StockGuestMovementsSummary,
+            StockCustomReport1,
+            StockCustomReport2,
+            StockCustomReport3,
+            GiftVoucherReport,
+            StockUsage
         }
 
         public enum OrderByType

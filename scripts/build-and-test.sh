@@ -17,6 +17,6 @@ while read -r t e f s; do
   total=$((total + t)); errors=$((errors + e)); failed=$((failed + f)); skipped=$((skipped + s))
 done < <(grep -E "Total: +[0-9]+, Errors: +[0-9]+, Failed: +[0-9]+, Skipped: +[0-9]+" "$out" \
            | sed -E 's/.*Total: +([0-9]+), Errors: +([0-9]+), Failed: +([0-9]+), Skipped: +([0-9]+).*/\1 \2 \3 \4/')
-grep -qE "Total: [0-9]+" "$out" || errors=1
+grep -qE "Total: +[0-9]+" "$out" || errors=1
 echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
 [ "$total" -gt 0 ] && [ "$failed" -eq 0 ] && [ "$errors" -eq 0 ]

@@ -20,18 +20,18 @@ namespace JalvaVel
     {
         #region Ids and names the client code uses
 
-        /// <summary>Actions of the front desk that need a user right (security ids of the SdlAppSecurity list).</summary>
+        /// <summary>Actions of the front desk that need a user right (security ids of SdhUserSecurity: Check-in, Check-out, Permit check-out with balance).</summary>
         public static class OpenFormAction
         {
-            public const int MAY_SET_RESERVATION_STATUS_INHOUSE = 301;
-            public const int MAY_SET_RESERVATION_STATUS_CHECKEDOUT = 302;
-            public const int MAY_BYPASS_CO_ERROR_CHECK = 303;
+            public const int MAY_SET_RESERVATION_STATUS_INHOUSE = 302;
+            public const int MAY_SET_RESERVATION_STATUS_CHECKEDOUT = 303;
+            public const int MAY_BYPASS_CO_ERROR_CHECK = 310;
         }
 
-        /// <summary>Further user rights (security ids).</summary>
+        /// <summary>Further user rights (security ids: Calendar "Move reservation").</summary>
         public static class SdlRights
         {
-            public const int ResMove = 304;
+            public const int ResMove = 203;
         }
 
         /// <summary>Tables that live in the shared contact database when the venue shares one (see GetSharedTableName).</summary>

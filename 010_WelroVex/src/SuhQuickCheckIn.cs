@@ -208,7 +208,7 @@ namespace WelroVex
 
         private void ArrDepButton_Click(object sender, EventArgs e)
         {
-            new SuhHouseList(SuhHouseList.ReportName.ArrivalsAndDepartures).ShowDialog(this);
+            new SuhHouseList(SuhHouseList.ReportName.ArrivalsDepartures).ShowDialog(this);
         }
 
         private void ReservationListView_DoubleClick(object sender, EventArgs e)

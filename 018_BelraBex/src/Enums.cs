@@ -2227,6 +2227,41 @@ namespace BelraBex
             /// <summary>
             /// SdReservations.ResTypeID values; they follow ReservationTypes.
             /// </summary>
+            // the desktop forms' (010) names; the forex cards and the B-Pay payment take new ids
+            public enum PaymentTypes
+            {
+                Cash = PaymentTypeConsts.Cash,
+                CreditCard = PaymentTypeConsts.CreditCard,
+                Change = PaymentTypeConsts.Change,
+                VisaForex = 9001,
+                MasterCardForex = 9002,
+                LordaliaBPay = 9003
+            }
+            /// <summary>SdReservations.ResTypeID: an accommodation booking is the normal reservation type.</summary>
+            public enum ResTypeConsts
+            {
+                ACCOMMODATION = ReservationTypes.Normal
+            }
+            /// <summary>SdlVenue.CommAuthorised: a new venue's commission starts unauthorised (0).</summary>
+            public enum ReservationAuthorisedStatus
+            {
+                Unauthorised = 0
+            }
+            /// <summary>Fiscal devices (SdlInterfaces.ESDDeviceID) beyond ESDDevice: the one that prints the RRP.</summary>
+            public enum ESDDevices
+            {
+                DopplerUltraX = 9001
+            }
+            /// <summary>Expense types (SdTransactions.ExpenseTypeID) the invoices leave out.</summary>
+            public enum ExpenseTypeIds
+            {
+                Floating = 9001
+            }
+            /// <summary>The system's own products (SdTransactions.ProductID): the sundry charge.</summary>
+            public enum globalProductIds
+            {
+                Sundry = 9001
+            }
             public enum ReservationType
             {
                 Complimentary = (int)ReservationTypes.Complimentary,
@@ -2565,6 +2600,14 @@ namespace BelraBex
                 public enum AccountTypes
                 {
                     RetainedComm = 74
+                }
+                /// <summary>The accounts the agents' tax screen lists (SdAccounts.AccountTypeID).</summary>
+                public enum AccountType
+                {
+                    Agent = Enums.AccountType.Agent,
+                    System = 9004,
+                    Product = 9005,
+                    Tax = 9006
                 }
                 public enum AccountingSystems
                 {

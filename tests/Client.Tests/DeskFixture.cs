@@ -1,0 +1,38 @@
+extern alias JalvaVelClient;
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Server.Tests;
+using Desk = JalvaVelClient::JalvaVel;
+
+namespace DeskClient.Tests
+{
+    /// <summary>
+    /// The desk client as the program starts it (WelroVex.Program.Start: SdlDB over Lordalia.config, the active venue,
+    /// SdlCache) against the server of ServerFixture, with the seeded user admin made active as SuhUserLogin does once its
+    /// checks pass: the tests begin behind the login's licence check.
+    /// </summary>
+    public static class DeskFixture
+    {
+        private static bool mStarted;
+
+        public static void Start(ServerFixture pServer)
+        {
+            if (mStarted) return;
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            WriteConfig(pServer);
+            WelroVex.Program.Start();
+            Desk.SdlCache.ActivateUser(Desk.SdlCache.UserExist("admin", "admin"));
+            mStarted = true;
+        }
+
+        /// <summary>Lordalia.config beside the program (here the test assembly), naming the fixture's server.</summary>
+        public static void WriteConfig(ServerFixture pServer)
+        {
+            Uri lServer = pServer.Host.Description.Endpoints[0].Address.Uri;
+            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lordalia.config"),
+                "<?xml version=\"1.0\" standalone=\"yes\"?>\n<Config xmlns=\"http://tempuri.org/Config.xsd\">\n  <AppSettings DBServerString=\""
+                + lServer.Authority + lServer.AbsolutePath + "\" />\n</Config>\n");
+        }
+    }
+}

@@ -1256,27 +1256,30 @@ CREATE TABLE [dbo].[SdlPurchaseOrderDetail] (
     [UnitsReceived] decimal(18,4) NULL DEFAULT (0)
 )
 GO
+-- in the column order of GarletorPurchaseOrderHeader.Save's INSERT, which names no columns; PurchaseOrderID takes
+-- the INSERT's number from SsSequences 'SdlPurchaseOrderHeader'
 CREATE TABLE [dbo].[SdlPurchaseOrderHeader] (
+    [OrderNumber] nvarchar(255) NULL,
+    [InternalOrderNumber] nvarchar(255) NULL,
     [CaptureDateTime] datetime NULL,
-    [CompletedIndicator] nvarchar(255) NULL,
-    [DeliveryCost] decimal(18,4) NULL DEFAULT (0),
-    [DeliveryCostInclTax] bit NOT NULL DEFAULT (0),
     [DeliveryDateTime] datetime NULL,
+    [TaxPercent] decimal(18,4) NULL DEFAULT (0),
     [DiscountAmount] decimal(18,4) NULL DEFAULT (0),
     [DiscountInclTax] bit NOT NULL DEFAULT (0),
-    [InternalOrderNumber] nvarchar(255) NULL,
-    [OrderNumber] nvarchar(255) NULL,
-    [StorageAreaID] int NULL,
-    [SupplierContacCellNo] nvarchar(255) NULL,
-    [SupplierContacTelNo] nvarchar(255) NULL,
-    [SupplierContactID] int NULL,
+    [DeliveryCost] decimal(18,4) NULL DEFAULT (0),
+    [DeliveryCostInclTax] bit NOT NULL DEFAULT (0),
+    [VenueAccountName] nvarchar(255) NULL,
     [SupplierID] int NULL,
-    [TaxPercent] decimal(18,4) NULL DEFAULT (0),
-    [TotalAmount] money NULL DEFAULT (0),
-    [TotalOrderAmount] money NULL DEFAULT (0),
-    [TotalTax] money NULL DEFAULT (0),
+    [SupplierContactID] int NULL,
+    [SupplierContacTelNo] nvarchar(255) NULL,
+    [SupplierContacCellNo] nvarchar(255) NULL,
     [UserID] int NULL,
-    [VenueAccountName] nvarchar(255) NULL
+    [CompletedIndicator] int NULL,
+    [TotalAmount] money NULL DEFAULT (0),
+    [TotalTax] money NULL DEFAULT (0),
+    [StorageAreaID] int NULL,
+    [PurchaseOrderID] int NULL,
+    [TotalOrderAmount] money NULL DEFAULT (0)
 )
 GO
 CREATE TABLE [dbo].[SdlRateNames] (
@@ -1973,9 +1976,31 @@ CREATE TABLE [dbo].[SdSurveys] (
     [VenueID] int NULL
 )
 GO
+-- the telephone call-logger setup of a venue (009 TelInfo.SaveInfo/LoadAll): the call record layout, one row per venue
 CREATE TABLE [dbo].[SdTelSetup] (
+    [TelSetupID] int NULL,
     [ProductID] int NULL,
-    [VenueID] int NULL
+    [VenueID] int NULL,
+    [PosFileType] int NULL,
+    [FileName] nvarchar(255) NULL,
+    [Delimiter] nvarchar(255) NULL,
+    [DialType] nvarchar(255) NULL,
+    [DateCol] int NOT NULL DEFAULT 0,
+    [NumberCol] int NOT NULL DEFAULT 0,
+    [DurationCol] int NOT NULL DEFAULT 0,
+    [CostCol] int NOT NULL DEFAULT 0,
+    [ExtentionCol] int NOT NULL DEFAULT 0,
+    [TypeCol] int NOT NULL DEFAULT 0,
+    [DateLen] int NOT NULL DEFAULT 0,
+    [NumberLen] int NOT NULL DEFAULT 0,
+    [DurationLen] int NOT NULL DEFAULT 0,
+    [CostLen] int NOT NULL DEFAULT 0,
+    [ExtentionLen] int NOT NULL DEFAULT 0,
+    [TypeLen] int NOT NULL DEFAULT 0,
+    [UnUsedExts] nvarchar(max) NULL,
+    [TellePhoneType] int NULL,
+    [BlockedRoomPath] nvarchar(255) NULL,
+    [EnableRoomBlocking] bit NOT NULL DEFAULT (0)
 )
 GO
 CREATE TABLE [dbo].[SdTelTransactions] (
@@ -3054,6 +3079,53 @@ GO
 -- Stored procedures (T-SQL; the stand-in keeps them as written and runs them when called)
 -- ---------------------------------------------------------------------------------------------------------------
 
+-- Booked units of a product on each day from @StartDate to @EndDate (the availability report), one result per day.
+-- Columns: Booked (reservations on the product that night), and when @Avail (a compare date is set) the same as it stood
+-- on @CompareDate: BookedBefore (still booked, made by then) and CancelledSince (made by then, cancelled after it).
+-- @ExcludeBlocked leaves out blocked (out of service) reservations.
+CREATE PROCEDURE [dbo].[AvailProductsReport]
+    @StartDate datetime, @EndDate datetime, @Avail bit, @ExcludeBlocked bit, @CompareDate datetime, @ProdID int
+AS
+BEGIN
+    DECLARE @Day datetime
+    SET @Day = @StartDate
+    WHILE @Day <= @EndDate
+    BEGIN
+        SELECT CAST(COUNT(*) AS int) AS Booked,
+               CAST(ISNULL(SUM(CASE WHEN @Avail = 1 AND R.DateCreated <= @CompareDate THEN 1 ELSE 0 END), 0) AS int) AS BookedBefore,
+               CAST((SELECT COUNT(*) FROM SdReservations C WHERE @Avail = 1 AND C.ProductID = @ProdID AND C.IsActive = 0 AND C.IsConference = 0
+                        AND C.DateArrival <= @Day AND C.DateDepart > @Day AND C.DateCreated <= @CompareDate AND C.CancelDate > @CompareDate) AS int) AS CancelledSince
+            FROM SdReservations R
+            WHERE R.ProductID = @ProdID AND R.IsActive = 1 AND R.IsConference = 0 AND R.NoShow = 0 AND R.TempStorage = 0
+              AND R.DateArrival <= @Day AND R.DateDepart > @Day AND (@ExcludeBlocked = 0 OR R.ReservationStatusID <> 5)
+        SET @Day = DATEADD(DAY, 1, @Day)
+    END
+END
+GO
+
+-- As AvailProductsReport, for all the products of the product type @ProdTypeID.
+CREATE PROCEDURE [dbo].[AvailProductTypesReport]
+    @StartDate datetime, @EndDate datetime, @Avail bit, @ExcludeBlocked bit, @CompareDate datetime, @ProdTypeID int
+AS
+BEGIN
+    DECLARE @Day datetime
+    SET @Day = @StartDate
+    WHILE @Day <= @EndDate
+    BEGIN
+        SELECT CAST(COUNT(*) AS int) AS Booked,
+               CAST(ISNULL(SUM(CASE WHEN @Avail = 1 AND R.DateCreated <= @CompareDate THEN 1 ELSE 0 END), 0) AS int) AS BookedBefore,
+               CAST((SELECT COUNT(*) FROM SdReservations C WHERE @Avail = 1 AND C.ProductID IN (SELECT P.ProductID FROM SdlProducts P WHERE P.ProductTypeID = @ProdTypeID)
+                        AND C.IsActive = 0 AND C.IsConference = 0
+                        AND C.DateArrival <= @Day AND C.DateDepart > @Day AND C.DateCreated <= @CompareDate AND C.CancelDate > @CompareDate) AS int) AS CancelledSince
+            FROM SdReservations R
+            WHERE R.ProductID IN (SELECT P.ProductID FROM SdlProducts P WHERE P.ProductTypeID = @ProdTypeID)
+              AND R.IsActive = 1 AND R.IsConference = 0 AND R.NoShow = 0 AND R.TempStorage = 0
+              AND R.DateArrival <= @Day AND R.DateDepart > @Day AND (@ExcludeBlocked = 0 OR R.ReservationStatusID <> 5)
+        SET @Day = DATEADD(DAY, 1, @Day)
+    END
+END
+GO
+
 -- Moves transactions not yet invoiced, effective from @Date, from the old tax percentage to the new one (the
 -- long-stay rate for long-stay transactions). Returns one row: 'Success', or 'No Tax' when no tax is set up.
 CREATE PROCEDURE [dbo].[ChangeVat]
@@ -3075,6 +3147,34 @@ BEGIN
 END
 GO
 
+-- The conference bookings arriving from @DateArrivalStart up to and including @DateArrivalEnd that the CMS reports list;
+-- @WhereStr is the caller's further conditions on the booking (" AND IsActive=1 AND ReservationStatusID<>5 ...", the
+-- cancelled ones for the cancellations report, @IsCancelled). Columns as the report's other queries give them:
+-- DateArrival, Conf_ReservationID, Adults, ContactID, Other_AccountID, Responsible_UserID, ReservationStatusID,
+-- CancelReason, GroupName, the conference type's name, Remarks, the venue's (conference room's) name, CancelDate.
+CREATE PROCEDURE [dbo].[CMSReports]
+    @DateArrivalStart datetime, @DateArrivalEnd datetime, @WhereStr nvarchar(max) = '', @IsCancelled bit = 0
+AS
+BEGIN
+    EXEC ('SELECT R.DateArrival, R.Conf_ReservationID, R.Adults, R.ContactID, R.Other_AccountID, R.Responsible_UserID, R.ReservationStatusID,'
+        + ' R.CancelReason, R.GroupName, (SELECT Name FROM SdlConferenceTypes WHERE SdlConferenceTypes.ConferenceTypeID = R.ConferenceTypeID), R.Remarks,'
+        + ' (SELECT TOP 1 prod.Name FROM SdlProducts AS prod WHERE prod.ProductID IN (SELECT p.ProductID FROM SdReservations AS p WHERE p.IsConference = 0 AND p.IsConfRoom = 1 AND p.Conf_ReservationID = R.Conf_ReservationID)),'
+        + ' R.CancelDate FROM SdReservations R WHERE R.IsConference = 1'
+        + ' AND R.DateArrival >= ''' + CONVERT(varchar(19), @DateArrivalStart, 120) + ''' AND R.DateArrival <= ''' + CONVERT(varchar(19), @DateArrivalEnd, 120) + ''''
+        + ISNULL(@WhereStr, '') + ' ORDER BY R.DateArrival, R.Conf_ReservationID')
+END
+GO
+
+-- Deletes the non-accommodation products that no transaction names (Semper's "clear products").
+CREATE PROCEDURE [dbo].[DeleteProducts]
+AS
+BEGIN
+    DELETE FROM SdlProducts
+        WHERE ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes WHERE ProductTypeType <> 0)
+          AND ProductID NOT IN (SELECT ProductID FROM SdTransactions WHERE ProductID IS NOT NULL)
+END
+GO
+
 -- Switches off the month rates whose rate name no longer exists.
 CREATE PROCEDURE [dbo].[FixRates]
 AS
@@ -3090,6 +3190,56 @@ AS
 BEGIN
     SELECT 'PO' + CAST(ISNULL(MAX(CAST(SUBSTRING(InternalOrderNumber, 3, 18) AS INT)), 0) + 1 AS NVARCHAR(20))
         FROM SdlPurchaseOrderHeader WHERE InternalOrderNumber LIKE 'PO%' AND ISNUMERIC(SUBSTRING(InternalOrderNumber, 3, 18)) = 1
+END
+GO
+
+-- Room occupancy of each day from @StartDate to @EndDate (the history and forecast report), of the rooms of the product
+-- type @ProdTypeID (all when not above nil; ghost rooms when @InclGhostRooms), one row per day. @Blocked, @Provisional
+-- are the reservation statuses of out-of-service and provisional bookings (left out when @ExclProvisional),
+-- @Complimentary the reservation type of complimentary stays. Columns: Day, RoomsSold (out of service included),
+-- Arrivals, Departures, SingleConfirmed, GroupConfirmed, OutOfService, Complimentary, Adults, Children, RoomRevenue,
+-- SingleProvisional, GroupProvisional, RoomsAvailable, RoomRevenueExcl (the rooms' charges effective that day, less tax).
+CREATE PROCEDURE [dbo].[HistoryForecastReport]
+    @StartDate datetime, @EndDate datetime, @ProdTypeID int, @Blocked int, @Provisional int, @ExclProvisional bit,
+    @Complimentary int, @InclGhostRooms bit
+AS
+BEGIN
+    DECLARE @Day datetime
+    CREATE TABLE #Days ([Day] datetime)
+    SET @Day = @StartDate
+    WHILE @Day <= @EndDate
+    BEGIN
+        INSERT INTO #Days ([Day]) VALUES (@Day)
+        SET @Day = DATEADD(DAY, 1, @Day)
+    END
+    SELECT P.ProductID INTO #Rooms FROM SdlProducts P INNER JOIN SdlProductTypes T ON T.ProductTypeID = P.ProductTypeID
+        WHERE T.ProductTypeType = 0 AND P.IsActive = 1 AND (@ProdTypeID <= 0 OR P.ProductTypeID = @ProdTypeID) AND (@InclGhostRooms = 1 OR T.IsGhostRoom = 0)
+    SELECT D.[Day], COUNT(R.ReservationID) AS RoomsSold,
+           (SELECT COUNT(*) FROM SdReservations A WHERE A.IsActive = 1 AND A.NoShow = 0 AND A.TempStorage = 0 AND A.IsConference = 0
+                AND A.ProductID IN (SELECT ProductID FROM #Rooms) AND (@ExclProvisional = 0 OR A.ReservationStatusID <> @Provisional)
+                AND A.DateArrival >= D.[Day] AND A.DateArrival < DATEADD(DAY, 1, D.[Day])) AS Arrivals,
+           (SELECT COUNT(*) FROM SdReservations A WHERE A.IsActive = 1 AND A.NoShow = 0 AND A.TempStorage = 0 AND A.IsConference = 0
+                AND A.ProductID IN (SELECT ProductID FROM #Rooms) AND (@ExclProvisional = 0 OR A.ReservationStatusID <> @Provisional)
+                AND A.DateDepart >= D.[Day] AND A.DateDepart < DATEADD(DAY, 1, D.[Day])) AS Departures,
+           SUM(CASE WHEN R.Group_ReservationID IS NULL AND R.ReservationStatusID <> @Provisional AND R.ReservationStatusID <> @Blocked THEN 1 ELSE 0 END) AS SingleConfirmed,
+           SUM(CASE WHEN R.Group_ReservationID IS NOT NULL AND R.ReservationStatusID <> @Provisional AND R.ReservationStatusID <> @Blocked THEN 1 ELSE 0 END) AS GroupConfirmed,
+           SUM(CASE WHEN R.ReservationStatusID = @Blocked THEN 1 ELSE 0 END) AS OutOfService,
+           SUM(CASE WHEN R.ReservationTypeID = @Complimentary THEN 1 ELSE 0 END) AS Complimentary,
+           SUM(ISNULL(R.Adults, 0)) AS Adults, SUM(ISNULL(R.Child1, 0) + ISNULL(R.Child2, 0) + ISNULL(R.Child3, 0)) AS Children,
+           (SELECT ISNULL(SUM(T.Amount), 0) FROM SdTransactions T WHERE T.Cancel_TransactionID IS NULL AND T.ProductID IN (SELECT ProductID FROM #Rooms)
+                AND T.DateEffective >= D.[Day] AND T.DateEffective < DATEADD(DAY, 1, D.[Day])) AS RoomRevenue,
+           SUM(CASE WHEN R.Group_ReservationID IS NULL AND R.ReservationStatusID = @Provisional THEN 1 ELSE 0 END) AS SingleProvisional,
+           SUM(CASE WHEN R.Group_ReservationID IS NOT NULL AND R.ReservationStatusID = @Provisional THEN 1 ELSE 0 END) AS GroupProvisional,
+           (SELECT COUNT(*) FROM #Rooms) AS RoomsAvailable,
+           (SELECT ISNULL(SUM(T.Amount - ISNULL(T.Tax, 0)), 0) FROM SdTransactions T WHERE T.Cancel_TransactionID IS NULL AND T.ProductID IN (SELECT ProductID FROM #Rooms)
+                AND T.DateEffective >= D.[Day] AND T.DateEffective < DATEADD(DAY, 1, D.[Day])) AS RoomRevenueExcl
+        FROM #Days D LEFT JOIN SdReservations R ON R.DateArrival <= D.[Day] AND R.DateDepart > D.[Day] AND R.IsActive = 1 AND R.NoShow = 0
+            AND R.TempStorage = 0 AND R.IsConference = 0 AND R.ProductID IN (SELECT ProductID FROM #Rooms)
+            AND (@ExclProvisional = 0 OR R.ReservationStatusID <> @Provisional)
+        GROUP BY D.[Day]
+        ORDER BY D.[Day]
+    DROP TABLE #Rooms
+    DROP TABLE #Days
 END
 GO
 
@@ -3153,6 +3303,44 @@ BEGIN
 END
 GO
 
+-- The takings of each day from @StartDate to @EndDate, one result per day (the products-per-day spreadsheet): the
+-- transactions that are not cancelled, effective that day, summed. Columns: Amount, DateEffective (the day),
+-- ProductID, PaymentTypeID, ExpenseTypeID, LevyID.
+CREATE PROCEDURE [dbo].[ProductPerDayReport]
+    @StartDate datetime, @EndDate datetime
+AS
+BEGIN
+    DECLARE @Day datetime
+    SET @Day = CAST(CAST(@StartDate AS date) AS datetime)
+    WHILE @Day <= @EndDate
+    BEGIN
+        SELECT ISNULL(SUM(T.Amount), 0) AS Amount, @Day AS DateEffective, T.ProductID, T.PaymentTypeID, T.ExpenseTypeID, T.LevyID
+            FROM SdTransactions T
+            WHERE T.Cancel_TransactionID IS NULL AND T.DateEffective >= @Day AND T.DateEffective < DATEADD(DAY, 1, @Day)
+            GROUP BY T.ProductID, T.PaymentTypeID, T.ExpenseTypeID, T.LevyID
+        SET @Day = DATEADD(DAY, 1, @Day)
+    END
+END
+GO
+
+-- The guests of the accommodation bookings per rate over the twelve months from @Date's month (the rates-for-
+-- reservation report), of the account @AccID's bookings when it is above nil. Columns: RateNameID, MonthIndex (0 for
+-- @Date's month .. 11), Pax; bookings counted in the month they arrive.
+CREATE PROCEDURE [dbo].[RateOccupancy]
+    @Date datetime, @AccID int
+AS
+BEGIN
+    SELECT R.RateNameID, DATEDIFF(MONTH, @Date, R.DateArrival) AS MonthIndex,
+           CAST(SUM(ISNULL(R.Adults, 0) + ISNULL(R.Child1, 0) + ISNULL(R.Child2, 0) + ISNULL(R.Child3, 0)) AS int) AS Pax
+        FROM SdReservations R
+        WHERE R.IsActive = 1 AND R.IsConference = 0 AND R.NoShow = 0 AND R.TempStorage = 0
+          AND DATEDIFF(MONTH, @Date, R.DateArrival) BETWEEN 0 AND 11
+          AND (@AccID <= 0 OR R.Agent_AccountID = @AccID OR R.Other_AccountID = @AccID)
+        GROUP BY R.RateNameID, DATEDIFF(MONTH, @Date, R.DateArrival)
+        ORDER BY R.RateNameID, MonthIndex
+END
+GO
+
 -- Sets a stock balance that went below nil back to nil for a product in a storage area.
 CREATE PROCEDURE [dbo].[RecalcStockOnHand]
     @ProductID int, @StorageAreaID int
@@ -3174,6 +3362,64 @@ BEGIN
                ISNULL((SELECT TOP 1 CAST(M.Unit AS DECIMAL(18,4)) FROM SdMonthRates M WHERE M.ProductID = P.ProductID AND M.RateNameID = @RateNameID AND M.IsActive = 1 AND ISNUMERIC(M.Unit) = 1), P.Price),
                P.Image1ID, 1, 0, 0
         FROM SdlProducts P WHERE P.IsActive = 1 AND P.IsHidden = 0
+END
+GO
+
+-- The goods received from @DtFrom to @DtTo (of the supplier @SupplierID; -1 for all) by product type.
+-- Columns: Category, Units (received), Amount (units times unit price).
+CREATE PROCEDURE [dbo].[SproReportGetGRVPerCategory]
+    @DtFrom datetime, @DtTo datetime, @SupplierID int = -1
+AS
+BEGIN
+    SELECT ISNULL(T.Name, '') AS Category, SUM(D.NumUnitsReceived) AS Units, SUM(D.NumUnitsReceived * D.UnitPrice) AS Amount
+        FROM SdlGoodsReceivedDetail D INNER JOIN SdlGoodsReceivedHeader H ON H.OrderNumber = D.OrderNumber
+        LEFT JOIN SdlProducts P ON P.ProductID = D.ProductID LEFT JOIN SdlProductTypes T ON T.ProductTypeID = P.ProductTypeID
+        WHERE H.DateTimeReceived >= @DtFrom AND H.DateTimeReceived <= @DtTo AND (@SupplierID <= 0 OR H.SupplierID = @SupplierID)
+        GROUP BY T.Name
+        ORDER BY Category
+END
+GO
+
+-- The goods received from @DtFrom to @DtTo (of the supplier @SupplierID; -1 for all) by supplier.
+-- Columns: Supplier, Deliveries, Amount (the invoice amounts).
+CREATE PROCEDURE [dbo].[SproReportGetGRVPerSupplier]
+    @DtFrom datetime, @DtTo datetime, @SupplierID int = -1
+AS
+BEGIN
+    SELECT ISNULL(A.Name, '') AS Supplier, COUNT(*) AS Deliveries, SUM(H.InvoiceAmount) AS Amount
+        FROM SdlGoodsReceivedHeader H LEFT JOIN SdAccounts A ON A.AccountID = H.SupplierID
+        WHERE H.DateTimeReceived >= @DtFrom AND H.DateTimeReceived <= @DtTo AND (@SupplierID <= 0 OR H.SupplierID = @SupplierID)
+        GROUP BY A.Name
+        ORDER BY Supplier
+END
+GO
+
+-- The goods returned from @DtFrom to @DtTo (to the supplier @SupplierID; -1 for all), line by line.
+-- Columns: DateReturned, OrderNumber, Supplier, Product, UnitsReturned, UnitPrice, Amount; newest first.
+CREATE PROCEDURE [dbo].[SproReportGoodsReturned]
+    @DtFrom datetime, @DtTo datetime, @SupplierID int = -1
+AS
+BEGIN
+    SELECT R.DateReturned, H.OrderNumber, A.Name AS Supplier, P.Name AS Product, R.NumUnitsReturned AS UnitsReturned, R.UnitPrice,
+           R.NumUnitsReturned * R.UnitPrice AS Amount
+        FROM SdlGoodsReturnedDetail R INNER JOIN SdlGoodsReceivedHeader H ON H.OrderNumber = R.OrderNumber
+        LEFT JOIN SdAccounts A ON A.AccountID = H.SupplierID LEFT JOIN SdlProducts P ON P.ProductID = R.ProductID
+        WHERE R.DateReturned >= @DtFrom AND R.DateReturned <= @DtTo AND (@SupplierID <= 0 OR H.SupplierID = @SupplierID)
+        ORDER BY R.DateReturned DESC
+END
+GO
+
+-- The goods received from @DtFrom to @DtTo (from the supplier @SupplierID; -1 for all), as the goods-received list
+-- shows them. Columns: OrderNumber, DateTimeReceived, Supplier, InvoiceNumber, InvoiceAmount, ReceivedBy; newest first.
+CREATE PROCEDURE [dbo].[SproStockListSummaryEnhanced]
+    @DtFrom datetime, @DtTo datetime, @SupplierID int = -1
+AS
+BEGIN
+    SELECT H.OrderNumber, H.DateTimeReceived, A.Name AS Supplier, H.InvoiceNumber, H.InvoiceAmount,
+           ISNULL(U.Firstname, '') + ' ' + ISNULL(U.Lastname, '') AS ReceivedBy
+        FROM SdlGoodsReceivedHeader H LEFT JOIN SdAccounts A ON A.AccountID = H.SupplierID LEFT JOIN SdUsers U ON U.UserID = H.ReceivingUserID
+        WHERE H.DateTimeReceived >= @DtFrom AND H.DateTimeReceived <= @DtTo AND (@SupplierID <= 0 OR H.SupplierID = @SupplierID)
+        ORDER BY H.DateTimeReceived DESC
 END
 GO
 
@@ -3248,6 +3494,30 @@ GO
 -- the admin may run the desktop apps: ShBOS (1), RES (2), CMS (128), CSS (256), POS (2048) of Enums.ShAppTypes
 INSERT INTO [dbo].[SdUsers] ([UserID], [Username], [Password], [Firstname], [Lastname], [IsActive], [IsSuperUser], [AuthApps])
     VALUES (1, N'admin', EncryptByPassPhrase(N'admin', N'admin'), N'System', N'Administrator', 1, 1, 2435)
+GO
+-- the contact types (Enums.ContactTypeConsts): a contact's form reads its type's name and the tabs its DataFlag asks for
+-- (Enums.ContactDataTypes: general 1, employee 2, family 4, history 8, address 16, profile 32, interests 64)
+INSERT INTO [dbo].[SdlContactTypes] ([ContactTypeID], [Name], [DataFlag], [DisplayFlag])
+    VALUES (1, N'Guest', 121, 1), (2, N'Employee', 23, 1), (3, N'Travel Agent', 25, 1), (4, N'Tour Operator', 25, 1),
+           (5, N'Company', 25, 1), (6, N'Other', 25, 1), (8, N'PCO', 25, 1), (10, N'Int. Tour Operator', 25, 1),
+           (11, N'Deposit Account', 25, 1)
+GO
+-- the reservation statuses a reservation row stores (Enums.ReservationStatusConsts 0 to 5): a status change reads them all,
+-- colours included (SdlReservationStatuses.LoadAll); black text on white where no source gives the colours
+INSERT INTO [dbo].[SdlReservationStatuses] ([ReservationStatusID], [IsActive], [Code], [Description], [ColFontR], [ColFontG], [ColFontB], [ColFillR], [ColFillG], [ColFillB])
+    VALUES (0, 1, N'P', N'Provisional', 0, 0, 0, 255, 255, 255), (1, 1, N'C', N'Confirmed', 0, 0, 0, 255, 255, 255),
+           (2, 1, N'I', N'In House', 0, 0, 0, 255, 255, 255), (3, 1, N'O', N'Checked Out', 0, 0, 0, 255, 255, 255),
+           (4, 1, N'A', N'Active Out', 0, 0, 0, 255, 255, 255), (5, 1, N'B', N'Blocked', 0, 0, 0, 255, 255, 255)
+GO
+-- the venue's two contact text lists: the guest search selects their first entry (SuhSearchContactForm.loadContactText1/2),
+-- and no server operation adds one
+INSERT INTO [dbo].[SdlContactText1s] ([ContactText1ID], [IsActive], [Name]) VALUES (1, 1, N'None')
+GO
+INSERT INTO [dbo].[SdlContactText2s] ([ContactText2ID], [IsActive], [Name]) VALUES (1, 1, N'None')
+GO
+-- the country list: a contact saved from the guest search takes the first country when its address names none
+-- (SdlCache.CountryGet); the one country the code names as a default (FennolioAccount)
+INSERT INTO [dbo].[SlCountries] ([CountryID], [CountryCode], [Name]) VALUES (1, 27, N'South Africa')
 GO
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'AutoCancelReservations', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'DashboardItems', 100, 1)
@@ -3326,7 +3596,8 @@ INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlPOSVoidReasons', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProducts', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductStatuses', 100, 1)
-INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductTypes', 100, 1)
+-- product types 1 to 999 are the system's (FennolioProducType locks them): a venue's own start at 1000
+INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductTypes', 1000, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductVolumes', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductWeights', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProfileClasses', 100, 1)

@@ -1,9 +1,10 @@
+extern alias JalvaVelClient;
 using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using JalvaVel.LordaliaWCF;
+using JalvaVelClient::JalvaVel.LordaliaWCF;
 using ObvoTec;
 using Xunit;
 

@@ -1,10 +1,11 @@
+extern alias JalvaVelClient;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
-using JalvaVel;
-using JalvaVel.LordaliaWCF;
+using JalvaVelClient::JalvaVel;
+using JalvaVelClient::JalvaVel.LordaliaWCF;
 
 namespace Reports.Tests
 {

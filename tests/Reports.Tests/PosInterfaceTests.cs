@@ -1,3 +1,4 @@
+extern alias JalvaVelClient;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -5,7 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Serialization;
 using System.Threading;
-using JalvaVel;
+using JalvaVelClient::JalvaVel;
 using ObvoTec;
 using Xunit;
 using SdhTransaction = BelraBex.SdhTransaction;

@@ -112,6 +112,8 @@ namespace SqlServerStandIn
                         }
                     }
                     list.Add(new Tok(TokKind.Number, sql.Substring(start, i - start)));
+                    // SQL Server reads "5AND" as 5 AND; PostgreSQL needs the space.
+                    if (i < n && IsIdStart(sql[i])) list.Add(new Tok(TokKind.Space, " "));
                 }
                 else if (IsIdStart(c))
                 {

@@ -1,0 +1,257 @@
+extern alias JalvaVelClient;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ClosedXML.Excel;
+using DeskClient.Tests;
+using Server.Tests;
+using Xunit;
+using DBParam = BelraBex.Structs.DBParam;
+using Desk = JalvaVelClient::JalvaVel;
+
+namespace Reports.Tests
+{
+    /// <summary>
+    /// 009's telephone posting and 014's reports through the desk client logged in to the server program in-process
+    /// (ServerFixture, DeskFixture); the rows each job reads are seeded through the server's own SetDataSet2.
+    /// </summary>
+    [Collection("Server")]
+    public class ReportJobTests : IDisposable
+    {
+        private readonly ServerFixture mFixture;
+        private readonly string mReports;
+        private readonly int mID = 910000 + new Random().Next(80000) * 10;
+
+        public ReportJobTests(ServerFixture pFixture)
+        {
+            mFixture = pFixture;
+            DeskFixture.Start(pFixture);
+            mReports = Path.Combine(Path.GetTempPath(), "ReportsTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(mReports, "Custom", "Temp"));
+            Desk.SdlDB.DefaultReportsPath = mReports + "/";
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(mReports, true); } catch (IOException) { }
+        }
+
+        /// <summary>Runs the SQL with @P0, @P1 ... bound to the values.</summary>
+        private void Seed(string pSQL, params object[] pValues)
+        {
+            List<DBParam> lParams = pValues.Select((V, I) => new DBParam
+            {
+                Name = "@P" + I,
+                DBType = V is string ? DbType.String : V is DateTime ? DbType.DateTime : V is decimal ? DbType.Decimal : DbType.Int32,
+                Value = V
+            }).ToList();
+            mFixture.Server.SetDataSet2(pSQL, lParams);
+        }
+
+        /// <summary>A product of a type of its own, saved through the server as the product setup saves them; the desk's cache reloaded.</summary>
+        private BelraBex.SdhProduct NewProduct(BelraBex.Enums.ProductTypeTypes pType, string pName)
+        {
+            BelraBex.SdhProductType lType = new BelraBex.SdhProductType { VenueID = 1, ProductTypeType = pType, Name = pName + " " + mID, IsActive = true, MaxPax = 2 };
+            Assert.True(mFixture.Server.SaveProductType(ref lType));
+            BelraBex.SdhProduct lProduct = new BelraBex.SdhProduct { ProductTypeID = lType.ProductTypeID, VenueID = 1, Name = pName + " " + mID, Description = pName, IsActive = true, Price = 100m };
+            Assert.True(mFixture.Server.SaveProduct(ref lProduct));
+            Desk.SdlCache.ProductTypes = null;
+            Desk.SdlCache.Products = Desk.SdlDB.DBServer.LoadAllProducts();
+            return lProduct;
+        }
+
+        private int NewAccount(string pName)
+        {
+            JalvaVelClient::JalvaVel.LordaliaWCF.SdlAccount lAccount = mFixture.Server.LoadAccount(-1);
+            lAccount.name = pName + " " + mID;
+            lAccount.AccountNumber = "R" + mID;
+            lAccount.isActive = true;
+            Assert.True(mFixture.Server.SaveAccount(ref lAccount, Desk.SdlCache.ActiveUserID));
+            return lAccount.accountID;
+        }
+
+        /// <summary>A charge to the account as the client books one (InitialiseTransaction, SaveNewTransaction), put into day end pReconID.</summary>
+        private int Charge(int pAccountID, int pProductID, decimal pAmount, int pReconID)
+        {
+            BelraBex.SdhTransaction lTran = mFixture.Server.LoadTransaction(BelraBex.Enums.TransactionTypes.Income);
+            mFixture.Server.InitialiseTransaction(ref lTran, BelraBex.Enums.TransactionTypes.Income);
+            lTran.UserID = Desk.SdlCache.ActiveUserID;
+            lTran.DateEffective = DateTime.Today.AddHours(12);
+            lTran.Amount = pAmount;
+            lTran.Quantity = 1;
+            Assert.True(mFixture.Server.SaveNewTransaction(ref lTran, pAccountID, -1, pProductID, -1, false, Desk.SdlCache.ActiveUserID));
+            Seed("UPDATE SdTransactions SET SalesReconID=@P0 WHERE TransactionID=@P1", pReconID, lTran.TransactionID);
+            return lTran.TransactionID;
+        }
+
+        private DataRow Row(string pSQL)
+        {
+            return Assert.Single(mFixture.Server.GetDataSet1(pSQL).Tables[0].Rows.Cast<DataRow>());
+        }
+
+        private static T Field<T>(object pForm, string pName)
+        {
+            return (T)pForm.GetType().GetField(pName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(pForm);
+        }
+
+        private static object Call(object pForm, string pName, params object[] pArgs)
+        {
+            MethodInfo lMethod = pForm.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
+                .Single(M => M.Name == pName && M.GetParameters().Length == pArgs.Length);
+            try { return lMethod.Invoke(pForm, pArgs); }
+            catch (TargetInvocationException ex) { throw new Exception(pName + " failed: " + ex.InnerException, ex.InnerException); }
+        }
+
+        /// <summary>Answers every message box (Mono's MessageBoxForm) the call raises with pAnswer.</summary>
+        private static void Answering(DialogResult pAnswer, Action pCall)
+        {
+            using (Timer lTimer = new Timer { Interval = 200 })
+            {
+                lTimer.Tick += (s, e) =>
+                {
+                    foreach (Form lBox in Application.OpenForms.Cast<Form>().Where(F => F.GetType().Name == "MessageBoxForm").ToList())
+                        lBox.DialogResult = pAnswer;
+                };
+                lTimer.Start();
+                pCall();
+            }
+        }
+
+        /// <summary>The one report file the report wrote under Custom\Temp.</summary>
+        private IXLWorksheet Written(string pPattern)
+        {
+            string lFile = Assert.Single(Directory.GetFiles(Path.Combine(mReports, "Custom", "Temp"), pPattern));
+            return new XLWorkbook(lFile).Worksheet(1);
+        }
+
+        [Fact]
+        public void A_logged_telephone_call_is_posted_to_a_debtor_account_as_a_charge()
+        {
+            int lProductID = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Telephone").ProductID;
+            // the telephone setup's save: the venue's call charges are booked to this product
+            Assert.True(new ObvoTec.TelInfo { ProductID = lProductID }.SaveInfo());
+            int lAccountID = NewAccount("Tel debtor");
+            Seed("INSERT INTO SdTelTransactions (TelTransactionID, Cost, TaxAmount, Description, EffDate, Extention, IsPosted) VALUES (@P0, @P1, 0, @P2, @P3, 101, 0)",
+                mID, 12.50m, "Ext 101 to 0215551234 00:03:20", DateTime.Today.AddHours(9));
+
+            using (ObvoTec.SuhPostForm lForm = new ObvoTec.SuhPostForm(true, mID))
+            {
+                ListView lAccounts = Field<ListView>(lForm, "PosDebListView");
+                Assert.NotEqual(IntPtr.Zero, lAccounts.Handle);
+                lAccounts.FocusedItem = lAccounts.Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lAccountID);
+                Call(lForm, "PosDebListView_DoubleClick", lAccounts, EventArgs.Empty);
+            }
+
+            DataRow lCall = Row("SELECT IsPosted, AccountID FROM SdTelTransactions WHERE TelTransactionID=" + mID);
+            Assert.True(Convert.ToBoolean(lCall[0]));
+            Assert.Equal(lAccountID, Convert.ToInt32(lCall[1]));
+            DataRow lCharge = Row("SELECT Amount, Comments, ProductID FROM SdTransactions WHERE AccountID=" + lAccountID);
+            Assert.Equal(12.50m, Convert.ToDecimal(lCharge[0]));
+            Assert.Equal("Ext 101 to 0215551234 00:03:20", lCharge[1]);
+            Assert.Equal(lProductID, Convert.ToInt32(lCharge[2]));
+        }
+
+        [Fact]
+        public void Day_end_analysis_writes_the_day_ends_charges_to_its_spreadsheet()
+        {
+            int lProductID = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Dinner").ProductID;
+            Seed("INSERT INTO SdSalesRecon (SalesReconID, SalesReconDate, CreatedDate, CreatedUserID) VALUES (@P0, @P1, @P1, 1)", mID, DateTime.Today.AddHours(23));
+            Charge(NewAccount("Day end debtor"), lProductID, 230m, mID);
+
+            using (ZenviDex.SuhDayEndAnalysis lForm = new ZenviDex.SuhDayEndAnalysis(false))
+            {
+                // the report button's run: "summarise the report?" answered yes
+                Answering(DialogResult.Yes, () => Call(lForm, "doDayEnd", mID));
+            }
+
+            IXLWorksheet lSheet = Written("Day_End_No_" + mID + "_*.xlsx");
+            IXLRow lDinner = lSheet.RowsUsed().Single(R => R.Cell(1).GetString() == "Dinner " + mID + " Dinner");
+            Assert.Equal(1, lDinner.Cell(2).GetValue<int>());
+            Assert.Equal(230m, lDinner.Cell(5).GetValue<decimal>());
+            IXLRow lTotal = lSheet.RowsUsed().Single(R => R.Cell(1).GetString() == "Total Sales (Charges)");
+            Assert.Equal(230m, lTotal.Cell(5).GetValue<decimal>());
+        }
+
+        [Fact]
+        public void Arrivals_and_departures_list_a_seeded_reservation_in_its_spreadsheet()
+        {
+            int lRoomID = NewProduct(BelraBex.Enums.ProductTypeTypes.IsAccommodation, "Room").ProductID;
+            Seed("INSERT INTO SdlTitles (TitleID, Name) VALUES (@P0, @P1)", mID, "Ms");
+            BelraBex.SdlContact lGuest = mFixture.Server.LoadContact(-1);
+            lGuest.TitleID = mID;
+            lGuest.Firstname = "Ann";
+            lGuest.Lastname = "Arrival" + mID;
+            Assert.True(mFixture.Server.SaveContact(ref lGuest, 1));
+            DateTime lArrival = DateTime.Today.AddDays(30);
+            BelraBex.SdhReservation lStay = mFixture.Server.LoadReservation();
+            lStay.VenueID = 1;
+            lStay.ProductID = lRoomID;
+            lStay.ContactID = lGuest.ContactID;
+            lStay.DateArrival = lArrival;
+            lStay.DateDeparture = lArrival.AddDays(2);
+            lStay.Adults = 2;
+            lStay.RateNameID = -1;
+            lStay.CustomRateID = -1;
+            lStay.Contacts = null;
+            Assert.True(mFixture.Server.SaveReservation(ref lStay, 1));
+
+            using (ZenviDex.SuhHouseList lForm = new ZenviDex.SuhHouseList(ZenviDex.SuhHouseList.ReportName.ArrivalsDepartures))
+            {
+                Field<DateTimePicker>(lForm, "StartDateTimePicker").Value = lArrival;
+                Field<DateTimePicker>(lForm, "EndDateTimePicker").Value = lArrival;
+                Call(lForm, "GenerateButton_Click", null, EventArgs.Empty);
+            }
+
+            IXLWorksheet lSheet = Written("ArrivalsDepartures_*.xlsx");
+            IXLRow lArrivals = lSheet.RowsUsed().Single(R => R.Cell(1).GetString() == "Arrivals");
+            IXLRow lDepartures = lSheet.RowsUsed().Single(R => R.Cell(1).GetString() == "Departures");
+            IXLRow lGuestRow = lSheet.RowsUsed().Single(R => R.Cell(2).GetString() == "Ms Ann Arrival" + mID);
+            Assert.InRange(lGuestRow.RowNumber(), lArrivals.RowNumber(), lDepartures.RowNumber());
+            Assert.Equal(2, lGuestRow.Cell(9).GetValue<int>());
+        }
+
+        [Fact]
+        public void Day_end_summary_export_lists_the_charges_under_their_gl_code()
+        {
+            int lProductID = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Lunch").ProductID;
+            Seed("INSERT INTO SdlGLCodes (GLCodeID, ProductID, GLAccount, GLAccountDescription) VALUES (@P0, @P1, @P2, @P3)", mID, lProductID, "4" + mID, "Lunch sales");
+            Seed("INSERT INTO SdSalesRecon (SalesReconID, SalesReconDate, CreatedDate, CreatedUserID) VALUES (@P0, @P1, @P1, 1)", mID, DateTime.Today.AddHours(23));
+            Charge(NewAccount("Summary debtor"), lProductID, 115m, mID);
+
+            using (ZenviDex.AccountingSummaryExport lForm = new ZenviDex.AccountingSummaryExport(mID, BelraBex.Enums.ReportAccountingType.DayEnd))
+            {
+                ListViewItem lLunch = Field<ListView>(lForm, "ASEListView").Items.Cast<ListViewItem>().Single(I => I.SubItems.Count > 9 && I.SubItems[1].Text == "4" + mID);
+                Assert.Equal("Lunch sales", lLunch.SubItems[2].Text);
+                Assert.Equal("115.00", lLunch.SubItems[7].Text);
+                Assert.Equal("115.00", lLunch.SubItems[9].Text);
+            }
+        }
+
+        [Fact]
+        public void Report_menu_opens_the_turnover_report_form_of_report_21()
+        {
+            object lOpenedName = null;
+            using (ZenviDex.SuhReportForm lMenu = new ZenviDex.SuhReportForm(BelraBex.Enums.ReportFilter.Favourites))
+            using (Timer lTimer = new Timer { Interval = 200 })
+            {
+                // the report's dialog: note which report it is, then close it
+                lTimer.Tick += (s, e) =>
+                {
+                    Form lReport = Application.OpenForms.Cast<Form>().FirstOrDefault(F => F is ZenviDex.SuhExcelForm);
+                    if (lReport == null) return;
+                    lOpenedName = Field<object>(lReport, "mReportName");
+                    lReport.Close();
+                };
+                lTimer.Start();
+                // what a double click on the report's node runs
+                Call(lMenu, "runReport", new BelraBex.Structs.ReportInfo { mReportID = 21, mName = "Turnover" });
+            }
+            Assert.Equal(ZenviDex.SuhExcelForm.ReportName.TurnOver, lOpenedName);
+            Assert.Equal(DorraVan.ReportFormatTypes.Excel, DorraVan.FennolioExcelApplication1.mReportFormatType);
+        }
+    }
+}

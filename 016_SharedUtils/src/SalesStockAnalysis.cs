@@ -127,6 +127,21 @@ namespace SharedUtils
                         checkBoxDisplayNonMovement.Visible = false;
                         break;
                     }
+                case reportType.kConsumedStockValuation:
+                    {
+                        // A close range (From and To) like the unprocessed sales.
+                        Height = 252;
+                        groupBoxStockCloseRange.Location = new System.Drawing.Point(12, 78);
+                        ReportNameLabel.Text = "Consumed Stock Valuation";
+                        groupBoxProducts.Visible = false;
+                        groupBoxStorageAreas.Visible = false;
+                        groupBoxIncludeDetails.Visible = false;
+                        checkBoxExcludeNonStock.Visible = false;
+                        checkBoxIncludeTransferedStockDetails.Visible = false;
+                        comboBoxToStockClose.Visible = true;
+                        checkBoxDisplayNonMovement.Visible = false;
+                        break;
+                    }
                 case reportType.StockOnHandClosed:
                     {
                         Height = 252;
@@ -652,6 +667,65 @@ namespace SharedUtils
                                 mExcelView.setCellValue(lRow, lCol++, SdlDB.SQLGetDecimal(lRsDetails[7]));
                                 lRow++;
                             }
+                            mExcelView.showExcel();
+                            break;
+                        }
+                    case reportType.kConsumedStockValuation:
+                        {
+                            // The stock used between two closes at cost (excl.): the first close's
+                            // stock value, plus the goods received after it up to the last close
+                            // (less returns and discounts), less the last close's stock value. Per
+                            // product over all storage areas, so transfers cancel out.
+                            Dictionary<int, decimal[]> lValues = new Dictionary<int, decimal[]>();
+                            Func<int, decimal[]> lValue = id => lValues.ContainsKey(id) ? lValues[id] : (lValues[id] = new decimal[3]);
+                            foreach (StockCloseOnHandDetailsStockCloseProduct lProduct in SdlDB.DBServer.GetStockCloseReportData(mStockCloseDetails.FirstStockCloseID))
+                                lValue(lProduct.ProductID)[0] += lProduct.TotalCostPriceExcl;
+                            lSQL = "SELECT D.ProductID,SUM((D.NumUnitsReceived-D.NumUnitsReturned)*D.UnitPrice-D.Discount) FROM SdlGoodsReceivedHeader H INNER JOIN SdlGoodsReceivedDetail D ON D.OrderNumber=H.OrderNumber " +
+                                "WHERE H.DateTimeReceived > @StartDate AND H.DateTimeReceived <= @EndDate GROUP BY D.ProductID";
+                            lParams.Add(new DBParam() { Name = "@StartDate", DBType = DbType.DateTime, Value = mStockCloseDetails.FirstStockCloseDate });
+                            lParams.Add(new DBParam() { Name = "@EndDate", DBType = DbType.DateTime, Value = mStockCloseDetails.LastStockCloseDate });
+                            foreach (DataRow lReceived in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lSQL, lParams)).Rows)
+                                lValue(SdlDB.SQLGetId(lReceived[0]))[1] += SdlDB.SQLGetDecimal(lReceived[1]);
+                            foreach (StockCloseOnHandDetailsStockCloseProduct lProduct in SdlDB.DBServer.GetStockCloseReportData(mStockCloseDetails.LastStockCloseID))
+                                lValue(lProduct.ProductID)[2] += lProduct.TotalCostPriceExcl;
+
+                            mExcelView = new ClosedXML("Consumed Stock Valuation");
+                            lRow = mExcelView.setHeader("Consumed Stock Valuation");
+                            lRow--;
+                            mExcelView.setCellValue(lRow, 1, "Stock Close : " + mStockCloseDetails.FirstStockCloseID.ToString() + " - " + mStockCloseDetails.LastStockCloseID.ToString());
+                            mExcelView.setRowFontBold(lRow++);
+                            lRow++;
+                            mExcelView.setCellValue(lRow++, 1, "This report values the stock used between the two closes: the stock on hand at the first close plus the goods received, less the stock on hand at the last close.");
+                            lRow++;
+                            mExcelView.setRowFontBold(lRow);
+                            lCol = 1;
+                            foreach (string lHeader in new[] { "Product", "Product Description", "Opening Stock Value (Excl.)", "Goods Received (Excl.)", "Closing Stock Value (Excl.)", "Consumed Stock Value (Excl.)" })
+                            {
+                                mExcelView.setColWidth(lCol, lCol <= 2 ? 20 : 25);
+                                mExcelView.setColFontSize(lCol, 8);
+                                mExcelView.setColAlignment(lCol, HorizontalAlignment.Left);
+                                mExcelView.setCellValue(lRow, lCol++, lHeader);
+                            }
+                            lRow++;
+                            decimal[] lTotals = new decimal[4];
+                            foreach (KeyValuePair<int, decimal[]> lEntry in lValues.Where(v => SdlCache.GetProduct(v.Key) != null).OrderBy(v => SdlCache.GetProduct(v.Key).Name))
+                            {
+                                lSpecificProductDetails = SdlCache.GetProduct(lEntry.Key);
+                                decimal[] lAmounts = { lEntry.Value[0], lEntry.Value[1], lEntry.Value[2], lEntry.Value[0] + lEntry.Value[1] - lEntry.Value[2] };
+                                lCol = 1;
+                                mExcelView.setCellValue(lRow, lCol++, lSpecificProductDetails.Name);
+                                mExcelView.setCellValue(lRow, lCol++, lSpecificProductDetails.Description);
+                                for (int i = 0; i < lAmounts.Length; i++)
+                                {
+                                    lTotals[i] += lAmounts[i];
+                                    mExcelView.setCellValue(lRow, lCol++, lAmounts[i].ToString("0.00"));
+                                }
+                                lRow++;
+                            }
+                            mExcelView.setRowFontBold(lRow);
+                            mExcelView.setCellValue(lRow, 2, "Totals :");
+                            for (int i = 0; i < lTotals.Length; i++)
+                                mExcelView.setCellValue(lRow, 3 + i, lTotals[i].ToString("0.00"));
                             mExcelView.showExcel();
                             break;
                         }

@@ -73,6 +73,17 @@ namespace SharedUtils
                 case reportType.IncomeByType: reportIncomeByType(); break;
                 case reportType.PromotionalLoss: reportPromotionalLoss(); break;
                 case reportType.ProductList: reportProductList(); break;
+                case reportType.StockHistory:
+                case reportType.StockMovementHistory:
+                case reportType.StockTransactions:
+                case reportType.StockLineItemMovement:
+                case reportType.StockLineItemMovementRestricted:
+                case reportType.StockSpecificLineItemMovement: reportStockMovements(false); break;
+                case reportType.StockMovementSummary:
+                case reportType.StockMovementSummaryRestricted:
+                case reportType.StockPeriodUsage:
+                case reportType.StockUsage:
+                case reportType.StockGuestMovementsSummary: reportStockMovements(true); break;
             }
         }
 
@@ -933,6 +944,103 @@ namespace SharedUtils
             {
                 List<object> tValues = new List<object> { tProduct.Name, tProduct.Description, categoryName(tProduct), SdlCache.GetProductMeasurementString(tProduct), tProduct.IsActive ? "Yes" : "No" };
                 tValues.AddRange(tColumns.Select(c => (object)(c.Value(tProduct) ? "Yes" : "No")));
+                writeRow(tValues.ToArray());
+            }
+            excelView.showExcel();
+        }
+    
+
+        /// <summary>
+        /// One kind of stock movement: the query giving date, product, storage area, units and
+        /// reference of each movement in the period, the sign of its units (in +, out -), whether
+        /// it is stock used up (sold, issued, lost), and whether its units are kept in the
+        /// measurement and divided by SalesQuantity, as the transfer and stock take reports do.
+        /// </summary>
+        private class StockMovementKind
+        {
+            public string Name, SQL;
+            public int Sign;
+            public bool Used, InMeasurement;
+            public Func<object, string> Reference = SdlDB.SQLGetString;
+        }
+
+        private static List<StockMovementKind> stockMovementKinds(bool pGuests)
+        {
+            if (pGuests)
+            {
+                // Products charged to a guest's reservation, at the POS or posted to the folio.
+                return new List<StockMovementKind> { new StockMovementKind { Name = "Charged to Guests", Sign = -1, Used = true,
+                    SQL = "SELECT T.DateCreated,T.ProductID,T.StorageAreaID,T.Quantity,T.ReservationID FROM SdTransactions T WHERE T.ReservationID IS NOT NULL AND T.ProductID IS NOT NULL AND T.Cancel_TransactionID IS NULL AND T.DateCreated >= @FromDate AND T.DateCreated <= @ToDate" } };
+            }
+            Func<object, string> tAreaName = r => SdlCache.GetStorageAreaName(SdlDB.SQLGetId(r));
+            return new List<StockMovementKind>
+            {
+                new StockMovementKind { Name = "Received", Sign = 1, SQL = "SELECT H.DateTimeReceived,D.ProductID,H.StorageAreaID,D.NumUnitsReceived,H.OrderNumber FROM SdlGoodsReceivedDetail D " +
+                    "INNER JOIN SdlGoodsReceivedHeader H ON H.OrderNumber=D.OrderNumber WHERE H.DateTimeReceived >= @FromDate AND H.DateTimeReceived <= @ToDate" },
+                new StockMovementKind { Name = "Returned", Sign = -1, SQL = "SELECT DateReturned,ProductID,StorageAreaID,NumUnitsReturned,OrderNumber FROM SdlGoodsReturnedDetail WHERE DateReturned >= @FromDate AND DateReturned <= @ToDate" },
+                new StockMovementKind { Name = "Transferred In", Sign = 1, InMeasurement = true, Reference = tAreaName,
+                    SQL = "SELECT TransferDate,ProductID,ToStorageAreaID,Units,FromStorageAreaID FROM SdlStockTransfer WHERE TransferDate >= @FromDate AND TransferDate <= @ToDate" },
+                new StockMovementKind { Name = "Transferred Out", Sign = -1, InMeasurement = true, Reference = tAreaName,
+                    SQL = "SELECT TransferDate,ProductID,FromStorageAreaID,Units,ToStorageAreaID FROM SdlStockTransfer WHERE TransferDate >= @FromDate AND TransferDate <= @ToDate" },
+                new StockMovementKind { Name = "Sold", Sign = -1, Used = true, SQL = "SELECT T.DateCreated,T.ProductID,T.StorageAreaID,T.Quantity,T.PosTabID FROM SdTransactions T WHERE" + cSalesWhere +
+                    " AND T.StockUpdated=" + SdlDB.SQLBoolean(true) + " AND T.DateCreated >= @FromDate AND T.DateCreated <= @ToDate" },
+                new StockMovementKind { Name = "Issued", Sign = -1, Used = true, SQL = "SELECT DateIssued,ProductID,StorageAreaID,Quantity,Reason FROM SdlIssuedStock WHERE DateIssued >= @FromDate AND DateIssued <= @ToDate" },
+                new StockMovementKind { Name = "Lost", Sign = -1, Used = true, SQL = "SELECT DateCreated,ProductID,StorageAreaID,Quantity,Reason FROM SdlStockLoss WHERE DateCreated >= @FromDate AND DateCreated <= @ToDate" },
+                new StockMovementKind { Name = "Stock Take Variance", Sign = 1, InMeasurement = true, SQL = "SELECT S.DateStockUpdated,T.ProductID,S.StorageAreaID,T.UnitsRecorded-T.BalanceAvailable,T.Reason " +
+                    "FROM SdlStockSchedule S INNER JOIN SdlStockTake T ON T.ScheduleID=S.ScheduleID WHERE S.DateStockUpdated >= @FromDate AND S.DateStockUpdated <= @ToDate" }
+            };
+        }
+
+        /// <summary>
+        /// The stock movements of the period (goods received and returned, transfers in and out,
+        /// sales, issues, losses and stock take variances) of the products the filter keeps:
+        /// line by line in date order, or summed per storage area and product with a column per
+        /// kind. The usage reports keep the stock used up (sold, issued, lost) and the guest
+        /// summary the products charged to guests, both counted as positive units.
+        /// </summary>
+        private void reportStockMovements(bool pSummary)
+        {
+            bool tGuests = mReportType == reportType.StockGuestMovementsSummary;
+            bool tUsage = tGuests || mReportType == reportType.StockUsage || mReportType == reportType.StockPeriodUsage;
+            int tProductID = selectedID(ProductsComboBox), tCategoryID = selectedID(CategoryComboBox), tSubCategoryID = selectedID(SubCategoryComboBox);
+            List<StockMovementKind> tKinds = stockMovementKinds(tGuests).Where(k => !tUsage || k.Used).ToList();
+            var tMovements = tKinds.SelectMany(k => getTable(k.SQL, dateParams()).Rows.Cast<DataRow>().Select(r => new
+            {
+                Kind = k,
+                Date = SdlDB.SQLGetDateTime(r[0]),
+                Product = SdlCache.GetProduct(SdlDB.SQLGetId(r[1])),
+                AreaID = SdlDB.SQLGetId(r[2]),
+                Units = SdlDB.SQLGetDecimal(r[3]),
+                Reference = k.Reference(r[4])
+            })).Where(m => m.Product != null && (tProductID <= 0 || m.Product.ProductID == tProductID) && (tCategoryID <= 0 || m.Product.ProductTypeID == tCategoryID)
+                && (tSubCategoryID <= 0 || m.Product.SubCategoryID == tSubCategoryID)).Select(m => new
+                {
+                    m.Kind, m.Date, m.Product, m.AreaID, m.Reference,
+                    Units = Math.Round((tUsage ? -1 : 1) * m.Kind.Sign * m.Units / (m.Kind.InMeasurement && m.Product.SalesQuantity > 0 ? m.Product.SalesQuantity : 1), 4)
+                }).ToList();
+            if (!pSummary)
+            {
+                newSheet(ReportNameLabel.Text, "Stock movements from " + periodText() + ".", "Product", "Date", "Storage Area", "Movement", "Units", "Measurement", "Reference");
+                foreach (var tMovement in tMovements.OrderBy(m => m.Date).ThenBy(m => m.Product.Name))
+                {
+                    writeRow(tMovement.Product.Name, tMovement.Date.ToString("dd/MM/yyyy HH:mm"), SdlCache.GetStorageAreaName(tMovement.AreaID), tMovement.Kind.Name,
+                        tMovement.Units, SdlCache.GetProductMeasurementString(tMovement.Product), tMovement.Reference);
+                }
+                excelView.showExcel();
+                return;
+            }
+            List<string> tHeaders = new List<string> { "Product", "Storage Area" };
+            tHeaders.AddRange(tKinds.Select(k => k.Name));
+            tHeaders.Add(tUsage ? "Total Used" : "Net Movement");
+            tHeaders.Add("Measurement");
+            newSheet(ReportNameLabel.Text, (tUsage ? "Stock used from " : "Stock movements from ") + periodText() + ".", tHeaders.ToArray());
+            foreach (var tGroup in tMovements.GroupBy(m => new { m.AreaID, m.Product.ProductID })
+                .OrderBy(g => SdlCache.GetStorageAreaName(g.Key.AreaID)).ThenBy(g => g.First().Product.Name))
+            {
+                List<object> tValues = new List<object> { tGroup.First().Product.Name, SdlCache.GetStorageAreaName(tGroup.Key.AreaID) };
+                tValues.AddRange(tKinds.Select(k => (object)tGroup.Where(m => m.Kind == k).Sum(m => m.Units)));
+                tValues.Add(tGroup.Sum(m => m.Units));
+                tValues.Add(SdlCache.GetProductMeasurementString(tGroup.First().Product));
                 writeRow(tValues.ToArray());
             }
             excelView.showExcel();

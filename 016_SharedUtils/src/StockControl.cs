@@ -55,19 +55,23 @@ namespace SharedUtils
             StockRemaining = StockOnHand,
             StockRemainingSummary = StockOnHand,
             StockVarianceSummary = StockTakeVariance,
-            // Menu reports that have no body in generateReport yet.
-            StockAvailability = ProductList + 1,
-            StockPeriodUsage,
-            StockVarianceMovements,
+            StockAvailability = StockOnHand,
+            StockStoreRemaining = StockOnHand,
+            StockVarianceMovements = StockTakeStorageAreaVariance,
+            // Menu reports of the stock movements (generateReport: reportStockMovements).
+            StockPeriodUsage = ProductList + 1,
             StockHistory,
             StockMovementHistory,
             StockMovementSummary,
             StockMovementSummaryRestricted,
             StockTransactions,
-            StockStoreRemaining,
             StockLineItemMovement,
             StockLineItemMovementRestricted,
             StockSpecificLineItemMovement,
+            StockGuestMovementsSummary,
+            StockUsage,
+            // Menu reports that have no body in generateReport: nothing in the code or the
+            // database says what they hold.
             StockCostChange,
             StockCostAdjustment,
             StockAutoOrder,
@@ -76,12 +80,10 @@ namespace SharedUtils
             StockAudit,
             StockJournal,
             StockJournal2,
-            StockGuestMovementsSummary,
             StockCustomReport1,
             StockCustomReport2,
             StockCustomReport3,
-            GiftVoucherReport,
-            StockUsage
+            GiftVoucherReport
         }
 
         public enum OrderByType
@@ -473,6 +475,29 @@ namespace SharedUtils
                         StartDatePicker.Value = StartDatePicker.Value.Date;
                         break;
                     }
+
+                case reportType.StockPeriodUsage:
+                case reportType.StockUsage:
+                case reportType.StockHistory:
+                case reportType.StockMovementHistory:
+                case reportType.StockTransactions:
+                case reportType.StockLineItemMovement:
+                case reportType.StockLineItemMovementRestricted:
+                case reportType.StockSpecificLineItemMovement:
+                case reportType.StockMovementSummary:
+                case reportType.StockMovementSummaryRestricted:
+                case reportType.StockGuestMovementsSummary:
+                    NumberLabel.Visible = NumberTextBox.Visible = false;
+                    FilterGroupBox.Visible = true;
+                    FilterGroupBox.Location = new Point(55, 139);
+                    this.Height = 320;
+                    this.Width = 301;
+                    // The menu name in words, e.g. StockMovementHistory gives "Stock Movement History".
+                    ReportNameLabel.Text = System.Text.RegularExpressions.Regex.Replace(mReportType.ToString(), "\\B([A-Z])", " $1");
+                    LoadProducts();
+                    LoadCategories(CategoryComboBox);
+                    LoadSubCategories();
+                    break;
 
                 case reportType.ProductList:
                     StartDateLabel.Visible = EndDateLabel.Visible = StartDatePicker.Visible = EndDatePicker.Visible = NumberLabel.Visible = false;

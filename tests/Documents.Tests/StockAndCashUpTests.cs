@@ -107,5 +107,61 @@ namespace Documents.Tests
                 Assert.Equal("Total Entered", lGrid.Rows[3].Cells[2].Value);
             }
         }
+    
+
+        [Fact]
+        public void TheStockMovementSummarySumsEachKindOfMovementPerStorageAreaAndProduct()
+        {
+            // A 750 ml bottle: 12 received in the store, 1500 ml moved to the bar, 3 sold, 1 issued
+            // and a stock take 750 ml short; transfers and stock takes are kept in ml.
+            JalvaVel.SdlCache.Products = new List<SdhProduct>
+            {
+                new SdhProduct { ProductID = 10, Name = "Brandy", SalesQuantity = 750, MeasurementTypeID = (int)Enums.MeasurementTypes.Liquid, IsStockItem = true, IsActive = true }
+            };
+            JalvaVel.SdlCache.StorageAreas = new List<StorageArea> { new StorageArea { AreaID = 1, Name = "Store", IsActive = true }, new StorageArea { AreaID = 2, Name = "Bar", IsActive = true } };
+            mServer.Answers["GetActiveVenue"] = a => new SdlVenueInfo();
+            mServer.Answers["LoadAllProductVolumes"] = a => new List<ProductVolume>();
+            mServer.Answers["LoadAllProductTypes1"] = a => new List<SdhProductType>();
+            mServer.Answers["LoadAllSubCategories"] = a => new List<SubCategory>();
+            var lRows = new Dictionary<string, object[]>
+            {
+                { "FROM SdlGoodsReceivedDetail", new object[] { 1, 12m, "GRV1" } },
+                { "SdlStockTransfer WHERE", null },
+                { "FROM SdTransactions", new object[] { 1, 3m, 7 } },
+                { "FROM SdlIssuedStock", new object[] { 1, 1, "Staff" } },
+                { "FROM SdlStockSchedule", new object[] { 1, -750m, "Broken" } }
+            };
+            mServer.Answers["GetDataSet2"] = a =>
+            {
+                string lSQL = (string)a[0];
+                DataTable lTable = new DataTable();
+                foreach (string lColumn in new[] { "Date", "ProductID", "AreaID", "Units", "Reference" })
+                    lTable.Columns.Add(lColumn, typeof(object));
+                if (lSQL.Contains("SdlStockTransfer WHERE"))
+                    lTable.Rows.Add(DateTime.Today, 10, lSQL.Contains("ToStorageAreaID,Units") ? 2 : 1, 1500m, lSQL.Contains("ToStorageAreaID,Units") ? 1 : 2);
+                foreach (var lRow in lRows.Where(r => r.Value != null && lSQL.Contains(r.Key)))
+                    lTable.Rows.Add(DateTime.Today, 10, lRow.Value[0], lRow.Value[1], lRow.Value[2]);
+                DataSet lSet = new DataSet();
+                lSet.Tables.Add(lTable);
+                return lSet;
+            };
+
+            using (StockControl lForm = new StockControl(StockControl.reportType.StockMovementSummary, ""))
+            {
+                lForm.Show();
+                ((Button)lForm.Controls.Find("GenerateButton", true)[0]).PerformClick();
+            }
+
+            string lFile = System.IO.Directory.GetFiles(mReports, "*.xlsx", System.IO.SearchOption.AllDirectories).Single();
+            using (ClosedXML.Excel.XLWorkbook lBook = new ClosedXML.Excel.XLWorkbook(lFile))
+            {
+                ClosedXML.Excel.IXLWorksheet lSheet = lBook.Worksheet(1);
+                Func<int, string[]> lLine = r => Enumerable.Range(1, 11).Select(c => lSheet.Cell(r, c).GetString()).ToArray();
+                Assert.Equal(new[] { "Product", "Storage Area", "Received", "Returned", "Transferred In", "Transferred Out", "Sold", "Issued", "Lost", "Stock Take Variance", "Net Movement" }, lLine(8));
+                // the bar only got the 2 bottles; the store: 12 - 2 - 3 - 1 - 1 = 5
+                Assert.Equal(new[] { "Brandy", "Bar", "0", "0", "2", "0", "0", "0", "0", "0", "2" }, lLine(9));
+                Assert.Equal(new[] { "Brandy", "Store", "12", "0", "0", "-2", "-3", "-1", "0", "-1", "5" }, lLine(10));
+            }
+        }
     }
 }

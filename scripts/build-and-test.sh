@@ -10,13 +10,15 @@ pkgs=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$pkgs/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 # every test project that the solution builds: tests/<Name>/<Name>.csproj -> bin/Debug/<Name>.dll
 dlls=$(grep -oE 'tests[\\/][^"]+\.csproj' Suite.sln | tr '\\' '/' | sed -E 's#^(tests/[^/]+)/([^/]+)\.csproj#\1/bin/Debug/\2.dll#')
-out=$(mktemp)
-xvfb-run -a mono "$runner" $dlls -noshadow -parallel none 2>&1 | tee "$out"
+# one runner process per test assembly: the forms' assemblies share static state (the client's SdlDB and SdlCache)
 total=0; failed=0; errors=0; skipped=0
-while read -r t e f s; do
+for dll in $dlls; do
+  out=$(mktemp)
+  xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none 2>&1 | tee "$out"
+  line=$(grep -E "Total: +[0-9]+, Errors: +[0-9]+, Failed: +[0-9]+, Skipped: +[0-9]+" "$out" | tail -1)
+  if [ -z "$line" ]; then errors=$((errors + 1)); echo "no summary from $dll"; continue; fi
+  read -r t e f s < <(echo "$line" | sed -E 's/.*Total: +([0-9]+), Errors: +([0-9]+), Failed: +([0-9]+), Skipped: +([0-9]+).*/\1 \2 \3 \4/')
   total=$((total + t)); errors=$((errors + e)); failed=$((failed + f)); skipped=$((skipped + s))
-done < <(grep -E "Total: +[0-9]+, Errors: +[0-9]+, Failed: +[0-9]+, Skipped: +[0-9]+" "$out" \
-           | sed -E 's/.*Total: +([0-9]+), Errors: +([0-9]+), Failed: +([0-9]+), Skipped: +([0-9]+).*/\1 \2 \3 \4/')
-grep -qE "Total: +[0-9]+" "$out" || errors=1
+done
 echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
 [ "$total" -gt 0 ] && [ "$failed" -eq 0 ] && [ "$errors" -eq 0 ]

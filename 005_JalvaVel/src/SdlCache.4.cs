@@ -95,6 +95,8 @@ namespace JalvaVel
             mPayments = null; mExpenseTypes = null; mLevies = null; mTaxes = null; mResTypes = null; mReservationStatuses = null;
             mSubCategories = null; mStorageAreas = null; mProductVolumes = null; mProductWeights = null; mTerminals = null;
             mAutomateCorrespondence = null; mInterfaces = null; mInvoiceLayout = null; mCurrencyCodes = null;
+            // the icon images the forms hand to their controls (SdlCache.ImageList)
+            mImages = new SdImages.SdlImages();
 
             ResetVenue();
             if (pVenueID > 0)
@@ -773,7 +775,8 @@ namespace JalvaVel
         }
 
         /// <summary>
-        /// The database's tables, their columns loaded on first use (TableColumns).
+        /// The database's tables, their columns loaded on first use (TableColumns); the names upper-cased as the server's
+        /// Tables.LoadAll gives them (the contact merge compares them with "SDCONTACTS").
         /// </summary>
         public static List<Table> DatabaseTables
         {
@@ -783,7 +786,7 @@ namespace JalvaVel
                 {
                     mDatabaseTables = new List<Table>();
                     foreach (DataRow lRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE='BASE TABLE'")).Rows)
-                        mDatabaseTables.Add(new Table() { mName = SdlDB.SQLGetString(lRow[0]) });
+                        mDatabaseTables.Add(new Table() { mName = SdlDB.SQLGetString(lRow[0]).ToUpper() });
                 }
                 return mDatabaseTables;
             }

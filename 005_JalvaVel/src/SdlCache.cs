@@ -554,8 +554,7 @@ namespace JalvaVel
 
         #region Images
         /// <summary>
-        /// Not loaded lazily. mImages must already be assigned, or this throws
-        /// NullReferenceException.
+        /// Not loaded lazily: the images are made with the cache (the SdlCache constructor).
         /// </summary>
         public static ImageList ImageList
         {

@@ -256,9 +256,10 @@ namespace WelroVex
         protected override void SetDataGridInColumn(DataGrid value)
         {
             // The base call comes first so that DataGridTableStyle.DataGrid refers to the grid
-            // being attached.
+            // being attached. Mono also calls this with no grid while the column joins a table style
+            // that is not on a grid yet.
             base.SetDataGridInColumn(value);
-            DataGridTableStyle.DataGrid.MouseDown += new MouseEventHandler(DataGrid_MouseDown);
+            if (value != null) value.MouseDown += new MouseEventHandler(DataGrid_MouseDown);
         }
         void DataGrid_MouseDown(object sender, MouseEventArgs e)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using static BelraBex.Enums;
 
@@ -28,6 +29,11 @@ namespace WelroVex
             SdlDB.Active = true;
             SdlCache.ActiveVenueID = SdlDB.DBServer.GetActiveVenue().VenueID;
             new SdlCache(false);
+            // the contact forms' country lists: SdlCache.Countries does not load itself, the host fills it
+            SdlCache.Countries = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("SELECT CountryID,Name,CountryCode FROM " + SdlCache.GetSharedTableName("SlCountries") + " ORDER BY Name")).Rows
+                .Cast<System.Data.DataRow>().Select(R => new BelraBex.SdlCountry { ID = SdlDB.SQLGetId(R[0]), Name = SdlDB.SQLGetString(R[1]), Code = SdlDB.SQLGetId(R[2]) }).ToList();
+            // the forms' input checks go through the one FennolioValidate the first instance makes
+            new SharedUtils.FennolioValidate();
         }
     }
 }

@@ -133,8 +133,8 @@ namespace WelroVex
 
         /// <summary>
         /// Turns the saved order into a goods received under the same number: the header (supplier, storage area, tax,
-        /// delivery and discount of the order), one detail per row (convertDetails) and the totals; the order is then
-        /// marked received in full.
+        /// delivery and discount of the order), one detail per row (convertDetails), the totals and the goods on hand; the
+        /// order is then marked received in full.
         /// </summary>
         private bool convertOrderToGRV(string pOrderNumber)
         {
@@ -155,10 +155,21 @@ namespace WelroVex
             lHeader.SupplierContactID = SupplierContactPersonCbx.SelectedItem == null ? -1 : ((SdlCache.EmployeeInfo)SupplierContactPersonCbx.SelectedItem).mUserID;
             lHeader.ContactTel = SupplierContactTelTxb.Text;
             lHeader.ContactCell = SupplierContactCellTxb.Text;
+            // an order is in the venue's own currency: GoodsReceive's "<None>" (-1, rate 1), which it opens the delivery with
+            lHeader.CurrencyNumber = -1;
+            lHeader.ForeignRate = 1;
             // "" as the old number: the header is new, so it is inserted (an unchanged number would update).
             DBServer.SaveGoodsReceivedHeader(ref lHeader, "");
 
             if (!convertDetails(pOrderNumber) || !updateOrderTotals(pOrderNumber))
+                return false;
+
+            // the received units go on hand in the storage area at the lines' unit prices (the goods received form then
+            // opens the delivery read-only)
+            List<GoodsOnHand> lGoods = new List<GoodsOnHand>();
+            foreach (DetailsStruct lLine in DBServer.LoadGoodsReceivedDetails(new List<string> { pOrderNumber }))
+                lGoods.Add(new GoodsOnHand { OrderNumber = pOrderNumber, ProductID = lLine.ProductID, StorageAreaID = lHeader.StorageAreaID, UnitsReceived = lLine.TotalUnits, UnitPrice = Convert.ToDouble(lLine.UnitPrice), TaxPercentage = lLine.TaxPercentage, ReceivingUserID = lHeader.UserID });
+            if (!DBServer.SaveGoodsOnHand(0, lGoods))
                 return false;
 
             mCompletedIndicator = 2;

@@ -317,7 +317,7 @@ namespace WelroVex
             }
             else //eGuest Setup
             {
-                ActivationMessageRichTxb.DataBindings.Add("Text", mActiveVenue, "eGuestTextSemper");
+                ActivationMessageRichTxb.DataBindings.Add("Text", mActiveVenue, "eGuestTextLordalia");
                 ((DataGridViewTextBoxColumn)DataGridView.Columns[DisplayText.Index]).MaxInputLength = 32767; //Set Database Display Text Max length
 
                 loadEGuestDataGridView();

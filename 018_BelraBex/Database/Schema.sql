@@ -50,7 +50,14 @@ CREATE TABLE [dbo].[Devices] (
     [PrimaryID] int NULL
 )
 GO
+CREATE TABLE [dbo].[GOAActivations] (
+    [ContactID] int NULL,
+    [ReservationID] int NULL
+)
+GO
 CREATE TABLE [dbo].[GuestOnlineComments] (
+    [ActionedByUserID] int NULL,
+    [ActionedDate] datetime NULL,
     [CommentID] int NULL,
     [Comments] nvarchar(max) NULL,
     [ContactID] int NULL,
@@ -2147,6 +2154,7 @@ CREATE TABLE [dbo].[SdTransactions] (
     [Room_ProductID] int NULL,
     [SalesDepartmentID] int NULL,
     [SalesReconID] int NULL,
+    [Stock_ProductID] int NULL,
     [StockExcluded] bit NOT NULL DEFAULT (0),
     [StockUpdated] bit NOT NULL DEFAULT (0),
     [StorageAreaID] int NULL,
@@ -2783,12 +2791,12 @@ CREATE TABLE [dbo].[SdVenues] (
     [WebsiteVenueNameColorR] nvarchar(255) NULL,
     [WebVGUIDno] uniqueidentifier NULL DEFAULT (NEWID()),
     [WlistAsQuotes] bit NOT NULL DEFAULT (0),
-    [WordDepositTemplate] int NULL,
-    [WordInvoiceTemplate] int NULL,
-    [WordProformaTemplate] int NULL,
-    [WordQuotationTemplate] int NULL,
+    [WordDepositTemplate] int NULL DEFAULT (1),
+    [WordInvoiceTemplate] int NULL DEFAULT (1),
+    [WordProformaTemplate] int NULL DEFAULT (1),
+    [WordQuotationTemplate] int NULL DEFAULT (1),
     [WordTemplate] int NULL,
-    [WordWaitlistTemplate] int NULL,
+    [WordWaitlistTemplate] int NULL DEFAULT (1),
     [YearEnd] tinyint NULL DEFAULT (2),
     [ZapperCurrencyID] int NULL,
     [ZapperIP] nvarchar(255) NULL,

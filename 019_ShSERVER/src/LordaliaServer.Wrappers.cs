@@ -824,7 +824,7 @@ namespace ShSERVER
 
         public SdlConferenceType LoadConferenceType()
         {
-            return new SdlConferenceType();
+            return new SdlConferenceType { Name = "" };
         }
 
         public SdlConferenceTypes LoadConferenceTypes()
@@ -924,7 +924,8 @@ namespace ShSERVER
 
         public void LoadInvoice1(ref SdhInvoice p1, int p2)
         {
-            p1.LoadInvoice1(p2);
+            // LoadInvoice1 answers the loaded invoice (it does not fill the one it is called on)
+            p1 = p1.LoadInvoice1(p2);
         }
 
         public SdhInvoiceLayout LoadInvoiceLayout()

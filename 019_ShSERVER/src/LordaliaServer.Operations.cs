@@ -663,7 +663,8 @@ namespace ShSERVER
 
         public List<int> GetReservationTransactions(int p1)
         {
-            return SdhTransaction.GetSingleResTrans(p1).Select(t => t.TransactionID).ToList();
+            // none on the folio: null, as the forms expect (LoadTransactions answers null for no rows)
+            return SdhTransaction.GetSingleResTrans(p1)?.Select(t => t.TransactionID).ToList();
         }
 
         public List<string> GetSerialPortNames()

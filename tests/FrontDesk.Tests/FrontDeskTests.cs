@@ -1,0 +1,171 @@
+extern alias JalvaVelClient;
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using BelraBex;
+using Server.Tests;
+using WelroVex;
+using Xunit;
+using static BelraBex.Enums;
+
+namespace FrontDesk.Tests
+{
+    /// <summary>The front desk's jobs through the desk client's own forms against the server program.</summary>
+    [Collection("Server")]
+    public class FrontDeskTests
+    {
+        private readonly ServerFixture mFixture;
+
+        public FrontDeskTests(ServerFixture pFixture)
+        {
+            mFixture = pFixture;
+            DeskClient.Tests.DeskFixture.Start(pFixture);
+        }
+
+        [Fact]
+        public void A_quick_booking_of_a_free_room_for_a_new_guest_is_saved()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            string lSurname = "Quick " + Desk.Tag();
+            int lResID = -1;
+            QuickBook.openResFunc lOpened = (pResID, pGroup) => lResID = pResID;
+            QuickBook.callerOpenResFunc += lOpened;
+            try
+            {
+                var lMessages = Desk.Run(mFixture, () => new QuickBook(), F =>
+                {
+                    // no named rate yet: a custom rate per room; then one room of the new type (the Qty column) and save
+                    Desk.Control<Button>(F, "buttonCustom").PerformClick();
+                    DataGrid lGrid = Desk.Control<DataGrid>(F, "AvailDatagrid");
+                    CurrencyManager lRows = (CurrencyManager)lGrid.BindingContext[lGrid.DataSource, lGrid.DataMember];
+                    int lRow = Enumerable.Range(0, lRows.Count).Single(I => lGrid[I, 0].ToString() == lRoom.Name + " type");
+                    lGrid[lRow, 7] = 1;
+                    Desk.Control<Button>(F, "buttonBook").PerformClick();
+                }, D =>
+                {
+                    if (D is SuhCustomRate)
+                    {
+                        Desk.Control<RadioButton>(D, "PerUnitRadioButton").Checked = true;
+                        Desk.Control<DataGrid>(D, "RatesDataGrid")[0, 1] = "450.00";
+                        Desk.Control<FennolioOkCancel>(D, "FennolioOkCancel").OKButton.PerformClick();
+                        return true;
+                    }
+                    // the guest search: a new guest typed in and used
+                    if (!(D is SuhSearchContactForm)) return false;
+                    Desk.Control<TextBox>(D, "GDFirstnameTxt").Text = "Ada";
+                    Desk.Control<TextBox>(D, "GDSurnameTxt").Text = lSurname;
+                    Desk.Control<ComboBox>(D, "CountrycomboBox").SelectedIndex = 0;
+                    Desk.Control<Button>(D, "UseButton").PerformClick();
+                    return true;
+                });
+                Assert.Contains("Reservation saved successfully !", lMessages);
+            }
+            finally
+            {
+                QuickBook.callerOpenResFunc -= lOpened;
+            }
+
+            SdhReservation lRes = mFixture.Server.LoadReservation1(lResID);
+            Assert.Equal(lRoom.ProductID, lRes.ProductID);
+            Assert.Equal(DateTime.Today, lRes.DateArrival.Date);
+            Assert.Equal(DateTime.Today.AddDays(1), lRes.DateDeparture.Date);
+            Assert.Equal(2, lRes.Adults);
+            Assert.Equal(450m, mFixture.Server.LoadCustomRates(lRes.CustomRateID).Unit);
+            Assert.Equal(lSurname, mFixture.Server.LoadContact(lRes.ContactID).Lastname);
+        }
+
+        [Fact]
+        public void Todays_arrival_is_checked_in_and_out_from_the_quick_lists()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            int lContactID = Desk.NewContact(mFixture, "Alan", "Stay " + Desk.Tag());
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today, 1);
+            string lID = lStay.ReservationID.ToString();
+
+            Desk.Run(mFixture, () => new SuhQuickCheckIn(), F =>
+            {
+                ListView lList = Desk.Control<ListView>(F, "ReservationListView");
+                lList.Items.Cast<ListViewItem>().First(I => I.Text == lID).Checked = true;
+                Desk.Control<Button>(F, "CheckInButton").PerformClick();
+                Assert.DoesNotContain(lList.Items.Cast<ListViewItem>(), I => I.Text == lID);
+            });
+            Assert.Equal((int)ReservationStatus.InHouse, mFixture.Server.LoadReservation1(lStay.ReservationID).ReservationStatusID);
+
+            Desk.Run(mFixture, () => new SuhQuickCheckOut(), F =>
+            {
+                Desk.Control<DateTimePicker>(F, "dateTimePickerCheckOut").Value = DateTime.Today.AddDays(1);
+                ListView lList = Desk.Control<ListView>(F, "ReservationListView");
+                lList.Items.Cast<ListViewItem>().First(I => I.Text == lID).Checked = true;
+                Desk.Control<Button>(F, "CheckOutButton").PerformClick();
+            });
+            Assert.Equal((int)ReservationStatus.CheckedOut, mFixture.Server.LoadReservation1(lStay.ReservationID).ReservationStatusID);
+        }
+
+        [Fact]
+        public void An_invoice_is_created_from_the_folios_ticked_charges()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            int lContactID = Desk.NewContact(mFixture, "Grace", "Invoice " + Desk.Tag());
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(40), 2);
+            SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 300m);
+            // the folio's transactions as the reservation screen hands them to the form
+            var lFolio = mFixture.Server.GetReservationTransactions(lStay.ReservationID).Select(I =>
+            {
+                SdhTransaction T = mFixture.Server.LoadTransaction(TransactionTypes.UndefinedTransaction);
+                mFixture.Server.LoadTransaction(ref T, I);
+                return T;
+            }).ToList();
+
+            string lListed = null;
+            Desk.Run(mFixture, () => new SuhInvoiceCreate(lStay, lFolio, false), F =>
+            {
+                Assert.Equal(1, Desk.Control<DataGridView>(F, "dataGridViewCustomInv").Rows.Count);
+                Desk.Control<Button>(F, "SelectAllButton").PerformClick();
+                Desk.Find<Button>(Desk.Control<FennolioEmailDisplayButton>(F, "FennolioInvoiceEmailDisplayButton")).First().PerformClick();
+            }, D =>
+            {
+                // the folio's invoice list the form shows once the invoice is saved
+                if (!(D is SuhInvoices)) return false;
+                lListed = string.Join(",", Desk.Find<ListView>(D).First().Items.Cast<ListViewItem>().Select(I => I.Text));
+                D.Close();
+                return true;
+            });
+
+            Assert.True(mFixture.Server.IsInvoiced(lCharge.TransactionID));
+            SdhInvoice lInvoice = mFixture.Server.LoadInvoice();
+            mFixture.Server.LoadInvoice1(ref lInvoice, int.Parse(lListed));
+            Assert.Equal(lStay.ReservationID, lInvoice.ReservationID);
+            Assert.Equal(lContactID, lInvoice.ContactID);
+            Assert.Equal(new[] { lCharge.TransactionID }, lInvoice.Transactions.Select(T => T.TransactionID));
+        }
+
+        [Fact]
+        public void A_payment_taken_on_a_charged_folio_clears_its_balance()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            int lContactID = Desk.NewContact(mFixture, "Alan", "Payment " + Desk.Tag());
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(60), 1);
+            Desk.NewCharge(mFixture, lStay, 250m);
+            // a payment type offered at the desk (setup, through the server), then the desk's lists load again
+            SdlPaymentType lType = new SdlPaymentType { Name = "Voucher " + Desk.Tag(), Description = "Voucher", IsActive = true, DispSelection = true };
+            Assert.True(mFixture.Server.SavePaymentType(ref lType));
+            new JalvaVelClient::JalvaVel.SdlCache(false);
+
+            string lOffered = null;
+            var lMessages = Desk.Run(mFixture, () => new SuhPay(mFixture.Server.LoadReservation1(lStay.ReservationID)), F =>
+            {
+                // the guest's balance is offered as the amount
+                lOffered = Desk.Control<TextBox>(F, "AmountTextBox").Text;
+                ComboBox lTypes = Desk.Control<ComboBox>(F, "PayTypecomboBox");
+                lTypes.SelectedIndex = lTypes.Items.Cast<object>().ToList().FindIndex(I => I.GetType().GetField("mPayTypeID").GetValue(I).Equals(lType.PaymentTypeID));
+                Desk.Commit(lTypes);
+                Desk.Control<TextBox>(F, "DescriptionTextBox").Text = "Voucher 123";
+                Desk.Control<Button>(F, "SaveButton").PerformClick();
+            });
+
+            Assert.Equal("250.00", lOffered);
+            Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
+            Assert.Equal(0m, mFixture.Server.CalculateReservationBalance(lStay.ReservationID));
+        }
+    }
+}

@@ -212,7 +212,9 @@ namespace JalvaVel
 
         public static string GetAppName(ShAppTypes pApp, bool pLong)
         {
-            return pLong ? "Lordalia " + pApp.ToString() : pApp.ToString();
+            // the member's own name (Mono's flags ToString adds the zero member: "None, RES")
+            string lName = Enum.GetName(typeof(ShAppTypes), pApp) ?? pApp.ToString();
+            return pLong ? "Lordalia " + lName : lName;
         }
 
         /// <summary>

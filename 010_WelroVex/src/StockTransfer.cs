@@ -668,9 +668,10 @@ namespace WelroVex
 				
 			}
 
-			mAllow = true;
-
+			// The cost cells are written with the guard still held: Mono raises CellValueChanged even
+			// for an equal value, so the handler would run again for each of them.
 			doCostPrices();
+			mAllow = true;
 		}
 
 		/// <summary>

@@ -753,6 +753,8 @@ namespace BelraBex
             // month.
             Load(pRateNameID, pDate.Month, pDate.Year);
             add(pProductID, pProductTypeID, 0, pDate.Month, pDate.Year, false, pPrice);
+            // add gives a new row the venue's default rate; the row belongs to the rate being written
+            mRateVals[mRateVals.Count - 1].mRateNameID = pRateNameID;
             // The new row is either a room type or a product, and Save's filters keep it in both
             // cases.
             Save(pProductTypeID > 0, pProductID);//it does not matter what we pass in as Accom

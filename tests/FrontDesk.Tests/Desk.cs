@@ -113,6 +113,12 @@ namespace FrontDesk.Tests
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pControl, new object[] { EventArgs.Empty });
         }
 
+        /// <summary>A double click on a control (a tree's selected node): the control's own DoubleClick event.</summary>
+        public static void DoubleClick(Control pControl)
+        {
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pControl, new object[] { EventArgs.Empty });
+        }
+
         /// <summary>A choice in a list made as the user makes it: the list's SelectionChangeCommitted event.</summary>
         public static void Commit(ComboBox pList)
         {
@@ -127,15 +133,20 @@ namespace FrontDesk.Tests
         /// <summary>A room of its own (an accommodation type and its product) saved through the server, then the desk's cache reloaded.</summary>
         public static SdhProduct NewRoom(ServerFixture pServer)
         {
-            string lName = "Room " + Tag();
-            SdhProductType lType = new SdhProductType { VenueID = 1, ProductTypeType = ProductTypeTypes.IsAccommodation, Name = lName + " type", IsActive = true, MaxPax = 2 };
-            if (!pServer.Server.SaveProductType(ref lType)) throw new Exception("room type not saved");
-            SdhProduct lRoom = new SdhProduct { ProductTypeID = lType.ProductTypeID, VenueID = 1, Name = lName, IsActive = true, Price = 100m };
-            if (!pServer.Server.SaveProduct(ref lRoom)) throw new Exception("room not saved");
+            return NewProduct(pServer, ProductTypeTypes.IsAccommodation, "Room " + Tag(), 100m);
+        }
+
+        /// <summary>A product in a category (product type) of its own saved through the server, then the desk's cache reloaded.</summary>
+        public static SdhProduct NewProduct(ServerFixture pServer, ProductTypeTypes pKind, string pName, decimal pPrice)
+        {
+            SdhProductType lType = new SdhProductType { VenueID = 1, ProductTypeType = pKind, Name = pName + " type", IsActive = true, MaxPax = 2 };
+            if (!pServer.Server.SaveProductType(ref lType)) throw new Exception("product type not saved");
+            SdhProduct lProduct = new SdhProduct { ProductTypeID = lType.ProductTypeID, VenueID = 1, Name = pName, IsActive = true, Price = pPrice };
+            if (!pServer.Server.SaveProduct(ref lProduct)) throw new Exception("product not saved");
             // as the product setup forms do after a save: the server's product lists, then the desk's, load again
             pServer.Server.ResetProductCache();
             new Client.SdlCache(false);
-            return lRoom;
+            return lProduct;
         }
 
         public static int NewContact(ServerFixture pServer, string pFirst, string pLast)

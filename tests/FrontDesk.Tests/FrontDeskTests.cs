@@ -1,5 +1,7 @@
 extern alias JalvaVelClient;
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using BelraBex;
@@ -7,6 +9,7 @@ using Server.Tests;
 using WelroVex;
 using Xunit;
 using static BelraBex.Enums;
+using static BelraBex.Structs;
 
 namespace FrontDesk.Tests
 {
@@ -137,6 +140,67 @@ namespace FrontDesk.Tests
             Assert.Equal(lStay.ReservationID, lInvoice.ReservationID);
             Assert.Equal(lContactID, lInvoice.ContactID);
             Assert.Equal(new[] { lCharge.TransactionID }, lInvoice.Transactions.Select(T => T.TransactionID));
+        }
+
+        [Fact]
+        public void A_charge_picked_in_the_product_tree_is_posted_to_the_accounts_folio()
+        {
+            // SuhCharge charges an account (the form has no reservation): a debtor account, an item of a sale category
+            // priced in a month rate of its own, all through the server
+            SdhProduct lItem = Desk.NewProduct(mFixture, ProductTypeTypes.NonAccommodation, "Wine " + Desk.Tag(), 40m);
+            SdhRateName lRate = new SdhRateName { VenueID = 1, Name = "Bar rate " + Desk.Tag(), IsActive = true, IsMonthRate = true };
+            Assert.True(mFixture.Server.SaveRateName(ref lRate));
+            mFixture.Server.UpdateProductMonthRate(lItem.ProductID, -1, lRate.RateNameID, 1, 35.5m);
+            StorageArea lStore = mFixture.Server.LoadStorageArea();
+            lStore.Name = "Bar " + Desk.Tag();
+            lStore.IsActive = true;
+            Assert.True(mFixture.Server.SaveStorageArea(ref lStore));
+            var lAccount = mFixture.Server.LoadAccount(-1);
+            lAccount.name = "Debtor " + Desk.Tag();
+            lAccount.AccountNumber = "D" + Desk.Tag();
+            lAccount.isActive = true;
+            Assert.True(mFixture.Server.SaveAccount(ref lAccount, 1));
+
+            // the tree shows a category only where this machine's POS terminal (SdPosTerminals.TerminalNo = machine name,
+            // as SdlCache finds it) links it to a storage area; the server has no terminal save, so rows go in directly
+            int lTerminalID = JalvaVelClient::JalvaVel.SdlCache.ActiveTerminal.POSTerminalID;
+            if (lTerminalID <= 0)
+            {
+                lTerminalID = mFixture.Server.GetnextValueSequence("SdPosTerminals");
+                mFixture.Server.SetDataSet2("INSERT INTO SdPosTerminals (PosTerminalID, VenueID, TerminalName, TerminalNo, IsActive) VALUES (@ID, 1, @No, @No, 1)",
+                    new List<DBParam> { new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lTerminalID }, new DBParam { Name = "@No", DBType = DbType.String, Value = System.Environment.MachineName } });
+            }
+            mFixture.Server.SetDataSet2("INSERT INTO SxCategoryStorageArea (LinkID, TerminalID, CategoryID, StorageAreaID) VALUES (@Link, @ID, @Cat, @Area)", new List<DBParam>
+            {
+                new DBParam { Name = "@Link", DBType = DbType.Int32, Value = mFixture.Server.GetnextValueSequence("SxCategoryStorageArea") },
+                new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lTerminalID },
+                new DBParam { Name = "@Cat", DBType = DbType.Int32, Value = lItem.ProductTypeID },
+                new DBParam { Name = "@Area", DBType = DbType.Int32, Value = lStore.AreaID }
+            });
+            new JalvaVelClient::JalvaVel.SdlCache(false);
+
+            var lMessages = Desk.Run(mFixture, () => new SuhCharge(mFixture.Server.LoadAccount(lAccount.accountID)), F =>
+            {
+                // the venue has no default rate: the user picks the rate (again, where the list already shows it)
+                ComboBox lRates = Desk.Control<ComboBox>(F, "mRateComboBox");
+                int lIndex = lRates.Items.Cast<SdhRateName>().ToList().FindIndex(R => R.RateNameID == lRate.RateNameID);
+                if (lRates.SelectedIndex == lIndex) lRates.SelectedIndex = -1;
+                lRates.SelectedIndex = lIndex;
+                TreeView lTree = Desk.Control<TreeView>(F, "mTreeView");
+                lTree.SelectedNode = Desk.Nodes(lTree.Nodes).Single(N => N.Tag is SdhTreeNodes.NodeInfo && ((SdhTreeNodes.NodeInfo)N.Tag).ProductID == lItem.ProductID);
+                Desk.DoubleClick(lTree);
+                // two of them at the rate's unit price, then save
+                DataGrid lGrid = Desk.Control<DataGrid>(F, "dataGrid");
+                Assert.Equal(35.5m, Convert.ToDecimal(lGrid[0, 10]));
+                lGrid[0, 9] = 2;
+                Desk.Control<Button>(F, "SaveButton").PerformClick();
+            });
+
+            Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
+            SdhTransaction lCharge = Assert.Single(mFixture.Server.LoadTransactions(mFixture.Server.LoadTransaction(TransactionTypes.Debit), " WHERE SdTransactions.AccountID=" + lAccount.accountID));
+            Assert.Equal(lItem.ProductID, lCharge.ProductID);
+            Assert.Equal(71m, lCharge.Amount);
+            Assert.Equal(2, lCharge.Quantity);
         }
 
         [Fact]

@@ -23,7 +23,12 @@ namespace Server.Tests
             DatabaseHandler.ConnectionString = "Host=127.0.0.1;Port=5433;Database=lordalia;Username=lordalia;Password=lordalia";
             DatabaseHandler.ProviderFactoryName = "SqlServerStandIn.StandInProviderFactory, SqlServerStandIn";
             string lAddress = "127.0.0.1:" + FreePort() + "/LordaliaServer";
+            // The host takes the opening thread's synchronization context: none, so that its calls never wait for a
+            // forms thread that a test holds (a form made earlier on this thread installs one).
+            System.Threading.SynchronizationContext lContext = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             Host = ShSERVER.Program.StartHost(lAddress);
+            System.Threading.SynchronizationContext.SetSynchronizationContext(lContext);
             Server = Client.SdlDB.GetDBServer(lAddress);
         }
 

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Resources;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Windows.Forms;
+using DeskClient.Tests;
+using Server.Tests;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace DeskForms.Tests
+{
+    /// <summary>Every form and control of the desk client (010, with 016's two reason dialogs) built under Xvfb behind the login.</summary>
+    [Collection("Server")]
+    public class FormConstructionTests
+    {
+        private readonly ServerFixture mFixture;
+        private readonly ITestOutputHelper mOutput;
+
+        public FormConstructionTests(ServerFixture pFixture, ITestOutputHelper pOutput)
+        {
+            mFixture = pFixture;
+            mOutput = pOutput;
+        }
+
+        [Fact]
+        public void Every_form_and_control_constructor_finds_its_resources()
+        {
+            DeskFixture.Start(mFixture);
+            Type[] lTypes;
+            try { lTypes = typeof(WelroVex.ShRESForm).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException ex) { lTypes = ex.Types.Where(T => T != null).ToArray(); }
+            lTypes = lTypes.Where(T => (typeof(Form).IsAssignableFrom(T) || typeof(UserControl).IsAssignableFrom(T))
+                                       && !T.IsAbstract && !T.ContainsGenericParameters && T.GetConstructors().Length > 0)
+                           .OrderBy(T => T.FullName).ToArray();
+
+            List<string> lResourceFaults = new List<string>(), lOtherFaults = new List<string>(), lDialogs = new List<string>(), lRetried = new List<string>();
+            string lCurrent = null;
+            Exception lError = null;
+            Thread lThread = new Thread(() =>
+            {
+                try
+                {
+                    // A constructor that shows a message box or dialog: note it and close it.
+                    System.Windows.Forms.Timer lCloser = new System.Windows.Forms.Timer { Interval = 300 };
+                    lCloser.Tick += (s, e) =>
+                    {
+                        foreach (Form lOpen in Application.OpenForms.Cast<Form>().ToList())
+                        {
+                            FieldInfo lText = lOpen.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                            lDialogs.Add(lCurrent + ": " + (lText == null ? lOpen.GetType().Name + " " + lOpen.Text : (string)lText.GetValue(lOpen)));
+                            lOpen.Close();
+                        }
+                    };
+                    lCloser.Start();
+                    foreach (Type lType in lTypes)
+                    {
+                        lCurrent = lType.FullName;
+                        ConstructorInfo lConstructor = lType.GetConstructors().OrderBy(C => C.GetParameters().Length)
+                            .ThenBy(C => C.GetParameters().Count(P => !P.ParameterType.IsValueType)).First();
+                        // Nulls first; where a null throws before InitializeComponent (no control built yet), empty objects.
+                        Exception lFault = Construct(lType, lConstructor, false);
+                        if (lFault is NotBuilt)
+                        {
+                            lRetried.Add(lType.Name);
+                            lFault = Construct(lType, lConstructor, true);
+                        }
+                        if (lFault != null)
+                        {
+                            Exception lInner = lFault is NotBuilt || lFault is TargetInvocationException && lFault.InnerException != null ? lFault.InnerException : lFault;
+                            string lLine = lType.FullName + ": " + lInner.GetType().Name + ": " + lInner.Message.Split('\n')[0] + " " + Where(lInner);
+                            (IsResourceFault(lInner) ? lResourceFaults : lOtherFaults).Add(lLine);
+                        }
+                    }
+                    lCloser.Stop();
+                }
+                catch (Exception ex)
+                {
+                    lError = ex;
+                }
+            });
+            lThread.SetApartmentState(ApartmentState.STA);
+            lThread.Start();
+            Assert.True(lThread.Join(TimeSpan.FromMinutes(2.5)), "stuck constructing " + lCurrent);
+            Assert.Null(lError);
+
+            mOutput.WriteLine(lTypes.Length + " forms and controls constructed");
+            foreach (string lLine in lOtherFaults) mOutput.WriteLine("not a resource fault: " + lLine);
+            if (lRetried.Count > 0) mOutput.WriteLine("built again with empty objects for nulls that threw before InitializeComponent: " + string.Join(", ", lRetried));
+            foreach (string lLine in lDialogs) mOutput.WriteLine("dialog closed: " + lLine);
+            Assert.True(lResourceFaults.Count == 0, string.Join("\n", lResourceFaults));
+        }
+
+        /// <summary>Marks a constructor that threw before it built any control.</summary>
+        private class NotBuilt : Exception
+        {
+            public NotBuilt(Exception pInner) : base("", pInner) { }
+        }
+
+        /// <summary>Runs the constructor on a fresh object and disposes it even when it throws; the fault, or null.</summary>
+        private static Exception Construct(Type pType, ConstructorInfo pConstructor, bool pEmptyObjects)
+        {
+            Control lObject = (Control)FormatterServices.GetUninitializedObject(pType);
+            try
+            {
+                pConstructor.Invoke(lObject, pConstructor.GetParameters().Select(P => DefaultOf(P.ParameterType, pEmptyObjects)).ToArray());
+                return null;
+            }
+            catch (Exception ex)
+            {
+                Exception lInner = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
+                bool lBuilt = lObject.Controls.Count > 0;
+                for (Type lType = pType; !lBuilt && lType.Assembly != typeof(Form).Assembly; lType = lType.BaseType)
+                    lBuilt = lType.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                        .Any(F => typeof(IComponent).IsAssignableFrom(F.FieldType) && F.GetValue(lObject) != null);
+                return lBuilt || pEmptyObjects ? lInner : new NotBuilt(lInner);
+            }
+            finally
+            {
+                try { lObject.Dispose(); } catch (Exception) { }
+            }
+        }
+
+        /// <summary>The simplest value of a parameter: null (or an empty object), 0, false, today, the first enum member.</summary>
+        private static object DefaultOf(Type pType, bool pEmptyObjects)
+        {
+            if (pType == typeof(DateTime)) return DateTime.Today;
+            if (pType.IsEnum) return Enum.GetValues(pType).GetValue(0);
+            if (pType.IsValueType) return Activator.CreateInstance(pType);
+            if (!pEmptyObjects) return null;
+            if (pType == typeof(string)) return "";
+            if (typeof(IComponent).IsAssignableFrom(pType)) return null;
+            if (pType.IsArray) return Array.CreateInstance(pType.GetElementType(), 0);
+            return pType.GetConstructor(Type.EmptyTypes) != null && !pType.IsAbstract ? Activator.CreateInstance(pType) : null;
+        }
+
+        /// <summary>A missing resource anywhere in the chain, or a throw out of InitializeComponent or the resource reading.</summary>
+        private static bool IsResourceFault(Exception pError)
+        {
+            for (Exception lError = pError; lError != null; lError = lError.InnerException)
+            {
+                string lTrace = lError.StackTrace ?? "";
+                if (lError is MissingManifestResourceException || lTrace.Contains("InitializeComponent")
+                    || lTrace.Contains("System.Resources.") || lTrace.Contains("ComponentResourceManager")) return true;
+            }
+            return false;
+        }
+
+        /// <summary>The first frame of the project's own code in the trace.</summary>
+        private static string Where(Exception pError)
+        {
+            string[] lFrames = (pError.StackTrace ?? "").Split('\n');
+            return (lFrames.FirstOrDefault(F => !F.Contains(" System.") && !F.Contains(" Mono.")) ?? lFrames[0]).Trim();
+        }
+    }
+}

@@ -14,7 +14,7 @@ dlls=$(grep -oE 'tests[\\/][^"]+\.csproj' Suite.sln | tr '\\' '/' | sed -E 's#^(
 total=0; failed=0; errors=0; skipped=0
 for dll in $dlls; do
   out=$(mktemp)
-  xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none 2>&1 | tee "$out"
+  timeout 900 xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none 2>&1 | tee "$out"
   line=$(grep -E "Total: +[0-9]+, Errors: +[0-9]+, Failed: +[0-9]+, Skipped: +[0-9]+" "$out" | tail -1)
   if [ -z "$line" ]; then errors=$((errors + 1)); echo "no summary from $dll"; continue; fi
   read -r t e f s < <(echo "$line" | sed -E 's/.*Total: +([0-9]+), Errors: +([0-9]+), Failed: +([0-9]+), Skipped: +([0-9]+).*/\1 \2 \3 \4/')

@@ -11,6 +11,8 @@ namespace Small.Tests
     {
         public static void Connect(ServerFixture pFixture)
         {
+            // The server answers in this process: a forms context on the test's thread would hold its replies.
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
             Uri lAddress = pFixture.Host.Description.Endpoints[0].Address.Uri;
             SdlDB.CreateChannelFactory(lAddress.Authority + lAddress.AbsolutePath);
             SdlDB.Active = true;

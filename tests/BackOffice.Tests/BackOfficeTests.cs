@@ -11,7 +11,7 @@ using Xunit;
 using static BelraBex.Enums;
 using static BelraBex.Structs;
 using Desk = JalvaVelClient::JalvaVel;
-using static BackOffice.Tests.FormRunner;
+using static DeskClient.Tests.FormRunner;
 
 namespace BackOffice.Tests
 {

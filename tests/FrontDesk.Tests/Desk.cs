@@ -13,74 +13,15 @@ using Client = JalvaVelClient::JalvaVel;
 namespace FrontDesk.Tests
 {
     /// <summary>
-    /// A desk form run as the user meets it: on its own STA thread with a message loop, the desk client logged in
-    /// (DeskFixture). Message boxes the code pops are read and answered (Yes where asked, else closed); other dialogs go
-    /// to the test's handler. The window closes once the test's actions return.
+    /// A desk form run as the user meets it (FormRunner) with the desk client logged in (DeskFixture), and the setup the
+    /// front desk's tests share.
     /// </summary>
     internal static class Desk
     {
         public static List<string> Run(ServerFixture pServer, Func<Form> pCreate, Action<Form> pDrive, Func<Form, bool> pDialog = null)
         {
             DeskClient.Tests.DeskFixture.Start(pServer);
-            List<string> lMessages = new List<string>(), lUnknown = new List<string>();
-            Exception lError = null;
-            Thread lThread = new Thread(() =>
-            {
-                ThreadExceptionEventHandler lOnError = (s, e) => { if (lError == null) lError = e.Exception; };
-                Application.ThreadException += lOnError;
-                System.Windows.Forms.Timer lTimer = null;
-                try
-                {
-                    Form lMain = pCreate();
-                    List<Form> lAnswered = new List<Form>();
-                    lTimer = new System.Windows.Forms.Timer { Interval = 300 };
-                    lTimer.Tick += (s, e) =>
-                    {
-                        // a failure in a dialog's handling: close every window, so the test reports it at once
-                        if (lError != null)
-                        {
-                            foreach (Form lOpen in Application.OpenForms.Cast<Form>().Reverse().ToList()) lOpen.Close();
-                            return;
-                        }
-                        foreach (Form lBox in Application.OpenForms.Cast<Form>().Where(F => F != lMain && F.Visible && !lAnswered.Contains(F)).ToList())
-                        {
-                            FieldInfo lText = lBox.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                            if (lText != null)
-                            {
-                                lAnswered.Add(lBox);
-                                lMessages.Add((string)lText.GetValue(lBox));
-                                Button lYes = Find<Button>(lBox).FirstOrDefault(B => B.Text.Replace("&", "") == "Yes");
-                                if (lYes != null) lYes.PerformClick(); else lBox.Close();
-                            }
-                            else if (pDialog != null && pDialog(lBox))
-                                lAnswered.Add(lBox);
-                            else if (!lUnknown.Contains(lBox.Name)) lUnknown.Add(lBox.Name);
-                        }
-                    };
-                    lMain.Shown += (s, e) => lMain.BeginInvoke(new Action(() =>
-                    {
-                        try { pDrive(lMain); }
-                        catch (Exception ex) { if (lError == null) lError = ex; }
-                        if (!lMain.IsDisposed) lMain.Close();
-                    }));
-                    lTimer.Start();
-                    Application.Run(lMain);
-                }
-                catch (Exception ex)
-                {
-                    if (lError == null) lError = ex;
-                }
-                finally
-                {
-                    if (lTimer != null) lTimer.Dispose();
-                    Application.ThreadException -= lOnError;
-                }
-            });
-            lThread.SetApartmentState(ApartmentState.STA);
-            lThread.Start();
-            if (!lThread.Join(TimeSpan.FromMinutes(2))) throw new TimeoutException("the form did not close; messages: " + string.Join(" | ", lMessages) + "; unknown: " + string.Join(", ", lUnknown) + "; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(F => F.Name)) + "; " + lError);
-            if (lError != null) throw new Exception("the form failed; messages: " + string.Join(" | ", lMessages), lError);
-            return lMessages;
+            return DeskClient.Tests.FormRunner.Run(pCreate, pDrive, pDialog);
         }
 
         /// <summary>The controls of a type on a form, at any depth.</summary>

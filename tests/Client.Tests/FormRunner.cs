@@ -6,13 +6,13 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
-namespace BackOffice.Tests
+namespace DeskClient.Tests
 {
     /// <summary>
     /// Runs a desk form as the user meets it: modal on its own STA thread under Xvfb, the steps posted once it is shown, and
     /// every dialog the code pops (message boxes, pickers) answered by a WinForms timer as ClientStartTests does.
     /// </summary>
-    internal static class FormRunner
+    public static class FormRunner
     {
         /// <summary>The texts of the message boxes shown, in order.</summary>
         public static List<string> Messages = new List<string>();
@@ -20,8 +20,8 @@ namespace BackOffice.Tests
         /// <param name="pCreate">builds the form (on the form thread)</param>
         /// <param name="pSteps">the user's steps on the shown form; the form is closed after them</param>
         /// <param name="pDialog">answers a dialog other than a message box (true: handled)</param>
-        /// <param name="pAnswer">the button a message box is answered with, from its text</param>
-        public static void Run(Func<Form> pCreate, Action<Form> pSteps, Func<Form, bool> pDialog = null, Func<string, DialogResult> pAnswer = null)
+        /// <returns>the texts of the message boxes shown</returns>
+        public static List<string> Run(Func<Form> pCreate, Action<Form> pSteps, Func<Form, bool> pDialog = null)
         {
             Messages = new List<string>();
             Exception lError = null;
@@ -57,8 +57,7 @@ namespace BackOffice.Tests
                                 {
                                     string lMessage = (string)lText.GetValue(lBox);
                                     Messages.Add(lMessage);
-                                    DialogResult lResult = pAnswer == null ? DialogResult.Yes : pAnswer(lMessage);
-                                    lBox.BeginInvoke(new Action(() => lBox.DialogResult = lResult));
+                                    lBox.BeginInvoke(new Action(() => lBox.DialogResult = DialogResult.Yes));
                                 }
                                 else
                                 {
@@ -89,6 +88,7 @@ namespace BackOffice.Tests
                 + string.Join(",", Application.OpenForms.Cast<Form>().Select(F => F.GetType().Name)) + " messages: " + string.Join(" | ", Messages));
             if (lError != null)
                 throw new Exception("the form failed: " + lError, lError);
+            return Messages;
         }
 
         public static T Find<T>(Control pRoot, string pName) where T : Control

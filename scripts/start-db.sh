@@ -2,6 +2,7 @@
 # Starts the PostgreSQL cluster that stands in for SQL Server (127.0.0.1:5433, database/role lordalia) and creates
 # the database from 018_BelraBex/Database/Schema.sql through the SQL Server stand-in. Safe to run twice: when the
 # cluster is up and the schema file is unchanged, it only checks and returns.
+#   start-db.sh [database] [--fresh]   database: default lordalia (the programs'); --fresh: made anew in any case
 # LORDALIA_PGDATA (default /var/tmp/lordalia-pg) and LORDALIA_PGPORT (default 5433) move the cluster.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
@@ -9,7 +10,9 @@ PGBIN=${PGBIN:-$(ls -d /usr/lib/postgresql/15/bin 2>/dev/null || ls -d /usr/lib/
 PGDATA=${LORDALIA_PGDATA:-/var/tmp/lordalia-pg}
 PORT=${LORDALIA_PGPORT:-5433}
 SCHEMA="$root/018_BelraBex/Database/Schema.sql"
-CONN="Host=127.0.0.1;Port=$PORT;Database=lordalia;Username=lordalia;Password=lordalia"
+DB=lordalia; FRESH=
+for a in "$@"; do case "$a" in --fresh) FRESH=1 ;; *) DB=$a ;; esac; done
+CONN="Host=127.0.0.1;Port=$PORT;Database=$DB;Username=lordalia;Password=lordalia"
 EXE="$root/stubs/SqlServerStandIn/bin/Debug/SqlServerStandIn.exe"
 
 as_pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
@@ -29,17 +32,17 @@ fi
 # role and database
 psql_pg -c "DO \$\$BEGIN IF NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname='lordalia') THEN CREATE ROLE lordalia LOGIN PASSWORD 'lordalia'; END IF; END\$\$;"
 sum=$(sha1sum "$SCHEMA" | cut -d' ' -f1)
-have=$(cat "$PGDATA/lordalia-schema.sha1" 2>/dev/null || true)
-exists=$(psql_pg -c "SELECT 1 FROM pg_database WHERE datname='lordalia'")
-if [ "$exists" = 1 ] && [ "$sum" = "$have" ]; then
+have=$(cat "$PGDATA/$DB-schema.sha1" 2>/dev/null || true)
+exists=$(psql_pg -c "SELECT 1 FROM pg_database WHERE datname='$DB'")
+if [ "$exists" = 1 ] && [ "$sum" = "$have" ] && [ -z "$FRESH" ]; then
   exit 0
 fi
 # the schema changed (or first start): build the database afresh
-psql_pg -c "DROP DATABASE IF EXISTS lordalia WITH (FORCE)"
-psql_pg -c "CREATE DATABASE lordalia OWNER lordalia ENCODING 'UTF8' TEMPLATE template0"
-rm -f "$PGDATA/lordalia-schema.sha1"
+psql_pg -c "DROP DATABASE IF EXISTS \"$DB\" WITH (FORCE)"
+psql_pg -c "CREATE DATABASE \"$DB\" OWNER lordalia ENCODING 'UTF8' TEMPLATE template0"
+rm -f "$PGDATA/$DB-schema.sha1"
 if [ ! -f "$EXE" ] || [ -n "$(find "$root/stubs/SqlServerStandIn/src" -newer "$EXE" -name '*.cs' | head -1)" ]; then
   dotnet build "$root/stubs/SqlServerStandIn/SqlServerStandIn.csproj" -nologo -v q -clp:ErrorsOnly >/dev/null
 fi
 mono "$EXE" --create-schema "$SCHEMA" "$CONN"
-echo "$sum" > "$PGDATA/lordalia-schema.sha1"
+echo "$sum" > "$PGDATA/$DB-schema.sha1"

@@ -17,8 +17,7 @@ namespace Base.Tests
         {
             try
             {
-                DatabaseHandler.ConnectionString = "Host=127.0.0.1;Port=5433;Database=lordalia;Username=lordalia;Password=lordalia";
-                DatabaseHandler.ProviderFactoryName = "SqlServerStandIn.StandInProviderFactory, SqlServerStandIn";
+                TestDatabase.Use();
                 Assert.True(Utils.CheckSQLConnection());
                 Assert.True(Utils.CountRows("SdVenues", "WHERE VenueID=1") == 1);
 

@@ -24,8 +24,7 @@ namespace BelraBex.Tests
             lock (mLock)
             {
                 if (mReady) return;
-                DatabaseHandler.ConnectionString = "Host=127.0.0.1;Port=5433;Database=lordalia;Username=lordalia;Password=lordalia";
-                DatabaseHandler.ProviderFactoryName = "SqlServerStandIn.StandInProviderFactory, SqlServerStandIn";
+                TestDatabase.Use();
 
                 RoomID = NewProduct(Enums.ProductTypeTypes.IsAccommodation, "Room " + Tag(), false);
                 StockProductID = NewProduct(Enums.ProductTypeTypes.NonAccommodation, "Wine " + Tag(), true);

@@ -16,8 +16,7 @@ namespace Database.Tests
     {
         public StandInDatabaseTests()
         {
-            DatabaseHandler.ConnectionString = "Host=127.0.0.1;Port=5433;Database=lordalia;Username=lordalia;Password=lordalia";
-            DatabaseHandler.ProviderFactoryName = "SqlServerStandIn.StandInProviderFactory, SqlServerStandIn";
+            TestDatabase.Use();
         }
 
         public void Dispose()

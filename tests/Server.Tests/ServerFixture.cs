@@ -20,8 +20,7 @@ namespace Server.Tests
 
         public ServerFixture()
         {
-            DatabaseHandler.ConnectionString = "Host=127.0.0.1;Port=5433;Database=lordalia;Username=lordalia;Password=lordalia";
-            DatabaseHandler.ProviderFactoryName = "SqlServerStandIn.StandInProviderFactory, SqlServerStandIn";
+            TestDatabase.Use();
             string lAddress = "127.0.0.1:" + FreePort() + "/LordaliaServer";
             // The host takes the opening thread's synchronization context: none, so that its calls never wait for a
             // forms thread that a test holds (a form made earlier on this thread installs one).

@@ -611,7 +611,8 @@ namespace SharedUtils
 
         /// <summary>
         /// Stock on hand per storage area (insertValues): units sold today, the units available
-        /// and the re-order flag. The detailed report filters by area, category and sub category;
+        /// and the re-order flag; an area lists the products whose category a terminal links to it
+        /// and those with units in it. The detailed report filters by area, category and sub category;
         /// the per-product report takes the product ids in the filter string (comma separated).
         /// Recipes list their ingredients as indented lines.
         /// </summary>
@@ -636,7 +637,7 @@ namespace SharedUtils
                 excelView.setCellValue(mRow++, 1, tArea.Name);
                 foreach (SdhProduct tProduct in SdlCache.Products.Where(p => p.IsActive && (p.IsStockItem || p.IsRecipe) && !SdlCache.IsAccommodation(p.ProductID) && !SdlCache.IsConference(p.ProductID)
                     && (tProductIDs == null || tProductIDs.Contains(p.ProductID)) && (tCategoryID <= 0 || p.ProductTypeID == tCategoryID) && (tSubCategoryID <= 0 || p.SubCategoryID == tSubCategoryID)
-                    && SdlCache.IsCategoryAndStorageLinkedToTerminal(p.ProductTypeID, tArea.AreaID)).OrderBy(p => p.Name))
+                    && (SdlCache.IsCategoryAndStorageLinkedToTerminal(p.ProductTypeID, tArea.AreaID) || SdlCache.getUnitsAvailableInStorageArea(p, tArea.AreaID) != 0)).OrderBy(p => p.Name))
                 {
                     string tKey = tProduct.ProductID + "," + tArea.AreaID;
                     DataRow tDataRow = tPrice.NewRow();

@@ -243,10 +243,12 @@ namespace BelraBex
             SQL = "INSERT INTO SdlStockSchedule" +
                 " (ScheduleID" +
                 ",StorageAreaID" +
-                ",ScheduledDateTime)" +
+                ",ScheduledDateTime" +
+                ",IsActive)" +
                 " VALUES (" + Utils.SQLSetIdStr(mScheduleID) +
                 "," + Utils.SQLSetIdStr(mStorageAreaID) +
                 ",@ScheduleDate" +
+                "," + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) +
                 ")";
 
             try

@@ -211,8 +211,13 @@ namespace ShSERVER
 
         public List<ReportInfo> GetReportsList(bool p1)
         {
-            // not here: no table or catalogue lists the reports (ids, names, headers)
-            throw NotOnServer("GetReportsList");
+            // the report menu's list (SdlReports), by header: the menu starts a new group where the header changes
+            List<ReportInfo> lReports = new List<ReportInfo>();
+            foreach (DataRow lRow in FillDataSet("SELECT ReportID, Name, Description, Header FROM SdlReports ORDER BY Header, Name", null, CommandType.Text).Tables[0].Rows)
+            {
+                lReports.Add(new ReportInfo { mReportID = Convert.ToInt32(lRow[0]), mName = Convert.ToString(lRow[1]), mDescription = Convert.ToString(lRow[2]), mHeader = Convert.ToString(lRow[3]) });
+            }
+            return lReports;
         }
 
         public List<SdhTransaction> GetTransactionTax()

@@ -222,5 +222,57 @@ namespace BackOffice.Tests
             Assert.True(lRights[lAll.FindIndex(A => A.mAppSecuretyID == lRight)]);
             Assert.Equal(1, lRights.Count(R => R));
         }
+
+        [Fact]
+        public void A_new_stock_take_is_scheduled_and_listed_for_its_count()
+        {
+            string lTag = Tag();
+            StorageArea lArea = Desk.SdlDB.DBServer.LoadStorageArea();
+            lArea.Name = "Cellar " + lTag;
+            lArea.IsActive = true;
+            Assert.True(Desk.SdlDB.DBServer.SaveStorageArea(ref lArea));
+            Desk.SdlCache.StorageAreas = null;
+            List<string> lListed = null;
+            Run(() => new SharedUtils.StockTake(), F =>
+            {
+                Find<Button>(F, "NewButton").PerformClick();
+                lListed = Find<ListView>(F, "ScheduleListView").Items.Cast<ListViewItem>().Select(I => I.Text).ToList();
+            }, D =>
+            {
+                // the schedule dialog: the area picked, Create
+                ComboBox lAreas = Find<ComboBox>(D, "StorageAreaComboBox");
+                lAreas.SelectedItem = lAreas.Items.Cast<Desk.SdlCache.ComboStruct>().Single(A => A.mDesc == lArea.Name);
+                Find<Button>(D, "CreateButton").PerformClick();
+                return true;
+            });
+            Assert.Contains(lArea.Name, lListed);
+        }
+
+        [Fact]
+        public void The_cash_up_opens_on_the_users_to_cash_up()
+        {
+            // a charge the logged-in user took, not cashed up yet
+            SdhProduct lProduct = NewStockProduct(Tag());
+            var lAccount = Desk.SdlDB.DBServer.LoadAccount(-1);
+            lAccount.name = "Bar " + Tag();
+            lAccount.isActive = true;
+            Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lAccount, Desk.SdlCache.ActiveUserID));
+            SdhTransaction lCharge = Desk.SdlDB.DBServer.LoadTransaction(TransactionTypes.Income);
+            Desk.SdlDB.DBServer.InitialiseTransaction(ref lCharge, TransactionTypes.Income);
+            lCharge.UserID = Desk.SdlCache.ActiveUserID;
+            lCharge.DateEffective = DateTime.Now;
+            lCharge.Amount = 30m;
+            lCharge.Quantity = 1;
+            Assert.True(Desk.SdlDB.DBServer.SaveNewTransaction(ref lCharge, lAccount.accountID, -1, lProduct.ProductID, -1, false, Desk.SdlCache.ActiveUserID));
+            List<string> lUsers = null;
+            string lTitle = null;
+            Run(() => new SharedUtils.SuhCashUp(Desk.SdlCache.ActiveUserID), F =>
+            {
+                lTitle = Find<Label>(F, "UserLabel").Text;
+                lUsers = Find<ListView>(F, "UsersListView").Items.Cast<ListViewItem>().Select(I => I.Text).ToList();
+            });
+            Assert.Equal("Cash up Employees", lTitle);
+            Assert.Contains(Desk.SdlCache.DisplayName(Desk.SdlCache.ActiveUserID), lUsers);
+        }
     }
 }

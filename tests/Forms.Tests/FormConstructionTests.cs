@@ -14,7 +14,7 @@ using Xunit.Abstractions;
 
 namespace DeskForms.Tests
 {
-    /// <summary>Every form and control of the desk client (010, with 016's two reason dialogs) built under Xvfb behind the login.</summary>
+    /// <summary>Every form and control of the desk client (010 and the 016, 009 and 014 forms it opens) built under Xvfb behind the login.</summary>
     [Collection("Server")]
     public class FormConstructionTests
     {
@@ -32,8 +32,13 @@ namespace DeskForms.Tests
         {
             DeskFixture.Start(mFixture);
             Type[] lTypes;
-            try { lTypes = typeof(WelroVex.ShRESForm).Assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException ex) { lTypes = ex.Types.Where(T => T != null).ToArray(); }
+            // the desk's forms (010) and those of the parts it opens: 016 (cash-up, stock), 009 (interfaces, setup), 014 (reports)
+            lTypes = new[] { typeof(WelroVex.ShRESForm), typeof(SharedUtils.SuhCashUp), typeof(ObvoTec.SuhPostForm), typeof(ZenviDex.SuhReportForm) }
+                .SelectMany(A =>
+                {
+                    try { return A.Assembly.GetTypes(); }
+                    catch (ReflectionTypeLoadException ex) { return ex.Types.Where(T => T != null).ToArray(); }
+                }).ToArray();
             lTypes = lTypes.Where(T => (typeof(Form).IsAssignableFrom(T) || typeof(UserControl).IsAssignableFrom(T))
                                        && !T.IsAbstract && !T.ContainsGenericParameters && T.GetConstructors().Length > 0)
                            .OrderBy(T => T.FullName).ToArray();

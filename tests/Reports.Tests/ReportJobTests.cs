@@ -253,5 +253,17 @@ namespace Reports.Tests
             Assert.Equal(ZenviDex.SuhExcelForm.ReportName.TurnOver, lOpenedName);
             Assert.Equal(DorraVan.ReportFormatTypes.Excel, DorraVan.FennolioExcelApplication1.mReportFormatType);
         }
+
+        [Fact]
+        public void Report_menu_lists_the_reports_of_a_group_from_the_server()
+        {
+            using (ZenviDex.SuhReportForm lMenu = new ZenviDex.SuhReportForm(BelraBex.Enums.ReportFilter.StockControl))
+            {
+                TreeNode lGroup = Assert.Single(Field<TreeView>(lMenu, "CustomTreeView").Nodes.Cast<TreeNode>());
+                Assert.Equal("POS & Stock Control", lGroup.Text);
+                TreeNode lReport = lGroup.Nodes.Cast<TreeNode>().Single(N => N.Text == "Stock Remaining");
+                Assert.Equal(187, ((BelraBex.Structs.ReportInfo)lReport.Tag).mReportID);
+            }
+        }
     }
 }

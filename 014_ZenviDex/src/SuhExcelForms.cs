@@ -370,18 +370,18 @@ namespace ZenviDex
                         }
                         else
                         {
-                            // If no cached rate name matches, mCol does not advance, and every
-                            // later value in the row lands one column to the left. The same holds
-                            // for the reservation type and referral lookups below.
+                            // A rate name, reservation type or referral that the cache doesn't hold shows as
+                            // unspecified, so that the later values stay in their columns.
+                            mDataRow[mCol] = "Unspecified";
                             foreach (SdhRateName sdhRateName in SdlCache.RateNames)
                             {
                                 if (sdhRateName.RateNameID == SdlDB.SQLGetId(dataRow[4]))
                                 {
                                     mDataRow[mCol] = sdhRateName.Name;
-                                    mCol++;
                                     break;
                                 }
                             }
+                            mCol++;
                         }
                         // Reservation type treats 0 as a real ID, while rate and referral treat 0
                         // as unspecified.
@@ -392,15 +392,16 @@ namespace ZenviDex
                         }
                         else
                         {
+                            mDataRow[mCol] = "Unspecified";
                             foreach (SdlReservationType sdlReservationType in SdlCache.ResTypes)
                             {
                                 if (sdlReservationType.ReservationTypeID == SdlDB.SQLGetId(dataRow[5]))
                                 {
                                     mDataRow[mCol] = sdlReservationType.Code;
-                                    mCol++;
                                     break;
                                 }
                             }
+                            mCol++;
                         }
                         if (SdlDB.SQLGetId(dataRow[6]) <= 0)
                         {
@@ -409,15 +410,16 @@ namespace ZenviDex
                         }
                         else
                         {
+                            mDataRow[mCol] = "Unspecified";
                             foreach (SdlReferal sdlReferal in SdlCache.Referals)
                             {
                                 if (sdlReferal.ReferalID == SdlDB.SQLGetId(dataRow[6]))
                                 {
                                     mDataRow[mCol] = sdlReferal.Name;
-                                    mCol++;
                                     break;
                                 }
                             }
+                            mCol++;
                         }
                         SdlReservationStatus sdlReservationStatus = SdlCache.GetReservationStatus(SdlDB.SQLGetId(dataRow[7]));
                         mDataRow[mCol] = sdlReservationStatus.Description;

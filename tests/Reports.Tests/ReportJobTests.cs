@@ -121,6 +121,30 @@ namespace Reports.Tests
             }
         }
 
+        /// <summary>Ms Ann Arrival&lt;id&gt; in a room of her own for two nights from pArrival, saved through the server as the desk saves a booking.</summary>
+        private BelraBex.SdhReservation NewStay(DateTime pArrival)
+        {
+            int lRoomID = NewProduct(BelraBex.Enums.ProductTypeTypes.IsAccommodation, "Room").ProductID;
+            Seed("INSERT INTO SdlTitles (TitleID, Name) VALUES (@P0, @P1)", mID, "Ms");
+            BelraBex.SdlContact lGuest = mFixture.Server.LoadContact(-1);
+            lGuest.TitleID = mID;
+            lGuest.Firstname = "Ann";
+            lGuest.Lastname = "Arrival" + mID;
+            Assert.True(mFixture.Server.SaveContact(ref lGuest, 1));
+            BelraBex.SdhReservation lStay = mFixture.Server.LoadReservation();
+            lStay.VenueID = 1;
+            lStay.ProductID = lRoomID;
+            lStay.ContactID = lGuest.ContactID;
+            lStay.DateArrival = pArrival;
+            lStay.DateDeparture = pArrival.AddDays(2);
+            lStay.Adults = 2;
+            lStay.RateNameID = -1;
+            lStay.CustomRateID = -1;
+            lStay.Contacts = null;
+            Assert.True(mFixture.Server.SaveReservation(ref lStay, 1));
+            return lStay;
+        }
+
         /// <summary>The one report file the report wrote under Custom\Temp.</summary>
         private IXLWorksheet Written(string pPattern)
         {
@@ -179,25 +203,8 @@ namespace Reports.Tests
         [Fact]
         public void Arrivals_and_departures_list_a_seeded_reservation_in_its_spreadsheet()
         {
-            int lRoomID = NewProduct(BelraBex.Enums.ProductTypeTypes.IsAccommodation, "Room").ProductID;
-            Seed("INSERT INTO SdlTitles (TitleID, Name) VALUES (@P0, @P1)", mID, "Ms");
-            BelraBex.SdlContact lGuest = mFixture.Server.LoadContact(-1);
-            lGuest.TitleID = mID;
-            lGuest.Firstname = "Ann";
-            lGuest.Lastname = "Arrival" + mID;
-            Assert.True(mFixture.Server.SaveContact(ref lGuest, 1));
             DateTime lArrival = DateTime.Today.AddDays(30);
-            BelraBex.SdhReservation lStay = mFixture.Server.LoadReservation();
-            lStay.VenueID = 1;
-            lStay.ProductID = lRoomID;
-            lStay.ContactID = lGuest.ContactID;
-            lStay.DateArrival = lArrival;
-            lStay.DateDeparture = lArrival.AddDays(2);
-            lStay.Adults = 2;
-            lStay.RateNameID = -1;
-            lStay.CustomRateID = -1;
-            lStay.Contacts = null;
-            Assert.True(mFixture.Server.SaveReservation(ref lStay, 1));
+            NewStay(lArrival);
 
             using (ZenviDex.SuhHouseList lForm = new ZenviDex.SuhHouseList(ZenviDex.SuhHouseList.ReportName.ArrivalsDepartures))
             {
@@ -232,26 +239,38 @@ namespace Reports.Tests
         }
 
         [Fact]
-        public void Report_menu_opens_the_turnover_report_form_of_report_21()
+        public void Report_menu_opens_the_turnover_report_of_report_21_which_lists_a_stay_of_no_reservation_type()
         {
+            BelraBex.SdhReservation lStay = NewStay(DateTime.Today.AddDays(45));
             object lOpenedName = null;
+            Exception lError = null;
             using (ZenviDex.SuhReportForm lMenu = new ZenviDex.SuhReportForm(BelraBex.Enums.ReportFilter.Favourites))
             using (Timer lTimer = new Timer { Interval = 200 })
             {
-                // the report's dialog: note which report it is, then close it
+                // the report's dialog: note which report it is, generate it for the stay's departure day, then close it
                 lTimer.Tick += (s, e) =>
                 {
                     Form lReport = Application.OpenForms.Cast<Form>().FirstOrDefault(F => F is ZenviDex.SuhExcelForm);
                     if (lReport == null) return;
+                    lTimer.Stop();
                     lOpenedName = Field<object>(lReport, "mReportName");
-                    lReport.Close();
+                    Field<DateTimePicker>(lReport, "StartDateTimePicker").Value = lStay.DateDeparture;
+                    Field<DateTimePicker>(lReport, "EndDateTimePicker").Value = lStay.DateDeparture;
+                    try { Call(lReport, "GenerateButton_Click", null, EventArgs.Empty); }
+                    catch (Exception ex) { lError = ex; }
+                    finally { lReport.Close(); }
                 };
                 lTimer.Start();
                 // what a double click on the report's node runs
                 Call(lMenu, "runReport", new BelraBex.Structs.ReportInfo { mReportID = 21, mName = "Turnover" });
             }
+            Assert.Null(lError);
             Assert.Equal(ZenviDex.SuhExcelForm.ReportName.TurnOver, lOpenedName);
             Assert.Equal(DorraVan.ReportFormatTypes.Excel, DorraVan.FennolioExcelApplication1.mReportFormatType);
+            // the stay's row: no reservation type (0 is none the cache holds) shows as unspecified, the status stays in its column
+            IXLRow lRow = Written("TurnOver*.xlsx").RowsUsed().Single(R => R.Cell(3).GetString() == lStay.ReservationID.ToString());
+            Assert.Equal("Unspecified", lRow.Cell(10).GetString());
+            Assert.Equal(Desk.SdlCache.GetReservationStatus(lStay.ReservationStatusID).Description, lRow.Cell(12).GetString());
         }
 
         [Fact]

@@ -312,13 +312,12 @@ namespace JalvaVel
         {
             if (pProductID > 0)
             {
-                // The lists are used directly here without null checks, so the caches must be
-                // loaded first. If either lookup misses, a fresh status from the database is
-                // returned instead of null.
-                SdhProduct prod = mProducts.FirstOrDefault(P => P.ProductID == pProductID);
+                // The lists load from the server on first use. If either lookup misses, a fresh
+                // status from the database is returned instead of null.
+                SdhProduct prod = Products.FirstOrDefault(P => P.ProductID == pProductID);
                 if (prod != null)
                 {
-                    SdhProductStatus status = mProductStatuses.FirstOrDefault(P => P.ProductStatusID == prod.ProductStatusID);
+                    SdhProductStatus status = ProductStatuses.FirstOrDefault(P => P.ProductStatusID == prod.ProductStatusID);
                     if (status != null)
                     {
                         return status;

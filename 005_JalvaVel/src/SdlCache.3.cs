@@ -49,8 +49,8 @@ namespace JalvaVel
 		private static int mActiveVenueInterfaceUserID = 1;
 		private static BelraBex.Structs.POSRemoteRes mActiveVenuePOSRemoteRes = new BelraBex.Structs.POSRemoteRes();
 
-		private static string mAccountTableName = "";
-		private static string mContactTableName = "";
+		private static string mAccountTableName = null;
+		private static string mContactTableName = null;
 
 		private static List<BelraBex.SdlPaymentDevices> mPaymentDevices = null;
 

@@ -183,7 +183,47 @@ namespace WelroVex {
             }
         }
 
+        /// <summary>
+        /// One row per room type of the venue, one cell per day of the chosen month: the rooms of that type free that
+        /// night, as the server counts them for a one-night stay (GetAvailableProductTypes).
+        /// </summary>
         private void loadAvailData() {
+            if (YearCombo.SelectedIndex < 0 || MonthCombo.SelectedIndex < 0) {
+                return;
+            }
+            enableAll(false);
+            DateTime lFirst = new DateTime(Convert.ToInt32(YearCombo.Text), MonthCombo.SelectedIndex + 1, 1);
+            int lDays = DateTime.DaysInMonth(lFirst.Year, lFirst.Month);
+            System.Collections.Generic.Dictionary<int, ListViewItem> lRows = new System.Collections.Generic.Dictionary<int, ListViewItem>();
+
+            AvailListView.BeginUpdate();
+            AvailListView.Items.Clear();
+            foreach (BelraBex.SdhProductType lType in JalvaVel.SdlCache.ProductTypes) {
+                if (lType.IsActive && lType.Is24Hours && lType.VenueID == JalvaVel.SdlCache.ActiveVenueID
+                    && lType.ProductTypeType == BelraBex.Enums.ProductTypeTypes.IsAccommodation) {
+                    ListViewItem lRow = new ListViewItem(lType.Name);
+                    for (int i = 1; i <= lDays; i++) {
+                        lRow.SubItems.Add("0");
+                    }
+                    lRows[lType.ProductTypeID] = lRow;
+                    AvailListView.Items.Add(lRow);
+                }
+            }
+            for (int i = 0; i < lDays; i++) {
+                System.Collections.Generic.List<BelraBex.Structs.AvailableProductType> lFree = JalvaVel.SdlDB.DBServer.GetAvailableProductTypes(lFirst.AddDays(i), lFirst.AddDays(i + 1));
+                if (lFree == null) {
+                    continue;
+                }
+                // a type can come back in more than one entry: its counts add up
+                foreach (BelraBex.Structs.AvailableProductType lType in lFree) {
+                    if (lRows.ContainsKey(lType.ProductTypeID)) {
+                        ListViewItem.ListViewSubItem lCell = lRows[lType.ProductTypeID].SubItems[i + 1];
+                        lCell.Text = (Convert.ToInt32(lCell.Text) + lType.Count).ToString();
+                    }
+                }
+            }
+            AvailListView.EndUpdate();
+            enableAll(true);
         }
 
         private void enableAll(bool enable) {

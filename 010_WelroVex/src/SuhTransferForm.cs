@@ -183,7 +183,7 @@ namespace WelroVex
 			{
 				// Lists current reservations at the active venue in the same group, leaving out
 				// the caller's own reservation.
-				string sql ="SELECT R.Group_ReservationID, P.Name, C.Lastname FROM SdReservations R INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " C ON R.ContactID=C.ContactID INNER JOIN SdlProducts P ON R.ProductID=P.ProductID";
+				string sql ="SELECT R.ReservationID, P.Name, C.Lastname FROM SdReservations R INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " C ON R.ContactID=C.ContactID INNER JOIN SdlProducts P ON R.ProductID=P.ProductID";
 				sql+= " WHERE R.ReservationID<>" + mResAccID +" AND R.Group_ReservationID=" + mGroupResID;
 				sql+=" AND R.ReservationStatusID=" + (int)Enums.ReservationStatuses.Current;
 				sql+=" AND R.VenueID=" + SdlCache.ActiveVenueID;

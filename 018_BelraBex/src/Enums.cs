@@ -1870,7 +1870,8 @@ namespace BelraBex
             Primary = Income,
             Sales = Income,
             Sasha = Income,
-            txMisc = Income
+            // the miscellaneous lines the desk saves with an expense type (write-offs, SuhExpense)
+            txMisc = Expense
         }
         #endregion
 

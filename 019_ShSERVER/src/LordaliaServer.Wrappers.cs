@@ -1101,6 +1101,8 @@ namespace ShSERVER
 
         public bool LoadTransaction1(ref SdhTransaction p1, int p2)
         {
+            // the desk may hand in no transaction to be filled (SuhInvoiceProforma)
+            if (p1 == null) p1 = new SdhTransaction();
             return p1.Load(p2);
         }
 

@@ -15,6 +15,8 @@ namespace WelroVex
         private readonly MenuStrip mMenu = new MenuStrip();
         private readonly SuhStatusBar mStatusBar = new SuhStatusBar();
         private SuhUserLogin mLogin;
+        /// <summary>Takes back the handlers the window gave the forms' static events.</summary>
+        private Action mUnwire;
 
         public ShRESForm()
         {
@@ -46,9 +48,10 @@ namespace WelroVex
             add(lMenu, "Quick check-out", () => new SuhQuickCheckOut());
             add(lMenu, "Card terminal switch", () => new SuhBankSwitch());
             add(lMenu, "Account tracking", () => new SuhAccountTrack());
-            add(lMenu, "Transfers", () => new SuhTransferForm());
             add(lMenu, "Invoices", () => new SuhInvoiceSearch());
             add(lMenu, "Check charges", () => new SuhCheckCharges());
+            add(lMenu, "Cash-up", () => new SharedUtils.SuhCashUp(SdlCache.ActiveUserID));
+            add(lMenu, "POS and telephone interface", () => new ObvoTec.FennolioInterface());
 
             lMenu = addMenu("&Stock");
             add(lMenu, "Purchase orders", () => new PurchasedOrders());
@@ -60,6 +63,8 @@ namespace WelroVex
             add(lMenu, "Stock status", () => new FennolioStockStatus());
             add(lMenu, "Verify stock", () => new SuhVerifyStock());
             add(lMenu, "Recipes", () => new ManageRecipes());
+            add(lMenu, "New storage area", () => new StorageAreaSetup(-1, -1));
+            add(lMenu, "Closing stock", () => new ZenviDex.SuhClosingStock());
 
             lMenu = addMenu("&Products");
             add(lMenu, "Extra products", () => new ExtraProductSetup());
@@ -68,6 +73,8 @@ namespace WelroVex
             add(lMenu, "Master rooms", () => new FennolioMasterRooms());
             add(lMenu, "POS rate rules", () => new FennolioPosRateRules());
             add(lMenu, "Scales", () => new FennolioScales());
+            add(lMenu, "Levies", () => new FennolioLevy(-1));
+            add(lMenu, "New room status", () => new SuhProductStatus(-1, -1));
 
             lMenu = addMenu("&Contacts");
             add(lMenu, "Contacts search", () => new SuhContactsSearch());
@@ -90,6 +97,10 @@ namespace WelroVex
             add(lMenu, "Venue", () => new SuhVenueForm());
             add(lMenu, "Users", () => new SuhUser());
             add(lMenu, "Payment types", () => new SuhPaymentTypes());
+            add(lMenu, "New expense type", () => new SuhExpenseTypes(-1, -1));
+            add(lMenu, "Employee groups", () => new FennolioEmployeeGroups());
+            add(lMenu, "POS interface setup", () => { PMSAPI.PosInfo lInfo = new PMSAPI.PosInfo(); lInfo.LoadAll(); return new ObvoTec.SuhPosSetupForm(lInfo); });
+            add(lMenu, "Telephone interface setup", () => { ObvoTec.TelInfo lInfo = new ObvoTec.TelInfo(); lInfo.LoadAll(); return new ObvoTec.SuhTelSetupForm(lInfo); });
             add(lMenu, "Reservation types", () => new SuhReservationTypes());
             add(lMenu, "Reservation reasons", () => new SuhReservationReasons());
             add(lMenu, "Conference types", () => new SuhConferenceType());
@@ -104,7 +115,7 @@ namespace WelroVex
 
             lMenu = addMenu("Re&ports");
             addReports(lMenu, "All reports", ReportFilter.All);
-            addReports(lMenu, "Favourites", ReportFilter.Custom);
+            addReports(lMenu, "Favourites", ReportFilter.Favourites);
             addReports(lMenu, "Reservations", ReportFilter.Reservations);
             addReports(lMenu, "Front desk", ReportFilter.FrontDesk);
             addReports(lMenu, "Accounting", ReportFilter.Accounting);
@@ -114,10 +125,74 @@ namespace WelroVex
             addReports(lMenu, "Company", ReportFilter.Company);
             addReports(lMenu, "Company debtors", ReportFilter.CompanyDebtors);
             addReports(lMenu, "Stock", ReportFilter.Stock);
+            add(lMenu, "Month-end analysis", () => new ZenviDex.SuhMonthEndAnalysis());
+            add(lMenu, "Accounting export", () => new ZenviDex.SuhAccountingExport());
+
+            lMenu = addMenu("&Help");
+            add(lMenu, "Help files", () => new FennolioHelpFiles(SelectedTab.General));
 
             SuhUserLogin.callerLoginOK += loginOK;
             SuhUserLogin.callerLoginQuit += Close;
             FennolioNoteForm.openDebtorDetailForm += openDebtorDetail;
+            wireReservationWindow();
+        }
+
+        /// <summary>
+        /// The forms' "open reservation" events open the reservation window (SuhTransSkin1); the booking menu's open
+        /// transactions and open group (its master's folio) too, and its charge goes to the guest's folio or, for the
+        /// company account, to SuhCharge. The menu's refresh, move and open reservation the window takes itself.
+        /// </summary>
+        private void wireReservationWindow()
+        {
+            QuickBook.callerOpenResFunc += openRes; mUnwire += () => QuickBook.callerOpenResFunc -= openRes;
+            SuhQuickCheckIn.callerClickFunc += openRes; mUnwire += () => SuhQuickCheckIn.callerClickFunc -= openRes;
+            SuhQuickCheckOut.callerClickFunc += openRes; mUnwire += () => SuhQuickCheckOut.callerClickFunc -= openRes;
+            SuhCancelledRes.callerClickFunc += openRes; mUnwire += () => SuhCancelledRes.callerClickFunc -= openRes;
+            SuhNoShow.callerClickFunc += openRes; mUnwire += () => SuhNoShow.callerClickFunc -= openRes;
+            SuhOnlineReservations.callerClickFunc += openRes; mUnwire += () => SuhOnlineReservations.callerClickFunc -= openRes;
+            SuhTransactions.callerClickFunc += openRes; mUnwire += () => SuhTransactions.callerClickFunc -= openRes;
+            SuhAccountTrack.callerClickFunc += openRes; mUnwire += () => SuhAccountTrack.callerClickFunc -= openRes;
+            FennolioReservationHistory.callerClickFunc += openRes; mUnwire += () => FennolioReservationHistory.callerClickFunc -= openRes;
+            SuhInvoiceSearch.openReserSkinFunction += openRes; mUnwire += () => SuhInvoiceSearch.openReserSkinFunction -= openRes;
+            SuhInvoiceTransView.callerOpenResFunc += openRes; mUnwire += () => SuhInvoiceTransView.callerOpenResFunc -= openRes;
+            FennolioActivityLog.openResFunc += openRes; mUnwire += () => FennolioActivityLog.openResFunc -= openRes;
+            FennolioActivityLog.openTransFunc += openRes; mUnwire += () => FennolioActivityLog.openTransFunc -= openRes;
+            ZenviDex.DebtorsLedger.callerOpenResFunc += openRes; mUnwire += () => ZenviDex.DebtorsLedger.callerOpenResFunc -= openRes;
+            ZenviDex.DepositLedger.callerOpenResFunc += openRes; mUnwire += () => ZenviDex.DepositLedger.callerOpenResFunc -= openRes;
+            ZenviDex.GuestLedger.callerOpenResFunc += openRes; mUnwire += () => ZenviDex.GuestLedger.callerOpenResFunc -= openRes;
+            ZenviDex.TrialBalance.callerOpenResFunc += openRes; mUnwire += () => ZenviDex.TrialBalance.callerOpenResFunc -= openRes;
+            ZenviDex.AccountingSummaryExport.callerOpenResFunc += openRes; mUnwire += () => ZenviDex.AccountingSummaryExport.callerOpenResFunc -= openRes;
+            FennolioNoteForm.openResForm += openRes; mUnwire += () => FennolioNoteForm.openResForm -= openRes;
+            GuestOnlineService.openResFunc += openRes; mUnwire += () => GuestOnlineService.openResFunc -= openRes;
+            FennolioCopyRes.callerOpenResFunc += openRes; mUnwire += () => FennolioCopyRes.callerOpenResFunc -= openRes;
+            FennolioCopyConf.callOpenResFunc += openRes; mUnwire += () => FennolioCopyConf.callOpenResFunc -= openRes;
+            FennolioMoveRes.openRes += openRes; mUnwire += () => FennolioMoveRes.openRes -= openRes;
+            FennolioCustomContextMenu.callerTranFunc += openRes; mUnwire += () => FennolioCustomContextMenu.callerTranFunc -= openRes;
+            FennolioCustomContextMenu.callerGroupFunc += openRes; mUnwire += () => FennolioCustomContextMenu.callerGroupFunc -= openRes;
+            FennolioCustomContextMenu.callerChargeFunc += charge; mUnwire += () => FennolioCustomContextMenu.callerChargeFunc -= charge;
+        }
+
+        private void openRes(int pResID)
+        {
+            SuhTransSkin1.Open(pResID);
+        }
+
+        private void openRes(int pResID, bool pGroup)
+        {
+            SuhTransSkin1.Open(pResID);
+        }
+
+        private void openRes(int pResID, string pFormName)
+        {
+            SuhTransSkin1.Open(pResID);
+        }
+
+        private void charge(BelraBex.SdhReservation pRes, int pAccountID, bool pAutoCharge)
+        {
+            if (pAccountID > 0)
+                new SuhCharge(SdlDB.DBServer.LoadAccount(pAccountID)).ShowDialog(this);
+            else
+                SuhTransSkin1.ChargeGuest(pRes, this);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -131,6 +206,7 @@ namespace WelroVex
             SuhUserLogin.callerLoginOK -= loginOK;
             SuhUserLogin.callerLoginQuit -= Close;
             FennolioNoteForm.openDebtorDetailForm -= openDebtorDetail;
+            mUnwire();
             base.OnFormClosed(e);
         }
 

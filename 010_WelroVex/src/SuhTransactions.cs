@@ -35,6 +35,24 @@ namespace WelroVex
 		public static event doubleClickFunc callerClickFunc = null;
 
 		/// <summary>
+		/// One reservation's folio (set by the reservation window, SuhTransSkin1): the list then holds only that
+		/// reservation's transactions, all of them while the period is Off, the recent ones under Today/Week/Month.
+		/// </summary>
+		public int ReservationID { get; set; } = -1;
+
+		/// <summary>The transaction numbers of the selected rows.</summary>
+		public List<int> SelectedTransactionIDs
+		{
+			get
+			{
+				List<int> lIDs = new List<int>();
+				foreach (ListViewItem lItem in TransactsListView.SelectedItems)
+					lIDs.Add(Convert.ToInt32(lItem.Text));
+				return lIDs;
+			}
+		}
+
+		/// <summary>
 		/// List-box item pairing a contact ID with display text. ToString supplies the text the
 		/// ListBox shows.
 		/// </summary>
@@ -106,6 +124,16 @@ namespace WelroVex
 			doUpdateList();
 		}
 
+
+		/// <summary>Loads the list again from its start (the reservation window after a change to its folio).</summary>
+		public void reload()
+		{
+			mLastTransactionID = -1;
+			mPayments = mCharges = mExpenses = 0;
+			mReversals = 0;
+			TransactsListView.Items.Clear();
+			doUpdateList();
+		}
 
 		// Call initialiase after form has been opened and is visible !
 		public void initialise()
@@ -552,7 +580,7 @@ namespace WelroVex
 			{
 				ReversalsLabel.Font = ExpensesLabel.Font = PaymentsLabel.Font = ChargeLabel.Font = mNormalFont;
 				// A period of 0 means Off, so the totals are blanked instead of shown.
-				if (mCheckedPeriod < 1)
+				if (mCheckedPeriod < 1 && ReservationID <= 0)
 				{
 					ReversalsTextBox.Text = PaymentsTextBox.Text = ExpensesTextBox.Text = ChargesTextBox.Text = "";
 				}
@@ -693,6 +721,8 @@ namespace WelroVex
 				dateFrom = DateTime.Today.AddDays(-7);
 			else if (mCheckedPeriod == 3)	// Month-to-date
 				dateFrom = DateTime.Now.AddMonths(-1);
+			else if (ReservationID > 0)	// a folio: all of it
+				dateFrom = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
 			else 
 				return;
 
@@ -711,6 +741,7 @@ namespace WelroVex
 			SdlCache.ActiveVenueID +
 			" AND SdTransactions.DateCreated>=@DateCreated" +
 			" AND SdTransactions.TransactionID>" + mLastTransactionID.ToString() +
+			(ReservationID > 0 ? " AND SdTransactions.ReservationID=@ReservationID" : "") +
 			" ORDER BY SdTransactions.TransactionID";
 
 			try
@@ -723,6 +754,8 @@ namespace WelroVex
 				// a month-to-date start of 14:35 a month ago becomes 00:00 of that day.
 				param.Value = dateFrom.Date;
 				pList.Add(param);
+				if (ReservationID > 0)
+					pList.Add(new BelraBex.Structs.DBParam { Name = "@ReservationID", DBType = DbType.Int32, Value = ReservationID });
 
 				DataTable table2 = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(cmdText, pList));
 				TransactsListView.Enabled = true;

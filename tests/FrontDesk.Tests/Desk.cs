@@ -66,6 +66,51 @@ namespace FrontDesk.Tests
             typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pList, new object[] { EventArgs.Empty });
         }
 
+        /// <summary>Lets the form thread run (timers, posted calls) until the condition holds, ten seconds at most.</summary>
+        public static void Pump(Func<bool> pDone)
+        {
+            DateTime lUntil = DateTime.Now.AddSeconds(10);
+            while (!pDone() && DateTime.Now < lUntil)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// Picks an entry of the next shortcut menu shown on this thread, as the user's click does: Mono shows a
+        /// ContextMenu in a window of its own (PopUpWindow) and runs its own loop until the menu closes, so a timer finds
+        /// the window, hides it and clicks the entry.
+        /// </summary>
+        public static void PickFromMenu(string pText)
+        {
+            Type lHwnd = typeof(System.Windows.Forms.Control).Assembly.GetType("System.Windows.Forms.Hwnd");
+            System.Windows.Forms.Timer lTimer = new System.Windows.Forms.Timer { Interval = 200 };
+            lTimer.Tick += (s, e) =>
+            {
+                foreach (object lWindow in ((System.Collections.Hashtable)lHwnd.GetField("windows", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Values.Cast<object>().ToList())
+                {
+                    System.Windows.Forms.Control lPopup = System.Windows.Forms.Control.FromHandle((IntPtr)lHwnd.GetProperty("Handle").GetValue(lWindow));
+                    if (lPopup == null || lPopup.GetType().Name != "PopUpWindow" || !lPopup.Visible) continue;
+                    Menu lMenu = (Menu)lPopup.GetType().GetField("menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lPopup);
+                    lTimer.Stop();
+                    lPopup.Hide();
+                    Items(lMenu).First(I => I.Text == pText).PerformClick();
+                    return;
+                }
+            };
+            lTimer.Start();
+        }
+
+        private static IEnumerable<MenuItem> Items(Menu pMenu)
+        {
+            foreach (MenuItem lItem in pMenu.MenuItems)
+            {
+                yield return lItem;
+                foreach (MenuItem lDeeper in Items(lItem)) yield return lDeeper;
+            }
+        }
+
         public static string Tag()
         {
             return Guid.NewGuid().ToString("N").Substring(0, 8);

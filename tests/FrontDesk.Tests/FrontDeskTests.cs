@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BelraBex;
 using Server.Tests;
@@ -230,6 +231,57 @@ namespace FrontDesk.Tests
             Assert.Equal("250.00", lOffered);
             Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
             Assert.Equal(0m, mFixture.Server.CalculateReservationBalance(lStay.ReservationID));
+        }
+
+        [Fact]
+        public void A_reservation_opened_from_the_quick_check_in_list_shows_its_folio_and_its_booking_menu_moves_it()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            // a second room of the same type, free on the stay's night
+            SdhProduct lOther = new SdhProduct { ProductTypeID = lRoom.ProductTypeID, VenueID = 1, Name = "Other " + Desk.Tag(), IsActive = true, Price = 100m };
+            Assert.True(mFixture.Server.SaveProduct(ref lOther));
+            mFixture.Server.ResetProductCache();
+            new JalvaVelClient::JalvaVel.SdlCache(false);
+            int lContactID = Desk.NewContact(mFixture, "Ada", "Folio " + Desk.Tag());
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today, 1);
+            SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 120m);
+
+            string[] lFolio = null;
+            string lBefore = null, lAfter = null;
+            Desk.Run(mFixture, () => new ShRESForm(), F =>
+            {
+                // behind the login (DeskFixture made the user active): the login's callback, then Front desk > Quick check-in
+                ((Delegate)typeof(SuhUserLogin).GetField("callerLoginOK", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(JalvaVelClient::JalvaVel.SdlCache.ActiveUserID);
+                ToolStripMenuItem lDesk = ((Form)F).MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(M => M.Text == "Front &desk");
+                lDesk.DropDownItems.Cast<ToolStripItem>().Single(M => M.Text == "Quick check-in").PerformClick();
+                ListView lList = Desk.Control<ListView>(Application.OpenForms.OfType<SuhQuickCheckIn>().Single(), "ReservationListView");
+                lList.Items.Cast<ListViewItem>().Single(I => I.Text == lStay.ReservationID.ToString()).Selected = true;
+                Desk.DoubleClick(lList);
+
+                SuhTransSkin1 lWindow = Application.OpenForms.OfType<SuhTransSkin1>().Single();
+                ListView lTrans = Desk.Control<ListView>(lWindow, "TransactsListView");
+                Desk.Pump(() => lTrans.Items.Count > 0);
+                lFolio = lTrans.Items.Cast<ListViewItem>().Select(I => I.Text).ToArray();
+                lBefore = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
+
+                // the booking menu from its button: Move Reservation
+                Desk.PickFromMenu("Move Reservation");
+                Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
+                lAfter = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
+            }, D =>
+            {
+                if (D is SuhQuickCheckIn || D is SuhTransSkin1) return true;
+                if (!(D is FennolioMoveRes)) return false;
+                ListView lRooms = Desk.Control<ListView>(D, "AvailProductsListView");
+                lRooms.Items.Cast<ListViewItem>().Single(I => I.Tag != null && (int)I.Tag == lOther.ProductID).Selected = true;
+                Desk.Control<Button>(D, "MoveBtn").PerformClick();
+                return true;
+            });
+
+            Assert.Equal(new[] { lCharge.TransactionID.ToString() }, lFolio);
+            Assert.Contains("Room: " + lRoom.Name, lBefore);
+            Assert.Equal(lOther.ProductID, mFixture.Server.LoadReservation1(lStay.ReservationID).ProductID);
+            Assert.Contains("Room: " + lOther.Name, lAfter);
         }
     }
 }

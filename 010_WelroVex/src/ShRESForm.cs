@@ -125,6 +125,7 @@ namespace WelroVex
             addReports(lMenu, "Company", ReportFilter.Company);
             addReports(lMenu, "Company debtors", ReportFilter.CompanyDebtors);
             addReports(lMenu, "Stock", ReportFilter.Stock);
+            add(lMenu, "Day-end", () => new ZenviDex.SuhDayEndAnalysis(false));
             add(lMenu, "Month-end analysis", () => new ZenviDex.SuhMonthEndAnalysis());
             add(lMenu, "Accounting export", () => new ZenviDex.SuhAccountingExport());
 

@@ -5,7 +5,11 @@
 //   of its data field (offset 19).
 // - Salto: Salto PMS interface. ENQ frame 02 05 03 0D is answered with ACK 06; a card frame (02 ... 03 0D) is
 //   answered with the frame itself (it holds "CN": card encoded), or with SaltoReply when that is set.
-// Every message received is kept in Received, in order, for the caller to check.
+// - Adel, Miwa, HotelTronix: the one-line protocol of their interface classes (017 KeyCardLineInterface): the fields
+//   joined by '|' and ended by CR LF, the check-in command first (Adel "I", 9 fields; Miwa "CI", 6; HotelTronix
+//   "CHECKIN", 7); answered with a line "0" (card cut), or with the error text for another command or field count.
+// Every message received is kept in Received, in order, for the caller to check; each card cut is written to the
+// console as one line (provider, room, dates and guest as the message holds them).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -15,7 +19,7 @@ using System.Threading;
 
 namespace KeyCardEncoders
 {
-    public enum EncoderKind { Vision, Salto }
+    public enum EncoderKind { Vision, Salto, Adel, Miwa, HotelTronix }
 
     public class EncoderStandIn : IDisposable
     {
@@ -50,7 +54,9 @@ namespace KeyCardEncoders
                 catch { return; }
                 try
                 {
-                    if (Kind == EncoderKind.Vision) ServeVision(client); else ServeSalto(client);
+                    if (Kind == EncoderKind.Vision) ServeVision(client);
+                    else if (Kind == EncoderKind.Salto) ServeSalto(client);
+                    else ServeLine(client);
                 }
                 catch (SocketException) { }
                 catch (ObjectDisposedException) { }
@@ -61,6 +67,12 @@ namespace KeyCardEncoders
         private void Keep(byte[] message)
         {
             lock (Received) Received.Add(message);
+        }
+
+        /// <summary>Writes the card that was cut: one line a card.</summary>
+        private void Cut(string pRoom, string pFrom, string pTo, string pGuest)
+        {
+            Console.WriteLine(Kind + " card cut: room " + pRoom + ", from " + pFrom + " to " + pTo + ", " + pGuest);
         }
 
         private static bool ReadExactly(Socket s, byte[] buffer, int offset, int count)
@@ -96,6 +108,8 @@ namespace KeyCardEncoders
                     Array.Clear(answer, 19, 512);
                     byte[] code = Encoding.ASCII.GetBytes(VisionEncodeResult);
                     Array.Copy(code, 0, answer, 19, code.Length);
+                    if (VisionEncodeResult == "0")
+                        CutVision(Encoding.ASCII.GetString(message, 19, 512).TrimEnd('\0'));
                 }
                 client.Send(answer);
             }
@@ -125,8 +139,67 @@ namespace KeyCardEncoders
                     client.Send(reply.ToArray());
                 }
                 else
+                {
+                    CutSalto(Encoding.GetEncoding(437).GetString(message, 1, message.Length - 3));
                     client.Send(message);
+                }
             }
+        }
+
+        /// <summary>The encode's data field: encoder address and command, then fields of char 30 each led by its letter.</summary>
+        private void CutVision(string pData)
+        {
+            Dictionary<char, string> fields = new Dictionary<char, string>();
+            foreach (string field in pData.Split((char)30))
+                if (field.Length > 0 && !fields.ContainsKey(field[0])) fields[field[0]] = field.Substring(1);
+            Func<char, string> get = c => fields.ContainsKey(c) ? fields[c] : "";
+            Cut(get('R'), get('D'), get('O'), "guest " + (get('F') + " " + get('N')).Trim());
+        }
+
+        /// <summary>The card frame's fields (separator 179): CN, encoder, E, room, ..., ETA at 9, ETD at 10, operator at 11.</summary>
+        private void CutSalto(string pFrame)
+        {
+            string[] fields = pFrame.Split('\u2502');
+            if (fields.Length < 12)
+                Console.WriteLine("Salto card cut: " + pFrame);
+            else
+                Cut(fields[3], fields[9], fields[10], "operator " + fields[11]);
+        }
+
+        private void ServeLine(Socket client)
+        {
+            List<byte> line = new List<byte>();
+            byte[] buffer = new byte[1024];
+            while (true)
+            {
+                int n = client.Receive(buffer);
+                if (n <= 0) return;
+                for (int i = 0; i < n; i++) line.Add(buffer[i]);
+                if (line[line.Count - 1] != (byte)'\n') continue;
+                byte[] message = line.ToArray();
+                line.Clear();
+                Keep(message);
+                client.Send(Encoding.ASCII.GetBytes(CutLine(Encoding.ASCII.GetString(message).TrimEnd('\r', '\n')) + "\r\n"));
+            }
+        }
+
+        /// <summary>Cuts the card of one check-in line and answers "0", or answers what is wrong with the line.</summary>
+        private string CutLine(string pLine)
+        {
+            string[] f = pLine.Split('|');
+            string command = Kind == EncoderKind.Adel ? "I" : Kind == EncoderKind.Miwa ? "CI" : "CHECKIN";
+            int count = Kind == EncoderKind.Adel ? 9 : Kind == EncoderKind.Miwa ? 6 : 7;
+            if (f[0] != command)
+                return "Unknown command " + f[0];
+            if (f.Length != count)
+                return "Expected " + count + " fields, got " + f.Length;
+            if (Kind == EncoderKind.Adel)
+                Cut(f[2], f[5], f[6], "guest " + (f[7] + " " + f[8]).Trim() + ", user group " + f[3] + ", card type " + f[4]);
+            else if (Kind == EncoderKind.Miwa)
+                Cut(f[2], f[3], f[4], "guest " + f[5].Trim() + ", encoder " + f[1]);
+            else
+                Cut(f[1], f[2], f[3], "guest " + (f[4] + " " + f[5]).Trim() + ", reservation " + f[6]);
+            return "0";
         }
 
         public void Dispose()
@@ -135,10 +208,10 @@ namespace KeyCardEncoders
             mListener.Stop();
         }
 
-        /// <summary>Runs an encoder by hand: KeyCardEncoders.exe vision|salto [port]</summary>
+        /// <summary>Runs an encoder by hand: KeyCardEncoders.exe vision|salto|adel|miwa|hoteltronix [port]</summary>
         public static void Main(string[] args)
         {
-            EncoderKind kind = args.Length > 0 && args[0].ToLower() == "salto" ? EncoderKind.Salto : EncoderKind.Vision;
+            EncoderKind kind = args.Length > 0 ? (EncoderKind)Enum.Parse(typeof(EncoderKind), args[0], true) : EncoderKind.Vision;
             int port = args.Length > 1 ? Convert.ToInt32(args[1]) : 3015;
             using (var encoder = new EncoderStandIn(kind, port))
             {

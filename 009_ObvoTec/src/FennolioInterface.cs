@@ -283,7 +283,7 @@ namespace ObvoTec
         /// This returns true when the active venue's POS setup has PosFileType equal to 1. It
         /// returns false when there is no setup row or no active database.
         /// </summary>
-        public bool isPosSocketType()
+        public static bool isPosSocketType()
         {
             bool bRes = false;
             if (!SdlDB.Active) return bRes;

@@ -15,6 +15,7 @@ namespace WelroVex
         private readonly MenuStrip mMenu = new MenuStrip();
         private readonly SuhStatusBar mStatusBar = new SuhStatusBar();
         private SuhUserLogin mLogin;
+        private ObvoTec.SuhSocketInterface mPosSocket;
 
         public ShRESForm()
         {
@@ -175,6 +176,9 @@ namespace WelroVex
             mStatusBar.UserName = SdlCache.ActiveUser.LoginName;
             mStatusBar.IsSuperUser = SdlCache.ActiveUser.IsSuperUser;
             SdlDB.appLogin(SdlCache.ActiveVenueID, pUserID);
+            // the venue's POS socket interface (a POS setup of the socket type) listens on the setup's port from the first login on
+            if (mPosSocket == null && ObvoTec.FennolioInterface.isPosSocketType())
+                mPosSocket = new ObvoTec.SuhSocketInterface();
             mMenu.Enabled = true;
         }
 

@@ -67,6 +67,9 @@ namespace Everlytic
 
         private static string mEverlyticBaseUrl = "https://live.everlytic.net/api/2.0/";
 
+        /// <summary>The API's base address (ending in '/'), which a setting may point at another server.</summary>
+        public static string EverlyticBaseUrl { get { return mEverlyticBaseUrl; } set { mEverlyticBaseUrl = value; } }
+
         /// <summary>
         /// Returns false for a null or empty list, when the list id can be neither found nor
         /// created, or when an exception escapes. Individual contact posts are not checked, so true

@@ -17,6 +17,7 @@ namespace WelroVex
         private SuhUserLogin mLogin;
         /// <summary>Takes back the handlers the window gave the forms' static events.</summary>
         private Action mUnwire;
+        private ObvoTec.SuhSocketInterface mPosSocket;
 
         public ShRESForm()
         {
@@ -252,6 +253,9 @@ namespace WelroVex
             mStatusBar.UserName = SdlCache.ActiveUser.LoginName;
             mStatusBar.IsSuperUser = SdlCache.ActiveUser.IsSuperUser;
             SdlDB.appLogin(SdlCache.ActiveVenueID, pUserID);
+            // the venue's POS socket interface (a POS setup of the socket type) listens on the setup's port from the first login on
+            if (mPosSocket == null && ObvoTec.FennolioInterface.isPosSocketType())
+                mPosSocket = new ObvoTec.SuhSocketInterface();
             mMenu.Enabled = true;
         }
 

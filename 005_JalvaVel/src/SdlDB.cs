@@ -1101,9 +1101,6 @@ namespace JalvaVel
                     pHostAddress = "localhost:8623/LordaliaServer";
                 }
 
-                // Under Mono the channel reads its replies through the calling thread's synchronization context: a forms
-                // context on a window thread that waits for the reply would hold the reply, and the window, for good.
-                WindowsFormsSynchronizationContext.AutoInstall = false;
                 mDBServer = GetDBServer(pHostAddress);
             }
             catch (Exception exDb)

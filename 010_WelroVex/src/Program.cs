@@ -25,6 +25,9 @@ namespace WelroVex
         /// <summary>Everything the main window needs before it is made (also what a test calls before making one).</summary>
         public static void Start()
         {
+            // Under Mono the server channel reads its replies through the calling thread's synchronization context: a
+            // forms context on a window thread that waits for a reply would hold the reply, and the window, for good.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             new SdlDB(ShAppTypes.RES);
             SdlDB.Active = true;
             SdlCache.ActiveVenueID = SdlDB.DBServer.GetActiveVenue().VenueID;

@@ -15,7 +15,9 @@ namespace SDKSampleCSharp
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            // The enrolment checks the print against the venue's POS users, so the client core starts first.
+            // The enrolment checks the print against the venue's POS users, so the client core starts first (with no forms
+            // synchronization context, which under Mono would hold the server's replies to a waiting window thread).
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             new JalvaVel.SdlDB(BelraBex.Enums.ShAppTypes.POS);
             JalvaVel.SdlDB.Active = true;
             new JalvaVel.SdlCache(false);

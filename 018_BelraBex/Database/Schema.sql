@@ -3943,6 +3943,11 @@ GO
 INSERT INTO [dbo].[SdlTaxes] ([TaxID], [VenueID], [Name], [Description], [Percentage], [IsActive], [RuleDays], [RuleActive], [RulePercentage], [RuleRefNumber], [RuleInclPackages])
     VALUES (1, 1, N'VAT', N'Value added tax', 15, 1, 0, 0, 0, 0, 0)
 GO
+-- the system's cash payment type (Enums.PaymentTypeConsts.Cash, 1: the cash-up's and day-end's cash, the drawer kick of
+-- SuhPay; the payment type form keeps its POS flag fixed): shown in the desk's payment list and at the POS
+INSERT INTO [dbo].[SdlPaymentTypes] ([PaymentTypeID], [Name], [Description], [IsActive], [DispSelection], [PosSelectable])
+    VALUES (1, N'Cash', N'Cash', 1, 1, 1)
+GO
 -- the venue's default rate name: the Rack rate (SdlConstants.RateType.Rack, the client's default until the venue names one)
 INSERT INTO [dbo].[SdlRateNames] ([RateNameID], [VenueID], [IsActive], [Name], [Description]) VALUES (1, 1, 1, N'Rack', N'Rack rate')
 GO

@@ -739,10 +739,25 @@ namespace JalvaVel
             return lInfo;
         }
 
-        /// <summary>The product a POS posting names.</summary>
+        /// <summary>
+        /// The product a POS posting names: the POS product of that name (name and description both the name), made in
+        /// the "Point of Sale" category (GetPOSProductType) when there is none, as SdhProducts.GetPOSProductID does on the
+        /// server; -1 when it can't be made.
+        /// </summary>
         public static int GetPOSProductID(string pProductName)
         {
-            return GetProductID(pProductName);
+            SdhProduct lProduct = Products == null ? null : mProducts.FirstOrDefault(P => P.Name == pProductName && P.Description == pProductName);
+            if (lProduct != null)
+                return lProduct.ProductID;
+            int lPOSProductTypeID = SdlDB.DBServer.GetPOSProductType();
+            if (lPOSProductTypeID <= 0 || mProducts == null)
+                return -1;
+            lProduct = SdlDB.DBServer.LoadProduct1(lPOSProductTypeID, -1);
+            lProduct.Name = lProduct.Description = pProductName;
+            if (!SdlDB.DBServer.SaveProduct(ref lProduct))
+                return -1;
+            mProducts.Add(lProduct);
+            return lProduct.ProductID;
         }
 
         /// <summary>
@@ -752,7 +767,7 @@ namespace JalvaVel
         public static int GetSpaProductID(string pProductName, ref int pPosType)
         {
             pPosType = SdlDB.DBServer.GetPOSProductType();
-            return GetProductID(pProductName);
+            return GetPOSProductID(pProductName);
         }
 
         /// <summary>The expense type a POS posting names; -1 when there is none.</summary>

@@ -19,14 +19,13 @@ namespace Small.Tests
         }
 
         [Fact]
-        public void A_batch_posts_its_sale_and_payment_and_the_in_house_guests_are_served_over_http()
+        public void A_batch_posts_the_sale_of_an_item_new_to_the_venue_and_its_cash_payment_and_the_in_house_guests_are_served_over_http()
         {
             string lReceipt = "R" + new Random().Next(100000, 999999);
-            // The POS product and the card payment, saved by the server's own classes (the fixture's database).
+            // The guest's room, saved by the server's own classes (the fixture's database); the item sold has no product
+            // yet and the payment is the seeded Cash (1).
             SdhProduct lSteak = new SdhProduct { ProductTypeID = SdlDB.DBServer.GetPOSProductType(), VenueID = 1, Name = "Steak " + lReceipt, IsActive = true, Price = 115m };
             Assert.True(lSteak.Save());
-            SdlPaymentType lCard = new SdlPaymentType { Name = "Card " + lReceipt, Description = "Card", IsActive = true };
-            Assert.True(lCard.Save());
             SdlDB.DBServer.SetDataSet1("INSERT INTO SdlReservationStatuses (ReservationStatusID, Description) SELECT 2, N'In House' WHERE NOT EXISTS (SELECT 1 FROM SdlReservationStatuses WHERE ReservationStatusID=2)");
             SdlDB.DBServer.SetDataSet1("INSERT INTO SdContacts (ContactID, Firstname, Lastname) VALUES (9015001, N'Ben', N'Okafor')");
             SdlDB.DBServer.SetDataSet1("INSERT INTO SdReservations (ReservationID, ProductID, ContactID, ReservationStatusID, IsActive) VALUES (9015001, " + lSteak.ProductID + ", 9015001, 2, 1)");
@@ -39,12 +38,14 @@ namespace Small.Tests
                 WebClient lWeb = new WebClient();
                 lWeb.Headers[HttpRequestHeader.ContentType] = "application/json";
                 string lResult = lWeb.UploadString("http://localhost:" + lPort + "/PMSAPI/SaveBatch",
-                    "\"<BATCH><CASSALE>0,,," + lReceipt + ",100.00,15.00,T1,0,Pat Waiter," + lSteak.Name + ",<CASSALEEOF>" +
-                    "<CASPAY>" + lCard.PaymentTypeID + ",,," + lReceipt + ",T1,115.00,Pat Waiter<CASPAYEOF><BATCHEOF>\"");
+                    "\"<BATCH><CASSALE>0,,," + lReceipt + ",100.00,15.00,T1,0,Pat Waiter,Wine " + lReceipt + ",<CASSALEEOF>" +
+                    "<CASPAY>1,,," + lReceipt + ",T1,115.00,Pat Waiter<CASPAYEOF><BATCHEOF>\"");
 
                 Assert.Equal("\"<RESULT>TRUE<EOF>\"", lResult);
                 DataTable lPosted = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("SELECT Amount FROM SdTransactions WHERE POSReceipt='" + lReceipt + "' ORDER BY Amount"));
                 Assert.Equal(new[] { -115m, 115m }, lPosted.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])).ToArray());
+                // the item became a POS product
+                Assert.Equal(1, SdlDB.DBServer.CountRows("SdlProducts", " WHERE Name='Wine " + lReceipt + "' AND ProductTypeID=" + lSteak.ProductTypeID));
 
                 string lGuests = new WebClient().DownloadString("http://localhost:" + lPort + "/PMSAPI/GetInHouseGuests");
                 Assert.StartsWith("\"<GST>", lGuests);
@@ -56,8 +57,7 @@ namespace Small.Tests
                 SdlDB.DBServer.SetDataSet1("DELETE FROM SdTransactions WHERE POSReceipt='" + lReceipt + "'");
                 SdlDB.DBServer.SetDataSet1("DELETE FROM SdReservations WHERE ReservationID=9015001");
                 SdlDB.DBServer.SetDataSet1("DELETE FROM SdContacts WHERE ContactID=9015001");
-                SdlDB.DBServer.SetDataSet1("DELETE FROM SdlPaymentTypes WHERE PaymentTypeID=" + lCard.PaymentTypeID);
-                SdlDB.DBServer.SetDataSet1("DELETE FROM SdlProducts WHERE ProductID=" + lSteak.ProductID);
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdlProducts WHERE ProductID=" + lSteak.ProductID + " OR Name='Wine " + lReceipt + "'");
             }
         }
     }

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="LANREVO.PMS2WEB" %>

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Web.Services;
 
 namespace LANREVO
@@ -10,5 +13,48 @@ namespace LANREVO
     [WebServiceBinding(Name = "GuestAPISoap", Namespace = "http://services.lordalia.co.za/crs/")]
     public class GuestAPI : WebService
     {
+        [WebMethod]
+        public bool DownloadGuestRegistrationSetupInfo(int pVenueID, out byte[] pSetupInfo)
+        {
+            pSetupInfo = null;
+            try
+            {
+                GuestRegistrationSetup lSetup = new GuestRegistrationSetup();
+                if (!lSetup.LoadRegistrationSetup(pVenueID))
+                {
+                    return false;
+                }
+                using (MemoryStream lStream = new MemoryStream())
+                {
+                    new BinaryFormatter().Serialize(lStream, lSetup);
+                    pSetupInfo = lStream.ToArray();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                SdlDB.WriteGuestAPILog("DownloadGuestRegistrationSetupInfo", ex, false, pVenueID);
+                return false;
+            }
+        }
+
+        [WebMethod]
+        public bool SaveGuestRegistrationSetupInfo(byte[] pSetupInfo)
+        {
+            try
+            {
+                GuestRegistrationSetup lSetup;
+                using (MemoryStream lStream = new MemoryStream(pSetupInfo))
+                {
+                    lSetup = (GuestRegistrationSetup)new BinaryFormatter().Deserialize(lStream);
+                }
+                return lSetup.SaveSetupInfo();
+            }
+            catch (Exception ex)
+            {
+                SdlDB.WriteGuestAPILog("SaveGuestRegistrationSetupInfo", ex, false);
+                return false;
+            }
+        }
     }
 }

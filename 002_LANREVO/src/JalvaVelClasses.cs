@@ -633,7 +633,7 @@ namespace LANREVO
 			// the list is null or empty, in which case it is -1.
 			int logVenueID = SdlDB.ListIsNullOrEmpty(attractions) ? -1 : attractions[0].VenueID;
 			try {
-				System.Data.SqlClient.SqlTransaction lTran=null;
+				SqlTransaction lTran=null;
 				using (SqlConnection lConn = SdlDB.newConnection()) {
 					try {
 						lConn.Open();

@@ -381,7 +381,7 @@ namespace LANREVO
                 // type. It is null when the type has no room on the channel.
                 sql = "INSERT INTO SxRoomCodes (VenueID,ChannelID,ProductTypeID,RoomCode,HotelCode,ChannelPropertyID)";
                 sql += " VALUES (@VenueID,@ChannelID,@ProductTypeID,@RoomCode,@HotelCode,(SELECT TOP 1 (X.ChannelPropertyID) FROM SXChannelRooms X WITH (NOLOCK) WHERE X.VenueID=@VenueID AND X.ChannelID=@ChannelID AND X.ProductID IN (SELECT SdRooms.ProductID FROM SdRooms WITH (NOLOCK) WHERE SdRooms.VenueID=@VenueID AND SdRooms.ProductTypeID=@ProductTypeID)))";
-                System.Data.SqlClient.SqlTransaction tran =null;
+                SqlTransaction tran =null;
                 using(SqlConnection cn = SdlDB.newConnection())
                 {
                     try
@@ -444,7 +444,7 @@ namespace LANREVO
             if(pRoom == null || pRoom.ProductTypeID <= 0 || pRoom.VenueID <= 0 || pRoom.ChannelID <= 0)
                 return;
             
-            System.Data.SqlClient.SqlTransaction tran = null;
+            SqlTransaction tran = null;
             List<LordaliaLogs> LogsIntegrator = new List<LordaliaLogs>();
             try
             {

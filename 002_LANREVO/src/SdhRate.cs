@@ -2102,6 +2102,13 @@ namespace LANREVO
         /// <param name="pVenueID"></param>
         public static bool deleteAll(int pVenueID)
         {
+            using (SqlConnection saveConn = SdlDB.newConnection())
+            {
+                saveConn.Open();
+                SqlCommand saveCmd = new SqlCommand("DELETE FROM SdMonthRates WHERE VenueID=@VenueID", saveConn);
+                saveCmd.Parameters.Add("@VenueID", SqlDbType.Int).Value = pVenueID;
+                saveCmd.ExecuteNonQuery();
+            }
             return true;
         }
 

@@ -610,8 +610,7 @@ namespace LANREVO
             string db = "";
             string logs = "";
 
-            string filePath = @Path.GetDirectoryName(Assembly.GetAssembly(typeof(SdlDB)).CodeBase) + (pIsCRS ? @"\SemperCRS.config" : @"\SemperSHD.config");
-            filePath = filePath.Replace(@"file:\", "");
+            string filePath = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetAssembly(typeof(SdlDB)).CodeBase).LocalPath), pIsCRS ? "SemperCRS.config" : "SemperSHD.config");
 
             try
             {

@@ -537,6 +537,45 @@ namespace LANREVO
             return l_Return;
         }
         /// <summary>
+        /// Removes the images of one guest photo gallery row of the venue (pGalleryID is their PMSImageID).
+        /// </summary>
+        public static Boolean deleteGalleryRowImages(Int32 pVenueID, Int32 pGalleryID)
+        {
+            using (SqlConnection l_Connection = SdlDB.newConnection())
+            {
+                l_Connection.Open();
+                SqlCommand l_Command = new SqlCommand("DELETE FROM SdGalleryImages WHERE VenueID=@VenueID AND PMSImageID=@GalleryID", l_Connection);
+                l_Command.Parameters.Add("@VenueID", SqlDbType.Int).Value = pVenueID;
+                l_Command.Parameters.Add("@GalleryID", SqlDbType.Int).Value = pGalleryID;
+                l_Command.ExecuteNonQuery();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The venue's newest gallery image without a gallery row starts one: its own ImageID becomes the row's
+        /// GalleryID (its PMSImageID), which is returned; -1 when there is none.
+        /// </summary>
+        public static Int32 setNewGalleryID(Int32 pVenueID)
+        {
+            using (SqlConnection l_Connection = SdlDB.newConnection())
+            {
+                l_Connection.Open();
+                SqlCommand l_Command = new SqlCommand("SELECT MAX(ImageID) FROM SdGalleryImages WHERE VenueID=@VenueID AND PMSImageID IS NULL", l_Connection);
+                l_Command.Parameters.Add("@VenueID", SqlDbType.Int).Value = pVenueID;
+                object l_ImageID = l_Command.ExecuteScalar();
+                if (l_ImageID == null || l_ImageID == DBNull.Value)
+                {
+                    return -1;
+                }
+                l_Command = new SqlCommand("UPDATE SdGalleryImages SET PMSImageID=ImageID WHERE ImageID=@ImageID", l_Connection);
+                l_Command.Parameters.Add("@ImageID", SqlDbType.Int).Value = Convert.ToInt32(l_ImageID);
+                l_Command.ExecuteNonQuery();
+                return Convert.ToInt32(l_ImageID);
+            }
+        }
+
+        /// <summary>
         /// Converts the gallery rows into ImageStruct: ImageID goes to TagID and BDCTagID goes to
         /// Tag2ID. ChannelID is left at 0.
         /// </summary>

@@ -1328,6 +1328,48 @@ namespace LANREVO
         }//end GetVenueChannels
         #endregion //GetVenueChannels
 
+        #region " Venue's channels "
+        /// <summary>
+        /// The channels the venue has settings on (its SdVenueChannels rows).
+        /// </summary>
+        public static List<int> GetVenueChannelIDs(int pVenueID)
+        {
+            List<int> lChannelIDs = new List<int>();
+            using (SqlConnection lConnection = SdlDB.newConnection())
+            {
+                SqlCommand lCommand = new SqlCommand("SELECT ChannelID FROM SdVenueChannels WITH (NOLOCK) WHERE VenueID=@VenueID ORDER BY ChannelID", lConnection);
+                lCommand.Parameters.Add("@VenueID", System.Data.SqlDbType.Int).Value = pVenueID;
+                lConnection.Open();
+                using (SqlDataReader lReader = lCommand.ExecuteReader())
+                {
+                    while (lReader.Read())
+                    {
+                        lChannelIDs.Add(SdlDB.SQLGetId(lReader, 0));
+                    }
+                }
+            }
+            return lChannelIDs;
+        }
+
+        /// <summary>
+        /// The rate the channel books companies (accounts) at, -1 when none is set.
+        /// </summary>
+        public static int GetCompanyRateNameID(int pChannelID, int pVenueID)
+        {
+            using (SqlConnection lConnection = SdlDB.newConnection())
+            {
+                SqlCommand lCommand = new SqlCommand("SELECT CompanyRateNameID FROM SdVenueChannels WITH (NOLOCK) WHERE VenueID=@VenueID AND ChannelID=@ChannelID", lConnection);
+                lCommand.Parameters.Add("@VenueID", System.Data.SqlDbType.Int).Value = pVenueID;
+                lCommand.Parameters.Add("@ChannelID", System.Data.SqlDbType.Int).Value = pChannelID;
+                lConnection.Open();
+                using (SqlDataReader lReader = lCommand.ExecuteReader())
+                {
+                    return lReader.Read() ? SdlDB.SQLGetId(lReader, 0) : -1;
+                }
+            }
+        }
+        #endregion
+
         #region " GetVenueChannelsSaveComms "
         [Serializable]
         public struct SaveCommsStruct 

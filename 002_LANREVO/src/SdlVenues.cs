@@ -122,6 +122,103 @@ namespace LANREVO
 
 
         /// <summary>
+        /// Writes the details the PMS sends of its venue (PMS2WEB.UploadVenueInfo) to the venue's SdVenues row, made
+        /// when the CRS has none yet; the columns are those loadAll reads them from. Images go separately (SdlImage).
+        /// </summary>
+        internal static bool saveFromPMS(SdlVenue pVenue)
+        {
+            if (pVenue.VenueID <= 0)
+            {
+                return false;
+            }
+            List<SqlParameter> lColumns = new List<SqlParameter>
+            {
+                new SqlParameter("@Rooms", pVenue.Rooms), new SqlParameter("@Name", pVenue.Name ?? ""),
+                new SqlParameter("@Groupname1", pVenue.Groupname1 ?? ""), new SqlParameter("@Groupname2", pVenue.Groupname2 ?? ""),
+                new SqlParameter("@Groupname3", pVenue.Groupname3 ?? ""), new SqlParameter("@Website", pVenue.Website ?? ""),
+                new SqlParameter("@PostalAddress", pVenue.PostalAddress ?? ""), new SqlParameter("@PostalProv", pVenue.PostalProv ?? ""),
+                new SqlParameter("@PostalCode", pVenue.PostalCode ?? ""), new SqlParameter("@PostalCity", pVenue.PostalCity ?? ""),
+                new SqlParameter("@PostalCountryID", pVenue.PostalCountryID), new SqlParameter("@PhysicalAddress", pVenue.PhysicalAddress ?? ""),
+                new SqlParameter("@PhysicalProv", pVenue.PhysicalProv ?? ""), new SqlParameter("@PhysicalCode", pVenue.PhysicalCode ?? ""),
+                new SqlParameter("@PhysicalCity", pVenue.PhysicalCity ?? ""), new SqlParameter("@PhysicalCountryID", pVenue.PhysicalCountryID),
+                new SqlParameter("@AdminLastname", pVenue.AdminLastname ?? ""), new SqlParameter("@AdminFirstname", pVenue.AdminFirstname ?? ""),
+                new SqlParameter("@AdminCell", pVenue.AdminCell ?? ""), new SqlParameter("@AdminTell", pVenue.AdminTell ?? ""),
+                new SqlParameter("@AdminFax", pVenue.AdminFax ?? ""), new SqlParameter("@AdminEmail", pVenue.AdminEmail ?? ""),
+                new SqlParameter("@TechicalLastname", pVenue.TechicalLastname ?? ""), new SqlParameter("@TechicalFirstname", pVenue.TechicalFirstname ?? ""),
+                new SqlParameter("@TechicalCell", pVenue.TechicalCell ?? ""), new SqlParameter("@TechicalTell", pVenue.TechicalTell ?? ""),
+                new SqlParameter("@TechicalFax", pVenue.TechicalFax ?? ""), new SqlParameter("@TechicalEmail", pVenue.TechicalEmail ?? ""),
+                new SqlParameter("@CommPerc", pVenue.CommPerc), new SqlParameter("@CommAmount", pVenue.CommAmount),
+                new SqlParameter("@CommMontlyAmount", pVenue.CommMontlyAmount), new SqlParameter("@CommCurrency", pVenue.CommCurrency),
+                new SqlParameter("@CommAuthorised", pVenue.CommAuthorised), new SqlParameter("@MaxGuests", pVenue.MaxGuests),
+                new SqlParameter("@Location", string.Join(",", pVenue.Location.ToArray())), new SqlParameter("@VenueType", pVenue.VenueType ?? ""),
+                new SqlParameter("@SinglesFrom", pVenue.SinglesFrom), new SqlParameter("@DormsFrom", pVenue.DormsFrom),
+                new SqlParameter("@SharingFrom", pVenue.SharingFrom), new SqlParameter("@ChildPolicy", pVenue.ChildPolicy ?? ""),
+                new SqlParameter("@StarGrading", pVenue.StarGrading), new SqlParameter("@WebDescriptionShort", pVenue.WebDescriptionShort ?? ""),
+                new SqlParameter("@WebDescription", pVenue.TermsAndConditions ?? ""), new SqlParameter("@Attractions", pVenue.Attractions ?? ""),
+                new SqlParameter("@EventsActivities", pVenue.EventsAcivities ?? ""), new SqlParameter("@FacilitiesProvided", string.Join(",", pVenue.FacilitiesProvided.ToArray())),
+                new SqlParameter("@LanguagesSpoken", pVenue.LanguagesSpoken ?? ""), new SqlParameter("@TimeArrive", pVenue.TimeArrive ?? ""),
+                new SqlParameter("@TimeDepart", pVenue.TimeDepart ?? ""), new SqlParameter("@Latitude", pVenue.Latitude),
+                new SqlParameter("@Longitude", pVenue.Longitude), new SqlParameter("@Directions", pVenue.Directions ?? ""),
+                new SqlParameter("@WebCancellationPolicy", pVenue.WebCancellationPolicy ?? ""), new SqlParameter("@DistFromAirport", pVenue.DistFromAirport ?? ""),
+                new SqlParameter("@AirportName", pVenue.AirportName ?? ""), new SqlParameter("@ExtWebsites", string.Join(",", pVenue.ExtWebsites.ToArray())),
+                new SqlParameter("@Child1Label", pVenue.Child1Text ?? ""), new SqlParameter("@Child2Label", pVenue.Child2Text ?? ""),
+                new SqlParameter("@Child3Label", pVenue.Child3Text ?? ""), new SqlParameter("@UseTax", pVenue.UseTax),
+                new SqlParameter("@TaxPercentage", pVenue.TaxPercentage),
+                new SqlParameter("@ProvisionalStatusFontColour", pVenue.ProvisionalStatusFontColour ?? ""), new SqlParameter("@ProvisionalStatusFillColour", pVenue.ProvisionalStatusFillColour ?? ""),
+                new SqlParameter("@ConfirmedStatusFontColour", pVenue.ConfirmedStatusFontColour ?? ""), new SqlParameter("@ConfirmedStatusFillColour", pVenue.ConfirmedStatusFillColour ?? ""),
+                new SqlParameter("@InHouseStatusFontColour", pVenue.InHouseStatusFontColour ?? ""), new SqlParameter("@InHouseStatusFillColour", pVenue.InHouseStatusFillColour ?? ""),
+                new SqlParameter("@CheckedOutStatusFontColour", pVenue.CheckedOutStatusFontColour ?? ""), new SqlParameter("@CheckedOutStatusFillColour", pVenue.CheckedOutStatusFillColour ?? ""),
+                new SqlParameter("@ActiveOutStatusFontColour", pVenue.ActiveOutStatusFontColour ?? ""), new SqlParameter("@ActiveOutStatusFillColour", pVenue.ActiveOutStatusFillColour ?? ""),
+                new SqlParameter("@EnforceBusinessSource", pVenue.EnforceBusinessSource), new SqlParameter("@EnforceModeOfTravel", pVenue.EnforceModeOfTravel)
+            };
+            List<string> lNames = new List<string>();
+            List<string> lSets = new List<string>();
+            foreach (SqlParameter lColumn in lColumns)
+            {
+                lNames.Add(lColumn.ParameterName.Substring(1));
+                lSets.Add(lColumn.ParameterName.Substring(1) + "=" + lColumn.ParameterName);
+            }
+            using (SqlConnection theConn = SdlDB.newConnection())
+            {
+                theConn.Open();
+                SqlCommand sqlComms = new SqlCommand("UPDATE SdVenues SET " + string.Join(",", lSets) + " WHERE VenueID=@VenueID", theConn);
+                sqlComms.Parameters.AddRange(lColumns.ToArray());
+                sqlComms.Parameters.Add("@VenueID", SqlDbType.Int).Value = pVenue.VenueID;
+                if (sqlComms.ExecuteNonQuery() > 0)
+                {
+                    return true;
+                }
+                sqlComms.CommandText = "INSERT INTO SdVenues (VenueID," + string.Join(",", lNames) + ") VALUES (@VenueID,@" + string.Join(",@", lNames) + ")";
+                return sqlComms.ExecuteNonQuery() > 0;
+            }
+        }
+
+        /// <summary>
+        /// "ClientID,Name" of each of the venues that the help desk's clients (SdlDB.SHDConnection) know.
+        /// </summary>
+        internal static List<string> GetClientNames(int[] pVenueIDs)
+        {
+            List<string> lNames = new List<string>();
+            using (SqlConnection clientData = SdlDB.SHDConnection)
+            {
+                clientData.Open();
+                foreach (int lVenueID in pVenueIDs ?? new int[0])
+                {
+                    SqlCommand sqlComms = new SqlCommand("SELECT ClientID, Name FROM Clients WITH (NOLOCK) WHERE ClientID=@ClientID", clientData);
+                    sqlComms.Parameters.Add("@ClientID", SqlDbType.Int).Value = lVenueID;
+                    using (SqlDataReader sRes = sqlComms.ExecuteReader())
+                    {
+                        if (sRes.Read())
+                        {
+                            lNames.Add(SdlDB.SQLGetId(sRes, 0) + "," + SdlDB.SQLGetString(sRes, 1));
+                        }
+                    }
+                }
+            }
+            return lNames;
+        }
+
+        /// <summary>
         /// Loads all Venues in the Backpack
         /// </summary>
         /// <returns></returns>

@@ -533,7 +533,8 @@ namespace JalvaVel
 
         public static bool IsConnectedToInternet()
         {
-            return IsConnectedToInternet("services.vendor.example");
+            // the vendor's services host: the host of the CRS service's address (the web app has no CRS proxy)
+            return IsConnectedToInternet(mPMS2WEB == null ? "services.vendor.example" : new Uri(mPMS2WEB.Url).Host);
         }
 
         public static bool IsConnectedToInternet(string pWebUrl)

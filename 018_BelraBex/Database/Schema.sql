@@ -3499,6 +3499,10 @@ GO
 INSERT INTO [dbo].[SdVenues] ([VenueID], [Name], [CurrencySymbol], [NumberOfRooms], [TimeArrive], [TimeDepart])
     VALUES (1, N'Lordalia', N'R', 10, N'14:00', N'10:00')
 GO
+-- the venue's interface settings (SdlInterfaces: every save of them is an UPDATE): the CRS web service on this machine
+-- (scripts/start-services.sh), its sync off until the venue turns it on
+INSERT INTO [dbo].[SdlInterfaces] ([VenueID], [CRSAddress]) VALUES (1, N'http://127.0.0.1:8090/crs/pms2web.asmx')
+GO
 -- the admin may run the desktop apps: ShBOS (1), RES (2), CMS (128), CSS (256), POS (2048) of Enums.ShAppTypes
 INSERT INTO [dbo].[SdUsers] ([UserID], [Username], [Password], [Firstname], [Lastname], [IsActive], [IsSuperUser], [AuthApps])
     VALUES (1, N'admin', EncryptByPassPhrase(N'admin', N'admin'), N'System', N'Administrator', 1, 1, 2435)

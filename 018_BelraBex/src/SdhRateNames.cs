@@ -861,7 +861,7 @@ namespace BelraBex
 			// The channel-link check runs only when online. Offline, deactivation goes ahead
 			// without it. When the check itself fails, the change is refused so that an uploaded
 			// rate is not deactivated.
-			if (Utils.IsConnectedToInternet())
+			if (Utils.CanConnectToHost(SdlCache.PMS2WEB.Url))
 			{
 				try
 				{

@@ -106,8 +106,8 @@ namespace BelraBex
             {
                 responseType.Success = false;
                 
-                // check if the server has internet, if true continue with search
-                if (Utils.IsConnectedToInternet())
+                // check if the server reaches the CRS, if true continue with search
+                if (Utils.CanConnectToHost(SdlCache.PMS2WEB.Url))
                 {
 
                     // get the correct country name

@@ -58,7 +58,7 @@ namespace BelraBex
 
             try
             {
-                if (Utils.IsConnectedToInternet())
+                if (Utils.CanConnectToHost(SdlCache.PMS2WEB.Url))
                 {
                     mPMS2WEB = SdlCache.PMS2WEB;
                     writeLog("Polling Webserver", null);

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using Xunit;
+using static BelraBex.Structs;
+
+namespace BelraBex.Tests
+{
+    /// <summary>
+    /// The server's jobs with the vendor's CRS web services (CrsHost: PMS2WEB and GuestAPI over LANREVO and the tests' CRS
+    /// database), reached at the venue's CRS address as the server reaches them.
+    /// </summary>
+    public class CrsTests : IClassFixture<CrsHost>
+    {
+        public CrsTests(CrsHost pHost)
+        {
+            Venue.Use();
+            // the venue's settings as the server reads them afresh: the CRS address of the host
+            SdlCache.Interfaces = null;
+            SdlCache.PMS2WEB = null;
+            SdlCache.GuestAPI = null;
+        }
+
+        private static byte[] Bytes(object pObject)
+        {
+            using (MemoryStream lStream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(lStream, pObject);
+                return lStream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void A_reservation_saved_on_the_CRS_is_downloaded_into_the_hotel_by_the_CRS_sync()
+        {
+            string lLast = "Hopper " + Venue.Tag();
+            LANREVO.SdlReservation lCRSRes = new LANREVO.SdlReservation
+            {
+                VenueID = 1, ChannelID = 1, ProductID = Venue.RoomID, ProductTypeID = SdlCache.GetProductTypeID(Venue.RoomID),
+                DateArrival = DateTime.Today.AddDays(40), DateDeparture = DateTime.Today.AddDays(42), Adults = 2, IsActive = true,
+                WebResNumber = "WEB-" + lLast, Remarks = "Booked online",
+                Contacts = new[] { new LANREVO.SdlContact { FirstName = "Grace", LastName = lLast, Email = "grace@mail.example", VenueID = 1 } }
+            };
+            Assert.True(lCRSRes.save(true, true, true));
+
+            // the server's timer job, until the CRS has the hotel's reservation number for it
+            LANREVO.SdlReservation lMarked = new LANREVO.SdlReservation();
+            for (int i = 0; i < 60 && lMarked.ReservationID <= 0; i++)
+            {
+                new SyncSRS().doInterface();
+                Thread.Sleep(1000);
+                Assert.True(lMarked.load(lCRSRes.Row_ReservationID));
+            }
+
+            Assert.True(lMarked.ReservationID > 0, "the CRS reservation was not marked downloaded");
+            SdhReservation lHotelRes = new SdhReservation();
+            Assert.True(lHotelRes.Load(lMarked.ReservationID));
+            Assert.Equal(Venue.RoomID, lHotelRes.ProductID);
+            Assert.Equal(DateTime.Today.AddDays(40), lHotelRes.DateArrival.Date);
+            Assert.Equal(DateTime.Today.AddDays(42), lHotelRes.DateDeparture.Date);
+            Assert.Equal(lLast, new SdlContact(lHotelRes.ContactID).Lastname);
+            // handed over once: nothing is left for the next poll
+            byte[] lNone;
+            DateTime lWhen;
+            Assert.False(SdlCache.PMS2WEB.DownloadInfoToPMS(1, out lNone, out lWhen));
+        }
+
+        [Fact]
+        public void A_bilker_uploaded_to_the_CRS_is_found_by_the_servers_search()
+        {
+            string lLast = "Runner " + Venue.Tag();
+            // as the desk's contact form reports a guest who left without paying: the contact, then the bilker
+            int lRowContactID = -1;
+            Assert.True(SdlCache.PMS2WEB.UploadContactInfo(Bytes(new LANREVO.SdlContact { FirstName = "Dodge", LastName = lLast, IdentityNumber = "7001015009081", VenueID = 1 }), ref lRowContactID));
+            int lBilkerID;
+            Assert.True(SdlCache.PMS2WEB.UploadBilkerInfo1(Bytes(new LANREVO.SdlBilkers { Row_ContactID = lRowContactID, VenueID = 1, Offence = "Left without paying", Category = "Fraud" }), out lBilkerID));
+
+            byte[] lFound;
+            Assert.True(SdlCache.PMS2WEB.SearchBilkers("Dodge", lLast, "", "", "", "", "", "", out lFound));
+            LANREVO.SdlBilkers lBilker = Assert.Single((LANREVO.SdlBilkers[])new BinaryFormatter().Deserialize(new MemoryStream(lFound)));
+            Assert.Equal(lBilkerID, lBilker.BilkerID);
+            Assert.Equal("Left without paying", lBilker.Offence);
+            Assert.False(SdlCache.PMS2WEB.SearchBilkers("Nobody", lLast, "", "", "", "", "", "", out lFound));
+        }
+
+        [Fact]
+        public void The_eGuest_setup_saved_reads_back_through_GuestAPI()
+        {
+            string lHeader = "Welcome to Lordalia " + Venue.Tag();
+            LANREVO.GuestRegistrationSetup lSetup = new GuestRegistrationSetup().RegistrationSetupInfo;
+            Assert.NotNull(lSetup);
+            LANREVO.GuestRegistrationSetup.FieldInfo lEmail = lSetup.Fields.Single(F => F.FieldID == 4);   // the e-mail field (the desk's eGuestSetup.FieldIDs.Email)
+            int lIndex = lSetup.Fields.IndexOf(lEmail);
+            lEmail.Display = true;
+            lEmail.Enforce = true;
+            lEmail.DisplayText = "E-mail address";
+            lSetup.Fields[lIndex] = lEmail;
+            lSetup.HeaderAndFooter = new LANREVO.GuestRegistrationSetup.HeadFoot { Header = lHeader, Footer = "See you soon" };
+
+            Assert.True(GuestRegistrationSetup.SaveSetupInfo(lSetup));
+
+            LANREVO.GuestRegistrationSetup lRead = new GuestRegistrationSetup().RegistrationSetupInfo;
+            LANREVO.GuestRegistrationSetup.FieldInfo lReadEmail = lRead.Fields.Single(F => F.FieldID == lEmail.FieldID);
+            Assert.True(lReadEmail.Display && lReadEmail.Enforce);
+            Assert.Equal("E-mail address", lReadEmail.DisplayText);
+            Assert.Equal(lHeader, lRead.HeaderAndFooter.Header);
+            Assert.Equal("See you soon", lRead.HeaderAndFooter.Footer);
+        }
+    }
+}

@@ -1451,6 +1451,15 @@ INSERT INTO eGuestRegTemplate (FieldID, DisplayText, WhereSavedText) VALUES
     (16, N'Additional Guests', N'Reservation: Guests'), (17, N'Purchase Products', N'Reservation: Charges')
 GO
 
+-- The vendor's channels: its own booking channel Lordalia (SdlDB.ChannelID.Lordalia, 1), and the seeded venue (the
+-- PMS's venue 1) on it, with its public rate and commission set from the PMS (Internet form, channels tab).
+INSERT INTO SdChannels (Name, IntegratorID, CommissionDeducted, OwnWebsiteChannel, IsLiteChannel, ShowMultipleVenues, PrivateChannel, CurrencySymbol)
+    VALUES (N'Lordalia', 1, 0, 0, 0, 0, 0, N'R')
+GO
+INSERT INTO SdVenueChannels (VenueID, ChannelID, IntegratorID, CommissionPerc, CommAmount, CommMonthly, DepositPerc, CurrencySymbol, CurrencyNumber, SaveComms, SMSVenue, SMSGuest, EmailVenue, EmailGuest)
+    VALUES (1, 1, 1, 0, 0, 0, 0, N'R', 710, 0, 0, 0, 1, 1)
+GO
+
 -- Deletes a venue from the CRS (SdlVenues.delete): every row of the venue, its reservations' contacts and extras first.
 CREATE PROCEDURE [dbo].[DeleteVenue]
     @VenueID int

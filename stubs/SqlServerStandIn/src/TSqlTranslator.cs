@@ -506,6 +506,9 @@ namespace SqlServerStandIn
                             int c = Match(i, e);
                             if (IsHint(i, c)) { i = c; break; }
                             sb.Append("(" + Expr(i + 1, c) + ")");
+                            // SQL Server leaves a select list's sub-query unnamed; PostgreSQL would name it after its own
+                            // column, which an ORDER BY of the outer column's name then finds twice
+                            if (UnnamedSubquery(s, i, c, e)) sb.Append(" AS standin_sub" + i);
                             i = c;
                             break;
                         }
@@ -523,6 +526,26 @@ namespace SqlServerStandIn
             string r = sb.ToString();
             if (limit != null) r = r.TrimEnd() + " LIMIT " + limit;
             return r;
+        }
+
+        /// <summary>A sub-query (open..close) standing as a whole item of a SELECT list, with no name of its own.</summary>
+        bool UnnamedSubquery(int s, int open, int close, int e)
+        {
+            int first = First(open + 1, close);
+            if (first >= close || !t[first].Is("SELECT")) return false;
+            int n = Next(close, e);
+            if (n >= e || (t[n].Kind != TokKind.Comma && !t[n].Is("FROM"))) return false;
+            int p = Prev(open, s);
+            if (p < s || (t[p].Kind != TokKind.Comma && !t[p].Is("SELECT") && !t[p].Is("DISTINCT"))) return false;
+            int clause = -1, d = 0;
+            for (int j = s; j < open; j++)
+            {
+                if (t[j].Kind == TokKind.LParen) d++;
+                else if (t[j].Kind == TokKind.RParen) d--;
+                else if (d == 0 && t[j].Kind == TokKind.Word && (t[j].Is("SELECT") || t[j].Is("FROM") || t[j].Is("WHERE") || t[j].Is("VALUES")
+                    || t[j].Is("SET") || t[j].Is("BY") || t[j].Is("HAVING") || t[j].Is("ON") || t[j].Is("JOIN"))) clause = j;
+            }
+            return clause >= 0 && t[clause].Is("SELECT");
         }
 
         static string TempName(string text) { return "tmp_" + text.TrimStart('#').ToLowerInvariant(); }

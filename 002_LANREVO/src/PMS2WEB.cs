@@ -244,6 +244,36 @@ namespace LANREVO
             return run(pVenueID, () => SdlRoom.LoadAll(pVenueID, -1).Any(r => r.ProductID == pProductID));
         }
 
+        /// <summary>
+        /// A room type of the venue as the PMS sends it (LANREVO.SdlRoomType), saved for the channel.
+        /// </summary>
+        [WebMethod, SoapHeader("AuthenticationHeaderValue")]
+        public bool UploadRoomTypeInfoFromChannel(byte[] dataBuffer, int pChannelID, out string pError)
+        {
+            checkHeader();
+            pError = "";
+            SdlRoomType lType = (SdlRoomType)fromBytes(dataBuffer);
+            try
+            {
+                return lType.save(pChannelID);
+            }
+            catch (Exception ex)
+            {
+                SdlDB.WriteLog(ex, lType.VenueID, SdlDB.LogType.System);
+                pError = ex.Message;
+                return false;
+            }
+        }
+
+        [WebMethod, SoapHeader("AuthenticationHeaderValue")]
+        public bool DownloadRoomTypes(int pVenueID, int pChannelID, out byte[] dataBuffer)
+        {
+            byte[] lBuffer = null;
+            bool lResult = run(pVenueID, () => toBuffer(SdlRoomType.LoadAll(pVenueID, pChannelID), out lBuffer));
+            dataBuffer = lBuffer;
+            return lResult;
+        }
+
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool GetAllRoomTypeFacilities(out byte[] dataBuffer)
         {

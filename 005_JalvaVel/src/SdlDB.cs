@@ -22,6 +22,7 @@ using static BelraBex.Enums;
 using static BelraBex.Structs;
 using Newtonsoft.Json;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Management;
 using System.Diagnostics;
@@ -1144,7 +1145,11 @@ namespace JalvaVel
                     SendTimeout = new TimeSpan(4, 0, 0, 0)
                 };
 
-                ChannelFactory<ILordaliaServer> chanFac = new ChannelFactory<ILordaliaServer>(binding, "http://" + pUrl);
+                // A connection for each call: the server's listener closes a connection after a fault or 15 idle seconds,
+                // and a call sent on it then waits for an answer that never comes.
+                CustomBinding lBinding = new CustomBinding(binding);
+                lBinding.Elements.Find<HttpTransportBindingElement>().KeepAliveEnabled = false;
+                ChannelFactory<ILordaliaServer> chanFac = new ChannelFactory<ILordaliaServer>(lBinding, "http://" + pUrl);
 
                 foreach (var op in chanFac.Endpoint.Contract.Operations)
                 {

@@ -32,6 +32,13 @@ namespace WelroVex
             // the contact forms' country lists: SdlCache.Countries does not load itself, the host fills it
             SdlCache.Countries = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("SELECT CountryID,Name,CountryCode FROM " + SdlCache.GetSharedTableName("SlCountries") + " ORDER BY Name")).Rows
                 .Cast<System.Data.DataRow>().Select(R => new BelraBex.SdlCountry { ID = SdlDB.SQLGetId(R[0]), Name = SdlDB.SQLGetString(R[1]), Code = SdlDB.SQLGetId(R[2]) }).ToList();
+            // and their cities (the address controls' lists), read through the server as the countries are
+            var lCities = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("SELECT CityID,Name,CountryID,ProvinceID FROM SdlCities ORDER BY Name")).Rows.Cast<System.Data.DataRow>()
+                .Select(R => new BelraBex.SdlCity { ID = SdlDB.SQLGetId(R[0]), Name = SdlDB.SQLGetString(R[1]), CountryID = SdlDB.SQLGetId(R[2]), ProvinceID = SdlDB.SQLGetId(R[3]) }).ToList();
+            foreach (BelraBex.SdlCountry lCountry in SdlCache.Countries)
+            {
+                lCountry.cities = lCities.Where(C => C.CountryID == lCountry.ID).ToList();
+            }
             // the forms' input checks go through the one FennolioValidate the first instance makes
             new SharedUtils.FennolioValidate();
         }

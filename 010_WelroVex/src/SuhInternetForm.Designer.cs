@@ -403,6 +403,8 @@ namespace WelroVex {
                 //upload venue info
                 if (SdlDB.PMS2WEB.UploadVenueInfo(memStream.ToArray())) {
                     SdlDB.DBServer.UpdateCRSActive(ref mActiveVenue, true);
+                    // the interface settings as the server now holds them (CRS sync on)
+                    SdlCache.Interfaces = null;
                 } else {
                     killSplash(lWaitSplash, "Could not upload venue details, please try again !");
                     lSuccess = false;

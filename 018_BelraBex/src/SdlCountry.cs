@@ -14,6 +14,8 @@ namespace BelraBex
         private bool mHasDivs;
         private List<SdlDivision> mDivisions = new List<SdlDivision>();
         private List<SdlCity> mCities = new List<SdlCity>();
+        // set once the cities are read (or handed in): a country without cities is not read again
+        private bool mCitiesLoaded;
 
         #endregion attributes
         
@@ -54,14 +56,15 @@ namespace BelraBex
         {
             get
             {
-                if (mCities.Count == 0)
+                if (!mCitiesLoaded)
                 {
                     SdlCities cntCity = new SdlCities(this);
                     mCities = cntCity.mCities;
+                    mCitiesLoaded = true;
                 }
                 return mCities;
             }
-            set { mCities = value; }
+            set { mCities = value; mCitiesLoaded = true; }
         }
 
         public string ProvStateStr { get { return mProv; } set { mProv = value; } }

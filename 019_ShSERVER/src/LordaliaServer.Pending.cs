@@ -235,8 +235,62 @@ namespace ShSERVER
 
         public List<WebRoomType> GetWebRoomTypes(int p1, int p2)
         {
-            // not here: WebRoomType is the channel manager's class; no server code reads or converts it
-            throw NotOnServer("GetWebRoomTypes");
+            // the venue's room types on the CRS (PMS2WEB), in the channel manager's form the client shows them in
+            byte[] lBytes;
+            if (!SdlCache.PMS2WEB.DownloadRoomTypes(p1, p2, out lBytes) || lBytes == null)
+            {
+                return null;
+            }
+            using (MemoryStream lStream = new MemoryStream(lBytes))
+            {
+                return ((LANREVO.SdlRoomType[])new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(lStream))
+                    .Select(T => (WebRoomType)CopyMembers(T, typeof(WebRoomType))).ToList();
+            }
+        }
+
+        /// <summary>
+        /// A new object of pType with the members of pFrom of the same name (WebRoomType is the WCF copy of LANREVO's
+        /// SdlRoomType): a list of other elements is copied element by element.
+        /// </summary>
+        private static object CopyMembers(object pFrom, Type pType)
+        {
+            object lTo = Activator.CreateInstance(pType);
+            const System.Reflection.BindingFlags lPublic = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
+            foreach (System.Reflection.PropertyInfo lProperty in pType.GetProperties(lPublic).Where(P => P.CanWrite))
+            {
+                System.Reflection.PropertyInfo lFromProperty = pFrom.GetType().GetProperty(lProperty.Name, lPublic);
+                System.Reflection.FieldInfo lFromField = pFrom.GetType().GetField(lProperty.Name, lPublic);
+                object lValue = lFromProperty != null ? lFromProperty.GetValue(pFrom) : lFromField != null ? lFromField.GetValue(pFrom) : null;
+                if (lValue == null)
+                {
+                    continue;
+                }
+                if (lProperty.PropertyType.IsAssignableFrom(lValue.GetType()))
+                {
+                    lProperty.SetValue(lTo, lValue);
+                }
+                else if (lValue is System.Collections.IEnumerable && lProperty.PropertyType.IsGenericType)
+                {
+                    Type lElement = lProperty.PropertyType.GetGenericArguments()[0];
+                    System.Collections.IList lList = (System.Collections.IList)Activator.CreateInstance(lProperty.PropertyType);
+                    foreach (object lItem in (System.Collections.IEnumerable)lValue)
+                    {
+                        lList.Add(CopyMembers(lItem, lElement));
+                    }
+                    lProperty.SetValue(lTo, lList);
+                }
+            }
+            foreach (System.Reflection.FieldInfo lField in pType.GetFields(lPublic))
+            {
+                System.Reflection.PropertyInfo lFromProperty = pFrom.GetType().GetProperty(lField.Name, lPublic);
+                System.Reflection.FieldInfo lFromField = pFrom.GetType().GetField(lField.Name, lPublic);
+                object lValue = lFromProperty != null ? lFromProperty.GetValue(pFrom) : lFromField != null ? lFromField.GetValue(pFrom) : null;
+                if (lValue != null && lField.FieldType.IsAssignableFrom(lValue.GetType()))
+                {
+                    lField.SetValue(lTo, lValue);
+                }
+            }
+            return lTo;
         }
 
         public List<ComboStruct> GetZapperCurrencies()
@@ -304,8 +358,12 @@ namespace ShSERVER
 
         public bool UploadRoomTypeInfo(out string p1, WebRoomType p2, int p3)
         {
-            // not here: WebRoomType is the channel manager's class; no server code serialises it for PMS2WEB
-            throw NotOnServer("UploadRoomTypeInfo");
+            // the room type to the CRS (PMS2WEB) for the channel, as LANREVO's SdlRoomType
+            using (MemoryStream lStream = new MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(lStream, CopyMembers(p2, typeof(LANREVO.SdlRoomType)));
+                return SdlCache.PMS2WEB.UploadRoomTypeInfoFromChannel(lStream.ToArray(), p3, out p1);
+            }
         }
     }
 }

@@ -80,6 +80,9 @@ namespace AsmxHost
         public void End()
         {
             byte[] lBody = mBody.ToArray();
+            // one request a connection: the listener drops a kept-alive connection after 15 idle seconds, and a client
+            // that sends its next request on it then waits for an answer that never comes
+            mResponse.KeepAlive = false;
             mResponse.ContentLength64 = lBody.Length;
             mResponse.OutputStream.Write(lBody, 0, lBody.Length);
             mResponse.OutputStream.Close();

@@ -8,6 +8,7 @@ dotnet build Suite.sln -c Debug -nologo -v q -clp:ErrorsOnly || { echo "build fa
 # the tests' own database, made afresh from the schema for each run; the programs' database (lordalia) is never written
 export LORDALIA_TESTDB=${LORDALIA_TESTDB:-lordalia_test}
 scripts/start-db.sh "$LORDALIA_TESTDB" --fresh || { echo "database start failed"; exit 1; }
+scripts/start-db.sh "${LORDALIA_TESTDB}_hd" 007_LanteLio/Database/LordaliaWebHD.sql --fresh || { echo "database start failed"; exit 1; }
 pkgs=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$pkgs/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 # every test project that the solution builds: tests/<Name>/<Name>.csproj -> bin/Debug/<Name>.dll

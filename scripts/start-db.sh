@@ -3,6 +3,7 @@
 # the database from 018_BelraBex/Database/Schema.sql through the SQL Server stand-in. Safe to run twice: when the
 # cluster is up and the schema file is unchanged, it only checks and returns.
 #   start-db.sh [database] [--fresh]   database: default lordalia (the programs'); --fresh: made anew in any case
+#   start-db.sh database schema.sql [--fresh]   another database from its own schema (the help desk's: below)
 # LORDALIA_PGDATA (default /var/tmp/lordalia-pg) and LORDALIA_PGPORT (default 5433) move the cluster.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
@@ -11,7 +12,7 @@ PGDATA=${LORDALIA_PGDATA:-/var/tmp/lordalia-pg}
 PORT=${LORDALIA_PGPORT:-5433}
 SCHEMA="$root/018_BelraBex/Database/Schema.sql"
 DB=lordalia; FRESH=
-for a in "$@"; do case "$a" in --fresh) FRESH=1 ;; *) DB=$a ;; esac; done
+for a in "$@"; do case "$a" in --fresh) FRESH=1 ;; *.sql) SCHEMA=$a ;; *) DB=$a ;; esac; done
 CONN="Host=127.0.0.1;Port=$PORT;Database=$DB;Username=lordalia;Password=lordalia"
 EXE="$root/stubs/SqlServerStandIn/bin/Debug/SqlServerStandIn.exe"
 
@@ -31,6 +32,8 @@ fi
 
 # role and database
 psql_pg -c "DO \$\$BEGIN IF NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname='lordalia') THEN CREATE ROLE lordalia LOGIN PASSWORD 'lordalia'; END IF; END\$\$;"
+# the help desk's database (007_LanteLio, named by DBNAME in SemperSHD.config) beside the programs' one
+[ "$DB" = lordalia ] && bash "$0" LordaliaWebHD "$root/007_LanteLio/Database/LordaliaWebHD.sql" ${FRESH:+--fresh}
 sum=$(sha1sum "$SCHEMA" | cut -d' ' -f1)
 have=$(cat "$PGDATA/$DB-schema.sha1" 2>/dev/null || true)
 exists=$(psql_pg -c "SELECT 1 FROM pg_database WHERE datname='$DB'")

@@ -47,8 +47,8 @@ namespace LanteLio
         {
             int ndx = 0;
             int nrows = 0;
-            System.Data.OleDb.OleDbDataReader dr;
-            System.Data.OleDb.OleDbConnection conn = DBCommands.newConnection();
+            OleDbDataReader dr;
+            OleDbConnection conn = DBCommands.newConnection();
             // Left null on failure or when the table is empty, so a later lookup tries loading
             // again.
             mCurrencies = null;
@@ -58,7 +58,7 @@ namespace LanteLio
                 if (nrows > 0)
                 {
                     mCurrencies = new Currency[nrows];
-                    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand("SELECT CurrencyCodeID,Name,Code,Number,Symbol FROM CurrencyCodes", conn);
+                    OleDbCommand cmd = new OleDbCommand("SELECT CurrencyCodeID,Name,Code,Number,Symbol FROM CurrencyCodes", conn);
                     conn.Open();
                     dr = cmd.ExecuteReader();
                     while (dr.Read())

@@ -7,6 +7,7 @@ using System.Reflection;
 using LanteLio.PMS2EMAIL;
 using System.Web.Services.Protocols;
 using System.Web.Services;
+using DatabaseHandlers;
 
 namespace LanteLio
 {
@@ -146,7 +147,7 @@ namespace LanteLio
             string serverName = "";
             string databaseName = "";
 
-            string configPath = Path.GetDirectoryName(Assembly.GetAssembly(typeof(DBCommands)).CodeBase) + (pIsCRS == true ? @"\SemperCRS.config" : @"\SemperSHD.config");
+            string configPath = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetAssembly(typeof(DBCommands)).CodeBase).LocalPath), pIsCRS == true ? "SemperCRS.config" : "SemperSHD.config");
             configPath = configPath.Replace("file:\\", "");
             try
             {
@@ -178,7 +179,8 @@ namespace LanteLio
                     }
                 }
 
-                lConnString = "Data Source=" + serverName + ";Initial Catalog=" + databaseName + ";Provider=\"SQLOLEDB.1\";User ID=sa;Password=<db-password>;";
+                // the server and its provider are Lordalia.config's (DatabaseHandlers), the database this file's DBNAME
+                lConnString = DatabaseHandler.GetConnectionString(DatabaseHandler.GetProviderFactory(), databaseName);
             }
             catch (Exception lEx)
             {

@@ -56,8 +56,8 @@ namespace LanteLio
         {
             int ndx = 0;
             int nrows = 0;
-            System.Data.OleDb.OleDbDataReader dr;
-            System.Data.OleDb.OleDbConnection conn = DBCommands.newConnection();
+            OleDbDataReader dr;
+            OleDbConnection conn = DBCommands.newConnection();
             // Cleared first so that a failed load leaves the cache null and the next Users
             // constructor tries again.
             mUsers = null;
@@ -67,7 +67,7 @@ namespace LanteLio
                 if (nrows > 0)
                 {
                     mUsers = new User[nrows];
-                    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(User.getSQLStr() + " order by FirstName", conn);
+                    OleDbCommand cmd = new OleDbCommand(User.getSQLStr() + " order by FirstName", conn);
                     conn.Open();
                     dr = cmd.ExecuteReader();
                     while (dr.Read())
@@ -128,8 +128,8 @@ namespace LanteLio
         {
             int ndx = 0;
             int nrows = 0;
-            System.Data.OleDb.OleDbDataReader dr;
-            System.Data.OleDb.OleDbConnection conn = DBCommands.newConnection();
+            OleDbDataReader dr;
+            OleDbConnection conn = DBCommands.newConnection();
             mUsers = null;
             try
             {
@@ -137,7 +137,7 @@ namespace LanteLio
                 if (nrows > 0)
                 {
                     mUsers = new User[nrows];
-                    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(User.getSQLStr() + " order by FirstName", conn);
+                    OleDbCommand cmd = new OleDbCommand(User.getSQLStr() + " order by FirstName", conn);
                     conn.Open();
                     dr = cmd.ExecuteReader();
                     while (dr.Read())
@@ -190,8 +190,8 @@ namespace LanteLio
         {
             int ndx = 0;
             int nrows = 0;
-            System.Data.OleDb.OleDbDataReader dr;
-            System.Data.OleDb.OleDbConnection conn = DBCommands.newConnection();
+            OleDbDataReader dr;
+            OleDbConnection conn = DBCommands.newConnection();
             mStatuses = null;
             try
             {
@@ -201,7 +201,7 @@ namespace LanteLio
                 if (nrows > 0)
                 {
                     mStatuses = new User[nrows];
-                    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand("SELECT Username,Cell,Email,UserTypeID,Status,StatusNotes,StatusDate,StatusExpire,SkypeName FROM Users ORDER BY StatusDate ASC", conn);
+                    OleDbCommand cmd = new OleDbCommand("SELECT Username,Cell,Email,UserTypeID,Status,StatusNotes,StatusDate,StatusExpire,SkypeName FROM Users ORDER BY StatusDate ASC", conn);
                     conn.Open();
                     dr = cmd.ExecuteReader();
                     while (dr.Read())

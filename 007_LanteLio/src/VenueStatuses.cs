@@ -44,8 +44,8 @@ namespace LanteLio
         {
             int ndx = 0;
             int nrows = 0;
-            System.Data.OleDb.OleDbDataReader dr;
-            System.Data.OleDb.OleDbConnection conn = DBCommands.newConnection();
+            OleDbDataReader dr;
+            OleDbConnection conn = DBCommands.newConnection();
             mVenueStatuses = null;
             try
             {
@@ -53,7 +53,7 @@ namespace LanteLio
                 if (nrows > 0)
                 {
                     mVenueStatuses = new VenueStatus[nrows];
-                    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand("SELECT VenueStatusID,Name FROM VenueStatuses", conn);
+                    OleDbCommand cmd = new OleDbCommand("SELECT VenueStatusID,Name FROM VenueStatuses", conn);
                     conn.Open();
                     dr = cmd.ExecuteReader();
                     while (dr.Read())

@@ -13,4 +13,8 @@ host="$root/stubs/AsmxHost/bin/Debug/AsmxHost.exe"
 [ -f "$host" ] || dotnet build "$root/stubs/AsmxHost/AsmxHost.csproj" -nologo -v q -clp:ErrorsOnly
 mkdir -p "$site/bin"
 cp "$root"/002_LANREVO/bin/Debug/*.dll "$host" "$site/bin/"
+# the database provider that the site's Lordalia.config names (the SQL Server stand-in), for the help desk's LanteLio
+standin="$root/stubs/SqlServerStandIn/bin/Debug"
+[ -f "$standin/SqlServerStandIn.exe" ] || dotnet build "$root/stubs/SqlServerStandIn/SqlServerStandIn.csproj" -nologo -v q -clp:ErrorsOnly
+cp "$standin"/*.dll "$standin/SqlServerStandIn.exe" "$site/bin/"
 exec mono "$host" "$port" "$site"

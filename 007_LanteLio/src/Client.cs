@@ -3503,9 +3503,48 @@ namespace LanteLio
                                                                                 , List<ProductCountStruct> pProductsList)
                 {
                         string result = "";
-                        int cnt = 0;
-                        OleDbDataReader objRdr;
-                        OleDbConnection cn = DBCommands.newConnection();
+
+            try
+            {
+                if (updateFromPMS(pVenueID, pRooms, pVersionMajor, pVersionMinor, pVersionBuild, pVersionRevision, pWebsite, pAllowSMSService, pActivateSurveyInterface, pActivateMajesticInterface, pConfRooms))
+                {
+                    // To set the system up with SMS activated
+                    if (pAllowSMSService && !VenueAuthorisedForProduct(pVenueID, SdlSerial.ShAppTypes.SMS))
+                    {
+                        Client.ProductEnableDisable(pVenueID, SdlSerial.ShAppTypes.SMS, true);
+                    }
+                    else
+                        if (!pAllowSMSService && VenueAuthorisedForProduct(pVenueID, SdlSerial.ShAppTypes.SMS))
+                        {
+                            Client.ProductEnableDisable(pVenueID, SdlSerial.ShAppTypes.SMS, false);
+                        }
+
+                    // Refresh the client products.
+                    if (pProductsList != null && pProductsList.Count > 0)
+                    {
+                        IncomeSplits.UpdateClientProductsActualCount(pVenueID, pProductsList);
+                    }
+
+                    // Get a new or existing serial number from the database.
+                    result = SdlSerial.GetSerial(pVenueID);
+                }
+            }
+            catch
+            {
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Public function to save the Client data from PMS to database, the first step of saveFromPMS
+        /// </summary>
+        /// <returns>Whether the client was found and updated</returns>
+        public static bool updateFromPMS(int pVenueID, int pRooms, int pVersionMajor, int pVersionMinor, int pVersionBuild, int pVersionRevision, string pWebsite, bool pAllowSMSService, bool pActivateSurveyInterface, bool pActivateMajesticInterface, int pConfRooms)
+        {
+            int cnt = 0;
+            OleDbDataReader objRdr;
+            OleDbConnection cn = DBCommands.newConnection();
 
             try
             {
@@ -3537,38 +3576,16 @@ namespace LanteLio
                     cmd.ExecuteNonQuery();
                     cn.Close();
                     objRdr.Close();
-
-                    // To set the system up with SMS activated
-                    if (pAllowSMSService && !VenueAuthorisedForProduct(pVenueID, SdlSerial.ShAppTypes.SMS))
-                    {
-                        Client.ProductEnableDisable(pVenueID, SdlSerial.ShAppTypes.SMS, true);
-                    }
-                    else
-                        if (!pAllowSMSService && VenueAuthorisedForProduct(pVenueID, SdlSerial.ShAppTypes.SMS))
-                        {
-                            Client.ProductEnableDisable(pVenueID, SdlSerial.ShAppTypes.SMS, false);
-                        }
-
-                    // Refresh the client products.
-                    if (pProductsList != null && pProductsList.Count > 0)
-                    {
-                        IncomeSplits.UpdateClientProductsActualCount(pVenueID, pProductsList);
-                    }
-
-                    // Get a new or existing serial number from the database.
-                    result = SdlSerial.GetSerial(pVenueID);
+                    return true;
                 }
-                else
-                {
-                    cn.Close();
-                }
+                cn.Close();
             }
             catch
             {
                 cn.Close();
             }
 
-            return result;
+            return false;
         }
 
         public static bool ProductEnableDisable(int pVenueID, SdlSerial.ShAppTypes pProductCode, bool pActivate)

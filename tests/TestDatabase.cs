@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using DatabaseHandlers;
 using SqlServerStandIn;
 
@@ -11,11 +13,18 @@ internal static class TestDatabase
 {
     public static readonly string Name = Environment.GetEnvironmentVariable("LORDALIA_TESTDB") ?? "lordalia_test";
 
+    /// <summary>The help desk's database of the tests (007_LanteLio), made afresh with Name.</summary>
+    public static readonly string HelpDeskName = Name + "_hd";
+
     public static void Use()
     {
         DatabaseHandler.ConnectionString = "Host=127.0.0.1;Port=" + (Environment.GetEnvironmentVariable("LORDALIA_PGPORT") ?? "5433")
             + ";Database=" + Name + ";Username=lordalia;Password=lordalia";
         DatabaseHandler.ProviderFactoryName = "SqlServerStandIn.StandInProviderFactory, SqlServerStandIn";
         StandInConnection.FallbackDatabase = Name;
+        // LanteLio takes its database from the DBNAME line of SemperSHD.config beside it
+        string lConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SemperSHD.config");
+        string[] lLines = File.Exists(lConfig) ? File.ReadAllLines(lConfig).Where(l => l.Trim() != "" && !l.StartsWith("DBNAME=")).ToArray() : new string[0];
+        File.WriteAllLines(lConfig, lLines.Concat(new[] { "DBNAME=" + HelpDeskName }));
     }
 }

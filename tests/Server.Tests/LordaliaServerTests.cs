@@ -220,5 +220,19 @@ namespace Server.Tests
                 mFixture.Server.SetDataSet1("DELETE FROM SdlAccountTypes WHERE AccountTypeID=" + lTypeID);
             }
         }
+
+        [Fact]
+        public void IsLordaliaBpayClient_is_answered_from_the_help_desks_client()
+        {
+            // the help desk's clients (LanteLio, its own database): one on BPay with the live merchant code, one with the test code
+            int lClientID = 1000 + new Random().Next(1000000);
+            Assert.True(new LanteLio.Client { ClientID = lClientID, Name = "Bpay live", BankingProductID = (int)LanteLio.BankingDetails.BankingTypes.BPay,
+                BankingCode = LanteLio.BankingDetails.BPayLiveCode }.save());
+            Assert.True(new LanteLio.Client { ClientID = lClientID + 1, Name = "Bpay test", BankingProductID = (int)LanteLio.BankingDetails.BankingTypes.BPay,
+                BankingCode = LanteLio.BankingDetails.BPayTestCode }.save());
+
+            Assert.True(mFixture.Server.IsLordaliaBpayClient(lClientID));
+            Assert.False(mFixture.Server.IsLordaliaBpayClient(lClientID + 1));
+        }
     }
 }

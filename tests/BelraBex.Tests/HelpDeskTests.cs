@@ -1,0 +1,94 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using DatabaseHandlers;
+using DatabaseHandlers.DatabaseInterface;
+using LanteLio;
+using Xunit;
+
+namespace BelraBex.Tests
+{
+    /// <summary>The server's help-desk jobs through the SHD2WEB proxy, against the help desk's web service.</summary>
+    public class HelpDeskTests : IClassFixture<HelpDeskHost>
+    {
+        private readonly HelpDeskHost mHost;
+
+        public HelpDeskTests(HelpDeskHost pHost)
+        {
+            mHost = pHost;
+        }
+
+        private static Client NewClient(int pClientID, string pName)
+        {
+            Client lClient = new Client { ClientID = pClientID, Name = pName, Rooms = 4 };
+            Assert.True(lClient.save());
+            return lClient;
+        }
+
+        // the client's rooms and version as the help desk's database holds them
+        private static Tuple<int, string> RoomsAndVersion(int pClientID)
+        {
+            using (IDatabase lDB = DatabaseHandler.GetDatabaseHandler(TestDatabase.HelpDeskName))
+            {
+                lDB.CreateCommand("SELECT Rooms, Version FROM Clients WHERE ClientID=@ClientID");
+                lDB.AddParameter("@ClientID", DbType.Int32, pClientID);
+                using (DbDataReader lReader = lDB.ExecuteReader())
+                {
+                    Assert.True(lReader.Read());
+                    return Tuple.Create(lDB.SQLGetId(lReader, 0), lDB.SQLGetString(lReader, 1));
+                }
+            }
+        }
+
+        [Fact]
+        public void The_help_desk_sync_writes_the_venues_rooms_and_version_to_its_client()
+        {
+            int lVenueID = SdlCache.ActiveVenue.VenueID;
+            NewClient(lVenueID, "Lordalia");
+
+            Assert.True(SyncSHD.Sync());
+
+            Assert.Equal(Tuple.Create(SdlCache.Products.Count(p => p.IsActive && SdlCache.IsAccommodation(p.ProductID)),
+                typeof(SyncSHD).Assembly.GetName().Version.ToString()), RoomsAndVersion(lVenueID));
+        }
+
+        [Fact]
+        public void A_ticket_report_for_a_client_lists_its_ticket_with_status_and_products()
+        {
+            int lClientID = 1000 + new Random().Next(1000000);
+            NewClient(lClientID, "Seaview " + Venue.Tag());
+            User lAgent = new User(-1) { Username = "agent" + Venue.Tag(), FirstName = "Anna", LastName = "Dlamini", UserTypeID = (int)DBCommands.UserTypes.Support };
+            Assert.True(lAgent.save());
+            Ticket lTicket = new Ticket { ClientID = lClientID, ResponsibleUserID = lAgent.UserID, TicketStatusID = (int)DBCommands.TicketStatuses.Open,
+                Description = "Printer prints blank folios", HandledProducts = new List<string> { "PMS", "POS" } };
+            Assert.True(lTicket.save());
+
+            byte[] lBuffer;
+            Assert.True(mHost.Service().TicketsReport(lClientID, lAgent.UserID, -1, -1, -1, -1, -1, DateTime.Today, false, DateTime.Today, DateTime.Today, false, null, out lBuffer));
+
+            Reports.TicketDetails lRow = (Reports.TicketDetails)Assert.Single((ArrayList)new BinaryFormatter().Deserialize(new MemoryStream(lBuffer)));
+            Assert.Equal(lTicket.TicketID, lRow.TicketID);
+            Assert.StartsWith("Seaview ", lRow.clientName);
+            Assert.Equal("Open", lRow.status);
+            Assert.Equal("Anna Dlamini", lRow.userDisplayName);
+            Assert.Equal("Printer prints blank folios", lRow.description);
+            Assert.Equal(new[] { "PMS", "POS" }, lRow.handledproducts);
+        }
+
+        [Fact]
+        public void The_serial_is_refused_and_the_client_left_as_it_was()
+        {
+            int lClientID = 1000 + new Random().Next(1000000);
+            NewClient(lClientID, "Hilltop " + Venue.Tag());
+
+            Assert.Equal("", mHost.Service().UpdateClientFromPMS1(lClientID, 20, 6, 1, 0, 0, "www.hilltop.example", true, false, false, 2, null));
+
+            Assert.Equal(Tuple.Create(4, ""), RoomsAndVersion(lClientID));
+        }
+    }
+}

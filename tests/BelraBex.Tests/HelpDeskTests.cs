@@ -13,14 +13,22 @@ using Xunit;
 
 namespace BelraBex.Tests
 {
-    /// <summary>The server's help-desk jobs through the SHD2WEB proxy, against the help desk's web service.</summary>
-    public class HelpDeskTests : IClassFixture<HelpDeskHost>
+    /// <summary>The server's help-desk jobs through the SHD2WEB proxy, against the help desk's web service (CrsHost).</summary>
+    public class HelpDeskTests : IClassFixture<CrsHost>
     {
-        private readonly HelpDeskHost mHost;
+        private readonly CrsHost mHost;
 
-        public HelpDeskTests(HelpDeskHost pHost)
+        public HelpDeskTests(CrsHost pHost)
         {
+            Venue.Use();
             mHost = pHost;
+        }
+
+        // the server's proxy with the credentials PMS2SHD sends
+        private SHD2WEB.SHD2WEB Service()
+        {
+            return new SHD2WEB.SHD2WEB { Url = mHost.HelpDeskUrl, AuthenticationHeaderValue = new SHD2WEB.AuthenticationHeader
+                { UserID = 1234, Password = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("1234")) } };
         }
 
         private static Client NewClient(int pClientID, string pName)
@@ -69,7 +77,7 @@ namespace BelraBex.Tests
             Assert.True(lTicket.save());
 
             byte[] lBuffer;
-            Assert.True(mHost.Service().TicketsReport(lClientID, lAgent.UserID, -1, -1, -1, -1, -1, DateTime.Today, false, DateTime.Today, DateTime.Today, false, null, out lBuffer));
+            Assert.True(Service().TicketsReport(lClientID, lAgent.UserID, -1, -1, -1, -1, -1, DateTime.Today, false, DateTime.Today, DateTime.Today, false, null, out lBuffer));
 
             Reports.TicketDetails lRow = (Reports.TicketDetails)Assert.Single((ArrayList)new BinaryFormatter().Deserialize(new MemoryStream(lBuffer)));
             Assert.Equal(lTicket.TicketID, lRow.TicketID);
@@ -86,7 +94,7 @@ namespace BelraBex.Tests
             int lClientID = 1000 + new Random().Next(1000000);
             NewClient(lClientID, "Hilltop " + Venue.Tag());
 
-            Assert.Equal("", mHost.Service().UpdateClientFromPMS1(lClientID, 20, 6, 1, 0, 0, "www.hilltop.example", true, false, false, 2, null));
+            Assert.Equal("", Service().UpdateClientFromPMS1(lClientID, 20, 6, 1, 0, 0, "www.hilltop.example", true, false, false, 2, null));
 
             Assert.Equal(Tuple.Create(4, ""), RoomsAndVersion(lClientID));
         }

@@ -13,6 +13,8 @@ site="$root/002_LANREVO/site"
 host="$root/stubs/AsmxHost/bin/Debug/AsmxHost.exe"
 standin="$root/stubs/SqlServerStandIn/bin/Debug"
 "$root/scripts/start-db.sh" LordaliaCRS "$root/002_LANREVO/Database/CRS.sql"
+# and the help desk's database LordaliaWebHD (007_LanteLio/Database/LordaliaWebHD.sql) that SHD2Web's LanteLio reads
+"$root/scripts/start-db.sh" LordaliaWebHD "$root/007_LanteLio/Database/LordaliaWebHD.sql"
 [ -f "$root/002_LANREVO/bin/Debug/LANREVO.dll" ] || dotnet build "$root/002_LANREVO/LANREVO.csproj" -nologo -v q -clp:ErrorsOnly
 [ -f "$host" ] || dotnet build "$root/stubs/AsmxHost/AsmxHost.csproj" -nologo -v q -clp:ErrorsOnly
 mkdir -p "$site/bin"

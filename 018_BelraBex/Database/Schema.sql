@@ -3689,3 +3689,9 @@ INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SxTransactionRecipeProducts', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SxUserAppSecurity', 100, 1)
 GO
+-- the venue's documents and export folder: invoices, pro formas, deposit requests, quotations and waitlists merged
+-- into the Word templates the client ships (format 1; its Reports folder, Lordalia.config's ReportsPath); accounting
+-- exports written under Accounting\ beside the server program (PastelSageFileHandler adds Export\)
+UPDATE [dbo].[SdVenues] SET [InvoiceFormat] = 1, [ProformaFormat] = 1, [DepositFormat] = 1, [QuotationFormat] = 1,
+    [WaitlistFormat] = 1, [ExportPath] = N'Accounting\' WHERE [VenueID] = 1
+GO

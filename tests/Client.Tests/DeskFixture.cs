@@ -26,13 +26,17 @@ namespace DeskClient.Tests
             mStarted = true;
         }
 
-        /// <summary>Lordalia.config beside the program (here the test assembly), naming the fixture's server.</summary>
+        /// <summary>
+        /// Lordalia.config beside the program (here the test assembly), naming the fixture's server and the reports folder
+        /// the client ships beside it (the shipped setting is relative to the program's folder, the working folder SdlDB
+        /// sets: under the test runner that is the runner's, so the folder is named in full here).
+        /// </summary>
         public static void WriteConfig(ServerFixture pServer)
         {
             Uri lServer = pServer.Host.Description.Endpoints[0].Address.Uri;
             File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lordalia.config"),
                 "<?xml version=\"1.0\" standalone=\"yes\"?>\n<Config xmlns=\"http://tempuri.org/Config.xsd\">\n  <AppSettings DBServerString=\""
-                + lServer.Authority + lServer.AbsolutePath + "\" />\n</Config>\n");
+                + lServer.Authority + lServer.AbsolutePath + "\" ReportsPath=\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports") + "\\\" />\n</Config>\n");
         }
     }
 }

@@ -140,6 +140,19 @@ namespace FrontDesk.Tests
             Assert.Equal(lStay.ReservationID, lInvoice.ReservationID);
             Assert.Equal(lContactID, lInvoice.ContactID);
             Assert.Equal(new[] { lCharge.TransactionID }, lInvoice.Transactions.Select(T => T.TransactionID));
+
+            // its document (the seed's Word format), merged on a thread of its own from the template the client ships and
+            // displayed: the Word stand-in writes what it shows beside the merged copy in the reports folder's Temp
+            string lTemp = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports", "Temp");
+            string lShown = null;
+            for (int i = 0; i < 150 && lShown == null; i++, System.Threading.Thread.Sleep(100))
+                if (System.IO.Directory.Exists(lTemp))
+                    lShown = System.IO.Directory.GetFiles(lTemp, "InvoiceGuest_" + lStay.ReservationID + "_*.shown.txt").Select(System.IO.File.ReadAllText).FirstOrDefault();
+            Assert.NotNull(lShown);
+            Assert.Contains("TAX INVOICE " + lListed, lShown);
+            Assert.Contains("To: Grace Invoice", lShown);
+            Assert.Contains("\t0.00\t300.00\n", lShown.Replace("\r", ""));
+            Assert.Contains("Balance due R300.00", lShown);
         }
 
         [Fact]

@@ -3,7 +3,8 @@
 // bookmark (the marker is removed and its place remembered). In the text '\r' ends a paragraph and a
 // table row, '\t' ends a table cell, '\n' is a line break inside a paragraph or cell and '\f' a page
 // break. Save/SaveAs write the text (wdFormatPDF: the text as a one-font PDF); PrintOut writes it to
-// "<document>.printed.txt". Formatting (bold, alignment, view) is remembered but not written.
+// "<document>.printed.txt"; made visible, Word shows its documents: each is written to "<document>.shown.txt".
+// Formatting (bold, alignment, view) is remembered but not written.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,7 +39,12 @@ namespace Microsoft.Office.Interop.Word
         public Documents Documents { get { return mDocuments; } }
         public Document ActiveDocument { get { return ActiveDoc(); } }
         public Window ActiveWindow { get { return mWindow; } }
-        public bool Visible { get; set; }
+        public bool Visible
+        {
+            get { return mVisible; }
+            set { mVisible = value; if (value) foreach (DocumentClass doc in mDocuments.mList) doc.Show(); }
+        }
+        private bool mVisible;
         public string Version { get { return "16.0"; } }
         public WdAlertLevel DisplayAlerts { get; set; }
         public int BackgroundPrintingStatus { get { return 0; } }
@@ -245,6 +251,8 @@ namespace Microsoft.Office.Interop.Word
         {
             return mText.ToString().Replace("\r", Environment.NewLine).Replace("\n", Environment.NewLine);
         }
+
+        internal void Show() { File.WriteAllText(mFullName + ".shown.txt", PlainText()); }
 
         private void Write(string fileName, WdSaveFormat format)
         {

@@ -3462,7 +3462,7 @@ CREATE PROCEDURE [dbo].[UnInvoicedPOSTrans]
     @StartDate datetime, @EndDate datetime
 AS
 BEGIN
-    SELECT T.TransactionID, T.ReservationID, ISNULL(T.TerminalNo, '') AS Location, T.DateCreated
+    SELECT T.TransactionID, T.ReservationID, ISNULL(T.TerminalName, '') AS Location, T.DateCreated
         FROM SdTransactions T
         WHERE T.InvoiceID IS NULL AND T.Cancel_TransactionID IS NULL AND T.PosTabID IS NOT NULL
           AND T.DateCreated >= @StartDate AND T.DateCreated < DATEADD(DAY, 1, @EndDate)

@@ -7,10 +7,11 @@ namespace BelraBex
         #region Accounting service
 
         /// <summary>
-        /// The Sage One accounting API that the exports post to; requests add "?apikey=" and the
-        /// venue's company id.
+        /// The Sage One accounting API that the exports post to: the server program's setting
+        /// SageOneUrl (its .exe.config appSettings), else Sage One's own address; requests add
+        /// "?apikey=" and the venue's company id.
         /// </summary>
-        private static string mBaseUrl = @"https://accounting.sageone.co.za/api/2.0.0/";
+        private static string mBaseUrl = System.Configuration.ConfigurationManager.AppSettings["SageOneUrl"] ?? @"https://accounting.sageone.co.za/api/2.0.0/";
 
         /// <summary>
         /// The integrator key of the accounting API. Empty until one is issued for this product.

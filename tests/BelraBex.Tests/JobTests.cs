@@ -226,5 +226,52 @@ namespace BelraBex.Tests
             Assert.True(lLoaded.CancelSMS);
             Assert.False(lLoaded.CancelEmail);
         }
+        [Fact]
+        public void A_closed_accounting_period_is_posted_to_Sage_and_its_answers_are_linked()
+        {
+            // the first two closes are the empty export and the opening balances; invoices go line by line from the third
+            string lMessage;
+            Assert.True(SdlAccountingExports.Close(DateTime.Today.AddDays(-2), Venue.User));
+            Assert.True(SdlAccountingExports.Close(DateTime.Today.AddDays(-1), Venue.User));
+            int lContactID = Venue.NewContact("Grace", "Sage " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            SdhInvoice lInvoice = new SdhInvoice { ReservationID = lResID, ContactID = lContactID, AccountID = -1, IssueDate = DateTime.Today };
+            Assert.True(lInvoice.AddTransaction(Post(lResID, lContactID, 300m, Venue.RoomID, -1).TransactionID));
+            Assert.True(lInvoice.SaveInvoice(Venue.User, out lMessage), lMessage);
+            Assert.True(SdlAccountingExports.Close(DateTime.Today.AddDays(1), Venue.User));
+            int lExportID;
+            using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+            {
+                lDB.CreateCommand("SELECT MAX(AccountingExportID) FROM SdlAccountingExports");
+                lExportID = Convert.ToInt32(lDB.ExecuteScalar());
+            }
+
+            // the venue posts to Sage (AccountingSystem 1) as its company 7, signed in as the user of the stand-in that
+            // listens where this program's SageOneUrl setting points
+            Uri lSageUrl = new Uri(System.Configuration.ConfigurationManager.AppSettings["SageOneUrl"]);
+            SdlVenueInfo lVenue = SdlCache.ActiveVenue;
+            using (SageOneAccounting.SageOneStandIn lSage = new SageOneAccounting.SageOneStandIn(lSageUrl.Port, "front", "office"))
+            {
+                lVenue.AccountingSystem = 1; lVenue.PastelCompanyID = 7; lVenue.SageUserName = "front"; lVenue.SagePassword = "office";
+                try
+                {
+                    Assert.True(SdlAccountingExports.PostToSage(lExportID, out lMessage), lMessage);
+                    Newtonsoft.Json.Linq.JObject lPosted = lSage.Saved(7, "TaxInvoice").Single(I => (string)I["InvoiceID"] == lInvoice.InvoiceID.ToString());
+                    Assert.Equal(300m, (decimal)lPosted["Lines"].Single()["Total"]);
+                    // the guest went first as Sage's customer, and the invoice is posted to the ID Sage gave it
+                    Assert.Equal((int)lSage.Saved(7, "Customer").Single(C => (string)C["ContactID"] == lContactID.ToString())["ID"], (int)lPosted["CustomerId"]);
+                    Assert.Equal(1, SBase.Utils.CountRows("SdlAccountingExports", "WHERE DateExported IS NOT NULL AND AccountingExportID=" + lExportID));
+
+                    // Sage refuses another password, and the user is told so
+                    lVenue.SagePassword = "offices";
+                    Assert.False(SdlAccountingExports.PostToSage(lExportID, out lMessage));
+                    Assert.Contains("Your Sage username and/or password is incorrect.", lMessage);
+                }
+                finally
+                {
+                    lVenue.AccountingSystem = -1; lVenue.PastelCompanyID = -1; lVenue.SageUserName = ""; lVenue.SagePassword = "";
+                }
+            }
+        }
     }
 }

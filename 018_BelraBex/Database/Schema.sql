@@ -3693,5 +3693,5 @@ GO
 -- into the Word templates the client ships (format 1; its Reports folder, Lordalia.config's ReportsPath); accounting
 -- exports written under Accounting\ beside the server program (PastelSageFileHandler adds Export\)
 UPDATE [dbo].[SdVenues] SET [InvoiceFormat] = 1, [ProformaFormat] = 1, [DepositFormat] = 1, [QuotationFormat] = 1,
-    [WaitlistFormat] = 1, [ExportPath] = N'Accounting\' WHERE [VenueID] = 1
+    [WaitlistFormat] = 1, [ExportPath] = N'.\Accounting\' WHERE [VenueID] = 1
 GO

@@ -43,10 +43,13 @@ namespace BelraBex
             return (JArray)pToken;
         }
 
-        /// <summary>The token's value converted to T (xToken["ID"].GetValue&lt;int&gt;()).</summary>
+        /// <summary>
+        /// The token's value converted to T (xToken["ID"].GetValue&lt;int&gt;()); a key the object does not hold (no
+        /// token) gives T's default, as for a CustomerCategory's "Name" in getWebResponse's error text.
+        /// </summary>
         public static T GetValue<T>(this JToken pToken)
         {
-            return pToken.ToObject<T>();
+            return pToken == null ? default(T) : pToken.ToObject<T>();
         }
     }
 }

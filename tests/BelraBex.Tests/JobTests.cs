@@ -252,24 +252,27 @@ namespace BelraBex.Tests
             SdlVenueInfo lVenue = SdlCache.ActiveVenue;
             using (SageOneAccounting.SageOneStandIn lSage = new SageOneAccounting.SageOneStandIn(lSageUrl.Port, "front", "office"))
             {
-                lVenue.AccountingSystem = 1; lVenue.PastelCompanyID = 7; lVenue.SageUserName = "front"; lVenue.SagePassword = "office";
+                lVenue.AccountingSystem = 1; lVenue.PastelCompanyID = 7; lVenue.SageUserName = "front"; lVenue.SagePassword = "offices";
                 try
                 {
+                    // saved as the venue setup saves it
+                    Assert.True(lVenue.Save());
+                    // Sage refuses another password, and the user is told so
+                    Assert.False(SdlAccountingExports.PostToSage(lExportID, out lMessage));
+                    Assert.Contains("Your Sage username and/or password is incorrect.", lMessage);
+
+                    lVenue.SagePassword = "office";
                     Assert.True(SdlAccountingExports.PostToSage(lExportID, out lMessage), lMessage);
                     Newtonsoft.Json.Linq.JObject lPosted = lSage.Saved(7, "TaxInvoice").Single(I => (string)I["InvoiceID"] == lInvoice.InvoiceID.ToString());
                     Assert.Equal(300m, (decimal)lPosted["Lines"].Single()["Total"]);
                     // the guest went first as Sage's customer, and the invoice is posted to the ID Sage gave it
                     Assert.Equal((int)lSage.Saved(7, "Customer").Single(C => (string)C["ContactID"] == lContactID.ToString())["ID"], (int)lPosted["CustomerId"]);
                     Assert.Equal(1, SBase.Utils.CountRows("SdlAccountingExports", "WHERE DateExported IS NOT NULL AND AccountingExportID=" + lExportID));
-
-                    // Sage refuses another password, and the user is told so
-                    lVenue.SagePassword = "offices";
-                    Assert.False(SdlAccountingExports.PostToSage(lExportID, out lMessage));
-                    Assert.Contains("Your Sage username and/or password is incorrect.", lMessage);
                 }
                 finally
                 {
                     lVenue.AccountingSystem = -1; lVenue.PastelCompanyID = -1; lVenue.SageUserName = ""; lVenue.SagePassword = "";
+                    lVenue.Save();
                 }
             }
         }

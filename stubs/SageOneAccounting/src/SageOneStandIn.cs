@@ -79,6 +79,7 @@ namespace SageOneAccounting
             HttpListenerBasicIdentity lSignIn = pContext.User == null ? null : pContext.User.Identity as HttpListenerBasicIdentity;
             if (lSignIn == null || lSignIn.Name != mUser || lSignIn.Password != mPassword)
             {
+                if (lSignIn != null) Console.WriteLine("refused the sign-in of " + lSignIn.Name);
                 pContext.Response.AddHeader("WWW-Authenticate", "Basic realm=\"Sage One\"");
                 Reply(pContext.Response, 401, new JObject { ["Message"] = "Authorization has been denied for this request." });
                 return;
@@ -114,6 +115,7 @@ namespace SageOneAccounting
                     }
                     else
                         lList[lAt] = lRecord;
+                    Console.WriteLine("saved " + lPath[0] + " " + lID + " of company " + lCompany + ": " + (lRecord["Name"] ?? lRecord["Reference"] ?? lRecord["Description"]));
                     Reply(pContext.Response, 200, lRecord);
                 }
                 else if (lRequest.HttpMethod == "GET" && lPath[1] == "Get")

@@ -7,6 +7,8 @@
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 export MONO_IOMAP=all
+# the engine of the WebBrowser controls (the Xero connection): stubs/MonoWebKit beside WelroVex.exe
+export MONO_BROWSER_ENGINE=webkit
 url="http://127.0.0.1:8000/LordaliaServer"
 exe="$root/010_WelroVex/bin/Debug/WelroVex.exe"
 if [ ! -f "$exe" ]; then

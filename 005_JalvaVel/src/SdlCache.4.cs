@@ -155,6 +155,7 @@ namespace JalvaVel
             mActiveVenueConfDepositPercentage = lVenue.ConfDepositPercentage;
             mActiveVenueDepositPercentage = lVenue.DepositPercentage;
             mActiveVenueAccountingSystem = lVenue.AccountingSystem;
+            ActiveVenueAcctgCompanyName = lVenue.AccountingCompanyName;
             mActiveVenueManageByInvoiceControl = lVenue.ManageByInvoiceControl;
             mActiveVenueBOSinCMS = lVenue.BOSinCMS;
             mActiveVenueVenueType = lVenue.VenueType;

@@ -45,6 +45,7 @@ namespace JalvaVel
         private static string mReportsPath = "";
         private static ShAppTypes mCurrentApp = ShAppTypes.ShBOS;
         private static string mLordaliaAPIConnection = "";
+        private static string mAccountingInterfaceConnection = "https://services.vendor.example/AccountingInterface";
 
         #endregion
 
@@ -653,6 +654,12 @@ namespace JalvaVel
             get { return mLordaliaAPIConnection; }
         }
 
+        /// <summary>The vendor's accounting interface site (the Xero connection), SemperSHD.config's AccountingInterface.</summary>
+        public static string AccountingInterfaceConnection
+        {
+            get { return mAccountingInterfaceConnection; }
+        }
+
         public static ILordaliaServer DBServer
         {
             get { return mDBServer; }
@@ -1191,6 +1198,10 @@ namespace JalvaVel
                         if (stringFromFile.Contains("LordaliaAPI="))
                         {
                             mLordaliaAPIConnection = stringFromFile.Replace("LordaliaAPI=", "");
+                        }
+                        if (stringFromFile.Contains("AccountingInterface="))
+                        {
+                            mAccountingInterfaceConnection = stringFromFile.Replace("AccountingInterface=", "");
                         }
                         stringFromFile = sr.ReadLine();
                     }

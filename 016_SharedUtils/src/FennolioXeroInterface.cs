@@ -112,7 +112,7 @@ namespace SharedUtils
                 SdlCache.XeroExpire = DateTime.MinValue;
             }
 
-            string theMessageUrl = "https://services.vendor.example/AccountingInterface/ConnectXero.aspx";
+            string theMessageUrl = SdlDB.AccountingInterfaceConnection + "/ConnectXero.aspx";
             if (Environment.MachineName.ToUpper() == "DEV-PC")
             {
                 theMessageUrl = "http://localhost:52289/ConnectXero.aspx";

@@ -3471,7 +3471,7 @@ CREATE PROCEDURE [dbo].[UnInvoicedPOSTrans]
     @StartDate datetime, @EndDate datetime
 AS
 BEGIN
-    SELECT T.TransactionID, T.ReservationID, ISNULL(T.TerminalNo, '') AS Location, T.DateCreated
+    SELECT T.TransactionID, T.ReservationID, ISNULL(T.TerminalName, '') AS Location, T.DateCreated
         FROM SdTransactions T
         WHERE T.InvoiceID IS NULL AND T.Cancel_TransactionID IS NULL AND T.PosTabID IS NOT NULL
           AND T.DateCreated >= @StartDate AND T.DateCreated < DATEADD(DAY, 1, @EndDate)
@@ -3988,4 +3988,10 @@ GO
 INSERT INTO [dbo].[SdlModifierRules] ([ModifierRuleID], [RuleDescription])
     VALUES (4, N'(R y) off up to (x) modifiers between (From) and (To)'),
            (5, N'(y%) off up to (x) modifiers between (From) and (To)')
+GO
+-- the venue's documents and export folder: invoices, pro formas, deposit requests, quotations and waitlists merged
+-- into the Word templates the client ships (format 1; its Reports folder, Lordalia.config's ReportsPath); accounting
+-- exports written under Accounting\ beside the server program (PastelSageFileHandler adds Export\)
+UPDATE [dbo].[SdVenues] SET [InvoiceFormat] = 1, [ProformaFormat] = 1, [DepositFormat] = 1, [QuotationFormat] = 1,
+    [WaitlistFormat] = 1, [ExportPath] = N'.\Accounting\' WHERE [VenueID] = 1
 GO

@@ -1080,7 +1080,7 @@ namespace BelraBex
                         db.AddParameter("@CurrencyNumber", System.Data.DbType.Int32, mCurrencyNumber, System.Data.ParameterDirection.Input);
                         // The symbol is looked up from the currency number, so the stored symbol
                         // always follows CurrencyNumber and not any separately set symbol.
-                        db.AddParameter("@CurrencySymbol", System.Data.DbType.Int32, SdlCache.CurrencyCodes.GetSymbol(mCurrencyNumber), System.Data.ParameterDirection.Input);
+                        db.AddParameter("@CurrencySymbol", System.Data.DbType.String, SdlCache.CurrencyCodes.GetSymbol(mCurrencyNumber), System.Data.ParameterDirection.Input);
                         db.AddParameter("@ForeignCurrencyID", System.Data.DbType.Int32, mForeignCurrencyID, System.Data.ParameterDirection.Input);
                         // Exactly one row must be affected. Zero rows, for example an update whose
                         // VenueID no longer exists, gives false and skips the invoice setup and

@@ -1863,14 +1863,14 @@ namespace BelraBex
             Charge = Income,
             UndefinedTransaction = Income,
             ANY = Income,
-            Adjustment = Income,
+            Adjustment = Expense,
             Debit = Income,
             Normal = Income,
             Payment = Income,
             Primary = Income,
             Sales = Income,
             Sasha = Income,
-            txMisc = Income
+            txMisc = Expense
         }
         #endregion
 

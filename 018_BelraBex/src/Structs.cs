@@ -3239,10 +3239,11 @@ public int PosRevenueID;
 
         public struct TaxInfo
         {
-            public Int32 mTaxID;
+            // properties, so that a list bound to taxes finds them (ValueMember "mTaxID", DisplayMember "mName")
+            public Int32 mTaxID { get; set; }
             public Int32 mVenueID;
             public Int32 mRuleDays;
-            public String mName;
+            public String mName { get; set; }
             public String mDescription;
             public String mTaxNumber;
             public Double mPercentage;

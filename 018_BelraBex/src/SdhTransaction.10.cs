@@ -767,7 +767,7 @@ namespace BelraBex
         /// this row itself ends up refused.
         /// </summary>
         private bool cancelTransaction(string pReason, bool pFromEditTranFunction, int pActiveUserID, bool pUpdateStock,
-                                       int pSuperVisorUserID = -1, bool pSkipStockLoss = false)
+                                       int pSuperVisorUserID = -1, bool pSkipStockLoss = false, bool pOnCreditNote = false)
         {
             string SQL = "";
 
@@ -807,9 +807,9 @@ namespace BelraBex
             {
                 if (delTrans.CancelTransactionID <= 0)
                 {
-                    // Invoiced transactions are never cancelled here. The caller gets false and
-                    // nothing in this row changes.
-                    if (delTrans.IsInvoiced())
+                    // Invoiced transactions are cancelled here only by a credit note on their
+                    // invoice. Otherwise the caller gets false and nothing in this row changes.
+                    if (!pOnCreditNote && delTrans.IsInvoiced())
                     {
                         return false;
                     }

@@ -336,7 +336,7 @@ namespace BelraBex
             SdhTransaction rTrans = new SdhTransaction(Enums.TransactionTypes.Income);
             if (rTrans.Load(pTransactionID))
             {
-                rSuccess = rTrans.CancelTransaction("Credit Note Updated", pActiveUserID, -1);
+                rSuccess = rTrans.cancelTransaction("Credit Note Updated", false, pActiveUserID, false, -1, false, true);
             }
 
             return rSuccess;

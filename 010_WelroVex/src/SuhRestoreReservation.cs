@@ -43,7 +43,11 @@ namespace WelroVex
         private void buttonRestore_Click(object sender, EventArgs e)
         {
             int lStatus = radioButtonConfirmed.Checked ? (int)ReservationStatusConsts.Confirmed : (int)ReservationStatusConsts.Provisional;
-            if (FennolioReservationStatus.ChangeReservationStatus(mReservationID, lStatus))
+            // undoes what the no-show (NoShow) and the cancel (IsActive) set; the status change saves them
+            SdhReservation lRes = SdlDB.DBServer.LoadReservation1(mReservationID);
+            lRes.NoShow = false;
+            lRes.IsActive = true;
+            if (FennolioReservationStatus.ChangeReservationStatus(ref lRes, lStatus))
             {
                 DialogResult = DialogResult.OK;
                 Close();

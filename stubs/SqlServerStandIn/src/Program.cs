@@ -41,6 +41,21 @@ CREATE OR REPLACE FUNCTION standin_isnull(bigint, bigint) RETURNS bigint LANGUAG
 CREATE OR REPLACE FUNCTION standin_isnull(numeric, numeric) RETURNS numeric LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
 CREATE OR REPLACE FUNCTION standin_isnull(double precision, double precision) RETURNS double precision LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
 CREATE OR REPLACE FUNCTION standin_isnull(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, $2)';
+-- the MAX/MIN of a tinyint column, marked by its name for the reader (TSqlTranslator)
+CREATE OR REPLACE FUNCTION standin_tinyint(smallint) RETURNS smallint LANGUAGE sql IMMUTABLE AS 'SELECT $1';
+-- text compared with a number: the text converted to the number's type, as SQL Server's implicit conversion does
+DO $$ DECLARE o text[]; n text; BEGIN
+  FOREACH n IN ARRAY ARRAY['integer', 'bigint', 'numeric'] LOOP
+    FOREACH o SLICE 1 IN ARRAY ARRAY[['=', 'eq'], ['<>', 'ne'], ['<', 'lt'], ['>', 'gt'], ['<=', 'le'], ['>=', 'ge']] LOOP
+      EXECUTE format('CREATE OR REPLACE FUNCTION standin_text_%1$s_%2$s(text, %2$s) RETURNS boolean LANGUAGE sql IMMUTABLE AS ''SELECT CAST($1 AS %2$s) %3$s $2''', o[2], n, o[1]);
+      EXECUTE format('CREATE OR REPLACE FUNCTION standin_%2$s_%1$s_text(%2$s, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS ''SELECT $1 %3$s CAST($2 AS %2$s)''', o[2], n, o[1]);
+      IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = o[1] AND oprleft = 'text'::regtype AND oprright = n::regtype) THEN
+        EXECUTE format('CREATE OPERATOR %s (LEFTARG = text, RIGHTARG = %s, FUNCTION = standin_text_%s_%s)', o[1], n, o[2], n);
+        EXECUTE format('CREATE OPERATOR %s (LEFTARG = %s, RIGHTARG = text, FUNCTION = standin_%s_%s_text)', o[1], n, n, o[2]);
+      END IF;
+    END LOOP;
+  END LOOP;
+END $$;
 CREATE OR REPLACE FUNCTION standin_decrypt(data bytea, pass text) RETURNS text LANGUAGE plpgsql IMMUTABLE AS $$
 BEGIN
   RETURN pgp_sym_decrypt(data, pass);

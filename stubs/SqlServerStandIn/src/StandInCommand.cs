@@ -71,7 +71,7 @@ namespace SqlServerStandIn
                 var sql = new StringBuilder();
                 foreach (var s in stmts.Where(x => x.Kind == StmtKind.Sql))
                 {
-                    string one = TSqlTranslator.Translate(s.Tokens, names);
+                    string one = TSqlTranslator.Translate(s.Tokens, names, connection.Catalog.TinyIntColumns);
                     if (one.Length == 0) continue;
                     if (sql.Length > 0) sql.Append(";\n");
                     sql.Append(one);
@@ -232,7 +232,7 @@ namespace SqlServerStandIn
         {
             var toks = new List<Tok> { new Tok(TokKind.Word, "SELECT"), new Tok(TokKind.Space, " ") };
             toks.AddRange(expr);
-            string sql = TSqlTranslator.Translate(toks, names);
+            string sql = TSqlTranslator.Translate(toks, names, connection.Catalog.TinyIntColumns);
             if (type != null) sql = "SELECT CAST((" + sql.Substring(7) + ") AS " + type + ")";
             using (var cmd = Bound(sql, toks, ctx))
             using (var r = cmd.ExecuteReader())
@@ -273,7 +273,7 @@ namespace SqlServerStandIn
             }
             q.Add(new Tok(TokKind.Space, " "));
             q.AddRange(toks.Skip(from));
-            string sql = TSqlTranslator.Translate(q, names);
+            string sql = TSqlTranslator.Translate(q, names, connection.Catalog.TinyIntColumns);
             using (var cmd = Bound(sql, q, ctx))
             using (var r = cmd.ExecuteReader())
             {
@@ -287,7 +287,7 @@ namespace SqlServerStandIn
 
         void Exec(List<Tok> toks, Ctx ctx)
         {
-            string sql = TSqlTranslator.Translate(toks, names);
+            string sql = TSqlTranslator.Translate(toks, names, connection.Catalog.TinyIntColumns);
             if (sql.Length == 0) return;
             using (var cmd = Bound(sql, toks, ctx))
             using (var r = cmd.ExecuteReader())

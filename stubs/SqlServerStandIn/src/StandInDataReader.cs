@@ -1,5 +1,6 @@
 // Stand-in for Microsoft SQL Server (SqlDataReader): passes PostgreSQL's rows through as SQL Server would give them:
-// column names as the query or schema spells them, bit columns (stored as smallint) as bool, and the typed getters
+// column names as the query or schema spells them, bit columns (stored as smallint) as bool, tinyint columns and the
+// MAX/MIN of one (marked standin_tinyint by the translator) as byte, and the typed getters
 // converting between number types (COUNT/SUM give bigint/numeric in PostgreSQL, int/decimal in SQL Server).
 using System;
 using System.Collections;
@@ -17,7 +18,7 @@ namespace SqlServerStandIn
         readonly StandInCatalog catalog;
         readonly StandInConnection closeWith;
         readonly int recordsAffected;
-        bool[] bits;
+        bool[] bits, tiny;
         string[] colNames;
 
         internal StandInDataReader(DbDataReader inner, Dictionary<string, string> names, StandInCatalog catalog, StandInConnection closeWith, int recordsAffected)
@@ -30,6 +31,7 @@ namespace SqlServerStandIn
         {
             int n = inner.IsClosed ? 0 : inner.FieldCount;
             bits = new bool[n];
+            tiny = new bool[n];
             colNames = new string[n];
             for (int i = 0; i < n; i++)
             {
@@ -41,6 +43,7 @@ namespace SqlServerStandIn
                 else colNames[i] = raw;
                 Type t = inner.GetFieldType(i);
                 bits[i] = catalog != null && (t == typeof(short) || t == typeof(int)) && catalog.BitColumns.Contains(raw);
+                tiny[i] = catalog != null && t == typeof(short) && (catalog.TinyIntColumns.Contains(raw) || raw == "standin_tinyint");
             }
         }
 
@@ -71,14 +74,15 @@ namespace SqlServerStandIn
             for (int i = 0; i < colNames.Length; i++) if (string.Equals(colNames[i], name, StringComparison.OrdinalIgnoreCase)) return i;
             throw new IndexOutOfRangeException(name);
         }
-        public override string GetDataTypeName(int ordinal) { return bits[ordinal] ? "bit" : inner.GetDataTypeName(ordinal); }
-        public override Type GetFieldType(int ordinal) { return bits[ordinal] ? typeof(bool) : inner.GetFieldType(ordinal); }
+        public override string GetDataTypeName(int ordinal) { return bits[ordinal] ? "bit" : tiny[ordinal] ? "tinyint" : inner.GetDataTypeName(ordinal); }
+        public override Type GetFieldType(int ordinal) { return bits[ordinal] ? typeof(bool) : tiny[ordinal] ? typeof(byte) : inner.GetFieldType(ordinal); }
         public override bool IsDBNull(int ordinal) { return inner.IsDBNull(ordinal); }
 
         public override object GetValue(int ordinal)
         {
             object v = Raw(ordinal);
             if (bits[ordinal] && !(v is DBNull)) return Convert.ToInt64(v) != 0;
+            if (tiny[ordinal] && !(v is DBNull)) return Convert.ToByte(v);
             return v;
         }
         public override int GetValues(object[] values)
@@ -147,6 +151,7 @@ namespace SqlServerStandIn
             {
                 t.Rows[i]["ColumnName"] = colNames[i];
                 if (bits[i] && t.Columns.Contains("DataType")) t.Rows[i]["DataType"] = typeof(bool);
+                if (tiny[i] && t.Columns.Contains("DataType")) t.Rows[i]["DataType"] = typeof(byte);
             }
             return t;
         }

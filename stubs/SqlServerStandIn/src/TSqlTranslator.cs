@@ -18,6 +18,7 @@ namespace SqlServerStandIn
         bool infoSchema;
         /// <summary>Original spelling of the names used, lower-case key (for the reader's column names).</summary>
         public readonly Dictionary<string, string> Names;
+        readonly HashSet<string> tinyInts;
 
         static readonly HashSet<string> Hints = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         { "NOLOCK", "ROWLOCK", "UPDLOCK", "READPAST", "HOLDLOCK", "READUNCOMMITTED", "READCOMMITTED", "PAGLOCK", "TABLOCK", "TABLOCKX", "XLOCK", "NOWAIT", "SERIALIZABLE", "REPEATABLEREAD" };
@@ -26,16 +27,18 @@ namespace SqlServerStandIn
         static readonly HashSet<string> PgReserved = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         { "LIMIT", "OFFSET", "ANALYSE", "ANALYZE", "ARRAY", "ASYMMETRIC", "SYMMETRIC", "BOTH", "DO", "ILIKE", "NOTNULL", "ONLY", "PLACING", "RETURNING", "VARIADIC", "WINDOW", "LATERAL", "VERBOSE", "SIMILAR", "FREEZE", "LEADING", "TRAILING" };
 
-        TSqlTranslator(List<Tok> tokens, Dictionary<string, string> names)
+        TSqlTranslator(List<Tok> tokens, Dictionary<string, string> names, HashSet<string> tinyInts = null)
         {
             t = tokens;
             Names = names;
+            this.tinyInts = tinyInts;
             infoSchema = tokens.Any(x => x.Is("INFORMATION_SCHEMA"));
         }
 
-        public static string Translate(List<Tok> statement, Dictionary<string, string> names)
+        /// <param name="tinyInts">the names of the tinyint columns (StandInCatalog), whose MAX/MIN stay tinyint</param>
+        public static string Translate(List<Tok> statement, Dictionary<string, string> names, HashSet<string> tinyInts = null)
         {
-            var tr = new TSqlTranslator(statement, names);
+            var tr = new TSqlTranslator(statement, names, tinyInts);
             return tr.Statement();
         }
 
@@ -677,6 +680,14 @@ namespace SqlServerStandIn
                         if (a.Count == 2 && a[0].StartsWith("(") && double.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out num))
                             return "standin_isnull(" + a[0] + ", " + a[1] + ")";
                         return "COALESCE(" + string.Join(", ", a) + ")";
+                    }
+                case "MAX": case "MIN":
+                    {
+                        // of a tinyint column: tinyint, as in SQL Server (the reader gives a standin_tinyint column back as byte)
+                        int last = Prev(close, open);
+                        bool column = Enumerable.Range(open + 1, close - open - 1).All(i => t[i].Kind == TokKind.Space || t[i].Kind == TokKind.Dot || t[i].IsName);
+                        if (tinyInts == null || !column || last <= open || !tinyInts.Contains(t[last].Name)) return null;
+                        return "standin_tinyint(" + u.ToLowerInvariant() + "(" + Expr(open + 1, close).Trim() + "))";
                     }
                 case "COUNT": case "COUNT_BIG":
                     return u == "COUNT" ? "CAST(count(" + Expr(open + 1, close) + ") AS integer)" : "count(" + Expr(open + 1, close) + ")";

@@ -2951,6 +2951,7 @@ CREATE TABLE [dbo].[SxInvoiceTransaction] (
 )
 GO
 CREATE TABLE [dbo].[SxLevyTax] (
+    [LinkID] int NULL,
     [LevyID] int NULL,
     [TaxID] int NULL
 )

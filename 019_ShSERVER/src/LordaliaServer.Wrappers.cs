@@ -1171,7 +1171,7 @@ namespace ShSERVER
 
         public bool PutTaxes(int p1, List<int> p2)
         {
-            return SdhLevies.PutTaxes(p1, p2);
+            return SdhTaxes.PutTaxes(p1, p2);
         }
 
         public bool RateOnAccount(SdhAccountRates p1, int p2)

@@ -562,9 +562,9 @@ namespace WelroVex
                     StockGridView.Rows[e.RowIndex].Cells["hdrSmallerUnitsToIssue"].Value = 0;
                 }
 
-                if (currentCellColumnIndex == hdrStorageAreaName.Index)
+                if (currentCellColumnIndex == hdrStorageAreaID.Index)
                 {
-                    StockGridView.Rows[e.RowIndex].Cells["hdrUnitsIssue"].ReadOnly = (Convert.ToInt32(StockGridView.Rows[e.RowIndex].Cells[e.ColumnIndex]) <= 0);
+                    StockGridView.Rows[e.RowIndex].Cells["hdrUnitsIssue"].ReadOnly = (Convert.ToInt32(StockGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Value) <= 0);
                 }
                 else if (currentCellColumnIndex == hdrUnitsIssue.Index)
                 {

@@ -3528,6 +3528,9 @@ GO
 -- (SdlCache.CountryGet); the one country the code names as a default (FennolioAccount)
 INSERT INTO [dbo].[SlCountries] ([CountryID], [CountryCode], [Name]) VALUES (1, 27, N'South Africa')
 GO
+-- the main storage area, the one the stock forms take when no store is picked (PurchaseOrder, GoodsReceive: area 1)
+INSERT INTO [dbo].[SdlStorageAreas] ([AreaID], [IsActive], [Name]) VALUES (1, 1, N'Main Store')
+GO
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'AutoCancelReservations', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'DashboardItems', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'Devices', 100, 1)

@@ -84,7 +84,7 @@ namespace BelraBex
         private decimal mPrice = 0m;
         private int mMasterProductID = -1;
         private int mMeasurementTypeID = 0;
-        private decimal mSalesQuantity = 0m;
+        private decimal mSalesQuantity = 1m;
         private int mResponsible_UserID = -1;
         private bool mCanBePurchased = false;
         private bool mIsBulkProduct = false;

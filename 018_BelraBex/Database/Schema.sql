@@ -3606,7 +3606,8 @@ INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlPOSRateRules', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlPOSRevenueCentres', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlPOSVoidReasons', 100, 1)
-INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProducts', 100, 1)
+-- products 1 to 999 are the system's (FennolioProduct locks them): a venue's own start at 1000
+INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProducts', 1000, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductStatuses', 100, 1)
 -- product types 1 to 999 are the system's (FennolioProducType locks them): a venue's own start at 1000
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductTypes', 1000, 1)

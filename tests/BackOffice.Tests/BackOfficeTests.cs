@@ -36,12 +36,24 @@ namespace BackOffice.Tests
             return lData.Tables[0].Rows.Cast<DataRow>().ToArray();
         }
 
-        /// <summary>A stock category as the product-type setup saves it, with one product that can be purchased.</summary>
+        /// <summary>An active tax: the first there is, else one of 15 % (no desk form makes taxes); the desk's list loaded again.</summary>
+        private int Tax()
+        {
+            DataRow[] lTaxes = Select("SELECT TaxID FROM SdlTaxes WHERE IsActive=1 AND VenueID=@Venue ORDER BY TaxID", "@Venue", 1);
+            int lTaxID = lTaxes.Length > 0 ? Convert.ToInt32(lTaxes[0][0]) : mFixture.Server.GetnextValueSequence("SdlTaxes");
+            if (lTaxes.Length == 0)
+                mFixture.Server.SetDataSet2("INSERT INTO SdlTaxes (TaxID, VenueID, Name, Description, RefNumber, Percentage, IsActive, RuleDays, RuleActive, RulePercentage, RuleRefNumber, RuleInclPackages) " +
+                    "VALUES (@ID, 1, 'VAT', 'Value added tax', '', 15, 1, 0, 0, 0, 0, 0)", new List<DBParam> { new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lTaxID } });
+            Desk.SdlCache.Taxes = Desk.SdlDB.DBServer.LoadAllTaxes();
+            return lTaxID;
+        }
+
+        /// <summary>A stock category as the product-type setup saves it, with one product that can be purchased and issued.</summary>
         private SdhProduct NewStockProduct(string pTag)
         {
             SdhProductType lType = new SdhProductType { VenueID = 1, ProductTypeType = ProductTypeTypes.NonAccommodation, Name = "Drinks " + pTag, IsActive = true };
             Assert.True(Desk.SdlDB.DBServer.SaveProductType(ref lType));
-            SdhProduct lProduct = new SdhProduct { ProductTypeID = lType.ProductTypeID, VenueID = 1, Name = "Cola " + pTag, Description = "Cola", IsActive = true, IsStockItem = true, CanBePurchased = true, Price = 30m };
+            SdhProduct lProduct = new SdhProduct { ProductTypeID = lType.ProductTypeID, VenueID = 1, Name = "Cola " + pTag, Description = "Cola", IsActive = true, IsStockItem = true, CanBePurchased = true, NeverIssued = false, Price = 30m };
             Assert.True(Desk.SdlDB.DBServer.SaveProduct(ref lProduct));
             Desk.SdlCache.ProductTypes = null;
             Desk.SdlCache.Products = Desk.SdlDB.DBServer.LoadAllProducts();
@@ -49,7 +61,7 @@ namespace BackOffice.Tests
         }
 
         [Fact]
-        public void A_purchase_order_is_saved_and_turned_into_goods_received()
+        public void A_purchase_order_is_received_into_the_main_store_then_on_hand_issuable_and_returned()
         {
             string lTag = Tag();
             SdhProduct lProduct = NewStockProduct(lTag);
@@ -100,9 +112,29 @@ namespace BackOffice.Tests
             DataRow lLine = Assert.Single(Select("SELECT ProductID, NumUnitsReceived FROM SdlGoodsReceivedDetail WHERE OrderNumber=@No", "@No", lOrderNumber));
             Assert.Equal(lProduct.ProductID, Convert.ToInt32(lLine["ProductID"]));
             Assert.Equal(10m, Convert.ToDecimal(lLine["NumUnitsReceived"]));
-            DataRow lOnHand = Assert.Single(Select("SELECT ProductID, NumUnitsReceived FROM SdlGoodsOnHand WHERE OrderNumber=@No", "@No", lOrderNumber));
+            DataRow lOnHand = Assert.Single(Select("SELECT ProductID, NumUnitsReceived, a.Name FROM SdlGoodsOnHand g LEFT JOIN SdlStorageAreas a ON a.AreaID = g.StorageAreaID WHERE OrderNumber=@No", "@No", lOrderNumber));
             Assert.Equal(lProduct.ProductID, Convert.ToInt32(lOnHand["ProductID"]));
             Assert.Equal(10m, Convert.ToDecimal(lOnHand["NumUnitsReceived"]));
+            // no store picked: the store the order form takes then, the main store
+            Assert.Equal("Main Store", lOnHand["Name"]);
+
+            // the stock then on hand, to issue, and 2 returned to the supplier (the store as the return form offers it)
+            string lListed = null;
+            FormRunner.Run(() => new WelroVex.StockOnHand(), pForm => lListed = string.Join(" | ", Find<ListView>(pForm, "StockListView").Items.Cast<ListViewItem>()
+                .Single(I => I.SubItems[1].Text == lProduct.Name).SubItems.Cast<ListViewItem.ListViewSubItem>().Select(S => S.Text)));
+            Assert.StartsWith("Main Store | " + lProduct.Name + " | Cola | 10.00", lListed);
+            int lIssuable = 0;
+            FormRunner.Run(() => new WelroVex.StockIssue(), pForm => lIssuable = Find<DataGridView>(Find<Control>(pForm, "stockIssueProductsControl1"), "StockGridView").Rows.Cast<DataGridViewRow>()
+                .Count(R => (string)R.Cells["hdrProduct"].Value == lProduct.Name && !R.Cells["hdrUnitsIssue"].ReadOnly));
+            Assert.Equal(1, lIssuable);
+            FormRunner.Run(() => new WelroVex.GoodsReceive(lOrderNumber, false, true, false), pForm =>
+            {
+                Find<DataGridView>(pForm, "OrderDataGrid").Rows[0].Cells["hdrUnitsToReturn"].Value = "2";
+                Find<Button>(pForm, "SaveCloseButton").PerformClick();
+            });
+            DataRow lReturned = Assert.Single(Select("SELECT NumUnitsReturned, StorageAreaID FROM SdlGoodsReturnedDetail WHERE OrderNumber=@No", "@No", lOrderNumber));
+            Assert.Equal(2m, Convert.ToDecimal(lReturned["NumUnitsReturned"]));
+            Assert.Equal(1, Convert.ToInt32(lReturned["StorageAreaID"]));
         }
 
         [Fact]
@@ -132,10 +164,92 @@ namespace BackOffice.Tests
             });
 
             Assert.True(Messages.Count == 0, string.Join(" | ", Messages));
-            DataRow lRow = Assert.Single(Select("SELECT ProductTypeID, Description, ReOrderLevel FROM SdlProducts WHERE Name=@Name", "@Name", lName));
+            DataRow lRow = Assert.Single(Select("SELECT ProductID, ProductTypeID, Description, ReOrderLevel FROM SdlProducts WHERE Name=@Name", "@Name", lName));
             Assert.Equal(lExisting.ProductTypeID, Convert.ToInt32(lRow["ProductTypeID"]));
             Assert.Equal("Lemonade 330ml", lRow["Description"]);
             Assert.True(lListed);
+
+            // opened again: the venue's own product is not locked as one of the system's (ids 1 to 999)
+            bool lUnlocked = false;
+            Desk.SdlCache.Products = Desk.SdlDB.DBServer.LoadAllProducts();
+            FormRunner.Run(() => new WelroVex.SuhProduct(Desk.SdlCache.GetProduct(Convert.ToInt32(lRow["ProductID"]))), pForm => lUnlocked = Find<CheckBox>(pForm, "IsActiveCheckBox").Enabled);
+            Assert.True(lUnlocked);
+        }
+
+        [Fact]
+        public void A_sale_category_and_an_expense_type_are_set_up_with_a_tax()
+        {
+            int lTaxID = Tax();
+            string lCategory = "Bar " + Tag(), lExpense = "Laundry " + Tag();
+            FormRunner.Run(() => new WelroVex.SuhProductType(), pForm =>
+            {
+                Find<TextBox>(pForm, "NameTextBox").Text = lCategory;
+                Find<TextBox>(pForm, "DescTextBox").Text = "Bar drinks";
+                Find<TextBox>(pForm, "PaxTextBox").Text = "1";
+                pForm.ValidateChildren();
+                Find<ListView>(pForm, "listView").Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lTaxID).Checked = true;
+                Find<WelroVex.FennolioOkCancel>(pForm, "FennolioOkCancel").OKButton.PerformClick();
+            });
+            int lTypeID = Convert.ToInt32(Assert.Single(Select("SELECT ProductTypeID FROM SdlProductTypes WHERE Name=@Name", "@Name", lCategory))[0]);
+            Assert.Equal(lTaxID, Convert.ToInt32(Assert.Single(Select("SELECT TaxID FROM SxProductTypeTax WHERE ProductTypeID=@ID", "@ID", lTypeID))[0]));
+
+            FormRunner.Run(() => new WelroVex.SuhExpenseTypes(-1, -1), pForm =>
+            {
+                Find<TextBox>(pForm, "NameTextBox").Text = lExpense;
+                Find<TextBox>(pForm, "DescTextBox").Text = "Laundry service";
+                Find<CheckBox>(pForm, "TaxCheckBox").Checked = true;
+                ComboBox lTaxes = Find<ComboBox>(pForm, "TaxComboBox");
+                lTaxes.SelectedValue = lTaxID;
+                pForm.ValidateChildren();
+                Find<WelroVex.FennolioOkCancel>(pForm, "FennolioOkCancel").OKButton.PerformClick();
+            });
+            Assert.True(Messages.Count == 0, string.Join(" | ", Messages));
+            DataRow lType = Assert.Single(Select("SELECT IsTaxable, TaxID FROM SdlExpenseTypes WHERE Name=@Name", "@Name", lExpense));
+            Assert.Equal(lTaxID, Convert.ToInt32(lType["TaxID"]));
+        }
+
+        [Fact]
+        public void The_scales_EAN_prefix_is_saved_with_the_venue()
+        {
+            int lPrefix = new Random().Next(100, 999);
+            FormRunner.Run(() => new WelroVex.FennolioScales(), pForm =>
+            {
+                Find<TextBox>(pForm, "EANCodeTextBox").Text = lPrefix.ToString();
+                Find<Button>(pForm, "GenerateButton").PerformClick();
+            });
+            Assert.True(Messages.Count == 0, string.Join(" | ", Messages));
+            Assert.Equal(lPrefix, Desk.SdlDB.DBServer.GetActiveVenue().ScaleEANCode);
+        }
+
+        [Fact]
+        public void The_contacts_search_hands_the_marketing_list_each_guests_flags()
+        {
+            if (Select("SELECT TitleID FROM SdlTitles WHERE TitleID=@ID", "@ID", 1).Length == 0)
+                mFixture.Server.SetDataSet2("INSERT INTO SdlTitles (TitleID, Name, IsActive) VALUES (1, 'Mr', 1)", new List<DBParam>());
+            string lLast = "Market" + Tag();
+            SdlContact lContact = Desk.SdlDB.DBServer.LoadContact(-1);
+            lContact.Firstname = "Mia";
+            lContact.Lastname = lLast;
+            lContact.TitleID = 1;
+            Assert.True(Desk.SdlDB.DBServer.SaveContact(ref lContact, Desk.SdlCache.ActiveUserID));
+            // the guest takes SMS and e-mail (ContactFlag, a tinyint)
+            mFixture.Server.SetDataSet2("UPDATE SdContacts SET ContactFlag=3 WHERE ContactID=@ID", new List<DBParam> { new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lContact.ContactID } });
+
+            object lFlags = null;
+            FormRunner.Run(() => new WelroVex.SuhContactsSearch(), pForm =>
+            {
+                // a country in the (unticked) country filter: the form closes only with one chosen
+                Find<ComboBox>(pForm, "CountrycomboBox").SelectedIndex = 0;
+                Find<Button>(pForm, "GenerateButton").PerformClick();
+            }, pDialog =>
+            {
+                if (!(pDialog is WelroVex.Marketing))
+                    return false;
+                lFlags = Find<ListView>(pDialog, "listViewGuests").Items.Cast<ListViewItem>().Single(I => I.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(S => S.Text == lLast)).SubItems[0].Tag;
+                pDialog.Close();
+                return true;
+            });
+            Assert.Equal(3, lFlags);
         }
 
         [Fact]

@@ -131,6 +131,34 @@ namespace Database.Tests
         }
 
         [Fact]
+        public void A_text_column_compared_with_a_number_is_converted_to_the_number_as_SQL_Server_does()
+        {
+            using (IDatabase lDB = DatabaseHandler.GetDatabaseHandler())
+            {
+                DbTransaction lTran = lDB.BeginTransaction();
+                Run(lDB, lTran, "INSERT INTO SdPosTabs (PosTabID, RoomName, Closed) VALUES (910031, '910030', 0)");
+                Run(lDB, lTran, "INSERT INTO SdPosTabs (PosTabID, RoomName, Closed) VALUES (910032, '0910030', 0)");
+                Run(lDB, lTran, "INSERT INTO SdPosTabs (PosTabID, RoomName, Closed) VALUES (910033, '12', 0)");
+                // as SdhReservation.ReservationHasInHouseTables asks it (RoomName=<reservation id>), and the other way round
+                lDB.CreateCommand("SELECT COUNT(*) FROM SdPosTabs WHERE Closed=0 AND RoomName=910030 AND PosTabID > 910030", lTran);
+                using (DbDataReader lReader = lDB.ExecuteReader())
+                {
+                    Assert.True(lReader.Read());
+                    Assert.Equal(2, lReader.GetInt32(0));
+                }
+                lDB.CreateCommand("SELECT PosTabID FROM SdPosTabs WHERE @ID <> RoomName AND PosTabID > 910030", lTran);
+                lDB.AddParameter("@ID", DbType.Int32, 910030, ParameterDirection.Input);
+                using (DbDataReader lReader = lDB.ExecuteReader())
+                {
+                    Assert.True(lReader.Read());
+                    Assert.Equal(910033, lReader.GetInt32(0));
+                    Assert.False(lReader.Read());
+                }
+                lTran.Rollback();
+            }
+        }
+
+        [Fact]
         public void A_rolled_back_transaction_leaves_no_row()
         {
             using (IDatabase lDB = DatabaseHandler.GetDatabaseHandler())

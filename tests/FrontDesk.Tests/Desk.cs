@@ -66,6 +66,12 @@ namespace FrontDesk.Tests
             typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pList, new object[] { EventArgs.Empty });
         }
 
+        /// <summary>A control by its form's field, for forms whose controls carry no name.</summary>
+        public static T Field<T>(Control pForm, string pField) where T : Control
+        {
+            return (T)pForm.GetType().GetField(pField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pForm);
+        }
+
         public static string Tag()
         {
             return Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -231,5 +231,87 @@ namespace FrontDesk.Tests
             Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
             Assert.Equal(0m, mFixture.Server.CalculateReservationBalance(lStay.ReservationID));
         }
+
+        [Fact]
+        public void An_expense_is_posted_to_a_folio()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, Desk.NewContact(mFixture, "Ivy", "Expense " + Desk.Tag()), DateTime.Today.AddDays(80), 1);
+            SdlExpenseType lType = mFixture.Server.LoadExpenseType();
+            lType.Name = lType.Description = "Laundry " + Desk.Tag();
+            lType.IsActive = true;
+            Assert.True(mFixture.Server.SaveExpenseType(ref lType));
+            JalvaVelClient::JalvaVel.SdlCache.ExpenseTypes = mFixture.Server.LoadAllExpenseTypes();
+
+            // as the booking menu's Expense > Guest opens it
+            var lMessages = Desk.Run(mFixture, () => new SuhExpense(lStay, -1), F =>
+            {
+                ComboBox lTypes = Desk.Field<ComboBox>(F, "ExpenseTypeComboBox");
+                lTypes.SelectedIndex = lTypes.Items.Cast<JalvaVelClient::JalvaVel.SdlCache.ComboStruct>().ToList().FindIndex(C => C.mID == lType.ExpenseTypeID);
+                Desk.Field<TextBox>(F, "AmountTextBox").Text = "85.00";
+                Desk.Field<Button>(F, "SaveButton").PerformClick();
+            });
+
+            Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
+            SdhTransaction lExpense = Assert.Single(mFixture.Server.LoadTransactions(mFixture.Server.LoadTransaction(TransactionTypes.Debit), " WHERE SdTransactions.ReservationID=" + lStay.ReservationID));
+            Assert.Equal(lType.ExpenseTypeID, lExpense.ExpenseTypeID);
+            Assert.False(lExpense.IsIncome);
+            Assert.Equal(85m, lExpense.Amount);
+        }
+
+        [Fact]
+        public void A_credit_note_on_an_invoice_cancels_the_charge_and_credits_it()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, Desk.NewContact(mFixture, "Cora", "Credit " + Desk.Tag()), DateTime.Today.AddDays(90), 1);
+            SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 345m);
+            SdhInvoice lInvoice = mFixture.Server.LoadInvoice();
+            lInvoice.ReservationID = lStay.ReservationID;
+            lInvoice.ContactID = lStay.ContactID;
+            lInvoice.Transactions = new List<SdhTransaction> { lCharge };
+            string lError = "";
+            Assert.True(mFixture.Server.SaveInvoice(ref lInvoice, ref lError, 1), lError);
+
+            var lMessages = Desk.Run(mFixture, () => new SuhCreditNotes(lInvoice.InvoiceID), F =>
+            {
+                Desk.Control<ListView>(F, "TransactionListView").Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lCharge.TransactionID).Checked = true;
+                Desk.Control<TextBox>(F, "CommentsTextBox").Text = "Room not cleaned on arrival";
+                Desk.Control<FennolioOkCancel>(F, "FennolioOkCancel").OKButton.PerformClick();
+            });
+
+            Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
+            List<SdhTransaction> lFolio = mFixture.Server.LoadTransactions(mFixture.Server.LoadTransaction(TransactionTypes.Debit), " WHERE SdTransactions.ReservationID=" + lStay.ReservationID);
+            Assert.Equal(lCharge.TransactionID, lFolio.Single(T => T.TransactionID == lCharge.TransactionID).CancelTransactionID);
+            SdhTransaction lCredit = lFolio.Single(T => T.TransactionID != lCharge.TransactionID);
+            Assert.Equal(-345m, lCredit.Amount);
+            Assert.True(lCredit.CreditNoteID > 0);
+        }
+
+        [Fact]
+        public void A_no_show_and_a_cancelled_reservation_are_restored_active()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            int lContactID = Desk.NewContact(mFixture, "Nora", "Restore " + Desk.Tag());
+            // as the booking menu's No Show and the cancel leave them
+            SdhReservation lNoShow = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(100), 1);
+            lNoShow.NoShow = true;
+            lNoShow.ReservationStatusID = (int)ReservationStatusConsts.ActiveOut;
+            Assert.True(mFixture.Server.SaveReservation(ref lNoShow, 1));
+            SdhReservation lCancelled = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(110), 1);
+            lCancelled.IsActive = false;
+            Assert.True(mFixture.Server.SaveReservation(ref lCancelled, 1));
+
+            Desk.Run(mFixture, () => new SuhRestoreReservation(lNoShow.ReservationID), F =>
+            {
+                Desk.Control<RadioButton>(F, "radioButtonConfirmed").Checked = true;
+                Desk.Control<Button>(F, "buttonRestore").PerformClick();
+            });
+            Desk.Run(mFixture, () => new SuhRestoreReservation(lCancelled.ReservationID), F => Desk.Control<Button>(F, "buttonRestore").PerformClick());
+
+            SdhReservation lRestored = mFixture.Server.LoadReservation1(lNoShow.ReservationID);
+            Assert.False(lRestored.NoShow);
+            Assert.Equal((int)ReservationStatus.Confirmed, lRestored.ReservationStatusID);
+            Assert.True(mFixture.Server.LoadReservation1(lCancelled.ReservationID).IsActive);
+        }
     }
 }

@@ -2371,8 +2371,8 @@ CREATE TABLE [dbo].[SdVenues] (
     [CMSAutomateAccomChg] bit NOT NULL DEFAULT (0),
     [CMSAutomateConfChg] bit NOT NULL DEFAULT (0),
     [CMSStartMonday] bit NOT NULL DEFAULT (0),
-    [CMSTimeArrive] nvarchar(255) NULL,
-    [CMSTimeDepart] nvarchar(255) NULL,
+    [CMSTimeArrive] nvarchar(255) NULL DEFAULT (N'07:00'),
+    [CMSTimeDepart] nvarchar(255) NULL DEFAULT (N'20:00'),
     [CommAutomate] bit NOT NULL DEFAULT (0),
     [CommOnAccomOnly] bit NOT NULL DEFAULT (0),
     [CommOnInvoice] bit NOT NULL DEFAULT (0),
@@ -2960,6 +2960,7 @@ CREATE TABLE [dbo].[SxInvoiceTransaction] (
 )
 GO
 CREATE TABLE [dbo].[SxLevyTax] (
+    [LinkID] int NULL,
     [LevyID] int NULL,
     [TaxID] int NULL
 )
@@ -3540,6 +3541,9 @@ GO
 -- (SdlCache.CountryGet); the one country the code names as a default (FennolioAccount)
 INSERT INTO [dbo].[SlCountries] ([CountryID], [CountryCode], [Name]) VALUES (1, 27, N'South Africa')
 GO
+-- the main storage area, the one the stock forms take when no store is picked (PurchaseOrder, GoodsReceive: area 1)
+INSERT INTO [dbo].[SdlStorageAreas] ([AreaID], [IsActive], [Name]) VALUES (1, 1, N'Main Store')
+GO
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'AutoCancelReservations', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'DashboardItems', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'Devices', 100, 1)
@@ -3615,7 +3619,8 @@ INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlPOSRateRules', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlPOSRevenueCentres', 100, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlPOSVoidReasons', 100, 1)
-INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProducts', 100, 1)
+-- products 1 to 999 are the system's (FennolioProduct locks them): a venue's own start at 1000
+INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProducts', 1000, 1)
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductStatuses', 100, 1)
 -- product types 1 to 999 are the system's (FennolioProducType locks them): a venue's own start at 1000
 INSERT INTO [dbo].[SsSequences] ([TableName], [NextValue], [Increment]) VALUES (N'SdlProductTypes', 1000, 1)

@@ -1863,7 +1863,7 @@ namespace BelraBex
             Charge = Income,
             UndefinedTransaction = Income,
             ANY = Income,
-            Adjustment = Income,
+            Adjustment = Expense,
             Debit = Income,
             Normal = Income,
             Payment = Income,

@@ -9,9 +9,11 @@ namespace BelraBex
         /// <summary>
         /// The Sage One accounting API that the exports post to: the server program's setting
         /// SageOneUrl (its .exe.config appSettings), else Sage One's own address; requests add
-        /// "?apikey=" and the venue's company id.
+        /// "?apikey=" and the venue's company id. Read from the program's own config file: under Mono, once a SOAP proxy
+        /// is made, System.Web's configuration system answers ConfigurationManager.AppSettings, empty outside the
+        /// program's first application domain.
         /// </summary>
-        private static string mBaseUrl = System.Configuration.ConfigurationManager.AppSettings["SageOneUrl"] ?? @"https://accounting.sageone.co.za/api/2.0.0/";
+        private static string mBaseUrl = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings["SageOneUrl"]?.Value ?? @"https://accounting.sageone.co.za/api/2.0.0/";
 
         /// <summary>
         /// The integrator key of the accounting API. Empty until one is issued for this product.

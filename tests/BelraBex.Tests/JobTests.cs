@@ -229,6 +229,7 @@ namespace BelraBex.Tests
         [Fact]
         public void A_closed_accounting_period_is_posted_to_Sage_and_its_answers_are_linked()
         {
+            Venue.Use();
             // the first two closes are the empty export and the opening balances; invoices go line by line from the third
             string lMessage;
             Assert.True(SdlAccountingExports.Close(DateTime.Today.AddDays(-2), Venue.User));
@@ -248,7 +249,7 @@ namespace BelraBex.Tests
 
             // the venue posts to Sage (AccountingSystem 1) as its company 7, signed in as the user of the stand-in that
             // listens where this program's SageOneUrl setting points
-            Uri lSageUrl = new Uri(System.Configuration.ConfigurationManager.AppSettings["SageOneUrl"]);
+            Uri lSageUrl = new Uri(System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings["SageOneUrl"].Value);
             SdlVenueInfo lVenue = SdlCache.ActiveVenue;
             using (SageOneAccounting.SageOneStandIn lSage = new SageOneAccounting.SageOneStandIn(lSageUrl.Port, "front", "office"))
             {

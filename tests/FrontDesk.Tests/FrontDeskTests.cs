@@ -151,7 +151,7 @@ namespace FrontDesk.Tests
                     lShown = System.IO.Directory.GetFiles(lTemp, "InvoiceGuest_" + lStay.ReservationID + "_*.shown.txt").Select(System.IO.File.ReadAllText).FirstOrDefault();
             Assert.NotNull(lShown);
             Assert.Contains("TAX INVOICE " + lListed, lShown);
-            Assert.Contains("To: Grace Invoice", lShown);
+            Assert.Contains("To: Mr Grace Invoice", lShown);
             Assert.Contains("\t0.00\t300.00\n", lShown.Replace("\r", ""));
             Assert.Contains("Balance due R300.00", lShown);
         }

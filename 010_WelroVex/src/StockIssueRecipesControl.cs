@@ -98,6 +98,9 @@ namespace WelroVex
                 "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) != DialogResult.Yes)
                 return;
             SdlDB.DBServer.IssueStock(pIssuingUserID, lIssue, SdlCache.ActiveUserID, lReasons.ReasonString);
+            // the issue rows are written first, then each ingredient's stock on hand is lowered, as the product issue does
+            foreach (IssueStockStruct lItem in lIssue)
+                SdlDB.DBServer.UpdateStockOnHand(lItem.ProductID, lItem.StorageAreaID, -lItem.Quantity, false, SdlCache.ActiveUserID, 0, "");
             foreach (DataGridViewRow lRow in StockGridView.Rows)
                 lRow.Cells[QtyColumn].Value = null;
         }

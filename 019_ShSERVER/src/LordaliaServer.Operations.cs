@@ -718,9 +718,10 @@ namespace ShSERVER
             return SdhReservation.InvoiceAllHistory(p1, p2, out lMessage);
         }
 
+        /// <summary>Writes the issue rows only: the desk's issue form lowers each product's stock on hand itself.</summary>
         public void IssueStock(int p1, List<IssueStockStruct> p2, int p3, string p4)
         {
-            BelraBex.IssueStock.StockIssue(p1, p2, p3, p4);
+            BelraBex.IssueStock.StockIssue(p1, p2, p3, p4, false);
         }
 
         public bool IsUserLoggedOn(int p1, ShAppTypes p2)

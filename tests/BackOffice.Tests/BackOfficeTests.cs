@@ -123,10 +123,20 @@ namespace BackOffice.Tests
             FormRunner.Run(() => new WelroVex.StockOnHand(), pForm => lListed = string.Join(" | ", Find<ListView>(pForm, "StockListView").Items.Cast<ListViewItem>()
                 .Single(I => I.SubItems[1].Text == lProduct.Name).SubItems.Cast<ListViewItem.ListViewSubItem>().Select(S => S.Text)));
             Assert.StartsWith("Main Store | " + lProduct.Name + " | Cola | 10.00", lListed);
-            int lIssuable = 0;
-            FormRunner.Run(() => new WelroVex.StockIssue(), pForm => lIssuable = Find<DataGridView>(Find<Control>(pForm, "stockIssueProductsControl1"), "StockGridView").Rows.Cast<DataGridViewRow>()
-                .Count(R => (string)R.Cells["hdrProduct"].Value == lProduct.Name && !R.Cells["hdrUnitsIssue"].ReadOnly));
-            Assert.Equal(1, lIssuable);
+            // 3 issued with a reason: on hand goes down by 3, once
+            FormRunner.Run(() => new WelroVex.StockIssue(), pForm =>
+            {
+                DataGridViewRow lRow = Find<DataGridView>(Find<Control>(pForm, "stockIssueProductsControl1"), "StockGridView").Rows.Cast<DataGridViewRow>()
+                    .Single(R => (string)R.Cells["hdrProduct"].Value == lProduct.Name && !R.Cells["hdrUnitsIssue"].ReadOnly);
+                lRow.Cells["hdrUnitsIssue"].Value = "3";
+                Find<Button>(pForm, "IssueButton").PerformClick();
+            }, pDialog =>
+            {
+                ((ComboBox)pDialog.Controls["comboBoxReason"]).Text = "Bar use";
+                ((Button)pDialog.Controls["buttonOK"]).PerformClick();
+                return true;
+            });
+            Assert.Equal(7m, Convert.ToDecimal(Select("SELECT SUM(BalanceAvail) AS N FROM SdlGoodsOnHand WHERE ProductID=@P", "@P", lProduct.ProductID)[0]["N"]));
             FormRunner.Run(() => new WelroVex.GoodsReceive(lOrderNumber, false, true, false), pForm =>
             {
                 Find<DataGridView>(pForm, "OrderDataGrid").Rows[0].Cells["hdrUnitsToReturn"].Value = "2";

@@ -3541,6 +3541,10 @@ GO
 -- (SdlCache.CountryGet); the one country the code names as a default (FennolioAccount)
 INSERT INTO [dbo].[SlCountries] ([CountryID], [CountryCode], [Name]) VALUES (1, 27, N'South Africa')
 GO
+-- the venue's default country (a new contact's and account's address country, SdlContact) and its own addresses' country:
+-- the address control's country list binds to them and keeps a form open while they match no country of the list
+UPDATE [dbo].[SdVenues] SET [DefaultCountryID] = 1, [AddressPostalCntryID] = 1, [AddressWorkCntryID] = 1 WHERE [VenueID] = 1
+GO
 -- the main storage area, the one the stock forms take when no store is picked (PurchaseOrder, GoodsReceive: area 1)
 INSERT INTO [dbo].[SdlStorageAreas] ([AreaID], [IsActive], [Name]) VALUES (1, 1, N'Main Store')
 GO

@@ -221,7 +221,8 @@ namespace WelroVex
 
         private void add(ToolStripMenuItem pMenu, string pText, Func<Form> pCreate)
         {
-            pMenu.DropDownItems.Add(pText, null, (s, e) => pCreate().Show(this));
+            // modal, as the forms' own code opens them: their Close buttons end the dialog through DialogResult
+            pMenu.DropDownItems.Add(pText, null, (s, e) => { using (Form lForm = pCreate()) lForm.ShowDialog(this); });
         }
 
         private void addCommand(ToolStripMenuItem pMenu, string pText, Action pAction)

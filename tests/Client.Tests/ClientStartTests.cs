@@ -27,7 +27,7 @@ namespace DeskClient.Tests
 
             DeskFixture.WriteConfig(mFixture);
             string lName = null, lUsers = null, lMessage = null;
-            bool lMenuLocked = false, lMenuLockedAfterLogin = false, lMenuOpenAfterLogin = false;
+            bool lMenuLocked = false, lMenuLockedAfterLogin = false, lMenuOpenAfterLogin = false, lClicked = false, lClosedByItsButton = false;
             string[] lOpened = null;
             Exception lError = null;
             Thread lThread = new Thread(() =>
@@ -56,7 +56,15 @@ namespace DeskClient.Tests
                         lTimer.Tick += (s, e) =>
                         {
                             Form lBox = Application.OpenForms.Cast<Form>().FirstOrDefault(F => F != lMain);
-                            if (lBox != null)
+                            if (lBox != null && lMenuOpenAfterLogin)
+                            {
+                                // the form the menu opened: noted and closed with its own Close button (which only sets DialogResult)
+                                lOpened = Application.OpenForms.Cast<Form>().Select(F => F.GetType().Name).ToArray();
+                                lTimer.Stop();
+                                lClicked = true;
+                                ((Button)lBox.Controls.Find("CloseButton", true).Single()).PerformClick();
+                            }
+                            else if (lBox != null)
                             {
                                 FieldInfo lText = lBox.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                                 lMessage = lText == null ? lBox.Text : (string)lText.GetValue(lBox);
@@ -70,11 +78,14 @@ namespace DeskClient.Tests
                                 JalvaVelClient::JalvaVel.SdlCache.ActivateUser(lUserID);
                                 ((Delegate)typeof(WelroVex.SuhUserLogin).GetField("callerLoginOK", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(lUserID);
                                 lMenuOpenAfterLogin = lMain.MainMenuStrip.Enabled;
-                                ToolStripMenuItem lSetup = lMain.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(M => M.Text == "S&etup");
-                                lSetup.DropDownItems.Cast<ToolStripItem>().Single(M => M.Text == "Payment types").PerformClick();
-                                lOpened = Application.OpenForms.Cast<Form>().Select(F => F.GetType().Name).ToArray();
-                                lTimer.Stop();
-                                lMain.Close();
+                                ToolStripMenuItem lContacts = lMain.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(M => M.Text == "&Contacts");
+                                lMain.BeginInvoke(new Action(() =>
+                                {
+                                    lContacts.DropDownItems.Cast<ToolStripItem>().Single(M => M.Text == "Contacts search").PerformClick();
+                                    // a modal form: the menu's click returns once the form's button has closed it
+                                    lClosedByItsButton = lClicked;
+                                    lMain.Close();
+                                }));
                             }
                         };
                         Application.Run(lMain);
@@ -97,7 +108,8 @@ namespace DeskClient.Tests
             Assert.StartsWith("Serial number not valid for this venue.", lMessage);
             Assert.True(lMenuLockedAfterLogin);
             Assert.True(lMenuOpenAfterLogin);
-            Assert.Contains("SuhPaymentTypes", lOpened);
+            Assert.Contains("SuhContactsSearch", lOpened);
+            Assert.True(lClosedByItsButton);
         }
     }
 }

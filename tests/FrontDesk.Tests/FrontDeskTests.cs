@@ -267,23 +267,28 @@ namespace FrontDesk.Tests
                 ((Delegate)typeof(SuhUserLogin).GetField("callerLoginOK", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(JalvaVelClient::JalvaVel.SdlCache.ActiveUserID);
                 ToolStripMenuItem lDesk = ((Form)F).MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(M => M.Text == "Front &desk");
                 lDesk.DropDownItems.Cast<ToolStripItem>().Single(M => M.Text == "Quick check-in").PerformClick();
-                ListView lList = Desk.Control<ListView>(Application.OpenForms.OfType<SuhQuickCheckIn>().Single(), "ReservationListView");
-                lList.Items.Cast<ListViewItem>().Single(I => I.Text == lStay.ReservationID.ToString()).Selected = true;
-                Desk.DoubleClick(lList);
-
-                SuhTransSkin1 lWindow = Application.OpenForms.OfType<SuhTransSkin1>().Single();
-                ListView lTrans = Desk.Control<ListView>(lWindow, "TransactsListView");
-                Desk.Pump(() => lTrans.Items.Count > 0);
-                lFolio = lTrans.Items.Cast<ListViewItem>().Select(I => I.Text).ToArray();
-                lBefore = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
-
-                // the booking menu from its button: Move Reservation
-                Desk.PickFromMenu("Move Reservation");
-                Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
-                lAfter = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
             }, D =>
             {
-                if (D is SuhQuickCheckIn || D is SuhTransSkin1) return true;
+                if (D is SuhTransSkin1) return true;
+                if (D is SuhQuickCheckIn)
+                {
+                    // the quick check-in (modal): the reservation opened by double-click, then closed
+                    ListView lList = Desk.Control<ListView>(D, "ReservationListView");
+                    lList.Items.Cast<ListViewItem>().Single(I => I.Text == lStay.ReservationID.ToString()).Selected = true;
+                    Desk.DoubleClick(lList);
+
+                    SuhTransSkin1 lWindow = Application.OpenForms.OfType<SuhTransSkin1>().Single();
+                    ListView lTrans = Desk.Control<ListView>(lWindow, "TransactsListView");
+                    Desk.Pump(() => lTrans.Items.Count > 0);
+                    lFolio = lTrans.Items.Cast<ListViewItem>().Select(I => I.Text).ToArray();
+                    lBefore = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
+
+                    // the booking menu from its button: Move Reservation
+                    Desk.PickFromMenu("Move Reservation");
+                    Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
+                    lAfter = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
+                    return false;
+                }
                 if (!(D is FennolioMoveRes)) return false;
                 ListView lRooms = Desk.Control<ListView>(D, "AvailProductsListView");
                 lRooms.Items.Cast<ListViewItem>().Single(I => I.Tag != null && (int)I.Tag == lOther.ProductID).Selected = true;

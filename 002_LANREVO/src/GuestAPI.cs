@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Web.Services;
 
 namespace LANREVO
@@ -24,11 +22,7 @@ namespace LANREVO
                 {
                     return false;
                 }
-                using (MemoryStream lStream = new MemoryStream())
-                {
-                    new BinaryFormatter().Serialize(lStream, lSetup);
-                    pSetupInfo = lStream.ToArray();
-                }
+                pSetupInfo = LanteLio.SHD2WEB.ToBytes(lSetup);
                 return true;
             }
             catch (Exception ex)
@@ -43,12 +37,7 @@ namespace LANREVO
         {
             try
             {
-                GuestRegistrationSetup lSetup;
-                using (MemoryStream lStream = new MemoryStream(pSetupInfo))
-                {
-                    lSetup = (GuestRegistrationSetup)new BinaryFormatter().Deserialize(lStream);
-                }
-                return lSetup.SaveSetupInfo();
+                return ((GuestRegistrationSetup)LanteLio.SHD2WEB.FromBytes(pSetupInfo)).SaveSetupInfo();
             }
             catch (Exception ex)
             {

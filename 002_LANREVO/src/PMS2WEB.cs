@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Web.Services;
 using System.Web.Services.Protocols;
@@ -42,20 +41,7 @@ namespace LANREVO
         /// </summary>
         private void checkHeader()
         {
-            if (AuthenticationHeaderValue == null || AuthenticationHeaderValue.UserID != 1234
-                || AuthenticationHeaderValue.Password != Convert.ToBase64String(Encoding.UTF8.GetBytes("1234")))
-            {
-                throw new SoapException("Not authorised", SoapException.ClientFaultCode);
-            }
-        }
-
-        private static byte[] toBytes(object pObject)
-        {
-            using (MemoryStream lStream = new MemoryStream())
-            {
-                new BinaryFormatter().Serialize(lStream, pObject);
-                return lStream.ToArray();
-            }
+            LanteLio.SHD2WEB.CheckCredentials(AuthenticationHeaderValue?.UserID, AuthenticationHeaderValue?.Password);
         }
 
         /// <summary>
@@ -63,16 +49,8 @@ namespace LANREVO
         /// </summary>
         private static bool toBuffer(object pObject, out byte[] pBuffer)
         {
-            pBuffer = pObject == null ? null : toBytes(pObject);
+            pBuffer = pObject == null ? null : LanteLio.SHD2WEB.ToBytes(pObject);
             return pObject != null;
-        }
-
-        private static object fromBytes(byte[] pBuffer)
-        {
-            using (MemoryStream lStream = new MemoryStream(pBuffer))
-            {
-                return new BinaryFormatter().Deserialize(lStream);
-            }
         }
 
         /// <summary>
@@ -114,7 +92,7 @@ namespace LANREVO
         public bool UploadVenueInfo(byte[] dataBuffer)
         {
             checkHeader();
-            SdlVenue lVenue = (SdlVenue)fromBytes(dataBuffer);
+            SdlVenue lVenue = (SdlVenue)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             return run(lVenue.VenueID, () => SdlVenues.saveFromPMS(lVenue));
         }
 
@@ -131,7 +109,7 @@ namespace LANREVO
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool UploadImageInfo(byte[] imageBuffer, string pTableName, string pImageFieldName, int pVenueID, int pTagID, string pTagFieldName)
         {
-            return run(pVenueID, () => SdlImage.Save((Bitmap)fromBytes(imageBuffer), pTableName, pImageFieldName, pVenueID, pTagID, pTagFieldName));
+            return run(pVenueID, () => SdlImage.Save((Bitmap)LanteLio.SHD2WEB.FromBytes(imageBuffer), pTableName, pImageFieldName, pVenueID, pTagID, pTagFieldName));
         }
 
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
@@ -143,7 +121,7 @@ namespace LANREVO
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool UploadGalleryImageInfo(byte[] imageBuffer, int pVenueID, int pImageID)
         {
-            return run(pVenueID, () => SdlImage.SaveGalleryImage((Bitmap)fromBytes(imageBuffer), pVenueID, pImageID));
+            return run(pVenueID, () => SdlImage.SaveGalleryImage((Bitmap)LanteLio.SHD2WEB.FromBytes(imageBuffer), pVenueID, pImageID));
         }
 
         /// <summary>
@@ -170,7 +148,7 @@ namespace LANREVO
                 {
                     SdlImage.deleteGalleryRowImages(pVenueID, pGalleryID);
                 }
-                SdlImage.ImageStruct lImage = new SdlImage.ImageStruct { Image = (Bitmap)fromBytes(imageBuffer), VenueID = pVenueID, TagID = pGalleryID, Tag2ID = -1, Caption = pCaption };
+                SdlImage.ImageStruct lImage = new SdlImage.ImageStruct { Image = (Bitmap)LanteLio.SHD2WEB.FromBytes(imageBuffer), VenueID = pVenueID, TagID = pGalleryID, Tag2ID = -1, Caption = pCaption };
                 if (!SdlImage.SaveGalleryImage(lImage))
                 {
                     return false;
@@ -252,7 +230,7 @@ namespace LANREVO
         {
             checkHeader();
             pError = "";
-            SdlRoomType lType = (SdlRoomType)fromBytes(dataBuffer);
+            SdlRoomType lType = (SdlRoomType)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             try
             {
                 return lType.save(pChannelID);
@@ -327,7 +305,7 @@ namespace LANREVO
         public bool UploadProductInfo(byte[] dataBuffer, ref int pProductID)
         {
             checkHeader();
-            SdlProduct lProduct = (SdlProduct)fromBytes(dataBuffer);
+            SdlProduct lProduct = (SdlProduct)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             bool lResult = run(lProduct.VenueID, () => lProduct.Save(true));
             if (lResult)
             {
@@ -346,7 +324,7 @@ namespace LANREVO
         public bool UploadProductTypeInfo(byte[] dataBuffer, out int pProductTypeID)
         {
             checkHeader();
-            SdlProductType lType = (SdlProductType)fromBytes(dataBuffer);
+            SdlProductType lType = (SdlProductType)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             bool lResult = run(lType.VenueID, () => lType.Save());
             pProductTypeID = lResult ? lType.ProductTypeID : -1;
             return lResult;
@@ -375,7 +353,7 @@ namespace LANREVO
         public bool UploadRateInfo(byte[] dataBuffer)
         {
             checkHeader();
-            SdhRate lRate = (SdhRate)fromBytes(dataBuffer);
+            SdhRate lRate = (SdhRate)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             return run(-1, () => lRate.save());
         }
 
@@ -383,8 +361,8 @@ namespace LANREVO
         public bool UploadRateInfo1(byte[] dataBuffer, byte[] pProductTypeIDs)
         {
             checkHeader();
-            SdhRate lRate = (SdhRate)fromBytes(dataBuffer);
-            List<int> lProductTypeIDs = pProductTypeIDs == null ? null : (List<int>)fromBytes(pProductTypeIDs);
+            SdhRate lRate = (SdhRate)LanteLio.SHD2WEB.FromBytes(dataBuffer);
+            List<int> lProductTypeIDs = pProductTypeIDs == null ? null : (List<int>)LanteLio.SHD2WEB.FromBytes(pProductTypeIDs);
             return run(-1, () => lRate.save(true, lProductTypeIDs));
         }
 
@@ -405,7 +383,7 @@ namespace LANREVO
                 }
                 SdhRate.RateValues lFirst = lRate.mRateVals[0];
                 lRate.mRateVals = lRate.mRateVals.Where(v => v.mRateNameID == lFirst.mRateNameID && v.mMonth == lFirst.mMonth && v.mYear == lFirst.mYear).ToArray();
-                lBuffer = toBytes(lRate);
+                lBuffer = LanteLio.SHD2WEB.ToBytes(lRate);
                 SdhRate.setRateUpdated(lFirst.mRateNameID, lFirst.mMonth, lFirst.mYear, venueID);
                 return true;
             });
@@ -473,7 +451,7 @@ namespace LANREVO
         public bool DeleteRateRules(byte[] dataBuffer, bool pIsOwnWebsite)
         {
             checkHeader();
-            List<RateRule.Rule> lRules = (List<RateRule.Rule>)fromBytes(dataBuffer);
+            List<RateRule.Rule> lRules = (List<RateRule.Rule>)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             return run(-1, () =>
             {
                 bool lResult = true;
@@ -489,7 +467,7 @@ namespace LANREVO
         public bool UploadRateRules(byte[] RateRules)
         {
             checkHeader();
-            List<RateRule> lRules = (List<RateRule>)fromBytes(RateRules);
+            List<RateRule> lRules = (List<RateRule>)LanteLio.SHD2WEB.FromBytes(RateRules);
             return run(-1, () =>
             {
                 bool lResult = true;
@@ -511,7 +489,7 @@ namespace LANREVO
         public bool UpdateChannelVenueRateInfoOwnWebsite(byte[] dataBuffer, int pChannelID, int pVenueID, string pRateDesc, string pRateDesc2, string pRateDesc3, string pRateDesc4, bool pIsPackage, bool pIsPackage2, bool pIsPackage3, bool pIsPackage4)
         {
             checkHeader();
-            SdlVenueChannel lChannel = (SdlVenueChannel)fromBytes(dataBuffer);
+            SdlVenueChannel lChannel = (SdlVenueChannel)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             return run(pVenueID, () => SdlVenueChannel.UpdateRateInfoOwnWebsite(lChannel, pChannelID, pVenueID, pRateDesc, pRateDesc2, pRateDesc3, pRateDesc4, pIsPackage, pIsPackage2, pIsPackage3, pIsPackage4));
         }
 
@@ -665,7 +643,7 @@ namespace LANREVO
         public bool UploadChannelVenueSpecials(int pChannelID, int pVenueID, byte[] dataBuffer)
         {
             checkHeader();
-            SdlChannelVenueSpecial[] lSpecials = dataBuffer == null ? null : (SdlChannelVenueSpecial[])fromBytes(dataBuffer);
+            SdlChannelVenueSpecial[] lSpecials = dataBuffer == null ? null : (SdlChannelVenueSpecial[])LanteLio.SHD2WEB.FromBytes(dataBuffer);
             return run(pVenueID, () =>
             {
                 SdlChannelVenueSpecial.SaveAll(-1, pVenueID, lSpecials);
@@ -695,7 +673,7 @@ namespace LANREVO
                     return false;
                 }
                 DownloadInfo lInfo = new DownloadInfo { Reservation = lReservation, Transactions = SdlTransaction.GetResTrans(lReservation.Row_ReservationID), RateNameID = lReservation.RateNameID };
-                lBuffer = toBytes(lInfo);
+                lBuffer = LanteLio.SHD2WEB.ToBytes(lInfo);
                 SdlReservation.setWebUpdated(lReservation.Row_ReservationID, lReservation.ReservationID, -1, venueID, lNow);
                 return true;
             });
@@ -714,7 +692,7 @@ namespace LANREVO
         public bool UploadReservationInfo(byte[] dataBuffer, out int pCRSReservationID)
         {
             checkHeader();
-            SdlReservation lReservation = (SdlReservation)fromBytes(dataBuffer);
+            SdlReservation lReservation = (SdlReservation)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             bool lResult = run(lReservation.VenueID, () => lReservation.save(true, true, false));
             pCRSReservationID = lResult ? lReservation.Row_ReservationID : -1;
             return lResult;
@@ -780,7 +758,7 @@ namespace LANREVO
         public bool UploadContactInfo(byte[] dataBuffer, ref int pImageID)
         {
             checkHeader();
-            SdlContact lContact = (SdlContact)fromBytes(dataBuffer);
+            SdlContact lContact = (SdlContact)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             bool lResult = run(lContact.VenueID, () => lContact.save());
             if (lResult)
             {
@@ -840,7 +818,7 @@ namespace LANREVO
         public bool UploadBilkerInfo1(byte[] bilkerBuffer, out int bilkerID)
         {
             checkHeader();
-            SdlBilkers lBilker = (SdlBilkers)fromBytes(bilkerBuffer);
+            SdlBilkers lBilker = (SdlBilkers)LanteLio.SHD2WEB.FromBytes(bilkerBuffer);
             bool lResult = run(lBilker.VenueID, () => lBilker.save());
             bilkerID = lResult ? lBilker.BilkerID : -1;
             return lResult;
@@ -857,7 +835,7 @@ namespace LANREVO
             bool lResult = run(pVenueID, () =>
             {
                 List<SdlFeePolicies> lPolicies = SdlFeePolicies.loadAll(pVenueID, pChannelPropertyID);
-                lBuffer = toBytes(lPolicies ?? new List<SdlFeePolicies>());
+                lBuffer = LanteLio.SHD2WEB.ToBytes(lPolicies ?? new List<SdlFeePolicies>());
                 return lPolicies != null;
             });
             dataBuffer = lBuffer;
@@ -868,7 +846,7 @@ namespace LANREVO
         public bool SaveVenueFeePolicies(byte[] dataBuffer)
         {
             checkHeader();
-            List<SdlFeePolicies> lPolicies = (List<SdlFeePolicies>)fromBytes(dataBuffer);
+            List<SdlFeePolicies> lPolicies = (List<SdlFeePolicies>)LanteLio.SHD2WEB.FromBytes(dataBuffer);
             return run(-1, () =>
             {
                 bool lResult = true;

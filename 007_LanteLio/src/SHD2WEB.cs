@@ -32,18 +32,23 @@ namespace LanteLio
         public AuthenticationHeader AuthenticationHeaderValue;
 
         /// <summary>
-        /// Refuses a call without the PMS's credentials.
+        /// Refuses a call without the PMS's credentials: the same for every vendor service the PMS calls (LANREVO's too).
         /// </summary>
-        private void checkHeader()
+        public static void CheckCredentials(int? pUserID, string pPassword)
         {
-            if (AuthenticationHeaderValue == null || AuthenticationHeaderValue.UserID != 1234
-                || AuthenticationHeaderValue.Password != Convert.ToBase64String(Encoding.UTF8.GetBytes("1234")))
+            if (pUserID != 1234 || pPassword != Convert.ToBase64String(Encoding.UTF8.GetBytes("1234")))
             {
                 throw new SoapException("Not authorised", SoapException.ClientFaultCode);
             }
         }
 
-        private static byte[] toBytes(object pObject)
+        private void checkHeader()
+        {
+            CheckCredentials(AuthenticationHeaderValue?.UserID, AuthenticationHeaderValue?.Password);
+        }
+
+        /// <summary>A BinaryFormatter stream of an object, as the services hand their buffers over.</summary>
+        public static byte[] ToBytes(object pObject)
         {
             using (MemoryStream lStream = new MemoryStream())
             {
@@ -52,7 +57,7 @@ namespace LanteLio
             }
         }
 
-        private static object fromBytes(byte[] pBuffer)
+        public static object FromBytes(byte[] pBuffer)
         {
             using (MemoryStream lStream = new MemoryStream(pBuffer))
             {
@@ -67,7 +72,7 @@ namespace LanteLio
         {
             try
             {
-                pDetails = toBytes(pReport());
+                pDetails = ToBytes(pReport());
                 return true;
             }
             catch (Exception)
@@ -217,67 +222,67 @@ namespace LanteLio
         public bool SaveNewProductLead(int pVenueID, byte[] pProductCode)
         {
             checkHeader();
-            return ProductLeads.SaveNewProducts(pVenueID, (List<ProductLead>)fromBytes(pProductCode));
+            return ProductLeads.SaveNewProducts(pVenueID, (List<ProductLead>)FromBytes(pProductCode));
         }
 
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool UpdateProductLeads(int pVenueID, byte[] pProductCode)
         {
             checkHeader();
-            return ProductLeads.UpdateProducts(pVenueID, (List<ProductLead>)fromBytes(pProductCode));
+            return ProductLeads.UpdateProducts(pVenueID, (List<ProductLead>)FromBytes(pProductCode));
         }
 
         [WebMethod]
         public bool DeleteProductLeads(int VenueID, byte[] pProductCode)
         {
-            return ProductLeads.DeleteProducts(VenueID, (List<ProductLead>)fromBytes(pProductCode));
+            return ProductLeads.DeleteProducts(VenueID, (List<ProductLead>)FromBytes(pProductCode));
         }
 
         [WebMethod]
         public bool DeleteProspectProducts(int ProspectID, byte[] pProductCode)
         {
-            return ProspectProducts.DeleteProducts(ProspectID, (List<ProspectProduct>)fromBytes(pProductCode));
+            return ProspectProducts.DeleteProducts(ProspectID, (List<ProspectProduct>)FromBytes(pProductCode));
         }
 
         [WebMethod]
         public bool DeleteSHDProducts(byte[] pProductsList)
         {
-            return Product.DeleteProducts((List<Product>)fromBytes(pProductsList));
+            return Product.DeleteProducts((List<Product>)FromBytes(pProductsList));
         }
 
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool SaveCreatedProduct(byte[] pProductCode)
         {
             checkHeader();
-            return Product.SaveProductNew((List<Product>)fromBytes(pProductCode));
+            return Product.SaveProductNew((List<Product>)FromBytes(pProductCode));
         }
 
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool UpdateSHDProducts(byte[] pProductsList)
         {
             checkHeader();
-            return Product.UpdateProducts((List<Product>)fromBytes(pProductsList));
+            return Product.UpdateProducts((List<Product>)FromBytes(pProductsList));
         }
 
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool SaveProspect(byte[] pProspect)
         {
             checkHeader();
-            return ((Prospect)fromBytes(pProspect)).save();
+            return ((Prospect)FromBytes(pProspect)).save();
         }
 
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool SaveRemark(byte[] pRemarks)
         {
             checkHeader();
-            return ((Remarks)fromBytes(pRemarks)).Save();
+            return ((Remarks)FromBytes(pRemarks)).Save();
         }
 
         [WebMethod, SoapHeader("AuthenticationHeaderValue")]
         public bool SaveProspectRemarks(byte[] pRemarks)
         {
             checkHeader();
-            return ((ProspectRemarks)fromBytes(pRemarks)).Save();
+            return ((ProspectRemarks)FromBytes(pRemarks)).Save();
         }
 
         #endregion

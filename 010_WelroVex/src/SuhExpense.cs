@@ -85,17 +85,7 @@ namespace WelroVex
                 lTran.ContactID = mRes.ContactID;
             lTran.DateEffective = EffectiveDateTimePicker.Value;
             lTran.DateCreated = DateTime.Now;
-            List<TaxInfo> lTaxes = SdlCache.GetExpenseTaxInfos(lExpenseTypeID);
-            if (lTaxes != null && lTaxes.Count > 0 && lTaxes[0].mIsActive)
-            {
-                bool lIsLongStay = false;
-                string lTaxLabel = lTran.TaxLabel;
-                lTran.Tax1ID = lTaxes[0].mTaxID;
-                lTran.Tax1 = SdlCache.CalculateTax(ref lIsLongStay, lTran.Amount, lTaxes[0].mTaxID, lTran.ProductID, lTran.DateEffective, lTran.RateNameID, ref lTaxLabel, lTran.Quantity);
-                lTran.Tax1Perc = lTaxes[0].mPercentage;
-                lTran.IsLongStay = lIsLongStay;
-                lTran.TaxLabel = lTaxLabel;
-            }
+            ApplyFirstTax(lTran, SdlCache.GetExpenseTaxInfos(lExpenseTypeID));
             if (!SdlDB.DBServer.SaveReservationTransaction(ref lTran, SdlCache.ActiveUserID))
             {
                 MessageBox.Show(this, "The expense could not be saved !", "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -104,6 +94,21 @@ namespace WelroVex
             SdlDB.DBServer.AddActivity("Expense " + lTran.Comments + " " + lAmount.ToString("0.00") + " posted", ActivityCategory.Transaction, lTran.TransactionID, SdlCache.ActiveUserID);
             DialogResult = DialogResult.OK;
             Close();
+        }
+
+        /// <summary>Taxes a transaction with the first of its taxes, when that one is active.</summary>
+        internal static void ApplyFirstTax(SdhTransaction pTran, List<TaxInfo> pTaxes)
+        {
+            if (pTaxes != null && pTaxes.Count > 0 && pTaxes[0].mIsActive)
+            {
+                bool lIsLongStay = false;
+                string lTaxLabel = pTran.TaxLabel;
+                pTran.Tax1ID = pTaxes[0].mTaxID;
+                pTran.Tax1 = SdlCache.CalculateTax(ref lIsLongStay, pTran.Amount, pTaxes[0].mTaxID, pTran.ProductID, pTran.DateEffective, pTran.RateNameID, ref lTaxLabel, pTran.Quantity);
+                pTran.Tax1Perc = pTaxes[0].mPercentage;
+                pTran.IsLongStay = lIsLongStay;
+                pTran.TaxLabel = lTaxLabel;
+            }
         }
 
         private void CancelButton1_Click(object sender, EventArgs e)

@@ -209,17 +209,7 @@ namespace WelroVex
                 lTran.StorageAreaID = pNode.StorageAreaID;
                 lTran.CategoryID = pNode.ProductTypeID;
                 lTran.POSTerminalID = SdlCache.ActiveTerminal.TerminalNo;
-                List<TaxInfo> lTaxes = SdlDB.DBServer.GetTaxInfos(pNode.ProductTypeID > 0 ? pNode.ProductTypeID : SdlCache.GetProductTypeID(lTran.ProductID), pRes.ReservationID);
-                if (lTaxes != null && lTaxes.Count > 0 && lTaxes[0].mIsActive)
-                {
-                    bool lIsLongStay = false;
-                    string lTaxLabel = lTran.TaxLabel;
-                    lTran.Tax1ID = lTaxes[0].mTaxID;
-                    lTran.Tax1 = SdlCache.CalculateTax(ref lIsLongStay, lTran.Amount, lTaxes[0].mTaxID, lTran.ProductID, lTran.DateEffective, lTran.RateNameID, ref lTaxLabel, lTran.Quantity);
-                    lTran.Tax1Perc = lTaxes[0].mPercentage;
-                    lTran.IsLongStay = lIsLongStay;
-                    lTran.TaxLabel = lTaxLabel;
-                }
+                SuhExpense.ApplyFirstTax(lTran, SdlDB.DBServer.GetTaxInfos(pNode.ProductTypeID > 0 ? pNode.ProductTypeID : SdlCache.GetProductTypeID(lTran.ProductID), pRes.ReservationID));
                 if (SdlDB.DBServer.SaveNewTransaction(ref lTran, -1, pRes.ReservationID, lTran.ProductID, -1, false, SdlCache.ActiveUserID))
                     SdlDB.DBServer.AddActivity("User added charge(s) to reservation", ActivityCategory.kReservation, pRes.ReservationID, SdlCache.ActiveUserID);
             }

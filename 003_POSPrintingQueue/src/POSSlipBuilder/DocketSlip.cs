@@ -18,7 +18,9 @@ namespace POSSlipBuilder.Formatted
 
             PrintDocument doc = new PrintDocument();
             doc.DocumentName = "Docket " + pDocket.SlipQueueID.ToString();
-            doc.PrinterSettings.PrinterName = pDocket.PrinterName;
+            // Mono takes the name and then looks the printer up in CUPS, throwing for one it doesn't know (.NET leaves
+            // IsValid false): the name stays set and the printer tells whether it prints.
+            try { doc.PrinterSettings.PrinterName = pDocket.PrinterName; } catch (NullReferenceException) { }
             doc.PrintPage += (sender, e) =>
             {
                 using (Font font = new Font(FontFamily.GenericMonospace, 9f))

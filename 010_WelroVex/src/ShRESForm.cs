@@ -119,12 +119,12 @@ namespace WelroVex
             addReports(lMenu, "Favourites", ReportFilter.Favourites);
             addReports(lMenu, "Reservations", ReportFilter.Reservations);
             addReports(lMenu, "Front desk", ReportFilter.FrontDesk);
-            addReports(lMenu, "Accounting", ReportFilter.Accounting);
+            addReports(lMenu, "Accounting", ReportFilter.MgmtReports);
             addReports(lMenu, "Debtors", ReportFilter.Debtors);
             addReports(lMenu, "Deposits", ReportFilter.Deposits);
             addReports(lMenu, "Month end", ReportFilter.MonthEnd);
             addReports(lMenu, "Company", ReportFilter.Company);
-            addReports(lMenu, "Company debtors", ReportFilter.CompanyDebtors);
+            addReports(lMenu, "Company debtors", ReportFilter.R);
             addReports(lMenu, "Stock", ReportFilter.Stock);
             add(lMenu, "Day-end", () => new ZenviDex.SuhDayEndAnalysis(false));
             add(lMenu, "Month-end analysis", () => new ZenviDex.SuhMonthEndAnalysis());

@@ -560,12 +560,10 @@ namespace BelraBex
                 Custom = 1,
                 Reservations,
                 FrontDesk,
-                Accounting,
                 Debtors,
                 Deposits,
                 MonthEnd,
                 Company,
-                CompanyDebtors,
                 Stock,
                 // the desktop forms' (010) names
                 Reports_APPS_AccountTrack = Debtors,

@@ -121,7 +121,7 @@ namespace WelroVex
 
         /// <summary>
         /// Sets which accounting fields can be edited for the chosen system. Index 0 is Pastel and
-        /// index 2 is Sun; for each index the company name, company ID, credential and account-mode
+        /// index 2 is Xero; for each index the company name, company ID, credential and account-mode
         /// controls are switched on or off.
         /// </summary>
         private void AccountingSystemComboBox_SelectedIndexChanged(object sender, EventArgs e)
@@ -169,7 +169,7 @@ namespace WelroVex
                     radioButtonNewAcc.Enabled = radioButtonSingleGuestAcc.Enabled = radioButtonTotals.Enabled = true;
                     break;
 
-                //Sun system
+                //Xero
                 case 2:
 					this.textBoxSagePassword.Enabled = this.textBoxSageUserName.Enabled = this.PastelCompanyIDTextBox.Enabled = false;
                     TaxGroupBox.Enabled = false;
@@ -181,7 +181,7 @@ namespace WelroVex
                         doACCEnabled(true);
                     }
                     radioButtonNewAcc.Enabled = radioButtonSingleGuestAcc.Enabled = radioButtonTotals.Enabled = false;
-                    // With Sun, the account mode is fixed to totals and the user cannot change it.
+                    // With Xero, the account mode is fixed to totals and the user cannot change it.
                     radioButtonTotals.Checked = true;
                     break;
 

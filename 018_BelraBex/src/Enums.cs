@@ -159,9 +159,10 @@ namespace BelraBex
                 Period = 9006,
                 Reconciliation = 9007,
                 SalesRecon = 9008,
-                pastel = 9009,
-                sage = 9010,
-                xero = 9011,
+                // the venue's AccountingSystem: the positions of the venue form's list
+                pastel = 0,
+                sage = 1,
+                xero = 2,
                 xeroInvoices = 9012
             }
             /// <summary>

@@ -90,8 +90,8 @@ namespace ShSERVER
 
         public bool PostToPastel(int p1)
         {
-            // not here: no code posts an export to the older Pastel system (accounting system 0)
-            throw NotOnServer("PostToPastel");
+            // the close's debtors, sales, receipts and supplier files for Pastel (accounting system 0) under the venue's Accounting\Export
+            return new GarletorPastelSageExport(p1).DoExport();
         }
 
         public void CancelChannelReservation(ref string p1, CancelChannelRes p2)

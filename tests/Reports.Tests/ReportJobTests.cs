@@ -274,6 +274,105 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void Month_end_analysis_writes_the_month_end_of_a_months_charges_and_its_posting_report()
+        {
+            DateTime lMonth = new DateTime(DateTime.Today.Year - 3, DateTime.Today.Month, 1);
+            int lTranID = Charge(NewAccount("Month end debtor"), NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Supper").ProductID, 180m, mID);
+            Seed("UPDATE SdTransactions SET DateEffective=@P0 WHERE TransactionID=@P1", lMonth.AddDays(14), lTranID);
+
+            using (ZenviDex.SuhMonthEndAnalysis lForm = new ZenviDex.SuhMonthEndAnalysis())
+            {
+                // what Generate runs for a month still open once its questions are answered
+                Answering(DialogResult.OK, () => Call(lForm, "doMonthEnd", -1, lMonth));
+            }
+
+            DataRow lMonthEnd = Row("SELECT MonthEndID, CloseBalance FROM SdlMonthEnds WHERE MonthEndID=(SELECT MonthEndID FROM SdTransactions WHERE TransactionID=" + lTranID + ")");
+            Assert.Equal(180m, Convert.ToDecimal(lMonthEnd[1]));
+            IXLWorksheet lSheet = Written("Month End " + lMonthEnd[0] + " - *.xlsx");
+            Assert.Contains(lSheet.RowsUsed(), R => R.Cell(4).GetString() == "Month end debtor " + mID && R.Cell(8).GetValue<decimal>() == 180m);
+            Assert.Equal(180m, lSheet.RowsUsed().Single(R => R.Cell(7).GetString() == "Month End Total").Cell(8).GetValue<decimal>());
+        }
+
+        /// <summary>Closes the period to pClose and posts the close with the accounting export's Post button, every question answered yes.</summary>
+        private int PostClose(DateTime pClose)
+        {
+            Desk.SdlCache.ResetVenue();
+            Assert.True(mFixture.Server.SaveAccountingExport(pClose, Desk.SdlCache.ActiveUserID));
+            int lExportID = Convert.ToInt32(Row("SELECT MAX(AccountingExportID) FROM SdlAccountingExports")[0]);
+            using (ZenviDex.SuhAccountingExport lForm = new ZenviDex.SuhAccountingExport())
+            {
+                ListView lCloses = Field<ListView>(lForm, "AccountsExportedListView");
+                Assert.NotEqual(IntPtr.Zero, lCloses.Handle);
+                lCloses.Items.Cast<ListViewItem>().Single(I => Convert.ToInt32(I.Tag) == lExportID).Selected = true;
+                Answering(DialogResult.Yes, () => Call(lForm, "PostButton_Click", null, EventArgs.Empty));
+            }
+            return lExportID;
+        }
+
+        [Fact]
+        public void Accounting_export_writes_a_Pastel_venues_files_and_uploads_a_Xero_venues_close_to_the_Xero_interface()
+        {
+            // the first two closes are the empty export and the opening balances; invoices go line by line from the third
+            Assert.True(mFixture.Server.SaveAccountingExport(DateTime.Today.AddDays(8), Desk.SdlCache.ActiveUserID));
+            Assert.True(mFixture.Server.SaveAccountingExport(DateTime.Today.AddDays(9), Desk.SdlCache.ActiveUserID));
+            int lAccountID = NewAccount("Export debtor");
+            int lTranID = Charge(lAccountID, NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Banquet").ProductID, 460m, mID);
+            // the account's invoice, as the desk's new-invoice form makes it
+            BelraBex.SdhInvoice lInvoice = mFixture.Server.LoadInvoice();
+            lInvoice.ReservationID = lInvoice.ContactID = -1;
+            lInvoice.AccountID = lAccountID;
+            lInvoice.Comments = "Banquet " + mID;
+            mFixture.Server.AddInvoiceTransactions(ref lInvoice, new List<int> { lTranID });
+            lInvoice.IssueDate = DateTime.Today;
+            string lError = null;
+            Assert.True(mFixture.Server.SaveInvoice(ref lInvoice, ref lError, Desk.SdlCache.ActiveUserID), lError);
+            // the closes before count as posted, so the closes here post in sequence
+            Seed("UPDATE SdlAccountingExports SET DateExported=@P0 WHERE DateExported IS NULL", DateTime.Now);
+            int lSystem = BelraBex.SdlCache.ActiveVenue.AccountingSystem;
+            string lPath = BelraBex.SdlCache.ActiveVenue.ExportPath, lCompany = BelraBex.SdlCache.ActiveVenue.AccountingCompanyName;
+            try
+            {
+                // the venue form's entries: 0 Pastel, 2 Xero
+                BelraBex.SdlCache.ActiveVenue.AccountingSystem = 0;
+                BelraBex.SdlCache.ActiveVenue.ExportPath = mReports + "\\";
+                PostClose(DateTime.Today.AddDays(10));
+                string lSales = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(mReports, "Export"), "*Sales*.csv")));
+                Assert.Contains("\"" + lInvoice.InvoiceID + "\"", lSales);
+                Assert.Contains("460", lSales);
+
+                BelraBex.SdlCache.ActiveVenue.AccountingSystem = 2;
+                BelraBex.SdlCache.ActiveVenue.AccountingCompanyName = "Lordalia " + mID;
+                // the interface's mapping of a GL account to Xero's
+                Seed("INSERT INTO SdlPastelMappings (MappingID, GLAccount, InternalCode) VALUES (@P0, @P1, @P2)", mID, "4" + mID, "SALES");
+                using (XeroAccountingInterface.XeroInterfaceStandIn lXero = new XeroAccountingInterface.XeroInterfaceStandIn(0))
+                using (Timer lTimer = new Timer { Interval = 200 })
+                {
+                    typeof(Desk.SdlDB).GetField("mAccountingInterfaceConnection", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, lXero.Url);
+                    Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
+                    // the Xero window: allow access at Xero's sign-in, upload once connected, close when uploaded
+                    lTimer.Tick += (s, e) =>
+                    {
+                        Form lWindow = Application.OpenForms.OfType<SharedUtils.FennolioXeroInterface>().FirstOrDefault();
+                        HtmlDocument lPage = lWindow == null ? null : Field<WebBrowser>(lWindow, "WebBrowserXero").Document;
+                        if (lPage == null) return;
+                        if (lXero.Uploads.Count > 0) lWindow.Close();
+                        else (lPage.GetElementById("AllowAccess") ?? lPage.GetElementById("UploadButton"))?.RaiseEvent("click");
+                    };
+                    lTimer.Start();
+                    int lXeroID = PostClose(DateTime.Today.AddDays(11));
+                    Assert.Contains(Desk.SdlCache.ActiveVenueID + "/" + (int)BelraBex.Enums.ReportAccountingType.xeroInvoices + "/" + lXeroID + "/Lordalia " + mID, lXero.Uploads);
+                }
+            }
+            finally
+            {
+                BelraBex.SdlCache.ActiveVenue.AccountingSystem = lSystem;
+                BelraBex.SdlCache.ActiveVenue.ExportPath = lPath;
+                BelraBex.SdlCache.ActiveVenue.AccountingCompanyName = lCompany;
+                Desk.SdlCache.ResetVenue();
+            }
+        }
+
+        [Fact]
         public void Report_menu_lists_the_reports_of_a_group_from_the_server()
         {
             using (ZenviDex.SuhReportForm lMenu = new ZenviDex.SuhReportForm(BelraBex.Enums.ReportFilter.StockControl))

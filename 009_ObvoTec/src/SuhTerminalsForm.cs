@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
+using BelraBex;
+using static BelraBex.Structs;
 
 namespace SharedUtils
 {
     /// <summary>
     /// The POS terminals of the interface (SdPosTerminals), opened by the Terminals button of SuhPosSetupForm:
     /// the list of terminals, and the name, number, revenue centre and active flag of the selected one,
-    /// saved and deleted through SdlPosTerminal. (Missing from 016_SharedUtils; 009 is its only caller.)
+    /// saved and deleted through SdlPosTerminal, and the storage area each category sells from at the terminal
+    /// (SxCategoryStorageArea, saved with the terminal by the server's SdhTerminals.Save); the product trees show
+    /// a category only where this machine's terminal has it. (Missing from 016_SharedUtils; 009 is its only caller.)
     /// </summary>
     public class SuhTerminalsForm : JalvaVel.FormTemplate
     {
@@ -23,6 +28,8 @@ namespace SharedUtils
         private Button SaveButton;
         private Button DeleteButton;
         private Button CloseButton;
+        private DataGridView CategoriesGrid;
+        private DataGridViewComboBoxColumn StorageAreaColumn;
         private SdlPosTerminal mTerminal;
 
         public SuhTerminalsForm()
@@ -33,6 +40,10 @@ namespace SharedUtils
                 return;
             foreach (SdlPosTerminals.POSItem lItem in SdlPosTerminals.LoadPOSRevenues())
                 RevenueComboBox.Items.Add(lItem);
+            StorageAreaColumn.Items.Add("");
+            StorageAreaColumn.Items.AddRange(JalvaVel.SdlCache.StorageAreas.Where(A => A.IsActive).Select(A => A.Name).ToArray());
+            foreach (SdhProductType lType in JalvaVel.SdlCache.ProductTypes.Where(T => T.IsActive && !T.IsAccommodation && !T.IsConference))
+                CategoriesGrid.Rows[CategoriesGrid.Rows.Add(lType.Name)].Tag = lType.ProductTypeID;
             LoadTerminals(-1);
         }
 
@@ -75,6 +86,9 @@ namespace SharedUtils
                     RevenueComboBox.SelectedIndex = i;
             }
             DeleteButton.Enabled = pTerminal.PosTerminalID > 0;
+            List<CategoryStoragePrinter> lLinks = JalvaVel.SdlDB.DBServer.LoadTerminal(pTerminal.PosTerminalID).CategoryStoragePrinterList ?? new List<CategoryStoragePrinter>();
+            foreach (DataGridViewRow lRow in CategoriesGrid.Rows)
+                lRow.Cells[1].Value = JalvaVel.SdlCache.GetStorageAreaName(lLinks.LastOrDefault(L => L.CategoryID == (int)lRow.Tag).StorageAreaID);
         }
 
         private void TerminalsListBox_SelectedIndexChanged(object sender, EventArgs e)
@@ -102,7 +116,25 @@ namespace SharedUtils
             if (RevenueComboBox.SelectedItem != null)
                 mTerminal.RevGroup = ((SdlPosTerminals.POSItem)RevenueComboBox.SelectedItem).ID;
             if (mTerminal.Save())
+            {
+                // the categories' storage areas: the rows of the grid replace the terminal's links of those categories
+                CategoriesGrid.EndEdit();
+                SdhTerminal lTerminal = JalvaVel.SdlDB.DBServer.LoadTerminal(mTerminal.PosTerminalID);
+                List<int> lShown = CategoriesGrid.Rows.Cast<DataGridViewRow>().Select(R => (int)R.Tag).ToList();
+                List<CategoryStoragePrinter> lLinks = lTerminal.CategoryStoragePrinterList.Where(L => !lShown.Contains(L.CategoryID)).ToList();
+                foreach (DataGridViewRow lRow in CategoriesGrid.Rows)
+                {
+                    CategoryStoragePrinter lLink = lTerminal.CategoryStoragePrinterList.LastOrDefault(L => L.CategoryID == (int)lRow.Tag);
+                    lLink.CategoryID = (int)lRow.Tag;
+                    lLink.StorageAreaID = JalvaVel.SdlCache.GetStorageAreaID(lRow.Cells[1].Value as string);
+                    if (lLink.StorageAreaID > 0)
+                        lLinks.Add(lLink);
+                }
+                lTerminal.CategoryStoragePrinterList = lLinks;
+                JalvaVel.SdlDB.DBServer.SaveTerminal(ref lTerminal);
+                JalvaVel.SdlCache.Terminals = null;
                 LoadTerminals(mTerminal.PosTerminalID);
+            }
             else
                 MessageBox.Show(this, "The terminal was not saved: it needs a name and a number.", "Terminals", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
@@ -144,6 +176,8 @@ namespace SharedUtils
             this.SaveButton = new Button();
             this.DeleteButton = new Button();
             this.CloseButton = new Button();
+            this.CategoriesGrid = new DataGridView();
+            this.StorageAreaColumn = new DataGridViewComboBoxColumn();
             this.SuspendLayout();
             this.TerminalsListBox.Location = new System.Drawing.Point(12, 12);
             this.TerminalsListBox.Size = new System.Drawing.Size(200, 200);
@@ -188,8 +222,18 @@ namespace SharedUtils
             this.CloseButton.Size = new System.Drawing.Size(60, 23);
             this.CloseButton.Text = "Close";
             this.CloseButton.Click += new EventHandler(this.CloseButton_Click);
-            this.ClientSize = new System.Drawing.Size(494, 226);
-            this.Controls.AddRange(new Control[] { TerminalsListBox, NameLabel, NameTextBox, NumberLabel, NumberTextBox, RevenueLabel, RevenueComboBox, ActiveCheckBox, NewButton, SaveButton, DeleteButton, CloseButton });
+            this.CategoriesGrid.Location = new System.Drawing.Point(12, 225);
+            this.CategoriesGrid.Size = new System.Drawing.Size(468, 160);
+            this.CategoriesGrid.Name = "CategoriesGrid";
+            this.CategoriesGrid.AllowUserToAddRows = false;
+            this.CategoriesGrid.AllowUserToDeleteRows = false;
+            this.CategoriesGrid.RowHeadersVisible = false;
+            this.CategoriesGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            this.CategoriesGrid.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Category", ReadOnly = true });
+            this.StorageAreaColumn.HeaderText = "Storage area";
+            this.CategoriesGrid.Columns.Add(this.StorageAreaColumn);
+            this.ClientSize = new System.Drawing.Size(494, 397);
+            this.Controls.AddRange(new Control[] { TerminalsListBox, NameLabel, NameTextBox, NumberLabel, NumberTextBox, RevenueLabel, RevenueComboBox, ActiveCheckBox, NewButton, SaveButton, DeleteButton, CloseButton, CategoriesGrid });
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.Name = "SuhTerminalsForm";
             this.StartPosition = FormStartPosition.CenterParent;

@@ -151,6 +151,8 @@ namespace WelroVex
             {
                 SuhTreeDisplay lTree = new SuhTreeDisplay { Dock = DockStyle.Fill };
                 lPick.Controls.Add(lTree);
+                // as SuhCharge's Close button: closes the picker, nothing charged
+                lPick.CancelButton = new Button { Text = "Close", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel, Parent = lPick };
                 lTree.mFennolioRateNames.LoadAllRates(false);
                 lTree.Initialise(false, true, true, -1);
                 lTree.mFennolioRateNames.SetActiveRateNameID(SdlCache.ActiveVenueDefaultRateNameID);

@@ -1412,6 +1412,11 @@ namespace ShSERVER
             return p1.Save();
         }
 
+        public bool SaveTerminal(ref SdhTerminal p1)
+        {
+            return SdhTerminals.Save(ref p1);
+        }
+
         public bool SaveUser(ref SdlUser p1)
         {
             return p1.Save();

@@ -176,22 +176,21 @@ namespace FrontDesk.Tests
             Assert.True(mFixture.Server.SaveAccount(ref lAccount, 1));
 
             // the tree shows a category only where this machine's POS terminal (SdPosTerminals.TerminalNo = machine name,
-            // as SdlCache finds it) links it to a storage area; the server has no terminal save, so rows go in directly
-            int lTerminalID = JalvaVelClient::JalvaVel.SdlCache.ActiveTerminal.POSTerminalID;
-            if (lTerminalID <= 0)
-            {
-                lTerminalID = mFixture.Server.GetnextValueSequence("SdPosTerminals");
-                mFixture.Server.SetDataSet2("INSERT INTO SdPosTerminals (PosTerminalID, VenueID, TerminalName, TerminalNo, IsActive) VALUES (@ID, 1, @No, @No, 1)",
-                    new List<DBParam> { new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lTerminalID }, new DBParam { Name = "@No", DBType = DbType.String, Value = System.Environment.MachineName } });
-            }
-            mFixture.Server.SetDataSet2("INSERT INTO SxCategoryStorageArea (LinkID, TerminalID, CategoryID, StorageAreaID) VALUES (@Link, @ID, @Cat, @Area)", new List<DBParam>
-            {
-                new DBParam { Name = "@Link", DBType = DbType.Int32, Value = mFixture.Server.GetnextValueSequence("SxCategoryStorageArea") },
-                new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lTerminalID },
-                new DBParam { Name = "@Cat", DBType = DbType.Int32, Value = lItem.ProductTypeID },
-                new DBParam { Name = "@Area", DBType = DbType.Int32, Value = lStore.AreaID }
-            });
+            // as SdlCache finds it) links it to a storage area: set in the terminals dialog (POS interface setup > Terminals)
             new JalvaVelClient::JalvaVel.SdlCache(false);
+            Assert.Empty(Desk.Run(mFixture, () => new SharedUtils.SuhTerminalsForm(), F =>
+            {
+                ListBox lTerminals = Desk.Control<ListBox>(F, "TerminalsListBox");
+                lTerminals.SelectedIndex = lTerminals.Items.Cast<object>().ToList().FindIndex(T => T.ToString().EndsWith("(" + System.Environment.MachineName + ")"));
+                if (lTerminals.SelectedIndex < 0)
+                {
+                    Desk.Control<TextBox>(F, "NameTextBox").Text = "Desk " + Desk.Tag();
+                    Desk.Control<TextBox>(F, "NumberTextBox").Text = System.Environment.MachineName;
+                }
+                Desk.Control<DataGridView>(F, "CategoriesGrid").Rows.Cast<DataGridViewRow>().Single(R => (int)R.Tag == lItem.ProductTypeID).Cells[1].Value = lStore.Name;
+                Desk.Find<Button>(F).Single(B => B.Text == "Save").PerformClick();
+                Desk.Find<Button>(F).Single(B => B.Text == "Close").PerformClick();
+            }));
 
             var lMessages = Desk.Run(mFixture, () => new SuhCharge(mFixture.Server.LoadAccount(lAccount.accountID)), F =>
             {

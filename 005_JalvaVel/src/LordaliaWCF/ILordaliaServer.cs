@@ -1048,6 +1048,8 @@ namespace JalvaVel.LordaliaWCF
         [OperationContract]
         bool SaveSubCategory(ref SubCategory p1);
         [OperationContract]
+        bool SaveTerminal(ref SdhTerminal p1);
+        [OperationContract]
         bool SaveUser(ref SdlUser p1);
         [OperationContract]
         void SaveUserTimeAndAttendance(TimeAndAttendance p1);

@@ -142,7 +142,8 @@ namespace WelroVex
         /// <summary>
         /// The forms' "open reservation" events open the reservation window (SuhTransSkin1); the booking menu's open
         /// transactions and open group (its master's folio) too, and its charge goes to the guest's folio or, for the
-        /// company account, to SuhCharge. The menu's refresh, move and open reservation the window takes itself.
+        /// company account, to SuhCharge; its add to a group picks the group. The menu's refresh, move and open
+        /// reservation the window takes itself.
         /// </summary>
         private void wireReservationWindow()
         {
@@ -172,6 +173,7 @@ namespace WelroVex
             FennolioCustomContextMenu.callerTranFunc += openRes; mUnwire += () => FennolioCustomContextMenu.callerTranFunc -= openRes;
             FennolioCustomContextMenu.callerGroupFunc += openRes; mUnwire += () => FennolioCustomContextMenu.callerGroupFunc -= openRes;
             FennolioCustomContextMenu.callerChargeFunc += charge; mUnwire += () => FennolioCustomContextMenu.callerChargeFunc -= charge;
+            FennolioCustomContextMenu.callerGroupListFunc += addToGroup; mUnwire += () => FennolioCustomContextMenu.callerGroupListFunc -= addToGroup;
         }
 
         private void openRes(int pResID)
@@ -195,6 +197,19 @@ namespace WelroVex
                 new SuhCharge(SdlDB.DBServer.LoadAccount(pAccountID)).ShowDialog(this);
             else
                 SuhTransSkin1.ChargeGuest(pRes, this);
+        }
+
+        /// <summary>The booking menu's add to a group: the group picked among the masters (FennolioMasterRooms) takes the reservation.</summary>
+        private void addToGroup(int pResID)
+        {
+            FennolioMasterRooms lGroups = new FennolioMasterRooms();
+            lGroups.ShowDialog(this);
+            if (lGroups.GroupID <= 0)
+                return;
+            BelraBex.SdhReservation lRes = SdlDB.DBServer.LoadReservation1(pResID);
+            lRes.GroupReservationFolio = lGroups.GroupID;
+            lRes.GroupName = lGroups.GroupName;
+            SdlDB.DBServer.SaveReservation(ref lRes, SdlCache.ActiveUserID);
         }
 
         protected override void OnLoad(EventArgs e)

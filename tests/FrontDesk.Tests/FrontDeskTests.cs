@@ -246,7 +246,7 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
-        public void A_reservation_opened_from_the_quick_check_in_list_shows_its_folio_and_its_booking_menu_moves_it()
+        public void A_reservation_opened_from_the_quick_check_in_list_shows_its_folio_and_its_booking_menu_moves_it_and_groups_it()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);
             // a second room of the same type, free on the stay's night
@@ -257,6 +257,10 @@ namespace FrontDesk.Tests
             int lContactID = Desk.NewContact(mFixture, "Ada", "Folio " + Desk.Tag());
             SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today, 1);
             SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 120m);
+            // a group's master (a reservation converted to a group: its own folio)
+            SdhReservation lMaster = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(30), 1);
+            lMaster.GroupReservationFolio = lMaster.ReservationID;
+            Assert.True(mFixture.Server.SaveReservation(ref lMaster, 1));
 
             string[] lFolio = null;
             string lBefore = null, lAfter = null;
@@ -286,7 +290,17 @@ namespace FrontDesk.Tests
                     Desk.PickFromMenu("Move Reservation");
                     Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
                     lAfter = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
+                    // Add to a group reservation: the group picked among the masters
+                    Desk.PickFromMenu("Add to a group reservation");
+                    Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
                     return false;
+                }
+                if (D is FennolioMasterRooms)
+                {
+                    ListViewItem lGroup = Desk.Control<ListView>(D, "GroupListView").Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lMaster.ReservationID);
+                    lGroup.Selected = lGroup.Focused = true;
+                    Desk.Control<Button>(D, "OKButton").PerformClick();
+                    return true;
                 }
                 if (!(D is FennolioMoveRes)) return false;
                 ListView lRooms = Desk.Control<ListView>(D, "AvailProductsListView");
@@ -299,6 +313,7 @@ namespace FrontDesk.Tests
             Assert.Contains("Room: " + lRoom.Name, lBefore);
             Assert.Equal(lOther.ProductID, mFixture.Server.LoadReservation1(lStay.ReservationID).ProductID);
             Assert.Contains("Room: " + lOther.Name, lAfter);
+            Assert.Equal(lMaster.ReservationID, mFixture.Server.LoadReservation1(lStay.ReservationID).GroupReservationFolio);
         }
 
         [Fact]

@@ -143,7 +143,7 @@ namespace WelroVex
         /// The forms' "open reservation" events open the reservation window (SuhTransSkin1); the booking menu's open
         /// transactions and open group (its master's folio) too, and its charge goes to the guest's folio or, for the
         /// company account, to SuhCharge; its add to a group picks the group. The menu's refresh, move and open
-        /// reservation the window takes itself.
+        /// reservation the window takes itself; the quick lists' check-in and check-out read the open windows again.
         /// </summary>
         private void wireReservationWindow()
         {
@@ -174,6 +174,8 @@ namespace WelroVex
             FennolioCustomContextMenu.callerGroupFunc += openRes; mUnwire += () => FennolioCustomContextMenu.callerGroupFunc -= openRes;
             FennolioCustomContextMenu.callerChargeFunc += charge; mUnwire += () => FennolioCustomContextMenu.callerChargeFunc -= charge;
             FennolioCustomContextMenu.callerGroupListFunc += addToGroup; mUnwire += () => FennolioCustomContextMenu.callerGroupListFunc -= addToGroup;
+            SuhQuickCheckIn.callerRefreshFunc += SuhTransSkin1.ReloadAll; mUnwire += () => SuhQuickCheckIn.callerRefreshFunc -= SuhTransSkin1.ReloadAll;
+            SuhQuickCheckOut.callerRefreshFunc += SuhTransSkin1.ReloadAll; mUnwire += () => SuhQuickCheckOut.callerRefreshFunc -= SuhTransSkin1.ReloadAll;
         }
 
         private void openRes(int pResID)

@@ -100,7 +100,7 @@ namespace WelroVex
             mDetails.Text = "Guest: " + lGuest + "     Room: " + SdlCache.GetProductName(mRes.ProductID)
                 + " (" + SdlCache.GetProductTypeNameFromProductTypeID(SdlCache.GetProductTypeID(mRes.ProductID)) + ")\n"
                 + "Arrival: " + mRes.DateArrival.ToShortDateString() + "     Departure: " + mRes.DateDeparture.ToShortDateString()
-                + "     Status: " + (lStatus == null ? "" : lStatus.Description)
+                + "     Status: " + (!mRes.IsActive ? "Cancelled" : lStatus == null ? "" : lStatus.Description)
                 + "     Balance: " + SdlCache.GetCurrencyString(SdlDB.DBServer.CalculateReservationBalance(pResID));
         }
 
@@ -109,6 +109,16 @@ namespace WelroVex
         {
             load(mRes.ReservationID);
             mFolio.reload();
+        }
+
+        /// <summary>
+        /// Every open reservation window read again: after a form of the Folio menu (a transfer changes the receiving
+        /// reservation too) and after a check-in or check-out in the quick lists (their callerRefreshFunc).
+        /// </summary>
+        public static void ReloadAll()
+        {
+            foreach (SuhTransSkin1 lOpen in Application.OpenForms.OfType<SuhTransSkin1>().ToList())
+                lOpen.reload();
         }
 
         /// <summary>
@@ -354,7 +364,7 @@ namespace WelroVex
             pMenu.DropDownItems.Add(pText, null, (s, e) =>
             {
                 pAction();
-                reload();
+                ReloadAll();
             });
         }
 

@@ -246,7 +246,7 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
-        public void A_reservation_opened_from_the_quick_check_in_list_shows_its_folio_and_its_booking_menu_moves_it_and_groups_it()
+        public void A_reservation_opened_from_the_quick_check_in_list_shows_its_folio_and_check_in_and_its_booking_menu_moves_it_and_groups_it()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);
             // a second room of the same type, free on the stay's night
@@ -263,7 +263,7 @@ namespace FrontDesk.Tests
             Assert.True(mFixture.Server.SaveReservation(ref lMaster, 1));
 
             string[] lFolio = null;
-            string lBefore = null, lAfter = null;
+            string lBefore = null, lAfter = null, lCheckedIn = null;
             Desk.Run(mFixture, () => new ShRESForm(), F =>
             {
                 // behind the login (DeskFixture made the user active): the login's callback, then Front desk > Quick check-in
@@ -290,6 +290,10 @@ namespace FrontDesk.Tests
                     Desk.PickFromMenu("Move Reservation");
                     Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
                     lAfter = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
+                    // checked in from the list: the open window reads its new status
+                    lList.Items.Cast<ListViewItem>().Single(I => I.Text == lStay.ReservationID.ToString()).Checked = true;
+                    Desk.Control<Button>(D, "CheckInButton").PerformClick();
+                    lCheckedIn = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
                     // Add to a group reservation: the group picked among the masters
                     Desk.PickFromMenu("Add to a group reservation");
                     Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
@@ -313,6 +317,7 @@ namespace FrontDesk.Tests
             Assert.Contains("Room: " + lRoom.Name, lBefore);
             Assert.Equal(lOther.ProductID, mFixture.Server.LoadReservation1(lStay.ReservationID).ProductID);
             Assert.Contains("Room: " + lOther.Name, lAfter);
+            Assert.Contains("Status: In House", lCheckedIn);
             Assert.Equal(lMaster.ReservationID, mFixture.Server.LoadReservation1(lStay.ReservationID).GroupReservationFolio);
         }
 

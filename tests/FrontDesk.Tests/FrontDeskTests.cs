@@ -176,22 +176,21 @@ namespace FrontDesk.Tests
             Assert.True(mFixture.Server.SaveAccount(ref lAccount, 1));
 
             // the tree shows a category only where this machine's POS terminal (SdPosTerminals.TerminalNo = machine name,
-            // as SdlCache finds it) links it to a storage area; the server has no terminal save, so rows go in directly
-            int lTerminalID = JalvaVelClient::JalvaVel.SdlCache.ActiveTerminal.POSTerminalID;
-            if (lTerminalID <= 0)
-            {
-                lTerminalID = mFixture.Server.GetnextValueSequence("SdPosTerminals");
-                mFixture.Server.SetDataSet2("INSERT INTO SdPosTerminals (PosTerminalID, VenueID, TerminalName, TerminalNo, IsActive) VALUES (@ID, 1, @No, @No, 1)",
-                    new List<DBParam> { new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lTerminalID }, new DBParam { Name = "@No", DBType = DbType.String, Value = System.Environment.MachineName } });
-            }
-            mFixture.Server.SetDataSet2("INSERT INTO SxCategoryStorageArea (LinkID, TerminalID, CategoryID, StorageAreaID) VALUES (@Link, @ID, @Cat, @Area)", new List<DBParam>
-            {
-                new DBParam { Name = "@Link", DBType = DbType.Int32, Value = mFixture.Server.GetnextValueSequence("SxCategoryStorageArea") },
-                new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lTerminalID },
-                new DBParam { Name = "@Cat", DBType = DbType.Int32, Value = lItem.ProductTypeID },
-                new DBParam { Name = "@Area", DBType = DbType.Int32, Value = lStore.AreaID }
-            });
+            // as SdlCache finds it) links it to a storage area: set in the terminals dialog (POS interface setup > Terminals)
             new JalvaVelClient::JalvaVel.SdlCache(false);
+            Assert.Empty(Desk.Run(mFixture, () => new SharedUtils.SuhTerminalsForm(), F =>
+            {
+                ListBox lTerminals = Desk.Control<ListBox>(F, "TerminalsListBox");
+                lTerminals.SelectedIndex = lTerminals.Items.Cast<object>().ToList().FindIndex(T => T.ToString().EndsWith("(" + System.Environment.MachineName + ")"));
+                if (lTerminals.SelectedIndex < 0)
+                {
+                    Desk.Control<TextBox>(F, "NameTextBox").Text = "Desk " + Desk.Tag();
+                    Desk.Control<TextBox>(F, "NumberTextBox").Text = System.Environment.MachineName;
+                }
+                Desk.Control<DataGridView>(F, "CategoriesGrid").Rows.Cast<DataGridViewRow>().Single(R => (int)R.Tag == lItem.ProductTypeID).Cells[1].Value = lStore.Name;
+                Desk.Find<Button>(F).Single(B => B.Text == "Save").PerformClick();
+                Desk.Find<Button>(F).Single(B => B.Text == "Close").PerformClick();
+            }));
 
             var lMessages = Desk.Run(mFixture, () => new SuhCharge(mFixture.Server.LoadAccount(lAccount.accountID)), F =>
             {
@@ -247,7 +246,7 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
-        public void A_reservation_opened_from_the_quick_check_in_list_shows_its_folio_and_its_booking_menu_moves_it()
+        public void A_reservation_opened_from_the_quick_check_in_list_shows_its_folio_and_check_in_and_its_booking_menu_moves_it_and_groups_it()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);
             // a second room of the same type, free on the stay's night
@@ -258,9 +257,13 @@ namespace FrontDesk.Tests
             int lContactID = Desk.NewContact(mFixture, "Ada", "Folio " + Desk.Tag());
             SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today, 1);
             SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 120m);
+            // a group's master (a reservation converted to a group: its own folio)
+            SdhReservation lMaster = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(30), 1);
+            lMaster.GroupReservationFolio = lMaster.ReservationID;
+            Assert.True(mFixture.Server.SaveReservation(ref lMaster, 1));
 
             string[] lFolio = null;
-            string lBefore = null, lAfter = null;
+            string lBefore = null, lAfter = null, lCheckedIn = null;
             Desk.Run(mFixture, () => new ShRESForm(), F =>
             {
                 // behind the login (DeskFixture made the user active): the login's callback, then Front desk > Quick check-in
@@ -287,7 +290,21 @@ namespace FrontDesk.Tests
                     Desk.PickFromMenu("Move Reservation");
                     Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
                     lAfter = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
+                    // checked in from the list: the open window reads its new status
+                    lList.Items.Cast<ListViewItem>().Single(I => I.Text == lStay.ReservationID.ToString()).Checked = true;
+                    Desk.Control<Button>(D, "CheckInButton").PerformClick();
+                    lCheckedIn = Desk.Control<Label>(lWindow, "DetailsLabel").Text;
+                    // Add to a group reservation: the group picked among the masters
+                    Desk.PickFromMenu("Add to a group reservation");
+                    Desk.Control<Button>(lWindow, "BookingMenuButton").PerformClick();
                     return false;
+                }
+                if (D is FennolioMasterRooms)
+                {
+                    ListViewItem lGroup = Desk.Control<ListView>(D, "GroupListView").Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lMaster.ReservationID);
+                    lGroup.Selected = lGroup.Focused = true;
+                    Desk.Control<Button>(D, "OKButton").PerformClick();
+                    return true;
                 }
                 if (!(D is FennolioMoveRes)) return false;
                 ListView lRooms = Desk.Control<ListView>(D, "AvailProductsListView");
@@ -300,6 +317,8 @@ namespace FrontDesk.Tests
             Assert.Contains("Room: " + lRoom.Name, lBefore);
             Assert.Equal(lOther.ProductID, mFixture.Server.LoadReservation1(lStay.ReservationID).ProductID);
             Assert.Contains("Room: " + lOther.Name, lAfter);
+            Assert.Contains("Status: In House", lCheckedIn);
+            Assert.Equal(lMaster.ReservationID, mFixture.Server.LoadReservation1(lStay.ReservationID).GroupReservationFolio);
         }
 
         [Fact]

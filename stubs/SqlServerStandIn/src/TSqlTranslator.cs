@@ -273,7 +273,7 @@ namespace SqlServerStandIn
         string Insert(int s, int e)
         {
             int o = FindWord(s, e, "OUTPUT");
-            if (o < 0) return Expr(s, e);
+            if (o < 0) return InsertRows(s, e) ?? Expr(s, e);
             int v = FindWord(o, e, "VALUES", "SELECT");
             if (v < 0) return Expr(s, e);
             var ret = new StringBuilder();
@@ -283,6 +283,26 @@ namespace SqlServerStandIn
                 ret.Append(Expr(i, i + 1));
             }
             return Expr(s, o) + " " + Expr(v, e) + " RETURNING " + ret.ToString().Trim();
+        }
+
+        // INSERT ... SELECT a, NULL UNION ALL SELECT b, NULL (rows of values, no FROM)  ->  INSERT ... VALUES (a, NULL), (b, NULL):
+        // SQL Server types each row's values, bare NULLs too, by the target columns, as PostgreSQL does for VALUES rows
+        // (a UNION would make an untyped NULL column text); null leaves any other INSERT as it is
+        string InsertRows(int s, int e)
+        {
+            int sel = FindWord(s, e, "SELECT");
+            if (sel < 0 || FindWord(sel, e, "FROM", "WHERE", "ORDER", "GROUP", "AS", "DISTINCT", "TOP", "INTO") >= 0) return null;
+            var rows = new List<string>();
+            for (int at = sel; ; )
+            {
+                int u = FindWord(at + 1, e, "UNION");
+                rows.Add("(" + Expr(at + 1, u < 0 ? e : u).Trim() + ")");
+                if (u < 0) break;
+                int all = Next(u, e);
+                at = Next(all, e);
+                if (all >= e || !t[all].Is("ALL") || at >= e || !t[at].Is("SELECT")) return null;
+            }
+            return rows.Count < 2 ? null : Expr(s, sel).TrimEnd() + " VALUES " + string.Join(", ", rows);
         }
 
         // The FROM list of an UPDATE/DELETE: items "table [AS] alias" joined by JOIN ... ON or commas.

@@ -3524,6 +3524,13 @@ INSERT INTO [dbo].[SdlContactTypes] ([ContactTypeID], [Name], [DataFlag], [Displ
            (5, N'Company', 25, 1), (6, N'Other', 25, 1), (8, N'PCO', 25, 1), (10, N'Int. Tour Operator', 25, 1),
            (11, N'Deposit Account', 25, 1)
 GO
+-- the account types (Enums.AccountTypeConsts): the account form takes its title from its type's name ("Supplier" adds the
+-- supplier's contacts page), quick book's Booked By > New offers the types from 2 up
+INSERT INTO [dbo].[SdlAccountTypes] ([AccountTypeID], [Name])
+    VALUES (1, N'Venue'), (2, N'Patron'), (3, N'Travel Agent'), (4, N'Tour Operator'), (5, N'Company'), (6, N'Other'),
+           (7, N'Staff'), (8, N'PCO'), (9, N'Internet Channel'), (10, N'Int. Tour Operator'), (11, N'Supplier'),
+           (12, N'Deposit Account')
+GO
 -- the reservation statuses a reservation row stores (Enums.ReservationStatusConsts 0 to 5): a status change reads them all,
 -- colours included (SdlReservationStatuses.LoadAll); black text on white where no source gives the colours
 INSERT INTO [dbo].[SdlReservationStatuses] ([ReservationStatusID], [IsActive], [Code], [Description], [ColFontR], [ColFontG], [ColFontB], [ColFillR], [ColFillG], [ColFillB])

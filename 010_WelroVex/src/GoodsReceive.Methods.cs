@@ -45,6 +45,15 @@ namespace WelroVex
             {
                 loadEntry();
             }
+            // a return types the units to return into their column, which its save reads
+            if (mSupplierReturn)
+            {
+                OrderDataGrid.Columns["hdrUnitsToReturn"].Visible = true;
+                OrderDataGrid.Columns["hdrUnitsToReturn"].ReadOnly = false;
+            }
+            // a stored delivery is only viewed (its Continue renames it): nothing to save, so Close just closes it
+            SaveCloseButton.Enabled = !mViewPrevEntry;
+            changeFormSize(true);
             mIgnore = false;
         }
 
@@ -87,8 +96,12 @@ namespace WelroVex
                 lRow.Cells["hdrTotalUnits"].Value = lLine.TotalUnits;
                 lRow.Cells["hdrTotNumUnits"].Value = lLine.TotalGoodsOnHand;
                 lRow.Cells["hdrTaxPerc"].Value = lLine.TaxPercentage;
+                decimal lExcl = lLine.UnitPrice * lLine.UnitsReceived + lLine.Discount;
+                decimal lTax = lExcl * (decimal)lLine.TaxPercentage / 100;
                 lRow.Cells["hdrUnitPrice"].Value = lLine.UnitPrice;
-                lRow.Cells["hdrTotalExcl"].Value = lLine.UnitPrice * lLine.UnitsReceived + lLine.Discount;
+                lRow.Cells["hdrTotalExcl"].Value = lExcl;
+                lRow.Cells["hdrTaxAmount"].Value = lTax;
+                lRow.Cells["hdrTotal"].Value = lExcl + lTax;
                 lRow.Cells["hdrLineItemDiscountExcl"].Value = lLine.Discount;
                 lRow.Cells["hdrMeasurementType"].Value = "Units";
                 lRow.Cells["hdrMeasurement"].Value = lProduct == null ? "" : SdlCache.GetProductMeasurementString(lProduct);

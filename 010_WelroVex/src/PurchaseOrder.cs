@@ -1333,8 +1333,10 @@ namespace WelroVex
                         if (Convert.ToInt32(row.Tag) == item.ProductID)
                         {
                             ProductsDataGridView.CurrentCell = row.Cells["hdrUnitsOrdered"];
-                            ProductsDataGridView.BeginEdit(true);
+                            // set before the edit begins, so the edit holds it (Mono's EndEdit writes back the text
+                            // its edit began with)
                             row.Cells["hdrUnitsOrdered"].Value = item.OrderQty;
+                            ProductsDataGridView.BeginEdit(true);
                             ProductsDataGridView.EndEdit();
                         }
                     }

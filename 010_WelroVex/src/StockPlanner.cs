@@ -188,6 +188,8 @@ namespace WelroVex
             }
         }
 
+        // Runs on CellEndEdit, after the typed quantity is committed (Mono raises CellValidated before it commits the
+        // edited value, so the cell still held the old 0 there)
         private void ProductsDataGridView_CellValidated(object sender, DataGridViewCellEventArgs e)
         {
             // Both indexes must be negative to leave early; a header cell with one index at -1
@@ -761,7 +763,7 @@ namespace WelroVex
             this.ProductsDataGridView.Size = new System.Drawing.Size(1009, 436);
             this.ProductsDataGridView.TabIndex = 24;
             this.ProductsDataGridView.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.ProductsDataGridView_CellContentClick);
-            this.ProductsDataGridView.CellValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.ProductsDataGridView_CellValidated);
+            this.ProductsDataGridView.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.ProductsDataGridView_CellValidated);
             this.ProductsDataGridView.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.ProductsDataGridView_DataError);
             // 
             // ExcludeZeroStockCbx

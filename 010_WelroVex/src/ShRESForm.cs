@@ -63,6 +63,7 @@ namespace WelroVex
             add(lMenu, "Stock on hand", () => new StockOnHand());
             add(lMenu, "Stock status", () => new FennolioStockStatus());
             add(lMenu, "Verify stock", () => new SuhVerifyStock());
+            add(lMenu, "Stock take", () => new SharedUtils.StockTake());
             add(lMenu, "Recipes", () => new ManageRecipes());
             add(lMenu, "New storage area", () => new StorageAreaSetup(-1, -1));
             add(lMenu, "Closing stock", () => new ZenviDex.SuhClosingStock());

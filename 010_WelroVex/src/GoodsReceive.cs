@@ -2691,7 +2691,7 @@ namespace WelroVex
             this.ChangeSupplierButton.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.ChangeSupplierButton.Location = new System.Drawing.Point(234, 17);
             this.ChangeSupplierButton.Name = "ChangeSupplierButton";
-            this.ChangeSupplierButton.Size = new System.Drawing.Size(52, 20);
+            this.ChangeSupplierButton.Size = new System.Drawing.Size(52, 23);
             this.ChangeSupplierButton.TabIndex = 8;
             this.ChangeSupplierButton.Text = "Change";
             this.ChangeSupplierButton.UseVisualStyleBackColor = true;
@@ -3268,7 +3268,7 @@ namespace WelroVex
             // GoodsReceive
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(1860, 1029);
             this.Controls.Add(this.HeaderGroupBox);
             this.Controls.Add(this.DetailsPanel);

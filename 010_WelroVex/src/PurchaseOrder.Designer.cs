@@ -938,7 +938,7 @@ namespace WelroVex
             // PurchaseOrder
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(1663, 806);
             this.Controls.Add(this.DetailsPanel);
             this.Controls.Add(this.HeaderPanel);

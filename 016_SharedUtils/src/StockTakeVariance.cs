@@ -1102,7 +1102,7 @@ namespace SharedUtils
             // StockTakeVariance
             // 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
-            this.AutoScaleMode = AutoScaleMode.Font;
+            this.AutoScaleMode = AutoScaleMode.None;
             this.ClientSize = new Size(1211, 489);
             this.Controls.Add(this.AdjustVariancesBtn);
             this.Controls.Add(this.SaveReasonButton);

@@ -286,6 +286,14 @@ CREATE TABLE [dbo].[SdCashupPayments] (
     [PaymentTypeID] int NULL
 )
 GO
+CREATE TABLE [dbo].[SdClosingStock] (
+    [ClosingStockID] int NOT NULL PRIMARY KEY,
+    [ClosingStockListID] int NULL,
+    [DateClosed] datetime NULL,
+    [DayEndID] int NULL,
+    [ProductID] int NULL
+)
+GO
 CREATE TABLE [dbo].[SdClosingStockList] (
     [ClosingStockListID] int NOT NULL PRIMARY KEY,
     [CloseDate] datetime NULL,

@@ -61,17 +61,17 @@ namespace BackOffice.Tests
         }
 
         [Fact]
-        public void A_purchase_order_is_received_into_the_main_store_then_on_hand_issuable_and_returned()
+        public void A_purchase_order_of_two_lines_is_received_into_the_main_store_then_on_hand_issuable_and_returned()
         {
             string lTag = Tag();
-            SdhProduct lProduct = NewStockProduct(lTag);
+            SdhProduct lProduct = NewStockProduct(lTag), lSecond = NewStockProduct(lTag + "B");
             var lSupplier = Desk.SdlDB.DBServer.LoadAccount(-1);
             lSupplier.name = "Supplier " + lTag;
             lSupplier.accountTypeID = (int)AccountTypeConsts.Supplier;
             lSupplier.isActive = true;
             Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lSupplier, Desk.SdlCache.ActiveUserID));
             Desk.SdlCache.Accounts = null;
-            string lOrderNumber = "PO" + lTag, lReceivedShown = null;
+            string lOrderNumber = "PO" + lTag, lReceivedShown = null, lTaxShown = null;
             bool lSaved = false;
 
             FormRunner.Run(() => new WelroVex.PurchaseOrder("", true), pForm =>
@@ -80,11 +80,14 @@ namespace BackOffice.Tests
                 Find<Button>(pForm, "ChangeSupplierButton").PerformClick();
                 Find<Button>(pForm, "SaveHeaderBtn").PerformClick();
                 DataGridView lGrid = Find<DataGridView>(pForm, "ProductsDataGridView");
-                DataGridViewRow lRow = lGrid.Rows.Cast<DataGridViewRow>().Single(R => Convert.ToInt32(R.Tag) == lProduct.ProductID);
-                lRow.Cells["Selected"].Value = true;
-                lRow.Cells["hdrUnitsOrdered"].Value = 10m;
-                lRow.Cells["hdrUnitsRecieved"].Value = 10m;
-                lRow.Cells["hdrPriceIncl"].Value = "230.00";
+                foreach (SdhProduct lLine in new[] { lProduct, lSecond })
+                {
+                    DataGridViewRow lRow = lGrid.Rows.Cast<DataGridViewRow>().Single(R => Convert.ToInt32(R.Tag) == lLine.ProductID);
+                    lRow.Cells["Selected"].Value = true;
+                    lRow.Cells["hdrUnitsOrdered"].Value = 10m;
+                    lRow.Cells["hdrUnitsRecieved"].Value = 10m;
+                    lRow.Cells["hdrPriceIncl"].Value = "230.00";
+                }
                 Find<Button>(pForm, "ContinueBtn").PerformClick();
                 Find<Button>(pForm, "RecieveBtn").PerformClick();
                 lSaved = ((WelroVex.PurchaseOrder)pForm).Saved;
@@ -99,7 +102,10 @@ namespace BackOffice.Tests
                 }
                 // the goods received, opened read-only on the order
                 if (pDialog is WelroVex.GoodsReceive)
+                {
                     lReceivedShown = ((WelroVex.GoodsReceive)pDialog).RefNoTextBox.Text;
+                    lTaxShown = Find<TextBox>(pDialog, "InvoiceTaxTextBox").Text;
+                }
                 return false;
             });
 
@@ -108,11 +114,14 @@ namespace BackOffice.Tests
             DataRow lOrder = Assert.Single(Select("SELECT CompletedIndicator, SupplierID FROM SdlPurchaseOrderHeader WHERE OrderNumber=@No", "@No", lOrderNumber));
             Assert.Equal(2, Convert.ToInt32(lOrder["CompletedIndicator"]));
             Assert.Equal(lSupplier.accountID, Convert.ToInt32(lOrder["SupplierID"]));
+            Assert.Equal(2, Select("SELECT GoodsID FROM SdlPurchaseOrderDetail WHERE OrderNumber=@No", "@No", lOrderNumber).Length);
+            // the delivery opened on the order shows its lines' tax: 2 x 230.00 incl at 15 %
+            Assert.Equal("R 60.00", lTaxShown);
             Assert.Single(Select("SELECT OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber=@No", "@No", lOrderNumber));
-            DataRow lLine = Assert.Single(Select("SELECT ProductID, NumUnitsReceived FROM SdlGoodsReceivedDetail WHERE OrderNumber=@No", "@No", lOrderNumber));
-            Assert.Equal(lProduct.ProductID, Convert.ToInt32(lLine["ProductID"]));
-            Assert.Equal(10m, Convert.ToDecimal(lLine["NumUnitsReceived"]));
-            DataRow lOnHand = Assert.Single(Select("SELECT ProductID, NumUnitsReceived, a.Name FROM SdlGoodsOnHand g LEFT JOIN SdlStorageAreas a ON a.AreaID = g.StorageAreaID WHERE OrderNumber=@No", "@No", lOrderNumber));
+            DataRow[] lLines = Select("SELECT ProductID, NumUnitsReceived FROM SdlGoodsReceivedDetail WHERE OrderNumber=@No ORDER BY ProductID", "@No", lOrderNumber);
+            Assert.Equal(new[] { lProduct.ProductID, lSecond.ProductID }, lLines.Select(L => Convert.ToInt32(L["ProductID"])));
+            Assert.All(lLines, L => Assert.Equal(10m, Convert.ToDecimal(L["NumUnitsReceived"])));
+            DataRow lOnHand = Select("SELECT ProductID, NumUnitsReceived, a.Name FROM SdlGoodsOnHand g LEFT JOIN SdlStorageAreas a ON a.AreaID = g.StorageAreaID WHERE OrderNumber=@No ORDER BY ProductID", "@No", lOrderNumber)[0];
             Assert.Equal(lProduct.ProductID, Convert.ToInt32(lOnHand["ProductID"]));
             Assert.Equal(10m, Convert.ToDecimal(lOnHand["NumUnitsReceived"]));
             // no store picked: the store the order form takes then, the main store
@@ -137,14 +146,23 @@ namespace BackOffice.Tests
                 return true;
             });
             Assert.Equal(7m, Convert.ToDecimal(Select("SELECT SUM(BalanceAvail) AS N FROM SdlGoodsOnHand WHERE ProductID=@P", "@P", lProduct.ProductID)[0]["N"]));
-            FormRunner.Run(() => new WelroVex.GoodsReceive(lOrderNumber, false, true, false), pForm =>
+            // 2 returned through the goods received list's Record Return, typed where the user types them
+            FormRunner.Run(() => new WelroVex.GoodsReceived(), pForm =>
             {
-                Find<DataGridView>(pForm, "OrderDataGrid").Rows[0].Cells["hdrUnitsToReturn"].Value = "2";
-                Find<Button>(pForm, "SaveCloseButton").PerformClick();
+                Find<ListView>(pForm, "GoodsReceivedListView").Items.Cast<ListViewItem>().Single(I => Convert.ToString(I.Tag) == lOrderNumber).Selected = true;
+                Find<Button>(pForm, "ReturnButton").PerformClick();
+            }, pDialog =>
+            {
+                DataGridViewCell lCell = Find<DataGridView>(pDialog, "OrderDataGrid").Rows.Cast<DataGridViewRow>().Single(R => (int)R.Tag == lProduct.ProductID).Cells["hdrUnitsToReturn"];
+                if (lCell.Visible && !lCell.ReadOnly)
+                    lCell.Value = "2";
+                Find<Button>(pDialog, "SaveCloseButton").PerformClick();
+                return true;
             });
             DataRow lReturned = Assert.Single(Select("SELECT NumUnitsReturned, StorageAreaID FROM SdlGoodsReturnedDetail WHERE OrderNumber=@No", "@No", lOrderNumber));
             Assert.Equal(2m, Convert.ToDecimal(lReturned["NumUnitsReturned"]));
             Assert.Equal(1, Convert.ToInt32(lReturned["StorageAreaID"]));
+            Assert.Equal(5m, Convert.ToDecimal(Select("SELECT SUM(BalanceAvail) AS N FROM SdlGoodsOnHand WHERE ProductID=@P", "@P", lProduct.ProductID)[0]["N"]));
         }
 
         [Fact]

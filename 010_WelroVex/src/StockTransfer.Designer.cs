@@ -440,7 +440,7 @@ namespace WelroVex
 			// StockTransfer
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.ClientSize = new System.Drawing.Size(994, 482);
 			this.Controls.Add(this.EffectiveDateTimePicker);
 			this.Controls.Add(this.showCostValuesCbx);

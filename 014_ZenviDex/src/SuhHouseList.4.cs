@@ -379,10 +379,10 @@ namespace ZenviDex
                                     // whether or not the box is ticked.
                                     if (ProdNameCheckBox.Checked || mReportName == ReportName.HousekeepingDetailed || mReportName == ReportName.HousekeepingDetailedRemarks || mReportName == ReportName.HousekeepingCustom)
                                     {
-                                        mExcelView.setCellValue(mRow, mCol++, SdlCache.Products[i].Name);
+                                        mExcelView.setCellValue(mRow, mCol++, lTempProduct.Name);
                                     }
 
-                                    mExcelView.setCellValue(mRow, mCol, SdlCache.Products[i].Description);
+                                    mExcelView.setCellValue(mRow, mCol, lTempProduct.Description);
                                     mRow++;
                                 }
                             }

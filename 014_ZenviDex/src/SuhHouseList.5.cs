@@ -331,12 +331,9 @@ namespace ZenviDex
                                         (mReportName == ReportName.HousekeepingDetailed) ||
                                         (mReportName == ReportName.HousekeepingDetailedRemarks))
                                     {
-                                        // The name and description are read from SdlCache.Products
-                                        // by the same index i as tmpList. This only matches when
-                                        // both lists hold the same products in the same order.
-                                        mExcelView.setCellValue(mRow, mCol++, SdlCache.Products[i].Name);
+                                        mExcelView.setCellValue(mRow, mCol++, mProduct.Name);
                                     }
-                                    mExcelView.setCellValue(mRow, mCol, SdlCache.Products[i].Description);
+                                    mExcelView.setCellValue(mRow, mCol, mProduct.Description);
                                     mRow++;
                                 }
                             }

@@ -806,6 +806,10 @@ CREATE TABLE [dbo].[SdRoomTypes] (
     [ExpediaRate3Code] nvarchar(max) NULL,
     [ExpediaRoomCode] nvarchar(max) NULL,
     [FloorSize] decimal(18,4) NULL,
+    [Image1] varbinary(max) NULL,
+    [Image2] varbinary(max) NULL,
+    [Image3] varbinary(max) NULL,
+    [Image4] varbinary(max) NULL,
     [In1Rate1Code] nvarchar(max) NULL,
     [In1Rate2Code] nvarchar(max) NULL,
     [In1Rate3Code] nvarchar(max) NULL,
@@ -1312,6 +1316,20 @@ CREATE TABLE [dbo].[SdlRoomTypeFacilities] (
 )
 GO
 
+CREATE TABLE [dbo].[SdlRoomTypeSetups] (
+    [BedSetupID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [ChannelPropertyID] int NULL,
+    [Description] nvarchar(max) NULL,
+    [Pax] int NULL,
+    [PrivateBathroom] bit NULL,
+    [ProductTypeID] int NULL,
+    [Quantity] float NULL,
+    [SubRoomNo] int NULL,
+    [SubRoomType] nvarchar(max) NULL,
+    [VenueID] int NULL
+)
+GO
+
 CREATE TABLE [dbo].[SlCountries] (
     [Alpha2Code] nvarchar(max) NULL,
     [Alpha3Code] nvarchar(max) NULL,
@@ -1404,6 +1422,14 @@ CREATE TABLE [dbo].[SxRoomCodes] (
     [ProductTypeID] int NULL,
     [RoomCode] nvarchar(max) NULL,
     [VenueID] int NULL
+)
+GO
+
+CREATE TABLE [dbo].[SxRoomTypeFacilities] (
+    [ChannelID] int NULL,
+    [ChannelPropertyID] int NULL,
+    [RoomTypeFacilityID] int NULL,
+    [RoomTypeID] int NULL
 )
 GO
 

@@ -69,6 +69,24 @@ namespace BelraBex.Tests
         }
 
         [Fact]
+        public void The_CRS_sync_uploads_each_queued_reservation_and_takes_it_off_the_queue()
+        {
+            int lFirst = Venue.NewReservation(Venue.NewContact("Ada", "Queue " + Venue.Tag()));
+            int lSecond = Venue.NewReservation(Venue.NewContact("Alan", "Queue " + Venue.Tag()));
+            string lBoth = "WHERE ReservationID IN (" + lFirst + "," + lSecond + ")";
+
+            // the server's timer job, until both have left the availability queue
+            for (int i = 0; i < 60 && SBase.Utils.CountRows("SdAvailability", lBoth) > 0; i++)
+            {
+                new SyncSRS().doInterface();
+                Thread.Sleep(1000);
+            }
+
+            Assert.Equal(0, SBase.Utils.CountRows("SdAvailability", lBoth));
+            Assert.True(new SdhReservation(lFirst).CRSFolio > 0 && new SdhReservation(lSecond).CRSFolio > 0, "a queued reservation was not uploaded");
+        }
+
+        [Fact]
         public void A_bilker_uploaded_to_the_CRS_is_found_by_the_servers_search()
         {
             string lLast = "Runner " + Venue.Tag();

@@ -410,11 +410,20 @@ namespace SqlServerStandIn
         }
 
         // DELETE [FROM] target FROM list WHERE ...  ->  DELETE FROM table AS alias USING rest WHERE join AND where
+        // DELETE TOP (n) [FROM] table WHERE ...  ->  DELETE FROM table WHERE ctid IN (SELECT ctid FROM table WHERE ... LIMIT n)
         string Delete(int s, int e)
         {
             int a = Next(s, e);
+            string top = null;
+            if (t[a].Is("TOP")) { int p = Next(a, e); top = Expr(p + 1, Match(p, e)).Trim(); a = Next(Match(p, e), e); }
             if (t[a].Is("FROM")) a = Next(a, e);
             int from = FindWord(Next(a, e), e, "FROM");
+            if (from < 0 && top != null)
+            {
+                int w = FindWord(a, e, "WHERE");
+                string table = Expr(a, w >= 0 ? w : e).Trim();
+                return "DELETE FROM " + table + " WHERE ctid IN (SELECT ctid FROM " + table + (w >= 0 ? " " + Expr(w, e).Trim() : "") + " LIMIT " + top + ")";
+            }
             if (from < 0) return Expr(s, e);
             string targetName = t[a].Name;
             int where = FindWord(from, e, "WHERE");

@@ -148,7 +148,9 @@ namespace WelroVex
             this.TaxComboBox.DataSource = SdlCache.Taxes.Where(T => T.mIsActive).ToList();
             this.TaxComboBox.ValueMember = "mTaxID";
             this.TaxComboBox.DisplayMember = "mName";
-            this.TaxComboBox.DataBindings.Add("SelectedValue", this.mExpenseType, "TaxID");
+            // Pushed as the choice changes, not on validation: with no tax chosen (an untaxed type, TaxID -1) Mono's
+            // validation on close cannot push the empty choice and kept the dialog open.
+            this.TaxComboBox.DataBindings.Add("SelectedValue", this.mExpenseType, "TaxID", true, DataSourceUpdateMode.OnPropertyChanged);
         }
 
         protected override void Dispose(bool disposing)

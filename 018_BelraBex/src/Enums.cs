@@ -1483,7 +1483,7 @@ namespace BelraBex
                 Corporate = AccountOnly,
                 LevGuest = Guest,
                 LevAcco = Account,
-                Proforma = Account
+                Proforma = Guest
             }
             public enum InvResp
             {

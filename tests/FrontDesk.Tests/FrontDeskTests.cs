@@ -157,6 +157,28 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
+        public void A_guests_pro_forma_is_made_on_the_guest_template()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            int lContactID = Desk.NewContact(mFixture, "Gina", "Proforma " + Desk.Tag());
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(45), 1);
+            Desk.NewCharge(mFixture, lStay, 200m);
+            // as the reservation window's Folio > Pro-forma invoice opens it: the guest's side of the folio
+            Desk.Run(mFixture, () => new SuhInvoiceProforma(lStay.ReservationID, new BillAccount { ContactID = lContactID, AccountID = -1 }), F =>
+            {
+                Desk.Control<ListView>(F, "TranListView").Items[0].Checked = true;
+                Desk.Find<Button>(Desk.Control<FennolioEmailDisplayButton>(F, "GenerateCustomButton")).First().PerformClick();
+            });
+            string lTemp = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports", "Temp");
+            string lShown = null;
+            for (int i = 0; i < 150 && lShown == null; i++, System.Threading.Thread.Sleep(100))
+                if (System.IO.Directory.Exists(lTemp))
+                    lShown = System.IO.Directory.GetFiles(lTemp, "ProFormaGuest_" + lStay.ReservationID + "_*.shown.txt").Select(System.IO.File.ReadAllText).FirstOrDefault();
+            Assert.NotNull(lShown);
+            Assert.Contains("To: Mr Gina Proforma", lShown);
+        }
+
+        [Fact]
         public void A_charge_picked_in_the_product_tree_is_posted_to_the_accounts_folio()
         {
             // SuhCharge charges an account (the form has no reservation): a debtor account, an item of a sale category

@@ -924,7 +924,7 @@ GO
 CREATE TABLE [dbo].[SdlLevies] (
     [LevyID] int NOT NULL PRIMARY KEY,
     [AccomOnly] bit NOT NULL DEFAULT (0),
-    [Amount] decimal(18,4) NULL DEFAULT (0),
+    [Amount] float NULL DEFAULT (0),
     [AmountType] tinyint NULL,
     [Description] nvarchar(max) NULL,
     [IsActive] bit NOT NULL DEFAULT (0),
@@ -3961,14 +3961,17 @@ GO
 INSERT INTO [dbo].[SdlPaymentTypes] ([PaymentTypeID], [Name], [Description], [IsActive], [DispSelection], [PosSelectable])
     VALUES (1, N'Cash', N'Cash', 1, 1, 1)
 GO
--- the venue's default rate name: the Rack rate (SdlConstants.RateType.Rack, the client's default until the venue names one)
-INSERT INTO [dbo].[SdlRateNames] ([RateNameID], [VenueID], [IsActive], [Name], [Description]) VALUES (1, 1, 1, N'Rack', N'Rack rate')
+-- rate name 1, which the code keeps for a booking's custom rate (QuickBook shows it as "Custom Rate", the charges price
+-- it from the custom rate, the rate lists leave it out); the venue's default rate name: the Rack rate, a month rate (the
+-- rate lists, the levies and the venue's rate check take month rates only)
+INSERT INTO [dbo].[SdlRateNames] ([RateNameID], [VenueID], [IsActive], [IsMonthRate], [Name], [Description])
+    VALUES (1, 1, 1, 0, N'Custom Rate', N'Custom rate'), (2, 1, 1, 1, N'Rack', N'Rack rate')
 GO
 -- the contacts' titles: a contact saved from the guest search takes the venue's default title (Mr, the title
 -- GuestOnlineAccountDirect falls back to), and the guest lists join every contact to its title
 INSERT INTO [dbo].[SdlTitles] ([TitleID], [Name], [IsActive]) VALUES (1, N'Mr', 1), (2, N'Mrs', 1), (3, N'Ms', 1), (4, N'Miss', 1), (5, N'Dr', 1)
 GO
-UPDATE [dbo].[SdVenues] SET [RateNameID] = 1, [DefaultTitleID] = 1 WHERE [VenueID] = 1
+UPDATE [dbo].[SdVenues] SET [RateNameID] = 2, [DefaultTitleID] = 1 WHERE [VenueID] = 1
 GO
 -- the rooms' housekeeping statuses (SdhProductStatuses.LoadAll reads the colours as bytes, not null): a room is
 -- made dirty when its guest checks out (OnCheckOut)

@@ -232,6 +232,13 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void The_levies_are_saved_for_the_venues_default_month_rate()
+        {
+            FormRunner.Run(() => new WelroVex.FennolioLevy(-1), pForm => Find<Button>(pForm, "buttonSaveClose").PerformClick());
+            Assert.Contains("Levies were saved successfully!", Messages);
+        }
+
+        [Fact]
         public void The_contacts_search_hands_the_marketing_list_each_guests_flags()
         {
             if (Select("SELECT TitleID FROM SdlTitles WHERE TitleID=@ID", "@ID", 1).Length == 0)

@@ -275,6 +275,8 @@ namespace FrontDesk.Tests
             // a second room of the same type, free on the stay's night
             SdhProduct lOther = new SdhProduct { ProductTypeID = lRoom.ProductTypeID, VenueID = 1, Name = "Other " + Desk.Tag(), IsActive = true, Price = 100m };
             Assert.True(mFixture.Server.SaveProduct(ref lOther));
+            // the type priced at the venue's default rate, the stay's rate (a move checks it for the new room)
+            mFixture.Server.UpdateProductMonthRate(-1, lRoom.ProductTypeID, mFixture.Server.GetActiveVenue().DefaultRateNameID, 1, 100m);
             mFixture.Server.ResetProductCache();
             new JalvaVelClient::JalvaVel.SdlCache(false);
             int lContactID = Desk.NewContact(mFixture, "Ada", "Folio " + Desk.Tag());

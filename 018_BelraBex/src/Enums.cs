@@ -1341,10 +1341,8 @@ namespace BelraBex
                 CATEGORY = IsCategory,
                 RECIPE = Scales + 1,
                 // the desktop forms' (010) names
-                Activity,
                 Service,
                 Membership,
-                TicketType,
                 Loose,
                 ForConfiguration = IsCategory,
                 Accom = IsAccommodation,
@@ -1355,6 +1353,10 @@ namespace BelraBex
                 Conferencing = IsConference,
                 Category = IsCategory,
                 Other = NonAccommodation,
+                // the category form's third kind beside Accom and Conference (FennolioProducType's Other), and the POS rate
+                // rules' categories: the non-accommodation ones (FennolioPOSRateRules)
+                Activity = NonAccommodation,
+                TicketType = NonAccommodation,
                 Product = NonAccommodation,
                 Sales = NonAccommodation,
                 Inventory = NonAccommodation,

@@ -239,6 +239,16 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void The_POS_rate_rules_offer_a_non_accommodation_category()
+        {
+            SdhProduct lProduct = NewStockProduct(Tag());
+            List<int> lCategories = null;
+            FormRunner.Run(() => new WelroVex.FennolioPosRateRules(), pForm =>
+                lCategories = Find<ComboBox>(pForm, "CategoryComboBox").Items.Cast<Desk.SdlCache.ComboStruct>().Select(C => C.mID).ToList());
+            Assert.Contains(lProduct.ProductTypeID, lCategories);
+        }
+
+        [Fact]
         public void The_contacts_search_hands_the_marketing_list_each_guests_flags()
         {
             if (Select("SELECT TitleID FROM SdlTitles WHERE TitleID=@ID", "@ID", 1).Length == 0)

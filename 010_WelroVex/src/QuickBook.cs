@@ -281,8 +281,10 @@ namespace WelroVex
 			this.mDataView = new DataView();
 			// A fresh table has no columns, so the create methods always add columns and styles
 			// here. Their early returns only apply to a table that is reused.
-			this.mDataTable = new DataTable();
-			this.mTableStyle = new System.Windows.Forms.DataGridTableStyle();
+			// Each layout is a table of its own name with its style mapped to it: Mono's grid keeps showing the style it
+			// shows while the new one maps the same name, so the room layout kept the type layout's columns.
+			this.mDataTable = new DataTable(this.checkBoxIsType.Checked ? "Types" : "Rooms");
+			this.mTableStyle = new System.Windows.Forms.DataGridTableStyle { MappingName = this.mDataTable.TableName };
 			if (this.checkBoxIsType.Checked)
 				this.createRoomTypeGridColumns();
 			else

@@ -149,9 +149,10 @@ namespace BelraBex
 
       /// <summary>
       /// Returns a quoted SQL literal: trimmed, cut to the column length, with single quotes
-      /// doubled.
+      /// doubled. Left out, pMayNull is true: an empty value is NULL (a desk reservation's web number, which the
+      /// online list and the reservation's loader read as NULL), as the other writers of these columns pass.
       /// </summary>
-      public static string SQLString(string pTableName, string pColumnName, string pString, bool pMayNull = false)
+      public static string SQLString(string pTableName, string pColumnName, string pString, bool pMayNull = true)
       {
          return (setString(true, pTableName, pColumnName, pString, pMayNull));
 

@@ -76,6 +76,8 @@ namespace FrontDesk.Tests
             Assert.Equal(2, lRes.Adults);
             Assert.Equal(450m, mFixture.Server.LoadCustomRates(lRes.CustomRateID).Unit);
             Assert.Equal(lSurname, mFixture.Server.LoadContact(lRes.ContactID).Lastname);
+            // a desk booking has no web number: the online reservations are those with one
+            Assert.Equal("", lRes.WebResNumber);
         }
 
         [Fact]

@@ -278,7 +278,7 @@ namespace WelroVex
 				aSuhRateRules.ShowDialog();
 				return;
 			}
-			else if (e.ColumnIndex == dataGridViewSetupChannels.Columns["RoomsBtn"].Index)
+			else if (e.ColumnIndex == dataGridViewSetupChannels.Columns["Roomsbtn"].Index)
 			{
 				if (int.TryParse(dataGridViewSetupChannels.Rows[e.RowIndex].Cells["ChannelID"].Value.ToString(), out vChannelID))
 				{

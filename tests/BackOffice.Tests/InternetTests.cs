@@ -61,11 +61,14 @@ namespace BackOffice.Tests
                 lTypeRow.Cells["MaxPaxAdults"].Value = 2;
                 // the channels tab: the new room ticked for the venue's channel, then uploaded
                 lTabs.SelectedTab = Find<TabPage>(pForm, "tabPageChannels");
+                // the channel's rooms opened from its row's Rooms button
+                DataGridView lChannels = Find<DataGridView>(pForm, "dataGridViewSetupChannels");
+                typeof(DataGridView).GetMethod("OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(lChannels, new object[] { new DataGridViewCellEventArgs(lChannels.Columns["Roomsbtn"].Index, 0) });
                 DataGridView lRooms = Find<DataGridView>(pForm, "dataGridViewSelectRooms");
                 lRooms.Rows.Cast<DataGridViewRow>().Single(R => Convert.ToInt32(R.Cells["ProductID"].Value) == lRoom.ProductID).Cells["Upload"].Value = true;
                 Find<Button>(pForm, "buttonUploadRooms").PerformClick();
                 // the venue's channel at the new rate, then the rates uploaded
-                DataGridView lChannels = Find<DataGridView>(pForm, "dataGridViewSetupChannels");
                 lChannels.Rows[0].Cells["SelectRate"].Value = lRate.RateNameID;
                 Find<Button>(pForm, "buttonRate").PerformClick();
             }, pDialog => pDialog is Desk.FennolioWaitDiag);

@@ -239,7 +239,8 @@ namespace BelraBex.Tests
             SdhInvoice lInvoice = new SdhInvoice { ReservationID = lResID, ContactID = lContactID, AccountID = -1, IssueDate = DateTime.Today };
             Assert.True(lInvoice.AddTransaction(Post(lResID, lContactID, 300m, Venue.RoomID, -1).TransactionID));
             Assert.True(lInvoice.SaveInvoice(Venue.User, out lMessage), lMessage);
-            Assert.True(SdlAccountingExports.Close(DateTime.Today.AddDays(1), Venue.User));
+            // the period up to the invoice's date (a stay's invoice takes its departure date when that is still to come)
+            Assert.True(SdlAccountingExports.Close(lInvoice.IssueDate, Venue.User));
             int lExportID;
             using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
             {

@@ -250,6 +250,23 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void The_levies_are_saved_for_the_venues_default_month_rate()
+        {
+            FormRunner.Run(() => new WelroVex.FennolioLevy(-1), pForm => Find<Button>(pForm, "buttonSaveClose").PerformClick());
+            Assert.Contains("Levies were saved successfully!", Messages);
+        }
+
+        [Fact]
+        public void The_POS_rate_rules_offer_a_non_accommodation_category()
+        {
+            SdhProduct lProduct = NewStockProduct(Tag());
+            List<int> lCategories = null;
+            FormRunner.Run(() => new WelroVex.FennolioPosRateRules(), pForm =>
+                lCategories = Find<ComboBox>(pForm, "CategoryComboBox").Items.Cast<Desk.SdlCache.ComboStruct>().Select(C => C.mID).ToList());
+            Assert.Contains(lProduct.ProductTypeID, lCategories);
+        }
+
+        [Fact]
         public void The_contacts_search_hands_the_marketing_list_each_guests_flags()
         {
             if (Select("SELECT TitleID FROM SdlTitles WHERE TitleID=@ID", "@ID", 1).Length == 0)

@@ -76,6 +76,8 @@ namespace FrontDesk.Tests
             Assert.Equal(2, lRes.Adults);
             Assert.Equal(450m, mFixture.Server.LoadCustomRates(lRes.CustomRateID).Unit);
             Assert.Equal(lSurname, mFixture.Server.LoadContact(lRes.ContactID).Lastname);
+            // a desk booking has no web number: the online reservations are those with one
+            Assert.Equal("", lRes.WebResNumber);
         }
 
         [Fact]
@@ -154,6 +156,28 @@ namespace FrontDesk.Tests
             Assert.Contains("To: Mr Grace Invoice", lShown);
             Assert.Contains("\t0.00\t300.00\n", lShown.Replace("\r", ""));
             Assert.Contains("Balance due R300.00", lShown);
+        }
+
+        [Fact]
+        public void A_guests_pro_forma_is_made_on_the_guest_template()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            int lContactID = Desk.NewContact(mFixture, "Gina", "Proforma " + Desk.Tag());
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(45), 1);
+            Desk.NewCharge(mFixture, lStay, 200m);
+            // as the reservation window's Folio > Pro-forma invoice opens it: the guest's side of the folio
+            Desk.Run(mFixture, () => new SuhInvoiceProforma(lStay.ReservationID, new BillAccount { ContactID = lContactID, AccountID = -1 }), F =>
+            {
+                Desk.Control<ListView>(F, "TranListView").Items[0].Checked = true;
+                Desk.Find<Button>(Desk.Control<FennolioEmailDisplayButton>(F, "GenerateCustomButton")).First().PerformClick();
+            });
+            string lTemp = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports", "Temp");
+            string lShown = null;
+            for (int i = 0; i < 150 && lShown == null; i++, System.Threading.Thread.Sleep(100))
+                if (System.IO.Directory.Exists(lTemp))
+                    lShown = System.IO.Directory.GetFiles(lTemp, "ProFormaGuest_" + lStay.ReservationID + "_*.shown.txt").Select(System.IO.File.ReadAllText).FirstOrDefault();
+            Assert.NotNull(lShown);
+            Assert.Contains("To: Mr Gina Proforma", lShown);
         }
 
         [Fact]
@@ -252,6 +276,8 @@ namespace FrontDesk.Tests
             // a second room of the same type, free on the stay's night
             SdhProduct lOther = new SdhProduct { ProductTypeID = lRoom.ProductTypeID, VenueID = 1, Name = "Other " + Desk.Tag(), IsActive = true, Price = 100m };
             Assert.True(mFixture.Server.SaveProduct(ref lOther));
+            // the type priced at the venue's default rate, the stay's rate (a move checks it for the new room)
+            mFixture.Server.UpdateProductMonthRate(-1, lRoom.ProductTypeID, mFixture.Server.GetActiveVenue().DefaultRateNameID, 1, 100m);
             mFixture.Server.ResetProductCache();
             new JalvaVelClient::JalvaVel.SdlCache(false);
             int lContactID = Desk.NewContact(mFixture, "Ada", "Folio " + Desk.Tag());

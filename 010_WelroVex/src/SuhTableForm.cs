@@ -18,9 +18,12 @@ namespace WelroVex
         public SuhTableForm(string pSql)
         {
             dataGridViewResult = new DataGridView { Name = "dataGridViewResult", Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false };
+            Button lCloseButton = new Button { Name = "CloseButton", Text = "Close", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
             Controls.Add(dataGridViewResult);
+            Controls.Add(lCloseButton);
+            CancelButton = lCloseButton;
             ClientSize = new Size(800, 500);
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             Name = "SuhTableForm";
             Text = "Table";
             try

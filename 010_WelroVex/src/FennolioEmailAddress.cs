@@ -21,9 +21,9 @@ namespace WelroVex
             SendButton = new Button { Name = "SendButton", Text = "...", Location = new System.Drawing.Point(203, 0), Size = new System.Drawing.Size(25, 20),
                 Anchor = AnchorStyles.Top | AnchorStyles.Right };
             SendButton.Click += new EventHandler(SendButton_Click);
+            Size = new System.Drawing.Size(228, 21);
             Controls.Add(EmailTextBox);
             Controls.Add(SendButton);
-            Size = new System.Drawing.Size(228, 21);
         }
 
         public string EmailAddress

@@ -126,9 +126,9 @@ namespace WelroVex
             buttonCancel = new Button { Name = "buttonCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(353, 270), Size = new Size(75, 23),
                 Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
             buttonSend.Click += buttonSend_Click;
+            ClientSize = new Size(436, 300);
             Controls.AddRange(new Control[] { listViewContacts, labelCount, textBoxMessage, buttonSend, buttonCancel });
             CancelButton = buttonCancel;
-            ClientSize = new Size(436, 300);
             Name = "FennolioSendSMS";
             Text = "Send SMS";
             StartPosition = FormStartPosition.CenterParent;

@@ -100,6 +100,35 @@ namespace DeskForms.Tests
             Assert.True(lResourceFaults.Count == 0, string.Join("\n", lResourceFaults));
         }
 
+        /// <summary>
+        /// Forms whose resources laid controls out of sight, shown as the desk opens them: every visible control lies inside
+        /// its parent's client area (the venue's addresses, the merge list and buttons, the check-out's document buttons,
+        /// the Internet form's room grid, the report dialogs' Generate at the height their report gives them).
+        /// </summary>
+        [Fact]
+        public void The_forms_show_every_control_inside_its_parent()
+        {
+            DeskFixture.Start(mFixture);
+            List<string> lOutside = new List<string>();
+            foreach (Func<Form> lCreate in new Func<Form>[] { () => new WelroVex.SuhVenueForm(), () => new WelroVex.SuhMergeContacts(),
+                () => new WelroVex.SuhQuickCheckOut(), () => new WelroVex.SuhInternetForm(),
+                () => new ZenviDex.SuhExcelForm(ZenviDex.SuhExcelForm.ReportName.DepartmentalSumByProd), () => new ZenviDex.SuhAgeAnalysis(ZenviDex.SuhAgeAnalysis.ReportName.Aged) })
+                FormRunner.Run(lCreate, F => { if (F.GetType() == typeof(WelroVex.SuhInternetForm)) F.Controls.Find("tabControlInternet", false).Cast<TabControl>().Single().SelectedIndex = 2; Outside(F, lOutside); });
+            Assert.Empty(lOutside);
+        }
+
+        private static void Outside(Control pParent, List<string> pOutside)
+        {
+            foreach (Control lChild in pParent.Controls)
+            {
+                if (!lChild.Visible) continue;
+                if (lChild.Dock == DockStyle.None && !(pParent is TabControl) && !(pParent is ScrollableControl && ((ScrollableControl)pParent).AutoScroll)
+                    && !new System.Drawing.Rectangle(System.Drawing.Point.Empty, pParent.ClientSize).Contains(lChild.Bounds))
+                    pOutside.Add(pParent.FindForm().Name + ": " + lChild.Name + " " + lChild.Bounds + " outside " + pParent.Name + " " + pParent.ClientSize);
+                Outside(lChild, pOutside);
+            }
+        }
+
         /// <summary>Marks a constructor that threw before it built any control.</summary>
         private class NotBuilt : Exception
         {

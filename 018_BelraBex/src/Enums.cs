@@ -570,11 +570,11 @@ namespace BelraBex
                 Reports_APPS_AccountTrack = Debtors,
                 // the reports' (014) names
                 MonthEnds = MonthEnd,
+                MonthEndAnalysis = MonthEnd,
                 StockControl = Stock,
                 CompanyReport = Company,
                 Favourites = 9001,
                 MgmtReports = 9002,
-                MonthEndAnalysis = 9003,
                 R = 9004
             }
             public enum ReportType

@@ -293,6 +293,27 @@ namespace Reports.Tests
             Assert.Equal(180m, lSheet.RowsUsed().Single(R => R.Cell(7).GetString() == "Month End Total").Cell(8).GetValue<decimal>());
         }
 
+        [Fact]
+        public void Month_end_analysis_Reports_button_lists_the_month_end_reports_only()
+        {
+            string[] lGroups = null;
+            using (ZenviDex.SuhMonthEndAnalysis lForm = new ZenviDex.SuhMonthEndAnalysis())
+            using (Timer lTimer = new Timer { Interval = 200 })
+            {
+                lTimer.Tick += (s, e) =>
+                {
+                    Form lMenu = Application.OpenForms.Cast<Form>().FirstOrDefault(F => F is ZenviDex.SuhReportForm);
+                    if (lMenu == null) return;
+                    lTimer.Stop();
+                    lGroups = Field<TreeView>(lMenu, "CustomTreeView").Nodes.Cast<TreeNode>().Select(N => N.Text).ToArray();
+                    lMenu.Close();
+                };
+                lTimer.Start();
+                Call(lForm, "ReportsButton_Click", null, EventArgs.Empty);
+            }
+            Assert.Equal(new[] { "Month-end" }, lGroups);
+        }
+
         /// <summary>Closes the period to pClose and posts the close with the accounting export's Post button, every question answered yes.</summary>
         private int PostClose(DateTime pClose)
         {

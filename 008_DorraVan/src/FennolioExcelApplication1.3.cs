@@ -98,7 +98,15 @@ namespace DorraVan
                         }
                         mStreamWriter.Close();
                         mFileStream.Close();
-                        System.Diagnostics.Process.Start(mFileName);
+                        // With no program to open it (Mono's shell-execute opens no file), the file stays written.
+                        try
+                        {
+                            System.Diagnostics.Process.Start(mFileName);
+                        }
+                        catch (System.ComponentModel.Win32Exception ex)
+                        {
+                            JalvaVel.SdlDB.WriteLog(ex);
+                        }
                     }
                     break;
             }

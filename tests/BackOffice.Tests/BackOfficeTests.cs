@@ -290,11 +290,17 @@ namespace BackOffice.Tests
             {
                 if (!(pDialog is WelroVex.Marketing))
                     return false;
-                lFlags = Find<ListView>(pDialog, "listViewGuests").Items.Cast<ListViewItem>().Single(I => I.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(S => S.Text == lLast)).SubItems[0].Tag;
+                ListViewItem lGuest = Find<ListView>(pDialog, "listViewGuests").Items.Cast<ListViewItem>().Single(I => I.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(S => S.Text == lLast));
+                lFlags = lGuest.SubItems[0].Tag;
+                // ticked and exported to CSV: the file is written and the list stays (no program opens it here)
+                lGuest.Checked = true;
+                Find<Button>(pDialog, "buttonExcel").PerformClick();
                 pDialog.Close();
                 return true;
             });
             Assert.Equal(3, lFlags);
+            Assert.Contains(System.IO.Directory.GetFiles(Desk.SdlDB.DefaultReportsPath + "Custom\\Temp", "Marketing_*.csv").Select(System.IO.File.ReadAllText),
+                T => T.Contains("\"Mia\",\"" + lLast + "\""));
         }
 
         [Fact]

@@ -453,7 +453,7 @@ namespace WelroVex
             // FennolioPosRateRules
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(793, 737);
             this.Controls.Add(this.TerminalLabel);
             this.Controls.Add(this.TerminalComboBox);

@@ -17,11 +17,12 @@ namespace ZenviDex
     {
         /// <summary>
         /// Builds the report picked by mRepType into a new workbook and opens it. Nothing happens
-        /// unless the database connection is active.
+        /// unless the database connection is active and the constructor named the report: the
+        /// report tree's kinds it names none for (Acc Listing and others) have no body here either.
         /// </summary>
         private void GenerateButton_Click(object sender, EventArgs e)
         {
-            if (!SdlDB.Active)
+            if (!SdlDB.Active || mRepName == null)
                 return;
             
             // The cursor is saved so that each report branch can put it back after showing the

@@ -137,7 +137,7 @@ namespace ZenviDex
             // 
             this.AcceptButton = this.GenerateButton;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(268, 197);
             this.Controls.Add(this.groupNamecheckBox);
             this.Controls.Add(this.labelWeek);

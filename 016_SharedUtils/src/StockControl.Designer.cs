@@ -895,7 +895,7 @@ namespace SharedUtils
             // StockControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(1114, 1071);
             this.Controls.Add(this.groupBoxProdListInclude);
             this.Controls.Add(this.checkBoxIncludeSemperVariance);

@@ -103,8 +103,8 @@ namespace DeskForms.Tests
         /// <summary>
         /// Forms whose resources laid controls out of sight, shown as the desk opens them: every visible control lies inside
         /// its parent's client area (the venue's addresses, the merge list and buttons, the check-out's document buttons,
-        /// the Internet form's room grid, the POS rate rules' Add at the designer's pixels, the report dialogs' Generate at the
-        /// height their report gives them).
+        /// the Internet form's room grid, the POS rate rules' Add and the stock and weekly bookings report dialogs' inputs at the
+        /// designer's pixels, the report dialogs' Generate at the height their report gives them).
         /// </summary>
         [Fact]
         public void The_forms_show_every_control_inside_its_parent()
@@ -113,6 +113,7 @@ namespace DeskForms.Tests
             List<string> lOutside = new List<string>();
             foreach (Func<Form> lCreate in new Func<Form>[] { () => new WelroVex.SuhVenueForm(), () => new WelroVex.SuhMergeContacts(),
                 () => new WelroVex.SuhQuickCheckOut(), () => new WelroVex.SuhInternetForm(), () => new WelroVex.FennolioPosRateRules(),
+                () => new SharedUtils.StockControl(SharedUtils.StockControl.reportType.StockHistory), () => new ZenviDex.FennolioBookingsForm(true),
                 () => new ZenviDex.SuhExcelForm(ZenviDex.SuhExcelForm.ReportName.DepartmentalSumByProd), () => new ZenviDex.SuhAgeAnalysis(ZenviDex.SuhAgeAnalysis.ReportName.Aged) })
                 FormRunner.Run(lCreate, F => { if (F.GetType() == typeof(WelroVex.SuhInternetForm)) F.Controls.Find("tabControlInternet", false).Cast<TabControl>().Single().SelectedIndex = 2; Outside(F, lOutside); });
             Assert.Empty(lOutside);

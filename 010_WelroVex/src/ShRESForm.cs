@@ -97,7 +97,8 @@ namespace WelroVex
 
             lMenu = addMenu("S&etup");
             add(lMenu, "Venue", () => new SuhVenueForm());
-            add(lMenu, "Users", () => new SuhUser());
+            addCommand(lMenu, "Users", openUser);
+            add(lMenu, "New user", () => new SuhUser());
             add(lMenu, "Payment types", () => new SuhPaymentTypes());
             add(lMenu, "New expense type", () => new SuhExpenseTypes(-1, -1));
             add(lMenu, "Employee groups", () => new FennolioEmployeeGroups());
@@ -276,6 +277,19 @@ namespace WelroVex
             if (mPosSocket == null && ObvoTec.FennolioInterface.isPosSocketType())
                 mPosSocket = new ObvoTec.SuhSocketInterface();
             mMenu.Enabled = true;
+        }
+
+        /// <summary>Setup > Users: the user picked among the users (SuhUserPrompt) opens to be edited and given rights.</summary>
+        private void openUser()
+        {
+            int lUserID;
+            using (SuhUserPrompt lUsers = new SuhUserPrompt("", -1))
+            {
+                lUsers.ShowDialog(this);
+                lUserID = lUsers.getSelectedUserID();
+            }
+            if (lUserID > 0)
+                using (SuhUser lUser = new SuhUser(lUserID)) lUser.ShowDialog(this);
         }
 
         private void openDebtorDetail(int pAccountID)

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BelraBex;
 using DeskClient.Tests;
@@ -367,12 +368,23 @@ namespace BackOffice.Tests
             Assert.True(lUser != null, string.Join(" | ", Messages));
             Assert.Equal("Clerk " + lTag, lUser.Lastname);
 
+            // the saved user opened from the desk's menu (Setup > Users: picked in the list), then its rights
             int lRight = -1;
-            FormRunner.Run(() => new WelroVex.SuhUser(lUser.UserID), pForm =>
+            FormRunner.Run(() => new WelroVex.ShRESForm(), pForm =>
             {
-                Find<Button>(pForm, "buttonSecurity").PerformClick();
+                ((Delegate)typeof(WelroVex.SuhUserLogin).GetField("callerLoginOK", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(Desk.SdlCache.ActiveUserID);
+                ToolStripMenuItem lSetup = pForm.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(M => M.Text == "S&etup");
+                lSetup.DropDownItems.Cast<ToolStripItem>().Single(M => M.Text == "Users").PerformClick();
             }, pDialog =>
             {
+                if (pDialog is WelroVex.SuhUserPrompt)
+                {
+                    Find<ListView>(pDialog, "UserListView").Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lUser.UserID).Selected = true;
+                    Find<Button>(pDialog, "OKButton").PerformClick();
+                    return true;
+                }
+                if (pDialog is WelroVex.SuhUser)
+                    Find<Button>(pDialog, "buttonSecurity").PerformClick();
                 if (!(pDialog is WelroVex.SuhUserSecurity))
                     return false;
                 ListViewItem lItem = Find<ListView>(pDialog, "listView").Items[0];

@@ -3518,8 +3518,10 @@ GO
 -- ---------------------------------------------------------------------------------------------------------------
 -- Rows a start needs: the venue, one user (admin / admin), the sequences
 -- ---------------------------------------------------------------------------------------------------------------
-INSERT INTO [dbo].[SdVenues] ([VenueID], [Name], [CurrencySymbol], [NumberOfRooms], [TimeArrive], [TimeDepart])
-    VALUES (1, N'Lordalia', N'R', 10, N'14:00', N'10:00')
+-- the venue asks for a reason when a reservation or an invoice is cancelled, as a new venue does (SdlVenueInfo's defaults):
+-- the cancelled reservations list keeps only the rows whose reason is given (CancelReason NOT LIKE '%Wizard was cancelled%')
+INSERT INTO [dbo].[SdVenues] ([VenueID], [Name], [CurrencySymbol], [NumberOfRooms], [TimeArrive], [TimeDepart], [PromptReason])
+    VALUES (1, N'Lordalia', N'R', 10, N'14:00', N'10:00', 1)
 GO
 -- the venue's interface settings (SdlInterfaces: every save of them is an UPDATE): the CRS web service on this machine
 -- (scripts/start-services.sh), its sync off until the venue turns it on

@@ -413,15 +413,32 @@ namespace FrontDesk.Tests
             lNoShow.ReservationStatusID = (int)ReservationStatusConsts.ActiveOut;
             Assert.True(mFixture.Server.SaveReservation(ref lNoShow, 1));
             SdhReservation lCancelled = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(110), 1);
-            lCancelled.IsActive = false;
-            Assert.True(mFixture.Server.SaveReservation(ref lCancelled, 1));
+            // cancelled as the booking menu's Cancel does it, the venue asking the reason
+            Desk.Run(mFixture, () => new Form(), F => Assert.True(SuhDataAccess.CancelReservation(lCancelled, F, mFixture.Server.GetActiveVenue())), D =>
+            {
+                if (!(D is SharedUtils.FennolioReason)) return false;
+                Desk.Control<TextBox>(D, "ReasonTextBox").Text = "Guest changed plans";
+                Desk.Control<FennolioOkCancel>(D, "FennolioOkCancel").OKButton.PerformClick();
+                return true;
+            });
 
             Desk.Run(mFixture, () => new SuhRestoreReservation(lNoShow.ReservationID), F =>
             {
                 Desk.Control<RadioButton>(F, "radioButtonConfirmed").Checked = true;
                 Desk.Control<Button>(F, "buttonRestore").PerformClick();
             });
-            Desk.Run(mFixture, () => new SuhRestoreReservation(lCancelled.ReservationID), F => Desk.Control<Button>(F, "buttonRestore").PerformClick());
+            // Reservations > Cancelled reservations lists it and restores it
+            Desk.Run(mFixture, () => new SuhCancelledRes(), F =>
+            {
+                ListViewItem lRow = Desk.Control<ListView>(F, "ResListView").Items.Cast<ListViewItem>().Single(I => I.Text == lCancelled.ReservationID.ToString());
+                lRow.Selected = lRow.Focused = true;
+                Desk.Control<Button>(F, "RestoreButton").PerformClick();
+            }, D =>
+            {
+                if (!(D is SuhRestoreReservation)) return false;
+                Desk.Control<Button>(D, "buttonRestore").PerformClick();
+                return true;
+            });
 
             SdhReservation lRestored = mFixture.Server.LoadReservation1(lNoShow.ReservationID);
             Assert.False(lRestored.NoShow);

@@ -415,7 +415,7 @@ namespace WelroVex
    // ExtraProductSetup
    // 
    this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-   this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+   this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
    this.ClientSize = new System.Drawing.Size(936, 669);
    this.Controls.Add(this.buttonDisplaySequence);
    this.Controls.Add(this.showSmallerUnits);

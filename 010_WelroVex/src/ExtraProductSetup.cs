@@ -56,7 +56,7 @@ namespace WelroVex
     loadCategories();
     loadSubCategories();
     loadProductsListView();
-    SearchLabel.Visible = SearchTextBox.Visible = ClearSearchButton.Visible = true;
+    SearchLabel.Visible = SearchTextBox.Visible = ClearSearchButton.Visible = buttonDisplaySequence.Visible = true;
    }
    else
    {
@@ -73,7 +73,7 @@ namespace WelroVex
     ViewDeletedCheckBox.Left = DeletedListView.Right - ViewDeletedCheckBox.Width;
     FilterPanel.Visible = ProductsListView.Visible = false;
     loadDeletedListViews();
-    SearchLabel.Visible = SearchTextBox.Visible = ClearSearchButton.Visible = false;
+    SearchLabel.Visible = SearchTextBox.Visible = ClearSearchButton.Visible = buttonDisplaySequence.Visible = false;
    }
 
   }

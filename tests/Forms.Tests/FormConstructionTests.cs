@@ -104,7 +104,9 @@ namespace DeskForms.Tests
         /// Forms whose resources laid controls out of sight, shown as the desk opens them: every visible control lies inside
         /// its parent's client area (the venue's addresses, the merge list and buttons, the check-out's document buttons,
         /// the Internet form's room grid, the POS rate rules' Add and the stock and weekly bookings report dialogs' inputs at the
-        /// designer's pixels, the report dialogs' Generate at the height their report gives them).
+        /// designer's pixels, the report dialogs' Generate at the height their report gives them); the product setup (both views)
+        /// and the POS interface setup lay no field or button over another, and the POS setup's Term, Acc and Split stand
+        /// beside their position boxes.
         /// </summary>
         [Fact]
         public void The_forms_show_every_control_inside_its_parent()
@@ -114,9 +116,44 @@ namespace DeskForms.Tests
             foreach (Func<Form> lCreate in new Func<Form>[] { () => new WelroVex.SuhVenueForm(), () => new WelroVex.SuhMergeContacts(),
                 () => new WelroVex.SuhQuickCheckOut(), () => new WelroVex.SuhInternetForm(), () => new WelroVex.FennolioPosRateRules(),
                 () => new SharedUtils.StockControl(SharedUtils.StockControl.reportType.StockHistory), () => new ZenviDex.FennolioBookingsForm(true),
-                () => new ZenviDex.SuhExcelForm(ZenviDex.SuhExcelForm.ReportName.DepartmentalSumByProd), () => new ZenviDex.SuhAgeAnalysis(ZenviDex.SuhAgeAnalysis.ReportName.Aged) })
-                FormRunner.Run(lCreate, F => { if (F.GetType() == typeof(WelroVex.SuhInternetForm)) F.Controls.Find("tabControlInternet", false).Cast<TabControl>().Single().SelectedIndex = 2; Outside(F, lOutside); });
+                () => new ZenviDex.SuhExcelForm(ZenviDex.SuhExcelForm.ReportName.DepartmentalSumByProd), () => new ZenviDex.SuhAgeAnalysis(ZenviDex.SuhAgeAnalysis.ReportName.Aged),
+                () => new WelroVex.ExtraProductSetup(), () => { PMSAPI.PosInfo lInfo = new PMSAPI.PosInfo(); lInfo.LoadAll(); return new ObvoTec.SuhPosSetupForm(lInfo); } })
+                FormRunner.Run(lCreate, F =>
+                {
+                    if (F.GetType() == typeof(WelroVex.SuhInternetForm)) F.Controls.Find("tabControlInternet", false).Cast<TabControl>().Single().SelectedIndex = 2;
+                    Outside(F, lOutside);
+                    if (F is WelroVex.ExtraProductSetup)
+                    {
+                        Overlapping(F, lOutside);
+                        F.Controls.Find("ViewDeletedCheckBox", false).Cast<CheckBox>().Single().Checked = true;
+                        Outside(F, lOutside);
+                        Overlapping(F, lOutside);
+                    }
+                    if (F is ObvoTec.SuhPosSetupForm)
+                    {
+                        Overlapping(F, lOutside);
+                        foreach (string lName in new[] { "Term", "Acc", "Split" })
+                        {
+                            Control lLabel = F.Controls.Find(lName + "Label", true).Single(), lBox = F.Controls.Find(lName + "FColComboBox", true).Single();
+                            if (lBox.Parent != lLabel.Parent || lBox.Top > lLabel.Bottom || lBox.Bottom < lLabel.Top || lBox.Left < lLabel.Right)
+                                lOutside.Add(F.Name + ": " + lLabel.Name + " " + lLabel.Bounds + " has not " + lBox.Name + " " + lBox.Bounds + " beside it");
+                        }
+                    }
+                });
             Assert.Empty(lOutside);
+        }
+
+        /// <summary>Visible fields and buttons (controls without children, labels aside) that lie over one another on the screen.</summary>
+        private static void Overlapping(Form pForm, List<string> pOver)
+        {
+            List<Control> lShown = new List<Control>();
+            Action<Control> lAdd = null;
+            lAdd = P => { foreach (Control C in P.Controls) if (C.Visible) { if (C.Controls.Count > 0) lAdd(C); else if (!(C is Label)) lShown.Add(C); } };
+            lAdd(pForm);
+            for (int i = 0; i < lShown.Count; i++)
+                for (int j = i + 1; j < lShown.Count; j++)
+                    if (lShown[i].Parent.RectangleToScreen(lShown[i].Bounds).IntersectsWith(lShown[j].Parent.RectangleToScreen(lShown[j].Bounds)))
+                        pOver.Add(pForm.Name + ": " + lShown[i].Name + " " + lShown[i].Bounds + " over " + lShown[j].Name + " " + lShown[j].Bounds);
         }
 
         private static void Outside(Control pParent, List<string> pOutside)

@@ -94,11 +94,12 @@ namespace WelroVex
                 lRow.Cells["hdrNumUnits"].Value = lLine.UnitsReceived;
                 lRow.Cells["hdrNumUnitsReturned"].Value = lLine.UnitsReturned;
                 lRow.Cells["hdrTotalUnits"].Value = lLine.TotalUnits;
-                lRow.Cells["hdrTotNumUnits"].Value = lLine.TotalGoodsOnHand;
+                lRow.Cells["hdrTotNumUnits"].Value = lLine.TotalUnits;
                 lRow.Cells["hdrTaxPerc"].Value = lLine.TaxPercentage;
                 decimal lExcl = lLine.UnitPrice * lLine.UnitsReceived + lLine.Discount;
                 decimal lTax = lExcl * (decimal)lLine.TaxPercentage / 100;
                 lRow.Cells["hdrUnitPrice"].Value = lLine.UnitPrice;
+                lRow.Cells["hdrUnitPriceIncl"].Value = addTax(lLine.TaxPercentage, (double)lLine.UnitPrice);
                 lRow.Cells["hdrTotalExcl"].Value = lExcl;
                 lRow.Cells["hdrTaxAmount"].Value = lTax;
                 lRow.Cells["hdrTotal"].Value = lExcl + lTax;

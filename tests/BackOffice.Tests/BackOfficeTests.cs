@@ -71,7 +71,7 @@ namespace BackOffice.Tests
             lSupplier.isActive = true;
             Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lSupplier, Desk.SdlCache.ActiveUserID));
             Desk.SdlCache.Accounts = null;
-            string lOrderNumber = "PO" + lTag, lReceivedShown = null, lTaxShown = null;
+            string lOrderNumber = "PO" + lTag, lReceivedShown = null, lTaxShown = null, lLineShown = null;
             bool lSaved = false;
 
             FormRunner.Run(() => new WelroVex.PurchaseOrder("", true), pForm =>
@@ -105,6 +105,8 @@ namespace BackOffice.Tests
                 {
                     lReceivedShown = ((WelroVex.GoodsReceive)pDialog).RefNoTextBox.Text;
                     lTaxShown = Find<TextBox>(pDialog, "InvoiceTaxTextBox").Text;
+                    DataGridViewRow lShown = Find<DataGridView>(pDialog, "OrderDataGrid").Rows[0];
+                    lLineShown = Convert.ToDecimal(lShown.Cells["hdrTotNumUnits"].Value).ToString("0.00") + " " + lShown.Cells["hdrUnitPriceIncl"].FormattedValue;
                 }
                 return false;
             });
@@ -117,6 +119,8 @@ namespace BackOffice.Tests
             Assert.Equal(2, Select("SELECT GoodsID FROM SdlPurchaseOrderDetail WHERE OrderNumber=@No", "@No", lOrderNumber).Length);
             // the delivery opened on the order shows its lines' tax: 2 x 230.00 incl at 15 %
             Assert.Equal("R 60.00", lTaxShown);
+            // and a line's total units received and unit price incl: 10 units, 230.00 / 10
+            Assert.Equal("10.00 23.00", lLineShown);
             Assert.Single(Select("SELECT OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber=@No", "@No", lOrderNumber));
             DataRow[] lLines = Select("SELECT ProductID, NumUnitsReceived FROM SdlGoodsReceivedDetail WHERE OrderNumber=@No ORDER BY ProductID", "@No", lOrderNumber);
             Assert.Equal(new[] { lProduct.ProductID, lSecond.ProductID }, lLines.Select(L => Convert.ToInt32(L["ProductID"])));

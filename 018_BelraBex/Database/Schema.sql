@@ -3544,11 +3544,17 @@ INSERT INTO [dbo].[SdlAccountTypes] ([AccountTypeID], [Name])
            (12, N'Deposit Account')
 GO
 -- the reservation statuses a reservation row stores (Enums.ReservationStatusConsts 0 to 5): a status change reads them all,
--- colours included (SdlReservationStatuses.LoadAll); black text on white where no source gives the colours
+-- colours included (SdlReservationStatuses.LoadAll); black text on white where no source gives the colours; and the
+-- further statuses the code names from 6 on (Enums.ReservationStatus): the bookings sheets' colour key reads Cancelled,
+-- Waitlist and Quote (FennolioBookingsForm)
 INSERT INTO [dbo].[SdlReservationStatuses] ([ReservationStatusID], [IsActive], [Code], [Description], [ColFontR], [ColFontG], [ColFontB], [ColFillR], [ColFillG], [ColFillB])
     VALUES (0, 1, N'P', N'Provisional', 0, 0, 0, 255, 255, 255), (1, 1, N'C', N'Confirmed', 0, 0, 0, 255, 255, 255),
            (2, 1, N'I', N'In House', 0, 0, 0, 255, 255, 255), (3, 1, N'O', N'Checked Out', 0, 0, 0, 255, 255, 255),
-           (4, 1, N'A', N'Active Out', 0, 0, 0, 255, 255, 255), (5, 1, N'B', N'Blocked', 0, 0, 0, 255, 255, 255)
+           (4, 1, N'A', N'Active Out', 0, 0, 0, 255, 255, 255), (5, 1, N'B', N'Blocked', 0, 0, 0, 255, 255, 255),
+           (6, 1, N'X', N'Cancelled', 0, 0, 0, 255, 255, 255), (7, 1, N'N', N'No Show', 0, 0, 0, 255, 255, 255),
+           (8, 1, N'NA', N'Not Arrived', 0, 0, 0, 255, 255, 255), (9, 1, N'W', N'Waitlist', 0, 0, 0, 255, 255, 255),
+           (10, 1, N'Q', N'Quote', 0, 0, 0, 255, 255, 255), (11, 1, N'PO', N'Paid Checked Out', 0, 0, 0, 255, 255, 255),
+           (12, 1, N'RI', N'Res Incomplete', 0, 0, 0, 255, 255, 255)
 GO
 -- the venue's two contact text lists: the guest search selects their first entry (SuhSearchContactForm.loadContactText1/2),
 -- and no server operation adds one
@@ -3859,7 +3865,7 @@ INSERT INTO [dbo].[SdlReports] ([ReportID], [Name], [Header])
            (150, N'Acc Listing Original Rates', N'Reservations'),
            (151, N'In House Outstanding Debit Only', N'Front Desk'),
            (152, N'In House Outstanding Credit Only', N'Front Desk'),
-           (153, N'Weekly Bookings (Conference)', N'Reservations'),
+           (153, N'Weekly Bookings', N'Reservations'),
            (154, N'Reminders', N'Front Desk'),
            (155, N'Reservations by Room', N'Company Reports (Travel Agents, Tour Operators and Corporate)'),
            (156, N'Reservations by Room Type', N'Company Reports (Travel Agents, Tour Operators and Corporate)'),
@@ -3871,7 +3877,7 @@ INSERT INTO [dbo].[SdlReports] ([ReportID], [Name], [Header])
            (162, N'Reservations Analysis', N'Reservations'),
            (163, N'Activity Log', N'System'),
            (164, N'Revenue Forecast', N'Revenue Projections'),
-           (165, N'Weekly Bookings', N'Reservations'),
+           (165, N'Monthly Bookings', N'Reservations'),
            (166, N'Month End Summary', N'Month-end'),
            (167, N'International Tour Operator', N'Company Reports (Travel Agents, Tour Operators and Corporate)'),
            (168, N'Gratuities Report', N'Transactions'),

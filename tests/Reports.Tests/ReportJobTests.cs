@@ -222,6 +222,24 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void Weekly_bookings_sheet_shows_a_seeded_reservation_under_its_status_colour_key()
+        {
+            DateTime lArrival = DateTime.Today.AddDays(60);
+            NewStay(lArrival);
+
+            using (ZenviDex.FennolioBookingsForm lForm = new ZenviDex.FennolioBookingsForm(true))
+            {
+                Field<DateTimePicker>(lForm, "WeekDateTimePicker").Value = lArrival;
+                Call(lForm, "GenerateButton_Click", null, EventArgs.Empty);
+            }
+
+            IXLWorksheet lSheet = Written("Weekly Bookings_*.xlsx");
+            // the key: Confirmed, Provisional, Cancelled, Waitlist, Blocked, Quote
+            Assert.Equal(new[] { "Confirmed", "Provisional", "Cancelled", "Waitlist", "Blocked", "Quote" }, Enumerable.Range(3, 6).Select(C => lSheet.Cell(6, C).GetString()));
+            Assert.Contains(lSheet.CellsUsed(), C => C.GetString().StartsWith("Ann Arrival" + mID));
+        }
+
+        [Fact]
         public void Day_end_summary_export_lists_the_charges_under_their_gl_code()
         {
             int lProductID = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Lunch").ProductID;

@@ -120,9 +120,9 @@ namespace WelroVex
         }
 
         /// <summary>
-        /// Sets which accounting fields can be edited for the chosen system. Index 0 is Pastel and
-        /// index 2 is Xero; for each index the company name, company ID, credential and account-mode
-        /// controls are switched on or off.
+        /// Sets which accounting fields can be edited for the chosen system. The index is the
+        /// venue's Enums.AccountingSystem: 0 Other, 1 Sage One, 2 Xero, 3 Sage 200, 4 Pastel; for each
+        /// index the company name, company ID, credential and account-mode controls are switched on or off.
         /// </summary>
         private void AccountingSystemComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -137,7 +137,7 @@ namespace WelroVex
             checkBoxExcludePayments.Checked = ExcludeSuppliersGRVsCheckBox.Checked = true;
             switch (AccountingSystemComboBox.SelectedIndex)
             {
-                // Pastel
+                // Other
                 case 0:
 					this.textBoxSagePassword.Enabled = this.textBoxSageUserName.Enabled = this.PastelCompanyIDTextBox.Enabled = false;
                     TaxGroupBox.Enabled = true;

@@ -605,10 +605,10 @@ namespace ZenviDex
             try
             {
                 string inValidAccountsMessage = string.Empty;
-                // These account checks apply only when the venue uses accounting system 0 and does
+                // These account checks apply only when the venue uses Pastel and does
                 // not post summaries. Blank account numbers stop the post; duplicate numbers only
                 // warn and let the user choose to continue.
-                if (this.mActiveVenue.AccountingSystem == 0 && !this.mActiveVenue.PostSummary)
+                if (this.mActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Pastel && !this.mActiveVenue.PostSummary)
                 {
                     var inValidPastelAccounts = SdlDB.DBServer.GetInValidPastelAccounts(-1, true);
                     if (inValidPastelAccounts != null && inValidPastelAccounts.Count > 0)
@@ -707,9 +707,9 @@ namespace ZenviDex
                     return;
                 }
 
-                // System 0 posts to Pastel only when PostSummaryTotals is off. When it is on,
+                // Pastel is posted to only when PostSummaryTotals is off. When it is on,
                 // nothing is posted and success stays false.
-                if (this.mActiveVenue.AccountingSystem == 0)
+                if (this.mActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Pastel)
                 {
                     FennolioWaitDiag theWaitDiag = new FennolioWaitDiag("Posting to Accounting System...", "Accounting");
 

@@ -332,9 +332,9 @@ namespace ZenviDex
                         vCancel = false,
                         vSend = false;
 
-                    // Account codes are checked only for accounting system 0 without summary
+                    // Account codes are checked only for Pastel without summary
                     // posting. Other setups export without these checks.
-                    if (mActiveVenue.AccountingSystem == 0 && !mActiveVenue.PostSummary)
+                    if (mActiveVenue.AccountingSystem == (int)AccountingSystem.Pastel && !mActiveVenue.PostSummary)
                     {
                         // Checks for blank accounting code and duplicates
                         List<string>

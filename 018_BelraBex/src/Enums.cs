@@ -159,10 +159,10 @@ namespace BelraBex
                 Period = 9006,
                 Reconciliation = 9007,
                 SalesRecon = 9008,
-                // the venue's AccountingSystem: the positions of the venue form's list
-                pastel = 0,
-                sage = 1,
-                xero = 2,
+                // the venue's AccountingSystem (AccountingSystem above, the venue form's list in its order)
+                pastel = (int)AccountingSystem.Pastel,
+                sage = (int)AccountingSystem.SageOneAccounting,
+                xero = (int)AccountingSystem.Xero,
                 xeroInvoices = 9012
             }
             /// <summary>

@@ -90,7 +90,7 @@ namespace ShSERVER
 
         public bool PostToPastel(int p1)
         {
-            // the close's debtors, sales, receipts and supplier files for Pastel (accounting system 0) under the venue's Accounting\Export
+            // the close's debtors, sales, receipts and supplier files for Pastel (accounting system 4) under the venue's Accounting\Export
             return new GarletorPastelSageExport(p1).DoExport();
         }
 

@@ -353,15 +353,17 @@ namespace Reports.Tests
             string lPath = BelraBex.SdlCache.ActiveVenue.ExportPath, lCompany = BelraBex.SdlCache.ActiveVenue.AccountingCompanyName;
             try
             {
-                // the venue form's entries: 0 Pastel, 2 Xero
-                BelraBex.SdlCache.ActiveVenue.AccountingSystem = 0;
+                // the venue form's entries Pastel and Xero, saved by their position in its list
+                ComboBox.ObjectCollection lSystems;
+                using (Form lVenue = new WelroVex.SuhVenueForm()) lSystems = Field<ComboBox>(lVenue, "AccountingSystemComboBox").Items;
+                BelraBex.SdlCache.ActiveVenue.AccountingSystem = lSystems.IndexOf("Pastel");
                 BelraBex.SdlCache.ActiveVenue.ExportPath = mReports + "\\";
                 PostClose(DateTime.Today.AddDays(10));
                 string lSales = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(mReports, "Export"), "*Sales*.csv")));
                 Assert.Contains("\"" + lInvoice.InvoiceID + "\"", lSales);
                 Assert.Contains("460", lSales);
 
-                BelraBex.SdlCache.ActiveVenue.AccountingSystem = 2;
+                BelraBex.SdlCache.ActiveVenue.AccountingSystem = lSystems.IndexOf("Xero");
                 BelraBex.SdlCache.ActiveVenue.AccountingCompanyName = "Lordalia " + mID;
                 // the interface's mapping of a GL account to Xero's
                 Seed("INSERT INTO SdlPastelMappings (MappingID, GLAccount, InternalCode) VALUES (@P0, @P1, @P2)", mID, "4" + mID, "SALES");

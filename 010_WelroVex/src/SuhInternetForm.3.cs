@@ -642,7 +642,8 @@ namespace WelroVex
         {
             try
             {
-                List<WebRoomType> iList = JalvaVel.SdlDB.DBServer.GetWebRoomTypes(JalvaVel.SdlCache.ActiveVenueID, -1);
+                // for the channel selected in the rooms view, as the upload sends them: the CRS keeps the max pax per channel
+                List<WebRoomType> iList = JalvaVel.SdlDB.DBServer.GetWebRoomTypes(JalvaVel.SdlCache.ActiveVenueID, getSelectedRoomsChannelID());
                 if (iList != null)
                 {
                     mWebRoomTypes = iList.ToArray();

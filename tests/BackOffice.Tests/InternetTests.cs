@@ -68,6 +68,10 @@ namespace BackOffice.Tests
                 DataGridView lRooms = Find<DataGridView>(pForm, "dataGridViewSelectRooms");
                 lRooms.Rows.Cast<DataGridViewRow>().Single(R => Convert.ToInt32(R.Cells["ProductID"].Value) == lRoom.ProductID).Cells["Upload"].Value = true;
                 Find<Button>(pForm, "buttonUploadRooms").PerformClick();
+                // the room setup tab counts the room now, so the next upload sends the room type with its guests
+                lTabs.SelectedTab = Find<TabPage>(pForm, "tabPageRoomSetup");
+                lTabs.SelectedTab = Find<TabPage>(pForm, "tabPageChannels");
+                Find<Button>(pForm, "buttonUploadRooms").PerformClick();
                 // the venue's channel at the new rate, then the rates uploaded
                 lChannels.Rows[0].Cells["SelectRate"].Value = lRate.RateNameID;
                 Find<Button>(pForm, "buttonRate").PerformClick();
@@ -82,6 +86,11 @@ namespace BackOffice.Tests
             LANREVO.SdhRate lCRSRate = new LANREVO.SdhRate(1, -1, DateTime.Today.Month, DateTime.Today.Year, lRate.RateNameID);
             LANREVO.SdhRate.RateValues lValues = lCRSRate.mRateVals.Single(V => V.mProductTypeID == lType.ProductTypeID);
             Assert.Equal(850m, lValues.mUnit[DateTime.Today.Day - 1]);
+            // the form reopened downloads the room types from the CRS: the adults typed come back
+            int lAdults = -1;
+            FormRunner.Run(() => new WelroVex.SuhInternetForm(), pForm => lAdults = Convert.ToInt32(Find<DataGridView>(pForm, "dataGridViewSetupRooms").Rows.Cast<DataGridViewRow>()
+                .Single(R => Convert.ToInt32(R.Cells["ProductTypeID"].Value) == lType.ProductTypeID).Cells["MaxPaxAdults"].Value));
+            Assert.Equal(2, lAdults);
         }
     }
 }

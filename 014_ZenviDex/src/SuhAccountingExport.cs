@@ -353,6 +353,7 @@ namespace ZenviDex
 			// 
 			// ExportDateTimePicker
 			// 
+			this.ExportDateTimePicker.CalendarFont = new System.Drawing.Font("Microsoft Sans Serif", 8.5F);
 			this.ExportDateTimePicker.CustomFormat = "ddMMMMyyyy";
 			this.ExportDateTimePicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
 			this.ExportDateTimePicker.Location = new System.Drawing.Point(14, 524);

@@ -414,6 +414,21 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void Accounting_export_date_pickers_calendar_shows_the_days_to_pick()
+        {
+            using (ZenviDex.SuhAccountingExport lForm = new ZenviDex.SuhAccountingExport())
+            using (MonthCalendar lCalendar = new MonthCalendar { Font = Field<DateTimePicker>(lForm, "ExportDateTimePicker").CalendarFont })
+            using (System.Drawing.Bitmap lShot = new System.Drawing.Bitmap(lCalendar.Width, lCalendar.Height))
+            {
+                lCalendar.DrawToBitmap(lShot, new System.Drawing.Rectangle(0, 0, lShot.Width, lShot.Height));
+                // the rows of days, below the title (two lines) and the day names: dark where a day's number is drawn
+                int lLine = lCalendar.Font.Height;
+                Assert.Contains(Enumerable.Range(3 * lLine + 3, 6 * lLine - 3), Y => Enumerable.Range(0, lShot.Width)
+                    .Any(X => lShot.GetPixel(X, Y).R < 64 && lShot.GetPixel(X, Y).G < 64 && lShot.GetPixel(X, Y).B < 64));
+            }
+        }
+
+        [Fact]
         public void Report_menu_lists_the_reports_of_a_group_from_the_server()
         {
             using (ZenviDex.SuhReportForm lMenu = new ZenviDex.SuhReportForm(BelraBex.Enums.ReportFilter.StockControl))

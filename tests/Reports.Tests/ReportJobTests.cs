@@ -390,17 +390,21 @@ namespace Reports.Tests
                 {
                     typeof(Desk.SdlDB).GetField("mAccountingInterfaceConnection", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, lXero.Url);
                     Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
-                    // the Xero window: allow access at Xero's sign-in, upload once connected, close when uploaded
+                    // the Xero window: allow access at Xero's sign-in, upload once connected, close when uploaded; the links
+                    // pressed as drawn in the window, which only get paint and clicks when made on the window's thread
+                    bool lOnWindowThread = true;
                     lTimer.Tick += (s, e) =>
                     {
                         Form lWindow = Application.OpenForms.OfType<SharedUtils.FennolioXeroInterface>().FirstOrDefault();
-                        HtmlDocument lPage = lWindow == null ? null : Field<WebBrowser>(lWindow, "WebBrowserXero").Document;
-                        if (lPage == null) return;
-                        if (lXero.Uploads.Count > 0) lWindow.Close();
-                        else (lPage.GetElementById("AllowAccess") ?? lPage.GetElementById("UploadButton"))?.RaiseEvent("click");
+                        WebBrowser lBrowser = lWindow == null ? null : Field<WebBrowser>(lWindow, "WebBrowserXero");
+                        if (lBrowser == null || lBrowser.Document == null) return;
+                        LinkLabel lLink = lBrowser.Controls.Cast<Control>().SelectMany(C => C.Controls.OfType<LinkLabel>()).FirstOrDefault(L => L.Name == "AllowAccess" || L.Name == "UploadButton");
+                        if (lXero.Uploads.Count > 0 || !(lOnWindowThread &= lLink == null || !lLink.InvokeRequired)) lWindow.Close();
+                        else if (lLink != null) Call(lLink, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(lLink.Links[0]));
                     };
                     lTimer.Start();
                     int lXeroID = PostClose(DateTime.Today.AddDays(11));
+                    Assert.True(lOnWindowThread);
                     Assert.Contains(Desk.SdlCache.ActiveVenueID + "/" + (int)BelraBex.Enums.ReportAccountingType.xeroInvoices + "/" + lXeroID + "/Lordalia " + mID, lXero.Uploads);
                 }
             }

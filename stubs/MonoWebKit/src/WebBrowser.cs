@@ -15,7 +15,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Mono.WebBrowser;
 using Mono.WebBrowser.DOM;
@@ -67,12 +66,14 @@ namespace Mono.WebKit
         public event ContextMenuEventHandler ContextMenuShown;
         public event NavigationRequestedEventHandler NavigationRequested;
 
-        /// <summary>Loads the address after the caller's event has returned, as a browser does.</summary>
+        /// <summary>Loads the address after the caller's event has returned, as a browser does, on the control's own
+        /// thread: the page's labels made on another thread would get no paint or clicks (the desk's thread context, with
+        /// the forms one switched off, posts to the thread pool).</summary>
         internal void Go(string pUrl)
         {
-            SynchronizationContext lContext = SynchronizationContext.Current;
-            if (lContext == null) Fetch(pUrl);
-            else lContext.Post(S => Fetch(pUrl), null);
+            Control lHost = mHandle == IntPtr.Zero ? null : Control.FromHandle(mHandle);
+            if (lHost == null) Fetch(pUrl);
+            else lHost.BeginInvoke(new Action(() => Fetch(pUrl)));
         }
 
         private void Fetch(string pUrl)

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BelraBex;
 using DeskClient.Tests;
@@ -376,9 +375,7 @@ namespace BackOffice.Tests
             int lRight = -1;
             FormRunner.Run(() => new WelroVex.ShRESForm(), pForm =>
             {
-                ((Delegate)typeof(WelroVex.SuhUserLogin).GetField("callerLoginOK", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(Desk.SdlCache.ActiveUserID);
-                ToolStripMenuItem lSetup = pForm.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(M => M.Text == "S&etup");
-                lSetup.DropDownItems.Cast<ToolStripItem>().Single(M => M.Text == "Users").PerformClick();
+                DeskFixture.OpenFromMenu(pForm, "S&etup", "Users");
             }, pDialog =>
             {
                 if (pDialog is WelroVex.SuhUserPrompt)

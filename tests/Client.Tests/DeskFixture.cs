@@ -1,6 +1,8 @@
 extern alias JalvaVelClient;
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Server.Tests;
 using Desk = JalvaVelClient::JalvaVel;
@@ -24,6 +26,16 @@ namespace DeskClient.Tests
             WelroVex.Program.Start();
             Desk.SdlCache.ActivateUser(Desk.SdlCache.UserExist("admin", "admin"));
             mStarted = true;
+        }
+
+        /// <summary>
+        /// Behind the login of a main window (ShRESForm) made after Start: the login's callback raised, as SuhUserLogin does
+        /// once its checks pass, then the item of the main menu clicked.
+        /// </summary>
+        public static void OpenFromMenu(Form pMain, string pMenu, string pItem)
+        {
+            ((Delegate)typeof(WelroVex.SuhUserLogin).GetField("callerLoginOK", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(Desk.SdlCache.ActiveUserID);
+            pMain.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(M => M.Text == pMenu).DropDownItems.Cast<ToolStripItem>().Single(M => M.Text == pItem).PerformClick();
         }
 
         /// <summary>

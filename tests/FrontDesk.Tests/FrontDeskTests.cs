@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BelraBex;
 using Server.Tests;
@@ -293,9 +292,7 @@ namespace FrontDesk.Tests
             Desk.Run(mFixture, () => new ShRESForm(), F =>
             {
                 // behind the login (DeskFixture made the user active): the login's callback, then Front desk > Quick check-in
-                ((Delegate)typeof(SuhUserLogin).GetField("callerLoginOK", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(JalvaVelClient::JalvaVel.SdlCache.ActiveUserID);
-                ToolStripMenuItem lDesk = ((Form)F).MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(M => M.Text == "Front &desk");
-                lDesk.DropDownItems.Cast<ToolStripItem>().Single(M => M.Text == "Quick check-in").PerformClick();
+                DeskClient.Tests.DeskFixture.OpenFromMenu((Form)F, "Front &desk", "Quick check-in");
             }, D =>
             {
                 if (D is SuhTransSkin1) return true;

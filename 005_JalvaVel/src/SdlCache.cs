@@ -865,7 +865,13 @@ namespace JalvaVel
 
                 return mUsers;
             }
-            set { mUsers = value; }
+            set
+            {
+                // the list loaded again (sorted by last name) keeps the signed-in user active, whatever its row
+                int lActiveUserID = value != null && mUsers != null && mActiveUserRow < mUsers.Count ? ActiveUserID : -1;
+                mUsers = value;
+                if (lActiveUserID != -1) ActivateUser(lActiveUserID);
+            }
         }
         #endregion
 

@@ -402,6 +402,18 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void Setup_Users_cancelled_keeps_the_desk_signed_in_as_admin()
+        {
+            // a user whose last name sorts before admin's (Administrator) in the list Cancel loads again
+            string lTag = Tag();
+            SdlUser lUser = new SdlUser { Firstname = "Early", Lastname = "A5Clerk " + lTag, LoginName = "a5" + lTag.ToLower(), LoginPassword = "5555", IsActive = true };
+            Assert.True(Desk.SdlDB.DBServer.SaveUser(ref lUser));
+            FormRunner.Run(() => new WelroVex.ShRESForm(), pForm => DeskFixture.OpenFromMenu(pForm, "S&etup", "Users"),
+                pDialog => { Find<Button>(pDialog, "CancelButton").PerformClick(); return true; });
+            Assert.Equal(Desk.SdlCache.UserExist("admin", "admin"), Desk.SdlCache.ActiveUserID);
+        }
+
+        [Fact]
         public void A_new_stock_take_is_scheduled_and_listed_for_its_count()
         {
             string lTag = Tag();

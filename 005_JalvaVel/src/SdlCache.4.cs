@@ -420,7 +420,11 @@ namespace JalvaVel
 
         public static SdhProduct GetProduct(int pProductID)
         {
-            return Products == null ? null : mProducts.FirstOrDefault(P => P.ProductID == pProductID);
+            SdhProduct lProduct = Products == null ? null : mProducts.FirstOrDefault(P => P.ProductID == pProductID);
+            // a product another desk made after this list loaded: the list loads again once (no product has an id below 1)
+            if (lProduct == null && pProductID > 0 && (mProducts = SdlDB.DBServer.LoadAllProducts()) != null)
+                lProduct = mProducts.FirstOrDefault(P => P.ProductID == pProductID);
+            return lProduct;
         }
 
         public static int GetProductID(string pName)

@@ -222,6 +222,23 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void The_rooming_list_lists_a_free_room_made_on_the_server_after_the_desk_loaded_its_products()
+        {
+            // the room saved through the server while the desk keeps the product list it had loaded before
+            List<BelraBex.SdhProduct> lLoaded = Desk.SdlCache.Products;
+            BelraBex.SdhProduct lRoom = NewProduct(BelraBex.Enums.ProductTypeTypes.IsAccommodation, "Free room");
+            Desk.SdlCache.Products = lLoaded;
+
+            using (ZenviDex.SuhHouseList lForm = new ZenviDex.SuhHouseList(ZenviDex.SuhHouseList.ReportName.HouseList))
+            {
+                Field<CheckBox>(lForm, "ProdNameCheckBox").Checked = true;
+                Call(lForm, "GenerateButton_Click", null, EventArgs.Empty);
+            }
+
+            Assert.Contains(Written("HouseList_*.xlsx").CellsUsed(), C => C.GetString() == lRoom.Name);
+        }
+
+        [Fact]
         public void Weekly_bookings_sheet_shows_a_seeded_reservation_under_its_status_colour_key()
         {
             DateTime lArrival = DateTime.Today.AddDays(60);

@@ -36,7 +36,10 @@ namespace SageOneAccounting
             mPassword = pPassword;
             Port = pPort > 0 ? pPort : FreePort();
             mListener.Prefixes.Add("http://127.0.0.1:" + Port + Root);
-            mListener.AuthenticationSchemes = AuthenticationSchemes.Basic;
+            // Anonymous too, so that a request with no sign-in reaches Answer, which asks for one: with Basic alone
+            // Mono's listener answers that 401 itself and waits on for the next request, and when the sign-in comes in
+            // before it waits, GetContext never returns
+            mListener.AuthenticationSchemes = AuthenticationSchemes.Anonymous | AuthenticationSchemes.Basic;
             mListener.Start();
             mThread = new Thread(Serve) { IsBackground = true };
             mThread.Start();

@@ -55,7 +55,7 @@ namespace JalvaVel.Tests
             Assert.False(SdlCache.IsAccommodation(20));
             Assert.True(SdlCache.IsNonAccommodation(20));
             Assert.Equal("Double", SdlCache.GetProductTypeNameFromProductID(10));
-            Assert.Equal("", SdlCache.GetProductName(99));
+            Assert.Equal("", SdlCache.GetProductName(-1));
         }
     }
 }

@@ -349,22 +349,27 @@ namespace Reports.Tests
         }
 
         [Fact]
-        public void Accounting_export_writes_a_Pastel_venues_files_and_uploads_a_Xero_venues_close_to_the_Xero_interface()
+        public void Accounting_export_writes_a_Pastel_venues_files_posts_a_Sage_One_venues_close_with_the_IDs_of_GL_codes_Update_Accounting_and_uploads_a_Xero_venues_close()
         {
             // the first two closes are the empty export and the opening balances; invoices go line by line from the third
             Assert.True(mFixture.Server.SaveAccountingExport(DateTime.Today.AddDays(8), Desk.SdlCache.ActiveUserID));
             Assert.True(mFixture.Server.SaveAccountingExport(DateTime.Today.AddDays(9), Desk.SdlCache.ActiveUserID));
             int lAccountID = NewAccount("Export debtor");
-            int lTranID = Charge(lAccountID, NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Banquet").ProductID, 460m, mID);
-            // the account's invoice, as the desk's new-invoice form makes it
-            BelraBex.SdhInvoice lInvoice = mFixture.Server.LoadInvoice();
-            lInvoice.ReservationID = lInvoice.ContactID = -1;
-            lInvoice.AccountID = lAccountID;
-            lInvoice.Comments = "Banquet " + mID;
-            mFixture.Server.AddInvoiceTransactions(ref lInvoice, new List<int> { lTranID });
-            lInvoice.IssueDate = DateTime.Today;
-            string lError = null;
-            Assert.True(mFixture.Server.SaveInvoice(ref lInvoice, ref lError, Desk.SdlCache.ActiveUserID), lError);
+            int lProductID = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Banquet").ProductID;
+            // a charge's invoice to the account, as the desk's new-invoice form makes it
+            Func<decimal, BelraBex.SdhInvoice> lInvoiced = pAmount =>
+            {
+                BelraBex.SdhInvoice lNew = mFixture.Server.LoadInvoice();
+                lNew.ReservationID = lNew.ContactID = -1;
+                lNew.AccountID = lAccountID;
+                lNew.Comments = "Banquet " + mID;
+                mFixture.Server.AddInvoiceTransactions(ref lNew, new List<int> { Charge(lAccountID, lProductID, pAmount, mID) });
+                lNew.IssueDate = DateTime.Today;
+                string lError = null;
+                Assert.True(mFixture.Server.SaveInvoice(ref lNew, ref lError, Desk.SdlCache.ActiveUserID), lError);
+                return lNew;
+            };
+            BelraBex.SdhInvoice lInvoice = lInvoiced(460m);
             // the closes before count as posted, so the closes here post in sequence
             Seed("UPDATE SdlAccountingExports SET DateExported=@P0 WHERE DateExported IS NULL", DateTime.Now);
             int lSystem = BelraBex.SdlCache.ActiveVenue.AccountingSystem;
@@ -380,6 +385,26 @@ namespace Reports.Tests
                 string lSales = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(mReports, "Export"), "*Sales*.csv")));
                 Assert.Contains("\"" + lInvoice.InvoiceID + "\"", lSales);
                 Assert.Contains("460", lSales);
+
+                // Sage One (company 7 of the stand-in): Setup > GL codes' Update Accounting posts the banquet's GL account and
+                // keeps the ID Sage gives it, which the close's post needs
+                BelraBex.SdlCache.ActiveVenue.AccountingSystem = lSystems.IndexOf("Sage One Accounting");
+                BelraBex.SdlCache.ActiveVenue.PastelCompanyID = 7;
+                BelraBex.SdlCache.ActiveVenue.SageUserName = BelraBex.SdlCache.ActiveVenue.SagePassword = "front";
+                Seed("INSERT INTO SdlGLCodes (GLCodeID, ProductID, GLAccount, GLAccountDescription) VALUES (@P0, @P1, @P2, @P3)", mID, lProductID, "4" + mID, "Banquet sales");
+                BelraBex.SdhInvoice lSageInvoice = lInvoiced(230m);
+                using (SageOneAccounting.SageOneStandIn lSage = new SageOneAccounting.SageOneStandIn(0, "front", "front"))
+                {
+                    typeof(BelraBex.SdlAccountingExports).GetField("mBaseUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, lSage.Url);
+                    using (Form lCodes = new WelroVex.SuhGLCodes())
+                    {
+                        lCodes.Show();
+                        Answering(DialogResult.OK, Field<Button>(lCodes, "UpdateAccountingButton").PerformClick);
+                    }
+                    Assert.Contains(lSage.Saved(7, "Account"), A => (string)A["Name"] == "4" + mID);
+                    PostClose(DateTime.Today.AddDays(11));
+                    Assert.Contains(lSage.Saved(7, "TaxInvoice"), I => (string)I["InvoiceID"] == lSageInvoice.InvoiceID.ToString());
+                }
 
                 BelraBex.SdlCache.ActiveVenue.AccountingSystem = lSystems.IndexOf("Xero");
                 BelraBex.SdlCache.ActiveVenue.AccountingCompanyName = "Lordalia " + mID;
@@ -403,7 +428,7 @@ namespace Reports.Tests
                         else if (lLink != null) Call(lLink, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(lLink.Links[0]));
                     };
                     lTimer.Start();
-                    int lXeroID = PostClose(DateTime.Today.AddDays(11));
+                    int lXeroID = PostClose(DateTime.Today.AddDays(12));
                     Assert.True(lOnWindowThread);
                     Assert.Contains(Desk.SdlCache.ActiveVenueID + "/" + (int)BelraBex.Enums.ReportAccountingType.xeroInvoices + "/" + lXeroID + "/Lordalia " + mID, lXero.Uploads);
                 }
@@ -413,6 +438,9 @@ namespace Reports.Tests
                 BelraBex.SdlCache.ActiveVenue.AccountingSystem = lSystem;
                 BelraBex.SdlCache.ActiveVenue.ExportPath = lPath;
                 BelraBex.SdlCache.ActiveVenue.AccountingCompanyName = lCompany;
+                BelraBex.SdlCache.ActiveVenue.PastelCompanyID = -1;
+                BelraBex.SdlCache.ActiveVenue.SageUserName = BelraBex.SdlCache.ActiveVenue.SagePassword = "";
+                BelraBex.SdlCache.ActiveVenue.Save();
                 Desk.SdlCache.ResetVenue();
             }
         }

@@ -190,7 +190,7 @@ namespace WelroVex
                 // excluded, which matches the condition for building Purchases rows in loadCodes.
                 label3.Visible = label4.Visible = label5.Visible = label6.Visible = textBoxSupDelCode.Visible = textBoxSupDelDesc.Visible = textBoxSupDiscCode.Visible = textBoxSupDiscDesc.Visible = !mActiveVenue.PastelExludeSuppliersGRVs;
 
-                if (mActiveVenue.AccountingSystem == (int)AccountingSystemType.Pastel || mActiveVenue.AccountingSystem == (int)AccountingSystemType.Xero || mActiveVenue.AccountingSystem == (int)BelraBex.Enums.AccountingSystem.Sage)
+                if (mActiveVenue.AccountingSystem == (int)AccountingSystemType.Pastel || mActiveVenue.AccountingSystem == (int)AccountingSystemType.Xero)
                 {
                     this.labelDepositCode.Visible = this.labelDepositDesc.Visible = this.textBoxDepositCode.Visible = this.textBoxDepositDesc.Visible = UpdateAccountingButton.Visible = true;
                 }

@@ -2629,12 +2629,14 @@ namespace BelraBex
                 }
             }
             /// <summary>
-            /// The venue's AccountingSystem as int constants (the callers compare them with the int).
+            /// The venue's AccountingSystem as int constants (the callers compare them with the int). Pastel is the online
+            /// system the venue form lists as Sage One Accounting, whose IDs the code keeps under Pastel names (PastelCompanyID,
+            /// Pastel_InternalID): its callers show the GL codes' Update Accounting that makes them and build its JSON post.
             /// </summary>
             public static class AccountingSystemTypes
             {
                 public const int Xero = (int)AccountingSystem.Xero;
-                public const int Pastel = (int)AccountingSystem.Pastel;
+                public const int Pastel = (int)AccountingSystem.SageOneAccounting;
             }
             /// <summary>The supplier documents of the accounting exports (SdTransactions.ExpenseTypeID), as the reports (014) name them.</summary>
             public enum enumExpenseTypes

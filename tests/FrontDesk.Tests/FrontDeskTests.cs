@@ -109,6 +109,8 @@ namespace FrontDesk.Tests
         [Fact]
         public void An_invoice_is_created_from_the_folios_ticked_charges()
         {
+            // the reservation ids of a fresh database repeat those of an earlier run, whose documents stay in Temp
+            DateTime lStart = DateTime.Now.AddSeconds(-1);
             SdhProduct lRoom = Desk.NewRoom(mFixture);
             int lContactID = Desk.NewContact(mFixture, "Grace", "Invoice " + Desk.Tag());
             SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(40), 2);
@@ -149,7 +151,7 @@ namespace FrontDesk.Tests
             string lShown = null;
             for (int i = 0; i < 150 && lShown == null; i++, System.Threading.Thread.Sleep(100))
                 if (System.IO.Directory.Exists(lTemp))
-                    lShown = System.IO.Directory.GetFiles(lTemp, "InvoiceGuest_" + lStay.ReservationID + "_*.shown.txt").Select(System.IO.File.ReadAllText).FirstOrDefault();
+                    lShown = System.IO.Directory.GetFiles(lTemp, "InvoiceGuest_" + lStay.ReservationID + "_*.shown.txt").Where(F => System.IO.File.GetLastWriteTime(F) >= lStart).Select(System.IO.File.ReadAllText).FirstOrDefault();
             Assert.NotNull(lShown);
             Assert.Contains("TAX INVOICE " + lListed, lShown);
             Assert.Contains("To: Mr Grace Invoice", lShown);

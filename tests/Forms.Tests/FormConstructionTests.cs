@@ -104,8 +104,8 @@ namespace DeskForms.Tests
         /// Forms whose resources laid controls out of sight, shown as the desk opens them: every visible control lies inside
         /// its parent's client area (the venue's addresses, the merge list and buttons, the check-out's document buttons,
         /// the Internet form's room grid, the POS rate rules' Add and the stock and weekly bookings report dialogs' inputs at the
-        /// designer's pixels, the report dialogs' Generate at the height their report gives them); the product setup (both views)
-        /// and the POS interface setup lay no field or button over another, and the POS setup's Term, Acc and Split stand
+        /// designer's pixels, the report dialogs' Generate at the height their report gives them); the product setup (both views),
+        /// the GL codes and the POS interface setup lay no field or button over another, and the POS setup's Term, Acc and Split stand
         /// beside their position boxes.
         /// </summary>
         [Fact]
@@ -117,7 +117,7 @@ namespace DeskForms.Tests
                 () => new WelroVex.SuhQuickCheckOut(), () => new WelroVex.SuhInternetForm(), () => new WelroVex.FennolioPosRateRules(),
                 () => new SharedUtils.StockControl(SharedUtils.StockControl.reportType.StockHistory), () => new ZenviDex.FennolioBookingsForm(true),
                 () => new ZenviDex.SuhExcelForm(ZenviDex.SuhExcelForm.ReportName.DepartmentalSumByProd), () => new ZenviDex.SuhAgeAnalysis(ZenviDex.SuhAgeAnalysis.ReportName.Aged),
-                () => new WelroVex.ExtraProductSetup(), () => { PMSAPI.PosInfo lInfo = new PMSAPI.PosInfo(); lInfo.LoadAll(); return new ObvoTec.SuhPosSetupForm(lInfo); } })
+                () => new WelroVex.ExtraProductSetup(), () => new WelroVex.SuhGLCodes(), () => { PMSAPI.PosInfo lInfo = new PMSAPI.PosInfo(); lInfo.LoadAll(); return new ObvoTec.SuhPosSetupForm(lInfo); } })
                 FormRunner.Run(lCreate, F =>
                 {
                     if (F.GetType() == typeof(WelroVex.SuhInternetForm)) F.Controls.Find("tabControlInternet", false).Cast<TabControl>().Single().SelectedIndex = 2;
@@ -129,6 +129,7 @@ namespace DeskForms.Tests
                         Outside(F, lOutside);
                         Overlapping(F, lOutside);
                     }
+                    if (F is WelroVex.SuhGLCodes) Overlapping(F, lOutside);
                     if (F is ObvoTec.SuhPosSetupForm)
                     {
                         Overlapping(F, lOutside);

@@ -453,7 +453,11 @@ namespace JalvaVel
 
         public static SdhProductType GetProductType(int pProductTypeID)
         {
-            return ProductTypes == null ? null : mProductTypes.FirstOrDefault(T => T.ProductTypeID == pProductTypeID);
+            SdhProductType lType = ProductTypes == null ? null : mProductTypes.FirstOrDefault(T => T.ProductTypeID == pProductTypeID);
+            // a category another desk made after this list loaded: the list loads again once, as for products
+            if (lType == null && pProductTypeID > 0 && (mProductTypes = SdlDB.DBServer.LoadAllProductTypes1()) != null)
+                lType = mProductTypes.FirstOrDefault(T => T.ProductTypeID == pProductTypeID);
+            return lType;
         }
 
         /// <summary>The category of a product.</summary>

@@ -224,10 +224,13 @@ namespace Reports.Tests
         [Fact]
         public void The_rooming_list_lists_a_free_room_made_on_the_server_after_the_desk_loaded_its_products()
         {
-            // the room saved through the server while the desk keeps the product list it had loaded before
+            // the room, and a dinner of an Other category, saved through the server while the desk keeps the lists it had loaded before
             List<BelraBex.SdhProduct> lLoaded = Desk.SdlCache.Products;
+            List<BelraBex.SdhProductType> lLoadedTypes = Desk.SdlCache.ProductTypes;
             BelraBex.SdhProduct lRoom = NewProduct(BelraBex.Enums.ProductTypeTypes.IsAccommodation, "Free room");
+            BelraBex.SdhProduct lDinner = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Dinner");
             Desk.SdlCache.Products = lLoaded;
+            Desk.SdlCache.ProductTypes = lLoadedTypes;
 
             using (ZenviDex.SuhHouseList lForm = new ZenviDex.SuhHouseList(ZenviDex.SuhHouseList.ReportName.HouseList))
             {
@@ -235,7 +238,9 @@ namespace Reports.Tests
                 Call(lForm, "GenerateButton_Click", null, EventArgs.Empty);
             }
 
-            Assert.Contains(Written("HouseList_*.xlsx").CellsUsed(), C => C.GetString() == lRoom.Name);
+            IXLWorksheet lSheet = Written("HouseList_*.xlsx");
+            Assert.Contains(lSheet.CellsUsed(), C => C.GetString() == lRoom.Name);
+            Assert.DoesNotContain(lSheet.CellsUsed(), C => C.GetString() == lDinner.Name);
         }
 
         [Fact]

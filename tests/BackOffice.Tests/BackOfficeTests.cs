@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BelraBex;
 using DeskClient.Tests;
@@ -454,15 +455,23 @@ namespace BackOffice.Tests
             lCharge.Amount = 30m;
             lCharge.Quantity = 1;
             Assert.True(Desk.SdlDB.DBServer.SaveNewTransaction(ref lCharge, lAccount.accountID, -1, lProduct.ProductID, -1, false, Desk.SdlCache.ActiveUserID));
-            List<string> lUsers = null;
+            List<string> lUsers = null, lCovering = null;
             string lTitle = null;
             Run(() => new SharedUtils.SuhCashUp(Desk.SdlCache.ActiveUserID), F =>
             {
                 lTitle = Find<Label>(F, "UserLabel").Text;
-                lUsers = Find<ListView>(F, "UsersListView").Items.Cast<ListViewItem>().Select(I => I.Text).ToList();
+                ListView lUsersList = Find<ListView>(F, "UsersListView");
+                lUsers = lUsersList.Items.Cast<ListViewItem>().Select(I => I.Text).ToList();
+                // the user clicked: the payments view, whose list no button or box may lie over
+                ListViewItem lMine = lUsersList.Items.Cast<ListViewItem>().Single(I => (int)I.Tag == Desk.SdlCache.ActiveUserID);
+                lMine.Selected = lMine.Focused = true;
+                F.GetType().GetMethod("UsersListView_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(F, new object[] { lUsersList, EventArgs.Empty });
+                ListView lPayments = Find<ListView>(F, "TransactionListView");
+                lCovering = F.Controls.Cast<Control>().Where(C => C != lPayments && C.Visible && C.Bounds.IntersectsWith(lPayments.Bounds)).Select(C => C.Name).ToList();
             });
             Assert.Equal("Cash up Employees", lTitle);
             Assert.Contains(Desk.SdlCache.DisplayName(Desk.SdlCache.ActiveUserID), lUsers);
+            Assert.Empty(lCovering);
         }
     }
 }

@@ -2899,7 +2899,7 @@ CREATE TABLE [dbo].[SXCashUps] (
     [CashUpNumber] int NULL,
     [ClosedToAccAmount] decimal(18,4) NULL DEFAULT (0),
     [ClosedToResAmount] decimal(18,4) NULL DEFAULT (0),
-    [FloatReceived] nvarchar(255) NULL,
+    [FloatReceived] decimal(18,4) NULL DEFAULT (0),
     [LinkID] int NULL,
     [Total] decimal(18,4) NULL DEFAULT (0),
     [UserCashOnHand] bit NOT NULL DEFAULT (0),

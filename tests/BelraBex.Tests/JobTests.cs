@@ -123,6 +123,8 @@ namespace BelraBex.Tests
             Assert.True(lDone.Result, lDone.MessageText);
             Assert.Equal(lDone.ID, Loaded(lPayment.TransactionID).CashUpNumber);
             Assert.False(Cashup.AnyOutstandingCashups(Venue.User));
+            // the day's cash-up list (cash-up management), which sums the cash-ups' floats
+            Assert.Equal("-120.00", CashupManagement.LoadPerUserCashUp(Venue.User, "< ALL >", DateTime.Today, new List<int> { Venue.User }).Single(C => C.CashupNumberID == lDone.ID).Cash);
 
             // Nothing is left open, so a second cash-up does nothing.
             Assert.False(Cashup.PerformCashup(Venue.User, Venue.User, 0m).Result);

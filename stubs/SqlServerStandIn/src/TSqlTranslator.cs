@@ -807,7 +807,10 @@ namespace SqlServerStandIn
                             else if (d == 0 && t[i].Is("AS")) asAt = i;
                         }
                         if (asAt < 0) return null;
-                        return "CAST(" + Expr(open + 1, asAt).Trim() + " AS " + MapType(Raw(asAt + 1, close)) + ")";
+                        string x = Expr(open + 1, asAt).Trim(), type = MapType(Raw(asAt + 1, close));
+                        // a day count cast to datetime counts from 1900-01-01 (the DATEDIFF(d, 0, x) idiom for x's day), as in DATEADD
+                        if (type == "timestamp" && t[First(open + 1, asAt)].Is("DATEDIFF")) x = "(TIMESTAMP '1900-01-01' + (" + x + ") * INTERVAL '1 day')";
+                        return "CAST(" + x + " AS " + type + ")";
                     }
                 case "CONVERT":
                     {

@@ -273,7 +273,11 @@ namespace JalvaVel
 
         public static SdlUser GetUserFromUserID(int pUserID)
         {
-            return Users.FirstOrDefault(U => U.UserID == pUserID);
+            SdlUser lUser = Users.FirstOrDefault(U => U.UserID == pUserID);
+            // a user another desk or the POS interface made after this list loaded: the list loads again once, as for products
+            if (lUser == null && pUserID > 0 && (Users = SdlDB.DBServer.LoadAllUsers()) != null)
+                lUser = mUsers.FirstOrDefault(U => U.UserID == pUserID);
+            return lUser;
         }
 
         public static string GetUserFirstLastName(int pUserID)

@@ -439,10 +439,9 @@ namespace BackOffice.Tests
             Assert.Contains(lArea.Name, lListed);
         }
 
-        [Fact]
-        public void The_cash_up_opens_on_the_users_to_cash_up()
+        /// <summary>A bar charge pUserID took, not cashed up yet.</summary>
+        private void Charge(int pUserID)
         {
-            // a charge the logged-in user took, not cashed up yet
             SdhProduct lProduct = NewStockProduct(Tag());
             var lAccount = Desk.SdlDB.DBServer.LoadAccount(-1);
             lAccount.name = "Bar " + Tag();
@@ -450,11 +449,17 @@ namespace BackOffice.Tests
             Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lAccount, Desk.SdlCache.ActiveUserID));
             SdhTransaction lCharge = Desk.SdlDB.DBServer.LoadTransaction(TransactionTypes.Income);
             Desk.SdlDB.DBServer.InitialiseTransaction(ref lCharge, TransactionTypes.Income);
-            lCharge.UserID = Desk.SdlCache.ActiveUserID;
+            lCharge.UserID = pUserID;
             lCharge.DateEffective = DateTime.Now;
             lCharge.Amount = 30m;
             lCharge.Quantity = 1;
-            Assert.True(Desk.SdlDB.DBServer.SaveNewTransaction(ref lCharge, lAccount.accountID, -1, lProduct.ProductID, -1, false, Desk.SdlCache.ActiveUserID));
+            Assert.True(Desk.SdlDB.DBServer.SaveNewTransaction(ref lCharge, lAccount.accountID, -1, lProduct.ProductID, -1, false, pUserID));
+        }
+
+        [Fact]
+        public void The_cash_up_opens_on_the_users_to_cash_up()
+        {
+            Charge(Desk.SdlCache.ActiveUserID);
             List<string> lUsers = null, lCovering = null;
             string lTitle = null;
             Run(() => new SharedUtils.SuhCashUp(Desk.SdlCache.ActiveUserID), F =>
@@ -472,6 +477,21 @@ namespace BackOffice.Tests
             Assert.Equal("Cash up Employees", lTitle);
             Assert.Contains(Desk.SdlCache.DisplayName(Desk.SdlCache.ActiveUserID), lUsers);
             Assert.Empty(lCovering);
+        }
+
+        [Fact]
+        public void A_waiter_made_after_the_desk_loaded_its_users_is_cashed_up()
+        {
+            // a waiter the POS interface makes on the server while the desk keeps the users it had loaded
+            Assert.NotEmpty(Desk.SdlCache.Users);
+            string lTag = Tag();
+            SdlUser lWaiter = new SdlUser { Firstname = "Pos", Lastname = "Waiter " + lTag, LoginName = "w" + lTag.ToLower(), LoginPassword = "5555", IsActive = true };
+            Assert.True(Desk.SdlDB.DBServer.SaveUser(ref lWaiter));
+            Charge(lWaiter.UserID);
+            object[] lArgs = { lWaiter.UserID, -1 };
+            Run(() => new SharedUtils.SuhCashUp(Desk.SdlCache.ActiveUserID), F =>
+                Assert.True((bool)F.GetType().GetMethod("doCashUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(F, lArgs)));
+            Assert.True((int)lArgs[1] > 0);
         }
     }
 }

@@ -114,6 +114,8 @@ namespace BelraBex.Tests
         [Fact]
         public void A_cash_up_stamps_the_users_open_transactions_once()
         {
+            // what other tests left open is cashed up first, so this cash-up holds this payment alone
+            Cashup.PerformCashup(Venue.User, Venue.User, 0m);
             int lContactID = Venue.NewContact("Edsger", "Dijkstra " + Venue.Tag());
             int lResID = Venue.NewReservation(lContactID);
             SdhTransaction lPayment = Post(lResID, lContactID, -120m, -1, (int)Enums.PaymentTypeConsts.Cash);

@@ -703,8 +703,14 @@ namespace SqlServerStandIn
             if (x.StartsWith("(TIMESTAMP '1900-01-01'")) return x;
             double d;
             if (double.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
-                return "(TIMESTAMP '1900-01-01' + (" + x + ") * INTERVAL '1 day')";
+                return FromDayZero(x);
             return "CAST(" + x + " AS timestamp)";
+        }
+
+        /// <summary>A SQL Server day number (days since 1900-01-01) as a timestamp.</summary>
+        static string FromDayZero(string pDays)
+        {
+            return "(TIMESTAMP '1900-01-01' + (" + pDays + ") * INTERVAL '1 day')";
         }
 
         static readonly Dictionary<int, string> Styles = new Dictionary<int, string>
@@ -774,7 +780,7 @@ namespace SqlServerStandIn
                         var a = Args(open, close);
                         var parts = SplitCommas(open + 1, close);
                         int d0 = First(parts[2][0], parts[2][1]);
-                        if (t[d0].Is("DATEDIFF")) a[2] = "(TIMESTAMP '1900-01-01' + (" + a[2] + ") * INTERVAL '1 day')";
+                        if (t[d0].Is("DATEDIFF")) a[2] = FromDayZero(a[2]);
                         string unit = DatePartUnit(a[0]);
                         if (unit == "doy" || unit == "dow") unit = "day";
                         string one = unit == "quarter" ? "3 month" : "1 " + unit;
@@ -809,7 +815,7 @@ namespace SqlServerStandIn
                         if (asAt < 0) return null;
                         string x = Expr(open + 1, asAt).Trim(), type = MapType(Raw(asAt + 1, close));
                         // a day count cast to datetime counts from 1900-01-01 (the DATEDIFF(d, 0, x) idiom for x's day), as in DATEADD
-                        if (type == "timestamp" && t[First(open + 1, asAt)].Is("DATEDIFF")) x = "(TIMESTAMP '1900-01-01' + (" + x + ") * INTERVAL '1 day')";
+                        if (type == "timestamp" && t[First(open + 1, asAt)].Is("DATEDIFF")) x = FromDayZero(x);
                         return "CAST(" + x + " AS " + type + ")";
                     }
                 case "CONVERT":

@@ -825,6 +825,16 @@ namespace SBase
             }
             catch (Exception ex)
             {
+                try
+                {
+                    if (lConn.State == ConnectionState.Open)
+                    {
+                        new System.Data.SqlClient.SqlCommand("ALTER DATABASE [" + DatabaseName() + "] SET MULTI_USER WITH NO_WAIT", lConn).ExecuteScalar();
+                    }
+                }
+                catch
+                {
+                }
                 lConn.Close();
                 WriteLog(ex, LogType.System);
                 System.IO.File.Delete(lBackPath + pFile + ".dat");

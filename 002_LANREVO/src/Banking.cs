@@ -30,7 +30,7 @@ namespace LANREVO
 				else { query += " WHERE ClientID IS NOT NULL"; }
 				if (Amount != 0.00M)
 				{
-					query += " AND Amount=" + Amount;
+					query += " AND Amount=@Amount";
 				}
 				if (!string.IsNullOrEmpty(Reference))
 				{
@@ -55,6 +55,7 @@ namespace LANREVO
 
 				cmd.Parameters.Add("@Date1", SqlDbType.DateTime).Value = pDate1;
 				cmd.Parameters.Add("@Date2", SqlDbType.DateTime).Value = pDate2;
+				cmd.Parameters.Add("@Amount", SqlDbType.Decimal).Value = Amount;
 				cmd.Parameters.Add("@CardStart", SqlDbType.VarChar).Value = CardNumber + "%";
 				cmd.Parameters.Add("@CardEnd", SqlDbType.VarChar).Value = "%" + CardNumber;
 				if (!string.IsNullOrEmpty(Reference))

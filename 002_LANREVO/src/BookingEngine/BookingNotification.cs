@@ -553,6 +553,9 @@ namespace LANREVO.BookingEngine
                         foreach (int venueID in lVenueIDArray)
                         {
                             
+                            totalAmount = 0;
+                            extraTotal = 0;
+                            deposit = 0;
                             SdlVenue venueContactDetails = new SdlVenue();
                             venueContactDetails.load(venueID, SdlDB.newConnection());
                             if (string.IsNullOrEmpty(pCurrencyFormat))
@@ -635,11 +638,12 @@ namespace LANREVO.BookingEngine
                                         sbChildDetails += "ren";
                                     }
                                 }
+                                decimal roomAmount = room.Amount;
                                 if (!SdlDB.ListIsNullOrEmpty<TempExtra>(room.Extras))
                                 {
                                     foreach (TempExtra extra in room.Extras)
                                     {
-                                        room.Amount -= extra.Price * extra.Quantity;
+                                        roomAmount -= extra.Price * extra.Quantity;
                                     }
                                 }
                                 lsbEmailSection.Append("<tr>");
@@ -650,7 +654,7 @@ namespace LANREVO.BookingEngine
                                 lsbEmailSection.Append("</tr>");
                                 lsbEmailSection.Append("<tr>");
                                 lsbEmailSection.Append("<td style=\"font-family: calibri; font-size:" + fsSubHeader + "; width:100;\"><strong>Total Price:</strong></td>");
-                                lsbEmailSection.Append("<td style=\"font-family: calibri; font-size:" + fsContent + "; width:250;\">" + lsCurrencySymbol + " " + room.Amount.ToString("##,##0.00") + "</td>");
+                                lsbEmailSection.Append("<td style=\"font-family: calibri; font-size:" + fsContent + "; width:250;\">" + lsCurrencySymbol + " " + roomAmount.ToString("##,##0.00") + "</td>");
                                 lsbEmailSection.Append("<td style=\"font-family: calibri; font-size:" + fsSubHeader + "; width:150;\"><strong>Rate:</strong></td>");
                                 lsbEmailSection.Append("<td style=\"font-family: calibri; font-size:" + fsContent + "; width:300;\">" + SdhRateNames.GetRateName(room.VenueID, room.RateNameID) + "</td>");
                                 lsbEmailSection.Append("</tr>");
@@ -703,8 +707,11 @@ namespace LANREVO.BookingEngine
 
 
                             //Guest information
-                            lsbEmailBody.Append("<html>");
-                            lsbEmailBody.Append("<body>");
+                            if (lsbEmailBody.Length == 0)
+                            {
+                                lsbEmailBody.Append("<html>");
+                                lsbEmailBody.Append("<body>");
+                            }
                             lsbEmailBody.Append("<table width=\"800\" cellspacing=\"0\" cellpadding=\"0\" align=\"center\">");
                             lsbEmailBody.Append("<tr>");
                             lsbEmailBody.Append("<td>");

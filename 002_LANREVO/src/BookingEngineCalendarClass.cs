@@ -131,16 +131,19 @@ namespace LANREVO
                                     }
                                 }
                             }
-                            // This loop runs over every RateStruct collected so far, including
-                            // entries from earlier months. It indexes this month's arrays by each
-                            // entry's day of the month.
+                            // This loop runs over the RateStructs collected for the month being
+                            // walked only. It indexes this month's arrays by each entry's day of
+                            // the month.
                             foreach (SdhRate.RateValues _lRateValues in _lRates.mRateVals)
                             {
                                 if(_lRateValues.mIsActive && _lRateValues.mProductID > 0 && _lRateValues.mIsPackage)
                                 {
                                     foreach(RateStruct _lRate in _rates)
                                     {
-                                        _lRate.ProductRates = new List<RateValues>();
+                                        if (_lRate.Date.Year != _lDate.Year || _lRate.Date.Month != _lDate.Month)
+                                            continue;
+                                        if (_lRate.ProductRates == null)
+                                            _lRate.ProductRates = new List<RateValues>();
                                         RateValues _lRateValues1 = new RateValues();
                                         _lRateValues1.ProductID = _lRateValues.mProductID;
                                         int _lIndex = _lRate.Date.Day - 1;
@@ -175,9 +178,11 @@ namespace LANREVO
                 }
                 return _rates;
             }
-            catch
+            catch (Exception ex)
             {
-                return _rates;
+                SdlDB.WriteLog(ex, pVenueID, SdlDB.LogType.BookingEngine);
+                // A part-built list is not handed on as if it were complete.
+                return null;
             }
         }
         #endregion

@@ -121,6 +121,7 @@ namespace LANREVO
 
                 RoomTypes = SdlRoomType.LoadAllWithoutRoomCodes(VenueID, ChannelID, pParams.RoomType, false);
 
+                ShowAvailability = pParams.ShowAddAvail;
                 if (!ShowAvailability)
                 {
                     //If availability was not requested in the url, check if the venue wants the availability shown

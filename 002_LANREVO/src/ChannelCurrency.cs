@@ -55,13 +55,14 @@ namespace LANREVO
 
                 SdlCountry countryGet = SdlCountries.CountryGet(CountryID);
 
-                ChannelCurrency theCurrency = null;
+                ChannelCurrency theCurrency = jsonChannelCurrency.FirstOrDefault(c => c.Country == countryGet.Name);
 
+                if (theCurrency == null)
                 foreach(ChannelCurrency channelCurrency in jsonChannelCurrency)
                 {
-                    // The first entry whose Country contains the country name, ignoring case,
-                    // wins. List order therefore decides which entry is picked when a name is a
-                    // substring of several entries.
+                    // Without an exact match, the first entry whose Country contains the country
+                    // name, ignoring case, wins. List order therefore decides which entry is picked
+                    // when a name is a substring of several entries.
                     if (channelCurrency.Country == countryGet.Name || channelCurrency.Country.Contains(countryGet.Name) || channelCurrency.Country.IndexOf(countryGet.Name, StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         theCurrency = channelCurrency;

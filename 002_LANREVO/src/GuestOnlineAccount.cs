@@ -343,7 +343,7 @@ namespace LANREVO
                 cmd.Parameters.Add( "@Balance", System.Data.SqlDbType.Money ).Value = pGuestInfo.GuestBlance;
                 cmd.Parameters.Add( "@GuestBirthDate", System.Data.SqlDbType.DateTime ).Value = pGuestInfo.BirthDate;
                 // ETA is sent as fixed five-character text.
-                cmd.Parameters.Add( "@GuestResETA", System.Data.SqlDbType.NChar, 5 ).Value = pGuestInfo.ETA;
+                cmd.Parameters.Add( "@GuestResETA", System.Data.SqlDbType.NChar, 5 ).Value = ( object ) pGuestInfo.ETA ?? DBNull.Value;
                 // Room and guest name fields pass an empty string instead of NULL when blank,
                 // while the optional contact fields become NULL.
                 cmd.Parameters.Add( "@RoomCode", System.Data.SqlDbType.NVarChar ).Value = toSQLStringParm( pGuestInfo.RoomCode, false );
@@ -592,10 +592,8 @@ namespace LANREVO
 
                 if ( rdr.HasRows )
                 {
-                    // The transactions are deleted when they are first read, before the rows are
-                    // copied out, so they can be fetched only once per response.
-                    executeSQLStr( "DELETE FROM ResponseTransactions WHERE ResponseID=" + pResponseID.ToString() );
-
+                    // The transactions are deleted after the rows are copied out and the reader is
+                    // closed, so they can be fetched only once per response.
                     while ( rdr.Read( ) )
                     {
                         ResponseTransaction transaction = new ResponseTransaction( );
@@ -623,6 +621,8 @@ namespace LANREVO
 
                         guestTransactions.Add( transaction );
                     }
+                    rdr.Close( );
+                    executeSQLStr( "DELETE FROM ResponseTransactions WHERE ResponseID=" + pResponseID.ToString() );
                 }
             }
             catch ( Exception ex )
@@ -771,13 +771,13 @@ namespace LANREVO
             return pValue;
         }
         /// <summary>
-        /// Formats a date as a quoted literal for inline SQL. The "/" in the format is the
-        /// culture's date separator, so the text depends on the current culture. Seconds are kept
-        /// and fractions are dropped.
+        /// Formats a date as a quoted ISO 8601 literal for inline SQL, using the invariant culture
+        /// so the text does not depend on the current culture or server date settings. Seconds
+        /// are kept and fractions are dropped.
         /// </summary>
         private static string toSQLDateTime( DateTime pDateTime )
         {
-            return "'" + pDateTime.ToString( "yyyy/MM/dd HH:mm:ss" ) + "'";
+            return "'" + pDateTime.ToString( "yyyy-MM-dd'T'HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture ) + "'";
         }
         #region Response Table
 

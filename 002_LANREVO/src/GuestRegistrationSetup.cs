@@ -418,8 +418,8 @@ namespace LANREVO
         }
         SqlCommand command = new SqlCommand(sqlStr, con);
 
-        command.Parameters.Add("@Header", SqlDbType.Text).Value = HeaderAndFooter.Header;
-        command.Parameters.Add("@Footer", SqlDbType.Text).Value = HeaderAndFooter.Footer;
+        command.Parameters.Add("@Header", SqlDbType.Text).Value = (object)HeaderAndFooter.Header ?? DBNull.Value;
+        command.Parameters.Add("@Footer", SqlDbType.Text).Value = (object)HeaderAndFooter.Footer ?? DBNull.Value;
         command.Parameters.Add("@VenueID", SqlDbType.Int).Value = VenueID;
 
         con.Open();

@@ -479,7 +479,7 @@ namespace LANREVO
 			try {
 				// The IDs are joined into the SQL text instead of being passed as parameters. This
 				// is only possible because they are ints.
-				string lSQLstr = "SELECT AttractionID,VenueID,Name,Type,DistanceUnit,Distance,IsActive FROM SdlAttractions " +
+				string lSQLstr = "SELECT AttractionID,VenueID,Name,Type,DistanceUnit,Distance,IsActive,ChannelPropertyID FROM SdlAttractions " +
 					"(NOLOCK)" +
 					" WHERE VenueID=" + pVenueID;
 
@@ -500,9 +500,9 @@ namespace LANREVO
 								attraction.DistanceUnit = SdlDB.SQLGetString(drdr, 4);
 								attraction.Distance = SdlDB.SQLGetDecimal(drdr, 5);
 								attraction.IsActive = !drdr.IsDBNull(6) && drdr.GetBoolean(6);
+								attraction.ChannelPropertyID = SdlDB.SQLGetId(drdr, 7);
 								// The clone is shallow, and each row already gets a new object, so
-								// the copy adds nothing to what is stored. ChannelPropertyID is
-								// not selected, so it stays at its default of 0.
+								// the copy adds nothing to what is stored.
 								lOut.Add((SdlAttractions)attraction.MemberwiseClone());
 							}
 						}

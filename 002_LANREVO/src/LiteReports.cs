@@ -1079,7 +1079,7 @@ namespace LANREVO
                     "\tFROM SdTransactions as trans WHERE " + transWhere + " AND trans.ProductID IS NOT NULL" +
                     "\tAND trans.IsAccommodation = " + SdlDB.SQLBoolean(false) + " AND trans.OnAccount = " + SdlDB.SQLBoolean(true) + ") AS TransExtraCompanyLevy2," +
                     "\t(SELECT ISNULL(SUM(ISNULL(trans.Tax,0)),0)" +
-                    "\tFROM SdTransactions as trans WHERE " + transWhere + " AND trans.ExpenseTypeID IS NOT NULL AND trans.OnAccount = " + SdlDB.SQLBoolean(true) + ") AS TransExpenseCompany" +
+                    "\tFROM SdTransactions as trans WHERE " + transWhere + " AND trans.ExpenseTypeID IS NOT NULL AND trans.OnAccount = " + SdlDB.SQLBoolean(true) + ") AS TransExpenseCompanyTax" +
                     "\tFROM SdReservations AS res" +
                     "\tWHERE res.VenueID = @VenueID" +
                     "\tAND res.ProductID IS NOT NULL" +
@@ -1371,7 +1371,7 @@ namespace LANREVO
                     sqlCommandText = " SELECT ISNULL(SUM(singleRN),0) AS TotalBlockedRoomNights, ISNULL(SUM(singleBN),0) AS TotalBlockedBedNights " +
                         "FROM SdReservations AS R INNER JOIN ( " +
                         "SELECT rnR.Row_ReservationID, " +
-                        "CASE WHEN ((@StartDate <= rnR.DateArrival) AND (@EndDate >= rnR.DateArrival )) THEN SUM(DATEDIFF(DAY, rnR.DateArrival, rnR.DateDeparture )) ELSE CASE WHEN ((@StartDate > rnR.DateArrival) AND (@EndDate < rnR.DateDeparture )) THEN SUM(DATEDIFF(DAY, @StartDate, @EndDate) + 1) ELSE CASE WHEN (@StartDate <= rnR.DateArrival) THEN SUM(DATEDIFF(DAY, rnR.DateArrival, @EndDate) + 1) ELSE CASE WHEN (@EndDate >= rnR.DateArrival) THEN SUM(DATEDIFF(DAY, @StartDate, rnR.DateDeparture )) ELSE SUM(DATEDIFF(DAY, rnR.DateArrival, rnR.DateDeparture )) end end end end AS singleRN, " +
+                        "CASE WHEN ((@StartDate <= rnR.DateArrival) AND (@EndDate >= rnR.DateDeparture )) THEN SUM(DATEDIFF(DAY, rnR.DateArrival, rnR.DateDeparture )) ELSE CASE WHEN ((@StartDate > rnR.DateArrival) AND (@EndDate < rnR.DateDeparture )) THEN SUM(DATEDIFF(DAY, @StartDate, @EndDate) + 1) ELSE CASE WHEN (@StartDate <= rnR.DateArrival) THEN SUM(DATEDIFF(DAY, rnR.DateArrival, @EndDate) + 1) ELSE CASE WHEN (@EndDate >= rnR.DateArrival) THEN SUM(DATEDIFF(DAY, @StartDate, rnR.DateDeparture )) ELSE SUM(DATEDIFF(DAY, rnR.DateArrival, rnR.DateDeparture )) end end end end AS singleRN, " +
                         "CASE WHEN ((@StartDate <= rnR.DateArrival) AND (@EndDate >= rnR.DateDeparture )) THEN SUM((rnR.Adults + rnR.Child1 + rnR.Child2 + rnR.Child3) * DATEDIFF(DAY, rnR.DateArrival, rnR.DateDeparture )) ELSE CASE WHEN ((@StartDate > rnR.DateArrival) AND (@EndDate < rnR.DateDeparture )) THEN SUM((rnR.Adults + rnR.Child1 + rnR.Child2 + rnR.Child3) * (DATEDIFF(DAY, @StartDate, @EndDate) + 1)) ELSE CASE WHEN (@StartDate <= rnR.DateArrival) THEN SUM((rnR.Adults + rnR.Child1 + rnR.Child2 + rnR.Child3) * (DATEDIFF(DAY, rnR.DateArrival, @EndDate) + 1)) ELSE CASE WHEN (@EndDate >= rnR.DateArrival) THEN SUM((rnR.Adults + rnR.Child1 + rnR.Child2 + rnR.Child3) * DATEDIFF(DAY, @StartDate, rnR.DateDeparture )) ELSE SUM((rnR.Adults + rnR.Child1 + rnR.Child2 + rnR.Child3) * DATEDIFF(DAY, rnR.DateArrival, rnR.DateDeparture )) end end end end AS singleBN " +
                         "FROM SdReservations AS rnR INNER JOIN " +
                         " (" +

@@ -1187,7 +1187,7 @@ namespace LANREVO
                                 "TempReservation.VenueID" +
                                 " FROM TempReservation" +
                                 " inner join TempRoom on TempReservation.BookID=TempRoom.BookID" +
-                                " WHERE (TempReservation.DateCreated >= @Date AND TempReservation.DateCreated <= @EndDate) AND TempReservation.Saved=" + SdlDB.SQLBoolean(true) + " AND TempReservation.WebResNumber IS NOT NULL";
+                                " WHERE (TempReservation.DateCreated >= @Date AND TempReservation.DateCreated < @EndDate) AND TempReservation.Saved=" + SdlDB.SQLBoolean(true) + " AND TempReservation.WebResNumber IS NOT NULL";
 
                 if (pVenueID > 0)
                 {
@@ -1202,7 +1202,7 @@ namespace LANREVO
 
                 SqlCommand cmd = new SqlCommand(sql, conn);
                 cmd.Parameters.Add("@Date", SqlDbType.DateTime).Value = pDate.Date;
-                cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = pEndDate.Date;
+                cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = pEndDate.Date.AddDays(1);
 
                 using (SqlDataReader reader = cmd.ExecuteReader())
                 {
@@ -1399,9 +1399,9 @@ namespace LANREVO
                             SdlReservation.UpdateAvail(start, end, id, venueID, pSyncType);
                             updateAvailComplete = true;
                         }
-                        catch
+                        catch (Exception ex) when (ex.InnerException is SqlException sqlEx && sqlEx.Number == 1205)
                         {
-                            // Try again (e.g. after a dead lock or timeout)
+                            // Try again after a dead lock
                         }
                     }
                 }

@@ -884,7 +884,7 @@ namespace LANREVO.BookingEngine
                     @" ,BT.VenueID" + // 14
                     " FROM BookingTemp BT" +
                     " INNER JOIN BookingTempRooms BTR ON BTR.BookingID = BT.BookingID" +
-                    " WHERE (BT.DateCreated >= @StartDate AND BT.DateCreated <= @EndDate) AND BT.Saved=" + SdlDB.SQLBoolean(true) +
+                    " WHERE (BT.DateCreated >= @StartDate AND BT.DateCreated < @EndDate) AND BT.Saved=" + SdlDB.SQLBoolean(true) +
                     " AND BT.ReferenceNumber IS NOT NULL";
 
                 if (pVenueID > 0) strsql += " AND BT.VenueID=" + pVenueID.ToString();
@@ -898,7 +898,7 @@ namespace LANREVO.BookingEngine
                     using (SqlCommand dbcmd = new SqlCommand(strsql, dbcon))
                     {
                         dbcmd.Parameters.Add("@StartDate", SqlDbType.DateTime).Value = pStartDate.Date;
-                        dbcmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = pEndDate.Date;
+                        dbcmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = pEndDate.Date.AddDays(1);
 
                         using (SqlDataReader dbread = dbcmd.ExecuteReader())
                         {

@@ -198,10 +198,10 @@ namespace LANREVO
 				{
 					mArr = new SdContactText2[rows];
 					sql = "SELECT ContactText2ID,ChannelID,Name,VenueID FROM SdContactText2s WHERE";
-					// The count above filters on venue and channel, but this SELECT filters on
-					// venue alone when a venue is given. The break below keeps the array from
+					// Like the count above, this SELECT filters on venue and channel when a venue
+					// is given. The break below keeps the array from
 					// overrunning if more rows come back than were counted.
-					if (pVenueID>0) sql = sql + " VenueID=" + pVenueID.ToString() ;
+					if (pVenueID>0) sql = sql + " VenueID=" + pVenueID.ToString() + " AND ChannelID=" + pChannelID.ToString();
                     else if (pChannelID > 0) sql = sql + " ChannelID=" + pChannelID.ToString();
 					sql = sql + " ORDER BY Name";
 					SqlCommand cmd = new SqlCommand(sql,SdlDB.Connection);

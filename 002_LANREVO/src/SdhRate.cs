@@ -2991,7 +2991,10 @@ namespace LANREVO
                                                             break;
                                                         case (int)SdlDB.RateTypeConsts.Sliding:
                                                             // convert rate to sliding
-                                                            convertPPRateToSliding(ref rate, days);
+                                                            if (rate.RateType != (int)SdlDB.RateTypeConsts.Sliding)
+                                                            {
+                                                                convertPPRateToSliding(ref rate, days);
+                                                            }
                                                             // add to sliding rate
                                                             rate.mSingle[i] += extra.mSingle[j];
                                                             rate.mSharing[i] += extra.mSharing[j];
@@ -3106,7 +3109,7 @@ namespace LANREVO
                             // nothing extra.
                             if ((end - newRate.StartDate).Days >= 0)
                             {
-                                newRate.EndDate = rates[i].EndDate;
+                                newRate.EndDate = end;
                                 resRates.Add(newRate);
                             }// else leave, nothing more to do
                         }
@@ -3878,6 +3881,7 @@ namespace LANREVO
             message.MinLos = rate.MinLos;
             message.RateType = rate.RateType;
             message.ProductTypeID = rate.ProductTypeID;
+            message.RateNameID = rate.RateNameID;
             message.VenueID = rate.VenueID;
 
             message.IsPackage = rate.IsPackage;

@@ -196,17 +196,17 @@ namespace LANREVO
                     if (rate.mRateVals[i].mRateType != (int)SdhRate.RateKey.K) // comming to this loop only if it is a package rate and has a product type, k type rates for products are always=0
                     {
                         // get the no: of units for package
-                        int lQty = (rate.mRateVals[i].mQuantity[pStartDate.Day - 1] == 0) ? (pEndDate - pStartDate).Days : rate.mRateVals[i].mQuantity[pStartDate.Day - 1];
+                        int lQty = (rate.mRateVals[i].mQuantity[pStartDate.Day - 1] == 0) ? (pEndDate.Date - pStartDate.Date).Days : rate.mRateVals[i].mQuantity[pStartDate.Day - 1];
 
                         getRateAmount(effectiveDate, rate.mRateVals[i], out pSinglePrice, out pSharingPrice, out pExtraAdultPrice, out pAdult4, out pAdult5, out pAdult6, out pAdult7, out pAdult8, out pAdult9p, out pPerAdultPrice, out pChild1Price, out pChild2Price, out pChild3Price, out pUnitPrice);
                         // Spreads the package quantity over the stay so the extra becomes a
                         // nightly amount. Example: a unit price of 30 with quantity 2 over a
                         // 4-night stay adds 30 * 2 / 4 = 15 per night.
-                        obj.ProductPerAdultPrice += (pPerAdultPrice * lQty) / (pEndDate - pStartDate).Days;
-                        obj.ProductChild1Price += (pChild1Price * lQty) / (pEndDate - pStartDate).Days;
-                        obj.ProductChild2Price += (pChild2Price * lQty) / (pEndDate - pStartDate).Days;
-                        obj.ProductChild3Price += (pChild3Price * lQty) / (pEndDate - pStartDate).Days;
-                        obj.ProductUnitPrice += (pUnitPrice * lQty) / (pEndDate - pStartDate).Days;
+                        obj.ProductPerAdultPrice += (pPerAdultPrice * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        obj.ProductChild1Price += (pChild1Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        obj.ProductChild2Price += (pChild2Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        obj.ProductChild3Price += (pChild3Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        obj.ProductUnitPrice += (pUnitPrice * lQty) / (pEndDate.Date - pStartDate.Date).Days;
                     }
                 }
             }
@@ -461,9 +461,9 @@ namespace LANREVO
             int pNoOfDays = 0;
             RatePrices objAvgPrice = new RatePrices();
 
-            // Unlike getAveragePrice, the times of day are kept here, so TotalDays can be
-            // fractional and Convert rounds it to the nearest whole number.
-            pNoOfDays = Convert.ToInt32((pEndDate - pStartDate).TotalDays);
+            // As in getAveragePrice, the times of day are dropped, so every night in the range
+            // is counted.
+            pNoOfDays = Convert.ToInt32((pEndDate.Date - pStartDate.Date).TotalDays);
 
             SdlRoomType.MaxPaxInfo obj = SdlRoomType.GetMaxPax(pVenueID, pChannelID, pProductTypeID);
 

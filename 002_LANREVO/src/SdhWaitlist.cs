@@ -437,7 +437,8 @@ namespace LANREVO
                 {
                     for (int x = 0; x < mAccProducts.Count; x++)
                     {
-                        sql = "INSERT INTO SdWaitlistProducts (WaitlistID,ProductID,Adults,Child1,Child2,Child3,Accommodation,VenueID,ChannelID) VALUES ("
+                        sql = "INSERT INTO SdWaitlistProducts (WaitlistID,ProductID,Adults,Child1,Child2,Child3,Accommodation,VenueID,ChannelID,"
+                            + "PricePerDayUnit,PricePerDaySingle,PricePerDayExtraAdult,PricePerDayChild1,PricePerDayChild2,PricePerDayChild3) VALUES ("
                             + SdlDB.SQLSetIdStr(mWaitlistID) + ","
                             + SdlDB.SQLSetIdStr(mAccProducts[x].ProductID) + ","
                             + mAccProducts[x].Adults.ToString() + ","
@@ -446,8 +447,9 @@ namespace LANREVO
                             + mAccProducts[x].Child3.ToString() + ","
                             + SdlDB.SQLBoolean(mAccProducts[x].Accommodation) + ","
                             + SdlDB.SQLSetIdStr(mVenueID) + ","
-                            + SdlDB.SQLSetIdStr(mChannelID) + ")";
-                        new SqlCommand(sql, connection).ExecuteNonQuery();
+                            + SdlDB.SQLSetIdStr(mChannelID) + ","
+                            + "@PricePerDayUnit,@PricePerDaySingle,@PricePerDayExtraAdult,@PricePerDayChild1,@PricePerDayChild2,@PricePerDayChild3)";
+                        executeProductInsert(sql, connection, mAccProducts[x]);
                     }
                 }
 
@@ -455,7 +457,8 @@ namespace LANREVO
                 {
                     for (int x = 0; x < mProducts.Count; x++)
                     {
-                        sql = "INSERT INTO SdWaitlistProducts (WaitlistID,ProductID,Adults,Child1,Child2,Child3,Accommodation,VenueID,ChannelID) VALUES ("
+                        sql = "INSERT INTO SdWaitlistProducts (WaitlistID,ProductID,Adults,Child1,Child2,Child3,Accommodation,VenueID,ChannelID,"
+                            + "PricePerDayUnit,PricePerDaySingle,PricePerDayExtraAdult,PricePerDayChild1,PricePerDayChild2,PricePerDayChild3) VALUES ("
                             + SdlDB.SQLSetIdStr(mWaitlistID) + ","
                             + SdlDB.SQLSetIdStr(mProducts[x].ProductID) + ","
                             + mProducts[x].Adults.ToString() + ","
@@ -464,8 +467,9 @@ namespace LANREVO
                             + mProducts[x].Child3.ToString() + ","
                             + SdlDB.SQLBoolean(mProducts[x].Accommodation) + ","
                             + SdlDB.SQLSetIdStr(mVenueID) + ","
-                            + SdlDB.SQLSetIdStr(mChannelID) + ")";
-                        new SqlCommand(sql, connection).ExecuteNonQuery();
+                            + SdlDB.SQLSetIdStr(mChannelID) + ","
+                            + "@PricePerDayUnit,@PricePerDaySingle,@PricePerDayExtraAdult,@PricePerDayChild1,@PricePerDayChild2,@PricePerDayChild3)";
+                        executeProductInsert(sql, connection, mProducts[x]);
                     }
                 }
                 connection.Close();
@@ -476,6 +480,18 @@ namespace LANREVO
                 connection.Close();
                 throw new Exception("Could not save products", ex);
             }
+        }
+
+        private static void executeProductInsert(string pSql, SqlConnection pConnection, SdhWaitlistProduct pProduct)
+        {
+            SqlCommand cmd = new SqlCommand(pSql, pConnection);
+            cmd.Parameters.AddWithValue("@PricePerDayUnit", pProduct.PricePerDayUnit);
+            cmd.Parameters.AddWithValue("@PricePerDaySingle", pProduct.PricePerDaySingle);
+            cmd.Parameters.AddWithValue("@PricePerDayExtraAdult", pProduct.PricePerDayExtraAdult);
+            cmd.Parameters.AddWithValue("@PricePerDayChild1", pProduct.PricePerDayChild1);
+            cmd.Parameters.AddWithValue("@PricePerDayChild2", pProduct.PricePerDayChild2);
+            cmd.Parameters.AddWithValue("@PricePerDayChild3", pProduct.PricePerDayChild3);
+            cmd.ExecuteNonQuery();
         }
 
         public bool deleteTransaction(int pWaitlistTransactionID)

@@ -980,7 +980,7 @@ namespace LANREVO
                     + "sx.VenueID,sx.ChannelID,(SELECT v.Name FROM SdVenues as v WHERE v.VenueID = sx.VenueID),sx.IsDefault,sx.CommPerc,sx.DepositPerc "
                     + "FROM SxAccountRateNames as sx WHERE sx.Row_AccountID=" + pRow_AccountID.ToString()
                     + " AND " + (pIsLiteChannel ? "(sx.ChannelID=" + pChannelID.ToString() + " AND sx.VenueID=" + pVenueID.ToString() + ")" : "sx.ChannelID=" + pChannelID.ToString())
-                    + " AND Row_RateNameID IN (SELECT Row_RateNameID FROM SdRateNames (NOLOCK) WHERE SdRateNames.IsActive=" + SdlDB.SQLBoolean(true) + ")"
+                    + " AND (sx.Row_RateNameID = -1 OR sx.Row_RateNameID IN (SELECT Row_RateNameID FROM SdRateNames (NOLOCK) WHERE SdRateNames.IsActive=" + SdlDB.SQLBoolean(true) + "))"
                     + " ORDER BY sx.VenueID";
 
                 SqlCommand sqlComm = new SqlCommand(sSql, sqlCon);

@@ -685,7 +685,11 @@ namespace LANREVO
                 {
                     foreach (int ID in pSpecial.RoomTypeIDs)
                     {
-                        _RoomTypeName.Add(_RoomTypes.Find(RT => RT.RoomTypeID == ID).Name);
+                        int _RoomTypeIndex = _RoomTypes.FindIndex(RT => RT.RoomTypeID == ID);
+                        if (_RoomTypeIndex >= 0)
+                        {
+                            _RoomTypeName.Add(_RoomTypes[_RoomTypeIndex].Name);
+                        }
                     }
                 }
                 else
@@ -698,7 +702,7 @@ namespace LANREVO
                 // "Double,Twin".
                 _RoomTypeName.Sort();
 
-                pSpecial.Description = pSpecial.Description.Replace("{RoomType}", ((pSpecial.RoomTypeIDs.Count == 1) ? _RoomTypeName[0] : String.Join(",", _RoomTypeName.ToArray()))).Replace("{Product}", _ProductName);
+                pSpecial.Description = pSpecial.Description.Replace("{RoomType}", ((_RoomTypeName.Count == 1) ? _RoomTypeName[0] : String.Join(",", _RoomTypeName.ToArray()))).Replace("{Product}", _ProductName);
             }
 
             return pSpecial.Description;

@@ -28,6 +28,8 @@ namespace LANREVO
     //
     //.........................
 
+    private static SdlChannel[] _mChannels;
+
     /// <summary>
     /// The available Channels
     /// </summary>
@@ -39,7 +41,7 @@ namespace LANREVO
       }
       set
       {
-        SdlChannels.mChannels = value;
+        SdlChannels._mChannels = value;
       }
     }
 

@@ -217,10 +217,12 @@ namespace LANREVO
       public static void SaveAll(int pRow_ReservationID, SdlExtraProduct[] pExtraProducts)
       {
          SqlConnection Myconn = SdlDB.newConnection();
+         SqlTransaction MyTrans = null;
          try
          {
             Myconn.Open();
-            SqlCommand MyCommand = new SqlCommand("DELETE FROM SdExtraProducts WHERE Row_ReservationID=@Row_ReservationID", Myconn);
+            MyTrans = Myconn.BeginTransaction();
+            SqlCommand MyCommand = new SqlCommand("DELETE FROM SdExtraProducts WHERE Row_ReservationID=@Row_ReservationID", Myconn, MyTrans);
             MyCommand.Parameters.Add("@Row_ReservationID", SqlDbType.Int).Value = pRow_ReservationID;
             MyCommand.ExecuteNonQuery();
             if (pExtraProducts != null)
@@ -229,7 +231,7 @@ namespace LANREVO
                // "Could not save products".
                for (int i = 0; i < pExtraProducts.Length; i++)
                {
-                  MyCommand = new SqlCommand("INSERT INTO SdExtraProducts (Row_ReservationID,ProductID,Quantity,EffectiveDate,Price,Type,Code,Description,CRSChargeNo) VALUES (@Row_ReservationID,@ProductID,@Quantity,@EffectiveDate,@Price,@Type,@Code,@Description,@CRSChargeNo)", Myconn);
+                  MyCommand = new SqlCommand("INSERT INTO SdExtraProducts (Row_ReservationID,ProductID,Quantity,EffectiveDate,Price,Type,Code,Description,CRSChargeNo) VALUES (@Row_ReservationID,@ProductID,@Quantity,@EffectiveDate,@Price,@Type,@Code,@Description,@CRSChargeNo)", Myconn, MyTrans);
                   MyCommand.Parameters.Add("@Row_ReservationID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(pRow_ReservationID);
                   // IDs go through SdlDB.SQLSetIdParm, so the same conversion is applied on save
                   // for ProductID, CRSChargeNo and the reservation ID.
@@ -244,11 +246,14 @@ namespace LANREVO
                   MyCommand.ExecuteNonQuery();
                }
             }
+            MyTrans.Commit();
             Myconn.Close();
 
          }
          catch (Exception err)
          {
+            if (MyTrans != null && MyTrans.Connection != null)
+               MyTrans.Rollback();
             Myconn.Close();
             SdlDB.WriteLog(err, -1, SdlDB.LogType.System);
             throw new Exception("Could not save products", err);

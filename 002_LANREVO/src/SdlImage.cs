@@ -767,9 +767,8 @@ namespace LANREVO
                         l_Image.ImageID = l_Read.GetInt32(0);
                         l_Image.Image = (Byte[])l_Read.GetValue(1);
                         l_Image.FileSize = l_Read.GetInt32(2);
-                        // PMSImageID has no NULL check here, so a NULL value throws and fails the
-                        // whole load.
-                        l_Image.PMSImageID = Convert.ToInt32(l_Read.GetString (3));
+                        // A NULL PMSImageID is given as -1.
+                        l_Image.PMSImageID = l_Read.IsDBNull(3) ? -1 : Convert.ToInt32(l_Read.GetString (3));
                         l_Image.BDCTagID = l_Read.IsDBNull(4) ? -1 : l_Read.GetInt32(4);
                         l_Image.VenueID = pVenueID;
                         l_Return.Add(l_Image);

@@ -294,11 +294,13 @@ namespace LANREVO
     [Serializable]
     public class SdlIntegrators
     {
+        private static SdlIntegrator[] sIntegrators = null;
+
         /// <summary>
         /// Every read of this property runs loadAll(), which opens its own connection and queries
         /// the whole table. A loop that reads it repeatedly pays for a full reload each time.
         /// </summary>
-        public static  SdlIntegrator[] mIntegrators { get { return loadAll(); } set{ mIntegrators = value;} }
+        public static  SdlIntegrator[] mIntegrators { get { return loadAll(); } set{ sIntegrators = value;} }
 
         public static SdlIntegrator getIntegrator(int integratorID)
         {

@@ -513,7 +513,7 @@ namespace LANREVO
         }
 
         /// <summary>
-        /// One SxInvoiceTransaction row is inserted per transaction on every successful Save. The
+        /// One SxInvoiceTransaction row is inserted per transaction not yet linked on every successful Save. The
         /// insert relies on the table's column order being InvoiceID, TransactionID, VenueID.
         /// </summary>
         private void saveSXTableInfo()
@@ -531,7 +531,8 @@ namespace LANREVO
                     // linking with an error. Links inserted earlier in the loop remain.
                     if (tran.TransactionID <= 0)
                         throw new Exception("Error updating Invoice Link : TransactionID was -1 for invoice ID " + mInvoiceID.ToString());
-                    SqlCommand dataCommand = new SqlCommand("INSERT INTO SxInvoiceTransaction VALUES (@InvoiceID,@TransactionID,@VenueID)", mSQLConn);
+                    SqlCommand dataCommand = new SqlCommand("IF NOT EXISTS (SELECT 1 FROM SxInvoiceTransaction WHERE InvoiceID=@InvoiceID AND TransactionID=@TransactionID AND VenueID=@VenueID) " +
+                                                            "INSERT INTO SxInvoiceTransaction VALUES (@InvoiceID,@TransactionID,@VenueID)", mSQLConn);
                     dataCommand.Parameters.Add("@InvoiceID", SqlDbType.Int).Value = mInvoiceID;
                     dataCommand.Parameters.Add("@TransactionID", SqlDbType.Int).Value = tran.TransactionID;
                     // The link row takes its venue from the transaction rather than from the

@@ -185,9 +185,9 @@ namespace LANREVO
                 wCmd.Parameters.Add( "@Taxed" , System.Data.SqlDbType.Bit ).Value = mTaxed;
                 wCmd.Parameters.Add( "@ChannelID" , System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm( mChannelID );
                 wCmd.Parameters.Add( "@VenueID" , System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm( mVenueID );
-                // MaxQuantity goes through the id helper like the id columns do. Load reads column
-                // 8 with GetInt32 and no null check, so a NULL stored here would make Load throw.
-                wCmd.Parameters.Add( "@MaxQuantity" , System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm( mMaxQuantity );
+                // MaxQuantity is stored as its plain value, never NULL. Load reads column 8 with
+                // GetInt32 and no null check, so a NULL stored here would make Load throw.
+                wCmd.Parameters.Add( "@MaxQuantity" , System.Data.SqlDbType.Int ).Value = mMaxQuantity;
                 wCmd.Parameters.Add( "@Levy1Applied" , System.Data.SqlDbType.Bit ).Value = mLevy1Applied;
                 wCmd.Parameters.Add( "@Levy2Applied" , System.Data.SqlDbType.Bit ).Value = mLevy2Applied;
                 wCmd.Parameters.Add( "@ProductTypeID" , System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm( mProductTypeID );

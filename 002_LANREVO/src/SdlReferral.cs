@@ -264,16 +264,16 @@ namespace LANREVO
 
             try
             {
-                string w = " WHERE";
+                string w = " WHERE 1=1";
                 // The venue filter only applies when a channel is also given; a venue alone is
                 // ignored.
                 if (pVenueID > 0 && pChannelID > 0)
                 {
-                    w += " VenueID=" + pVenueID.ToString() + " AND ChannelID=" + pChannelID.ToString();
+                    w += " AND VenueID=" + pVenueID.ToString() + " AND ChannelID=" + pChannelID.ToString();
                 }
                 else if (pChannelID > 0)
                 {
-                    w += " ChannelID=" + pChannelID.ToString();
+                    w += " AND ChannelID=" + pChannelID.ToString();
                 }
                 // Single quotes are doubled to keep the prefix inside the literal. The percent
                 // sign makes it a prefix match, and any % or _ typed in the name also act as LIKE

@@ -461,11 +461,11 @@ namespace LANREVO
         {
             decimal lResult = 0;
             int lDays = 0;
-            if(pInfo.ArrivalDate <= pStartDate && pInfo.DepartureDate > pStartDate)
+            if(pInfo.ArrivalDate <= pStartDate && pInfo.DepartureDate > pStartDate && pInfo.DepartureDate <= pEndDate)
                 lDays = (pInfo.DepartureDate.Date - pStartDate.Date).Days;
             else if(pInfo.ArrivalDate >= pStartDate && pInfo.DepartureDate <= pEndDate)
                 lDays = (pInfo.DepartureDate.Date - pInfo.ArrivalDate.Date).Days;
-            else if(pInfo.ArrivalDate <= pEndDate && pInfo.DepartureDate > pEndDate)
+            else if(pInfo.ArrivalDate >= pStartDate && pInfo.ArrivalDate <= pEndDate && pInfo.DepartureDate > pEndDate)
                 lDays = (pEndDate.Date - pInfo.ArrivalDate.Date).Days + 1;
             else if(pInfo.ArrivalDate < pStartDate && pInfo.DepartureDate > pEndDate)
                 lDays = (pEndDate.Date - pStartDate.Date).Days + 1;

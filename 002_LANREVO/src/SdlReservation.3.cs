@@ -90,7 +90,7 @@ namespace LANREVO
                                  " (SELECT (REPLACE(C.Name,' - All Channels','')) FROM SdChannels C WITH (NOLOCK) WHERE ChannelID = X.ChannelID)"
                         + " FROM SdRoomTypes WITH (NOLOCK)"
                         + " INNER JOIN SdRooms R WITH (NOLOCK) ON R.ProductTypeID= SdRoomTypes.ProductTypeID AND R.VenueID= SdRoomTypes.VenueID"
-                        + " INNER JOIN SxChannelRooms X WITH (NOLOCK) ON R.ProductID = X.ProductID AND R.VenueID= SdRoomTypes.VenueID"
+                        + " INNER JOIN SxChannelRooms X WITH (NOLOCK) ON R.ProductID = X.ProductID AND X.VenueID= SdRoomTypes.VenueID"
                         + " INNER JOIN SdVenueChannels V WITH (NOLOCK) ON V.ChannelID = X.ChannelID and V.VenueID = SdRoomTypes.VenueID"
                         + " WHERE SdRoomTypes.VenueID=" + venueID.ToString()
                         + " GROUP BY SdRoomTypes.VenueID, SdRoomTypes.ProductTypeID, SdRoomTypes.ProductTypeName, X.ChannelID";

@@ -45,11 +45,11 @@ namespace LANREVO
                 // venue.
                 if (!SdlDB.IsOnlineChannel(mChannelID))
                 {
-                    lSave = !(SdlAccount.CheckIfAccountExists(mBookedByName, mChannelID, -1));
+                    lSave = SdlAccount.CheckIfAccountExists(mBookedByName, mChannelID, -1);
                 }
                 if (!lSave)
                 {
-                    lSave = !(SdlAccount.CheckIfAccountExists(mBookedByName, -1, mVenueID));
+                    lSave = SdlAccount.CheckIfAccountExists(mBookedByName, -1, mVenueID);
                 }
                 if (!lSave)
                 {
@@ -694,13 +694,13 @@ namespace LANREVO
 
             if (mContacts != null)
             {
-                if (mContacts.Length == 1)
+                if (mContacts.Length == 1 && mContacts[0].Row_ContactID == row_contactID)
                 {
                     contacts = null;
                 }
                 else
                 {
-                    contacts = new SdlContact[mContacts.Length - 1];
+                    contacts = new SdlContact[mContacts.Length - Array.FindAll(mContacts, c => c.Row_ContactID == row_contactID).Length];
                     for (int pos = 0; pos < mContacts.Length; pos++)
                     {
                         if (mContacts[pos].Row_ContactID != row_contactID)

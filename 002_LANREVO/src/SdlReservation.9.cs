@@ -782,7 +782,7 @@ namespace LANREVO {
                     "SELECT R.WebResNumber, C.FirstName, C.LastName " +
                     "FROM SdReservations R " +
                     "INNER JOIN SdContacts C ON C.Row_ContactID=R.CRSContactID " +
-                    "WHERE R.WebResNumber IS NOT NULL AND R.VenueID=@VenueID AND (R.ReservationID=@ReservationID OR (R.WebResNumber=@CreditCardRefOwnWeb OR R.WebResNumber=@CreditCardRef))";
+                    "WHERE R.WebResNumber IS NOT NULL AND R.VenueID=@VenueID AND (R.ReservationID=@ReservationID OR (@CreditCardRef<>'' AND (R.WebResNumber=@CreditCardRefOwnWeb OR R.WebResNumber=@CreditCardRef)))";
 
                 using (SqlConnection myCon = SdlDB.newConnection()) {
                     myCon.Open();

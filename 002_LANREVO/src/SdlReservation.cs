@@ -785,7 +785,7 @@ namespace LANREVO
                 strFilter += " AND R.ProductID IN (SELECT SdRooms.ProductID FROM SdRooms WITH (NOLOCK) WHERE SdRooms.VenueID=" + VenueID.ToString() + ")";
                 strFilter += " AND R.IsTempStorage=" + SdlDB.SQLBoolean(false);
                 strFilter += " AND R.NoShow=" + SdlDB.SQLBoolean(false);
-                strFilter += " ORDER BY R.DateDeparture";
+                strFilter += " ORDER BY R.DateDeparture, R.Row_ReservationID";
 
                 List<SqlParameter> cParms = new List<SqlParameter>();
                 SqlParameter cParm = new SqlParameter("@DateDeparture", SqlDbType.DateTime);
@@ -823,9 +823,9 @@ namespace LANREVO
 
                 dr = cmde.ExecuteReader();
 
-                // Rows for one reservation are merged only while they arrive one after another.
-                // The loop closes a booking as soon as the id changes, so the same id appearing
-                // again later starts a separate entry.
+                // Rows for one reservation are merged only while they arrive one after another;
+                // the ORDER BY keeps them together, and the loop closes a booking as soon as the
+                // id changes.
                 while (dr.Read())
                 {
                     Row_ReservationID = SdlDB.SQLGetId(dr, 0);

@@ -1452,9 +1452,8 @@ namespace LANREVO
                     LanteLio.PMS2EMAIL.MailAttributes mailRes = new LanteLio.PMS2EMAIL.MailAttributes();
                     bool sendWithCopy = true;
 
-                    // The fallback lookup uses the first booking's VenueID, not the venue
-                    // currently being mailed.
-                    string venueAdminEmail = (string.IsNullOrEmpty(venue.AdminEmail) ? SdlVenues.getEmail(pBooking.VenueID) : venue.AdminEmail);
+                    // The fallback lookup uses the VenueID of the venue currently being mailed.
+                    string venueAdminEmail = (string.IsNullOrEmpty(venue.AdminEmail) ? SdlVenues.getEmail(venueId) : venue.AdminEmail);
 
                     if (!string.IsNullOrEmpty(venueAdminEmail))
                         mailRes.ToAddresses.Add(new LanteLio.PMS2EMAIL.Address { EmailAddress = venueAdminEmail });
@@ -1498,7 +1497,7 @@ namespace LANREVO
                         if (!string.IsNullOrEmpty(venue.AdminCell)) numberSMS = venue.AdminCell;
                         else if (!string.IsNullOrEmpty(venue.AdminTell)) numberSMS = venue.AdminTell;
                         if (!string.IsNullOrEmpty(numberSMS))
-                            SendConfirmationSMS(blnNoDeposit, venue.Name, numberSMS, "Lordalia", pBooking, venue, pWebResNums, itemTotal, itemDepTotal);
+                            SendConfirmationSMS(blnNoDeposit, venue.Name, numberSMS, "Lordalia", pBookings.Find(b => b.VenueID == venueId), venue, pWebResNums, itemTotal, itemDepTotal);
                     }
                 }
             }

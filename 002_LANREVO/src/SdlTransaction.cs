@@ -2999,7 +2999,7 @@ namespace LANREVO
 
         public bool CancelTransaction(string pReason, int pActiveUserID, bool pReverseCommissions, bool pSetWebUpdated = true)
         {
-            return CancelTransaction(pReason, pActiveUserID, true, true, pSetWebUpdated);
+            return CancelTransaction(pReason, pActiveUserID, pReverseCommissions, true, pSetWebUpdated);
         }
 
         /// <summary>
@@ -3407,7 +3407,7 @@ namespace LANREVO
             SdlTransaction _cancTran = new SdlTransaction();
             if (_cancTran.Load(TransactionID))
             {
-                if (_cancTran.CancelTransaction(pReason, pActiveUserID, pReverseCommissions, pCheckIfInvoiced))
+                if (_cancTran.CancelTransaction(pReason, pActiveUserID, pReverseCommissions, pCheckIfInvoiced, true))
                 {
                     bool ret = Save((float)mTaxPerc);
 

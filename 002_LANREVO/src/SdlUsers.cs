@@ -7,7 +7,8 @@ namespace LANREVO
     [Serializable()]
     public class SdlUsers
     {
-        static public SdlUser[] mUsers { get { return loadAll(-1); } set { mUsers = value; } }
+        static private SdlUser[] _mUsers;
+        static public SdlUser[] mUsers { get { return loadAll(-1); } set { _mUsers = value; } }
      
         static public SdlUser getUser(int userID)
         {

@@ -31,6 +31,19 @@ namespace LANREVO
 			private	string	mIncludedPriceText		= "";
 			private string	mFacebookPageID			= "";
 
+			private string	mCompanyRateName			= "";
+			private string	mCompanyIncludedPriceText	= "";
+			private int		mCompanyRateNameID			= -1;
+			private string	mCompanyRateName2			= "";
+			private string	mCompanyIncludedPriceText2	= "";
+			private int		mCompanyRateNameID2			= -1;
+			private string	mCompanyRateName3			= "";
+			private string	mCompanyIncludedPriceText3	= "";
+			private int		mCompanyRateNameID3			= -1;
+			private string	mCompanyRateName4			= "";
+			private string	mCompanyIncludedPriceText4	= "";
+			private int		mCompanyRateNameID4			= -1;
+
 			private string	mRateName2				= "";
 			private string	mIncludedPriceText2		= "";
 			private int		mRateNameID2				= -1;
@@ -161,6 +174,19 @@ namespace LANREVO
 			this.mIncludedPriceText	= "";
 			this.mFacebookPageID	= "";
 
+			this.mCompanyRateName			= "";
+			this.mCompanyIncludedPriceText	= "";
+			this.mCompanyRateNameID			= -1;
+			this.mCompanyRateName2			= "";
+			this.mCompanyIncludedPriceText2	= "";
+			this.mCompanyRateNameID2		= -1;
+			this.mCompanyRateName3			= "";
+			this.mCompanyIncludedPriceText3	= "";
+			this.mCompanyRateNameID3		= -1;
+			this.mCompanyRateName4			= "";
+			this.mCompanyIncludedPriceText4	= "";
+			this.mCompanyRateNameID4		= -1;
+
 			this.mRateName2			= "";
 			this.mIncludedPriceText2= "";
 			this.mRateNameID2		= -1;
@@ -279,6 +305,19 @@ namespace LANREVO
 					this.mRateNameID		= SdlDB.SQLGetId(lReader,10);
 					this.mFacebookPageID	= SdlDB.SQLGetString(lReader,14);
 
+					this.mCompanyRateName			= SdlDB.SQLGetString(lReader,11);
+					this.mCompanyRateNameID			= SdlDB.SQLGetId(lReader,12);
+					this.mCompanyIncludedPriceText	= SdlDB.SQLGetString(lReader,13);
+					this.mCompanyRateName2			= SdlDB.SQLGetString(lReader,24);
+					this.mCompanyIncludedPriceText2	= SdlDB.SQLGetString(lReader,25);
+					this.mCompanyRateNameID2		= SdlDB.SQLGetId(lReader,26);
+					this.mCompanyRateName3			= SdlDB.SQLGetString(lReader,27);
+					this.mCompanyIncludedPriceText3	= SdlDB.SQLGetString(lReader,28);
+					this.mCompanyRateNameID3		= SdlDB.SQLGetId(lReader,29);
+					this.mCompanyRateName4			= SdlDB.SQLGetString(lReader,30);
+					this.mCompanyIncludedPriceText4	= SdlDB.SQLGetString(lReader,31);
+					this.mCompanyRateNameID4		= SdlDB.SQLGetId(lReader,32);
+
 					this.mRateName2			= SdlDB.SQLGetString(lReader,15);
 					this.mIncludedPriceText2= SdlDB.SQLGetString(lReader,16);
 					this.mRateNameID2		= SdlDB.SQLGetId(lReader,17);
@@ -297,14 +336,14 @@ namespace LANREVO
 					// For online channels a true SendGuestConfirmationSMS on the venue forces
 					// guest SMS on; a false one defers to the stored column. Other channels use
 					// only the column.
-					this.mSMSGuest          = ( !SdlDB.IsOnlineChannel(pChannelID) ) ? lReader.GetBoolean(35) : (lAPIVenue.SendGuestConfirmationSMS==true) ? lAPIVenue.SendGuestConfirmationSMS : lReader.GetBoolean(35);
+					this.mSMSGuest          = ( !SdlDB.IsOnlineChannel(pChannelID) ) ? lReader.GetBoolean(36) : (lAPIVenue.SendGuestConfirmationSMS==true) ? lAPIVenue.SendGuestConfirmationSMS : lReader.GetBoolean(36);
 					// Same rule as the guest flag, driven by SendVenueConfirmationSMS.
-					this.mSMSVenue          = ( !SdlDB.IsOnlineChannel(pChannelID) ) ? lReader.GetBoolean(36) : (lAPIVenue.SendVenueConfirmationSMS==true) ? lAPIVenue.SendVenueConfirmationSMS : lReader.GetBoolean(36);
+					this.mSMSVenue          = ( !SdlDB.IsOnlineChannel(pChannelID) ) ? lReader.GetBoolean(35) : (lAPIVenue.SendVenueConfirmationSMS==true) ? lAPIVenue.SendVenueConfirmationSMS : lReader.GetBoolean(35);
 
 					// A null column turns e-mail off here, even though a fresh object defaults
 					// both e-mail flags to true.
-					this.mEmailGuest        = (lReader.IsDBNull(37)) ? false : lReader.GetBoolean(37);
-					this.mEmailVenue        = (lReader.IsDBNull(38)) ? false : lReader.GetBoolean(38);
+					this.mEmailGuest        = (lReader.IsDBNull(38)) ? false : lReader.GetBoolean(38);
+					this.mEmailVenue        = (lReader.IsDBNull(37)) ? false : lReader.GetBoolean(37);
                    
                     // An empty stored number falls back to SMSConfNumbers, or to AdminCell when
                     // that is null.
@@ -511,6 +550,18 @@ namespace LANREVO
                                      RateName,
                                      RateNameID,
                                      FacebookPageID,
+                                     CompanyRateName,
+                                     CompanyRateNameID,
+                                     CompanyIncludedPriceText,
+                                     CompanyRateName2,
+                                     CompanyIncludedPriceText2,
+                                     CompanyRateNameID2,
+                                     CompanyRateName3,
+                                     CompanyIncludedPriceText3,
+                                     CompanyRateNameID3,
+                                     CompanyRateName4,
+                                     CompanyIncludedPriceText4,
+                                     CompanyRateNameID4,
                                      RateName2 ,
                                      IncludedInPriceText2 , 
                                      RateNameID2 , 
@@ -541,6 +592,18 @@ namespace LANREVO
                                                       @RateName,
                                                       @RateNameID,
                                                       @FacebookPageID,
+                                                      @CompanyRateName,
+                                                      @CompanyRateNameID,
+                                                      @CompanyIncludedPriceText,
+                                                      @CompanyRateName2,
+                                                      @CompanyIncludedPriceText2,
+                                                      @CompanyRateNameID2,
+                                                      @CompanyRateName3,
+                                                      @CompanyIncludedPriceText3,
+                                                      @CompanyRateNameID3,
+                                                      @CompanyRateName4,
+                                                      @CompanyIncludedPriceText4,
+                                                      @CompanyRateNameID4,
                                                       @RateName2,
                                                       @IncludedInPriceText2,
                                                       @RateNameID2,
@@ -573,6 +636,18 @@ namespace LANREVO
 						lCommand.Parameters.Add("@CurrencyNumber",System.Data.SqlDbType.VarChar ).Value = SdlDB.SQLSetIdParm(this.mCurrencyNumber);
 						lCommand.Parameters.Add("@IncludedPriceText",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mIncludedPriceText, true);
 						lCommand.Parameters.Add("@FacebookPageID",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mFacebookPageID, true);
+						lCommand.Parameters.Add("@CompanyRateName",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mCompanyRateName, true);
+						lCommand.Parameters.Add("@CompanyRateNameID",System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm(this.mCompanyRateNameID);
+						lCommand.Parameters.Add("@CompanyIncludedPriceText",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mCompanyIncludedPriceText, true);
+						lCommand.Parameters.Add("@CompanyRateName2",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mCompanyRateName2, true);
+						lCommand.Parameters.Add("@CompanyIncludedPriceText2",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mCompanyIncludedPriceText2, true);
+						lCommand.Parameters.Add("@CompanyRateNameID2",System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm(this.mCompanyRateNameID2);
+						lCommand.Parameters.Add("@CompanyRateName3",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mCompanyRateName3, true);
+						lCommand.Parameters.Add("@CompanyIncludedPriceText3",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mCompanyIncludedPriceText3, true);
+						lCommand.Parameters.Add("@CompanyRateNameID3",System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm(this.mCompanyRateNameID3);
+						lCommand.Parameters.Add("@CompanyRateName4",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mCompanyRateName4, true);
+						lCommand.Parameters.Add("@CompanyIncludedPriceText4",System.Data.SqlDbType.VarChar ).Value = SdlDB.setStringPar(this.mCompanyIncludedPriceText4, true);
+						lCommand.Parameters.Add("@CompanyRateNameID4",System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm(this.mCompanyRateNameID4);
 						lCommand.Parameters.Add("@RateName",System.Data.SqlDbType.VarChar		).Value = SdlDB.setStringPar(this.mRateName, true);
 						lCommand.Parameters.Add("@RateNameID",System.Data.SqlDbType.Int			).Value = SdlDB.SQLSetIdParm(this.mRateNameID);
 

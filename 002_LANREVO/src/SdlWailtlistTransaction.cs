@@ -657,6 +657,7 @@ namespace LANREVO
             comTran.ChannelID = pRes.ChannelID;
             comTran.VenueID = pRes.VenueID;
             comTran.Row_ReservationID = pChargeTo_Row_ReservationID;
+            comTran.WaitlistID = pChargeTo_Row_ReservationID;
             comTran.Original_Row_ReservationID = pRes.Row_ReservationID;
             comTran.Comments = "Trade Discount";
             comTran.Quantity = 1;
@@ -936,6 +937,7 @@ namespace LANREVO
             packTrans.OnAccount = pOnAccount;
             packTrans.RateNameID = pRes.RateNameID;
             packTrans.Row_ReservationID = resERID;
+            packTrans.WaitlistID = resERID;
             packTrans.Original_Row_ReservationID = pRes.Row_ReservationID;
 
             //LEVIES ----

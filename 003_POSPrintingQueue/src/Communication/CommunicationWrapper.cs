@@ -222,8 +222,9 @@ namespace POSPrintingQueue.Communication
         {
             _request.Method = RestSharp.Method.POST;
             Parameter paramObject = CreateParameter(toPost);
-            // AddParameter appends to the shared request. Each call adds another body parameter
-            // rather than replacing the previous one.
+            // AddParameter appends to the shared request, so any earlier body parameter is
+            // removed first.
+            _request.Parameters.RemoveAll(p => p.Type == ParameterType.RequestBody);
             _request.AddParameter(paramObject);
 
             var response = _client.Execute(_request);
@@ -242,6 +243,7 @@ namespace POSPrintingQueue.Communication
         {
             _request.Method = RestSharp.Method.POST;
             Parameter paramObject = CreateParameter(toPost);
+            _request.Parameters.RemoveAll(p => p.Type == ParameterType.RequestBody);
             _request.AddParameter(paramObject);
 
             var response = _client.Execute(_request);
@@ -302,6 +304,7 @@ namespace POSPrintingQueue.Communication
         {
             _request.Method = RestSharp.Method.POST;
             Parameter paramObject = CreateParameter(toPost);
+            _request.Parameters.RemoveAll(p => p.Type == ParameterType.RequestBody);
             _request.AddParameter(paramObject);
 
             // No timeout is set here, so the request uses whatever timeout an earlier call left on
@@ -319,6 +322,7 @@ namespace POSPrintingQueue.Communication
             // Unlike the single-object version, the list version always sets 100 seconds.
             _request.Timeout = 100000;
             Parameter paramObject = CreateParameter(toPost);
+            _request.Parameters.RemoveAll(p => p.Type == ParameterType.RequestBody);
             _request.AddParameter(paramObject);
 
             _client.ExecuteAsync(_request, response => { });

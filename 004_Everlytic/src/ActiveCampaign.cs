@@ -422,6 +422,15 @@ namespace Everlytic
                 },
                 new JObject()
                 {
+                    ["title"] = "GUEST_PHONE",
+                    ["type"] = "text",
+                    ["descript"] = "Guest Phone",
+                    ["defval"] = "",
+                    ["visible"] = 1,
+                    ["isrequired"] = 0
+                },
+                new JObject()
+                {
                     ["title"] = "CONFIRMATION_NO",
                     ["type"] = "text",
                     ["descript"] = "Confirmation no",
@@ -576,7 +585,7 @@ namespace Everlytic
             JArray cfArr = new JArray();
 
             // Example with 230 fields on the service: the requests use offsets 0, 100 and 200, and
-            // paging stops once 230 titles have been collected.
+            // paging stops once 230 fields have been received.
             int limit = 100;
             int offset = 0;
 
@@ -615,17 +624,18 @@ namespace Everlytic
                             if (!exists)
                             {
                                 cfArr.Add(value);
-                                // The offset counts only fields that were actually added to the
-                                // result, so it stays equal to cfArr.Count.
-                                offset++;
                             }
+
+                            // The offset counts every field received, including skipped
+                            // duplicate titles.
+                            offset++;
                         }
                     }
                 }
 
                 // Paging stops once the service's reported total is no greater than the number
-                // collected.
-                if (cfJson.IsNullOrEmpty() || cfJson["meta"]["total"].IsNullOrEmpty() || cfJson["meta"]["total"].GetValue<int>() <= cfArr.Count)
+                // received.
+                if (cfJson.IsNullOrEmpty() || cfJson["meta"]["total"].IsNullOrEmpty() || cfJson["meta"]["total"].GetValue<int>() <= offset)
                     break;
             }
 

@@ -206,13 +206,14 @@ namespace Everlytic
                     tStream.Close();
                 }
 
-                var vWebResponse = vRequest.GetResponse();
+                using (var vWebResponse = vRequest.GetResponse())
                 if (vWebResponse != null)
                 {
                     var tQueryData = vWebResponse.GetResponseStream();
                     if (tQueryData != null)
                     {
-                        pResponse = new StreamReader(tQueryData).ReadToEnd();
+                        using (var tReader = new StreamReader(tQueryData))
+                            pResponse = tReader.ReadToEnd();
                     }
                 }
             }
@@ -231,6 +232,7 @@ namespace Everlytic
                     }
                     else if (!string.IsNullOrEmpty(e.Message))
                         tLogData = "ExceptionMessage: " + e.Message;
+                    e.Response.Close();
                 }
                 else if (!string.IsNullOrEmpty(e.Message))
                     tLogData = "ExceptionMessage: " + e.Message;

@@ -73,10 +73,9 @@ namespace Everlytic
                             }
                         }
 
-                        // Whole days only, with the time of day ignored. For example, arriving on
-                        // the 10th at 14:00 and leaving on the 12th at 10:00 is 1 day 20 hours,
-                        // which gives 1.
-                        int nights = (si.Departure - si.Arrival).Days;
+                        // Counts calendar dates, ignoring the time of day. For example, arriving on
+                        // the 10th at 14:00 and leaving on the 12th at 10:00 gives 2.
+                        int nights = (si.Departure.Date - si.Arrival.Date).Days;
 
                         JObject ac = new JObject();
                         ac["firstName"] = si.FirstName;

@@ -47,9 +47,9 @@ namespace Everlytic
 
                     foreach (var tSurveyInfo in pSurveyInfo)
                     {
-                        // Days truncates partial days. Arriving at 14:00 and leaving at 10:00
-                        // three dates later gives 2, not 3.
-                        var tNights = (tSurveyInfo.Departure - tSurveyInfo.Arrival).Days;
+                        // Counts calendar dates, ignoring the time of day. Arriving at 14:00 and
+                        // leaving at 10:00 three dates later gives 3.
+                        var tNights = (tSurveyInfo.Departure.Date - tSurveyInfo.Arrival.Date).Days;
 
                         var item = new JObject();
                         item["RESORT"] = pVenueID;

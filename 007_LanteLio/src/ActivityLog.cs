@@ -59,6 +59,7 @@ namespace LanteLio
         {
             if (ClientID >= 0)
             {
+                initialise();
                 GetActivities(pStart, pEnd, pCheckDates, ClientID);
             }
             else

@@ -160,21 +160,22 @@ namespace LanteLio
                 //set unique id if not initialised
                 if (mFileID <= 0)
                 {
-                    // The new id is set on the object before the insert runs. If the insert fails,
-                    // a later save on this object takes the update path.
-                    mFileID = Sequence.getNextValue("Files");
+                    // The new id is set on the object only after the insert succeeds. If the insert
+                    // fails, a later save on this object inserts again.
+                    int newID = Sequence.getNextValue("Files");
                     // The five parameters below are bound by position and must follow this column
                     // order.
                     cmd = "INSERT INTO Files (FileID,FileName,TicketID,FileData,DateSaved) VALUES (?,?,?,?,?)";
                     con.Open();
                     OleDbCommand dbcmd = new OleDbCommand(cmd, con);
 
-                    dbcmd.Parameters.Add("FileID", OleDbType.Integer).Value = mFileID;
+                    dbcmd.Parameters.Add("FileID", OleDbType.Integer).Value = newID;
                     dbcmd.Parameters.Add("FileName", OleDbType.VarChar).Value = (mFileName == "") ? (object)DBNull.Value : mFileName;
                     dbcmd.Parameters.Add("TicketID", OleDbType.VarChar).Value = mTicketID;
                     dbcmd.Parameters.Add("FileData", OleDbType.VarBinary).Value = (mFileData == null) ? (object)DBNull.Value : mFileData;
                     dbcmd.Parameters.Add("DateSaved", OleDbType.Date).Value = DateTime.Now;
                     dbcmd.ExecuteNonQuery();
+                    mFileID = newID;
                     con.Close();
                 }
                 else

@@ -88,7 +88,7 @@ namespace LanteLio
                 DBCommands.WriteLog(ex);
                 throw new Exception("Could not load banking parameters", ex);
             }
-            return true;
+            return BankingGuid != Guid.Empty;
         }
         public Boolean LoadByReference(string pReference)
         {

@@ -80,6 +80,7 @@ namespace LanteLio
             }
             catch (Exception ex)
             {
+                mCurrencies = null;
                 conn.Close();
                 DBCommands.WriteLog(ex, -1);
                 throw new Exception("Could not load the Venue Currency", ex);

@@ -1268,7 +1268,7 @@ namespace LanteLio
                 // create command
                 OleDbCommand command = new OleDbCommand(strSQL, objConn);
                 // execute command
-                command.ExecuteNonQuery();
+                result = (command.ExecuteNonQuery() == 1);
                 // close connection
                 objConn.Close();
             }

@@ -29,7 +29,7 @@ namespace LanteLio
                 // whole name, giving for example "Ann " instead of null.
                 string strSQL = "SELECT ClientID,ProductCode,CurrencySymbol,Amount,AgentID,PurchaseAmount,ServiceFee,CreatedUserID,CreatedDate" +
                 ",(SELECT Name FROM Clients WHERE Clients.ClientID=ProductLeads.ClientID)" +
-                ",(SELECT ISNULL(Users.FirstName,'') + ' ' + ISNULL(Users.LastName,'')  FROM Users WHERE Users.UserID=ProductLeads.CreatedUserID)" +
+                ",(SELECT ISNULL(Users.FirstName,'') + ' ' + ISNULL(Users.LastName,'')  FROM Users WHERE Users.UserID=ProductLeads.AgentID)" +
                 " FROM ProductLeads WHERE ClientID =" + pClientID.ToString();
                 conn.Open();
                 OleDbCommand cmd = new OleDbCommand(strSQL, conn);

@@ -129,7 +129,7 @@ namespace LanteLio
                     mSQL.Parameters.Add("Code", OleDbType.VarWChar).Value = mOrginalCode;
                     mSQL.Parameters.Add("ProductCode", OleDbType.VarWChar).Value = mOrginalCode;
 
-                    b = mSQL.ExecuteNonQuery() == 1;
+                    b = mSQL.ExecuteNonQuery() >= 1;
 
                     conn.Close();
                 }
@@ -198,7 +198,7 @@ namespace LanteLio
                     OleDbCommand mSQL = new OleDbCommand(sql, conn);
                     mSQL.Parameters.Add("Code", OleDbType.VarWChar).Value = mOrginalCode;
                     mSQL.Parameters.Add("ProductCode", OleDbType.VarWChar).Value = mOrginalCode;
-                    b = mSQL.ExecuteNonQuery() == 1;
+                    b = mSQL.ExecuteNonQuery() >= 1;
                     conn.Close();
                 }
 
@@ -237,14 +237,15 @@ namespace LanteLio
 
                 if (pNewProduct != null)
                 {
+                    conn.Open();
+                    b = true;
                     foreach (Product p in pNewProduct)
                     {
                         mSQL = "INSERT INTO Products (Code,Description,SupplierName) VALUES (" + DBCommands.SQLSetString(p.mProductCode, false) + "," + DBCommands.SQLSetString(p.mDescription, false) + "," + DBCommands.SQLSetString(p.mSupplierName, true) + ")";
-                    }
-                    conn.Open();
 
-                    OleDbCommand cmdSQL = new OleDbCommand(mSQL, conn);
-                    b = cmdSQL.ExecuteNonQuery() == 1;
+                        OleDbCommand cmdSQL = new OleDbCommand(mSQL, conn);
+                        b = (cmdSQL.ExecuteNonQuery() == 1) && b;
+                    }
                     conn.Close();
 
                     Products.loadAll();

@@ -298,7 +298,7 @@ namespace LanteLio
                 // This removes the row physically. DeletedBy is not set here.
                 string mySQLStr = "DELETE FROM Remarks WHERE RemarksID = " + pRemarksID.ToString();
                 OleDbCommand cmd = new OleDbCommand(mySQLStr, conn);
-                cmd.ExecuteNonQuery();
+                ok = cmd.ExecuteNonQuery() == 1;
 
                 conn.Close();
             }

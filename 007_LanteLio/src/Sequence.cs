@@ -44,15 +44,19 @@ namespace LanteLio
 
 			//Get the nextValue and Create the result
 			mConnection = DBCommands.newConnection();
-			nextValue = readNextValue(sequenceName, ref increment);
-			newNextValue = nextValue + increment;
+			int updatedRows = 0;
+			do
+			{
+				nextValue = readNextValue(sequenceName, ref increment);
+				newNextValue = nextValue + increment;
 
-			//Update the next Value
-			mConnection.Open();
-			mCmd = new OleDbCommand("UPDATE Sequences SET NextValue = "+newNextValue.ToString()+" WHERE TableName=? AND NextValue="+nextValue.ToString(), mConnection);
-			mCmd.Parameters.Add("TableName", OleDbType.VarChar).Value = sequenceName ?? "";
-			mCmd.ExecuteNonQuery();
-			mConnection.Close();
+				//Update the next Value
+				mConnection.Open();
+				mCmd = new OleDbCommand("UPDATE Sequences SET NextValue = "+newNextValue.ToString()+" WHERE TableName=? AND NextValue="+nextValue.ToString(), mConnection);
+				mCmd.Parameters.Add("TableName", OleDbType.VarChar).Value = sequenceName ?? "";
+				updatedRows = mCmd.ExecuteNonQuery();
+				mConnection.Close();
+			} while (updatedRows == 0 && nextValue != -1);
 
 			//Report an error if no nextValue has been found
 			if (nextValue == -1)

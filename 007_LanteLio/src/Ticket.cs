@@ -572,6 +572,12 @@ namespace LanteLio
                     //Build the command object
                     OleDbCommand commSSA = new OleDbCommand(querySSA, conn);
 
+                    //Add the date used by the filter
+                    if (hasDate)
+                    {
+                        commSSA.Parameters.Add("Date", OleDbType.Date).Value = pDate;
+                    }
+
                     //Open the connection
                     conn.Open();
 

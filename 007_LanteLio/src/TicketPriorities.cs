@@ -57,7 +57,7 @@ namespace LanteLio
 
             //Build the object used to communicate with the database
             OleDbConnection conn = DBCommands.newConnection();
-            mTicketPriorities = null;
+            TicketPriority[] loaded = null;
 
             try
             {
@@ -68,7 +68,7 @@ namespace LanteLio
                 if (num > 0)
                 {
                     //Allocate the amount needed for all the ticket Priorities
-                    mTicketPriorities = new TicketPriority[num];
+                    loaded = new TicketPriority[num];
 
                     //Build the command object
                     OleDbCommand comm = new OleDbCommand("SELECT TicketPriorityID,Name FROM TicketPriorities", conn);
@@ -85,11 +85,11 @@ namespace LanteLio
                         //Check if the client has enough allocated space
                         if (count >= num) break;
 
-                        mTicketPriorities[count] = new TicketPriority();
+                        loaded[count] = new TicketPriority();
 
                         //Set all the properties
-                        mTicketPriorities[count].TicketPriorityID = DBCommands.SQLGetId(reader, 0);
-                        mTicketPriorities[count].Name = DBCommands.SQLGetString(reader, 1);
+                        loaded[count].TicketPriorityID = DBCommands.SQLGetId(reader, 0);
+                        loaded[count].Name = DBCommands.SQLGetString(reader, 1);
 
                         //Increment the count
                         count++;
@@ -97,6 +97,10 @@ namespace LanteLio
 
                     //Close the reader
                     reader.Close();
+
+                    //Keep only the rows read and publish the complete array
+                    Array.Resize(ref loaded, count);
+                    mTicketPriorities = loaded;
 
                     //Close the connection
                     conn.Close();

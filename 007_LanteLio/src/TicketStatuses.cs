@@ -58,7 +58,7 @@ namespace LanteLio
 
             //Build the object used to communicate with the database
             OleDbConnection conn = DBCommands.newConnection();
-            mTicketStatuses = null;
+            TicketStatus[] loaded = null;
 
             try
             {
@@ -69,7 +69,7 @@ namespace LanteLio
                 if (num > 0)
                 {
                     //Allocate the amount needed for all the Ticket Statuses
-                    mTicketStatuses = new TicketStatus[num];
+                    loaded = new TicketStatus[num];
 
                     //Build the command object
                     OleDbCommand commSSA = new OleDbCommand("SELECT TicketStatusID,Name FROM TicketStatuses", conn);
@@ -86,11 +86,11 @@ namespace LanteLio
                         //Check if the client has enough allocated space
                         if (count >= num) break;
 
-                        mTicketStatuses[count] = new TicketStatus();
+                        loaded[count] = new TicketStatus();
 
                         //Set all the properties
-                        mTicketStatuses[count].TicketStatusID = DBCommands.SQLGetId(reader, 0);
-                        mTicketStatuses[count].Name = DBCommands.SQLGetString(reader, 1);
+                        loaded[count].TicketStatusID = DBCommands.SQLGetId(reader, 0);
+                        loaded[count].Name = DBCommands.SQLGetString(reader, 1);
 
                         //Increment the count
                         count++;
@@ -114,6 +114,10 @@ namespace LanteLio
                 //Throw the error again
                 throw new Exception("Could not load the Ticket Statuses", err);
             }
+
+            //Trim the list to the rows that were read and publish it
+            if (loaded != null && count < num) Array.Resize(ref loaded, count);
+            mTicketStatuses = loaded;
 
             //Return the result
             return true;

@@ -594,6 +594,10 @@ namespace LanteLio
             if (pUserID > 0)
             {
                 User user = getUser(pUserID);
+                if (user == null)
+                {
+                    return ("ERROR");
+                }
                 return String.Format("{{\"UserID\":\"{0}\",\"Name\":\"{1}\",\"Type\":\"{2}\",\"Email\":\"{3}\",\"Cell\":\"{4}\"}}", 
                     user.UserID, user.FirstName, user.UserTypeID, user.Email, user.Cell);
             }
@@ -938,6 +942,7 @@ namespace LanteLio
 					success = true;
 				}
 				conn.Close();
+				Users.loadAll();
 			}
 			catch(Exception e)
 			{

@@ -257,7 +257,7 @@ namespace LanteLio
 
 			foreach(User user in Users.mUsers)
 			{
-				if(userID == user.UserID)
+				if(user != null && userID == user.UserID)
 					return(user.Tel);
 			}
 
@@ -283,7 +283,7 @@ namespace LanteLio
 
 			foreach(User user in Users.mUsers)
 			{
-				if(userID == user.UserID)
+				if(user != null && userID == user.UserID)
 				{
 					return(user.Email);
 				}
@@ -302,7 +302,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(userID == user.UserID)
+				if(user != null && userID == user.UserID)
 				{
 					return(user.Status);
 				}
@@ -320,7 +320,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(userID == user.UserID)
+				if(user != null && userID == user.UserID)
 				{
 					return(user.StatusNotes);
 				}
@@ -338,7 +338,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(userID == user.UserID)
+				if(user != null && userID == user.UserID)
 				{
 					return(user.StatusDate);
 				}
@@ -356,7 +356,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(userID == user.UserID)
+				if(user != null && userID == user.UserID)
 				{
 					return(user.StatusExpire);
 				}
@@ -382,6 +382,7 @@ namespace LanteLio
             {
                 foreach (User user in Users.mUsers)
                 {
+                    if (user == null) continue;
                     if (userPassword.Length > 0)
                     {
                         if (String.Compare(user.Username, userName, true) == 0 && String.Compare(user.Password, userPassword, false) == 0)
@@ -439,7 +440,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(pUserID == user.UserID)
+				if(user != null && pUserID == user.UserID)
 				{
 					return(user.mIsSuperUser);
 				}
@@ -458,7 +459,7 @@ namespace LanteLio
             
             foreach(User user in Users.mUsers)
             {
-                if(pName == user.FirstName +" "+ user.LastName)
+                if(user != null && pName == user.FirstName +" "+ user.LastName)
                 {
                     return(user.UserID);
                 }
@@ -475,7 +476,7 @@ namespace LanteLio
 
 			foreach(User user in Users.mUsers)
 			{
-				if(pUserID == user.UserID)
+				if(user != null && pUserID == user.UserID)
 				{
 					return(user.mAllRegions);
 				}
@@ -493,7 +494,7 @@ namespace LanteLio
 
             foreach (User user in Users.mUsers)
             {
-                if (pUserID == user.UserID)
+                if (user != null && pUserID == user.UserID)
                 {
                     return (user.mMessage);
                 }
@@ -510,7 +511,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(pUserID == user.UserID)
+				if(user != null && pUserID == user.UserID)
 				{
 					return(user.mAccounting);
 				}
@@ -527,7 +528,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(pUserID == user.UserID)
+				if(user != null && pUserID == user.UserID)
 				{
 					return(user.mProductAuth);
 				}
@@ -544,7 +545,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(userID == user.UserID)
+				if(user != null && userID == user.UserID)
 				{
                     return(user);
 				}
@@ -562,7 +563,7 @@ namespace LanteLio
 			
 			foreach(User user in Users.mUsers)
 			{
-				if(userID == user.UserID)
+				if(user != null && userID == user.UserID)
 				{
 					return(user.UserTypeID);
 				}

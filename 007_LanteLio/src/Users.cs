@@ -35,13 +35,14 @@ namespace LanteLio
         /// </summary>
         public static User getUser(int userID)
         {
-            if (mUsers != null)
+            User[] users = mUsers;
+            if (users != null)
             {
                 if (userID > 0)
                 {
-                    for (int i = 0; i < mUsers.Length; i++)
+                    for (int i = 0; i < users.Length; i++)
                     {
-                        if (userID == mUsers[i].UserID) { return mUsers[i]; }
+                        if (users[i] != null && userID == users[i].UserID) { return users[i]; }
                     }
                 }
             }

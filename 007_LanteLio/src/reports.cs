@@ -584,7 +584,7 @@ namespace LanteLio
                     invoiceDetails.AgentName = "";
                     foreach (User u in Users.mUsers)
                     {
-                        if (u.UserID == agentID)
+                        if (u != null && u.UserID == agentID)
                         {
                             invoiceDetails.AgentName = u.getDisplayName();
                             break;

@@ -245,7 +245,7 @@ namespace DorraVan
                                 pWordApp.Selection.InsertAfter(System.Convert.ToChar(9).ToString());
                                 // Unit price is derived as amount divided by quantity. For
                                 // example, 300.00 for a quantity of 3 shows as 100.00.
-                                pWordApp.Selection.InsertAfter((t.mAmount / t.mQuantity).ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
+                                pWordApp.Selection.InsertAfter((t.mQuantity != 0 ? t.mAmount / t.mQuantity : t.mAmount).ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
                                 pWordApp.Selection.InsertAfter(System.Convert.ToChar(9).ToString());
                                 pWordApp.Selection.InsertAfter(t.mTax.ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
                                 pWordApp.Selection.InsertAfter(System.Convert.ToChar(9).ToString());
@@ -269,7 +269,7 @@ namespace DorraVan
                                 pWordApp.Selection.InsertAfter(System.Convert.ToChar(9).ToString());
                                 pWordApp.Selection.InsertAfter(t.mQuantity.ToString());
                                 pWordApp.Selection.InsertAfter(System.Convert.ToChar(9).ToString());
-                                pWordApp.Selection.InsertAfter((t.mAmount / t.mQuantity).ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
+                                pWordApp.Selection.InsertAfter((t.mQuantity != 0 ? t.mAmount / t.mQuantity : t.mAmount).ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
                                 pWordApp.Selection.InsertAfter(System.Convert.ToChar(9).ToString());
                                 // The double tab leaves the tax column empty, matching the
                                 // TRan_Hd2 header, which has no tax caption.

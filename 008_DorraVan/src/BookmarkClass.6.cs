@@ -552,7 +552,7 @@ namespace DorraVan
                                         // The unit price is derived by dividing the amount by the
                                         // quantity. For example, 300.00 over 3 prints "100.00"
                                         // with the symbol in front.
-                                        pWordApp.Selection.InsertAfter((T.mAmount / T.mQuantity).ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
+                                        pWordApp.Selection.InsertAfter((T.mQuantity != 0 ? T.mAmount / T.mQuantity : T.mAmount).ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
                                         pWordApp.Selection.InsertAfter(T.mTax.ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
@@ -580,7 +580,7 @@ namespace DorraVan
                                     pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
                                     pWordApp.Selection.InsertAfter(T.mQuantity.ToString());
                                     pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                    pWordApp.Selection.InsertAfter((T.mAmount / T.mQuantity).ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
+                                    pWordApp.Selection.InsertAfter((T.mQuantity != 0 ? T.mAmount / T.mQuantity : T.mAmount).ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
                                     pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
                                     pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
                                     pWordApp.Selection.InsertAfter(T.mAmount.ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));

@@ -334,8 +334,9 @@ namespace DorraVan
                                 // Each venue row has four cells: description, quantity, unit, and
                                 // total. The unit cell shows only the currency symbol. The total
                                 // cell sums the amounts of every transaction whose product matches
-                                // this venue's product. For example, two transactions of 500.00
-                                // and 250.00 print "750.00" after the symbol.
+                                // this venue's product, on the first row with that product only;
+                                // later rows with the same product show 0.00. For example, two
+                                // transactions of 500.00 and 250.00 print "750.00" after the symbol.
                                 for (Int32 i = 0; i < pVenues.Length; i++)
                                 {
                                     if (fFirst)
@@ -360,7 +361,7 @@ namespace DorraVan
                                     pWordApp.Selection.MoveRight(ref mAddress, ref count, ref Bookmark);
                                     //Total
                                     lTotal = 0;
-                                    if (pTrans != null)
+                                    if (pTrans != null && !pVenues.Take(i).Any(V => V.ProductID == pVenues[i].ProductID))
                                     {
                                         foreach (SdhTransaction.sTransDispInfo T in pTrans)
                                         {

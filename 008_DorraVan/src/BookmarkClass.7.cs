@@ -184,12 +184,12 @@ namespace DorraVan
             pData.VenueActivationText = pData.VenueActivationText
                             .Replace("\r\n", "\r").Replace("\n", "\r");
 
-            // The placeholder is first replaced with this unique marker. The marker is then found
-            // again and anchored as the hyperlink.
+            // The placeholder is first replaced with the text, which ends in this unique marker.
+            // The marker is then found again and anchored as the hyperlink.
             string UrlReplaceString = @"#|GOSLink|#";
             pData.VenueActivationText += "\r" + UrlReplaceString;
 
-            insertText(pWordApp, pString, UrlReplaceString);
+            insertText(pWordApp, pString, pData.VenueActivationText);
 
             object first = 0;
             object last = 0;

@@ -963,16 +963,16 @@ namespace DorraVan
                                                 found = true;
                                                 // A subcategory with a matching name under a
                                                 // different product type is not reused. The ID is
-                                                // set to -1, but because found is true, no new
-                                                // subcategory is created, so the product is saved
-                                                // with SubCategoryID -1.
+                                                // set to -1 and the search goes on, so a new
+                                                // subcategory is created when no match under this
+                                                // product type exists.
                                                 if (cachedSubCategory.ProductTypeID == productType.ProductTypeID)
                                                 {
                                                     subCategory.SubCategoryID = cachedSubCategory.SubCategoryID;
                                                     break;
                                                 }
                                                 subCategory.SubCategoryID = -1;
-                                                break;
+                                                found = false;
                                             }
                                         }
                                     }

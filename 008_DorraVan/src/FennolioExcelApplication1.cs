@@ -407,7 +407,7 @@ namespace DorraVan
                         }
                     }
 
-                    mCSVReportData[pRow - 1][pCol - 1] = pCellValue.ToString();
+                    mCSVReportData[pRow - 1][pCol - 1] = getValue(pCellValue);
                     break;
             }
         }

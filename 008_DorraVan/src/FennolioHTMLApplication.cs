@@ -259,7 +259,7 @@ namespace DorraVan
                             mCSVReportData[pRow - 1].Add("");
 
                     //Now in the knowledge that we'll be operating on one that is built, we can safely set the appropriate value in the right place.
-                    this.mCSVReportData[pRow - 1][pCol - 1] = pCellValue.ToString();
+                    this.mCSVReportData[pRow - 1][pCol - 1] = getValue(pCellValue);
                 
                     break;
 

@@ -70,6 +70,8 @@ namespace DorraVan
             if (pReportName.Contains("/"))
                 pReportName = pReportName.Replace('/', '-');
 
+            mReportName = pReportName;
+
             switch (FennolioHTMLApplication.mReportFormatType)
             {
                 case ReportFormatTypes.HTML:
@@ -170,8 +172,8 @@ namespace DorraVan
             switch (FennolioHTMLApplication.mReportFormatType)
             {
                 case ReportFormatTypes.HTML:
-                    // mReportName is never assigned in this class, so it stays empty for both the
-                    // title and the file name.
+                    // mReportName is set in the constructor and gives both the title and the
+                    // file name.
                     FennolioHTMLClass fennolioHTML = new FennolioHTMLClass(mReportName, this.mTableData);
                     fennolioHTML.showHTMLReport();
                     break;
@@ -189,12 +191,14 @@ namespace DorraVan
                             {
                                 string STR = "";
 
-                                // Values are joined with commas and nothing is quoted or escaped.
-                                // A value that has a comma or a newline in it will shift the
-                                // columns that follow.
+                                // Values are joined with commas. A value that has a comma, a quote
+                                // or a newline in it is wrapped in quotes, with its quotes doubled.
                                 foreach (string strValue in RowData)
                                 {
-                                    STR += "," + strValue;
+                                    string strCell = strValue ?? "";
+                                    if (strCell.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
+                                        strCell = "\"" + strCell.Replace("\"", "\"\"") + "\"";
+                                    STR += "," + strCell;
                                 }
 
                                 // Removes the leading comma that the loop adds. An empty row is
@@ -490,10 +494,8 @@ namespace DorraVan
                         FennolioHTMLClass.cellFormatting sFormat = FennolioHTMLClass.initFormatting();
                         sFormat.rowID = pRow;
                         sFormat.colID = -1;
-                        // Despite the method name, this sets the background and not the text
-                        // colour. ToKnownColor gives 0 for a colour that isn't a named one, so the
-                        // CSS gets that value and not a colour name.
-                        sFormat.formatValue = "background-color: " + pColor.ToKnownColor().ToString() + ";";
+                        // Sets the text colour, written as a colour name or as #RRGGBB.
+                        sFormat.formatValue = "color: " + System.Drawing.ColorTranslator.ToHtml(pColor) + ";";
                         addFormattingToArray(sFormat);
                     }
                     break;
@@ -514,7 +516,7 @@ namespace DorraVan
                         FennolioHTMLClass.cellFormatting sFormat = FennolioHTMLClass.initFormatting();
                         sFormat.rowID = -1;
                         sFormat.colID = pCol;
-                        sFormat.formatValue = "background-color: " + pColor.ToKnownColor().ToString() + ";";
+                        sFormat.formatValue = "color: " + System.Drawing.ColorTranslator.ToHtml(pColor) + ";";
                         addFormattingToArray(sFormat);
                     }
                     break;
@@ -574,7 +576,7 @@ namespace DorraVan
                     sFormat = FennolioHTMLClass.initFormatting();
                     sFormat.rowID = pRow;
                     sFormat.colID = pCol;
-                    sFormat.formatValue = "background-color: " + pColor.ToKnownColor().ToString() + ";";
+                    sFormat.formatValue = "background-color: " + System.Drawing.ColorTranslator.ToHtml(pColor) + ";";
                     addFormattingToArray(sFormat);
                     break;
 
@@ -598,7 +600,7 @@ namespace DorraVan
                      sFormat = FennolioHTMLClass.initFormatting();
                     sFormat.rowID = pRow;
                     sFormat.colID = pCol;
-                    sFormat.formatValue = "color: " + pColor.ToKnownColor().ToString() + ";";
+                    sFormat.formatValue = "color: " + System.Drawing.ColorTranslator.ToHtml(pColor) + ";";
                     addFormattingToArray(sFormat);
                     break;
 
@@ -616,7 +618,7 @@ namespace DorraVan
                     sFormat = FennolioHTMLClass.initFormatting();
                     sFormat.rowID = pRow;
                     sFormat.colID = -1;
-                    sFormat.formatValue = "background-color: " + pColor.ToKnownColor().ToString() + ";";
+                    sFormat.formatValue = "background-color: " + System.Drawing.ColorTranslator.ToHtml(pColor) + ";";
                     addFormattingToArray(sFormat);
                     break;
 
@@ -636,7 +638,7 @@ namespace DorraVan
                     sFormat = FennolioHTMLClass.initFormatting();
                     sFormat.rowID = -1;
                     sFormat.colID = pCol;
-                    sFormat.formatValue = "background-color: " + pColor.ToKnownColor().ToString() + ";";
+                    sFormat.formatValue = "background-color: " + System.Drawing.ColorTranslator.ToHtml(pColor) + ";";
                     addFormattingToArray(sFormat);
                     break;
            

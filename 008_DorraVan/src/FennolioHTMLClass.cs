@@ -510,10 +510,12 @@ namespace DorraVan
                 absolutePath = absolutePath + System.DateTime.Now.Hour.ToString() + "_";
                 absolutePath = absolutePath + System.DateTime.Now.Minute.ToString() + "_";
                 absolutePath = absolutePath + System.DateTime.Now.Second.ToString();                    
-                absolutePath = absolutePath + ".html";
+                string basePath = absolutePath;
+                absolutePath = basePath + ".html";
+                // A numeric suffix keeps reports made in the same second apart.
+                for (int copyNo = 1; System.IO.File.Exists(absolutePath); copyNo++)
+                    absolutePath = basePath + "_" + copyNo.ToString() + ".html";
                 
-                // A file with the same name, made within the same second, is left in place, and
-                // the browser is then not opened.
                 if (!System.IO.File.Exists(absolutePath))
                 {
                     

@@ -132,10 +132,13 @@ namespace DorraVan
             if(description != string.Empty)
             {
                 // The file name is built from local day, month, year, hour, minute and second
-                // without padding. Two documents made in the same second share a name.
+                // without padding. A numeric suffix keeps documents made in the same second apart.
                 string fileName = SdlCache.GetReportPath() + @"Temp\" + System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year.ToString() + "_" + System.DateTime.Now.Hour.ToString() + "_" + System.DateTime.Now.Minute.ToString() + "_" + System.DateTime.Now.Second.ToString();
-                fileName += ".html";
-                // If the named file already exists, nothing is written, mailed or opened.
+                string baseFileName = fileName;
+                fileName = baseFileName + ".html";
+                for (int copyNo = 1; System.IO.File.Exists(fileName); copyNo++)
+                    fileName = baseFileName + "_" + copyNo.ToString() + ".html";
+                // The name chosen above does not exist yet, so the file is written here.
                 if (!System.IO.File.Exists(fileName))
                 {
                     // The Temp folder is created here, after the HTML (and its logo) has already

@@ -875,7 +875,7 @@ namespace DorraVan
                     // and IDs in both are summed.
                     if (levies.Count > 0 && invoiceSummaryLevies.Count > 0)
                     {
-                        IEnumerable<Levy> matching = invoiceSummaryLevies.Where((Levy p) => levies.All((Levy p2) => p2.LevyID == p.LevyID));
+                        IEnumerable<Levy> matching = invoiceSummaryLevies.Where((Levy p) => levies.Any((Levy p2) => p2.LevyID == p.LevyID));
                         IEnumerable<Levy> summaryOnly = invoiceSummaryLevies.Where((Levy p) => levies.All((Levy p2) => p2.LevyID != p.LevyID));
                         IEnumerable<Levy> transactionOnly = levies.Where((Levy p) => invoiceSummaryLevies.All((Levy p2) => p2.LevyID != p.LevyID));
                         if (summaryOnly != null)
@@ -2460,7 +2460,7 @@ namespace DorraVan
             if (levies.Count > 0 && invoiceSummaryLevies.Count > 0)
             {
                 List<Levy> combinedLevies = new List<Levy>();
-                IEnumerable<Levy> matching = invoiceSummaryLevies.Where((Levy p) => levies.All((Levy p2) => p2.LevyID == p.LevyID));
+                IEnumerable<Levy> matching = invoiceSummaryLevies.Where((Levy p) => levies.Any((Levy p2) => p2.LevyID == p.LevyID));
                 IEnumerable<Levy> summaryOnly = invoiceSummaryLevies.Where((Levy p) => levies.All((Levy p2) => p2.LevyID != p.LevyID));
                 IEnumerable<Levy> transactionOnly = levies.Where((Levy p) => invoiceSummaryLevies.All((Levy p2) => p2.LevyID != p.LevyID));
                 if (summaryOnly != null)

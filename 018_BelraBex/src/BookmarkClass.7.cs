@@ -693,7 +693,7 @@ namespace BelraBex {
                     // are, and levies found in both are summed into one line.
                     if (levies.Count > 0 && invoiceSummaryLevies.Count > 0)
                     {
-                        var matchingLevyIDs = invoiceSummaryLevies.Where(p => levies.All(p2 => p2.LevyID == p.LevyID));
+                        var matchingLevyIDs = invoiceSummaryLevies.Where(p => levies.Any(p2 => p2.LevyID == p.LevyID));
 
 
                         var leftOutLevies = invoiceSummaryLevies.Where(p => levies.All(p2 => p2.LevyID != p.LevyID));

@@ -283,11 +283,11 @@ namespace DorraVan
             // it.
             switch (mHTMLDocType)
             {
-                // Deposits check the invoice Word template, not the deposit template.
+                // Deposits check the deposit Word template.
                 case HTMLDocType.InvoiceDeposit:
                     if (mActiveVenue.DepositFormat == 4)
                         return true;
-                    else if (mActiveVenue.DepositFormat == 2 && mActiveVenue.WordInvoiceTemplate == 4)
+                    else if (mActiveVenue.DepositFormat == 2 && mActiveVenue.WordDepositTemplate == 4)
                         return true;
                     break;
 
@@ -631,7 +631,7 @@ namespace DorraVan
             // still contains any brackets when it is searched for.
             pReplaceText.Replace("[", "").Replace("]", "");
             // Every picture shares one temporary file path. Each call overwrites it, and the
-            // picture is inserted as a link to that file.
+            // picture is embedded in the document from that file.
             string tmpFileName = SdlCache.GetReportPath(mReportProductID) + "Temp\\tmpImage.bmp";
 
             if (File.Exists(tmpFileName))
@@ -660,10 +660,10 @@ namespace DorraVan
             while (find.Found)
             {
                 range.Text = string.Empty;
-                object linkToFile = true;
-                // This combination inserts a link to the temporary bitmap instead of embedding it
-                // in the document.
-                object saveWithDocument = false;
+                object linkToFile = false;
+                // This combination embeds the temporary bitmap in the document instead of linking
+                // to it.
+                object saveWithDocument = true;
                 object anchor = range;
                 mWordApp.Selection.InlineShapes.AddPicture(tmpFileName, ref linkToFile, ref saveWithDocument, ref anchor);
                 ExecuteFind(find, missing, missing);

@@ -395,10 +395,9 @@ namespace DorraVan
                 rng.Text = string.Empty;
 
                 // Add the picture in place of the found text.
-                object linkToFile = true;
-                // The picture stays linked to the temporary file rather than stored in the
-                // document, so it depends on that file while it exists.
-                object saveWithDoc = false;
+                object linkToFile = false;
+                // The picture is stored in the document rather than linked to the temporary file.
+                object saveWithDoc = true;
                 object anchor = rng;
                 mWordApp.Selection.InlineShapes.AddPicture(tempFullFileName, ref linkToFile, ref saveWithDoc, ref anchor);
                 ExecuteFind(find, missing, missing);

@@ -480,7 +480,7 @@ namespace DorraVan
         case 3:
           {
             HTMLDocType lHTMLDocType = HTMLDocType.QuoteGuest;
-            if (pIsQuote)
+            if (!pIsQuote)
             {
               lHTMLDocType = HTMLDocType.WaitListGuest;
             }
@@ -500,7 +500,7 @@ namespace DorraVan
         case 4:
           {
             HTMLDocType lHTMLDocType = HTMLDocType.QuoteGuest;
-            if (pIsQuote)
+            if (!pIsQuote)
             {
               lHTMLDocType = HTMLDocType.WaitListGuest;
             }
@@ -524,7 +524,7 @@ namespace DorraVan
         case 2:
           {
             HTMLDocType lHTMLDocType = HTMLDocType.QuoteGuest;
-            if (pIsQuote)
+            if (!pIsQuote)
             {
               lHTMLDocType = HTMLDocType.WaitListGuest;
             }
@@ -1072,13 +1072,13 @@ namespace DorraVan
       this.ExecuteFind(find, missing, missing);
 
       // Each match of the placeholder is blanked and replaced by the picture, then the search runs
-      // again until nothing is found. With linkToFile true and saveWithDocument false, the picture
-      // is linked to the temp file rather than stored in the document.
+      // again until nothing is found. With linkToFile false and saveWithDocument true, the picture
+      // is stored in the document rather than linked to the temp file.
       while (find.Found == true)
       {
         range.Text = string.Empty;
-        object linkToFile = true;
-        object saveWithDocument = false;
+        object linkToFile = false;
+        object saveWithDocument = true;
         object missingRange = range;
         mWordApp.Selection.InlineShapes.AddPicture(tempFile, ref linkToFile, ref saveWithDocument, ref missingRange);
         this.ExecuteFind(find, missing, missing);

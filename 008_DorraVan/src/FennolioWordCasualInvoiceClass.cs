@@ -385,10 +385,9 @@ namespace DorraVan
                 searchRange.Text = string.Empty; //This removes the text
 
                 //Inserts the picture where the text previously was 
-                Object linkToFile = true;
-                // The picture is linked to the temporary file and not saved with the document, so
-                // it depends on that file remaining in place.
-                Object saveWithDoc = false;
+                Object linkToFile = false;
+                // The picture is saved with the document and not linked to the temporary file.
+                Object saveWithDoc = true;
                 Object anchor = searchRange;
                 mWordApp.Selection.InlineShapes.AddPicture(tmpFile, ref linkToFile, ref saveWithDoc, ref anchor);
 

@@ -335,15 +335,15 @@ namespace DorraVan
 
             this.ExecuteFind(find, missingObj, missingObj);
 
-            // Each match is cleared and a picture is linked from the temporary file at the
+            // Each match is cleared and a picture from the temporary file is stored at the
             // Selection, with searchRange as the anchor.
             while (find.Found)
             {
                 searchRange.Text = string.Empty; //This removes the text
 
                 //Inserts the picture where the text previously was 
-                Object linkToFile = true;
-                Object saveWithDoc = false;
+                Object linkToFile = false;
+                Object saveWithDoc = true;
                 Object anchor = searchRange;
                 mWordApp.Selection.InlineShapes.AddPicture(tmpFile, ref linkToFile, ref saveWithDoc, ref anchor);
 

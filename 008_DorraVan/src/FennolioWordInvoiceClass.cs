@@ -562,8 +562,8 @@ namespace DorraVan
             while (find.Found)
             {
                 tempRange.Text = string.Empty;
-                object linkToFile = true;
-                object saveWithDocument = false;
+                object linkToFile = false;
+                object saveWithDocument = true;
                 object range = tempRange;
                 mWordApp.Selection.InlineShapes.AddPicture(tempFileName, ref linkToFile, ref saveWithDocument, ref range);
                 ExecuteFind(find, missing, missing);

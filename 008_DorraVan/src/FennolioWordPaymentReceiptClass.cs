@@ -291,8 +291,7 @@ namespace DorraVan
             pReplaceText.Replace("[", "").Replace("]", "");
 
             // All images share this one temporary bitmap file, which is overwritten on every call.
-            // Each picture is inserted linked and not saved with the document, so it relies on
-            // this file while the document is open.
+            // Each picture is saved with the document, so it does not rely on this file.
             string tempPath = JalvaVel.SdlCache.GetReportPath() + "Temp\\tmpImage.bmp";
             if (System.IO.File.Exists(tempPath))
             {
@@ -319,8 +318,8 @@ namespace DorraVan
             while (wordvarFind.Found)
             {
                 wordvarRange.Text = string.Empty;
-                object linkToFile = true;
-                object saveWithDocument = false;
+                object linkToFile = false;
+                object saveWithDocument = true;
                 object range = wordvarRange;
                 mWordApp.Selection.InlineShapes.AddPicture(tempPath, ref linkToFile, ref saveWithDocument, ref range);
 

@@ -451,12 +451,12 @@ namespace DorraVan
             while (find.Found)
             {
                 // Clearing the matched range and inserting the picture there replaces the
-                // placeholder; the picture is linked to the temp bitmap file rather than stored in
-                // the document.
+                // placeholder; the picture is stored in the document rather than linked to the
+                // temp bitmap file.
                 range.Text = string.Empty;
 
-                object linkToFile = true;
-                object saveWithDocument = false;
+                object linkToFile = false;
+                object saveWithDocument = true;
                 object oRange = range;
                 mWordApp.Selection.InlineShapes.AddPicture(TempPath, ref linkToFile, ref saveWithDocument, ref oRange);
 

@@ -32,11 +32,18 @@ namespace DorraVan
         InvoiceTypeConsts pInvoiceType, bool pIsEmail, bool pUseGroupPax)
         {
             // The whole build runs on a background thread, so the constructor returns before the
-            // document exists. Any exception thrown in initialise ends that thread and is not seen
-            // by the caller.
+            // document exists. Any exception thrown in initialise is reported on that thread and is
+            // not seen by the caller.
             System.Threading.Thread t = new System.Threading.Thread( ()=>
             {
-                initialise(pInvoiceID, pIsProForma, pIsDepositRequest, pRes, pContactID, pAccount, pTrans, pReses, pInvoiceType, pIsEmail, pUseGroupPax);
+                try
+                {
+                    initialise(pInvoiceID, pIsProForma, pIsDepositRequest, pRes, pContactID, pAccount, pTrans, pReses, pInvoiceType, pIsEmail, pUseGroupPax);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(null, ex.Message, "Semper", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
             } );
             t.Start();
         }
@@ -358,11 +365,14 @@ namespace DorraVan
                         mWordApp = null;
                     }
 
-                    string mMessage = (docName == "QuickQuote.doc" ? "To whom it may concern" : "Dear " + SdlCache.DisplayName(mEmailContact)) + ",\n\nPlease review the attached file(s).";
-                    string[] recipients = { mEmailContact.EmailAddress };
-                    string[] attachments = { path };
-                    SdlMapiEmail mapiObject = new SdlMapiEmail();
-                    mapiObject.sendClient(mMessage, recipients, null, null, attachments);
+                    if (mEmailContact != null)
+                    {
+                        string mMessage = (docName == "QuickQuote.doc" ? "To whom it may concern" : "Dear " + SdlCache.DisplayName(mEmailContact)) + ",\n\nPlease review the attached file(s).";
+                        string[] recipients = { mEmailContact.EmailAddress };
+                        string[] attachments = { path };
+                        SdlMapiEmail mapiObject = new SdlMapiEmail();
+                        mapiObject.sendClient(mMessage, recipients, null, null, attachments);
+                    }
                 }
                 else
                 {

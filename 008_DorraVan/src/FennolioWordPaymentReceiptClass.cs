@@ -47,8 +47,8 @@ namespace DorraVan
                     mWordApp = new Microsoft.Office.Interop.Word.Application();
                 mWordApp.Visible = false;
                 // Open also sets mOutput and needs mContact, so the fields must be assigned before
-                // this call. A null contact fails here, before the later null-contact check is
-                // reached.
+                // this call. A null contact leaves the contact ID out of the temporary copy's
+                // name.
                 string pPath = Open(strFileName);
                 mOutput.Activate();
                 mWordApp.ActiveDocument.Select();
@@ -179,7 +179,7 @@ namespace DorraVan
             // same second share this name, and the later one deletes the earlier copy first.
             object FileName =
                 (JalvaVel.SdlCache.GetReportPath() + "Temp\\" + strFileName.Trim().Substring(0, strFileName.Trim().Length - 4) + "_")
-                + mContact.ContactID.ToString() + "_"
+                + (mContact == null ? "" : mContact.ContactID.ToString()) + "_"
                 + System.DateTime.Now.Day.ToString() + "_"
                 + System.DateTime.Now.Month.ToString() + "_"
                 + System.DateTime.Now.Year.ToString() + "_"

@@ -87,7 +87,7 @@ namespace DorraVan
                 return;
             }
 
-            doWordAppMerge(pAccount, pDebtor, pContact, pStartDate, pEndDate, pShowWord, pEmail, StatementType.Custom, null, false);
+            doWordAppMerge(pAccount, pDebtor, pContact, pStartDate, pEndDate, pShowWord, pEmail, StatementType.Custom, pRes, false);
         }
 
         #endregion
@@ -151,7 +151,7 @@ namespace DorraVan
                 VariableClass lVar = new VariableClass();
                
 
-                mWordApp = lBook.LoadStatementBookMarks(mWordApp, mBalance, mUnAllocated, mDebtor, mStatementType, mStartDate, mEndDate, pRes, mAcc.accountID, mContact.ContactID);
+                mWordApp = lBook.LoadStatementBookMarks(mWordApp, mBalance, mUnAllocated, mDebtor, mStatementType, mStartDate, mEndDate, pRes, mAcc.accountID, mContact == null ? 0 : mContact.ContactID);
                 mWordArray = lVar.LoadStatementVariables(mContact, mAcc, mCurrentTotal, mUnAllocated, mDays7Total, mDays14Total, mDays21Total,
                                                          mDays28Total, mDays30Total, mDays60Total, mDays90Total, mDays30Less, mDays28Plus,
                                                          mBalance, pRes);
@@ -188,7 +188,11 @@ namespace DorraVan
                             {
                                 // The PDF path replaces newFileName, so the PDF is what gets
                                 // attached instead of the .doc copy.
-                                Save2PDF(out newFileName, false);
+                                if (!Save2PDF(out newFileName, false))
+                                {
+                                    mWordApp = null;
+                                    throw new Exception("Could not export to PDF");
+                                }
                             }
                             else
                             {
@@ -245,7 +249,8 @@ namespace DorraVan
 
                     mWordApp.DisplayAlerts = lOldAlert;
 
-                    mWordApp.ActiveDocument.Close(ref lMissing, ref lMissing, ref lMissing);
+                    object lNoSave = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
+                    mWordApp.ActiveDocument.Close(ref lNoSave, ref lMissing, ref lMissing);
                     // Word is not quit until background printing has finished, so that the print
                     // job is not cut off.
                     while (mWordApp.BackgroundPrintingStatus > 0)

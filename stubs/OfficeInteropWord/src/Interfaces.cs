@@ -14,6 +14,7 @@ namespace Microsoft.Office.Interop.Word
     public enum WdCellVerticalAlignment { wdCellAlignVerticalTop = 0, wdCellAlignVerticalCenter = 1, wdCellAlignVerticalBottom = 3 }
     public enum WdViewType { wdNormalView = 1, wdOutlineView = 2, wdPrintView = 3 }
     public enum WdSaveFormat { wdFormatDocument = 0, wdFormatText = 2, wdFormatPDF = 17 }
+    public enum WdSaveOptions { wdDoNotSaveChanges = 0, wdPromptToSaveChanges = -2, wdSaveChanges = -1 }
     public enum WdAlertLevel { wdAlertsNone = 0, wdAlertsMessageBox = -2, wdAlertsAll = -1 }
     public enum WdFindWrap { wdFindStop = 0, wdFindContinue = 1, wdFindAsk = 2 }
     public enum WdReplace { wdReplaceNone = 0, wdReplaceOne = 1, wdReplaceAll = 2 }

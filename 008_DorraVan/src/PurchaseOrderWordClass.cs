@@ -169,7 +169,7 @@ namespace DorraVan
                     mWordApp.DisplayAlerts = WdAlertLevel.wdAlertsNone;
                     ((_Document)this.mWordApp.ActiveDocument).PrintOutOld(ref missing1, ref missing1, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing1, ref missing, ref missing, ref missing);
                     mWordApp.DisplayAlerts = displayAlerts;
-                    ((_Document)this.mWordApp.ActiveDocument).Close(ref missing, ref missing, ref missing);
+                    ((_Document)this.mWordApp.ActiveDocument).Close(ref missing1, ref missing, ref missing);
                     // Quitting while a background print job is still running can cancel it, so the
                     // code polls every 250 ms until the spool has drained.
                     while (mWordApp.BackgroundPrintingStatus > 0)

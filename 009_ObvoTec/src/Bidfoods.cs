@@ -120,7 +120,8 @@ namespace ObvoTec
                                     GRVLine lGRVLine = new GRVLine();
                                     // Repeated LineItem elements serialize as a JSON array, so
                                     // ToList yields one token per line item.
-                                    List<JToken> lItemJOB = lRowJOB["Row"]["LineItem"].ToList();
+                                    JToken lLineItemToken = lRowJOB["Row"]["LineItem"];
+                                    List<JToken> lItemJOB = (lLineItemToken == null || lLineItemToken.Type == JTokenType.Null) ? new List<JToken>() : (lLineItemToken.Type == JTokenType.Array ? lLineItemToken.ToList() : new List<JToken> { lLineItemToken });
                                     if (lItemJOB != null)
                                     {
                                         foreach (JToken lToken in lItemJOB)

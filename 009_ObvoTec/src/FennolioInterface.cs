@@ -338,14 +338,13 @@ namespace ObvoTec
                     param = new BelraBex.Structs.DBParam();
                     param.Name = "@DateEffective";
                     param.DBType = System.Data.DbType.DateTime;
-                    param.Value = FilterDateTimePicker.Value;
+                    param.Value = FilterDateTimePicker.Value.Date;
                     paramList.Add(param);
                     DataTable tbl = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(sql, paramList));
                     foreach (DataRow row in tbl.Rows)
                     {
-                        // Only the date part is shown. The filter still compares against the
-                        // picker's full date and time, so rows from earlier on the chosen day can
-                        // be left out.
+                        // Only the date part is shown. The filter compares against the start of
+                        // the picker's chosen day.
                         DateTime dt = SdlDB.SQLGetDateTime(row[0]).Date;
                         var item = new ListViewItem(dt.ToLongDateString());
                         iReservationID = SdlDB.SQLGetId(row[1]);
@@ -394,7 +393,7 @@ namespace ObvoTec
                     param = new BelraBex.Structs.DBParam();
                     param.Name = "@EffDate";
                     param.DBType = System.Data.DbType.DateTime;
-                    param.Value = FilterDateTimePicker.Value;
+                    param.Value = FilterDateTimePicker.Value.Date;
                     paramList.Add(param);
                     DataTable tbl = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(sql, paramList));
                     foreach (DataRow row in tbl.Rows)

@@ -330,9 +330,16 @@ namespace ObvoTec
             this.mPosInfo.RecLen = Convert.ToInt32(this.RecLColComboBox.Text.Trim());
             this.mPosInfo.RecCol = Convert.ToInt32(this.RecFColComboBox.Text.Trim());
             // An empty port reverts to 1600, the same default PopulateBoxes shows. Non-numeric
-            // text still throws on the next line.
+            // or out of range text shows a message and nothing is saved.
             if (this.PortTextBox.Text.Trim() == "") { this.PortTextBox.Text = "1600"; }
-            this.mPosInfo.Port = Convert.ToInt32(this.PortTextBox.Text.Trim());
+            int tPort;
+            if (!int.TryParse(this.PortTextBox.Text.Trim(), out tPort))
+            {
+                MessageBox.Show("Please enter a valid port number.", "Semper", MessageBoxButtons.OK,
+                                MessageBoxIcon.Hand);
+                return;
+            }
+            this.mPosInfo.Port = tPort;
             // -1 is stored when no product is selected.
             this.mPosInfo.ProductID = -1;
             if (this.ProductComboBox.SelectedItem != null)

@@ -158,7 +158,12 @@ namespace SHAPI
 
                 if (mHandler != null)
                 {
-                    mHandler.Shutdown(SocketShutdown.Both);
+                    try
+                    {
+                        mHandler.Shutdown(SocketShutdown.Both);
+                    }
+                    catch (SocketException) { }
+                    catch (ObjectDisposedException) { }
                     mHandler.Close();
                 }
 

@@ -128,6 +128,7 @@ namespace ObvoTec
                         do
                         {
                             ret = mHandler.Receive(bytes);
+                            if (ret == 0) { data = ""; break; }
                             data = data + Encoding.ASCII.GetString(bytes, 0, ret);
                         } while ((data.Length > 0) && ((data.IndexOf("<BATCHEOF>") <= -1) && (data.LastIndexOf("<EOF>") <= -1)));
 
@@ -271,7 +272,7 @@ namespace ObvoTec
                             {
                                 if (data.ToUpper().Trim().StartsWith("<GSTTIP>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<GSTTIP>"), data.IndexOf("<GSTTIPEOF>")) + "<GSTTIPEOF>";
+                                    tranString = data.Substring(data.IndexOf("<GSTTIP>"), data.IndexOf("<GSTTIPEOF>") - data.IndexOf("<GSTTIP>")) + "<GSTTIPEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -292,7 +293,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<ACCTIP>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<ACCTIP>"), data.IndexOf("<ACCTIPEOF>")) + "<ACCTIPEOF>";
+                                    tranString = data.Substring(data.IndexOf("<ACCTIP>"), data.IndexOf("<ACCTIPEOF>") - data.IndexOf("<ACCTIP>")) + "<ACCTIPEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -314,7 +315,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<CASPAY>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<CASPAY>"), data.IndexOf("<CASPAYEOF>")) + "<CASPAYEOF>";
+                                    tranString = data.Substring(data.IndexOf("<CASPAY>"), data.IndexOf("<CASPAYEOF>") - data.IndexOf("<CASPAY>")) + "<CASPAYEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -336,7 +337,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<GSTPAY>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<GSTPAY>"), data.IndexOf("<GSTPAYEOF>")) + "<GSTPAYEOF>";
+                                    tranString = data.Substring(data.IndexOf("<GSTPAY>"), data.IndexOf("<GSTPAYEOF>") - data.IndexOf("<GSTPAY>")) + "<GSTPAYEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -357,7 +358,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<ACCPAY>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<ACCPAY>"), data.IndexOf("<ACCPAYEOF>")) + "<ACCPAYEOF>";
+                                    tranString = data.Substring(data.IndexOf("<ACCPAY>"), data.IndexOf("<ACCPAYEOF>") - data.IndexOf("<ACCPAY>")) + "<ACCPAYEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -379,7 +380,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<CASTIP>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<CASTIP>"), data.IndexOf("<CASTIPEOF>")) + "<CASTIPEOF>";
+                                    tranString = data.Substring(data.IndexOf("<CASTIP>"), data.IndexOf("<CASTIPEOF>") - data.IndexOf("<CASTIP>")) + "<CASTIPEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -400,7 +401,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<CASSALE>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<CASSALE>"), data.IndexOf("<CASSALEEOF>")) + "<CASSALEEOF>";
+                                    tranString = data.Substring(data.IndexOf("<CASSALE>"), data.IndexOf("<CASSALEEOF>") - data.IndexOf("<CASSALE>")) + "<CASSALEEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -421,7 +422,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<GSTSALE>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<GSTSALE>"), data.IndexOf("<GSTSALEEOF>")) + "<GSTSALEEOF>";
+                                    tranString = data.Substring(data.IndexOf("<GSTSALE>"), data.IndexOf("<GSTSALEEOF>") - data.IndexOf("<GSTSALE>")) + "<GSTSALEEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -442,7 +443,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<ACCSALE>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<ACCSALE>"), data.IndexOf("<ACCSALEEOF>")) + "<ACCSALEEOF>";
+                                    tranString = data.Substring(data.IndexOf("<ACCSALE>"), data.IndexOf("<ACCSALEEOF>") - data.IndexOf("<ACCSALE>")) + "<ACCSALEEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -465,7 +466,7 @@ namespace ObvoTec
                                 #region Expenses
                                 else if (data.ToUpper().Trim().StartsWith("<CASEXP>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<CASEXP>"), data.IndexOf("<CASEXPEOF>")) + "<CASEXPEOF>";
+                                    tranString = data.Substring(data.IndexOf("<CASEXP>"), data.IndexOf("<CASEXPEOF>") - data.IndexOf("<CASEXP>")) + "<CASEXPEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -486,7 +487,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<GSTEXP>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<GSTEXP>"), data.IndexOf("<GSTEXPEOF>")) + "<GSTEXPEOF>";
+                                    tranString = data.Substring(data.IndexOf("<GSTEXP>"), data.IndexOf("<GSTEXPEOF>") - data.IndexOf("<GSTEXP>")) + "<GSTEXPEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -507,7 +508,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<ACCEXP>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<ACCEXP>"), data.IndexOf("<ACCEXPEOF>")) + "<ACCEXPEOF>";
+                                    tranString = data.Substring(data.IndexOf("<ACCEXP>"), data.IndexOf("<ACCEXPEOF>") - data.IndexOf("<ACCEXP>")) + "<ACCEXPEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -531,7 +532,7 @@ namespace ObvoTec
                                 #region Levies
                                 else if (data.ToUpper().Trim().StartsWith("<GSTLVY>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<GSTLVY>"), data.IndexOf("<GSTLVYEOF>")) + "<GSTLVYEOF>";
+                                    tranString = data.Substring(data.IndexOf("<GSTLVY>"), data.IndexOf("<GSTLVYEOF>") - data.IndexOf("<GSTLVY>")) + "<GSTLVYEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -552,7 +553,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<ACCLVY>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<ACCLVY>"), data.IndexOf("<ACCLVYEOF>")) + "<ACCLVYEOF>";
+                                    tranString = data.Substring(data.IndexOf("<ACCLVY>"), data.IndexOf("<ACCLVYEOF>") - data.IndexOf("<ACCLVY>")) + "<ACCLVYEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -574,7 +575,7 @@ namespace ObvoTec
                                 }
                                 else if (data.ToUpper().Trim().StartsWith("<CASLVY>"))
                                 {
-                                    tranString = data.Substring(data.IndexOf("<CASLVY>"), data.IndexOf("<CASLVYEOF>")) + "<CASLVYEOF>";
+                                    tranString = data.Substring(data.IndexOf("<CASLVY>"), data.IndexOf("<CASLVYEOF>") - data.IndexOf("<CASLVY>")) + "<CASLVYEOF>";
                                     cnt = Regex.Matches(data, Regex.Escape(tranString)).Count;
 
                                     data = data.Replace(tranString, "");
@@ -641,10 +642,21 @@ namespace ObvoTec
                 if (mListener != null) mListener.Stop();
                 if (mHandler != null)
                 {
-                    mHandler.Shutdown(SocketShutdown.Both);
+                    try
+                    {
+                        mHandler.Shutdown(SocketShutdown.Both);
+                    }
+                    catch (SocketException) { }
+                    catch (ObjectDisposedException) { }
                     mHandler.Close();
                 }
-                StartListening();
+                if (!(ex is ThreadAbortException))
+                {
+                    mThread = new Thread(StartListening);
+                    mThread.Priority = ThreadPriority.BelowNormal;
+                    mThread.IsBackground = true;
+                    mThread.Start();
+                }
             }
         }
         #endregion
@@ -2068,9 +2080,11 @@ namespace ObvoTec
                             return false;
                         }
                     }
+                    bool cancelOk = true;
                     foreach (SdhTransaction tran in batchTranArray)
-                        JalvaVel.SdlDB.DBServer.CancelTransaction(tran, "Reversed by the POS system", SdlCache.ActiveUserID);
-                    return true;
+                        if (!JalvaVel.SdlDB.DBServer.CancelTransaction(tran, "Reversed by the POS system", SdlCache.ActiveUserID)) cancelOk = false;
+                    if (!cancelOk) pReason = "Could not reverse one or more transaction";
+                    return cancelOk;
                 }
 
             }

@@ -241,10 +241,9 @@ namespace ObvoTec
 
         private void BrowseFButton_Click(object sender, EventArgs e)
         {
-            OpenFileDialog.ShowDialog();
             // Cancelling the dialog leaves FileName as the last file picked. The same dialog is
-            // shared with buttonBrowse, so its previous choice can appear here.
-            if (OpenFileDialog.FileName != "")
+            // shared with buttonBrowse, so only a confirmed choice is copied here.
+            if (OpenFileDialog.ShowDialog() == DialogResult.OK && OpenFileDialog.FileName != "")
                 NameTextBox.Text = OpenFileDialog.FileName;
         }//BrowseFButton_Click
 
@@ -315,13 +314,13 @@ namespace ObvoTec
             lF.ShowDialog();
             // Extensions are reloaded after the modal extension form closes, so edits made there
             // are reflected before this form saves.
-            mTelInfo.LoadAll();
+            if (mTelInfo != null)
+                mTelInfo.LoadAll();
         }
 
         private void buttonBrowse_Click(object sender, EventArgs e)
         {
-            OpenFileDialog.ShowDialog();
-            if (OpenFileDialog.FileName != "")
+            if (OpenFileDialog.ShowDialog() == DialogResult.OK && OpenFileDialog.FileName != "")
                 textBoxBlockedRoomsFilePath.Text = OpenFileDialog.FileName;
         }
     }

@@ -389,7 +389,7 @@ namespace ObvoTec
                                                                         this.mTran.DateEffective = DateTime.Now;
                                                                         this.mTran.Quantity = 1;
                                                                         this.mTran.ConfResID = -1;
-                                                                        this.mTran.Amount = this.mTableTotal;
+                                                                        this.mTran.Amount = (decimal)current["amount"];
                                                                         this.mTran.POSReceipt = value2;
                                                                         this.mTran.POSRevenueID = this.getPosRevenueGroupID(jObject["deviceName"].ToString().Trim());
                                                                         this.mTran.UserID = this.mActiveVenue.InterfaceUserID;
@@ -398,10 +398,11 @@ namespace ObvoTec
                                                                         this.mTran.Tax1Perc = 0.0;
                                                                         // The tax ID and percentage always come from the
                                                                         // default tax, whatever tax the lines carried. Tax1
-                                                                        // holds only the summed tax-included amounts.
+                                                                        // holds the room charge's share of the summed
+                                                                        // tax-included amounts.
                                                                         if (this.mTableTotalTax != 0m)
                                                                         {
-                                                                            this.mTran.Tax1 = this.mTableTotalTax;
+                                                                            this.mTran.Tax1 = this.mTableTotalTax * this.mTran.Amount / this.mTableTotal;
                                                                             this.mTran.Tax1ID = this.mDefaultTax.mTaxID;
                                                                             this.mTran.Tax1Perc = this.mDefaultTax.mPercentage;
                                                                         }

@@ -1491,7 +1491,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 		this.GroupBoxAcc.Size = new System.Drawing.Size(334, 163);
 		this.GroupBoxAcc.TabIndex = 51;
 		this.GroupBoxAcc.TabStop = false;
-		this.GroupBoxAcc.Text = "Accommodation (Excl. package transactions)";
+		this.GroupBoxAcc.Text = "Accommodation";
 		// 
 		// RadioButtonAccDaySummarise
 		// 
@@ -1604,7 +1604,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 		this.GroupBoxConf.Size = new System.Drawing.Size(334, 163);
 		this.GroupBoxConf.TabIndex = 52;
 		this.GroupBoxConf.TabStop = false;
-		this.GroupBoxConf.Text = "Conferencing (Excl. package transactions)";
+		this.GroupBoxConf.Text = "Conferencing";
 		// 
 		// RadioButtonConfProductPriceSummarise
 		// 

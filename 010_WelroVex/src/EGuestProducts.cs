@@ -17,6 +17,8 @@ namespace WelroVex
         /// </summary>
         public List <ProductInfo> eGuestProducts;
 
+        List <ProductInfo> originalProducts;
+
         public EGuestProducts(List <ProductInfo> pProducts)
         {
             InitializeComponent();
@@ -30,6 +32,7 @@ namespace WelroVex
             FennolioOkCancel.mCancelFunc += new FennolioOkCancel.FennolioOkCancelClickFunc(Cancel_Clicked);
 
             eGuestProducts = new List <ProductInfo>();
+            originalProducts = new List <ProductInfo>(pProducts);
 
             loadEGuestProducts(pProducts);
         }
@@ -153,7 +156,14 @@ namespace WelroVex
 
         void Cancel_Clicked()
         {
-            exit();
+            eGuestProducts.Clear();
+            eGuestProducts.AddRange(originalProducts);
+            Close();
+        }
+
+        static object cellNumber(object value)
+        {
+            return value is DBNull ? null : value;
         }
 
         void exit()
@@ -173,8 +183,8 @@ namespace WelroVex
                         {
                             ProductID = Convert.ToInt32(dGrow.Tag),
                             Name      = dGrow.Cells[ProductText.Index].Value.ToString().Trim(),
-                            MaxQty    = (Convert.ToInt32(dGrow.Cells[MaxQty.Index].Value) <= 0 ? 1 : Convert.ToInt32(dGrow.Cells[MaxQty.Index].Value)),
-                            UnitPrice = Convert.ToDecimal(dGrow.Cells[UnitPrice.Index].Value)
+                            MaxQty    = (Convert.ToInt32(cellNumber(dGrow.Cells[MaxQty.Index].Value)) <= 0 ? 1 : Convert.ToInt32(cellNumber(dGrow.Cells[MaxQty.Index].Value))),
+                            UnitPrice = Convert.ToDecimal(cellNumber(dGrow.Cells[UnitPrice.Index].Value))
                         };
 
                         eGuestProducts.Add(prodInfo);

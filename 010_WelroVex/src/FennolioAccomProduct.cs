@@ -802,7 +802,8 @@ namespace WelroVex
                 }
                 else
                 {
-                    if (SdlCache.GetProductType(mProduct.ProductTypeID).ProductTypeType == ProductTypeTypes.Accommodation)
+                    SdhProductType prodType = SdlCache.GetProductType(mProduct.ProductTypeID);
+                    if (prodType != null && prodType.ProductTypeType == ProductTypeTypes.Accommodation)
                     {
                         if (SdlCache.Interfaces.CRSSync)
                         {
@@ -841,7 +842,8 @@ namespace WelroVex
                 {
                     mIgnoreDeleteCheckChanged = true;
                     IsActiveCheckBox.Checked = mProduct.IsActive = true;
-                    if (SdlCache.GetProductType(mProduct.ProductTypeID).ProductTypeType == ProductTypeTypes.Other)
+                    SdhProductType prodType = SdlCache.GetProductType(mProduct.ProductTypeID);
+                    if (prodType != null && prodType.ProductTypeType == ProductTypeTypes.Other)
                     {
                         List<SdhProduct> prodlist = SdlDB.DBServer.LoadRecipeProductsContainingProduct(mProduct.ProductID, DateTime.Now);
                         string s = "Product is active on a Recipe/s, Please remove it from the Recipe before making it inactive.";
@@ -861,7 +863,7 @@ namespace WelroVex
                                        MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
 
-                    if (SdlCache.GetProductType(mProduct.ProductTypeID).ProductTypeType == ProductTypeTypes.Accommodation)
+                    if (prodType != null && prodType.ProductTypeType == ProductTypeTypes.Accommodation)
                     {
                         MessageBox.Show(this, SdlResources.getValue("strNotDeac"),
                             string.Format(SdlResources.getValue("strHProd"), mProduct.Name, mProduct.Description), MessageBoxButtons.OK,

@@ -2189,6 +2189,7 @@ namespace WelroVex
                 return;
             if (IsActiveCheckBox.Checked == false)
             {
+                SdhProductType lProductType = SdlCache.GetProductType(mProduct.ProductTypeID);
                 // Stock items with any balance left cannot be deactivated.
                 if (mProduct.IsStockItem)
                 {
@@ -2201,7 +2202,7 @@ namespace WelroVex
                         return;
                     }
                 }
-                else if (SdlCache.GetProductType(mProduct.ProductTypeID).ProductTypeType == ProductTypeTypes.Accommodation && SdlCache.Interfaces.CRSSync)
+                else if (lProductType != null && lProductType.ProductTypeType == ProductTypeTypes.Accommodation && SdlCache.Interfaces.CRSSync)
                 {
                     // Accommodation with CRS sync enabled needs an internet connection and the
                     // room taken offline first.
@@ -2236,7 +2237,7 @@ namespace WelroVex
                         mIgnoreDeleteCheckChanged = true;
                         IsActiveCheckBox.Checked = mProduct.IsActive = true;
 
-                        if (SdlCache.GetProductType(mProduct.ProductTypeID).ProductTypeType == ProductTypeTypes.Other && lSmallProdID > 0)
+                        if (lProductType != null && lProductType.ProductTypeType == ProductTypeTypes.Other && lSmallProdID > 0)
                         {
                             string lText = "Product is active on a Recipe/s, Please remove it from the Recipe before making it inactive.";
                             if (lRecipesWithSmallProduct != null)
@@ -2253,7 +2254,7 @@ namespace WelroVex
                     }
                     
                     /* Accommodation Type products do not warrant message by above - Turn active radio button off instead*/
-                    if (SdlCache.GetProductType(mProduct.ProductTypeID).ProductTypeType == ProductTypeTypes.Accommodation)
+                    if (lProductType != null && lProductType.ProductTypeType == ProductTypeTypes.Accommodation)
                         MessageBox.Show(this, SdlResources.getValue("strNotDeac"), string.Format(SdlResources.getValue("strHProd"), mProduct.Name, mProduct.Description), MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                     IsActiveCheckBox.Enabled = mIgnoreDeleteCheckChanged = false;
@@ -2275,7 +2276,7 @@ namespace WelroVex
                         MessageBox.Show(this, lText, "Can not Deactivate Product", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     /* Accommodation Type products do not warrant message by above - Turn active radio button off instead*/
-                    if (SdlCache.GetProductType(mProduct.ProductTypeID).ProductTypeType == ProductTypeTypes.Accommodation)
+                    if (lProductType != null && lProductType.ProductTypeType == ProductTypeTypes.Accommodation)
                         MessageBox.Show(this, SdlResources.getValue("strNotDeac"), string.Format(SdlResources.getValue("strHProd"), mProduct.Name, mProduct.Description), MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                     IsActiveCheckBox.Enabled = mIgnoreDeleteCheckChanged = false;

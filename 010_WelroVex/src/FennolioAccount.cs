@@ -1757,7 +1757,10 @@ namespace WelroVex
 
         private void comboBox_Default_Contact_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // With no selection, SelectedItem is null and the unboxing cast throws.
+            // With no selection, SelectedItem is null and there is nothing to write back.
+            if (comboBox_Default_Contact.SelectedItem == null)
+                return;
+
             mAccount.defaultContactID = ((ComboItem)comboBox_Default_Contact.SelectedItem).TagID;
         }
 
@@ -1792,6 +1795,13 @@ namespace WelroVex
                 return;
             }
 
+            double tlCommission;
+            if (!double.TryParse(CommissionTextBox.Text, out tlCommission))
+            {
+                MessageBox.Show(this, SdlResources.getValue("strSelComm"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+
             int tlSelectedRateID = this.FennolioRateNames.getActiveRateNameID();
             // One rate name may appear only once per account.
             foreach (BelraBex.Structs.AccountRatesInfo tlInfo in mAccountRates.AgentRates )
@@ -1810,7 +1820,7 @@ namespace WelroVex
             tlRate.mRateNameID = this.FennolioRateNames.getActiveRateNameID();
             tlRate.mCommDeducted = false;
             tlRate.mIsDefaultRate = false;
-            tlRate.mCommission = Convert.ToDouble(CommissionTextBox.Text);
+            tlRate.mCommission = tlCommission;
             
             mAccountRates.AccountID = mAccount.accountID;
             // The rate set is saved only when the server accepts the insert.

@@ -135,9 +135,9 @@ namespace WelroVex
                 BranchCodeTxt.SelectAll();
                 return valid;
             }
-            // The Swift code is checked as an integer here although its input filter above also
+            // The Swift code is checked with the name rules here, since its input filter above also
             // allows letters.
-            FennolioValidate.mFennolioValidate.IsInteger(SwiftCodeTxt, ref valid);
+            FennolioValidate.mFennolioValidate.IsName(SwiftCodeTxt, ref valid);
             if (!valid)
             {
                 System.Windows.Forms.MessageBox.Show(this, SdlResources.getValue("strInvalidCharField"), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Error);

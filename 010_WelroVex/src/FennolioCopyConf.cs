@@ -426,7 +426,7 @@ namespace WelroVex
             foreach (SdhReservation conf in mConferenceReservations.Where(a => (a.IsConference || a.IsConfRoom) && a.IsActive))
             {
                 //Create Reservation Conf and venues
-                if (venueIDs.Contains(conf.ProductID) || conf.ProductID <= 0)
+                if (venueIDs.Remove(conf.ProductID) || conf.ProductID <= 0)
                 {
                     SdhReservation res = DBServer.LoadReservation();
                     DBServer.InitialiseReservation(ref res);
@@ -603,11 +603,11 @@ namespace WelroVex
                                                           Convert.ToDateTime(SelectedConfVenuesListView.Items[j].SubItems[4].Text).Minute,
                                                           0);
 
-                            DateTime arrivalT1 = Convert.ToDateTime(SelectedConfVenuesListView.Items[i].SubItems[1].Text) + startT1;
-                            DateTime departT1 = Convert.ToDateTime(SelectedConfVenuesListView.Items[i].SubItems[2].Text) + endT1;
+                            DateTime arrivalT1 = Convert.ToDateTime(SelectedConfVenuesListView.Items[i].SubItems[1].Text).Date + startT1;
+                            DateTime departT1 = Convert.ToDateTime(SelectedConfVenuesListView.Items[i].SubItems[2].Text).Date + endT1;
                             
-                            DateTime arrivalT2 = Convert.ToDateTime(SelectedConfVenuesListView.Items[j].SubItems[1].Text) + startT2;                        
-                            DateTime departT2 = Convert.ToDateTime(SelectedConfVenuesListView.Items[j].SubItems[2].Text) + endT2;
+                            DateTime arrivalT2 = Convert.ToDateTime(SelectedConfVenuesListView.Items[j].SubItems[1].Text).Date + startT2;                        
+                            DateTime departT2 = Convert.ToDateTime(SelectedConfVenuesListView.Items[j].SubItems[2].Text).Date + endT2;
 
 
                             // Two closed intervals overlap when each one starts before the other

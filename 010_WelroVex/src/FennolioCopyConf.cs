@@ -127,7 +127,7 @@ namespace WelroVex
             if (mIgnoreEvents) { return; }
 
             // Any character that is not a digit resets the text to "0". That keeps the
-            // Convert.ToInt32 calls below from throwing.
+            // conversions below from throwing.
             foreach (char c in NightsTextBox.Text.ToCharArray())
             {
                 if (!char.IsNumber(c)) { NightsTextBox.Text = "0"; break; }
@@ -137,8 +137,11 @@ namespace WelroVex
 
             // Nights are limited to the range 0 to 50. Setting Text again fires this handler
             // recursively, but the value is already in range then, so the recursion stops.
-            if (Convert.ToInt32(NightsTextBox.Text.Trim()) < 0) { NightsTextBox.Text = "0"; }
-            else if (Convert.ToInt32(NightsTextBox.Text.Trim()) > 50) { NightsTextBox.Text = "50"; }
+            // A digit string too long for an int counts as more than 50.
+            int tNights;
+            if (!int.TryParse(NightsTextBox.Text.Trim(), out tNights)) { tNights = int.MaxValue; }
+            if (tNights < 0) { NightsTextBox.Text = "0"; }
+            else if (tNights > 50) { NightsTextBox.Text = "50"; }
 
             DepTimePicker.Value = ArrTimePicker.Value.AddDays(Convert.ToDouble(NightsTextBox.Text));
         }

@@ -291,7 +291,8 @@ namespace WelroVex
 			}
 			else
 			{
-				if (Convert.ToInt32(NightsTextBox.Text.Trim()) < 0)
+				int tParsed;
+				if (!int.TryParse(NightsTextBox.Text.Trim(), out tParsed) || tParsed < 0 || tParsed > (DepTimePicker.MaxDate - ArrTimePicker.Value).Days)
 				{
 					tNights = (DepTimePicker.Value - ArrTimePicker.Value).Days;
 					NightsTextBox.Text = tNights.ToString();

@@ -276,7 +276,7 @@ namespace WelroVex
                 NightsTextBox.Text = vInterval.ToString();
             }
             else
-                if (System.Convert.ToInt32(NightsTextBox.Text.Trim()) < 0)
+                if (!int.TryParse(NightsTextBox.Text.Trim(), out vInterval) || vInterval < 0 || vInterval > (DepTimePicker.MaxDate - ArrTimePicker.Value).Days)
                 {
                     vInterval = (DepTimePicker.Value - ArrTimePicker.Value).Days;
                     NightsTextBox.Text = vInterval.ToString();

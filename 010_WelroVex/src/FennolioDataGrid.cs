@@ -191,6 +191,8 @@ namespace WelroVex
         protected override void Abort(int rowNum)
         {
             isEditing = false;
+            myDateTimePicker.Bounds = Rectangle.Empty;
+            myDateTimePicker.Visible = false;
 
             // Removing a newly created delegate still detaches the earlier one, since delegates
             // compare by target and method; removing one that was never added does nothing.

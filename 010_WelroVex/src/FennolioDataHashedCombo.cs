@@ -141,9 +141,16 @@ namespace WelroVex
             {
                 try
                 {
-                    // A value that is not a boxed int, such as DBNull, throws on unboxing and is
-                    // only traced, so the selection stays as it was.
-                    setSelectedItem((int)value);
+                    // A null or DBNull value clears the selection; other numbers are converted to int.
+                    if (value == null || value == DBNull.Value)
+                    {
+                        SelectedIndex = -1;
+                        Text = string.Empty;
+                    }
+                    else
+                    {
+                        setSelectedItem(Convert.ToInt32(value));
+                    }
                 }
                 catch
                 {

@@ -98,11 +98,11 @@ namespace WelroVex
             {
                 if (pIsBack)
                 {
-                    this.buttonBack.PerformClick();
+                    this.buttonBack_Click(this.buttonBack, EventArgs.Empty);
                 }
                 else
                 {
-                    this.buttonNext.PerformClick();
+                    this.buttonNext_Click(this.buttonNext, EventArgs.Empty);
                 }
             }
             else

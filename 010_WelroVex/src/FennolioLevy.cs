@@ -141,7 +141,7 @@ namespace WelroVex
                         cboItem.mDesc = r.Name + (r.IsPackage ? " (Package)" : "");
                         RateNamesComboBox.Items.Add(cboItem);
                         // If the current ID is not an active month rate, nothing is selected and
-                        // saving would cast a null item.
+                        // saving is refused until a rate is chosen.
                         if (r.RateNameID == this.mRateNameID)
                         {
                             RateNamesComboBox.SelectedItem = cboItem;
@@ -323,6 +323,12 @@ namespace WelroVex
         /// </summary>
         private bool save()
         {
+            if (RateNamesComboBox.SelectedItem == null)
+            {
+                MessageBox.Show(this, "Please select a rate before saving.", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return false;
+            }
+
             LevyRateTypeEnum lType = LevyRateTypeEnum.DeductLevyFromRate;
             if (DeductAllFromRatePriceRadioButton.Checked)
             {

@@ -322,7 +322,9 @@ namespace WelroVex
                             bool xBool = false;
                             if (getCustomRateID(ref xTempCRateID, ref xBool))
                             {
+                                xResRates.RateNameID = Convert.ToInt32(Enums.RateNameIDConsts.Custom);
                                 xResRates.CustomRateID = xTempCRateID;
+                                xResRates.RateName = Enums.RateNameIDConsts.Custom.ToString();
                                 xResRates.RateChanged = xBool;
                             }
                             else

@@ -171,6 +171,7 @@ namespace WelroVex
             // The Y placeholder comes in two forms: "(R y)" as a currency amount and "(y%)" as a
             // percentage.
             _desc = _desc.Replace("(R y)", _currency + pActiveRule.ReplaceValueY.ToString());
+            _desc = _desc.Replace("(" + _currency + " y)", _currency + pActiveRule.ReplaceValueY.ToString());
 
             _desc = _desc.Replace("(y%)", pActiveRule.ReplaceValueY.ToString() + "%");
 
@@ -252,7 +253,7 @@ namespace WelroVex
             // For a full day ValueFrom and ValueTo are left as LoadModifierRule(-1) returned them;
             // setDescription and checkRuleExist only treat the rule as timed when both are
             // non-empty.
-            if (!EntireDayCheckBox.Checked)
+            if (!EntireDayCheckBox.Checked && EntireDayCheckBox.Enabled)
             {
                 _rule.ValueFrom = FromDateTimePicker.Value.ToString("HH:mm");
                 _rule.ValueTo = ToDateTimePicker.Value.ToString("HH:mm");

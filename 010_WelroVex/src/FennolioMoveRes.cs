@@ -438,10 +438,8 @@ namespace WelroVex
             pOutForceLongStayRule = false;
 
             int vOrigStayLen = (mRes.DateDeparture - mRes.DateArrival).Days;
-            // The new length is measured only when arrival is unchanged; if arrival moved, the
-            // original length is used.
-            int vNewStayLen = (mRes.DateArrival == ArrTimePicker.Value) ?
-                 (DepTimePicker.Value - ArrTimePicker.Value).Days : vOrigStayLen;
+            // The new length is measured from the chosen arrival and departure dates.
+            int vNewStayLen = (DepTimePicker.Value - ArrTimePicker.Value).Days;
 
             bool vLongStayTax = false;
             int vLongstayDays = SdlCache.GetRuleDays(SdlDB.DBServer.GetProductTaxID(mRes.ProductID));

@@ -468,7 +468,7 @@ namespace WelroVex
         }
 
         /// <summary>
-        /// A failed save shows the same message as a successful one, and the form stays open.
+        /// A failed save shows an error message, and the form stays open.
         /// </summary>
         private void buttonSaveAndClose_Click(object sender, EventArgs e)
         {
@@ -478,7 +478,7 @@ namespace WelroVex
                 this.Close();
             }
             else
-                MessageBox.Show(this, SdlResources.getValue("strSavedSucc"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, "The note could not be saved.", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         private void buttonClose_Click(object sender, EventArgs e)
@@ -523,7 +523,7 @@ namespace WelroVex
                         // shared note can replace them. NoteID is then reset to -1 so that
                         // SaveNote inserts a fresh row instead of updating a row that was just
                         // deleted.
-                        JalvaVel.SdlDB.DBServer.SetDataSet1(string.Format("DELETE FROM SdNotes WHERE EmployeeGroupID = {0} AND (NoteID = {1} OR MasterNoteID = {1} OR NoteID = {2} OR MasterNoteID = {2})", mNote.EmployeeGroupID, mNote.MasterNoteID, mNote.NoteID));
+                        JalvaVel.SdlDB.DBServer.SetDataSet1(string.Format("DELETE FROM SdNotes WHERE EmployeeGroupID = {0} AND (NoteID = {1} OR MasterNoteID = {1} OR NoteID = {2} OR MasterNoteID = {2})", mNote.EmployeeGroupID, mNote.MasterNoteID > 0 ? mNote.MasterNoteID : mNote.NoteID, mNote.NoteID));
                         mNote.NoteID = -1;
                     }
                     // A shared group note carries no individual user, so UserID is cleared before

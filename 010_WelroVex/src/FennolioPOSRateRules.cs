@@ -113,8 +113,9 @@ namespace WelroVex
                 {
                     for (int i = 0; i < activeRules.Count; i++)
                     {
-                        if ((activeRules[i].IsActive && pActive) || (!activeRules[i].IsActive && !pActive))
-                            tRules.Add(new ListViewItem(setDescription(activeRules[i])) { Tag = activeRules[i].ActiveRuleID, ForeColor = pActive ? Color.Black : Color.Red });
+                        if (!((activeRules[i].IsActive && pActive) || (!activeRules[i].IsActive && !pActive)))
+                            continue;
+                        tRules.Add(new ListViewItem(setDescription(activeRules[i])) { Tag = activeRules[i].ActiveRuleID, ForeColor = pActive ? Color.Black : Color.Red });
 
                         string terminal = "All";
 
@@ -566,7 +567,7 @@ namespace WelroVex
 
             // With Full day checked the times stay unset, which is what checkRuleExist and
             // setDescription treat as an entire-day rule.
-            if (!EntireDayCheckBox.Checked)
+            if (!EntireDayCheckBox.Checked && (PosRateRulesListView.SelectedItems[0].SubItems[0].Text.Contains("(From)") || PosRateRulesListView.SelectedItems[0].SubItems[0].Text.Contains("(To)")))
             {
                 tRule.ValueFrom = FromDateTimePicker.Value.ToString("HH:mm");
                 tRule.ValueTo = ToDateTimePicker.Value.ToString("HH:mm");

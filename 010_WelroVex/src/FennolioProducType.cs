@@ -199,7 +199,7 @@ namespace WelroVex
             Iconbutton.ImageList = SdlCache.ImageList;
             Iconbutton.ImageIndex = mType.ImageIndex;
 
-            buttonBrowse.Enabled = checkBoxUseCustomReport.Checked;
+            buttonBrowse.Enabled = checkBoxUseCustomReport.Checked && !isSystemType();
 
             // This call clears mIgnoreEvents when it finishes, so the flag is raised again around
             // the tax setup.
@@ -516,8 +516,7 @@ namespace WelroVex
                 mType.IsMiniBar = checkBoxMiniBar.Checked;
                 mType.PlateControl = PlateControlCbx.Checked;
 
-                // The pax box accepts digits only, so this parse fails only if the box is empty or
-                // the number is too large for Int32.
+                // inputOK has already checked that the pax box holds a valid Int32.
                 mType.MaxPax = Convert.ToInt32(PaxTextBox.Text);
                 mType.Grading = ClassComboBox.SelectedIndex;
 
@@ -585,6 +584,15 @@ namespace WelroVex
                 return result;
             }
 
+            int pax;
+            if (!int.TryParse(PaxTextBox.Text, out pax))
+            {
+                MessageBox.Show(this, "Please enter a valid capacity.", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                PaxTextBox.Focus();
+                PaxTextBox.SelectAll();
+                return false;
+            }
+
             // This sets result, which is still false before the call; the message shown says the
             // name contains invalid characters or is empty.
             FennolioValidate.mFennolioValidate.IsEmpty(NameTextBox, ref result);
@@ -633,6 +641,11 @@ namespace WelroVex
         #region PRODTYPETYPE CHECKS AND CHANGE
 
 
+        private bool isSystemType()
+        {
+            return mType.ProductTypeID > 0 && mType.ProductTypeID < 1000;
+        }
+
         private void productTypeTypeChecks()
         {
             mIgnoreEvents = true;
@@ -643,14 +656,14 @@ namespace WelroVex
                 case ProductTypeTypes.Accom:
                     AccomRadioButton.Checked = true;
 
-                    IsFullDayCheckBox.Enabled = true;
+                    IsFullDayCheckBox.Enabled = !isSystemType();
                     checkBoxMiniBar.Enabled = false;
                     checkBoxMiniBar.Checked = false;
                     PlateControlCbx.Enabled = false;
                     PlateControlCbx.Checked = false;
 
                     IsFullDayCheckBox.Checked = mType.Is24Hours;
-                    checkBoxUseCustomReport.Enabled = true;
+                    checkBoxUseCustomReport.Enabled = !isSystemType();
                     break;
                 case ProductTypeTypes.Activity:
                     checkBoxMiniBar.Enabled = true;
@@ -669,7 +682,7 @@ namespace WelroVex
 
                     ConfRadioButton.Checked = true;
                     IsFullDayCheckBox.Checked = IsFullDayCheckBox.Enabled = false;
-                    checkBoxUseCustomReport.Enabled = true;
+                    checkBoxUseCustomReport.Enabled = !isSystemType();
                     break;
             }
             doPaxCheck();

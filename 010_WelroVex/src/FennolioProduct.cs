@@ -265,10 +265,9 @@ namespace WelroVex
         }
 
         /// <summary>
-        /// Meant to run once per control instance. The data bindings and the meal-category and
-        /// employee lists are added without being cleared first, and adding the same binding a
-        /// second time throws ArgumentException. Returns without touching the controls when there
-        /// is no product or no database connection.
+        /// May run again for the same control instance: the data bindings and the meal-category
+        /// and employee lists are cleared before they are added. Returns without touching the
+        /// controls when there is no product or no database connection.
         /// </summary>
         private void initProduct()
         {
@@ -347,6 +346,10 @@ namespace WelroVex
 
             // These four flags are two-way bound. They reach mProduct through the binding (by
             // default when the check box validates), not by explicit assignment.
+            PackageCheckBox.DataBindings.Clear();
+            MaySwopInPosCbx.DataBindings.Clear();
+            StockItemCheckBox.DataBindings.Clear();
+            CanBeSoldAsDoubleCbx.DataBindings.Clear();
             PackageCheckBox.DataBindings.Add("Checked", mProduct, "IsCustomRatePackage");
             MaySwopInPosCbx.DataBindings.Add("Checked", mProduct, "MaySwopInPOS");
             StockItemCheckBox.DataBindings.Add("Checked", mProduct, "IsStockItem");
@@ -492,6 +495,7 @@ namespace WelroVex
             aCombo = new SdlCache.ComboStruct();
             aCombo.mDesc = "< None >";
             aCombo.mID = -1;
+            MealCategoryComboBox.Items.Clear();
             MealCategoryComboBox.Items.Add(aCombo);
             MealCategoryComboBox.SelectedItem = aCombo;
 
@@ -512,6 +516,7 @@ namespace WelroVex
 
             aCombo.mDesc = "< None >";
             aCombo.mID = -1;
+            ReOrderEmployee1ComboBox.Items.Clear();
             ReOrderEmployee1ComboBox.Items.Add(aCombo);
             ReOrderEmployee1ComboBox.SelectedItem = aCombo;
 
@@ -1931,7 +1936,11 @@ namespace WelroVex
                     if (MessageBox.Show("The smaller unit will be de-linked from the master unit and then deactivated.\n\n Continue?", "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                     {
                         mIgnore = true;
-                        if (mProduct.CanBeSoldSmallerUnits || mProduct.NeverSoldSmallerUnits || mProduct.OnlySoldSmallerUnits)
+                        if (mProduct.CanBeSoldSmallerUnits)
+                            CanBeSoldRadioButton.Checked = true;
+                        else if (mProduct.NeverSoldSmallerUnits)
+                            NeverSoldRadioButton.Checked = true;
+                        else if (mProduct.OnlySoldSmallerUnits)
                             MustOnlyBeSoldRadioButton.Checked = true;
                         else
                             CanBeSoldRadioButton.Checked = NeverSoldRadioButton.Checked = ChangeSmallestUnitButton.Enabled = MustOnlyBeSoldRadioButton.Checked = false;
@@ -3015,6 +3024,7 @@ namespace WelroVex
                 // Markup on cost, using the cached margin rather than the text box. Example: cost
                 // 10.00 and margin 40 give 14.00.
                 mProduct.Price = lCostPrice + (lCostPrice * (SdlCache.GetProductProfitMargin(mProduct.ProductID) / 100));
+                textBoxPrice.Text = mProduct.Price.ToString("0.00");
             }
             else
             {
@@ -3172,7 +3182,7 @@ namespace WelroVex
         /// <summary>
         /// The first branch runs after loading with pJustCheck true. It asks before a sellable
         /// product that sits on any rate is marked unsellable; No re-checks the box and returns
-        /// false. The removal branch runs whenever that first condition fails while the stored
+        /// false. Outside loading, the removal branch runs whenever that first condition fails while the stored
         /// product is sellable and the box is unchecked. It takes the product off every rate
         /// holding it, removes its month rates and writes one activity entry listing those rates.
         /// </summary>
@@ -3206,7 +3216,7 @@ namespace WelroVex
                     }
                 }
             }
-            else if (!mProduct.NeverSold && NeverSoldCheckBox.Checked == false && mIsNonAccommodation && mProduct.ProductID > 0)
+            else if (!mIsInitProd && !mProduct.NeverSold && NeverSoldCheckBox.Checked == false && mIsNonAccommodation && mProduct.ProductID > 0)
             {
                 if (SdlCache.RateNames != null)
                 {

@@ -87,11 +87,10 @@ namespace WelroVex
 			else
 			{
 				// enable add instance button
-				button_Instance_Delete.Enabled = true;
-				// Instance buttons are enabled here even when the selected class has no instances;
-				// initInstances, run by the selection change, disables them again when that list
-				// is empty.
-				button_Instance_Rename.Enabled = true;
+				button_Instance_Delete.Enabled = listBox_Instances.Items.Count > 0;
+				// Instance buttons follow the instance list currently shown; initInstances, run by
+				// a later selection change, sets them again for the newly selected class.
+				button_Instance_Rename.Enabled = listBox_Instances.Items.Count > 0;
 				button_Add_Instances.Enabled = true;
 				button_Class_Rename.Enabled = true;
 				button_Class_Delete.Enabled = true;

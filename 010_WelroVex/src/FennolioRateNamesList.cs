@@ -152,7 +152,7 @@ namespace WelroVex
 			mRatesListView.EndUpdate();
 			mRatesListView.Sorting = SortOrder.Ascending;
 
-			if (mRatesListView.Items.Count >= 1)
+			if (mRatesListView.SelectedItems.Count == 0 && mRatesListView.Items.Count >= 1)
 			{
 				mRatesListView.Items[0].Selected = true;
 				mRatesListView.Items[0].Focused = true;

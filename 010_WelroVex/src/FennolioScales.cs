@@ -211,9 +211,15 @@ namespace WelroVex
             }
             // The venue prefix is saved before any product. If that save fails, nothing else is
             // written and the form stays open.
-            if (mActiveVenue.ScaleEANCode != Convert.ToInt32(EANCodeTextBox.Text))
+            int lEANCode;
+            if (!int.TryParse(EANCodeTextBox.Text, out lEANCode))
             {
-                mActiveVenue.ScaleEANCode = Convert.ToInt32(EANCodeTextBox.Text);
+                MessageBox.Show("Please specify EAN code", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
+            if (mActiveVenue.ScaleEANCode != lEANCode)
+            {
+                mActiveVenue.ScaleEANCode = lEANCode;
                 if (!SdlDB.DBServer.SaveVenueInfo(ref mActiveVenue))
                 {
                     MessageBox.Show("Error saving venue details, please try again", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -357,7 +363,16 @@ namespace WelroVex
 
                 }
             }
-            catch (Exception ex) { SdlDB.WriteLog(ex, SdlDB.LogType.Error); }
+            catch (Exception ex)
+            {
+                SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                lSaved = false;
+                if (lcSWriter != null)
+                    lcSWriter.Close();
+                if (lcSVFileStream != null)
+                    lcSVFileStream.Close();
+                MessageBox.Show("error saving Scale setup, Please try again.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             return lSaved;
         }
         /// <summary>

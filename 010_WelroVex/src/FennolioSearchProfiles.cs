@@ -63,6 +63,9 @@ namespace WelroVex
 		{
 			listBox_Instances.Items.Clear();
 
+			if (listBox_Classes.SelectedIndex < 0)
+				return;
+
 			SdlDB.DBServer.LoadInstances(mClasses[listBox_Classes.SelectedIndex].mID, ref mInstances);
 
 			foreach (BelraBex.SdlProfiles.profileInstance itemProfileInstance in mInstances)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Windows.Forms;
 using JalvaVel;
 using BelraBex;
@@ -535,7 +536,7 @@ namespace WelroVex
                                 // it is a small product) that have room left (TotUnitsReceived >
                                 // GoodsOnHand). A positive cost also requires a matching unit
                                 // price.
-                                bool mExists = SdlDB.DBServer.CountRows("SdlGoodsReceivedDetail", "WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice + "" : "")) > 0;
+                                bool mExists = SdlDB.DBServer.CountRows("SdlGoodsReceivedDetail", "WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice.ToString(CultureInfo.InvariantCulture) : "")) > 0;
                                 if (mSdhProduct.IsBulkProduct)
                                 {
                                     if (mSdhProduct.MeasurementTypeID == 1)
@@ -563,7 +564,7 @@ namespace WelroVex
 
                                 if (mExists)
                                 {
-                                    var mSQLString1 = "SELECT (TotUnitsReceived - GoodsOnHand) FROM SdlGoodsReceivedDetail WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice + "" : "") + " ORDER BY GoodsID DESC";
+                                    var mSQLString1 = "SELECT (TotUnitsReceived - GoodsOnHand) FROM SdlGoodsReceivedDetail WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice.ToString(CultureInfo.InvariantCulture) : "") + " ORDER BY GoodsID DESC";
                                     // Refills layers newest first. A layer whose gap fits in what
                                     // remains is filled completely and its gap subtracted. A
                                     // larger gap takes the remainder and ends the refill. With 10
@@ -574,7 +575,7 @@ namespace WelroVex
                                         mReceivedOnHand = SdlDB.SQLGetDecimal(mRow[0]);
                                         if (mQTY >= mReceivedOnHand)
                                         {
-                                            var mSQLString2 = "UPDATE SdlGoodsReceivedDetail SET GoodsOnHand=TotUnitsReceived WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice + "" : "") + " AND GoodsID = (SELECT TOP 1 GoodsID FROM SdlGoodsReceivedDetail WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice + "" : "") + " AND TotUnitsReceived > GoodsOnHand ORDER BY GoodsID DESC)";
+                                            var mSQLString2 = "UPDATE SdlGoodsReceivedDetail SET GoodsOnHand=TotUnitsReceived WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice.ToString(CultureInfo.InvariantCulture) : "") + " AND GoodsID = (SELECT TOP 1 GoodsID FROM SdlGoodsReceivedDetail WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice.ToString(CultureInfo.InvariantCulture) : "") + " AND TotUnitsReceived > GoodsOnHand ORDER BY GoodsID DESC)";
                                             SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(mSQLString2));
                                             mQTY = mQTY - mReceivedOnHand;
                                         }
@@ -583,7 +584,7 @@ namespace WelroVex
                                         // rows are left untouched.
                                         if (mReceivedOnHand > mQTY && mQTY > 0)
                                         {
-                                            var mSQLString2 = "UPDATE SdlGoodsReceivedDetail SET GoodsOnHand=(GoodsOnHand + " + mQTY + ") WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice + "" : "") + " AND GoodsID = (SELECT TOP 1 GoodsID FROM SdlGoodsReceivedDetail WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice + "" : "") + " AND TotUnitsReceived > GoodsOnHand ORDER BY GoodsID DESC)";
+                                            var mSQLString2 = "UPDATE SdlGoodsReceivedDetail SET GoodsOnHand=(GoodsOnHand + " + mQTY.ToString(CultureInfo.InvariantCulture) + ") WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice.ToString(CultureInfo.InvariantCulture) : "") + " AND GoodsID = (SELECT TOP 1 GoodsID FROM SdlGoodsReceivedDetail WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice.ToString(CultureInfo.InvariantCulture) : "") + " AND TotUnitsReceived > GoodsOnHand ORDER BY GoodsID DESC)";
                                             SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(mSQLString2));
                                             mQTY = 0;
                                         }
@@ -643,10 +644,11 @@ namespace WelroVex
                                 {
                                     int mOINumber = mORecipeIngredient;
                                     SdhProduct mOISdhProduct = SdlCache.GetProduct(mOINumber);
-                                    // Here mQTY starts as the per-recipe ingredient quantity. It
-                                    // is refilled into the layers of the ingredient, or of its
-                                    // master for a small product.
-                                    mQTY = SdlDB.DBServer.GetRecipeProductQuantity(mSdhProduct.ProductID, mOINumber, DateTime.Now);
+                                    mOASdhProduct = null;
+                                    // Here mQTY starts as the per-recipe ingredient quantity times
+                                    // the sold recipe quantity. It is refilled into the layers of
+                                    // the ingredient, or of its master for a small product.
+                                    mQTY = (mStockItem.Quantity) * SdlDB.DBServer.GetRecipeProductQuantity(mSdhProduct.ProductID, mOINumber, DateTime.Now);
                                     if (mOISdhProduct != null && mOISdhProduct.IsSmallProduct == true && mOISdhProduct.MasterProductID > 0)
                                     {
                                         mOASdhProduct = SdlCache.GetProduct(mOISdhProduct.MasterProductID);
@@ -672,7 +674,7 @@ namespace WelroVex
                                             }
                                             if (mOReceivedOnHand > mQTY && mQTY > 0)
                                             {
-                                                mOQueryReceivedOnHand = "UPDATE SdlGoodsReceivedDetail SET GoodsOnHand=(GoodsOnHand + " + mQTY + ") WHERE ProductID=" + SdlDB.SQLSetIdStr(mOINumber) + " AND TotUnitsReceived > GoodsOnHand AND GoodsID = (SELECT TOP 1 GoodsID FROM SdlGoodsReceivedDetail WHERE ProductID=" + SdlDB.SQLSetIdStr(mOINumber) + " AND TotUnitsReceived > GoodsOnHand ORDER BY GoodsID DESC)";
+                                                mOQueryReceivedOnHand = "UPDATE SdlGoodsReceivedDetail SET GoodsOnHand=(GoodsOnHand + " + mQTY.ToString(CultureInfo.InvariantCulture) + ") WHERE ProductID=" + SdlDB.SQLSetIdStr(mOINumber) + " AND TotUnitsReceived > GoodsOnHand AND GoodsID = (SELECT TOP 1 GoodsID FROM SdlGoodsReceivedDetail WHERE ProductID=" + SdlDB.SQLSetIdStr(mOINumber) + " AND TotUnitsReceived > GoodsOnHand ORDER BY GoodsID DESC)";
                                                 SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(mOQueryReceivedOnHand));
                                                 mQTY = 0;
                                             }
@@ -685,10 +687,6 @@ namespace WelroVex
                                         mStockItemStruct.ProductID = mOINumber;
                                         mStockItemStruct.TaxPercentage = mTransaction.Tax1Perc;
 
-                                        // The remaining amount is multiplied by the sold recipe
-                                        // quantity only after the layer refill.
-                                        mQTY = (mStockItem.Quantity) * (mQTY);
-
                                         mStockItemStruct.TotalGoodsOnHand = mQTY;
 
                                         // Price comes from the newest goods-received line of the
@@ -700,9 +698,8 @@ namespace WelroVex
                                             mOUnitPrice = SdlDB.SQLGetDecimal(mRow[0]);
                                         }
 
-                                        // mOASdhProduct is not reset between ingredients, so a
-                                        // master found for an earlier ingredient still applies
-                                        // here.
+                                        // mOASdhProduct is set only when this ingredient is a
+                                        // small product with a master.
                                         if (mOASdhProduct != null)
                                         {
                                             // Converts a bulk master's price down to the small
@@ -829,6 +826,11 @@ namespace WelroVex
                                 // Reversed sales were already deducted, so write-off records them
                                 // as a stock loss instead of returning them.
                                 SdlDB.DBServer.SaveStockLoss(mOStockItem.TransactionID, mOStockItem.ProductID, mOStockItem.StorageAreaID, -1, -1, mOStockItem.Quantity, "Write Off");
+                            }
+                            else if (radioButtonStorageArea.Checked)
+                            {
+                                var mAreaSQLString = "UPDATE SdTransactions SET StockExcluded=" + SdlDB.SQLBoolean(true) + " WHERE" + getUnProcessedSQL(false, false) + " AND (SdTransactions.Cancel_TransactionID IS NULL) AND (SdTransactions.DateEffective<=GETDATE()) AND ProductID=" + mOStockItem.ProductID.ToString();
+                                SdlDB.DBServer.SetDataSet1(mAreaSQLString);
                             }
                         }
 

@@ -24,6 +24,7 @@ namespace WelroVex
 
         private DateTime mStartDate;
         private DateTime mEndDate;
+        private int mContactID;
 
         private System.ComponentModel.Container components = null;
 
@@ -151,6 +152,7 @@ namespace WelroVex
         {
             mStartDate = pFrom;
             mEndDate = pTo;
+            mContactID = pContactID;
 
             string mCommand;
             bool mSharedDB = !string.IsNullOrEmpty(SdlCache.ActiveVenueContactDatabaseName);
@@ -283,8 +285,8 @@ namespace WelroVex
         {
             if (SurveysListView.SelectedItems.Count == 1 && SurveysListView.SelectedItems[0] != null)
             {
-                string mSource = SurveysListView.SelectedItems[0].SubItems[this.SourceColumnHeader.DisplayIndex].Text;
-                string mLink = SurveysListView.SelectedItems[0].SubItems[this.LinkColumnHeader.DisplayIndex].Text;
+                string mSource = SurveysListView.SelectedItems[0].SubItems[this.SourceColumnHeader.Index].Text;
+                string mLink = SurveysListView.SelectedItems[0].SubItems[this.LinkColumnHeader.Index].Text;
 
                 if (SurveysListView.SelectedItems[0].Tag != null && !string.IsNullOrEmpty(SurveysListView.SelectedItems[0].Tag.ToString()))
                 {
@@ -294,7 +296,7 @@ namespace WelroVex
                         FennolioReviewForm replyForm = new FennolioReviewForm(SurveysListView.SelectedItems[0].Tag.ToString());
                         replyForm.ShowDialog();
                         // refresh list
-                        refreshList(-1, mStartDate, mEndDate);
+                        refreshList(mContactID, mStartDate, mEndDate);
                     }
                     else
                     {
@@ -308,11 +310,11 @@ namespace WelroVex
         private void SurveysListView_ColumnClick(object sender, ColumnClickEventArgs e)
         {
             SharedUtils.FennolioListViewSorterClass.dataType mType = SharedUtils.FennolioListViewSorterClass.dataType.String;
-            if (e.Column == 2 || e.Column == 4 || e.Column == 5 || e.Column == 6)
+            if (e.Column == 2 || e.Column == 3 || e.Column == 4 || e.Column == 5)
             {
                 mType = SharedUtils.FennolioListViewSorterClass.dataType.Number;
             }
-            else if (e.Column == 3)
+            else if (e.Column == 1)
             {
                 mType = SharedUtils.FennolioListViewSorterClass.dataType.Date;
             }

@@ -239,6 +239,16 @@ namespace WelroVex
             return result;
         }
 
+        private static DateTime CellToDateTime(object value)
+        {
+            DateTime parsed;
+            if (value is DateTime)
+                return (DateTime)value;
+            if (value != null && DateTime.TryParseExact(value.ToString(), "dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out parsed))
+                return parsed;
+            return Convert.ToDateTime(value);
+        }
+
         private void ClockOutButton_Click(object sender, EventArgs e)
         {
             if (mTAAUsers == null || mTAAUsers.Count <= 0)
@@ -267,12 +277,12 @@ namespace WelroVex
                                 SdlUser loggeduser = SdlCache.GetUserFromUserID(Convert.ToInt32(dataGridView.Rows[i].Cells[1].Value.ToString()));
                                 changedusernames.Add(loggeduser.Firstname + " " + loggeduser.Lastname);
 
-                                d.DateTimeClockin = Convert.ToDateTime(dataGridView.Rows[i].Cells[4].Value);
+                                d.DateTimeClockin = CellToDateTime(dataGridView.Rows[i].Cells[4].Value);
                                 // An edited clock-out is copied in here only when the shift was
                                 // already closed. An open shift (MaxValue) is closed in the second
                                 // pass, which checks for open tabs first.
                                 if (dataGridView.Rows[i].Cells[5].Value.ToString() != "" && d.DateTimeClockout != SqlDateTime.MaxValue )
-                                    d.DateTimeClockout = Convert.ToDateTime(dataGridView.Rows[i].Cells[5].Value);
+                                    d.DateTimeClockout = CellToDateTime(dataGridView.Rows[i].Cells[5].Value);
 
                                 // An empty rate cell makes Convert.ToDecimal fail, because a null
                                 // value converts to 0 but an empty string throws.
@@ -458,7 +468,7 @@ namespace WelroVex
                         }
                     }
                 }
-                else if (dataGridView.Columns[e.ColumnIndex].Name == "checkbox")
+                else if (dataGridView.Columns[e.ColumnIndex].Name == "checkbox" && SdlCache.ActiveUserMayExecute(714))
                 {
                     // userCount starts at 0 and drops by one for each unchecked row. It stays
                     // above -RowCount only if some row is checked or the row just clicked is
@@ -484,8 +494,7 @@ namespace WelroVex
                             if(value)
                             {
                                 dg.Rows[i].Cells[2].Value = true;
-                                // Without right 714 the box is still ticked here, but the count is
-                                // not raised, so Save can stay disabled.
+                                // Rows are ticked here only for users with right 714.
                                 if (!SdlCache.ActiveUserMayExecute(714))
                                     break;
                                 userCount++;
@@ -800,14 +809,14 @@ namespace WelroVex
                     string totaltimetext = "";
                     TimeSpan totaltime = column.DateTimeClockout == SqlDateTime.MaxValue == true ? DateTime.Now - column.DateTimeClockin : column.DateTimeClockout - column.DateTimeClockin;
 
-                    // Shift text here uses Hours only and leaves out whole days, and a zero-length
-                    // shift shows as blank.
-                    totaltimetext = (totaltime.Hours == 0 && totaltime.Minutes == 0) ? "" :
-            string.Format("{0} hours, {1} minutes", totaltime.Hours, totaltime.Minutes);
+                    // Shift text counts whole days as hours, and a zero-length shift shows as
+                    // blank.
+                    totaltimetext = ((int)totaltime.TotalHours == 0 && totaltime.Minutes == 0) ? "" :
+            string.Format("{0} hours, {1} minutes", (int)totaltime.TotalHours, totaltime.Minutes);
 
-                    // Subtotals add up only Hours and Minutes, so days in a shift longer than 24
-                    // hours are dropped from the total. The wage below does include them.
-                    totalhours = totalhours + totaltime.Hours;
+                    // Subtotals add up whole hours, days included, and minutes. The wage below
+                    // includes them too.
+                    totalhours = totalhours + (int)totaltime.TotalHours;
                     totalminutes = totalminutes + totaltime.Minutes;
 
                     int nDays = 0;

@@ -66,6 +66,7 @@ namespace WelroVex
 			// The capture form calls this delegate after saving, so this list reloads without the
 			// user pressing Refresh.
 			GoodsReceive.callerRefreshFunc += new GoodsReceive.refreshFunc(loadGRVs);
+			this.FormClosed += (s, args) => GoodsReceive.callerRefreshFunc -= new GoodsReceive.refreshFunc(loadGRVs);
 		}
 
 		private void deleteZeroGRVs()

@@ -555,10 +555,10 @@ namespace WelroVex
 
                                 // Entering units recalculates from the current excl unit price.
                                 // For example, 4 units at 25 gives 100 excl and, at 15%, 115 incl
-                                // with 15 tax. If Excl Vat is ticked, the tax amount is 0 while
-                                // hdrTotal still holds the addTax result.
+                                // with 15 tax. If Excl Vat is ticked, no tax is added, so the tax
+                                // amount is 0 and hdrTotal equals the excl total.
                                 ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotalExcl"].Value = (iUnits * iPrice).ToString();
-                                ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotal"].Value = this.addTax(mTax, Convert.ToDouble(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotalExcl"].Value)).ToString();
+                                ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotal"].Value = this.addTax(Convert.ToBoolean(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrExclVat"].Value) ? 0d : mTax, Convert.ToDouble(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotalExcl"].Value)).ToString();
                                 ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTaxAmount"].Value = (Convert.ToBoolean(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrExclVat"].Value) ? 0d : Convert.ToDouble(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotal"].Value) - Convert.ToDouble(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotalExcl"].Value)).ToString();
                                 // Any positive unit count marks the row Selected, which is what
                                 // AddButton_Click returns. Zero or a negative count unmarks it.
@@ -699,12 +699,12 @@ namespace WelroVex
                                     {
                                         // Works exclusive-first: total excl = unit price * units,
                                         // for example 25 * 4 = 100. Both totals are set equal and
-                                        // the tax amount to 0, while hdrUnitPriceIncl still gets
-                                        // the mTax rate added, giving 28.75 at 15%.
+                                        // the tax amount to 0. With Excl Vat ticked the row tax%
+                                        // is 0, so hdrUnitPriceIncl equals the excl unit price.
                                         double temp = Convert.ToDouble(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrUnitPrice"].Value.ToString()) * iUnits;
                                         ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotalExcl"].Value = temp.ToString();
                                         ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotal"].Value = Convert.ToDouble(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTotalExcl"].Value).ToString();
-                                        ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTaxPerc"].Value = this.mTax;
+                                        ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTaxPerc"].Value = Convert.ToBoolean(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrExclVat"].Value) ? 0d : this.mTax;
                                         ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTaxAmount"].Value = 0;
                                         ProductsDataGridView.Rows[e.RowIndex].Cells["hdrUnitPriceIncl"].Value = this.addTax(Convert.ToDouble(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrTaxPerc"].Value), Convert.ToDouble(ProductsDataGridView.Rows[e.RowIndex].Cells["hdrUnitPrice"].Value)).ToString();
                                     }
@@ -750,9 +750,16 @@ namespace WelroVex
                             }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    mUpdate = false;
+                    string sColumn = ProductsDataGridView.Columns[e.ColumnIndex].Name;
+                    double iValue;
+                    if (sColumn != "hdrProduct" && sColumn != "hdrMeasurement" && !double.TryParse(Convert.ToString(ProductsDataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Value), out iValue))
+                        ProductsDataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = 0d;
+                    mIgnore = false;
                     mUpdate = true;
+                    MessageBox.Show(this, ex.Message, "Semper", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
         }

@@ -199,7 +199,7 @@ namespace WelroVex
                 double vValue;
 
                 // Rows whose value does not parse add nothing to the total.
-                if (double.TryParse(pRow.Cells[hdrUnitsToReturn.Index].Value.ToString(), out vValue))
+                if (double.TryParse(pRow.Cells[hdrUnitsToReturn.Index].Value.ToString(), out vValue) && (vValue > 0))
                 {
                     vReturnTotal += vValue;
                 }

@@ -43,15 +43,15 @@ namespace WelroVex {
             if (ViewHistoricCbx.Checked) {
                 whereClause = " IsActive=" + SdlDB.SQLBoolean(false) +
                               " AND ActionedByUserID IS NOT NULL AND DateCreated >= @startDate " +
-                              " AND DateCreated <= @endDate";
+                              " AND DateCreated < @endDate";
             }
             string strSql = "SELECT CommentID, ContactID, ReservationID, DateCreated, Comments, " +
                             "ActionedByUserID, ActionedDate " +
                             " FROM GuestOnlineComments " +
                             " WHERE " + whereClause;
             // Both parameters are always passed, even when the active-only clause does not use
-            // them. The end date is midnight at the start of its day, so rows created later that
-            // day fall outside the range.
+            // them. The end date is midnight after the To day, so rows created at any time on that
+            // day fall inside the range.
             var dbParams = new List<DBParam>() {
                         new DBParam() {
                             DBType = DbType.DateTime,
@@ -61,7 +61,7 @@ namespace WelroVex {
                         ,new DBParam() {
                             DBType = DbType.DateTime,
                             Name = "@endDate",
-                            Value = ToDateTimePicker.Value.Date
+                            Value = ToDateTimePicker.Value.Date.AddDays(1)
                         }
                     };
 

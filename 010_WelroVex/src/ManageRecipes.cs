@@ -81,7 +81,7 @@ namespace WelroVex
                 return false;
             }
             int productId = (int) ProductsTreeView.SelectedNode.Tag;
-            RecipeStruct recipeInfo = (RecipeStruct) RecipeTreeView.SelectedNode.Tag;
+            RecipeStruct recipeInfo = (RecipeStruct) (RecipeTreeView.SelectedNode.Parent ?? RecipeTreeView.SelectedNode).Tag;
             // A recipe may not be added to itself, whether the selection is the recipe node or one
             // of its ingredients.
             if (productId == recipeInfo.RecipeID || (RecipeTreeView.SelectedNode.Parent != null && productId == ((RecipeStruct) RecipeTreeView.SelectedNode.Parent.Tag).RecipeID))
@@ -614,6 +614,9 @@ namespace WelroVex
             form.ShowDialog(this);
             // The recipes are reloaded so that the new recipe product appears in the tree.
             loadRecipes();
+            mRecipesTreeViewOriginal.Clear();
+            foreach (TreeNode recipeNode in RecipeTreeView.Nodes)
+                mRecipesTreeViewOriginal.Add(recipeNode);
         }
 
         private void RemoveRecipeButton_Click(object sender, EventArgs e)
@@ -640,6 +643,7 @@ namespace WelroVex
             // The recipe header is removed in the database first, and the recipe is then saved
             // from the node's value.
             SdlDB.DBServer.SaveRecipe(rs);
+            mRecipesTreeViewOriginal.Remove(RecipeTreeView.SelectedNode);
             RecipeTreeView.SelectedNode.Remove();
             SdlCache.Products = SdlDB.DBServer.LoadAllProducts();
             SdlDB.DBServer.AddActivity("User removed a recipe product - " + SdlCache.GetProductName(productID),
@@ -663,6 +667,11 @@ namespace WelroVex
                     decimal selectedProductCostPrice;
                     string ml = "";
 
+                    // The cost price typed by the user is used for the ingredient. On invalid
+                    // input the box is reset to the last price and nothing is added.
+                    if (!getCostPrice(productInfo.ProductID, out selectedProductCostPrice))
+                        return;
+
                     foreach (TreeNode node in RecipeTreeView.SelectedNode.Nodes)
                     {
                         var prod = (RecipeProductDetails)node.Tag;
@@ -673,11 +682,6 @@ namespace WelroVex
                             break;
                         }
                     }
-                    // The cost price typed by the user is used for the ingredient. On invalid
-                    // input the box is reset to the last price and nothing is added.
-                    if (!getCostPrice(productInfo.ProductID, out selectedProductCostPrice))
-                        return;
-
                     switch (productInfo.MeasurementTypeID)
                     {
                         case 1:
@@ -913,7 +917,9 @@ namespace WelroVex
 
             // The recipe is saved before the product form opens, so edits made there and the
             // reload do not overwrite unsaved changes.
+            TreeNode selectedRecipeNode = RecipeTreeView.SelectedNode;
             saveRecipes(false, false);
+            RecipeTreeView.SelectedNode = selectedRecipeNode;
 
             SdhProduct recipeProduct = SdlCache.GetProduct(((RecipeStruct)RecipeTreeView.SelectedNode.Tag).RecipeID);
             var form = new SuhProduct(recipeProduct);

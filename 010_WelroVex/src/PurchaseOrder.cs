@@ -155,9 +155,9 @@ namespace WelroVex
                 // divide by zero.
                 if (lTotalIncl > 0)
                 {
-                    // Derives the unit price from the total over units received, not units
-                    // ordered. For example, 230.00 for 10 units gives 23.00 each.
-                    lUnitIncl = lTotalIncl / lDS.UnitsReceived;
+                    // Derives the unit price from the total over units ordered, which the total
+                    // covers. For example, 230.00 for 10 units gives 23.00 each.
+                    lUnitIncl = lTotalIncl / Convert.ToDecimal(lRow.Cells["hdrUnitsOrdered"].Value);
                 }
 
                 decimal lUnitExcl = lUnitIncl;
@@ -1711,6 +1711,7 @@ namespace WelroVex
                 e.SuppressKeyPress = true;
 
                 int lVisibleItemFromTop = ProductsDataGridView.FirstDisplayedScrollingRowIndex;
+                if (lVisibleItemFromTop < 0) { return; }
 
                 ProductsDataGridView.CurrentCell = ProductsDataGridView.Rows[lVisibleItemFromTop].Cells[hdrUnitsOrdered.Index];
                 ProductsDataGridView.BeginEdit(true);

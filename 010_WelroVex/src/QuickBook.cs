@@ -1121,6 +1121,8 @@ namespace WelroVex
 					//should not select more than available - first pass though
 					if (qty > available)
 						qty = available;
+					if (!Convert.ToBoolean(oArray[10]))
+						qty = 0;
 
 					ssH = 0;
 					totPrice = 0;
@@ -1175,7 +1177,7 @@ namespace WelroVex
 							rVal.Child1 = this.getQTY(oArray[5]);
 							rVal.Child2 = this.getQTY(oArray[6]);
 							rVal.Child3 = this.getQTY(oArray[7]);
-							if (oArray[8] != DBNull.Value && Convert.ToBoolean(oArray[8]))
+							if (oArray[8] != DBNull.Value && Convert.ToBoolean(oArray[8]) && Convert.ToBoolean(oArray[10]))
 							{
 								rVal.Selected = true;
 								tPrice += this.getRoomPrice(ref rVal);
@@ -1184,6 +1186,7 @@ namespace WelroVex
 							{
 								rVal.Selected = false;
 								rVal.Total = 0;
+								oArray[8] = false;
 							}
 							this.mAvailRooms[j] = rVal;
 							// Unselected rooms show 0.00, because their Total was just cleared.
@@ -1236,7 +1239,7 @@ namespace WelroVex
 
 			DataGrid dg = (DataGrid)sender;
 
-			int vi = dg.CurrentCell.RowNumber;
+			int vi = this.mDataTable.Rows.IndexOf(this.mDataView[dg.CurrentCell.RowNumber].Row);
 			int ci = dg.CurrentCell.ColumnNumber;
 
 			// Column 7 is the Selected column in the room layout's grid styles. Hidden columns are

@@ -147,7 +147,7 @@ namespace WelroVex
 																		
 																		// Only minibar products go through the stock check;
 																		// others are always listed and lAvail stays zero.
-																		if(PT.IsMiniBar==false || mayShow(pProduct, lNewNode2.StorageAreaID, out lAvail, (bool)StockEnabled ))
+																		if(PT.IsMiniBar==false || mayShow(pProduct, ((pRoomID>0 && room!=null && room.MiniBarCategoryID>0 && PT.ProductTypeID==room.MiniBarCategoryID && room.MiniBarStorageAreaID>0) ? room.MiniBarStorageAreaID : pProduct.MiniBarStorageAreaID), out lAvail, (bool)StockEnabled ))
 																		{
 																			SdhTreeNodes.NodeInfo lNewNode3 = new SdhTreeNodes.NodeInfo();
 																			lNewNode3.ProductID=pProduct.ProductID;
@@ -578,7 +578,7 @@ namespace WelroVex
 						weMustStrip = true;	
 					}
 				}
-				if(leaveProductID > 0 && lNodeData.ProductID == leaveProductID)
+				if((leaveProductID > 0 && lNodeData.ProductID == leaveProductID) || (leaveProductTypeID > 0 && lNodeData.ProductTypeID == leaveProductTypeID))
 				{//specific product we want to leave in
 					weMustStrip = false;
 				}

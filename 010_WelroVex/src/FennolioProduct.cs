@@ -3079,7 +3079,7 @@ namespace WelroVex
             string lSql = aSql + SdlCache.ActiveVenueDefaultRateNameID + " AND " + "IsActive=" + SdlDB.SQLBoolean(true); 
             foreach (DataRow aRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(lSql)).Rows)
             {
-                if (SdlDB.SQLGetString(aRow[0]).Contains(mProduct.ProductID.ToString()))
+                if (("," + SdlDB.SQLGetString(aRow[0]) + ",").Contains("," + mProduct.ProductID.ToString() + ","))
                 {
                     return true;
                 }

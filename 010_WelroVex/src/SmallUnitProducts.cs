@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using JalvaVel;
 using BelraBex;
@@ -485,8 +486,8 @@ namespace WelroVex
 		}
 
 		/// <summary>
-		/// Matches by looking for the product ID's text inside the stored ProductIDs text of the
-		/// active default rate.
+		/// Matches by comparing the product ID's text with each whole number in the stored
+		/// ProductIDs text of the active default rate.
 		/// </summary>
 		private bool IsProductLinkedToRate()
 		{
@@ -494,7 +495,7 @@ namespace WelroVex
 												  " AND IsActive=" + SdlDB.SQLBoolean(true);
 			return (from DataRow unitRow 
 					in SdlDB.GetDataSetTable	(SdlDB.DBServer.GetDataSet1(SQL)).Rows
-					select SdlDB.SQLGetString	(unitRow[0])).Any(IDs => IDs.Contains(mProduct.ProductID.ToString()));
+					select SdlDB.SQLGetString	(unitRow[0])).Any(IDs => Regex.Split(IDs, @"\D+").Contains(mProduct.ProductID.ToString()));
 		}
 		
 		private void buttonUpdatePrice_Click		(object sender, EventArgs e)

@@ -354,8 +354,7 @@ namespace WelroVex
         }
 
         /// <summary>
-        /// Checks with a substring match on the ProductIDs text, so ID 12 also matches a list that
-        /// contains 112.
+        /// Checks for the product ID as a whole entry of the comma-separated ProductIDs text.
         /// </summary>
         private bool IsProductLinkedToRate()
         {
@@ -365,7 +364,7 @@ namespace WelroVex
 
             foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sqlStr)).Rows)
             {
-                if (SdlDB.SQLGetString((row as DataRow).ItemArray[0]).Contains(mProduct.ProductID.ToString()))
+                if (("," + SdlDB.SQLGetString((row as DataRow).ItemArray[0]) + ",").Contains("," + mProduct.ProductID.ToString() + ","))
                     return true;
             }
 

@@ -2375,9 +2375,8 @@ namespace BelraBex
                     {
                         if (reader.Read())
                         {
-                            // This is a substring test on the stored ID list, so ID 12 also
-                            // matches a list that contains 123.
-                            if (database.SQLGetString(reader, 0).Contains(pProductID.ToString()))
+                            // The ID is looked for as a whole entry of the comma-separated list.
+                            if (("," + database.SQLGetString(reader, 0) + ",").Contains("," + pProductID.ToString() + ","))
                             {
                                 return true;
                             }

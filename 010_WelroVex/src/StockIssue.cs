@@ -150,7 +150,7 @@ namespace WelroVex
                     // replaces that choice below.
                     if (pArea.AreaID == 1)
                     {
-                        StorageAreaComboBox.SelectedItem = StorageAreaComboBox.Items[StorageAreaComboBox.Items.Count - 1];
+                        StorageAreaComboBox.SelectedItem = mComboStruct;
                     }
                 }
             }

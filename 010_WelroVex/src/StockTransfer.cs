@@ -203,7 +203,7 @@ namespace WelroVex
 
 					// The category IDs are joined with '|', and doFilter matches them with a
 					// substring Contains. So an ID also matches any longer ID that contains its
-					// digits.
+					// digits. The subcategory IDs are split on '|' and matched whole.
 					row.Cells[hdrCategoryIDs.Index].Value = product.ProductTypeID.ToString() + "|" +									//Cat1
 															product.CategoryID2.ToString() + "|" +								//Cat2
 															product.CategoryID3.ToString() + "|" +								//Cat3
@@ -449,7 +449,7 @@ namespace WelroVex
 
 				if (mFilterSubCategoryID > 0)
 				{
-					if (!row.Cells["hdrCategoryIDs"].Tag.ToString().Contains(mFilterSubCategoryID.ToString()))
+					if (!row.Cells["hdrCategoryIDs"].Tag.ToString().Split('|').Contains(mFilterSubCategoryID.ToString()))
 					{
 						row.Visible = false;
 						continue;
@@ -743,7 +743,8 @@ namespace WelroVex
 			{
 				// This clears the selection of the cell flagged in CellValueChanged when the grid
 				// moves the current cell.
-				ProductsDataGrid.CurrentCell.Selected = false;
+				if (ProductsDataGrid.CurrentCell != null)
+					ProductsDataGrid.CurrentCell.Selected = false;
 				ProductsDataGrid.Tag = null;
 			}
 		}

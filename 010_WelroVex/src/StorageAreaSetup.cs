@@ -87,11 +87,11 @@ namespace WelroVex
                 MessageBox.Show("Please enter a name for the storage area !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
-            // The comparison ignores case, so "Bar" matches "BAR". It rejects a duplicate only
-            // while AreaID is below zero.
+            // The comparison ignores case, so "Bar" matches "BAR". The area being edited is not
+            // compared with itself.
             foreach(StorageArea sa in SdlCache.StorageAreas)
             {
-                if (sa.Name.ToUpper() == NameTextBox.Text.ToUpper() && mStorageArea.AreaID < 0)
+                if (sa.Name.ToUpper() == NameTextBox.Text.ToUpper() && sa.AreaID != mStorageArea.AreaID)
                 {
 
                     MessageBox.Show("The storage area name already exist.\nPlease choose another name.", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -521,9 +521,9 @@ namespace WelroVex
                 return;
             }
 
-            // A rate must be chosen, because it is stored as the account's default rate after the
-            // account is saved.
-            if (FennolioRateNames.getActiveRateNameID() < 0)
+            // While the footer is shown, a rate must be chosen, because it is stored as the
+            // account's default rate after the account is saved.
+            if (footerPanel.Visible && FennolioRateNames.getActiveRateNameID() < 0)
             {
                 MessageBox.Show(this, SdlResources.getValue("strSelectRate"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -531,9 +531,17 @@ namespace WelroVex
 
             // Commission must not be blank, because it is converted to a number after saving. The
             // blank check comes before the account is written.
-            if (textBox_CommPerc.Text.Trim() == "")
+            if (footerPanel.Visible && textBox_CommPerc.Text.Trim() == "")
             {
                 MessageBox.Show(this, SdlResources.getValue("strEnterComm"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
+
+            double commission = 0;
+            if (footerPanel.Visible && !double.TryParse(textBox_CommPerc.Text, out commission))
+            {
+                MessageBox.Show(this, SdlResources.getValue("strEnterComm"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                textBox_CommPerc.Focus();
                 return;
             }
 
@@ -595,27 +603,29 @@ namespace WelroVex
             {
                 // Save account rates ************************************************
 
-                AccountRatesInfo accountRatesInfo = new AccountRatesInfo();
-                accountRatesInfo.mAgentRateID = -1;
-                accountRatesInfo.mAccountID = mAccount.accountID;
-                accountRatesInfo.mIsDefaultRate = true;
-                accountRatesInfo.mRateNameID = FennolioRateNames.getActiveRateNameID();
-                accountRatesInfo.mCommDeducted = checkBox_CommDeduct.Checked;
-                // Throws if the text is not a number the current culture can parse, for example
-                // "1.2.3". The validator only limits which characters and how many may be typed,
-                // and this conversion runs after the account has already been saved.
-                accountRatesInfo.mCommission = Convert.ToDouble(textBox_CommPerc.Text);
-
-                mAccountRates.AccountID = mAccount.accountID;
-
-                // The account ID is set before the insert and again afterwards, so
-                // SaveAccountRates writes under the saved account whatever InsertAccountRates did
-                // to the rates object.
-                if (JalvaVel.SdlDB.DBServer.InsertAccountRates(ref mAccountRates, accountRatesInfo))
+                if (footerPanel.Visible)
                 {
+                    AccountRatesInfo accountRatesInfo = new AccountRatesInfo();
+                    accountRatesInfo.mAgentRateID = -1;
+                    accountRatesInfo.mAccountID = mAccount.accountID;
+                    accountRatesInfo.mIsDefaultRate = true;
+                    accountRatesInfo.mRateNameID = FennolioRateNames.getActiveRateNameID();
+                    accountRatesInfo.mCommDeducted = checkBox_CommDeduct.Checked;
+                    // The commission text was parsed with the current culture before the account
+                    // was saved.
+                    accountRatesInfo.mCommission = commission;
+
                     mAccountRates.AccountID = mAccount.accountID;
 
-                    JalvaVel.SdlDB.DBServer.SaveAccountRates(ref mAccountRates);
+                    // The account ID is set before the insert and again afterwards, so
+                    // SaveAccountRates writes under the saved account whatever InsertAccountRates did
+                    // to the rates object.
+                    if (JalvaVel.SdlDB.DBServer.InsertAccountRates(ref mAccountRates, accountRatesInfo))
+                    {
+                        mAccountRates.AccountID = mAccount.accountID;
+
+                        JalvaVel.SdlDB.DBServer.SaveAccountRates(ref mAccountRates);
+                    }
                 }
 
                 // Contacts

@@ -373,6 +373,10 @@ namespace WelroVex
                         SdlDB.DBServer.AddActivity("User " + (mAccount.isActive ? string.Empty : "De-") + "Activated company " + mAccount.name, ActivityCategory.Account, mAccount.accountID, SdlCache.ActiveUserID);
                     }
 				}
+				else
+				{
+					return false;
+				}
                 if (mAccount.accountTypeID != 11)
                 {
                     fennolioAccount1.saveAccountRateInfo();

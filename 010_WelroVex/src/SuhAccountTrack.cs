@@ -383,6 +383,7 @@ namespace WelroVex
 					List<SdhTransaction> list = SdlDB.DBServer.GetReservationGroupTransactions(sdhTransaction, sdhReservation.ReservationID, false);
 					SuhDepositReCalc suhDepositReCalc = new SuhDepositReCalc(sdhReservation, list);
 					sdhReservation = suhDepositReCalc.Res;
+					suhDepositReCalc.SaveDepositValues();
 					this.getOutstandingDepositDetails();
 				}
 			}

@@ -732,14 +732,14 @@ namespace WelroVex
                 this.mCol = 1;
 
             }
-            // Totals go in columns 8 and 9, the Tax and Amount columns, so moving either header
+            // Totals go in columns 7 and 8, the Tax and Amount columns, so moving either header
             // column means moving these. For example, tax of 1.50 and 2.25 on two rows gives
-            // "3.75" in column 8. The totals are written as formatted text, not as numbers.
+            // "3.75" in column 7. The totals are written as formatted text, not as numbers.
             this.mCol = 1;
             this.mExcelView.setRowFontBold(this.mRow);
             this.mExcelView.setCellValue(this.mRow, 1, "Totals");
-            this.mExcelView.setCellValue(this.mRow, 8, this.mTotalTax.ToString("0.00"));
-            this.mExcelView.setCellValue(this.mRow, 9, this.mTotalProducts.ToString("0.00"));
+            this.mExcelView.setCellValue(this.mRow, 7, this.mTotalTax.ToString("0.00"));
+            this.mExcelView.setCellValue(this.mRow, 8, this.mTotalProducts.ToString("0.00"));
         }
     }
 }

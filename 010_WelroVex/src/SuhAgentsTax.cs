@@ -241,6 +241,7 @@ namespace WelroVex {
             if (grd.CurrentCell.ColumnNumber != 0) {
                 return;
             }
+            rowNmber = mDataTable.Rows.IndexOf(mDataView[rowNmber].Row);
 
             // A null flag becomes false rather than true, matching how nulls are shown on load.
             if (mDataTable.Rows[rowNmber].ItemArray[0] == DBNull.Value) 
@@ -264,20 +265,22 @@ namespace WelroVex {
         }
         
         /// <summary>
-        /// Saves every row, not only those changed; the message reflects only the outcome of the
-        /// last row, so an earlier failure can still report success.
+        /// Saves every row, not only those changed; the message reports success only if every
+        /// row was updated.
         /// </summary>
         private void SaveButton_Click(object sender, System.EventArgs e)
         {
             Boolean updatedFinished = false;
+            Boolean allSaved = true;
             Cursor preCursor = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
 
             foreach (DataRow dr in mDataTable.Rows)
             {
                 updatedFinished = save((int)dr.ItemArray[2], (Boolean)dr.ItemArray[0]);
+                allSaved &= updatedFinished;
             }
-            if (updatedFinished) {
+            if (updatedFinished && allSaved) {
                 MessageBox.Show(this, SdlResources.getValue("strAccUpdateSucc"), SdlResources.getValue("strSave"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else {

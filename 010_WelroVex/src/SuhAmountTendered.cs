@@ -164,9 +164,10 @@ namespace WelroVex
                     this.Size = new Size(249, 410);
                 }
             }
-            // The handler is attached to a static event, so it keeps this form reachable after it
-            // closes. Every instance that was created also goes on receiving key presses.
+            // The handler is attached to a static event, so it is detached again when the form
+            // closes.
             SharedUtils.FennolioKeyboard.callerButtonClicked += new FennolioKeyboard.ButtonClicked(FennolioKeyboard_callerButtonClicked);
+            this.FormClosed += (s, e) => SharedUtils.FennolioKeyboard.callerButtonClicked -= new FennolioKeyboard.ButtonClicked(FennolioKeyboard_callerButtonClicked);
 
             // The amount box accepts digits, ',' and '.'. The percentage box accepts digits only,
             // so percentages are whole numbers.

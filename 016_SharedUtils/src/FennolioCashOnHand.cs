@@ -116,6 +116,7 @@ namespace SharedUtils
             col3.Width = 65;
 
             FennolioKeyboard.callerButtonClicked += FennolioKeyboard_callerButtonClicked;
+            this.FormClosed += (s, e) => FennolioKeyboard.callerButtonClicked -= FennolioKeyboard_callerButtonClicked;
             populateDataGrid();
 
             this.dataGridViewCashOnHand.Columns[0].ReadOnly = true;

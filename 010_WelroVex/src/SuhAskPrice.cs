@@ -127,13 +127,14 @@ namespace WelroVex {
 
         /// <summary>
         /// Empty or negative amounts keep the dialog open with a warning; zero is accepted. Text
-        /// that is not a valid number makes Convert.ToDecimal throw.
+        /// that is not a valid number also keeps the dialog open with a warning.
         /// </summary>
         private void OKClicked() {
             if (amountTextBox.Text != "") {
-                if (Convert.ToDecimal(amountTextBox.Text) >= 0) {
+                decimal parsedAmount;
+                if (decimal.TryParse(amountTextBox.Text, out parsedAmount) && parsedAmount >= 0) {
                     mOK = true;
-                    mAmount = Convert.ToDecimal(amountTextBox.Text);
+                    mAmount = parsedAmount;
                 }
                 else {
                     MessageBox.Show(this,SdlResources.getValue("strEnterAmtFree"),SdlResources.getValue("strHEnterPrice"),MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

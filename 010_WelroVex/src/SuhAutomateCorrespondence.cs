@@ -182,7 +182,7 @@ namespace WelroVex {
             if (!doChecks())
                 return;
 
-            mActiveVenue.AutomatedEmailMessage = this.buttonEmailMessage.Tag.ToString();
+            mActiveVenue.AutomatedEmailMessage = (this.buttonEmailMessage.Tag == null) ? "" : this.buttonEmailMessage.Tag.ToString();
             if (!mActiveVenue.AllowSMSWebservice) {
                 if (checkBoxSMS1.Checked || checkBoxSMS2.Checked || checkBoxSMS3.Checked || checkBoxSMS4.Checked || checkBoxSMS5.Checked || checkBoxSMS6.Checked) {
                     MessageBox.Show(this, SdlResources.getValue("strWarning") + "\n\n" +

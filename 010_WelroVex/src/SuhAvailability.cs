@@ -283,10 +283,12 @@ namespace WelroVex {
 
             if (add) {
                 if (MonthCombo.SelectedIndex == 11) {
-                    MonthCombo.SelectedIndex = 0;
-                    // Moving past the last or first year in the list makes the index out of range
-                    // and throws.
-                    YearCombo.SelectedIndex++;
+                    // At the last year in the list the month stays at December, so the year index
+                    // stays in range.
+                    if (YearCombo.SelectedIndex < YearCombo.Items.Count - 1) {
+                        MonthCombo.SelectedIndex = 0;
+                        YearCombo.SelectedIndex++;
+                    }
                 }
                 else {
                     MonthCombo.SelectedIndex++;

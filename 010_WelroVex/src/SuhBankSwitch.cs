@@ -250,8 +250,14 @@ namespace WelroVex {
             
             // The manual entry dialog is modal, so the card details are set before initialise
             // runs.
+            mPanNum = null;
+            mExpDate = null;
+            mCVV = null;
             mManualTran = new SuhSwitchManual(this);
             mManualTran.ShowDialog();
+            if (string.IsNullOrEmpty(mPanNum)) {
+                return;
+            }
             
             initialise(true);
         }

@@ -524,7 +524,7 @@ namespace WelroVex
 			// in ConfListView.Columns.
 			if(e.Column == 0)
 				type = SharedUtils.FennolioListViewSorterClass.dataType.dtNumeric;
-			else if (e.Column == 2 || e.Column == 3)
+			else if (e.Column == 2 || e.Column == 5)
 				type = SharedUtils.FennolioListViewSorterClass.dataType.dtDateTime;
 			FennolioListViewSorterClass.SortListView((ListView) sender, e.Column, type);
 		}

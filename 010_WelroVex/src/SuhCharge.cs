@@ -499,6 +499,8 @@ namespace WelroVex
 					// A sliding-scale price is asked for a quantity of 1.
 					SdlDB.DBServer.GetSlidingPrice(ref mGenTrans, rateNameID, productID, effectiveDate, 1, 0, 0, 0, 0, -1, -1);
 				}//kSlidingScale
+				else
+					return;
 
 				// mGenTrans is reused for every double-click, so this loop adds whatever charge
 				// transactions the last price call left in it.
@@ -656,6 +658,7 @@ namespace WelroVex
 							//need to multiply by qty to get amount
 							pval *= Quant;
 							tran.Amount = pval;
+							tran.Quantity = Convert.ToInt16(Quant);
 
 							//taxes
 							List<BelraBex.Structs.TaxInfo> mTaxes = null;
@@ -681,9 +684,8 @@ namespace WelroVex
 
 							}//tax
 
-							// Quantity is set only here, after the tax has been worked out, so
-							// CalculateTax above receives the Quantity that LoadTransaction
-							// returned rather than the grid quantity. Convert.ToInt16 throws if
+							// Quantity is also set before the tax is worked out, so CalculateTax
+							// above receives the grid quantity. Convert.ToInt16 throws if
 							// the quantity is above 32767.
 							tran.Quantity = Convert.ToInt16(Quant);
 						}
@@ -701,9 +703,9 @@ namespace WelroVex
 						{
 							SdlDB.DBServer.AddActivity("User added charge(s) to reservation", ActivityCategory.kReservation, tran.TransactionID,
 							SdlCache.ActiveUserID);
+							// add the tran to our local tranarray for the reservation dialog
+							SdlCache.AddTranToTranArray(tran, ref mTranArray);
 						}
-						// add the tran to our local tranarray for the reservation dialog
-						SdlCache.AddTranToTranArray(tran, ref mTranArray);
 					}//qty > 0
 
 				}//foreach row
@@ -750,7 +752,10 @@ namespace WelroVex
 
             if (mDataTable != null && mDataTable.Rows.Count > 0)
             {
-                for (int i = 0; i < mDataTable.Rows.Count; i++)
+                DataRow[] viewRows = new DataRow[mDataView.Count];
+                for (int k = 0; k < viewRows.Length; k++)
+                    viewRows[k] = mDataView[k].Row;
+                for (int i = 0; i < viewRows.Length; i++)
                 {
                     // Only the current row and the rows below it are overwritten; the rows above
                     // keep their values.
@@ -766,9 +771,9 @@ namespace WelroVex
                             if (j == col)
                                 objNewValues[col] = val;
                             else
-                                objNewValues[j] = mDataTable.Rows[i].ItemArray[j];
+                                objNewValues[j] = viewRows[i].ItemArray[j];
                         }
-                        mDataTable.Rows[i].ItemArray = objNewValues;
+                        viewRows[i].ItemArray = objNewValues;
                     }
                 }
             }
@@ -779,13 +784,13 @@ namespace WelroVex
             object retVal = null;
             if (mDataTable != null && mDataTable.Rows.Count > 0)
             {
-                for (int i = 0; i < mDataTable.Rows.Count; i++)
+                for (int i = 0; i < mDataView.Count; i++)
                 {
                     if (i == row)
                     {
                         // This returns null when the row index is outside the table; copy down
                         // then writes null into the column.
-                        retVal = mDataTable.Rows[row].ItemArray[col];
+                        retVal = mDataView[row].Row.ItemArray[col];
                     }
                 }
             }

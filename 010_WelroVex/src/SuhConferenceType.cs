@@ -125,8 +125,8 @@ namespace WelroVex
                 // get index for conference type selected
                 if (ConfTypes.ConferenceTypes != null)
                 {
-                    // If no loaded type matches ConfTypeID, mConfType stays null when the bindings
-                    // below are added.
+                    // If no loaded type matches ConfTypeID, mConfType stays null and the form opens
+                    // unbound.
                     for (int i = 0; i < ConfTypes.ConferenceTypes.Count; i++)
                     {
                         if (ConfTypes.ConferenceTypes[i].ConferenceTypeID == ConfTypeID)
@@ -137,6 +137,9 @@ namespace WelroVex
                     }
                 }
             }
+
+            if (mConfType == null)
+                return;
 
             // bind controls to data
             NameTextBox.DataBindings.Add("Text", mConfType, "Name");

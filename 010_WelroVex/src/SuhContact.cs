@@ -172,6 +172,10 @@ namespace WelroVex
             mAddressInitialised = false;
             mAttributesInitialised = false;
             mContact = contact;
+            if (mContact == null)
+            {
+                return false;
+            }
             mFirstname = mContact.Firstname;
             mLastname = mContact.Lastname;
             mEmailAddress = mContact.EmailAddress;
@@ -2286,6 +2290,11 @@ namespace WelroVex
             savedOk = JalvaVel.SdlDB.DBServer.SaveContact(ref mContact, JalvaVel.SdlCache.ActiveUserID);
             mContactID = mContact.ContactID;
             doDatabindings();
+
+            if (!savedOk)
+            {
+                return false;
+            }
 
             if (savedOk && mContact.Comment != mOldSpecRequirements)
             {

@@ -841,7 +841,7 @@ namespace WelroVex
             // unchecked listed type is excluded, and types with IDs not listed here stay in the
             // results.
             if (CustomerCheckBox.Checked || EmployeeCheckBox.Checked
-                || TravelAgentCheckBox.Checked || IntTourOperatorCheckBox.Checked
+                || TravelAgentCheckBox.Checked || TourOperatorCheckBox.Checked || IntTourOperatorCheckBox.Checked
                 || CompanyCheckBox.Checked || OtherCheckBox.Checked || PCOCheckBox.Checked)
             {
                 // The ContactTypeID values are 1, 2, 3, 4, 10, 5, 6 and 8 for Guest, Employee,

@@ -381,10 +381,10 @@ namespace WelroVex
                     foreach (BelraBex.SdhTransaction pTran in pList)
                     {
                         // This looks for an open guest payment of type 12 with a negative amount.
-                        // The AccountID clauses together require the account to be negative.
+                        // The AccountID clause requires a guest-side row with no positive account.
                         if ((pTran.CancelTransactionID <= 0)
                             && (pTran.AccountID <= 0 && pTran.PaymentTypeID > 0 && pTran.PaymentTypeID == 12)
-                            && (pTran.Amount < 0) && (pTran.AccountID < 0))
+                            && (pTran.Amount < 0))
                         {
                             bBeenPaid = true;
                             break;
@@ -428,7 +428,7 @@ namespace WelroVex
                 }
 
                 // Only transactions still open on the agent account after the cancellations go
-                // onto the new invoice. If none remain, no invoice is saved and bOK stays false.
+                // onto the new invoice. If none remain, no invoice is saved and bOK is set true.
                 if (!bAsk)
                 {
                     if (pRes.OtherAccID > 0)
@@ -455,6 +455,10 @@ namespace WelroVex
 
                                 string pInvDesc = "";
                                 bOK = SdlDB.DBServer.SaveInvoice(ref pInv, ref pInvDesc, pActiveUserID);
+                            }
+                            else
+                            {
+                                bOK = true;
                             }
                         }
                         else

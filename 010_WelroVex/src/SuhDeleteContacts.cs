@@ -250,42 +250,48 @@ namespace WelroVex
             Cursor.Current = Cursors.WaitCursor;
             enableControls(false);
             ContactListView.BeginUpdate();
-            // First pass removes every dependent row for each selected contact before any
-            // SdContacts row goes, so the contacts row is deleted last.
-            foreach (ListViewItem li in ContactListView.SelectedItems)
+            try
             {
-                nId = (int)li.Tag;
-                // IDs of zero or below are skipped in both passes.
-                if (nId <= 0)
+                // First pass removes every dependent row for each selected contact before any
+                // SdContacts row goes, so the contacts row is deleted last.
+                foreach (ListViewItem li in ContactListView.SelectedItems)
                 {
-                    continue;
+                    nId = (int)li.Tag;
+                    // IDs of zero or below are skipped in both passes.
+                    if (nId <= 0)
+                    {
+                        continue;
+                    }
+                    deleteContact(nId);
+                    // The name is looked up after the linked rows are gone but while the SdContacts
+                    // row still exists, which is why the activity is logged here and not after
+                    // deleteSDContact.
+                    SdlDB.DBServer.AddActivity("User deleted contact: " + SdlDB.DBServer.GetContactNameSurname(nId), ActivityCategory.acGuest, nId, SdlCache.ActiveUserID);
                 }
-                deleteContact(nId);
-                // The name is looked up after the linked rows are gone but while the SdContacts
-                // row still exists, which is why the activity is logged here and not after
-                // deleteSDContact.
-                SdlDB.DBServer.AddActivity("User deleted contact: " + SdlDB.DBServer.GetContactNameSurname(nId), ActivityCategory.acGuest, nId, SdlCache.ActiveUserID);
-            }
 
-            // Second pass deletes the SdContacts rows themselves and drops each item from the
-            // list.
-            foreach (ListViewItem li in ContactListView.SelectedItems)
+                // Second pass deletes the SdContacts rows themselves and drops each item from the
+                // list.
+                foreach (ListViewItem li in ContactListView.SelectedItems)
+                {
+                    nId = (int)li.Tag;
+                    if (nId <= 0)
+                    {
+                        continue;
+                    }
+                    deleteSDContact(nId);
+                    // Removing items while iterating SelectedItems changes that collection as it is
+                    // walked.
+                    ContactListView.Items.Remove(li);
+                }
+
+            }
+            finally
             {
-                nId = (int)li.Tag;
-                if (nId <= 0)
-                {
-                    continue;
-                }
-                deleteSDContact(nId);
-                // Removing items while iterating SelectedItems changes that collection as it is
-                // walked.
-                ContactListView.Items.Remove(li);
+                ContactListView.EndUpdate();
+                Cursor.Current = cursor;
+                enableControls(true);
             }
-
-            ContactListView.EndUpdate();
-            Cursor.Current = cursor;
             MessageBox.Show(this, SdlResources.getValue("strDelComplete"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-            enableControls(true);
         }
 
         /// <summary>

@@ -106,9 +106,9 @@ namespace WelroVex
             // With no group loaded, nothing is written and the result stays true.
             if (mGroup != null)
             {
-                // The member list is replaced only when at least one row is checked; with nothing
-                // checked, EmployeeIDs keeps the list that was loaded.
-                if (listViewEmployees != null && listViewEmployees.CheckedItems != null && listViewEmployees.CheckedItems.Count > 0)
+                // The member list is replaced by the checked rows; with nothing checked,
+                // EmployeeIDs becomes empty.
+                if (listViewEmployees != null && listViewEmployees.CheckedItems != null)
                 {
                     mGroup.EmployeeIDs = new List<int>();
                     foreach (object lObj in listViewEmployees.CheckedItems)

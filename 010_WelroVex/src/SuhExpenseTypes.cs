@@ -405,8 +405,13 @@ namespace WelroVex
                     SdlCache.ExpenseTypes = SdlDB.DBServer.LoadAllExpenseTypes();
                     SdlDB.DBServer.AddActivity("User added new expense type named " + this.mExpenseType.Name, ActivityCategory.PayIn, -1, SdlCache.ActiveUserID);
                 }
+                else
+                {
+                    MessageBox.Show(this, "The expense type could not be saved.", SdlResources.getValue("strHExpType"));
+                    return;
+                }
             }
-            // The dialog also closes when the save fails.
+            // The dialog stays open when the save fails.
             base.Close();
         }
 

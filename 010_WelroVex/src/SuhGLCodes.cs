@@ -2026,6 +2026,7 @@ namespace WelroVex
 
             lNewRows.AddRange(pRows.Where(R => ((int)R.Cells[this.FilterTag.DisplayIndex].Value) == ((int)RowFilter.Accom)).ToList());
             lNewRows.AddRange(pRows.Where(R => ((int)R.Cells[this.FilterTag.DisplayIndex].Value) == ((int)RowFilter.Other) && ((int)R.Cells[this.JalvaVelSemperWCFGLType.DisplayIndex].Value) == 1).ToList());
+            lNewRows.AddRange(pRows.Where(R => ((int)R.Cells[this.FilterTag.DisplayIndex].Value) == ((int)RowFilter.RCAccomConf)).ToList());
             lNewRows.AddRange(pRows.Where(R => ((int)R.Cells[this.FilterTag.DisplayIndex].Value) == ((int)RowFilter.RCProducts)).ToList());
             lNewRows.AddRange(pRows.Where(R => ((int)R.Cells[this.FilterTag.DisplayIndex].Value) == ((int)RowFilter.Purchases)).ToList());
             lNewRows.AddRange(pRows.Where(R => ((int)R.Cells[this.FilterTag.DisplayIndex].Value) == ((int)RowFilter.Other) && ((int)R.Cells[this.JalvaVelSemperWCFGLType.DisplayIndex].Value) == 2).ToList());

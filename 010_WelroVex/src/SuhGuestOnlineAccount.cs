@@ -72,13 +72,17 @@ namespace WelroVex
                 var _str1 = String.Join(",", (from n in pResIds where n > 0 select n.ToString()).ToArray());
                 var _str2 = String.Join(",", (from n in pContactIDs where n > 0 select n.ToString()).ToArray());
                 
-                // When every reservation ID is zero or less, no ID filter is added at all, so the
-                // query is not limited to in-house guests either.
-                if (!String.IsNullOrEmpty(_str1))
+                // When every reservation ID or every contact ID is zero or less, only in-house
+                // reservations are listed.
+                if (!String.IsNullOrEmpty(_str1) && !String.IsNullOrEmpty(_str2))
                 {
                     // Reservation and contact IDs are matched as two separate IN lists, not as
                     // pairs, so any listed contact on any listed reservation is included.
                     _sql += " AND (resContacts.ReservationID IN (" + _str1 + ") AND resContacts.ContactID IN (" + _str2 + "))";
+                }
+                else
+                {
+                    _sql += " AND res.ReservationStatusID=" + ((int)(BelraBex.Enums.ReservationStatusConsts.InHouse)).ToString();
                 }
             }
             else //// Default list by displaying guests with In-House reservations

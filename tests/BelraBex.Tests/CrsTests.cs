@@ -127,5 +127,31 @@ namespace BelraBex.Tests
             Assert.Equal(lHeader, lRead.HeaderAndFooter.Header);
             Assert.Equal("See you soon", lRead.HeaderAndFooter.Footer);
         }
+
+        [Fact]
+        public void The_venue_mail_of_an_online_booking_shows_the_room_less_its_extras_and_leaves_the_booking_alone()
+        {
+            string lReference = "M" + Venue.Tag();
+            LANREVO.BookingEngine.TempRoom lRoom = new LANREVO.BookingEngine.TempRoom
+            {
+                VenueID = 1, DateArrive = DateTime.Today.AddDays(30), DateDepart = DateTime.Today.AddDays(32), Adults = 2, Amount = 1000m,
+                Guests = new List<LANREVO.BookingEngine.TempGuest> { new LANREVO.BookingEngine.TempGuest { FirstName = "Edsger", LastName = "Mail " + lReference } },
+                Extras = new List<LANREVO.BookingEngine.TempExtra> { new LANREVO.BookingEngine.TempExtra { Description = "Breakfast", Quantity = 2, Price = 100m } }
+            };
+            LANREVO.BookingEngine.TempBooking lBooking = new LANREVO.BookingEngine.TempBooking
+            {
+                VenueID = 1, ChannelID = 1, ReferenceNumber = lReference, Rooms = new List<LANREVO.BookingEngine.TempRoom> { lRoom }
+            };
+            LANREVO.SdlVenue lVenue = new LANREVO.SdlVenue();
+            lVenue.load(1, LANREVO.SdlDB.newConnection());
+            System.Net.Mail.Attachment lAttachment = null;
+
+            string lBody = LANREVO.BookingEngine.BookingNotification.getVenueEmailBody(lBooking, "", lVenue, ref lAttachment).ToString();
+
+            Assert.Contains("S-" + lReference, lBody);
+            // the room's line shows 1000 less 2 x 100 of breakfast; the booking's room keeps its amount
+            Assert.Contains(" 800.00</td>", lBody);
+            Assert.Equal(1000m, lRoom.Amount);
+        }
     }
 }

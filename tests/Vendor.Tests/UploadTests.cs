@@ -68,6 +68,40 @@ namespace Vendor.Tests
         }
 
         [Fact]
+        public void ActiveCampaignReadsTheFieldsOnceWhenTwoTitlesDifferOnlyInCase()
+        {
+            var onService = new JArray(
+                new JObject { ["id"] = "5", ["title"] = "Language" },
+                new JObject { ["id"] = "6", ["title"] = "LANGUAGE" },
+                new JObject { ["id"] = "7", ["title"] = "TITLE" });
+            int fieldId = 100, pages = 0;
+            using (var api = new LocalHttp(call =>
+            {
+                if (call.PathAndQuery.StartsWith("/api/3/fields?"))
+                {
+                    // the account's fields from the offset asked; past five pages the test ends the paging
+                    if (++pages > 5) return "";
+                    int offset = int.Parse(call.PathAndQuery.Substring(call.PathAndQuery.IndexOf("offset=") + 7));
+                    return new JObject { ["fields"] = new JArray(onService.Skip(offset)), ["meta"] = new JObject { ["total"] = onService.Count } }.ToString();
+                }
+                if (call.PathAndQuery == "/api/3/fields") return "{\"id\":\"" + (fieldId++) + "\"}";
+                if (call.Method == "GET") return "{\"contacts\":[]}";
+                return "{\"contact\":{\"id\":\"78\"}}";
+            }))
+            {
+                api.Redirect("https://acct.api-us1.com/");
+                var guests = new List<SurveyInfo> { Guest("anna@mail.example", "0821234567", 2) };
+
+                Assert.True(Everlytic.ActiveCampaign.UploadActiveCampaign(9, ref guests, "token-1", "acct"));
+
+                Assert.Equal(1, api.Calls.Count(c => c.PathAndQuery.StartsWith("/api/3/fields?")));
+                JArray fields = (JArray)JObject.Parse(api.Calls.Last().Body)["contact"]["fieldValues"];
+                Assert.Contains(fields, f => (string)f["field"] == "5");
+                Assert.Contains(fields, f => (string)f["field"] == "7");
+            }
+        }
+
+        [Fact]
         public void TorqueSendsAZeroNightStayWithItsTotal()
         {
             using (var api = new LocalHttp(call => "{}"))

@@ -92,5 +92,55 @@ namespace BackOffice.Tests
                 .Single(R => Convert.ToInt32(R.Cells["ProductTypeID"].Value) == lType.ProductTypeID).Cells["MaxPaxAdults"].Value));
             Assert.Equal(2, lAdults);
         }
+
+        [Fact]
+        public void A_rate_upload_keeps_the_CRS_channels_notice_flags_and_company_rate()
+        {
+            // the venue's channel on the CRS: SMS to the venue only, e-mail to the guest only, a company rate
+            string lWhere = " WHERE VenueID=1 AND ChannelID=1";
+            CrsRun("UPDATE SdVenueChannels SET SMSVenue=1, SMSGuest=0, EmailVenue=0, EmailGuest=1, CompanyRateName='Corporate', CompanyRateNameID=7, CompanyIncludedPriceText='Breakfast'" + lWhere);
+            try
+            {
+                object[] lRate = Crs("SELECT RateName, RateNameID, IncludedPriceText FROM SdVenueChannels" + lWhere);
+                // the channels tab's rate upload (at the CRS address the form sets on opening), with the channel's own rate
+                Desk.SdlDB.PMS2WEB.Url = Desk.SdlCache.Interfaces.CRSAddress;
+                Assert.True(Desk.SdlDB.PMS2WEB.UpdateChannelVenueRateInfoNew(1, 1, lRate[2] as string ?? "", lRate[0] as string ?? "", lRate[1] is DBNull ? -1 : Convert.ToInt32(lRate[1]),
+                    string.Empty, string.Empty, -1, string.Empty, false, string.Empty));
+
+                object[] lRow = Crs("SELECT SMSVenue, SMSGuest, EmailVenue, EmailGuest, CompanyRateName, CompanyRateNameID, CompanyIncludedPriceText FROM SdVenueChannels" + lWhere);
+                Assert.Equal(new object[] { true, false, false, true, "Corporate", 7, "Breakfast" },
+                    new object[] { Convert.ToBoolean(lRow[0]), Convert.ToBoolean(lRow[1]), Convert.ToBoolean(lRow[2]), Convert.ToBoolean(lRow[3]), lRow[4], lRow[5] is DBNull ? -1 : Convert.ToInt32(lRow[5]), lRow[6] });
+            }
+            finally
+            {
+                // back to the seeded channel
+                CrsRun("UPDATE SdVenueChannels SET SMSVenue=0, SMSGuest=0, EmailVenue=1, EmailGuest=1, CompanyRateName=NULL, CompanyRateNameID=NULL, CompanyIncludedPriceText=NULL" + lWhere);
+            }
+        }
+
+        /// <summary>Runs pSQL on the CRS database.</summary>
+        private static void CrsRun(string pSQL)
+        {
+            using (LANREVO.SqlConnection lConnection = LANREVO.SdlDB.newConnection())
+            {
+                lConnection.Open();
+                new LANREVO.SqlCommand(pSQL, lConnection).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>The values of the first row that pSQL reads from the CRS database.</summary>
+        private static object[] Crs(string pSQL)
+        {
+            using (LANREVO.SqlConnection lConnection = LANREVO.SdlDB.newConnection())
+            {
+                lConnection.Open();
+                using (LANREVO.SqlDataReader lReader = new LANREVO.SqlCommand(pSQL, lConnection).ExecuteReader())
+                {
+                    object[] lValues = new object[lReader.FieldCount];
+                    if (lReader.Read()) lReader.GetValues(lValues);
+                    return lValues;
+                }
+            }
+        }
     }
 }

@@ -116,5 +116,23 @@ namespace Vendor.Tests
                 Assert.Equal("300.00", (string)data[1]["RATE_AMOUNT"]);
             }
         }
+
+        [Fact]
+        public void TorqueCountsTheNightsOfAStayThatLeavesEarlierInTheDayThanItArrived()
+        {
+            using (var api = new LocalHttp(call => "{}"))
+            {
+                api.Redirect("https://gofetch.online/");
+                SurveyInfo guest = Guest("anna@mail.example", "0821234567", 3);
+                guest.Arrival = new DateTime(2026, 3, 10, 14, 0, 0);
+                guest.Departure = new DateTime(2026, 3, 13, 10, 0, 0);
+
+                Assert.True(Everlytic.Torque.UploadTorque(9464, new List<SurveyInfo> { guest }));
+
+                JObject stay = (JObject)Assert.Single((JArray)JObject.Parse(Assert.Single(api.Calls).Body)["data"]);
+                Assert.Equal(3, (int)stay["NIGHTS"]);
+                Assert.Equal("300.00", (string)stay["RATE_AMOUNT"]);
+            }
+        }
     }
 }

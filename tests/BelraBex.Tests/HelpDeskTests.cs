@@ -98,5 +98,21 @@ namespace BelraBex.Tests
 
             Assert.Equal(Tuple.Create(4, ""), RoomsAndVersion(lClientID));
         }
+
+        [Fact]
+        public void New_products_saved_together_are_all_stored()
+        {
+            string lTag = Venue.Tag();
+            Assert.True(Product.SaveProductNew(new List<Product> { new Product { ProductCode = "PMS" + lTag, Description = "Property management" },
+                new Product { ProductCode = "POS" + lTag, Description = "Point of sale" } }));
+
+            using (IDatabase lDB = DatabaseHandler.GetDatabaseHandler(TestDatabase.HelpDeskName))
+            {
+                lDB.CreateCommand("SELECT COUNT(*) FROM Products WHERE Code=@PMS OR Code=@POS");
+                lDB.AddParameter("@PMS", DbType.String, "PMS" + lTag);
+                lDB.AddParameter("@POS", DbType.String, "POS" + lTag);
+                Assert.Equal(2, Convert.ToInt32(lDB.ExecuteScalar()));
+            }
+        }
     }
 }

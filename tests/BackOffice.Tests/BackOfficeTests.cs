@@ -255,6 +255,33 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void A_group_note_switched_to_first_employee_completes_leaves_the_groups_other_notes()
+        {
+            // two notes of one group, as the group fan-out saves its first (master) note: master link unset
+            int lGroup = mFixture.Server.GetnextValueSequence("SdlEmployeeGroups");
+            int[] lNotes = new int[2];
+            for (int i = 0; i < 2; i++)
+            {
+                BelraBex.GarletorNote lNote = Desk.SdlDB.DBServer.LoadNote(-1);
+                lNote.Description = "Group note " + i + " " + Tag();
+                lNote.UserID = Desk.SdlCache.ActiveUserID;
+                lNote.EmployeeGroupID = lGroup;
+                lNote.DueDate = DateTime.Today.AddDays(3);
+                Assert.True(Desk.SdlDB.DBServer.SaveNote(ref lNote, Desk.SdlCache.ActiveUserID));
+                lNotes[i] = lNote.NoteID;
+            }
+
+            FormRunner.Run(() => new WelroVex.FennolioNoteForm(lNotes[0], false), pForm =>
+            {
+                Find<CheckBox>(pForm, "checkBoxFirstEmpComletes").Checked = true;
+                Find<Button>(pForm, "buttonSaveAndClose").PerformClick();
+            });
+
+            Assert.Single(Select("SELECT NoteID FROM SdNotes WHERE NoteID=@ID", "@ID", lNotes[1]));
+            Assert.Single(Select("SELECT NoteID FROM SdNotes WHERE EmployeeGroupID=@G AND FirstEmployeeCompletes=1", "@G", lGroup));
+        }
+
+        [Fact]
         public void The_levies_are_saved_for_the_venues_default_month_rate()
         {
             FormRunner.Run(() => new WelroVex.FennolioLevy(-1), pForm => Find<Button>(pForm, "buttonSaveClose").PerformClick());

@@ -282,6 +282,37 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void A_scale_price_with_a_letter_is_reported_instead_of_a_silent_save()
+        {
+            SdhProduct lProduct = NewStockProduct(Tag());
+            int lCode = new Random().Next(10000, 99999);
+            lProduct.ScaleProductID = lCode;
+            lProduct.ScaleProductPrice = 12.5m;
+            Assert.True(Desk.SdlDB.DBServer.SaveProduct(ref lProduct));
+            Desk.SdlCache.Products = Desk.SdlDB.DBServer.LoadAllProducts();
+            try
+            {
+                FormRunner.Run(() => new WelroVex.FennolioScales(), pForm =>
+                {
+                    Find<TextBox>(pForm, "EANCodeTextBox").Text = "21";
+                    DataRowView lRow = ((DataView)Find<DataGrid>(pForm, "ScaleDataGrid").DataSource).Cast<DataRowView>().Single(R => Convert.ToInt32(R["ProductCode"]) == lCode);
+                    lRow["Price"] = "12.5a";
+                    lRow.EndEdit();
+                    Find<Button>(pForm, "SaveButton").PerformClick();
+                });
+            }
+            finally
+            {
+                // out of the scales list again, for the other scales case
+                lProduct.ScaleProductID = -1;
+                lProduct.IsActive = false;
+                Desk.SdlDB.DBServer.SaveProduct(ref lProduct);
+                Desk.SdlCache.Products = Desk.SdlDB.DBServer.LoadAllProducts();
+            }
+            Assert.Contains("error saving Scale setup, Please try again.", Messages);
+        }
+
+        [Fact]
         public void The_levies_are_saved_for_the_venues_default_month_rate()
         {
             FormRunner.Run(() => new WelroVex.FennolioLevy(-1), pForm => Find<Button>(pForm, "buttonSaveClose").PerformClick());

@@ -171,6 +171,73 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void A_purchase_order_line_received_in_part_keeps_the_ordered_unit_price()
+        {
+            string lTag = Tag();
+            SdhProduct lProduct = NewStockProduct(lTag);
+            var lSupplier = Desk.SdlDB.DBServer.LoadAccount(-1);
+            lSupplier.name = "Supplier " + lTag;
+            lSupplier.accountTypeID = (int)AccountTypeConsts.Supplier;
+            lSupplier.isActive = true;
+            Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lSupplier, Desk.SdlCache.ActiveUserID));
+            Desk.SdlCache.Accounts = null;
+            string lOrderNumber = "PO" + lTag;
+            bool lSaved = false;
+
+            // 10 ordered at 230.00 for the line, 5 of them received
+            FormRunner.Run(() => new WelroVex.PurchaseOrder("", true), pForm =>
+            {
+                Find<TextBox>(pForm, "SupplierRefNoTextBox").Text = lOrderNumber;
+                Find<Button>(pForm, "ChangeSupplierButton").PerformClick();
+                Find<Button>(pForm, "SaveHeaderBtn").PerformClick();
+                DataGridViewRow lRow = Find<DataGridView>(pForm, "ProductsDataGridView").Rows.Cast<DataGridViewRow>().Single(R => Convert.ToInt32(R.Tag) == lProduct.ProductID);
+                lRow.Cells["Selected"].Value = true;
+                lRow.Cells["hdrUnitsOrdered"].Value = 10m;
+                lRow.Cells["hdrUnitsRecieved"].Value = 5m;
+                lRow.Cells["hdrPriceIncl"].Value = "230.00";
+                Find<Button>(pForm, "ContinueBtn").PerformClick();
+                Find<Button>(pForm, "RecieveBtn").PerformClick();
+                lSaved = ((WelroVex.PurchaseOrder)pForm).Saved;
+            }, pDialog =>
+            {
+                if (pDialog is WelroVex.SuhAccountContacts)
+                {
+                    Find<ListView>(pDialog, "ContactListView").Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lSupplier.accountID).Selected = true;
+                    Find<Button>(pDialog, "SelectButton").PerformClick();
+                    return true;
+                }
+                return false;
+            });
+
+            Assert.True(lSaved, string.Join(" | ", Messages));
+            // 230.00 / 10 = 23.00 incl, 20.00 excl at 15 %, for the received line and as the product's cost
+            DataRow lLine = Assert.Single(Select("SELECT NumUnitsReceived, UnitPrice FROM SdlGoodsReceivedDetail WHERE OrderNumber=@No", "@No", lOrderNumber));
+            Assert.Equal(5m, Convert.ToDecimal(lLine["NumUnitsReceived"]));
+            Assert.Equal(20m, Math.Round(Convert.ToDecimal(lLine["UnitPrice"]), 2));
+            Assert.Equal(20m, Math.Round(Convert.ToDecimal(Select("SELECT CostPrice FROM SdlProducts WHERE ProductID=@P", "@P", lProduct.ProductID)[0]["CostPrice"]), 2));
+        }
+
+        [Fact]
+        public void A_new_supplier_account_is_saved_without_the_rate_and_commission_it_does_not_show()
+        {
+            string lTag = Tag(), lName = "Supplier " + lTag;
+            Run(() => new WelroVex.SuhAccountNew((int)AccountTypeConsts.Supplier), F =>
+            {
+                foreach (var lBox in new[] { Tuple.Create("textBox_Name", lName), Tuple.Create("textBox_AccountNumber", "SUP" + lTag) })
+                {
+                    TextBox lText = Find<TextBox>(F, lBox.Item1);
+                    lText.Text = lBox.Item2;
+                    lText.DataBindings["Text"].WriteValue();
+                }
+                Find<Button>(F, "SaveButton").PerformClick();
+            });
+            Assert.Empty(Messages);
+            DataRow lSaved = Assert.Single(Select("SELECT AccountTypeID, AccountNumber FROM SdAccounts WHERE Name=@Name", "@Name", lName));
+            Assert.Equal((int)AccountTypeConsts.Supplier, Convert.ToInt32(lSaved["AccountTypeID"]));
+            Assert.Equal("SUP" + lTag, Convert.ToString(lSaved["AccountNumber"]));
+        }
+
+        [Fact]
         public void A_product_is_added_to_a_category_in_the_product_setup()
         {
             string lTag = Tag();

@@ -618,5 +618,26 @@ namespace BackOffice.Tests
                 Assert.True((bool)F.GetType().GetMethod("doCashUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(F, lArgs)));
             Assert.True((int)lArgs[1] > 0);
         }
+
+        [Fact]
+        public void Unticking_every_member_of_an_employee_group_saves_it_empty()
+        {
+            // a group with one member (the desk's user), saved through the server
+            SdlEmployeeGroup lGroup = mFixture.Server.LoadEmployeeGroup(-1);
+            lGroup.EmployeeGroupName = "Crew " + Tag();
+            lGroup.IsActive = true;
+            lGroup.EmployeeIDs = new List<int> { Desk.SdlCache.ActiveUserID };
+            Assert.True(mFixture.Server.SaveEmployeeGroup(ref lGroup));
+            Assert.Single(Select("SELECT UserID FROM SxEmployeeGroups WHERE EmployeeGroupID=@ID", "@ID", lGroup.EmployeeGroupID));
+
+            // Setup > Employee groups: every member unticked, then Save & Close
+            List<string> lMessages = Run(() => new WelroVex.SuhEmployeeGroup(lGroup.EmployeeGroupID), F =>
+            {
+                foreach (ListViewItem lItem in Find<ListView>(F, "listViewEmployees").Items) lItem.Checked = false;
+                Find<Button>(F, "buttonSaveClose").PerformClick();
+            });
+            Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
+            Assert.Empty(Select("SELECT UserID FROM SxEmployeeGroups WHERE EmployeeGroupID=@ID", "@ID", lGroup.EmployeeGroupID));
+        }
     }
 }

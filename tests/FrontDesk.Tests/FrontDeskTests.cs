@@ -402,6 +402,53 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
+        public void An_online_booking_whose_agent_deducts_commission_cancels_with_nothing_left_to_invoice()
+        {
+            // an agent that deducts its commission at its rate (SdlAgentRates, as the account's rates setup saves it)
+            SdhRateName lRate = new SdhRateName { VenueID = 1, Name = "Agent rate " + Desk.Tag(), IsActive = true, IsMonthRate = true };
+            Assert.True(mFixture.Server.SaveRateName(ref lRate));
+            var lAgent = mFixture.Server.LoadAccount(-1);
+            lAgent.name = "Agent " + Desk.Tag();
+            lAgent.AccountNumber = "A" + Desk.Tag();
+            lAgent.isActive = true;
+            Assert.True(mFixture.Server.SaveAccount(ref lAgent, 1));
+            mFixture.Server.SetDataSet2("INSERT INTO SdlAgentRates (AgentRateID, AccountID, RateNameID, CommDeducted) VALUES (@ID, @Account, @Rate, 1)", new List<DBParam> {
+                new DBParam { Name = "@ID", DBType = DbType.Int32, Value = mFixture.Server.GetnextValueSequence("SdlAgentRates") },
+                new DBParam { Name = "@Account", DBType = DbType.Int32, Value = lAgent.accountID },
+                new DBParam { Name = "@Rate", DBType = DbType.Int32, Value = lRate.RateNameID } });
+            // its online booking with a charge and the guest's card payment (payment type 12) on the guest's side only
+            SdhReservation lStay = Desk.NewStay(mFixture, Desk.NewRoom(mFixture).ProductID, Desk.NewContact(mFixture, "Otto", "Online " + Desk.Tag()), DateTime.Today.AddDays(120), 1);
+            lStay.WebResNumber = "W" + Desk.Tag();
+            lStay.OtherAccID = lAgent.accountID;
+            lStay.RateNameID = lRate.RateNameID;
+            Assert.True(mFixture.Server.SaveReservation(ref lStay, 1));
+            SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 480m);
+            SdhTransaction lPaid = mFixture.Server.LoadTransaction(TransactionTypes.Charge);
+            lPaid.ReservationID = lStay.ReservationID;
+            lPaid.ContactID = lStay.ContactID;
+            lPaid.AccountID = -1;
+            lPaid.PaymentTypeID = 12;
+            lPaid.Amount = -480m;
+            lPaid.Quantity = 1;
+            lPaid.DateEffective = DateTime.Today;
+            lPaid.Comments = "Card";
+            Assert.True(mFixture.Server.SaveNewTransaction(ref lPaid, -1, lStay.ReservationID, -1, 12, false, 1));
+
+            // cancelled online: the agent will be invoiced and the card was processed (yes to each question); the guest's
+            // payment stays, and no agent transaction is left open to invoice
+            bool lCancelled = false, lRefund;
+            var lMessages = Desk.Run(mFixture, () => new Form(), F =>
+                lCancelled = SuhDataAccess.CancelOnlineBooking(mFixture.Server.LoadReservation1(lStay.ReservationID), "Guest changed plans", 1, out lRefund));
+
+            Assert.True(lCancelled, string.Join(" | ", lMessages));
+            List<SdhTransaction> lFolio = mFixture.Server.LoadTransactions(mFixture.Server.LoadTransaction(TransactionTypes.Debit), " WHERE SdTransactions.ReservationID=" + lStay.ReservationID);
+            Assert.True(lFolio.Single(T => T.TransactionID == lCharge.TransactionID).CancelTransactionID > 0);
+            DataTable lPayment = mFixture.Server.GetDataSet2("SELECT Cancel_TransactionID FROM SdTransactions WHERE TransactionID=@ID",
+                new List<DBParam> { new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lPaid.TransactionID } }).Tables[0];
+            Assert.Equal(DBNull.Value, Assert.Single(lPayment.Rows.Cast<DataRow>())[0]);
+        }
+
+        [Fact]
         public void A_no_show_and_a_cancelled_reservation_are_restored_active()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);

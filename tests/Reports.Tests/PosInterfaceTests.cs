@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Serialization;
 using System.Threading;
+using System.Threading.Tasks;
 using JalvaVelClient::JalvaVel;
 using ObvoTec;
 using Xunit;
@@ -136,6 +137,39 @@ namespace Reports.Tests
             finally
             {
                 // the desk of the other tests starts no socket interface
+                mFixture.Server.SetDataSet1("DELETE FROM SdPosSetup");
+            }
+        }
+
+        [Fact]
+        public void A_batch_whose_records_are_on_lines_of_their_own_posts_each_record()
+        {
+            DeskClient.Tests.DeskFixture.Start(mFixture);
+            int lPort = FreePort();
+            string lReceipt = "L" + new Random().Next(100000, 999999);
+            PMSAPI.PosInfo lSetup = new PMSAPI.PosInfo();
+            lSetup.LoadAll();
+            lSetup.FileTypeID = 1;
+            lSetup.Port = lPort;
+            Assert.True(lSetup.SaveInfo());
+            try
+            {
+                Uri lServer = mFixture.Host.Description.Endpoints[0].Address.Uri;
+                NewHost().Start(lServer.Authority + lServer.AbsolutePath);
+                // the sale and its payment each on a line of their own
+                Task<string> lReply = Task.Run(() => Send(lPort, "<BATCH><CASSALE>0,,," + lReceipt + ",100.00,15.00,T1,0,Pat Waiter,,Wine " + lReceipt + "<CASSALEEOF>\r\n"
+                    + "<CASPAY>1,,," + lReceipt + ",T1,115.00,Pat Waiter<CASPAYEOF>\r\n<BATCHEOF>"));
+
+                Assert.True(lReply.Wait(60000), "the interface gave no answer");
+                Assert.Equal("<RESULT>TRUE<EOF>", lReply.Result);
+                DataTable lPosted = SdlDB.GetDataSetTable(mFixture.Server.GetDataSet1("SELECT T.Amount, T.PaymentTypeID FROM SdTransactions T"
+                    + " WHERE T.POSReceipt = '" + lReceipt + "' ORDER BY T.Amount"));
+                Assert.Equal(2, lPosted.Rows.Count);
+                Assert.Equal(new object[] { -115m, 1 }, lPosted.Rows[0].ItemArray);
+                Assert.Equal(115m, lPosted.Rows[1][0]);
+            }
+            finally
+            {
                 mFixture.Server.SetDataSet1("DELETE FROM SdPosSetup");
             }
         }

@@ -34,8 +34,16 @@ namespace Reports.Tests
             "<Row><InvoiceNo>IN7002</InvoiceNo><SalesOrderNumber>OR78</SalesOrderNumber><CustomerReference>OTHER</CustomerReference></Row>" +
             "</ns0:CustomerInvoice_LineItems></Item></Document>";
 
-        [Fact]
-        public void GoodsReceivedListIsReadFromTheGatewaysReply()
+        /// <summary>The gateway's requests go to the local listener of the running test.</summary>
+        private static readonly ToLocal Gateway = new ToLocal();
+
+        static BidfoodsTests()
+        {
+            WebRequest.RegisterPrefix("https://moditargateway.com/", Gateway);
+        }
+
+        /// <summary>Runs the import against a local gateway that answers pReply; pRequest is the request it got.</summary>
+        private static Bidfoods Import(string pReply, out string pRequest)
         {
             TcpListener lGateway = new TcpListener(IPAddress.Loopback, 0);
             lGateway.Start();
@@ -55,7 +63,7 @@ namespace Reports.Tests
                         lHead.Append(Encoding.ASCII.GetString(lBuffer, 0, lRead));
                     }
                     lRequest = lHead.ToString();
-                    byte[] lBody = Encoding.UTF8.GetBytes(Reply);
+                    byte[] lBody = Encoding.UTF8.GetBytes(pReply);
                     byte[] lHeader = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/xml\r\nContent-Length: " + lBody.Length + "\r\nConnection: close\r\n\r\n");
                     lStream.Write(lHeader, 0, lHeader.Length);
                     lStream.Write(lBody, 0, lBody.Length);
@@ -63,29 +71,54 @@ namespace Reports.Tests
             });
             lThread.IsBackground = true;
             lThread.Start();
-            WebRequest.RegisterPrefix("https://moditargateway.com/", new ToLocal { Base = "http://127.0.0.1:" + lPort + "/" });
+            Gateway.Base = "http://127.0.0.1:" + lPort + "/";
             try
             {
                 Bidfoods lImport = new Bidfoods(new SdlAccount { VenueReference = "VEN1" });
-
-                Assert.StartsWith("POST /ExternalIntegration/api/Document/GetContent", lRequest);
-                Bidfoods.GRV lGRV = Assert.Single(lImport.GRVs);
-                Assert.Equal("IN7001", lGRV.InvoiceNo);
-                Assert.Equal("OR77", lGRV.SalesOrderNumber);
-                Assert.Equal(344.30m, lGRV.InvoiceTotalIncl);
-                Assert.Equal(0m, lGRV.InvoiceTotalEx);
-                Assert.Equal(DateTime.MinValue, lGRV.OrderDate);
-                Assert.Equal(new DateTime(2026, 11, 3), lGRV.InvoiceDate);
-                Assert.Equal(2, lGRV.LineItems.Count);
-                Assert.Equal("MLK1", lGRV.LineItems[0].ProductCode);
-                Assert.Equal((short)3, lGRV.LineItems[0].Qty);
-                Assert.Equal(282.06m, lGRV.LineItems[0].ExtendedCostIncl);
-                Assert.Equal(8.12m, lGRV.LineItems[1].VatAmount);
+                pRequest = lRequest;
+                return lImport;
             }
             finally
             {
                 lGateway.Stop();
             }
+        }
+
+        [Fact]
+        public void GoodsReceivedListIsReadFromTheGatewaysReply()
+        {
+            string lRequest;
+            Bidfoods lImport = Import(Reply, out lRequest);
+
+            Assert.StartsWith("POST /ExternalIntegration/api/Document/GetContent", lRequest);
+            Bidfoods.GRV lGRV = Assert.Single(lImport.GRVs);
+            Assert.Equal("IN7001", lGRV.InvoiceNo);
+            Assert.Equal("OR77", lGRV.SalesOrderNumber);
+            Assert.Equal(344.30m, lGRV.InvoiceTotalIncl);
+            Assert.Equal(0m, lGRV.InvoiceTotalEx);
+            Assert.Equal(DateTime.MinValue, lGRV.OrderDate);
+            Assert.Equal(new DateTime(2026, 11, 3), lGRV.InvoiceDate);
+            Assert.Equal(2, lGRV.LineItems.Count);
+            Assert.Equal("MLK1", lGRV.LineItems[0].ProductCode);
+            Assert.Equal((short)3, lGRV.LineItems[0].Qty);
+            Assert.Equal(282.06m, lGRV.LineItems[0].ExtendedCostIncl);
+            Assert.Equal(8.12m, lGRV.LineItems[1].VatAmount);
+        }
+
+        [Fact]
+        public void AnInvoiceWithOneLineItemIsReadWithThatLine()
+        {
+            // the reply above with the honey line left out: the row has one LineItem
+            int lHoney = Reply.IndexOf("<LineItem><LineNo>2</LineNo>");
+            string lOneLine = Reply.Substring(0, lHoney) + Reply.Substring(Reply.IndexOf("</LineItem>", lHoney) + "</LineItem>".Length);
+            string lRequest;
+
+            Bidfoods.GRV lGRV = Assert.Single(Import(lOneLine, out lRequest).GRVs);
+
+            Assert.Equal("IN7001", lGRV.InvoiceNo);
+            Bidfoods.GRVLine lLine = Assert.Single(lGRV.LineItems);
+            Assert.Equal("MLK1", lLine.ProductCode);
+            Assert.Equal((short)3, lLine.Qty);
         }
     }
 }

@@ -2954,8 +2954,8 @@ CREATE TABLE [dbo].[SxDashboardItems] (
 )
 GO
 CREATE TABLE [dbo].[SxEmployeeGroups] (
-    [EmployeeGroupID] int NOT NULL PRIMARY KEY,
-    [LinkID] int NULL,
+    [EmployeeGroupID] int NOT NULL,
+    [LinkID] int NOT NULL PRIMARY KEY,
     [UserID] int NULL
 )
 GO

@@ -622,13 +622,16 @@ namespace BackOffice.Tests
         [Fact]
         public void Unticking_every_member_of_an_employee_group_saves_it_empty()
         {
-            // a group with one member (the desk's user), saved through the server
+            // a group of two members (the desk's user and a waiter), saved through the server
+            string lTag = Tag();
+            SdlUser lWaiter = new SdlUser { Firstname = "Crew", Lastname = "Waiter " + lTag, LoginName = "c" + lTag.ToLower(), LoginPassword = "5555", IsActive = true };
+            Assert.True(Desk.SdlDB.DBServer.SaveUser(ref lWaiter));
             SdlEmployeeGroup lGroup = mFixture.Server.LoadEmployeeGroup(-1);
-            lGroup.EmployeeGroupName = "Crew " + Tag();
+            lGroup.EmployeeGroupName = "Crew " + lTag;
             lGroup.IsActive = true;
-            lGroup.EmployeeIDs = new List<int> { Desk.SdlCache.ActiveUserID };
+            lGroup.EmployeeIDs = new List<int> { Desk.SdlCache.ActiveUserID, lWaiter.UserID };
             Assert.True(mFixture.Server.SaveEmployeeGroup(ref lGroup));
-            Assert.Single(Select("SELECT UserID FROM SxEmployeeGroups WHERE EmployeeGroupID=@ID", "@ID", lGroup.EmployeeGroupID));
+            Assert.Equal(2, Select("SELECT UserID FROM SxEmployeeGroups WHERE EmployeeGroupID=@ID", "@ID", lGroup.EmployeeGroupID).Length);
 
             // Setup > Employee groups: every member unticked, then Save & Close
             List<string> lMessages = Run(() => new WelroVex.SuhEmployeeGroup(lGroup.EmployeeGroupID), F =>

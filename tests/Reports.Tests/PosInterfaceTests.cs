@@ -106,8 +106,11 @@ namespace Reports.Tests
             Assert.Equal("<PAYMENTS>1,Cash,4,Credit Card<EOF>", Send(lPort, "<PAYMENTS><EOF>"));
         }
 
-        [Fact]
-        public void A_batch_through_the_socket_posts_the_cash_sale_of_an_item_new_to_the_venue_and_its_cash_payment()
+        // the records of a batch in one run, and each on a line of its own
+        [Theory]
+        [InlineData("")]
+        [InlineData("\r\n")]
+        public void A_batch_through_the_socket_posts_the_cash_sale_of_an_item_new_to_the_venue_and_its_cash_payment(string pLineEnd)
         {
             DeskClient.Tests.DeskFixture.Start(mFixture);
             int lPort = FreePort();
@@ -122,10 +125,11 @@ namespace Reports.Tests
             {
                 Uri lServer = mFixture.Host.Description.Endpoints[0].Address.Uri;
                 NewHost().Start(lServer.Authority + lServer.AbsolutePath);
-                string lReply = Send(lPort, "<BATCH><CASSALE>0,,," + lReceipt + ",100.00,15.00,T1,0,Pat Waiter,,Wine " + lReceipt + "<CASSALEEOF>"
-                    + "<CASPAY>1,,," + lReceipt + ",T1,115.00,Pat Waiter<CASPAYEOF><BATCHEOF>");
+                Task<string> lReply = Task.Run(() => Send(lPort, "<BATCH><CASSALE>0,,," + lReceipt + ",100.00,15.00,T1,0,Pat Waiter,,Wine " + lReceipt + "<CASSALEEOF>" + pLineEnd
+                    + "<CASPAY>1,,," + lReceipt + ",T1,115.00,Pat Waiter<CASPAYEOF>" + pLineEnd + "<BATCHEOF>"));
 
-                Assert.Equal("<RESULT>TRUE<EOF>", lReply);
+                Assert.True(lReply.Wait(60000), "the interface gave no answer");
+                Assert.Equal("<RESULT>TRUE<EOF>", lReply.Result);
                 // the sale on a POS product made for the item, the payment in cash (the seeded payment type 1)
                 DataTable lPosted = SdlDB.GetDataSetTable(mFixture.Server.GetDataSet1("SELECT T.Amount, T.PaymentTypeID, P.Name FROM SdTransactions T"
                     + " LEFT JOIN SdlProducts P ON P.ProductID = T.ProductID AND P.ProductTypeID = " + mFixture.Server.GetPOSProductType()
@@ -137,39 +141,6 @@ namespace Reports.Tests
             finally
             {
                 // the desk of the other tests starts no socket interface
-                mFixture.Server.SetDataSet1("DELETE FROM SdPosSetup");
-            }
-        }
-
-        [Fact]
-        public void A_batch_whose_records_are_on_lines_of_their_own_posts_each_record()
-        {
-            DeskClient.Tests.DeskFixture.Start(mFixture);
-            int lPort = FreePort();
-            string lReceipt = "L" + new Random().Next(100000, 999999);
-            PMSAPI.PosInfo lSetup = new PMSAPI.PosInfo();
-            lSetup.LoadAll();
-            lSetup.FileTypeID = 1;
-            lSetup.Port = lPort;
-            Assert.True(lSetup.SaveInfo());
-            try
-            {
-                Uri lServer = mFixture.Host.Description.Endpoints[0].Address.Uri;
-                NewHost().Start(lServer.Authority + lServer.AbsolutePath);
-                // the sale and its payment each on a line of their own
-                Task<string> lReply = Task.Run(() => Send(lPort, "<BATCH><CASSALE>0,,," + lReceipt + ",100.00,15.00,T1,0,Pat Waiter,,Wine " + lReceipt + "<CASSALEEOF>\r\n"
-                    + "<CASPAY>1,,," + lReceipt + ",T1,115.00,Pat Waiter<CASPAYEOF>\r\n<BATCHEOF>"));
-
-                Assert.True(lReply.Wait(60000), "the interface gave no answer");
-                Assert.Equal("<RESULT>TRUE<EOF>", lReply.Result);
-                DataTable lPosted = SdlDB.GetDataSetTable(mFixture.Server.GetDataSet1("SELECT T.Amount, T.PaymentTypeID FROM SdTransactions T"
-                    + " WHERE T.POSReceipt = '" + lReceipt + "' ORDER BY T.Amount"));
-                Assert.Equal(2, lPosted.Rows.Count);
-                Assert.Equal(new object[] { -115m, 1 }, lPosted.Rows[0].ItemArray);
-                Assert.Equal(115m, lPosted.Rows[1][0]);
-            }
-            finally
-            {
                 mFixture.Server.SetDataSet1("DELETE FROM SdPosSetup");
             }
         }

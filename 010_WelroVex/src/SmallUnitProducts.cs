@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using JalvaVel;
 using BelraBex;
@@ -486,8 +485,8 @@ namespace WelroVex
 		}
 
 		/// <summary>
-		/// Matches by comparing the product ID's text with each whole number in the stored
-		/// ProductIDs text of the active default rate.
+		/// Matches the product ID as a whole entry of the comma-separated ProductIDs text of the
+		/// active default rate.
 		/// </summary>
 		private bool IsProductLinkedToRate()
 		{
@@ -495,7 +494,7 @@ namespace WelroVex
 												  " AND IsActive=" + SdlDB.SQLBoolean(true);
 			return (from DataRow unitRow 
 					in SdlDB.GetDataSetTable	(SdlDB.DBServer.GetDataSet1(SQL)).Rows
-					select SdlDB.SQLGetString	(unitRow[0])).Any(IDs => Regex.Split(IDs, @"\D+").Contains(mProduct.ProductID.ToString()));
+					select SdlDB.SQLGetString	(unitRow[0])).Any(IDs => ("," + IDs + ",").Contains("," + mProduct.ProductID.ToString() + ","));
 		}
 		
 		private void buttonUpdatePrice_Click		(object sender, EventArgs e)

@@ -468,6 +468,8 @@ namespace WelroVex
 
                 // The gallery upload runs even when the room stages failed or were skipped.
                 lWait.changeLabel("Uploading Guest Photo Gallery");
+                var lRoomsOK = lOK;
+                lOK = true;
                 int lGalleryImageExists;
                 // Each gallery row holds up to four images, uploaded as parts 1 to 4 under one
                 // GalleryID.
@@ -589,6 +591,7 @@ namespace WelroVex
                     }
                     if (!lOK) break;
                 }
+                lOK = lOK && lRoomsOK;
                 // After a failure the room types are reloaded from the web, so the grid shows what
                 // was actually stored there.
                 if (!lOK) loadRoomTypesFromWeb();
@@ -689,7 +692,7 @@ namespace WelroVex
         {
             // Clicks outside a column, such as on the row header, give a negative column index and
             // are ignored.
-            if (pColumnIndex < 0)
+            if (pColumnIndex < 0 || pRowIndex < 0)
             {
                 return;
             }

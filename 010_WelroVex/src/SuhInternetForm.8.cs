@@ -488,9 +488,8 @@ namespace WelroVex
                 else
                 {
                     // All products of the venue are removed on the server before any are sent
-                    // again. If this call returns false, nothing is uploaded, success stays true,
-                    // and the image pass below still runs against the ExtraCRSProductID values
-                    // already in the grid.
+                    // again. If this call returns false, nothing is uploaded and the upload is
+                    // reported as failed.
                     if (JalvaVel.SdlDB.PMS2WEB.DeleteVenueProducts(JalvaVel.SdlCache.ActiveVenueID))
                     {
                         for (int i = 0; i < this.dataGridViewExtraProducts.RowCount; i++)
@@ -548,6 +547,11 @@ namespace WelroVex
                             if (!success)
                                 break;
                         }
+                    }
+                    else
+                    {
+                        MessageBox.Show(this, "Could not upload Extra Products, please try again !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        success = false;
                     }
 
                     if (success)

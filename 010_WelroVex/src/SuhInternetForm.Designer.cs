@@ -192,13 +192,20 @@ namespace WelroVex {
                 return;
             }
 
+            int lMaxGuests;
+            double lLongitude, lLatitude;
+            if (!int.TryParse(textBoxMaxGuests.Text, out lMaxGuests) || !double.TryParse(LongTextBox.Text, out lLongitude) || !double.TryParse(LatTextBox.Text, out lLatitude)) {
+                MessageBox.Show(this, "Please enter valid numeric values for max guests, longitude and latitude !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
             mActiveVenue.TelAfterHours = CelTextBox.Text;
             mActiveVenue.TelBusiness = WorkTelTextBox.Text;
             mActiveVenue.TelFax = WorkFaxTextBox.Text;
             mActiveVenue.EmailManager = EmailTextBox.Text;
             mActiveVenue.WebSite = WebsiteTextBox.Text;
             mActiveVenue.ChildPolicy = richTextBoxChildPolicy.Text;
-            mActiveVenue.MaxGuests = Convert.ToInt32(textBoxMaxGuests.Text);
+            mActiveVenue.MaxGuests = lMaxGuests;
             mActiveVenue.WebDescriptionShort = richTextBoxWebDescriptionShort.Text;
             mActiveVenue.TermsAndConditions = TermsConditionsRichTextBox.Text;
             mActiveVenue.Attractions = richTextBoxAttractions.Text;
@@ -210,8 +217,8 @@ namespace WelroVex {
             mActiveVenue.WebCancellationPolicy = richTextBoxWebCancellationPolicy.Text;
             mActiveVenue.DistFromAirport = textBoxDistFromAirport.Text;
             mActiveVenue.AirportName = textBoxAirportName.Text;
-            mActiveVenue.Longitude = Convert.ToDouble(LongTextBox.Text);
-            mActiveVenue.Latitude = Convert.ToDouble(LatTextBox.Text);
+            mActiveVenue.Longitude = lLongitude;
+            mActiveVenue.Latitude = lLatitude;
             mActiveVenue.EnforceOnlineModeOfTravel = checkBoxEnforceModeOfTravel.Checked;
             mActiveVenue.EnforceBussinessSource = checkBoxEnforceBusinessSource.Checked;
 

@@ -141,9 +141,9 @@ namespace WelroVex
             // DateTime.MinValue means no closed-period limit was given.
             if (mSelectedDate != DateTime.MinValue)
             {
-                // The comparison includes the time, so the close date itself is rejected. For
-                // example, with a close on 31/03 00:00, a pick of 31/03 14:00 is still accepted.
-                if (dateTimePicker.Value <= mSelectedDate)
+                // The comparison uses the day only, so the close date itself is rejected. For
+                // example, with a close on 31/03 00:00, a pick of 31/03 14:00 is also rejected.
+                if (dateTimePicker.Value.Date <= mSelectedDate.Date)
                 {
                     MessageBox.Show(this, "The date you selected falls in a period that has already been closed in your accounting system.\n\n" +
                                 "Please select a date that falls after the last \"Close\" date.\n\n" +

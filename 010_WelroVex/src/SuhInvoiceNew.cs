@@ -481,6 +481,7 @@ namespace WelroVex
                 sql = "SELECT SdTransactions.TransactionID,SdTransactions.DateEffective,SdTransactions.ProductID,SdTransactions.PaymentTypeID,SdTransactions.LevyID,SdTransactions.Comments,SdTransactions.Amount FROM SdTransactions LEFT OUTER JOIN SxInvoiceTransaction ON SdTransactions.TransactionID=SxInvoiceTransaction.TransactionID" + add + " ORDER BY SdTransactions.DateEffective";
                 DataTable dt = SdlDB.GetDataSetTable(DBServer.GetDataSet1(sql));
                 i = 0;
+                HashSet<int> seenIds = new HashSet<int>();
                 ChargePayListView.BeginUpdate();
                 ChargePayListView.Items.Clear();
                 foreach (DataRow dr in dt.Rows)
@@ -488,7 +489,7 @@ namespace WelroVex
                     // Each row is checked again against the server, so a row invoiced after the
                     // query ran is left out. The image index i counts only the rows that are
                     // shown.
-                    if (!DBServer.IsInvoiced(SQLGetId(dr[0])))
+                    if (seenIds.Add(SQLGetId(dr[0])) && !DBServer.IsInvoiced(SQLGetId(dr[0])))
                     {
                         ListViewItem current = new ListViewItem("", i);
                         current.SubItems.Add(SQLGetDateTime(dr[1]).ToString("dd MMMM yy"));
@@ -818,6 +819,12 @@ namespace WelroVex
                                     resID = (int)GuestListView.CheckedItems[i].Tag;
                                 }
                             }
+                            if (resID <= 0)
+                            {
+                                Cursor.Current = preCursor;
+                                MessageBox.Show(this, "Please select a guest.", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                                return;
+                            }
                             inv.ReservationID = resID;
                             inv.AccountID = -1;
                             inv.ContactID = DBServer.GetContactID(resID);
@@ -888,7 +895,7 @@ namespace WelroVex
                     }
                     if (inv.Transactions != null)
                     {
-                        SdlAccount acc = DBServer.LoadAccount(mAccountID);
+                        SdlAccount acc = DBServer.LoadAccount(inv.AccountID > 0 ? inv.AccountID : mAccountID);
                         // The document is built off the UI thread. Its type is Account when the
                         // invoice carries an account, otherwise Reservation.
                         Thread thread = new Thread(() => new DorraVan.FennolioWordInvoiceClass(inv.InvoiceID, false, false, res, contactID, acc, inv.Transactions, null, inv.AccountID > 0 ? InvoiceTypeConsts.Account : InvoiceTypeConsts.Reservation, email, inv.UseGroupPax)); thread.Start();

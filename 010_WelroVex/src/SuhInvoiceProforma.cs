@@ -24,6 +24,7 @@ namespace WelroVex
 		/// </summary>
 		private int mID = -1;
 		private string mDescription = "";
+		private int mConfID = -1;
 
 		private BillAccount mBillAccount;
 		private bool mIsAccount;
@@ -113,6 +114,7 @@ namespace WelroVex
 			if( pIsConference)
 			{	// Conference
 				mDescription = "Conference : " + pID.ToString() + " - " + SdlDB.DBServer.GetConferenceName(pID);
+				mConfID = pID;
 
 				loadTrans(pID, proformaType.conference);
 			}
@@ -330,8 +332,8 @@ namespace WelroVex
 			{
 				this.GroupCheckBox.Visible = false;
 
-				// A conference type survives only for bookings outside a group. The tick-box
-				// handlers pass reservation, so a reload from them runs as a reservation load.
+				// A conference type survives only for bookings outside a group. The include-invoiced
+				// box reloads a conference form as a conference; the other tick boxes pass reservation.
 				if (pType != proformaType.conference)
 				{
 					pType = proformaType.reservation;
@@ -744,7 +746,10 @@ namespace WelroVex
 
 		private void IncludeInvCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			loadTrans(mID, proformaType.reservation);
+			if (mType == proformaType.conference)
+				loadTrans(mConfID, proformaType.conference);
+			else
+				loadTrans(mID, proformaType.reservation);
 		}
 
 		#endregion Button Events

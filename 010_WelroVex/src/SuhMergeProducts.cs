@@ -244,6 +244,7 @@ namespace WelroVex {
 			curSel.name = "";
 			curSel.productID = -1;
 			if (DefaultComboBox.SelectedItem != null) curSel = (defaultItem)DefaultComboBox.SelectedItem;
+			if (SdlCache.Products == null) return;
 			DefaultComboBox.BeginUpdate();
 			DefaultComboBox.Items.Clear();
 			foreach (SdhProduct prod in SdlCache.Products) {

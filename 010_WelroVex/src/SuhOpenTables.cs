@@ -430,11 +430,15 @@ namespace WelroVex
                         // the moved payment.
                         this.updateResBalance(Convert.ToInt32(this.PayBalanceTextBox.Tag));                        
                         SdlDB.DBServer.AddActivity("Payment Amount of " + SdlCache.ActiveVenueCurrencySymbol + this.PayBalanceTextBox.Text + " Allocated to table : " + tableItem.SubItems[0].Text, ActivityCategory.DebtorPayment, Convert.ToInt32(tableItem.Tag), SdlCache.ActiveUserID);
+                        MessageBox.Show("Payment Allocated successfully !", "Allocate Complete", MessageBoxButtons.OK, MessageBoxIcon.Information);                
+                        Close();
+                    }
+                    else
+                    {
+                        MessageBox.Show("Payment could not be allocated !", "Allocate Notice", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
 
-                MessageBox.Show("Payment Allocated successfully !", "Allocate Complete", MessageBoxButtons.OK, MessageBoxIcon.Information);                
-                Close();
                 this.Cursor = Cursors.Default;
             }
 

@@ -476,10 +476,22 @@ namespace WelroVex
 			}
 			comboBoxForex.EndUpdate();
 
-			Microsoft.Win32.RegistryKey lKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Lordalia\\LO" + SdlCache.ActiveVenueID.ToString() + "\\Server", true);
-			if (lKey == null)
+			Microsoft.Win32.RegistryKey lKey = null;
+			try
 			{
-				lKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Lordalia\\LO" + SdlCache.ActiveVenueID.ToString() + "\\Server");
+				lKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Lordalia\\LO" + SdlCache.ActiveVenueID.ToString() + "\\Server", false);
+				if (lKey == null)
+				{
+					lKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Lordalia\\LO" + SdlCache.ActiveVenueID.ToString() + "\\Server");
+				}
+			}
+			catch (UnauthorizedAccessException)
+			{
+				lKey = null;
+			}
+			catch (System.Security.SecurityException)
+			{
+				lKey = null;
 			}
 			int lDeviceID = -1;
 			if (lKey != null)

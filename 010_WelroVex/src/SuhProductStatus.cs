@@ -66,7 +66,7 @@ namespace WelroVex
             JalvaVel.FennolioValidateText.initialise(DescTextBox, SdlCache.UIColumnLength("SdlProductStatuses", "Description"),
                 "a-z,A-Z,0-9,\",/,\\,+,-,±,½,¼,°,=,_,(,),{,},[,],<,>,*,&,%,$,£,€,¥,#,@,!,:,;,’,',`,´,“,”,., ,,,?,|,ß,ê,é,ë,è,ê,É,â,ä,à,å,Ä,ô,ö,ò,Å,á,ó,ú,û,ù,ü,Ö,Ü", false);
 
-            mProductStatus.ForeColorR = Color.Black.R; mProductStatus.ForeColorG = Color.Black.G; mProductStatus.ForeColorB = Color.Black.B;
+            if (prodStatusID < 0) { mProductStatus.ForeColorR = Color.Black.R; mProductStatus.ForeColorG = Color.Black.G; mProductStatus.ForeColorB = Color.Black.B; }
             // The label previews both colours; OK saves whatever it shows.
             ColorLabel.ForeColor = Color.FromArgb(mProductStatus.ForeColorR, mProductStatus.ForeColorG, mProductStatus.ForeColorB);
             ColorLabel.BackColor = Color.FromArgb(mProductStatus.BackColorR, mProductStatus.BackColorG, mProductStatus.BackColorB);

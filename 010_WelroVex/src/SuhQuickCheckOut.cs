@@ -162,9 +162,9 @@ namespace WelroVex
                         if (lIsConference)
                         {
                             int lOtherAccountID = SdlDB.SQLGetId(aRow[7]);
-                            // Both branches set ContactID from column 6. A conference account row
-                            // therefore has ContactID > 0, and GenerateInvoices treats it as a
-                            // contact invoice because contactID is tested first.
+                            // Both branches set ContactID from column 6, so the SMS and online
+                            // account buttons still reach the contact; the invoice buttons pass
+                            // no contact for a row with an account.
                             if (lOtherAccountID > 0)
                             {
                                 aInfo = new tagInfo();
@@ -884,7 +884,7 @@ namespace WelroVex
             for (int aIndex = 0; aIndex < ReservationListView.CheckedItems.Count; aIndex++)
             {
                 tagInfo aInfo = (tagInfo)ReservationListView.CheckedItems[aIndex].Tag;
-                GenerateInvoices(aInfo.ResID, aInfo.AccountID, aInfo.ContactID, true, IsRadioButton1);
+                GenerateInvoices(aInfo.ResID, aInfo.AccountID, aInfo.AccountID > 0 ? -1 : aInfo.ContactID, true, IsRadioButton1);
             }
         }
 
@@ -896,7 +896,7 @@ namespace WelroVex
             for (int aIndex = 0; aIndex < ReservationListView.CheckedItems.Count; aIndex++)
             {
                 tagInfo aInfo = (tagInfo)ReservationListView.CheckedItems[aIndex].Tag;
-                GenerateInvoices(aInfo.ResID, aInfo.AccountID, aInfo.ContactID, false, IsRadioButton1);
+                GenerateInvoices(aInfo.ResID, aInfo.AccountID, aInfo.AccountID > 0 ? -1 : aInfo.ContactID, false, IsRadioButton1);
             }
 
         }

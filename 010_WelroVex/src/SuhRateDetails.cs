@@ -108,7 +108,7 @@ namespace WelroVex
                 lRowCount++;
                 listViewRates.Columns.Add(pStartDate.AddDays(i).ToString("dd/MM"));
 
-                if (lMonthRates == null || lMonthRates.mRateVals == null)
+                if (lMonthRates == null || lMonthRates.mRateVals == null || lMonthRates.mRateVals.Count == 0)
                 {
                     this.addEmptyValue();
                 }
@@ -123,7 +123,7 @@ namespace WelroVex
                             continue;
                         }
 
-                        if (lMonthRates == null || lMonthRates.mRateVals == null)
+                        if (lMonthRates == null || lMonthRates.mRateVals == null || lMonthRates.mRateVals.Count == 0)
                         {
                             this.addEmptyValue();
                             continue;
@@ -137,6 +137,7 @@ namespace WelroVex
                     }
 
                     //Find the specific product type
+                    bool lFound = false;
                     for (int j = 0; j < lMonthRates.mRateVals.Count; j++)
                     {
                         if (lMonthRates.mRateVals[j].mProductTypeID == pProdTypeID)
@@ -147,8 +148,14 @@ namespace WelroVex
                             //Add the rate recored
                             this.addRateDetail(lRowCount, lMonthRates.mRateVals[j]);
 
+                            lFound = true;
                             break;
                         }
+                    }
+
+                    if (!lFound)
+                    {
+                        this.addEmptyValue();
                     }
                 }
 

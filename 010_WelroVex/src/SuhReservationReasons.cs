@@ -38,7 +38,7 @@ namespace WelroVex
 
 			if(SdlCache.ReservationReasons==null)
 			{
-				mResReasons = SdlDB.DBServer.LoadReservationReasons();
+				SdlCache.ReservationReasons = SdlDB.DBServer.LoadAllReservationReasons();
 			}
 
 			//

@@ -272,8 +272,8 @@ namespace WelroVex
         #region Event Handlers
 
         /// <summary>
-        /// An empty code or description keeps the dialog open with focus on that field. After a
-        /// successful save the cached list is reloaded. The dialog closes whether or not the save
+        /// An empty code or description keeps the dialog open with focus on that field. After the
+        /// save attempt the cached list is reloaded. The dialog closes whether or not the save
         /// succeeded.
         /// </summary>
         private void doSave()
@@ -300,16 +300,18 @@ namespace WelroVex
                     return;
                 }
 
-                if (SdlDB.DBServer.SaveReservationType(ref this.mResType))
-                {
-                    SdlCache.ResTypes = SdlDB.DBServer.LoadAllResTypes();
-                }
+                SdlDB.DBServer.SaveReservationType(ref this.mResType);
+                SdlCache.ResTypes = SdlDB.DBServer.LoadAllResTypes();
             }
             this.Close();
         }
 
         private void doCancel()
         {
+            if (this.mResType != null)
+            {
+                SdlCache.ResTypes = SdlDB.DBServer.LoadAllResTypes();
+            }
             this.Close();
         }
         #endregion

@@ -201,6 +201,8 @@ namespace WelroVex
 			}
 			catch
 			{
+				BilkerListView.EndUpdate();
+
 				// Restore default cursor
 				Cursor.Current = Cursors.Default;
 

@@ -1248,7 +1248,7 @@ namespace WelroVex
                     }
                 }
             }
-            if (ContactText1ComboBox.SelectedIndex <= 0)
+            if (ContactText1ComboBox.SelectedIndex <= 0 && ContactText1ComboBox.Items.Count > 0)
                 ContactText1ComboBox.SelectedIndex = 0;
             ContactText1ComboBox.EndUpdate();
         }
@@ -1275,7 +1275,7 @@ namespace WelroVex
                     }
                 }
             }
-            if (ContactText2ComboBox.SelectedIndex <= 0)
+            if (ContactText2ComboBox.SelectedIndex <= 0 && ContactText2ComboBox.Items.Count > 0)
                 ContactText2ComboBox.SelectedIndex = 0;
             ContactText2ComboBox.EndUpdate();
         }

@@ -408,7 +408,6 @@ namespace WelroVex
 									mRes.ForceLongStayRule = MessageBox.Show(this,"Would you like to force long stay tax ?", "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
 
 				SdhTransactionGenerate lSTG = SdlDB.DBServer.LoadTransactionGenerate(SdlCache.ActiveTerminal.TerminalNo);
-				SdlDB.DBServer.ChangeRateTotal(mRes.ReservationID, SdlDB.DBServer.GetReservationRateAmount(ref lSTG, mRes));
 				NewResDetails lNewResDetails = new NewResDetails();
 				System.Collections.Generic.List<int> lResList = new System.Collections.Generic.List<int>();
 				SdhReservation lRes = null;
@@ -462,7 +461,10 @@ namespace WelroVex
 							// starts. For example, 10–14 March split on 12 March becomes 10–12
 							// March plus 12–14 March.
 							if (!lSuccess)
+							{
 								mRes.DateDeparture        = lRes.DateArrival;
+								mRes.RateTotal            = SdlDB.DBServer.GetReservationRateAmount(ref lSTG, mRes);
+							}
 
 							lSuccess                 = true;
 							// Only the first ticked row is processed.

@@ -89,7 +89,12 @@ namespace WelroVex
                 updateListview(new List<ListViewItem>());
                 return;
             }
-            int productTypeID = ProductTypeMap[cmbRoomTypes.Text];
+            int productTypeID;
+            if (!ProductTypeMap.TryGetValue(cmbRoomTypes.Text, out productTypeID))
+            {
+                updateListview(new List<ListViewItem>());
+                return;
+            }
             List<LANREVO.RateRule.Rule> ListOfRules = new List<LANREVO.RateRule.Rule>();
             foreach (LANREVO.RateRule.Rule _rule in mRateRules)
             {
@@ -186,7 +191,7 @@ namespace WelroVex
 
         private void cmbRoomTypes_SelectedIndexChanged(object sender, EventArgs e)
         {
-            loadRateRules();
+            loadRateRules(!ViewDeletedCheckBox.Checked);
         }
 
         private void cmbRoomTypes_Click(object sender, EventArgs e)

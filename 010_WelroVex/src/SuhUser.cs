@@ -361,6 +361,7 @@ namespace WelroVex
                 {
                     MessageBox.Show("This employee is selected as the Reservation Notification Employee." +
                         "First select a different user under venue settings -> Deposits & Accounting before you can de-activating this one", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    this.checkBox_Active.Checked = true;
                     return;
                 }
 
@@ -477,6 +478,9 @@ namespace WelroVex
         /// </summary>
         private void textBoxRefreshSpeed_Leave(object sender, EventArgs e)
         {
+            int speed;
+            if (int.TryParse(this.textBoxRefreshSpeed.Text, out speed) && speed < 60)
+                this.textBoxRefreshSpeed.Text = "60";
             if (mUser.RefreshSpeed < 60)
                 mUser.RefreshSpeed = 60;
         }

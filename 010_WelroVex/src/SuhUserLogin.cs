@@ -523,6 +523,7 @@ namespace WelroVex
                         {
                             ZenviDex.SuhDayEndAnalysis lDayEnd = new ZenviDex.SuhDayEndAnalysis(false);
                             lDayEnd.ShowDialog();
+                            this.SuhLoginButton.Enabled = true;
                             return;
                         }
                     }

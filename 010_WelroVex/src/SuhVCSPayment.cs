@@ -39,7 +39,7 @@ namespace WelroVex
 			Reference += "-" + System.DateTime.Now.ToString("yyyy:MM:dd-HH:mm:ss");
 
 			lURL += "?venueid=" + SdlCache.ActiveVenueID.ToString()
-				+ "&amount=" + pAmount.ToString()
+				+ "&amount=" + pAmount.ToString(System.Globalization.CultureInfo.InvariantCulture)
 				+ "&description=" + Uri.EscapeDataString(pDesc ?? "")
 				+ "&resid=" + pResID.ToString()
 				+ "&cntid=" + (pAccID > 0 ? -1 : pContactID).ToString()

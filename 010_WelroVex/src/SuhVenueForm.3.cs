@@ -821,7 +821,8 @@ namespace WelroVex
         /// </summary>
         private void ConfPercTextBox_Leave(object sender, EventArgs e)
         {
-            if (Convert.ToSingle(ConfPercTextBox.Text) > 100)
+            float confPerc;
+            if (float.TryParse(ConfPercTextBox.Text, out confPerc) && confPerc > 100)
             {
                 ConfPercTextBox.Text = "100";
                 mActiveVenue.ConfDepositPercentage = 100;

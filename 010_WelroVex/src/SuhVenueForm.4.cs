@@ -324,12 +324,16 @@ namespace WelroVex
         private void buttonWebServerChange_Click(object sender, EventArgs e)
         {
             // The selected timer item is read before anything is saved, so both the address and
-            // the interval below come from the screen as it stands.
-            TimerSpeedStruct s = (TimerSpeedStruct)CRSTimerSpeedComboBox.SelectedItem;
+            // the interval below come from the screen as it stands. With no selection, the stored
+            // interval is kept.
+            object lSelectedTimer = CRSTimerSpeedComboBox.SelectedItem;
             // The venue record is changed in memory for the address and the interval first, and
             // only then saved once with SaveVenueInfo.
             JalvaVel.SdlDB.DBServer.UpdateCRSAddress(ref mActiveVenue, textBoxCRSWebServer.Text);
-            JalvaVel.SdlDB.DBServer.UpdateCRSTimer(ref mActiveVenue, s.mInterval);
+            if (lSelectedTimer != null)
+            {
+                JalvaVel.SdlDB.DBServer.UpdateCRSTimer(ref mActiveVenue, ((TimerSpeedStruct)lSelectedTimer).mInterval);
+            }
             JalvaVel.SdlDB.DBServer.SaveVenueInfo(ref mActiveVenue);
             // The same address is also written to the shared interfaces settings for the active
             // venue.

@@ -393,7 +393,7 @@ namespace WelroVex
             checkBoxAutomateConfAccom.Checked = !mActiveVenue.CMSAutomateAccomChg;
             checkBoxAutomateConfVenue.Checked = !mActiveVenue.CMSAutomateConfChg;
 
-            mOriginalSkin = mActiveVenue.SkinType = SkinTypes.Standard;
+            mOriginalSkin = mActiveVenue.SkinType;
 
             UserCatTextBox.BackColor = FennolioValidateText.BackcolorUserFields;
             UserText1TextBox.BackColor = FennolioValidateText.BackcolorUserFields;

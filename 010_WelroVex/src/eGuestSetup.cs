@@ -416,7 +416,7 @@ namespace WelroVex
             {
                 //DataGridView Row
                 if (Convert.ToInt32(DataGridView.Rows[e.RowIndex].Tag) == (int)FieldIDs.LastName || 
-                    DataGridView.Rows[e.RowIndex].Cells[DisplayText.Index].Value.ToString() == "Last Name") return;
+                    Convert.ToString(DataGridView.Rows[e.RowIndex].Cells[DisplayText.Index].Value) == "Last Name") return;
 
                 Boolean mIsDisplayChecked = Convert.ToBoolean(DataGridView.Rows[e.RowIndex].Cells[Display.Index].Value);
 

@@ -109,7 +109,7 @@ namespace iScannerInterface
 
 		public void SetSecurityLevel(int newSecurityLevel)
 		{
-			BioNetACSDLL._PutSecurityLevel(4);
+			BioNetACSDLL._PutSecurityLevel(newSecurityLevel);
 		}
 				
 		// The method of compare a feature to exist a feature.

@@ -373,6 +373,7 @@ namespace ZenviDex
                 if (first)
                 {
                     first = false;
+                    isMonthTrans = false;
                     id1 = SdlDB.SQLGetId(dr[5]);
                     id3 = SdlDB.SQLGetId(dr[0]);
                     id2 = SdlDB.SQLGetId(dr[4]);
@@ -434,6 +435,7 @@ namespace ZenviDex
                             if (dr1.DateEffective.Date > pEndDate.Date)
                             {
                                 depositFuture += dr1.DebtorsBalance;
+                                futureBal += dr1.DebtorsBalance;
                                 tSusDetails = new SuspenseDetails();
                                 tSusDetails.AccountID = dr1.AccountID;
                                 tSusDetails.ContactID = dr1.ContactID;
@@ -574,12 +576,13 @@ namespace ZenviDex
                     mExcelView.setCellValue(mRow, mCol++, (object)(newCreditNote));
 
                     // The closing balance is the sum of every movement column for the group. A
-                    // non-zero result is saved as next month's suspense, dated at the month end
-                    // and stored in DebtorsBalance only.
+                    // non-zero result, less the future-dated suspense already saved on its own, is
+                    // saved as next month's suspense, dated at the month end and stored in
+                    // DebtorsBalance only.
                     grandTotal = sales + cancelFee + gratRetained + commWrittenOff + expenses + levies;
                     grandTotal += prevApplied + applied + refunds + gratPaid + commPaid + creditNote + expensesApplied;
                     grandTotal += depositFuture + (balance > 0 ? 0 : balance) + newCreditNote;
-                    if (grandTotal != 0)
+                    if (grandTotal - futureBal != 0)
                     {
                         tSusDetails = new SuspenseDetails();
                         tSusDetails.AccountID = id1;
@@ -591,7 +594,7 @@ namespace ZenviDex
                         tSusDetails.CreditNotes = 0;
                         tSusDetails.Deposits = 0;
                         tSusDetails.Payments = 0;
-                        tSusDetails.DebtorsBalance = grandTotal;
+                        tSusDetails.DebtorsBalance = grandTotal - futureBal;
                         lstLastMonthDone.Add(tSusDetails);
                     }
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
@@ -732,6 +735,7 @@ namespace ZenviDex
                     if (dr1.DateEffective.Date > pEndDate.Date)
                     {
                         depositFuture += dr1.DebtorsBalance;
+                        futureBal += dr1.DebtorsBalance;
                         tSusDetails = new SuspenseDetails();
                         tSusDetails.AccountID = dr1.AccountID;
                         tSusDetails.ContactID = dr1.ContactID;
@@ -850,7 +854,7 @@ namespace ZenviDex
             grandTotal = sales + cancelFee + gratRetained + commWrittenOff + expenses + levies;
             grandTotal += prevApplied + applied + refunds + gratPaid + commPaid + creditNote + expensesApplied;
             grandTotal += depositFuture + (balance > 0 ? 0 : balance) + newCreditNote;
-            if (grandTotal != 0)
+            if (grandTotal - futureBal != 0)
             {
                 tSusDetails = new SuspenseDetails();
                 tSusDetails.AccountID = id1;
@@ -862,7 +866,7 @@ namespace ZenviDex
                 tSusDetails.CreditNotes = 0;
                 tSusDetails.Deposits = 0;
                 tSusDetails.Payments = 0;
-                tSusDetails.DebtorsBalance = grandTotal;
+                tSusDetails.DebtorsBalance = grandTotal - futureBal;
                 lstLastMonthDone.Add(tSusDetails);
             }
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
@@ -954,7 +958,7 @@ namespace ZenviDex
                     isMonthTrans = true;
                 // Leftover groups close on the same key rule as the main pass. Only allocations
                 // this month can move them: payments go to column 19, expenses to 20 and debBal to
-                // 21. Every other movement column is 0.
+                // 21. Future-dated entries go to column 25 and every other movement column is 0.
                 if (isMonthTrans)
                 {
                     paidThisMonth = 0;
@@ -989,13 +993,13 @@ namespace ZenviDex
                     for (int i = 1; i <= 6; i++)
                     {
                         mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                        mExcelView.setCellValue(mRow, mCol++, (object)0);
+                        mExcelView.setCellValue(mRow, mCol++, (object)(i == 4 ? futureBal : 0));
                     }
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
                     // Closing balance example: debLastBal 300 with -120 paid this month gives 180,
                     // which is saved as next month's suspense.
                     grandTotal = debLastBal + expensesApplied + paidThisMonth + debBal;
-                    mExcelView.setCellValue(mRow, mCol++, (object)grandTotal);
+                    mExcelView.setCellValue(mRow, mCol++, (object)(grandTotal + futureBal));
                     if (grandTotal != 0)
                     {
                         tSusDetails = new SuspenseDetails();
@@ -1038,7 +1042,21 @@ namespace ZenviDex
                 // Leftover entries dated after the month end are collected apart from the debtors
                 // balance, so they are kept out of the written opening figure.
                 if (dr1.DateEffective.Date > pEndDate.Date)
+                {
                     futureBal += dr1.DebtorsBalance;
+                    tSusDetails = new SuspenseDetails();
+                    tSusDetails.AccountID = dr1.AccountID;
+                    tSusDetails.ContactID = dr1.ContactID;
+                    tSusDetails.ReservationID = dr1.ReservationID;
+                    tSusDetails.PosTabID = dr1.PosTabID;
+                    tSusDetails.MonthEndID = pMonthEndID;
+                    tSusDetails.DateEffective = dr1.DateEffective;
+                    tSusDetails.CreditNotes = 0;
+                    tSusDetails.Deposits = 0;
+                    tSusDetails.Payments = 0;
+                    tSusDetails.DebtorsBalance = dr1.DebtorsBalance;
+                    lstLastMonthDone.Add(tSusDetails);
+                }
                 else
                     debLastBal += dr1.DebtorsBalance;
             }
@@ -1078,11 +1096,11 @@ namespace ZenviDex
                 for (int i = 1; i <= 6; i++)
                 {
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)0);
+                    mExcelView.setCellValue(mRow, mCol++, (object)(i == 4 ? futureBal : 0));
                 }
                 mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
                 grandTotal = debLastBal + expensesApplied + paidThisMonth + debBal;
-                mExcelView.setCellValue(mRow, mCol++, (object)grandTotal);
+                mExcelView.setCellValue(mRow, mCol++, (object)(grandTotal + futureBal));
                 if (grandTotal != 0)
                 {
                     tSusDetails = new SuspenseDetails();

@@ -63,9 +63,9 @@ namespace ZenviDex
                 this.Text = "Deposits Applied";
             }
 
-            // This check looks only at Transactions. The OnHandAll and Applied lists come from the
-            // database, so they are still not filled when Transactions is empty.
-            if (this.mReportData.Transactions != null && this.mReportData.Transactions.Count > 0)
+            // Only OnHand depends on Transactions. The OnHandAll and Applied lists come from the
+            // database, so they are filled even when Transactions is empty.
+            if (this.mReportType != ReportType.OnHand || (this.mReportData.Transactions != null && this.mReportData.Transactions.Count > 0))
             {
                 printReport();
             }

@@ -359,7 +359,7 @@ namespace ZenviDex
                             tempData.InvoiceID = obj["InvoiceID"] != null ? Convert.ToInt32(obj["InvoiceID"]) : -1;
 
                             tempData.InvoiceDate = obj["DueDate"] != null ? Convert.ToDateTime(obj["DueDate"]) : DateTime.MinValue;
-                            tempData.EffectiveDate = line["Effective"] != null ? Convert.ToDateTime(line["Date"]) : DateTime.MinValue;
+                            tempData.EffectiveDate = line["Effective"] != null ? Convert.ToDateTime(line["Effective"]) : DateTime.MinValue;
                             tempData.Description = obj["Debtor"] != null ? obj["Debtor"].ToString() : string.Empty;
                             // The " (Credit Note)" suffix on the code and description keeps credit
                             // note lines apart from invoice lines that share the same GL code.

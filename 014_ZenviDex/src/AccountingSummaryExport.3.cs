@@ -18,6 +18,7 @@ namespace ZenviDex
         /// </summary>
         public void printReport()
         {
+            bool buildFailed = false;
             try
             {
                 ASEListView.BeginUpdate();
@@ -334,9 +335,9 @@ namespace ZenviDex
                     item.Font = mFontBold;
                     for (int k = 0; k < 6; k++)
                         item.SubItems.Add(string.Empty);
-                    item.SubItems.Add((sectionIncl - sectionTax + returnsIncl).ToString("0.00"));
+                    item.SubItems.Add((sectionIncl - sectionTax + returnsIncl - returnsTax).ToString("0.00"));
                     item.SubItems.Add((sectionTax + returnsTax).ToString("0.00"));
-                    item.SubItems.Add((sectionIncl + returnsTax).ToString("0.00"));
+                    item.SubItems.Add((sectionIncl + returnsIncl).ToString("0.00"));
                     item.SubItems.Add(string.Empty);
                     item.SubItems.Add(sectionPayments.ToString("0.00"));
                     ASEListView.Items.Add(item);
@@ -1139,6 +1140,7 @@ namespace ZenviDex
             catch (Exception ex)
             {
                 SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                buildFailed = true;
             }
 
             // DoDisplay depends only on whether any row reached the view. If an exception stops
@@ -1147,7 +1149,7 @@ namespace ZenviDex
 
             // An empty report means there is nothing to export for this reconciliation, so the
             // period is marked as exported instead of shown.
-            if (!DoDisplay)
+            if (!DoDisplay && !buildFailed)
             {
                 // Only a report whose ExportDate is at or before the SQL minimum date is marked
                 // here, so a period that already has an export date is not updated again.

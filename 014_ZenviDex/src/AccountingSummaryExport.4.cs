@@ -319,11 +319,11 @@ namespace ZenviDex
                                                                     lItemTag.ReservationID = mReportData.Transactions[i2].ReservationID;
                                                                     lItemTag.AccountID = mReportData.Transactions[i2].AccountID;
                                                                     lItemTag.IsPayment = true;
-                                                                    // This compares the full EffectiveDate, time
-                                                                    // included, while the filter above compares the date
-                                                                    // part only. A payment later on the close date
-                                                                    // itself is therefore tagged as a deposit here.
-                                                                    lItemTag.IsDeposit = mReportData.Balances.CloseDate < mReportData.Transactions[i2].EffectiveDate;
+                                                                    // This compares the date part of EffectiveDate,
+                                                                    // as the filter above does. A payment later on the
+                                                                    // close date itself is therefore not tagged as a
+                                                                    // deposit here.
+                                                                    lItemTag.IsDeposit = mReportData.Balances.CloseDate < mReportData.Transactions[i2].EffectiveDate.Date;
                                                                     lItemTag.IsPaymentMade = lTag.IsPaymentMade;
                                                                     lItemTag.IsInvoiced = lTag.IsInvoiced;
                                                                     lItem2.Tag = lItemTag;

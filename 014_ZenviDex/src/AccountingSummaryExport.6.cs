@@ -328,14 +328,15 @@ namespace ZenviDex
         public bool DoExport(bool pDetailed = true)
         {
             bool res = false;
+            bool suspended = false;
             try
             {
                 // The rows are copied out and the list is cleared while the export runs. They are
-                // added back only if the export reaches the end; an exception skips that, and the
-                // list is left empty with updates still suspended.
+                // added back at the end of the export, or in the catch if an exception occurs.
                 mItems = new ListViewItem[ASEListView.Items.Count];
                 ASEListView.Items.CopyTo(mItems, 0);
                 ASEListView.BeginUpdate();
+                suspended = true;
                 ASEListView.Items.Clear();//Gets rid of the NoteForePaint Methos streatching the header for wider columns. Items are added back to the list at the end of the export.
                 expandALL(pDetailed);
                 ClosedXML theDoc;
@@ -528,12 +529,19 @@ namespace ZenviDex
                 expandALL(false);
                 ASEListView.Items.AddRange(mItems);
                 ASEListView.EndUpdate();
+                suspended = false;
                 res = true;
 
             }
             catch (Exception ex)
             {
                 SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                if (suspended)
+                {
+                    ASEListView.Items.Clear();
+                    ASEListView.Items.AddRange(mItems);
+                    ASEListView.EndUpdate();
+                }
             }
 
             return res;

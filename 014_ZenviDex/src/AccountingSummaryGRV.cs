@@ -193,7 +193,7 @@ namespace ZenviDex
                 {
                     for (int i = 0; i < mGRVInvoices.Count; i++)
                     {
-                        if (mGRVInvoices[i].SupplierName == pSupplierName)
+                        if (mGRVInvoices[i].SupplierName == pSupplierName && mGRVInvoices[i].Details != null)
                         {
                             for (int j = 0; j < mGRVInvoices[i].Details.Count; j++)
                             {

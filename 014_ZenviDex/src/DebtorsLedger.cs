@@ -744,8 +744,8 @@ namespace ZenviDex {
                 }
             }
             // An untagged transaction with no reservation that was posted at this day-end counts
-            // as a debtor for both modes.
-            if (pTran.DebtorsDayEnd == 0 && pTran.ReservationID <= 0 && pTran.ReconID == pReconID) { return (true); }
+            // as a debtor for the current day-end only.
+            if (pFromCurrentDayEnd && pTran.DebtorsDayEnd == 0 && pTran.ReservationID <= 0 && pTran.ReconID == pReconID) { return (true); }
             return (false);
         }
 

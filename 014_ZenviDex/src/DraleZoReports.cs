@@ -1303,7 +1303,7 @@ namespace ZenviDex
 
             mExcelView.setRowFontBold(mRow);
             mExcelView.setCellValue(mRow, 7, "Average Per Bednight");
-            mExcelView.setCellValue(mRow, 9, lNettAverage);
+            mExcelView.setCellValue(mRow, SdlCache.ActiveVenueID == 16633 ? 10 : 9, lNettAverage);
             mExcelView.setCellValue(mRow, 11 + lAddCol, lCommAverage);
             mExcelView.setCellValue(mRow, 12 + lAddCol, lBeforeTaxAvarage);
             mExcelView.setCellValue(mRow, 15 + lAddCol, lPreTaxCommAverage);
@@ -1767,9 +1767,9 @@ namespace ZenviDex
                             lRow.GuestName = SdlDB.SQLGetString(lReationReader[5]).Trim();
                             // An empty booked-by account name is shown as "Direct".
                             lRow.BookedBy = (SdlDB.SQLGetString(lReationReader[6]) == "") ? "Direct" : SdlDB.SQLGetString(lReationReader[6]).Trim();
-                            // The commission is converted to a whole number through Int16, so
-                            // fractional values are rounded before display.
-                            lRow.Commission = (decimal)Convert.ToInt16(SdlDB.SQLGetDouble(lReationReader[7])); //check for values 0 > x <1
+                            // The commission is stored as a percentage; the column has a percent
+                            // format, so it is kept with its fractional part and divided by 100.
+                            lRow.Commission = Convert.ToDecimal(SdlDB.SQLGetDouble(lReationReader[7])) / 100; //check for values 0 > x <1
                             lRow.AccAmount = SdlDB.SQLGetDecimal(lReationReader[8]);
                             lRow.AccTaxAmount = SdlDB.SQLGetDecimal(lReationReader[9]);
                             lRow.CommAmount = SdlDB.SQLGetDecimal(lReationReader[10]);

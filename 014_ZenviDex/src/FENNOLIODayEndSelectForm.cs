@@ -142,6 +142,8 @@ namespace ZenviDex {
          if (MessageBox.Show(this, m_Message, "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes) {
             mDoDayEnd = true;
             Close();
+         } else {
+            mDoClosingStock = false;
          }
       }
 

@@ -390,10 +390,10 @@ namespace ZenviDex
                                         {
                                             if (pDataSet.Rows.Count > 0)
                                             {
-                                                // Counts, for each day, the reservations of this
-                                                // room that arrive and depart on that same day. The
-                                                // largest count for any day sets how many rows the
-                                                // room needs, with at least one.
+                                                // Collects, for each day, the reservations of this
+                                                // room that arrive and depart on that same day. Each
+                                                // one later gets its own row, with at least one row
+                                                // for the room.
                                                 for (int mRows = 0; mRows < mReportColumns - 2; mRows++)
                                                 {
                                                     int mDateCol = 0;
@@ -453,6 +453,7 @@ namespace ZenviDex
                                                 mTot.TagID = mProd.ProductID;
                                                 mTotals.Add(mTot);
                                             }
+                                            mCalendarColumns = roomRowCount(mRoomReservations, mProd.ProductID);
                                             mRowStart += mCalendarColumns;
                                         }
                                     }
@@ -633,10 +634,9 @@ namespace ZenviDex
                                                             }
                                                             else
                                                             {
-                                                                // Every other matching product moves one row down,
-                                                                // since the layout pass gave each product at least
-                                                                // one row.
-                                                                mRowStart++;
+                                                                // Every other matching product moves down by the
+                                                                // rows the layout pass gave it.
+                                                                mRowStart += roomRowCount(mRoomReservations, mProd.ProductID);
                                                             }
                                                         }
                                                     }
@@ -801,7 +801,7 @@ namespace ZenviDex
                                         }
                                         else
                                         {
-                                            mRowStart++;
+                                            mRowStart += roomRowCount(mRoomReservations, mProd.ProductID);
                                         }
                                     }
                                 }
@@ -875,9 +875,22 @@ namespace ZenviDex
             return pTotals;
         }
 
+        private int roomRowCount(List<RoomReservations> pRoomReservations, int pProductID)
+        {
+            int mRows = 0;
+            foreach (RoomReservations mRoomRes in pRoomReservations)
+            {
+                if (mRoomRes.ProductID == pProductID)
+                {
+                    mRows++;
+                }
+            }
+            return mRows > 0 ? mRows : 1;
+        }
+
         /// <summary>
-        /// Days before the first Monday give week 0. For example, when 1 January is a Tuesday the
-        /// first Monday is the 6th, and day 20 gives (20 + 6) / 7 = 3.
+        /// Days before the first Monday give week 0. For example, when 1 January is a Wednesday the
+        /// first Monday is the 6th, and day 20 gives (20 - 6) / 7 + 1 = 3.
         /// </summary>
         private int calcWeek(DateTime pSelectedDate)
         {
@@ -887,14 +900,14 @@ namespace ZenviDex
             mFirstMonday = firstMondayOfYear(pSelectedDate);
             if (mDayNr >= mFirstMonday)
             {
-                mResult = ((mDayNr + mFirstMonday) / 7);
+                mResult = ((mDayNr - mFirstMonday) / 7) + 1;
             }
             return mResult;
         }
 
         /// <summary>
         /// Returns the day of January of the first Monday, counting Sunday as DayOfWeek 0. For
-        /// example, a Tuesday start gives 8 - 2 = 6.
+        /// example, a Tuesday start gives (8 - 2) % 7 + 1 = 7.
         /// </summary>
         private int firstMondayOfYear(DateTime pSelectedDate)
         {
@@ -902,24 +915,24 @@ namespace ZenviDex
             DateTime mFirstDayOfYear = new DateTime(pSelectedDate.Year, 1, 1);
             if (mFirstDayOfYear.DayOfWeek != DayOfWeek.Monday)
             {
-                mResult = 8 - (int)mFirstDayOfYear.DayOfWeek;
+                mResult = (8 - (int)mFirstDayOfYear.DayOfWeek) % 7 + 1;
             }
             return mResult;
         }
 
         /// <summary>
-        /// Maps the chosen week to a date in the current year: first Monday + week * 7 - 6. With a
-        /// first Monday on 6 January, week 3 gives 6 January + 15 days = 21 January.
+        /// Maps the chosen week to a date in the picked date's year: first Monday + week * 7 - 7.
+        /// With a first Monday on 6 January, week 3 gives 6 January + 14 days = 20 January.
         /// </summary>
         private void comboBoxWeek_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int mFirstMonday = firstMondayOfYear(DateTime.Now);
-            DateTime mFirstDayOfYear = new DateTime(DateTime.Now.Year, 1, mFirstMonday);
+            int mFirstMonday = firstMondayOfYear(WeekDateTimePicker.Value);
+            DateTime mFirstDayOfYear = new DateTime(WeekDateTimePicker.Value.Year, 1, mFirstMonday);
             int mSelectedWeek = comboBoxWeek.SelectedItem == null ? calcWeek(DateTime.Now) : Convert.ToInt32(comboBoxWeek.SelectedItem);
             // Keeps the ValueChanged handler from setting the week box again while the picker is
             // moved from here.
             mAllowChange = false;
-            WeekDateTimePicker.Value = mFirstDayOfYear.AddDays(mSelectedWeek * 7 - 6);
+            WeekDateTimePicker.Value = mFirstDayOfYear.AddDays(mSelectedWeek * 7 - 7);
             mAllowChange = true;
         }
 

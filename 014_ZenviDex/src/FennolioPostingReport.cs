@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using JalvaVel;
@@ -121,7 +122,7 @@ namespace ZenviDex
             {
                 // Both values are formatted with two decimals before going into the SQL text, so
                 // extra precision is rounded away in the stored balances.
-                string mySQL = "UPDATE SdlMonthEnds SET OpenBalance=" + openBalance.ToString("0.00") + ",CloseBalance=" + (openBalance + closeBalance).ToString("0.00")
+                string mySQL = "UPDATE SdlMonthEnds SET OpenBalance=" + openBalance.ToString("0.00", CultureInfo.InvariantCulture) + ",CloseBalance=" + (openBalance + closeBalance).ToString("0.00", CultureInfo.InvariantCulture)
                     + " WHERE MonthEndID=" + pMonthEndID.ToString();
                 DBServer.SetDataSet1(mySQL);
             }
@@ -905,7 +906,7 @@ namespace ZenviDex
                         " (SELECT (SdUsers.Lastname + ' ' + SdUsers.Firstname) FROM SdUsers WHERE SdUsers.UserID = SdTransactions.Change_UserID " +
                         " AND SdTransactions.Change_UserID IS NOT NULL) AS EditUser, " +
                         " SdTransactions.ChangeReason, " +
-                        " SdTransactions.Cancel_TransactionID,(SELECT SdlGLCodes.GLAccount FROM SdlGLCodes WHERE SdlGLCodes.LevyID = SdTransactions.LevyID) AS GLAccount," +
+                        " SdTransactions.Cancel_TransactionID,(SELECT TOP 1 SdlGLCodes.GLAccount FROM SdlGLCodes WHERE SdlGLCodes.LevyID = SdTransactions.LevyID) AS GLAccount," +
                         "SdTransactions.Tax1Perc,SdTransactions.Tax1,SdTransactions.Tax2Perc,SdTransactions.Tax2,SdTransactions.Tax3Perc,SdTransactions.Tax3,"+
                         "SdTransactions.Tax4Perc,SdTransactions.Tax4,SdTransactions.Tax5Perc,SdTransactions.Tax5" +
                         ",(CASE WHEN SdTransactions.Reversed_MonthEndID=" + mExport.RecondID.ToString() + " THEN (SELECT 1) ELSE (SELECT 0) END) AS IsReversal" +
@@ -1302,7 +1303,7 @@ namespace ZenviDex
                         " (SELECT (SdUsers.Lastname + ' ' + SdUsers.Firstname) FROM SdUsers WHERE SdUsers.UserID = SdTransactions.Change_UserID " +
                         " AND SdTransactions.Change_UserID IS NOT NULL) AS EditUser, " +
                         " SdTransactions.ChangeReason, " +
-                        " SdTransactions.Cancel_TransactionID,(SELECT SdlGLCodes.GLAccount FROM SdlGLCodes WHERE SdlGLCodes.ExpenseTypeID = SdTransactions.ExpenseTypeID) AS GLAccount" +
+                        " SdTransactions.Cancel_TransactionID,(SELECT TOP 1 SdlGLCodes.GLAccount FROM SdlGLCodes WHERE SdlGLCodes.ExpenseTypeID = SdTransactions.ExpenseTypeID) AS GLAccount" +
                         ",SdTransactions.Tax1Perc,SdTransactions.Tax1,SdTransactions.Tax2Perc,SdTransactions.Tax2,SdTransactions.Tax3Perc,SdTransactions.Tax3,SdTransactions.Tax4Perc,SdTransactions.Tax4,SdTransactions.Tax5Perc,SdTransactions.Tax5"+
                         ",(CASE WHEN SdTransactions.Reversed_MonthEndID=" + mExport.RecondID.ToString() + " THEN (SELECT 1) ELSE (SELECT 0) END) AS IsReversal" +
                         " FROM SdTransactions";
@@ -1526,7 +1527,7 @@ namespace ZenviDex
                         " AND SdTransactions.Change_UserID IS NOT NULL) AS EditUser, " +
                         " SdTransactions.ChangeReason, " +
                         " SdTransactions.Cancel_TransactionID, SdTransactions.BankDate" +
-                        ",(SELECT SdlGLCodes.GLAccount FROM SdlGLCodes WHERE SdlGLCodes.PaymentTypeID = SdTransactions.PaymentTypeID) AS GLAccount" +
+                        ",(SELECT TOP 1 SdlGLCodes.GLAccount FROM SdlGLCodes WHERE SdlGLCodes.PaymentTypeID = SdTransactions.PaymentTypeID) AS GLAccount" +
                         ",SdTransactions.Tax1Perc,SdTransactions.Tax1,SdTransactions.Tax2Perc,SdTransactions.Tax2,SdTransactions.Tax3Perc,SdTransactions.Tax3,SdTransactions.Tax4Perc,SdTransactions.Tax4,SdTransactions.Tax5Perc,SdTransactions.Tax5"+
                         ",(CASE WHEN SdTransactions.Reversed_MonthEndID=" + mExport.RecondID.ToString() + " THEN (SELECT 1) ELSE (SELECT 0) END) AS IsReversal" +
                         " FROM SdTransactions";
@@ -1799,7 +1800,7 @@ namespace ZenviDex
                         // rows.
                         mCol++;
                         mCol++;
-                        if (mDataRow[3] != null) mExcelView.setCellValue(mRow, mCol++, SQLGetString(mDataRow[3]).Trim());
+                        if (mDataRow[3] != null) mExcelView.setCellValue(mRow, mCol++, (SQLGetString(mDataRow[3]) + SQLGetString(mDataRow[4]) + SQLGetString(mDataRow[5]) + SQLGetString(mDataRow[6])).Trim());
                         if (mDataRow[4] != null) mExcelView.setCellValue(mRow, mCol++, SQLGetString(mDataRow[7]).Trim());
                         if (mDataRow[5] != null) mExcelView.setCellValue(mRow, mCol++, SQLGetString(mDataRow[9]).Trim());
                         if (mDataRow[6] != null) mExcelView.setCellValue(mRow, mCol++, SQLGetString(mDataRow[10]).Trim());

@@ -692,7 +692,7 @@ namespace ZenviDex
           "ISNULL(CAST((((T.Amount / NULLIF((T.CostPrice * T.Quantity), 0)) - 1) * 100) AS NVARCHAR) + '%', 'No Cost Price')," +
           "(SELECT tx.Percentage FROM SdlTaxes tx (NOLOCK) WHERE tx.TaxID = (SELECT pt.TaxID FROM SxProductTypeTax pt (NOLOCK) WHERE pt.ProductTypeID = T.CategoryID))," +
           "(SELECT p.IsTaxable FROM SdlProducts p (NOLOCK) WHERE p.ProductID = T.ProductID)," +
-          "((T.Amount - T.Tax1) / T.Quantity)," +
+          "((T.Amount - T.Tax1) / NULLIF(T.Quantity, 0))," +
           "T.Amount " +
         "FROM SdTransactions T WITH (NOLOCK) " +
         "WHERE T.DateEffective>=@Start AND T.DateEffective<=@End AND T.ProductId IS NOT NULL AND T.Cancel_TransactionId IS NULL";
@@ -1850,7 +1850,7 @@ namespace ZenviDex
           // Tax is taken out of the tax-inclusive amount using the rate of the row's category,
           // which is column 15. For example, 115.00 at 15% gives 100.00.
           decimal totalval = removeTax(SdlDB.SdlDB.SQLGetDecimal(r[10]), getTaxPercent(SdlDB.SdlDB.SQLGetId(r[15])));
-          decimal grossProfitTotal = removeTax(SdlDB.SdlDB.SQLGetDecimal(r[10]), getTaxPercent(SdlDB.SdlDB.SQLGetId(r[15]))) - SdlDB.SdlDB.SQLGetDecimal(r[11]);
+          decimal grossProfitTotal = removeTax(SdlDB.SdlDB.SQLGetDecimal(r[10]), getTaxPercent(SdlDB.SdlDB.SQLGetId(r[15]))) - SdlDB.SdlDB.SQLGetDecimal(r[11]) * SdlDB.SdlDB.SQLGetDecimal(r[8]);
           decimal costVal = SdlDB.SdlDB.SQLGetDecimal(r[11]);
           decimal unitval = SdlDB.SdlDB.SQLGetDecimal(r[9]);
           decimal totalValIncl = SdlDB.SdlDB.SQLGetDecimal(r[10]);
@@ -1877,9 +1877,8 @@ namespace ZenviDex
           unitPrice += unitval;
           totalSalesExcl += totalval;
           totalSalesIncl += totalValIncl;
-          // The subtotal adds up the SQL column Amount - CostPrice, while each row shows GP with
-          // tax removed. Because of this the two can differ.
-          grossProfit += grossProfitVal;
+          // The subtotal adds up each row's GP with tax removed, so it matches the rows shown.
+          grossProfit += grossProfitTotal;
           mRow++;
         }
 				

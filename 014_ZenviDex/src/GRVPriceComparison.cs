@@ -119,8 +119,8 @@ namespace ZenviDex {
                             if (SdlDB.SQLGetId(previousProduct.ItemArray[0]) == pid) {
 
                                 // Only a differing, positive previous price is recorded; a match
-                                // with the same price or a zero price is skipped and the scan
-                                // moves on to older rows for that product.
+                                // with the same price ends the scan for that product, while a
+                                // zero price is skipped and the scan moves on to older rows.
                                 if (SdlDB.SQLGetDecimal(row.ItemArray[1]) != SdlDB.SQLGetDecimal(previousProduct.ItemArray[1]) && (SdlDB.SQLGetDecimal(previousProduct.ItemArray[1]) > 0.0M)) {
 
                                     mReportRows.Add(new ProductDetails {
@@ -134,6 +134,9 @@ namespace ZenviDex {
 
                                     // Stops at the first qualifying row so each product on this
                                     // GRV gets at most one report row.
+                                    break;
+                                }
+                                else if (SdlDB.SQLGetDecimal(row.ItemArray[1]) == SdlDB.SQLGetDecimal(previousProduct.ItemArray[1])) {
                                     break;
                                 }
                             }

@@ -775,7 +775,7 @@ namespace ZenviDex
                 if (item.Tag != null)
                 {
                     TagStruct tag = (TagStruct)item.Tag;
-                    if (tag.Description == tagItem.Description)
+                    if (tag.Description == tagItem.Description && tag.IsReversal == tagItem.IsReversal)
                     {
                         // The "+" prefix means collapsed; its transaction rows are not in mItems
                         // yet.

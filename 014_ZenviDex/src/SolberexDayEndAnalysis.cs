@@ -112,10 +112,10 @@ namespace ZenviDex
 
                         int lReversed_SalesReconID = SdlDB.SQLGetId(lRow[18]);
 
-                        // Reversals are negated in every mode, including when pInclReversals is
-                        // false. This keeps the line values and the totals signed consistently
+                        // Reversals are negated only when pInclReversals is true. This keeps the
+                        // line values and the totals signed consistently
                         // with the summarised query.
-                        if (lReversed_SalesReconID == mExport.RecondID)
+                        if (pInclReversals && lReversed_SalesReconID == mExport.RecondID)
                         {
                             lLineExcl = lLineExcl * -1;
                             lLineTax = lLineTax * -1;
@@ -126,8 +126,8 @@ namespace ZenviDex
 						mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDateTime(lRow[1]).ToString());
 						mExcelView.setCellFormat(mRow, mCol, "dd/MM/yyyy");
 						mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDateTime(lRow[2]).ToString("dd/MM/yyyy"));
-						// The levy name at index 3 is not written; this column is left blank.
-						mExcelView.setCellValue(mRow, mCol++, "");
+						// The levy name is at index 3.
+						mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(lRow[3]).Trim());
 						mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(lRow[4]).Trim());
 						// The -1 from SQLGetId is treated as "no value" and shown as an empty
 						// cell.

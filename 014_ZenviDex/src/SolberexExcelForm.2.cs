@@ -222,7 +222,7 @@ namespace ZenviDex
         // Transactions with a null id are not matched here, because NOT IN never holds for a null
         // value.
         aSqlPredicate = " SdTransactions." + pFieldName + " NOT IN  (SELECT SdlGLCodes." + pFieldName +
-                        " FROM SdlGLCodes WITH (NOLOCK) WHERE SdlGLCodes." + pFieldName + " is not null) ";
+                        " FROM SdlGLCodes WITH (NOLOCK) WHERE SdlGLCodes." + pFieldName + " is not null AND SdlGLCodes.GLAccount IS NOT NULL) ";
       }
 
       try
@@ -309,9 +309,9 @@ namespace ZenviDex
       {
         try
         {
-          // DISTINCT is over the account and its description together, so one account with two
-          // descriptions gives more rows than the count above and the arrays overflow.
-          string aSql = " SELECT DISTINCT GLAccount, GLAccountDescription FROM SdlGLCodes  WITH (NOLOCK) WHERE " + pFieldName + " IS NOT NULL AND GLAccount IS NOT NULL  ORDER BY GLAccount ";
+          // Grouped by account alone, so one account with two descriptions still gives one row,
+          // matching the count above.
+          string aSql = " SELECT GLAccount, MIN(GLAccountDescription) FROM SdlGLCodes  WITH (NOLOCK) WHERE " + pFieldName + " IS NOT NULL AND GLAccount IS NOT NULL  GROUP BY GLAccount  ORDER BY GLAccount ";
           aGLCodeArray = new string[aCount];
           aLevyGLDescArray = new string[aCount];
           foreach (DataRow aRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(aSql)).Rows)

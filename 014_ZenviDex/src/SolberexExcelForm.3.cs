@@ -140,7 +140,7 @@ namespace ZenviDex
                         "  WHERE SdContacts.ContactID = SdReservations.ContactID) AS ContactID" +
                         "  FROM SdReservations(NOLOCK)" +
                         " WHERE SdReservations.DateDepart >= @StartDate" +
-                        "  AND SdReservations.DateDepart <= @EndDate" +
+                        "  AND SdReservations.DateDepart < @EndDate" +
                         "  AND SdReservations.IsActive = " + SdlDB.SQLBoolean(true) +
                         "  AND SdReservations.NoShow = " + SdlDB.SQLBoolean(false) +
                         "  AND SdReservations.TempStorage = " + SdlDB.SQLBoolean(false) +
@@ -153,15 +153,15 @@ namespace ZenviDex
                 DBParam paramstartdate = new DBParam();
                 paramstartdate.Name = "@StartDate";
                 paramstartdate.DBType = System.Data.DbType.DateTime;
-                // Only the date part is passed, so the end date covers departures up to midnight
-                // at the start of that day, not the whole day.
+                // Only the date part is passed. The end bound is the midnight after the end date,
+                // so the whole end day is covered.
                 paramstartdate.Value = this.mStartDate.Date;
                 p.Add(paramstartdate);
 
                 DBParam paramenddate = new DBParam();
                 paramenddate.Name = "@EndDate";
                 paramenddate.DBType = System.Data.DbType.DateTime;
-                paramenddate.Value = this.mEndDate.Date;
+                paramenddate.Value = this.mEndDate.Date.AddDays(1);
                 p.Add(paramenddate);
 
 

@@ -526,6 +526,8 @@ namespace ZenviDex
             string resWhereStr = " SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.NoShow=" + LANREVO.SdlDB.SQLBoolean(false) +
                                  " AND SdReservations.ReservationStatusID <> " + ((int)ReservationStatus.Cancelled).ToString() +
                                  " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString();
+            string amountWhereStr = resWhereStr + " " + pAmountWhere +
+                                    (string.IsNullOrEmpty(pSelectedParametersString) ? getSelectedParametersString("SdReservations") : pSelectedParametersString);
             // A non-empty pWhere replaces the "field = id" test entirely, so callers that pass
             // pWhere must already carry their own column condition.
             if (pWhere.Length > 0)
@@ -547,7 +549,7 @@ namespace ZenviDex
                 // The three filter variants differ only in their prefix and in an overlap test: a
                 // stay counts if it departs after the period starts and arrives on or before the
                 // period ends.
-                getSourceDetails(" AND " + resWhereStr,
+                getSourceDetails(" AND " + (pAmountWhere.Length > 0 ? amountWhereStr : resWhereStr),
                         " AND " + resWhereStr + " AND (DateDepart > @DateArrival AND DateArrival<= @DateDepart)",
                     "WHERE " + resWhereStr + " AND (DateDepart > @DateArrival AND DateArrival<= @DateDepart)", pIsYearlyReport, out adults, out child1,
                      out child2, out child3, out returnBN, out amount);

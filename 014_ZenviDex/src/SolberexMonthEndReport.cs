@@ -172,7 +172,12 @@ namespace ZenviDex
 		private void GenerateButton_Click(object sender, EventArgs e)
 		{
 			if(SdlDB.Active) {
-				doMonthEnd();
+				try {
+					doMonthEnd();
+				}
+				catch (Exception ex) {
+					MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 			}
 		}
 
@@ -209,8 +214,8 @@ namespace ZenviDex
 		/// </summary>
 		private void doMonthEnd()
 		{
+			Cursor currentCursor = Cursor;
 			try {
-				Cursor currentCursor = Cursor;
 				Cursor = Cursors.WaitCursor;
 				GenerateButton.Enabled = false;
 				CloseButton.Enabled = false;
@@ -318,6 +323,11 @@ namespace ZenviDex
 			catch (Exception ex) {
 				SdlDB.WriteLog(ex, SdlDB.LogType.SuRep);
 				throw new Exception("Could not run Month End", ex);
+			}
+			finally {
+				GenerateButton.Enabled = true;
+				CloseButton.Enabled = true;
+				Cursor = currentCursor;
 			}
 		}
 

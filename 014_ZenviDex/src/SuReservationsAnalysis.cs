@@ -33,8 +33,8 @@ namespace ZenviDex
         private decimal mGrandTotalNetAmount = 0;
         /// <summary>
         /// While true, the next generateReport call adds up the grand totals and then clears this
-        /// flag. Only a change to either date picker sets it back to true, so later sheets and
-        /// later runs reuse the same totals.
+        /// flag. Each Generate and each change to either date picker set it back to true, so later
+        /// sheets of the same run reuse the same totals.
         /// </summary>
         private bool mDoGrandTotals = true;
 
@@ -72,6 +72,9 @@ namespace ZenviDex
                 return;
             }
 
+            mGrandTotalBedNights = 0;
+            mGrandTotalNetAmount = 0;
+            mDoGrandTotals = true;
             mExcelView = new ClosedXML("Booked By");
 
             //Booked By
@@ -158,8 +161,8 @@ namespace ZenviDex
                     //Grand total totals
                     if (mDoGrandTotals)
                     {
-                        // Runs only on the first grouping after a date change, so the total comes
-                        // from that grouping's rows.
+                        // Runs only on the first grouping of a run, so the total comes from that
+                        // grouping's rows.
                         foreach (ReportDetails r2 in repInfo)
                         {
                             mGrandTotalBedNights += r2.BedNights;

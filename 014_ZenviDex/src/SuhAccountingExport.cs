@@ -1437,7 +1437,7 @@ namespace ZenviDex
 								// takes the same @Amount, so the two parts still add up to the
 								// original total.
 								SdlDB.DBServer.SetDataSet2("UPDATE SdTransactions SET Amount=(Amount-@Amount),UnitPrice=(UnitPrice-@Amount) WHERE TransactionID=" + transID.ToString(),lParams);
-								SdlDB.DBServer.SetDataSet2("UPDATE SdTransactions SET Amount=@Amount,UnitPrice=@Amount WHERE TransactionID=" + newTransID.ToString(),lParams);
+								SdlDB.DBServer.SetDataSet2("UPDATE SdTransactions SET Amount=@Amount,UnitPrice=@Amount,DateEffective=@EffDate WHERE TransactionID=" + newTransID.ToString(),lParams);
 								// Only allocations created after the close instant move to the
 								// copy. Earlier allocations stay on the original, which now
 								// matches them exactly.
@@ -1462,6 +1462,20 @@ namespace ZenviDex
 			// close only on the second (pBalances false) call. The first call has already changed
 			// the data and always lets the close go on.
 			return (pData.Rows.Count > 0);
+		}
+		/// <summary>
+		/// Reads the close date of the newest close older than pExportID.
+		/// </summary>
+		private DateTime getPreviousCloseDate(int pExportID)
+		{
+			List<DBParam> lParams = new List<DBParam>();
+			DBParam newPrm = new DBParam();
+			newPrm.Name = "@ExportID";
+			newPrm.DBType = DbType.Int32;
+			newPrm.Value = pExportID;
+			lParams.Add(newPrm);
+			DataTable rsData = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2("SELECT TOP 1 DateClosed FROM SdlAccountingExports (NOLOCK) WHERE AccountingExportID < @ExportID ORDER BY AccountingExportID DESC", lParams));
+			return SdlDB.SQLGetDateTime(rsData.Rows[0][0]);
 		}
 		private void generateBalances(debtorType pDebtorType,bool pExcludeDeposits)
 		{
@@ -1490,14 +1504,15 @@ namespace ZenviDex
 			string text = "Period Closed Off : ";
 			// The first close, or a list with only one close loaded, shows "Up until" its close
 			// date. Later closes start one second after the next, older row in the list, which
-			// relies on the newest-first order.
+			// relies on the newest-first order. When that row is not loaded, the previous close
+			// is read from the database.
 			if (exportID == 1 || AccountsExportedListView.Items.Count <= 1)
 			{
 				text += "Up until " + AccountsExportedListView.SelectedItems[0].SubItems[this.columnHeaderClosed.Index].Text;
 			}
 			else
 			{
-				DateTime dateFrom = Convert.ToDateTime(AccountsExportedListView.Items[AccountsExportedListView.FocusedItem.Index + 1].SubItems[columnHeaderClosed.Index].Text).AddSeconds(1);
+				DateTime dateFrom = (AccountsExportedListView.FocusedItem.Index + 1 < AccountsExportedListView.Items.Count ? Convert.ToDateTime(AccountsExportedListView.Items[AccountsExportedListView.FocusedItem.Index + 1].SubItems[columnHeaderClosed.Index].Text) : getPreviousCloseDate(exportID)).AddSeconds(1);
 				DateTime dateTo = Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[this.columnHeaderClosed.Index].Text);
 				text += dateFrom.ToString() + " to " + dateTo.ToString();
 			}
@@ -1969,14 +1984,15 @@ namespace ZenviDex
 				Cursor.Current = Cursors.WaitCursor;
 				int exportID = Convert.ToInt32(AccountsExportedListView.SelectedItems[0].Tag);
 				// Close 1 has no earlier close, so its range starts and ends on its own date.
-				// Later closes start from the next, older list row.
+				// Later closes start from the next, older list row, or from the previous close
+				// in the database when that row is not loaded.
 				if (exportID == 1)
 				{
 					startDate = endDate = Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[columnHeaderClosed.Index].Text);
 				}
 				else
 				{
-					startDate = Convert.ToDateTime(AccountsExportedListView.Items[AccountsExportedListView.FocusedItem.Index + 1].SubItems[columnHeaderClosed.Index].Text);
+					startDate = (AccountsExportedListView.FocusedItem.Index + 1 < AccountsExportedListView.Items.Count ? Convert.ToDateTime(AccountsExportedListView.Items[AccountsExportedListView.FocusedItem.Index + 1].SubItems[columnHeaderClosed.Index].Text) : getPreviousCloseDate(exportID));
 					endDate = Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[columnHeaderClosed.Index].Text);
 				}
 				ClosedXML oExcel = new ClosedXML("Deposits Received");
@@ -2318,7 +2334,7 @@ namespace ZenviDex
                         openCloseBalances.ClosingBalance = Convert.ToDecimal(AccountsExportedListView.SelectedItems[0].SubItems[this.columnHeaderCloseBalance.Index].Text);
                         openCloseBalances.CloseDate = Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[this.columnHeaderClosed.Index].Text);
                     }
-                    DateTime postedDate = (string.IsNullOrEmpty(AccountsExportedListView.FocusedItem.SubItems[this.columnHeaderExported.Index].Text) ? DateTime.MinValue : Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[this.columnHeaderExported.Index].Text));
+                    DateTime postedDate = (string.IsNullOrEmpty(AccountsExportedListView.FocusedItem.SubItems[this.columnHeaderExported.Index].Text) ? DateTime.MinValue : DateTime.ParseExact(AccountsExportedListView.FocusedItem.SubItems[this.columnHeaderExported.Index].Text, "dd/MM/yyyy HH:mm:ss", null));
                     AccountingSummaryExport report = new AccountingSummaryExport(exportID, openCloseBalances, postedDate);
                     if (report.DoExport(true))
                     {

@@ -423,7 +423,7 @@ namespace ZenviDex
                     // Status 5 is treated as out of service throughout this method. Out-of-service
                     // rows are excluded unless the checkbox is ticked.
                     Query = "SELECT ProductID,Conf_ReservationID,Adults,(SELECT TOP 1 Responsible_UserID FROM SdReservations Rb (NOLOCK) WHERE Rb.Conf_ReservationID=Ra.Conf_ReservationID AND Rb.IsConference=" + SdlDB.SQLBoolean(true) +
-                        " AND Rb.IsConfRoom <>" + SdlDB.SQLBoolean(false) + " AND Rb.ReservationStatusID=" + 5 + "),DateArrival,DateDepart,(select ConferenceTypeID from sdreservations (NOLOCK) where reservationID=Ra.Conf_ReservationID),Ra.ReservationStatusID,StartTime,EndTime FROM SdReservations Ra (NOLOCK) WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND IsConfRoom=" + SdlDB.SQLBoolean(true) + (!IncOutOfServCheckBox.Checked ? " AND Ra.ReservationStatusID <> " + 5 : "") + " AND DateDepart>=@DateArrivalStart AND DateArrival<=@DateArrivalEnd";
+                        " AND (Rb.IsConfRoom =" + SdlDB.SQLBoolean(false) + " OR Rb.ReservationStatusID=" + 5 + ")),DateArrival,DateDepart,(select ConferenceTypeID from sdreservations (NOLOCK) where reservationID=Ra.Conf_ReservationID),Ra.ReservationStatusID,StartTime,EndTime FROM SdReservations Ra (NOLOCK) WHERE IsActive=" + SdlDB.SQLBoolean(true) + " AND IsConfRoom=" + SdlDB.SQLBoolean(true) + (!IncOutOfServCheckBox.Checked ? " AND Ra.ReservationStatusID <> " + 5 : "") + " AND DateDepart>=@DateArrivalStart AND DateArrival<=@DateArrivalEnd";
                     List<DBParam> dbParams = new List<DBParam>();
                     DBParam dbParam;
                     dbParam = new DBParam();
@@ -456,7 +456,7 @@ namespace ZenviDex
 
                         if (SdlDB.SQLGetId(row1[7]) != 5)
                         {
-                            pax = Convert.ToInt16(row1[2]).ToString();
+                            pax = string.IsNullOrEmpty(SdlDB.SQLGetString(row1[2])) ? "" : Convert.ToInt16(row1[2]).ToString();
                             if (SdlDB.SQLGetString(row1[2]) != null)
                             {
                                 pax = pax + " - " + SdlDB.DBServer.GetConferenceTypeName(confTypeID);
@@ -934,9 +934,9 @@ namespace ZenviDex
 
 
                                     //functioonName
-                                    mExcelView.setCellValue(row, 3, (SdlDB.SQLGetString(row2[5]) == null ? "Unknown" : SdlDB.SQLGetString(row2[8])));
+                                    mExcelView.setCellValue(row, 3, (SdlDB.SQLGetString(row2[8]) == null ? "Unknown" : SdlDB.SQLGetString(row2[8])));
                                     //functiontype
-                                    mExcelView.setCellValue(row, 4, (SdlDB.SQLGetString(row2[5]) == null ? "Unspecified" : SdlDB.SQLGetString(row2[9])));
+                                    mExcelView.setCellValue(row, 4, (SdlDB.SQLGetString(row2[9]) == null ? "Unspecified" : SdlDB.SQLGetString(row2[9])));
                                     // In both pax branches, -1 is what SQLGetId returns for an
                                     // empty Adults value, and pax is written as 0 in that case.
                                     if (SdlDB.SQLGetId(row2[2]) == -1) //its a -1 id lead so lead name not yet assigned, set 0
@@ -988,11 +988,11 @@ namespace ZenviDex
                                         mExcelView.setRowContentAlignment(row, ContentAlignment.TopLeft);
                                         mExcelView.setColAlignment(10, HorizontalAlignment.Right);
 
-                                        if (SdlDB.SQLGetString(row2[11]).StartsWith("-"))
+                                        if (SdlDB.SQLGetString(row2[11]) != null && SdlDB.SQLGetString(row2[11]).StartsWith("-"))
                                         {
                                             row2[11] = SdlDB.SQLGetString(row2[11]).Substring(1);
                                         }
-                                        mExcelView.setCellValue(row, 12, SdlDB.SQLGetString(row2[11]).Replace("-", " and ").Replace("/", " and "));
+                                        mExcelView.setCellValue(row, 12, (SdlDB.SQLGetString(row2[11]) ?? "").Replace("-", " and ").Replace("/", " and "));
                                         mExcelView.setCellFormatText(row, 12);
                                     }
                                 }

@@ -350,7 +350,7 @@ namespace ZenviDex {
 							mExcelView.setCellValue(mRow, mCol++, totCharges - taxTotal);
 							mExcelView.setCellValue(mRow, mCol++, taxTotal);
 							mExcelView.setCellValue(mRow, mCol++, totCharges + tmpPackageExtras);
-							mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(dr[9]).Trim());
+							mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(dt.Rows[count - 2][11]).Trim());
 
 							discTotal += taxTotal;
 							accomTotal += tmpTotal2;
@@ -363,7 +363,7 @@ namespace ZenviDex {
 							tmpTotal2 = 0; tmpTotal3 = 0;
 							tmpTotal4 = 0; tmpTotal5 = 0;
 							tmpTotal6 = 0; tmpTotal7 = 0;
-							taxTotal = 0;
+							taxTotal = 0; tmpPackageExtras = 0;
 							lastID = resID;
 						}
 						// Reading starts at index 3, which skips the package column (2); package

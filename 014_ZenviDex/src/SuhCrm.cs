@@ -797,7 +797,7 @@ namespace ZenviDex
 							// Outstanding tasks ignore the end picker, which is hidden for this
 							// report. The upper bound is the last second of today, so pending
 							// tasks due from the start date up to the end of today are listed.
-							getTasks(this.mReportName, this.mStartDate, DateTime.Now.AddDays(1).AddSeconds(-1), sWhereStr, sOrderStr);
+							getTasks(this.mReportName, this.mStartDate, DateTime.Today.AddDays(1).AddSeconds(-1), sWhereStr, sOrderStr);
 
 							if(this.mUserComboBoxID>0)
 							{

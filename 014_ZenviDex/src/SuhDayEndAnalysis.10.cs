@@ -734,9 +734,9 @@ namespace ZenviDex
             if (paymentType.IsActive)
             {
               col = 3;
-              // Here DateEffective is compared with its time of day included, unlike the
-              // day-truncated comparison used for the other payment groups.
-              filter = " AND SdTransactions.PosTabID IS NULL AND SdTransactions.ReservationID in (select R.ReservationID from SdReservations R where R.IsConference=" + SdlDB.SQLBoolean(true) + ") AND SdTransactions.DateEffective <= SdTransactions.BankDate AND SdTransactions.PaymentTypeID = " + paymentType.PaymentTypeID.ToString();
+              // Here DateEffective is compared by day only, the same day-truncated comparison
+              // used for the other payment groups.
+              filter = " AND SdTransactions.PosTabID IS NULL AND SdTransactions.ReservationID in (select R.ReservationID from SdReservations R where R.IsConference=" + SdlDB.SQLBoolean(true) + ") AND DATEADD(dd, 0, DATEDIFF(dd, 0, SdTransactions.DateEffective)) <= SdTransactions.BankDate AND SdTransactions.PaymentTypeID = " + paymentType.PaymentTypeID.ToString();
               SuhDayEndAnalysis.getTaxAmount(pReconID, pPayByEff, pStart, pEnd, filter, out taxAmount.ExclTax, out taxAmount.Tax, out taxAmount.InclTax);
               if (taxAmount.ExclTax != 0M)
               {

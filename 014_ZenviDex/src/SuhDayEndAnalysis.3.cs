@@ -32,13 +32,13 @@ namespace ZenviDex
           " (SELECT (SdlProducts.Name + ' ' + SdlProducts.Description) " +
           " FROM SdlProducts WHERE SdlProducts.ProductID = SdTransactions.ProductID " +
           " AND SdTransactions.ProductID IS NOT NULL) AS Product, " +
-          " ISNULL(SUM(SdTransactions.Quantity), 0) ";
+          " ISNULL(SUM(" + (pInclReversals ? "CASE WHEN SdTransactions.Reversed_SalesReconID=" + mExport.RecondID + " THEN (SdTransactions.Quantity * -1) ELSE SdTransactions.Quantity END" : "SdTransactions.Quantity") + "), 0) ";
 
           if (pInclReversals)
           {
             // A row reversed by this reconciliation is subtracted. For example, Amount 115 and
-            // Tax1 15 give Excl -100, Tax -15 and Incl -115. Quantity is summed as stored, without
-            // a sign change.
+            // Tax1 15 give Excl -100, Tax -15 and Incl -115. Quantity is subtracted in the same
+            // way.
             iSQL += ", SUM(CASE WHEN SdTransactions.Reversed_SalesReconID=" + mExport.RecondID + " THEN ((SdTransactions.Amount - SdTransactions.Tax1) * -1) ELSE (SdTransactions.Amount - SdTransactions.Tax1) END) AS Excl" +
                     ", SUM(CASE WHEN SdTransactions.Reversed_SalesReconID=" + mExport.RecondID + " THEN (SdTransactions.Tax1 * -1) ELSE SdTransactions.Tax1 END) AS Tax" +
                     ", SUM(CASE WHEN SdTransactions.Reversed_SalesReconID=" + mExport.RecondID + " THEN (SdTransactions.Amount * -1) ELSE SdTransactions.Amount END) AS Incl" + " FROM SdTransactions";

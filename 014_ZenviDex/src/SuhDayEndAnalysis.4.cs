@@ -29,7 +29,7 @@ namespace ZenviDex
                 {
                     // The product name comes from a correlated subquery per group, so no join is
                     // needed. Groups are keyed and ordered by ProductID.
-                    Query = "SELECT  (SELECT (SdlProducts.Name + ' ' + SdlProducts.Description) FROM SdlProducts WHERE SdlProducts.ProductID = SdTransactions.ProductID AND SdTransactions.ProductID IS NOT NULL) AS Product, ISNULL(SUM(SdTransactions.Quantity), 0)";
+                    Query = "SELECT  (SELECT (SdlProducts.Name + ' ' + SdlProducts.Description) FROM SdlProducts WHERE SdlProducts.ProductID = SdTransactions.ProductID AND SdTransactions.ProductID IS NOT NULL) AS Product, ISNULL(SUM(" + (pInclReversals ? "CASE WHEN SdTransactions.Reversed_SalesReconID=" + mExport.RecondID + " THEN (SdTransactions.Quantity * -1) ELSE SdTransactions.Quantity END" : "SdTransactions.Quantity") + "), 0)";
                     
                     if (pInclReversals)
                     {

@@ -308,9 +308,10 @@ namespace ZenviDex
                         mGtotal = mGtotal + mTax1;
                     }
 
-                    // Closes the last group. If the query returned no rows, this still writes a
-                    // zero totals block with an empty user name. groupRowStart stays 0 in that
-                    // case.
+                    // Closes the last group. If the query returned no rows, there is no group to
+                    // close and this block is skipped.
+                    if (!mFirstPaymentType)
+                    {
                     mRow++;
                     mExcelView.setRowFontBold(mRow);
                     mExcelView.setCellValue(mRow, 10, mPaymentTypeTot);
@@ -339,6 +340,7 @@ namespace ZenviDex
 
                     // Covers the last group from its first row through its cash or payout line.
                     mExcelView.group(groupRowStart, mRow - 1);
+                    }
 
                     mRow = mRow + 1;
 

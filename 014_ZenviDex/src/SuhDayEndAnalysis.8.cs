@@ -535,7 +535,7 @@ namespace ZenviDex {
             mExcelView.setRowFontBold(r);
             mExcelView.setCellValue(r, colOffset++, "Total Payments");
             colOffset++;
-            mExcelView.setCellValue(r++, colOffset+=1, (refundsTotal + commissionTotal + grandTotalInclNoTax + creditNotesTotal).ToString("0.00"));
+            mExcelView.setCellValue(r++, colOffset+=1, (refundsTotal + commissionTotal + grandTotalInclNoTax).ToString("0.00"));
             colOffset = 1;
 
             r++;

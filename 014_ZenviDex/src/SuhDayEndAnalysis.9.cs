@@ -59,10 +59,10 @@ namespace ZenviDex
                             totalDayEndTotal += dTotal;
                         }
 
-                        // These checks are independent, so a row with both a levy and a product
-                        // type is added to TotalSales twice, and every match also adds to
+                        // A row with both a levy and a product type is added to TotalSales once,
+                        // and every match also adds to
                         // DayEndTotal.
-                        if (SdlDB.SQLGetId(dtrow2[7]) > 0)
+                        else if (SdlDB.SQLGetId(dtrow2[7]) > 0)
                         {
                             totalSales += dTotal;
                             totalDayEndTotal += dTotal;

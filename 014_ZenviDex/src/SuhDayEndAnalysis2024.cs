@@ -276,8 +276,12 @@ namespace ZenviDex
                 {
                     fennolioWaitDiag.kill();
                 }
-                // The error is logged and not rethrown, so the form stays open.
+                // The error is logged and shown, not rethrown, so the form stays open.
                 SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                Cursor = Cursors.Default;
+                GenerateButton.Enabled = (buttonVerifyReservations.Enabled = true);
+                CloseButton.Enabled = true;
+                MessageBox.Show("Could not update balances.\n" + ex.Message, "Day End", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

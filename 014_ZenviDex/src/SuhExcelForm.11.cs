@@ -462,10 +462,9 @@ namespace ZenviDex
             this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)"Deposits Received");
             ++this.mRow;
             this.printDepositDetailsHeader(includeRefunds);
-            // This sheet holds deposits created in the period whose effective date is on or after
-            // the start. Deposits effective earlier are split into the next sheet, so the two
-            // sheets never overlap.
-            pWhereStr = " AND SdTransactions.DateCreated >= @StartDate AND SdTransactions.DateCreated <= @EndDate AND SdTransactions.DateEffective >= @StartDate";
+            // This sheet holds all deposits created in the period. Those effective before the
+            // start are also listed on the next sheet, which the summary subtracts.
+            pWhereStr = " AND SdTransactions.DateCreated >= @StartDate AND SdTransactions.DateCreated <= @EndDate";
             if (includeRefunds)
                 this.getDepositDetails(this.mStartDate, this.mEndDate, "", pWhereStr);
             else

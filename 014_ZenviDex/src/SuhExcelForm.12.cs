@@ -404,10 +404,9 @@ namespace ZenviDex {
                     dbpTemp = new BelraBex.Structs.DBParam();
                     dbpTemp.Name = "@DateArrivalEnd";
                     dbpTemp.DBType = System.Data.DbType.DateTime;
-                    // This takes the date part of pEndDate, so the 23:59:59 adjustment above has
-                    // no effect here. With the strict "<" comparison, arrivals on the end day
-                    // itself are left out.
-                    dbpTemp.Value = pEndDate.Date;
+                    // This takes the start of the day after pEndDate, so with the strict "<"
+                    // comparison arrivals at any time on the end day itself are included.
+                    dbpTemp.Value = pEndDate.Date.AddDays(1);
                     aryDPs.Add(dbpTemp);
                 }
 

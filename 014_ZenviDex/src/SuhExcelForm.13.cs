@@ -68,7 +68,7 @@ namespace ZenviDex
 
                 p.Name    = "@EndDate";
                 p.DBType  = System.Data.DbType.DateTime;
-                p.Value   = mEndDate;
+                p.Value   = pEndDate;
                 pars.Add(p);
 
                 if (pHasThirdDate)

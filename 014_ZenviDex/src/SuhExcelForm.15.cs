@@ -110,7 +110,7 @@ namespace ZenviDex
                 lParam = new BelraBex.Structs.DBParam();
                 lParam.Name = "@DateDepart";
                 lParam.DBType = DbType.DateTime;
-                lParam.Value = pEndDate.Date;
+                lParam.Value = pEndDate;
                 lDBParams.Add(lParam);
 
                 DataSet lDS = SdlDB.DBServer.GetDataSet2(sqlStr, lDBParams);
@@ -153,7 +153,7 @@ namespace ZenviDex
                     lParam = new BelraBex.Structs.DBParam();
                     lParam.Name = "@DateDepart";
                     lParam.DBType = DbType.DateTime;
-                    lParam.Value = pEndDate.Date;
+                    lParam.Value = pEndDate;
                     lDBParams.Add(lParam);
 
                     DataSet lDS = SdlDB.DBServer.GetDataSet2(sqlStr, lDBParams);

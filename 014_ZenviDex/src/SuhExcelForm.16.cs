@@ -646,7 +646,7 @@ namespace ZenviDex
 
                             // On the last month, the Total cell for the average room rate divides
                             // the sum by the number of months, because adding rates across months
-                            // would not give a rate. The other rate rows keep the plain SUM.
+                            // would not give a rate. The other rate rows do the same.
                             mExcelView.setCellSumFormula1(mRow, lMaxMonth, "=SUM(" + mExcelView.getCellName(mRow, 2) + ":" + 
                                 mExcelView.getCellName(mRow, lMaxMonth - 1) + ")/" + lMonthCounter.ToString());
                             
@@ -680,7 +680,7 @@ namespace ZenviDex
                             mExcelView.setCellValue(mRow, mCol, mExcelView.getDivideString(mExcelView.getCellName(lRowRoomIncome, mCol), mExcelView.getCellName(10, mCol)));
 
                             mExcelView.setCellSumFormula1(mRow, lMaxMonth, "=SUM(" + mExcelView.getCellName(mRow, 2) + ":" +
-                                mExcelView.getCellName(mRow, lMaxMonth - 1) + ")");
+                                mExcelView.getCellName(mRow, lMaxMonth - 1) + ")/" + lMonthCounter.ToString());
 
                             mRow++;
                         }
@@ -698,7 +698,7 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol, mExcelView.getDivideString(mExcelView.getCellName(lRowIncome, mCol), mExcelView.getCellName(10, mCol)));
 
                         mExcelView.setCellSumFormula1(mRow, lMaxMonth, "=SUM(" + mExcelView.getCellName(mRow, 2) + ":" +
-                            mExcelView.getCellName(mRow, lMaxMonth - 1) + ")");
+                            mExcelView.getCellName(mRow, lMaxMonth - 1) + ")/" + lMonthCounter.ToString());
 
                         mRow++;
                     }
@@ -727,7 +727,7 @@ namespace ZenviDex
                             mExcelView.setCellValue(mRow, mCol, mExcelView.getDivideString(mExcelView.getCellName(lRowRoomIncome, mCol), mExcelView.getCellName(11, mCol)));
 
                             mExcelView.setCellSumFormula1(mRow, lMaxMonth, "=SUM(" + mExcelView.getCellName(mRow, 2) + ":" + 
-                                mExcelView.getCellName(mRow, lMaxMonth - 1) + ")");
+                                mExcelView.getCellName(mRow, lMaxMonth - 1) + ")/" + lMonthCounter.ToString());
                             
                             mRow++;
                         }
@@ -742,7 +742,7 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol, mExcelView.getDivideString(mExcelView.getCellName(lRowIncome, mCol), mExcelView.getCellName(11, mCol)));
 
                         mExcelView.setCellSumFormula1(mRow, lMaxMonth, "=SUM(" + mExcelView.getCellName(mRow, 2) + ":" + 
-                            mExcelView.getCellName(mRow, lMaxMonth - 1) + ")");
+                            mExcelView.getCellName(mRow, lMaxMonth - 1) + ")/" + lMonthCounter.ToString());
                         
                         mRow++;
                     }
@@ -771,7 +771,7 @@ namespace ZenviDex
                             mExcelView.setCellValue(mRow, mCol, mExcelView.getDivideString(mExcelView.getCellName(lRowRoomIncome, mCol), mExcelView.getCellName(15, mCol)));
 
                             mExcelView.setCellSumFormula1(mRow, lMaxMonth, "=SUM(" + mExcelView.getCellName(mRow, 2) + ":" + 
-                                mExcelView.getCellName(mRow, lMaxMonth - 1) + ")");
+                                mExcelView.getCellName(mRow, lMaxMonth - 1) + ")/" + lMonthCounter.ToString());
                             
                             mRow++;
                         }
@@ -786,7 +786,7 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol, mExcelView.getDivideString(mExcelView.getCellName(lRowIncome, mCol), mExcelView.getCellName(15, mCol)));
 
                         mExcelView.setCellSumFormula1(mRow, lMaxMonth, "=SUM(" + mExcelView.getCellName(mRow, 2) + ":" + 
-                            mExcelView.getCellName(mRow, lMaxMonth - 1) + ")");
+                            mExcelView.getCellName(mRow, lMaxMonth - 1) + ")/" + lMonthCounter.ToString());
                         
                         mRow++;
                     }

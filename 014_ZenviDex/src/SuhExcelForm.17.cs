@@ -80,7 +80,7 @@ namespace ZenviDex
                           "WHERE prod.ProductTypeID IN (SELECT pt.ProductTypeID FROM SdlProductTypes as pt WITH (NOLOCK) WHERE pt.ProductTypeType = " + (int)BelraBex.Enums.ProductTypeTypes.Rooms + " OR pt.ProductTypeType = " + (int)BelraBex.Enums.ProductTypeTypes.ConferenceRooms + ")) " +
                           ") AS AccomTrans, " +
                           "(SELECT ISNULL((extra.Amount),0) FROM SdTransactions as extra WITH (NOLOCK) " +
-                          "WHERE extra.TransactionID = subTrans.TransactionID AND extra.ProductID IS NULL AND extra.ExpenseTypeID IS NULL AND extra.PaymentTypeID IS NULL AND extra.LevyID IS NULL " +
+                          "WHERE extra.TransactionID = subTrans.TransactionID AND extra.ProductID IS NOT NULL AND extra.ExpenseTypeID IS NULL AND extra.PaymentTypeID IS NULL AND extra.LevyID IS NULL " +
                           "AND extra.ProductID IN (SELECT prod.ProductID FROM SdlProducts AS prod WITH (NOLOCK) " +
                           "WHERE prod.ProductTypeID IN (SELECT pt.ProductTypeID FROM SdlProductTypes as pt WITH (NOLOCK) WHERE pt.ProductTypeType = " + (int)BelraBex.Enums.ProductTypeTypes.Services + ")) " + 
                           ") AS ExtraTrans, " +
@@ -92,7 +92,7 @@ namespace ZenviDex
                           "FROM SdTransactions AS subTrans " +
                           "WHERE subTrans.Cancel_TransactionID IS NULL" +
                           ")" +
-                          ") ON SubTrans.TransactionID = Trans.TransactionID " +
+                          " AS SubTrans ON SubTrans.TransactionID = Trans.TransactionID " +
                           "INNER JOIN " +
                           "(" +
                           "SELECT subRes.ReservationID, (subRes.Adults + subRes.Child1 + subRes.Child2 + subRes.Child3) AS Guests, (SELECT pt.ProductTypeID FROM SdlProducts AS pt WITH (NOLOCK) WHERE pt.ProductID = subRes.ProductID) AS ProductTypeID " +
@@ -104,14 +104,14 @@ namespace ZenviDex
                           "AS Res ON Res.ReservationID = Trans.ReservationID " +
                           "GROUP BY Res.ProductTypeID; " +
                           // Alle PaymentTyoper
-                          "SELECT  SubTrans.PaymentTypeID SUM(SubTrans.PaymentTrans) " +
+                          "SELECT  SubTrans.PaymentTypeID, SUM(SubTrans.PaymentTrans) " +
                           "FROM SdTransactions AS Trans WITH (NOLOCK) INNER JOIN " +
                           "(" +
                           "SELECT (SELECT ISNULL((payment.Amount),0) FROM SdTransactions as payment WITH (NOLOCK) " +
                           "WHERE payment.TransactionID = subTrans.TransactionID AND payment.ExpenseTypeID IS NULL AND payment.PaymentTypeID IS NOT NULL AND payment.LevyID IS NULL) " +
                           "AS PaymentTrans, subTrans.PaymentTypeID, subTrans.TransactionID " +
                           "FROM SdTransactions AS subTrans " +
-                          "WHERE subTrans.Cancel_TransactionID IS NULL) ON SubTrans.TransactionID = Trans.TransactionID " +
+                          "WHERE subTrans.Cancel_TransactionID IS NULL) AS SubTrans ON SubTrans.TransactionID = Trans.TransactionID " +
                           "INNER JOIN (SELECT subRes.ReservationID, (subRes.Adults + subRes.Child1 + subRes.Child2 + subRes.Child3) AS Guests, " +
                           "(SELECT pt.ProductTypeID FROM SdlProducts AS pt WITH (NOLOCK) WHERE pt.ProductID = subRes.ProductID) AS ProductTypeID " +
                           "FROM SdReservations as subRes WITH (NOLOCK) WHERE subRes.DateArrival <= @PeriodEnd AND subRes.DateDepart > @PeriodStart  " +
@@ -119,14 +119,14 @@ namespace ZenviDex
                           " AND subRes.TempStorage=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND subRes.Is24Hours=" + JalvaVel.SdlDB.SQLBoolean(true) + getSelectedParametersString("subRes") +
                           " ) AS Res ON Res.ReservationID = Trans.ReservationID " +
                           "GROUP BY SubTrans.PaymentTypeID; " +
-                          "SELECT  SubTrans.PaymentTypeID SUM(SubTrans.PaymentTrans) "+
+                          "SELECT  SubTrans.PaymentTypeID, SUM(SubTrans.PaymentTrans) "+
                           "FROM SdTransactions AS Trans WITH (NOLOCK) INNER JOIN "+
                           "("+
                           "SELECT (SELECT ISNULL((payment.Amount),0) FROM SdTransactions as payment WITH (NOLOCK) "+
                           "WHERE payment.TransactionID = subTrans.TransactionID AND payment.ExpenseTypeID IS NULL AND payment.PaymentTypeID IS NOT NULL AND payment.LevyID IS NULL) "+
                           "AS PaymentTrans, subTrans.PaymentTypeID, subTrans.TransactionID "+
                           "FROM SdTransactions AS subTrans "+
-                          "WHERE subTrans.Cancel_TransactionID IS NULL) ON SubTrans.TransactionID = Trans.TransactionID "+
+                          "WHERE subTrans.Cancel_TransactionID IS NULL) AS SubTrans ON SubTrans.TransactionID = Trans.TransactionID "+
                           "INNER JOIN (SELECT subRes.ReservationID, (subRes.Adults + subRes.Child1 + subRes.Child2 + subRes.Child3) AS Guests, "+
                           "(SELECT pt.ProductTypeID FROM SdlProducts AS pt WITH (NOLOCK) WHERE pt.ProductID = subRes.ProductID) AS ProductTypeID "+
                           "FROM SdReservations as subRes WITH (NOLOCK) WHERE subRes.DateArrival <= @PeriodEnd AND subRes.DateDepart > @PeriodStart  "+
@@ -134,14 +134,14 @@ namespace ZenviDex
                           " AND subRes.TempStorage=" + JalvaVel.SdlDB.SQLBoolean(false) + " AND subRes.Is24Hours=" + JalvaVel.SdlDB.SQLBoolean(true) + getSelectedParametersString("subRes") +
                           " ) AS Res ON Res.ReservationID = Trans.ReservationID "+
                           "GROUP BY SubTrans.PaymentTypeID; "+
-                          "SELECT  SubTrans.PaymentTypeID SUM(SubTrans.PaymentTrans) "+
+                          "SELECT  SubTrans.PaymentTypeID, SUM(SubTrans.PaymentTrans) "+
                           "FROM SdTransactions AS Trans WITH (NOLOCK) INNER JOIN "+
                           "("+
                           "SELECT (SELECT ISNULL((payment.Amount),0) FROM SdTransactions as payment WITH (NOLOCK) "+
                           "WHERE payment.TransactionID = subTrans.TransactionID AND payment.ExpenseTypeID IS NULL AND payment.PaymentTypeID IS NOT NULL AND payment.LevyID IS NULL) "+
                           "AS PaymentTrans, subTrans.PaymentTypeID, subTrans.TransactionID "+
                           "FROM SdTransactions AS subTrans "+
-                          "WHERE subTrans.Cancel_TransactionID IS NULL) ON SubTrans.TransactionID = Trans.TransactionID "+
+                          "WHERE subTrans.Cancel_TransactionID IS NULL) AS SubTrans ON SubTrans.TransactionID = Trans.TransactionID "+
                           "INNER JOIN (SELECT subRes.ReservationID, (subRes.Adults + subRes.Child1 + subRes.Child2 + subRes.Child3) AS Guests, "+
                           "(SELECT pt.ProductTypeID FROM SdlProducts AS pt WITH (NOLOCK) WHERE pt.ProductID = subRes.ProductID) AS ProductTypeID "+
                           "FROM SdReservations as subRes WITH (NOLOCK) WHERE subRes.DateArrival <= @PeriodEnd AND subRes.DateDepart > @PeriodStart  "+

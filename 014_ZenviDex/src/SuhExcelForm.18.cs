@@ -78,8 +78,10 @@ namespace ZenviDex
                     vGetParams = vGetParams.Substring(4, vGetParams.Length - 4);
                     // Transactions with no reservation always pass. Transactions with a
                     // reservation pass if it is a conference, if it is a payment or expense row,
-                    // or if it meets the selected parameters.
-                    vSql += " AND (SdTransactions_1.ReservationID IS NULL OR (SdTransactions_1.ReservationID IS NOT NULL AND SdTransactions_1.ReservationID IN (SELECT R.ReservationID FROM SdReservations R WITH (NOLOCK) WHERE R.IsConference="+SdlDB.SQLBoolean(true) +" OR  (R.ReservationID = SdTransactions_1.ReservationID OR SdTransactions_1.PaymentTypeID IS NOT NULL OR SdTransactions_1.ExpenseTypeID IS NOT NULL) OR " + vGetParams + ")))";
+                    // or if it meets the selected parameters. Parameters on SdTransactions_1 test
+                    // the row's own product, which a levy row lacks, so with that alias every row
+                    // of a reservation passes here and product rows are filtered further down.
+                    vSql += " AND (SdTransactions_1.ReservationID IS NULL OR (SdTransactions_1.ReservationID IS NOT NULL AND SdTransactions_1.ReservationID IN (SELECT R.ReservationID FROM SdReservations R WITH (NOLOCK) WHERE R.IsConference="+SdlDB.SQLBoolean(true) +" OR  (" + (onlyAccom || !ExcludeConferences ? "R.ReservationID = SdTransactions_1.ReservationID OR " : "") + "SdTransactions_1.PaymentTypeID IS NOT NULL OR SdTransactions_1.ExpenseTypeID IS NOT NULL) OR " + vGetParams + ")))";
                 }
 
                 // Only one product group filter is applied. onlyAccom takes priority over
@@ -440,7 +442,7 @@ namespace ZenviDex
                     vGetParams = vGetParams.Substring(4, vGetParams.Length - 4);
                     // Same reservation filter as the monthly query: rows with no reservation,
                     // conference rows, and payment or expense rows always pass.
-                    vSql += " AND (SdTransactions_1.ReservationID IS NULL OR (SdTransactions_1.ReservationID IS NOT NULL AND SdTransactions_1.ReservationID IN (SELECT R.ReservationID FROM SdReservations R WITH (NOLOCK) WHERE R.IsConference="+SdlDB.SQLBoolean(true) +" OR  (R.ReservationID = SdTransactions_1.ReservationID OR SdTransactions_1.PaymentTypeID IS NOT NULL OR SdTransactions_1.ExpenseTypeID IS NOT NULL) OR " + vGetParams + ")))";
+                    vSql += " AND (SdTransactions_1.ReservationID IS NULL OR (SdTransactions_1.ReservationID IS NOT NULL AND SdTransactions_1.ReservationID IN (SELECT R.ReservationID FROM SdReservations R WITH (NOLOCK) WHERE R.IsConference="+SdlDB.SQLBoolean(true) +" OR  (" + (onlyAccom || !ExcludeConferences ? "R.ReservationID = SdTransactions_1.ReservationID OR " : "") + "SdTransactions_1.PaymentTypeID IS NOT NULL OR SdTransactions_1.ExpenseTypeID IS NOT NULL) OR " + vGetParams + ")))";
                 }
 
                 if (IDFieldName.ToLower() == "productid")

@@ -65,7 +65,7 @@ namespace ZenviDex
 
             // Year to date starts the day after the previous year end. Example: year end
             // 28/02/2025 gives 01/03/2024.
-            DateTime tFromDateYear = tEndMonth.AddYears(-1).AddDays(1);
+            DateTime tFromDateYear = tEndMonth.AddDays(1).AddYears(-1);
             DateTime tToDateYear = mStartDate.Date.AddDays(1).AddSeconds(-1);
 
             // Two years back from the year end gives the start of last financial year. Example:

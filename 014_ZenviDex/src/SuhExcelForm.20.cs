@@ -588,7 +588,7 @@ namespace ZenviDex
 		private void SuhExcelForm_Load(object sender, EventArgs e)
 		{
 			if (mReportName == SuhExcelForm.ReportName.ActiveOutUninvoicedTransactions) {
-				GenerateButton.PerformClick();
+				GenerateButton_Click(GenerateButton, EventArgs.Empty);
 				Close();
 			}
 		}

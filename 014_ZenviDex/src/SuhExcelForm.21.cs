@@ -114,10 +114,10 @@ namespace ZenviDex
 					totRoomsSold++;
 				}
 				// lasts
-				if (totBedsSold != 0 && totAmount != decimal.Zero)
+				if (!string.IsNullOrEmpty(prevCompanyName))
 				{
-					// Flushes the final company after the loop, but only when its bed-nights and
-					// revenue are both non-zero; this is the only place AgentName is set, and it
+					// Flushes the final company after the loop, on the same terms as the earlier
+					// companies; this is the only place AgentName is set, and it
 					// holds the agent of the last row read.
 					topTourOperatorsList.Add(new TopTourOperatorStruct
 					{

@@ -310,7 +310,7 @@ namespace ZenviDex
 
                 // Rows are ordered by day and then product type. The sheet and product-type
                 // heading breaks below depend on this order.
-                lQuery = lQuery + ") ORDER BY DateValue,(SELECT P.ProductTypeID FROM SdlProducts P WITH (NOLOCK) WHERE P.ProductID=R.ProductID)";
+                lQuery = lQuery + ") ORDER BY DateValue,(SELECT P.ProductTypeID FROM SdlProducts P WITH (NOLOCK) WHERE P.ProductID=R.ProductID) OPTION (MAXRECURSION 0)";
 
                 DataTable lDataTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lQuery, lParam));
 

@@ -202,6 +202,11 @@ namespace ZenviDex
             mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
             mExcelView.setCellValue(mRow, mCol++, "Transaction Desc");
 
+            mExcelView.setColWidth(mCol, 10);
+            mExcelView.setColFormat(mCol, "0");
+            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
+            mExcelView.setCellValue(mRow, mCol++, "Trans Nr");
+
             mExcelView.setColWidth(mCol, 12);
             mExcelView.setColFormat(mCol, "0");
             mExcelView.setCellAlignment(mRow, mCol, HorizontalAlignment.Left);
@@ -531,6 +536,7 @@ namespace ZenviDex
                 mCol++;
                 mExcelView.setCellValue(mRow, mCol, SdlDB.SQLGetDecimal(dr[12]));    //Quantity
                 mCol++;
+                mCol++;    //Tax
                 // The same amount is added to four running totals, so each total ends up as the
                 // sum of this column over all rows printed since those totals were last reset.
                 decimal vValue = SdlDB.SQLGetDecimal(dr[13]);

@@ -379,8 +379,8 @@ namespace ZenviDex
                             mExcelView.setCellValue(mRow, mTotalColNum, "Total Modifiers");
                             mCol++;
                             // Modifier and comment totals are read from mTotalProducts. That value
-                            // is cumulative, so the "Total Comments" row further down includes the
-                            // modifier amounts printed above it.
+                            // is cumulative, so the "Total Comments" row further down subtracts the
+                            // modifier total printed above it.
                             mExcelView.setCellValue(mRow, mTotalColNum + 1, mTotalProducts);
 
                             // A blank row separates the modifier block from the free-text POS
@@ -389,6 +389,7 @@ namespace ZenviDex
                             mCol = 1;
                             // This condition is prepended to lWhere once, after the modifier loop
                             // has used the unmodified lWhere.
+                            decimal lModifiersTotal = mTotalProducts;
                             lWhere = " AND SdTransactions.POSComment IS NOT NULL AND PosTabID IS NOT NULL" + lWhere;
                             getDetailsAmount(mStartDate, mEndDate, lWhere);
 
@@ -396,7 +397,7 @@ namespace ZenviDex
                             mExcelView.setRowFontBold(mRow);
                             mExcelView.setCellValue(mRow, mTotalColNum, "Total Comments");
                             mCol++;
-                            mExcelView.setCellValue(mRow, mTotalColNum + 1, mTotalProducts);
+                            mExcelView.setCellValue(mRow, mTotalColNum + 1, mTotalProducts - lModifiersTotal);
                         }
                     }
                     else

@@ -66,8 +66,8 @@ namespace ZenviDex
                 }
 
                 // The column order of this SELECT is read back by position in the loop below. Any
-                // column added, removed or moved here must be matched by the row[i++] reads, and
-                // by the fixed indexes 23 and 24. Without the venue columns the order is: 0
+                // column added, removed or moved here must be matched by the row[i++] reads.
+                // Without the venue columns the order is: 0
                 // booker, 1 guest, 2 agent, 3 arrival, 4 depart, 5 staff, 6 pax, 7 rooms, 8
                 // lodging amount, 9 lodging tax, 10 rate name, 11 invoices, 12 levy amount, 13
                 // levy tax, 14 bank date, 15 payment type, 16 levy-sourced amount, 17 levy-sourced
@@ -346,11 +346,10 @@ namespace ZenviDex
                         {
                             decimal allocatedAmount = 0;
                             // When the per-type sum is NULL, the allocated-payments column is used
-                            // instead. Index 23 is that column only when the venue-specific
-                            // columns are absent.
+                            // instead. That column is looked up by its name.
                             if (row[i] == DBNull.Value || row[i] == null)
                             {
-                                allocatedAmount = SdlDB.SQLGetDecimal(row[23]);
+                                allocatedAmount = SdlDB.SQLGetDecimal(row["AllocatedPayments"]);
                             }
 
                             // SQLGetDecimal is applied to the NULL value here as well. The
@@ -402,9 +401,8 @@ namespace ZenviDex
                             if (row[i] == DBNull.Value || row[i] == null)
                             {
                                 // Falls back to the allocated-expenses column when the per-type
-                                // sum is NULL. Index 24 is that column only when the
-                                // venue-specific columns are absent.
-                                allocatedAmount = SdlDB.SQLGetDecimal(row[24]);
+                                // sum is NULL. That column is looked up by its name.
+                                allocatedAmount = SdlDB.SQLGetDecimal(row["ExpenseAllocated"]);
                             }
 
                             expenses.Add(new Expense() { ExpenseTypeID = expenseTypeID, Amount = SdlDB.SQLGetDecimal(row[i]) + allocatedAmount });
@@ -790,16 +788,16 @@ namespace ZenviDex
                 }
 
                 mRow++;
-                // The "Total:" label goes in column 4, and the sums start in column 5.
-                mCol = 4;
+                // The "Total:" label goes in column 6, and the sums start in column 7.
+                mCol = 6;
 
                 mExcelView.setRowFontBold(mRow);
                 mExcelView.setCellValue(mRow, mCol++, "Total:");
 
                 while (mCol < maxCol)
                 {
-                    // Columns 10, 11 and 16 get no sum formula.
-                    if (mCol == 10 || mCol == 11 || mCol == 16)
+                    // Columns 11, 12 and 13 and the payment date column get no sum formula.
+                    if (mCol == 11 || mCol == 12 || mCol == 13 || mCol == (SdlCache.ActiveVenueID == 16961 ? 20 : 18))
                     {
                         mCol++;
                         continue;

@@ -96,10 +96,10 @@ namespace ZenviDex
                 mExcelView.setColFormat(mCol, "@");
                 mExcelView.setCellValue(mRow, mCol++, "Maintenance");
             }
-            // This starts a new if chain rather than continuing the one above. For
-            // HouseListCustomTwo none of the next two tests match, so the final else branch also
-            // runs and its columns are added after the eleven written above.
-            if (mReportName == ReportName.GroupArrivalsDepartures)
+            // This continues the if chain above, so for HouseListCustomTwo none of the branches
+            // below run and only the shared optional columns are added after the eleven written
+            // above.
+            else if (mReportName == ReportName.GroupArrivalsDepartures)
             {
                 // Folio and Product are optional and come first, so whether they are checked
                 // decides where Description and every later column start.

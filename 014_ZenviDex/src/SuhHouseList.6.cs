@@ -32,8 +32,8 @@ namespace ZenviDex
             int i = 0;
 
             // Sizes the result array by counting the active products of active Accommodation or
-            // Ground types in the cache. The query below must return no more rows than this count,
-            // because rows are stored by index into the array.
+            // Ground types in the cache. The array is grown when the query below returns more rows
+            // than this count, because rows are stored by index into the array.
             foreach (SdhProductType productType in SdlCache.ProductTypes)
             {
                 if (productType.IsActive)
@@ -88,6 +88,7 @@ namespace ZenviDex
                     xProductDetailsStruct.mProdName = SdlDB.SQLGetString(dr[0]).Trim();
                     xProductDetailsStruct.mProdDesc = SdlDB.SQLGetString(dr[1]).Trim();
                     xProductDetailsStruct.mRespUserID= SdlDB.SQLGetId(dr[2]);
+                    if (i >= xList.Length) Array.Resize(ref xList, i + 1);
                     xList[i] = xProductDetailsStruct;
                     i++;
                 }
@@ -219,6 +220,8 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(xRow[11])); mExcelView.setColAlignment(mCol, HorizontalAlignment.Center);
                         mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(xRow[12])); mExcelView.setColAlignment(mCol, HorizontalAlignment.Center);
                         mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(xRow[13]));
+                        totalAdults += Convert.ToInt16(xRow[10]);
+                        totalChildren += Convert.ToInt16(xRow[11]) + Convert.ToInt16(xRow[12]) + Convert.ToInt16(xRow[13]);
 
                         // Adds one column per meal category, in the order of pMealCategories.
                         // Every TypeID in it must be a key returned by
@@ -327,6 +330,7 @@ namespace ZenviDex
                 mRow += 1;
                 mExcelView.setCellValue(mRow++, mCol, "The report is based on reservation statuses.");
                 mRow += 1;
+                mCol = 2;
             }
 
             mExcelView.setColWidth(1, 20);

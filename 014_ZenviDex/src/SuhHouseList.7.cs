@@ -123,6 +123,7 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol++, "'" + SdlDB.SQLGetString(row1[31]));
 
                         mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(row1[5]));
+                        lastCol = mCol - 1;
                         // Children is the sum of the three child fields. For 1, 0 and 2 the cell
                         // shows 3.
                         mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(row1[6]) + Convert.ToInt16(row1[7]) + Convert.ToInt16(row1[8]));
@@ -139,6 +140,7 @@ namespace ZenviDex
                         tmpChildren += Convert.ToInt16(row1[6]) + Convert.ToInt16(row1[7]) + Convert.ToInt16(row1[8]);
 
                         endRow = mRow;
+                        lastRow = endRow;
                         mCol = 1;
                     }
                     else
@@ -155,8 +157,13 @@ namespace ZenviDex
                         mCol++;
 
                         endRow = startRow;
+                        lastRow = startRow;
 
                         mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(row1[5]));
+                        lastCol = mCol - 1;
+
+                        tmpAdults += Convert.ToInt16(row1[5]);
+                        tmpChildren += Convert.ToInt16(row1[6]) + Convert.ToInt16(row1[7]) + Convert.ToInt16(row1[8]);
 
                         mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[3])).ToString("dd/MM/yyyy"));
                         mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[4])).ToString("dd/MM/yyyy"));

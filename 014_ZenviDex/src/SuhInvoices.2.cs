@@ -507,9 +507,9 @@ namespace ZenviDex
             }
             else if (rdoCancelled.Checked)
             {
-                WhereDateString = " AND (ReservationID IS NULL AND SdInvoices.DateCreated  >=@StartDate AND SdInvoices.DateCreated  <=@EndDate) OR " +
+                WhereDateString = " AND ((ReservationID IS NULL AND SdInvoices.DateCreated  >=@StartDate AND SdInvoices.DateCreated  <=@EndDate) OR " +
                                   "SdInvoices.ReservationID in (Select ReservationID From SdReservations (NOLOCK) Where " +
-                                  " SdReservations.DateArrival  >=@StartDate AND SdReservations.DateArrival  <=@EndDate) ";
+                                  " SdReservations.DateArrival  >=@StartDate AND SdReservations.DateArrival  <=@EndDate)) ";
             }
             else
             {

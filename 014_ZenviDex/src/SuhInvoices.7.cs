@@ -219,7 +219,7 @@ namespace ZenviDex
                     // are not added. The columns run invoice, issue, created, user, reservation,
                     // arrival, depart, nights, guest, account, charges, expenses, payments,
                     // percent, tax.
-                    mExcelView.setCellValue(mRow, 15, lTaxTotal.ToString());
+                    mExcelView.setCellValue(mRow, (this.isCustomReport() && mReportName == ReportName.TaxReturn) ? 17 : 15, lTaxTotal.ToString());
                     mRow++;
                 }
                 else

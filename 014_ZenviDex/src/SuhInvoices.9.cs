@@ -320,8 +320,8 @@ namespace ZenviDex
                         //take the col above
                         accCostRef = mExcelView.getCellName(mRow, mCol);
                         // The cost cell is the value in row numConfProd (5) of this same column,
-                        // multiplied by the cell three columns to the left.
-                        mExcelView.setCellFormula(mRow, mCol, numConfProd, mCol, "*", mRow, mCol - 3);
+                        // multiplied by the accommodation amount cell just to the left.
+                        mExcelView.setCellFormula(mRow, mCol, numConfProd, mCol, "*", mRow, mCol - 1);
                         mCol++;
 
                         cosFormula += accCostRef + "+";

@@ -568,8 +568,8 @@ namespace ZenviDex
                     ",(CASE WHEN (ISNULL(SUM(singleRN),0)=0) THEN 0 ELSE ((ISNULL(SUM(singleAccomAmount),0) + ISNULL(SUM(singleNonAccomAmount),0))/SUM(singleRN)) end) AS avgSpentRoom" +
                     ",(CASE WHEN (ISNULL(SUM(singleBN),0)=0) THEN 0 ELSE ((ISNULL(SUM(singleAccomAmount),0) + ISNULL(SUM(singleNonAccomAmount),0))/SUM(singleBN)) end) AS avgSpentBed" +
                     " FROM SdReservations AS R (NOLOCK) INNER JOIN (SELECT rnR.ReservationID" +
-                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK)WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType <> " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.TransferedFrom_ReservationID=rnR.ReservationID) AS singleAccomAmount" +
-                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType = " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.ReservationID=rnR.ReservationID) AS singleNonAccomAmount" +
+                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK)WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType = " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.TransferedFrom_ReservationID=rnR.ReservationID) AS singleAccomAmount" +
+                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType <> " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.ReservationID=rnR.ReservationID) AS singleNonAccomAmount" +
                     ",CASE WHEN ((@StartDate <= rnR.DateArrival) AND (@EndDate >= rnR.DateDepart)) THEN SUM(DATEDIFF(DAY, rnR.DateArrival, rnR.DateDepart)) " +
                     "ELSE CASE WHEN ((@StartDate > rnR.DateArrival) AND (@EndDate < rnR.DateDepart)) THEN SUM(DATEDIFF(DAY, @StartDate, @EndDate) + 1) " +
                     "ELSE CASE WHEN (@StartDate <= rnR.DateArrival) THEN SUM(DATEDIFF(DAY, rnR.DateArrival, @EndDate) + 1) " +
@@ -799,8 +799,8 @@ namespace ZenviDex
                     "ELSE CASE WHEN (@EndDate >= R.DateArrival) THEN ((R.Adults + R.Child1 + R.Child2 + R.Child3) * DATEDIFF(DAY, @StartDate, R.DateDepart)) " +
                     "ELSE ((R.Adults + R.Child1 + R.Child2 + R.Child3) * DATEDIFF(DAY, R.DateArrival, R.DateDepart))  end end end end AS singleBN" +
                     ",(R.Adults + R.Child1 + R.Child2 + R.Child3) AS pax" +
-                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType <> " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.TransferedFrom_ReservationID=R.ReservationID) AS singleAccomAmount" +
-                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType = " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.ReservationID=R.ReservationID) AS singleNonAccomAmount" +
+                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType = " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.TransferedFrom_ReservationID=R.ReservationID) AS singleAccomAmount" +
+                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType <> " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.ReservationID=R.ReservationID) AS singleNonAccomAmount" +
                     " FROM SdReservations AS R (NOLOCK) " +
                     " WHERE R.DateArrival <= @EndDate AND R.DateDepart >=@StartDate AND R.ReservationStatusID <> " + ((int)ReservationStatuses.NoShow).ToString() +
                     " AND R.IsConfRoom = " + SdlDB.SQLBoolean(false) + " AND R.IsConference = " + SdlDB.SQLBoolean(false) + " AND R.IsActive = " + SdlDB.SQLBoolean(true) +
@@ -808,7 +808,7 @@ namespace ZenviDex
                     " AND R.VenueID=" + SdlCache.ActiveVenueID.ToString() +
                     " AND R." + mFieldName + " > 0" +
                     getSelectedParametersString("R") +
-                    " ORDER BY R.Other_AccountID";
+                    " ORDER BY R." + mFieldName;
                 
                 List<DBParam> DBParams = new List<DBParam>();
 

@@ -992,8 +992,9 @@ namespace ZenviDex
 					if (SdlDB.DBServer.EmptyGLCodesExist())
 					{
 						vForceExport = MessageBox.Show(SdlResources.getValue("strErrGLCodeNotSetup") + "\n\n" + SdlResources.getValue("strErrTransExcl") + "\n\n" + SdlResources.getValue("strWishToCont"), "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
-						if (vForceExport)
-							SdlDB.DBServer.ExportPastel(vExport, !DetailedRadioButton.Checked, AccountSummaryRadioButton.Checked, ref vErrorMSG, vForceExport);
+						if (!vForceExport)
+							return;
+						SdlDB.DBServer.ExportPastel(vExport, !DetailedRadioButton.Checked, AccountSummaryRadioButton.Checked, ref vErrorMSG, vForceExport);
 					}
 					else
 					{

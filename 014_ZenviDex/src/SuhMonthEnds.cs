@@ -1875,7 +1875,7 @@ namespace ZenviDex
 
 				/* Reversed transactions */
 			 "(SELECT TOP 1 SUM(tcr.Amount * -1) FROM SdTransactions tcr(NOLOCK) " +
-					"WHERE tcr.ProductID IS NOT NULL AND ExcludeMonthEnds = " + SdlDB.SQLBoolean(false) + "AND tcr.Reversed_MonthEndID >= " + pMonthEndID.ToString() + " AND tcr.Reversed_MonthEndID <= " + pMonthEndID.ToString() + " AND" +
+					"WHERE tcr.ProductID IS NOT NULL AND ExcludeMonthEnds = " + SdlDB.SQLBoolean(false) + "AND tcr.Reversed_MonthEndID >= " + pMonthEndID.ToString() + " AND tcr.MonthEndID <= " + pMonthEndID.ToString() + " AND" +
 					"((t.AccountID IS NULL AND t.ReservationID IS NULL AND tcr.ReservationID IS NULL AND tcr.AccountID IS NULL) " +
 					"OR(t.AccountID IS NULL AND t.ReservationID IS NOT NULL AND tcr.ReservationID = t.ReservationID AND tcr.AccountID IS NULL) " +
 					"OR(t.AccountID IS NOT NULL AND t.ReservationID IS NULL AND tcr.ReservationID IS NULL AND tcr.AccountID = t.AccountID) " +

@@ -190,7 +190,8 @@ namespace ZenviDex
                 foreach (BelraBex.SdhProduct lProduct in SdlCache.Products)
                 {
                     if (lProduct.IsActive && lProduct.VenueID == SdlCache.ActiveVenueID &&
-                        SdlCache.IsAccommodation(lProduct.ProductID) && !lProduct.IsHidden && AccProductTypes.AccProductTypes.Contains(lProduct.ProductTypeID))
+                        SdlCache.IsAccommodation(lProduct.ProductID) && !lProduct.IsHidden &&
+                        (AccProductTypes.AccProductTypes.Count == 0 || AccProductTypes.AccProductTypes.Contains(lProduct.ProductTypeID)))
                     {
                         lRows++;
                         lMaxPax += SdlCache.GetMaxPax(lProduct.ProductTypeID);

@@ -489,11 +489,10 @@ namespace ZenviDex
 								// In unprocessed mode, or when neither Company nor Account is
 								// selected, every row passes. In processed mode the agent's
 								// account type must suit the selected radio: Company rejects types
-								// 2 and 7, and Account needs type 2 or 7 while also rejecting type
-								// 7.
+								// 2 and 7, and Account needs type 2 or 7.
 								if ((this.radioProcessed.Checked == false)
 									|| ((this.CompanyRadioButton.Checked == false && this.AccountRadioButton.Checked == false)
-									|| ((this.CompanyRadioButton.Checked == false || mAgent.accountTypeID != 2) && mAgent.accountTypeID != 7
+									|| ((this.CompanyRadioButton.Checked == false || (mAgent.accountTypeID != 2 && mAgent.accountTypeID != 7))
 									&& (this.AccountRadioButton.Checked == false || mAgent.accountTypeID == 2 || mAgent.accountTypeID == 7))))
 								{
 									// Only reservations whose payer name matches the account name

@@ -1988,8 +1988,8 @@ namespace ZenviDex
 
 
         /// <summary>
-        /// Removes the selected report from the favourite group whose report list holds its ID,
-        /// then saves all groups for the chosen user.
+        /// Removes the selected report from the favourite group it is shown under, then saves all
+        /// groups for the chosen user.
         /// </summary>
         private void RemoveButton_Click(object sender, System.EventArgs e)
         {
@@ -2009,6 +2009,7 @@ namespace ZenviDex
             }
 
             ReportInfo reportInfo = (ReportInfo)CustomTreeView.SelectedNode.Tag;
+            int headerID = Convert.ToInt32(CustomTreeView.SelectedNode.Parent.Tag);
 
             if (mReportFavorites.ReportFavorites != null)
             {
@@ -2016,7 +2017,8 @@ namespace ZenviDex
                 {
                     for (int count = 0; count < mReportFavorites.ReportFavorites.Count; count ++)
                     {
-                        if (mReportFavorites.ReportFavorites[count].mReports != null)
+                        if (mReportFavorites.ReportFavorites[count].mReportFavoriteID == headerID &&
+                            mReportFavorites.ReportFavorites[count].mReports != null)
                         {
                             if (mReportFavorites.ReportFavorites[count].mReports.Count > 0)
                             {

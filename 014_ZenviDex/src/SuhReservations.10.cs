@@ -59,9 +59,9 @@ namespace ZenviDex
 			List<DateTime> dates = new List<DateTime>();
 
 			// Walks every calendar day from pStartDate to pEndDate inclusive, one query per day,
-			// and carries pStartDate's time of day forward. If pStartDate is later than pEndDate
+			// starting at midnight of pStartDate's day. If pStartDate is later than pEndDate
 			// no day is checked and the list comes back empty.
-			for(DateTime date=pStartDate; date<=pEndDate; date=date.AddDays(1))
+			for(DateTime date=pStartDate.Date; date<=pEndDate; date=date.AddDays(1))
 			{
 				statement = 
 					"SELECT COUNT(*) " + 

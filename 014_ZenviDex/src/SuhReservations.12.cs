@@ -149,7 +149,7 @@ namespace ZenviDex {
                                 " ON G.ReservationID=Res.ReservationID " +
                             " WHERE " +
                                 " G.DateCreated>=@StartDate " +
-                                " AND G.DateCreated<=@EndDate " +
+                                " AND G.DateCreated<@EndDate " +
                             " ORDER BY G.DateCreated DESC, G.ReservationID DESC";
 
             DBParam mParam;
@@ -157,9 +157,9 @@ namespace ZenviDex {
 
             mParam = new DBParam { Name = "@StartDate", DBType = DbType.DateTime, Value = mStartDate.Date };
             mParamList.Add(mParam);
-            // Both bounds are passed as midnight. Because the query uses <=, comments created
-            // after midnight on the end date fall outside the range.
-            mParam = new DBParam { Name = "@EndDate", DBType = DbType.DateTime, Value = mEndDate.Date };
+            // The end bound is midnight after the end date. Because the query uses <, comments
+            // created at any time on the end date fall inside the range.
+            mParam = new DBParam { Name = "@EndDate", DBType = DbType.DateTime, Value = mEndDate.Date.AddDays(1) };
             mParamList.Add(mParam);
 
             DataTable mDataTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(mQuery, mParamList));
@@ -666,12 +666,12 @@ namespace ZenviDex {
             // the cancel date. Both choices sort by arrival date. If neither is checked, no date
             // filter is added and every reservation for the venue with the matching active flag is
             // returned.
-            if(this.ArrivalRadioButton.Checked == true) {
+            if(this.ReservationDateButton.Checked == true) {
                 mWhereStr = " AND " +
                                 " SdReservations.DateArrival >= @StartDate " +
                                 " AND SdReservations.DateArrival <= @EndDate ";
                 mOrderByStr = " ORDER BY SdReservations.DateArrival";
-            } else if(this.CancelledRadioButton.Checked == true) {
+            } else if(this.TransactionDateButton.Checked == true) {
                 mWhereStr = " AND " +
                                 " SdReservations.CancelDate >= @StartDate " +
                                 " AND SdReservations.CancelDate <= @EndDate ";

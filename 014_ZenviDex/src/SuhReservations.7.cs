@@ -166,9 +166,9 @@ namespace ZenviDex
                 // stay is included only if it lies wholly inside the range, arriving on or after
                 // the start and departing on or before the end.
                 SQLStatement.Append(" WHERE SdReservations.DateArrival >= @StartDate AND SdReservations.DateDepart <= @EndDate AND SdReservations.IsActive = " + SdlDB.SQLBoolean(true) + " AND SdReservations.IsConfRoom = " + SdlDB.SQLBoolean(false) + " AND C1.Lastname != 'Out of Service' ");
-                // Ungrouped reservations and group charge-master rows both pass this filter. Each
-                // is one spreadsheet row.
-                SQLStatement.Append(" AND ((SdReservations.Group_ReservationID IS NULL OR (SdReservations.ReservationID = SdReservations.Group_ReservationID AND SdReservations.ChargeMaster = " + SdlDB.SQLBoolean(true) + ")) OR (SdReservations.Group_ReservationID IS NULL OR (SdReservations.Group_ReservationID IS NOT NULL AND SdReservations.ChargeMaster = " + SdlDB.SQLBoolean(false) + ")))");
+                // Ungrouped reservations, group charge-master rows and rows of groups without a
+                // charge master pass this filter. Each is one spreadsheet row.
+                SQLStatement.Append(" AND ((SdReservations.Group_ReservationID IS NULL OR (SdReservations.ReservationID = SdReservations.Group_ReservationID AND SdReservations.ChargeMaster = " + SdlDB.SQLBoolean(true) + ")) OR (SdReservations.Group_ReservationID IS NOT NULL AND SdReservations.ChargeMaster = " + SdlDB.SQLBoolean(false) + " AND NOT EXISTS (SELECT 1 FROM SdReservations M (NOLOCK) WHERE M.ReservationID = SdReservations.Group_ReservationID AND M.ReservationID <> SdReservations.ReservationID AND M.ChargeMaster = " + SdlDB.SQLBoolean(true) + ")))");
                 // This excludes a reservation that is linked to a conference and is a non-master
                 // member of a group.
                 SQLStatement.Append(" AND (SdReservations.Conf_ReservationID IS NULL OR SdReservations.Group_ReservationID IS NULL OR SdReservations.ReservationID = SdReservations.Group_ReservationID)");

@@ -270,12 +270,12 @@ namespace ZenviDex
             mExcelView.setColWidth(mCol, 20);
             mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
             mExcelView.setColFormat(mCol, "0.00");
-            mExcelView.setCellValue(mRow, mCol++, "Month to Date Actual");
+            mExcelView.setCellValue(mRow, mCol++, "Month Budget");
             mExcelView.setRowFontBold(mRow);
             mExcelView.setColWidth(mCol, 20);
             mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
             mExcelView.setColFormat(mCol, "0.00");
-            mExcelView.setCellValue(mRow, mCol++, "Year Actual");
+            mExcelView.setCellValue(mRow, mCol++, "Month to Date Actual");
             
             mRow++;
             mCol = 1;

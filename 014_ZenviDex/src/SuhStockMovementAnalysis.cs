@@ -359,9 +359,9 @@ namespace ZenviDex
 
         private void SuhStockMovementAnalysis_Load(object sender, EventArgs e)
         {
-            // This runs after the constructor has filled both lists, and closes the form when both
-            // are empty.
-            if (mStockCloseItems.Count <= 0 && mStockTakeItems.Count <= 0)
+            // This runs after the constructor, and closes the form when both lists are empty or
+            // were never loaded.
+            if ((mStockCloseItems == null || mStockCloseItems.Count <= 0) && (mStockTakeItems == null || mStockTakeItems.Count <= 0))
                 Close();
         }
 

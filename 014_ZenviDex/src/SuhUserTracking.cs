@@ -686,14 +686,13 @@ namespace ZenviDex
 
 					// A cash sale is labelled "Casual Sales" no matter what the folio is.
 					// Otherwise a contact name is looked up from mReservation when the folio is
-					// zero or more. For a folio of exactly zero, mReservation still holds whatever
-					// was loaded before.
+					// greater than zero, and the Guest cell is left blank when it is not.
 					if (Convert.ToBoolean(aDataRow[6]))
 					{
 						mExcelView.setCellValue(mRow, mCol, "Casual Sales");
 						mCol++;
 					}
-					else if (SdlDB.SQLGetId(aDataRow[0]) >= 0)
+					else if (SdlDB.SQLGetId(aDataRow[0]) > 0)
 					{
 						mExcelView.setCellValue(mRow, mCol, SdlDB.DBServer.GetContactTitleSurname(mReservation.ContactID));
 						mCol++;
@@ -805,7 +804,7 @@ namespace ZenviDex
 						mExcelView.setCellValue(mRow, mCol, "Casual Sales");
 						mCol++;
 					}
-					else if (SdlDB.SQLGetId(aDataRow[0]) >= 0)
+					else if (SdlDB.SQLGetId(aDataRow[0]) > 0)
 					{
 						mExcelView.setCellValue(mRow, mCol, SdlDB.DBServer.GetContactTitleSurname(mReservation.ContactID));
 						mCol++;

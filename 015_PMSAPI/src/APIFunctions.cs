@@ -263,7 +263,7 @@ namespace PMSAPI
                 {
                     actId = SdlDB.SQLGetId(d[0]);
                     act = SdlDB.DBServer.LoadAccount(actId);
-                    address = act.AddressWorkAddress + " " + act.AddressWorkCity;
+                    address = getNoCommaString(act.AddressWorkAddress) + " " + getNoCommaString(act.AddressWorkCity);
 
                     sb.Append(getNoCommaString(d[1]).Trim() + "," +
                     address.Trim() + "," +
@@ -861,7 +861,7 @@ namespace PMSAPI
         public bool dailyReceiptExist(string pReceipt)
         {
             if (string.IsNullOrEmpty(pReceipt)) return false;
-            if (SdlDB.DBServer.CountRows1("SdTransactions", DateTime.Today, " WHERE Cancel_TransactionID IS NULL AND CONVERT(DateTime, DateCreated) = CONVERT(DateTime, @Date) AND POSReceipt=" + SdlDB.SQLString(pReceipt, true), "@Date") > 0)
+            if (SdlDB.DBServer.CountRows1("SdTransactions", DateTime.Today, " WHERE Cancel_TransactionID IS NULL AND CONVERT(DateTime, DateCreated) >= CONVERT(DateTime, @Date) AND CONVERT(DateTime, DateCreated) < DATEADD(day, 1, CONVERT(DateTime, @Date)) AND POSReceipt=" + SdlDB.SQLString(pReceipt, true), "@Date") > 0)
             {
                 return true;
             }

@@ -627,7 +627,7 @@ namespace SharedUtils
 
             AccountStruct lAcct;
 
-            lAcct.mAccountName = mAccountName;
+            lAcct.mAccountName = e.Node.Text;
             lAcct.mAccountID = mAccountID;
 
             // Muted so setting the list from the tree is not reported a second time.

@@ -114,6 +114,7 @@ namespace WelroVex
             if (!SdlCache.ListIsNullOrEmpty(pAirbnbCancelReasons))
             {
                 FennolioAirbnbReason frnAirbnbReason = new FennolioAirbnbReason("", pAirbnbCancelReasons);
+                frnAirbnbReason.CancelRes = new JalvaVel.LordaliaWCF.CancelChannelRes { ChannelID = pRes.ChannelID, VenueID = pRes.VenueID, ChannelPropertyID = -1, WebResNumber = pRes.WebResNumber };
                 frnAirbnbReason.ShowDialog(pParent);
 
                 if (frnAirbnbReason.Cancel)

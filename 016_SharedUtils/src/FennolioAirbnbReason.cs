@@ -53,9 +53,11 @@ namespace SharedUtils
             populateCombos(pReasons);
             // The on-screen keyboard button is shown only on kiosk screens.
             buttonKeyboard.Visible = SdlDB.CurrentApp == FormVisType.Custom_Kiosk_Screen;
-            // OK starts disabled. The code shown never re-enables it, since
-            // ReasonTextBox_TextChanged is not wired to any event here.
+            // OK starts disabled and is enabled once the entries pass doCheck.
             FennolioOkCancel.OKButton.Enabled = false;
+            this.comboBoxReasons.SelectedIndexChanged += new System.EventHandler(this.ReasonTextBox_TextChanged);
+            this.comboBoxSubReasons.SelectedIndexChanged += new System.EventHandler(this.ReasonTextBox_TextChanged);
+            this.TextBoxMessageChannel.TextChanged += new System.EventHandler(this.ReasonTextBox_TextChanged);
 
             this.AcceptButton = this.FennolioOkCancel.OKButton;
             this.CancelButton = this.FennolioOkCancel.CancelButton;
@@ -226,22 +228,24 @@ namespace SharedUtils
         }
 
         /// <summary>
-        /// The returned code starts "DECLINE REASON " with a space, while the rest uses
-        /// underscores. "HOST OTHER" becomes "DECLINE REASON HOST_OTHER", which is not the same as
-        /// the code that requireSubReason builds.
+        /// The returned code starts "DECLINE_REASON_" and uses underscores throughout.
+        /// "HOST OTHER" becomes "DECLINE_REASON_HOST_OTHER", the same as the code that
+        /// requireSubReason builds.
         /// </summary>
         private string getReason()
         {
             string str1 = this.comboBoxReasons.SelectedItem.ToString();
-            return "DECLINE REASON " + str1.Replace(" ", "_").ToUpper();
+            return "DECLINE_REASON_" + str1.Replace(" ", "_").ToUpper();
         }
 
         private string getSubReason()
         {
-            // Needs a selected sub-reason. If a reason that doesn't require one passed validation
-            // without a selection, this dereferences null.
+            // Returns an empty string when no sub-reason is selected, which doCheck allows for
+            // reasons that don't require one.
+            if (this.comboBoxSubReasons.SelectedItem == null)
+                return "";
             string str1 = this.comboBoxSubReasons.SelectedItem.ToString();
-            return "DECLINE REASON " + str1.Replace(" ", "_").ToUpper();
+            return "DECLINE_REASON_" + str1.Replace(" ", "_").ToUpper();
         }
 
         private void CancelCloseButton_Click()

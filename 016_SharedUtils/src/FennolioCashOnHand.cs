@@ -373,7 +373,7 @@ namespace SharedUtils
                 {
                     if (payment.DispSelection || payment.PosSelectable)
                     {
-                        if (payment.PaymentTypeID > 2 && payment.PaymentTypeID != 20) //Not cash,card or pay out
+                        if (payment.PaymentTypeID > 2 && payment.PaymentTypeID != 20 && payment.PaymentTypeID != 16 && payment.PaymentTypeID != 17) //Not cash,card,debit card,credit card or pay out
                         {
                             switch (paymentCnt)
                             {
@@ -643,7 +643,7 @@ namespace SharedUtils
                 {
                     if (dataGridViewCashOnHand.SelectedCells[0] == dataGridViewCashOnHand.Rows[mCashOnHandRow].Cells[3])
                     {
-                        for (int i = 0; i < mCashOnHandRow - 4; i++)
+                        for (int i = 0; i < mCashOnHandRow; i++)
                         {
                             dataGridViewCashOnHand.Rows[i].Cells[1].Value = "";
                             dataGridViewCashOnHand.Rows[i].Cells[3].Value = "";
@@ -884,6 +884,10 @@ namespace SharedUtils
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                FennolioKeyboard.callerButtonClicked -= FennolioKeyboard_callerButtonClicked;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

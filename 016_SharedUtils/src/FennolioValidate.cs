@@ -42,7 +42,7 @@ namespace SharedUtils {
 			mErrProv.SetIconAlignment(cntrl, ErrorIconAlignment.MiddleLeft);
 			mErrProv.SetIconPadding(cntrl, 2);
 			cntrl.Text = cleanString(cntrl.Text);
-			if (Regex.IsMatch(cntrl.Text, @"[^\w\.&’`´'-() ]")) {
+			if (Regex.IsMatch(cntrl.Text, @"[^\w\.&’`´'\-() ]")) {
 				mErrProv.SetError(cntrl, "Text not valid");
 				okay = false;
 			}
@@ -79,7 +79,7 @@ namespace SharedUtils {
 			mErrProv.SetIconPadding(cntrl, 2);
 			MatchCollection matches = Regex.Matches(cntrl.Text.Trim(), @"[\.]");
 			if (matches.Count != 1) {
-				if (matches.Count < 1) {
+				if (matches.Count < 1 && Regex.IsMatch(cntrl.Text.Trim(), @"^[0-9]*$")) {
 					cntrl.Text = cntrl.Text + ".00";
 				} else {
 					mErrProv.SetError(cntrl, "Value not valid");

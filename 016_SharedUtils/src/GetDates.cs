@@ -39,9 +39,9 @@ namespace SharedUtils
 
             // Setting Value fires StartDatePicker_ValueChanged while EndDatePicker still holds its
             // initial value, so a late selectStart can move the end first; the next line then
-            // overwrites it.
+            // keeps that end unless selectEnd is given.
             StartDatePicker.Value = StartDate = ((selectStart != default(DateTime)) ? selectStart : DateTime.Now);
-            EndDatePicker.Value = EndDate = ((selectEnd != default(DateTime)) ? selectEnd : DateTime.Now);
+            EndDatePicker.Value = EndDate = ((selectEnd != default(DateTime)) ? selectEnd : EndDatePicker.Value);
 
             if (!pShowEndDate)
             {

@@ -95,7 +95,7 @@ namespace SharedUtils
         {
             if (TerminalsListBox.SelectedItem is TerminalItem lItem)
             {
-                // The list (LoadAll) leaves out the printer: the full row is loaded so that saving keeps it.
+                // The full row is loaded again, so that saving keeps what is stored now.
                 SdlPosTerminal lTerminal = lItem.Terminal;
                 lTerminal.Load(lTerminal.PosTerminalID);
                 ShowTerminal(lTerminal);

@@ -282,20 +282,30 @@ namespace SharedUtils
                 }
             }
 
+            string tmpSalesDepartments = "";
+            if (mSalesDepartments != null)
+            {
+                foreach (int salesDepartment in mSalesDepartments)
+                {
+                    tmpSalesDepartments = tmpSalesDepartments + salesDepartment.ToString() + ",";
+                }
+                tmpSalesDepartments = tmpSalesDepartments.TrimEnd(',');
+            }
+
             // Any ID of zero or below counts as new; the next sequence value is assigned before
             // the insert and kept even if the insert fails.
             if (mPosTerminalID <= 0)
             {
                 mPosTerminalID = JalvaVel.SdlDB.DBServer.GetnextValueSequence("SdPosTerminals");
 
-                // SalesDepartments is not written by either statement, so Load reads it back but
-                // Save never changes it.
-                lStr = "INSERT INTO SdPosTerminals (PosTerminalID,VenueID,TerminalName,TerminalNo,RevGroup,IsActive,ProductTypes,Printer) " +
+                // SalesDepartments is written as the same comma-separated list that Load reads.
+                lStr = "INSERT INTO SdPosTerminals (PosTerminalID,VenueID,TerminalName,TerminalNo,RevGroup,SalesDepartments,IsActive,ProductTypes,Printer) " +
                         "VALUES (" + JalvaVel.SdlDB.SQLSetIdStr(mPosTerminalID) + ", " +
                         JalvaVel.SdlDB.SQLSetIdStr(mVenueID) + ", " +
                         JalvaVel.SdlDB.SQLString(mTermName, false) + ", " +
                         JalvaVel.SdlDB.SQLString(mTermNo, false) + ", " +
                         JalvaVel.SdlDB.SQLSetIdStr(mRevGroup) + ", " +
+                        JalvaVel.SdlDB.SQLString(tmpSalesDepartments, true) + ", " +
                         JalvaVel.SdlDB.SQLBoolean(mIsActive) + ", " +
                         JalvaVel.SdlDB.SQLString(tmpProductTypes, true) + ", " +
 						JalvaVel.SdlDB.SQLString(mPrinter, true) + ")";
@@ -307,6 +317,7 @@ namespace SharedUtils
                         "TerminalName=" + JalvaVel.SdlDB.SQLString(mTermName, false) + ", " +
                         "TerminalNo=" + JalvaVel.SdlDB.SQLString(mTermNo, false) + ", " +
                         "RevGroup=" + JalvaVel.SdlDB.SQLSetIdStr(mRevGroup) + ", " +
+                        "SalesDepartments=" + JalvaVel.SdlDB.SQLString(tmpSalesDepartments, true) + ", " +
                         "IsActive=" + JalvaVel.SdlDB.SQLBoolean(mIsActive) + ", " +
                         "ProductTypes=" + JalvaVel.SdlDB.SQLString(tmpProductTypes, true) + ", " +
                         "Printer=" + JalvaVel.SdlDB.SQLString(mPrinter, true) + " " +
@@ -344,8 +355,8 @@ namespace SharedUtils
     #region SdlPosTerminals
 
     /// <summary>
-    /// The loaded array is static and therefore shared by every instance, while Count is per
-    /// instance and stays 0 in instances created after the first load.
+    /// The loaded array is static and therefore shared by every instance, and Count is read from
+    /// that array, so every instance sees the same terminals.
     /// </summary>
     public class SdlPosTerminals
     {
@@ -358,7 +369,7 @@ namespace SharedUtils
         public int Count
         {
             get 
-            { return mCount; }
+            { return mPosTerminals == null ? 0 : mPosTerminals.Length; }
         }
 
         public SdlPosTerminal[] PosTerminals
@@ -412,8 +423,8 @@ namespace SharedUtils
             {
                 mPosTerminals = new SdlPosTerminal[lCount];
 
-                // Printer is not selected, so terminals from this list have a null Printer.
-                lStr = "SELECT PosTerminalID,VenueID,TerminalName,TerminalNo,RevGroup,SalesDepartments,IsActive,ProductTypes " +
+                // Printer is selected too, so terminals from this list keep their stored Printer.
+                lStr = "SELECT PosTerminalID,VenueID,TerminalName,TerminalNo,RevGroup,SalesDepartments,IsActive,ProductTypes,Printer " +
                         "FROM SdPosTerminals " +
                         "ORDER BY TerminalName";
 
@@ -433,6 +444,7 @@ namespace SharedUtils
                     mPosTerminals[lItm].VenueID = JalvaVel.SdlDB.SQLGetId(lTableRow[1]);
                     mPosTerminals[lItm].TermName = JalvaVel.SdlDB.SQLGetString(lTableRow[2]);
                     mPosTerminals[lItm].TermNo = JalvaVel.SdlDB.SQLGetString(lTableRow[3]);
+                    mPosTerminals[lItm].Printer = JalvaVel.SdlDB.SQLGetString(lTableRow[8]);
                     // A null RevGroup becomes 0 here, unlike Load, which uses 1.
                     mPosTerminals[lItm].RevGroup = lTableRow[4]==DBNull.Value ? 0 : Convert.ToInt32(lTableRow[4]);
                            

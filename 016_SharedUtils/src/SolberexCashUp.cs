@@ -50,7 +50,7 @@ namespace SharedUtils
             else
             {
                 List<int> lCashUpIDsInConsolidatedCashUp = getConsCashUpIDs(pCashUpID);
-                // With no IDs in the consolidated cash-up, lWhere stays empty and lCashUpIDs stays
+                // With no IDs in the consolidated cash-up, lWhere selects pCashUpID alone and lCashUpIDs stays
                 // empty, so the query below falls back to the CashUpNumber-only subqueries.
                 if (lCashUpIDsInConsolidatedCashUp.Count > 0)
                 {
@@ -64,6 +64,10 @@ namespace SharedUtils
 
                     lWhere += "CashUpNumber IS NOT NULL AND T.CashUpNumber IN ( " + lCashUpIDs + " )";
                 }
+                else
+                {
+                    lWhere += "CashUpNumber IS NOT NULL AND T.CashUpNumber=" + pCashUpID.ToString();
+                }
             }
             Cursor.Current = Cursors.WaitCursor;
 
@@ -73,9 +77,9 @@ namespace SharedUtils
             // appended piece must balance against this prefix.
             if (string.IsNullOrEmpty(lCashUpIDs))
             {
-                // Without an ID list, each subquery matches on the outer row's CashUpNumber only.
+                // Without an ID list, each subquery matches on the outer row's CashUpNumber and UserID only.
                 // No reversal negation is applied.
-                lCashUpIDString = ",(SELECT SUM(CAST(Amount AS DECIMAL(19,4))) FROM SdTransactions TT WHERE TT.CashUpNumber=T.CashUpNumber";
+                lCashUpIDString = ",(SELECT SUM(CAST(Amount AS DECIMAL(19,4))) FROM SdTransactions TT WHERE TT.CashUpNumber=T.CashUpNumber AND TT.UserID=T.UserID";
             }
             else
             {
@@ -84,8 +88,8 @@ namespace SharedUtils
                 // rather than CashUpNumber and UserID.
                 lCashUpIDString = ",(SELECT SUM(CAST((CASE WHEN TT.Reversed_CashUpNumber > 0 THEN Amount * -1 ELSE Amount END) AS DECIMAL(19,4)))" +
                                   "  FROM SdTransactions TT " +
-                                  " WHERE ((TT.CashUpNumber IN (" + lCashUpIDs + ") AND TT.UserID=T.UserID)" +
-                                  " OR (TT.Reversed_CashUpNumber IN (" + lCashUpIDs + ") AND TT.Change_UserID=T.UserID))";
+                                  " WHERE ((TT.CashUpNumber IN (" + lCashUpIDs + ") AND TT.CashUpNumber=T.CashUpNumber AND TT.UserID=T.UserID)" +
+                                  " OR (TT.Reversed_CashUpNumber IN (" + lCashUpIDs + ") AND TT.Reversed_CashUpNumber=T.CashUpNumber AND TT.Change_UserID=T.UserID))";
             }
 
             // Columns come back in this order: 0 UserID, 1 CashUpNumber, 2 date, 3 CashedUpSales,
@@ -323,8 +327,9 @@ namespace SharedUtils
                         lItem.SubItems.Add(lCashedupSales.ToString("0.00"));
                         lItem.SubItems.Add(lCashOverUnder.ToString("0.00"));
                         lItem.SubItems.Add(lCash.ToString("0.00"));
-                        // Unlike the per-user rows, no payout sub-item is added here. Every later
-                        // column sits one position earlier than in a per-user row.
+                        // As in the per-user rows, a payout sub-item is added here. Every later
+                        // column sits in the same position as in a per-user row.
+                        lItem.SubItems.Add(lPayout.ToString("0.00"));
                         lItem.SubItems.Add(lCreditCard.ToString("0.00"));
                         lItem.SubItems.Add(lTransfer.ToString("0.00"));
                         lItem.SubItems.Add(lOtherPayment.ToString("0.00"));

@@ -33,8 +33,8 @@ namespace SharedUtils
         bool mCanCreateNewStockTake = true;
         /// <summary>
         /// Set by ConductButton_Click from the selected row's storage area name.
-        /// QuickStockTakeBtn_Click passes it to SaveStockTakeList, so there it holds whatever the
-        /// last Create Stock Item List left, or zero if that was never run.
+        /// QuickStockTakeBtn_Click passes the new schedule's own storage area id to SaveStockTakeList
+        /// instead.
         /// </summary>
         int mStorageAreasID;
 
@@ -74,8 +74,8 @@ namespace SharedUtils
 
         /// <summary>
         /// Rebuilds the list from the server. Only rows whose date for the chosen stage (created,
-        /// completed or updated) falls within the From/To pickers are kept. The bounds are
-        /// inclusive, and the comparison includes the time of day.
+        /// completed or updated) falls within the From/To pickers are kept. The From bound is
+        /// inclusive and includes the time of day. The To bound takes in the whole of its day.
         /// </summary>
         private void loadSchedules(bool showDeleted = false)
         {
@@ -102,9 +102,9 @@ namespace SharedUtils
                 d2 = SdlDB.SQLGetDateTime(dr[4]); //Stock Taken Date
                 d3 = SdlDB.SQLGetDateTime(dr[10]); //date Stock Updated
 
-                if ((ScheduleRadioButton.Checked && (d1 >= FromDatePicker.Value) && (d1 <= ToDatePicker.Value)) ||
-                    (CompletedRadioButton.Checked && (d2 >= FromDatePicker.Value) && (d2 <= ToDatePicker.Value)) ||
-                    (UpdatedRadioButton.Checked && (d3 >= FromDatePicker.Value) && (d3 <= ToDatePicker.Value)))
+                if ((ScheduleRadioButton.Checked && (d1 >= FromDatePicker.Value) && (d1 < ToDatePicker.Value.Date.AddDays(1))) ||
+                    (CompletedRadioButton.Checked && (d2 >= FromDatePicker.Value) && (d2 < ToDatePicker.Value.Date.AddDays(1))) ||
+                    (UpdatedRadioButton.Checked && (d3 >= FromDatePicker.Value) && (d3 < ToDatePicker.Value.Date.AddDays(1))))
                 {
 
 
@@ -861,7 +861,7 @@ namespace SharedUtils
                 SdlDB.DBServer.AddProductToStockList(ScheduleID, SdlCache.ActiveUserID, _ProductID);
             }
             
-            SdlDB.DBServer.SaveStockTakeList(ScheduleID, SdlCache.ActiveUserID, mStorageAreasID);
+            SdlDB.DBServer.SaveStockTakeList(ScheduleID, SdlCache.ActiveUserID, _StorageAreaID);
             StockTakeRecord _StockTakeRecordForm = new StockTakeRecord(ScheduleID, _StorageAreaID);
             _StockTakeRecordForm.ShowDialog(this);
             
@@ -899,7 +899,7 @@ namespace SharedUtils
 
         /// <summary>
         /// Runs on Form Load. It shows the last month, starting from midnight of the same day one
-        /// month back, up to the current moment.
+        /// month back, up to the end of the current day.
         /// </summary>
         private void LoadDates(object sender, EventArgs e)
         {

@@ -433,9 +433,9 @@ namespace SharedUtils
             outTotalAvailable = getCellValue(pRow.Cells[hdrBalanceAvailable.Index].Value);
             decimal balanceAvailableSmaller = getCellValue(pRow.Cells[hdrBalanceAvailableSmaller.Index].Value);
 
-            // If nothing is available in either unit, the method returns early. Then only the
-            // recorded main units count, and recorded smaller units are left out of the total.
-            if (balanceAvailableSmaller <= 0 && outTotalAvailable <= 0) return;
+            // If nothing is available in either unit and no smaller units are recorded, the method
+            // returns early. Then only the recorded main units count.
+            if (balanceAvailableSmaller <= 0 && outTotalAvailable <= 0 && unitsRecordedSmaller <= 0) return;
 
             if (pProduct == null) pProduct = SdlCache.GetProduct(productID);
             if (pProduct == null) return;
@@ -562,7 +562,7 @@ namespace SharedUtils
                 // quantities are directly comparable.
                 prevAmountOnHand = getTotalInMeasurement(prod, pUnitsRecorded, pUnitsRecordedSmaller);
 
-                sql = "UPDATE SdlStockTake SET UnitsRecorded=" + amountOnHand + " ,UserID=" + SdlDB.SQLSetIdStr(SdlCache.ActiveUserID) +
+                sql = "UPDATE SdlStockTake SET UnitsRecorded=" + amountOnHand.ToString(System.Globalization.CultureInfo.InvariantCulture) + " ,UserID=" + SdlDB.SQLSetIdStr(SdlCache.ActiveUserID) +
                              " WHERE ProductID=" + SdlDB.SQLSetIdStr(productID) + " AND ScheduleID=" + SdlDB.SQLSetIdStr(mScheduleID);
                 // If a row updates no records, only that product is reported and skipped. Other
                 // products still save, and HasAltered stays unchanged for it.

@@ -29,6 +29,9 @@ namespace SharedUtils
                 mPosTerm == null)
                 return mReport;
 
+            if (pIncomingList == null)
+                pIncomingList = new ListView();
+
             decimal TotSales = 0;
             decimal TotExpense = 0;
             decimal TotRevenue = 0;
@@ -100,7 +103,7 @@ namespace SharedUtils
                             // example, two "Food" items of 10 and 15 give one "- Food" line of 25.
                             // mChargesCategoriesNames records the categories already printed.
                             var postedCategories =
-                          mDisplayItems.Sales.Item.GroupBy(i => i.Category)
+                          mDisplayItems.Sales.Item.GroupBy(i => i.Category ?? "")
                           .ToDictionary(i => i.Key, i => i.Sum(categories => categories.Amount));
                             foreach (var posted in mDisplayItems.Sales.Item)
                             {
@@ -128,7 +131,7 @@ namespace SharedUtils
                                         decimal leviesAmount =
                                     postedCategories.Where(g => g.Key == "Levies")
                                     .Select(g => g.Value)
-                                    .Single();
+                                    .SingleOrDefault();
                                         if (leviesAmount != 0)
                                             mReport.Add(getPOSTotalCashupLine("- Levies", leviesAmount));
                                         mChargesCategoriesNames.Add(posted.Category);
@@ -161,7 +164,7 @@ namespace SharedUtils
                         case 6:
                             mChargesPostedCategoriesNames = new List<string>();
                             var postedSalesCategories =
-                          mDisplayItems.PostedSales.Item.GroupBy(i => i.Category)
+                          mDisplayItems.PostedSales.Item.GroupBy(i => i.Category ?? "")
                           .ToDictionary(i => i.Key, i => i.Sum(categories => categories.Amount));
                             foreach (var posted in mDisplayItems.PostedSales.Item)
                             {
@@ -186,7 +189,7 @@ namespace SharedUtils
                                     if (!mChargesPostedCategoriesNames.Contains("Posted " + posted.Category))
                                     {
                                         decimal leviesAmount =
-                                    postedSalesCategories.Where(g => g.Key == posted.Category)
+                                    postedSalesCategories.Where(g => g.Key == (posted.Category ?? ""))
                                     .Select(g => g.Value)
                                     .Single();
                                         if (leviesAmount != 0)
@@ -499,7 +502,7 @@ namespace SharedUtils
                     mReport.Add(getPOSTotalCashupLine("Total Commission Due", TotCommDues));
                 // Reloaded with consolidated set, so the declared lines cover the whole group of
                 // cash-ups that belongs to this number.
-                mUserCashOnHand = SdlDB.DBServer.LoadUserCashPayments(
+                mUserCashOnHand = CashUpNumber == "" ? null : SdlDB.DBServer.LoadUserCashPayments(
                     Convert.ToInt32(CashUpNumber), pIsConsolidated);
                 if (mUserCashOnHand != null)
                 {

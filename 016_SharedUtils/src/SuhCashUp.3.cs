@@ -441,7 +441,7 @@ namespace SharedUtils
         /// <summary>
         /// Closes off the user's open transactions and returns the new cash-up number through
         /// pCashUpID. For users under float control, the cash count is taken first and the float is
-        /// then reset to zero. Any exception is swallowed and gives false.
+        /// then reset to zero. Any exception is shown and gives false.
         /// </summary>
         private bool doCashUp(int pUserID, out int pCashUpID)
         {
@@ -498,7 +498,12 @@ namespace SharedUtils
                     SdlDB.DBServer.SaveUser(ref tmpUser);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ret = false;
+                CashUpButton.Enabled = true;
+                MessageBox.Show(null, ex.Message, "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
 
             return ret;
         }

@@ -507,7 +507,7 @@ namespace SharedUtils
                     {
                         // With local printing the lines are held keyed by the last cash-up id and
                         // printed when the form closes.
-                        PosLocalCahsups.Add(lPosCashUpID, localPosCashup);
+                        PosLocalCahsups.Add(LastCashUpID, localPosCashup);
                     }
                     else
                     {
@@ -521,7 +521,7 @@ namespace SharedUtils
             }
             else if (NewConsID > 0)
             {
-                runReport(SdlCache.ActiveUser.UserID, lPosCashUpID, false);
+                runReport(SdlCache.ActiveUser.UserID, LastCashUpID, false);
                 //also set the screens to show the reports
                 ShowHistory = true;
             }

@@ -320,9 +320,8 @@ namespace SharedUtils
                     //----------
                     if (dSalesAndPostings != 0)
                     {
-                        dSalesAndPostings = dSalesAndPostings + dExpensesTotal;
                         mExcel.setCellValue(excelRow, 2, "Total Postings");
-                        mExcel.setCellValue(excelRow, 3, dSalesAndPostings);
+                        mExcel.setCellValue(excelRow, 3, dSalesAndPostings + dExpensesTotal);
                         mExcel.setCellFontColor(excelRow, 2, Color.White);
                         mExcel.setCellColor(excelRow, 2, Color.Green);
                         mExcel.setCellFontColor(excelRow, 3, Color.White);
@@ -333,7 +332,7 @@ namespace SharedUtils
                     excelRow++;
                     mExcel.setCellValue(excelRow, 2, "Sales + Postings + Levies");
                     // Till sales plus postings. For example, sales of 1000 and postings of 250
-                    // give 1250. When postings exist, this figure also includes posted expenses.
+                    // give 1250. Posted expenses are not included in this figure.
                     mExcel.setCellValue(excelRow, 3, dSalesTotal + dSalesAndPostings);
                     mExcel.setCellFontColor(excelRow, 2, Color.White);
                     mExcel.setCellColor(excelRow, 2, Color.Green);

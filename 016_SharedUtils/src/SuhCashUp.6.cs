@@ -40,6 +40,7 @@ namespace SharedUtils
             decimal floatReceived, floatCountedReceived;
             bool floatControlledPOSAssistant = false;
             bool cashBalanceAdded = false;
+            bool payOutsAdded = false;
             int floatStatementIndex = 0;
             var CashupDateTime = getCashUpDate(pCashUpID, false);
 
@@ -316,7 +317,8 @@ namespace SharedUtils
                         // dt is reassigned here while the outer foreach is still enumerating the
                         // payments table. The loop keeps the table it started with, because
                         // foreach captured dt.Rows before the reassignment.
-                        dt = getSummaryReportPayOuts(pUserID, pCashUpID);
+                        dt = payOutsAdded ? new DataTable() : getSummaryReportPayOuts(pUserID, pCashUpID);
+                        payOutsAdded = true;
                         foreach (DataRow datarow in dt.Rows)
                         {
                             paid = SdlDB.SQLGetDecimal(datarow[3]);

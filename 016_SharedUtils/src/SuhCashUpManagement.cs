@@ -290,6 +290,7 @@ namespace SharedUtils
                         lstItem2.SubItems.Add(mExpandedList[i].time); //n Time
                         lstItem2.SubItems.Add(mExpandedList[i].salesIncl.ToString("0.00")); //n Sales
                         lstItem2.SubItems.Add(mExpandedList[i].expenses.ToString("0.00")); //n Expenses
+                        lstItem2.SubItems.Add(mExpandedList[i].returns.ToString("0.00")); //n Returns
                         lstItem2.SubItems.Add(mExpandedList[i].revenue.ToString("0.00")); //n Revenue
                         lstItem2.SubItems.Add(mExpandedList[i].postedSales.ToString("0.00")); //n Posting Rooms
                         lstItem2.SubItems.Add(mExpandedList[i].postedExpense.ToString("0.00")); //n Posting Expenses
@@ -483,10 +484,10 @@ namespace SharedUtils
         int firstMoneyCol = 1;
         bool incl = false;
         i = xlCashUp.setHeader(Text.Trim());
-        // Columns 21 and 22 hold Float Received and Short/Over. They are hidden in this per-row
+        // Columns 22 and 23 hold Float Received and Short/Over. They are hidden in this per-row
         // export.
-        xlCashUp.setColHidden(21);
-        xlCashUp.setColHidden(22); //n Hide Float and Short/Over Columns
+        xlCashUp.setColHidden(22);
+        xlCashUp.setColHidden(23); //n Hide Float and Short/Over Columns
         xlCashUp.setCellValue(i, c++, "User");
         xlCashUp.setCellValue(i, c++, "Nr:");
         // The time format is applied to the Time column before c moves past it.
@@ -1671,7 +1672,7 @@ namespace SharedUtils
             case 14: //n Other Total Payments
               decimal otherPaymentsAmount = Convert.ToDecimal(sb.Text.Trim());
               if (otherPaymentsAmount != 0)
-              { List<SuhCashUp.OtherPayments> outstandingList = getAllOtherPayments(cashupNumber, false, null);
+              { List<SuhCashUp.OtherPayments> outstandingList = getAllOtherPayments(cashupNumber, mSummarizeCashups, cashups);
                 if (outstandingList != null)
                 { foreach (var itemOutstanding in outstandingList)
                   { foreach (var item in SdlCache.Payments)
@@ -1735,7 +1736,7 @@ namespace SharedUtils
 
             case 22: //n Short/Over
               // The cash-control section is only printed for cash-ups that have a float.
-              floatAmount = getClosedToAmount("Float Amount", cashupNumber);
+              floatAmount = mSummarizeCashups ? getCashupManagementClosedToAmount("Float Amount", cashups) : getClosedToAmount("Float Amount", cashupNumber);
               if (floatAmount != 0)
               {
                 strPrintLineArrayList.Add(string.Empty);

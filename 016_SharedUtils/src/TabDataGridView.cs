@@ -22,7 +22,7 @@ namespace SharedUtils
         }
         protected override bool ProcessDataGridViewKey(KeyEventArgs e)
         {
-            if (e.KeyCode == (Keys.Tab))
+            if (e.KeyData == (Keys.Tab))
             {
                 processTabKey();
 

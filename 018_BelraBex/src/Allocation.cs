@@ -151,7 +151,7 @@ namespace BelraBex
                     db.AddParameter("@ToDate", DbType.DateTime, Utils.SQLSetDateTimeParm(mToDate), ParameterDirection.Input);
                     db.AddParameter("@AllocationDays", DbType.Int32, Utils.SQLSetIdParm(mAllocationDays), ParameterDirection.Input);
                     db.AddParameter("@AccountID", DbType.Int32, Utils.SQLSetIdParm(mAccountID), ParameterDirection.Input);
-                    db.AddParameter("@Locked", DbType.DateTime, Utils.SQLGetObjectBoolean(mLocked), ParameterDirection.Input);
+                    db.AddParameter("@Locked", DbType.Boolean, Utils.SQLGetObjectBoolean(mLocked), ParameterDirection.Input);
                     // Success means at least one row was changed; an update whose id no longer
                     // exists returns false without throwing.
                     success = (db.ExecuteNonQuery() > 0);

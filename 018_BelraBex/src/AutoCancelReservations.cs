@@ -263,7 +263,7 @@ namespace BelraBex
                                 // text after the first comma.
                                 string[] strNameArr = fnDatabase.SQLGetString(reader, 4).Trim().Split(',');
                                 pData.GuestFirstName = strNameArr[0];
-                                pData.GuestLastName = strNameArr[1];
+                                pData.GuestLastName = strNameArr.Length > 1 ? strNameArr[1] : string.Empty;
 
                                 pData.DateArrival = fnDatabase.SQLGetDateTime(reader, 5);
                                 pData.DateDeparture = fnDatabase.SQLGetDateTime(reader, 6);

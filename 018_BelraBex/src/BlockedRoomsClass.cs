@@ -95,14 +95,14 @@ namespace BelraBex
                 // range or starts after it. For a range of 10 to 12, a block from 12 to 15 is
                 // included, and one from 8 to 9 is not. Only active rows with Block status count.
                 sql = "SELECT ProductID,ReservationID,DateArrival,DateDepart,StartTime,EndTime,Remarks FROM SdReservations" +
-                       " WHERE NOT (DateArrival > @DateArrivalTo OR DateDepart < @DateArrivalFrom) AND IsActive=" + DatabaseHandler.SQLBoolean(true) + " AND ReservationStatusID=" + ((int)Enums.ReservationStatus.Block).ToString();
+                       " WHERE NOT (DateArrival >= @DateArrivalTo OR DateDepart < @DateArrivalFrom) AND IsActive=" + DatabaseHandler.SQLBoolean(true) + " AND ReservationStatusID=" + ((int)Enums.ReservationStatus.Block).ToString();
                 using (var db = DatabaseHandler.GetDatabaseHandler())
                 {
                     db.CreateCommand(sql);
-                    // Both bounds are reduced to midnight, so any times passed in are ignored when
-                    // filtering.
+                    // Both bounds are reduced to midnight, the upper one to midnight after the end
+                    // date, so any times passed in are ignored when filtering.
                     db.AddParameter("@DateArrivalFrom", DbType.DateTime, pFromDate.Date,System.Data.ParameterDirection.Input);
-                    db.AddParameter("@DateArrivalTo", DbType.DateTime, pToDate.Date, System.Data.ParameterDirection.Input);
+                    db.AddParameter("@DateArrivalTo", DbType.DateTime, pToDate.Date.AddDays(1), System.Data.ParameterDirection.Input);
 
                     using (var reader = db.ExecuteReader())
                     {
@@ -237,9 +237,11 @@ namespace BelraBex
                 resRoom = new SdhReservation(r.ReservationID);
                 if (resRoom != null)
                 {
-                    // Blocks are re-saved only when a calendar date differs. A change that only
-                    // moves the time of day is skipped.
-                    if((resRoom.DateArrival.Date != pFromDate.Date) || (resRoom.DateDeparture.Date != pToDate.Date))
+                    // Blocks are re-saved only when a calendar date differs, or, on a room that
+                    // is not a 24-hour product (one that keeps start and end times), the start or
+                    // end time differs.
+                    if((resRoom.DateArrival.Date != pFromDate.Date) || (resRoom.DateDeparture.Date != pToDate.Date) ||
+                       (!SdhProducts.Is24Hours(resRoom.ProductID) && ((resRoom.StartTime != pFromDate.ToString("HH:mm")) || (resRoom.EndTime != pToDate.ToString("HH:mm")))))
                     {
                         resRoom.DateArrival = pFromDate;
                         resRoom.DateDeparture = pToDate;

@@ -179,19 +179,17 @@ namespace BelraBex {
                                 vTrans += "</tr>";
                             }
 
-                            // vBalance gains the full payment, while the cells below subtract
-                            // vRemainder only for display. The stored running balance therefore
-                            // drifts from the shown one by each payment's allocated part. Example:
-                            // a 100.00 payment with 40.00 allocated shows 60.00, but vBalance
-                            // grows by 100.00.
-                            vBalance += _vPayment.mAmount;
+                            // vBalance gains only the unallocated part of the payment. Example:
+                            // a 100.00 payment with 40.00 allocated shows 60.00, and vBalance
+                            // grows by 60.00.
+                            vBalance += _vPayment.mAmount - vRemainder;
 
                             vTrans += "<tr>";
                             vTrans += getTableData((_vPayment.mDate != SqlDateTime.MinValue.Value) ? _vPayment.mDate.ToString("dd MMMM yy") : "", true, "left", 1);
                             vTrans += getTableData("", true, "center", 1);
                             vTrans += getTableData(_vPayment.mDescription, true, "left", 1);
                             vTrans += getTableData((_vPayment.mAmount - vRemainder).ToString("0.00"), true, "right", 1);
-                            vTrans += getTableData((vBalance - vRemainder).ToString("0.00"), true, "right", 1);
+                            vTrans += getTableData(vBalance.ToString("0.00"), true, "right", 1);
                             vTrans += "</tr>";
                             // Only the unallocated part, the payment amount less its allocations,
                             // counts toward both totals.
@@ -242,17 +240,16 @@ namespace BelraBex {
                                 vTrans += "</tr>";
                             }
 
-                            // As with payments, the full expense amount is added while the
-                            // displayed cells subtract vRemainder, so the shown balance and
-                            // vBalance can diverge.
-                            vBalance += _vExpense.mAmount;
+                            // As with payments, only the unallocated part of the expense is
+                            // added to vBalance.
+                            vBalance += _vExpense.mAmount - vRemainder;
 
                             vTrans += "<tr>";
                             vTrans += getTableData((_vExpense.mDate != SqlDateTime.MinValue.Value) ? _vExpense.mDate.ToString("dd MMMM yy") : "", true, "left", 1);
                             vTrans += getTableData("", true, "center", 1);
                             vTrans += getTableData(_vExpense.mDescription, true, "left", 1);
                             vTrans += getTableData((_vExpense.mAmount - vRemainder).ToString("0.00"), true, "right", 1);
-                            vTrans += getTableData((vBalance - vRemainder).ToString("0.00"), true, "right", 1);
+                            vTrans += getTableData(vBalance.ToString("0.00"), true, "right", 1);
                             vTrans += "</tr>";
                             pBalance += _vExpense.mAmount - vRemainder;
                             pUnAllocated += _vExpense.mAmount - vRemainder;

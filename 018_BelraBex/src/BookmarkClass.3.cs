@@ -109,7 +109,7 @@ namespace BelraBex
                                 }
                                 lTransSummary += "</tr>";
 
-                                List<string> mPaymentData = new List<string>();
+                                List<string[]> mPaymentData = new List<string[]>();
                                 if ((pDebtor.PaymentAllocations != null))
                                 {
                                     for (int ii = 0; ii < pDebtor.PaymentAllocations.Count; ii++)
@@ -117,16 +117,16 @@ namespace BelraBex
                                         if (pDebtor.PaymentAllocations[ii].mInvoiceID == debtInv.mInvoiceID)
                                         {
                                             lRunningTotal += pDebtor.PaymentAllocations[ii].mAmount;
-                                            // Each allocation is packed as seven comma-separated
-                                            // fields: "<tr>", date, empty invoice cell,
+                                            // Each allocation is packed as seven fields:
+                                            // "<tr>", date, empty invoice cell,
                                             // description, amount, running total, "</tr>". The
-                                            // split below reads them back by position 0 to 6.
-                                            mPaymentData.Add("<tr>" + "," +
-                                                                (pDebtor.PaymentAllocations[ii].mDate != SqlDateTime.MinValue.Value ? pDebtor.PaymentAllocations[ii].mDate.ToString("dd MMMM yy") : "") + ",,"
-                                                                + WebUtility.HtmlEncode(pDebtor.PaymentAllocations[ii].mDescription) + ","
-                                                                + pDebtor.PaymentAllocations[ii].mAmount.ToString("0.00") + ","
-                                                                + lRunningTotal.ToString("0.00")
-                                                              + ",</tr>");
+                                            // code below reads them back by position 0 to 6.
+                                            mPaymentData.Add(new string[] { "<tr>",
+                                                                (pDebtor.PaymentAllocations[ii].mDate != SqlDateTime.MinValue.Value ? pDebtor.PaymentAllocations[ii].mDate.ToString("dd MMMM yy") : ""), "",
+                                                                WebUtility.HtmlEncode(pDebtor.PaymentAllocations[ii].mDescription),
+                                                                pDebtor.PaymentAllocations[ii].mAmount.ToString("0.00"),
+                                                                lRunningTotal.ToString("0.00"),
+                                                              "</tr>" });
                                         }
                                     }
                                 }
@@ -140,7 +140,7 @@ namespace BelraBex
                                         // days old figure is repeated there from the invoice date.
                                         if (ii == mPaymentData.Count - 1)
                                         {
-                                            string[] lValues = mPaymentData[ii].Split(',');
+                                            string[] lValues = mPaymentData[ii];
                                             lTransSummary += lValues[0];
                                             lTransSummary += getTableData(lValues[1], true, "left", 1);
                                             lTransSummary += getTableData(lValues[2], true, "center", 1);

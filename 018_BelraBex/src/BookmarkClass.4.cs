@@ -115,7 +115,7 @@ namespace BelraBex
                                     // never do. The description comes from p, whose entries are
                                     // matched by product for non-accommodation types and by
                                     // product type for everything else.
-                                    if (T.mPackageID > 1 && mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
+                                    if (T.mPackageID > 1 && mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && p.mRateVals != null)
                                     {
                                         if (SdlCache.IsTypeNonAccommodation(nTransProductTypeID))
                                         {
@@ -453,7 +453,7 @@ namespace BelraBex
                         strReturn = strReturn + getTableData(T.mAmount.CurrenceyFormat(mActiveVenue.CurrencySymbol), true, "right", 1);
                         // This amount adds to dTotAmnt, which is not used in the footer. The
                         // footer takes expenses from dTotExpenseAmnt (net) plus dTotExpTax, and
-                        // payments from dTotPaymentAmnt (gross).
+                        // payments from dTotPaymentNet plus dTotPaymentTax.
                         dTotAmnt = dTotAmnt + T.mAmount;
 
                         if (T.mExpenseTypeID > 0)
@@ -493,8 +493,8 @@ namespace BelraBex
             dTotNet = dSubTotal + dTotExpenseAmnt + TotLevies + dGrandTotal;
 
             // Despite its name, dTotQty holds the footer grand total: net charges and expenses
-            // plus all tax plus the full payment amounts. It is never a count of quantities.
-            dTotQty = dTotNet + dTotPaymentAmnt;
+            // plus all tax plus the net payment amounts. It is never a count of quantities.
+            dTotQty = dTotNet + dTotPaymentNet;
 
             strReturn = strReturn + "<tr>";
             strReturn = strReturn + "<th colspan=\"3\" style=\"background-color:" + strColor + "\"></th>";
@@ -620,8 +620,8 @@ namespace BelraBex
                     strReturn = strReturn + getTableData(T.mQuantity.ToString(""), true, "center", 1);
                     // The unit price here is derived as amount divided by quantity, not taken from
                     // mUnitPrice. For example, 300 over 3 gives 100. A row whose quantity is zero
-                    // throws on this division.
-                    strReturn = strReturn + getTableData((T.mAmount / T.mQuantity).CurrenceyFormat(mActiveVenue.CurrencySymbol), true, "right", 1);
+                    // shows mUnitPrice instead.
+                    strReturn = strReturn + getTableData((T.mQuantity != 0 ? T.mAmount / T.mQuantity : T.mUnitPrice).CurrenceyFormat(mActiveVenue.CurrencySymbol), true, "right", 1);
                     strReturn = strReturn + getTableData(T.mAmount.CurrenceyFormat(mActiveVenue.CurrencySymbol), true, "right", 1);
                     strReturn = strReturn + "</tr>";
 

@@ -69,7 +69,7 @@ namespace BelraBex
 			}
 
 			mLevyExists = false;
-			foreach(var T in pTrans){
+			foreach(var T in pTrans ?? new List<SdhTransaction.sTransDispInfo>()){
 				// Levy-column rule: the column is shown when any row has a non-zero levy. The loop
 				// stops at the first such row, and an empty list leaves it false. Every header,
 				// data and total row below must add or skip exactly one levy cell on this same
@@ -81,8 +81,8 @@ namespace BelraBex
 			// Local amounts are hidden only when foreign currency is active and the reservation
 			// opts out. Foreign amounts use their own opt-out, and they are also gated on
 			// ActivateForeignCurrency wherever they are written.
-			mShowLocalRates = !(mActiveVenue.ActivateForeignCurrency && pRes.ExcludeLocalPricePDF);
-			mShowForeignRates = !pRes.ExcludeForeignPricePDF;
+			mShowLocalRates = !(mActiveVenue.ActivateForeignCurrency && pRes != null && pRes.ExcludeLocalPricePDF);
+			mShowForeignRates = pRes == null || !pRes.ExcludeForeignPricePDF;
 
 			var mHTML = "<table border=\"0\" cellpadding=\"3\" cellspacing=\"1\" style=\"table-layout: fixed; /*newFontSize*/  width:100%\">";
 			mHTML += "<tbody>";
@@ -1141,7 +1141,7 @@ namespace BelraBex
 				// product row already carried a levy and the booking is not a summarised package
 				// that keeps its levy inside the package. This keeps a levy from being counted
 				// twice.
-				bool lIsPackage = SdhRateNames.IsPackage(pRes.RateNameID, pRes.CustomRateID);
+				bool lIsPackage = pRes != null && SdhRateNames.IsPackage(pRes.RateNameID, pRes.CustomRateID);
 				decimal P1 = 0;
 				decimal P2 = 0;
 				if(!(SdlCache.ActiveVenue.InvoiceSummarisePackages && !SdlCache.ActiveVenue.InvoiceExclLevyFromPackage && lIsPackage))

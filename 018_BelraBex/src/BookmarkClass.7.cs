@@ -31,12 +31,12 @@ namespace BelraBex {
                 }
             }
 
-            foreach (SdhTransaction.sTransDispInfo T in pTrans) {
+            foreach (SdhTransaction.sTransDispInfo T in pTrans ?? new List<SdhTransaction.sTransDispInfo>()) {
                 if (T.mLevies != 0)
                     break;
             }
 
-            foreach (SdhTransaction.sTransDispInfo T in pTrans) {
+            foreach (SdhTransaction.sTransDispInfo T in pTrans ?? new List<SdhTransaction.sTransDispInfo>()) {
                 if (T.mTax != 0)
                     break;
             }
@@ -45,8 +45,8 @@ namespace BelraBex {
             // does, they show unless the reservation excludes local prices. The foreign column
             // shows only when the venue has foreign currency and the reservation does not exclude
             // foreign prices.
-            this.mShowLocalRates = !mActiveVenue.ActivateForeignCurrency || !pRes.ExcludeLocalPricePDF;
-            this.mShowForeignRates = !pRes.ExcludeForeignPricePDF;
+            this.mShowLocalRates = !mActiveVenue.ActivateForeignCurrency || !(pRes?.ExcludeLocalPricePDF ?? false);
+            this.mShowForeignRates = !(pRes?.ExcludeForeignPricePDF ?? false);
 
             // Every row must emit the same number of cells as this header: four local cells (or
             // three without local prices) plus one trailing foreign cell. That foreign cell is
@@ -99,7 +99,7 @@ namespace BelraBex {
             decimal l_PackageValue = 0; // Expenses Total
 
             decimal l_TotAmt = 0;       // Grand Total
-            decimal l_TotTax = 0;       // Expenses and Payments VAT
+            decimal l_TotTax = 0;       // Expenses VAT
 
             decimal l_SubAmt = 0;       // Expenses excl VAT
             decimal l_SubTax = 0;       // Expenses VAT
@@ -541,7 +541,7 @@ namespace BelraBex {
                 // total from expenses plus a payment of -100 with no tax gives -50 excl and -42.50
                 // total.
                 l_AmtPyts = (l_SubAmt + l_SubAmtPy);
-                l_TotTax = (l_SubTax + l_SubRevPy);
+                l_TotTax = l_SubTax;
                 l_PytsTotal = (l_SubBalPy + l_PackageValue);
 
                 if (l_ShowAfterPayment && mActiveVenue.ShowSubTotals)
@@ -830,10 +830,10 @@ namespace BelraBex {
                 decimal l_ExclTaxTot = 0;
                 decimal l_ExclTotalPckg = 0;
 
-                // These reads assume pRes is not null. The rate name together with the custom rate
-                // decides whether the reservation is on a package.
-                int l_RateNameID = pRes.RateNameID;
-                int l_CustomRateID = pRes.CustomRateID;
+                // The rate name together with the custom rate decides whether the reservation is
+                // on a package. Without a reservation it is not.
+                int l_RateNameID = pRes?.RateNameID ?? -1;
+                int l_CustomRateID = pRes?.CustomRateID ?? -1;
                 bool l_IsPackage = SdhRateNames.IsPackage(l_RateNameID, l_CustomRateID);
                 // Levies count as inside the package only when the venue summarises packages and
                 // does not exclude levies from them.
@@ -851,7 +851,7 @@ namespace BelraBex {
                     }
                 }
 
-                // With the example values — charge tax 16.30, expense and payment tax 7.50, and no
+                // With the example values — charge tax 16.30, expense tax 7.50, and no
                 // extra levy tax — the tax row shows 23.80.
                 l_SubTaxPckg = (l_TaxChrgs + l_TotTax + l_ExclTotalPckg);
                 // The sub-total is charges excl 100, plus expenses excl 50, plus levies on charges

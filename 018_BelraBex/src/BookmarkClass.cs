@@ -379,9 +379,9 @@ namespace BelraBex
             loStartTable = loStartTable + "<th style=\"background-color:" + loColorWhite + "; text-align:right; font-family: Arial, Helvetica, sans-serif; vertical-align:middle;><span style=\"color:" + loColorWhite + "\">" + lnRowTax.CurrenceyFormat(mActiveVenue.CurrencySymbol) + "</span></th>";
             loStartTable = loStartTable + "</tr>";
 
-            // The order total is rebuilt from parts. For example, subtotal 100 + tax 15 +
+            // The order total is rebuilt from parts. For example, subtotal 100 + line tax 15 +
             // (delivery 20 - discount 10) gives 125.
-            lnDetailTotal = lnTotal + lnRowTax + (pDeliveryAmount - pDiscountAmount);
+            lnDetailTotal = lnTotal + (lnRowTax - pDeliveryTaxAmount + pDiscountTaxAmount) + (pDeliveryAmount - pDiscountAmount);
             loStartTable = loStartTable + "<tr>";
             loStartTable = loStartTable + "<th colspan=\"4\" style=\"background-color:" + loColorWhite + "\"></th>";
             loStartTable = loStartTable + "<th style=\"background-color:" + loColorWhite + "; text-align:right; font-family: Arial, Helvetica, sans-serif; vertical-align:middle;><span style=\"color:" + loColorWhite + "\">Total Order:</span></th>";

@@ -430,11 +430,12 @@ namespace BelraBex {
                                 R.DateDeparture = R.DateDeparture.Add(EndTS);
                             }
 
-                            // The status colours are the default. The stored reservation colours
-                            // read above are replaced here, and they come back only through the
-                            // IsSpecialColor branch.
+                            // The status colours are the default. When the status is found, the
+                            // stored reservation colours read above are replaced here, and they
+                            // come back only through the IsSpecialColor branch.
                             SdlReservationStatus ReservationStatus = getReservationStatus(R.ReservationStatusID);
                             R.ReservationStatus = ReservationStatus;
+                            if (ReservationStatus != null) {
                             R.ForeColor = Color.FromArgb(
                                         0,
                                         ReservationStatus.ColFontR,
@@ -447,6 +448,7 @@ namespace BelraBex {
                                 ReservationStatus.ColFillG,
                                 ReservationStatus.ColFillB
                                 );
+                            }
 
                             // The reservation's own colours replace the status colours for
                             // statuses below 3. For status 3 and above, they apply only when the

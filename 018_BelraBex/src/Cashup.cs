@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using static BelraBex.Structs;
 
@@ -1174,7 +1175,7 @@ namespace BelraBex
                         // Cashing up more than one user, or a user other than the active one,
                         // needs permission 301. Without it the method returns with no message
                         // text.
-                        if (!SdlCache.UserMayExecute(pUserID, 301))
+                        if (!SdlCache.UserMayExecute(pActiveUserID, 301))
                         {
                             return lReturn;
                         }
@@ -1185,7 +1186,7 @@ namespace BelraBex
                     {
                         if (!lOtherUsers && lUserIDs[x] != pActiveUserID)
                         {
-                            if (!SdlCache.UserMayExecute(pUserID, 301))
+                            if (!SdlCache.UserMayExecute(pActiveUserID, 301))
                             {
                                 return lReturn;
                             }
@@ -1335,7 +1336,7 @@ namespace BelraBex
                     // fetched while the SQL text is built, before the transaction starts.
                     lSql += " INSERT INTO SXCashUps ( LinkID, CashUpNumber, FloatReceived, Total ) VALUES ( " +
                          SdlSequence.GetNextValue("SXCashUps").ToString() + ", @LatestCashupID" +
-                        ", " + (lUser.FloatAmount > 0 ? lUser.FloatAmount : 0).ToString() + ", " + lTotalCashOnHand.ToString() + ");";
+                        ", " + (lUser.FloatAmount > 0 ? lUser.FloatAmount : 0).ToString(CultureInfo.InvariantCulture) + ", " + lTotalCashOnHand.ToString(CultureInfo.InvariantCulture) + ");";
                 }
 
                 // The final SELECT returns the number used, which becomes pCashUpID.
@@ -1966,7 +1967,7 @@ namespace BelraBex
         private static DataModel cashupReturns(string pCashupWhereStr, bool pPosted)
         {
             string strSQL = "";
-            string strProductNameSelect = "(SELECT SdlExpenseTypes.Name FROM SdlExpenseTypes WHERE SdlExpenseTypes.ExpenseTypeID = SdTransactions.ExpenseTypeID) As Expense, ";
+            string strProductNameSelect = "ISNULL((SELECT (SdlProducts.Name + ' - ' + SdlProducts.Description) FROM SdlProducts WHERE SdlProducts.ProductID = SdTransactions.ProductID), (SELECT (SdlLevies.Name + ' - ' + SdlLevies.Description) FROM SdlLevies WHERE SdlLevies.LevyID = SdTransactions.LevyID)) AS AccProduct, ";
 
             if (!pPosted)
             {
@@ -1982,6 +1983,8 @@ namespace BelraBex
             ", SdTransactions.DateEffective, SdTransactions.AccountID, SdTransactions.Comments" +
             ", SdTransactions.UserID, SdTransactions.ExpenseTypeID, SdTransactions.Cancel_TransactionID" +
             ", SdTransactions.ForexCurrencyID,SdTransactions.PosTabID,SdTransactions.TransactionID,SdTransactions.ChargedByUserID";
+
+            strSQL += ", SdTransactions.ProductID, SdTransactions.LevyID";
 
             strSQL += " ORDER BY SdTransactions.UserID,SdTransactions.ExpenseTypeID";
 
@@ -3101,9 +3104,15 @@ namespace BelraBex
                 // Float and counted cash exist only for a closed cash-up.
                 if (pCashUpID > 0)
                 {
-                    getLastRowsData(pUserID, pCashUpID);
-                    dft.FloatReceived = mReportTotals.FloatReceived;
-                    dft.CashDenomination = mReportTotals.CashDenomination;
+                    List<int> lastRowsIDs = pIsConsolidated ? getConsCashUpIDs(pCashUpID) : new List<int>() { pCashUpID };
+                    foreach (int lastRowsID in lastRowsIDs)
+                    {
+                        mReportTotals.FloatReceived = 0;
+                        mReportTotals.CashDenomination = 0;
+                        getLastRowsData(pUserID, lastRowsID);
+                        dft.FloatReceived += mReportTotals.FloatReceived;
+                        dft.CashDenomination += mReportTotals.CashDenomination;
+                    }
                 }
 
                 cuRow = new CashUpHeadingModel();

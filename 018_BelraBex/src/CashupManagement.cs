@@ -171,7 +171,7 @@ namespace BelraBex
 
                     mDB.CreateCommand(mStrSQL, null);
                     mDB.AddParameter("@DateStart", System.Data.DbType.DateTime, pData.FromDate, System.Data.ParameterDirection.Input);
-                    mDB.AddParameter("@EndDate", System.Data.DbType.DateTime, pData.ToDate, System.Data.ParameterDirection.Input);
+                    mDB.AddParameter("@EndDate", System.Data.DbType.DateTime, pData.ToDate.Date.AddDays(1).AddMilliseconds(-1), System.Data.ParameterDirection.Input);
 
                     using (System.Data.Common.DbDataReader drow = mDB.ExecuteReader())
                     {
@@ -458,8 +458,8 @@ namespace BelraBex
                                 decimal uCash, uPayout, compCash, compPayout;
                                 getComputerUserValues(intCashUpID, false, out uCash, out uPayout, out compCash, out compPayout);
                                 // Here the float is used as read from the row column 13, which
-                                // this method has already made negative, unlike the summarized
-                                // report where the raw value is used.
+                                // this method has already made negative, as the summarized
+                                // report also does for over/short.
                                 decimal useramount = float1 + uCash + uPayout;
                                 decimal cashamount = float1 + compCash + compPayout;
                                 // Over/short compares magnitudes, not signed amounts: both sides
@@ -563,7 +563,7 @@ namespace BelraBex
                 ManagementUsersData lModel = new ManagementUsersData();
 
                 //Sql string
-                string subselect = ",(SELECT SUM(Amount) FROM SdTransactions TT WHERE TT.CashUpNumber=T.CashUpNumber";
+                string subselect = ",(SELECT CAST(SUM(CASE WHEN TT.Reversed_CashUpNumber IS NOT NULL THEN TT.Amount*(-1) ELSE TT. Amount END) AS DECIMAL(19,4)) FROM SdTransactions TT WHERE (TT.CashUpNumber=T.CashUpNumber OR ( TT.Cancel_TransactionID IS NOT NULL AND T.CashUpNumber = TT.Reversed_CashUpNumber))";
                 string userSQL = pUserDesc != "< ALL >" ? " AND T.UserID=" + SBase.Utils.SQLSetIdParm(pUserID) : "";
                 string mStrSQL = "";
 
@@ -576,8 +576,8 @@ namespace BelraBex
                         string lCashupIDs = "";
                         userSQL = " AND T.UserID=" + item.ToString();
                         // The subselect is reassigned inside the loop to the reversal-aware form;
-                        // the single-user branch instead keeps the simple SUM(Amount) form
-                        // declared above, so reversals are handled differently between the two
+                        // the single-user branch keeps the same form declared above, so
+                        // reversals are handled alike in the two
                         // branches.
                         subselect = ",(SELECT CAST(SUM(CASE WHEN TT.Reversed_CashUpNumber IS NOT NULL THEN TT.Amount*(-1) ELSE TT. Amount END) AS DECIMAL(19,4)) FROM SdTransactions TT WHERE (TT.CashUpNumber=T.CashUpNumber OR ( TT.Cancel_TransactionID IS NOT NULL AND T.CashUpNumber = TT.Reversed_CashUpNumber))";
                         mStrSQL = "SELECT UserID,CashUpNumber,(SELECT TOP 1 DateCashedUp FROM SdTransactions TT WHERE TT.CashUpNumber=T.CashUpNumber)" + subselect + " AND (TT.ReturnedDate IS NULL OR TT.ReturnedDate = CAST('1753-1-1' AS DATETIME)) AND (TT.ProductID IS NOT NULL OR TT.LevyID IS NOT NULL) AND  (TT.PosTabID IS NULL OR TT.ReservationID IS NULL) AND (TT.PosTabID IS NULL OR TT.AccountID IS NULL) AND ((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NULL) AND ((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NULL)) AS CashedUpSales" + subselect + " AND (TT.ProductID IS NOT NULL OR TT.LevyID IS NOT NULL) AND TT.PosTabID IS NOT NULL AND (((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (TT.ReservationID IS NOT NULL OR TT.AccountID IS NOT NULL)))) AS postings" + subselect + " AND TT.ExpenseTypeID IS NOT NULL AND TT.ExpenseTypeID NOT IN (6,27,28,29,19,17,18,26)) AS Expenses" + subselect + " AND ((TT.PaymentTypeID=1))) AS Cash" + subselect + " AND ((TT.PaymentTypeID IN (2,17)))) AS CreditCard" + subselect + " AND ((TT.PaymentTypeID IN (4,8,9)) OR (TT.ExpenseTypeID IN (6)))) AS Transfer" + subselect + " AND TT.PaymentTypeID IS NOT NULL AND TT.PaymentTypeID NOT IN (1,2,17,4,8,9,20)) AS OtherPayments" + subselect + " AND ((TT.PaymentTypeID IN (20)))) AS PayoutPayments " + subselect + " AND ((TT.ExpenseTypeID IN (19,17,18,26)))) AS Gratuities " + subselect + " AND ((TT.ExpenseTypeID  IN (27,29,28)))) AS EmployeeComissions ,(SELECT SUM(FloatReceived) FROM SXCashUps (NOLOCK) WHERE CashUpNumber=T.CashUpNumber),(SELECT SUM(Total) FROM SXCashUps (NOLOCK) WHERE CashUpNumber=T.CashUpNumber)" + subselect + " AND TT.ExpenseTypeID IS NOT NULL AND TT.ExpenseTypeID NOT IN (6,27,28,29,19,17,18,26) AND TT.PosTabID IS NOT NULL AND (((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (TT.ReservationID IS NOT NULL OR TT.AccountID IS NOT NULL)))) AS Expensepostings" + subselect + " AND TT.PaymentTypeID IS NOT NULL AND TT.PosTabID IS NOT NULL AND (((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (TT.ReservationID IS NOT NULL OR TT.AccountID IS NOT NULL)))) AS Paymentpostings" + subselect + " AND TT.ExpenseTypeID IS NOT NULL AND ((TT.ExpenseTypeID IN (19,17,18,26))) AND TT.PosTabID IS NOT NULL AND (((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (TT.ReservationID IS NOT NULL OR TT.AccountID IS NOT NULL)))) AS GratuitiesPosting " + subselect + " AND TT.PosTabID IS NOT NULL AND TT.ReturnedDate IS NOT NULL AND TT.ReturnedDate > CAST('1753-1-1' AS DATETIME)) AS ReturnsAmount  FROM SdTransactions T WHERE CashUpNumber IS NOT NULL AND (CAST(datediff(d,0,DateCashedUp) as datetime)BETWEEN @FromDate AND @ToDate)" + userSQL + ((pUserDesc != "< ALL >") ? " AND T.UserID=" + SBase.Utils.SQLSetIdParm(pUserID) : "") + " GROUP BY CAST(datediff(d,0,DateCashedUp) as datetime), CashUpNumber, UserID ORDER BY CashUpNumber";
@@ -612,8 +612,8 @@ namespace BelraBex
                                         decimal gratuities = mDB.SQLGetDecimal(drow, 11);
                                         decimal commissions = mDB.SQLGetDecimal(drow, 12);
                                         // Unlike the per-user report, the float is kept with its
-                                        // stored sign; only the cash-on-hand figure applies
-                                        // -Math.Abs, while floatReceived and the over/short use
+                                        // stored sign; the cash-on-hand figure and the over/short
+                                        // apply -Math.Abs, while floatReceived uses
                                         // the raw value.
                                         decimal float1 = mDB.SQLGetDecimal(drow, 13);
                                         decimal cashbalance = mDB.SQLGetDecimal(drow, 14);
@@ -660,11 +660,11 @@ namespace BelraBex
                                         //Cash was used in the computeruser field 'Total Cash Received'
                                         decimal uCash, uPayout, compCash, compPayout;
                                         getComputerUserValues(intCashUpID, false, out uCash, out uPayout, out compCash, out compPayout);
-                                        // Because float1 is not negated here, over/short for the
-                                        // same cash-up can differ from the per-user report
-                                        // whenever the stored float is positive.
-                                        decimal useramount = float1 + uCash + uPayout;
-                                        decimal cashamount = float1 + compCash + compPayout;
+                                        // The float is negated here as in the per-user report, so
+                                        // over/short for the same cash-up matches it
+                                        // whatever sign the stored float has.
+                                        decimal useramount = -Math.Abs(float1) + uCash + uPayout;
+                                        decimal cashamount = -Math.Abs(float1) + compCash + compPayout;
                                         decimal overshort = Math.Abs(useramount) - Math.Abs(cashamount);
                                         lModel.Over = overshort.ToString("0.00");
                                         // Sub-rows are marked so the caller can tell detail rows
@@ -847,8 +847,8 @@ namespace BelraBex
                                     model.cashupTotal = model.cashupTotal + cashbalance;
                                     decimal uCash, uPayout, compCash, compPayout;
                                     getComputerUserValues(intCashUpID, false, out uCash, out uPayout, out compCash, out compPayout);
-                                    decimal useramount = float1 + uCash + uPayout;
-                                    decimal cashamount = float1 + compCash + compPayout;
+                                    decimal useramount = -Math.Abs(float1) + uCash + uPayout;
+                                    decimal cashamount = -Math.Abs(float1) + compCash + compPayout;
                                     decimal overshort = Math.Abs(useramount) - Math.Abs(cashamount);
                                     model.shortOver = model.shortOver + overshort;
                                 }

@@ -101,10 +101,10 @@ namespace BelraBex
                     try
                     {
                         // The new key is taken as MAX+1 inside the insert itself, or 1 when the
-                        // table is empty. Amount is concatenated with decimal.ToString, so the
-                        // culture's decimal separator ends up in the SQL text.
+                        // table is empty. Amount is formatted with the invariant culture, so the
+                        // SQL text always uses a point as the decimal separator.
                         string query = "INSERT INTO SdCashupPayments (CashUpPaymentID, CashUpID, PaymentTypeID, Amount) VALUES ((SELECT ISNULL(MAX(CP.CashUpPaymentID + 1), 1) FROM SdCashupPayments CP), "
-                                     + pCashUpID + ", " + payment.PaymentTypeID + ", " + payment.Amount + ");";
+                                     + pCashUpID + ", " + payment.PaymentTypeID + ", " + payment.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture) + ");";
 
                         using (IDatabase dbWrite = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
                         {
@@ -148,7 +148,7 @@ namespace BelraBex
                 }
 
                 string update = "UPDATE SXCashUps"
-                              + " SET " + colName + " = " + amount.ToString()
+                              + " SET " + colName + " = " + amount.ToString(System.Globalization.CultureInfo.InvariantCulture)
                               + " WHERE CashUpNumber = " + cashUpID.ToString();
 
                 using (IDatabase dbWrite = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())

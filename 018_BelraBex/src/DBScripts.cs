@@ -47,6 +47,7 @@ namespace BelraBex
 		public static Response UpdateDBScripts(int pVenueID)
 		{
 			mResponse = new Response();
+			mResponse.Success = true;
 
 			string UpdateFile;
 
@@ -140,8 +141,6 @@ namespace BelraBex
 			{
 				paintScripts(pVenueID);
 			}
-
-			mResponse.Success = true;
 
 			return mResponse;
 		}
@@ -287,8 +286,6 @@ namespace BelraBex
 				}
 				mResponse.Restart = true;
 			}
-
-			mResponse.Restart = false;
 		}
 
 		private static int saveToDB(Structs.DBScriptInfo pScript)

@@ -1185,15 +1185,15 @@ namespace BelraBex
 							",(SELECT COUNT(ReservationID) FROM SdReservations WHERE DateArrival=@StartDate" + tmp + ") " +
 							",(SELECT COUNT(ReservationID) FROM SdReservations WHERE DateDepart=@StartDate" + tmp + ")" +
 							",( " +
-							"(SELECT SUM(R.Adults + R.Child1 + R.Child2 + R.Child3) FROM SdReservations R WHERE R.DateArrival < @EndDate AND R.DateDepart > @StartDate" + tmp + " AND R.ReservationID NOT IN(SELECT SxR.ReservationID FROM SxReservationRates SxR WHERE CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12)) = CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,@StartDate),0,12))))" +
+							"(SELECT SUM(R.Adults + R.Child1 + R.Child2 + R.Child3) FROM SdReservations R WHERE R.DateArrival <= @StartDate AND R.DateDepart > @StartDate" + tmp + " AND R.ReservationID NOT IN(SELECT SxR.ReservationID FROM SxReservationRates SxR WHERE CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12)) = CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,@StartDate),0,12))))" +
 							"+ " +
 							"(SELECT SUM(SxR.Adults + SxR.Child1 + SxR.Child2 + SxR.Child3) FROM SxReservationRates SxR WHERE  CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12)) = CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,@StartDate),0,12))))" +
 							",( " +
-							"(SELECT SUM(R.Adults + R.Child1 + R.Child2 + R.Child3) FROM SdReservations R WHERE R.DateArrival < DATEADD(MONTH, -1, @EndDate) AND R.DateDepart > DATEADD(MONTH, -1, @StartDate)" + tmp + " AND R.ReservationID NOT IN (SELECT SxR.ReservationID FROM SxReservationRates SxR WHERE CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12))=CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,DATEADD(MONTH, -1, @StartDate)),0,12))))" +
+							"(SELECT SUM(R.Adults + R.Child1 + R.Child2 + R.Child3) FROM SdReservations R WHERE R.DateArrival <= DATEADD(MONTH, -1, @StartDate) AND R.DateDepart > DATEADD(MONTH, -1, @StartDate)" + tmp + " AND R.ReservationID NOT IN (SELECT SxR.ReservationID FROM SxReservationRates SxR WHERE CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12))=CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,DATEADD(MONTH, -1, @StartDate)),0,12))))" +
 							"+ " +
 							"(SELECT SUM(SxR.Adults + SxR.Child1 + SxR.Child2 + SxR.Child3) FROM SxReservationRates SxR WHERE  CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12))=CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,DATEADD(MONTH, -1, @StartDate)),0,12))))" +
 							",( " +
-							"(SELECT SUM(R.Adults + R.Child1 + R.Child2 + R.Child3) FROM SdReservations R WHERE R.DateArrival < DATEADD(YEAR, -1, @EndDate) AND R.DateDepart > DATEADD(YEAR, -1, @StartDate)" + tmp + " AND R.ReservationID NOT IN (SELECT SxR.ReservationID FROM SxReservationRates SxR WHERE CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12))=CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,DATEADD(YEAR, -1, @StartDate)),0,12))))" +
+							"(SELECT SUM(R.Adults + R.Child1 + R.Child2 + R.Child3) FROM SdReservations R WHERE R.DateArrival <= DATEADD(YEAR, -1, @StartDate) AND R.DateDepart > DATEADD(YEAR, -1, @StartDate)" + tmp + " AND R.ReservationID NOT IN (SELECT SxR.ReservationID FROM SxReservationRates SxR WHERE CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12))=CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,DATEADD(YEAR, -1, @StartDate)),0,12))))" +
 							"+ " +
 							"(SELECT SUM(SxR.Adults + SxR.Child1 + SxR.Child2 + SxR.Child3) FROM SxReservationRates SxR WHERE  CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,SxR.Date),0,12))=CONVERT(DATETIME,SUBSTRING(CONVERT(VARCHAR,DATEADD(YEAR, -1, @StartDate)),0,12))))" +
 							" ) " +
@@ -1967,6 +1967,9 @@ namespace BelraBex
 					pVerifyZeroValueAccom = true,
 					pPayments = false,
 					pExpenses = false,
+					// The query keeps stays with DateArrival <= pStartDate and DateDepart > pEndDate,
+					// so the range's end goes in pStartDate and its start in pEndDate: every stay
+					// overlapping the range is listed.
 					pStartDate = pEndDate.Date,
 					pEndDate = pStartDate.Date
 				};
@@ -3214,10 +3217,10 @@ namespace BelraBex
 			{
 				get
 				{
-					// The previous period is shifted back by the whole number of days between
-					// EndDate and StartDate. Example: StartDate of the 10th at 00:00 and EndDate
-					// of the 12th at end of day give .Days = 2, so the previous start is the 8th.
-					return StartDate.AddDays(-(EndDate - StartDate).Days);
+					// The previous period is shifted back by the number of days the current
+					// period covers. Example: StartDate of the 10th at 00:00 and EndDate of the
+					// 12th at end of day give .Days = 2, so 3 days, and the previous start is the 7th.
+					return StartDate.AddDays(-((EndDate - StartDate).Days + 1));
 				}
 			}
 			private DateTime PreviousEndDate

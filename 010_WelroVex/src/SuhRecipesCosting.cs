@@ -75,7 +75,7 @@ namespace WelroVex
                 foreach (DataRow row in rateTable.Rows)
                 {
                     // RateType 1 reads the comma-separated Adultpp list and 0 reads Unit. Any
-                    // other type leaves adultsRate null and the indexing below throws.
+                    // other type leaves adultsRate null and the selling price at 0.
                     ratetype = SdlDB.SQLGetId(row[0]);
                     if (ratetype == 1)
                         adultsRate = SdlDB.SQLGetString(row[1]).Split(Convert.ToChar(","));
@@ -84,7 +84,8 @@ namespace WelroVex
                     taxable = SdlDB.SQLGetString(row[3]).ToString().ToUpper();
                     // Index by day of month minus one: the stored list has one entry per day,
                     // starting with day 1.
-                    selPrice = Convert.ToDecimal(adultsRate[DateTime.Now.Day - 1]);
+                    if (adultsRate != null)
+                        selPrice = Convert.ToDecimal(adultsRate[DateTime.Now.Day - 1]);
                 }
                 RecipesDataGrid.Rows.Add();
                 RecipesDataGrid.Rows[RecipesDataGrid.Rows.Count - 1].Cells["hdrRecipeProduct"].Value = recipe.Name;

@@ -488,7 +488,7 @@ namespace ZenviDex
 
                         lTrans.InvoiceID = credit["InvoiceID"] != null ? Convert.ToInt32(credit["InvoiceID"]) : -1;
                         lTrans.InvoiceDate = credit["DueDate"] != null ? Convert.ToDateTime(credit["DueDate"]) : DateTime.MinValue;
-                        lTrans.EffectiveDate = creditLine["Effective"] != null ? Convert.ToDateTime(creditLine["Date"]) : DateTime.MinValue;
+                        lTrans.EffectiveDate = creditLine["Effective"] != null ? Convert.ToDateTime(creditLine["Effective"]) : DateTime.MinValue;
                         lTrans.Description = credit["Debtor"] != null ? credit["Debtor"].ToString() : string.Empty;
 
                         // Credit note lines get " (Credit Note)" added to the code and

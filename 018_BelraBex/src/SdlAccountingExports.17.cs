@@ -369,9 +369,7 @@ namespace BelraBex
             Structs.AccountingTransStruct lTrans = new Structs.AccountingTransStruct();
             lTrans.InvoiceID = lRObject["InvoiceID"] != null ? Convert.ToInt32(lRObject["InvoiceID"]) : -1;
             lTrans.InvoiceDate = lRObject["DueDate"] != null ? Convert.ToDateTime(lRObject["DueDate"]) : DateTime.MinValue;
-            // The null check is on "Effective", but the value read is "Date". A line that has
-            // "Effective" and no "Date" converts a null token.
-            lTrans.EffectiveDate = lLines["Effective"] != null ? Convert.ToDateTime(lLines["Date"]) : DateTime.MinValue;
+            lTrans.EffectiveDate = lLines["Effective"] != null ? Convert.ToDateTime(lLines["Effective"]) : DateTime.MinValue;
             lTrans.Description = lRObject["Debtor"] != null ? lRObject["Debtor"].ToString() : string.Empty;
             // The " (Credit Note)" suffix is added to both code and description so these lines
             // stay distinguishable from tax invoice lines with the same GL code.

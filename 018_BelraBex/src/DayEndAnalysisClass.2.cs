@@ -651,8 +651,8 @@ namespace BelraBex
 				}
 			}
 			// A transaction of this day-end with no reservation and no transfer counts as a debtor
-			// for either flag value.
-			if (pTran.DebtorsDayEnd == 0 && pTran.ReservationID <= 0
+			// for the current day-end only.
+			if (pFromCurrentDayEnd && pTran.DebtorsDayEnd == 0 && pTran.ReservationID <= 0
 							&& pTran.ReconID == pReconID)
 			{
 				return true;

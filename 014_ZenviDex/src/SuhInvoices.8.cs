@@ -89,7 +89,7 @@ namespace ZenviDex
                 // The subquery keeps only non-null values because NOT IN against a list containing
                 // NULL matches no rows at all. This branch collects transactions whose code
                 // belongs to no GL account.
-                tGLCheck = " SdTransactions." + pFieldName + " NOT IN  (SELECT SdlGLCodes." + pFieldName + " FROM SdlGLCodes (NOLOCK) WHERE SdlGLCodes." + pFieldName + " is not null) ";
+                tGLCheck = " SdTransactions." + pFieldName + " NOT IN  (SELECT SdlGLCodes." + pFieldName + " FROM SdlGLCodes (NOLOCK) WHERE SdlGLCodes." + pFieldName + " is not null AND SdlGLCodes.GLAccount IS NOT NULL) ";
             }
 
 

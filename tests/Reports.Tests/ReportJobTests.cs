@@ -334,6 +334,37 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void Gl_reconciliation_saves_last_months_future_deposits_once_in_next_months_suspense()
+        {
+            DateTime lStart = new DateTime(DateTime.Today.Year - 5, DateTime.Today.Month, 1), lEnd = lStart.AddMonths(1).AddSeconds(-1);
+            int lAccountID = NewAccount("GL debtor"), lOtherID = NewAccount("GL deposit");
+            int lTranID = Charge(lAccountID, NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Conference").ProductID, 230m, mID);
+            Seed("UPDATE SdTransactions SET MonthEndID=@P0 WHERE TransactionID=@P1", mID, lTranID);
+            Seed("INSERT INTO SdlMonthEnds (MonthEndID, MonthEndDate) VALUES (@P0, @P1)", mID, lEnd);
+            // last month's deposits for stays after this month: one of the charged account, one of an account with no charge
+            Seed("INSERT INTO SdlMonthlySuspense (SuspenseID, MonthEndID, AccountID, DebtorsBalance, DateEffective) VALUES (@P0, @P1, @P2, @P3, @P4)", mID, mID - 1, lAccountID, -100m, lEnd.AddDays(10));
+            Seed("INSERT INTO SdlMonthlySuspense (SuspenseID, MonthEndID, AccountID, DebtorsBalance, DateEffective) VALUES (@P0, @P1, @P2, @P3, @P4)", mID + 1, mID - 1, lOtherID, -50m, lEnd.AddDays(10));
+
+            // the month-end screen's full GL reconciliation, saved
+            Activator.CreateInstance(typeof(ZenviDex.DebtorsLedger).Assembly.GetType("ZenviDex.A_GLReport"), mID, lStart, lEnd, true, true);
+
+            Assert.Equal(80m, Convert.ToDecimal(Row("SELECT SUM(DebtorsBalance) FROM SdlMonthlySuspense WHERE MonthEndID=" + mID)[0]));
+        }
+
+        [Fact]
+        public void Debtors_ledger_counts_an_account_charge_of_the_day_end_once()
+        {
+            Seed("INSERT INTO SdSalesRecon (SalesReconID, SalesReconDate, CreatedDate, CreatedUserID) VALUES (@P0, @P1, @P1, 1)", mID, DateTime.Today.AddHours(23));
+            Charge(NewAccount("Ledger debtor"), NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Bar").ProductID, 230m, mID);
+
+            using (ZenviDex.DebtorsLedger lForm = new ZenviDex.DebtorsLedger(mID))
+            {
+                ListViewItem lMovement = Field<ListView>(lForm, "DebtorsLedgerListView").Items.Cast<ListViewItem>().Single(I => I.Text == "Movement");
+                Assert.Equal("230.00", lMovement.SubItems[lMovement.SubItems.Count - 1].Text);
+            }
+        }
+
+        [Fact]
         public void Month_end_analysis_Reports_button_lists_the_month_end_reports_only()
         {
             string[] lGroups = null;

@@ -25,7 +25,7 @@ namespace ZenviDex
 		    try {
 		        string lSql;
 		        if (pSummarised) {
-					lSql = "SELECT  (SELECT SdlLevies.Name FROM SdlLevies WHERE SdlLevies.LevyID = SdTransactions.LevyID AND SdTransactions.LevyID IS NOT NULL) AS Levy, ISNULL(SUM(SdTransactions.Quantity), 0)";
+					lSql = "SELECT  (SELECT SdlLevies.Name FROM SdlLevies WHERE SdlLevies.LevyID = SdTransactions.LevyID AND SdTransactions.LevyID IS NOT NULL) AS Levy, ISNULL(SUM(" + (pInclReversals ? "CASE WHEN SdTransactions.Reversed_SalesReconID=" + mExport.RecondID + " THEN (SdTransactions.Quantity * -1) ELSE SdTransactions.Quantity END" : "SdTransactions.Quantity") + "), 0)";
 					if (pInclReversals) {
 						// A row whose Reversed_SalesReconID equals the current recon ID is a
 						// reversal, so its amounts are negated. For example, Amount 115 with Tax1

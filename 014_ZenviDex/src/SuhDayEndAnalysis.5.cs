@@ -35,7 +35,7 @@ namespace ZenviDex
                         " (SELECT SdlExpenseTypes.Name " +
                         "FROM SdlExpenseTypes WHERE SdlExpenseTypes.ExpenseTypeID = SdTransactions.ExpenseTypeID " +
                         "AND SdTransactions.ExpenseTypeID IS NOT NULL) AS Expense, " +
-                        "ISNULL(SUM(SdTransactions.Quantity), 0)";
+                        "ISNULL(SUM(" + (pInclReversals ? "CASE WHEN SdTransactions.Reversed_SalesReconID=" + mExport.RecondID + " THEN (SdTransactions.Quantity * -1) ELSE SdTransactions.Quantity END" : "SdTransactions.Quantity") + "), 0)";
 
                     // if including reversals then take ReconID into account, swap the amounts of the reversal and customize the filter
                     if (pInclReversals)

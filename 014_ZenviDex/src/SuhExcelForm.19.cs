@@ -70,7 +70,7 @@ namespace ZenviDex
 
             // Two years back from the year end gives the start of last financial year. Example:
             // 01/03/2023, compared up to the same day one year earlier.
-            DateTime tFromDateLYear = tEndMonth.AddYears(-2).AddDays(1);
+            DateTime tFromDateLYear = tEndMonth.AddDays(1).AddYears(-2);
             DateTime tToDateLYear = mStartDate.AddYears(-1).Date.AddDays(1).AddSeconds(-1);
 
             // Revenue is shown either per product or per product type. Levies, payments and

@@ -148,7 +148,7 @@ namespace ZenviDex
         {
             if (mRepType == repType.agentRates)
             {
-                GenerateButton.PerformClick();
+                GenerateButton_Click(GenerateButton, EventArgs.Empty);
                 this.Close();
                 return;
             }

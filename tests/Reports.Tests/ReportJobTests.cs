@@ -201,6 +201,29 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void Day_end_analysis_takes_the_quantity_of_a_charge_reversed_in_the_day_end_off_its_product()
+        {
+            int lProductID = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Dinner").ProductID;
+            Seed("INSERT INTO SdSalesRecon (SalesReconID, SalesReconDate, CreatedDate, CreatedUserID) VALUES (@P0, @P1, @P1, 1)", mID, DateTime.Today.AddHours(23));
+            int lAccountID = NewAccount("Reversal debtor");
+            Charge(lAccountID, lProductID, 230m, mID);
+            // a dinner of the day end before, cancelled since and so reversed in this one
+            int lReversed = Charge(lAccountID, lProductID, 100m, mID - 1);
+            Seed("UPDATE SdTransactions SET Cancel_TransactionID=@P0, Reversed_SalesReconID=@P1 WHERE TransactionID=@P0", lReversed, mID);
+
+            using (ZenviDex.SuhDayEndAnalysis lForm = new ZenviDex.SuhDayEndAnalysis(false))
+            {
+                Answering(DialogResult.Yes, () => Call(lForm, "doDayEnd", mID));
+            }
+
+            IXLWorksheet lSheet = Written("Day_End_No_" + mID + "_*.xlsx");
+            IXLRow lDinner = lSheet.RowsUsed().Single(R => R.Cell(1).GetString() == "Dinner " + mID + " Dinner");
+            Assert.Equal(0, lDinner.Cell(2).GetValue<int>());
+            Assert.Equal(130m, lDinner.Cell(5).GetValue<decimal>());
+            Assert.Equal(0, lSheet.RowsUsed().Single(R => R.Cell(1).GetString() == "Total Sales (Charges)").Cell(2).GetValue<int>());
+        }
+
+        [Fact]
         public void Arrivals_and_departures_list_a_seeded_reservation_in_its_spreadsheet()
         {
             DateTime lArrival = DateTime.Today.AddDays(30);
@@ -259,6 +282,26 @@ namespace Reports.Tests
             // the key: Confirmed, Provisional, Cancelled, Waitlist, Blocked, Quote
             Assert.Equal(new[] { "Confirmed", "Provisional", "Cancelled", "Waitlist", "Blocked", "Quote" }, Enumerable.Range(3, 6).Select(C => lSheet.Cell(6, C).GetString()));
             Assert.Contains(lSheet.CellsUsed(), C => C.GetString().StartsWith("Ann Arrival" + mID));
+        }
+
+        [Fact]
+        public void Weekly_function_sheet_lists_a_venue_booking_whose_number_of_people_is_not_given()
+        {
+            DateTime lDay = DateTime.Today.AddDays(90);
+            int lHallID = NewProduct(BelraBex.Enums.ProductTypeTypes.IsConference, "Hall").ProductID;
+            // the function and its booking of the hall, the number of people left empty
+            Seed("INSERT INTO SdReservations (ReservationID, VenueID, Conf_ReservationID, GroupName, IsActive, IsConference, ReservationStatusID, DateArrival, DateDepart, StartTime, EndTime) VALUES (@P0, 1, @P0, @P1, 1, 1, 1, @P2, @P2, '09:00', '17:00')",
+                mID, "Launch " + mID, lDay);
+            Seed("INSERT INTO SdReservations (ReservationID, VenueID, ProductID, Conf_ReservationID, IsActive, IsConfRoom, ReservationStatusID, DateArrival, DateDepart, StartTime, EndTime) VALUES (@P0, 1, @P1, @P2, 1, 1, 1, @P3, @P3, '09:00', '17:00')",
+                mID + 1, lHallID, mID, lDay);
+
+            using (ZenviDex.SuhCMS lForm = new ZenviDex.SuhCMS(ZenviDex.SuhCMS.ReportName.FuncSheet))
+            {
+                Field<DateTimePicker>(lForm, "StartDateTimePicker").Value = lDay;
+                Call(lForm, "RunButton_Click", null, EventArgs.Empty);
+            }
+
+            Assert.Contains(Written("*.xlsx").CellsUsed(), C => C.GetString() == "Ref No - " + mID);
         }
 
         [Fact]

@@ -161,6 +161,7 @@ namespace BelraBex
                     {
                         //Update the orginal reservation info...
                         masterRes.DateDeparture = newRes.DateArrival;
+                        masterRes.RateTotal = transGenerate.GetReservationRateAmount(masterRes);
                     }
                     splitSuccess = true;
                     break;

@@ -831,7 +831,8 @@ namespace WelroVex
 
         private void PercTextBox_Leave(object sender, EventArgs e)
         {
-            if (Convert.ToSingle(PercTextBox.Text) > 100)
+            float perc;
+            if (float.TryParse(PercTextBox.Text, out perc) && perc > 100)
             {
                 PercTextBox.Text = "100";
                 mActiveVenue.DepositPercentage = 100;

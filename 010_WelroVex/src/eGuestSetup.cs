@@ -505,7 +505,7 @@ namespace WelroVex
 
             foreach (DataGridViewRow eRow in DataGridView.Rows)
             {
-                if (Convert.ToInt32(eRow.Tag) == (int)FieldIDs.LastName || eRow.Cells[DisplayText.Index].Value.ToString() == "Last Name")
+                if (Convert.ToInt32(eRow.Tag) == (int)FieldIDs.LastName || Convert.ToString(eRow.Cells[DisplayText.Index].Value) == "Last Name")
                     continue;
 
                 eRow.Cells[Display.Index].Value = false;

@@ -84,7 +84,7 @@ namespace DorraVan
                     // contains spaces.
                     test = test.ToString().Replace(" ", "%20");
 
-                    object address = test?.ToString() + "&amount=" + pRes.DepositAmount.ToString("0.00");
+                    object address = test?.ToString() + "&amount=" + pRes.DepositAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                     object subAddress = "Click Here";
 
                     myLinks.Add(
@@ -116,7 +116,7 @@ namespace DorraVan
 
                 // A zero or negative balance is sent as "0.00", so the link never carries a
                 // negative amount.
-                address = address.ToString().Replace(" ", "%20") + "&amount=" + (pSelectedBalance <= 0 ? "0.00" : pSelectedBalance.ToString("0.00"));
+                address = address.ToString().Replace(" ", "%20") + "&amount=" + (pSelectedBalance <= 0 ? "0.00" : pSelectedBalance.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 
                 object subAddress = "Click Here";
 

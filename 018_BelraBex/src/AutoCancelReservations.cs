@@ -724,7 +724,7 @@ namespace BelraBex
                 // The amount parameter is added only when the balance is non-zero.
                 if (!SdlCache.IsZero(pBalance))
                 {
-                    getAmount = "&amount=" + pBalance.ToString("0.00");
+                    getAmount = "&amount=" + pBalance.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 // The placeholders PayAccount and PayDeposit have no # prefix. Any other
                 // occurrence of those words in the template is replaced as well.
@@ -738,7 +738,7 @@ namespace BelraBex
                 }
                 else
                 {
-                    getAmount = "&amount=" + pRes.DepositAmount.ToString("0.00");
+                    getAmount = "&amount=" + pRes.DepositAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                     SB = SB.Replace("PayDeposit",@"<span>Click <a href='" + getBnkUrl + getAmount + "'><u>Here</u></a></span>");
                 }
             }

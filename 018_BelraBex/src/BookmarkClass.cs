@@ -146,12 +146,11 @@ namespace BelraBex
                 // from table lines for display still count toward the amount to pay.
                 decimal balance = getBalance(pTrans);
                 // With a zero balance the amount parameter is left off, and the link carries no
-                // preset amount. The "0.00" format has no thousands separator and uses the current
-                // culture's decimal mark. For example, 1234.5 becomes "1234.50" under a culture
-                // that uses a point.
+                // preset amount. The "0.00" format has no thousands separator and a point as its
+                // decimal mark. For example, 1234.5 becomes "1234.50".
                 if (!SdlCache.IsZero(balance))
                 {
-                    amountPart = "&amount=" + balance.ToString("0.00");
+                    amountPart = "&amount=" + balance.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 // PayAccount is a bare word, not a bracketed tag, so every occurrence of that text
                 // in the template is replaced.
@@ -171,7 +170,7 @@ namespace BelraBex
                     // contact is used only when there is no agent.
                     fullUrl = SdlCache.GetBankingGETUrl() + "?description=" + getReference("Deposit", pRes.ReservationID) + "&resid=" + pRes.ReservationID.ToString() + "&accid=" + pRes.AgentID.ToString() + "&cntid=" + (pRes.AgentID > 0 ? -1 : pRes.ContactID).ToString() + "&download=false&venueid=" + SdlCache.ActiveVenue.VenueID.ToString();
                     fullUrl = fullUrl.ToString().Replace(" ", "%20");
-                    amountPart = "&amount=" + pRes.DepositAmount.ToString("0.00");
+                    amountPart = "&amount=" + pRes.DepositAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                     pText = pText.Replace("PayDeposit", "<span>Click <a href='" + fullUrl + amountPart + "'><u>Here</u></a></span>");
                     pHTMLBody = pHTMLBody.Replace("PayDeposit", "<span>Click <a href='" + fullUrl + amountPart + "'><u>Here</u></a></span>");
                 }
@@ -503,7 +502,7 @@ namespace BelraBex
                 decimal balance = getBalance(pTrans);
                 if (!SdlCache.IsZero(balance))
                 {
-                    amountPart = "&amount=" + balance.ToString("0.00");
+                    amountPart = "&amount=" + balance.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 pText = pText.Replace("PayAccount", "<span>Click <a href='" + fullUrl + amountPart + "'><u>Here</u></a></span>");
@@ -517,7 +516,7 @@ namespace BelraBex
                     fullUrl = SdlCache.GetBankingGETUrl() + "?description=" + getReference("Deposit", pRes.ReservationID) + "&resid=" + pRes.ReservationID.ToString() + "&accid=" + pRes.AgentID.ToString() + "&cntid=" + (pRes.AgentID > 0 ? -1 : pRes.ContactID).ToString() + "&download=false&venueid=" + SdlCache.ActiveVenue.VenueID.ToString();
                     fullUrl = fullUrl.ToString().Replace(" ", "%20");
 
-                    amountPart = "&amount=" + pRes.DepositAmount.ToString("0.00");
+                    amountPart = "&amount=" + pRes.DepositAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                     pText = pText.Replace("PayDeposit", "<span>Click <a href='" + fullUrl + amountPart + "'><u>Here</u></a></span>");
                 }
             }

@@ -347,6 +347,33 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
+        public void A_split_room_leaves_the_original_stay_the_rate_total_of_its_own_nights()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            SdhProduct lOther = new SdhProduct { ProductTypeID = lRoom.ProductTypeID, VenueID = 1, Name = "Split " + Desk.Tag(), IsActive = true, Price = 100m };
+            Assert.True(mFixture.Server.SaveProduct(ref lOther));
+            mFixture.Server.UpdateProductMonthRate(-1, lRoom.ProductTypeID, mFixture.Server.GetActiveVenue().DefaultRateNameID, 2, 100m);
+            mFixture.Server.ResetProductCache();
+            new JalvaVelClient::JalvaVel.SdlCache(false);
+            // three nights at 100, their rate total worked out as a booking saves it
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, Desk.NewContact(mFixture, "Sam", "Split " + Desk.Tag()), DateTime.Today, 3);
+            mFixture.Server.ChangeRateTotal(lStay.ReservationID, 300m);
+
+            // Split room: the other room ticked from the day after arrival (the offered dates), then Move
+            Desk.Run(mFixture, () => new SuhSplitRoom(mFixture.Server.LoadReservation1(lStay.ReservationID)), F =>
+            {
+                DataTable lRows = (DataTable)typeof(SuhSplitRoom).GetField("mDataTable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(F);
+                lRows.Rows.Cast<DataRow>().Single(R => Convert.ToInt32(R[1]) == lOther.ProductID)[0] = true;
+                Desk.Field<Button>(F, "MoveButton").PerformClick();
+            });
+
+            SdhReservation lOriginal = mFixture.Server.LoadReservation1(lStay.ReservationID);
+            Assert.Equal(DateTime.Today.AddDays(1), lOriginal.DateDeparture.Date);
+            Assert.Equal(100m, lOriginal.RateTotal);
+            Assert.Equal(200m, mFixture.Server.LoadReservation1(lOriginal.Split_ReservationID).RateTotal);
+        }
+
+        [Fact]
         public void An_expense_is_posted_to_a_folio()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);

@@ -528,6 +528,21 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void The_venues_deposit_percentages_may_be_cleared_and_left()
+        {
+            FormRunner.Run(() => new WelroVex.SuhVenueForm(), pForm =>
+            {
+                foreach (string lName in new[] { "ConfPercTextBox", "PercTextBox" })
+                {
+                    TextBox lBox = Find<TextBox>(pForm, lName);
+                    lBox.Text = "";
+                    typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lBox, new object[] { EventArgs.Empty });
+                }
+            });
+            Assert.Empty(Messages);
+        }
+
+        [Fact]
         public void Setup_Users_cancelled_keeps_the_desk_signed_in_as_admin()
         {
             // a user whose last name sorts before admin's (Administrator) in the list Cancel loads again

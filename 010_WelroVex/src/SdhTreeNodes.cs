@@ -243,10 +243,10 @@ namespace WelroVex
 																(pProduct.SubCategoryID5<=0 || SdlCache.GetSubCategory(pProduct.SubCategoryID5).ProductTypeID != lNewNode.ProductTypeID )))
 															{
 																decimal lAvail=0;
-																// Uses the category node's storage area for the
-																// check, not the room override applied to the node
-																// afterwards.
-																if(PT.IsMiniBar==false || mayShow(pProduct, lNewNode.StorageAreaID, out lAvail, (bool)StockEnabled))
+																// Checked in the storage area the node gets below:
+																// the room's minibar store for the room's own minibar
+																// category, else the product's.
+																if(PT.IsMiniBar==false || mayShow(pProduct, ((pRoomID>0 && room!=null && room.MiniBarCategoryID>0 && PT.ProductTypeID==room.MiniBarCategoryID && room.MiniBarStorageAreaID>0) ? room.MiniBarStorageAreaID : pProduct.MiniBarStorageAreaID), out lAvail, (bool)StockEnabled))
 																{
 																	SdhTreeNodes.NodeInfo lNewNode2 = new SdhTreeNodes.NodeInfo();
 																	lNewNode2.ProductID=pProduct.ProductID;

@@ -513,7 +513,7 @@ namespace BelraBex
                         continue;
 
                     decimal currentBalance = 0;
-                    if (pProductType.IsMiniBar && ! mayShow(P, pSubCategoryNode.Data.StorageAreaID, out currentBalance, pStockEnabled))
+                    if (pProductType.IsMiniBar && ! mayShow(P, (pRoom != null && pRoom.MiniBarCategoryID > 0 && pCategoryNode.Data.ProductTypeID == pRoom.MiniBarCategoryID && pRoom.MiniBarStorageAreaID > 0) ? pRoom.MiniBarStorageAreaID : P.MiniBarStorageAreaID, out currentBalance, pStockEnabled))
                         continue;
 
                     Node node = new Node();

@@ -251,7 +251,7 @@ namespace BelraBex
 
                                     string strProductPkgDescription = "";
 
-                                    if (T.mPackageID > 1 && mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
+                                    if (T.mPackageID > 1 && mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && p.mRateVals != null)
                                     {
                                         if (SdlCache.IsTypeNonAccommodation(nTransProductTypeID))
                                         {
@@ -389,7 +389,7 @@ namespace BelraBex
 
                                 string strProductPkgDescription = "";
 
-                                if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
+                                if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && p.mRateVals != null)
                                 {
                                     if (SdlCache.IsTypeNonAccommodation(nTransProductTypeID))
                                     {

@@ -38,6 +38,9 @@ namespace BelraBex
                 }
             }
 
+            // A document without a reservation excludes no prices, as an empty reservation does.
+            pRes = pRes ?? new SdhReservation();
+
             // The local-price column is hidden only when the venue has foreign currency active and
             // the reservation excludes local prices. With foreign currency off, local prices
             // always show.

@@ -209,7 +209,9 @@ namespace SharedUtils
         mReportTotals.FloatReceived = 0;
         mReportTotals.CashDenomination = 0;
 
-        if (pCashUpID > 0)
+        // A consolidated number is not a cash-up number; its float and counted cash are summed
+        // over its cash-ups below.
+        if (pCashUpID > 0 && !pIsConsolidated)
         {
           getLastRowsData(pUserID, pCashUpID);
         }

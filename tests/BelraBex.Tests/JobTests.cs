@@ -133,6 +133,44 @@ namespace BelraBex.Tests
         }
 
         [Fact]
+        public void A_users_summarized_cash_ups_count_a_payment_cancelled_after_its_cash_up_as_the_day_list_does()
+        {
+            Cashup.PerformCashup(Venue.User, Venue.User, 0m);
+            int lContactID = Venue.NewContact("Niklaus", "Wirth " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            SdhTransaction lPayment = Post(lResID, lContactID, -120m, -1, (int)Enums.PaymentTypeConsts.Cash);
+            Assert.True(Cashup.PerformCashup(Venue.User, Venue.User, 120m).Result);
+            // cancelled after its cash-up, so the next cash-up takes the reversal
+            Assert.True(Loaded(lPayment.TransactionID).CancelTransaction("Wrong folio", Venue.User));
+            Post(lResID, lContactID, -30m, -1, (int)Enums.PaymentTypeConsts.Cash);
+            Assert.True(Cashup.PerformCashup(Venue.User, Venue.User, 30m).Result);
+
+            List<int> lUsers = new List<int> { Venue.User };
+            decimal lDayList = CashupManagement.LoadPerUserCashUp(Venue.User, "< ALL >", DateTime.Today, lUsers).Where(C => C.UserID == Venue.User).Sum(C => decimal.Parse(C.Cash));
+            Assert.Equal(lDayList.ToString("0.00"), CashupManagement.LoadSummarizedUserCashUps(Venue.User, SdlCache.UserDisplayName(Venue.User), DateTime.Today, DateTime.Today, lUsers).Single().Cash);
+        }
+
+        [Fact]
+        public void Cash_up_payments_saved_where_the_culture_writes_a_decimal_comma_keep_their_cents()
+        {
+            Cashup.PerformCashup(Venue.User, Venue.User, 0m);
+            int lContactID = Venue.NewContact("Carl", "Gauss " + Venue.Tag());
+            Post(Venue.NewReservation(lContactID), lContactID, -80.5m, -1, (int)Enums.PaymentTypeConsts.Cash);
+            int lCashUpID = Cashup.PerformCashup(Venue.User, Venue.User, 80.5m).ID;
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.True(CashupPayments.SaveCashupPayments(lCashUpID, new List<UserCashupPayments> { new UserCashupPayments { PaymentTypeID = (int)Enums.PaymentTypeConsts.Cash, Amount = 80.5m } }));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+            Assert.Equal(80.5m, CashupPayments.LoadCashupManagementPayments(new List<int> { lCashUpID }).Single(P => P.PaymentTypeID == (int)Enums.PaymentTypeConsts.Cash).Amount);
+        }
+
+        [Fact]
         public void Goods_received_raise_a_products_stock_on_hand()
         {
             decimal lBefore = SdhProducts.GetCurrentBalanceInStorageArea(Venue.StockProductID, Venue.StoreID);

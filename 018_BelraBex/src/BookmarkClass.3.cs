@@ -213,18 +213,16 @@ namespace BelraBex
                                         lTransSummary += getTableData("Unallocated Payments", true, "left", 1);
                                         lTransSummary += "</tr>";
                                     }
-                                // The running total takes the full payment amount, and the
-                                // outstanding cell subtracts the allocated part only for display.
-                                // The allocated part therefore stays in lRunningTotal for the rows
-                                // that follow.
-                                lRunningTotal += pay.mAmount;
+                                // The running total takes only the unallocated part, the amount
+                                // shown in the outstanding cell.
+                                lRunningTotal += pay.mAmount - lPayment;
 
                                     lTransSummary += "<tr>";
                                     lTransSummary += getTableData(pay.mDate != SqlDateTime.MinValue.Value ? pay.mDate.ToString("dd MMMM yy") : "", true, "left", 1);
                                     lTransSummary += getTableData("", true, "center", 1);
                                     lTransSummary += getTableData(WebUtility.HtmlEncode(pay.mDescription), true, "left", 1);
                                     lTransSummary += getTableData((pay.mAmount - lPayment).ToString("0.00"), true, "right", 1);
-                                    lTransSummary += getTableData((lRunningTotal - lPayment).ToString("0.00"), true, "right", 1);
+                                    lTransSummary += getTableData(lRunningTotal.ToString("0.00"), true, "right", 1);
                                     lTransSummary += "</tr>";
 
                                 // Only the unallocated remainder (amount minus allocations) is
@@ -276,14 +274,14 @@ namespace BelraBex
                                     lTransSummary += getTableData("Uninvoiced Expenses", true, "left", 1);
                                     lTransSummary += "</tr>";
                                 }
-                                lRunningTotal += exp.mAmount;
+                                lRunningTotal += exp.mAmount - lPayment;
 
                                 lTransSummary += "<tr>";
                                 lTransSummary += getTableData(exp.mDate != SqlDateTime.MinValue.Value ? exp.mDate.ToString("dd MMMM yy") : "", true, "left", 1);
                                 lTransSummary += getTableData("", true, "center", 1);
                                 lTransSummary += getTableData(WebUtility.HtmlEncode(exp.mDescription), true, "left", 1);
                                 lTransSummary += getTableData((exp.mAmount - lPayment).ToString("0.00"), true, "right", 1);
-                                lTransSummary += getTableData((lRunningTotal - lPayment).ToString("0.00"), true, "right", 1);
+                                lTransSummary += getTableData(lRunningTotal.ToString("0.00"), true, "right", 1);
                                 lTransSummary += "</tr>";
 
                                 pBalance += exp.mAmount + lPayment * -1;

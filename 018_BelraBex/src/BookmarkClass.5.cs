@@ -1158,8 +1158,9 @@ namespace BelraBex
 				}
 
 				// Tax shown in the summary is the product tax (which already includes levy tax),
-				// plus expense and payment tax, plus summary-levy tax only when P2 was set above.
-				mTable7TaxTotal = mTable2TaxTotal + mTable6TaxTotal + P2;
+				// plus expense tax, plus summary-levy tax only when P2 was set above. Payment tax
+				// stays out: the payments are added below with their tax.
+				mTable7TaxTotal = mTable2TaxTotal + mTable3TaxTotal + P2;
 				// Example: products excl 100, expenses excl 20, product levy excl 10, tax 18, P1 0
 				// gives a sub-total of 148. Payment rows add nothing here, because
 				// mBalancePriceTotal only collects expense rows.

@@ -602,10 +602,11 @@ namespace BelraBex
                     }
                 }
 
-                // Despite their names, these combine the expense and payment figures.
-                // totPaymentsExcl holds their tax-inclusive amounts.
+                // Despite their names, these combine the expense and payment figures, but for
+                // the tax, which is the expenses' alone. totPaymentsExcl holds their
+                // tax-inclusive amounts.
                 totSalesExcl += transExpenseExcl + transPaymentExcl;
-                totExpenseTax += transExpenseTax + transPaymentTax;
+                totExpenseTax += transExpenseTax;
                 totPaymentsExcl += transPaymentIncl + transExpenseIncl;
 
                 if (paymentRows && mActiveVenue.ShowSubTotals && !(pRes.ExcludeLocalPricePDF || pRes.ExcludeForeignPricePDF))
@@ -827,8 +828,9 @@ namespace BelraBex
                     montLevy = levyAmounts; montLevyTax = levyTaxes;
                 }
 
-                // Total tax covers sales tax (including levy tax), expense and payment tax, and
-                // any summary levy tax added above.
+                // Total tax covers sales tax (including levy tax), expense tax, and any summary
+                // levy tax added above. Payment tax stays out: the payments are added below with
+                // their tax.
                 totTax += transSalesTax + totExpenseTax + montLevyTax;
                 // Levies are added here at most once in practice: totLevies from sales lines, or
                 // montLevy only when totLevies is 0.

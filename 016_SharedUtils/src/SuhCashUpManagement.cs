@@ -1647,7 +1647,7 @@ namespace SharedUtils
             case 11: //n Cash On Hand 
               decimal cashOnHandAmount = Convert.ToDecimal(sb.Text.Trim());
               if (!SdlCache.IsZero(cashOnHandAmount))
-              { floatAmount = getClosedToAmount("Float Amount", cashupNumber);
+              { floatAmount = mSummarizeCashups ? getCashupManagementClosedToAmount("Float Amount", cashups) : getClosedToAmount("Float Amount", cashupNumber);
                 if (floatAmount == 0)
                   strPrintLineArrayList.Add(getPOSManagementTotalCashupLine("Cash On Hand", cashOnHandAmount));
               }

@@ -635,6 +635,33 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void A_consolidated_cash_up_counts_each_member_cash_up_once()
+        {
+            // a waiter cashed up twice, one bar charge each time, and the two cash-ups consolidated
+            string lTag = Tag();
+            SdlUser lWaiter = new SdlUser { Firstname = "Two", Lastname = "Shifts " + lTag, LoginName = "s" + lTag.ToLower(), LoginPassword = "5555", IsActive = true };
+            Assert.True(Desk.SdlDB.DBServer.SaveUser(ref lWaiter));
+            decimal lMembers = 0, lConsolidated = 0;
+            Func<ListView, decimal> lSales = L => L.Items.Cast<ListViewItem>().Sum(I => Convert.ToDecimal(I.SubItems[3].Text));
+            Run(() => new SharedUtils.SuhCashUp(Desk.SdlCache.ActiveUserID), F =>
+            {
+                Func<string, object[], object> lCall = (N, A) => F.GetType().GetMethod(N, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(F, A);
+                int lConsID = (int)lCall("getNewConsID", new object[0]);
+                for (int i = 0; i < 2; i++)
+                {
+                    Charge(lWaiter.UserID);
+                    object[] lArgs = { lWaiter.UserID, -1 };
+                    Assert.True((bool)lCall("doCashUp", lArgs));
+                    lCall("addConsolidatedID", new object[] { lConsID, lArgs[1], DateTime.Now });
+                    lMembers += lSales((ListView)lCall("loadPerUserCashUp", new object[] { lArgs[1], lWaiter.UserID, false }));
+                }
+                lConsolidated = lSales((ListView)lCall("loadPerUserCashUp", new object[] { lConsID, lWaiter.UserID, true }));
+            });
+            Assert.NotEqual(0m, lMembers);
+            Assert.Equal(lMembers, lConsolidated);
+        }
+
+        [Fact]
         public void Unticking_every_member_of_an_employee_group_saves_it_empty()
         {
             // a group of two members (the desk's user and a waiter), saved through the server

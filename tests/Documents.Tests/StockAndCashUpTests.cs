@@ -37,10 +37,12 @@ namespace Documents.Tests
             return null;
         }
 
-        [Fact]
-        public void TheStockTakeVarianceCountsTheSmallerUnitsAsPartsOfTheMasterUnit()
+        [Theory]
+        [InlineData("10", "-2", "120.00", -1, -24)] // 8 + 6 x 25/750 = 8.2 counted against 10: short 1 bottle and 24 tots
+        [InlineData("0", "8", "0.00", 8, 6)]        // none on hand: the count itself is the variance
+        public void TheStockTakeVarianceCountsTheSmallerUnitsAsPartsOfTheMasterUnit(string pOnHand, string pVariance, string pValue, decimal pBottles, decimal pTots)
         {
-            // A 750 ml bottle sold in 25 ml tots: 10 bottles on hand, 8 bottles and 6 tots counted.
+            // A 750 ml bottle sold in 25 ml tots: 8 bottles and 6 tots counted.
             JalvaVel.SdlCache.Products = new List<SdhProduct>
             {
                 new SdhProduct { ProductID = 10, Name = "Brandy", SalesQuantity = 750, MeasurementTypeID = (int)Enums.MeasurementTypes.Liquid, SmallUnitsProductID = 11 },
@@ -49,7 +51,7 @@ namespace Documents.Tests
             mServer.Answers["LoadAllProductVolumes"] = a => new List<ProductVolume>();
             ListView lList = new ListView();
             ListViewItem lItem = new ListViewItem("Brandy") { Tag = 10 };
-            foreach (string lText in new[] { "750 ml", "01/03/2026", "10", "0", "8", "0", "-2", "0", "", "", "", "", "120.00" })
+            foreach (string lText in new[] { "750 ml", "01/03/2026", pOnHand, "0", "8", "0", pVariance, "0", "", "", "", "", pValue })
                 lItem.SubItems.Add(lText);
             lList.Items.Add(lItem);
 
@@ -59,9 +61,8 @@ namespace Documents.Tests
                 DataGridView lGrid = Find<DataGridView>(lForm);
                 lGrid.Rows[0].Cells["hdrUnitsRecordedSmaller"].Value = 6m;
 
-                // 8 + 6 x 25/750 = 8.2 counted against 10: short 1 bottle and 24 tots
-                Assert.Equal(-1m, JalvaVel.SdlCache.GetStockCellAmount(lGrid.Rows[0].Cells["hdrVariance"].Value.ToString()));
-                Assert.Equal(-24m, JalvaVel.SdlCache.GetStockCellAmount(lGrid.Rows[0].Cells["hdrVarianceSmallerUnit"].Value.ToString()));
+                Assert.Equal(pBottles, JalvaVel.SdlCache.GetStockCellAmount(lGrid.Rows[0].Cells["hdrVariance"].Value.ToString()));
+                Assert.Equal(pTots, JalvaVel.SdlCache.GetStockCellAmount(lGrid.Rows[0].Cells["hdrVarianceSmallerUnit"].Value.ToString()));
             }
         }
 

@@ -1948,7 +1948,7 @@ namespace ObvoTec
         {
             if (String.IsNullOrEmpty(pReceipt)) return false;
 
-            if (JalvaVel.SdlDB.DBServer.CountRows1("SdTransactions", DateTime.Today, " WHERE Cancel_TransactionID IS NULL AND CONVERT(DateTime, DateCreated) = CONVERT(DateTime, @Date) AND POSReceipt=" + JalvaVel.SdlDB.SQLString(pReceipt, true), "@Date") > 0)
+            if (JalvaVel.SdlDB.DBServer.CountRows1("SdTransactions", DateTime.Today, " WHERE Cancel_TransactionID IS NULL AND CONVERT(DateTime, DateCreated) >= CONVERT(DateTime, @Date) AND CONVERT(DateTime, DateCreated) < DATEADD(day, 1, CONVERT(DateTime, @Date)) AND POSReceipt=" + JalvaVel.SdlDB.SQLString(pReceipt, true), "@Date") > 0)
                 return true;
             else
                 return false;

@@ -245,6 +245,25 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void The_housekeeping_house_list_totals_the_adults_of_the_days_arrivals()
+        {
+            DateTime lArrival = DateTime.Today.AddDays(75);
+            NewStay(lArrival);
+
+            using (ZenviDex.SuhHouseList lForm = new ZenviDex.SuhHouseList(ZenviDex.SuhHouseList.ReportName.HouseListCustomTwo))
+            {
+                Field<DateTimePicker>(lForm, "StartDateTimePicker").Value = lArrival;
+                Call(lForm, "GenerateButton_Click", null, EventArgs.Empty);
+            }
+
+            IXLWorksheet lSheet = Written("HouseListCustomTwo_*.xlsx");
+            IXLRow lGuestRow = lSheet.RowsUsed().Single(R => R.Cell(2).GetString() == "Ms Ann Arrival" + mID);
+            // the arrivals end in a totals row, the adults under Adults (column 3)
+            Assert.Equal("Totals:", lGuestRow.RowBelow().Cell(1).GetString());
+            Assert.Equal(2, lGuestRow.RowBelow().Cell(3).GetValue<int>());
+        }
+
+        [Fact]
         public void The_rooming_list_lists_a_free_room_made_on_the_server_after_the_desk_loaded_its_products()
         {
             // the room, and a dinner of an Other category, saved through the server while the desk keeps the lists it had loaded before

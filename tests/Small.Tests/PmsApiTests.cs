@@ -60,5 +60,45 @@ namespace Small.Tests
                 SdlDB.DBServer.SetDataSet1("DELETE FROM SdlProducts WHERE ProductID=" + lSteak.ProductID + " OR Name='Wine " + lReceipt + "'");
             }
         }
+
+        [Fact]
+        public void An_account_charge_the_terminal_sends_again_the_same_day_is_posted_once()
+        {
+            string lReceipt = "R" + new Random().Next(100000, 999999);
+            // the venue's POS setup books the charges to a bar product; the account is found by its number
+            int lVenueID = SdlCache.ActiveVenueID;
+            SdlCache.ActiveVenueID = SdlDB.DBServer.GetActiveVenue().VenueID;
+            SdhProduct lBar = new SdhProduct { ProductTypeID = SdlDB.DBServer.GetPOSProductType(), VenueID = 1, Name = "Bar " + lReceipt, IsActive = true };
+            Assert.True(lBar.Save());
+            SdlCache.Products = null;
+            PMSAPI.PosInfo lSetup = new PMSAPI.PosInfo();
+            lSetup.LoadAll();
+            lSetup.ProductID = lBar.ProductID;
+            Assert.True(lSetup.SaveInfo());
+            SdlDB.DBServer.SetDataSet1("INSERT INTO SdAccounts (AccountID, Name, AccountNumber, AccountTypeID, IsActive) VALUES (9015002, N'Bar debtor', N'" + lReceipt + "', 2, 1)");
+            int lPort = LoopbackHttp.FreePort();
+            WebServiceHost lHost = PMSAPI.Program.StartHost(lPort);
+            try
+            {
+                // the terminal sends the receipt's charge, and later the same day sends it again
+                for (int i = 0; i < 2; i++)
+                {
+                    WebClient lWeb = new WebClient();
+                    lWeb.Headers[HttpRequestHeader.ContentType] = "application/json";
+                    Assert.Equal("\"<ACCTRN>TRUE," + lReceipt + "<EOF>\"", lWeb.UploadString("http://localhost:" + lPort + "/PMSAPI/SaveAccountTransactionSummarised",
+                        "\"<ACCTRN>" + lReceipt + ",,," + lReceipt + ",100.00,15.00,,0,T1<EOF>\""));
+                }
+                Assert.Equal(1, SdlDB.DBServer.CountRows("SdTransactions", " WHERE POSReceipt='" + lReceipt + "' AND AccountID=9015002"));
+            }
+            finally
+            {
+                lHost.Abort();
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdTransactions WHERE POSReceipt='" + lReceipt + "'");
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdAccounts WHERE AccountID=9015002");
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdPosSetup");
+                SdlDB.DBServer.SetDataSet1("DELETE FROM SdlProducts WHERE ProductID=" + lBar.ProductID);
+                SdlCache.ActiveVenueID = lVenueID;
+            }
+        }
     }
 }

@@ -951,14 +951,23 @@ namespace WelroVex
 
 		private void saveRegistryValue(int pDeviceID)
 		{
-			Microsoft.Win32.RegistryKey lKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Lordalia\\LO" + SdlCache.ActiveVenueID.ToString() + "\\Server", true);
-			if (lKey == null)
+			try
 			{
-				lKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Lordalia\\LO" + SdlCache.ActiveVenueID.ToString() + "\\Server");
+				Microsoft.Win32.RegistryKey lKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Lordalia\\LO" + SdlCache.ActiveVenueID.ToString() + "\\Server", true);
+				if (lKey == null)
+				{
+					lKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Lordalia\\LO" + SdlCache.ActiveVenueID.ToString() + "\\Server");
+				}
+				if (lKey != null)
+				{
+					lKey.SetValue("LastUsedDeviceID", pDeviceID);
+				}
 			}
-			if (lKey != null)
+			catch (UnauthorizedAccessException)
 			{
-				lKey.SetValue("LastUsedDeviceID", pDeviceID);
+			}
+			catch (System.Security.SecurityException)
+			{
 			}
 		}
 

@@ -160,6 +160,32 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
+        public void A_charge_freed_by_two_voided_invoices_is_listed_once_for_a_new_invoice()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            int lContactID = Desk.NewContact(mFixture, "Vera", "Void " + Desk.Tag());
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today.AddDays(50), 1);
+            SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 200m);
+            // invoiced and the invoice voided, twice: the charge has two cancelled invoice links
+            for (int i = 0; i < 2; i++)
+            {
+                SdhInvoice lInvoice = mFixture.Server.LoadInvoice();
+                lInvoice.ReservationID = lStay.ReservationID;
+                lInvoice.ContactID = lContactID;
+                lInvoice.AccountID = -1;
+                mFixture.Server.AddInvoiceTransactions(ref lInvoice, new List<int> { lCharge.TransactionID });
+                string lError = null;
+                Assert.True(mFixture.Server.SaveInvoice(ref lInvoice, ref lError, 1), lError);
+                Assert.True(mFixture.Server.VoidInvoice(lInvoice, lInvoice.InvoiceID, "Wrong guest", 1, false));
+            }
+
+            int lListed = -1;
+            Desk.Run(mFixture, () => { SuhInvoiceNew lForm = new SuhInvoiceNew(); lForm.initRes(lStay, InvResp.Guest); return lForm; },
+                F => lListed = Desk.Control<ListView>(F, "ChargePayListView").Items.Cast<ListViewItem>().Count(I => (int)I.Tag == lCharge.TransactionID));
+            Assert.Equal(1, lListed);
+        }
+
+        [Fact]
         public void A_guests_pro_forma_is_made_on_the_guest_template()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);

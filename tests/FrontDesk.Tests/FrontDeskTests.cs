@@ -107,6 +107,38 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
+        public void A_conferences_other_account_is_invoiced_to_the_account_from_the_quick_check_out()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            int lContactID = Desk.NewContact(mFixture, "Otto", "Conference " + Desk.Tag());
+            var lAccount = mFixture.Server.LoadAccount(-1);
+            lAccount.name = "Company " + Desk.Tag();
+            lAccount.isActive = true;
+            Assert.True(mFixture.Server.SaveAccount(ref lAccount, 1));
+            // a conference leaving tomorrow whose other account carries its charge
+            SdhReservation lConf = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today, 1);
+            lConf.IsConference = true;
+            lConf.OtherAccID = lAccount.accountID;
+            Assert.True(mFixture.Server.SaveReservation(ref lConf, 1));
+            SdhTransaction lCharge = mFixture.Server.LoadTransaction(TransactionTypes.Charge);
+            lCharge.ReservationID = lConf.ReservationID;
+            lCharge.AccountID = lAccount.accountID;
+            lCharge.ProductID = lRoom.ProductID;
+            lCharge.Amount = 500m;
+            lCharge.Quantity = 1;
+            lCharge.DateEffective = lConf.DateArrival;
+            Assert.True(mFixture.Server.SaveNewTransaction(ref lCharge, lAccount.accountID, lConf.ReservationID, lRoom.ProductID, -1, false, 1));
+
+            Desk.Run(mFixture, () => new SuhQuickCheckOut(), F =>
+            {
+                Desk.Control<DateTimePicker>(F, "dateTimePickerCheckOut").Value = DateTime.Today.AddDays(1);
+                Desk.Control<ListView>(F, "ReservationListView").Items.Cast<ListViewItem>().Single(I => I.Text == lConf.ReservationID.ToString()).Checked = true;
+                Desk.Find<Button>(Desk.Control<FennolioEmailDisplayButton>(F, "fennolioEmailDisplayButtonInvoice")).First().PerformClick();
+            });
+            Assert.True(mFixture.Server.GetInvoiceIDOnReservation(lConf.ReservationID, true) > 0);
+        }
+
+        [Fact]
         public void An_invoice_is_created_from_the_folios_ticked_charges()
         {
             // the reservation ids of a fresh database repeat those of an earlier run, whose documents stay in Temp

@@ -206,19 +206,25 @@ namespace ZenviDex
                         mExcelView.setCellFormat(mRow, mCol, "dd/MM/yyyy");
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDateTime(vRow[2]).ToString("dd/MM/yyyy"));
 
-                        // Each name column always takes one cell; a null name leaves the cell
-                        // empty, which keeps the amount columns aligned under the header.
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[3]) != null ? SdlDB.SQLGetString(vRow[3]).Trim() : "");
+                        // SQLGetString gives "" for a null name, so each name column always
+                        // takes one cell, which keeps the amount columns aligned under the header.
+                        if (SdlDB.SQLGetString(vRow[3]) != null)
+                            mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[3]).Trim());
 
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[7]) != null ? SdlDB.SQLGetString(vRow[7]).Trim() : "");
+                        if (SdlDB.SQLGetString(vRow[7]) != null)
+                            mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[7]).Trim());
 
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[8]) != null ? SdlDB.SQLGetString(vRow[8]).Trim() : "");
+                        if (SdlDB.SQLGetString(vRow[8]) != null)
+                            mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[8]).Trim());
 
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[9]) != null ? SdlDB.SQLGetString(vRow[9]).Trim() : "");
+                        if (SdlDB.SQLGetString(vRow[9]) != null)
+                            mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[9]).Trim());
 
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[10]) != null ? SdlDB.SQLGetString(vRow[10]).Trim() : "");
+                        if (SdlDB.SQLGetString(vRow[10]) != null)
+                            mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[10]).Trim());
 
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[11]) != null ? SdlDB.SQLGetString(vRow[11]).Trim() : "");
+                        if (SdlDB.SQLGetString(vRow[11]) != null)
+                            mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[11]).Trim());
 
                         // The output order is excl, tax, total (columns 20, 12, 13), not the order
                         // the query selects them in. This matches the total line below, which uses
@@ -227,9 +233,9 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDecimal(vRow[12]));
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDecimal(vRow[13]));
 
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[14]) != null ? SdlDB.SQLGetString(vRow[14]).Trim() : "");
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[15]) != null ? SdlDB.SQLGetString(vRow[15]).Trim() : "");
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[16]) != null ? SdlDB.SQLGetString(vRow[16]).Trim() : "");
+                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[14]).Trim());
+                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[15]).Trim());
+                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(vRow[16]).Trim());
 
                         // The cancelled transaction's id is written only when it is not -1, so
                         // rows that cancel nothing show an empty cell and are not coloured.

@@ -934,9 +934,9 @@ namespace ZenviDex
 
 
                                     //functioonName
-                                    mExcelView.setCellValue(row, 3, (SdlDB.SQLGetString(row2[8]) == null ? "Unknown" : SdlDB.SQLGetString(row2[8])));
+                                    mExcelView.setCellValue(row, 3, (SdlDB.SQLGetString(row2[5]) == null ? "Unknown" : SdlDB.SQLGetString(row2[8])));
                                     //functiontype
-                                    mExcelView.setCellValue(row, 4, (SdlDB.SQLGetString(row2[9]) == null ? "Unspecified" : SdlDB.SQLGetString(row2[9])));
+                                    mExcelView.setCellValue(row, 4, (SdlDB.SQLGetString(row2[5]) == null ? "Unspecified" : SdlDB.SQLGetString(row2[9])));
                                     // In both pax branches, -1 is what SQLGetId returns for an
                                     // empty Adults value, and pax is written as 0 in that case.
                                     if (SdlDB.SQLGetId(row2[2]) == -1) //its a -1 id lead so lead name not yet assigned, set 0
@@ -988,11 +988,11 @@ namespace ZenviDex
                                         mExcelView.setRowContentAlignment(row, ContentAlignment.TopLeft);
                                         mExcelView.setColAlignment(10, HorizontalAlignment.Right);
 
-                                        if (SdlDB.SQLGetString(row2[11]) != null && SdlDB.SQLGetString(row2[11]).StartsWith("-"))
+                                        if (SdlDB.SQLGetString(row2[11]).StartsWith("-"))
                                         {
                                             row2[11] = SdlDB.SQLGetString(row2[11]).Substring(1);
                                         }
-                                        mExcelView.setCellValue(row, 12, (SdlDB.SQLGetString(row2[11]) ?? "").Replace("-", " and ").Replace("/", " and "));
+                                        mExcelView.setCellValue(row, 12, SdlDB.SQLGetString(row2[11]).Replace("-", " and ").Replace("/", " and "));
                                         mExcelView.setCellFormatText(row, 12);
                                     }
                                 }

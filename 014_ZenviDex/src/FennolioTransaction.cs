@@ -1846,11 +1846,10 @@ namespace ZenviDex
           }
 
           int value = SdlDB.SdlDB.SQLGetId(r[4]);
-          decimal grossProfitVal = SdlDB.SdlDB.SQLGetDecimal(r[12]);
           // Tax is taken out of the tax-inclusive amount using the rate of the row's category,
           // which is column 15. For example, 115.00 at 15% gives 100.00.
           decimal totalval = removeTax(SdlDB.SdlDB.SQLGetDecimal(r[10]), getTaxPercent(SdlDB.SdlDB.SQLGetId(r[15])));
-          decimal grossProfitTotal = removeTax(SdlDB.SdlDB.SQLGetDecimal(r[10]), getTaxPercent(SdlDB.SdlDB.SQLGetId(r[15]))) - SdlDB.SdlDB.SQLGetDecimal(r[11]) * SdlDB.SdlDB.SQLGetDecimal(r[8]);
+          decimal grossProfitTotal = totalval - SdlDB.SdlDB.SQLGetDecimal(r[11]) * SdlDB.SdlDB.SQLGetDecimal(r[8]);
           decimal costVal = SdlDB.SdlDB.SQLGetDecimal(r[11]);
           decimal unitval = SdlDB.SdlDB.SQLGetDecimal(r[9]);
           decimal totalValIncl = SdlDB.SdlDB.SQLGetDecimal(r[10]);

@@ -315,10 +315,6 @@ namespace ZenviDex
 				}
 
 				mExcelView.showExcel();
-
-				GenerateButton.Enabled = true;
-				CloseButton.Enabled = true;
-				Cursor = currentCursor;
 			}
 			catch (Exception ex) {
 				SdlDB.WriteLog(ex, SdlDB.LogType.SuRep);

@@ -33,8 +33,8 @@ namespace ZenviDex
         private decimal mGrandTotalNetAmount = 0;
         /// <summary>
         /// While true, the next generateReport call adds up the grand totals and then clears this
-        /// flag. Each Generate and each change to either date picker set it back to true, so later
-        /// sheets of the same run reuse the same totals.
+        /// flag. Each Generate sets it back to true, so later sheets of the same run reuse the same
+        /// totals.
         /// </summary>
         private bool mDoGrandTotals = true;
 
@@ -745,16 +745,12 @@ namespace ZenviDex
 
         /// <summary>
         /// Both pickers share this handler. It keeps the end date from falling before the start
-        /// date and marks the grand totals for recounting on the next run.
+        /// date.
         /// </summary>
         private void dateTimePickerStartYear_ValueChanged(object sender, EventArgs e)
         {
             if (dateTimePickerStartYear.Value > dateTimePickerEndYear.Value)
                 dateTimePickerEndYear.Value = dateTimePickerStartYear.Value;
-
-            mGrandTotalBedNights = 0;
-            mGrandTotalNetAmount = 0;
-            mDoGrandTotals = true;
         }
 
         private void buttonClose_Click(object sender, EventArgs e)

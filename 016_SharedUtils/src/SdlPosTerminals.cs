@@ -362,7 +362,6 @@ namespace SharedUtils
     {
 
         private static SdlPosTerminal[] mPosTerminals;
-        private int mCount;
 
         #region Properties
 
@@ -417,7 +416,6 @@ namespace SharedUtils
             {
                 lCount = System.Convert.ToInt32(lTable.Rows[0].ItemArray[0]);
             }
-            mCount = lCount;
 
             if (lCount > 0)
             {

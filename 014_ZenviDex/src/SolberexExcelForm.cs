@@ -526,19 +526,17 @@ namespace ZenviDex
             string resWhereStr = " SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.NoShow=" + LANREVO.SdlDB.SQLBoolean(false) +
                                  " AND SdReservations.ReservationStatusID <> " + ((int)ReservationStatus.Cancelled).ToString() +
                                  " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString();
-            string amountWhereStr = resWhereStr + " " + pAmountWhere +
-                                    (string.IsNullOrEmpty(pSelectedParametersString) ? getSelectedParametersString("SdReservations") : pSelectedParametersString);
+            string lParams = (string.IsNullOrEmpty(pSelectedParametersString) ? getSelectedParametersString("SdReservations") : pSelectedParametersString);
+            string amountWhereStr = resWhereStr + " " + pAmountWhere + lParams;
             // A non-empty pWhere replaces the "field = id" test entirely, so callers that pass
             // pWhere must already carry their own column condition.
             if (pWhere.Length > 0)
             {
-                resWhereStr += " " + pWhere +
-                               (string.IsNullOrEmpty(pSelectedParametersString) ? getSelectedParametersString("SdReservations") : pSelectedParametersString);
+                resWhereStr += " " + pWhere + lParams;
             }
             else
             {
-                resWhereStr += " AND SdReservations." + pFieldDBName + " = " + pFieldID +
-                               (string.IsNullOrEmpty(pSelectedParametersString) ? getSelectedParametersString("SdReservations") : pSelectedParametersString);
+                resWhereStr += " AND SdReservations." + pFieldDBName + " = " + pFieldID + lParams;
             }
             // The room-night count decides whether anything is printed; amount, pax and return bed
             // nights are only queried for rows that have room nights.

@@ -161,11 +161,6 @@ namespace WelroVex
             Close();
         }
 
-        static object cellNumber(object value)
-        {
-            return value is DBNull ? null : value;
-        }
-
         void exit()
         {
             // Rebuilt from scratch each time, so rows removed from the grid are not kept.
@@ -183,8 +178,8 @@ namespace WelroVex
                         {
                             ProductID = Convert.ToInt32(dGrow.Tag),
                             Name      = dGrow.Cells[ProductText.Index].Value.ToString().Trim(),
-                            MaxQty    = (Convert.ToInt32(cellNumber(dGrow.Cells[MaxQty.Index].Value)) <= 0 ? 1 : Convert.ToInt32(cellNumber(dGrow.Cells[MaxQty.Index].Value))),
-                            UnitPrice = Convert.ToDecimal(cellNumber(dGrow.Cells[UnitPrice.Index].Value))
+                            MaxQty    = (SdlDB.SQLGetZeroId(dGrow.Cells[MaxQty.Index].Value) <= 0 ? 1 : SdlDB.SQLGetZeroId(dGrow.Cells[MaxQty.Index].Value)),
+                            UnitPrice = SdlDB.SQLGetDecimal(dGrow.Cells[UnitPrice.Index].Value)
                         };
 
                         eGuestProducts.Add(prodInfo);

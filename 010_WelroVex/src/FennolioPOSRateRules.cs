@@ -113,7 +113,7 @@ namespace WelroVex
                 {
                     for (int i = 0; i < activeRules.Count; i++)
                     {
-                        if (!((activeRules[i].IsActive && pActive) || (!activeRules[i].IsActive && !pActive)))
+                        if (activeRules[i].IsActive != pActive)
                             continue;
                         tRules.Add(new ListViewItem(setDescription(activeRules[i])) { Tag = activeRules[i].ActiveRuleID, ForeColor = pActive ? Color.Black : Color.Red });
 

@@ -130,7 +130,7 @@ namespace WelroVex
 
             // Ids from 1 to 999 get locked active, all-day, kind and report controls; id 0 and
             // negatives are new records and are not affected.
-            if (mType.ProductTypeID > 0 && mType.ProductTypeID < 1000)
+            if (isSystemType())
             {
                 IsActiveCheckBox.Enabled = false;
                 IsFullDayCheckBox.Enabled = false;

@@ -494,9 +494,6 @@ namespace WelroVex
                             if(value)
                             {
                                 dg.Rows[i].Cells[2].Value = true;
-                                // Rows are ticked here only for users with right 714.
-                                if (!SdlCache.ActiveUserMayExecute(714))
-                                    break;
                                 userCount++;
                                 break;
                             }

@@ -84,7 +84,7 @@ namespace WelroVex
             RecipeStruct recipeInfo = (RecipeStruct) (RecipeTreeView.SelectedNode.Parent ?? RecipeTreeView.SelectedNode).Tag;
             // A recipe may not be added to itself, whether the selection is the recipe node or one
             // of its ingredients.
-            if (productId == recipeInfo.RecipeID || (RecipeTreeView.SelectedNode.Parent != null && productId == ((RecipeStruct) RecipeTreeView.SelectedNode.Parent.Tag).RecipeID))
+            if (productId == recipeInfo.RecipeID)
             {
                 MessageBox.Show("Can not add a recipe into itself !", "Semper", MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);

@@ -658,6 +658,8 @@ namespace WelroVex
 							//need to multiply by qty to get amount
 							pval *= Quant;
 							tran.Amount = pval;
+							// Set before the tax is worked out, so CalculateTax below receives the
+							// grid quantity. Convert.ToInt16 throws if the quantity is above 32767.
 							tran.Quantity = Convert.ToInt16(Quant);
 
 							//taxes
@@ -683,11 +685,6 @@ namespace WelroVex
 								}
 
 							}//tax
-
-							// Quantity is also set before the tax is worked out, so CalculateTax
-							// above receives the grid quantity. Convert.ToInt16 throws if
-							// the quantity is above 32767.
-							tran.Quantity = Convert.ToInt16(Quant);
 						}
 					}
 

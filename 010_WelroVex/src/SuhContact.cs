@@ -2296,7 +2296,7 @@ namespace WelroVex
                 return false;
             }
 
-            if (savedOk && mContact.Comment != mOldSpecRequirements)
+            if (mContact.Comment != mOldSpecRequirements)
             {
                 JalvaVel.SdlDB.DBServer.UpdateContactRemarks(mContact, mOldSpecRequirements);
                 JalvaVel.SdlDB.DBServer.AddActivity

@@ -145,23 +145,24 @@ namespace WelroVex
 																	{
 																		decimal lAvail=0;
 																		
+																		// The room's minibar storage area overrides the
+																		// product's own, so stock is read where this room
+																		// keeps it.
+																		int lAreaID=(PT.IsMiniBar==true ? pProduct.MiniBarStorageAreaID : lNewNode.StorageAreaID);
+																		if(pRoomID>0 && room!=null && room.MiniBarCategoryID>0 && PT.ProductTypeID==room.MiniBarCategoryID && room.MiniBarStorageAreaID>0)
+																		{
+																			lAreaID = room.MiniBarStorageAreaID;
+																		}
 																		// Only minibar products go through the stock check;
 																		// others are always listed and lAvail stays zero.
-																		if(PT.IsMiniBar==false || mayShow(pProduct, ((pRoomID>0 && room!=null && room.MiniBarCategoryID>0 && PT.ProductTypeID==room.MiniBarCategoryID && room.MiniBarStorageAreaID>0) ? room.MiniBarStorageAreaID : pProduct.MiniBarStorageAreaID), out lAvail, (bool)StockEnabled ))
+																		if(PT.IsMiniBar==false || mayShow(pProduct, lAreaID, out lAvail, (bool)StockEnabled ))
 																		{
 																			SdhTreeNodes.NodeInfo lNewNode3 = new SdhTreeNodes.NodeInfo();
 																			lNewNode3.ProductID=pProduct.ProductID;
 																			lNewNode3.SubCategoryID=lNewNode2.SubCategoryID;
 																			lNewNode3.ProductTypeID=lNewNode2.ProductTypeID;
 																			lNewNode3.IsMiniBarProduct=PT.IsMiniBar;
-																			lNewNode3.StorageAreaID=(PT.IsMiniBar==true ? pProduct.MiniBarStorageAreaID : lNewNode.StorageAreaID);
-																			// The room's minibar storage area overrides the
-																			// product's own, so stock is read where this room
-																			// keeps it.
-																			if(pRoomID>0 && room!=null && room.MiniBarCategoryID>0 && PT.ProductTypeID==room.MiniBarCategoryID && room.MiniBarStorageAreaID>0)
-																			{
-																				lNewNode3.StorageAreaID = room.MiniBarStorageAreaID;
-																			}
+																			lNewNode3.StorageAreaID=lAreaID;
 
 																			lNewNode3.IsStockItem=false;
 																			lNewNode3.ReOrderLevel=pProduct.ReOrderLevel;
@@ -243,21 +244,21 @@ namespace WelroVex
 																(pProduct.SubCategoryID5<=0 || SdlCache.GetSubCategory(pProduct.SubCategoryID5).ProductTypeID != lNewNode.ProductTypeID )))
 															{
 																decimal lAvail=0;
-																// Checked in the storage area the node gets below:
-																// the room's minibar store for the room's own minibar
-																// category, else the product's.
-																if(PT.IsMiniBar==false || mayShow(pProduct, ((pRoomID>0 && room!=null && room.MiniBarCategoryID>0 && PT.ProductTypeID==room.MiniBarCategoryID && room.MiniBarStorageAreaID>0) ? room.MiniBarStorageAreaID : pProduct.MiniBarStorageAreaID), out lAvail, (bool)StockEnabled))
+																// Checked and shown in the room's minibar store for the
+																// room's own minibar category, else the product's.
+																int lAreaID=(PT.IsMiniBar==true ? pProduct.MiniBarStorageAreaID : lNewNode.StorageAreaID);
+																if(pRoomID>0 && room!=null && room.MiniBarCategoryID>0 && PT.ProductTypeID==room.MiniBarCategoryID && room.MiniBarStorageAreaID>0)
+																{
+																	lAreaID = room.MiniBarStorageAreaID;
+																}
+																if(PT.IsMiniBar==false || mayShow(pProduct, lAreaID, out lAvail, (bool)StockEnabled))
 																{
 																	SdhTreeNodes.NodeInfo lNewNode2 = new SdhTreeNodes.NodeInfo();
 																	lNewNode2.ProductID=pProduct.ProductID;
 																	lNewNode2.SubCategoryID=lNewNode.SubCategoryID;
 																	lNewNode2.ProductTypeID=lNewNode.ProductTypeID;
 																	lNewNode2.IsMiniBarProduct=PT.IsMiniBar;
-																	lNewNode2.StorageAreaID=(PT.IsMiniBar==true ? pProduct.MiniBarStorageAreaID : lNewNode.StorageAreaID);
-																	if(pRoomID>0 && room!=null && room.MiniBarCategoryID>0 && PT.ProductTypeID==room.MiniBarCategoryID && room.MiniBarStorageAreaID>0)
-																	{
-																		lNewNode2.StorageAreaID = room.MiniBarStorageAreaID;
-																	}
+																	lNewNode2.StorageAreaID=lAreaID;
 							
 																	lNewNode2.IsStockItem=false;
 																	lNewNode2.ReOrderLevel=pProduct.ReOrderLevel;

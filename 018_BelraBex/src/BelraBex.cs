@@ -401,7 +401,12 @@ namespace BelraBex
                         continue;
 
                     decimal currentBalance = 0;
-                    if (pProductType.IsMiniBar && ! mayShow(P, (pRoom != null && pRoom.MiniBarCategoryID > 0 && pProductType.ProductTypeID == pRoom.MiniBarCategoryID && pRoom.MiniBarStorageAreaID > 0) ? pRoom.MiniBarStorageAreaID : P.MiniBarStorageAreaID, out currentBalance, pStockEnabled))
+                    int storageAreaID =  pProductType.IsMiniBar ? P.MiniBarStorageAreaID :  pCategoryNode.Data.StorageAreaID;
+                    // For the room's own minibar category, the room's minibar storage area
+                    // overrides the product's, so stock is checked and shown for that room.
+                    if (pRoom != null && pRoom.MiniBarCategoryID > 0 && pProductType.ProductTypeID == pRoom.MiniBarCategoryID && pRoom.MiniBarStorageAreaID > 0)
+                        storageAreaID = pRoom.MiniBarStorageAreaID;
+                    if (pProductType.IsMiniBar && ! mayShow(P, storageAreaID, out currentBalance, pStockEnabled))
                         continue;
 
                     Node node = new Node();
@@ -412,11 +417,7 @@ namespace BelraBex
                     node.Data.ProductTypeID = pCategoryNode.Data.ProductTypeID;
                     node.Data.IsMiniBarProduct = pProductType.IsMiniBar;
                     node.Data.IsMiniBarProduct = pProductType.IsMiniBar;
-                    node.Data.StorageAreaID =  pProductType.IsMiniBar ? P.MiniBarStorageAreaID :  pCategoryNode.Data.StorageAreaID;
-                    // For the room's own minibar category, the room's minibar storage area
-                    // overrides the product's, so stock is shown for that room.
-                    if (pRoom != null && pRoom.MiniBarCategoryID > 0 && pProductType.ProductTypeID == pRoom.MiniBarCategoryID && pRoom.MiniBarStorageAreaID > 0)
-                        node.Data.StorageAreaID = pRoom.MiniBarStorageAreaID;
+                    node.Data.StorageAreaID = storageAreaID;
                     node.Data.IsStockItem = false;
                     node.Data.ReOrderLevel = P.ReOrderLevel;
                     node.Data.Name = P.Name;
@@ -513,7 +514,10 @@ namespace BelraBex
                         continue;
 
                     decimal currentBalance = 0;
-                    if (pProductType.IsMiniBar && ! mayShow(P, (pRoom != null && pRoom.MiniBarCategoryID > 0 && pCategoryNode.Data.ProductTypeID == pRoom.MiniBarCategoryID && pRoom.MiniBarStorageAreaID > 0) ? pRoom.MiniBarStorageAreaID : P.MiniBarStorageAreaID, out currentBalance, pStockEnabled))
+                    int storageAreaID = pProductType.IsMiniBar ? P.MiniBarStorageAreaID : pCategoryNode.Data.StorageAreaID;
+                    if (pRoom != null && pRoom.MiniBarCategoryID > 0 && pCategoryNode.Data.ProductTypeID == pRoom.MiniBarCategoryID && pRoom.MiniBarStorageAreaID > 0)
+                        storageAreaID = pRoom.MiniBarStorageAreaID;
+                    if (pProductType.IsMiniBar && ! mayShow(P, storageAreaID, out currentBalance, pStockEnabled))
                         continue;
 
                     Node node = new Node();
@@ -523,9 +527,7 @@ namespace BelraBex
                     node.Data.SubCategoryID = pSubCategoryNode.Data.SubCategoryID;
                     node.Data.ProductTypeID = pSubCategoryNode.Data.ProductTypeID;
                     node.Data.IsMiniBarProduct = pProductType.IsMiniBar;
-                    node.Data.StorageAreaID = pProductType.IsMiniBar ? P.MiniBarStorageAreaID : pCategoryNode.Data.StorageAreaID;
-                    if (pRoom != null && pRoom.MiniBarCategoryID > 0 && pCategoryNode.Data.ProductTypeID == pRoom.MiniBarCategoryID && pRoom.MiniBarStorageAreaID > 0)
-                        node.Data.StorageAreaID = pRoom.MiniBarStorageAreaID;
+                    node.Data.StorageAreaID = storageAreaID;
                     node.Data.IsStockItem = false;
                     node.Data.ReOrderLevel = P.ReOrderLevel;
                     node.Data.Name = P.Name;

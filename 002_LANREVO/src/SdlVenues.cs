@@ -3732,14 +3732,14 @@ namespace LANREVO
                 {
                     if (pChannelID > 0 && pVenueID > 0)
                     {
-                        rVal = !sRes.IsDBNull(0) && sRes.GetBoolean(0);
+                        rVal = SdlDB.SQLGetBoolean(sRes, 0);
                         if (!rVal)
-                            rVal = !sRes.IsDBNull(1) && sRes.GetBoolean(1);
+                            rVal = SdlDB.SQLGetBoolean(sRes, 1);
                     }
                     else if (pChannelID > 0)
-                        rVal = !sRes.IsDBNull(0) && sRes.GetBoolean(0);
+                        rVal = SdlDB.SQLGetBoolean(sRes, 0);
                     else
-                        rVal = !sRes.IsDBNull(1) && sRes.GetBoolean(1);
+                        rVal = SdlDB.SQLGetBoolean(sRes, 1);
                 }
                 sRes.Close();
                 theConn.Close();

@@ -57,14 +57,10 @@ namespace LanteLio
         /// </summary>
         public ActivityLog(DateTime pStart, DateTime pEnd, bool pCheckDates, int ClientID)
         {
+            initialise();
             if (ClientID >= 0)
             {
-                initialise();
                 GetActivities(pStart, pEnd, pCheckDates, ClientID);
-            }
-            else
-            {
-                initialise();
             }
         }      
         

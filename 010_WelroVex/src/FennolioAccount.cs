@@ -1789,12 +1789,6 @@ namespace WelroVex
                 return;
             }
 
-            if (CommissionTextBox.Text.Trim() == "")
-            {
-                MessageBox.Show(this, SdlResources.getValue("strSelComm"), "Semper", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                return;
-            }
-
             double tlCommission;
             if (!double.TryParse(CommissionTextBox.Text, out tlCommission))
             {

@@ -204,19 +204,14 @@ namespace WelroVex
             FileStream lcSVFileStream = null;
             StreamWriter lcSWriter = null;
             string lFolderPath = string.Empty;
-            if (string.IsNullOrEmpty(EANCodeTextBox.Text))
-            {
-                MessageBox.Show("Please specify EAN code", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return false;
-            }
-            // The venue prefix is saved before any product. If that save fails, nothing else is
-            // written and the form stays open.
             int lEANCode;
             if (!int.TryParse(EANCodeTextBox.Text, out lEANCode))
             {
                 MessageBox.Show("Please specify EAN code", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
+            // The venue prefix is saved before any product. If that save fails, nothing else is
+            // written and the form stays open.
             if (mActiveVenue.ScaleEANCode != lEANCode)
             {
                 mActiveVenue.ScaleEANCode = lEANCode;

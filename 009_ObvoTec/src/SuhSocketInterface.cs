@@ -51,6 +51,11 @@ namespace ObvoTec
             mPosTerminals = new SdlPosTerminals();
             mPosInfo.LoadAll();
             mPosTerminals.LoadAll();
+            startListenerThread();
+        }
+
+        private void startListenerThread()
+        {
             mThread = new Thread(StartListening);
             mThread.Priority = ThreadPriority.BelowNormal;
             mThread.IsBackground = true;
@@ -651,12 +656,7 @@ namespace ObvoTec
                     mHandler.Close();
                 }
                 if (!(ex is ThreadAbortException))
-                {
-                    mThread = new Thread(StartListening);
-                    mThread.Priority = ThreadPriority.BelowNormal;
-                    mThread.IsBackground = true;
-                    mThread.Start();
-                }
+                    startListenerThread();
             }
         }
         #endregion

@@ -1464,10 +1464,13 @@ namespace ZenviDex
 			return (pData.Rows.Count > 0);
 		}
 		/// <summary>
-		/// Reads the close date of the newest close older than pExportID.
+		/// The close date of the close before the focused one: the next, older list row, or the
+		/// newest close older than pExportID in the database when that row is not loaded.
 		/// </summary>
 		private DateTime getPreviousCloseDate(int pExportID)
 		{
+			if (AccountsExportedListView.FocusedItem.Index + 1 < AccountsExportedListView.Items.Count)
+				return Convert.ToDateTime(AccountsExportedListView.Items[AccountsExportedListView.FocusedItem.Index + 1].SubItems[columnHeaderClosed.Index].Text);
 			List<DBParam> lParams = new List<DBParam>();
 			DBParam newPrm = new DBParam();
 			newPrm.Name = "@ExportID";
@@ -1512,7 +1515,7 @@ namespace ZenviDex
 			}
 			else
 			{
-				DateTime dateFrom = (AccountsExportedListView.FocusedItem.Index + 1 < AccountsExportedListView.Items.Count ? Convert.ToDateTime(AccountsExportedListView.Items[AccountsExportedListView.FocusedItem.Index + 1].SubItems[columnHeaderClosed.Index].Text) : getPreviousCloseDate(exportID)).AddSeconds(1);
+				DateTime dateFrom = getPreviousCloseDate(exportID).AddSeconds(1);
 				DateTime dateTo = Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[this.columnHeaderClosed.Index].Text);
 				text += dateFrom.ToString() + " to " + dateTo.ToString();
 			}
@@ -1992,7 +1995,7 @@ namespace ZenviDex
 				}
 				else
 				{
-					startDate = (AccountsExportedListView.FocusedItem.Index + 1 < AccountsExportedListView.Items.Count ? Convert.ToDateTime(AccountsExportedListView.Items[AccountsExportedListView.FocusedItem.Index + 1].SubItems[columnHeaderClosed.Index].Text) : getPreviousCloseDate(exportID));
+					startDate = getPreviousCloseDate(exportID);
 					endDate = Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[columnHeaderClosed.Index].Text);
 				}
 				ClosedXML oExcel = new ClosedXML("Deposits Received");

@@ -497,10 +497,10 @@ namespace FrontDesk.Tests
             lAgent.AccountNumber = "A" + Desk.Tag();
             lAgent.isActive = true;
             Assert.True(mFixture.Server.SaveAccount(ref lAgent, 1));
-            mFixture.Server.SetDataSet2("INSERT INTO SdlAgentRates (AgentRateID, AccountID, RateNameID, CommDeducted) VALUES (@ID, @Account, @Rate, 1)", new List<DBParam> {
-                new DBParam { Name = "@ID", DBType = DbType.Int32, Value = mFixture.Server.GetnextValueSequence("SdlAgentRates") },
-                new DBParam { Name = "@Account", DBType = DbType.Int32, Value = lAgent.accountID },
-                new DBParam { Name = "@Rate", DBType = DbType.Int32, Value = lRate.RateNameID } });
+            SdhAccountRates lRates = mFixture.Server.LoadAllAccountRates(lAgent.accountID);
+            lRates.AccountID = lAgent.accountID;
+            Assert.True(mFixture.Server.InsertAccountRates(ref lRates, new AccountRatesInfo { mAgentRateID = -1, mAccountID = lAgent.accountID, mRateNameID = lRate.RateNameID, mCommDeducted = true }));
+            Assert.True(mFixture.Server.SaveAccountRates(ref lRates));
             // its online booking with a charge and the guest's card payment (payment type 12) on the guest's side only
             SdhReservation lStay = Desk.NewStay(mFixture, Desk.NewRoom(mFixture).ProductID, Desk.NewContact(mFixture, "Otto", "Online " + Desk.Tag()), DateTime.Today.AddDays(120), 1);
             lStay.WebResNumber = "W" + Desk.Tag();

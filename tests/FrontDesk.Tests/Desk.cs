@@ -141,6 +141,17 @@ namespace FrontDesk.Tests
             return lProduct;
         }
 
+        /// <summary>A second room of pRoom's type, the type priced at the venue's default rate for pMonths months from this month, then the caches reloaded.</summary>
+        public static SdhProduct SecondRoom(ServerFixture pServer, SdhProduct pRoom, int pMonths)
+        {
+            SdhProduct lOther = new SdhProduct { ProductTypeID = pRoom.ProductTypeID, VenueID = 1, Name = "Room " + Tag(), IsActive = true, Price = 100m };
+            if (!pServer.Server.SaveProduct(ref lOther)) throw new Exception("product not saved");
+            pServer.Server.UpdateProductMonthRate(-1, pRoom.ProductTypeID, pServer.Server.GetActiveVenue().DefaultRateNameID, pMonths, 100m);
+            pServer.Server.ResetProductCache();
+            new Client.SdlCache(false);
+            return lOther;
+        }
+
         public static int NewContact(ServerFixture pServer, string pFirst, string pLast)
         {
             SdlContact lContact = pServer.Server.LoadContact(-1);

@@ -332,13 +332,9 @@ namespace FrontDesk.Tests
         public void A_reservation_opened_from_the_quick_check_in_list_shows_its_folio_and_check_in_and_its_booking_menu_moves_it_and_groups_it()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);
-            // a second room of the same type, free on the stay's night
-            SdhProduct lOther = new SdhProduct { ProductTypeID = lRoom.ProductTypeID, VenueID = 1, Name = "Other " + Desk.Tag(), IsActive = true, Price = 100m };
-            Assert.True(mFixture.Server.SaveProduct(ref lOther));
-            // the type priced at the venue's default rate, the stay's rate (a move checks it for the new room)
-            mFixture.Server.UpdateProductMonthRate(-1, lRoom.ProductTypeID, mFixture.Server.GetActiveVenue().DefaultRateNameID, 1, 100m);
-            mFixture.Server.ResetProductCache();
-            new JalvaVelClient::JalvaVel.SdlCache(false);
+            // a second room of the same type, free on the stay's night, the type priced at the venue's default rate, the
+            // stay's rate (a move checks it for the new room)
+            SdhProduct lOther = Desk.SecondRoom(mFixture, lRoom, 1);
             int lContactID = Desk.NewContact(mFixture, "Ada", "Folio " + Desk.Tag());
             SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, lContactID, DateTime.Today, 1);
             SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 120m);
@@ -408,11 +404,7 @@ namespace FrontDesk.Tests
         public void A_split_room_leaves_the_original_stay_the_rate_total_of_its_own_nights()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);
-            SdhProduct lOther = new SdhProduct { ProductTypeID = lRoom.ProductTypeID, VenueID = 1, Name = "Split " + Desk.Tag(), IsActive = true, Price = 100m };
-            Assert.True(mFixture.Server.SaveProduct(ref lOther));
-            mFixture.Server.UpdateProductMonthRate(-1, lRoom.ProductTypeID, mFixture.Server.GetActiveVenue().DefaultRateNameID, 2, 100m);
-            mFixture.Server.ResetProductCache();
-            new JalvaVelClient::JalvaVel.SdlCache(false);
+            SdhProduct lOther = Desk.SecondRoom(mFixture, lRoom, 2);
             // three nights at 100, their rate total worked out as a booking saves it
             SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, Desk.NewContact(mFixture, "Sam", "Split " + Desk.Tag()), DateTime.Today, 3);
             mFixture.Server.ChangeRateTotal(lStay.ReservationID, 300m);

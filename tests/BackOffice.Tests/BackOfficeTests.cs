@@ -49,6 +49,28 @@ namespace BackOffice.Tests
             return lTaxID;
         }
 
+        /// <summary>A supplier account saved as the account setup saves it, the desk's account list then reloaded.</summary>
+        private static int NewSupplier(string pTag)
+        {
+            var lSupplier = Desk.SdlDB.DBServer.LoadAccount(-1);
+            lSupplier.name = "Supplier " + pTag;
+            lSupplier.accountTypeID = (int)AccountTypeConsts.Supplier;
+            lSupplier.isActive = true;
+            Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lSupplier, Desk.SdlCache.ActiveUserID));
+            Desk.SdlCache.Accounts = null;
+            return lSupplier.accountID;
+        }
+
+        /// <summary>Picks the supplier in the supplier list that Change supplier opens; false for any other dialog.</summary>
+        private static bool PickSupplier(Form pDialog, int pSupplierID)
+        {
+            if (!(pDialog is WelroVex.SuhAccountContacts))
+                return false;
+            Find<ListView>(pDialog, "ContactListView").Items.Cast<ListViewItem>().Single(I => (int)I.Tag == pSupplierID).Selected = true;
+            Find<Button>(pDialog, "SelectButton").PerformClick();
+            return true;
+        }
+
         /// <summary>A stock category as the product-type setup saves it, with one product that can be purchased and issued.</summary>
         private SdhProduct NewStockProduct(string pTag)
         {
@@ -66,12 +88,7 @@ namespace BackOffice.Tests
         {
             string lTag = Tag();
             SdhProduct lProduct = NewStockProduct(lTag), lSecond = NewStockProduct(lTag + "B");
-            var lSupplier = Desk.SdlDB.DBServer.LoadAccount(-1);
-            lSupplier.name = "Supplier " + lTag;
-            lSupplier.accountTypeID = (int)AccountTypeConsts.Supplier;
-            lSupplier.isActive = true;
-            Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lSupplier, Desk.SdlCache.ActiveUserID));
-            Desk.SdlCache.Accounts = null;
+            int lSupplierID = NewSupplier(lTag);
             string lOrderNumber = "PO" + lTag, lReceivedShown = null, lTaxShown = null, lLineShown = null;
             bool lSaved = false;
 
@@ -94,13 +111,8 @@ namespace BackOffice.Tests
                 lSaved = ((WelroVex.PurchaseOrder)pForm).Saved;
             }, pDialog =>
             {
-                if (pDialog is WelroVex.SuhAccountContacts)
-                {
-                    ListView lList = Find<ListView>(pDialog, "ContactListView");
-                    lList.Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lSupplier.accountID).Selected = true;
-                    Find<Button>(pDialog, "SelectButton").PerformClick();
+                if (PickSupplier(pDialog, lSupplierID))
                     return true;
-                }
                 // the goods received, opened read-only on the order
                 if (pDialog is WelroVex.GoodsReceive)
                 {
@@ -116,7 +128,7 @@ namespace BackOffice.Tests
             Assert.Equal(lOrderNumber, lReceivedShown);
             DataRow lOrder = Assert.Single(Select("SELECT CompletedIndicator, SupplierID FROM SdlPurchaseOrderHeader WHERE OrderNumber=@No", "@No", lOrderNumber));
             Assert.Equal(2, Convert.ToInt32(lOrder["CompletedIndicator"]));
-            Assert.Equal(lSupplier.accountID, Convert.ToInt32(lOrder["SupplierID"]));
+            Assert.Equal(lSupplierID, Convert.ToInt32(lOrder["SupplierID"]));
             Assert.Equal(2, Select("SELECT GoodsID FROM SdlPurchaseOrderDetail WHERE OrderNumber=@No", "@No", lOrderNumber).Length);
             // the delivery opened on the order shows its lines' tax: 2 x 230.00 incl at 15 %
             Assert.Equal("R 60.00", lTaxShown);
@@ -175,12 +187,7 @@ namespace BackOffice.Tests
         {
             string lTag = Tag();
             SdhProduct lProduct = NewStockProduct(lTag);
-            var lSupplier = Desk.SdlDB.DBServer.LoadAccount(-1);
-            lSupplier.name = "Supplier " + lTag;
-            lSupplier.accountTypeID = (int)AccountTypeConsts.Supplier;
-            lSupplier.isActive = true;
-            Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lSupplier, Desk.SdlCache.ActiveUserID));
-            Desk.SdlCache.Accounts = null;
+            int lSupplierID = NewSupplier(lTag);
             string lOrderNumber = "PO" + lTag;
             bool lSaved = false;
 
@@ -198,16 +205,7 @@ namespace BackOffice.Tests
                 Find<Button>(pForm, "ContinueBtn").PerformClick();
                 Find<Button>(pForm, "RecieveBtn").PerformClick();
                 lSaved = ((WelroVex.PurchaseOrder)pForm).Saved;
-            }, pDialog =>
-            {
-                if (pDialog is WelroVex.SuhAccountContacts)
-                {
-                    Find<ListView>(pDialog, "ContactListView").Items.Cast<ListViewItem>().Single(I => (int)I.Tag == lSupplier.accountID).Selected = true;
-                    Find<Button>(pDialog, "SelectButton").PerformClick();
-                    return true;
-                }
-                return false;
-            });
+            }, pDialog => PickSupplier(pDialog, lSupplierID));
 
             Assert.True(lSaved, string.Join(" | ", Messages));
             // 230.00 / 10 = 23.00 incl, 20.00 excl at 15 %, for the received line and as the product's cost

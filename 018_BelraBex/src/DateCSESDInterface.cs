@@ -280,9 +280,9 @@ namespace BelraBex
 
                         if (!String.IsNullOrEmpty(str))
                         {
-                            // commentRawBytes is null here if no word overflowed, so calling
-                            // .Length would throw.
-                            int tempLength = commentRawBytes.Length;
+                            // commentRawBytes is null here if no word overflowed, so its length
+                            // counts as zero.
+                            int tempLength = commentRawBytes == null ? 0 : commentRawBytes.Length;
                             commentBytes = Encoding.ASCII.GetBytes(str);
                             commentRawBytes = addBytes(commentRawBytes, commentBytes.Length);
                             commentBytes.CopyTo(commentRawBytes, tempLength);

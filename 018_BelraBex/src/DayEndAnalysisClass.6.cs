@@ -396,7 +396,12 @@ namespace BelraBex
                                             decimal _TranBal = reportdata.Transactions[a].Amount;
                                             decimal _TranTaxBal = reportdata.Transactions[a].TaxAmount;
 
-                                            if (pTag.IsCreditNote && AccountingType != Enums.ReportAccountingType.CloseAndPost)
+                                            if (AccountingType == Enums.ReportAccountingType.CloseAndPost && reportdata.Transactions[a].AdjustNegativeAmount)
+                                            {
+                                                _TranBal = _TranBal * decimal.MinusOne;
+                                                _TranTaxBal = _TranTaxBal * decimal.MinusOne;
+                                            }
+                                            else if (pTag.IsCreditNote && AccountingType != Enums.ReportAccountingType.CloseAndPost)
                                             {
                                                 _TranBal = _TranBal * decimal.MinusOne;
                                                 _TranTaxBal = _TranTaxBal * decimal.MinusOne;

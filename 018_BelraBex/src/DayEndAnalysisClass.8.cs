@@ -128,7 +128,7 @@ namespace BelraBex
 
                                         getBalances(trans, out totalAmount, out totalTaxAmount, out balance, out debit);
 
-                                        if (totalAmount != 0 || totalAmount != 0 || totalAmount != 0)
+                                        if (totalAmount != 0 || balance != 0 || debit != 0)
                                         {
                                             // creditTotal sums tax-inclusive amounts and
                                             // debitTotal sums tax. They are not reset before

@@ -38,7 +38,6 @@ namespace BelraBex
                 TagStruct ThisTag = (TagStruct)pItem.Tag;
                 if (ThisTag.GLCode == SearchTag.GLCode && SearchTag.TaxPercentage == ThisTag.TaxPercentage && (!SearchTag.IsPayment || (ThisTag.IsPayment && SearchTag.IsDeposit == ThisTag.IsDeposit)))
                 {
-                    if (SearchTag.GLCode != mSuppliersGLCode)
                     {
                         // Outside close-and-post, the ExcludeOthers flags are not compared.
                         if ((AccountingType == Enums.ReportAccountingType.CloseAndPost && (SearchTag.ExcludeOthers && ThisTag.ExcludeOthers || !SearchTag.ExcludeOthers && !ThisTag.ExcludeOthers)) || AccountingType != Enums.ReportAccountingType.CloseAndPost)

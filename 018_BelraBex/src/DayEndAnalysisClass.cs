@@ -198,9 +198,10 @@ namespace BelraBex
             }
             catch (Exception ex)
             {
-                // Errors are logged and not rethrown. The caller then gets a struct with default
-                // values, which cannot be told apart from a day-end with zero balances.
+                // Errors are logged and rethrown, so the caller never receives default values
+                // that look like a day-end with zero balances.
                 Utils.WriteLog(ex, Utils.LogType.utlError);
+                throw new Exception("Could not load ledger balances", ex);
             }
             return result;
         }

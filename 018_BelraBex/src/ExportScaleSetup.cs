@@ -170,7 +170,7 @@ namespace BelraBex
                         vProduct.ScaleFont2 = vRecord.FontSizeLine2 > 0 ? vRecord.FontSizeLine2 : 3;
                         if (!vProduct.Save())
                         {
-                            break;
+                            return false;
                         }
 
                         bool vExistInCache = false;

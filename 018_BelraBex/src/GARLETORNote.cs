@@ -303,7 +303,7 @@ namespace BelraBex
                     database.AddParameter("@UserCreatedID", DbType.Int32, Utils.SQLSetIdParm(this.mUserCreatedID), ParameterDirection.Input);
                     database.AddParameter("@EmployeeGroupID", DbType.Int32, Utils.SQLSetIdParm(this.mEmployeeGroupID), ParameterDirection.Input);
                     database.AddParameter("@FirstEmployeeCompletes", DbType.Boolean, this.mFirstEmployeeCompletes, ParameterDirection.Input);
-                    database.AddParameter("@MasterNoteID", DbType.Int32, this.mMasterNoteID, ParameterDirection.Input);
+                    database.AddParameter("@MasterNoteID", DbType.Int32, Utils.SQLSetIdParm(this.mMasterNoteID), ParameterDirection.Input);
                     database.AddParameter("@NoteID", DbType.Int32, Utils.SQLSetIdParm(this.mNoteID), ParameterDirection.Input);
                     database.AddParameter("@BDCReviewID", DbType.String, Utils.SQLStringPar(this.BDCReviewID, true), ParameterDirection.Input);
                     // Returns true only when a row was written. An update for a NoteID that no

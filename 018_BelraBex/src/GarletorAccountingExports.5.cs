@@ -389,6 +389,9 @@ namespace BelraBex
                             ",SdTransactions.ExpenseTypeID" +
                             " FROM SxInvoiceTransaction INNER JOIN SdTransactions ON " +
                             "SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID" +
+                            " AND SxInvoiceTransaction.InvoiceID=@InvoiceID" +
+                            " AND SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(true) +
+                            " AND SxInvoiceTransaction.IsCancelled = " + DatabaseHandler.SQLBoolean(false) +
                             " LEFT OUTER JOIN SdlGLCodes ON " +
                             "SdTransactions.ExpenseTypeID=SdlGLCodes.ExpenseTypeID" +
                             " WHERE (SdTransactions.ExpenseTypeID IS NOT NULL)" +
@@ -401,6 +404,7 @@ namespace BelraBex
                             ")";
 
                         DB.CreateCommand(SQLLines, null);
+                        DB.AddParameter("@InvoiceID", DbType.Int32, InvoicesInList[iIndex]);
                         DB.SetCommandTimeout(0);
                         using (DbDataReader DBR = DB.ExecuteReader())
                         {

@@ -13,8 +13,7 @@ namespace BelraBex
         /// pReportData.Transactions, in this fixed order: sales, levies, returns, expenses, credit
         /// notes (export only), single-row expense lines, deposits, payments, payment-type-20 rows
         /// without an invoice, and the other expense lines (close-and-post only). Any exception is
-        /// logged and the lines built so far are returned, so a caller can get a partial list with
-        /// no error.
+        /// logged and rethrown, so a caller never gets a partial list.
         /// </summary>
         public static List<AccountingLineItem> DoSummaryTotals(AccountingExportStruct pReportData, Enums.ReportAccountingType pAccountingType, int pReconID)
         {
@@ -1063,9 +1062,10 @@ namespace BelraBex
             catch (Exception ex)
             {
                 Utils.WriteLog(ex, Utils.LogType.ERROR);
+                throw;
             }
 
-            // On success or failure, the lines built so far are returned. The list is never null.
+            // On success, the lines built are returned. The list is never null.
             return LineItemList;
         }
     }

@@ -99,19 +99,21 @@ namespace BelraBex
         }
 
         /// <summary>
-        /// Each birth date is moved to the current year and compared with the range, so a range
-        /// crossing New Year misses next January's birthdays.
+        /// Each birth date is moved to the current year and to the next year and compared with
+        /// the range.
         /// </summary>
         private static string getWhereSQLStr()
         {
             string lvYears = @"DATEPART(Year, GETDATE()) - DATEPART(Year, C.Birthdate)";
             string lvNewDate = @"DATEADD(Year, " + lvYears + ", C.Birthdate)";
+            string lvNextDate = @"DATEADD(Year, (" + lvYears + ") + 1, C.Birthdate)";
 
             // Contact 1 is always excluded, as are contacts born this year or last year because
             // the year difference must exceed 1.
             return " WHERE C.Birthdate IS NOT NULL AND C.ContactID<>" + 1 + " " +
                     "AND IsActive=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + " " +
-                    "AND ( (" + lvYears + " > 1) AND CONVERT(DATE, " + lvNewDate + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End))";
+                    "AND ( (" + lvYears + " > 1) AND (CONVERT(DATE, " + lvNewDate + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End) " +
+                    "OR CONVERT(DATE, " + lvNextDate + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End)))";
         }
         #endregion
         #endregion

@@ -928,8 +928,11 @@ namespace BelraBex
                         skt.Send(dataBuffer.ToArray());
 
                         //waiting response
+                        DateTime waitUntil = DateTime.Now.AddSeconds(30);
                         while (skt.Available <= 0)
                         {
+                            if (DateTime.Now > waitUntil) throw new TimeoutException("No response from device");
+                            Thread.Sleep(50);
                         }
                         Thread.Sleep(500);
 

@@ -75,6 +75,7 @@ namespace BelraBex
       /// </summary>
       private void dataBind(ComboBox cb)
       {
+         cb.DataSource = null;
          cb.DataSource = list;
          cb.ValueMember = "val";
          cb.DisplayMember = "name";

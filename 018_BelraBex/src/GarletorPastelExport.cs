@@ -1516,7 +1516,7 @@ namespace BelraBex
                                                 + pGRVInvoices[i].SupplierName + StringQuotes()
                                                 + balance.ToString() + StringQuotes()
                                                 + taxPerList[m].ToString("0.00") + StringQuotes()
-                                                + balance.ToString() + StringQuotes()
+                                                + taxBal.ToString() + StringQuotes()
                                                 + StringQuotes()
                                                 + StringQuotes()
                                                 + pGRVInvoices[i].GLCode + StringQuotes()
@@ -1548,7 +1548,7 @@ namespace BelraBex
                                                 + pGRVInvoices[i].SupplierName + StringQuotes()
                                                 + balance.ToString() + StringQuotes()
                                                 + taxPerList[l].ToString("0.00") + StringQuotes()
-                                                + balance.ToString() + StringQuotes()
+                                                + taxBal.ToString() + StringQuotes()
                                                 + StringQuotes()
                                                 + StringQuotes()
                                                 + pGRVInvoices[i].GLCode + StringQuotes()
@@ -1641,12 +1641,12 @@ namespace BelraBex
                     var glCodes = new List<String>();
                     for (var i = 0; i < pTransactions.Count; i++)
                     {
-                        // Payments are left out. Each GL code produces a single line, taken from
-                        // its first transaction.
+                        // Payments are left out. Each GL code and tax percentage pair produces a
+                        // single line, taken from its first transaction.
                         if (pTransactions[i].PaymentTypeID <= 0
-                            && !glCodes.Contains(pTransactions[i].GLCode))
+                            && !glCodes.Contains(pTransactions[i].GLCode + "|" + pTransactions[i].TaxPercentage.ToString()))
                         {
-                            glCodes.Add(pTransactions[i].GLCode);
+                            glCodes.Add(pTransactions[i].GLCode + "|" + pTransactions[i].TaxPercentage.ToString());
 
                             Decimal balance;
                             Decimal taxBal;
@@ -1654,7 +1654,7 @@ namespace BelraBex
                             taxBal = default(Decimal);
                             // The total covers only the transactions that share both this GL code
                             // and the tax percentage of that first transaction. Lines of the same
-                            // GL code at other percentages are not counted.
+                            // GL code at other percentages get lines of their own.
                             getBalance(pTransactions[i], pTransactions, out balance, out taxBal);
 
                             // Uses the same fixed two-month shift as the supplier file, so March

@@ -164,8 +164,7 @@ namespace BelraBex
             //delete files
             mExportFileHandler.DeleteExportFiles();
             
-            // System 3 gets no debtors file. Any addCustomer call with TranType.Debtor would then
-            // write to a null writer.
+            // System 3 gets no debtors file, so addCustomer writes no debtor rows for it.
             if(GarletorCache.ActiveVenue.AccountingSystem != 3)
                 mCustomerSR = new StreamWriter(vExportPath + vDate.Trim() + "Debtors" + vTime.Trim() + ".csv", true);
             mChargeSR = new StreamWriter(vExportPath + vDate.Trim() + "Sales" + vTime.Trim() + ".csv", true);
@@ -357,7 +356,7 @@ namespace BelraBex
                                 // The supplier tax id always comes from the venue setting, not
                                 // from the line.
                                 addTransaction(TranType.Supplier, Convert.ToDateTime(vInvoice["Date"]), vInvoice["SupplierName"].ToString(), vInvoice["OrderNumber"].ToString(), vLine["Description"].ToString(), Convert.ToDecimal(vLine["Total"]), GarletorCache.ActiveVenue.PastelSupplierTaxID, Convert.ToDouble(vLine["TaxPercentageNonDivided"]), Convert.ToDecimal(vLine["Tax"]), vLine["Code"].ToString(), false,
-                                    true);
+                                    false);
                             }
                         }
                     }
@@ -528,7 +527,7 @@ namespace BelraBex
                 // For system 3, a single balancing sale row posts the net charge total against the
                 // debtor control account. Tax details are attached only when the net tax is not
                 // zero.
-                if (GarletorCache.ActiveVenue.AccountingSystem == 3 && vPostedChargesData != null)
+                if (GarletorCache.ActiveVenue.AccountingSystem == 3 && vPostedChargesData != null && vPostedChargesData["Debtor"] != null)
                 {
                     string vTaxAcc = "";
                     int vTaxID = -1;
@@ -722,7 +721,7 @@ namespace BelraBex
             mCustomerCursor.tInfo42 = "";
 
             // A Sale or Receipt type fills the cursor but writes nothing.
-            if (pTranType == TranType.Debtor)
+            if (pTranType == TranType.Debtor && GarletorCache.ActiveVenue.AccountingSystem != 3)
             {
                 writeCustomerFile(mCustomerSR);
             }

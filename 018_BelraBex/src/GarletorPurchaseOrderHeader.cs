@@ -7,6 +7,7 @@ using DatabaseHandlers;
 using System.Data.Common;
 using DatabaseHandlers.DatabaseInterface;
 using System.Data.SqlTypes;
+using System.Globalization;
 
 using static BelraBex.Enums;
 using static BelraBex.Structs;
@@ -210,10 +211,10 @@ namespace BelraBex
                         + " ,InternalOrderNumber=" + Utils.SQLString(mInternalOrderNumber)
                         + " ,CaptureDateTime=@CaptureDateTime"
                         + " ,DeliveryDateTime=@DeliveryDateTime"
-                        + " ,TaxPercent=" + mTaxPercentage.ToString()
-                        + " ,DiscountAmount=" + mDiscountAmount.ToString()
+                        + " ,TaxPercent=" + mTaxPercentage.ToString(CultureInfo.InvariantCulture)
+                        + " ,DiscountAmount=@DiscountAmount"
                         + " ,DiscountInclTax=" + DatabaseHandler.SQLBoolean(mDiscountInclTax)
-                        + " ,DeliveryCost=" + mDeliveryCost.ToString()
+                        + " ,DeliveryCost=@DeliveryCost"
                         + " ,DeliveryCostInclTax=" + DatabaseHandler.SQLBoolean(mDeliveryCostInclTax)
                         + " ,VenueAccountName=" + Utils.SQLString(mVenueAccountName, true)
                         + " ,SupplierID=" + mSupplierID.ToString()
@@ -222,18 +223,18 @@ namespace BelraBex
                         + " ,SupplierContacCellNo=" + Utils.SQLString(mSupplierContacCellNo, true)
                         + " ,UserID=" + mUserID.ToString()
                         + " ,CompletedIndicator=" + mCompletedIndicator.ToString()
-                        + " ,TotalAmount=" + mTotalAmount.ToString()
-                        + " ,TotalTax=" + mTotalTax.ToString()
+                        + " ,TotalAmount=@TotalAmount"
+                        + " ,TotalTax=@TotalTax"
                         + " ,StorageAreaID=" + mStorageAreaID.ToString()
-                        + " ,TotalOrderAmount=" + mTotalOrderAmount.ToString()
-                        + " WHERE InternalOrderNumber=" + Utils.SQLString(mInternalOrderNumber);
+                        + " ,TotalOrderAmount=@TotalOrderAmount"
+                        + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber);
             }
             else
             {
                 // The INSERT names no columns, so its values must follow the table's column order
                 // exactly. A column added or moved in the table shifts every value after it.
                 sql = "INSERT INTO SdlPurchaseOrderHeader VALUES (" + Utils.SQLString(mOrderNumber) + "," + Utils.SQLString(mInternalOrderNumber) + ","
-                    + "@CaptureDateTime," + "@DeliveryDateTime," + mTaxPercentage.ToString() + "," + "@DiscountAmount," + DatabaseHandler.SQLBoolean(mDiscountInclTax) + "," + "@DeliveryCost," + DatabaseHandler.SQLBoolean(mDeliveryCostInclTax) + "," 
+                    + "@CaptureDateTime," + "@DeliveryDateTime," + mTaxPercentage.ToString(CultureInfo.InvariantCulture) + "," + "@DiscountAmount," + DatabaseHandler.SQLBoolean(mDiscountInclTax) + "," + "@DeliveryCost," + DatabaseHandler.SQLBoolean(mDeliveryCostInclTax) + "," 
                     + Utils.SQLString(mVenueAccountName, true) + "," + mSupplierID.ToString() + "," + mSupplierContactID.ToString() + "," + Utils.SQLString(mSupplierContacTelNo, true) + "," + Utils.SQLString(mSupplierContacCellNo, true) + ","
                     + mUserID.ToString() + "," + mCompletedIndicator.ToString() + "," + "@TotalAmount," + "@TotalTax," + "@StorageAreaID," 
                     + SdlSequence.GetNextValue("SdlPurchaseOrderHeader").ToString() + "," + "@TotalOrderAmount" + ")";

@@ -217,12 +217,13 @@ namespace BelraBex
                         if (cuisines.Length >= 1)
                             cuisines = cuisines.Substring(0, cuisines.Length - 1);
 
-                        // The UPDATE matches the row by Name, not by RestaurantID.
+                        // The UPDATE matches the row by RestaurantID.
                         strSQL = strSQL + ",CuisinesProvided='" + cuisines.Replace("'", "''") + "'"
-                                        + " WHERE Name=" + Utils.SQLString(mName, true);
+                                        + " WHERE RestaurantID=@RestaurantID";
                     }
 
                     db.CreateCommand(strSQL, null);
+                    db.AddParameter("@RestaurantID", DbType.Int32, mRestaurantID, ParameterDirection.Input);
 
                     saved = (db.ExecuteNonQuery() > 0);
                 }

@@ -89,9 +89,9 @@ namespace BelraBex
 
 			try
 			{
-			    // WITH (NOLOCK) is SQL Server syntax, so this query doesn't follow the dialect
-			    // table above; VenueID>0 leaves out rows with a zero or negative id.
-			    sql = "SELECT VenueID FROM SdVenues WITH (NOLOCK) WHERE VenueID>0";
+			    // WITH (NOLOCK) is SQL Server syntax, so it is only added for the MSSQL dialect;
+			    // VenueID>0 leaves out rows with a zero or negative id.
+			    sql = "SELECT VenueID FROM SdVenues" + (Enums.GarletorDB == Enums.GarletorDBName.MSSQL ? " WITH (NOLOCK)" : "") + " WHERE VenueID>0";
 
 				using (DatabaseInterface.IDatabase db = DatabaseHandler.GetDatabaseHandler (""))
 				{

@@ -279,9 +279,8 @@ namespace BelraBex
                 NewRoom.Rooms = new List<string>();
                 NewRoom.Description = "";
                 NewRoom.ProductTypeID = -1;
-                // Rows are ordered by Description, while grouping below is by ProductTypeID.
-                // Grouping only joins consecutive rows, so two types that share a description can
-                // interleave and the same type can then appear in more than one entry.
+                // Rows are ordered by ProductTypeID, then Description, so all rows of one type
+                // arrive together for the grouping below, which only joins consecutive rows.
                 string CommandText = "SELECT ProductID,ProductTypeID,Name,Description FROM SdlProducts"
                                     + " WHERE VenueID = " + VenueID.ToString()
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true)
@@ -298,7 +297,7 @@ namespace BelraBex
                                     + " AND VenueID = " + VenueID.ToString()
                                     + " AND Is24Hours=" + DatabaseHandler.SQLBoolean(true)
                                     + " AND IsActive = " + DatabaseHandler.SQLBoolean(true) + ")"
-                                    + " ORDER BY Description";
+                                    + " ORDER BY ProductTypeID, Description";
                 using (IDatabase CRSDatabase = DatabaseHandler.GetDatabaseHandler()) // default connection will be used
                 {
                     CRSDatabase.CreateCommand(CommandText);

@@ -209,10 +209,9 @@ namespace BelraBex
             {
                 SdhProduct product = SdhProducts.GetProduct(pProductID);
 
-                // The sales quantity is applied first and the bulk factor after it, so a bulk
-                // product that also has a sales quantity is multiplied by both;
-                // GetUnitsAsDbBalance multiplies by only one.
-                if (product.SalesQuantity > 0)
+                // The sales quantity applies only to non-bulk products; a bulk product is
+                // multiplied by its bulk factor alone, as in GetUnitsAsDbBalance.
+                if (product.SalesQuantity > 0 && !product.IsBulkProduct)
                 {
                     pQuantity *= product.SalesQuantity;
                 }
@@ -931,10 +930,9 @@ namespace BelraBex
                 // calendar day as pForDate.
                 if (mStockTakeDate.Date != pForDate.Date)
                 {
-                    // >= with DESC order picks the latest stock take on or after the date, not the
-                    // nearest one.
+                    // >= with ASC order picks the nearest stock take on or after the date.
                     dbString = "SELECT TOP 1 UnitsRecorded,StockTakeDateTime FROM SdlStockTake WHERE StockTakeDateTime>=@DayEndDate AND StorageAreaID="
-                                + pStorageAreaID.ToString() + " AND ProductID=" + pProductID.ToString() + (pIgnoreScheduleID > 0 ? " AND ScheduleID<>" + pIgnoreScheduleID.ToString() : "") + " ORDER BY StockTakeDateTime DESC";
+                                + pStorageAreaID.ToString() + " AND ProductID=" + pProductID.ToString() + (pIgnoreScheduleID > 0 ? " AND ScheduleID<>" + pIgnoreScheduleID.ToString() : "") + " ORDER BY StockTakeDateTime ASC";
 
                     using (IDatabase dbInterface = DatabaseHandler.GetDatabaseHandler())
                     {
@@ -978,11 +976,10 @@ namespace BelraBex
                         fillbalance = getGoodsOnHandForProduct(pProductID, pStorageAreaID);
                         mStockMovement = GetStockMovementForPeriod(pProductID, pStorageAreaID, pForDate, DateTime.Now, false);
 
-                        // Current stock plus the absolute movement since pForDate. The movement is
-                        // added as a positive amount whatever its sign.
+                        // Current stock less the net movement since pForDate.
                         if (pForDate <= DateTime.Now)
                         {
-                            mBalance = fillbalance + Math.Abs(mStockMovement);
+                            mBalance = fillbalance - mStockMovement;
                         }
                         else
                         {
@@ -1026,10 +1023,9 @@ namespace BelraBex
                     else
                     {
                         mStockMovement = GetStockMovementForPeriod(pProductID, pStorageAreaID, pForDate, mNextStockTakeDate, false);
-                        // A movement of zero or less up to the later stock take makes rolling back
-                        // from it unusable, so the earlier stock take is used if there is one,
-                        // otherwise zero.
-                        if (mStockMovement <= 0)
+                        // Without a later stock take, rolling back is not possible, so the earlier
+                        // stock take is used if there is one, otherwise zero.
+                        if (mNextStockTakeDate == DateTime.MinValue)
                         {
                             if (mStockTakeDate != DateTime.MinValue)
                             {
@@ -1475,8 +1471,7 @@ namespace BelraBex
                         // balance units, such as ml, mg or single units, before recipe quantities,
                         // which are already in those units, are added to them.
                         mSoldUnits = mSoldUnits * (smallUnitSalesQty > 0 ? smallUnitSalesQty : 1);
-                        // Sale cost is multiplied by the same factor as sale units.
-                        mSoldCost = mSoldCost * (smallUnitSalesQty > 0 ? smallUnitSalesQty : 1);
+                        // Sale cost is a money amount and is not scaled with the sale units.
                     }
                     mSoldUnits += mRecipeSoldUnits;
 

@@ -92,6 +92,7 @@ namespace BelraBex
 				pRegistrationSetupInfo = null;
 				SBase.Utils.WriteLog("Could not Save Guest Registration Setup Info !", SBase.Utils.LogType.File);
 				SBase.Utils.WriteLog(lEx, SBase.Utils.LogType.File);
+				return false;
 			}
 
 			return true;

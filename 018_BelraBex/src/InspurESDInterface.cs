@@ -272,7 +272,13 @@ namespace BelraBex {
                 int startIndex = request.IndexOf("{");
                 request = request.Substring(startIndex);
                 request = request.Substring(0, request.LastIndexOf("}") + 1);
-                JObject jobject = JObject.Parse(request);
+                JObject jobject;
+                try {
+                    jobject = JObject.Parse(request);
+                } catch (Exception ex) {
+                    Utils.WriteLog(ex, (Utils.LogType)6);
+                    return false;
+                }
                 if ((object)jobject["VerificationQRCode"] != null && (object)jobject["InvoiceCode"] != null && (object)jobject["InvoiceNumber"] != null) {
                     int pWriteOffTransactionId = pWriteOffTran != null ? pWriteOffTran.TransactionID : -1;
                     JToken jtoken = jobject["VerificationQRCode"];
@@ -282,8 +288,8 @@ namespace BelraBex {
                     jtoken = jobject["InvoiceNumber"];
                     string pESDInvoiceNumber = jtoken == null ? null : jtoken.ToString();
                     jtoken = jobject["FiscalCode"];
-                    // FiscalCode is not checked for null, so a reply without it throws here.
-                    string pESDCode = jtoken.ToString();
+                    // FiscalCode may be missing from the reply, in which case no fiscal code is stored.
+                    string pESDCode = jtoken == null ? null : jtoken.ToString();
                     int num = pCreditNoteTransID > 0 ? 1 : 0;
                     return SdhInvoice.UpdateESDConfirmation(pInvoice.InvoiceID, pVerificationQRCode, pESDInvoiceCode, pESDInvoiceNumber, pESDCode, num != 0, pWriteOffTransactionId);
                 }
@@ -362,7 +368,11 @@ namespace BelraBex {
                 int startIndex = request.IndexOf("{");
                 request = request.Substring(startIndex);
                 request = request.Substring(0, request.LastIndexOf("}") + 1);
-                return JObject.Parse(request);
+                try {
+                    return JObject.Parse(request);
+                } catch (Exception ex) {
+                    Utils.WriteLog(ex, (Utils.LogType)6);
+                }
             }
             return (JObject)null;
         }

@@ -173,8 +173,8 @@ namespace BelraBex
         }
         /// <summary>
         /// Removes every entry in the list whose Tag equals the id, choosing product or type
-        /// removal from the entry's own Type. The type argument is not used, so a product and a
-        /// type sharing one id are both removed.
+        /// removal from the entry's own Type. Only entries whose Type equals the type argument are
+        /// removed, so a product and a type sharing one id are told apart.
         /// </summary>
         public static bool RemoveDoNotSummariseInvoice(int pID, string pType, List<InvoiceSetupDoNotSummarizeModel> pList)
         {
@@ -183,7 +183,7 @@ namespace BelraBex
             {
                 for (int i = 0; i < pList.Count; i++)
                 {
-                    if (pID == pList[i].Tag)
+                    if (pID == pList[i].Tag && pList[i].Type == pType)
                     {
                         if (pList[i].Type == "product")
                         {

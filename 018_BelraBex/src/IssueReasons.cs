@@ -48,8 +48,9 @@ namespace BelraBex
             string sql = "";
             if (Utils.CountRows("SdlIssueReasons", "WHERE Reason=" + Utils.SQLString(pReason, false)) > 0)
             {
-                // For an existing reason this statement has no SET clause and is run as it stands.
+                // For an existing reason this statement has no SET clause, so nothing is run.
                 sql = "UPDATE SdlIssueReasons ";
+                return isSaved;
             }
             else
             {

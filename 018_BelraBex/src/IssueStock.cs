@@ -275,9 +275,8 @@ namespace BelraBex
                 // Splits the combined amount into whole and leftover smaller units; tmpQuantity
                 // decides which name the message shows.
                 SdlCache.doStockProductFractionUnits(prod, ref tmpQuantity, ref clearSmall,ref prodLink);
-                // Only the larger units requested are compared with availability, not the total
-                // that includes smaller units.
-                if (entry.UnitsAvailable < entry.UnitsToIssue)
+                // The total requested, including smaller units, is compared with availability.
+                if (entry.UnitsAvailable < dSumUnitsToIssue)
                 {
                     var listAddIssueStockDetails = getIssueStockDetails(tmpQuantity, ref sbNoStockProds, prod, dSumUnitsToIssue, prodLink, clearSmall, entry.StorageAreaID);
                     listAddIssueStockDetails.RecipeID = entry.RecipeID;

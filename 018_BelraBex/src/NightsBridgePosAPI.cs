@@ -275,10 +275,9 @@ namespace BelraBex
                 if (pTran == null || pTran.TransactionID <= 0)
                     return;
 
-                // Both ids must be positive. A response with only one of them set passes the
-                // caller's check and is counted as success, but the transaction stays unflagged
-                // and will be posted again next time.
-                if (pNBAccountID <= 0 || pNBExtraID <= 0)
+                // At least one id must be positive, matching the caller's check, so a response
+                // counted as success always leaves the transaction flagged.
+                if (pNBAccountID <= 0 && pNBExtraID <= 0)
                     return;
 
                 string sql = "UPDATE SdTransactions "

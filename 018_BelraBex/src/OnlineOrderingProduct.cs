@@ -460,10 +460,11 @@ namespace BelraBex
                 {
                     if (SBase.Utils.CountRows("OnlineOrderingProducts", " WHERE ProductID=" + SBase.Utils.SQLSetIdParm(pProduct.ProductID)?.ToString()) > 0)
                     {
-                        // Loads with pViewInactive false, so if the existing online row is
-                        // inactive nothing loads, OnlineOrderingProductID stays -1, and save()
-                        // inserts a second row.
+                        // Loads the active row first and falls back to the inactive row, so the
+                        // existing online row is updated by save().
                         OnlineOrderingProduct objOnlineOrderingProduct = new OnlineOrderingProduct(pProduct.ProductID, true, false);
+                        if (objOnlineOrderingProduct.OnlineOrderingProductID <= 0)
+                            objOnlineOrderingProduct.load(pProduct.ProductID, true, true);
                         objOnlineOrderingProduct.HasModifier = productHasModifiersLinked(pProduct);
                         objOnlineOrderingProduct.ProductName = pProduct.Name;
                         objOnlineOrderingProduct.IsActive = pProduct.IsActive;
@@ -653,6 +654,7 @@ namespace BelraBex
             bool lSaved = false;
             try
             {
+                ProductID = pProductChanged.ProductID;
                 ProductName = pProductChanged.Name;
                 ProductDescription = string.IsNullOrEmpty(pProductChanged.Description)? "Unknown" : pProductChanged.Description;
                 CategoryID = pProductChanged.CategoryID;

@@ -61,9 +61,8 @@ namespace BelraBex
         }
 
         /// <summary>
-        /// Saves each product and then its sub-rows. Each sub-row's result overwrites the flag, so
-        /// a failure seen earlier can be masked by a later success. Exceptions are logged and not
-        /// rethrown.
+        /// Saves each product and then its sub-rows. Any failed save makes the result false.
+        /// Exceptions are logged and not rethrown, and also give false.
         /// </summary>
         public static bool SaveProductsList(List<OnlineOrderingProduct> pProduct)
         {
@@ -79,7 +78,8 @@ namespace BelraBex
                     {
                         foreach (var row in item.SubRows)
                         {
-                            lSaved = row.Save();
+                            if (!row.Save())
+                                lSaved = false;
                         }
                     }
                 }
@@ -87,6 +87,7 @@ namespace BelraBex
             catch (Exception ex)
             {
                 SBase.Utils.WriteLog(ex, SBase.Utils.LogType.BaseClasses);
+                lSaved = false;
             }
             return lSaved;
         }

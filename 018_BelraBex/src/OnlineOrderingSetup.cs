@@ -8,6 +8,7 @@ using SBase;
 using System.Data;
 using DatabaseHandlers;
 using System.Data.Common;
+using System.Globalization;
 
 #endregion
 
@@ -470,7 +471,7 @@ namespace BelraBex
         /// <summary>
         /// The UPDATE has no WHERE clause and changes every row in the table, in line with the
         /// single-row model. Boolean and id values are written from ToString, so a bool goes out as
-        /// "True"/"False" and DeliveryFee is formatted by the current culture.
+        /// "True"/"False" and DeliveryFee is formatted with the invariant culture.
         /// </summary>
         private  bool updateOnlineSetup()
         {
@@ -480,7 +481,7 @@ namespace BelraBex
             {
                 // ImageID and BackGroundImageID are loaded but never written by this statement or
                 // by the insert.
-                string lCmd = "UPDATE OnlineOrderingSetup SET  SupportsDelivery ='" + this.SupportsDelivery.ToString() + "',DeliveryFee ='" + this.DeliveryFee.ToString()
+                string lCmd = "UPDATE OnlineOrderingSetup SET  SupportsDelivery ='" + this.SupportsDelivery.ToString() + "',DeliveryFee ='" + this.DeliveryFee.ToString(CultureInfo.InvariantCulture)
                             + "',SupportsCollection ='" + this.SupportsCollection.ToString() + "',TerminalID ='" + this.TerminalID.ToString() + "',RateNameID ='" + this.RateNameID.ToString() + "',ResponsibleEmpID ='" + this.ResponsibleEmpID.ToString()
                             + "',SMSNotificationNumber = @SMSNotificationNumber,OnlineOrderingActive ='" + this.OnlineOrderingActive.ToString() + "',OnlinePayment ='" 
                             + this.OnlinePayment.ToString() + "',CardOnDelivery ='" + this.CardOnDelivery.ToString() + "',CashOnDelivery ='" 
@@ -560,7 +561,7 @@ namespace BelraBex
                                 +",MainScreenOption"
                                 +",CustomerDetailsOption"
                                 
-                               +")" + " VALUES(" + DatabaseHandler.SQLBoolean(this.SupportsDelivery) + ",'" + this.DeliveryFee.ToString() + "','" + DatabaseHandler.SQLBoolean(this.SupportsCollection) + "','" 
+                               +")" + " VALUES(" + DatabaseHandler.SQLBoolean(this.SupportsDelivery) + ",'" + this.DeliveryFee.ToString(CultureInfo.InvariantCulture) + "','" + DatabaseHandler.SQLBoolean(this.SupportsCollection) + "','" 
                                + Utils.SQLSetIdStr(this.TerminalID) + "','" + Utils.SQLSetIdStr(this.RateNameID) + "','" + Utils.SQLSetIdStr(this.ResponsibleEmpID) + "',@SMSNotificationNumber,'" + DatabaseHandler.SQLBoolean(this.OnlineOrderingActive) 
                                + "','" + DatabaseHandler.SQLBoolean(this.OnlinePayment) + "','" + DatabaseHandler.SQLBoolean(this.CardOnDelivery) + "','" + DatabaseHandler.SQLBoolean(this.CashOnDelivery) 
                                + "','" + DatabaseHandler.SQLBoolean(this.PaymentOnCollection) + "',@DeliveryOrderMessage,@CollectionOrderMessage,@VenueClosedMessage" 

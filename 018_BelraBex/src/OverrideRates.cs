@@ -211,6 +211,7 @@ namespace BelraBex
             tran = new SdhTransaction(Enums.TransactionTypes.Income);
             tran.ProductID = prodID;
             tran.DateEffective = effDate;
+            tran.RateNameID = mRateNameID;
 
             if (SdhRateNames.IsPackage(mRateNameID)) tran.PackageID = mRateNameID;
 

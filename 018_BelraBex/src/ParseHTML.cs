@@ -189,7 +189,7 @@ namespace BelraBex
                 }
                 else
                 {
-                    return AdvanceCurrentChar();
+                    return '<';
                 }
             }
             else

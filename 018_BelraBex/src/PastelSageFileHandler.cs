@@ -30,7 +30,7 @@ namespace BelraBex
 
             // A blank path, or one equal to the application folder, is replaced with the
             // Accounting folder under the application base directory.
-            if ((GarletorCache.ActiveVenue.ExportPath.Trim() == "") || (GarletorCache.ActiveVenue.ExportPath.Trim() == AppDomain.CurrentDomain.BaseDirectory + "\\"))
+            if ((GarletorCache.ActiveVenue.ExportPath.Trim() == @"\") || (GarletorCache.ActiveVenue.ExportPath.Trim().TrimEnd('\\') == AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\')))
             {
                 GarletorCache.ActiveVenue.UpdateExportPath(result);
             }

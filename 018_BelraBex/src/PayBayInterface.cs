@@ -88,13 +88,18 @@ namespace BelraBex
                     dataStream.Close();
                 }
                 
-                WebResponse response = request.GetResponse();
-                if (response != null)
+                using (WebResponse response = request.GetResponse())
                 {
-                    Stream responseStream = response.GetResponseStream();
-                    if (responseStream != null)
+                    if (response != null)
                     {
-                        pResponse = new StreamReader(responseStream).ReadToEnd();
+                        Stream responseStream = response.GetResponseStream();
+                        if (responseStream != null)
+                        {
+                            using (StreamReader reader = new StreamReader(responseStream))
+                            {
+                                pResponse = reader.ReadToEnd();
+                            }
+                        }
                     }
                 }
                 try

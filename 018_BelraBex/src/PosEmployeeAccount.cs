@@ -170,16 +170,16 @@ namespace BelraBex
                         lProd = SdhProducts.GetProduct(lT.ProductID);
                         if (lProd != null && lProd.ProductID >0)
                         {
-                            decimal lAmount = GetStaffAmount(lProd, lT.UnitPrice, lT.Quantity, pPosTab.PosTabID,
+                            decimal lAmount = GetStaffAmount(lProd, lT.Amount, lT.Quantity, pPosTab.PosTabID,
                                 lT.StorageAreaID, pPosTab.AccountID);
                             lT.Amount = lAmount;
+                            // The tax is reset first, so a repriced line with no active tax
+                            // ends up carrying no tax.
+                            lT.Tax1ID = -1;
+                            lT.Tax1 = 0;
+                            lT.Tax1Perc = 0;
                             if (lT.Amount != 0)
                             {
-                                // The tax is reset first, so a repriced line with no active tax
-                                // ends up carrying no tax.
-                                lT.Tax1ID = -1;
-                                lT.Tax1 = 0;
-                                lT.Tax1Perc = 0;
                                 List<Structs.TaxInfo> lTaxes = SdhTaxes.GetTaxInfos(SdhProducts.GetProductTypeID(lT.ProductID), lT.ReservationID);
                                 if (lTaxes != null && lTaxes.Count > 0)
                                 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.Reflection;
+using System.Globalization;
 
 namespace BelraBex
 {
@@ -122,15 +123,16 @@ namespace BelraBex
                 // capture runs from the first opening tag to the last GSTPEOF. Only the first
                 // match is used.
                 Regex reAllProdTags = new Regex(@"<GSTP>(.*)<GSTPEOF>");
+                bool hasProductBlock = reAllProdTags.IsMatch(pString);
                 foreach (Match mc in reAllProdTags.Matches(pString))
                 {
                     pString = mc.Groups[1].ToString();
                     break;
                 }
 
-                // A guest with no GSTP block keeps the whole guest string here, so the check only
-                // returns early when the input was empty to begin with.
-                if (string.IsNullOrEmpty(pString))
+                // A guest with no GSTP block has no products, so the check returns early for it
+                // as well as for an empty input.
+                if (!hasProductBlock || string.IsNullOrEmpty(pString))
                 {
                     return details;
                 }
@@ -242,8 +244,8 @@ namespace BelraBex
                     data += T.Date + ",";
                     data += T.Time + ",";
                     data += T.Receipt + ",";
-                    data += T.ExclAmt.ToString() + ",";
-                    data += T.VATAmt.ToString() + ",";
+                    data += T.ExclAmt.ToString(CultureInfo.InvariantCulture) + ",";
+                    data += T.VATAmt.ToString(CultureInfo.InvariantCulture) + ",";
                     data += T.TermNo + ",";
                     data += T.Split.ToString() + ",";
                     data += fixChars(T.WaiterName) + ",";
@@ -496,8 +498,8 @@ namespace BelraBex
         }
 
         /// <summary>
-        /// All failures are logged and swallowed. The caller gets Convert.ChangeType(null, T) back,
-        /// which is null for reference types and throws for value types such as decimal.
+        /// All failures are logged and swallowed. The caller gets default(T) back,
+        /// which is null for reference types and zero for value types such as decimal.
         /// </summary>
         private T sendRequest<T>(GetRequests pRequestEnum, int pAccID = -1, string pReceiptStr = "")
         {
@@ -580,10 +582,13 @@ namespace BelraBex
             }
             catch (Exception error)
             {
-                mSocketClient.WriteLog("Send Request Error.", error);
+                if (mSocketClient != null)
+                {
+                    mSocketClient.WriteLog("Send Request Error.", error);
+                }
             }
 
-            return (T)Convert.ChangeType(null, typeof(T));
+            return default(T);
         }
 
         public List<Structs.POSRemoteResInHouseGuests> GetInHouseGuests()
@@ -895,7 +900,7 @@ namespace BelraBex
 
         private static string getUniqueBatchRecieptNumber(int pPosTabID, string pPosTableName)
         {
-            return string.Format("{0}-{1}-{2}", pPosTabID, pPosTableName, SdlCache.ActiveVenue.VenueID);
+            return string.Format("{0}-{1}-{2}", pPosTabID, (pPosTableName ?? string.Empty).Replace(",", "_"), SdlCache.ActiveVenue.VenueID);
         }
 
         private string fixChars(string pValue)

@@ -25,14 +25,14 @@ namespace BelraBex
 
             try
             {
+                calculation.mGpAmount = pGpAmount;
                 calculation.mPriceExcl = pCostPrice + pGpAmount;
                 if (pIsTaxable)
                 {
                     calculation.mPriceIncl = calculation.mPriceExcl * (1 + (pTaxPercentage / 100));
                 }
                 else calculation.mPriceIncl = calculation.mPriceExcl;
-                // A zero excl price makes this divide by zero. The catch then zeroes all outputs,
-                // and mGpAmount was never set on this path.
+                // A zero excl price makes this divide by zero. The catch then zeroes all outputs.
                 calculation.mGpPercentage = (pGpAmount / calculation.mPriceExcl) * 100;
             }
             catch

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Windows.Forms;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
@@ -49,9 +50,9 @@ namespace BelraBex
                     + SBase.Utils.SQLString(Details.OrderNumber, true) + ","
                     + SBase.Utils.SQLSetIdStr(Details.ProductID) + ","
                     + SBase.Utils.SQLSetIdStr(Details.MeasurementID) + ","
-                    + Details.UnitsOrdered + ","
-                    + Details.UnitsReceived + ","
-                    + Details.PriceIncl + ","
+                    + Convert.ToString(Details.UnitsOrdered, CultureInfo.InvariantCulture) + ","
+                    + Convert.ToString(Details.UnitsReceived, CultureInfo.InvariantCulture) + ","
+                    + Convert.ToString(Details.PriceIncl, CultureInfo.InvariantCulture) + ","
                     + "@DateTimeRecieved" + ","
                     + SBase.Utils.SQLSetIdStr(Details.EmployeeID) + ","
                     + DatabaseHandler.SQLBoolean(Details.IsCancelled) + ","
@@ -104,9 +105,9 @@ namespace BelraBex
                     "IF EXISTS (SELECT GoodsID FROM SdlPurchaseOrderDetail WHERE GoodsID="+ SBase.Utils.SQLSetIdStr(GoodsID)+") " +
                     "BEGIN " +
                     "UPDATE SdlPurchaseOrderDetail SET " +
-                    "UnitsOrdered=" + Details.UnitsOrdered + " " +
-                    ",UnitsReceived=" + Details.UnitsReceived + " " +
-                    ",PriceIncl=" + Details.PriceIncl + " " +
+                    "UnitsOrdered=" + Convert.ToString(Details.UnitsOrdered, CultureInfo.InvariantCulture) + " " +
+                    ",UnitsReceived=" + Convert.ToString(Details.UnitsReceived, CultureInfo.InvariantCulture) + " " +
+                    ",PriceIncl=" + Convert.ToString(Details.PriceIncl, CultureInfo.InvariantCulture) + " " +
                     ",DateTimeRecieved=@DateTimeRecieved " +
                     ",EmployeeID=" + SBase.Utils.SQLSetIdStr(Details.EmployeeID) + " " +
                     ",Remarks=" + SBase.Utils.SQLString(Details.Remarks, true) + " " +
@@ -135,9 +136,9 @@ namespace BelraBex
                     + SBase.Utils.SQLString(Details.OrderNumber, true) + ","
                     + SBase.Utils.SQLSetIdStr(Details.ProductID) + ","
                     + SBase.Utils.SQLSetIdStr(Details.MeasurementID) + ","
-                    + Details.UnitsOrdered + ","
-                    + Details.UnitsReceived + ","
-                    + Details.PriceIncl + ","
+                    + Convert.ToString(Details.UnitsOrdered, CultureInfo.InvariantCulture) + ","
+                    + Convert.ToString(Details.UnitsReceived, CultureInfo.InvariantCulture) + ","
+                    + Convert.ToString(Details.PriceIncl, CultureInfo.InvariantCulture) + ","
                     + "@DateTimeRecieved" + ","
                     + SBase.Utils.SQLSetIdStr(Details.EmployeeID) + ","
                     + DatabaseHandler.SQLBoolean(Details.IsCancelled) + ","

@@ -71,7 +71,7 @@ namespace BelraBex
                     RecipeNode recipeNode = new RecipeNode();
                     // The costing date and a trailing "*" are shown only when the date is after
                     // the SQL minimum, so unset dates are left out.
-                    recipeNode.Label = R.Name + " (Cost: " + R.CostPrice.ToString(GarletorCache.ActiveVenue.CurrencySymbol + " 0.00") + ") " + (((SqlDateTime)R.CostPriceDate > SqlDateTime.MinValue) ? (R.CostPriceDate.ToString("dd/MM/yyyy HH:mm") + "*") : "");
+                    recipeNode.Label = R.Name + " (Cost: " + R.CostPrice.ToString(GarletorCache.ActiveVenue.CurrencySymbol + " 0.00") + ") " + ((R.CostPriceDate > SqlDateTime.MinValue.Value) ? (R.CostPriceDate.ToString("dd/MM/yyyy HH:mm") + "*") : "");
                     recipeNode.Data = getRecipeNode(R, productsInRecipe); //  recipe detail node
                     // Children is never null. A recipe with no products gets an empty list.
                     if (productsInRecipe.Count > 0)

@@ -317,7 +317,7 @@ namespace BelraBex {
                                 // The list is indexed by day of month. On the 15th, for example,
                                 // element 14 is read. Rate types other than Sliding and PerUnit
                                 // leave mRates null.
-                                mMonthlyPrice = System.Convert.ToDecimal(mRates[System.DateTime.Now.Day - 1]);
+                                if (mRates != null) mMonthlyPrice = System.Convert.ToDecimal(mRates[System.DateTime.Now.Day - 1]);
                             }
                         }
                     }
@@ -341,14 +341,15 @@ namespace BelraBex {
                     mSellingPrice = 0;
                     mSellingPrice = (mCosting.SellingPrice != 0) ? mCosting.SellingPrice : 0;
                     mProductTypeID = mCosting.ProductTypeID;
+                    mTaxRate = "0";
                     mSQL = "SELECT Percentage FROM SdlTaxes sdt INNER JOIN SxProductTypeTax sxt ON sdt.TaxID = sxt.TaxID WHERE sxt.ProductTypeID = " + mProductTypeID;
                     using (IDatabase mDatabase = DatabaseHandler.GetDatabaseHandler()) {
                         mDatabase.CreateCommand(mSQL);
                         using (DbDataReader mTaxReader = mDatabase.ExecuteReader()) {
                             while (mTaxReader.Read()) {
                                 // When several taxes are linked to the product type, the last row
-                                // read wins. mTaxRate is declared outside the loop, so a type with
-                                // no taxes reuses the previous recipe's rate.
+                                // read wins. mTaxRate is reset for each recipe, so a type with no
+                                // taxes uses a rate of 0.
                                 mTaxRate = (SBase.Utils.SQLGetDouble(mTaxReader[0]).ToString().Length > 0) ? SBase.Utils.SQLGetDouble(mTaxReader[0]).ToString() : "0";
                             }
                         }
@@ -544,6 +545,7 @@ namespace BelraBex {
                     }
                     SBase.Utils.WriteLog("Error saving recipe " + pRecipe.Name, SBase.Utils.LogType.Error);
                     SBase.Utils.WriteLog(ex, SBase.Utils.LogType.Error);
+                    return false;
                 }
             }
             return true;
@@ -654,7 +656,7 @@ namespace BelraBex {
                     mDatabase.CreateCommand(mSqlStmt);
                     using (DbDataReader mDataReader = mDatabase.ExecuteReader()) {
                         if (mDataReader.Read()) {
-                            if (mDatabase.SQLGetId(mDataReader, 0) <= 0) {
+                            if (mDatabase.SQLGetId(mDataReader, 0) > 0) {
                                 mRateType = SdhMonthRates.GetRateType(pProductID, mDatabase.SQLGetId(mDataReader, 0), mDatabase.SQLGetDateTime(mDataReader, 1));
                             }
                             short mAdults = mDataReader.GetInt16(2);

@@ -3,6 +3,7 @@ using DatabaseHandlers.DatabaseInterface;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 
 namespace BelraBex
 {
@@ -239,11 +240,10 @@ namespace BelraBex
                         str += " AND A.ReservationStatusID=" + id.ToString();
                 }
                 //Search filter Reservation text field
-                if (pSearchFields.ReservationText != "" ||
-                    pSearchFields.ReservationText.Length > 0)
+                if (!string.IsNullOrEmpty(pSearchFields.ReservationText))
                 {
                     //Search filter Person text field
-                    if (pSearchFields.PersonText != "" || pSearchFields.PersonText.Length > 0)
+                    if (!string.IsNullOrEmpty(pSearchFields.PersonText))
                     {
                         // When the reservation text is numeric and there is also person text, the
                         // reservation tests and the person tests are joined by OR inside one AND
@@ -308,8 +308,7 @@ namespace BelraBex
                         }
                     }
                 }
-                else if (pSearchFields.PersonText != "" ||
-                    pSearchFields.PersonText.Length > 0)
+                else if (!string.IsNullOrEmpty(pSearchFields.PersonText))
                 {
                     // Any one word matching any contact field is enough.
                     string[] Words = getPersonWords(pSearchFields);
@@ -334,11 +333,11 @@ namespace BelraBex
 
                 //Search filter Deposit Due Amount field
                 if (pSearchFields.DepositDueAmount > 0)
-                    str += " AND A.DepositAmount=" + pSearchFields.DepositDueAmount.ToString();
+                    str += " AND A.DepositAmount=" + pSearchFields.DepositDueAmount.ToString(CultureInfo.InvariantCulture);
 
                
                 if (pSearchFields.AmountText > 0)
-                    str += " AND A.ReservationID IN (SELECT ReservationID FROM SdTransactions WHERE Amount=" + pSearchFields.AmountText.ToString() + ")";
+                    str += " AND A.ReservationID IN (SELECT ReservationID FROM SdTransactions WHERE Amount=" + pSearchFields.AmountText.ToString(CultureInfo.InvariantCulture) + ")";
 
                 if (pSearchFields.AddArrival && pSearchFields.AddDeparture)
                 {

@@ -228,10 +228,8 @@ namespace BelraBex
                             if (vLogEntry.Method == 2) { vLogEntry.MethodStr = "Automatic"; }
                             else if (vLogEntry.Method == 1) { vLogEntry.MethodStr = "Manual"; }
                             vLogEntry.EmailBody = vDatabase.SQLGetString(vReader, 7);
-                            // The time of day is dropped by formatting to day/month/year and
-                            // parsing back, so SentDate comes out as midnight; the parse depends
-                            // on the current culture reading that order.
-                            vLogEntry.SentDate = Convert.ToDateTime(vDatabase.SQLGetDateTime(vReader, 8).ToString("dd/MM/yyyy"));
+                            // The time of day is dropped, so SentDate comes out as midnight.
+                            vLogEntry.SentDate = vDatabase.SQLGetDateTime(vReader, 8).Date;
                             // The raw column text is also kept unsplit for display.
                             vLogEntry.SentToEmailStr = vDatabase.SQLGetString(vReader, 5);
                             vListOut.Add(vLogEntry);

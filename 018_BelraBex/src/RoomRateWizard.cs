@@ -396,10 +396,10 @@ namespace BelraBex
 								{
 									if (rateVal1.mYear == rateVal2.mYear && rateVal1.mMonth == rateVal2.mMonth)
 									{
-										// rateVal2's daily values overwrite rateVal1's in place;
+										// rateVal2's priced days overwrite rateVal1's in place;
 										// kRateVals lists are shared references, so the change
 										// lands on the entry that stays in lRateVals.
-										UpdateValues(rateVal1, rateVal2);
+										mergePricedDays(rateVal1, rateVal2);
 
 										indexesToRemove.Add(j);
 										break;
@@ -715,6 +715,18 @@ namespace BelraBex
 			updateFieldVals(rv.mChild1pp, rv2.mChild1pp);
 			updateFieldVals(rv.mChild2pp, rv2.mChild2pp);
 			updateFieldVals(rv.mChild3pp, rv2.mChild3pp);
+		}
+
+		private static void mergePricedDays(SdhMonthRates.kRateVals rv, SdhMonthRates.kRateVals rv2)
+		{
+			List<decimal>[] to = { rv.mAdult1, rv.mAdult2, rv.mAdult3, rv.mAdult4, rv.mAdult5, rv.mAdult6, rv.mAdult7, rv.mAdult8, rv.mAdult9p,
+				rv.mChild1, rv.mChild2, rv.mChild3, rv.mUnit, rv.mAdultpp, rv.mChild1pp, rv.mChild2pp, rv.mChild3pp };
+			List<decimal>[] from = { rv2.mAdult1, rv2.mAdult2, rv2.mAdult3, rv2.mAdult4, rv2.mAdult5, rv2.mAdult6, rv2.mAdult7, rv2.mAdult8, rv2.mAdult9p,
+				rv2.mChild1, rv2.mChild2, rv2.mChild3, rv2.mUnit, rv2.mAdultpp, rv2.mChild1pp, rv2.mChild2pp, rv2.mChild3pp };
+			for (int d = 0; d < 31; d++)
+				if (from.Any(f => f[d] != 0))
+					for (int k = 0; k < to.Length; k++)
+						to[k][d] = from[k][d];
 		}
 
 		private static void updateFieldVals(List<decimal> pApplyTo, List<decimal> pApplyFrom)

@@ -190,19 +190,17 @@ namespace BelraBex
 							data.AddParameter("@StartDate", System.Data.DbType.DateTime, startDate, System.Data.ParameterDirection.Input);
 							data.AddParameter("@EndDate", System.Data.DbType.DateTime, endDate, System.Data.ParameterDirection.Input);
 							break;
-						// Window (now-120, now-90]. The query always uses the same 30-day width as
-						// the other buckets.
+						// Covers every invoice issued on or before now-90, with no lower bound.
 						case Enums.AgeingDays.days90plus:
 							startDate = System.DateTime.Now.AddDays(-90);
 							endDate = startDate.AddDays(-30);
 							cmdText =
-								"SELECT SUM(SxInvoiceTransaction.Amount) FROM SxInvoiceTransaction INNER JOIN SdInvoices ON SxInvoiceTransaction.InvoiceID=SdInvoices.InvoiceID INNER JOIN SdTransactions ON SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID WHERE SdInvoices.IssueDate<=@StartDate AND SdInvoices.IssueDate>@EndDate AND SdInvoices.IsCancelled=" +
+								"SELECT SUM(SxInvoiceTransaction.Amount) FROM SxInvoiceTransaction INNER JOIN SdInvoices ON SxInvoiceTransaction.InvoiceID=SdInvoices.InvoiceID INNER JOIN SdTransactions ON SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID WHERE SdInvoices.IssueDate<=@StartDate AND SdInvoices.IsCancelled=" +
 								DatabaseHandlers.DatabaseHandler.SQLBoolean(false) + " AND SdTransactions.Cancel_TransactionID IS NULL";
 							if (accountID > 0)
 								cmdText = cmdText + " AND SdInvoices.AccountID=" + accountID;
 							data.CreateCommand(cmdText);
 							data.AddParameter("@StartDate", System.Data.DbType.DateTime, startDate, System.Data.ParameterDirection.Input);
-							data.AddParameter("@EndDate", System.Data.DbType.DateTime, endDate, System.Data.ParameterDirection.Input);
 							break;
 						case Enums.AgeingDays.unallocPayments:
 							startDate = System.DateTime.Now;
@@ -802,7 +800,7 @@ namespace BelraBex
 
 			try
 			{
-				cmdText = "SELECT SdTransactions.TransactionID,SdTransactions.DateCreated,SdTransactions.Comments,SUM(DISTINCT SdTransactions.Amount),SUM(SxInvoiceTransaction.Amount) FROM SdTransactions LEFT OUTER JOIN SxInvoiceTransaction ON SdTransactions.TransactionID=SxInvoiceTransaction.TransactionID WHERE SdTransactions.AccountID=" + accountID + " AND SdTransactions.PaymentTypeID IS NOT NULL OR (SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID<>" + 6 + ") AND SdTransactions.ReservationID IS NULL AND SdTransactions.Cancel_TransactionID IS NULL GROUP BY SdTransactions.TransactionID,SdTransactions.DateCreated,SdTransactions.Comments";
+				cmdText = "SELECT SdTransactions.TransactionID,SdTransactions.DateCreated,SdTransactions.Comments,SUM(DISTINCT SdTransactions.Amount),SUM(SxInvoiceTransaction.Amount) FROM SdTransactions LEFT OUTER JOIN SxInvoiceTransaction ON SdTransactions.TransactionID=SxInvoiceTransaction.TransactionID WHERE SdTransactions.AccountID=" + accountID + " AND SdTransactions.PaymentTypeID IS NOT NULL AND SdTransactions.ReservationID IS NULL AND SdTransactions.Cancel_TransactionID IS NULL GROUP BY SdTransactions.TransactionID,SdTransactions.DateCreated,SdTransactions.Comments";
 				
 				using (IDatabase data = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
 				{
@@ -1019,7 +1017,7 @@ namespace BelraBex
 
 			try
 			{
-				cmdText = "SELECT (SUM(SdTransactions.Amount) - ISNULL(SUM(SxInvoiceTransaction.Amount), 0)) as paym FROM SdTransactions LEFT OUTER JOIN SxInvoiceTransaction ON SdTransactions.TransactionID=SxInvoiceTransaction.TransactionID LEFT OUTER JOIN SdInvoices as inv ON SxInvoiceTransaction.InvoiceID=inv.InvoiceID WHERE SdTransactions.PaymentTypeID IS NOT NULL AND SdTransactions.AccountID=" + pAccountID + " AND SdTransactions.Cancel_TransactionID IS NULL";
+				cmdText = "SELECT (SUM(SdTransactions.Amount) - ISNULL((SELECT SUM(SxInvoiceTransaction.Amount) FROM SxInvoiceTransaction INNER JOIN SdTransactions as tr ON SxInvoiceTransaction.TransactionID=tr.TransactionID WHERE tr.PaymentTypeID IS NOT NULL AND tr.AccountID=" + pAccountID + " AND tr.Cancel_TransactionID IS NULL), 0)) as paym FROM SdTransactions WHERE SdTransactions.PaymentTypeID IS NOT NULL AND SdTransactions.AccountID=" + pAccountID + " AND SdTransactions.Cancel_TransactionID IS NULL";
 				
 				using (IDatabase data = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
 				{

@@ -226,8 +226,8 @@ namespace BelraBex
             return true;
         }
         /// <summary>
-        /// Returns true when the rate was found and removed; with a single entry the list is
-        /// cleared to null whatever its RateNameID.
+        /// Returns true when the rate was found and removed; when the only entry is that rate the
+        /// list is cleared to null.
         /// </summary>
         public bool RemoveRate(int pRateNameID)
         {
@@ -235,7 +235,7 @@ namespace BelraBex
             bool retValue = false;
             if (mAccountRates == null)
                 return false;
-            if (mAccountRates.Count <= 1)
+            if (mAccountRates.Count == 0 || (mAccountRates.Count == 1 && mAccountRates[0].mRateNameID == pRateNameID))
             {
                 mAccountRates = null;
                 return true;
@@ -401,9 +401,8 @@ namespace BelraBex
             {
                 for (int i = 0; i < mAccountRates.Count; i++)
                 {
-                    // This check is passed mAgentRateID, while the two checks below are passed
-                    // mRateNameID.
-                    if (SdhRateNames.IsChargeMonthlyRate(mAccountRates[i].mAgentRateID))
+                    // This check, like the two checks below, is passed mRateNameID.
+                    if (SdhRateNames.IsChargeMonthlyRate(mAccountRates[i].mRateNameID))
                     {
                         mAccountRates.RemoveAt(i--);
                         continue;

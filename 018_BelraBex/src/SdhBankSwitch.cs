@@ -341,9 +341,8 @@ namespace BelraBex
 				/// <summary>
 				/// Parses the reply that SendTransaction or SendManualTransaction left in the
 				/// buffer. Field 1 is the response code. It must run before SendConfirmation,
-				/// because that method sends mResponseCode and mAmount as set here. The reply needs
-				/// at least two '|'-separated fields, because split[1] is read before any length
-				/// check.
+				/// because that method sends mResponseCode and mAmount as set here. A reply with
+				/// fewer than two '|'-separated fields is reported as nothing returned.
 				/// </summary>
 				public Structs.ReturnMessage TransactionResponse()
 				{
@@ -354,6 +353,12 @@ namespace BelraBex
 					messageInitialise();
 					var split = lMessage.Split('|');
 	                	               
+					if(split.Length < 2)
+					{
+						mMessage.mSuccessfull = false;
+						mMessage.mMessage = "Nothing Returned\r\n\r\n";
+						return mMessage;
+					}
 					if(split[1].ToString() == "00")
 					{
 						mMessage.mSuccessfull = true;
@@ -362,7 +367,7 @@ namespace BelraBex
 						// cents value, so the confirmation carries the terminal's figure.
 						mAmount = split[4].ToString();
 					}
-					else if(split.Length < 6)
+					else if(split.Length < 7)
 					{
 						// Each pass overwrites the message, so only the last field is kept in the
 						// "ERROR:" line.

@@ -176,12 +176,14 @@ namespace BelraBex
 
                                 if (wTranArray != null)
                                 {
-                                    // Only the first commission entry in the list is replaced,
-                                    // whatever reservation it belongs to. If that entry is
+                                    // Only the first commission entry in the list that belongs to
+                                    // this reservation is replaced. If that entry is
                                     // invoiced, nothing is replaced.
                                     for (var Cnt = 0; Cnt < wTranArray.Count; Cnt++)
                                     {
-                                        if (wTranArray[Cnt].ExpenseTypeID == (short)Enums.ExpenseType.Commission)
+                                        if (wTranArray[Cnt].ExpenseTypeID == (short)Enums.ExpenseType.Commission
+                                            && ((wTranArray[Cnt].OriginalReservationID > 0 && wTranArray[Cnt].OriginalReservationID == wRes.ReservationID)
+                                                || (wTranArray[Cnt].OriginalReservationID <= 0 && wTranArray[Cnt].ReservationID == wRes.ReservationID)))
                                         {
                                             if (SdhTransaction.IsInvoiced(wTranArray[Cnt].TransactionID))
                                                 break;
@@ -234,6 +236,10 @@ namespace BelraBex
                     if ((tranArray[0].OriginalReservationID > 0 && tranArray[0].OriginalReservationID == pReservationID)
                         || (tranArray[0].OriginalReservationID <= 0 && tranArray[0].ReservationID == pReservationID))
                     {
+                        if (!tranArray[0].IsInvoiced())
+                        {
+                            tranArray[0].CancelTransaction(wLogMsg, pActiveUserID);
+                        }
                         tranArray = null;
                         return;
                     }

@@ -179,6 +179,8 @@ namespace BelraBex
                         }
                     }
                 }
+                if (!res)
+                    return res;
                 // Blank times are filled from the venue: conference-room bookings use the CMS
                 // times and other bookings use the ordinary arrival and departure times.
                 if (mIsConfRoom)

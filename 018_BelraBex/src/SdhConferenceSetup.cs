@@ -125,10 +125,11 @@ namespace BelraBex
         {
             bool res = false;
             string ts;
+            bool isNew = (mConferenceSetupID == -1);
             if (mConferenceSetupID == -1)
             {
-                // The new ID is taken from the sequence before the insert runs, so it stays
-                // assigned even if the insert then fails.
+                // The new ID is taken from the sequence before the insert runs, and is cleared
+                // again if the insert throws.
                 mConferenceSetupID = SdlSequence.GetNextValue("SdlConferenceSetups");
 
                 ts = "INSERT INTO SdlConferenceSetups (ConferenceSetupID," +
@@ -172,7 +173,10 @@ namespace BelraBex
             }
             catch (Exception ex)
             {
-                throw new Exception("Could not save ConferenceSetupID=" + mConferenceSetupID.ToString(), ex);
+                int failedID = mConferenceSetupID;
+                if (isNew && !res)
+                    mConferenceSetupID = -1;
+                throw new Exception("Could not save ConferenceSetupID=" + failedID.ToString(), ex);
             }
 
             return res;

@@ -130,6 +130,7 @@ namespace BelraBex
                 return;
 
             mInvoiceID = pInvoiceID;
+            mDateCreated = pDate;
             
             if(pUserID <= 0)
                 mUserID = pActiveUserID;

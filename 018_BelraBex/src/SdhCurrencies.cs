@@ -281,9 +281,8 @@ namespace BelraBex
         /// <returns>Currency object or null</returns>
         public static SdhCurrency GetVenueAltCurrency()
         {
-            // Any non-empty cache passes this test even when foreign currency is not activated,
-            // and a null cache throws on Count unless the flag is set first.
-            if (SdlCache.ActiveVenue.ActivateForeignCurrency || SdlCache.Currencies.Count > 0)
+            // Only a venue with foreign currency activated and a non-empty cache passes this test.
+            if (SdlCache.ActiveVenue.ActivateForeignCurrency && SdlCache.Currencies != null && SdlCache.Currencies.Count > 0)
             {
                 foreach (SdhCurrency curr in SdlCache.Currencies)
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 using static BelraBex.Enums;
@@ -92,7 +93,7 @@ namespace BelraBex
                        Utils.SQLSetIdStr(mCurrencyNumber) + "," +
                        Tables.SQLString("SdlCurrencies", "Name", currCode.Name, false) + "," +
                        Tables.SQLString("SdlCurrencies", "Description", currCode.Symbol, false) + "," +
-                       mExchangeRate.ToString() +
+                       mExchangeRate.ToString(CultureInfo.InvariantCulture) +
                        " )";
             }
             else
@@ -101,7 +102,7 @@ namespace BelraBex
                        "CurrencyNumber=" + Utils.SQLSetIdStr(mCurrencyNumber) + "," +
                        "Name=" + Utils.SQLString(currCode.Name, false) + "," +
                        "Symbol=" + Utils.SQLString(currCode.Symbol, false) + "," +
-                       "ExchangeRate=" + mExchangeRate.ToString() +
+                       "ExchangeRate=" + mExchangeRate.ToString(CultureInfo.InvariantCulture) +
                        " WHERE CurrencyID=" + Utils.SQLSetIdStr(mCurrencyID);
             }
             try

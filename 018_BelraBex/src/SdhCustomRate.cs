@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using DatabaseHandlers;
 using static BelraBex.Enums;
 using SBase;
@@ -311,23 +312,23 @@ namespace BelraBex
                     vSql = "UPDATE SdCustomRates SET " +
                            "RateType=" + mRateType.ToString() + "," +
                            "IsPackage=" + DatabaseHandler.SQLBoolean(mIsPackage) + "," +
-                           "Adult1=" + mAdult1.ToString() + "," +
-                           "Adult2=" + mAdult2.ToString() + "," +
-                           "Adult3=" + mAdult3.ToString() + "," +
-                           "Adult4=" + mAdult4.ToString() + "," +
-                           "Adult5=" + mAdult5.ToString() + "," +
-                           "Adult6=" + mAdult6.ToString() + "," +
-                           "Adult7=" + mAdult7.ToString() + "," +
-                           "Adult8=" + mAdult8.ToString() + "," +
-                           "Adult9p=" + mAdult9p.ToString() + "," +
-                           "Child1=" + mChild1.ToString() + "," +
-                           "Child2=" + mChild2.ToString() + "," +
-                           "Child3=" + mChild3.ToString() + "," +
-                           "Unit=" + mUnit.ToString() + "," +
-                           "Adultpp=" + mAdultpp.ToString() + "," +
-                           "Child1pp=" + mChild1pp.ToString() + "," +
-                           "Child2pp=" + mChild2pp.ToString() + "," +
-                           "Child3pp=" + mChild3pp.ToString() + "," +
+                           "Adult1=" + mAdult1.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adult2=" + mAdult2.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adult3=" + mAdult3.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adult4=" + mAdult4.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adult5=" + mAdult5.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adult6=" + mAdult6.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adult7=" + mAdult7.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adult8=" + mAdult8.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adult9p=" + mAdult9p.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Child1=" + mChild1.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Child2=" + mChild2.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Child3=" + mChild3.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Unit=" + mUnit.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Adultpp=" + mAdultpp.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Child1pp=" + mChild1pp.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Child2pp=" + mChild2pp.ToString(CultureInfo.InvariantCulture) + "," +
+                           "Child3pp=" + mChild3pp.ToString(CultureInfo.InvariantCulture) + "," +
                            "Quantity=" + mQuantity.ToString() + "," +
                            "PackageName=" + Utils.SQLString(mPackageName, true) +
                            " WHERE CustomRateID=" + mCustomRateID.ToString();
@@ -364,23 +365,23 @@ namespace BelraBex
                            ") VALUES (" +
                            Utils.SQLSetIdStr(mRateType) + "," +
                            DatabaseHandler.SQLBoolean(mIsPackage) + "," +
-                           mAdult1.ToString() + "," +
-                           mAdult2.ToString() + "," +
-                           mAdult3.ToString() + "," +
-                           mAdult4.ToString() + "," +
-                           mAdult5.ToString() + "," +
-                           mAdult6.ToString() + "," +
-                           mAdult7.ToString() + "," +
-                           mAdult8.ToString() + "," +
-                           mAdult9p.ToString() + "," +
-                           mChild1.ToString() + "," +
-                           mChild2.ToString() + "," +
-                           mChild3.ToString() + "," +
-                           mUnit.ToString() + "," +
-                           mAdultpp.ToString() + "," +
-                           mChild1pp.ToString() + "," +
-                           mChild2pp.ToString() + "," +
-                           mChild3pp.ToString() + "," +
+                           mAdult1.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdult2.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdult3.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdult4.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdult5.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdult6.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdult7.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdult8.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdult9p.ToString(CultureInfo.InvariantCulture) + "," +
+                           mChild1.ToString(CultureInfo.InvariantCulture) + "," +
+                           mChild2.ToString(CultureInfo.InvariantCulture) + "," +
+                           mChild3.ToString(CultureInfo.InvariantCulture) + "," +
+                           mUnit.ToString(CultureInfo.InvariantCulture) + "," +
+                           mAdultpp.ToString(CultureInfo.InvariantCulture) + "," +
+                           mChild1pp.ToString(CultureInfo.InvariantCulture) + "," +
+                           mChild2pp.ToString(CultureInfo.InvariantCulture) + "," +
+                           mChild3pp.ToString(CultureInfo.InvariantCulture) + "," +
                            mQuantity.ToString() + "," +
                            Utils.SQLString(mPackageName, true) + "," +
                            Utils.SQLSetIdStr(mCustomRateID) +
@@ -473,8 +474,8 @@ namespace BelraBex
                                    Utils.SQLSetIdStr(vNewCustomProductRateID) + "," +
                                    Utils.SQLSetIdStr(mCustomRateID) + "," +
                                    Utils.SQLSetIdStr(product.ProductID) + "," +
-                                   product.Unit.ToString() + "," +
-                                   product.ChildrenAmount.ToString() + "," +
+                                   product.Unit.ToString(CultureInfo.InvariantCulture) + "," +
+                                   product.ChildrenAmount.ToString(CultureInfo.InvariantCulture) + "," +
                                    DatabaseHandler.SQLBoolean(product.Selected) + ")";
 
                             vDatabase.CreateCommand(vSql);

@@ -43,7 +43,7 @@ namespace BelraBex
 			// caller.
 			if (pAgeing != Enums.totAgeing.balance && pAgeing != Enums.totAgeing.days120)
 			{
-				sub += " AND BankDate>@Date2";
+				sub += " AND DateEffective>@Date2";
 			}
 
 			// Update string

@@ -151,10 +151,10 @@ namespace BelraBex
         {
             try
             {
-                // The sub-select reads the creation date of the transaction whose
-                // Comm_TransactionID points at this row; it must return at most one row, or the
-                // query fails.
-                string sqlCommissionsPaid = "SELECT SdTransactions.DateEffective,(SELECT DateCreated FROM SdTransactions WHERE Comm_TransactionID=SdTransactions.TransactionID),SdTransactions.Comments,SdTransactions.Amount,SdTransactions.CommissionPaid " +
+                // The sub-select reads the creation date of the uncancelled transaction whose
+                // Comm_TransactionID points at this row (the commission's live payment); it must
+                // return at most one row, or the query fails.
+                string sqlCommissionsPaid = "SELECT SdTransactions.DateEffective,(SELECT CommTrans.DateCreated FROM SdTransactions CommTrans WHERE CommTrans.Comm_TransactionID=SdTransactions.TransactionID AND CommTrans.Cancel_TransactionID IS NULL),SdTransactions.Comments,SdTransactions.Amount,SdTransactions.CommissionPaid " +
                 "FROM SdTransactions " +
                 "WHERE SdTransactions.AccountID=" + accountID.ToString() + " AND SdTransactions.ReservationID IS NOT NULL "
                 + "AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ExpenseTypeID IS NOT NULL " +
@@ -198,7 +198,7 @@ namespace BelraBex
         {
             try
             {
-                string sqlCommissionsPaid = "SELECT SdTransactions.DateEffective,(SELECT DateCreated FROM SdTransactions WHERE Comm_TransactionID=SdTransactions.TransactionID),SdTransactions.Comments,SdTransactions.Amount,SdTransactions.CommissionPaid " +
+                string sqlCommissionsPaid = "SELECT SdTransactions.DateEffective,(SELECT CommTrans.DateCreated FROM SdTransactions CommTrans WHERE CommTrans.Comm_TransactionID=SdTransactions.TransactionID AND CommTrans.Cancel_TransactionID IS NULL),SdTransactions.Comments,SdTransactions.Amount,SdTransactions.CommissionPaid " +
                 "FROM SdTransactions " +
                 "WHERE SdTransactions.AccountID=" + mAccID.ToString() + " AND SdTransactions.ReservationID=" + mResID.ToString() + " "
                 + "AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ExpenseTypeID IS NOT NULL " +

@@ -231,7 +231,7 @@ namespace BelraBex
                             // paid state, plus SplitPayment expenses only when CommissionPaid is
                             // true. Rows are ordered by TransactionID, not by date. The same
                             // unallocated-link exclusion used for expenses applies here.
-                            mCommand = "SELECT SdTransactions.DateEffective,(SELECT DateCreated FROM SdTransactions WHERE Comm_TransactionID=SdTransactions.TransactionID),SdTransactions.Comments,SdTransactions.Amount,SdTransactions.CommissionPaid"
+                            mCommand = "SELECT SdTransactions.DateEffective,(SELECT ct.DateCreated FROM SdTransactions AS ct WHERE ct.Comm_TransactionID=SdTransactions.TransactionID AND ct.Cancel_TransactionID IS NULL),SdTransactions.Comments,SdTransactions.Amount,SdTransactions.CommissionPaid"
                                      + " FROM SdTransactions WHERE SdTransactions.ReservationID = " + pResID + " AND " + ((pAccountID > 0) ? "SdTransactions.AccountID = " + pAccountID + "" : "SdTransactions.ContactID = " + pContactID + " AND SdTransactions.AccountID IS NULL") +
                                      " AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ExpenseTypeID IS NOT NULL"
                                      + " AND ("

@@ -225,10 +225,10 @@ namespace BelraBex
                         pResAllocDetails.DebtorCommisionsPaid = new List<DebtorCommTrans>();
                         // Commission and CommissionGroup expenses are always included, but
                         // ManualCommission only when CommissionPaid is set. The paid date is the
-                        // creation date of the transaction whose Comm_TransactionID points back to
-                        // this one. If more than one row points back, SQL Server rejects the
-                        // scalar subquery and the load fails.
-                        aChargeSql = "SELECT SdTransactions.DateEffective,(SELECT DateCreated FROM SdTransactions WHERE Comm_TransactionID=SdTransactions.TransactionID),SdTransactions.Comments,SdTransactions.Amount,SdTransactions.CommissionPaid" +
+                        // creation date of the uncancelled transaction whose Comm_TransactionID
+                        // points back to this one (its live payment). If more than one such row
+                        // points back, SQL Server rejects the scalar subquery and the load fails.
+                        aChargeSql = "SELECT SdTransactions.DateEffective,(SELECT CT.DateCreated FROM SdTransactions CT WHERE CT.Comm_TransactionID=SdTransactions.TransactionID AND CT.Cancel_TransactionID IS NULL),SdTransactions.Comments,SdTransactions.Amount,SdTransactions.CommissionPaid" +
                                                 " FROM SdTransactions" +
                                                 " WHERE SdTransactions.ReservationID = " + pResID.ToString() +
                                                 " AND " + (pAccountID > 0 ? "SdTransactions.AccountID = " + pAccountID.ToString() : "SdTransactions.ContactID = " + pContactID.ToString() + " AND SdTransactions.AccountID IS NULL") +
@@ -547,6 +547,10 @@ namespace BelraBex
                                 // A reservation count read as -1 by SQLGetId is stored as 0.
                                 lDataStruct.Reservations = aDataBase.SQLGetId(aRead, 3) == -1 ? 0 : aDataBase.SQLGetId(aRead, 3);
                                 lDataStruct.AmountDuo = aDataBase.SQLGetDecimal(aRead, 4);
+                            }
+                            else if (pDoCount)
+                            {
+                                lDataStruct.Reservations = aDataBase.SQLGetId(aRead, 0);
                             }
                             else
                             {

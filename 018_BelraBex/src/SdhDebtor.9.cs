@@ -277,9 +277,8 @@ namespace BelraBex
 
 				if (pVerifyZeroValueAccom)
 				{
-					// With the zero-value check on, both parameters are used. @DateArrival is only
-					// added when a real date range is passed, so calling with the check on and
-					// MinValue/MaxValue dates leaves it undeclared.
+					// With the zero-value check on, both parameters are used and both are added
+					// to the command.
 					sb.Append(" AND SdReservations.DateDepart>@DateDepart AND SdReservations.DateArrival<=@DateArrival");
 					sb.Append(" AND SdReservations.ReservationTypeID IN (SELECT SdlReservationTypes.ReservationTypeID FROM SdlReservationTypes WHERE SdlReservationTypes.IsComplimentary=" + DatabaseHandler.SQLBoolean(false));
 					sb.Append(" AND SdlReservationTypes.IsActive=" + DatabaseHandler.SQLBoolean(true) + ")");
@@ -309,7 +308,7 @@ namespace BelraBex
 
 					// The parameters are added only under the same conditions that put them into
 					// the SQL text, so the text and the parameter list stay in step.
-					if (pStartDate.Date != DateTime.MinValue.Date && pEndDate.Date != DateTime.MaxValue.Date)
+					if (pVerifyZeroValueAccom || (pStartDate.Date != DateTime.MinValue.Date && pEndDate.Date != DateTime.MaxValue.Date))
 					{
 						db.AddParameter("@DateArrival", DbType.DateTime, pStartDate.Date, ParameterDirection.Input);
 					}
@@ -430,7 +429,7 @@ namespace BelraBex
 				{
 					db.CreateCommand(sb.ToString());
 
-					if (pStartDate.Date != DateTime.MinValue.Date && pEndDate.Date != DateTime.MaxValue.Date)
+					if (pVerifyZeroValueAccom || (pStartDate.Date != DateTime.MinValue.Date && pEndDate.Date != DateTime.MaxValue.Date))
 					{
 						db.AddParameter("@DateArrival", DbType.DateTime, pStartDate.Date, ParameterDirection.Input);
 					}

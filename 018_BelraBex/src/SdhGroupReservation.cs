@@ -1336,6 +1336,7 @@ namespace BelraBex
                 if (roomRes == null) continue;
 
                 var canBeSaved = true;
+                changeDayRates = false;
                 var oldArrivalDate = roomRes.DateArrival;
                 var oldDepartureDate = roomRes.DateDeparture;
 
@@ -1501,7 +1502,7 @@ namespace BelraBex
                             }
 
                             // Without ReverseDayRates the incoming day rates are not stored at
-                            // all, and changeDayRates stays as it was.
+                            // all, and changeDayRates stays false for this member.
                             if (pRoomingListData.ReverseDayRates)
                             {
                                 if (transactionsToReverse.Count > 0)
@@ -2054,14 +2055,15 @@ namespace BelraBex
             foreach (MoveGroupResTable tmp in pMoveGroupAvailData)
             {
                 // Once pCount reaches the number of loaded members, no product type rows are
-                // looked at any further. The check runs only before each product type row, not
+                // looked at any further. The check runs before each product type row and
                 // inside the Qty loop.
-                if (pCount >= reservationsForMove.Count) break;
+                if (reservationsForMove == null || pCount >= reservationsForMove.Count) break;
                 int prodTypeID = tmp.ProductTypeID;
                 int loops = tmp.Qty;
 
                 for (int i = 0; i < loops; i++)
                 {
+                    if (pCount >= reservationsForMove.Count) break;
                     // Each pass takes the next member in load order, so members are assigned to
                     // product types in the order the rows of pMoveGroupAvailData list them. For
                     // example, Qty 2 then Qty 1 moves members 0 and 1 into the first type and
@@ -2703,6 +2705,9 @@ namespace BelraBex
             catch (Exception e)
             {
                 Utils.WriteLog(e, Utils.LogType.Standard);
+                newRet.Result = false;
+                newRet.MessageText = "Reservation could not be saved !";
+                ret = newRet;
             }
 
             return ret;
@@ -3040,6 +3045,7 @@ namespace BelraBex
                 }
 
                 var reservationFolioIDs = new ConcurrentBag<int>();
+                var syncRoot = new object();
 
                 // Copies run in parallel. Each reservation is saved, logged and charged on its own
                 // worker thread, and folios that could not be copied are collected in the
@@ -3098,19 +3104,25 @@ namespace BelraBex
                             toRes.CustomRateID = customRate.CustomRateID;
                         }
 
-                        if (SaveCopyRes(ref toRes, pActiveUserID))
+                        var copySaved = SaveCopyRes(ref toRes, pActiveUserID);
+                        if (copySaved)
                         {
                             SdlActivityLog.AddActivity("User copied from reservation folio(" + res.ReservationID.ToString() + ") to reservation folio(" + toRes.ReservationID.ToString() + ")", Enums.ActivityCategory.Reservation, toRes.ReservationID, pActiveUserID);
-                            response.IDs.Add(toRes.ReservationID);
-                            response.Result = true;
+                            lock (syncRoot)
+                            {
+                                response.IDs.Add(toRes.ReservationID);
+                            }
                         }
                         else
                         {
-                            response.Result = false;
-                            response.MessageText = "Reservation could not be saved !";
+                            lock (syncRoot)
+                            {
+                                response.Result = false;
+                                response.MessageText = "Reservation could not be saved !";
+                            }
                         }
                         // charges the reservation
-                        if (response.Result && SdlCache.ActiveVenue.AutomateTransactions(toRes) == AutomateTransConsts.Always
+                        if (copySaved && SdlCache.ActiveVenue.AutomateTransactions(toRes) == AutomateTransConsts.Always
                             && toRes.ResTypeID != (int)Enums.ReservationTypes.Cancelled)
                         {
                             SdhTransactionGenerate tranGen = new SdhTransactionGenerate(pActiveTerminalID);
@@ -3121,8 +3133,11 @@ namespace BelraBex
                     }
                     else
                     {
-                        messageText += "\n";
-                        messageText = messageText + "Folio " + res.ReservationID.ToString();
+                        lock (syncRoot)
+                        {
+                            messageText += "\n";
+                            messageText = messageText + "Folio " + res.ReservationID.ToString();
+                        }
                         reservationFolioIDs.Add(res.ReservationID);
                         SdlActivityLog.AddActivity("Room already reserved, select an empty room...could not copy Folio:" + res.ReservationID.ToString(), Enums.ActivityCategory.Reservation, res.ReservationID, pActiveUserID);
                     }
@@ -3139,6 +3154,7 @@ namespace BelraBex
             catch (Exception e)
             {
                 Utils.WriteLog(e, Utils.LogType.Standard);
+                response.Result = false;
                 ret = response;
             }
             return ret;

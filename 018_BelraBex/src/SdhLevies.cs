@@ -90,7 +90,7 @@ namespace BelraBex
                             SBase.Utils.SQLSetIdStr(pLevyInfo.mVenueID) + "," +
                             SBase.Utils.SQLString(pLevyInfo.mName) + "," +
                             SBase.Utils.SQLString(pLevyInfo.mDescription, true) + "," +
-                            pLevyInfo.mAmount.ToString() + "," +
+                            pLevyInfo.mAmount.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
                             ((int)pLevyInfo.mAmountType).ToString() + "," +
                             DatabaseHandlers.DatabaseHandler.SQLBoolean(pLevyInfo.mAccomOnly) + "," +
                             DatabaseHandlers.DatabaseHandler.SQLBoolean(pLevyInfo.mIsActive) + ")";
@@ -102,7 +102,7 @@ namespace BelraBex
                             " VenueID=" + SBase.Utils.SQLSetIdStr(pLevyInfo.mVenueID) + "," +
                             " Name=" + SBase.Utils.SQLString(pLevyInfo.mName) + "," +
                             " Description=" + SBase.Utils.SQLString(pLevyInfo.mDescription, true) + "," +
-                            " Amount=" + pLevyInfo.mAmount.ToString() + "," +
+                            " Amount=" + pLevyInfo.mAmount.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
                             " AmountType=" + ((int)pLevyInfo.mAmountType).ToString() + "," +
                             " AccomOnly=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(pLevyInfo.mAccomOnly) + "," +
                             " IsActive=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(pLevyInfo.mIsActive) +

@@ -319,7 +319,7 @@ namespace BelraBex
 						tmp.mChild1pp = new List<decimal>();
 						tmp.mChild2pp = new List<decimal>();
 						tmp.mChild3pp = new List<decimal>();
-						mRateVals.Add(tmp);
+						mRateVals[iFound] = tmp;
 					}
 				}
 				// Exactly 31 day slots are filled whatever the month length. Day d always lives at
@@ -609,9 +609,8 @@ namespace BelraBex
 						while (dr.Read())
 						{
 							loaded = true;
-							// The month and year of the first row are kept and passed to add for
-							// every later row.
-							if (pmonth == 0 || pyear == 0)
+							// The month and year of the current row are passed to add.
+							if (pmonth != dr.GetByte(4) || pyear != dr.GetInt16(5))
 							{
 								pmonth = dr.GetByte(4);
 								pyear = dr.GetInt16(5);
@@ -1771,6 +1770,10 @@ namespace BelraBex
 					Structs.RateDisplayDetails tmp = new Structs.RateDisplayDetails();
 					tmp.Date = pStartDate.AddDays(i);
 
+					if (monthRate != null && monthRate.mRateVals == null && tmp.Date.Day == 1 && monthRate.Load(pRateNameID, tmp.Date.Month, tmp.Date.Year))
+					{
+						TmpiX = 0;
+					}
 					if (monthRate == null || monthRate.mRateVals == null)
 					{
 						list.Add(tmp);
@@ -1865,7 +1868,7 @@ namespace BelraBex
 
 			SdhMonthRates tmpMonthRate = new SdhMonthRates(pFromDate.Month, pFromDate.Year, pRateNameID);
 			SdhMonthRates oldMonthRate = new SdhMonthRates(pFromDate.Month, pFromDate.Year, pRateNameID);
-			for (int i = 0; i < pMonths; i++)
+			for (int i = 0; tmpMonthRate.mRateVals != null && i < pMonths; i++)
 			{
 				for (int j = 0; j < tmpMonthRate.mRateVals.Count; j++)
 				{
@@ -2956,7 +2959,7 @@ namespace BelraBex
 											// Link Rates From date - Today
 											// (only if completing the whole month
 											// and only update rates from today onwards)
-											if (DateTime.Now.Date.Day > 1 && DateTime.Now.Date.Month == existRate.mRateVals[k].mMonth)
+											if (DateTime.Now.Date.Day > 1 && DateTime.Now.Date.Month == existRate.mRateVals[k].mMonth && DateTime.Now.Date.Year == existRate.mRateVals[k].mYear)
 											{
 												// Copy the rates till yesterday
 												for (int n = 0; n < (DateTime.Now.Date.Day - 1); n++)
@@ -3011,7 +3014,14 @@ namespace BelraBex
 								new Thread(
 									 delegate()
 									 {
-										 uploadRate(rateClone, prodTypeIDs);
+										 try
+										 {
+											 uploadRate(rateClone, prodTypeIDs);
+										 }
+										 catch (Exception upEx)
+										 {
+											 Utils.WriteLog(upEx, Utils.LogType.Error);
+										 }
 									 }
 								 ) 
 								{ IsBackground = true, Priority = ThreadPriority.BelowNormal }.Start();

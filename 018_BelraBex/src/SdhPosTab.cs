@@ -276,7 +276,7 @@ namespace BelraBex
                     db.CreateCommand(cmdText, null);
                     db.AddParameter("@Closed_UserID", DbType.Int32, pActiveUserID, ParameterDirection.Input);
                     db.AddParameter("@Closed_Date", DbType.DateTime, DateTime.Now, ParameterDirection.Input);
-                    db.AddParameter("@HeldByUserID", DbType.DateTime, -1, ParameterDirection.Input);
+                    db.AddParameter("@HeldByUserID", DbType.Int32, -1, ParameterDirection.Input);
                     db.AddParameter("@PosTabID", DbType.Int32, pPosTabID, ParameterDirection.Input);
                     isClosed = db.ExecuteNonQuery() == 1;
                 }

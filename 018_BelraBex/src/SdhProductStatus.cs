@@ -160,7 +160,7 @@ namespace BelraBex
                 SdhProductStatus s = new SdhProductStatus();
                 // A status ID of -1 or unmatched leaves the new default status, so the name is
                 // empty and the colours are white on black.
-                if (pProduct.ProductStatusID > -1)
+                if (pProduct.ProductStatusID > -1 && SdlCache.ProductStatuses != null)
                 {
                     for (int i = 0; i < SdlCache.ProductStatuses.Count; i++)
                     {
@@ -523,11 +523,8 @@ namespace BelraBex
                             + " SET OnCheckIn=" + DatabaseHandler.SQLBoolean(false)
                             + " WHERE ProductStatusID<>" + this.mProductStatusID.ToString();
                         db.CreateCommand(sql);
-                        // The result is overwritten here, so it reflects this clearing update,
-                        // which is true only if exactly one other row changed. For example, with
-                        // three other rows still flagged it returns false even though the save
-                        // worked.
-                        saved = (db.ExecuteNonQuery() == 1);
+                        // The clearing update's row count does not change the result.
+                        db.ExecuteNonQuery();
                     }
 
                     // Fix Auto CheckOut status
@@ -538,7 +535,7 @@ namespace BelraBex
                             + " SET OnCheckOut=" + DatabaseHandler.SQLBoolean(false)
                             + " WHERE ProductStatusID<>" + this.mProductStatusID.ToString();
                         db.CreateCommand(sql);
-                        saved = (db.ExecuteNonQuery() == 1);
+                        db.ExecuteNonQuery();
                     }
 
                     // Fix ResetDaily status
@@ -549,7 +546,7 @@ namespace BelraBex
                             + " SET ResetDaily=" + DatabaseHandler.SQLBoolean(false)
                             + " WHERE ProductStatusID<>" + this.mProductStatusID.ToString();
                         db.CreateCommand(sql);
-                        saved = (db.ExecuteNonQuery() == 1);
+                        db.ExecuteNonQuery();
                     }
                 }
 

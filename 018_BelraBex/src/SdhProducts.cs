@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlTypes;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using BaseClasses;
@@ -478,7 +479,7 @@ namespace BelraBex
                             var product = SdlCache.GetProduct(database.SQLGetId(reader, 0));
                             var masterBalance = database.SQLGetDecimal(reader, 2);
                             var balanceInAllStorageAreas = database.SQLGetDecimal(reader, 3);
-                            var masterBalanceInAllStorageAreas = masterBalance;
+                            var masterBalanceInAllStorageAreas = balanceInAllStorageAreas;
                             decimal smallerUnitsTotal = 0;
                             decimal smallerUnits = 0;
 
@@ -1727,7 +1728,7 @@ namespace BelraBex
                 // The price is rounded to 4 decimals before it is compared, so the match only
                 // finds rows stored at that precision.
                 if (pMatchUnitPrice != null)
-                    strSQL += " AND UnitPrice=" + Math.Round(Convert.ToDecimal(pMatchUnitPrice), 4);
+                    strSQL += " AND UnitPrice=" + Math.Round(Convert.ToDecimal(pMatchUnitPrice), 4).ToString(CultureInfo.InvariantCulture);
 
                 using (var database = DatabaseHandler.GetDatabaseHandler(""))
                 {

@@ -998,7 +998,7 @@ namespace BelraBex
 					{
 						// Returns -1 when the rate has no positive link or belongs to another
 						// venue.
-						if (dataReader.HasRows)
+						if (dataReader.Read())
 						{
 							linkedRateID = databaseHandler.SQLGetId(dataReader, 0);
 						}

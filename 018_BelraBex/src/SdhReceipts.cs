@@ -113,6 +113,7 @@ namespace BelraBex
             {   // cancel the save
                 return;
             }
+            int previousReceiptID = mReceiptID;
             try
             {
                 string sql;
@@ -126,9 +127,8 @@ namespace BelraBex
                 }
                 else
                 {   // Create
-                    // The id is assigned before the insert runs, so if the insert then throws this
-                    // object keeps the new id and the next Save issues an UPDATE that matches no
-                    // row.
+                    // The id is assigned before the insert runs; if the insert then throws, the
+                    // previous id is restored so the next Save takes the insert path again.
                     mReceiptID = SdlSequence.GetNextValue("SdReceipts");
                     sql = "INSERT INTO SdReceipts (ReceiptID,TransactionID,DateCreated,UserID,VenueID,Comments) VALUES (" + 
                         Utils.SQLSetIdStr(mReceiptID) + "," + Utils.SQLSetIdStr(mTransactionID) + ",@DateCreated," +
@@ -146,6 +146,7 @@ namespace BelraBex
             }
             catch (Exception e)
             {
+                mReceiptID = previousReceiptID;
                 throw new Exception("Could not load AR Transactions", e);
             }
         }

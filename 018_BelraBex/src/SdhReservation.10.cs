@@ -262,7 +262,7 @@ namespace BelraBex
                                         // is listed instead, unless that contact is blocked.
                                         if (pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7) > 0)
                                         {
-                                            if (!dbDataReader.GetBoolean(14))
+                                            if (!dbDataReader.GetBoolean(13))
                                             {
                                                 reserTagInfo = new SdhReservation.ReserTagInfo()
                                                 {
@@ -555,10 +555,10 @@ namespace BelraBex
             {
                 using (IDatabase pDatabaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
-                    // The CASE compares the stored DepositDate, not the new one. If the stored
-                    // date is after arrival, arrival is written; otherwise the passed date is
-                    // written. Only the date part of the passed value is sent.
-                    pDatabaseHandler.CreateCommand("UPDATE SdReservations SET DepositDate=(CASE When DepositDate > DateArrival THEN DateArrival Else @DepositDate END),DepositPercentage=@DepositPercentage,DepositAmount=@DepositAmount,CustomDeposit=" + DatabaseHandler.SQLBoolean(pDepVals.CustomDeposit) + ",DepositDateType=" + pDepVals.DepositDateType.ToString() + ",DepositNoDays=" + pDepVals.DepositNoDays.ToString() + " WHERE ReservationID=" + pDepVals.ReservationID.ToString(), (DbTransaction)null);
+                    // The CASE compares the passed DepositDate. If the passed date is after
+                    // arrival, arrival is written; otherwise the passed date is written. Only
+                    // the date part of the passed value is sent.
+                    pDatabaseHandler.CreateCommand("UPDATE SdReservations SET DepositDate=(CASE When @DepositDate > DateArrival THEN DateArrival Else @DepositDate END),DepositPercentage=@DepositPercentage,DepositAmount=@DepositAmount,CustomDeposit=" + DatabaseHandler.SQLBoolean(pDepVals.CustomDeposit) + ",DepositDateType=" + pDepVals.DepositDateType.ToString() + ",DepositNoDays=" + pDepVals.DepositNoDays.ToString() + " WHERE ReservationID=" + pDepVals.ReservationID.ToString(), (DbTransaction)null);
                     pDatabaseHandler.AddParameter("@DepositDate", DbType.DateTime, (object)pDepVals.DepositDate.Date, ParameterDirection.Input);
                     pDatabaseHandler.AddParameter("@DepositPercentage", DbType.Double, (object)pDepVals.DepositPercentage, ParameterDirection.Input);
                     pDatabaseHandler.AddParameter("@DepositAmount", DbType.Decimal, (object)pDepVals.DepositAmount, ParameterDirection.Input);

@@ -332,7 +332,7 @@ namespace BelraBex
             var aResponse = new Structs.ResponseStruct {Result = false, CaptionText = string.Empty, MessageText = string.Empty};
             // A group reservation (positive GroupReservationFolio) is allowed to have zero pax. A
             // standalone reservation needs at least one.
-            if (GroupReservationFolio <= 0 && (mAdults + mChild1 + mChild2 + mChild3 <= 0))
+            if (GroupReservationFolio <= 0 && (Adults + Child1 + Child2 + Child3 <= 0))
             {
                 aResponse.MessageText = SBase.GarletorResources.getValue("strNoOfAdults");
                 return aResponse;
@@ -373,7 +373,7 @@ namespace BelraBex
                     {
                         aResponse.CaptionText = SBase.GarletorResources.getValue("strMaxPax");
                         aResponse.MessageText = SBase.GarletorResources.getValue("strMaxPaxRooms");
-                        aResponse.Result = true;
+                        aResponse.Result = false;
                         return aResponse;
                     }
                     break;

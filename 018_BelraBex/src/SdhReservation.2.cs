@@ -114,12 +114,11 @@ namespace BelraBex
                         // DateTime.MaxValue means no auto-cancel date has been chosen yet, so a
                         // date set by the caller is kept. CancelDays is counted forward from
                         // creation or backward from arrival. For example, with 3 days, creation
-                        // 1st → 4th; arrival 10th → 7th. mDateCreated is only set to created
-                        // later, at parameter binding, so the by-created rule uses whatever value
-                        // the field held on entry.
+                        // 1st → 4th; arrival 10th → 7th. The by-created rule counts from the
+                        // created value passed in.
                         AutoCancelReservations r = AutoCancelReservations.StaticLoad();
                         AutoCancelDate = r.ByCreatedDate
-                            ? mDateCreated.AddDays(r.CancelDays)
+                            ? created.AddDays(r.CancelDays)
                             : mDateArrival.AddDays(-r.CancelDays);
                     }
 
@@ -281,6 +280,14 @@ namespace BelraBex
                         mCancelDate.Date,
                         ParameterDirection.Input);
 
+                    // These clamps run before @DepositDate and @ConfDepositDate are bound, so
+                    // the values written match the in-memory fields and the snapshot taken into
+                    // OriginalClass.
+                    if (mConfDepositDate.Date > mDateArrival)
+                        mConfDepositDate = mDateArrival;
+                    if (mDepositDate.Date > mDateArrival)
+                        mDepositDate = mDateArrival;
+
 
                     pDB.AddParameter("@DepositDate", DbType.DateTime,
                         mDepositDate.Date,
@@ -294,14 +301,6 @@ namespace BelraBex
                         mConfPaymentDate.Date,
                         ParameterDirection.Input);
 
-
-                    // These clamps run after @DepositDate and @ConfDepositDate have been bound, so
-                    // they change only the in-memory fields and the snapshot taken into
-                    // OriginalClass, not the values written by this command.
-                    if (mConfDepositDate.Date > mDateArrival)
-                        mConfDepositDate = mDateArrival;
-                    if (mDepositDate.Date > mDateArrival)
-                        mDepositDate = mDateArrival;
 
                     pDB.AddParameter("@CurrencyNumber", DbType.Int32,
                         mCurrencyNumber,

@@ -214,6 +214,7 @@ namespace BelraBex
             // A result of -1 means not even the first reservation saved. Result stays false and no
             // message is set on failure.
             lRes.ID = lFirstReservationID > 0 ? lFirstReservationID : -1;
+            lRes.Result = lFirstReservationID > 0;
 
             return lRes;
         }
@@ -447,8 +448,8 @@ namespace BelraBex
             decimal LTotalAmount = 0;
             decimal LCalculatedTotalAmount = 0;
             // noOfNights counts calendar dates only, so times of day are ignored. A same-day stay
-            // gives 0, and the divisions further down then throw DivideByZeroException.
-            decimal noOfNights = (mDateDeparture.Date - mDateArrival.Date).Days;
+            // is counted as one day, so the divisions further down always have a non-zero divisor.
+            decimal noOfNights = Math.Max(1, (mDateDeparture.Date - mDateArrival.Date).Days);
             List<RateInfo> LRateInfo = new List<RateInfo>();
             List<SdhTransaction> LTransactionInfo = null;
 

@@ -177,14 +177,14 @@ namespace BelraBex
                 // The additional fields and pre-check-in dates are read here, before the DELETE
                 // below removes every link row for the reservation. The inserts then write them
                 // back, so they survive a re-save.
-                if (mContacts.Count == 1)
+                if (mContacts != null && mContacts.Count == 1)
                 {
                     mContactID = mContacts[0].ContactID;
                     mContacts[0].HaveAccount = true;
                     // load the additional fields
                     lCheckInContacts.Add(loadReservationCheckInContacts(mContacts[0].ContactID));
                 }
-                else if (mContacts.Count > 1)
+                else if (mContacts != null && mContacts.Count > 1)
                 {
                     for (int i = 0; i < mContacts.Count; i++)
                     {

@@ -336,7 +336,7 @@ namespace BelraBex
                                             {
                                                 viewReservation.ReservationID = reservationID;
                                                 viewReservation.ContactID = myDataBase.SQLGetId(myReader, 6);
-                                                viewReservation.AccountID = myDataBase.SQLGetId(myReader, 1);
+                                                viewReservation.AccountID = myDataBase.SQLGetId(myInnovReader, 1);
                                                 viewReservation.Room = "Conference";
                                                 viewReservation.Group = "";
                                                 viewReservation.ArrivalDate = dateArrival;

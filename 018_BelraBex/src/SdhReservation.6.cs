@@ -24,10 +24,10 @@ namespace BelraBex
 
                 List<DBParam> lSQLParams = new List<DBParam>();
 
-                // Both ends are cut to midnight. With <= on the end date, rows later on the end
-                // day are left out unless their stored date has no time part.
+                // Both ends are cut to midnight. The end is the midnight after the end date and is
+                // compared with <, so every time on the end day is included.
                 lSQLParams.Add(new DBParam { DBType = DbType.DateTime, Name = "@StartDate", Value = pStartDate.Date });
-                lSQLParams.Add(new DBParam { DBType = DbType.DateTime, Name = "@EndDate", Value = pEndDate.Date });
+                lSQLParams.Add(new DBParam { DBType = DbType.DateTime, Name = "@EndDate", Value = pEndDate.Date.AddDays(1) });
 
                 if (pIsActive.HasValue)
                     lSQLParams.Add(new DBParam { DBType = DbType.String, Name = "@IsActive", Value = DatabaseHandler.SQLBoolean(pIsActive.Value) });
@@ -55,12 +55,12 @@ namespace BelraBex
                     lQuery += " AND";
 
                 if (pIsByArrival)
-                    lQuery += " (DateArrival >= @StartDate AND DateArrival <= @EndDate)";
+                    lQuery += " (DateArrival >= @StartDate AND DateArrival < @EndDate)";
                 else
                 {
-                    lQuery += " ((DateChanged IS NULL AND IsActive = " + DatabaseHandler.SQLBoolean(true) + " AND DateCreated >= @StartDate AND DateCreated <= @EndDate)";
-                    lQuery += " OR (DateChanged IS NULL AND IsActive = " + DatabaseHandler.SQLBoolean(false) + " AND CancelDate >= @StartDate AND CancelDate <= @EndDate)";
-                    lQuery += " OR (DateChanged IS NOT NULL AND DateChanged >= @StartDate AND DateChanged <= @EndDate))";
+                    lQuery += " ((DateChanged IS NULL AND IsActive = " + DatabaseHandler.SQLBoolean(true) + " AND DateCreated >= @StartDate AND DateCreated < @EndDate)";
+                    lQuery += " OR (DateChanged IS NULL AND IsActive = " + DatabaseHandler.SQLBoolean(false) + " AND CancelDate >= @StartDate AND CancelDate < @EndDate)";
+                    lQuery += " OR (DateChanged IS NOT NULL AND DateChanged >= @StartDate AND DateChanged < @EndDate))";
                 }
                 List<SdhReservation> lResList = lResObj.LoadReservations(lQuery, lSQLParams);
 
@@ -704,10 +704,9 @@ namespace BelraBex
                             lContactID = lDBHandler.SQLGetId(Reader, 3);
                             DateTime lCurrentTransDate = lDBHandler.SQLGetDateTime(Reader, 4);
 
-                            // Grouping starts only after a row with a positive reservation. If the
-                            // first rows have ReservationID 0, they pile into the first invoice
-                            // until a positive ID has been seen.
-                            if (currentReservationID > 0)
+                            // Grouping starts once the first row has been added to the invoice,
+                            // so rows without a reservation also break on account or contact.
+                            if (lInvoice.Transactions != null)
                             {
                                 // A new invoice begins whenever the reservation, account or
                                 // contact changes. The procedure must therefore return rows sorted

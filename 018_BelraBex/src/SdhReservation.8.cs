@@ -70,15 +70,15 @@ namespace BelraBex
                 "FROM SdReservations R WITH (NOLOCK) WHERE R.IntChecked=" + DatabaseHandler.SQLBoolean(false) + " AND ((R.Group_ReservationID IS NOT NULL AND R.Group_ReservationID=R.ReservationID AND ChargeMaster=" + DatabaseHandler.SQLBoolean(true) + ") OR (R.Group_ReservationID IS NULL) OR " +
                 " (R.Group_ReservationID IS NOT NULL AND ChargeMaster=" + DatabaseHandler.SQLBoolean(false) + ")) AND R.IsConference=" + DatabaseHandler.SQLBoolean(pFilterData.ConferenceOnly);
 
-                // Start and end are compared against dates truncated to midnight, so with a
-                // time-bearing column the end day itself is only partly included.
+                // Start is midnight of the start day and end is midnight after the end day, so
+                // the whole end day is included for a time-bearing column.
                 if (pFilterData.ByArrival)
                 {
-                    lSql += " AND (R.DateArrival<=@EndDate AND R.DateArrival>=@StartDate)";
+                    lSql += " AND (R.DateArrival<@EndDate AND R.DateArrival>=@StartDate)";
                 }
                 else
                 {
-                    lSql += " AND (R.DateCreated<=@EndDate AND R.DateCreated>=@StartDate)";
+                    lSql += " AND (R.DateCreated<@EndDate AND R.DateCreated>=@StartDate)";
                 }
 
                 // A negative channel means no channel filter; 0 selects direct bookings with
@@ -156,7 +156,7 @@ namespace BelraBex
                 {
                     db.CreateCommand(lSql);
                     db.AddParameter("@StartDate", DbType.DateTime, pFilterData.StartDate.Date, ParameterDirection.Input);
-                    db.AddParameter("@EndDate", DbType.DateTime, pFilterData.EndDate.Date, ParameterDirection.Input);
+                    db.AddParameter("@EndDate", DbType.DateTime, pFilterData.EndDate.Date.AddDays(1), ParameterDirection.Input);
                     // All parameters are always added even when the SQL does not reference them.
                     db.AddParameter("@SearchInt", DbType.Int32, lSearchID, ParameterDirection.Input);
                     db.AddParameter("@SearchValue", DbType.String, "%" + pFilterData.SearchQuery + "%", ParameterDirection.Input);

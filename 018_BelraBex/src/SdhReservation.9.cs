@@ -782,10 +782,10 @@ namespace BelraBex
                 List<int> noReversalCharges = new List<int>();
                 using (IDatabase objDatabaseCommand = DatabaseHandler.GetDatabaseHandler())
                 {
-                    // Only charges transferred from this booking are selected, not charges that
-                    // sit directly on it.
+                    // Charges that sit directly on this booking and charges transferred from it
+                    // are both selected.
                     strSQL = "SELECT TransactionID FROM SdTransactions WHERE ProductID=" + pOldProductID.ToString() +
-                             " AND (TransferedFrom_ReservationID=" + pResID.ToString() +
+                             " AND (ReservationID=" + pResID.ToString() + " OR TransferedFrom_ReservationID=" + pResID.ToString() +
                              ") AND Cancel_TransactionID IS NULL AND DateEffective >= @StartDate " +
                              "AND DateEffective < @EndDate";                    
                     objDatabaseCommand.CreateCommand(strSQL);

@@ -371,11 +371,10 @@ namespace BelraBex
                             // Only status 2 touches SdReservations. Pre-check-in and eGuest saves
                             // only update ReferalID and never change the status; an ordinary
                             // check-in also sets the status to InHouse.
-                            if (this.ReservationStatusID == 2)
+                            if (this.ReservationStatusID == 2 && (this.ReferalID > -1 || !(pPreCheckIn || pIsEGuest)))
                             {
-                                // If ReferalID is -1 on a pre-check-in or eGuest save,
-                                // strSqlCommand still holds the contact UPDATE at this point, and
-                                // the WHERE clause below is appended to it.
+                                // A pre-check-in or eGuest save with ReferalID -1 has nothing to
+                                // update here and counts as saved.
                                 if (pPreCheckIn || pIsEGuest)
                                 {
                                     if (this.ReferalID > -1)
@@ -980,8 +979,9 @@ namespace BelraBex
                     }
                 }
 
-                // Email must not be null, because Trim is called on it directly.
-                contact.EmailAddress = guest.Email.Trim();
+                // Email is trimmed when given; otherwise the contact's address is left as it was.
+                if (guest.Email != null)
+                    contact.EmailAddress = guest.Email.Trim();
 
                 if (!string.IsNullOrEmpty(guest.IDNumber))
                 {

@@ -164,7 +164,7 @@ namespace BelraBex
 			text += ")))";
 			if (pTerminalID > 0)
 			{
-				text = text + " AND TerminalID=" + Utils.SQLSetIdStr(pTerminalID);
+				text = text + " AND PosTerminalID=" + Utils.SQLSetIdStr(pTerminalID);
 			}
 			using (DatabaseInterface.IDatabase databaseInterface = DatabaseHandler.GetDatabaseHandler(""))
 			{
@@ -330,6 +330,7 @@ namespace BelraBex
 				text = "UPDATE SdPosTerminals SET VenueID=" + Utils.SQLSetIdStr(pTerminal.VenueID) + ",TerminalName=" + Utils.SQLString(pTerminal.TermName, false) + ",TerminalNo=" + Utils.SQLString(pTerminal.TermNo, false) + ",RevGroup=" + Utils.SQLSetIdStr(pTerminal.RevGroup) + ",IsActive=" + DatabaseHandler.SQLBoolean(pTerminal.IsActive) + ",ProductTypes=" + Utils.SQLString(value, true) + ",Printer=" + Utils.SQLString(pTerminal.Printer, true) + ",ChequeReplacementID=" + Utils.SQLSetIdStr(pTerminal.ChequeReplacementID) + ",ExcludeResSystem=" + DatabaseHandler.SQLBoolean(pTerminal.ExcludeResSystem) + ",IgnorePrintWarnings=" + DatabaseHandler.SQLBoolean(pTerminal.IgnorePrintWarnings) + ",TableQuickClose=" + DatabaseHandler.SQLBoolean(pTerminal.TableQuickClose) + ",ShowGratuityInvoice=" + DatabaseHandler.SQLBoolean(pTerminal.ShowGratuityInvoice) + ",ShowGratuityProForma=" + DatabaseHandler.SQLBoolean(pTerminal.ShowGratuityProForma) + ",ShowSignatureInvoice=" + DatabaseHandler.SQLBoolean(pTerminal.ShowSignatureInvoice) + ",ShowSignatureProForma=" + DatabaseHandler.SQLBoolean(pTerminal.ShowSignatureProForma) + ",FooterInvoice=" + Utils.SQLString(pTerminal.FooterInvoice, true) + ",FooterProForma=" + Utils.SQLString(pTerminal.FooterProForma, true) + ",PrintRaw=" + DatabaseHandler.SQLBoolean(pTerminal.PrintRaw) + " WHERE PosTerminalID=" + pTerminal.PosTerminalID;
 			}
 			DbTransaction dbTransaction = null;
+			bool result = true;
 			using (DatabaseInterface.IDatabase databaseInterface = DatabaseHandler.GetDatabaseHandler(""))
 			{
 				try
@@ -363,12 +364,13 @@ namespace BelraBex
 						dbTransaction.Rollback();
 					}
 					Utils.WriteLog(pErr, Utils.LogType.crash);
+					result = false;
 				}
 			}
 			// The cache is refreshed after every save attempt, including one that rolled back, so
 			// it reflects what is actually stored.
 			SdlCache.Terminals = SdhTerminals.LoadAll();
-			return true;
+			return result;
 		}
 
 		public static List<string> loadTerminalPrinters()

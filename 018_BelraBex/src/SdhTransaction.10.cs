@@ -841,6 +841,9 @@ namespace BelraBex
                             }
                         }
 
+                        var changeTransID = delTrans.ChangeTransactionID;
+                        var recipeCreditTransID = delTrans.RecipeCredit_TransactionID;
+
                         // When CommTransID is set, the linked commission row is only flagged
                         // unpaid, not cancelled. Only when it is not set is a commission found by
                         // lookup and cancelled.
@@ -865,18 +868,18 @@ namespace BelraBex
                         }
 
                         // reverse the change transactions
-                        if (!pFromEditTranFunction && delTrans.ChangeTransactionID > 0)
+                        if (!pFromEditTranFunction && changeTransID > 0)
                         {
-                            if (delTrans.Load(delTrans.ChangeTransactionID))
+                            if (delTrans.Load(changeTransID))
                             {
                                 delTrans.CancelTransaction(pReason, pActiveUserID);
                             }
                         }
 
                         // reverse the employee recipe credit transaction
-                        if (delTrans.RecipeCredit_TransactionID > 0)
+                        if (recipeCreditTransID > 0)
                         {
-                            if (delTrans.Load(delTrans.RecipeCredit_TransactionID))
+                            if (delTrans.Load(recipeCreditTransID))
                             {
                                 delTrans.CancelTransaction(pReason, pActiveUserID);
                             }

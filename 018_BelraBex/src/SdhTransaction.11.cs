@@ -223,7 +223,7 @@ namespace BelraBex
                         // With no lot at the computed price, a new goods-received detail is saved
                         // holding the returned quantity. TotalUnits is the rounded integer of that
                         // quantity.
-                        details.ProductID = ProductID;
+                        details.ProductID = (pProduct.IsSmallProduct) ? pProduct.MasterProductID : pProduct.ProductID;
                         details.TaxPercentage = mTax1Perc;
                         details.TotalGoodsOnHand = pTotalQty;
                         details.UnitPrice = CostPrice;

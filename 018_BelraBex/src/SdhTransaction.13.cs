@@ -23,11 +23,11 @@ namespace BelraBex {
                         trans.Load(pTrans[i].TransactionID);
                     }
                     // Only rows whose date, bank date, comments, quantity or total differ from the
-                    // stored copy are re-saved. The incoming Amount is the line total, so it is
-                    // compared with stored unit Amount times Quantity. For example, an edit of 2 x
-                    // 50.00 arrives as Amount 100 and matches a stored row of Amount 50, Quantity
-                    // 2.
-                    if (trans == null || (pTrans[i].DateEffective != trans.DateEffective || pTrans[i].BankDate != trans.BankDate || pTrans[i].Comments != trans.Comments || pTrans[i].Amount != (trans.Amount * trans.Quantity) || pTrans[i].Quantity != trans.Quantity)) {
+                    // stored copy are re-saved. The incoming Amount is the unit price, so it is
+                    // multiplied by Quantity and compared with the stored total Amount. For example,
+                    // an edit of 2 x 50.00 arrives as Amount 50 and matches a stored row of Amount
+                    // 100, Quantity 2.
+                    if (trans == null || (pTrans[i].DateEffective != trans.DateEffective || pTrans[i].BankDate != trans.BankDate || pTrans[i].Comments != trans.Comments || (pTrans[i].Amount * pTrans[i].Quantity) != trans.Amount || pTrans[i].Quantity != trans.Quantity)) {
                         if (pTrans[i].Amount != 0) {
                             // The sign is captured before multiplying so that a "General Discount"
                             // line stays negative even if it was typed as a positive value.

@@ -596,12 +596,9 @@ namespace BelraBex
                             mSubCategoryID = handler.SQLGetId(dr, 122);
                             mReturnedDate = dr.IsDBNull(123) ? System.Data.SqlTypes.SqlDateTime.MinValue.Value : dr.GetDateTime(123);
                             mReturnedReason = handler.SQLGetString(dr, 124);
-                            // GetByte throws on DBNull, so a null in either of these columns
-                            // aborts the load.
-                            Byte prtt = dr.GetByte(125); // this is a nullable record strictly speaking ProductTypeType
-                            mProductTypeType = (Enums.ProductTypeTypes)prtt;
-                            Byte hrt = dr.GetByte(126); // this is a nullable record strictly speaking ReturnedType
-                            mReturnedType = (Enums.ReturnedTypes)hrt;
+                            // A null in either of these columns falls back to the initial default.
+                            mProductTypeType = dr.IsDBNull(125) ? Enums.ProductTypeTypes.IsNone : (Enums.ProductTypeTypes)dr.GetByte(125); // this is a nullable record strictly speaking ProductTypeType
+                            mReturnedType = dr.IsDBNull(126) ? Enums.ReturnedTypes.None : (Enums.ReturnedTypes)dr.GetByte(126); // this is a nullable record strictly speaking ReturnedType
                             mPosRateRuleApplied = handler.SQLGetBoolean(dr, 127);
                             ActivitarIntegratorReference = handler.SQLGetString(dr, 128);
                             ActivitarBasketToken = handler.SQLGetString(dr, 129);

@@ -56,8 +56,8 @@ namespace BelraBex
             string lURL = SdlCache.GetBankingRefundUrl();
             StringBuilder sb = new StringBuilder();
             sb.Append("venueid=" + SdlCache.ActiveVenue.VenueID + "&");
-            // The amount uses the current culture's decimal format.
-            sb.Append("amount=" + pAmount.ToString() + "&");
+            // The amount uses the invariant culture's decimal format.
+            sb.Append("amount=" + pAmount.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&");
             sb.Append("reference=" + lOrderNo);
 
             WebRequests.RequestStruct lReq = new WebRequests.RequestStruct();
@@ -946,7 +946,7 @@ namespace BelraBex
         {
             // A credit note or write-off that must print is refused while the fiscal device is
             // offline, so no unprinted fiscal document is saved.
-            if (canPrintToESD(pTran) && !InspurESDInterface.IsESDConnected())
+            if (SdlCache.Interfaces.ESDActive && canPrintToESD(pTran) && !InspurESDInterface.IsESDConnected())
             {
                 return false;
             }
@@ -1027,10 +1027,15 @@ namespace BelraBex
                                             if (pTran.SaveNew(pAccountID, pResID, pProductID, pPaymentID, pIsCashSale, pActiveUserID))
                                             {
                                                 // A tip from the terminal is booked as a separate
-                                                // gratuity. AddGratuity changes pTran in place, so
-                                                // the returned transaction is then the tip line.
+                                                // gratuity. AddGratuity changes the transaction it
+                                                // is given, so it works on a loaded copy and the
+                                                // returned transaction stays the sale.
                                                 if (lTipAmount>0)
-                                                    AddGratuity(pTran, lTipAmount);
+                                                {
+                                                    SdhTransaction lTipTran = new SdhTransaction(pTran.TransactionType);
+                                                    if (lTipTran.Load(pTran.TransactionID))
+                                                        AddGratuity(lTipTran, lTipAmount);
+                                                }
                                             }
                                         }
                                         else                  

@@ -640,15 +640,15 @@ namespace BelraBex
                     {
 
                         //dont touch refunds
-                        if (tran.mPaymentTypeID > 0 && tran.mPaymentTypeID == (int)Enums.PaymentType.Refund)
+                        if (item.mPaymentTypeID > 0 && item.mPaymentTypeID == (int)Enums.PaymentType.Refund)
                         {
                             SdhTransaction origRef = new SdhTransaction();
-                            origRef.Load(tran.mTransactionID);
+                            origRef.Load(item.mTransactionID);
                             if (origRef.RefundID > 0) { continue; }
                         }
                        
                         //dont charge to master if its allocated to Sundry
-                        if(tran.mExpenseTypeID != (int)Enums.ExpenseTypes.Sundry)
+                        if(item.mExpenseTypeID != (int)Enums.ExpenseTypes.Sundry)
                         {
                             //Dont touch invoice or tip split transactions but cancel commissions
                             if (!item.IsInvoiced() && !item.TipPaid && !item.IsExported())

@@ -662,8 +662,8 @@ namespace BelraBex
                             mChild3 = mRd.IsDBNull(50) ? Convert.ToInt16(0) : mRd.GetInt16(50);
                             mLevySource_TransactionID = mDB.SQLGetId(mRd, 51);
                             mRateNameID = mDB.SQLGetId(mRd, 52);
-                            mStockUpdated = mRd.IsDBNull(53);
-                            mStockExcluded = mRd.IsDBNull(54);
+                            mStockUpdated = (mRd.IsDBNull(53) ? false : mRd.GetBoolean(53));
+                            mStockExcluded = (mRd.IsDBNull(54) ? false : mRd.GetBoolean(54));
                             mRoom_ProductID = mDB.SQLGetId(mRd, 55);
                             mCostPrice = mDB.SQLGetDecimal(mRd, 56);
                             mIsPrePaid = mRd.GetBoolean(57);

@@ -46,9 +46,8 @@ namespace BelraBex
                         }
                         else
                         {
-                            // Each charge is transferred to pRes.ReservationID, not to the group
-                            // folio.
-                            TransferTrans(lCurTran.TransactionID, pRes.ReservationID, pActiveUserID);
+                            // Each charge is transferred to the group folio.
+                            TransferTrans(lCurTran.TransactionID, pRes.GroupReservationFolio, pActiveUserID);
                         }
                     }
                 }
@@ -800,7 +799,7 @@ namespace BelraBex
                     transaction.CancelTransactionID = -1;
                     transaction.TransactionID = -1;
                     //Original Reservation is used to find the Folio Number for the Payment Receipt, that's why we retain.
-                    if (transaction.PaymentTypeID > 0)
+                    if (transaction.PaymentTypeID <= 0)
                     {
                         transaction.OriginalReservationID = -1;
                     }

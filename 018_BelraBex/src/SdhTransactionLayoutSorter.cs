@@ -76,9 +76,10 @@ namespace BelraBex
             view.Sort = "mDateEffective, mName";
             addRow(transInfo,view);
 
-            // The reference now points at the sorter's own list, so a second call on the same
-            // instance appends to the entries from the first call.
+            // The reference now points at the sorter's own list, and the sorter starts a fresh
+            // list so a second call on the same instance does not append to it.
             pTransactions = mTransactions;
+            mTransactions = new List<SdhTransaction.sTransDispInfo>();
         }
 
         /// <summary>
@@ -163,7 +164,7 @@ namespace BelraBex
                     else if (fieldInfo[j].Name == "mLevies")
                         sSdhTrans.mLevies = (decimal)dataView[i][j];
                     else if (fieldInfo[j].Name == "mTransacts")
-                        sSdhTrans.mTransacts = (List<SdhTransaction>)dataView[i][j];
+                        sSdhTrans.mTransacts = dataView[i][j] as List<SdhTransaction>;
                     else if(fieldInfo[j].Name =="mLevyTaxes")
                         sSdhTrans.mLevyTaxes = (decimal)dataView[i][j];
                     else if(fieldInfo[j].Name =="mLevyIDs" && !String.IsNullOrEmpty(dataView[i][j].ToString()))

@@ -482,7 +482,7 @@ namespace BelraBex
                         sql += Utils.SQLSetIdStr(mConfResID) + ",";
                         sql += DatabaseHandler.SQLBoolean(mIsPOSPrinted) + ",";
                         sql += Tables.SQLString("SdTransactions", "POSComment", mPOSComment, true) + ",";
-                        sql += Utils.SQLSetIdStr(mCancelTransactionID) + ",@UnitPrice," + mTax1Perc.ToString() + ",";
+                        sql += Utils.SQLSetIdStr(mCancelTransactionID) + ",@UnitPrice," + mTax1Perc.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
                         sql += Utils.SQLSetIdStr(mCRSPaymentNo) + ",";
                         sql += Utils.SQLSetIdStr(mCRSChargeNo) + ",";
                         sql += Utils.SQLSetIdStr(mPOSRevenueID) + ",";

@@ -216,8 +216,8 @@ namespace BelraBex
                 array.Add(taxObj);
                 accData["TaxInvoices"] = array;
 
-                // IsRepost carries mIsPost, which is set to true just above, not mRePost.
-                accData["IsRepost"] = mIsPost;
+                // IsRepost carries mRePost, the repost state found above.
+                accData["IsRepost"] = mRePost;
                 accData["MapRevCentres"] = SdlCache.ActiveVenue.MapRevCentres;
 
                 // On a repost only debtors and tax invoices are rebuilt. Retained credits,

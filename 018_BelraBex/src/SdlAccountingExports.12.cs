@@ -100,7 +100,8 @@ namespace BelraBex
 
             try
             {
-                string stQry = "SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings." + pField + "='" + (pValue ?? string.Empty).Replace("'", "''") + "'";
+                string field = pIsSupplier ? "Pastel_Supplier_InternalGUID" : "InternalGuid";
+                string stQry = "SELECT TOP 1 SdlPastelMappings." + field + " FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings." + pField + "='" + (pValue ?? string.Empty).Replace("'", "''") + "'";
                 if (pIsSupplier)
                 {
                     stQry += " AND Pastel_Supplier_InternalGUID IS NOT NULL";
@@ -356,7 +357,7 @@ namespace BelraBex
                                         }
                                         accomUsedGLs.Add(tmp[0].GLAccount);
 
-                                        List<AccountingTransStruct> accomTrans = trans.Where(x => x.ProductID == tmp[0].ProductID || x.ExpenseTypeID == tmp[0].ExpenseTypeID || x.LevyID == tmp[0].LevyID).ToList();
+                                        List<AccountingTransStruct> accomTrans = trans.Where(x => x.TaxPercentage == taxes[c].TaxPerc && x.TaxID == taxes[c].TaxID && ((x.ProductID > 0 && x.ProductID == tmp[0].ProductID) || (x.ExpenseTypeID > 0 && x.ExpenseTypeID == tmp[0].ExpenseTypeID) || (x.LevyID > 0 && x.LevyID == tmp[0].LevyID))).ToList();
 
                                         if (!SdlCache.ListIsNullOrEmpty(accomTrans))
                                         {

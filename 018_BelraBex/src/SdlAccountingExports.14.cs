@@ -421,6 +421,17 @@ namespace BelraBex
 
                     if (Utils.CountRows("SdlPastelMappings", vWhere) > 0)
                         return true;
+
+                    // A revenue centre's own (analysis) mapping replaces the one stored for it, as
+                    // in the numeric-ID path. Product and expense type links that only carry the
+                    // revenue centre leave the centre's other rows alone.
+                    if (pAddLinkStruct.PosRevenueID > 0 && pAddLinkStruct.ProductID <= 0 && pAddLinkStruct.CategoryID <= 0 &&
+                        pAddLinkStruct.SubCategoryID <= 0 && pAddLinkStruct.LevyID <= 0 && pAddLinkStruct.ExpenseTypeID <= 0 &&
+                        Utils.CountRows("SdlPastelMappings", " WHERE PosRevenueID=" + pAddLinkStruct.PosRevenueID.ToString()) > 0)
+                    {
+                        if (!removeRevCentreLink(pAddLinkStruct.PosRevenueID))
+                            return false;
+                    }
                 }
                 else if (!string.IsNullOrEmpty(pAddLinkStruct.InternalCode))
                 {

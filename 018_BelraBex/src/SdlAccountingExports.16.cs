@@ -29,7 +29,7 @@ namespace BelraBex
                         // when there is no earlier export, so the first export takes all older
                         // invoices.
                         case "SdInvoices":
-                            return " IssueDate>ISNULL((SELECT TOP 1 MonthEndDate FROM SdlMonthEnds WITH (NOLOCK) WHERE MonthEndID<" + pExportID.ToString() + "),'1753-1-1')AND IssueDate<=(SELECT MonthEndDate FROM SdlMonthEnds WITH (NOLOCK) WHERE MonthEndID=" + pExportID.ToString() + ")";
+                            return " IssueDate>ISNULL((SELECT TOP 1 MonthEndDate FROM SdlMonthEnds WITH (NOLOCK) WHERE MonthEndID<" + pExportID.ToString() + " ORDER BY MonthEndID DESC),'1753-1-1')AND IssueDate<=(SELECT MonthEndDate FROM SdlMonthEnds WITH (NOLOCK) WHERE MonthEndID=" + pExportID.ToString() + ")";
                         // Detail rows are matched through their header's receive date. The date
                         // must be before this month end and after the previous one. When no
                         // earlier month end exists, only the upper bound applies.
@@ -49,7 +49,7 @@ namespace BelraBex
                         // This is the same date window as the month-end case, using sales
                         // reconciliation dates.
                         case "SdInvoices":
-                            return " IssueDate>ISNULL((SELECT TOP 1 SalesReconDate FROM SdSalesRecon WITH (NOLOCK) WHERE SalesReconID<" + pExportID.ToString() + "),'1753-1-1') AND IssueDate<=(SELECT SalesReconDate FROM SdSalesRecon WITH (NOLOCK) WHERE SalesReconID=" + pExportID.ToString() + ")";
+                            return " IssueDate>ISNULL((SELECT TOP 1 SalesReconDate FROM SdSalesRecon WITH (NOLOCK) WHERE SalesReconID<" + pExportID.ToString() + " ORDER BY SalesReconID DESC),'1753-1-1') AND IssueDate<=(SELECT SalesReconDate FROM SdSalesRecon WITH (NOLOCK) WHERE SalesReconID=" + pExportID.ToString() + ")";
                         case "SdlGoodsReceivedDetail":
                             return " ((SELECT H.DateTimeReceived FROM SdlGoodsReceivedHeader H WITH (NOLOCK) WHERE H.OrderNumber=SdlGoodsReceivedDetail.OrderNumber"
                             + " AND H.DateTimeReceived < (SELECT SalesReconDate FROM SdSalesRecon (NOLOCK) WHERE SalesReconID=" + pExportID.ToString()
@@ -130,7 +130,7 @@ namespace BelraBex
                         // missing long-stay mapping, and only taxes with RuleActive set are
                         // selected for that reason.
                         zSql = "SELECT (CASE WHEN (TaxID NOT IN (SELECT P.TaxID " + zWhere + ")) THEN (SELECT Name) ELSE (SELECT '') END),"
-                        + "(CASE WHEN (TaxID NOT IN (SELECT (-1 * P.TaxID) " + zWhere + ")) THEN (SELECT Name + ' - Long Stay') ELSE (SELECT '') END)"
+                        + "(CASE WHEN ((RuleActive = " + DatabaseHandler.SQLBoolean(true) + ") AND TaxID NOT IN (SELECT (-1 * P.TaxID) " + zWhere + ")) THEN (SELECT Name + ' - Long Stay') ELSE (SELECT '') END)"
                         + " FROM SdlTaxes WITH (NOLOCK)"
                         + " WHERE IsActive = " + DatabaseHandler.SQLBoolean(true) + " AND (TaxID NOT IN (SELECT P.TaxID " + zWhere + ") OR ((RuleActive = " + DatabaseHandler.SQLBoolean(true) + ") AND TaxID NOT IN (SELECT (-1 * P.TaxID) " + zWhere + " AND P.TaxID < 0)))";
                     }
@@ -263,9 +263,12 @@ namespace BelraBex
                             if (!string.IsNullOrEmpty(zCentreName) && !zlisCentres.Contains(zCentreName))
                                 zlisCentres.Add(zCentreName);
 
-                            zCentreName = zDatabase.SQLGetString(zReader, 1);
-                            if (!string.IsNullOrEmpty(zCentreName) && !zlisCentres.Contains(zCentreName))
-                                zlisCentres.Add(zCentreName);
+                            if (zReader.FieldCount > 1)
+                            {
+                                zCentreName = zDatabase.SQLGetString(zReader, 1);
+                                if (!string.IsNullOrEmpty(zCentreName) && !zlisCentres.Contains(zCentreName))
+                                    zlisCentres.Add(zCentreName);
+                            }
                         }
                     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -48,13 +49,13 @@ namespace BelraBex
                 {//never carry balances forward on the first export
                     // The first export only gets a closing balance; Sales, Payments, Expenses and
                     // OpenBalance are left as they are.
-                    lSql += " CloseBalance=(" + (lCharges + lPayments + lOthers).ToString() + ")";
+                    lSql += " CloseBalance=(" + (lCharges + lPayments + lOthers).ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 else
                 {
                     // @Open+total is NULL whenever the previous export has no CloseBalance,
                     // because SQL addition with NULL yields NULL.
-                    lSql += " Sales=" + lCharges.ToString() + ",Payments=" + lPayments.ToString() + ",Expenses=" + lOthers.ToString() + ",OpenBalance=@Open,CloseBalance=(@Open+" + (lCharges + lPayments + lOthers).ToString() + ")";
+                    lSql += " Sales=" + lCharges.ToString(CultureInfo.InvariantCulture) + ",Payments=" + lPayments.ToString(CultureInfo.InvariantCulture) + ",Expenses=" + lOthers.ToString(CultureInfo.InvariantCulture) + ",OpenBalance=@Open,CloseBalance=(@Open+" + (lCharges + lPayments + lOthers).ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 lSql += " WHERE AccountingExportID=" + pExportID.ToString();
 

@@ -357,6 +357,7 @@ namespace BelraBex
                                     lGuestName = "Cash Sales";
                                 }
                                 lMainObj["CustomerId"] = lCustomerId;
+                                lMainObj["CustomerGuid"] = lCustomerGuid;
                                 int lID = lDb.SQLGetId(lReader, 5);
                                 lMainObj["ID"] = lID > 0 ? lID : 0;
                                 lMainObj["ResID"] = lDb.SQLGetId(lReader, 6).ToString();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 
 using DatabaseHandlers.DatabaseInterface;
 using DatabaseHandlers;
@@ -269,7 +270,7 @@ namespace BelraBex
                                             "INSERT INTO #TempPayAllocate " +
                                             "SELECT (SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.Post_InvoiceID=SdTransactions." + theMappingIDField + "),SdTransactions." + theMappingIDField + ",(CASE WHEN (DateEffective > E." + theDateField + ") THEN (SELECT ' (Deposit)') ELSE CASE WHEN (SdTransactions.PaymentTypeID = " + 20
                                             + " AND ((SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WITH (NOLOCK) WHERE IsCancelled = " + DatabaseHandler.SQLBoolean(false) + " AND SdTransactions.TransactionID=SxInvoiceTransaction.TransactionID) IS NULL)) THEN (SELECT ' (PayOut)') ELSE (SELECT '') END END),(SELECT GLAccount FROM SdlGLCodes (NOLOCK) WHERE SdlGLCodes.PaymentTypeID=SdTransactions.PaymentTypeID),(CASE WHEN (DateEffective > E." + theDateField + ") THEN (SELECT 1) ELSE (SELECT 0) END),(SELECT M2.InternalGuid FROM SdlPastelMappings M2 WHERE M2.GLAccount=(SELECT SdlGLCodes.GLAccount FROM SdlGLCodes WITH (NOLOCK) WHERE SdlGLCodes.PaymentTypeID=SdTransactions.PaymentTypeID) AND M2.CloseID IS NOT NULL AND M2.CloseID = SdTransactions." + theMappingIDField + " AND M2.IsDeposit=(CASE WHEN (DateEffective > E." + theDateField + ") THEN (SELECT 1) ELSE (SELECT 0) END)),(CASE WHEN (DateEffective > E." + theDateField + ") THEN (" + theCurrentDepositClause + ") ELSE (" + theCurrentPaymentsOtherClause + ") END),"
-                                            + "(SELECT ISNULL((" + thePreviousDepositClause + "),-" + theTotalDepositReceivedForDepDate.ToString("0.00") + ") + " + theTotalDepositReceivedForDepDate.ToString("0.00") + ") "
+                                            + "(SELECT ISNULL((" + thePreviousDepositClause + "),-" + theTotalDepositReceivedForDepDate.ToString("0.00", CultureInfo.InvariantCulture) + ") + " + theTotalDepositReceivedForDepDate.ToString("0.00", CultureInfo.InvariantCulture) + ") "
                                             + "FROM SdTransactions INNER JOIN " + theTableName + " E ON E." + theDateIDField + "=SdTransactions." + theMappingIDField + " " +
                                             "WHERE SdTransactions." + theMappingIDField + " > 0 AND SdTransactions." + theMappingIDField + " < " + theOldExportID + " AND SdTransactions.PaymentTypeID IS NOT NULL AND " +
                                             @"((SELECT M1.IsAllocated FROM SdlPastelMappings M1 WHERE M1.GLAccount = (SELECT SdlGLCodes.GLAccount FROM SdlGLCodes WITH (NOLOCK) WHERE SdlGLCodes.PaymentTypeID=SdTransactions.PaymentTypeID) AND M1.CloseID IS NOT NULL AND M1.CloseID = SdTransactions." +
@@ -327,6 +328,8 @@ namespace BelraBex
                                                     }
                                                     else
                                                     {
+                                                        theDepositReceivedForDepDate = (theDepositReceivedForDepDate - theAlreadyPaidDep);
+                                                        theAlreadyPaidDep = 0;
                                                         if (theDepositReceivedForDepDate > theTotalDepositReceivedForDepDate)
                                                         {
                                                             // Caps the row at what remains, so the exported

@@ -90,13 +90,15 @@ namespace BelraBex {
 
 		private static string getWhereSQLStr()
 		{
-			var dateSubStr = "DATEPART(Year, GETDATE()) - DATEPART(Year, C.AnniversaryDate)";
+			var dateSubStr = "DATEPART(Year, @Start) - DATEPART(Year, C.AnniversaryDate)";
 			var dateStr = "DATEADD(Year, " + dateSubStr + ", C.AnniversaryDate)";
-			// The anniversary is moved into the current year by adding the difference in years,
-			// then compared as a date only, so a range crossing New Year misses next year's dates.
+			var dateEndSubStr = "DATEPART(Year, @End) - DATEPART(Year, C.AnniversaryDate)";
+			var dateEndStr = "DATEADD(Year, " + dateEndSubStr + ", C.AnniversaryDate)";
+			// The anniversary is moved into the year of the start and the year of the end by
+			// adding the difference in years, then each is compared as a date only.
 			// A 29 February anniversary becomes 28 February in a non-leap year. ContactID 1 is
 			// always excluded.
-			var where = " WHERE C.AnniversaryDate IS NOT NULL AND C.ContactID<>" + 1.ToString() + " AND IsActive=" + DatabaseHandler.SQLBoolean(true) + " AND ( CONVERT(DATE, " + dateStr + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End))";
+			var where = " WHERE C.AnniversaryDate IS NOT NULL AND C.ContactID<>" + 1.ToString() + " AND IsActive=" + DatabaseHandler.SQLBoolean(true) + " AND ( CONVERT(DATE, " + dateStr + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End) OR CONVERT(DATE, " + dateEndStr + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End))";
 
 			return where;
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -132,7 +133,7 @@ namespace BelraBex
                             Utils.SQLString(mName) + "," +
                             Utils.SQLString(mType) + "," +
                             Utils.SQLString(mDistanceUnit) + "," +
-                            mDistance + "," +
+                            mDistance.ToString(CultureInfo.InvariantCulture) + "," +
                             DatabaseHandler.SQLBoolean(mIsActive) +
                           ")";
                 }
@@ -143,7 +144,7 @@ namespace BelraBex
                     "Name=" + Utils.SQLString(mName) + "," +
                     "Type=" + Utils.SQLString(mType) + "," +
                     "DistanceUnit=" + Utils.SQLString(mDistanceUnit) + "," +
-                    "Distance=" + mDistance + "," +
+                    "Distance=" + mDistance.ToString(CultureInfo.InvariantCulture) + "," +
                     "IsActive=" + DatabaseHandler.SQLBoolean(mIsActive) +
                     " WHERE AttractionID=" + Utils.SQLSetIdParm(mAttractionID);
                 }

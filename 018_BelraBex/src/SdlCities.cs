@@ -88,6 +88,7 @@ namespace BelraBex
 
         public SdlCities()
         {
+            mCities = new List<SdlCity>();
         }
 
         public void RemoveCityAt(int pIndex)

@@ -3170,7 +3170,10 @@ namespace BelraBex
                         ESPContact.Load(where);
                     }
 
-                    ESPContact.ContactID = m.ContactID;
+                    if (m.ContactID > 0)
+                    {
+                        ESPContact.ContactID = m.ContactID;
+                    }
                     ESPContact.TitleID = GetTitleID(m.Title);
                     ESPContact.Firstname = m.FirstName;
                     ESPContact.Lastname = m.LastName;
@@ -3612,10 +3615,10 @@ namespace BelraBex
                         newContact.EmailAddress = myReader.GetString(4);
                         newContact.CellNumber = myReader.GetString(5);
                         newContact.NumberOfVisits = myReader.IsDBNull(6) ? 0 : myReader.GetInt32(6);
-                        newContact.AddressCountryName = myReader.GetString(7);
-                        newContact.AddressPostalProv = myReader.GetString(8);
-                        newContact.AddressPostalCity = myReader.GetString(9);
-                        newContact.AddressPostalCode = myReader.GetString(10);
+                        newContact.AddressCountryName = _db.SQLGetString(myReader, 7);
+                        newContact.AddressPostalProv = _db.SQLGetString(myReader, 8);
+                        newContact.AddressPostalCity = _db.SQLGetString(myReader, 9);
+                        newContact.AddressPostalCode = _db.SQLGetString(myReader, 10);
                         newContact.ContactFlag = myReader.IsDBNull(11) ? (int)0 : (int)myReader.GetByte(11);
                         newContact.IsBlacklisted = pSearchOptions.OnlyBlackListedContacts;
                         results.Add(newContact);

@@ -78,6 +78,7 @@ namespace BelraBex
 
         public SdlDivisions()
         {
+            mDivisions = new List<SdlDivision>();
         }
 
         public void RemoveDivisionAt(int pIndex)

@@ -7,6 +7,7 @@ using System.Data.Common;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace BelraBex
@@ -139,6 +140,7 @@ namespace BelraBex
 					using (MemoryStream ms = new MemoryStream(feePolicies))
 					{
 						BinaryFormatter bf = new BinaryFormatter();
+						bf.Binder = new FeePoliciesBinder();
 						mFeePolicies = (List<LANREVO.SdlFeePolicies>)bf.Deserialize(ms);
 					}
 					for (int i = 0; i < lFeePoliciesList.Count; i++)
@@ -324,6 +326,23 @@ namespace BelraBex
 				AmountType = pFeePolicy.AmountType,
 				Unit = pFeePolicy.Unit
 			};
+		}
+
+		private sealed class FeePoliciesBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				string itemName = typeof(LANREVO.SdlFeePolicies).FullName;
+
+				if (typeName == itemName)
+					return typeof(LANREVO.SdlFeePolicies);
+				if (typeName == itemName + "[]")
+					return typeof(LANREVO.SdlFeePolicies[]);
+				// the list's name holds the item's assembly, whatever its version, as in SdlAttractions' binder
+				if (typeName != null && typeName.StartsWith("System.Collections.Generic.List`1[[" + itemName + ",", StringComparison.Ordinal))
+					return typeof(List<LANREVO.SdlFeePolicies>);
+				throw new SerializationException("Unexpected type in fee policies data: " + typeName);
+			}
 		}
 
 		public static bool SaveAll(List<SdlFeePolicies> pFeePolicies)

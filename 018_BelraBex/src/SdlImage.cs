@@ -519,16 +519,17 @@ namespace BelraBex
         }
 
         /// <summary>
-        /// The stream is disposed right after the Bitmap is made. GDI+ can need the source stream
-        /// for the bitmap's whole life, so later use of this bitmap may fail.
+        /// The returned Bitmap is a copy that does not depend on the source stream, so the stream
+        /// can be disposed right after it is made.
         /// </summary>
         public static Bitmap ConvertToBitmap(Byte[] pImageBytes)
         {
             Bitmap bitmap;
 
             using (var ms = new MemoryStream(pImageBytes))
+            using (var source = new Bitmap(ms))
             {
-                bitmap = new Bitmap(ms);
+                bitmap = new Bitmap(source);
             }
 
             return bitmap;

@@ -72,13 +72,14 @@ namespace BelraBex
 			// Single quotes are doubled so the description can sit inside the quoted SQL literal;
 			// a null description is stored as empty text.
 			String pDescription = (mDescription ?? "").Replace("'", "''");
+			bool pIsNew = mMealCategoryID == -1;
 
 			// An ID of -1, set by the constructor, marks a category not yet stored, so Save
 			// inserts it; any other ID updates the existing row.
 			if (mMealCategoryID == -1)
 			{
-				// The ID is taken before the insert runs, so if the insert fails the object keeps
-				// this new ID and a later Save updates rather than inserts.
+				// The ID is taken before the insert runs; if the insert fails the ID is set back
+				// to -1 so a later Save inserts again.
 				mMealCategoryID = SdlSequence.GetNextValue("SdlMealCategory");
 
 				pQuerry =
@@ -114,7 +115,9 @@ namespace BelraBex
 			}
 			catch (Exception e)
 			{
-				throw new Exception("Could not save Meal Category " + mMealCategoryID.ToString(), e);
+				String pMessage = "Could not save Meal Category " + mMealCategoryID.ToString();
+				if (pIsNew) mMealCategoryID = -1;
+				throw new Exception(pMessage, e);
 			}
 			
 			// reload the cache

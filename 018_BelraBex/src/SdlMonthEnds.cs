@@ -296,16 +296,15 @@ namespace BelraBex
             string myCommand2 = "DECLARE @CurrentDate AS DATETIME; SET @CurrentDate = "
                 + (pIsMonthEnd ? "(SELECT MonthEndDate FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = " + pReconID.ToString() + ");" : "(SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = " + pReconID.ToString() + ");");
 
-            // Every sum is keyed on S.TransactionID = T.TransactionID, so each value is a single
-            // row's amount. Only the first row read is used, so these columns reflect one
-            // transaction rather than a period total.
-            myCommand2 += " SELECT (SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND S.ProductID IS NOT NULL AND S.ExpenseTypeID IS NULL AND S.PaymentTypeID IS NULL AND S.Cancel_TransactionID IS NULL) AS 'Charges',"
-                + "(SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND S.ProductID IS NOT NULL AND S.ExpenseTypeID IS NULL AND S.PaymentTypeID IS NULL AND S.Cancel_TransactionID IS NOT NULL) AS 'Charge Reversals',"
-                + "(SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND S.ExpenseTypeID IS NOT NULL AND S.Cancel_TransactionID IS NULL) AS 'Expenses',"
-                + "(SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND S.ExpenseTypeID IS NOT NULL AND S.Cancel_TransactionID IS NOT NULL) AS 'Expense Reversals',"
-                + "(SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND S.PaymentTypeID IS NOT NULL AND S.Cancel_TransactionID IS NULL) AS 'Payments',"
-                + "(SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND S.PaymentTypeID IS NOT NULL AND S.Cancel_TransactionID IS not NULL) AS 'Payment Reversals',"
-                + "(SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND S.PaymentTypeID IS NOT NULL AND S.Cancel_TransactionID IS NULL AND S.BankDate < @CurrentDate) AS 'Payments',"
+            // Every sum runs over all rows that match the period filter below, so the single
+            // aggregate row read holds the period totals.
+            myCommand2 += " SELECT SUM(CASE WHEN T.ProductID IS NOT NULL AND T.ExpenseTypeID IS NULL AND T.PaymentTypeID IS NULL AND T.Cancel_TransactionID IS NULL THEN T.Amount END) AS 'Charges',"
+                + "SUM(CASE WHEN T.ProductID IS NOT NULL AND T.ExpenseTypeID IS NULL AND T.PaymentTypeID IS NULL AND T.Cancel_TransactionID IS NOT NULL THEN T.Amount END) AS 'Charge Reversals',"
+                + "SUM(CASE WHEN T.ExpenseTypeID IS NOT NULL AND T.Cancel_TransactionID IS NULL THEN T.Amount END) AS 'Expenses',"
+                + "SUM(CASE WHEN T.ExpenseTypeID IS NOT NULL AND T.Cancel_TransactionID IS NOT NULL THEN T.Amount END) AS 'Expense Reversals',"
+                + "SUM(CASE WHEN T.PaymentTypeID IS NOT NULL AND T.Cancel_TransactionID IS NULL THEN T.Amount END) AS 'Payments',"
+                + "SUM(CASE WHEN T.PaymentTypeID IS NOT NULL AND T.Cancel_TransactionID IS NOT NULL THEN T.Amount END) AS 'Payment Reversals',"
+                + "SUM(CASE WHEN T.PaymentTypeID IS NOT NULL AND T.Cancel_TransactionID IS NULL AND T.BankDate < @CurrentDate THEN T.Amount END) AS 'Payments',"
                 + "(SELECT TB_GuestLedgerOpeningBalance FROM " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " M (NOLOCK) WHERE M." + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + pReconID.ToString() + "),"
                 + "(SELECT TB_Opening FROM " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " M (NOLOCK) WHERE M." + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + pReconID.ToString() + "),"
                 + "(SELECT TB_HotelOpeningBalance FROM " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " M (NOLOCK) WHERE M." + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + pReconID.ToString() + ")"
@@ -323,9 +322,9 @@ namespace BelraBex
                 myCommand2 +=
                     "T.SalesReconID = " + pReconID.ToString() + " AND T.DateEffective <= @CurrentDate AND T.DateEffective > (SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = (SELECT TOP 1 (SR.SalesReconID) FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " SR (NOLOCK) WHERE SR.SalesReconID < " + pReconID.ToString() + " ORDER BY SR.SalesReconID DESC))";
 
-            // Allocated means the row has an InvoiceID. As with the ledger query, only the first
-            // row read is used.
-            string myCommand3 = "SELECT (SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND InvoiceID IS NOT NULL) AS 'Allocated',(SELECT SUM(S.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " S (NOLOCK) WHERE S.TransactionID=T.TransactionID AND InvoiceID IS NULL) AS 'Un-Allocated' FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T (NOLOCK) WHERE " + (pIsMonthEnd ? ("T.MonthEndID = " + pReconID.ToString()) : ("T.SalesReconID = " + pReconID.ToString())) + " AND T.AccountID IS NOT NULL AND T.Cancel_TransactionID IS NULL";
+            // Allocated means the row has an InvoiceID. As with the ledger query, the sums cover
+            // every matching row in the period.
+            string myCommand3 = "SELECT SUM(CASE WHEN T.InvoiceID IS NOT NULL THEN T.Amount END) AS 'Allocated',SUM(CASE WHEN T.InvoiceID IS NULL THEN T.Amount END) AS 'Un-Allocated' FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T (NOLOCK) WHERE " + (pIsMonthEnd ? ("T.MonthEndID = " + pReconID.ToString()) : ("T.SalesReconID = " + pReconID.ToString())) + " AND T.AccountID IS NOT NULL AND T.Cancel_TransactionID IS NULL";
 
             try
             {
@@ -414,6 +413,7 @@ namespace BelraBex
             bool retval = false;
             try
             {
+                string periodColumn = pIsMonthEnd ? "MonthEndID" : "SalesReconID";
                 // The openings are written first in the same batch, because the closing UPDATE
                 // later reads TB_GuestLedgerOpeningBalance and the other opening columns back from
                 // the row.
@@ -430,12 +430,12 @@ namespace BelraBex
 
                 // update the new Transaction Balances
                 myCommand +=
-                    " SET @TBAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T.SalesReconID = " + pReconID.ToString() + " AND (T.ProductID IS NOT NULL OR T.LevyID IS NOT NULL)), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T.SalesReconID = " + pReconID.ToString() + " AND T.ExpenseTypeID IS NOT NULL), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T.SalesReconID = " + pReconID.ToString() + " AND T.PaymentTypeID IS NOT NULL), 0)));" +
-                    " SET @HotelAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T.SalesReconID = " + pReconID.ToString() + " AND T.PaymentTypeID IS NOT NULL" + (pIsMonthEnd ? " AND T.DateEffective > (SELECT MonthEndDate FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = " + pReconID.ToString() + ")" : " AND T.DateEffective > (SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = " + pReconID.ToString() + ")") + "), 0)) + @GLAmount);" +
+                    " SET @TBAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + pReconID.ToString() + " AND (T.ProductID IS NOT NULL OR T.LevyID IS NOT NULL)), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + pReconID.ToString() + " AND T.ExpenseTypeID IS NOT NULL), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + pReconID.ToString() + " AND T.PaymentTypeID IS NOT NULL), 0)));" +
+                    " SET @HotelAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + pReconID.ToString() + " AND T.PaymentTypeID IS NOT NULL" + (pIsMonthEnd ? " AND T.DateEffective > (SELECT MonthEndDate FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = " + pReconID.ToString() + ")" : " AND T.DateEffective > (SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = " + pReconID.ToString() + ")") + "), 0)) + @GLAmount);" +
                     " UPDATE " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " SET TB_GuestLedgerClosingBalance = (ISNULL(TB_GuestLedgerOpeningBalance,0) + @GLAmount) , TB_Revenue = ISNULL((SELECT SUM(Amount - Tax1) " +
-                       " FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE SalesReconID=" + pReconID.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NULL AND ProductID IS NOT NULL), 0), " +
-                       "TB_NonRevenue = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE SalesReconID=" + pReconID.ToString() + " AND ExpenseTypeID IS NOT NULL AND PaymentTypeID IS NULL AND ProductID IS NULL), 0), " +
-                       "TB_Deposit = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE SalesReconID=" + pReconID.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NOT NULL AND ProductID IS NULL AND DateEffective > BankDate), 0)," +
+                       " FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + pReconID.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NULL AND ProductID IS NOT NULL), 0), " +
+                       "TB_NonRevenue = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + pReconID.ToString() + " AND ExpenseTypeID IS NOT NULL AND PaymentTypeID IS NULL AND ProductID IS NULL), 0), " +
+                       "TB_Deposit = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + pReconID.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NOT NULL AND ProductID IS NULL AND DateEffective > BankDate), 0)," +
                        "TB_HotelClosingBalance = (ISNULL(TB_HotelOpeningBalance,0) + @HotelAmount) ,TB_Closing = (ISNULL(TB_Opening,0) + @TBAmount) WHERE " + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + pReconID.ToString() + "; SELECT ISNULL((MIN(" + ((pIsMonthEnd ? "MonthEndID" : "SalesReconID")) + ")),0) FROM " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " (NOLOCK) WHERE " + (pIsMonthEnd ? "MonthEndID" : "SalesReconID") + " > " + pReconID.ToString() + ";";
 
                 // The batch ends by selecting the next higher period ID, or 0 when none exists,
@@ -467,9 +467,9 @@ namespace BelraBex
                             "SET TB_GuestLedgerOpeningBalance = " + (pIsMonthEnd ?
                             "(SELECT M.TB_GuestLedgerClosingBalance FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = (SELECT TOP 1 (MonthEndID) FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " ME (NOLOCK) WHERE ME.MonthEndID < " + openingId.ToString() + " ORDER BY ME.MonthEndID DESC))" :
                             "(SELECT R.TB_GuestLedgerClosingBalance FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = (SELECT TOP 1 (SR.SalesReconID) FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " SR (NOLOCK) WHERE SR.SalesReconID < " + openingId.ToString() + " ORDER BY SR.SalesReconID DESC))")
-                            + ", TB_Revenue = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE SalesReconID=" + openingId.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NULL AND ProductID IS NOT NULL), 0), " +
-                            "TB_NonRevenue = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE SalesReconID=" + openingId.ToString() + " AND ExpenseTypeID IS NOT NULL AND PaymentTypeID IS NULL AND ProductID IS NULL), 0), " +
-                            "TB_Deposit = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE SalesReconID=" + openingId.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NOT NULL AND ProductID IS NULL AND DateEffective > BankDate), 0)," +
+                            + ", TB_Revenue = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + openingId.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NULL AND ProductID IS NOT NULL), 0), " +
+                            "TB_NonRevenue = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + openingId.ToString() + " AND ExpenseTypeID IS NOT NULL AND PaymentTypeID IS NULL AND ProductID IS NULL), 0), " +
+                            "TB_Deposit = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + openingId.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NOT NULL AND ProductID IS NULL AND DateEffective > BankDate), 0)," +
                             "TB_HotelOpeningBalance = " + (pIsMonthEnd ?
                             "(SELECT M.TB_HotelClosingBalance FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = (SELECT TOP 1 (MonthEndID) FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " ME (NOLOCK) WHERE ME.MonthEndID < " + openingId.ToString() + " ORDER BY ME.MonthEndID DESC))" :
                             "(SELECT R.TB_HotelClosingBalance FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = (SELECT TOP 1 (SR.SalesReconID) FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " SR (NOLOCK) WHERE SR.SalesReconID < " + openingId.ToString() + " ORDER BY SR.SalesReconID DESC))") +
@@ -489,8 +489,8 @@ namespace BelraBex
 
                         // update the new Transaction Balances
                         myCommand +=
-                            " SET @TBAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T.SalesReconID = " + openingId.ToString() + " AND (T.ProductID IS NOT NULL OR T.LevyID IS NOT NULL)), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T.SalesReconID = " + openingId.ToString() + " AND T.ExpenseTypeID IS NOT NULL), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T.SalesReconID = " + openingId.ToString() + " AND T.PaymentTypeID IS NOT NULL), 0)));" +
-                            " SET @HotelAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T.SalesReconID = " + openingId.ToString() + " AND T.PaymentTypeID IS NOT NULL" + (pIsMonthEnd ? " AND T.DateEffective > (SELECT MonthEndDate FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = " + openingId.ToString() + ")" : " AND T.DateEffective > (SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = " + openingId.ToString() + ")") + "), 0)) + @GLAmount);" +
+                            " SET @TBAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + openingId.ToString() + " AND (T.ProductID IS NOT NULL OR T.LevyID IS NOT NULL)), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + openingId.ToString() + " AND T.ExpenseTypeID IS NOT NULL), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + openingId.ToString() + " AND T.PaymentTypeID IS NOT NULL), 0)));" +
+                            " SET @HotelAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + openingId.ToString() + " AND T.PaymentTypeID IS NOT NULL" + (pIsMonthEnd ? " AND T.DateEffective > (SELECT MonthEndDate FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = " + openingId.ToString() + ")" : " AND T.DateEffective > (SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = " + openingId.ToString() + ")") + "), 0)) + @GLAmount);" +
                             " UPDATE " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " SET TB_GuestLedgerClosingBalance = (ISNULL(TB_GuestLedgerOpeningBalance,0) + @GLAmount) ," +
                                "TB_HotelClosingBalance = (ISNULL(TB_HotelOpeningBalance,0) + @HotelAmount) ,TB_Closing = (ISNULL(TB_Opening,0) + @TBAmount) WHERE " + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + openingId.ToString() + ";";
 
@@ -1623,7 +1623,7 @@ namespace BelraBex
                         ",(CASE WHEN (T.PaymentTypeID > 0) THEN (SELECT ISNULL((SELECT SdlPaymentTypes.Description FROM SdlPaymentTypes (NOLOCK) WHERE SdlPaymentTypes.PaymentTypeID = T.PaymentTypeID),'')) ELSE (SELECT '') END),T.InHouse_DayEnd" +
                         " FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T (NOLOCK) WHERE SalesReconID IS NOT NULL AND SalesReconID <= " + pReconID.ToString() +
                         " AND ((Reversed_SalesReconID IS NULL) OR (Reversed_SalesReconID >= " + pReconID.ToString() + "))" +
-                        " AND ((Debtors_DayEnd = " + pReconID.ToString() + ") OR (Reversed_SalesReconID = " + pReconID.ToString() + ") OR ((SalesReconID = " + pReconID.ToString() + ") AND (Debtors_DayEnd < " + pReconID.ToString() + ")))" +
+                        " AND ((Debtors_DayEnd = " + pReconID.ToString() + ") OR (Reversed_SalesReconID = " + pReconID.ToString() + ") OR ((SalesReconID = " + pReconID.ToString() + ") AND (Debtors_DayEnd < " + pReconID.ToString() + ") AND ((Debtors_DayEnd <> 0) OR (ReservationID IS NULL))))" +
                         " ORDER BY T.ReservationID,T.DateEffective";
                     retval.Transactions = new List<Structs.AccountingTransStruct>();
                     DB.CreateCommand(myCommand, null);
@@ -2004,8 +2004,8 @@ namespace BelraBex
         #region updating date exported methods
         /// <summary>
         /// Stamps the export date only when this period is not yet exported and the nearest earlier
-        /// period already has a date. The first period therefore never qualifies, because its
-        /// predecessor subquery is NULL. Returns true only if a row was updated.
+        /// period already has a date, or when there is no earlier period at all. Returns true only
+        /// if a row was updated.
         /// </summary>
         public static bool UpdateDateExported(Enums.ReportAccountingType pAccountingType, int pReconID)
         {
@@ -2035,8 +2035,8 @@ namespace BelraBex
 
                 string SQLCommand = "UPDATE " + reconTable + " SET " + reconTable + ".DateExported = @DateExported WHERE " + reconTable + "." + idColumnName + " =" + pReconID.ToString() +
                     " AND " + reconTable + ".DateExported IS NULL" +
-                    " AND ((SELECT E1.DateExported FROM " + reconTable + " E1 WITH (NOLOCK) WHERE E1." + idColumnName + " = " +
-                    "(SELECT TOP 1 E2." + idColumnName + " FROM " + reconTable + " E2 WITH (NOLOCK) WHERE E2." + idColumnName + " <" + pReconID.ToString() + " ORDER BY E2." + idColumnName + " DESC)) IS NOT NULL)";
+                    " AND (((SELECT TOP 1 E3." + idColumnName + " FROM " + reconTable + " E3 WITH (NOLOCK) WHERE E3." + idColumnName + " <" + pReconID.ToString() + ") IS NULL) OR ((SELECT E1.DateExported FROM " + reconTable + " E1 WITH (NOLOCK) WHERE E1." + idColumnName + " = " +
+                    "(SELECT TOP 1 E2." + idColumnName + " FROM " + reconTable + " E2 WITH (NOLOCK) WHERE E2." + idColumnName + " <" + pReconID.ToString() + " ORDER BY E2." + idColumnName + " DESC)) IS NOT NULL))";
 
                 using (IDatabase DB = DatabaseHandler.GetDatabaseHandler(""))
                 {

@@ -423,8 +423,8 @@ namespace BelraBex
                                 "," + Utils.SQLString(mValueTo, true) +
                                 "," + Utils.SQLString(mReplaceValue1, true) +
                                 "," + Utils.SQLString(mReplaceValue2, true) +
-                                "," + mReplaceValue3.ToString() +
-                                "," + mReplaceValue4.ToString() +
+                                ",@ReplaceValue3" +
+                                ",@ReplaceValue4" +
                                 "," + Utils.SQLString(mWeekDays, true) +
                                 ",@IsActive" +
                                 "," + Utils.SQLString(mTerminalNo, true) +
@@ -433,8 +433,8 @@ namespace BelraBex
                 }
                 else
                 {
-                    // The UPDATE writes neither ReplaceValue3 nor ReplaceValue4, so those stored
-                    // amounts stay as they were at insert time.
+                    // The UPDATE writes ReplaceValue3 and ReplaceValue4 along with the other
+                    // editable columns.
                     lSql = "UPDATE SxPOSRateRules " +
                                     "SET " +
                                     " POSRateRuleID=@POSRateRuleID " +
@@ -445,6 +445,8 @@ namespace BelraBex
                                     ",ValueTo=" + Utils.SQLString(mValueTo, true) +
                                     ",ReplaceValue1=" + Utils.SQLString(mReplaceValue1, true) +
                                     ",ReplaceValue2=" + Utils.SQLString(mReplaceValue2, true) +
+                                    ",ReplaceValue3=@ReplaceValue3" +
+                                    ",ReplaceValue4=@ReplaceValue4" +
                                     ",WeekDays=" + Utils.SQLString(mWeekDays, true) +
                                     ",IsActive=@IsActive" +
                                     ",TerminalNo=" + Utils.SQLString(mTerminalNo, true) +
@@ -461,6 +463,8 @@ namespace BelraBex
                     lDB.AddParameter("@ProductID", DbType.Int32, mProductID, ParameterDirection.Input);
                     lDB.AddParameter("@ProductTypeID", DbType.Int32, mProductTypeID, ParameterDirection.Input);
                     lDB.AddParameter("@SubCategoryID", DbType.Int32, mSubCategoryID, ParameterDirection.Input);
+                    lDB.AddParameter("@ReplaceValue3", DbType.Decimal, mReplaceValue3, ParameterDirection.Input);
+                    lDB.AddParameter("@ReplaceValue4", DbType.Decimal, mReplaceValue4, ParameterDirection.Input);
                     lDB.AddParameter("@LinkID", DbType.Int32, mActiveRuleID, ParameterDirection.Input);
 
                     Rtn = lDB.ExecuteNonQuery() > 0;
@@ -616,6 +620,7 @@ namespace BelraBex
                         lError += " for " + pRule.ProductName +
                                   " in " + pRule.CategoryName ;
                     }
+                    return true;
                 }
             }
             catch (Exception ex)
@@ -862,11 +867,10 @@ namespace BelraBex
                                         lTransaction.IsPOSPrinted = true;
                                         lTransaction.Quantity = 1;
                                         // The amount is the fixed ReplaceValue3 as a negative
-                                        // value, while AmountInclLevies is set to the positive
-                                        // ReplaceValue3.
+                                        // value, and AmountInclLevies matches it.
                                         lTransaction.Amount = decimal.MinusOne * pPosRateRulesStruct.PosRateRules[i].ReplaceValue3;
                                         lTransaction.PromotionalValue = Math.Abs(lTransaction.Amount);
-                                        lTransaction.AmountInclLevies = pPosRateRulesStruct.PosRateRules[i].ReplaceValue3;
+                                        lTransaction.AmountInclLevies = lTransaction.Amount;
 
                                         if (lTransaction.Amount != 0
                                             && SdlCache.ExpenseTypes != null)
@@ -1031,15 +1035,15 @@ namespace BelraBex
                                         {
                                             lAmtList.Add(lPosItem.Amount);
                                             lCount++;
-                                            // At every lFreeQty-th unit, that unit's own price is
-                                            // added to the discount. Example: lFreeQty 2 and unit
+                                            // At every lFreeQty-th unit, the cheapest price in that
+                                            // set is added to the discount. Example: lFreeQty 2 and unit
                                             // prices 5, 3, 8, 4 give 3 + 4 = -7. A set size of 0
                                             // makes the modulo throw, and the catch returns an
                                             // empty list.
                                             if (lCount % lFreeQty == 0)
                                             {
                                                 lDiscountAmount2 = lAmtList.Min(P => P);
-                                                lDiscount2 += lPosItem.Amount;
+                                                lDiscount2 += lDiscountAmount2;
                                                 lAmtList = new List<decimal>();
                                             }
                                             SdhTransaction.UpdateProductRateRuleApplied(lPosItem.TransactionID,
@@ -1670,8 +1674,8 @@ namespace BelraBex
                                     {
                                         for (int i = 0; i < lExpenseDisc.Count; i++)
                                         {
-                                            if (!lExpenseDisc[i].CancelTransaction("Special no longer applies", pPosRateRulesStruct.ActiveUserID, -1) ||
-                                                (i + 1) > lDiscQty)
+                                            if ((i + 1) > lDiscQty ||
+                                                !lExpenseDisc[i].CancelTransaction("Special no longer applies", pPosRateRulesStruct.ActiveUserID, -1))
                                             {
                                                 break;
                                             }

@@ -41,6 +41,7 @@ namespace BelraBex
         public bool Save()
         {
             string sql;
+            bool bIsNew = (mResTypeID == -1);
 
             // Only exactly -1 means new; any other value, including 0, is sent as an UPDATE.
             if (mResTypeID == -1)
@@ -73,7 +74,12 @@ namespace BelraBex
             }
             catch (Exception e)
             {
-                throw new Exception("Could not save Reservation Type " + mResTypeID.ToString(), e);
+                string sMsg = "Could not save Reservation Type " + mResTypeID.ToString();
+                if (bIsNew)
+                {
+                    mResTypeID = -1;
+                }
+                throw new Exception(sMsg, e);
             }
 
             // The cache is refreshed only after the write succeeds, so a failed save leaves the

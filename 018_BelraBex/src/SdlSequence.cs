@@ -30,7 +30,7 @@ namespace BelraBex
             // prefix 3.
             if (SdlCache.ActiveVenue != null && SdlCache.ActiveVenue.ShareContactDatabase() && SdlCache.IsSharedTable(pSequenceName))
                 tableName = "[" + SdlCache.ActiveVenue.ContactDatabaseName + "].[dbo].[SsSequences]";
-            if (SdlCache.ActiveVenue.IsSymDSSlave)
+            if (SdlCache.ActiveVenue != null && SdlCache.ActiveVenue.IsSymDSSlave)
                 tableName = tableName.Replace("SsSequences", "SsSequences" + SdlCache.ActiveVenue.IDPrefix.ToString());
 
             return tableName;

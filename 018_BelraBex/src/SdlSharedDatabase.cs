@@ -144,8 +144,10 @@ namespace BelraBex
                 // once. removeMergedCollumns logs its own failure and does not rethrow, so the
                 // connections below are still closed.
                 removeMergedCollumns();
-                mMasterSQLCon.CloseConnection();
-                mSlaveSQLCon.CloseConnection();
+                if (mMasterSQLCon != null)
+                    mMasterSQLCon.CloseConnection();
+                if (mSlaveSQLCon != null)
+                    mSlaveSQLCon.CloseConnection();
             }
            
             return syncResult;
@@ -169,6 +171,7 @@ namespace BelraBex
                 thread = new Thread(new ThreadStart(syncAccounts));
             }
             thread.Priority = ThreadPriority.Highest;
+            mThreadException = null;
             thread.Start();
             thread.Join();
             if (mThreadException != null)
@@ -238,13 +241,13 @@ namespace BelraBex
             ///    If cannot find relationship - create new record in shared DB and store link(s)
             {
                 List<ContactSyncStruct> contacts = loadContactsSyncInfo();
+                // The Merged_ columns must exist before any renumbering statement runs,
+                // because getUpdateDBString reads and writes them. They are added even when
+                // there are no local contacts, because the account pass resets them and the
+                // final step drops them.
+                addMergedCollumns();
                 if (contacts != null && contacts.Count > 0)
                 {
-                    // The Merged_ columns must exist before any renumbering statement runs,
-                    // because getUpdateDBString reads and writes them. They are added only when
-                    // there are local contacts. If there are none, the later reset and drop have
-                    // no columns to work on.
-                    addMergedCollumns();
                     foreach (var item in contacts)
                     {
                         // A result of 0 or less means no match. checkContactOnMasterDB returns -1
@@ -253,6 +256,10 @@ namespace BelraBex
                         if (masterDBContactID <= 0)
                         {
                            masterDBContactID = createNewMasterContact(item.ContactID);
+                           if (masterDBContactID > 0 && masterDBContactID != item.ContactID)
+                           {
+                               updateSlaveDBContactIDs(masterDBContactID, item.ContactID);
+                           }
                         }
                         else
                         {
@@ -452,11 +459,11 @@ namespace BelraBex
                         {
                             continue;
                         }
-                        else if (vals.ToString().Contains(col.mName + ","))
+                        else if (vals.ToString().StartsWith(col.mName + ","))
                         {
                             continue;
                         }
-                        else if (vals.ToString().Contains("," + col.mName))
+                        else if (vals.ToString().EndsWith("," + col.mName))
                         {
                             continue;
                         }
@@ -922,11 +929,11 @@ namespace BelraBex
                         {
                             continue;
                         }
-                        else if (vals.ToString().Contains(col.mName + ","))
+                        else if (vals.ToString().StartsWith(col.mName + ","))
                         {
                             continue;
                         }
-                        else if (vals.ToString().Contains("," + col.mName))
+                        else if (vals.ToString().EndsWith("," + col.mName))
                         {
                             continue;
                         }
@@ -2136,11 +2143,11 @@ namespace BelraBex
                     {
                         continue;
                     }
-                    else if (vals.ToString().Contains(col.mName + ","))
+                    else if (vals.ToString().StartsWith(col.mName + ","))
                     {
                         continue;
                     }
-                    else if (vals.ToString().Contains("," + col.mName))
+                    else if (vals.ToString().EndsWith("," + col.mName))
                     {
                         continue;
                     }

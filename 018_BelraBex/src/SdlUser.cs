@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlTypes;
+using System.Globalization;
 using System.Text;
 using DatabaseHandlers.DatabaseInterface;
 using DatabaseHandlers;
@@ -484,7 +485,6 @@ namespace BelraBex
                                     }
                                 }
                             }
-                        }
                         if (myReader.IsDBNull(24) == false)
                         {
                             this.mFingerprint1 = (byte[])myReader.GetValue(24);
@@ -538,6 +538,7 @@ namespace BelraBex
                         // Unlike the other flags, NULL here loads as true, so existing rows
                         // without a value keep automatic logout on.
                         mAutoLogout = myReader.IsDBNull(44) || myReader.GetBoolean(44);
+                        }
                     }
                 }
                 
@@ -710,20 +711,20 @@ namespace BelraBex
                     //FINGERPRINTS
                     sqlUpdateQueryText += ",@Fingerprint1,@Fingerprint2,@Fingerprint3," + DatabaseHandler.SQLBoolean(mTCsAccepted) +
                                             "," + DatabaseHandler.SQLBoolean(mCommCalculateExclTaxes) +
-                                            "," + this.mCommDeductCCPerc.ToString() +
-                                            "," + this.mCommPercOnPosSales.ToString() +
-                                            "," + this.mCommPercOnAccomSales.ToString() +
-                                            "," + this.mCommPercOnConfSales.ToString() +
+                                            "," + this.mCommDeductCCPerc.ToString(CultureInfo.InvariantCulture) +
+                                            "," + this.mCommPercOnPosSales.ToString(CultureInfo.InvariantCulture) +
+                                            "," + this.mCommPercOnAccomSales.ToString(CultureInfo.InvariantCulture) +
+                                            "," + this.mCommPercOnConfSales.ToString(CultureInfo.InvariantCulture) +
                                             "," + DatabaseHandler.SQLBoolean(mCommInclResExtras) +
                                             "," + DatabaseHandler.SQLBoolean(mCommInclConfExtras) +
                                             "," + Utils.SQLSetIdStr(mAutoLogOffTime) +
                                             "," + DatabaseHandler.SQLBoolean(mFloatControl) +
-                                            "," + (mFloatAmount <= 0 ? "null" : mFloatAmount.ToString()) +
+                                            "," + (mFloatAmount <= 0 ? "null" : mFloatAmount.ToString(CultureInfo.InvariantCulture)) +
                                             "," + mWebHomePageID.ToString() +
                                             "," + Convert.ToInt32(mCalendarTheme).ToString() +
                                             "," + Utils.SQLSetIdStr(mRoomsVisibleSimultaneously) +
                                             "," + DatabaseHandler.SQLBoolean(mTimeAndAttendance) +
-                                            "," + mPerHourRate.ToString() +
+                                            "," + mPerHourRate.ToString(CultureInfo.InvariantCulture) +
                                             "," + DatabaseHandler.SQLBoolean(true) +
                                             ")";
                 }
@@ -760,20 +761,20 @@ namespace BelraBex
                     recentCMSFolios = getRecentFolioCommaStr(RecentCMSFolios);
                     sqlUpdateQueryText += ",RecentCMSFolios=@RecentCMSFolios";
                     sqlUpdateQueryText += ",CommCalculateExclTaxes=" + DatabaseHandler.SQLBoolean(mCommCalculateExclTaxes) +
-                                            ",CommDeductCCPerc=" + this.mCommDeductCCPerc.ToString() +
-                                            ",CommPercOnPosSales=" + this.mCommPercOnPosSales.ToString() +
-                                            ",CommPercOnAccomSales=" + this.mCommPercOnAccomSales.ToString() +
-                                            ",CommPercOnConfSales=" + this.mCommPercOnConfSales.ToString() +
+                                            ",CommDeductCCPerc=" + this.mCommDeductCCPerc.ToString(CultureInfo.InvariantCulture) +
+                                            ",CommPercOnPosSales=" + this.mCommPercOnPosSales.ToString(CultureInfo.InvariantCulture) +
+                                            ",CommPercOnAccomSales=" + this.mCommPercOnAccomSales.ToString(CultureInfo.InvariantCulture) +
+                                            ",CommPercOnConfSales=" + this.mCommPercOnConfSales.ToString(CultureInfo.InvariantCulture) +
                                             ",CommInclResExtras=" + DatabaseHandler.SQLBoolean(mCommInclResExtras) +
                                             ",CommInclConfExtras=" + DatabaseHandler.SQLBoolean(mCommInclConfExtras) +
                                             ",AutoLogOffTime=" + Utils.SQLSetIdStr(mAutoLogOffTime) +
                                             ",FloatControl=" + DatabaseHandler.SQLBoolean(mFloatControl) +
-                                            ",FloatAmount=" + (mFloatAmount <= 0 ? "null" : mFloatAmount.ToString()) +
+                                            ",FloatAmount=" + (mFloatAmount <= 0 ? "null" : mFloatAmount.ToString(CultureInfo.InvariantCulture)) +
                                             ",WebHomePageID=" + mWebHomePageID.ToString() +
                                             ",PrefTheme=" + Convert.ToInt32(mCalendarTheme).ToString() +
                                             ",PrefRoomsVisibleSimultaneously=" + Utils.SQLSetIdStr(mRoomsVisibleSimultaneously) +
                                             ",TimeAndAttendance=" + DatabaseHandler.SQLBoolean(mTimeAndAttendance) +
-                                            ",PerHourRate=" + mPerHourRate.ToString() +
+                                            ",PerHourRate=" + mPerHourRate.ToString(CultureInfo.InvariantCulture) +
                                             ",AutoLogout=" + DatabaseHandler.SQLBoolean(mAutoLogout);
                     // The update touches only this user's row. Zero matched rows counts as
                     // failure.

@@ -61,7 +61,12 @@ namespace BelraBex
                     return su.UserID;
                 }
                 
+                // Restore the stored rights of a user last elevated by a super password login;
+                // Load reads them only once DoSave is set again.
+                bool wasElevated = !su.DoSave;
                 su.DoSave = true;
+                if (wasElevated)
+                    su.Load(su.UserID);
 
                 // CRS User uses a fixed Password = "CRS"
                 if (isCRSUser)

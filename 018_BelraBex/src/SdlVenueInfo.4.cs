@@ -1,6 +1,7 @@
 #region -- uses --
 
 using System;
+using System.Globalization;
 
 using System.Data;
 using System.Data.Common;
@@ -106,10 +107,14 @@ namespace BelraBex
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mTomsaDisplay) + ",";
                 sqlstr += mYearEnd.ToString() + ",";
                 sqlstr += mPastelCategory.ToString();
-                // The skin value is appended only for Skin1.
+                // The skin value is 1 for Skin1, otherwise the column default is used.
                 if (mSkinType == Enums.SkinTypes.Skin1)
                 {
                     sqlstr += ",1"; //reserskin
+                }
+                else
+                {
+                    sqlstr += ",DEFAULT"; //reserskin
                 }
                 sqlstr += "," + SBase.Utils.SQLString(mExportPath.Trim(), false) + ",";
                 sqlstr += SBase.Utils.SQLString(mChild1Text.Trim(), false) + ",";
@@ -159,13 +164,13 @@ namespace BelraBex
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mIsLite) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mBOSinRES) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mResetReserColor) + ",";
-                sqlstr += mConfDepositPercentage.ToString() + ",";
+                sqlstr += mConfDepositPercentage.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += mConfDepositDue.ToString() + ",";
-                sqlstr += mConfPaymentPercentage.ToString() + ",";
+                sqlstr += mConfPaymentPercentage.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += mConfPaymentDue.ToString() + ",";
                 sqlstr += mSrvPortNo.ToString() + ",";
-                sqlstr += mLatitude.ToString() + ",";
-                sqlstr += mLongitude.ToString() + ",";
+                sqlstr += mLatitude.ToString(CultureInfo.InvariantCulture) + ",";
+                sqlstr += mLongitude.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mInvoiceShowRateNameNonAcc) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mIsTrail) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mBOSinCMS) + ",";
@@ -637,13 +642,13 @@ namespace BelraBex
                 sqlstr += "IsLite=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mIsLite) + ",";
                 sqlstr += "BOSinRES=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mBOSinRES) + ",";
                 sqlstr += "ResetReserColor=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mResetReserColor) + ",";
-                sqlstr += "ConfDepositPercentage=" + mConfDepositPercentage.ToString() + ",";
+                sqlstr += "ConfDepositPercentage=" + mConfDepositPercentage.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += "ConfDepositDays=" + mConfDepositDue.ToString() + ",";
-                sqlstr += "ConfPaymentPercentage=" + mConfPaymentPercentage.ToString() + ",";
+                sqlstr += "ConfPaymentPercentage=" + mConfPaymentPercentage.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += "ConfPaymentDays=" + mConfPaymentDue.ToString() + ",";
                 sqlstr += "SrvPortNo=" + mSrvPortNo.ToString() + ",";
-                sqlstr += "Latitude=" + mLatitude.ToString() + ",";
-                sqlstr += "Longitude=" + mLongitude.ToString() + ",";
+                sqlstr += "Latitude=" + mLatitude.ToString(CultureInfo.InvariantCulture) + ",";
+                sqlstr += "Longitude=" + mLongitude.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += "InvoiceShowRateNameNonAcc=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mInvoiceShowRateNameNonAcc) + ",";
                 sqlstr += "IsTrail=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mIsTrail) + ",";
                 sqlstr += "BOSinCMS=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mBOSinCMS) + ",";

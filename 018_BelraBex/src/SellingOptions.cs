@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Globalization;
 using DatabaseHandlers;
 using DatabaseHandlers.DatabaseInterface;
 using SBase;
@@ -112,8 +113,8 @@ namespace BelraBex
                       Utils.SQLSetIdStr(mCommentID) + "," +
                       Utils.SQLString(mComment) + "," +
                       DatabaseHandler.SQLBoolean(mIsActive) + "," +
-                      mPrice.ToString() + "," +
-                      mQuantity.ToString() + "," +
+                      mPrice.ToString(CultureInfo.InvariantCulture) + "," +
+                      mQuantity.ToString(CultureInfo.InvariantCulture) + "," +
                       Utils.SQLSetIdStr(mGroupID) + "," +
                       Utils.SQLSetIdStr(mProductID) + "," +
                       Utils.SQLString(mOnlineModifierDescription) + ")";
@@ -121,7 +122,7 @@ namespace BelraBex
             else
             {
                 sql = "UPDATE SdlPOSComments SET " +
-                      "POSComment=" + Utils.SQLString(mComment) + ",IsActive=" + DatabaseHandler.SQLBoolean(mIsActive) + ",Price=" + mPrice.ToString() +",Quantity=" + mQuantity.ToString() + ",GroupID=" + Utils.SQLSetIdStr(mGroupID) + "" +
+                      "POSComment=" + Utils.SQLString(mComment) + ",IsActive=" + DatabaseHandler.SQLBoolean(mIsActive) + ",Price=" + mPrice.ToString(CultureInfo.InvariantCulture) +",Quantity=" + mQuantity.ToString(CultureInfo.InvariantCulture) + ",GroupID=" + Utils.SQLSetIdStr(mGroupID) + "" +
                       ",ProductID=" + Utils.SQLSetIdStr(mProductID) + ",OnlineModifierDescription=" + Utils.SQLString(mOnlineModifierDescription) +
                       " WHERE POSCommentID=" + mCommentID.ToString();
             }

@@ -142,7 +142,7 @@ namespace BelraBex
                         vDayData.SellingPriceExcl = vDB.SQLGetDecimal(vReader, 10);
                         // TotalSellingPriceExcl has no column and is rebuilt here. For example, 6
                         // units at 10.00 gives 60.00.
-                        vDayData.TotalSellingPriceExcl = vDayData.TotalMasterAndSmallerUnits * vDayData.SellingPriceExcl;
+                        vDayData.TotalSellingPriceExcl = vDayData.SellingPriceExcl < 0 ? -1 : vDayData.TotalMasterAndSmallerUnits * vDayData.SellingPriceExcl;
                         vDayData.GrossProfitExcl = vDB.SQLGetDecimal(vReader, 11);
                         vDayData.GrossProfitSmallerUnitExcl = vDB.SQLGetDecimal(vReader, 12);
                         vDayData.GrossProfitPerc = vDB.SQLGetDecimal(vReader, 13);

@@ -947,8 +947,8 @@ namespace BelraBex
                     // product that is not on the list leaves its transactions untouched.
                     if(result)
                     {
-                        // Exclusion failures are swallowed on purpose here, so the count itself is
-                        // still reported as saved even if no transactions were excluded.
+                        // Exclusion failures are passed on to the caller, so the count is not
+                        // reported as saved while its transactions stay unexcluded.
                         try
                         {
                             // Shared filter for both exclusion updates. It keeps positive-quantity
@@ -969,12 +969,11 @@ namespace BelraBex
 
                             // Excludes transactions for the counted product itself in the
                             // schedule's storage area. It also matches when the list row belongs
-                            // to the product whose small unit is this product. If more than one
-                            // list row matches, the scalar subquery raises an error, which the
-                            // empty catch swallows.
+                            // to the product whose small unit is this product. When both list
+                            // rows (or several such products) match, each of them is taken.
                             SQL = "UPDATE SdTransactions SET StockExcluded=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) +
-                                    " WHERE ((SdTransactions.ProductID=" + pProductID.ToString() + " AND SdTransactions.StorageAreaID=(SELECT StorageAreaID FROM SdlStockTake (NOLOCK) WHERE ScheduleID=" +
-                                pScheduleID.ToString() + " AND ((SdlStockTake.ProductID=" + pProductID.ToString() + ") OR (SdlStockTake.ProductID=(SELECT ISNULL(ProductID,-1) FROM SdlProducts (NOLOCK) WHERE SmallUnitProductID=" + pProductID.ToString() + "))))))" + andstock;
+                                    " WHERE ((SdTransactions.ProductID=" + pProductID.ToString() + " AND SdTransactions.StorageAreaID IN (SELECT StorageAreaID FROM SdlStockTake (NOLOCK) WHERE ScheduleID=" +
+                                pScheduleID.ToString() + " AND ((SdlStockTake.ProductID=" + pProductID.ToString() + ") OR (SdlStockTake.ProductID IN (SELECT ISNULL(ProductID,-1) FROM SdlProducts (NOLOCK) WHERE SmallUnitProductID=" + pProductID.ToString() + "))))))" + andstock;
                             // The same connection is reused with a new command. @Date has to be
                             // added again because CreateCommand starts a fresh parameter set.
                             OpenConn1.CreateCommand(SQL, null);
@@ -985,14 +984,14 @@ namespace BelraBex
                             // small-unit product. The ISNULL to -1 makes the match fail when no
                             // small-unit product exists.
                             SQL = "UPDATE SdTransactions SET StockExcluded=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) +
-                                    " WHERE ((SdTransactions.ProductID=(SELECT ISNULL(SmallUnitProductID,-1) FROM SdlProducts (NOLOCK) WHERE ProductID=" + pProductID.ToString() + ") AND SdTransactions.StorageAreaID=(SELECT StorageAreaID FROM SdlStockTake (NOLOCK) WHERE ScheduleID=" +
+                                    " WHERE ((SdTransactions.ProductID=(SELECT ISNULL(SmallUnitProductID,-1) FROM SdlProducts (NOLOCK) WHERE ProductID=" + pProductID.ToString() + ") AND SdTransactions.StorageAreaID IN (SELECT StorageAreaID FROM SdlStockTake (NOLOCK) WHERE ScheduleID=" +
                                 pScheduleID.ToString() + " AND ProductID=" + pProductID.ToString() + ")))" + andstock;
                             OpenConn1.CreateCommand(SQL, null);
                             OpenConn1.AddParameter("@Date", System.Data.DbType.DateTime, pDate, ParameterDirection.Input);
                             OpenConn1.ExecuteNonQuery();
 
                         }
-                        catch { }
+                        catch { throw; }
                     }
                 }
             }
@@ -1134,14 +1133,14 @@ namespace BelraBex
             try
             {
                 // Takes the expected balance of the earliest counted row across the schedule
-                // range, ordered by count time. Rows never counted have a NULL time, which sorts
-                // first in SQL Server.
+                // range, ordered by count time. Rows never counted have a NULL time and are
+                // placed last.
                 string SQL = " SELECT " +
                     " TOP 1 dbo.GetStockBalanceAsUnits(T.ProductID, T.BalanceAvailable) AS OnHand " +
                     "FROM SdlStockTake T " +
                     " WHERE T.ScheduleID BETWEEN @ScheduleID AND @OtherScheduleID" +
                      (pStorageAreaID > 0 ? " AND T.StorageAreaID = @StorageAreaID" : "") +
-                    " AND T.ProductID = @ProductID ORDER BY StockTakeDateTime ASC";
+                    " AND T.ProductID = @ProductID ORDER BY CASE WHEN StockTakeDateTime IS NULL THEN 1 ELSE 0 END, StockTakeDateTime ASC";
 
                 using (IDatabase OpenConn1 = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {

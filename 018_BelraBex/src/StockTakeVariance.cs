@@ -292,7 +292,7 @@ namespace BelraBex
                     if (newCostPrice >= 0)
                     {
                         //shows the total value of variance
-                        if (stItem.VarianceCost > 0)
+                        if (stItem.VarianceCost <= 0)
                         {
                             totalVarianceCost = GetTotalVarianceCost(stItem.VarianceUnits, stItem.SmallerVarianceUnits, dbProd, pStorageAreaID);
                         }

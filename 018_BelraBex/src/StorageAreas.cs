@@ -153,11 +153,12 @@ namespace BelraBex
             bool lSuccess = false;
             string lSqlString;
             string lProducts = string.Empty;
+            bool lIsInsert = this.mAreaID <= 0;
 
             if (this.mAreaID <= 0)
             {
-                // The ID is taken from the sequence before the INSERT runs, so it is already set
-                // on this object even if the INSERT later fails.
+                // The ID is taken from the sequence before the INSERT runs, so it is set on this
+                // object while the INSERT runs; an INSERT that throws clears it again.
                 this.mAreaID = SdlSequence.GetNextValue("SdlStorageAreas");
                 if (this.mProducts.Count > 0)
                 {
@@ -207,6 +208,11 @@ namespace BelraBex
             {
                 // The inner exception is joined into the message text here, not passed as an inner
                 // exception.
+                if (lIsInsert)
+                {
+                    this.mAreaID = -1;
+                }
+
                 throw new Exception("Error saving StorageArea" + lEx);
             }
 

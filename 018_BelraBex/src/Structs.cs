@@ -9,8 +9,8 @@ namespace BelraBex
 {
     /// <summary>
     /// Serializable applies to Structs itself only; nested types are not covered by it.
-    /// RecipeStruct and ReservationManagementStruct carry their own attribute, while the other
-    /// nested types have none.
+    /// RecipeStruct, RecipeProductDetails and ReservationManagementStruct carry their own attribute,
+    /// while the other nested types have none.
     /// </summary>
     [Serializable()]
     [Guid("78355736-A3CB-4088-86B1-E5DA8D59F94D")]
@@ -2542,6 +2542,7 @@ public int PosRevenueID;
             public String Product;
         }
 
+        [Serializable()]
         public struct RecipeProductDetails
         {
             public int ProductId;

@@ -239,7 +239,7 @@ namespace BelraBex
                                 kValues.mIsActive = CRSRate.mRateVals[x].mIsActive;
                                 for (int j = 0; j < CRSRate.mRateVals[x].mQuantity.Length; j++)
                                 {
-                                    kValues.mQuantity.Add(CRSRate.mRateVals[x].mQuantity[j]);
+                                    kValues.mQuantity[j] = CRSRate.mRateVals[x].mQuantity[j];
                                 }
 
                                 switch (kValues.mRateType)

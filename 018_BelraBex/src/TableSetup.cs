@@ -1133,18 +1133,19 @@ namespace BelraBex
 		{
 			TableData lTableStruct = new TableData();
 
-			// Accounts and contacts set no display field, so saving an entry for them builds SQL
-			// with an empty column name.
+			// Accounts and contacts use the same first display field as their listing.
 			if (pTableType == TableType.Accounts || pTableType == TableType.Suppliers)
 			{
 				lTableStruct.mTableName = SdlCache.GetSharedTableName("SdAccounts");
 				lTableStruct.mFieldNameID = "AccountID";
+				lTableStruct.mDisplay1FieldName = "Name";
 				lTableStruct.mDataName = "Account";
 			}
 			else if (pTableType == TableType.Contacts)
 			{
 				lTableStruct.mTableName = SdlCache.GetSharedTableName("SdContacts");
 				lTableStruct.mFieldNameID = "ContactID";
+				lTableStruct.mDisplay1FieldName = "Firstname";
 				lTableStruct.mDataName = "Contact";
 			}
 			else if (pTableType == TableType.Housekeeping)

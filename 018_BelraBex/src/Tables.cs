@@ -402,10 +402,9 @@ namespace BelraBex
                         }
                      }
                   }
-                  // x is overwritten by the mapping delete, so the result reflects
-                  // SDLPASTELMAPPINGS, not the account row.
+                  // x reflects the account row delete; the mapping delete result is not used.
                   x = deleteID("SDACCOUNTS", "ACCOUNTID", oldID);
-                  x = deleteID("SDLPASTELMAPPINGS", "ACCOUNTID", oldID);
+                  deleteID("SDLPASTELMAPPINGS", "ACCOUNTID", oldID);
                }
             }
          }

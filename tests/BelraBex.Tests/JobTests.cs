@@ -320,5 +320,58 @@ namespace BelraBex.Tests
                 }
             }
         }
+
+        [Fact]
+        public void A_new_suppliers_group_code_and_venue_reference_are_saved_with_it()
+        {
+            GarletorAccount lSupplier = new GarletorAccount { name = "Supplier " + Venue.Tag(), isActive = true, GroupCode = "GRP7", VenueReference = "VEN7" };
+            object lError;
+            Assert.True(lSupplier.Save(Venue.User, out lError));
+
+            GarletorAccount lLoaded = new GarletorAccount(lSupplier.accountID);
+            Assert.Equal("GRP7", lLoaded.GroupCode);
+            Assert.Equal("VEN7", lLoaded.VenueReference);
+        }
+
+        [Fact]
+        public void A_purchase_order_saved_again_keeps_a_discount_written_with_a_decimal_comma_and_an_edited_internal_reference()
+        {
+            string lOrder = "PO" + Venue.Tag();
+            GarletorPurchaseOrderHeader lHeader = new GarletorPurchaseOrderHeader
+            {
+                OrderNumber = lOrder, InternalOrderNumber = "INT-" + lOrder, CaptureDateTime = DateTime.Now, DeliveryDateTime = DateTime.Today,
+                TaxPercentage = 15, SupplierID = -1, SupplierContactID = -1, UserID = Venue.User, StorageAreaID = Venue.StoreID
+            };
+            Assert.True(lHeader.Save(""));
+
+            // the order form saves an open order again under its own number
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                lHeader.DiscountAmount = 12.5m;
+                Assert.True(lHeader.Save(lOrder));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+            lHeader.InternalOrderNumber = "INT2-" + lOrder;
+            Assert.True(lHeader.Save(lOrder));
+
+            PurchaseOrderInfo lSaved = GarletorPurchaseOrderHeader.GetExistingPurchaseOrderInfo(lOrder, false);
+            Assert.Equal(12.5m, lSaved.SupplierDiscount);
+            Assert.Equal("INT2-" + lOrder, lSaved.InternalRef);
+        }
+
+        [Fact]
+        public void The_birthdays_of_a_range_over_New_Year_take_the_guests_born_in_January()
+        {
+            SdlContact lGuest = new SdlContact { Firstname = "Janus", Lastname = "January " + Venue.Tag(), birthDateKnown = true, Birthdate = new DateTime(1980, 1, 5) };
+            Assert.True(lGuest.Save(Venue.User));
+
+            DateTime lFrom = new DateTime(DateTime.Today.Year, 12, 20);
+            Assert.Contains(GarletorBirthdays.GetBirthdays(lFrom, lFrom.AddDays(21)), B => B.ContactID == lGuest.ContactID);
+        }
     }
 }

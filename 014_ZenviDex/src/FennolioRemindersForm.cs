@@ -84,13 +84,16 @@ namespace ZenviDex
                 // non-leap year.
                 string tYearsSQL = "DATEPART(Year, GETDATE()) - DATEPART(Year, Birthdate)";
                 string tThisYearSQL = "DATEADD(Year, " + tYearsSQL + ", Birthdate)";
+                // tNextYearSQL is the same day and month in the next year, for a range over New Year.
+                string tNextYearSQL = "DATEADD(Year, (" + tYearsSQL + ") + 1, Birthdate)";
 
                 // The "> 1" test leaves out contacts born in the current or previous year. The
                 // anniversary query has no such test.
                 tSQL = "SELECT Firstname,Lastname,Birthdate,EmailAddress FROM " + SdlCache.GetSharedTableName("SdContacts") +
                     " WHERE Birthdate IS NOT NULL " +
                     "AND (" + tYearsSQL + " > 1) " +
-                    "AND CONVERT(DATE, " + tThisYearSQL + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End) " +
+                    "AND (CONVERT(DATE, " + tThisYearSQL + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End) " +
+                    "OR CONVERT(DATE, " + tNextYearSQL + ") BETWEEN CONVERT(DATE, @Start) AND CONVERT(DATE, @End)) " +
                     "AND IsActive =" + SdlDB.SQLBoolean(true) +
                     " AND ContactID<>1" +
                     " ORDER BY YEAR(Birthdate) ASC";

@@ -692,9 +692,9 @@ namespace ZenviDex
                                 // as incl. Example: amount 115 and tax 15 give 100, 15 and 115.
                                 getBalances(lTransList, out lTaxTot, out lTot, out lTaxToT, out lToT);
 
-                                // A code and rate whose amounts net to zero prints no row, even if
-                                // it has both positive and negative lines.
-                                if (lTaxTot != 0)
+                                // A code and rate whose amounts net to zero still prints its row
+                                // when it has positive or negative lines.
+                                if ((lTaxTot != 0) || (lTaxToT != 0) || (lToT != 0))
                                 {
                                     subTotal_Credit += lTaxTot;
                                     subTotal_Debit += lTot;

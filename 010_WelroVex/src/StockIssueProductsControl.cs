@@ -419,7 +419,14 @@ namespace WelroVex
                     decimal tmpQuantity = unitsToIssue;
                     SdlCache.doStockProductFractionUnits(product, ref tmpQuantity, ref smallQuantity, ref smallProduct);
                     
-                    if (pDetails.ProductBalance < Convert.ToDecimal(R.Cells["hdrUnitsIssue"].Value))
+                    // The total requested, smaller units included, is compared with the full units
+                    // plus the loose smaller units in stock, in master units as the entry checks do.
+                    decimal unitsAvailable = pDetails.ProductBalance;
+                    if (smallProduct != null)
+                    {
+                        unitsAvailable += pDetails.SmallProductBalance * (smallProduct.SalesQuantity) / ((product.SalesQuantity > 0) ? product.SalesQuantity : ((product.MeasurementTypeID == (int)ProductMeasurement.Litres) ? 1000 : (product.MeasurementTypeID == (int)ProductMeasurement.ProductKG) ? 1000000 : 1));
+                    }
+                    if (unitsAvailable < unitsToIssue)
                     {
                         noStockIssueList.Add(getIssueStockDetails(tmpQuantity, ref noStockIssueProds, product, unitsToIssue, smallProduct, smallQuantity, R));
                     }
@@ -430,7 +437,7 @@ namespace WelroVex
                 }
             }
 
-            // The dialog appears only when at least one row's full-unit entry exceeds its balance.
+            // The dialog appears only when at least one row's request exceeds its balance.
             if (!String.IsNullOrEmpty(noStockIssueProds.ToString()))
             {
                 SemperMessageBox noStockForm = new SemperMessageBox("No stock available for Product/s: " + noStockIssueProds.ToString() + ". \nPlease select 'Ignore' to exclude these products from being issued, \n'Continue' to issue the products into a negative amount, \nelse select 'Cancel' to not proceed with the issuing of the products.", "Issue Stock", "Ignore", "Continue", "Cancel");

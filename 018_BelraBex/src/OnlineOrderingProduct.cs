@@ -623,8 +623,8 @@ namespace BelraBex
         }
        
         /// <summary>
-        /// Loads the stored product, applies the edited values and saves. A product that is not
-        /// found stays at ID -1 and is saved as a new row.
+        /// Loads the stored product, its active row or else its inactive one, applies the edited
+        /// values and saves. A product that is not found stays at ID -1 and is saved as a new row.
         /// </summary>
         public static bool SaveOnlineOrderingProductChange (EditedOnlineOrderingProductModel pProduct )
         {
@@ -632,6 +632,8 @@ namespace BelraBex
             try
             {
                 OnlineOrderingProduct obj = new OnlineOrderingProduct(pProduct.ProductID,true,false);
+                if (obj.OnlineOrderingProductID <= 0)
+                    obj.load(pProduct.ProductID, true, true);
                 lSaved = obj.SaveChange(obj,pProduct);
                 if (lSaved)
                     return lSaved;

@@ -373,5 +373,66 @@ namespace BelraBex.Tests
             DateTime lFrom = new DateTime(DateTime.Today.Year, 12, 20);
             Assert.Contains(GarletorBirthdays.GetBirthdays(lFrom, lFrom.AddDays(21)), B => B.ContactID == lGuest.ContactID);
         }
+
+        private static int NewStore()
+        {
+            StorageArea lStore = new StorageArea { Name = "Bar " + Venue.Tag(), IsActive = true };
+            Assert.True(lStore.Save());
+            SdlCache.StorageAreas = null;
+            return lStore.AreaID;
+        }
+
+        [Fact]
+        public void A_stock_transfer_of_a_bulk_product_moves_the_litres_asked_for()
+        {
+            // wine kept by the litre and sold by the 750 ml, 5 litres received in one store and 1 litre moved to another
+            SdhProduct lWine = new SdhProduct
+            {
+                ProductTypeID = SdhProducts.GetProductTypeID(Venue.StockProductID), VenueID = 1, Name = "House wine " + Venue.Tag(), IsActive = true,
+                IsStockItem = true, IsBulkProduct = true, MeasurementTypeID = 1, SalesQuantity = 750m, Price = 100m
+            };
+            Assert.True(lWine.Save());
+            SdlCache.Products = null;
+            int lFrom = NewStore(), lTo = NewStore();
+            Assert.True(GoodsOnHand.Save(0, new List<GoodsOnHand> { new GoodsOnHand
+            {
+                OrderNumber = "GRV" + Venue.Tag(), ProductID = lWine.ProductID, StorageAreaID = lFrom, UnitsReceived = 5, UnitPrice = 80, TaxPercentage = 15, ReceivingUserID = Venue.User
+            } }));
+
+            Assert.NotEqual("", GoodsOnHand.SaveStockTransferInfoList(new List<StockTransferInfo> { new StockTransferInfo
+            {
+                UserID = Venue.User, ProductID = lWine.ProductID, Units = 1, FromStorageAreaID = lFrom, ToStorageAreaID = lTo, TransferDate = DateTime.Now
+            } }, lTo, DateTime.Now, Venue.User));
+
+            // balances are kept in ml
+            Assert.Equal(4000m, SdhProducts.GetCurrentBalanceInStorageArea(lWine.ProductID, lFrom));
+            Assert.Equal(1000m, SdhProducts.GetCurrentBalanceInStorageArea(lWine.ProductID, lTo));
+        }
+
+        [Fact]
+        public void The_free_rooms_of_a_type_are_counted_in_one_entry_when_their_descriptions_interleave_with_another_types()
+        {
+            // two room types, whose rooms sort by description as first type, second type, first type, second type
+            string lTag = Venue.Tag();
+            int[] lTypes = new int[2];
+            for (int i = 0; i < 2; i++)
+            {
+                SdhProductType lType = new SdhProductType { VenueID = 1, ProductTypeType = Enums.ProductTypeTypes.IsAccommodation, Name = "Suite " + i + " " + lTag, IsActive = true, MaxPax = 2 };
+                Assert.True(lType.Save());
+                lTypes[i] = lType.ProductTypeID;
+            }
+            foreach (string lDescription in new[] { "A", "B", "C", "D" })
+            {
+                SdhProduct lRoom = new SdhProduct
+                {
+                    ProductTypeID = lTypes[lDescription == "A" || lDescription == "C" ? 0 : 1], VenueID = 1, Name = "Suite " + lDescription + " " + lTag,
+                    Description = lTag + " " + lDescription, IsActive = true, Price = 100m
+                };
+                Assert.True(lRoom.Save());
+            }
+
+            List<AvailableProductType> lFree = SdlCache.ActiveVenue.GetAvailProductTypes(DateTime.Today.AddDays(400), DateTime.Today.AddDays(402));
+            Assert.All(lTypes, T => Assert.Equal(2, lFree.Single(F => F.ProductTypeID == T).Count));
+        }
     }
 }

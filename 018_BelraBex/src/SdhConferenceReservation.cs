@@ -233,8 +233,8 @@ namespace BelraBex
                 {
                     addNewRes = true;
 
-                    // The ID is assigned before the insert runs, so if the insert fails the object
-                    // looks stored and the next Save issues an update instead.
+                    // The ID is assigned before the insert runs, and is cleared again if the
+                    // insert throws.
                     mConferenceReservationID = SdlSequence.GetNextValue("SdConferenceReservations");
 
                     ts = "INSERT INTO SdConferenceReservations (ConferenceReservationID," +
@@ -317,6 +317,8 @@ namespace BelraBex
             }
             catch (Exception ex)
             {
+                if (addNewRes && !res)
+                    mConferenceReservationID = -1;
                 throw new Exception("Could not save conference reservation", ex);
             }
 

@@ -434,5 +434,57 @@ namespace BelraBex.Tests
             List<AvailableProductType> lFree = SdlCache.ActiveVenue.GetAvailProductTypes(DateTime.Today.AddDays(400), DateTime.Today.AddDays(402));
             Assert.All(lTypes, T => Assert.Equal(2, lFree.Single(F => F.ProductTypeID == T).Count));
         }
+
+        [Fact]
+        public void Purchase_order_lines_saved_where_the_culture_writes_a_decimal_comma_keep_their_fractions()
+        {
+            string lOrder = "PO" + Venue.Tag();
+            PurchaseOrderDetailsStruct lLine = new PurchaseOrderDetailsStruct { OrderNumber = lOrder, ProductID = Venue.StockProductID, UnitsOrdered = 2.5m,
+                PriceIncl = 99.9m, DateTimeRecieved = DateTime.Now, EmployeeID = Venue.User, Remarks = "" };
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                // the order's first save inserts its lines, the next one updates them
+                Assert.True(PurchaseOrderDetails.Save(new List<PurchaseOrderDetailsStruct> { lLine }));
+                lLine.GoodsID = PurchaseOrderDetails.GetExistingPurchaseOrderTableInfo(lOrder, false, 15).Single().GoodsID;
+                lLine.UnitsOrdered = 3.5m;
+                Assert.True(PurchaseOrderDetails.Save(new List<PurchaseOrderDetailsStruct> { lLine }));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+            PurchaseOrderTableInfo lSaved = PurchaseOrderDetails.GetExistingPurchaseOrderTableInfo(lOrder, false, 15).Single();
+            Assert.Equal(3.5m, lSaved.UnitsOrdered);
+            Assert.Equal(99.9m, lSaved.TotalIncl);
+        }
+
+        [Fact]
+        public void A_custom_rate_and_an_exchange_rate_saved_where_the_culture_writes_a_decimal_comma_keep_their_cents()
+        {
+            SdhCustomRate lRate = new SdhCustomRate(-1) { RateType = (short)Enums.RateTypeConsts.perUnit, Unit = 450.5m };
+            SdhCurrency lCurrency = new SdhCurrency { CurrencyNumber = 978, ExchangeRate = 0.05m };
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.True(lRate.Save());
+                Assert.True(lCurrency.Save(-1));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+            try
+            {
+                Assert.Equal(450.5m, new SdhCustomRate(lRate.CustomRateID).Unit);
+                Assert.Equal(0.05m, SdhCurrencies.LoadAll().Single(C => C.CurrencyID == lCurrency.CurrencyID).ExchangeRate);
+            }
+            finally
+            {
+                lCurrency.Delete(-1);
+            }
+        }
     }
 }

@@ -206,7 +206,7 @@ namespace BelraBex
                         }
                     }
 
-                    if (Utils.CountRows("SdlGoodsReceivedDetail", "WHERE ProductId=" + Utils.SQLSetIdStr((pProduct.IsSmallProduct) ? pProduct.MasterProductID : pProduct.ProductID) + " AND UnitPrice=" + CostPrice) > 0)
+                    if (Utils.CountRows("SdlGoodsReceivedDetail", "WHERE ProductId=" + Utils.SQLSetIdStr((pProduct.IsSmallProduct) ? pProduct.MasterProductID : pProduct.ProductID) + " AND UnitPrice=" + CostPrice.ToString(System.Globalization.CultureInfo.InvariantCulture)) > 0)
                     {
                         // Only one existing lot with a matching unit price gets the quantity back,
                         // because of TOP (1).

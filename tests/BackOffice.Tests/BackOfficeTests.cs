@@ -682,5 +682,19 @@ namespace BackOffice.Tests
             Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
             Assert.Empty(Select("SELECT UserID FROM SxEmployeeGroups WHERE EmployeeGroupID=@ID", "@ID", lGroup.EmployeeGroupID));
         }
+
+        [Fact]
+        public void A_products_price_changed_again_keeps_one_month_rate_row_at_the_new_price()
+        {
+            // the product setup writes a changed price into the product's row of the rate's months through the server
+            SdhProduct lProduct = NewStockProduct(Tag());
+            SdhRateName lRate = new SdhRateName { VenueID = 1, Name = "Shop rate " + Tag(), IsActive = true, IsMonthRate = true };
+            Assert.True(mFixture.Server.SaveRateName(ref lRate));
+            mFixture.Server.UpdateProductMonthRate(lProduct.ProductID, -1, lRate.RateNameID, 1, 30m);
+            mFixture.Server.UpdateProductMonthRate(lProduct.ProductID, -1, lRate.RateNameID, 1, 32.5m);
+
+            DataRow lRow = Assert.Single(Select("SELECT Unit FROM SdMonthRates WHERE ProductID=@ID", "@ID", lProduct.ProductID));
+            Assert.Equal(32.5m, decimal.Parse(Convert.ToString(lRow["Unit"]).Split(',')[0], System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }

@@ -486,5 +486,30 @@ namespace BelraBex.Tests
                 lCurrency.Delete(-1);
             }
         }
+
+        [Fact]
+        public void Goods_return_finds_a_lots_units_by_its_fractional_unit_price_where_the_culture_writes_a_decimal_comma()
+        {
+            string lOrder = "GRV" + Venue.Tag();
+            Assert.True(GoodsOnHand.Save(0, new List<GoodsOnHand> { new GoodsOnHand
+            {
+                OrderNumber = lOrder, ProductID = Venue.StockProductID, StorageAreaID = Venue.StoreID, UnitsReceived = 6, UnitPrice = 40.5, TaxPercentage = 15, ReceivingUserID = Venue.User
+            } }));
+            List<UnitsInStorageAreaStruct> lUnits;
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                // as the goods return by storage area asks for the lot of the order line's price
+                lUnits = SdhProducts.GetGRVProductUnitsInAllStorageAreas(Venue.StockProductID, lOrder, 40.5m);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+            UnitsInStorageAreaStruct lArea = Assert.Single(lUnits);
+            Assert.Equal(Venue.StoreID, lArea.StorageAreaID);
+            Assert.Equal(6m, lArea.UnitsOnHand);
+        }
     }
 }

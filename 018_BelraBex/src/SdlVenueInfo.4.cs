@@ -81,7 +81,7 @@ namespace BelraBex
                 sqlstr += SBase.Utils.SQLSetIdStr(mAccountID) + ",";
                 sqlstr += SBase.Utils.SQLString(mTimeArrive.Trim(), false) + ",";
                 sqlstr += SBase.Utils.SQLString(mTimeDepart.Trim(), false) + ",";
-                sqlstr += mDepositPercentage.ToString() + ",";
+                sqlstr += mDepositPercentage.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += mDepositDue.ToString() + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mRoundAccAmnts) + ",";
                 sqlstr += SBase.Utils.SQLString(mExpiryValue.Trim(), false) + ",";
@@ -103,7 +103,7 @@ namespace BelraBex
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mCommAutomate) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mCommOnInvoice) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mCommOnAccomOnly) + ",";
-                sqlstr += mTomsaPercentage.ToString() + ",";
+                sqlstr += mTomsaPercentage.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mTomsaDisplay) + ",";
                 sqlstr += mYearEnd.ToString() + ",";
                 sqlstr += mPastelCategory.ToString();
@@ -565,7 +565,7 @@ namespace BelraBex
                 sqlstr = "UPDATE SdVenues SET AccountID=" + SBase.Utils.SQLSetIdStr(mAccountID) + ",";
                 sqlstr += "TimeArrive=" + SBase.Utils.SQLString(mTimeArrive.Trim(), false) + ",";
                 sqlstr += "TimeDepart=" + SBase.Utils.SQLString(mTimeDepart.Trim(), false) + ",";
-                sqlstr += "DepositPercentage=" + mDepositPercentage.ToString() + ",";
+                sqlstr += "DepositPercentage=" + mDepositPercentage.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += "DepositDays=" + mDepositDue.ToString() + ",";
                 sqlstr += "RoundAccAmnts=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mRoundAccAmnts) + ",";
                 sqlstr += "MayRun=" + ((int)mVenueApps).ToString() + ",";
@@ -584,7 +584,7 @@ namespace BelraBex
                 sqlstr += "CommAutomate=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mCommAutomate) + ",";
                 sqlstr += "CommOnInvoice=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mCommOnInvoice) + ",";
                 sqlstr += "CommOnAccomOnly=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mCommOnAccomOnly) + ",";
-                sqlstr += "TomsaPercentage = " + mTomsaPercentage.ToString() + ",";
+                sqlstr += "TomsaPercentage = " + mTomsaPercentage.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += "TomsaDisplay = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(mTomsaDisplay) + ",";
                 sqlstr += "YearEnd = " + mYearEnd.ToString() + ",";
                 // No comma is appended here. Each following line supplies its own leading comma,

@@ -95,7 +95,7 @@ namespace BelraBex
                 sqlstr += SBase.Utils.SQLString(mSupportType.Trim(), false) + ",";
                 sqlstr += SBase.Utils.SQLString(mVersion.Trim(), false) + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(IsRental) + ",";
-                sqlstr += mAmountAcquired.ToString() + ",";
+                sqlstr += mAmountAcquired.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += SBase.Utils.SQLString(mSupportRemarks.Trim(), false) + ",";
                 sqlstr += mAllocDays.ToString() + ",";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mForceDeposit) + ",";
@@ -244,7 +244,7 @@ namespace BelraBex
                 // "North,Coast".
                 if (tmpStr.Length >= 1) tmpStr = tmpStr.Substring(0, tmpStr.Length - 1);
                 sqlstr += SBase.Utils.SQLString(tmpStr, false) + "," + Tables.SQLString("SdVenues", "VenueType", mVenueType, true) + ",";
-                sqlstr += mSinglesFrom.ToString() + "," + mDormsFrom.ToString() + "," + mSharingFrom.ToString() + ",";
+                sqlstr += mSinglesFrom.ToString(CultureInfo.InvariantCulture) + "," + mDormsFrom.ToString(CultureInfo.InvariantCulture) + "," + mSharingFrom.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += Tables.SQLString("SdVenues", "ChildPolicy", mChildPolicy, true) + ",";
                 sqlstr += SBase.Utils.SQLSetIdStr(mStarGrading) + ",";
                 sqlstr += Tables.SQLString("SdVenues", "WebDescriptionShort", WebDescriptionShort, true) + ",";
@@ -401,9 +401,9 @@ namespace BelraBex
                 sqlstr += "," + DatabaseHandlers.DatabaseHandler.SQLBoolean(mRenovation);
                 sqlstr += "," + DatabaseHandlers.DatabaseHandler.SQLBoolean(mPayBeforeStay);
                 sqlstr += "," + DatabaseHandlers.DatabaseHandler.SQLBoolean(mSecurityDeposit);
-                sqlstr += "," + mSecurityDepositAmount.ToString();
+                sqlstr += "," + mSecurityDepositAmount.ToString(CultureInfo.InvariantCulture);
                 sqlstr += "," + Tables.SQLString("SdVenues", "AirportCode", mAirportCode, true);
-                sqlstr += "," + mTransportPrice.ToString();
+                sqlstr += "," + mTransportPrice.ToString(CultureInfo.InvariantCulture);
                 sqlstr += "," + Tables.SQLString("SdVenues", "JourneyTime", mJourneyTime, true);
                 sqlstr += "," + DatabaseHandlers.DatabaseHandler.SQLBoolean(mTransportArranged);
                 sqlstr += "," + Tables.SQLString("SdVenues", "TransportType", mTransportType, true);
@@ -412,7 +412,7 @@ namespace BelraBex
                 // comma here separates them from the restaurant flag on the next line.
                 sqlstr += ",@RenovationFrom,@RenovationTo,";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mHasRestaurant);
-                sqlstr += "," + mBreakfastPrice.ToString();
+                sqlstr += "," + mBreakfastPrice.ToString(CultureInfo.InvariantCulture);
                 sqlstr += "," + Tables.SQLString("SdVenues", "ReportServers", mReportServers, true);
                 sqlstr += "," + SBase.Utils.SQLSetIdStr(mDefaultConferenceRateNameID);
                 sqlstr += "," + SBase.Utils.SQLSetIdStr(mDefaultCMSCalenderView);
@@ -486,11 +486,11 @@ namespace BelraBex
                 sqlstr += "," + SBase.Utils.SQLSetIdStr(ZapperCurrencyID);
                 sqlstr += "," + SBase.Utils.SQLSetIDLongStr(ZapperSiteID);
                 sqlstr += "," + DatabaseHandlers.DatabaseHandler.SQLBoolean(mAllocateSupervisorPaymentsToWaiter);
-                sqlstr += "," + ReviewTotalScore.ToString();
-                sqlstr += "," + ReviewCleanScore.ToString();
-                sqlstr += "," + ReviewLocationScore.ToString();
-                sqlstr += "," + ReviewComfortScore.ToString();
-                sqlstr += "," + ReviewValueScore.ToString();
+                sqlstr += "," + ReviewTotalScore.ToString(CultureInfo.InvariantCulture);
+                sqlstr += "," + ReviewCleanScore.ToString(CultureInfo.InvariantCulture);
+                sqlstr += "," + ReviewLocationScore.ToString(CultureInfo.InvariantCulture);
+                sqlstr += "," + ReviewComfortScore.ToString(CultureInfo.InvariantCulture);
+                sqlstr += "," + ReviewValueScore.ToString(CultureInfo.InvariantCulture);
                 sqlstr += "," + DatabaseHandlers.DatabaseHandler.SQLBoolean(mEmployeeDoNotify);
                 sqlstr += "," + SBase.Utils.SQLSetIdStr(mEmployeeNotifyID);
                 sqlstr += "," + DatabaseHandlers.DatabaseHandler.SQLBoolean(mAutoSendAccomConfirmation);
@@ -576,7 +576,7 @@ namespace BelraBex
                 sqlstr += "SupportType = " + SBase.Utils.SQLString(mSupportType.Trim(), false) + ",";
                 sqlstr += "Version = " + SBase.Utils.SQLString(mVersion.Trim(), false) + ",";
                 sqlstr += "IsRental = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(mIsRental) + ",";
-                sqlstr += "AmountAcquired = " + mAmountAcquired.ToString() + ",";
+                sqlstr += "AmountAcquired = " + mAmountAcquired.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += "SupportRemarks = " + SBase.Utils.SQLString(mSupportRemarks.Trim(), false) + ",";
                 sqlstr += "AllocationDays = " + mAllocDays.ToString() + ",";
                 sqlstr += "ForceDeposit = " + DatabaseHandlers.DatabaseHandler.SQLBoolean(mForceDeposit) + ",";
@@ -726,7 +726,7 @@ namespace BelraBex
                 foreach (String s in mLocation) tmpStr += s + ",";
                 if (tmpStr.Length >= 1) tmpStr = tmpStr.Substring(0, tmpStr.Length - 1);
                 sqlstr += SBase.Utils.SQLString(tmpStr, false) + ",VenueType=" + Tables.SQLString("SdVenues", "VenueType", mVenueType, true) + ",";
-                sqlstr += "SinglesFrom=" + mSinglesFrom.ToString() + ",DormsFrom=" + mDormsFrom.ToString() + ",SharingFrom=" + mSharingFrom.ToString() + ",";
+                sqlstr += "SinglesFrom=" + mSinglesFrom.ToString(CultureInfo.InvariantCulture) + ",DormsFrom=" + mDormsFrom.ToString(CultureInfo.InvariantCulture) + ",SharingFrom=" + mSharingFrom.ToString(CultureInfo.InvariantCulture) + ",";
                 sqlstr += "ChildPolicy=" + Tables.SQLString("SdVenues", "ChildPolicy", mChildPolicy, true) + ",";
                 sqlstr += "StarGrading=" + SBase.Utils.SQLSetIdStr(mStarGrading) + ",";
                 sqlstr += "WebDescriptionShort=" + Tables.SQLString("SdVenues", "WebDescriptionShort", mWebDescriptionShort, true) + ",";
@@ -881,9 +881,9 @@ namespace BelraBex
                 sqlstr += ",Renovation=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mRenovation);
                 sqlstr += ",PayBeforeStay=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mPayBeforeStay);
                 sqlstr += ",SecurityDeposit=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mSecurityDeposit);
-                sqlstr += ",SecurityDepositAmount=" + mSecurityDepositAmount.ToString();
+                sqlstr += ",SecurityDepositAmount=" + mSecurityDepositAmount.ToString(CultureInfo.InvariantCulture);
                 sqlstr += ",AirportCode=" + Tables.SQLString("SdVenues", "AirportCode", mAirportCode, true);
-                sqlstr += ",TransportPrice=" + mTransportPrice.ToString();
+                sqlstr += ",TransportPrice=" + mTransportPrice.ToString(CultureInfo.InvariantCulture);
                 sqlstr += ",JourneyTime=" + Tables.SQLString("SdVenues", "JourneyTime", mJourneyTime, true);
                 sqlstr += ",TransportArranged=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mTransportArranged);
                 sqlstr += ",TransportType=" + Tables.SQLString("SdVenues", "TransportType", mTransportType, true);
@@ -892,7 +892,7 @@ namespace BelraBex
                 // follows on the next line.
                 sqlstr += ",RenovationFrom=@RenovationFrom,RenovationTo=@RenovationTo,HasRestaurant=";
                 sqlstr += DatabaseHandlers.DatabaseHandler.SQLBoolean(mHasRestaurant);
-                sqlstr += ",BreakfastPrice=" + mBreakfastPrice.ToString();
+                sqlstr += ",BreakfastPrice=" + mBreakfastPrice.ToString(CultureInfo.InvariantCulture);
                 sqlstr += ",ReportServers=" + SBase.Utils.SQLString(mReportServers, true);
                 sqlstr += ",Conference_RateNameID=" + SBase.Utils.SQLSetIdStr(mDefaultConferenceRateNameID);
                 sqlstr += ",DefaultCMSCalenderView=" + SBase.Utils.SQLSetIdStr(mDefaultCMSCalenderView);
@@ -961,11 +961,11 @@ namespace BelraBex
                 sqlstr += ",ZapperCurrencyID=" + SBase.Utils.SQLSetIdStr(ZapperCurrencyID);
                 sqlstr += ",ZapperSiteID=" + SBase.Utils.SQLSetIDLongStr(ZapperSiteID);
                 sqlstr += ",AllocateSupervisorPaymentsToWaiter=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mAllocateSupervisorPaymentsToWaiter);
-                sqlstr += ",ReviewTotalScore=" + ReviewTotalScore.ToString();
-                sqlstr += ",ReviewCleanScore=" + ReviewCleanScore.ToString();
-                sqlstr += ",ReviewLocationScore=" + ReviewLocationScore.ToString();
-                sqlstr += ",ReviewComfortScore=" + ReviewComfortScore.ToString();
-                sqlstr += ",ReviewValueScore=" + ReviewValueScore.ToString();
+                sqlstr += ",ReviewTotalScore=" + ReviewTotalScore.ToString(CultureInfo.InvariantCulture);
+                sqlstr += ",ReviewCleanScore=" + ReviewCleanScore.ToString(CultureInfo.InvariantCulture);
+                sqlstr += ",ReviewLocationScore=" + ReviewLocationScore.ToString(CultureInfo.InvariantCulture);
+                sqlstr += ",ReviewComfortScore=" + ReviewComfortScore.ToString(CultureInfo.InvariantCulture);
+                sqlstr += ",ReviewValueScore=" + ReviewValueScore.ToString(CultureInfo.InvariantCulture);
                 sqlstr += ",EmployeeDoNotify=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mEmployeeDoNotify);
                 sqlstr += ",EmployeeNotifyID=" + SBase.Utils.SQLSetIdStr(mEmployeeNotifyID);
                 sqlstr += ",AutoSendAccomConfirmation=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(mAutoSendAccomConfirmation);

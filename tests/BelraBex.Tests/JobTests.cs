@@ -511,5 +511,87 @@ namespace BelraBex.Tests
             Assert.Equal(Venue.StoreID, lArea.StorageAreaID);
             Assert.Equal(6m, lArea.UnitsOnHand);
         }
+
+        [Fact]
+        public void A_hall_booked_over_several_days_is_counted_on_the_days_its_start_or_its_end_overlaps()
+        {
+            SdhProductType lType = new SdhProductType { VenueID = 1, ProductTypeType = Enums.ProductTypeTypes.IsConference, Name = "Hall type " + Venue.Tag(), IsActive = true, MaxPax = 50 };
+            Assert.True(lType.Save());
+            SdhProduct lHall = new SdhProduct { ProductTypeID = lType.ProductTypeID, VenueID = 1, Name = "Hall " + Venue.Tag(), IsActive = true, Price = 100m };
+            Assert.True(lHall.Save());
+            SdlCache.Products = null;
+            SdlCache.ProductTypes = null;
+            DateTime lFrom = DateTime.Today.AddDays(200);
+            // the hall's booking from 08:00 on its first day to 17:00 on its last, as a row (its save checks the hall by adding
+            // a time to a date, which the stand-in does not take)
+            using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+            {
+                lDB.CreateCommand("INSERT INTO SdReservations (ReservationID, VenueID, ProductID, IsActive, DateArrival, DateDepart, StartTime, EndTime) VALUES (@ID, 1, @ProductID, 1, @Arrive, @Depart, '08:00', '17:00')");
+                lDB.AddParameter("@ID", System.Data.DbType.Int32, SdlSequence.GetNextValue("SdReservations"), System.Data.ParameterDirection.Input);
+                lDB.AddParameter("@ProductID", System.Data.DbType.Int32, lHall.ProductID, System.Data.ParameterDirection.Input);
+                lDB.AddParameter("@Arrive", System.Data.DbType.DateTime, lFrom, System.Data.ParameterDirection.Input);
+                lDB.AddParameter("@Depart", System.Data.DbType.DateTime, lFrom.AddDays(3), System.Data.ParameterDirection.Input);
+                lDB.ExecuteNonQuery();
+            }
+
+            // the availability asked for days the booking starts inside, and for days it ends inside
+            Func<DateTime, DateTime, int> lCount = (A, D) => SdlCache.ActiveVenue.GetReservationsOnAllProducts(A, D, "", "", -1, "").Single(P => P.ProductID[0] == lHall.ProductID).Count;
+            Assert.Equal(1, lCount(lFrom.AddDays(-1), lFrom.AddDays(1)));
+            Assert.Equal(1, lCount(lFrom.AddDays(2), lFrom.AddDays(4)));
+        }
+
+        [Fact]
+        public void Venue_percentages_saved_where_the_culture_writes_a_decimal_comma_keep_their_fraction()
+        {
+            SdlVenueInfo lVenue = SdlCache.ActiveVenue;
+            float lDeposit = lVenue.DepositPercentage, lConfDeposit = lVenue.ConfDepositPercentage;
+            lVenue.DepositPercentage = 12.5f;
+            lVenue.ConfDepositPercentage = 7.5f;
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            SdlVenueInfo lLoaded = new SdlVenueInfo();
+            try
+            {
+                Assert.True(lVenue.Save());
+                Assert.True(lLoaded.Load(lVenue.VenueID));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+                lVenue.DepositPercentage = lDeposit;
+                lVenue.ConfDepositPercentage = lConfDeposit;
+                lVenue.Save();
+            }
+            Assert.Equal(12.5f, lLoaded.DepositPercentage);
+            Assert.Equal(7.5f, lLoaded.ConfDepositPercentage);
+        }
+
+        [Fact]
+        public void A_counted_bottle_listed_beside_its_case_takes_its_unapplied_sales_out_of_the_next_stock_update()
+        {
+            SdhProductType lType = new SdhProductType { VenueID = 1, ProductTypeType = Enums.ProductTypeTypes.NonAccommodation, Name = "Beer type " + Venue.Tag(), IsActive = true, MaxPax = 2 };
+            Assert.True(lType.Save());
+            SdhProduct lBottle = new SdhProduct { ProductTypeID = lType.ProductTypeID, VenueID = 1, Name = "Bottle " + Venue.Tag(), IsActive = true, IsStockItem = true, IsSmallProduct = true, Price = 20m };
+            Assert.True(lBottle.Save());
+            SdhProduct lCase = new SdhProduct { ProductTypeID = lType.ProductTypeID, VenueID = 1, Name = "Case " + Venue.Tag(), IsActive = true, IsStockItem = true, SmallUnitsProductID = lBottle.ProductID, Price = 400m };
+            Assert.True(lCase.Save());
+            SdlCache.Products = null;
+            SdlCache.ProductTypes = null;
+            StockTakeSchedule lSchedule = new StockTakeSchedule { StorageAreaID = Venue.StoreID, ScheduleDate = DateTime.Now };
+            Assert.True(lSchedule.SaveStockSchedule());
+            Assert.True(StockTakeSchedule.AddProductsToStockList(lSchedule.ScheduleID, Venue.User, new List<int> { lCase.ProductID, lBottle.ProductID }));
+            // a bottle sold from the store, not yet taken off its stock
+            int lContactID = Venue.NewContact("Ludwig", "Beer " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            SdhTransaction lSale = new SdhTransaction(Enums.TransactionTypes.Income)
+            {
+                Amount = 20m, Quantity = 1, ContactID = lContactID, ReservationID = lResID, ProductID = lBottle.ProductID, StorageAreaID = Venue.StoreID,
+                DateEffective = DateTime.Today, Comments = "Bottle"
+            };
+            lSale = SdhTransaction.SaveNewTransaction(lSale, -1, lResID, lBottle.ProductID, -1, false, Venue.User);
+
+            Assert.True(StockTakeSchedule.SaveStockTakeRecording(lSchedule.ScheduleID, lBottle.ProductID, Venue.User, DateTime.Now, 10m, Venue.StoreID));
+            Assert.True(Loaded(lSale.TransactionID).StockExcluded);
+        }
     }
 }

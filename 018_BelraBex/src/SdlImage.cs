@@ -627,10 +627,8 @@ namespace BelraBex
                 using (MemoryStream ms = new MemoryStream(jpegBytes, 0, jpegBytes.Length))
                 {
                     image = System.Drawing.Image.FromStream(ms);
-
+                    image = SdlCache.ResizeImage(image, 200, 200);
                 }
-
-                image = SdlCache.ResizeImage(image, 200, 200);
             }
             catch (Exception ex)
             {               

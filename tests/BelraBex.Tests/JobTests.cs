@@ -593,5 +593,80 @@ namespace BelraBex.Tests
             Assert.True(StockTakeSchedule.SaveStockTakeRecording(lSchedule.ScheduleID, lBottle.ProductID, Venue.User, DateTime.Now, 10m, Venue.StoreID));
             Assert.True(Loaded(lSale.TransactionID).StockExcluded);
         }
+
+        [Fact]
+        public void A_guest_the_guest_api_sends_without_an_id_updates_the_contact_of_its_cell_number()
+        {
+            string lCell = "07" + DateTime.Now.Ticks.ToString().Substring(10);
+            SdlContact lGuest = new SdlContact { Firstname = "Ada", Lastname = "Byron " + Venue.Tag(), TelNumberCell = lCell };
+            Assert.True(lGuest.Save(Venue.User));
+
+            // the guest list's save (PMSAPI SaveGuests): a guest known by the cell number alone
+            Assert.True(SdlContact.SaveESPGuests(new List<APIInfo> { new APIInfo { FirstName = "Ada", LastName = "Lovelace", CellNo = lCell } }));
+
+            Assert.Equal(1, SBase.Utils.CountRows("SdContacts", "WHERE TelNumberCell='" + lCell + "'"));
+            Assert.Equal("Lovelace", new SdlContact(lGuest.ContactID).Lastname);
+        }
+
+        [Fact]
+        public void A_POS_special_saved_where_the_culture_writes_a_decimal_comma_keeps_its_amounts_and_an_edit_saves_its_new_ones()
+        {
+            // spend 150.50 or more and get 20.25 off (kind 3), saved inactive so no tab takes it
+            SdlPOSRateRules lRule = new SdlPOSRateRules { POSRateRuleID = 3, WeekDays = "1,1,1,1,1,1,1", ReplaceValue3 = 150.5m, ReplaceValue4 = 20.25m, IsActive = false, Description = "Spend " + Venue.Tag() };
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.True(lRule.Save(Venue.User));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+            SdlPOSRateRules lLoaded = SdlPOSRateRules.Load(lRule.ActiveRuleID);
+            Assert.Equal(150.5m, lLoaded.ReplaceValue3);
+            Assert.Equal(20.25m, lLoaded.ReplaceValue4);
+
+            // the threshold and the discount changed
+            lLoaded.ReplaceValue3 = 200m;
+            lLoaded.ReplaceValue4 = 30m;
+            Assert.True(lLoaded.Save(Venue.User));
+            lLoaded = SdlPOSRateRules.Load(lRule.ActiveRuleID);
+            Assert.Equal(200m, lLoaded.ReplaceValue3);
+            Assert.Equal(30m, lLoaded.ReplaceValue4);
+        }
+
+        [Fact]
+        public void The_first_day_end_is_stamped_exported_and_so_is_the_one_after_it()
+        {
+            // two day-ends below every other, long ago, taken out again afterwards
+            int lFirst;
+            using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+            {
+                lDB.CreateCommand("SELECT MIN(SalesReconID) FROM SdSalesRecon");
+                object lMin = lDB.ExecuteScalar();
+                lFirst = (lMin == null || lMin is DBNull ? 100 : Convert.ToInt32(lMin)) - 2;
+                lDB.CreateCommand("INSERT INTO SdSalesRecon (SalesReconID, SalesReconDate, CreatedDate, CreatedUserID) VALUES (@First, @Date, @Date, 1), (@First + 1, @Date, @Date, 1)");
+                lDB.AddParameter("@First", System.Data.DbType.Int32, lFirst, System.Data.ParameterDirection.Input);
+                lDB.AddParameter("@Date", System.Data.DbType.DateTime, DateTime.Today.AddYears(-30), System.Data.ParameterDirection.Input);
+                lDB.ExecuteNonQuery();
+            }
+            try
+            {
+                // what the day-end summary export stamps once a day-end is exported, in sequence
+                Assert.True(SdlMonthEnds.UpdateDateExported(Enums.ReportAccountingType.DayEnd, lFirst));
+                Assert.True(SdlMonthEnds.UpdateDateExported(Enums.ReportAccountingType.DayEnd, lFirst + 1));
+                Assert.Equal(2, SBase.Utils.CountRows("SdSalesRecon", "WHERE DateExported IS NOT NULL AND SalesReconID IN (" + lFirst + "," + (lFirst + 1) + ")"));
+            }
+            finally
+            {
+                using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+                {
+                    lDB.CreateCommand("DELETE FROM SdSalesRecon WHERE SalesReconID IN (@First, @First + 1)");
+                    lDB.AddParameter("@First", System.Data.DbType.Int32, lFirst, System.Data.ParameterDirection.Input);
+                    lDB.ExecuteNonQuery();
+                }
+            }
+        }
     }
 }

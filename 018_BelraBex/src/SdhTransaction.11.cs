@@ -531,7 +531,7 @@ namespace BelraBex
                       ",POSComment=" + Tables.SQLString(Sdd.sdTransactions, Sdd.fPOSComment, mPOSComment, true) +
                       ",Cancel_TransactionID=" + Utils.SQLSetIdStr(mCancelTransactionID) +
                       ",UnitPrice=@UnitPrice" +
-                      ",Tax1Perc=" + mTax1Perc.ToString() +
+                      ",Tax1Perc=" + mTax1Perc.ToString(System.Globalization.CultureInfo.InvariantCulture) +
                       ",CRSPaymentNo=" + Utils.SQLSetIdStr(mCRSPaymentNo) +
                       ",CRSChargeNo=" + Utils.SQLSetIdStr(mCRSChargeNo) +
                       ",POSRevenueID=" + Utils.SQLSetIdStr(mPOSRevenueID) +

@@ -630,9 +630,13 @@ namespace BelraBex
                                     bool vOK = pTran.SaveResTran(ref pTran, pActiveUserID);
                                     
                                     // Gratuity is recorded only after the payment itself has
-                                    // saved.
+                                    // saved, on a loaded copy so that pTran stays the payment.
                                     if (vOK && vGratuity > decimal.Zero)
-                                        AddGratuity(pTran, vGratuity);
+                                    {
+                                        SdhTransaction vTipTran = new SdhTransaction(pTran.TransactionType);
+                                        if (vTipTran.Load(pTran.TransactionID))
+                                            AddGratuity(vTipTran, vGratuity);
+                                    }
                                    
                                     return vOK;
                                 }

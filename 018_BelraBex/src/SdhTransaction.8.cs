@@ -677,8 +677,7 @@ namespace BelraBex
                             mRateType = (mRd.IsDBNull(65) ? -1 : mRd.GetByte(65));
                             mTip_AccountID = mDB.SQLGetId(mRd, 66);
                             mSubCategoryID = mDB.SQLGetId(mRd, 67);
-                            byte pType = mRd.GetByte(68);
-                            mProductTypeType = (Enums.ProductTypeTypes)pType;
+                            mProductTypeType = mRd.IsDBNull(68) ? Enums.ProductTypeTypes.IsNone : (Enums.ProductTypeTypes)mRd.GetByte(68);
 
                             // Marks the line as coming from a quote, not from the transactions
                             // table.

@@ -668,5 +668,55 @@ namespace BelraBex.Tests
                 }
             }
         }
+
+        [Fact]
+        public void Where_the_culture_writes_a_decimal_comma_a_charge_at_12_5_percent_tax_is_saved_and_the_accounting_close_stores_its_balances()
+        {
+            int lContactID = Venue.NewContact("Blaise", "Pascal " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                SdhTransaction lCharge = new SdhTransaction(Enums.TransactionTypes.Income)
+                {
+                    Amount = 112.5m, Tax1 = 12.5m, Quantity = 1, ContactID = lContactID, ReservationID = lResID,
+                    ProductID = Venue.RoomID, DateEffective = DateTime.Today, Comments = "Accommodation"
+                };
+                lCharge = SdhTransaction.SaveNewTransaction(lCharge, -1, lResID, Venue.RoomID, -1, false, Venue.User);
+                Assert.Equal(12.5, Loaded(lCharge.TransactionID).Tax1Perc);
+
+                // a part payment with cents, so the close's totals have them too
+                Post(lResID, lContactID, -45.25m, -1, (int)Enums.PaymentTypeConsts.Cash);
+                Assert.True(SdlAccountingExports.Close(DateTime.Now, Venue.User));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+        }
+
+        [Fact]
+        public void Cancelling_the_sale_of_a_glass_puts_its_stock_back_on_the_bottle_it_is_poured_from()
+        {
+            Assert.True(GoodsReceived.GoodsReceivedDetails.Save(new List<DetailsStruct> { new DetailsStruct
+            {
+                OrderNumber = "GRV" + Venue.Tag(), ProductID = Venue.StockProductID, UnitsReceived = 6, UnitPrice = 40m, TaxPercentage = 15, TotalUnits = 6, TotalGoodsOnHand = 6
+            } }));
+            SdhProduct lGlass = new SdhProduct { ProductTypeID = SdhProducts.GetProductTypeID(Venue.StockProductID), VenueID = 1, Name = "Glass " + Venue.Tag(), IsActive = true,
+                IsStockItem = true, IsSmallProduct = true, MasterProductID = Venue.StockProductID, Price = 30m };
+            Assert.True(lGlass.Save());
+            SdlCache.Products = null;
+            int lContactID = Venue.NewContact("Louis", "Pasteur " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            SdhTransaction lSale = SdhTransaction.SaveNewTransaction(new SdhTransaction(Enums.TransactionTypes.Income)
+            {
+                Amount = 30m, Quantity = 1, CostPrice = 8m, ContactID = lContactID, ReservationID = lResID, ProductID = lGlass.ProductID, DateEffective = DateTime.Today
+            }, -1, lResID, lGlass.ProductID, -1, false, Venue.User);
+
+            // no lot of the bottle is at the glass's cost, so the cancel starts one for the bottle
+            Assert.True(Loaded(lSale.TransactionID).CancelTransaction("Wrong wine", Venue.User));
+            Assert.Equal(1, SBase.Utils.CountRows("SdlGoodsReceivedDetail", "WHERE ProductId=" + Venue.StockProductID + " AND UnitPrice=8"));
+        }
     }
 }

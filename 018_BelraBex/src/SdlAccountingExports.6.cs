@@ -237,7 +237,7 @@ namespace BelraBex
 						"(SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WHERE SdlPastelMappings.TaxID=" + SdlCache.ActiveVenue.PastelSupplierTaxID.ToString() + ")," +
 						"(SELECT AccountNumber FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID = SdlGoodsReceivedHeader.SupplierID)," +
 						"SdlGoodsReceivedHeader.SupplierID,DeliveryCost,DiscountAmount," +
-						"(SELECT SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.InternalGuid IS NOT NULL AND SdlPastelMappings.AccountID=SdlGoodsReceivedHeader.supplierid)," +
+						"(SELECT SdlPastelMappings.Pastel_Supplier_InternalGUID FROM SdlPastelMappings WHERE SdlPastelMappings.Pastel_Supplier_InternalGUID IS NOT NULL AND SdlPastelMappings.AccountID=SdlGoodsReceivedHeader.supplierid)," +
 						"(SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WHERE SdlPastelMappings.OrderNumber=SdlGoodsReceivedHeader.OrderNumber)," +
 						"SdlGoodsReceivedHeader.supplierid,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID = SdlGoodsReceivedHeader.SupplierID)," +
 						"DeliveryCostTaxAmount,DiscountIncTax FROM SdlGoodsReceivedHeader WHERE SupplierID IS NOT NULL AND SupplierID <> " + SdlCache.ActiveVenue.AccountID.ToString() + (pAccountID > 0 ? " AND SdlGoodsReceivedHeader.SupplierID=" + pAccountID.ToString() : "") + " AND " + getIDString(pStartExportID, pExportID);

@@ -14,12 +14,12 @@ namespace BelraBex.Tests
             Venue.Use();
         }
 
-        private static SdhTransaction Post(int pResID, int pContactID, decimal pAmount, int pProductID, int pPaymentTypeID)
+        private static SdhTransaction Post(int pResID, int pContactID, decimal pAmount, int pProductID, int pPaymentTypeID, DateTime? pDate = null)
         {
             SdhTransaction lTran = new SdhTransaction(Enums.TransactionTypes.Income)
             {
                 Amount = pAmount, Quantity = 1, ContactID = pContactID, ReservationID = pResID, PaymentTypeID = pPaymentTypeID,
-                ProductID = pProductID, DateEffective = DateTime.Today, Comments = pPaymentTypeID > 0 ? "Cash" : "Accommodation"
+                ProductID = pProductID, DateEffective = pDate ?? DateTime.Today, Comments = pPaymentTypeID > 0 ? "Cash" : "Accommodation"
             };
             return SdhTransaction.SaveNewTransaction(lTran, -1, pResID, pProductID, pPaymentTypeID, false, Venue.User);
         }
@@ -717,6 +717,25 @@ namespace BelraBex.Tests
             // no lot of the bottle is at the glass's cost, so the cancel starts one for the bottle
             Assert.True(Loaded(lSale.TransactionID).CancelTransaction("Wrong wine", Venue.User));
             Assert.Equal(1, SBase.Utils.CountRows("SdlGoodsReceivedDetail", "WHERE ProductId=" + Venue.StockProductID + " AND UnitPrice=8"));
+        }
+
+        [Fact]
+        public void Invoicing_the_history_gives_charges_without_a_reservation_an_invoice_per_contact()
+        {
+            // charges of two guests on no folio, dated before any other test's, so the history run takes these alone, and after
+            // the months that the month-end tests close, so that these take none of them
+            DateTime lOld = DateTime.Today.AddYears(-1);
+            int lFirstID = Venue.NewContact("Kristen", "Nygaard " + Venue.Tag());
+            int lSecondID = Venue.NewContact("Ole-Johan", "Dahl " + Venue.Tag());
+            SdhTransaction lFirst = Post(-1, lFirstID, 70m, Venue.RoomID, -1, lOld);
+            SdhTransaction lSecond = Post(-1, lSecondID, 90m, Venue.RoomID, -1, lOld);
+
+            string lMessage;
+            Assert.True(SdhReservation.InvoiceAllHistory(lOld, Venue.User, out lMessage), lMessage);
+
+            int lFirstInvoice = Loaded(lFirst.TransactionID).InvoiceID, lSecondInvoice = Loaded(lSecond.TransactionID).InvoiceID;
+            Assert.Equal(lFirstID, new SdhInvoice(lFirstInvoice).ContactID);
+            Assert.Equal(lSecondID, new SdhInvoice(lSecondInvoice).ContactID);
         }
     }
 }

@@ -48,8 +48,7 @@ namespace BelraBex
             string sql = "";
             if (Utils.CountRows("SdlIssueReasons", "WHERE Reason=" + Utils.SQLString(pReason, false)) > 0)
             {
-                // For an existing reason this statement has no SET clause, so nothing is run.
-                sql = "UPDATE SdlIssueReasons ";
+                // For an existing reason nothing is run.
                 return isSaved;
             }
             else

@@ -193,7 +193,6 @@ namespace BelraBex
 						// Covers every invoice issued on or before now-90, with no lower bound.
 						case Enums.AgeingDays.days90plus:
 							startDate = System.DateTime.Now.AddDays(-90);
-							endDate = startDate.AddDays(-30);
 							cmdText =
 								"SELECT SUM(SxInvoiceTransaction.Amount) FROM SxInvoiceTransaction INNER JOIN SdInvoices ON SxInvoiceTransaction.InvoiceID=SdInvoices.InvoiceID INNER JOIN SdTransactions ON SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID WHERE SdInvoices.IssueDate<=@StartDate AND SdInvoices.IsCancelled=" +
 								DatabaseHandlers.DatabaseHandler.SQLBoolean(false) + " AND SdTransactions.Cancel_TransactionID IS NULL";

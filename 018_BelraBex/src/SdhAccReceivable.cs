@@ -1016,11 +1016,12 @@ namespace BelraBex
 
 			try
 			{
-				cmdText = "SELECT (SUM(SdTransactions.Amount) - ISNULL((SELECT SUM(SxInvoiceTransaction.Amount) FROM SxInvoiceTransaction INNER JOIN SdTransactions as tr ON SxInvoiceTransaction.TransactionID=tr.TransactionID WHERE tr.PaymentTypeID IS NOT NULL AND tr.AccountID=" + pAccountID + " AND tr.Cancel_TransactionID IS NULL), 0)) as paym FROM SdTransactions WHERE SdTransactions.PaymentTypeID IS NOT NULL AND SdTransactions.AccountID=" + pAccountID + " AND SdTransactions.Cancel_TransactionID IS NULL";
+				cmdText = "SELECT (SUM(SdTransactions.Amount) - ISNULL((SELECT SUM(SxInvoiceTransaction.Amount) FROM SxInvoiceTransaction INNER JOIN SdTransactions as tr ON SxInvoiceTransaction.TransactionID=tr.TransactionID WHERE tr.PaymentTypeID IS NOT NULL AND tr.AccountID=@AccountID AND tr.Cancel_TransactionID IS NULL), 0)) as paym FROM SdTransactions WHERE SdTransactions.PaymentTypeID IS NOT NULL AND SdTransactions.AccountID=@AccountID AND SdTransactions.Cancel_TransactionID IS NULL";
 				
 				using (IDatabase data = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
 				{
 					data.CreateCommand(cmdText);
+					data.AddParameter("@AccountID", System.Data.DbType.Int32, pAccountID, System.Data.ParameterDirection.Input);
 
 					using (System.Data.Common.DbDataReader reader = data.ExecuteReader())
 					{

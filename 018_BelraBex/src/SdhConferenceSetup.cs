@@ -126,7 +126,7 @@ namespace BelraBex
             bool res = false;
             string ts;
             bool isNew = (mConferenceSetupID == -1);
-            if (mConferenceSetupID == -1)
+            if (isNew)
             {
                 // The new ID is taken from the sequence before the insert runs, and is cleared
                 // again if the insert throws.

@@ -311,9 +311,6 @@ namespace BelraBex
 					if (pVerifyZeroValueAccom || (pStartDate.Date != DateTime.MinValue.Date && pEndDate.Date != DateTime.MaxValue.Date))
 					{
 						db.AddParameter("@DateArrival", DbType.DateTime, pStartDate.Date, ParameterDirection.Input);
-					}
-					if (pVerifyZeroValueAccom || (pStartDate.Date != DateTime.MinValue.Date && pEndDate.Date != DateTime.MaxValue.Date))
-					{
 						db.AddParameter("@DateDepart", DbType.DateTime, pEndDate.Date, ParameterDirection.Input);
 					}
 
@@ -432,9 +429,6 @@ namespace BelraBex
 					if (pVerifyZeroValueAccom || (pStartDate.Date != DateTime.MinValue.Date && pEndDate.Date != DateTime.MaxValue.Date))
 					{
 						db.AddParameter("@DateArrival", DbType.DateTime, pStartDate.Date, ParameterDirection.Input);
-					}
-					if (pVerifyZeroValueAccom || (pStartDate.Date != DateTime.MinValue.Date && pEndDate.Date != DateTime.MaxValue.Date))
-					{
 						db.AddParameter("@DateDepart", DbType.DateTime, pEndDate.Date, ParameterDirection.Input);
 					}
 

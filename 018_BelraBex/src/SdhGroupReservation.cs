@@ -3126,8 +3126,7 @@ namespace BelraBex
                             && toRes.ResTypeID != (int)Enums.ReservationTypes.Cancelled)
                         {
                             SdhTransactionGenerate tranGen = new SdhTransactionGenerate(pActiveTerminalID);
-                            // The last argument is true only when the copy still has no folio,
-                            // which happens when the save above failed.
+                            // The last argument is true only when the copy still has no folio.
                             tranGen.ChargeReservation(toRes, true, toRes.RateNameID, pActiveUserID, true, (toRes.ReservationID <= 0));
                         }
                     }

@@ -226,8 +226,8 @@ namespace BelraBex
             return true;
         }
         /// <summary>
-        /// Returns true when the rate was found and removed; when the only entry is that rate the
-        /// list is cleared to null.
+        /// Returns true when the rate was found and removed; an empty list, or one whose only
+        /// entry is that rate, is cleared to null and gives true.
         /// </summary>
         public bool RemoveRate(int pRateNameID)
         {

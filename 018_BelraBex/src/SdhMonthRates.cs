@@ -319,7 +319,6 @@ namespace BelraBex
 						tmp.mChild1pp = new List<decimal>();
 						tmp.mChild2pp = new List<decimal>();
 						tmp.mChild3pp = new List<decimal>();
-						mRateVals[iFound] = tmp;
 					}
 				}
 				// Exactly 31 day slots are filled whatever the month length. Day d always lives at

@@ -373,7 +373,6 @@ namespace BelraBex
                     {
                         aResponse.CaptionText = SBase.GarletorResources.getValue("strMaxPax");
                         aResponse.MessageText = SBase.GarletorResources.getValue("strMaxPaxRooms");
-                        aResponse.Result = false;
                         return aResponse;
                     }
                     break;

@@ -377,8 +377,7 @@ namespace BelraBex
                                 // update here and counts as saved.
                                 if (pPreCheckIn || pIsEGuest)
                                 {
-                                    if (this.ReferalID > -1)
-                                        strSqlCommand = "UPDATE SdReservations SET ReferalID=@ReferalID";
+                                    strSqlCommand = "UPDATE SdReservations SET ReferalID=@ReferalID";
                                 }
                                 else
                                 {

@@ -785,7 +785,7 @@ namespace BelraBex
                     // Charges that sit directly on this booking and charges transferred from it
                     // are both selected.
                     strSQL = "SELECT TransactionID FROM SdTransactions WHERE ProductID=" + pOldProductID.ToString() +
-                             " AND (ReservationID=" + pResID.ToString() + " OR TransferedFrom_ReservationID=" + pResID.ToString() +
+                             " AND (ReservationID=@ReservationID OR TransferedFrom_ReservationID=" + pResID.ToString() +
                              ") AND Cancel_TransactionID IS NULL AND DateEffective >= @StartDate " +
                              "AND DateEffective < @EndDate";                    
                     objDatabaseCommand.CreateCommand(strSQL);
@@ -793,6 +793,7 @@ namespace BelraBex
                     // on the 3rd, 4th and 5th.
                     objDatabaseCommand.AddParameter("@StartDate", DbType.DateTime, Utils.SQLSetDateTimeParm(pStartDate.Date), ParameterDirection.Input);
                     objDatabaseCommand.AddParameter("@EndDate", DbType.DateTime, Utils.SQLSetDateTimeParm(pEndDate.Date), ParameterDirection.Input);
+                    objDatabaseCommand.AddParameter("@ReservationID", DbType.Int32, pResID, ParameterDirection.Input);
                     using (DbDataReader objData = objDatabaseCommand.ExecuteReader())
                     {
                         while (objData.Read())

@@ -501,7 +501,7 @@ namespace BelraBex
                                     smallerProduct = SdlCache.GetProduct(product.SmallUnitsProductID);
                                     if (smallerProduct.SalesQuantity > 0)
                                     {
-                                        // This total is taken from the balance before the
+                                        // This total uses the all-areas balance, untouched by the
                                         // conversion above, because the smaller product's
                                         // SalesQuantity uses the same base measure. For example,
                                         // 7500 / 25 gives 300 smaller units.

@@ -20,7 +20,8 @@ namespace BelraBex
 
         /// <summary>
         /// Inserts or updates this reservation and returns whether a row was written. The created
-        /// value is used only for a new booking, as DateCreated and as the currency capture time.
+        /// value is used only for a new booking, as DateCreated, the currency capture time and the
+        /// day a by-created auto-cancel counts from.
         /// pActiveUserID is recorded in the activity log and passed on to the contact save.
         /// </summary>
         private bool doSave(bool forceInsert, DateTime created, int pActiveUserID)

@@ -262,13 +262,6 @@ namespace BelraBex
 
                             if (!string.IsNullOrEmpty(zCentreName) && !zlisCentres.Contains(zCentreName))
                                 zlisCentres.Add(zCentreName);
-
-                            if (zReader.FieldCount > 1)
-                            {
-                                zCentreName = zDatabase.SQLGetString(zReader, 1);
-                                if (!string.IsNullOrEmpty(zCentreName) && !zlisCentres.Contains(zCentreName))
-                                    zlisCentres.Add(zCentreName);
-                            }
                         }
                     }
 

@@ -24,7 +24,7 @@ namespace BelraBex
                         case "SdTransactions":
                             return " MonthEndID=" + pExportID.ToString();
                         // Invoices carry no export ID here, so they are picked by date. The window
-                        // runs from after an earlier export's date up to and including this
+                        // runs from after the previous export's date up to and including this
                         // export's date. '1753-1-1', the lowest SQL Server datetime, stands in
                         // when there is no earlier export, so the first export takes all older
                         // invoices.

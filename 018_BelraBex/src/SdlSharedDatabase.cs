@@ -229,8 +229,8 @@ namespace BelraBex
         /// <summary>
         /// Runs on a worker thread started by startSynchronization. It must not throw, so any error
         /// is stored for the caller to rethrow. For each local contact: look for a shared match. If
-        /// there is none, copy the contact across. If there is one, record this server's image and,
-        /// when the IDs differ, move every local reference to the shared ID.
+        /// there is none, copy the contact across. If there is one, record this server's image. Either
+        /// way, when the IDs differ, move every local reference to the shared ID.
         /// </summary>
         private static void syncContacts()
         {

@@ -206,13 +206,13 @@ namespace BelraBex
             }
             catch (Exception lEx)
             {
-                // The inner exception is joined into the message text here, not passed as an inner
-                // exception.
                 if (lIsInsert)
                 {
                     this.mAreaID = -1;
                 }
 
+                // The inner exception is joined into the message text here, not passed as an inner
+                // exception.
                 throw new Exception("Error saving StorageArea" + lEx);
             }
 

@@ -31,6 +31,21 @@ namespace BelraBex.Tests
             return lTran;
         }
 
+        /// <summary>Runs the steps where the culture writes a decimal comma, as a German (de-DE) machine does.</summary>
+        private static void InCommaCulture(Action pSteps)
+        {
+            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                pSteps();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+        }
+
         [Fact]
         public void A_reservation_is_created_loaded_and_saved()
         {
@@ -157,16 +172,10 @@ namespace BelraBex.Tests
             int lContactID = Venue.NewContact("Carl", "Gauss " + Venue.Tag());
             Post(Venue.NewReservation(lContactID), lContactID, -80.5m, -1, (int)Enums.PaymentTypeConsts.Cash);
             int lCashUpID = Cashup.PerformCashup(Venue.User, Venue.User, 80.5m).ID;
-            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            InCommaCulture(() =>
             {
                 Assert.True(CashupPayments.SaveCashupPayments(lCashUpID, new List<UserCashupPayments> { new UserCashupPayments { PaymentTypeID = (int)Enums.PaymentTypeConsts.Cash, Amount = 80.5m } }));
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
-            }
+            });
             Assert.Equal(80.5m, CashupPayments.LoadCashupManagementPayments(new List<int> { lCashUpID }).Single(P => P.PaymentTypeID == (int)Enums.PaymentTypeConsts.Cash).Amount);
         }
 
@@ -345,17 +354,11 @@ namespace BelraBex.Tests
             Assert.True(lHeader.Save(""));
 
             // the order form saves an open order again under its own number
-            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            InCommaCulture(() =>
             {
                 lHeader.DiscountAmount = 12.5m;
                 Assert.True(lHeader.Save(lOrder));
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
-            }
+            });
             lHeader.InternalOrderNumber = "INT2-" + lOrder;
             Assert.True(lHeader.Save(lOrder));
 
@@ -441,20 +444,14 @@ namespace BelraBex.Tests
             string lOrder = "PO" + Venue.Tag();
             PurchaseOrderDetailsStruct lLine = new PurchaseOrderDetailsStruct { OrderNumber = lOrder, ProductID = Venue.StockProductID, UnitsOrdered = 2.5m,
                 PriceIncl = 99.9m, DateTimeRecieved = DateTime.Now, EmployeeID = Venue.User, Remarks = "" };
-            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            InCommaCulture(() =>
             {
                 // the order's first save inserts its lines, the next one updates them
                 Assert.True(PurchaseOrderDetails.Save(new List<PurchaseOrderDetailsStruct> { lLine }));
                 lLine.GoodsID = PurchaseOrderDetails.GetExistingPurchaseOrderTableInfo(lOrder, false, 15).Single().GoodsID;
                 lLine.UnitsOrdered = 3.5m;
                 Assert.True(PurchaseOrderDetails.Save(new List<PurchaseOrderDetailsStruct> { lLine }));
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
-            }
+            });
             PurchaseOrderTableInfo lSaved = PurchaseOrderDetails.GetExistingPurchaseOrderTableInfo(lOrder, false, 15).Single();
             Assert.Equal(3.5m, lSaved.UnitsOrdered);
             Assert.Equal(99.9m, lSaved.TotalIncl);
@@ -465,17 +462,11 @@ namespace BelraBex.Tests
         {
             SdhCustomRate lRate = new SdhCustomRate(-1) { RateType = (short)Enums.RateTypeConsts.perUnit, Unit = 450.5m };
             SdhCurrency lCurrency = new SdhCurrency { CurrencyNumber = 978, ExchangeRate = 0.05m };
-            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            InCommaCulture(() =>
             {
                 Assert.True(lRate.Save());
                 Assert.True(lCurrency.Save(-1));
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
-            }
+            });
             try
             {
                 Assert.Equal(450.5m, new SdhCustomRate(lRate.CustomRateID).Unit);
@@ -495,18 +486,12 @@ namespace BelraBex.Tests
             {
                 OrderNumber = lOrder, ProductID = Venue.StockProductID, StorageAreaID = Venue.StoreID, UnitsReceived = 6, UnitPrice = 40.5, TaxPercentage = 15, ReceivingUserID = Venue.User
             } }));
-            List<UnitsInStorageAreaStruct> lUnits;
-            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            List<UnitsInStorageAreaStruct> lUnits = null;
+            InCommaCulture(() =>
             {
                 // as the goods return by storage area asks for the lot of the order line's price
                 lUnits = SdhProducts.GetGRVProductUnitsInAllStorageAreas(Venue.StockProductID, lOrder, 40.5m);
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
-            }
+            });
             UnitsInStorageAreaStruct lArea = Assert.Single(lUnits);
             Assert.Equal(Venue.StoreID, lArea.StorageAreaID);
             Assert.Equal(6m, lArea.UnitsOnHand);
@@ -547,17 +532,17 @@ namespace BelraBex.Tests
             float lDeposit = lVenue.DepositPercentage, lConfDeposit = lVenue.ConfDepositPercentage;
             lVenue.DepositPercentage = 12.5f;
             lVenue.ConfDepositPercentage = 7.5f;
-            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             SdlVenueInfo lLoaded = new SdlVenueInfo();
             try
             {
-                Assert.True(lVenue.Save());
-                Assert.True(lLoaded.Load(lVenue.VenueID));
+                InCommaCulture(() =>
+                {
+                    Assert.True(lVenue.Save());
+                    Assert.True(lLoaded.Load(lVenue.VenueID));
+                });
             }
             finally
             {
-                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
                 lVenue.DepositPercentage = lDeposit;
                 lVenue.ConfDepositPercentage = lConfDeposit;
                 lVenue.Save();
@@ -613,16 +598,10 @@ namespace BelraBex.Tests
         {
             // spend 150.50 or more and get 20.25 off (kind 3), saved inactive so no tab takes it
             SdlPOSRateRules lRule = new SdlPOSRateRules { POSRateRuleID = 3, WeekDays = "1,1,1,1,1,1,1", ReplaceValue3 = 150.5m, ReplaceValue4 = 20.25m, IsActive = false, Description = "Spend " + Venue.Tag() };
-            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            InCommaCulture(() =>
             {
                 Assert.True(lRule.Save(Venue.User));
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
-            }
+            });
             SdlPOSRateRules lLoaded = SdlPOSRateRules.Load(lRule.ActiveRuleID);
             Assert.Equal(150.5m, lLoaded.ReplaceValue3);
             Assert.Equal(20.25m, lLoaded.ReplaceValue4);
@@ -674,9 +653,7 @@ namespace BelraBex.Tests
         {
             int lContactID = Venue.NewContact("Blaise", "Pascal " + Venue.Tag());
             int lResID = Venue.NewReservation(lContactID);
-            System.Globalization.CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            InCommaCulture(() =>
             {
                 SdhTransaction lCharge = new SdhTransaction(Enums.TransactionTypes.Income)
                 {
@@ -689,11 +666,7 @@ namespace BelraBex.Tests
                 // a part payment with cents, so the close's totals have them too
                 Post(lResID, lContactID, -45.25m, -1, (int)Enums.PaymentTypeConsts.Cash);
                 Assert.True(SdlAccountingExports.Close(DateTime.Now, Venue.User));
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
-            }
+            });
         }
 
         [Fact]

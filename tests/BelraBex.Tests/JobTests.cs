@@ -507,17 +507,14 @@ namespace BelraBex.Tests
             SdlCache.Products = null;
             SdlCache.ProductTypes = null;
             DateTime lFrom = DateTime.Today.AddDays(200);
-            // the hall's booking from 08:00 on its first day to 17:00 on its last, as a row (its save checks the hall by adding
-            // a time to a date, which the stand-in does not take)
-            using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+            // the hall booked from 08:00 on its first day to 17:00 on its last, as the new-reservation wizard books it
+            NewReservationWizardDetails lDetails = new NewReservationWizardDetails
             {
-                lDB.CreateCommand("INSERT INTO SdReservations (ReservationID, VenueID, ProductID, IsActive, DateArrival, DateDepart, StartTime, EndTime) VALUES (@ID, 1, @ProductID, 1, @Arrive, @Depart, '08:00', '17:00')");
-                lDB.AddParameter("@ID", System.Data.DbType.Int32, SdlSequence.GetNextValue("SdReservations"), System.Data.ParameterDirection.Input);
-                lDB.AddParameter("@ProductID", System.Data.DbType.Int32, lHall.ProductID, System.Data.ParameterDirection.Input);
-                lDB.AddParameter("@Arrive", System.Data.DbType.DateTime, lFrom, System.Data.ParameterDirection.Input);
-                lDB.AddParameter("@Depart", System.Data.DbType.DateTime, lFrom.AddDays(3), System.Data.ParameterDirection.Input);
-                lDB.ExecuteNonQuery();
-            }
+                ReservationID = -1, ActiveUserID = Venue.User, ContactID = Venue.NewContact("Grace", "Hopper " + Venue.Tag()), StartDate = lFrom, EndDate = lFrom.AddDays(3),
+                Account = new AccountsStruct { mAccountID = -1 }, PayByAccount = new AccountsStruct { mAccountID = -1 }, GroupName = "", RateNameID = -1, CustomRateNameID = -1,
+                SelectedRooms = new List<SelectedRoomsDetails> { new SelectedRoomsDetails { ProductID = lHall.ProductID, Adults = 20 } }, StartTime = "08:00", EndTime = "17:00"
+            };
+            Assert.True(SdhReservation.CreateNewReservation(lDetails, lHall.ProductID, "T1").ID > 0);
 
             // the availability asked for days the booking starts inside, and for days it ends inside
             Func<DateTime, DateTime, int> lCount = (A, D) => SdlCache.ActiveVenue.GetReservationsOnAllProducts(A, D, "", "", -1, "").Single(P => P.ProductID[0] == lHall.ProductID).Count;

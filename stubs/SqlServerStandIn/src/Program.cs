@@ -32,6 +32,13 @@ DO $$ BEGIN
     CREATE OPERATOR - (LEFTARG = timestamp, RIGHTARG = integer, FUNCTION = standin_sub_days);
   END IF;
 END $$;
+-- a date plus a time of day as text (DateArrival + ' ' + StartTime): the text converted to a time and added, as SQL Server does
+CREATE OR REPLACE FUNCTION standin_add_time_text(timestamp, text) RETURNS timestamp LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 + (CAST(COALESCE(NULLIF(TRIM($2), ''''), ''00:00'') AS time) - TIME ''00:00'')';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '+' AND oprleft = 'timestamp'::regtype AND oprright = 'text'::regtype) THEN
+    CREATE OPERATOR + (LEFTARG = timestamp, RIGHTARG = text, FUNCTION = standin_add_time_text);
+  END IF;
+END $$;
 -- ISNULL(<subquery>, <number>): the number converted to the subquery's type, as SQL Server does
 CREATE OR REPLACE FUNCTION standin_isnull(timestamp, integer) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, TIMESTAMP ''1900-01-01'' + $2 * INTERVAL ''1 day'')';
 CREATE OR REPLACE FUNCTION standin_isnull(date, integer) RETURNS date LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE($1, DATE ''1900-01-01'' + $2)';

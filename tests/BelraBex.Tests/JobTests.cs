@@ -413,6 +413,19 @@ namespace BelraBex.Tests
         }
 
         [Fact]
+        public void A_stock_take_recorded_at_an_earlier_time_finds_the_stock_on_hand_at_that_time()
+        {
+            int lStore = NewStore();
+            Assert.True(GoodsOnHand.Save(0, new List<GoodsOnHand> { new GoodsOnHand
+            {
+                OrderNumber = "GRV" + Venue.Tag(), ProductID = Venue.StockProductID, StorageAreaID = lStore, UnitsReceived = 6, UnitPrice = 40, TaxPercentage = 15, ReceivingUserID = Venue.User
+            } }));
+
+            // as the stock take form asks the server when its recorded date is changed
+            Assert.Equal(6m, GoodsOnHand.GetStockOnHandForProductForDate(Venue.StockProductID, lStore, DateTime.Now.AddMinutes(1), -1)[0]);
+        }
+
+        [Fact]
         public void The_free_rooms_of_a_type_are_counted_in_one_entry_when_their_descriptions_interleave_with_another_types()
         {
             // two room types, whose rooms sort by description as first type, second type, first type, second type

@@ -147,6 +147,8 @@ namespace SqlServerStandIn
         {
             var p = new NpgsqlParameter { ParameterName = BareName };
             object v = Value;
+            // SqlDateTime and the other SqlTypes, which SqlClient takes too: their value
+            if (v is System.Data.SqlTypes.INullable) v = ((System.Data.SqlTypes.INullable)v).IsNull ? DBNull.Value : v.GetType().GetProperty("Value").GetValue(v);
             bool isNull = v == null || v is DBNull;
             DbType ty = typeSet ? dbType : Infer(v);
             switch (ty)

@@ -1023,26 +1023,10 @@ namespace BelraBex
                     else
                     {
                         mStockMovement = GetStockMovementForPeriod(pProductID, pStorageAreaID, pForDate, mNextStockTakeDate, false);
-                        // Without a later stock take, rolling back is not possible, so the earlier
-                        // stock take is used if there is one, otherwise zero.
-                        if (mNextStockTakeDate == DateTime.MinValue)
-                        {
-                            if (mStockTakeDate != DateTime.MinValue)
-                            {
-                                mStockMovement = GetStockMovementForPeriod(pProductID, pStorageAreaID, mStockTakeDate, pForDate, false);
-                                mBalance = mStockTakeBalance + mStockMovement;
-                            }
-                            else
-                            {
-                                mBalance = 0;
-                            }
-                        }
-                        else
-                        {
-                            // Example: a later stock take of 40 with 15 net inflow since pForDate
-                            // gives 40 - 15 = 25.
-                            mBalance = mNextStockTakeBalance - mStockMovement;
-                        }
+                        // Rolls back from the later stock take, which this branch always has.
+                        // Example: a later stock take of 40 with 15 net inflow since pForDate
+                        // gives 40 - 15 = 25.
+                        mBalance = mNextStockTakeBalance - mStockMovement;
                     }
                 }
 

@@ -123,10 +123,11 @@ namespace BelraBex
                 // capture runs from the first opening tag to the last GSTPEOF. Only the first
                 // match is used.
                 Regex reAllProdTags = new Regex(@"<GSTP>(.*)<GSTPEOF>");
-                bool hasProductBlock = reAllProdTags.IsMatch(pString);
+                bool hasProductBlock = false;
                 foreach (Match mc in reAllProdTags.Matches(pString))
                 {
                     pString = mc.Groups[1].ToString();
+                    hasProductBlock = true;
                     break;
                 }
 

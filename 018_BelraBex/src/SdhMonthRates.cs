@@ -609,11 +609,8 @@ namespace BelraBex
 						{
 							loaded = true;
 							// The month and year of the current row are passed to add.
-							if (pmonth != dr.GetByte(4) || pyear != dr.GetInt16(5))
-							{
-								pmonth = dr.GetByte(4);
-								pyear = dr.GetInt16(5);
-							}
+							pmonth = dr.GetByte(4);
+							pyear = dr.GetInt16(5);
 							if (pmonth == dr.GetByte(4) || pyear == dr.GetInt16(5))
 							{
 								id = @in.SQLGetId(dr, 0);

@@ -630,13 +630,9 @@ namespace BelraBex
                                     bool vOK = pTran.SaveResTran(ref pTran, pActiveUserID);
                                     
                                     // Gratuity is recorded only after the payment itself has
-                                    // saved, on a loaded copy so that pTran stays the payment.
+                                    // saved; pTran stays the payment.
                                     if (vOK && vGratuity > decimal.Zero)
-                                    {
-                                        SdhTransaction vTipTran = new SdhTransaction(pTran.TransactionType);
-                                        if (vTipTran.Load(pTran.TransactionID))
-                                            AddGratuity(vTipTran, vGratuity);
-                                    }
+                                        AddGratuity(pTran, vGratuity);
                                    
                                     return vOK;
                                 }

@@ -872,10 +872,11 @@ namespace BelraBex
 
         public static bool AddGratuity(SdhTransaction pTran, decimal pAmount)
         {
-            // This is not a copy. The caller's transaction is changed in place and becomes the tip
-            // line with a new ID. After a call, pTran describes the gratuity, not the original
-            // sale.
-            SdhTransaction lNewTran = pTran;
+            // The tip line is built on a copy of the saved transaction, so the caller's pTran
+            // stays the original sale.
+            SdhTransaction lNewTran = new SdhTransaction(pTran.TransactionType);
+            if (!lNewTran.Load(pTran.TransactionID))
+                return false;
             lNewTran.TransactionType = Enums.TransactionTypes.Expense;
             lNewTran.Comments = SdlCache.GetExpenseTypeDescription((int)Enums.ExpenseType.Gratuity);
             lNewTran.TransactionID = -1;
@@ -887,8 +888,6 @@ namespace BelraBex
             lNewTran.Amount = pAmount;
             lNewTran.Quantity = 1;
             lNewTran.DateEffective = DateTime.Now;
-            // These are read from pTran after the fields above were set on the same object. UserID
-            // and AccountID are not among the fields that were changed.
             lNewTran.Tip_UserID = pTran.UserID;
             lNewTran.Tip_AccountID = pTran.AccountID;
             lNewTran.IsPOSPrinted = true;
@@ -1027,15 +1026,10 @@ namespace BelraBex
                                             if (pTran.SaveNew(pAccountID, pResID, pProductID, pPaymentID, pIsCashSale, pActiveUserID))
                                             {
                                                 // A tip from the terminal is booked as a separate
-                                                // gratuity. AddGratuity changes the transaction it
-                                                // is given, so it works on a loaded copy and the
-                                                // returned transaction stays the sale.
+                                                // gratuity line; the returned transaction stays the
+                                                // sale.
                                                 if (lTipAmount>0)
-                                                {
-                                                    SdhTransaction lTipTran = new SdhTransaction(pTran.TransactionType);
-                                                    if (lTipTran.Load(pTran.TransactionID))
-                                                        AddGratuity(lTipTran, lTipAmount);
-                                                }
+                                                    AddGratuity(pTran, lTipAmount);
                                             }
                                         }
                                         else                  

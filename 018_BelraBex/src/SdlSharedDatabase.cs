@@ -256,19 +256,15 @@ namespace BelraBex
                         if (masterDBContactID <= 0)
                         {
                            masterDBContactID = createNewMasterContact(item.ContactID);
-                           if (masterDBContactID > 0 && masterDBContactID != item.ContactID)
-                           {
-                               updateSlaveDBContactIDs(masterDBContactID, item.ContactID);
-                           }
                         }
                         else
                         {
                             updateExistingMasterContactLinkIDs(item, masterDBContactID);
-                            // If the IDs are already equal, no local rows need renumbering.
-                            if (masterDBContactID != item.ContactID)
-                            {
-                                updateSlaveDBContactIDs(masterDBContactID, item.ContactID);
-                            }
+                        }
+                        // If the IDs are already equal, no local rows need renumbering.
+                        if (masterDBContactID > 0 && masterDBContactID != item.ContactID)
+                        {
+                            updateSlaveDBContactIDs(masterDBContactID, item.ContactID);
                         }
                     }
                 }

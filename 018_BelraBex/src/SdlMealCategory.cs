@@ -76,7 +76,7 @@ namespace BelraBex
 
 			// An ID of -1, set by the constructor, marks a category not yet stored, so Save
 			// inserts it; any other ID updates the existing row.
-			if (mMealCategoryID == -1)
+			if (pIsNew)
 			{
 				// The ID is taken before the insert runs; if the insert fails the ID is set back
 				// to -1 so a later Save inserts again.

@@ -44,7 +44,7 @@ namespace BelraBex
             bool bIsNew = (mResTypeID == -1);
 
             // Only exactly -1 means new; any other value, including 0, is sent as an UPDATE.
-            if (mResTypeID == -1)
+            if (bIsNew)
             {
                 mResTypeID = SdlSequence.GetNextValue("SdlReservationTypes");
                 // A new type is always inserted active, whatever IsActive holds; IsActive only

@@ -155,7 +155,7 @@ namespace BelraBex
             string lProducts = string.Empty;
             bool lIsInsert = this.mAreaID <= 0;
 
-            if (this.mAreaID <= 0)
+            if (lIsInsert)
             {
                 // The ID is taken from the sequence before the INSERT runs, so it is set on this
                 // object while the INSERT runs; an INSERT that throws clears it again.

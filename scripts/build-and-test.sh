@@ -9,9 +9,9 @@ dotnet build Suite.sln -c Debug -nologo -v q -clp:ErrorsOnly || { echo "build fa
 export LORDALIA_TESTDB=${LORDALIA_TESTDB:-lordalia_test}
 scripts/start-db.sh "$LORDALIA_TESTDB" --fresh || { echo "database start failed"; exit 1; }
 # and the tests' CRS database (the web services' LordaliaCRS), named after it
-scripts/start-db.sh "${LORDALIA_TESTDB}_crs" --fresh 002_LANREVO/Database/CRS.sql || { echo "database start failed"; exit 1; }
+scripts/start-db.sh "${LORDALIA_TESTDB}_crs" --fresh LANREVO/Database/CRS.sql || { echo "database start failed"; exit 1; }
 # and the tests' help-desk database (LanteLio's LordaliaWebHD), named after it
-scripts/start-db.sh "${LORDALIA_TESTDB}_hd" 007_LanteLio/Database/LordaliaWebHD.sql --fresh || { echo "database start failed"; exit 1; }
+scripts/start-db.sh "${LORDALIA_TESTDB}_hd" LanteLio/Database/LordaliaWebHD.sql --fresh || { echo "database start failed"; exit 1; }
 pkgs=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$pkgs/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 # every test project that the solution builds: tests/<Name>/<Name>.csproj -> bin/Debug/<Name>.dll

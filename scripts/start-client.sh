@@ -1,19 +1,19 @@
 #!/usr/bin/env bash
-# Starts the front desk client (010_WelroVex, WelroVex.exe under Mono) against the server on 127.0.0.1: first the
+# Starts the front desk client (WelroVex, WelroVex.exe under Mono) against the server on 127.0.0.1: first the
 # server (scripts/start-server.sh, which starts the database stand-in too) unless one already answers at
 # 127.0.0.1:8000/LordaliaServer (the DBServerString of the client's Lordalia.config), then the client on $DISPLAY,
 # or under Xvfb (xvfb-run) when there is no display. The vendor's web services (scripts/start-services.sh,
 # 127.0.0.1:8090) are started first when they do not answer. Closing the client stops what this script started.
-# First login: user admin, password admin (the seed data of 018_BelraBex/Database/Schema.sql, venue "Lordalia").
+# First login: user admin, password admin (the seed data of BelraBex/Database/Schema.sql, venue "Lordalia").
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 export MONO_IOMAP=all
 # the engine of the WebBrowser controls (the Xero connection): stubs/MonoWebKit beside WelroVex.exe
 export MONO_BROWSER_ENGINE=webkit
 url="http://127.0.0.1:8000/LordaliaServer"
-exe="$root/010_WelroVex/bin/Debug/WelroVex.exe"
+exe="$root/WelroVex/bin/Debug/WelroVex.exe"
 if [ ! -f "$exe" ]; then
-  dotnet build "$root/010_WelroVex/WelroVex.csproj" -nologo -v q -clp:ErrorsOnly
+  dotnet build "$root/WelroVex/WelroVex.csproj" -nologo -v q -clp:ErrorsOnly
 fi
 
 server=""

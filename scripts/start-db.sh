@@ -1,16 +1,16 @@
 #!/usr/bin/env bash
 # Starts the PostgreSQL cluster that stands in for SQL Server (127.0.0.1:5433, database/role lordalia) and creates
-# the database from 018_BelraBex/Database/Schema.sql through the SQL Server stand-in. Safe to run twice: when the
+# the database from BelraBex/Database/Schema.sql through the SQL Server stand-in. Safe to run twice: when the
 # cluster is up and the schema file is unchanged, it only checks and returns.
 #   start-db.sh [database] [--fresh] [schema.sql]   database: default lordalia (the programs'); --fresh: made anew in any
-#   case; schema.sql: another schema file (002_LANREVO/Database/CRS.sql for the CRS database LordaliaCRS)
+#   case; schema.sql: another schema file (LANREVO/Database/CRS.sql for the CRS database LordaliaCRS)
 # LORDALIA_PGDATA (default /var/tmp/lordalia-pg) and LORDALIA_PGPORT (default 5433) move the cluster.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 PGBIN=${PGBIN:-$(ls -d /usr/lib/postgresql/15/bin 2>/dev/null || ls -d /usr/lib/postgresql/*/bin | tail -1)}
 PGDATA=${LORDALIA_PGDATA:-/var/tmp/lordalia-pg}
 PORT=${LORDALIA_PGPORT:-5433}
-SCHEMA="$root/018_BelraBex/Database/Schema.sql"
+SCHEMA="$root/BelraBex/Database/Schema.sql"
 DB=lordalia; FRESH=
 for a in "$@"; do case "$a" in --fresh) FRESH=1 ;; *.sql) SCHEMA=$(cd "$(dirname "$a")" && pwd)/$(basename "$a") ;; *) DB=$a ;; esac; done
 CONN="Host=127.0.0.1;Port=$PORT;Database=$DB;Username=lordalia;Password=lordalia"

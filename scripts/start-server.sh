@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the server program on 127.0.0.1: the database stand-in first (scripts/start-db.sh: PostgreSQL on
-# 127.0.0.1:5433), then 019_ShSERVER (ShSERVER.exe under Mono), which hosts ILordaliaServer at the address of its
+# 127.0.0.1:5433), then ShSERVER (ShSERVER.exe under Mono), which hosts ILordaliaServer at the address of its
 # settings (DBServerString, default 127.0.0.1:8000/LordaliaServer) over the Lordalia.config beside it.
 # An address given as the first argument (host:port/path) replaces the setting. Ctrl+C stops the server.
 # The vendor's web services (scripts/start-services.sh, 127.0.0.1:8090) are started too when they do not answer, and
@@ -14,9 +14,9 @@ if ! curl -s -o /dev/null "http://127.0.0.1:${LORDALIA_SERVICESPORT:-8090}/crs/p
   "$root/scripts/start-services.sh" > "${TMPDIR:-/tmp}/lordalia-services.log" 2>&1 &
   services=$!
 fi
-exe="$root/019_ShSERVER/bin/Debug/ShSERVER.exe"
+exe="$root/ShSERVER/bin/Debug/ShSERVER.exe"
 if [ ! -f "$exe" ]; then
-  dotnet build "$root/019_ShSERVER/ShSERVER.csproj" -nologo -v q -clp:ErrorsOnly
+  dotnet build "$root/ShSERVER/ShSERVER.csproj" -nologo -v q -clp:ErrorsOnly
 fi
 cd "$(dirname "$exe")"
 [ -z "$services" ] && exec mono "$exe" "$@"

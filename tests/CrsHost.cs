@@ -10,7 +10,7 @@ using DatabaseHandlers;
 
 /// <summary>
 /// The vendor's CRS web services as scripts/start-services.sh serves them (stubs/AsmxHost over the site of
-/// 002_LANREVO/site, bin filled from the build), on a free port of 127.0.0.1, for the tests: over the tests' own CRS
+/// LANREVO/site, bin filled from the build), on a free port of 127.0.0.1, for the tests: over the tests' own CRS
 /// database LORDALIA_TESTDB + "_crs" (scripts/build-and-test.sh makes it afresh), named by the SemperCRS.config of the
 /// test's site and of this process (LANREVO beside the test reads it). The venue's CRS address (SdlInterfaces) is set
 /// to it with the CRS sync on. The help desk's SHD2Web is served beside it over TestDatabase.HelpDeskName (the site's
@@ -37,13 +37,13 @@ public sealed class CrsHost : IDisposable
         string lSite = mSite = Path.Combine(Path.GetTempPath(), "crs-site-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         string lBin = Path.Combine(lSite, "bin");
         Directory.CreateDirectory(lBin);
-        File.Copy(Path.Combine(lRoot, "002_LANREVO", "site", "web.config"), Path.Combine(lSite, "web.config"));
+        File.Copy(Path.Combine(lRoot, "LANREVO", "site", "web.config"), Path.Combine(lSite, "web.config"));
         foreach (string lFolder in new[] { "crs", "SHD2Web" })
         {
             Directory.CreateDirectory(Path.Combine(lSite, lFolder));
-            foreach (string lFile in Directory.GetFiles(Path.Combine(lRoot, "002_LANREVO", "site", lFolder))) File.Copy(lFile, Path.Combine(lSite, lFolder, Path.GetFileName(lFile)));
+            foreach (string lFile in Directory.GetFiles(Path.Combine(lRoot, "LANREVO", "site", lFolder))) File.Copy(lFile, Path.Combine(lSite, lFolder, Path.GetFileName(lFile)));
         }
-        foreach (string lDir in new[] { "stubs/SqlServerStandIn/bin/Debug", "002_LANREVO/bin/Debug", "stubs/AsmxHost/bin/Debug" })
+        foreach (string lDir in new[] { "stubs/SqlServerStandIn/bin/Debug", "LANREVO/bin/Debug", "stubs/AsmxHost/bin/Debug" })
         {
             foreach (string lFile in Directory.GetFiles(Path.Combine(lRoot, lDir)))
             {

@@ -13,7 +13,7 @@ internal static class TestDatabase
 {
     public static readonly string Name = Environment.GetEnvironmentVariable("LORDALIA_TESTDB") ?? "lordalia_test";
 
-    /// <summary>The help desk's database of the tests (007_LanteLio), made afresh with Name.</summary>
+    /// <summary>The help desk's database of the tests (LanteLio), made afresh with Name.</summary>
     public static readonly string HelpDeskName = Name + "_hd";
 
     public static void Use()

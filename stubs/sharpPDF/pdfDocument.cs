@@ -1,6 +1,6 @@
 // Stand-in for sharpPDF (the old sharpPDF library, not served): pdfDocument, pdfPage, pdfTable... with only
-// the members the code calls -- 002_LANREVO (new pdfDocument(title, author), addPage(), createPDF) and
-// 008_DorraVan's FennolioPDFApplication (pages with text, paragraphs, lines, images and tables). The
+// the members the code calls -- LANREVO (new pdfDocument(title, author), addPage(), createPDF) and
+// DorraVan's FennolioPDFApplication (pages with text, paragraphs, lines, images and tables). The
 // document is collected as a list of pages with their items in sharpPDF's coordinates (points, origin at
 // the bottom left), and createPDF draws them with PDFsharp 6.2.4. Fonts: the TrueType files added by
 // addTrueTypeFont; the predefined Helvetica/Courier are drawn with a sans/mono TrueType font found on the

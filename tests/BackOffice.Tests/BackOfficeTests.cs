@@ -17,7 +17,7 @@ using static DeskClient.Tests.FormRunner;
 namespace BackOffice.Tests
 {
     /// <summary>
-    /// The desk client's back-office forms (010_WelroVex) driven as a user drives them, logged in (DeskFixture) against
+    /// The desk client's back-office forms (WelroVex) driven as a user drives them, logged in (DeskFixture) against
     /// the real server class (ServerFixture); the saved rows are read back through the server.
     /// </summary>
     [Collection("Server")]

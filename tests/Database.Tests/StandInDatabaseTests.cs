@@ -8,8 +8,8 @@ using Xunit;
 namespace Database.Tests
 {
     /// <summary>
-    /// DatabaseHandler (001_Base) on the SQL Server stand-in over PostgreSQL, the database that scripts/start-db.sh
-    /// creates from 018_BelraBex/Database/Schema.sql. Every test works inside a transaction it rolls back, or on rows
+    /// DatabaseHandler (Base) on the SQL Server stand-in over PostgreSQL, the database that scripts/start-db.sh
+    /// creates from BelraBex/Database/Schema.sql. Every test works inside a transaction it rolls back, or on rows
     /// it deletes, so the database stays as the schema seeds it.
     /// </summary>
     public class StandInDatabaseTests : IDisposable

@@ -14,7 +14,7 @@ using Xunit.Abstractions;
 
 namespace DeskForms.Tests
 {
-    /// <summary>Every form and control of the desk client (010 and the 016, 009 and 014 forms it opens) built under Xvfb behind the login.</summary>
+    /// <summary>Every form and control of the desk client (WelroVex and the 016, ObvoTec and ZenviDex forms it opens) built under Xvfb behind the login.</summary>
     [Collection("Server")]
     public class FormConstructionTests
     {
@@ -32,7 +32,7 @@ namespace DeskForms.Tests
         {
             DeskFixture.Start(mFixture);
             Type[] lTypes;
-            // the desk's forms (010) and those of the parts it opens: 016 (cash-up, stock), 009 (interfaces, setup), 014 (reports)
+            // the desk's forms (WelroVex) and those of the parts it opens: SharedUtils (cash-up, stock), ObvoTec (interfaces, setup), ZenviDex (reports)
             lTypes = new[] { typeof(WelroVex.ShRESForm), typeof(SharedUtils.SuhCashUp), typeof(ObvoTec.SuhPostForm), typeof(ZenviDex.SuhReportForm) }
                 .SelectMany(A =>
                 {

@@ -16,7 +16,7 @@ using Desk = JalvaVelClient::JalvaVel;
 namespace Reports.Tests
 {
     /// <summary>
-    /// 009's telephone posting and 014's reports through the desk client logged in to the server program in-process
+    /// ObvoTec's telephone posting and ZenviDex's reports through the desk client logged in to the server program in-process
     /// (ServerFixture, DeskFixture); the rows each job reads are seeded through the server's own SetDataSet2.
     /// </summary>
     [Collection("Server")]

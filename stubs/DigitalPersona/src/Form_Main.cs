@@ -1,4 +1,4 @@
-// Stands in for DigitalPersona.Form_Main (the U.are.U SDK's enrolment window): only the members 010 SuhUser
+// Stands in for DigitalPersona.Form_Main (the U.are.U SDK's enrolment window): only the members WelroVex SuhUser
 // calls. It looks for readers the way the SDK does on open; this stand-in has none to offer.
 using System.Windows.Forms;
 

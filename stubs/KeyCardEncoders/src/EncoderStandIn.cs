@@ -1,11 +1,11 @@
-// Stand-in for a door-lock key-card encoder reached over TCP (017_SuhVingCardInterface):
+// Stand-in for a door-lock key-card encoder reached over TCP (SuhVingCardInterface):
 // - Vision: VingCard Vision PMS interface. Each message is an 18-byte header (sync 0x55555555, 0xAAAAAAAA,
 //   version 1, command, body size; little-endian, packed) and a body. Register (1) and Unregister (2) come back
 //   with nRet = 0 in their last 4 bytes; a remote encode (4) comes back with the result code ("0") at the start
 //   of its data field (offset 19).
 // - Salto: Salto PMS interface. ENQ frame 02 05 03 0D is answered with ACK 06; a card frame (02 ... 03 0D) is
 //   answered with the frame itself (it holds "CN": card encoded), or with SaltoReply when that is set.
-// - Adel, Miwa, HotelTronix: the one-line protocol of their interface classes (017 KeyCardLineInterface): the fields
+// - Adel, Miwa, HotelTronix: the one-line protocol of their interface classes (SuhVingCardInterface KeyCardLineInterface): the fields
 //   joined by '|' and ended by CR LF, the check-in command first (Adel "I", 9 fields; Miwa "CI", 6; HotelTronix
 //   "CHECKIN", 7); answered with a line "0" (card cut), or with the error text for another command or field count.
 // Every message received is kept in Received, in order, for the caller to check; each card cut is written to the

@@ -1,4 +1,4 @@
-// Stand-in for Microsoft.Office.Interop.Excel: only the members 008_DorraVan's FennolioExcelApplication1
+// Stand-in for Microsoft.Office.Interop.Excel: only the members DorraVan's FennolioExcelApplication1
 // calls. The workbook is a ClosedXML 0.95.4 XLWorkbook; values, formulas, fonts, colours, borders,
 // alignment, widths, outline groups and page setup go to it. Members that Excel types as object are
 // `dynamic` here, as the embedded interop types are, so callers can assign and read them freely.

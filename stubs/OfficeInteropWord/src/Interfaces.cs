@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.Office.Interop.Word: the interfaces and enums of Word's COM automation that
-// 008_DorraVan calls, and nothing more. They are marked [ComImport] like the real interop types only
+// DorraVan calls, and nothing more. They are marked [ComImport] like the real interop types only
 // so that the C# compiler lets callers omit `ref` and optional arguments, as it does for Word; the
 // objects behind them are the plain managed classes in Document.cs (no COM is involved).
 // Documents.Open/Open2002/OpenOld take one optional argument more than Word's, because two callers

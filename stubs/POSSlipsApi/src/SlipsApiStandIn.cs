@@ -1,5 +1,5 @@
-// Stand-in for the vendor's POS slip API that 003 POSPrintingQueue (QueueManager) polls: a web server on 127.0.0.1
-// that holds each venue's print queue and takes the printed reports. The shapes are 003's (POSSlipBuilder.Models,
+// Stand-in for the vendor's POS slip API that POSPrintingQueue (QueueManager) polls: a web server on 127.0.0.1
+// that holds each venue's print queue and takes the printed reports. The shapes are POSPrintingQueue's (POSSlipBuilder.Models,
 // POSPrintingQueue.Models):
 // - POST <base>/POSApp/Slips/GetPOSPrintingData?pVenueID=N, body: this machine's printer names (a JSON list of strings).
 //   Answers the venue's waiting jobs, {"SlipData":[...],"DocketData":[...],"CashDrawerData":[...]} (SlipData:

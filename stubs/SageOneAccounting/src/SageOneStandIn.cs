@@ -1,4 +1,4 @@
-// Stand-in for the Sage One Accounting API (version 2.0.0) that 018's accounting exports reach at the server's setting
+// Stand-in for the Sage One Accounting API (version 2.0.0) that BelraBex's accounting exports reach at the server's setting
 // SageOneUrl (SdlAccountingExports.getWebResponse, getSageID): an HTTP listener on 127.0.0.1 under /api/2.0.0/.
 // - POST <Entity>/Save?apikey=&companyid=<company> with a JSON object saves it for that company: an ID of 0 or none
 //   gets the entity's next ID, a known ID replaces the record; the answer is the saved object.

@@ -1,5 +1,5 @@
 // Stand-in for the vendor's Xero accounting interface (https://services.vendor.example/AccountingInterface/) and for
-// Xero's sign-in behind it, as 016's FennolioXeroInterface reaches them in its browser at the client's setting
+// Xero's sign-in behind it, as SharedUtils's FennolioXeroInterface reaches them in its browser at the client's setting
 // AccountingInterface (SemperSHD.config). An HTTP listener on 127.0.0.1 under /AccountingInterface/ serving the pages
 // whose elements the desk reads:
 // - ConnectXero.aspx?LO=<venue>&CompanyName=..&status=Connected|Disconnected&invoice=..: a venue that is connected goes

@@ -1,2 +1,0 @@
-// The client's text resources are SBase.SdlResources (001).
-global using SdlResources = SBase.SdlResources;

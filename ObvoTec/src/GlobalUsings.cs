@@ -1,0 +1,2 @@
+// The client's text resources are SBase.SdlResources (Base).
+global using SdlResources = SBase.SdlResources;

@@ -48,21 +48,21 @@ namespace BelraBex {
                 return;
             InspurESDInterface.ConnectionType esdConnectionType = ConnectionType.Network;
             if (signInvoice(pInvoice, pExpTransID, pTran, esdConnectionType)) {
-                List<SdhInvoice> sdhInvoiceList;
+                List<SdhInvoice> unsignedInvoices;
                 // Backlog invoices pass -1 as the credit-note id, so they go out as normal sales.
-                if (!GarletorCache.ListIsNullOrEmpty<SdhInvoice>(sdhInvoiceList = SdhInvoice.getUnsignedESDInvoices(GarletorCache.Interfaces.ESDStartDate))) {
-                    foreach (SdhInvoice pInvoice1 in sdhInvoiceList)
-                        signInvoice(pInvoice1, -1, (SdhTransaction)null, esdConnectionType);
+                if (!GarletorCache.ListIsNullOrEmpty<SdhInvoice>(unsignedInvoices = SdhInvoice.getUnsignedESDInvoices(GarletorCache.Interfaces.ESDStartDate))) {
+                    foreach (SdhInvoice unsignedInvoice in unsignedInvoices)
+                        signInvoice(unsignedInvoice, -1, (SdhTransaction)null, esdConnectionType);
                 }
                 // A positive credit-note id marks the transaction type CreditNote and negates the
                 // item prices.
-                if (!GarletorCache.ListIsNullOrEmpty<SdhInvoice>(sdhInvoiceList = SdhInvoice.getUnsignedESDCredNotes(GarletorCache.Interfaces.ESDStartDate))) {
-                    foreach (SdhInvoice pInvoice1 in sdhInvoiceList)
-                        signInvoice(pInvoice1, 1, (SdhTransaction)null, esdConnectionType);
+                if (!GarletorCache.ListIsNullOrEmpty<SdhInvoice>(unsignedInvoices = SdhInvoice.getUnsignedESDCredNotes(GarletorCache.Interfaces.ESDStartDate))) {
+                    foreach (SdhInvoice unsignedInvoice in unsignedInvoices)
+                        signInvoice(unsignedInvoice, 1, (SdhTransaction)null, esdConnectionType);
                 }
-                List<SdhTransaction> transactionList;
-                if (!GarletorCache.ListIsNullOrEmpty<SdhTransaction>(transactionList = SdhInvoice.getUnsignedESDWriteOffs(GarletorCache.Interfaces.ESDStartDate))) {
-                    foreach (SdhTransaction pWriteOffTran in transactionList)
+                List<SdhTransaction> unsignedWriteOffs;
+                if (!GarletorCache.ListIsNullOrEmpty<SdhTransaction>(unsignedWriteOffs = SdhInvoice.getUnsignedESDWriteOffs(GarletorCache.Interfaces.ESDStartDate))) {
+                    foreach (SdhTransaction pWriteOffTran in unsignedWriteOffs)
                         signInvoice(new SdhInvoice(pWriteOffTran.WriteOff_InvoiceID), -1, pWriteOffTran, esdConnectionType);
                 }
             }
@@ -122,22 +122,22 @@ namespace BelraBex {
                     data["Memo"] = (JToken)("Credit Note of Invoice #" + pInvoice.InvoiceID.ToString());
             }
             List<Structs.LevyInfo> pLevyInfo = SdhLevies.LoadAll(false);
-            JArray jarray = new JArray();
+            JArray items = new JArray();
             if (pWriteOffTran != null) {
                 // Only a zero or negative write-off amount is sent. A positive amount returns
                 // false without contacting the device.
                 if (pWriteOffTran.Amount > Decimal.Zero)
                     return false;
-                JArray jarray1 = new JArray();
+                JArray taxLabels = new JArray();
                 if (pWriteOffTran.Tax1 == Decimal.Zero)
-                    jarray1.Add((JToken)"D");
+                    taxLabels.Add((JToken)"D");
                 else
-                    jarray1.Add((JToken)"A");
+                    taxLabels.Add((JToken)"A");
                 // The net line is amount minus tax. For example, -116.00 with tax -16.00 gives
                 // -100.00.
-                decimal num1 = roundDecimal(pWriteOffTran.Amount - pWriteOffTran.Tax1);
-                decimal num2 = num1;
-                JObject jobject = new JObject()
+                decimal netAmount = roundDecimal(pWriteOffTran.Amount - pWriteOffTran.Tax1);
+                decimal num2 = netAmount;
+                JObject lineItem = new JObject()
                 {
                     ["ItemId"] = (JToken)pWriteOffTran.TransactionID,
                     ["Description"] = (JToken)pWriteOffTran.Comments,
@@ -145,12 +145,12 @@ namespace BelraBex {
                     ["Quantity"] = (JToken)1,
                     ["UnitPrice"] = (JToken)num2,
                     ["Discount"] = (JToken)0,
-                    ["TaxLabels"] = (JToken)jarray1,
-                    ["TotalAmount"] = (JToken)num1,
+                    ["TaxLabels"] = (JToken)taxLabels,
+                    ["TotalAmount"] = (JToken)netAmount,
                     ["isTaxInclusive"] = (JToken)false,
                     ["RRP"] = (JToken)0
                 };
-                jarray.Add((JToken)jobject);
+                items.Add((JToken)lineItem);
             } else {
                 for (int index = 0; index < pInvoice.Transactions.Count; ++index) {
                     // Levy lines are skipped here because they are folded into their source line
@@ -160,45 +160,45 @@ namespace BelraBex {
                         SdhProduct product = (SdhProduct)null;
                         if (pInvoice.Transactions[index].ProductID > 0)
                             product = GarletorCache.GetProduct(pInvoice.Transactions[index].ProductID);
-                        decimal num1 = 0M;
-                        decimal num2 = 0M;
-                        decimal num3 = 0M;
+                        decimal tourismLevy = 0M;
+                        decimal insuranceLevy = 0M;
+                        decimal vatAmount = 0M;
                         // Totals the levy lines linked to this transaction, sorting each into
-                        // insurance (num2), tourism (num1) or VAT (num3). A levy is matched by
+                        // insurance, tourism or VAT. A levy is matched by
                         // name or description, or by a percentage of 3, 1.5 or 16. Only the first
                         // levy definition that matches is used.
-                        for (int pLevyID = 0; pLevyID < pInvoice.Transactions.Count; ++pLevyID) {
-                            if (pInvoice.Transactions[pLevyID].LevyID > 0 && pInvoice.Transactions[pLevyID].LevySource_TransactionID == pInvoice.Transactions[index].TransactionID) {
-                                for (int index1 = 0; index1 < pLevyInfo.Count; ++index1) {
-                                    if (pLevyInfo[index1].mLevyID == pInvoice.Transactions[pLevyID].LevyID) {
-                                        string lower1 = pLevyInfo[index1].mName.ToLower();
-                                        string lower2 = pLevyInfo[index1].mDescription.ToLower();
+                        for (int levyTranIndex = 0; levyTranIndex < pInvoice.Transactions.Count; ++levyTranIndex) {
+                            if (pInvoice.Transactions[levyTranIndex].LevyID > 0 && pInvoice.Transactions[levyTranIndex].LevySource_TransactionID == pInvoice.Transactions[index].TransactionID) {
+                                for (int levyInfoIndex = 0; levyInfoIndex < pLevyInfo.Count; ++levyInfoIndex) {
+                                    if (pLevyInfo[levyInfoIndex].mLevyID == pInvoice.Transactions[levyTranIndex].LevyID) {
+                                        string levyName = pLevyInfo[levyInfoIndex].mName.ToLower();
+                                        string levyDescription = pLevyInfo[levyInfoIndex].mDescription.ToLower();
                                         Enums.LevyAmountTypes? mAmountType;
-                                        int num4;
-                                        if (!(lower1.Contains("insurance") | lower2.Contains("insurance"))) {
-                                            double mAmount = pLevyInfo[index1].mAmount;
-                                            mAmountType = pLevyInfo[index1].mAmountType;
+                                        int levyMatched;
+                                        if (!(levyName.Contains("insurance") | levyDescription.Contains("insurance"))) {
+                                            double mAmount = pLevyInfo[levyInfoIndex].mAmount;
+                                            mAmountType = pLevyInfo[levyInfoIndex].mAmountType;
                                             Enums.LevyAmountTypes levyAmountType = Enums.LevyAmountTypes.Percentage;
-                                            num4 = mAmountType.GetValueOrDefault() == levyAmountType & mAmountType.HasValue ? (mAmount == 3.0 ? 1 : 0) : 0;
+                                            levyMatched = mAmountType.GetValueOrDefault() == levyAmountType & mAmountType.HasValue ? (mAmount == 3.0 ? 1 : 0) : 0;
                                         } else
-                                            num4 = 1;
-                                        if (num4 != 0) {
-                                            num2 += pInvoice.Transactions[pLevyID].Amount;
+                                            levyMatched = 1;
+                                        if (levyMatched != 0) {
+                                            insuranceLevy += pInvoice.Transactions[levyTranIndex].Amount;
                                             break;
                                         }
-                                        if (!(lower1.Contains("tourism") | lower2.Contains("tourism"))) {
-                                            double mAmount = pLevyInfo[index1].mAmount;
-                                            mAmountType = pLevyInfo[index1].mAmountType;
+                                        if (!(levyName.Contains("tourism") | levyDescription.Contains("tourism"))) {
+                                            double mAmount = pLevyInfo[levyInfoIndex].mAmount;
+                                            mAmountType = pLevyInfo[levyInfoIndex].mAmountType;
                                             Enums.LevyAmountTypes levyAmountType = Enums.LevyAmountTypes.Percentage;
-                                            num4 = mAmountType.GetValueOrDefault() == levyAmountType & mAmountType.HasValue ? (mAmount == 1.5 ? 1 : 0) : 0;
+                                            levyMatched = mAmountType.GetValueOrDefault() == levyAmountType & mAmountType.HasValue ? (mAmount == 1.5 ? 1 : 0) : 0;
                                         } else
-                                            num4 = 1;
-                                        if (num4 != 0) {
-                                            num1 += pInvoice.Transactions[pLevyID].Amount;
+                                            levyMatched = 1;
+                                        if (levyMatched != 0) {
+                                            tourismLevy += pInvoice.Transactions[levyTranIndex].Amount;
                                             break;
                                         }
-                                        if ((lower1.Contains("vat") | lower2.Contains("vat")) || (pLevyInfo[index1].mAmount == 16.0 && pLevyInfo[index1].mAmountType == Enums.LevyAmountTypes.Percentage)) {
-                                            num3 += pInvoice.Transactions[pLevyID].Amount;
+                                        if ((levyName.Contains("vat") | levyDescription.Contains("vat")) || (pLevyInfo[levyInfoIndex].mAmount == 16.0 && pLevyInfo[levyInfoIndex].mAmountType == Enums.LevyAmountTypes.Percentage)) {
+                                            vatAmount += pInvoice.Transactions[levyTranIndex].Amount;
                                             break;
                                         }
                                         break;
@@ -206,60 +206,60 @@ namespace BelraBex {
                                 }
                             }
                         }
-                        JArray jarray1 = new JArray();
-                        if (num1 > Decimal.Zero)
-                            jarray1.Add((JToken)"T");
-                        if (num2 > Decimal.Zero)
-                            jarray1.Add((JToken)"I");
+                        JArray taxLabels = new JArray();
+                        if (tourismLevy > Decimal.Zero)
+                            taxLabels.Add((JToken)"T");
+                        if (insuranceLevy > Decimal.Zero)
+                            taxLabels.Add((JToken)"I");
                         // An explicit tax label on the transaction takes priority. Otherwise D is
                         // used when there is neither tax nor VAT, and A is used when there is.
                         if (!string.IsNullOrEmpty(pInvoice.Transactions[index].TaxLabel))
-                            jarray1.Add((JToken)pInvoice.Transactions[index].TaxLabel);
-                        else if (pInvoice.Transactions[index].Tax1 == Decimal.Zero && num3 == Decimal.Zero)
-                            jarray1.Add((JToken)"D");
+                            taxLabels.Add((JToken)pInvoice.Transactions[index].TaxLabel);
+                        else if (pInvoice.Transactions[index].Tax1 == Decimal.Zero && vatAmount == Decimal.Zero)
+                            taxLabels.Add((JToken)"D");
                         else
-                            jarray1.Add((JToken)"A");
+                            taxLabels.Add((JToken)"A");
                         // A quantity of zero or less is forced to 1. This changes the loaded
                         // transaction object and prevents division by zero below.
                         if (pInvoice.Transactions[index].Quantity <= 0)
                             pInvoice.Transactions[index].Quantity = 1;
-                        decimal num5 = pInvoice.Transactions[index].UnitPrice;
-                        if (num5 < Decimal.Zero)
-                            num5 *= Decimal.MinusOne;
+                        decimal unitPrice = pInvoice.Transactions[index].UnitPrice;
+                        if (unitPrice < Decimal.Zero)
+                            unitPrice *= Decimal.MinusOne;
                         // When no VAT levy line was found, the transaction's own Tax1 is used as
                         // the VAT amount.
-                        if (pInvoice.Transactions[index].Tax1 != Decimal.Zero && num3 == Decimal.Zero)
-                            num3 = pInvoice.Transactions[index].Tax1;
-                        if (num3 < Decimal.Zero)
-                            num3 *= Decimal.MinusOne;
+                        if (pInvoice.Transactions[index].Tax1 != Decimal.Zero && vatAmount == Decimal.Zero)
+                            vatAmount = pInvoice.Transactions[index].Tax1;
+                        if (vatAmount < Decimal.Zero)
+                            vatAmount *= Decimal.MinusOne;
                         // The net unit price is unit price minus VAT per unit. For example, a unit
                         // price of 116.00 with VAT 32.00 over 2 units gives 100.00.
-                        decimal num6 = roundDecimal(num5 - num3 / (Decimal)pInvoice.Transactions[index].Quantity);
-                        decimal num7 = num6;
+                        decimal netUnitPrice = roundDecimal(unitPrice - vatAmount / (Decimal)pInvoice.Transactions[index].Quantity);
+                        decimal num7 = netUnitPrice;
                         // Each unit is sent as a separate item with quantity 1.
-                        for (int index1 = 0; index1 < pInvoice.Transactions[index].Quantity; ++index1) {
-                            JObject jobject = new JObject()
+                        for (int unit = 0; unit < pInvoice.Transactions[index].Quantity; ++unit) {
+                            JObject lineItem = new JObject()
                             {
                                 ["ItemId"] = (JToken)pInvoice.Transactions[index].TransactionID,
                                 ["Description"] = (JToken)pInvoice.Transactions[index].Comments,
                                 ["BarCode"] = (JToken)(product != (SdhProduct)null ? product.BarCode : ""),
                                 ["Quantity"] = (JToken)1,
-                                ["UnitPrice"] = (JToken)((pCreditNoteTransID > 0 ? -1M : 1M) * num6),
+                                ["UnitPrice"] = (JToken)((pCreditNoteTransID > 0 ? -1M : 1M) * netUnitPrice),
                                 ["Discount"] = (JToken)0,
-                                ["TaxLabels"] = (JToken)jarray1,
+                                ["TaxLabels"] = (JToken)taxLabels,
                                 ["TotalAmount"] = (JToken)((pCreditNoteTransID > 0 ? -1M : 1M) * num7),
                                 ["isTaxInclusive"] = (JToken)false,
                                 ["RRP"] = (JToken)(product != (SdhProduct)null ? product.RRP : Decimal.Zero)
                             };
-                            jarray.Add((JToken)jobject);
+                            items.Add((JToken)lineItem);
                         }
                     }
                 }
             }
-            data["Items"] = (JToken)jarray;
+            data["Items"] = (JToken)items;
             // When nothing qualifies to be sent, the invoice is marked as printed and saved
             // without contacting the device, so it drops out of the unsigned lists.
-            if (jarray == null || jarray.Count <= 0) {
+            if (items == null || items.Count <= 0) {
                 pInvoice.ESDPrinted = true;
                 string pError;
                 return pInvoice.SaveInvoice(pInvoice.UserID, out pError);
@@ -272,26 +272,26 @@ namespace BelraBex {
                 int startIndex = request.IndexOf("{");
                 request = request.Substring(startIndex);
                 request = request.Substring(0, request.LastIndexOf("}") + 1);
-                JObject jobject;
+                JObject reply;
                 try {
-                    jobject = JObject.Parse(request);
+                    reply = JObject.Parse(request);
                 } catch (Exception ex) {
                     Utils.WriteLog(ex, (Utils.LogType)6);
                     return false;
                 }
-                if ((object)jobject["VerificationQRCode"] != null && (object)jobject["InvoiceCode"] != null && (object)jobject["InvoiceNumber"] != null) {
+                if ((object)reply["VerificationQRCode"] != null && (object)reply["InvoiceCode"] != null && (object)reply["InvoiceNumber"] != null) {
                     int pWriteOffTransactionId = pWriteOffTran != null ? pWriteOffTran.TransactionID : -1;
-                    JToken jtoken = jobject["VerificationQRCode"];
-                    string pVerificationQRCode = jtoken == null ? null : jtoken.ToString();
-                    jtoken = jobject["InvoiceCode"];
-                    string pESDInvoiceCode = jtoken == null ? null : jtoken.ToString();
-                    jtoken = jobject["InvoiceNumber"];
-                    string pESDInvoiceNumber = jtoken == null ? null : jtoken.ToString();
-                    jtoken = jobject["FiscalCode"];
+                    JToken replyField = reply["VerificationQRCode"];
+                    string pVerificationQRCode = replyField == null ? null : replyField.ToString();
+                    replyField = reply["InvoiceCode"];
+                    string pESDInvoiceCode = replyField == null ? null : replyField.ToString();
+                    replyField = reply["InvoiceNumber"];
+                    string pESDInvoiceNumber = replyField == null ? null : replyField.ToString();
+                    replyField = reply["FiscalCode"];
                     // FiscalCode may be missing from the reply, in which case no fiscal code is stored.
-                    string pESDCode = jtoken == null ? null : jtoken.ToString();
-                    int num = pCreditNoteTransID > 0 ? 1 : 0;
-                    return SdhInvoice.UpdateESDConfirmation(pInvoice.InvoiceID, pVerificationQRCode, pESDInvoiceCode, pESDInvoiceNumber, pESDCode, num != 0, pWriteOffTransactionId);
+                    string pESDCode = replyField == null ? null : replyField.ToString();
+                    int isCreditNote = pCreditNoteTransID > 0 ? 1 : 0;
+                    return SdhInvoice.UpdateESDConfirmation(pInvoice.InvoiceID, pVerificationQRCode, pESDInvoiceCode, pESDInvoiceNumber, pESDCode, isCreditNote != 0, pWriteOffTransactionId);
                 }
             }
             return false;
@@ -308,35 +308,35 @@ namespace BelraBex {
             try {
                 JObject esdStatus;
                 if ((object)(esdStatus = getESDStatus(InspurESDInterface.ConnectionType.Network)) != null) {
-                    List<string> stringList1 = new List<string>();
+                    List<string> taxLabels = new List<string>();
                     if ((object)esdStatus["TaxInfo"] != null) {
-                        foreach (JToken jtoken1 in (IEnumerable<JToken>)esdStatus["TaxInfo"]) {
-                            if ((object)jtoken1[(object)"Category"] != null) {
-                                foreach (JToken jtoken2 in (IEnumerable<JToken>)jtoken1[(object)"Category"]) {
-                                    string str = (object)jtoken2[(object)"TaxLabel"] == null ? "" : jtoken2[(object)"TaxLabel"].ToString();
-                                    if (!string.IsNullOrEmpty(str) && !stringList1.Contains(str))
-                                        stringList1.Add(str);
+                        foreach (JToken taxInfo in (IEnumerable<JToken>)esdStatus["TaxInfo"]) {
+                            if ((object)taxInfo[(object)"Category"] != null) {
+                                foreach (JToken category in (IEnumerable<JToken>)taxInfo[(object)"Category"]) {
+                                    string taxLabel = (object)category[(object)"TaxLabel"] == null ? "" : category[(object)"TaxLabel"].ToString();
+                                    if (!string.IsNullOrEmpty(taxLabel) && !taxLabels.Contains(taxLabel))
+                                        taxLabels.Add(taxLabel);
                                 }
                             }
                         }
                     }
                     pMessage = string.Empty;
-                    if (!stringList1.Contains("A")) {
+                    if (!taxLabels.Contains("A")) {
                         if (!string.IsNullOrEmpty(pMessage))
                             pMessage += "\r\n";
                         pMessage += "Standard tax rate";
                     }
-                    if (!stringList1.Contains("D")) {
+                    if (!taxLabels.Contains("D")) {
                         if (!string.IsNullOrEmpty(pMessage))
                             pMessage += "\r\n";
                         pMessage += "Exempt tax rate";
                     }
-                    if (!stringList1.Contains("I")) {
+                    if (!taxLabels.Contains("I")) {
                         if (!string.IsNullOrEmpty(pMessage))
                             pMessage += "\r\n";
                         pMessage += "Insurance tax rate";
                     }
-                    if (!stringList1.Contains("T")) {
+                    if (!taxLabels.Contains("T")) {
                         if (!string.IsNullOrEmpty(pMessage))
                             pMessage += "\r\n";
                         pMessage += "Tourism tax rate";
@@ -383,28 +383,28 @@ namespace BelraBex {
         /// Only the network path sends anything; any other connection type returns an empty string.
         /// </summary>
         private static string doRequest(JObject pData, InspurESDInterface.ConnectionType pConnectionType, byte pCommandID) {
-            string str = GarletorCache.ConvertJsonToString((object)pData);
-            Utils.WriteLog(str, (Utils.LogType)6);
-            string str1 = string.Empty;
+            string requestJson = GarletorCache.ConvertJsonToString((object)pData);
+            Utils.WriteLog(requestJson, (Utils.LogType)6);
+            string response = string.Empty;
             if (pConnectionType == InspurESDInterface.ConnectionType.Network) {
                 try {
-                    byte[] bytes1 = Encoding.UTF8.GetBytes(str);
-                    byte[] bytes2 = BitConverter.GetBytes(bytes1.Length);
+                    byte[] payload = Encoding.UTF8.GetBytes(requestJson);
+                    byte[] payloadLength = BitConverter.GetBytes(payload.Length);
                     if (BitConverter.IsLittleEndian)
-                        Array.Reverse((Array)bytes2);
+                        Array.Reverse((Array)payloadLength);
                     List<byte> lstBytes = new List<byte>();
                     lstBytes.Add((byte)26);
                     lstBytes.Add((byte)93);
                     lstBytes.Add(pCommandID);
-                    for (int index = 0; index < bytes2.Length; ++index)
-                        lstBytes.Add(bytes2[index]);
-                    for (int index = 0; index < bytes1.Length; ++index)
-                        lstBytes.Add(bytes1[index]);
-                    byte[] bytes3 = cal_crc(lstBytes.ToArray(), lstBytes.ToArray().Length);
+                    for (int index = 0; index < payloadLength.Length; ++index)
+                        lstBytes.Add(payloadLength[index]);
+                    for (int index = 0; index < payload.Length; ++index)
+                        lstBytes.Add(payload[index]);
+                    byte[] crcBytes = cal_crc(lstBytes.ToArray(), lstBytes.ToArray().Length);
                     if (BitConverter.IsLittleEndian)
-                        Array.Reverse((Array)bytes3);
-                    for (int index = 0; index < bytes3.Length; ++index)
-                        lstBytes.Add(bytes3[index]);
+                        Array.Reverse((Array)crcBytes);
+                    for (int index = 0; index < crcBytes.Length; ++index)
+                        lstBytes.Add(crcBytes[index]);
                     IPAddress address = IPAddress.Parse(GarletorCache.Interfaces.ESDHostName);
                     IPEndPoint pEP = new IPEndPoint(address, GarletorCache.Interfaces.ESDPort);
                     using (Socket socket = new Socket(address.AddressFamily, SocketType.Stream, ProtocolType.Tcp)) {
@@ -414,15 +414,15 @@ namespace BelraBex {
                         // sleeps 500 ms so more of the reply can arrive, and reads whatever is
                         // available in a single receive. A reply still arriving after that is cut
                         // short.
-                        long num2 = 120000;
+                        long timeoutMilliseconds = 120000;
                         Stopwatch stopwatch = new Stopwatch();
                         stopwatch.Start();
-                        while (stopwatch.ElapsedMilliseconds <= num2) {
+                        while (stopwatch.ElapsedMilliseconds <= timeoutMilliseconds) {
                             if (socket.Available > 0) {
                                 Thread.Sleep(500);
                                 byte[] buffer = new byte[socket.Available];
                                 socket.Receive(buffer);
-                                str1 = Encoding.UTF8.GetString(buffer);
+                                response = Encoding.UTF8.GetString(buffer);
                                 break;
                             }
                         }
@@ -433,9 +433,9 @@ namespace BelraBex {
                     Utils.WriteLog(ex, (Utils.LogType)6);
                 }
             }
-            if (!string.IsNullOrEmpty(str1))
-                Utils.WriteLog(str1, (Utils.LogType)6);
-            return str1;
+            if (!string.IsNullOrEmpty(response))
+                Utils.WriteLog(response, (Utils.LogType)6);
+            return response;
         }
 
         /// <summary>
@@ -444,25 +444,25 @@ namespace BelraBex {
         /// machines.
         /// </summary>
         private static byte[] cal_crc(byte[] ptr, int len) {
-            int num = 0;
-            for (int index1 = 0; index1 < len; ++index1) {
-                for (byte index2 = 128; index2 > (byte)0; index2 /= (byte)2) {
-                    if ((num & 32768) != 0) {
-                        num = num * 2 ^ 98309;
+            int crc = 0;
+            for (int byteIndex = 0; byteIndex < len; ++byteIndex) {
+                for (byte bitMask = 128; bitMask > (byte)0; bitMask /= (byte)2) {
+                    if ((crc & 32768) != 0) {
+                        crc = crc * 2 ^ 98309;
                     } else {
-                        num *= 2;
+                        crc *= 2;
                     }
-                    if (((int)ptr[index1] & (int)index2) != 0)
-                        num ^= 98309;
+                    if (((int)ptr[byteIndex] & (int)bitMask) != 0)
+                        crc ^= 98309;
                 }
             }
-            byte[] bytes = BitConverter.GetBytes(num);
-            byte[] numArray = new byte[2];
+            byte[] bytes = BitConverter.GetBytes(crc);
+            byte[] lowBytes = new byte[2];
             if (bytes != null && bytes.Length > 2) {
                 for (int index = 0; index < 2; ++index)
-                    numArray[index] = bytes[index];
+                    lowBytes[index] = bytes[index];
             }
-            return numArray;
+            return lowBytes;
         }
 
         private static void startListening(SerialPort pSerialPort) {

@@ -136,14 +136,13 @@ namespace BelraBex {
                 // The net line is amount minus tax. For example, -116.00 with tax -16.00 gives
                 // -100.00.
                 decimal netAmount = roundDecimal(pWriteOffTran.Amount - pWriteOffTran.Tax1);
-                decimal num2 = netAmount;
                 JObject lineItem = new JObject()
                 {
                     ["ItemId"] = (JToken)pWriteOffTran.TransactionID,
                     ["Description"] = (JToken)pWriteOffTran.Comments,
                     ["BarCode"] = (JToken)"",
                     ["Quantity"] = (JToken)1,
-                    ["UnitPrice"] = (JToken)num2,
+                    ["UnitPrice"] = (JToken)netAmount,
                     ["Discount"] = (JToken)0,
                     ["TaxLabels"] = (JToken)taxLabels,
                     ["TotalAmount"] = (JToken)netAmount,
@@ -235,7 +234,6 @@ namespace BelraBex {
                         // The net unit price is unit price minus VAT per unit. For example, a unit
                         // price of 116.00 with VAT 32.00 over 2 units gives 100.00.
                         decimal netUnitPrice = roundDecimal(unitPrice - vatAmount / (Decimal)pInvoice.Transactions[index].Quantity);
-                        decimal num7 = netUnitPrice;
                         // Each unit is sent as a separate item with quantity 1.
                         for (int unit = 0; unit < pInvoice.Transactions[index].Quantity; ++unit) {
                             JObject lineItem = new JObject()
@@ -247,7 +245,7 @@ namespace BelraBex {
                                 ["UnitPrice"] = (JToken)((pCreditNoteTransID > 0 ? -1M : 1M) * netUnitPrice),
                                 ["Discount"] = (JToken)0,
                                 ["TaxLabels"] = (JToken)taxLabels,
-                                ["TotalAmount"] = (JToken)((pCreditNoteTransID > 0 ? -1M : 1M) * num7),
+                                ["TotalAmount"] = (JToken)((pCreditNoteTransID > 0 ? -1M : 1M) * netUnitPrice),
                                 ["isTaxInclusive"] = (JToken)false,
                                 ["RRP"] = (JToken)(product != (SdhProduct)null ? product.RRP : Decimal.Zero)
                             };

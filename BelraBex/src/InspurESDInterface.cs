@@ -80,7 +80,7 @@ namespace BelraBex {
             InspurESDInterface.SaleType pSaleType = InspurESDInterface.SaleType.Cash;
             InspurESDInterface.PaymentMode pPaymentMode = InspurESDInterface.PaymentMode.Cash;
             if (GarletorCache.IsLordaliaPC())
-                Utils.WriteLog("pInvoice - " + GarletorCache.ConvertJsonToString((object)pInvoice), (Utils.LogType)13);
+                Utils.WriteLog("pInvoice - " + GarletorCache.ConvertJsonToString((object)pInvoice), Utils.LogType.Debug);
             JObject data = new JObject()
             {
                 ["PosSerialNumber"] = (JToken)GarletorCache.Interfaces.ESDPosSerialNumber,
@@ -274,7 +274,7 @@ namespace BelraBex {
                 try {
                     reply = JObject.Parse(request);
                 } catch (Exception ex) {
-                    Utils.WriteLog(ex, (Utils.LogType)6);
+                    Utils.WriteLog(ex, Utils.LogType.API);
                     return false;
                 }
                 if ((object)reply["VerificationQRCode"] != null && (object)reply["InvoiceCode"] != null && (object)reply["InvoiceNumber"] != null) {
@@ -343,7 +343,7 @@ namespace BelraBex {
                         pMessage = "Property not registered for the following tax rates:\r\n" + pMessage;
                 }
             } catch (Exception ex) {
-                Utils.WriteLog(ex, (Utils.LogType)5);
+                Utils.WriteLog(ex, Utils.LogType.System);
             }
             return string.IsNullOrEmpty(pMessage);
         }
@@ -369,7 +369,7 @@ namespace BelraBex {
                 try {
                     return JObject.Parse(request);
                 } catch (Exception ex) {
-                    Utils.WriteLog(ex, (Utils.LogType)6);
+                    Utils.WriteLog(ex, Utils.LogType.API);
                 }
             }
             return (JObject)null;
@@ -382,7 +382,7 @@ namespace BelraBex {
         /// </summary>
         private static string doRequest(JObject pData, InspurESDInterface.ConnectionType pConnectionType, byte pCommandID) {
             string requestJson = GarletorCache.ConvertJsonToString((object)pData);
-            Utils.WriteLog(requestJson, (Utils.LogType)6);
+            Utils.WriteLog(requestJson, Utils.LogType.API);
             string response = string.Empty;
             if (pConnectionType == InspurESDInterface.ConnectionType.Network) {
                 try {
@@ -428,11 +428,11 @@ namespace BelraBex {
                         socket.Shutdown(SocketShutdown.Both);
                     }
                 } catch (Exception ex) {
-                    Utils.WriteLog(ex, (Utils.LogType)6);
+                    Utils.WriteLog(ex, Utils.LogType.API);
                 }
             }
             if (!string.IsNullOrEmpty(response))
-                Utils.WriteLog(response, (Utils.LogType)6);
+                Utils.WriteLog(response, Utils.LogType.API);
             return response;
         }
 
@@ -477,9 +477,9 @@ namespace BelraBex {
             try {
                 pSocket.Send(Encoding.ASCII.GetBytes(pData));
             } catch (Exception ex) {
-                Utils.WriteLog(ex, (Utils.LogType)6);
+                Utils.WriteLog(ex, Utils.LogType.API);
             }
-            Utils.WriteLog("RequestData: " + pData, (Utils.LogType)6);
+            Utils.WriteLog("RequestData: " + pData, Utils.LogType.API);
         }
 
         private static string getSocketData(Socket pSocket) {
@@ -491,10 +491,10 @@ namespace BelraBex {
                     // through as NUL characters.
                     pSocket.Receive(buffer);
                     s = Encoding.ASCII.GetString(buffer);
-                    Utils.WriteLog("ResponseData: " + s, (Utils.LogType)6);
+                    Utils.WriteLog("ResponseData: " + s, Utils.LogType.API);
                 }
             } catch (Exception ex) {
-                Utils.WriteLog(ex, (Utils.LogType)6);
+                Utils.WriteLog(ex, Utils.LogType.API);
             }
             return s;
         }

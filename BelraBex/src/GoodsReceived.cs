@@ -17,7 +17,7 @@ namespace BelraBex
         /// </summary>
         public static List<GoodsReceivedListDetails> GetGoodsReceivedList(int pSupplierID, DateTime pStartDate, DateTime pEndDate, bool pShowReturns)
         {
-            List<GoodsReceivedListDetails> list = new List<GoodsReceivedListDetails>();
+            List<GoodsReceivedListDetails> goodsReceivedList = new List<GoodsReceivedListDetails>();
             try
             {
                 // Every listing first removes headers that never had totals written to them
@@ -57,19 +57,19 @@ namespace BelraBex
                             // The LEFT JOIN returns one row per returned detail, so an order with
                             // several returns appears repeatedly. Only its first row is kept, in
                             // date order.
-                            bool flag = false;
-                            string str = databaseHandler.SQLGetString(dr, 0);
-                            for (int index = 0; index < list.Count; ++index)
+                            bool alreadyListed = false;
+                            string orderNumber = databaseHandler.SQLGetString(dr, 0);
+                            for (int index = 0; index < goodsReceivedList.Count; ++index)
                             {
-                                if (list[index].OrderNumber == str)
+                                if (goodsReceivedList[index].OrderNumber == orderNumber)
                                 {
-                                    flag = true;
+                                    alreadyListed = true;
                                     break;
                                 }
                             }
-                            if (!flag)
+                            if (!alreadyListed)
                             {
-                                receivedListDetails.OrderNumber = str;
+                                receivedListDetails.OrderNumber = orderNumber;
                                 receivedListDetails.DateReceived = databaseHandler.SQLGetDateTime(dr, 1);
                                 receivedListDetails.AccountID = databaseHandler.SQLGetId(dr, 2);
                                 receivedListDetails.AccountName = GarletorCache.GetAccountName(receivedListDetails.AccountID);
@@ -82,7 +82,7 @@ namespace BelraBex
                                 // With pShowReturns set, only orders that have at least one return
                                 // are listed. Otherwise every order is listed.
                                 if (!pShowReturns || receivedListDetails.IsReturned)
-                                    list.Add(receivedListDetails);
+                                    goodsReceivedList.Add(receivedListDetails);
                             }
                         }
                     }
@@ -93,7 +93,7 @@ namespace BelraBex
                 Utils.WriteLog(ex);
                 throw new Exception("Could not get goods received list data", ex);
             }
-            return list;
+            return goodsReceivedList;
         }
 
         /// <summary>
@@ -137,10 +137,10 @@ namespace BelraBex
                         {
                             int pProductID = databaseHandler.SQLGetId(dr, 0);
                             // A null quantity reverses nothing, because it counts as zero.
-                            decimal num1 = dr.IsDBNull(1) ? new decimal(0) : Convert.ToDecimal(dr[1]);
+                            decimal quantity = dr.IsDBNull(1) ? new decimal(0) : Convert.ToDecimal(dr[1]);
                             int pStorageAreaID = databaseHandler.SQLGetId(dr, 2);
-                            decimal pChange = num1 * new decimal(-1);
-                            decimal pQuantityChange = num1 * new decimal(-1);
+                            decimal pChange = quantity * new decimal(-1);
+                            decimal pQuantityChange = quantity * new decimal(-1);
 
                             SdhProduct.UpdateStockOnHand(pProductID, pStorageAreaID, pChange, pQuantityChange, false, pActiveUserID, 0M, "", "", -1);
                         }
@@ -424,29 +424,29 @@ namespace BelraBex
 
             public bool Save(string pOldOrderNumber)
             {
-                bool flag;
-                string str;
+                bool saved;
+                string sql;
                 // An existing row under the old number, or an unchanged number, selects UPDATE
                 // keyed on the old number. Otherwise a new row is inserted with a
                 // sequence-generated header ID. Numeric values go in through ToString with the
                 // invariant culture, so a decimal comma never ends up in the SQL.
                 if (Utils.CountRows("SdlGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false)) > 0 || pOldOrderNumber == this.mOrderNumber)
-                    str = "UPDATE SdlGoodsReceivedHeader SET OrderNumber=" + Utils.SQLString(this.mOrderNumber, false) + ",InvoiceNumber=" + Utils.SQLString(this.mInvoiceNumber, true) + ",SupplierID=" + Utils.SQLSetIdStr(this.mSupplier.accountID) + ",VenueAccountNumber=" + Utils.SQLString(this.mVenueAccountNumber, false) + ",ReceivingUserID=" + Utils.SQLSetIdStr(this.mUserID) + ",StorageAreaID=" + Utils.SQLSetIdStr(this.mStorageAreaID) + ",InvoiceTaxPerc=" + this.mTaxPercentage.ToString(CultureInfo.InvariantCulture) + ",DiscountAmount=" + this.mSupplierDiscount.ToString(CultureInfo.InvariantCulture) + ",DiscountIncTax=" + DatabaseHandler.SQLBoolean(this.mDiscountInclTax) + ",DeliveryCost=" + this.mDeliveryCost.ToString(CultureInfo.InvariantCulture) + ",InvoiceInclTax=" + DatabaseHandler.SQLBoolean(this.mInvoiceInclTax) + ",DeliveryCostInclTax=" + DatabaseHandler.SQLBoolean(this.mDeliveryInclTax) + ",DeliveryCostTaxAmount=" + this.mDeliveryTaxAmount.ToString(CultureInfo.InvariantCulture) + ",CurrencyNumber=" + Utils.SQLSetIdStr(this.CurrencyNumber) + ",ForeignRate=" + this.ForeignRate.ToString(CultureInfo.InvariantCulture) + ",SupplierContactID=" + Utils.SQLSetIdStr(this.mSupplierContactID) + ",SupplierContactTelNo=" + Utils.SQLString(this.mContactTel, true) + ",SupplierContactCellNo=" + Utils.SQLString(this.mContactCell, true) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                    sql = "UPDATE SdlGoodsReceivedHeader SET OrderNumber=" + Utils.SQLString(this.mOrderNumber, false) + ",InvoiceNumber=" + Utils.SQLString(this.mInvoiceNumber, true) + ",SupplierID=" + Utils.SQLSetIdStr(this.mSupplier.accountID) + ",VenueAccountNumber=" + Utils.SQLString(this.mVenueAccountNumber, false) + ",ReceivingUserID=" + Utils.SQLSetIdStr(this.mUserID) + ",StorageAreaID=" + Utils.SQLSetIdStr(this.mStorageAreaID) + ",InvoiceTaxPerc=" + this.mTaxPercentage.ToString(CultureInfo.InvariantCulture) + ",DiscountAmount=" + this.mSupplierDiscount.ToString(CultureInfo.InvariantCulture) + ",DiscountIncTax=" + DatabaseHandler.SQLBoolean(this.mDiscountInclTax) + ",DeliveryCost=" + this.mDeliveryCost.ToString(CultureInfo.InvariantCulture) + ",InvoiceInclTax=" + DatabaseHandler.SQLBoolean(this.mInvoiceInclTax) + ",DeliveryCostInclTax=" + DatabaseHandler.SQLBoolean(this.mDeliveryInclTax) + ",DeliveryCostTaxAmount=" + this.mDeliveryTaxAmount.ToString(CultureInfo.InvariantCulture) + ",CurrencyNumber=" + Utils.SQLSetIdStr(this.CurrencyNumber) + ",ForeignRate=" + this.ForeignRate.ToString(CultureInfo.InvariantCulture) + ",SupplierContactID=" + Utils.SQLSetIdStr(this.mSupplierContactID) + ",SupplierContactTelNo=" + Utils.SQLString(this.mContactTel, true) + ",SupplierContactCellNo=" + Utils.SQLString(this.mContactCell, true) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                 else
                 {
                     // The contact is constructed but the result is never used.
                     new SdlContact(this.mSupplier.defaultContactID);
-                    str = "INSERT INTO SdlGoodsReceivedHeader (GoodsReceivedHeaderID,OrderNumber,InvoiceNumber,SupplierID,VenueAccountNumber,DateTimeReceived,ReceivingUserID,StorageAreaID,InvoiceTaxPerc,DiscountAmount,DiscountIncTax,DeliveryCost,InvoiceInclTax,DeliveryCostInclTax,DeliveryCostTaxAmount,CurrencyNumber,ForeignRate,SupplierContactID,SupplierContactTelNo,SupplierContactCellNo) VALUES (" + SdlSequence.GetNextValue("SdlGoodsReceivedHeader").ToString() + "," + Utils.SQLString(this.mOrderNumber, false) + "," + Utils.SQLString(this.mInvoiceNumber, true) + "," + Utils.SQLSetIdStr(this.mSupplier.accountID) + "," + Utils.SQLString(this.mVenueAccountNumber, false) + ",@Date," + Utils.SQLSetIdStr(this.mUserID) + "," + Utils.SQLSetIdStr(this.mStorageAreaID) + "," + this.mTaxPercentage.ToString(CultureInfo.InvariantCulture) + "," + this.mSupplierDiscount.ToString(CultureInfo.InvariantCulture) + "," + DatabaseHandler.SQLBoolean(this.mDiscountInclTax) + "," + this.mDeliveryCost.ToString(CultureInfo.InvariantCulture) + "," + DatabaseHandler.SQLBoolean(this.mInvoiceInclTax) + "," + DatabaseHandler.SQLBoolean(this.mDeliveryInclTax) + "," + this.mDeliveryTaxAmount.ToString(CultureInfo.InvariantCulture) + "," + Utils.SQLSetIdStr(this.CurrencyNumber) + "," + this.ForeignRate.ToString(CultureInfo.InvariantCulture) + "," + Utils.SQLSetIdStr(this.mSupplierContactID) + "," + Utils.SQLString(this.mContactTel, true) + "," + Utils.SQLString(this.mContactCell, true) + ")";
+                    sql = "INSERT INTO SdlGoodsReceivedHeader (GoodsReceivedHeaderID,OrderNumber,InvoiceNumber,SupplierID,VenueAccountNumber,DateTimeReceived,ReceivingUserID,StorageAreaID,InvoiceTaxPerc,DiscountAmount,DiscountIncTax,DeliveryCost,InvoiceInclTax,DeliveryCostInclTax,DeliveryCostTaxAmount,CurrencyNumber,ForeignRate,SupplierContactID,SupplierContactTelNo,SupplierContactCellNo) VALUES (" + SdlSequence.GetNextValue("SdlGoodsReceivedHeader").ToString() + "," + Utils.SQLString(this.mOrderNumber, false) + "," + Utils.SQLString(this.mInvoiceNumber, true) + "," + Utils.SQLSetIdStr(this.mSupplier.accountID) + "," + Utils.SQLString(this.mVenueAccountNumber, false) + ",@Date," + Utils.SQLSetIdStr(this.mUserID) + "," + Utils.SQLSetIdStr(this.mStorageAreaID) + "," + this.mTaxPercentage.ToString(CultureInfo.InvariantCulture) + "," + this.mSupplierDiscount.ToString(CultureInfo.InvariantCulture) + "," + DatabaseHandler.SQLBoolean(this.mDiscountInclTax) + "," + this.mDeliveryCost.ToString(CultureInfo.InvariantCulture) + "," + DatabaseHandler.SQLBoolean(this.mInvoiceInclTax) + "," + DatabaseHandler.SQLBoolean(this.mDeliveryInclTax) + "," + this.mDeliveryTaxAmount.ToString(CultureInfo.InvariantCulture) + "," + Utils.SQLSetIdStr(this.CurrencyNumber) + "," + this.ForeignRate.ToString(CultureInfo.InvariantCulture) + "," + Utils.SQLSetIdStr(this.mSupplierContactID) + "," + Utils.SQLString(this.mContactTel, true) + "," + Utils.SQLString(this.mContactCell, true) + ")";
                 }
                 try
                 {
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
-                        databaseHandler.CreateCommand(str, null);
+                        databaseHandler.CreateCommand(sql, null);
                         // @Date is only referenced by the INSERT. On UPDATE, DateTimeReceived
                         // keeps its stored value.
                         databaseHandler.AddParameter("@Date", DbType.DateTime, this.mDeliveryDate, ParameterDirection.Input);
-                        flag = databaseHandler.ExecuteNonQuery() > 0;
+                        saved = databaseHandler.ExecuteNonQuery() > 0;
                     }
                 }
                 catch (Exception ex)
@@ -459,17 +459,17 @@ namespace BelraBex
                 // its children on the old one.
                 if (pOldOrderNumber != this.mOrderNumber)
                     this.changeOrderNumber(pOldOrderNumber, this.mOrderNumber);
-                return flag;
+                return saved;
             }
 
             private void changeOrderNumber(string pOldOrderNumber, string pNewOrderNumber)
             {
-                string str1 = "UPDATE SdlGoodsOnHand SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                string onHandSql = "UPDATE SdlGoodsOnHand SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                 try
                 {
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
-                        databaseHandler.CreateCommand(str1, null);
+                        databaseHandler.CreateCommand(onHandSql, null);
                         // @Date is added to the command but the statement does not use it.
                         databaseHandler.AddParameter("@Date", DbType.DateTime, DateTime.Now, ParameterDirection.Input);
                         databaseHandler.ExecuteNonQuery();
@@ -479,12 +479,12 @@ namespace BelraBex
                 {
                     throw new Exception("Could not update OrderNumber", ex);
                 }
-                string str2 = "UPDATE SdlGoodsReceivedDetail SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
+                string detailSql = "UPDATE SdlGoodsReceivedDetail SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                 try
                 {
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
-                        databaseHandler.CreateCommand(str2, null);
+                        databaseHandler.CreateCommand(detailSql, null);
                         databaseHandler.AddParameter("@Date", DbType.DateTime, DateTime.Now, ParameterDirection.Input);
                         databaseHandler.ExecuteNonQuery();
                     }
@@ -497,7 +497,7 @@ namespace BelraBex
 
             public static bool UpdateOrderTotals(string pOrderNumber, double pOrderTotal, double pOrderTaxTotal)
             {
-                bool flag;
+                bool updated;
                 // The totals are passed as doubles under DbType.Decimal. This is the call that
                 // makes a header survive the InvoiceAmount-null cleanup done during listing.
                 string sql = "UPDATE SdlGoodsReceivedHeader SET InvoiceAmount=@InvoiceAmount,InvTaxTotal=@InvTaxTotal WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
@@ -510,13 +510,13 @@ namespace BelraBex
                         databaseHandler.AddParameter("@InvTaxTotal", DbType.Decimal, pOrderTaxTotal, ParameterDirection.Input);
                         databaseHandler.ExecuteNonQuery();
                     }
-                    flag = true;
+                    updated = true;
                 }
                 catch (Exception ex)
                 {
                     throw new Exception("Could not update Header", ex);
                 }
-                return flag;
+                return updated;
             }
 
             /// <summary>
@@ -552,7 +552,7 @@ namespace BelraBex
             /// </summary>
             internal static bool HasGRVForAccount(int pAccountID)
             {
-                bool flag = false;
+                bool hasGRV = false;
                 string sql = "SELECT COUNT(OrderNumber) FROM SdlGoodsReceivedHeader WHERE SupplierID=" + pAccountID.ToString();
                 using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
@@ -560,10 +560,10 @@ namespace BelraBex
                     using (DbDataReader dr = databaseHandler.ExecuteReader())
                     {
                         if (dr.Read())
-                            flag = databaseHandler.SQLGetId(dr, 0) > 0;
+                            hasGRV = databaseHandler.SQLGetId(dr, 0) > 0;
                     }
                 }
-                return flag;
+                return hasGRV;
             }
 
             /// <summary>
@@ -572,7 +572,7 @@ namespace BelraBex
             /// </summary>
             public static bool DeleteGRVHeader(string pOrderNumber)
             {
-                bool flag = false;
+                bool deleted = false;
                 try
                 {
                     string sql = "DELETE FROM SdlGoodsReceivedHeader WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
@@ -580,14 +580,14 @@ namespace BelraBex
                     {
                         databaseHandler.CreateCommand(sql, null);
                         databaseHandler.SetCommandTimeout(0);
-                        flag = databaseHandler.ExecuteNonQuery() > 0;
+                        deleted = databaseHandler.ExecuteNonQuery() > 0;
                     }
                 }
                 catch (Exception ex)
                 {
                     Utils.WriteLog(ex);
                 }
-                return flag;
+                return deleted;
             }
 
             public static GoodsReceivedHeader GetGRVHeaderDetails(string pOrderNumber, bool pCopyGRV)
@@ -695,16 +695,16 @@ namespace BelraBex
             /// </summary>
             public static bool IsDupplicateGRVRef(string pOrderNumber)
             {
-                bool flag = false;
+                bool isDuplicate = false;
                 try
                 {
-                    flag = Utils.CountRows("SdlGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false)) > 0;
+                    isDuplicate = Utils.CountRows("SdlGoodsReceivedHeader", "WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false)) > 0;
                 }
                 catch (Exception ex)
                 {
                     Utils.WriteLog(ex);
                 }
-                return flag;
+                return isDuplicate;
             }
 
             /// <summary>
@@ -714,7 +714,7 @@ namespace BelraBex
             /// </summary>
             public static bool UpdateCopyGRVReference(string pOldOrderNumber, string pNewOrderNumber)
             {
-                bool flag = false;
+                bool updated = false;
                 try
                 {
                     string sql1 = "UPDATE SdlGoodsReceivedHeader SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
@@ -722,28 +722,28 @@ namespace BelraBex
                     {
                         databaseHandler.CreateCommand(sql1, null);
                         databaseHandler.SetCommandTimeout(0);
-                        flag = databaseHandler.ExecuteNonQuery() > 0;
+                        updated = databaseHandler.ExecuteNonQuery() > 0;
                     }
                     string sql2 = "UPDATE SdlGoodsReceivedDetail SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql2, null);
                         databaseHandler.SetCommandTimeout(0);
-                        flag = databaseHandler.ExecuteNonQuery() > 0;
+                        updated = databaseHandler.ExecuteNonQuery() > 0;
                     }
                     string sql3 = "UPDATE SdlGoodsOnHand SET OrderNumber=" + Utils.SQLString(pNewOrderNumber, false) + " WHERE OrderNumber=" + Utils.SQLString(pOldOrderNumber, false);
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
                         databaseHandler.CreateCommand(sql3, null);
                         databaseHandler.SetCommandTimeout(0);
-                        flag = databaseHandler.ExecuteNonQuery() > 0;
+                        updated = databaseHandler.ExecuteNonQuery() > 0;
                     }
                 }
                 catch (Exception ex)
                 {
                     Utils.WriteLog(ex);
                 }
-                return flag;
+                return updated;
             }
         }
 
@@ -788,14 +788,14 @@ namespace BelraBex
                 // A null list throws here. An empty list returns false.
                 if (pDetails.Count <= 0)
                     return false;
-                bool flag = false;
+                bool saved = false;
                 bool pApplyExceptions = false;
                 string sql = "";
                 // A null order number on the first line forces the bulk-insert path.
-                int num = pDetails[0].OrderNumber != null ? Utils.CountRows("SdlGoodsReceivedDetail", "WHERE OrderNumber=" + Utils.SQLString(pDetails[0].OrderNumber, false)) : 0;
+                int existingDetailCount = pDetails[0].OrderNumber != null ? Utils.CountRows("SdlGoodsReceivedDetail", "WHERE OrderNumber=" + Utils.SQLString(pDetails[0].OrderNumber, false)) : 0;
                 using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
-                    if (num == 0)
+                    if (existingDetailCount == 0)
                     {
                         sql = "INSERT INTO SdlGoodsReceivedDetail (GoodsID,OrderNumber,ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsOnHand,Discount)";
                         foreach (Structs.DetailsStruct pDetail in pDetails)
@@ -807,18 +807,18 @@ namespace BelraBex
                         }
                         // This strips the trailing " UNION ALL " after the last SELECT. The ten
                         // characters removed are "UNION ALL " together with the space before it.
-                        string str = sql.Substring(0, sql.Length - 10);
+                        string insertSql = sql.Substring(0, sql.Length - 10);
                         try
                         {
-                            databaseHandler.CreateCommand(str, null);
-                            flag = databaseHandler.ExecuteNonQuery() > 0;
+                            databaseHandler.CreateCommand(insertSql, null);
+                            saved = databaseHandler.ExecuteNonQuery() > 0;
                         }
                         catch (Exception ex)
                         {
                             if (pApplyExceptions)
                                 throw new Exception("Could not save Details", ex);
                         }
-                        return flag;
+                        return saved;
                     }
                     for (int index = 0; index < pDetails.Count; ++index)
                     {
@@ -829,7 +829,7 @@ namespace BelraBex
                         try
                         {
                             databaseHandler.CreateCommand(sql, null);
-                            flag = databaseHandler.ExecuteNonQuery() > 0;
+                            saved = databaseHandler.ExecuteNonQuery() > 0;
                         }
                         catch (Exception ex)
                         {
@@ -839,7 +839,7 @@ namespace BelraBex
                     }
                 }
                 // In the per-line path, the result reflects only the last insert.
-                return flag;
+                return saved;
             }
 
             /// <summary>
@@ -848,7 +848,7 @@ namespace BelraBex
             /// </summary>
             public static bool DeleteGRVDetails(string pOrderNumber)
             {
-                bool flag = false;
+                bool deleted = false;
                 try
                 {
                     string sql = "DELETE FROM SdlGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, true);
@@ -856,14 +856,14 @@ namespace BelraBex
                     {
                         databaseHandler.CreateCommand(sql, null);
                         databaseHandler.SetCommandTimeout(0);
-                        flag = databaseHandler.ExecuteNonQuery() > 0;
+                        deleted = databaseHandler.ExecuteNonQuery() > 0;
                     }
                 }
                 catch (Exception ex)
                 {
                     Utils.WriteLog(ex);
                 }
-                return flag;
+                return deleted;
             }
 
             public static List<Structs.DetailsStruct> GetGoodsReceivedDetails(string pOrderNumber)
@@ -1050,19 +1050,19 @@ namespace BelraBex
 
             public static bool GRVHasConsumed(string pOrderNumber)
             {
-                int num = 0;
+                int consumedLineCount = 0;
                 try
                 {
                     // Stock counts as consumed once any line's GoodsOnHand differs from the units
                     // originally received.
-                    num = Utils.CountRows("SdlGoodsReceivedDetail", "WHERE TotUnitsReceived <> GoodsOnHand AND OrderNumber = " + Utils.SQLString(pOrderNumber, false));
+                    consumedLineCount = Utils.CountRows("SdlGoodsReceivedDetail", "WHERE TotUnitsReceived <> GoodsOnHand AND OrderNumber = " + Utils.SQLString(pOrderNumber, false));
                 }
                 catch (Exception ex)
                 {
                     Utils.WriteLog(ex);
                     throw new Exception("Could not check if grv stock was consumed", ex);
                 }
-                return num > 0;
+                return consumedLineCount > 0;
             }
 
             public static List<GoodsTableDisplayDetails> GetNewGRVProducts(double pTaxPercentage)
@@ -1163,7 +1163,7 @@ namespace BelraBex
             {
                 if (pDetails.Count <= 0)
                     return false;
-                bool flag = false;
+                bool anyReturned = false;
                 string sql = "";
                 List<string> pProductsReturning = new List<string>();
                 for (int index = 0; index < pDetails.Count; ++index)
@@ -1186,7 +1186,7 @@ namespace BelraBex
                                 databaseHandler.ExecuteNonQuery();
                                 pProductsReturning.Add(SdhProducts.GetProductName(pDetails[index].ProductID) + " (" + pDetails[index].UnitsReturned.ToString() + " units - " + GarletorCache.GetStorageAreaName(pDetails[index].StorageAreaID) + ")");
                                 updateStockOnHand(pDetails[index].OrderNumber, pDetails[index].ProductID, pDetails[index].StorageAreaID, pDetails[index].UnitsReturned, pDetails[index].UnitPrice, pActiveUserID);
-                                flag = true;
+                                anyReturned = true;
                             }
                         }
                     }
@@ -1197,9 +1197,9 @@ namespace BelraBex
                     }
                 }
                 // One activity entry covers the whole return, under the first line's order number.
-                if (flag)
+                if (anyReturned)
                     writeLog(pDetails[0].OrderNumber, pProductsReturning, pActiveUserID);
-                return flag;
+                return anyReturned;
             }
 
             private static void writeLog(string pOrderNumber, List<string> pProductsReturning, int pActiveUserID)

@@ -397,30 +397,30 @@ namespace BelraBex
             {
                 if ((_MinReconID <= pReconID && pReconID != AppGlobal.SDNotFound) || !pCheckMinReconID)
                 {
-                    DepositLedgerRow item = new DepositLedgerRow();
-                    item.OBHeader = "Opening Balance";
-                    item.Tag = new TagStruct { Description = "Opening Balance"};
-                    item.FontBold = true;
-                    item.Folio = string.Empty;
-                    item.EffectiveDate = string.Empty;
-                    item.CaptureDate = string.Empty;
+                    DepositLedgerRow openingRow = new DepositLedgerRow();
+                    openingRow.OBHeader = "Opening Balance";
+                    openingRow.Tag = new TagStruct { Description = "Opening Balance"};
+                    openingRow.FontBold = true;
+                    openingRow.Folio = string.Empty;
+                    openingRow.EffectiveDate = string.Empty;
+                    openingRow.CaptureDate = string.Empty;
 
                     // A positive opening balance is shown in the CR column. A zero or negative
                     // opening balance is shown in DR, with CR left unset.
                     if (pReportData.DepositLedgerOpening > 0)
                     {
-                        item.DR = string.Empty;
-                        item.CR = formatStringForDayEnd(pReportData.DepositLedgerOpening);
+                        openingRow.DR = string.Empty;
+                        openingRow.CR = formatStringForDayEnd(pReportData.DepositLedgerOpening);
                     }
                     else
                     {
-                        item.DR = formatStringForDayEnd(pReportData.DepositLedgerOpening);
+                        openingRow.DR = formatStringForDayEnd(pReportData.DepositLedgerOpening);
                     }                            
-                    DepositLedgerRows.Add(item);
+                    DepositLedgerRows.Add(openingRow);
 
-                    DepositLedgerRow item19 = new DepositLedgerRow();
-                    decimal amount = 0;
-                    decimal amount2 = 0;
+                    DepositLedgerRow receivedRow = new DepositLedgerRow();
+                    decimal receivedAmount = 0;
+                    decimal appliedAmount = 0;
 
                     if (pReportData.Transactions != null && pReportData.Transactions.Count > 0)
                     {
@@ -430,87 +430,87 @@ namespace BelraBex
                             // the received total.
                             if (pReportData.Transactions[i].PaymentTypeID > 0 && TransIsDepositReceived(pReportData.Transactions[i], pReconID, pReportData.ReconDate, pReportData.PrevReconDate))
                             {
-                                amount = amount + pReportData.Transactions[i].Amount;
+                                receivedAmount = receivedAmount + pReportData.Transactions[i].Amount;
                             }
                         }
                     }
-                    item19.OBHeader = "Deposits Received";
-                    TagStruct item19_tag = new TagStruct { Description = "Deposits Received", DepositsReceived = true };
-                    item19.FontBold = false;
-                    item19.Tag = item19_tag;
-                    item19.Folio = string.Empty;
-                    item19.EffectiveDate= string.Empty;
-                    item19.CaptureDate = string.Empty;
-                    item19.DR = formatStringForDayEnd(amount);
-                    DepositLedgerRows.Add(item19);
+                    receivedRow.OBHeader = "Deposits Received";
+                    TagStruct receivedTag = new TagStruct { Description = "Deposits Received", DepositsReceived = true };
+                    receivedRow.FontBold = false;
+                    receivedRow.Tag = receivedTag;
+                    receivedRow.Folio = string.Empty;
+                    receivedRow.EffectiveDate= string.Empty;
+                    receivedRow.CaptureDate = string.Empty;
+                    receivedRow.DR = formatStringForDayEnd(receivedAmount);
+                    DepositLedgerRows.Add(receivedRow);
 
-                    DepositLedgerRow item21 = new DepositLedgerRow();
+                    DepositLedgerRow appliedRow = new DepositLedgerRow();
                     if (pReportData.Transactions != null && pReportData.Transactions.Count > 0)
                     {
                         for (int i = 0; i < pReportData.Transactions.Count; i++)
                         {
                             if (pReportData.Transactions[i].PaymentTypeID > 0 && TransIsDepositApplied(pReportData.Transactions[i], pReconID, pReportData.ReconDate, pReportData.PrevReconDate))
                             {
-                                amount2 = amount2 + pReportData.Transactions[i].Amount;
+                                appliedAmount = appliedAmount + pReportData.Transactions[i].Amount;
                             }
                         }
                     }
-                    item21.OBHeader = "Deposits Applied";
-                    TagStruct item21_tag = new TagStruct { Description = "Deposits Applied", DepositsApplied = true };
-                    item21.Tag = item21_tag;
-                    item21.Folio = string.Empty;
-                    item21.EffectiveDate = string.Empty;
-                    item21.CaptureDate = string.Empty;
-                    item21.FontBold = false;
-                    item21.DR = string.Empty;
-                    item21.CR = formatStringForDayEnd(amount2);
-                    DepositLedgerRows.Add(item21);
+                    appliedRow.OBHeader = "Deposits Applied";
+                    TagStruct appliedTag = new TagStruct { Description = "Deposits Applied", DepositsApplied = true };
+                    appliedRow.Tag = appliedTag;
+                    appliedRow.Folio = string.Empty;
+                    appliedRow.EffectiveDate = string.Empty;
+                    appliedRow.CaptureDate = string.Empty;
+                    appliedRow.FontBold = false;
+                    appliedRow.DR = string.Empty;
+                    appliedRow.CR = formatStringForDayEnd(appliedAmount);
+                    DepositLedgerRows.Add(appliedRow);
 
-                    DepositLedgerRow item22 = new DepositLedgerRow();
-                    item22.OBHeader = "Movement";
-                    TagStruct item22_tag = new TagStruct { Description = "Movement"};
-                    item22.Tag = item22_tag;
-                    item22.FontBold = true;
-                    item22.Folio = string.Empty;
-                    item22.CaptureDate = string.Empty;
-                    item22.EffectiveDate= string.Empty;
+                    DepositLedgerRow movementRow = new DepositLedgerRow();
+                    movementRow.OBHeader = "Movement";
+                    TagStruct movementTag = new TagStruct { Description = "Movement"};
+                    movementRow.Tag = movementTag;
+                    movementRow.FontBold = true;
+                    movementRow.Folio = string.Empty;
+                    movementRow.CaptureDate = string.Empty;
+                    movementRow.EffectiveDate= string.Empty;
 
                     // Movement is received plus applied, each summed as stored. For example,
                     // received 200 and applied -150 give a movement of 50, shown in CR. A movement
                     // of 0 also goes to CR.
-                    if ((amount + amount2) >= 0)
+                    if ((receivedAmount + appliedAmount) >= 0)
                     {
-                        item22.DR = string.Empty;
-                        item22.CR = formatStringForDayEnd(amount + amount2);
+                        movementRow.DR = string.Empty;
+                        movementRow.CR = formatStringForDayEnd(receivedAmount + appliedAmount);
                     }
                     else
                     {
-                        item22.DR = formatStringForDayEnd(amount + amount2);
+                        movementRow.DR = formatStringForDayEnd(receivedAmount + appliedAmount);
                     }
-                    DepositLedgerRows.Add(item22);
+                    DepositLedgerRows.Add(movementRow);
 
-                    DepositLedgerRow item23 = new DepositLedgerRow();
-                    pMovement = amount + amount2;
-                    item23.OBHeader = "Closing Balance";
-                    TagStruct item23_tag = new TagStruct { Description = "Closing Balance" };
-                    item23.Tag = item23_tag;
-                    item23.FontBold = true;
-                    item23.Folio = string.Empty;
-                    item23.CaptureDate = string.Empty;
-                    item23.EffectiveDate= string.Empty;
+                    DepositLedgerRow closingRow = new DepositLedgerRow();
+                    pMovement = receivedAmount + appliedAmount;
+                    closingRow.OBHeader = "Closing Balance";
+                    TagStruct closingTag = new TagStruct { Description = "Closing Balance" };
+                    closingRow.Tag = closingTag;
+                    closingRow.FontBold = true;
+                    closingRow.Folio = string.Empty;
+                    closingRow.CaptureDate = string.Empty;
+                    closingRow.EffectiveDate= string.Empty;
 
                     // Closing is opening plus movement. Continuing the example, an opening of 500
                     // gives a closing of 550.
-                    if ((pReportData.DepositLedgerOpening + amount + amount2) >= 0)
+                    if ((pReportData.DepositLedgerOpening + receivedAmount + appliedAmount) >= 0)
                     {
-                        item23.DR = string.Empty;
-                        item23.CR = formatStringForDayEnd(pReportData.DepositLedgerOpening + amount + amount2);
+                        closingRow.DR = string.Empty;
+                        closingRow.CR = formatStringForDayEnd(pReportData.DepositLedgerOpening + receivedAmount + appliedAmount);
                     }
                     else
                     {
-                        item23.DR = formatStringForDayEnd(pReportData.DepositLedgerOpening + amount + amount2);
+                        closingRow.DR = formatStringForDayEnd(pReportData.DepositLedgerOpening + receivedAmount + appliedAmount);
                     }
-                    DepositLedgerRows.Add(item23);
+                    DepositLedgerRows.Add(closingRow);
 
                 }
                 else if (_MinReconID > 0)

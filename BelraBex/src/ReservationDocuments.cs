@@ -241,35 +241,35 @@ namespace BelraBex
         /// </summary>
         public static bool SetEGuestSent(int pReservationID)
         {
-            ReservationDocuments obj = new ReservationDocuments(pReservationID);
-            obj.eGuestSent = true;
-            obj.eGuestDateSent = DateTime.Now;
-            return obj.Save();
+            ReservationDocuments documents = new ReservationDocuments(pReservationID);
+            documents.eGuestSent = true;
+            documents.eGuestDateSent = DateTime.Now;
+            return documents.Save();
         }
 
 
         public static bool SetEGuestRecieved(int pReservationID)
         {
-            ReservationDocuments obj = new ReservationDocuments(pReservationID);
-            obj.eGuestRecieved = true;
-            obj.eGuestDateRecieved = DateTime.Now;
-            return obj.Save();
+            ReservationDocuments documents = new ReservationDocuments(pReservationID);
+            documents.eGuestRecieved = true;
+            documents.eGuestDateRecieved = DateTime.Now;
+            return documents.Save();
         }
 
         public static bool SetAutoCancelSent(int pReservationID)
         {
-            ReservationDocuments obj = new ReservationDocuments(pReservationID);
-            obj.AutoCancelWarningSent = true;
-            obj.AutoCancelWarningDateSent = DateTime.Now;
-            return obj.Save();
+            ReservationDocuments documents = new ReservationDocuments(pReservationID);
+            documents.AutoCancelWarningSent = true;
+            documents.AutoCancelWarningDateSent = DateTime.Now;
+            return documents.Save();
         }
 
         public static bool SetDepositInvoiceSent(int pReservationID)
         {
-            ReservationDocuments obj = new ReservationDocuments(pReservationID);
-            obj.DepositInvoiceSent = true;
-            obj.DepositInvoiceDateSent = DateTime.Now;
-            return obj.Save();
+            ReservationDocuments documents = new ReservationDocuments(pReservationID);
+            documents.DepositInvoiceSent = true;
+            documents.DepositInvoiceDateSent = DateTime.Now;
+            return documents.Save();
         }
 
         /// <summary>
@@ -278,10 +278,10 @@ namespace BelraBex
         /// </summary>
         public static bool SetConfirmationSent(int pReservationID, bool pSent = true)
         {
-            ReservationDocuments obj = new ReservationDocuments(pReservationID);
-            obj.ConfirmationSent = pSent;
-            obj.ConfirmationDateSent = DateTime.Now;
-            return obj.Save();
+            ReservationDocuments documents = new ReservationDocuments(pReservationID);
+            documents.ConfirmationSent = pSent;
+            documents.ConfirmationDateSent = DateTime.Now;
+            return documents.Save();
         }
 
         #endregion

@@ -418,18 +418,18 @@ namespace BelraBex
 
                 var prodsAdded = new List<AddLinkStruct>();
 
-                foreach (JObject obj in objArray)
+                foreach (JObject account in objArray)
                 {
                     string strResponse = "";
 
                     // Several rows can share one GL account. Only the first is posted; later rows
                     // with the same Name reuse the ID returned for it, so one remote account maps
                     // to many products or levies.
-                    var mapping = prodsAdded.Find(G => G.GLAccount == obj["Name"].ToString());
+                    var mapping = prodsAdded.Find(G => G.GLAccount == account["Name"].ToString());
 
                     // The save is attempted only when no earlier row in this run created the same
                     // GL account. Short-circuiting keeps getWebResponse from running for repeats.
-                    if (string.IsNullOrEmpty(mapping.GLAccount) && !getWebResponse("Account/Save", obj, ref strResponse, 0, true))
+                    if (string.IsNullOrEmpty(mapping.GLAccount) && !getWebResponse("Account/Save", account, ref strResponse, 0, true))
                     {
                         result = false;
 
@@ -443,17 +443,17 @@ namespace BelraBex
                         AddLinkStruct existingLink = initStruct();
                         existingLink.UpdateFieldName = "Pastel_InternalID";
                         existingLink.Pastel_InternalID = mapping.Pastel_InternalID;
-                        existingLink.GLAccount = obj["Name"].ToString();
+                        existingLink.GLAccount = account["Name"].ToString();
                         // Keys absent from this item, such as purchase fields on a sales row, are
                         // stored as -1.
-                        existingLink.ProductID = obj["ProductID"] != null ? (int)obj["ProductID"] : -1;
-                        existingLink.CategoryID = obj["CategoryID"] != null ? (int)obj["CategoryID"] : -1;
-                        existingLink.SubCategoryID = obj["SubCategoryID"] != null ? (int)obj["SubCategoryID"] : -1;
-                        existingLink.LevyID = obj["LevyID"] != null ? (int)obj["LevyID"] : -1;
-                        existingLink.Purchase_ProductID = obj["Purchase_ProductID"] != null ? (int)obj["Purchase_ProductID"] : -1;
-                        existingLink.Purchase_CategoryID = obj["Purchase_CategoryID"] != null ? (int)obj["Purchase_CategoryID"] : -1;
-                        existingLink.Purchase_SubCategoryID = obj["Purchase_SubCategoryID"] != null ? (int)obj["Purchase_SubCategoryID"] : -1;
-                        existingLink.PosRevenueID = obj["PosRevenueID"] != null ? (int)obj["PosRevenueID"] : -1;
+                        existingLink.ProductID = account["ProductID"] != null ? (int)account["ProductID"] : -1;
+                        existingLink.CategoryID = account["CategoryID"] != null ? (int)account["CategoryID"] : -1;
+                        existingLink.SubCategoryID = account["SubCategoryID"] != null ? (int)account["SubCategoryID"] : -1;
+                        existingLink.LevyID = account["LevyID"] != null ? (int)account["LevyID"] : -1;
+                        existingLink.Purchase_ProductID = account["Purchase_ProductID"] != null ? (int)account["Purchase_ProductID"] : -1;
+                        existingLink.Purchase_CategoryID = account["Purchase_CategoryID"] != null ? (int)account["Purchase_CategoryID"] : -1;
+                        existingLink.Purchase_SubCategoryID = account["Purchase_SubCategoryID"] != null ? (int)account["Purchase_SubCategoryID"] : -1;
+                        existingLink.PosRevenueID = account["PosRevenueID"] != null ? (int)account["PosRevenueID"] : -1;
 
                         if (!addLink(existingLink))
                         {
@@ -469,17 +469,17 @@ namespace BelraBex
                         // The fixed supplier items update the venue and save it immediately, and
                         // they are not added to prodsAdded. A later row with the same code is
                         // therefore posted again.
-                        if ((bool)obj["SupplierItem"])
+                        if ((bool)account["SupplierItem"])
                         {
                             GarletorCache.ActiveVenue.PastelSupplierItemID = (int)jSONData["ID"];
                             saveVenueDetail();
                         }
-                        else if ((bool)obj["SupplierDiscItem"])
+                        else if ((bool)account["SupplierDiscItem"])
                         {
                             GarletorCache.ActiveVenue.PastelSupDiscID = (int)jSONData["ID"];
                             saveVenueDetail();
                         }
-                        else if ((bool)obj["SupplierDelItem"])
+                        else if ((bool)account["SupplierDelItem"])
                         {
                             GarletorCache.ActiveVenue.PastelDeliveryID = (int)jSONData["ID"];
                             saveVenueDetail();
@@ -489,15 +489,15 @@ namespace BelraBex
                             AddLinkStruct newLink = initStruct();
                             newLink.UpdateFieldName = "Pastel_InternalID";
                             newLink.Pastel_InternalID = (int)jSONData["ID"];
-                            newLink.GLAccount = obj["Name"].ToString();
-                            newLink.ProductID = obj["ProductID"] != null ? (int)obj["ProductID"] : -1;
-                            newLink.CategoryID = obj["CategoryID"] != null ? (int)obj["CategoryID"] : -1;
-                            newLink.SubCategoryID = obj["SubCategoryID"] != null ? (int)obj["SubCategoryID"] : -1;
-                            newLink.LevyID = obj["LevyID"] != null ? (int)obj["LevyID"] : -1;
-                            newLink.Purchase_ProductID = obj["Purchase_ProductID"] != null ? (int)obj["Purchase_ProductID"] : -1;
-                            newLink.Purchase_CategoryID = obj["Purchase_CategoryID"] != null ? (int)obj["Purchase_CategoryID"] : -1;
-                            newLink.Purchase_SubCategoryID = obj["Purchase_SubCategoryID"] != null ? (int)obj["Purchase_SubCategoryID"] : -1;
-                            newLink.PosRevenueID = obj["PosRevenueID"] != null ? (int)obj["PosRevenueID"] : -1;
+                            newLink.GLAccount = account["Name"].ToString();
+                            newLink.ProductID = account["ProductID"] != null ? (int)account["ProductID"] : -1;
+                            newLink.CategoryID = account["CategoryID"] != null ? (int)account["CategoryID"] : -1;
+                            newLink.SubCategoryID = account["SubCategoryID"] != null ? (int)account["SubCategoryID"] : -1;
+                            newLink.LevyID = account["LevyID"] != null ? (int)account["LevyID"] : -1;
+                            newLink.Purchase_ProductID = account["Purchase_ProductID"] != null ? (int)account["Purchase_ProductID"] : -1;
+                            newLink.Purchase_CategoryID = account["Purchase_CategoryID"] != null ? (int)account["Purchase_CategoryID"] : -1;
+                            newLink.Purchase_SubCategoryID = account["Purchase_SubCategoryID"] != null ? (int)account["Purchase_SubCategoryID"] : -1;
+                            newLink.PosRevenueID = account["PosRevenueID"] != null ? (int)account["PosRevenueID"] : -1;
 
                             // Recorded before addLink, so later duplicates reuse this ID even if
                             // storing this mapping fails.
@@ -619,15 +619,15 @@ namespace BelraBex
 
                     var paymentTypesAdded = new List<AddLinkStruct>();
 
-                    foreach (JObject obj in objArray)
+                    foreach (JObject bankAccount in objArray)
                     {
                         string strResponse = "";
 
                         // As with products, a GL account shared by several payment types is posted
                         // once, and later rows are mapped to the ID it returned.
-                        var mapping = paymentTypesAdded.Find(G => G.GLAccount == obj["Name"].ToString());
+                        var mapping = paymentTypesAdded.Find(G => G.GLAccount == bankAccount["Name"].ToString());
 
-                        if (string.IsNullOrEmpty(mapping.GLAccount) && !getWebResponse("BankAccount/Save", obj, ref strResponse, 0, true))
+                        if (string.IsNullOrEmpty(mapping.GLAccount) && !getWebResponse("BankAccount/Save", bankAccount, ref strResponse, 0, true))
                         {
                             result = false;
                             if (!pMessage.Contains(strResponse))
@@ -640,11 +640,11 @@ namespace BelraBex
                             AddLinkStruct existingLink = initStruct();
                             existingLink.UpdateFieldName = "Pastel_InternalID";
                             existingLink.Pastel_InternalID = mapping.Pastel_InternalID;
-                            existingLink.GLAccount = obj["Name"].ToString();
+                            existingLink.GLAccount = bankAccount["Name"].ToString();
                             // Each item carries either PaymentTypeID or ExpenseTypeID. The absent
                             // one is stored as -1.
-                            existingLink.PaymentTypeID = obj["PaymentTypeID"] != null ? (int)obj["PaymentTypeID"] : -1;
-                            existingLink.ExpenseTypeID = obj["ExpenseTypeID"] != null ? (int)obj["ExpenseTypeID"] : -1;
+                            existingLink.PaymentTypeID = bankAccount["PaymentTypeID"] != null ? (int)bankAccount["PaymentTypeID"] : -1;
+                            existingLink.ExpenseTypeID = bankAccount["ExpenseTypeID"] != null ? (int)bankAccount["ExpenseTypeID"] : -1;
 
                             if (!addLink(existingLink))
                             {
@@ -658,9 +658,9 @@ namespace BelraBex
                             AddLinkStruct newLink = initStruct();
                             newLink.UpdateFieldName = "Pastel_InternalID";
                             newLink.Pastel_InternalID = (int)jSONItem["ID"];
-                            newLink.GLAccount = obj["Name"].ToString();
-                            newLink.PaymentTypeID = obj["PaymentTypeID"] != null ? (int)obj["PaymentTypeID"] : -1;
-                            newLink.ExpenseTypeID = obj["ExpenseTypeID"] != null ? (int)obj["ExpenseTypeID"] : -1;
+                            newLink.GLAccount = bankAccount["Name"].ToString();
+                            newLink.PaymentTypeID = bankAccount["PaymentTypeID"] != null ? (int)bankAccount["PaymentTypeID"] : -1;
+                            newLink.ExpenseTypeID = bankAccount["ExpenseTypeID"] != null ? (int)bankAccount["ExpenseTypeID"] : -1;
 
                             // Added before addLink, so repeats of this GL account reuse the ID
                             // even if writing this mapping failed.

@@ -525,7 +525,7 @@ namespace BelraBex
             /// </summary>
             public static string GenerateNewInternalOrderNumber()
             {
-                string str = "PO1";
+                string orderNumber = "PO1";
                 try
                 {
                     using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler(""))
@@ -535,7 +535,7 @@ namespace BelraBex
                         using (DbDataReader dr = databaseHandler.ExecuteReader())
                         {
                             if (dr.Read())
-                                str = databaseHandler.SQLGetString(dr, 0);
+                                orderNumber = databaseHandler.SQLGetString(dr, 0);
                         }
                     }
                 }
@@ -543,7 +543,7 @@ namespace BelraBex
                 {
                     Utils.WriteLog(ex);
                 }
-                return str;
+                return orderNumber;
             }
 
             /// <summary>
@@ -957,16 +957,16 @@ namespace BelraBex
                 List<GoodsTableDisplayDetails> goodsTableDisplayDetailsList = new List<GoodsTableDisplayDetails>();
                 try
                 {
-                    string str;
+                    string sql;
                     // Both branches select the same columns, so pSupplierReturn does not change
                     // the result.
                     if (!pSupplierReturn)
-                        str = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc ,TotUnitsReceived,MeasurementID ,GoodsID ,NumUnitsReturned ,Discount FROM SdlGoodsReceivedDetail  WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
+                        sql = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc ,TotUnitsReceived,MeasurementID ,GoodsID ,NumUnitsReturned ,Discount FROM SdlGoodsReceivedDetail  WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
                     else
-                        str = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsID,NumUnitsReturned,Discount FROM SdlGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
+                        sql = "SELECT ProductID,NumUnitsReceived,UnitPrice,TaxPerc,TotUnitsReceived,MeasurementID,GoodsID,NumUnitsReturned,Discount FROM SdlGoodsReceivedDetail WHERE OrderNumber=" + Utils.SQLString(pOrderNumber, false);
                     using (IDatabase DB = DatabaseHandler.GetDatabaseHandler(""))
                     {
-                        DB.CreateCommand(str, null);
+                        DB.CreateCommand(sql, null);
                         using (DbDataReader SQLdta = DB.ExecuteReader())
                         {
                             while (SQLdta.Read())
@@ -1204,12 +1204,12 @@ namespace BelraBex
 
             private static void writeLog(string pOrderNumber, List<string> pProductsReturning, int pActiveUserID)
             {
-                string str = string.Empty;
+                string productList = string.Empty;
                 foreach (string product in pProductsReturning)
-                    str = str + product.ToString() + "\n";
+                    productList = productList + product.ToString() + "\n";
                 // Newlines from joining the entries are turned into commas, which leaves a
                 // trailing comma.
-                SdlActivityLog.AddActivity("Goods Returned for Supplier Ref Number : " + pOrderNumber.Trim().ToUpper() + ", Products : " + str.Replace('\n', ','), Enums.ActivityCategory.Stock, -1, pActiveUserID);
+                SdlActivityLog.AddActivity("Goods Returned for Supplier Ref Number : " + pOrderNumber.Trim().ToUpper() + ", Products : " + productList.Replace('\n', ','), Enums.ActivityCategory.Stock, -1, pActiveUserID);
             }
 
             /// <summary>

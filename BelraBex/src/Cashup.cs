@@ -1390,7 +1390,7 @@ namespace BelraBex
         /// </summary>
         public static int getNewConsID()
         {
-            int num = 1;
+            int nextID = 1;
             string lSql = "";
 
             try
@@ -1404,8 +1404,8 @@ namespace BelraBex
                     {
                         if (lReader.Read())
                         {
-                            num = lContext.SQLGetId(lReader, 0);
-                            num++;
+                            nextID = lContext.SQLGetId(lReader, 0);
+                            nextID++;
                         }
                     }
                 }
@@ -1414,11 +1414,11 @@ namespace BelraBex
             {
                 throw new Exception("Could not get cashup numbers", ex);
             }
-            if (num <= 0)
+            if (nextID <= 0)
             {
-                num = 1;
+                nextID = 1;
             }
-            return num;
+            return nextID;
         }
 
         /// <summary>
@@ -1555,7 +1555,7 @@ namespace BelraBex
         /// </summary>
         private static int getNewID()
         {
-            int num = 1;
+            int nextID = 1;
             string lSql = "";
 
             try
@@ -1568,8 +1568,8 @@ namespace BelraBex
                     {
                         if (lReader.Read())
                         {
-                            num = lContext.SQLGetId(lReader, 0);
-                            num++;
+                            nextID = lContext.SQLGetId(lReader, 0);
+                            nextID++;
                         }
                     }
                 }
@@ -1578,11 +1578,11 @@ namespace BelraBex
             {
                 throw new Exception("Could not set cashup numbers", ex);
             }
-            if (num <= 0)
+            if (nextID <= 0)
             {
-                num = 1;
+                nextID = 1;
             }
-            return num;
+            return nextID;
         }
 
         /// <summary>

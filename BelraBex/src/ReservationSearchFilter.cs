@@ -227,7 +227,7 @@ namespace BelraBex
         /// </summary>
         private static string getFilterString(SearchFields pSearchFields)
         {
-            string str = "";
+            string filter = "";
             try
             {
                 int outInt = -1;
@@ -237,7 +237,7 @@ namespace BelraBex
                 {
                     int id = pSearchFields.ReserStatusID;
                     if (id >= 0)
-                        str += " AND A.ReservationStatusID=" + id.ToString();
+                        filter += " AND A.ReservationStatusID=" + id.ToString();
                 }
                 //Search filter Reservation text field
                 if (!string.IsNullOrEmpty(pSearchFields.ReservationText))
@@ -250,7 +250,7 @@ namespace BelraBex
                         // group.
                         if (Int32.TryParse(pSearchFields.ReservationText, out outInt))
                         {
-                            str += " AND((A.ReservationID=" + pSearchFields.ReservationText +
+                            filter += " AND((A.ReservationID=" + pSearchFields.ReservationText +
                             " OR I.InvoiceID=" + pSearchFields.ReservationText +
                             " OR A.Group_ReservationID=" + pSearchFields.ReservationText +
                             " OR A.WebResNumber= '" + pSearchFields.ReservationText.Trim() + "'" +
@@ -262,7 +262,7 @@ namespace BelraBex
                         {
                             // This branch leaves its bracket open; the " OR (" and "))" below
                             // close it.
-                            str += " AND (A.GroupName LIKE @GroupNameLike" +
+                            filter += " AND (A.GroupName LIKE @GroupNameLike" +
                             " OR A.WebResNumber= @ReservationText" +
                             " OR A.Voucher LIKE @ReservationTextLike";
                         }
@@ -270,11 +270,11 @@ namespace BelraBex
                         string[] Words = getPersonWords(pSearchFields);
                         // The person-word tests are joined to the reservation tests with OR, not
                         // AND.
-                        str += " OR (";
+                        filter += " OR (";
 
                         for (int n = 0; n < Words.Length; n++)
                         {
-                            str += ((n == 0 ? "" : " OR")) +
+                            filter += ((n == 0 ? "" : " OR")) +
                             " C.Firstname LIKE @PersonWordStart" + n +
                             " OR C.Lastname LIKE @PersonWordStart" + n +
                             " OR C.EmailAddress LIKE @PersonEmailStart" + n +
@@ -286,13 +286,13 @@ namespace BelraBex
                             " OR C.CarRegistration2 LIKE @PersonWordLike" + n;
                         }
                         // Closes the word group and the reservation group opened above.
-                        str += "))";
+                        filter += "))";
                     }
                     else
                     {
                         if (Int32.TryParse(pSearchFields.ReservationText, out outInt))
                         {
-                            str += " AND (A.ReservationID=" + pSearchFields.ReservationText +
+                            filter += " AND (A.ReservationID=" + pSearchFields.ReservationText +
                             " OR I.InvoiceID=" + pSearchFields.ReservationText +
                             " OR A.Group_ReservationID=" + pSearchFields.ReservationText +
                             " OR A.WebResNumber= '" + pSearchFields.ReservationText.Trim() + "'" +
@@ -302,7 +302,7 @@ namespace BelraBex
                         }
                         else
                         {
-                            str += " AND (A.GroupName LIKE @GroupNameLike" +
+                            filter += " AND (A.GroupName LIKE @GroupNameLike" +
                                     " OR A.WebResNumber= @ReservationText" +
                                     " OR A.Voucher LIKE @ReservationTextLike)";
                         }
@@ -312,11 +312,11 @@ namespace BelraBex
                 {
                     // Any one word matching any contact field is enough.
                     string[] Words = getPersonWords(pSearchFields);
-                    str += " AND (";
+                    filter += " AND (";
 
                     for (int n = 0; n < Words.Length; n++)
                     {
-                        str += ((n == 0 ? "" : " OR")) +
+                        filter += ((n == 0 ? "" : " OR")) +
                         " C.Firstname LIKE @PersonWordStart" + n +
                         " OR C.Lastname LIKE @PersonWordStart" + n +
                         " OR C.EmailAddress LIKE @PersonEmailStart" + n +
@@ -328,22 +328,22 @@ namespace BelraBex
                         " OR C.CarRegistration2 LIKE @PersonWordLike" + n;
                     }
                     // Closes the bracket opened by " AND (".
-                    str += ")";
+                    filter += ")";
                 }
 
                 //Search filter Deposit Due Amount field
                 if (pSearchFields.DepositDueAmount > 0)
-                    str += " AND A.DepositAmount=" + pSearchFields.DepositDueAmount.ToString(CultureInfo.InvariantCulture);
+                    filter += " AND A.DepositAmount=" + pSearchFields.DepositDueAmount.ToString(CultureInfo.InvariantCulture);
 
                
                 if (pSearchFields.AmountText > 0)
-                    str += " AND A.ReservationID IN (SELECT ReservationID FROM SdTransactions WHERE Amount=" + pSearchFields.AmountText.ToString(CultureInfo.InvariantCulture) + ")";
+                    filter += " AND A.ReservationID IN (SELECT ReservationID FROM SdTransactions WHERE Amount=" + pSearchFields.AmountText.ToString(CultureInfo.InvariantCulture) + ")";
 
                 if (pSearchFields.AddArrival && pSearchFields.AddDeparture)
                 {
                     // Overlap test: a stay matches if it departs after the arrival date and
                     // arrives before the departure date.
-                    str += " AND A.DateDepart>@DateArrival" +
+                    filter += " AND A.DateDepart>@DateArrival" +
                                 " AND A.DateArrival<@DateDepart";
 
                     // Sets fields on a by-value copy of the struct; nothing outside this method
@@ -352,13 +352,13 @@ namespace BelraBex
                 }
                 else if (pSearchFields.AddArrival)
                 {
-                    str += " AND A.DateArrival=@DateArrival";
+                    filter += " AND A.DateArrival=@DateArrival";
 
                     pSearchFields.AddArrival = true;
                 }
                 else if (pSearchFields.AddDeparture)
                 {
-                    str += " AND A.DateDepart=@DateDepart";
+                    filter += " AND A.DateDepart=@DateDepart";
 
                     pSearchFields.AddDeparture = true;
                 }
@@ -366,33 +366,33 @@ namespace BelraBex
                 //Search filter Date Created field
                 if (pSearchFields.AddCreated)
                 {
-                    str += " AND (A.DateCreated>=@DateCreated1";
-                    str += " AND A.DateCreated<@DateCreated2)";
+                    filter += " AND (A.DateCreated>=@DateCreated1";
+                    filter += " AND A.DateCreated<@DateCreated2)";
                     pSearchFields.AddCreated = true;
                 }
 
                 //Search filter Product Type field
                 if (pSearchFields.ProductID >= 0)
-                    str += " AND A.ProductID=" + pSearchFields.ProductID.ToString();
+                    filter += " AND A.ProductID=" + pSearchFields.ProductID.ToString();
 
                 // Search filter User name
 
                 if (pSearchFields.UserID >= 0)
-                    str += " and a.userid=" + pSearchFields.UserID.ToString();
+                    filter += " and a.userid=" + pSearchFields.UserID.ToString();
 
                 //Search filter on Accommodation Account
                 if (pSearchFields.AccountID > 0)
-                    str += " AND A.Other_AccountID=" + pSearchFields.AccountID.ToString();
+                    filter += " AND A.Other_AccountID=" + pSearchFields.AccountID.ToString();
 
                 //Search filter Exclude Cancelled Bookings field
                 if (pSearchFields.ExcludeCancelledBookings == true)
-                    str += " AND A.IsActive=" + DatabaseHandler.SQLBoolean(true);
+                    filter += " AND A.IsActive=" + DatabaseHandler.SQLBoolean(true);
                 else
-                    str += " AND A.IsActive >=" + DatabaseHandler.SQLBoolean(false);
+                    filter += " AND A.IsActive >=" + DatabaseHandler.SQLBoolean(false);
 
                 // The venue filter comes first, so every other condition added above can start
                 // with AND.
-                return " WHERE A.VenueID=" + GarletorCache.ActiveVenue.VenueID.ToString() + str;
+                return " WHERE A.VenueID=" + GarletorCache.ActiveVenue.VenueID.ToString() + filter;
             }
             catch (Exception ex)
             {

@@ -242,21 +242,21 @@ namespace BelraBex
 
                     if (tokens != null && tokens.Length > 0)
                     {
-                        string str = "";
+                        string line = "";
                         int limitTracker = 0; //track 2 lines
 
                         for (int i = 0; i < tokens.Length; i++)
                         {
                             // A word that fits is added to the current line. A word that does not
                             // fit is dropped, not carried over to the next line.
-                            if ((str.Length + tokens[i].Length + 1) <= 36) //+1 because of the space when joining
+                            if ((line.Length + tokens[i].Length + 1) <= 36) //+1 because of the space when joining
                             {
-                                if (!String.IsNullOrEmpty(str))
+                                if (!String.IsNullOrEmpty(line))
                                 {
-                                    str += " ";
+                                    line += " ";
                                 }
 
-                                str += tokens[i];
+                                line += tokens[i];
                             }
 
                             else
@@ -265,11 +265,11 @@ namespace BelraBex
 
                                 if (limitTracker == 1)
                                 {
-                                    commentBytes = Encoding.ASCII.GetBytes(str);
+                                    commentBytes = Encoding.ASCII.GetBytes(line);
                                     commentRawBytes = addBytes(commentBytes, 1);
                                     commentRawBytes[commentRawBytes.Length - 1] = BitConverter.GetBytes('\n')[0];
 
-                                    str = "";
+                                    line = "";
                                 }
                                 else
                                 {
@@ -278,12 +278,12 @@ namespace BelraBex
                             }
                         }
 
-                        if (!String.IsNullOrEmpty(str))
+                        if (!String.IsNullOrEmpty(line))
                         {
                             // commentRawBytes is null here if no word overflowed, so its length
                             // counts as zero.
                             int tempLength = commentRawBytes == null ? 0 : commentRawBytes.Length;
-                            commentBytes = Encoding.ASCII.GetBytes(str);
+                            commentBytes = Encoding.ASCII.GetBytes(line);
                             commentRawBytes = addBytes(commentRawBytes, commentBytes.Length);
                             commentBytes.CopyTo(commentRawBytes, tempLength);
                         }

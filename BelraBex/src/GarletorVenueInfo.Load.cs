@@ -19,7 +19,7 @@ namespace BelraBex
 
 		public bool Load(int pVenueID)
 		{
-			bool flag = false;
+			bool loaded = false;
 			// InitAll runs before the id check, so a rejected id or a missing row leaves the
 			// object holding defaults rather than values from a previous venue.
 			InitAll();
@@ -46,7 +46,7 @@ namespace BelraBex
 					// contains only digits for it.
 					sqlDb.CreateCommand(strSQL, null);
 					DbDataReader dr = sqlDb.ExecuteReader();
-					// At most one row is read. If no venue matches, flag stays false and the
+					// At most one row is read. If no venue matches, loaded stays false and the
 					// fields keep their InitAll values, but the configurable invoice setup and
 					// shared labels below are still loaded.
 					if (dr.Read())
@@ -762,7 +762,7 @@ namespace BelraBex
 						PastelPurchasesTaxItemCode = sqlDb.SQLGetString(dr, 541);
 						// The flag is set only after every field has been read without error, so
 						// true means the whole row was applied.
-						flag = true;
+						loaded = true;
 					}
 					// The reader must be closed before the same database handle issues the next
 					// command, since a connection normally allows only one open reader at a time.
@@ -828,7 +828,7 @@ namespace BelraBex
 				throw new Exception("Could not load details for VenueID=" + mVenueID.ToString(), e);
 			}
 			// Returns true only when a matching row was fully read.
-			return flag;
+			return loaded;
 		}
 
 		#endregion

@@ -411,7 +411,7 @@ namespace BelraBex
                                 // cash on hand below reads as float plus cash plus payouts against
                                 // a negative starting amount. Example: a stored float of 500 and
                                 // cash of 1200 with no payouts give -500 + 1200 = 700.
-                                decimal float1 = -Math.Abs(mDB.SQLGetDecimal(drow, 13));
+                                decimal floatAmount = -Math.Abs(mDB.SQLGetDecimal(drow, 13));
                                 decimal cashupTotal = mDB.SQLGetDecimal(drow, 14);
                                 decimal postedExpenses = mDB.SQLGetDecimal(drow, 15);
                                 decimal postedPayments = mDB.SQLGetDecimal(drow, 16);
@@ -424,7 +424,7 @@ namespace BelraBex
                                 // revenue 1150.
                                 decimal salesIncl = cashedUpSales + postings;
                                 decimal revenue = salesIncl + expenses;
-                                decimal cashonhand = (float1 + cash + payout);
+                                decimal cashonhand = (floatAmount + cash + payout);
 
                                 lModel.UserID = mDB.SQLGetId(drow, 0);
                                 lModel.User = GarletorCache.UserDisplayName(mDB.SQLGetId(drow, 0));
@@ -451,7 +451,7 @@ namespace BelraBex
                                 // settled in this cash-up.
                                 lModel.Balance = (revenue + (others + cash + creditCard + transfers) + gratuities - (postings + postedExpenses + postedPayments + gratuitiesPosted)).ToString("0.00");
                                 lModel.EmployeeCommissions = commissions.ToString("0.00");
-                                lModel.floatReceived = float1.ToString("0.00");
+                                lModel.floatReceived = floatAmount.ToString("0.00");
                                 lModel.cashupTotal = cashupTotal.ToString("0.00");
 
                                 //Cash was used in the computeruser field 'Total Cash Received'
@@ -460,8 +460,8 @@ namespace BelraBex
                                 // Here the float is used as read from the row column 13, which
                                 // this method has already made negative, as the summarized
                                 // report also does for over/short.
-                                decimal useramount = float1 + uCash + uPayout;
-                                decimal cashamount = float1 + compCash + compPayout;
+                                decimal useramount = floatAmount + uCash + uPayout;
+                                decimal cashamount = floatAmount + compCash + compPayout;
                                 // Over/short compares magnitudes, not signed amounts: both sides
                                 // share the same float, so the result is how far the user's
                                 // declared cash and payouts differ from the system totals.
@@ -610,7 +610,7 @@ namespace BelraBex
                                         // stored sign; the cash-on-hand figure and the over/short
                                         // apply -Math.Abs, while floatReceived uses
                                         // the raw value.
-                                        decimal float1 = mDB.SQLGetDecimal(drow, 13);
+                                        decimal floatAmount = mDB.SQLGetDecimal(drow, 13);
                                         decimal cashbalance = mDB.SQLGetDecimal(drow, 14);
                                         decimal postedExpenses = mDB.SQLGetDecimal(drow, 15);
                                         decimal postedPayments = mDB.SQLGetDecimal(drow, 16);
@@ -619,7 +619,7 @@ namespace BelraBex
 
                                         decimal salesIncl = cashedUpSales + postings;
                                         decimal revenue = salesIncl + expenses;
-                                        decimal cashonhand = (-Math.Abs(float1) + cash + payout);
+                                        decimal cashonhand = (-Math.Abs(floatAmount) + cash + payout);
 
                                         intCashup.Add(intCashUpID);
 
@@ -650,7 +650,7 @@ namespace BelraBex
                                         totalPayment = revenue + (others + cash + creditCard + transfers) + gratuities - (postings + postedExpenses + postedPayments + gratuitiesPosted);
                                         lModel.Balance = totalPayment.ToString("0.00");
                                         lModel.EmployeeCommissions = commissions.ToString("0.00");
-                                        lModel.floatReceived = float1.ToString("0.00");
+                                        lModel.floatReceived = floatAmount.ToString("0.00");
 
                                         //Cash was used in the computeruser field 'Total Cash Received'
                                         decimal uCash, uPayout, compCash, compPayout;
@@ -658,8 +658,8 @@ namespace BelraBex
                                         // The float is negated here as in the per-user report, so
                                         // over/short for the same cash-up matches it
                                         // whatever sign the stored float has.
-                                        decimal useramount = -Math.Abs(float1) + uCash + uPayout;
-                                        decimal cashamount = -Math.Abs(float1) + compCash + compPayout;
+                                        decimal useramount = -Math.Abs(floatAmount) + uCash + uPayout;
+                                        decimal cashamount = -Math.Abs(floatAmount) + compCash + compPayout;
                                         decimal overshort = Math.Abs(useramount) - Math.Abs(cashamount);
                                         lModel.Over = overshort.ToString("0.00");
                                         // Sub-rows are marked so the caller can tell detail rows
@@ -691,7 +691,7 @@ namespace BelraBex
                                         model.gratuitiesPosted = model.gratuitiesPosted + gratuitiesPosted;
                                         model.Balance = model.Balance + (revenue + (others + cash + creditCard + transfers) + gratuities - (postings + postedExpenses + postedPayments + gratuitiesPosted));
                                         model.employeeCommissions = model.employeeCommissions + commissions;
-                                        model.floatReceived = model.floatReceived + float1;
+                                        model.floatReceived = model.floatReceived + floatAmount;
                                         model.cashupTotal = model.cashupTotal + cashbalance;
                                         model.shortOver = model.shortOver + overshort;
                                     }
@@ -804,7 +804,7 @@ namespace BelraBex
                                     decimal payout = mDB.SQLGetDecimal(drow, 10);
                                     decimal gratuities = mDB.SQLGetDecimal(drow, 11);
                                     decimal commissions = mDB.SQLGetDecimal(drow, 12);
-                                    decimal float1 = mDB.SQLGetDecimal(drow, 13);
+                                    decimal floatAmount = mDB.SQLGetDecimal(drow, 13);
                                     decimal cashbalance = mDB.SQLGetDecimal(drow, 14);
                                     decimal postedExpenses = mDB.SQLGetDecimal(drow, 15);
                                     decimal postedPayments = mDB.SQLGetDecimal(drow, 16);
@@ -813,7 +813,7 @@ namespace BelraBex
 
                                     decimal salesIncl = cashedUpSales + postings;
                                     decimal revenue = salesIncl + expenses;
-                                    decimal cashonhand = (-Math.Abs(float1) + cash + payout);
+                                    decimal cashonhand = (-Math.Abs(floatAmount) + cash + payout);
 
                                     intCashup.Add(intCashUpID);
 
@@ -838,12 +838,12 @@ namespace BelraBex
                                     model.gratuitiesPosted = model.gratuitiesPosted + gratuitiesPosted;
                                     model.Balance = model.Balance + (revenue + (others + cash + creditCard + transfers) + gratuities - (postings + postedExpenses + postedPayments + gratuitiesPosted));
                                     model.employeeCommissions = model.employeeCommissions + commissions;
-                                    model.floatReceived = model.floatReceived + float1;
+                                    model.floatReceived = model.floatReceived + floatAmount;
                                     model.cashupTotal = model.cashupTotal + cashbalance;
                                     decimal uCash, uPayout, compCash, compPayout;
                                     getComputerUserValues(intCashUpID, false, out uCash, out uPayout, out compCash, out compPayout);
-                                    decimal useramount = -Math.Abs(float1) + uCash + uPayout;
-                                    decimal cashamount = -Math.Abs(float1) + compCash + compPayout;
+                                    decimal useramount = -Math.Abs(floatAmount) + uCash + uPayout;
+                                    decimal cashamount = -Math.Abs(floatAmount) + compCash + compPayout;
                                     decimal overshort = Math.Abs(useramount) - Math.Abs(cashamount);
                                     model.shortOver = model.shortOver + overshort;
                                 }

@@ -75,7 +75,7 @@ namespace BelraBex {
         /// when there are no items and the invoice is simply marked as printed.
         /// </summary>
         private static bool signInvoice(SdhInvoice pInvoice, Int32 pCreditNoteTransID, SdhTransaction pWriteOffTran, InspurESDInterface.ConnectionType pConnectionType) {
-            byte pCommandID = (byte)2;
+            byte pCommandID = 2;
             InspurESDInterface.TransactionType pTransactionType = (pCreditNoteTransID > 0 || pWriteOffTran != null) ? InspurESDInterface.TransactionType.CreditNote : InspurESDInterface.TransactionType.Normal;
             InspurESDInterface.SaleType pSaleType = InspurESDInterface.SaleType.Cash;
             InspurESDInterface.PaymentMode pPaymentMode = InspurESDInterface.PaymentMode.Cash;
@@ -83,43 +83,43 @@ namespace BelraBex {
                 Utils.WriteLog("pInvoice - " + GarletorCache.ConvertJsonToString((object)pInvoice), Utils.LogType.Debug);
             JObject data = new JObject()
             {
-                ["PosSerialNumber"] = (JToken)GarletorCache.Interfaces.ESDPosSerialNumber,
-                ["PosVendor"] = (JToken)GarletorCache.Interfaces.ESDPosVendor,
-                ["PosModel"] = (JToken)"1.0",
-                ["PosSoftVersion"] = (JToken)"IS-100",
-                ["IssueTime"] = (JToken)pInvoice.IssueDate.ToString("yyyyMMddHHmmss"),
-                ["TransactionType"] = (JToken)(int)pTransactionType,
-                ["PaymentMode"] = (JToken)(int)pPaymentMode,
-                ["SaleType"] = (JToken)(int)pSaleType,
-                ["LocalPurchaseOrder"] = (JToken)pInvoice.InvoiceID.ToString(),
-                ["Cashier"] = (JToken)GarletorCache.UserDisplayName(pInvoice.UserID),
-                ["BuyerName"] = (JToken)pInvoice.BuyerRegName,
-                ["BuyerTPIN"] = (JToken)pInvoice.BuyerTPIN,
-                ["BuyerTaxAccountName"] = (JToken)pInvoice.BuyerTaxAccName,
-                ["BuyerAddress"] = (JToken)pInvoice.BuyerAddress,
-                ["BuyerTel"] = (JToken)"",
-                ["OriginalInvoiceCode"] = (JToken)"",
-                ["OriginalInvoiceNumber"] = (JToken)"",
-                ["Memo"] = (JToken)"",
-                ["Currency-Type"] = (JToken)"",
-                ["Conversion-Rate"] = (JToken)0
+                ["PosSerialNumber"] = GarletorCache.Interfaces.ESDPosSerialNumber,
+                ["PosVendor"] = GarletorCache.Interfaces.ESDPosVendor,
+                ["PosModel"] = "1.0",
+                ["PosSoftVersion"] = "IS-100",
+                ["IssueTime"] = pInvoice.IssueDate.ToString("yyyyMMddHHmmss"),
+                ["TransactionType"] = (int)pTransactionType,
+                ["PaymentMode"] = (int)pPaymentMode,
+                ["SaleType"] = (int)pSaleType,
+                ["LocalPurchaseOrder"] = pInvoice.InvoiceID.ToString(),
+                ["Cashier"] = GarletorCache.UserDisplayName(pInvoice.UserID),
+                ["BuyerName"] = pInvoice.BuyerRegName,
+                ["BuyerTPIN"] = pInvoice.BuyerTPIN,
+                ["BuyerTaxAccountName"] = pInvoice.BuyerTaxAccName,
+                ["BuyerAddress"] = pInvoice.BuyerAddress,
+                ["BuyerTel"] = "",
+                ["OriginalInvoiceCode"] = "",
+                ["OriginalInvoiceNumber"] = "",
+                ["Memo"] = "",
+                ["Currency-Type"] = "",
+                ["Conversion-Rate"] = 0
             };
             if (GarletorCache.ActiveVenue.ActivateForeignCurrency) {
                 SdhCurrency venueAltCurrency = SdhCurrencies.GetVenueAltCurrency();
                 if (venueAltCurrency != (SdhCurrency)null) {
-                    data["Currency-Type"] = (JToken)venueAltCurrency.Symbol;
-                    data["Conversion-Rate"] = (JToken)venueAltCurrency.ExchangeRate;
+                    data["Currency-Type"] = venueAltCurrency.Symbol;
+                    data["Conversion-Rate"] = venueAltCurrency.ExchangeRate;
                 }
             }
             // Credit notes must reference the device codes of the original invoice, so that
             // invoice has to have been signed first.
             if (pTransactionType == InspurESDInterface.TransactionType.CreditNote || pTransactionType == InspurESDInterface.TransactionType.DebitNote) {
-                data["OriginalInvoiceCode"] = (JToken)pInvoice.ESDInvoiceCode;
-                data["OriginalInvoiceNumber"] = (JToken)pInvoice.ESDInvoiceNumber;
+                data["OriginalInvoiceCode"] = pInvoice.ESDInvoiceCode;
+                data["OriginalInvoiceNumber"] = pInvoice.ESDInvoiceNumber;
                 if (pWriteOffTran != null)
-                    data["Memo"] = (JToken)("Write off of Invoice #" + pInvoice.InvoiceID.ToString());
+                    data["Memo"] = "Write off of Invoice #" + pInvoice.InvoiceID.ToString();
                 else
-                    data["Memo"] = (JToken)("Credit Note of Invoice #" + pInvoice.InvoiceID.ToString());
+                    data["Memo"] = "Credit Note of Invoice #" + pInvoice.InvoiceID.ToString();
             }
             List<Structs.LevyInfo> pLevyInfo = SdhLevies.LoadAll(false);
             JArray items = new JArray();
@@ -138,16 +138,16 @@ namespace BelraBex {
                 decimal netAmount = roundDecimal(pWriteOffTran.Amount - pWriteOffTran.Tax1);
                 JObject lineItem = new JObject()
                 {
-                    ["ItemId"] = (JToken)pWriteOffTran.TransactionID,
-                    ["Description"] = (JToken)pWriteOffTran.Comments,
-                    ["BarCode"] = (JToken)"",
-                    ["Quantity"] = (JToken)1,
-                    ["UnitPrice"] = (JToken)netAmount,
-                    ["Discount"] = (JToken)0,
-                    ["TaxLabels"] = (JToken)taxLabels,
-                    ["TotalAmount"] = (JToken)netAmount,
-                    ["isTaxInclusive"] = (JToken)false,
-                    ["RRP"] = (JToken)0
+                    ["ItemId"] = pWriteOffTran.TransactionID,
+                    ["Description"] = pWriteOffTran.Comments,
+                    ["BarCode"] = "",
+                    ["Quantity"] = 1,
+                    ["UnitPrice"] = netAmount,
+                    ["Discount"] = 0,
+                    ["TaxLabels"] = taxLabels,
+                    ["TotalAmount"] = netAmount,
+                    ["isTaxInclusive"] = false,
+                    ["RRP"] = 0
                 };
                 items.Add((JToken)lineItem);
             } else {
@@ -156,7 +156,7 @@ namespace BelraBex {
                     // below. Negative lines are sent only for credit notes, and on credit notes
                     // only lines that are zero or negative are sent.
                     if (pInvoice.Transactions[index].LevyID <= 0 && (pInvoice.Transactions[index].Amount >= Decimal.Zero || pTransactionType == InspurESDInterface.TransactionType.CreditNote) && (!(pInvoice.Transactions[index].Amount > Decimal.Zero) || pTransactionType != InspurESDInterface.TransactionType.CreditNote)) {
-                        SdhProduct product = (SdhProduct)null;
+                        SdhProduct product = null;
                         if (pInvoice.Transactions[index].ProductID > 0)
                             product = GarletorCache.GetProduct(pInvoice.Transactions[index].ProductID);
                         decimal tourismLevy = 0M;
@@ -238,23 +238,23 @@ namespace BelraBex {
                         for (int unit = 0; unit < pInvoice.Transactions[index].Quantity; ++unit) {
                             JObject lineItem = new JObject()
                             {
-                                ["ItemId"] = (JToken)pInvoice.Transactions[index].TransactionID,
-                                ["Description"] = (JToken)pInvoice.Transactions[index].Comments,
-                                ["BarCode"] = (JToken)(product != (SdhProduct)null ? product.BarCode : ""),
-                                ["Quantity"] = (JToken)1,
-                                ["UnitPrice"] = (JToken)((pCreditNoteTransID > 0 ? -1M : 1M) * netUnitPrice),
-                                ["Discount"] = (JToken)0,
-                                ["TaxLabels"] = (JToken)taxLabels,
-                                ["TotalAmount"] = (JToken)((pCreditNoteTransID > 0 ? -1M : 1M) * netUnitPrice),
-                                ["isTaxInclusive"] = (JToken)false,
-                                ["RRP"] = (JToken)(product != (SdhProduct)null ? product.RRP : Decimal.Zero)
+                                ["ItemId"] = pInvoice.Transactions[index].TransactionID,
+                                ["Description"] = pInvoice.Transactions[index].Comments,
+                                ["BarCode"] = product != null ? product.BarCode : "",
+                                ["Quantity"] = 1,
+                                ["UnitPrice"] = (pCreditNoteTransID > 0 ? -1M : 1M) * netUnitPrice,
+                                ["Discount"] = 0,
+                                ["TaxLabels"] = taxLabels,
+                                ["TotalAmount"] = (pCreditNoteTransID > 0 ? -1M : 1M) * netUnitPrice,
+                                ["isTaxInclusive"] = false,
+                                ["RRP"] = product != null ? product.RRP : Decimal.Zero
                             };
                             items.Add((JToken)lineItem);
                         }
                     }
                 }
             }
-            data["Items"] = (JToken)items;
+            data["Items"] = items;
             // When nothing qualifies to be sent, the invoice is marked as printed and saved
             // without contacting the device, so it drops out of the unsigned lists.
             if (items == null || items.Count <= 0) {
@@ -355,12 +355,12 @@ namespace BelraBex {
         }
 
         private static JObject getESDStatus(InspurESDInterface.ConnectionType pConnectionType) {
-            byte pCommandID = (byte)1;
+            byte pCommandID = 1;
             string request = doRequest(new JObject() {
-                ["PosSerialNumber"] = (JToken)GarletorCache.Interfaces.ESDPosSerialNumber,
-                ["PosVendor"] = (JToken)GarletorCache.Interfaces.ESDPosVendor,
-                ["PosModel"] = (JToken)"1.0",
-                ["PosSoftVersion"] = (JToken)"IS-100"
+                ["PosSerialNumber"] = GarletorCache.Interfaces.ESDPosSerialNumber,
+                ["PosVendor"] = GarletorCache.Interfaces.ESDPosVendor,
+                ["PosModel"] = "1.0",
+                ["PosSoftVersion"] = "IS-100"
             }, pConnectionType, pCommandID);
             if (!string.IsNullOrEmpty(request) && request.IndexOf("{") > 0 && request.LastIndexOf("}") > request.IndexOf("{")) {
                 int startIndex = request.IndexOf("{");
@@ -372,7 +372,7 @@ namespace BelraBex {
                     Utils.WriteLog(ex, Utils.LogType.API);
                 }
             }
-            return (JObject)null;
+            return null;
         }
 
         /// <summary>

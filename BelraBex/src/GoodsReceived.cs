@@ -137,10 +137,10 @@ namespace BelraBex
                         {
                             int pProductID = databaseHandler.SQLGetId(dr, 0);
                             // A null quantity reverses nothing, because it counts as zero.
-                            decimal quantity = dr.IsDBNull(1) ? new decimal(0) : Convert.ToDecimal(dr[1]);
+                            decimal quantity = dr.IsDBNull(1) ? 0M : Convert.ToDecimal(dr[1]);
                             int pStorageAreaID = databaseHandler.SQLGetId(dr, 2);
-                            decimal pChange = quantity * new decimal(-1);
-                            decimal pQuantityChange = quantity * new decimal(-1);
+                            decimal pChange = quantity * -1M;
+                            decimal pQuantityChange = quantity * -1M;
 
                             SdhProduct.UpdateStockOnHand(pProductID, pStorageAreaID, pChange, pQuantityChange, false, pActiveUserID, 0M, "", "", -1);
                         }
@@ -884,7 +884,7 @@ namespace BelraBex
                             {
                                 Structs.DetailsStruct detailsStruct = new Structs.DetailsStruct();
                                 detailsStruct.ProductID = databaseHandler.SQLGetId(dr, 0);
-                                detailsStruct.UnitsReceived = dr.IsDBNull(1) ? new decimal(0) : Convert.ToDecimal(dr[1]);
+                                detailsStruct.UnitsReceived = dr.IsDBNull(1) ? 0M : Convert.ToDecimal(dr[1]);
                                 detailsStruct.UnitPrice = databaseHandler.SQLGetDecimal(dr, 2);
                                 detailsStruct.TaxPercentage = Utils.SQLGetDouble(dr[3]);
                                 detailsStruct.TotalUnits = databaseHandler.SQLGetDecimal(dr, 4);
@@ -930,7 +930,7 @@ namespace BelraBex
                             {
                                 Structs.DetailsStruct detailsStruct = new Structs.DetailsStruct();
                                 detailsStruct.ProductID = databaseHandler.SQLGetId(dr, 0);
-                                detailsStruct.UnitsReceived = dr.IsDBNull(1) ? new decimal(0) : Convert.ToDecimal(dr[1]);
+                                detailsStruct.UnitsReceived = dr.IsDBNull(1) ? 0M : Convert.ToDecimal(dr[1]);
                                 detailsStruct.UnitPrice = databaseHandler.SQLGetDecimal(dr, 2);
                                 detailsStruct.TaxPercentage = Utils.SQLGetDouble(dr[3]);
                                 detailsStruct.TotalUnits = databaseHandler.SQLGetDecimal(dr, 4);
@@ -938,7 +938,7 @@ namespace BelraBex
                                 detailsStruct.GoodsID = new int?(databaseHandler.SQLGetId(dr, 6));
                                 detailsStruct.Discount = databaseHandler.SQLGetDecimal(dr, 7);
                                 detailsStruct.OrderNumber = databaseHandler.SQLGetString(dr, 8);
-                                detailsStruct.UnitsReturned = dr.IsDBNull(9) ? new decimal(0) : Convert.ToDecimal(dr[9]);
+                                detailsStruct.UnitsReturned = dr.IsDBNull(9) ? 0M : Convert.ToDecimal(dr[9]);
                                 pReturnList.Add(detailsStruct);
                             }
                         }
@@ -1227,7 +1227,7 @@ namespace BelraBex
                     return;
                 // On-hand stock is reduced by the returned units, and the positive quantity, unit
                 // price and order number are passed along for the stock record.
-                SdhProduct.UpdateStockOnHand(pProductID, pStorageAreaID, pUnitsReturned * new decimal(-1), pUnitsReturned, false, pActiveUserID, pUnitPrice, pOrderNumber, "", -1);
+                SdhProduct.UpdateStockOnHand(pProductID, pStorageAreaID, pUnitsReturned * -1M, pUnitsReturned, false, pActiveUserID, pUnitPrice, pOrderNumber, "", -1);
             }
         }
 

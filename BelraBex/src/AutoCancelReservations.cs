@@ -154,8 +154,8 @@ namespace BelraBex
             AutoCancelReservations pAutoCancelSettings = AutoCancelReservations.StaticLoad();
 
             //Warnings 
-            List<BaseClasses.AutoCancelReservationsClass.AutoCancelReservationStruct> list = getAllAutoCancelReservations(false);
-            foreach (BaseClasses.AutoCancelReservationsClass.AutoCancelReservationStruct res in list)
+            List<BaseClasses.AutoCancelReservationsClass.AutoCancelReservationStruct> reservationsToCancel = getAllAutoCancelReservations(false);
+            foreach (BaseClasses.AutoCancelReservationsClass.AutoCancelReservationStruct res in reservationsToCancel)
             {
                 // Warnings go only to stand-alone reservations, to group members not charged to
                 // the master, and to the master itself. This keeps one guest from getting a
@@ -168,8 +168,8 @@ namespace BelraBex
 
             //Cancel
             //Cancel stand alone and sibling reservations before master reservations
-            list = getAllAutoCancelReservations(true).OrderBy(R => R.ReservationID == R.GroupReservationID).ToList();
-            foreach (BaseClasses.AutoCancelReservationsClass.AutoCancelReservationStruct pRes in list)
+            reservationsToCancel = getAllAutoCancelReservations(true).OrderBy(R => R.ReservationID == R.GroupReservationID).ToList();
+            foreach (BaseClasses.AutoCancelReservationsClass.AutoCancelReservationStruct pRes in reservationsToCancel)
             {
                 //Do not cancel the master if other reservations have not been cancelled
                 if (pRes.ReservationID == pRes.GroupReservationID && SdhGroupReservation.MasterResHasOtherActiveResers(pRes.GroupReservationID))

@@ -528,17 +528,17 @@ namespace BelraBex
             string ExpenseTypesToBeIgnored = " AND SdTransactions.ExpenseTypeID NOT IN (" + ((int)SdlCache.ExpenseTypeConsts.EmployeeCommissionPos).ToString() + "," + ((int)SdlCache.ExpenseTypeConsts.EmployeeCommissionRes).ToString() + "," + ((int)SdlCache.ExpenseTypeConsts.EmployeeCommissionConf).ToString() + ")";
             string addHeadingToList;
             string lSql = "";
-            List<TransactionModel> list = new List<TransactionModel>();
+            List<TransactionModel> transactionRows = new List<TransactionModel>();
 
             // With no user, or with no open transactions and no cash-up number, an empty list is
             // returned, without even a heading.
             if (pUserID <= 0)
             {
-                return list;
+                return transactionRows;
             }
             if (pCashUpID <= 0 && Utils.CountRows("SdTransactions", getNewCashupString("WHERE", "", pUserID, TranType.Active)) <= 0)
             {
-                return list;
+                return transactionRows;
             }
 
             if (pCashUpID > 0)
@@ -553,7 +553,7 @@ namespace BelraBex
             // The first entry only carries the heading text in UserLabel.
             TransactionModel trans = new TransactionModel();
             trans.UserLabel = addHeadingToList;
-            list.Add(trans);
+            transactionRows.Add(trans);
 
             try
             {
@@ -604,7 +604,7 @@ namespace BelraBex
                                 trans.Amount = tmpAmount;
                                 trans.Tag = pUserID;
                                 trans.TransTypeID = tranType.expenses;
-                                list.Add(trans);
+                                transactionRows.Add(trans);
 
                                 totalexpense += tmpAmount;
                             }
@@ -615,7 +615,7 @@ namespace BelraBex
                             trans.Description = "Total Gratuities";
                             trans.Amount = totalexpense;
                             trans.TransTypeID = tranType.totalgratuities;
-                            list.Add(trans);
+                            transactionRows.Add(trans);
                         }
                     }
                 }
@@ -666,7 +666,7 @@ namespace BelraBex
                                 trans.Amount = tmpAmount;
                                 trans.Tag = pUserID;
                                 trans.TransTypeID = tranType.charges;
-                                list.Add(trans);
+                                transactionRows.Add(trans);
                                 totalcharge += tmpAmount;
                             }
                         }
@@ -716,7 +716,7 @@ namespace BelraBex
                                 // Levies are tagged as charges on purpose. They count toward the
                                 // same Total Sales as products.
                                 trans.TransTypeID = tranType.charges;
-                                list.Add(trans);
+                                transactionRows.Add(trans);
                                 totalcharge += tmpAmount;
                             }
 
@@ -725,7 +725,7 @@ namespace BelraBex
                             trans.Description = "Total Sales ";
                             trans.Amount = totalcharge;
                             trans.TransTypeID = tranType.totalsales;
-                            list.Add(trans);
+                            transactionRows.Add(trans);
                         }
                     }
 
@@ -769,7 +769,7 @@ namespace BelraBex
                                 trans.Amount = tmpAmount;
                                 trans.Tag = pUserID;
                                 trans.TransTypeID = tranType.expenses;
-                                list.Add(trans);
+                                transactionRows.Add(trans);
                                 totalexpense += tmpAmount;
                             }
 
@@ -778,7 +778,7 @@ namespace BelraBex
                             trans.Description = "Total Expenses ";
                             trans.Amount = totalexpense;
                             trans.TransTypeID = tranType.totalexpenses;
-                            list.Add(trans);
+                            transactionRows.Add(trans);
                         }
                     }
                 }
@@ -829,7 +829,7 @@ namespace BelraBex
                             trans.Amount = tmpAmount;
                             trans.Tag = pUserID;
                             trans.TransTypeID = tranType.payments;
-                            list.Add(trans);
+                            transactionRows.Add(trans);
                             totalOtherPmt += tmpAmount;
                         }
 
@@ -839,7 +839,7 @@ namespace BelraBex
                         trans.Description = "Total Payments Received";
                         trans.Amount = totalOtherPmt;
                         trans.TransTypeID = tranType.totalpayments;
-                        list.Add(trans);
+                        transactionRows.Add(trans);
                     }
                 }
 
@@ -880,7 +880,7 @@ namespace BelraBex
                                 trans.Amount = tmpAmount;
                                 trans.Tag = pUserID;
                                 trans.TransTypeID = tranType.alteredtransactions;
-                                list.Add(trans);
+                                transactionRows.Add(trans);
                                 totalalterations += tmpAmount;
                             }
                         }
@@ -890,7 +890,7 @@ namespace BelraBex
                         trans.Description = "Total Altered Transactions";
                         trans.Amount = totalalterations;
                         trans.TransTypeID = tranType.totalalteredtransactions;
-                        list.Add(trans);
+                        transactionRows.Add(trans);
                     }
                 }
             }
@@ -899,7 +899,7 @@ namespace BelraBex
                 throw new Exception("Could not load transactions", ex);
             }
 
-            return list;
+            return transactionRows;
         }
 
         /// <summary>
@@ -1013,10 +1013,10 @@ namespace BelraBex
         public static List<HistoryCashupModel> LoadHistoryCashups(bool pIgnore, int pCashUpSearchID,
             int pUserIDSearch, DateTime pFromDate, DateTime pToDate)
         {
-            List<HistoryCashupModel> list = new List<HistoryCashupModel>();
+            List<HistoryCashupModel> historyCashups = new List<HistoryCashupModel>();
             if (pIgnore)
             {
-                return list;
+                return historyCashups;
             }
 
             int cashupNr = -1;
@@ -1087,12 +1087,12 @@ namespace BelraBex
                             cashup.CashupText = addStrToCashUpList;
                             cashup.UserName = tmpUserName.Trim();
                             cashup.Tag = cashupNr;
-                            list.Add(cashup);
+                            historyCashups.Add(cashup);
                         }
                     }
                 }
 
-                return list;
+                return historyCashups;
             }
             catch (Exception ex)
             {
@@ -1830,7 +1830,7 @@ namespace BelraBex
         /// </summary>
         private static List<int> getConsCashUpIDs(int pCashUpID)
         {
-            List<int> list = new List<int>();
+            List<int> consCashUpIDs = new List<int>();
             string lSql = "";
             try
             {
@@ -1842,7 +1842,7 @@ namespace BelraBex
                     {
                         while (lReader.Read())
                         {
-                            list.Add(Convert.ToInt32(lContext.SQLGetId(lReader, 0)));
+                            consCashUpIDs.Add(Convert.ToInt32(lContext.SQLGetId(lReader, 0)));
                         }
                     }
                 }
@@ -1851,7 +1851,7 @@ namespace BelraBex
             {
                 throw new Exception("Could not get IDs", ex);
             }
-            return list;
+            return consCashUpIDs;
         }
 
         /// <summary>
@@ -2428,7 +2428,7 @@ namespace BelraBex
             int _chargedByUserID = -1;
             string _tmpPosTranCategoryName = "";
             DataModel outList = new DataModel();
-            List<TransCashupItem> list = new List<TransCashupItem>();
+            List<TransCashupItem> cashupItems = new List<TransCashupItem>();
             TransCashupItem item;
             try
             {
@@ -2562,14 +2562,14 @@ namespace BelraBex
                                 item.IsReversal = false;
                             }
                             tmpAmount = tmpAmount + item.Amount;
-                            list.Add(item);
+                            cashupItems.Add(item);
                         }
                     }
                 }
 
                 outList.TotalAmount = tmpAmount;
 
-                outList.Item = list;
+                outList.Item = cashupItems;
                 // Clearing here stops the charge category column from leaking into the next report
                 // query.
                 mAddChargesCategorySQL = false;

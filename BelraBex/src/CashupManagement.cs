@@ -125,22 +125,22 @@ namespace BelraBex
         {
             // "< ALL >" with ID -1 comes first; other methods compare the description text to this
             // exact string to detect the all-users choice.
-            List<SearchUserComboModel> list = new List<SearchUserComboModel>();
+            List<SearchUserComboModel> cashupUsers = new List<SearchUserComboModel>();
 
             SearchUserComboModel item = default(SearchUserComboModel);
             item.ID = -1;
             item.Description = "< ALL >";
-            list.Add(item);
+            cashupUsers.Add(item);
 
             foreach (SdlUser user in GarletorCache.Users.Where(U => U.IsActive))
             {
                 item = default(SearchUserComboModel);
                 item.ID = user.UserID;
                 item.Description = GarletorCache.UserDisplayName(user.UserID);
-                list.Add(item);
+                cashupUsers.Add(item);
             }
 
-            return list;
+            return cashupUsers;
         }
 
         /// <summary>
@@ -1116,7 +1116,7 @@ namespace BelraBex
             /// </summary>
             public static List<DayEndInfo> GetDayEndList()
             {
-                List<DayEndInfo> list = new List<DayEndInfo>();
+                List<DayEndInfo> dayEnds = new List<DayEndInfo>();
                 string strSQL = "SELECT SalesReconID, SalesReconDate FROM SdSalesRecon ORDER BY SalesReconID DESC";
                 int id = 0;
                 DateTime date;
@@ -1135,13 +1135,13 @@ namespace BelraBex
                             if (id > 0)
                             {
                                 date = mDB.SQLGetDateTime(drow, 1);
-                                list.Add(new DayEndInfo() { SalesReconID = id, SalesReconDate = date });
+                                dayEnds.Add(new DayEndInfo() { SalesReconID = id, SalesReconDate = date });
                             }
                         }
                     }
                 }
 
-                return list;
+                return dayEnds;
 
 
             }

@@ -1086,7 +1086,7 @@ namespace BelraBex
 		}
 		public static List<ReservationsBreakdownModel> GetReservationsBreakdownData(Enums.ReservationBreakdownType pResType, DateTime pStartDate, DateTime pEndDate)
 		{
-			List<ReservationsBreakdownModel> list = new List<ReservationsBreakdownModel>();
+			List<ReservationsBreakdownModel> breakdownRows = new List<ReservationsBreakdownModel>();
 			try
 			{
 				string SQLStr = "SELECT R.ReservationID,C.Firstname,C.Lastname,C.EmailAddress,(CASE WHEN(COALESCE(NULLIF(C.TelNumberCell, ''), NULL) IS NULL) THEN (CASE WHEN(COALESCE(NULLIF(C.TelNumberHome, ''), NULL) IS NULL) THEN (CASE WHEN(COALESCE(NULLIF(C.TelNumberWork, ''), NULL) IS NULL) THEN NULL ELSE C.TelNumberWork END) ELSE C.TelNumberHome END) ELSE C.TelNumberCell END) AS ContactNo,(SELECT Name FROM SdAccounts WHERE AccountID = R.Other_AccountID) AS BookedBy,R.GroupName,R.Adults,(R.Child1 + R.Child2 + R.Child3) AS Children,R.DateArrival,R.DateDepart FROM SdReservations R INNER JOIN SdContacts C ON C.ContactID = R.ContactID";
@@ -1146,7 +1146,7 @@ namespace BelraBex
 							// Example: the 1st to the 4th gives 3.
 							resBreakdown.NoOfDays = Convert.ToInt16((resBreakdown.DepartureDate - resBreakdown.ArrivalDate).TotalDays);
 
-							list.Add(resBreakdown);
+							breakdownRows.Add(resBreakdown);
 						}
 					}
 				}
@@ -1156,7 +1156,7 @@ namespace BelraBex
 				throw new Exception("BelraBex.Dashboard : Error in DashboardItems table, could not GetReservationsBreakdownData...", ex);
 			}
 
-			return list;
+			return breakdownRows;
 		}
 
 		public class OccupancyAnalysisModel

@@ -26,7 +26,7 @@ namespace BelraBex
     {
         public static List<GarletorPayoutReason> GetPayoutReasons()
         {
-            List<GarletorPayoutReason> list = new List<GarletorPayoutReason>();
+            List<GarletorPayoutReason> payoutReasons = new List<GarletorPayoutReason>();
 
             try
             {
@@ -44,7 +44,7 @@ namespace BelraBex
                             pr.PayoutID = db.SQLGetId(dr, 0);
                             pr.Reason = db.SQLGetString(dr, 1);
                             pr.IsActive = db.SQLGetBoolean(dr, 2);
-                            list.Add(pr);
+                            payoutReasons.Add(pr);
                         }
                     }
                 }
@@ -54,7 +54,7 @@ namespace BelraBex
                 throw new Exception("Could not load payout reasons", err);
             }
 
-            return list;
+            return payoutReasons;
         }
     }
 }

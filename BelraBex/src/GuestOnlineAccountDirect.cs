@@ -177,7 +177,7 @@ namespace BelraBex
             private List<AccountTransaction> getGOATransactions(int pContactID, SdhReservation pRes)
             {
                 List<SdhTransaction.sTransDispInfo> transList = getDisplayTrans(pRes, pContactID);
-                List<AccountTransaction> list = new List<AccountTransaction>();
+                List<AccountTransaction> goaTransactions = new List<AccountTransaction>();
 
                 foreach (SdhTransaction.sTransDispInfo tr in transList)
                 {
@@ -189,10 +189,10 @@ namespace BelraBex
                     tran.Quantity = tr.mQuantity;
                     tran.Amount = tr.mAmount;
                     tran.Description = tr.mDescription;
-                    list.Add(tran);
+                    goaTransactions.Add(tran);
                 }
 
-                return list;
+                return goaTransactions;
             }
 
 

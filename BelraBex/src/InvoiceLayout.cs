@@ -40,7 +40,7 @@ namespace BelraBex
         /// </summary>
         public static List<InvoiceSetupDoNotSummarizeModel> RefreshInvoiceSetupDoNotSummarise()
         {
-            List<InvoiceSetupDoNotSummarizeModel> list = new List<InvoiceSetupDoNotSummarizeModel>();
+            List<InvoiceSetupDoNotSummarizeModel> doNotSummarise = new List<InvoiceSetupDoNotSummarizeModel>();
             List<Structs.InvoiceLayoutInfo> Layouts = SdlCache.InvoiceLayout.InvoiceLayouts;
             if (Layouts != null)
             {
@@ -55,7 +55,7 @@ namespace BelraBex
                         // Tag holds the raw id so removal can match on it, and Type records which
                         // id space it belongs to.
                         model.Tag = item.mProductID;
-                        list.Add(model);
+                        doNotSummarise.Add(model);
                     }
                     else if (item.mProductTypeID > 0)
                     {
@@ -64,14 +64,14 @@ namespace BelraBex
                         model.Description = SdhProductTypes.getDescription(item.mProductTypeID);
                         model.Type = "productType";
                         model.Tag = item.mProductTypeID;
-                        list.Add(model);
+                        doNotSummarise.Add(model);
 
                     }
 
 
                 }
             }
-            return list;
+            return doNotSummarise;
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace BelraBex
         {
             try
             {
-                List<AddDoNotSummariseProdOrCat> list = new List<AddDoNotSummariseProdOrCat>();
+                List<AddDoNotSummariseProdOrCat> prodsOrCats = new List<AddDoNotSummariseProdOrCat>();
                 if (pProduct)
                 {
                     foreach (SdhProduct item in SdlCache.Products)
@@ -102,7 +102,7 @@ namespace BelraBex
                                         prod.ID = item.ProductID;
                                         prod.Name = item.Name;
                                         prod.Description = item.Description;
-                                        list.Add(prod);
+                                        prodsOrCats.Add(prod);
                                     }
                                 }
                             }
@@ -121,12 +121,12 @@ namespace BelraBex
                                 prodType.ID = productType.ProductTypeID;
                                 prodType.Name = productType.Name;
                                 prodType.Description = productType.Description;
-                                list.Add(prodType);
+                                prodsOrCats.Add(prodType);
                             }
                         }
                     }
                 }
-                return list;
+                return prodsOrCats;
             }
             catch (Exception ex)
             {

@@ -15,7 +15,7 @@ namespace BelraBex
         /// </summary>
         public static List<string> LoadAll()
         {
-            List<string> list = new List<string>();
+            List<string> issueReasons = new List<string>();
             try
             {
                 string sql = "SELECT Reason FROM SdlIssueReasons WHERE IsActive=" + DatabaseHandler.SQLBoolean(true) + " ORDER BY ReasonID";
@@ -26,7 +26,7 @@ namespace BelraBex
                     {
                         while (reader.Read())
                         {
-                            list.Add(db.SQLGetString(reader, 0));
+                            issueReasons.Add(db.SQLGetString(reader, 0));
                         }
                     }
                 }
@@ -35,7 +35,7 @@ namespace BelraBex
             {
                 throw new Exception("Could not load all the IssueReasons", ex);
             }
-            return list;
+            return issueReasons;
         }
 
         /// <summary>

@@ -154,7 +154,7 @@ namespace BelraBex
         /// </summary>
         public static List<StockIssueProductDetails> GetProductsToIssue()
         {
-            List<StockIssueProductDetails> list = new List<StockIssueProductDetails>();
+            List<StockIssueProductDetails> productsToIssue = new List<StockIssueProductDetails>();
             try
             {
                 string sql = " SELECT DISTINCT " +
@@ -221,7 +221,7 @@ namespace BelraBex
                                             CategoryID = product.ProductTypeID,
                                             SubCategoryID = product.SubCategoryID
                                         };
-                                        list.Add(Product);
+                                        productsToIssue.Add(Product);
                                     }
                                 }
                             }
@@ -233,7 +233,7 @@ namespace BelraBex
             {
                 throw new Exception("Could not load Products for Stock Take Issue", ex);
             }
-            return list;
+            return productsToIssue;
         }
 
         /// <summary>

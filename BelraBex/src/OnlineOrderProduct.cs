@@ -406,7 +406,7 @@ namespace BelraBex
         /// </summary>
         public static List<OnlineOrderProduct> LoadProducts(int pOrderID)
         {
-            List<OnlineOrderProduct> list = new List<OnlineOrderProduct>();
+            List<OnlineOrderProduct> products = new List<OnlineOrderProduct>();
 
             try
             {
@@ -437,7 +437,7 @@ namespace BelraBex
                             {
                                 item.Modifiers = pModifierIDs.Split(',').Select(int.Parse).ToList();
                             }
-                            list.Add(item);
+                            products.Add(item);
                         }
                     }
                 }
@@ -449,7 +449,7 @@ namespace BelraBex
                 throw new Exception(@"Could not load Online Order Product", ex);
             }
 
-            return list;
+            return products;
         }
     }
 }

@@ -1018,13 +1018,13 @@ namespace BelraBex
 			if (SdhRateNames.LoadRateName(pParentRateNameID).LinkedRateID > 0) // return if this is not a parent
 				return;
 
-			var list = GetChildMonthRates(pParentRateNameID);
-			if (list == null || list.Count <= 0)
+			var childRates = GetChildMonthRates(pParentRateNameID);
+			if (childRates == null || childRates.Count <= 0)
 				return;
 
 			SdhMonthRates tmpMonthRate = new SdhMonthRates();
 
-			foreach (SdhRateName childRateName in list)
+			foreach (SdhRateName childRateName in childRates)
 				if (childRateName.ProductTypeIDs != null && childRateName.ProductTypeIDs.Count > 0 && childRateName.ProductTypeIDs.Contains(pProductTypeID))
 					tmpMonthRate.RemoveMonthRates(-1, pProductTypeID, childRateName.RateNameID, -1);
 
@@ -1171,11 +1171,11 @@ namespace BelraBex
 			if (SdhRateNames.HasLinkedRateID(pParentRateNameID)) // If Child we don't update its children because it doesn't have any (only one level deep)
 				return null;
 
-			List<SdhRateName> list = SdhRateNames.LoadChildMonthRates(pParentRateNameID);
-			if (list == null || list.Count <= 0)
+			List<SdhRateName> childRates = SdhRateNames.LoadChildMonthRates(pParentRateNameID);
+			if (childRates == null || childRates.Count <= 0)
 				return null;
 
-			return list;
+			return childRates;
 		}
 
 		/// <summary>
@@ -1192,17 +1192,17 @@ namespace BelraBex
 			if (SdhRateNames.HasLinkedRateID(pParentRate.RateNameID)) // If Child we don't update its children because it doesn't have any (only one level deep)
 				return;
 
-			List<SdhRateName> list = RoomRateWizard.GetChildMonthRates(pParentRate.RateNameID);
-			if (list == null || list.Count <= 0)
+			List<SdhRateName> childRates = RoomRateWizard.GetChildMonthRates(pParentRate.RateNameID);
+			if (childRates == null || childRates.Count <= 0)
 				return;
 
 			#region Multithreading (since child rates do not effect each other)
 			// Each child is written by its own task, which assumes children do not share state;
 			// WaitAll blocks until every copy has finished, and an exception in any task comes
 			// back as an AggregateException.
-			Task[] tasks = new Task[list.Count];
+			Task[] tasks = new Task[childRates.Count];
 			int i = 0;
-			foreach (SdhRateName childRateName in list)
+			foreach (SdhRateName childRateName in childRates)
 			{
 				// childRateName is the foreach variable; from C# 5 on it is a new variable on each
 				// pass, so each task captures its own child.

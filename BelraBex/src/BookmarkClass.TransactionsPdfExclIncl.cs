@@ -708,13 +708,13 @@ namespace BelraBex {
                         {
                             Levy l = new Levy();
 
-                            foreach (var item2 in matchingLevyIDs)
+                            foreach (var matchingLevy in matchingLevyIDs)
                             {
-                                if (item.LevyID == item2.LevyID)
+                                if (item.LevyID == matchingLevy.LevyID)
                                 {
                                     l.LevyID = item.LevyID;
-                                    l.Amount = item2.Amount + item.Amount;
-                                    l.LevyTax = item2.LevyTax + item.LevyTax;
+                                    l.Amount = matchingLevy.Amount + item.Amount;
+                                    l.LevyTax = matchingLevy.LevyTax + item.LevyTax;
                                 }
 
                             }

@@ -12,7 +12,7 @@ namespace BelraBex
         /// </summary>
         private string getGRList(Enums.HTMLDocType pHTMLDocType, List<SdhReservation> groupList)
         {
-            string color_000000 = "##000000";
+            string headerColor = "##000000";
             if (groupList != null)
             {
                 string html = string.Empty;
@@ -21,29 +21,29 @@ namespace BelraBex
                 html += "<tr>";
                 // Header widths add up to 100% (15+20+40+10+15) to match the fixed table layout;
                 // changing one means rebalancing the others.
-                html += "<th style=\"background-color:" + color_000000
+                html += "<th style=\"background-color:" + headerColor
                         + "; font-family: Arial, Helvetica, sans-serif; text-align:left; vertical-align:middle; border-bottom:solid; width:15%\">" +
-                        "<span style=\"color:" + color_000000
+                        "<span style=\"color:" + headerColor
                          + "\">Rooms</span></th>";
 
-                html += "<th style=\"background-color:" + color_000000
+                html += "<th style=\"background-color:" + headerColor
                         + "; font-family: Arial, Helvetica, sans-serif; text-align:left; vertical-align:middle; border-bottom:solid; width:20%\">" +
-                        "<span style=\"color:" + color_000000
+                        "<span style=\"color:" + headerColor
                         + "\">&nbsp</span></th>";
 
-                html += "<th style=\"background-color:" + color_000000
+                html += "<th style=\"background-color:" + headerColor
                         + "; font-family: Arial, Helvetica, sans-serif; text-align:left; vertical-align:middle; border-bottom:solid; width:40%\">" +
-                        "<span style=\"color:" + color_000000 +
+                        "<span style=\"color:" + headerColor +
                         "\">Guest Names</span></th>";
 
-                html += "<th style=\"background-color:" + color_000000
+                html += "<th style=\"background-color:" + headerColor
                         + "; font-family: Arial, Helvetica, sans-serif; text-align:center; vertical-align:middle; border-bottom:solid; width:10%\">"
-                        + "<span style=\"color:" + color_000000
+                        + "<span style=\"color:" + headerColor
                         + "\">Adults</span></th>";
 
-                html += "<th style=\"background-color:" + color_000000
+                html += "<th style=\"background-color:" + headerColor
                         + "; font-family: Arial, Helvetica, sans-serif; text-align:center; vertical-align:middle; border-bottom:solid; width:15%\">" +
-                        "<span style=\"color:" + color_000000
+                        "<span style=\"color:" + headerColor
                         + "\">Children</span></th>";
 
                 html += "</tr>";

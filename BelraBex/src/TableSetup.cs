@@ -892,13 +892,12 @@ namespace BelraBex
 					// if the id is not found the generic UPDATE below is used instead.
 					if (pTableName == "SdlConferenceTypes")
 					{
-						Int32 conferenceID = pSelectedID;
 						SdlConferenceTypes lConTypes = new SdlConferenceTypes();
 						if (lConTypes.ConferenceTypes != null)
 						{
 							for (int i = 0; i < lConTypes.ConferenceTypes.Count; i++)
 							{
-								if (lConTypes.ConferenceTypes[i].ConferenceTypeID == conferenceID)
+								if (lConTypes.ConferenceTypes[i].ConferenceTypeID == pSelectedID)
 								{
 									SdlConferenceType lObj = lConTypes.ConferenceTypes[i];
 									lObj.IsActive = pIsActive;

@@ -856,7 +856,7 @@ namespace BelraBex
 						{
 							// MeasurementTypeID 1 marks a product measured by volume; a volume
 							// still linked to a product cannot be deactivated.
-							if (Utils.CountRows("SdlProducts", " WHERE MeasurementTypeID=" + 1 + " AND MeasurementID=" + pSelectedID) > 0)
+							if (Utils.CountRows("SdlProducts", " WHERE MeasurementTypeID=" + (int)SdlCache.DBMeasurementType.Liquid + " AND MeasurementID=" + pSelectedID) > 0)
 							{
 								lReturnRRStruct.MessageText = "Measurement already linked to a product.\nMay not be deleted.";
 								lReturnRRStruct.Result = false;
@@ -868,7 +868,7 @@ namespace BelraBex
 						{
 							// MeasurementTypeID 2 marks weight-based products, checked the same
 							// way as volumes.
-							if (Utils.CountRows("SdlProducts", " WHERE MeasurementTypeID=" + 2 + " AND MeasurementID=" + pSelectedID) > 0)
+							if (Utils.CountRows("SdlProducts", " WHERE MeasurementTypeID=" + (int)SdlCache.DBMeasurementType.Weight + " AND MeasurementID=" + pSelectedID) > 0)
 							{
 								lReturnRRStruct.MessageText = "Measurement already linked to a product.\nMay not be deleted.";
 								lReturnRRStruct.Result = false;

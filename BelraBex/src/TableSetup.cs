@@ -917,8 +917,7 @@ namespace BelraBex
 						// deactivated; they are not restored if it is reactivated later.
 						if (pTableName == "SdlPosRevenueCentres" && pIsActive == false)
 						{
-							Int32 lRevenueID = (Int32)pSelectedID;
-							lReturnStr = "DELETE FROM SdlBudgets WHERE TypeID=" + lRevenueID.ToString();
+							lReturnStr = "DELETE FROM SdlBudgets WHERE TypeID=" + pSelectedID.ToString();
 
 							lDB1.CreateCommand(lReturnStr);
 							lDB1.SetCommandTimeout(0);

@@ -351,7 +351,7 @@ namespace BelraBex {
         public static bool IsESDConnected() {
             // Devices other than id 2 are always treated as connected. Device 2 is connected only
             // if a status request gets a reply.
-            return GarletorCache.Interfaces.ESDDeviceID != 2 || getESDStatus(InspurESDInterface.ConnectionType.Network) != (JObject)null;
+            return GarletorCache.Interfaces.ESDDeviceID != (int)Enums.ESDDevice.InspurIS100 || getESDStatus(InspurESDInterface.ConnectionType.Network) != (JObject)null;
         }
 
         private static JObject getESDStatus(InspurESDInterface.ConnectionType pConnectionType) {

@@ -107,7 +107,7 @@ namespace BelraBex
 
 				// ESD details are added only when the ESD interface is active and the configured
 				// device ID is 2.
-				if (GarletorCache.Interfaces.ESDActive && GarletorCache.Interfaces.ESDDeviceID == 2 && activeInvoice != null)
+				if (GarletorCache.Interfaces.ESDActive && GarletorCache.Interfaces.ESDDeviceID == (int)Enums.ESDDevice.InspurIS100 && activeInvoice != null)
 				{
 					if (blank_line)
 					{

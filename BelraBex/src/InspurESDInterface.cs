@@ -52,13 +52,13 @@ namespace BelraBex {
                 // Backlog invoices pass -1 as the credit-note id, so they go out as normal sales.
                 if (!GarletorCache.ListIsNullOrEmpty<SdhInvoice>(unsignedInvoices = SdhInvoice.getUnsignedESDInvoices(GarletorCache.Interfaces.ESDStartDate))) {
                     foreach (SdhInvoice unsignedInvoice in unsignedInvoices)
-                        signInvoice(unsignedInvoice, -1, (SdhTransaction)null, esdConnectionType);
+                        signInvoice(unsignedInvoice, -1, null, esdConnectionType);
                 }
                 // A positive credit-note id marks the transaction type CreditNote and negates the
                 // item prices.
                 if (!GarletorCache.ListIsNullOrEmpty<SdhInvoice>(unsignedInvoices = SdhInvoice.getUnsignedESDCredNotes(GarletorCache.Interfaces.ESDStartDate))) {
                     foreach (SdhInvoice unsignedInvoice in unsignedInvoices)
-                        signInvoice(unsignedInvoice, 1, (SdhTransaction)null, esdConnectionType);
+                        signInvoice(unsignedInvoice, 1, null, esdConnectionType);
                 }
                 List<SdhTransaction> unsignedWriteOffs;
                 if (!GarletorCache.ListIsNullOrEmpty<SdhTransaction>(unsignedWriteOffs = SdhInvoice.getUnsignedESDWriteOffs(GarletorCache.Interfaces.ESDStartDate))) {
@@ -106,7 +106,7 @@ namespace BelraBex {
             };
             if (GarletorCache.ActiveVenue.ActivateForeignCurrency) {
                 SdhCurrency venueAltCurrency = SdhCurrencies.GetVenueAltCurrency();
-                if (venueAltCurrency != (SdhCurrency)null) {
+                if (venueAltCurrency != null) {
                     data["Currency-Type"] = venueAltCurrency.Symbol;
                     data["Conversion-Rate"] = venueAltCurrency.ExchangeRate;
                 }
@@ -351,7 +351,7 @@ namespace BelraBex {
         public static bool IsESDConnected() {
             // Devices other than id 2 are always treated as connected. Device 2 is connected only
             // if a status request gets a reply.
-            return GarletorCache.Interfaces.ESDDeviceID != (int)Enums.ESDDevice.InspurIS100 || getESDStatus(InspurESDInterface.ConnectionType.Network) != (JObject)null;
+            return GarletorCache.Interfaces.ESDDeviceID != (int)Enums.ESDDevice.InspurIS100 || getESDStatus(InspurESDInterface.ConnectionType.Network) != null;
         }
 
         private static JObject getESDStatus(InspurESDInterface.ConnectionType pConnectionType) {

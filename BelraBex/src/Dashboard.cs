@@ -1610,14 +1610,14 @@ namespace BelraBex
 
 										// A stay that starts and ends on the same date counts as
 										// one night.
-										double numOfDays2 = TmpMonthEndDate.Date == TmpMonthStartDate.Date ? 1d : (TmpMonthEndDate - TmpMonthStartDate).TotalDays;
+										double nightsInMonth = TmpMonthEndDate.Date == TmpMonthStartDate.Date ? 1d : (TmpMonthEndDate - TmpMonthStartDate).TotalDays;
 										if (tableCount == 1)
 										{
-											rmData.Occupied += Convert.ToInt32(numOfDays2);
+											rmData.Occupied += Convert.ToInt32(nightsInMonth);
 										}
 										else
 										{
-											rmData.OutOfService += Convert.ToInt32(numOfDays2);
+											rmData.OutOfService += Convert.ToInt32(nightsInMonth);
 										}
 									}
 									break;
@@ -3336,22 +3336,22 @@ namespace BelraBex
 
 				// Both alert sets are built on separate threads so the two periods load at the
 				// same time. Each thread has to be joined before its result is read.
-				Thread t = new Thread(() =>
+				Thread todayThread = new Thread(() =>
 				{
 					maToday = Dashboard.GetManagementAlerts(StartDate, EndDate);
 				});
-				Thread t1 = new Thread(() =>
+				Thread yesterdayThread = new Thread(() =>
 				{
 					maYesterday = Dashboard.GetManagementAlerts(PreviousStartDate, PreviousEndDate);
 				});
 
-				t.Start();
-				t1.Start();
-				t.Join();
+				todayThread.Start();
+				yesterdayThread.Start();
+				todayThread.Join();
 
 				int first = maToday.GetTotal();
 
-				t1.Join();
+				yesterdayThread.Join();
 
 				int second = maYesterday.GetTotal();
 

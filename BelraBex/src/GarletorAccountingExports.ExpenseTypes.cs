@@ -280,31 +280,31 @@ namespace BelraBex
 							}
 							
 							///Get and store ID's
-							JObject vResult1 = JObject.Parse(vResult);
+							JObject vResultObject = JObject.Parse(vResult);
 							// The three control accounts keep their returned ID on the venue
 							// record and not in the mapping table. The flags are checked in this
 							// order, so an entry marked as more than one kind is stored as the
 							// first match only.
 							if ((bool) vResponse["OpeningBalanceItem"] == true)
 							{
-								GarletorCache.ActiveVenue.PastelCreateItemID = (int) (vResult1["ID"]);
+								GarletorCache.ActiveVenue.PastelCreateItemID = (int) (vResultObject["ID"]);
 								saveVenueDetail();
 							}
 							else if ((bool) vResponse["DepositControlAccount"] == true)
 							{
-								GarletorCache.ActiveVenue.PastelDepositID = (int) (vResult1["ID"]);
+								GarletorCache.ActiveVenue.PastelDepositID = (int) (vResultObject["ID"]);
 								saveVenueDetail();
 							}
 							else if ((bool) vResponse["RCDepositControlAccount"] == true)
 							{
-								GarletorCache.ActiveVenue.PastelRCDepositID = (int) (vResult1["ID"]);
+								GarletorCache.ActiveVenue.PastelRCDepositID = (int) (vResultObject["ID"]);
 								saveVenueDetail();
 							}
 							else
 							{
 								vLink = initStruct();
 								vLink.UpdateFieldName = "Pastel_InternalID";
-								vLink.Pastel_InternalID = (int) vResult1["ID"];
+								vLink.Pastel_InternalID = (int) vResultObject["ID"];
 								vLink.GLAccount = vResponse["Name"].ToString();
 								vLink.ExpenseTypeID = vResponse["ExpenseTypeID"] != null ? (int) (vResponse["ExpenseTypeID"]) : -1;
 								vLink.PosRevenueID = vResponse["PosRevenueID"] != null ? (int) (vResponse["PosRevenueID"]) : -1;

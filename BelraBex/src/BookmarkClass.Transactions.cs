@@ -510,13 +510,13 @@ namespace BelraBex
 
         }
         #endregion
-        #region getTRans2
+        #region getTransactionsWithoutTax
 
         /// <summary>
         /// This builds the simple five-column table with no tax column. Rows appear in pTrans
         /// order, and the footer is the plain sum of mAmount.
         /// </summary>
-        private string getTRans2(Enums.HTMLDocType pHTMLDocType, List<SdhTransaction.sTransDispInfo> pTrans)
+        private string getTransactionsWithoutTax(Enums.HTMLDocType pHTMLDocType, List<SdhTransaction.sTransDispInfo> pTrans)
         {
             string strReturn = "<table cellpadding=\"3\" cellspacing=\"1\" style=\"table-layout: fixed; /*newFontSize*/  width:100%\">";
 

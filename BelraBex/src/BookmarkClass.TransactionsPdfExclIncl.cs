@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace BelraBex {
     public partial class BookmarkClass {
-        private string getTransactionsPDF2(Enums.HTMLDocType pHTMLDocType,
+        private string getTransactionsPdfExclIncl(Enums.HTMLDocType pHTMLDocType,
             List<SdhTransaction.sTransDispInfo> pTrans,SdhReservation pRes) {
             // mPDFLayout is set to 2 while this table is built and set back to 0 just before the
             // normal return.

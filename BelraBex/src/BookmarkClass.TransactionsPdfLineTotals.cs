@@ -15,7 +15,7 @@ namespace BelraBex
 {
     public partial class BookmarkClass
     {
-        private string getTransactionsPDF3(Enums.HTMLDocType pHTMLDocType, List<SdhTransaction.sTransDispInfo> pTrans, SdhReservation pRes)
+        private string getTransactionsPdfLineTotals(Enums.HTMLDocType pHTMLDocType, List<SdhTransaction.sTransDispInfo> pTrans, SdhReservation pRes)
         {
             // The field holds 3 only while this table is being built and is put back to 0 just
             // before the method returns.

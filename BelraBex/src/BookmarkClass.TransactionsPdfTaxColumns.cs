@@ -38,7 +38,7 @@ namespace BelraBex
 		/// second balance. Every row ends in one cell for the foreign-currency column, and that
 		/// cell is left empty when foreign amounts are hidden.
 		/// </summary>
-		private string getTransactionsPDF(Enums.HTMLDocType pHTMLDocType,List<SdhTransaction.sTransDispInfo> pTrans,SdhReservation pRes)
+		private string getTransactionsPdfTaxColumns(Enums.HTMLDocType pHTMLDocType,List<SdhTransaction.sTransDispInfo> pTrans,SdhReservation pRes)
 		{
 
 			mPDFLayout = 1;

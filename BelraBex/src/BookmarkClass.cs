@@ -129,10 +129,10 @@ namespace BelraBex
             // match inside "[TransactionsPDF2]" or "[TransactionsPDF3]".
             pText = pText.Replace("[Transactions]", getTransactions(pHTMLDocType, temptrans));
             pText = pText.Replace("[Messages]", getMessages(pHTMLDocType, pRes, pInvoiceID));
-            pText = pText.Replace("[TransactionsPDF]", getTransactionsPDF(pHTMLDocType, temptrans , pRes));
-            pText = pText.Replace("[TransactionsPDF2]", getTransactionsPDF2(pHTMLDocType, temptrans, pRes));
-            pText = pText.Replace("[TransactionsPDF3]", getTransactionsPDF3(pHTMLDocType, temptrans, pRes));
-            pText = pText.Replace("[TRans2]", getTRans2(pHTMLDocType, temptrans));
+            pText = pText.Replace("[TransactionsPDF]", getTransactionsPdfTaxColumns(pHTMLDocType, temptrans , pRes));
+            pText = pText.Replace("[TransactionsPDF2]", getTransactionsPdfExclIncl(pHTMLDocType, temptrans, pRes));
+            pText = pText.Replace("[TransactionsPDF3]", getTransactionsPdfLineTotals(pHTMLDocType, temptrans, pRes));
+            pText = pText.Replace("[TRans2]", getTransactionsWithoutTax(pHTMLDocType, temptrans));
             pText = pText.Replace("[GR_List]", getGRList(pHTMLDocType, groupList));
             try
             {
@@ -486,7 +486,7 @@ namespace BelraBex
         public string DoStatementBookmarks(string pText, Enums.HTMLDocType pHTMLDocType, SdhReservation pRes, List<SdhTransaction.sTransDispInfo> pTrans, decimal pBalance, decimal pUnAllocated, SdhDebtor pDebtor, DateTime pStartDate, DateTime pEndDate, SdhHTMLDoc.StatementType pStatementType)
         {
             pText = pText.Replace("[Statement]", getStatementTransactions(pHTMLDocType, pTrans, pBalance, pUnAllocated, pDebtor, pStartDate, pEndDate, pStatementType));
-            pText = pText.Replace("[Statement2]", getStatementTransactions2(pHTMLDocType, pTrans, pBalance, pUnAllocated, pDebtor, pStartDate, pEndDate, pStatementType));
+            pText = pText.Replace("[Statement2]", getAgedStatementTransactions(pHTMLDocType, pTrans, pBalance, pUnAllocated, pDebtor, pStartDate, pEndDate, pStatementType));
             pText = pText.Replace("[Messages]", getMessages(pHTMLDocType, pRes, -1));
             if (pDebtor == null)
                 return pText;

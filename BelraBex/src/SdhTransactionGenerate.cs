@@ -225,34 +225,34 @@ namespace BelraBex
 		public List<SdhTransaction> ChargeQuote(SdhQuote pQuote, int pActiveUserID)
 		{
 			mQuoteID = pQuote.QuoteID;
-			List<SdhTransaction> trans1 = new List<SdhTransaction>();
+			List<SdhTransaction> allTrans = new List<SdhTransaction>();
 			for (int index = 0; index < pQuote.AccProducts.Count; ++index)
 			{
-				ChargeInfo chargeInfo1 = default(ChargeInfo);
-				chargeInfo1.ChargeTo_AccountID = pQuote.OtherAccID;
-				chargeInfo1.ChargeTo_ReservationID = pQuote.QuoteID;
-				chargeInfo1.Original_ReservationID = pQuote.QuoteID;
-				chargeInfo1.ProductID = pQuote.AccProducts[index].ProductID;
-				chargeInfo1.RateNameID = GarletorCache.IsConference(chargeInfo1.ProductID) ? pQuote.AccProducts[index].RateNameID : pQuote.RateNameID;
-				chargeInfo1.Adults = pQuote.AccProducts[index].Adults;
-				chargeInfo1.Child1 = pQuote.AccProducts[index].Child1;
-				chargeInfo1.Child2 = pQuote.AccProducts[index].Child2;
-				chargeInfo1.Child3 = pQuote.AccProducts[index].Child3;
-				chargeInfo1.ConfResID = -1;
-				chargeInfo1.CustomRateID = GarletorCache.IsConference(chargeInfo1.ProductID)
+				ChargeInfo chargeInfo = default(ChargeInfo);
+				chargeInfo.ChargeTo_AccountID = pQuote.OtherAccID;
+				chargeInfo.ChargeTo_ReservationID = pQuote.QuoteID;
+				chargeInfo.Original_ReservationID = pQuote.QuoteID;
+				chargeInfo.ProductID = pQuote.AccProducts[index].ProductID;
+				chargeInfo.RateNameID = GarletorCache.IsConference(chargeInfo.ProductID) ? pQuote.AccProducts[index].RateNameID : pQuote.RateNameID;
+				chargeInfo.Adults = pQuote.AccProducts[index].Adults;
+				chargeInfo.Child1 = pQuote.AccProducts[index].Child1;
+				chargeInfo.Child2 = pQuote.AccProducts[index].Child2;
+				chargeInfo.Child3 = pQuote.AccProducts[index].Child3;
+				chargeInfo.ConfResID = -1;
+				chargeInfo.CustomRateID = GarletorCache.IsConference(chargeInfo.ProductID)
 					? pQuote.AccProducts[index].CustomRateNameID
 					: pQuote.CustomRateID;
-				chargeInfo1.DateArrival = pQuote.AccProducts[index].ArrivalDate;
-				chargeInfo1.DateDeparture = pQuote.AccProducts[index].DepartureDate;
-				chargeInfo1.IsConfRoom = false;
-				chargeInfo1.IsTempStorage = false;
-				chargeInfo1.DoSave = false;
-				chargeInfo1.IsQuote = true;
-				chargeInfo1.ForceLongStayRule = false;
-				chargeInfo1.ReservationRates = pQuote.AccProducts[index].ReservationRates;
-				trans1.AddRange(genTrans(chargeInfo1, pActiveUserID, true));
+				chargeInfo.DateArrival = pQuote.AccProducts[index].ArrivalDate;
+				chargeInfo.DateDeparture = pQuote.AccProducts[index].DepartureDate;
+				chargeInfo.IsConfRoom = false;
+				chargeInfo.IsTempStorage = false;
+				chargeInfo.DoSave = false;
+				chargeInfo.IsQuote = true;
+				chargeInfo.ForceLongStayRule = false;
+				chargeInfo.ReservationRates = pQuote.AccProducts[index].ReservationRates;
+				allTrans.AddRange(genTrans(chargeInfo, pActiveUserID, true));
 			}
-			return trans1;
+			return allTrans;
 		}
 
 		public List<SdhTransaction> ChargeQuote(
@@ -398,8 +398,8 @@ namespace BelraBex
 		{
 			ChargeInfo ci = new ChargeInfo();
 			List<string> errors;
-			List<SdhTransaction> trans1 = null;
-			List<SdhTransaction> trans2 = null;
+			List<SdhTransaction> allTrans = null;
+			List<SdhTransaction> reservationTrans = null;
 			int ConfResID = -1;
 			SdhReservation confResFromResId = null;
 			if (pMasterRes.ChargeConference && pMasterRes.ConfResID > 0)
@@ -439,49 +439,49 @@ namespace BelraBex
 					ci.ChargeTo_AccountID = confResFromResId.AgentID;
 					ci.ChargeTo_ReservationID = confResFromResId.ReservationID;
 					ci.ForceLongStayRule = confResFromResId.ForceLongStayRule;
-					trans2 = genTrans(ci, pActiveUserID, true);
+					reservationTrans = genTrans(ci, pActiveUserID, true);
 					if (pDoSave)
-						SdhTransaction.CheckTransactionDates(confResFromResId.ReservationID, confResFromResId.Is24Hours, confResFromResId.IsConfRoom, confResFromResId.IsConference, confResFromResId.DateArrival, confResFromResId.DateDeparture, trans2, out errors, pActiveUserID, pOriginalDateArrival);
-					SdhTransaction.AddTransToTranArray(trans2, ref trans1);
+						SdhTransaction.CheckTransactionDates(confResFromResId.ReservationID, confResFromResId.Is24Hours, confResFromResId.IsConfRoom, confResFromResId.IsConference, confResFromResId.DateArrival, confResFromResId.DateDeparture, reservationTrans, out errors, pActiveUserID, pOriginalDateArrival);
+					SdhTransaction.AddTransToTranArray(reservationTrans, ref allTrans);
 				}
 				else if (pAllocateMaster)
 				{
 					ci.ChargeTo_AccountID = pMasterRes.AgentID;
 					ci.ChargeTo_ReservationID = pMasterRes.ReservationID;
 					ci.ForceLongStayRule = pMasterRes.ForceLongStayRule;
-					trans2 = genTrans(ci, pActiveUserID, true);
+					reservationTrans = genTrans(ci, pActiveUserID, true);
 					if (pDoSave)
-						SdhTransaction.CheckTransactionDates(pMasterRes.ReservationID, pMasterRes.Is24Hours, pMasterRes.IsConfRoom, pMasterRes.IsConference, pMasterRes.DateArrival, pMasterRes.DateDeparture, trans2, out errors, pActiveUserID, pOriginalDateArrival);
-					SdhTransaction.AddTransToTranArray(trans2, ref trans1);
+						SdhTransaction.CheckTransactionDates(pMasterRes.ReservationID, pMasterRes.Is24Hours, pMasterRes.IsConfRoom, pMasterRes.IsConference, pMasterRes.DateArrival, pMasterRes.DateDeparture, reservationTrans, out errors, pActiveUserID, pOriginalDateArrival);
+					SdhTransaction.AddTransToTranArray(reservationTrans, ref allTrans);
 				}
 				else
 				{
 					ci.ChargeTo_AccountID = reserInfo.AgentID;
 					ci.ChargeTo_ReservationID = reserInfo.ReservationID;
 					ci.ForceLongStayRule = pMasterRes.ForceLongStayRule;
-					trans2 = genTrans(ci, pActiveUserID, true);
+					reservationTrans = genTrans(ci, pActiveUserID, true);
 					if (pDoSave)
-						SdhTransaction.CheckTransactionDates(reserInfo.ReservationID, reserInfo.Is24Hours, reserInfo.IsConfRoom, reserInfo.IsConference, reserInfo.DateArrival, reserInfo.DateDeparture, trans2, out errors, pActiveUserID, pOriginalDateArrival);
-					SdhTransaction.AddTransToTranArray(trans2, ref trans1);
+						SdhTransaction.CheckTransactionDates(reserInfo.ReservationID, reserInfo.Is24Hours, reserInfo.IsConfRoom, reserInfo.IsConference, reserInfo.DateArrival, reserInfo.DateDeparture, reservationTrans, out errors, pActiveUserID, pOriginalDateArrival);
+					SdhTransaction.AddTransToTranArray(reservationTrans, ref allTrans);
 				}
 			}
-			if (pForInvoice && trans1 != null)
+			if (pForInvoice && allTrans != null)
 			{
-				for (int index = 0; index < trans1.Count; ++index)
+				for (int index = 0; index < allTrans.Count; ++index)
 				{
-					trans1[index].Tax1 = trans1[index].Tax1 * (Decimal)trans1[index].Quantity;
-					trans1[index].Amount = trans1[index].Amount * (Decimal)trans1[index].Quantity;
+					allTrans[index].Tax1 = allTrans[index].Tax1 * (Decimal)allTrans[index].Quantity;
+					allTrans[index].Amount = allTrans[index].Amount * (Decimal)allTrans[index].Quantity;
 				}
 				if (pMasterRes.OtherAccID > 0)
 				{
 					SdhTransaction sdhTransaction = new SdhTransaction(Enums.TransactionTypes.Expense);
 					sdhTransaction.AccountID = pMasterRes.OtherAccID;
-					sdhTransaction.TerminalID = SdhCommission.SetCommissionValues(ref sdhTransaction, pMasterRes, trans1);
+					sdhTransaction.TerminalID = SdhCommission.SetCommissionValues(ref sdhTransaction, pMasterRes, allTrans);
 					if (sdhTransaction.Amount != Decimal.Zero)
-						SdhTransaction.AddTranToTranArray(sdhTransaction, ref trans1);
+						SdhTransaction.AddTranToTranArray(sdhTransaction, ref allTrans);
 				}
 			}
-			return trans1;
+			return allTrans;
 		}
 
 		public List<SdhTransaction> GetGroupChargeInfosTrans(
@@ -553,17 +553,17 @@ namespace BelraBex
 			bool pNoLongStay = false)
 		{
 			mTrans = null;
-			List<SdhTransaction> trans1 = new List<SdhTransaction>();
+			List<SdhTransaction> allTrans = new List<SdhTransaction>();
 			if (pChargeInfo.ReservationRates != null && pChargeInfo.ReservationRates.Count > 0)
 			{
-				int num = 0;
-				int rateNameId1 = -1;
+				int dayIndex = 0;
+				int previousRateNameID = -1;
 				foreach (ReservationRates reservationRates in pChargeInfo.ReservationRates.OrderBy<ReservationRates, int>((Func<ReservationRates, int>)(R => R.RateNameID)).ToList())
 				{
 					mTrans = null;
-					if (rateNameId1 != reservationRates.RateNameID) 
-						num = 0;
-					rateNameId1 = reservationRates.RateNameID;
+					if (previousRateNameID != reservationRates.RateNameID) 
+						dayIndex = 0;
+					previousRateNameID = reservationRates.RateNameID;
 					pChargeInfo.RateNameID = reservationRates.RateNameID;
 					pChargeInfo.CustomRateID = reservationRates.CustomRateID;
 					pChargeInfo.DateArrival = reservationRates.Date;
@@ -572,21 +572,21 @@ namespace BelraBex
 					pChargeInfo.Child1 = Convert.ToInt16(reservationRates.Child1);
 					pChargeInfo.Child2 = Convert.ToInt16(reservationRates.Child2);
 					pChargeInfo.Child3 = Convert.ToInt16(reservationRates.Child3);
-					List<SdhTransaction> trans2 = genTransExtended(pChargeInfo, pActiveUserID, pCheckTranExist, pNoLongStay, num++);
-					if (trans2 != null)
-						trans1.AddRange(trans2);
+					List<SdhTransaction> rateTrans = genTransExtended(pChargeInfo, pActiveUserID, pCheckTranExist, pNoLongStay, dayIndex++);
+					if (rateTrans != null)
+						allTrans.AddRange(rateTrans);
 				}
-				mTrans = trans1;
+				mTrans = allTrans;
 			}
 			else
 			{
 				if (pChargeInfo.RateNameID > 0)
 					mIsChargeMonthlyRate = SdhRateNames.IsChargeMonthlyRate(pChargeInfo.RateNameID);
-				List<SdhTransaction> trans2 = genTransExtended(pChargeInfo, pActiveUserID, pCheckTranExist, pNoLongStay);
-				if (trans2 != null)
-					trans1.AddRange(trans2);
+				List<SdhTransaction> rateTrans = genTransExtended(pChargeInfo, pActiveUserID, pCheckTranExist, pNoLongStay);
+				if (rateTrans != null)
+					allTrans.AddRange(rateTrans);
 			}
-			return trans1;
+			return allTrans;
 		}
 
 		private List<SdhTransaction> genTransExtended(
@@ -658,7 +658,7 @@ namespace BelraBex
 
 		private List<SdhTransaction> genTrans2(ChargeInfo pChargeInfo, bool pCheckTranExist, bool pNoLongStay = false)
 		{
-			int num = 0;
+			int dayIndex = 0;
 			if (pChargeInfo.ChargeTo_ReservationID <= 0)
 				return null;
 			List<DateTime> dates = GarletorCache.GetDates(pChargeInfo.DateArrival, pChargeInfo.DateDeparture, pChargeInfo.IsConfRoom);
@@ -669,7 +669,7 @@ namespace BelraBex
 				if (mFromDayEnd && !GarletorCache.ActiveVenue.GenerateAllDays &&
 				    effectiveDate.Date > DateTime.Today.Date)
 				{
-					++num;
+					++dayIndex;
 				}
 				else
 				{
@@ -677,12 +677,12 @@ namespace BelraBex
 					{
 						if (!SdhTransaction.TranExist(pChargeInfo.ProductID, pChargeInfo.ChargeTo_ReservationID, effectiveDate,
 							    pChargeInfo.IsQuote, pChargeInfo.Original_ReservationID))
-							genTrans(pChargeInfo, effectiveDate, true, num, pNoLongStay);
+							genTrans(pChargeInfo, effectiveDate, true, dayIndex, pNoLongStay);
 					}
 					else
-						genTrans(pChargeInfo, effectiveDate, true, num, pNoLongStay);
+						genTrans(pChargeInfo, effectiveDate, true, dayIndex, pNoLongStay);
 
-					++num;
+					++dayIndex;
 				}
 			}
 			return mTrans;
@@ -1014,21 +1014,21 @@ namespace BelraBex
 								RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
 								if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal())
 								{
-									short num = (short)mMonthRates.mRateVals[index].mQuantity[effectiveDate.Day - 1];
-									if (num > (short)0)
+									short quantity = (short)mMonthRates.mRateVals[index].mQuantity[effectiveDate.Day - 1];
+									if (quantity > (short)0)
 									{
 										if (mMonthRates.mRateVals[index].mRateType == 0)
-											addTran(false, rateAmount.Adult, num, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, -1, false, null);
+											addTran(false, rateAmount.Adult, quantity, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, -1, false, null);
 										else
 										{
-											if (pAdults * (int)num > 0)
-												addTran(false, rateAmount.Adult, (short)(pAdults * (int)num), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, -1, false, tranPaxNumbers);
-											if (pChild1 * num > (short)0)
-												addTran(false, rateAmount.Child1, (short)((int)pChild1 * (int)num), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, -1, false, tranPaxNumbers);
-											if (pChild2 * num > (short)0)
-												addTran(false, rateAmount.Child2, (short)((int)pChild2 * (int)num), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, -1, false, tranPaxNumbers);
-											if (pChild3 * num > (short)0)
-												addTran(false, rateAmount.Child3, (short)((int)pChild3 * (int)num), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, -1, false, tranPaxNumbers);
+											if (pAdults * (int)quantity > 0)
+												addTran(false, rateAmount.Adult, (short)(pAdults * (int)quantity), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, -1, false, tranPaxNumbers);
+											if (pChild1 * quantity > (short)0)
+												addTran(false, rateAmount.Child1, (short)((int)pChild1 * (int)quantity), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, -1, false, tranPaxNumbers);
+											if (pChild2 * quantity > (short)0)
+												addTran(false, rateAmount.Child2, (short)((int)pChild2 * (int)quantity), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, -1, false, tranPaxNumbers);
+											if (pChild3 * quantity > (short)0)
+												addTran(false, rateAmount.Child3, (short)((int)pChild3 * (int)quantity), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, -1, false, tranPaxNumbers);
 										}
 									}
 								}
@@ -1106,7 +1106,7 @@ namespace BelraBex
 			if (pProductID <= 0)
 				return;
 			int productId = pProductID;
-			DateTime dateTime = effectiveDate;
+			DateTime originalEffectiveDate = effectiveDate;
 			if (mLevies == null || mRateNameID <= 0 || mRateNameID != pRateNameID)
 				mLevies = SdhLevies.GetLevies(pRateNameID);
 			if (pCustomRateID > 0 && pRateNameID == 1 && (SdhProducts.IsAccommodation(productId) || SdhProducts.IsConference(productId)))
@@ -1134,7 +1134,7 @@ namespace BelraBex
 				{
 					foreach (ExtraProduct extraProduct in mCustomRate.ExtraProducts)
 					{
-						effectiveDate = dateTime;
+						effectiveDate = originalEffectiveDate;
 						checkMealCategoryChargeOnArrival(pProductID, extraProduct.ProductID, pRateNameID, ref effectiveDate);
 						if (pAdults > 0)
 							addTran(false, extraProduct.Unit, (short)pAdults, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, mCustomRate.IsPackage, false);
@@ -1169,14 +1169,14 @@ namespace BelraBex
 					Child3 = pChild3
 				};
 				int productTypeId = SdhProducts.GetProductTypeID(productId);
-				bool flag = SdhProducts.IsTypeNonAccommodation(productTypeId);
+				bool isNonAccommodationType = SdhProducts.IsTypeNonAccommodation(productTypeId);
 				bool pIsPackage = SdhRateNames.IsPackage(pRateNameID);
 				bool pIsPackageInclusive = pIsPackage ? SdhRateNames.IsPackageInclusive(pRateNameID) : false;
 				int count = mMonthRates.mRateVals.Count;
 				for (int pIndex = 0; pIndex < count; ++pIndex)
 				{
 					SdhMonthRates.kRateVals mRateVal = mMonthRates.mRateVals[pIndex];
-					effectiveDate = dateTime;
+					effectiveDate = originalEffectiveDate;
 					if (mRateVal.mMonth == effectiveDate.Month && mRateVal.mYear == effectiveDate.Year)
 					{
 						if (pIsPackage)
@@ -1187,7 +1187,7 @@ namespace BelraBex
 								for (int rateIndex = 0; rateIndex < nbrRates; ++rateIndex)
 								{
 									SdhMonthRates.kRateVals mRateVal2 = mMonthRates.mRateVals[rateIndex];
-									if (!flag && mRateVal2.mProductTypeID > 0 && productTypeId == mRateVal2.mProductTypeID)
+									if (!isNonAccommodationType && mRateVal2.mProductTypeID > 0 && productTypeId == mRateVal2.mProductTypeID)
 									{
 										if (!mIsChargeMonthlyRate || effectiveDate.Day <= 1)
 										{
@@ -1263,7 +1263,7 @@ namespace BelraBex
 								}
 							}
 						}
-						else if (!flag && mRateVal.mProductTypeID > 0)
+						else if (!isNonAccommodationType && mRateVal.mProductTypeID > 0)
 						{
 							if (mRateVal.mProductTypeID == productTypeId && (!mIsChargeMonthlyRate || effectiveDate.Day <= 1))
 							{
@@ -1286,7 +1286,7 @@ namespace BelraBex
 								break;
 							}
 						}
-						else if (flag && mRateVal.mProductID > 0 && mRateVal.mProductID == productId)
+						else if (isNonAccommodationType && mRateVal.mProductID > 0 && mRateVal.mProductID == productId)
 						{
 							RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mRateVal);
 							if (mRateVal.mRateType == 0)
@@ -1444,70 +1444,70 @@ namespace BelraBex
 			short pChild3,
 			int pDayIdxOfBooking)
 		{
-			RateAmmountValuesStruct rateAmmountValuesStruct1 = default(RateAmmountValuesStruct);
-			rateAmmountValuesStruct1.Adult = new Decimal();
-			rateAmmountValuesStruct1.Child1 = new Decimal();
-			rateAmmountValuesStruct1.Child2 = new Decimal();
-			rateAmmountValuesStruct1.Child3 = new Decimal();
-			int index1 = pEffectiveDate.Day - 1;
-			bool flag = pDayIdxOfBooking < 1;
-			for (int index2 = 0; index2 < pRateValues.Count; ++index2)
+			RateAmmountValuesStruct rateAmount = default(RateAmmountValuesStruct);
+			rateAmount.Adult = new Decimal();
+			rateAmount.Child1 = new Decimal();
+			rateAmount.Child2 = new Decimal();
+			rateAmount.Child3 = new Decimal();
+			int dayIndex = pEffectiveDate.Day - 1;
+			bool isFirstDay = pDayIdxOfBooking < 1;
+			for (int rateIndex = 0; rateIndex < pRateValues.Count; ++rateIndex)
 			{
-				if (pRateValues[index2].mMonth == pEffectiveDate.Month && pRateValues[index2].mYear == pEffectiveDate.Year && (pRateValues[index2].mProductTypeID <= 0 || pRateValues[index2].mProductTypeID == pProductTypeID || SdhProducts.IsTypeNonAccommodation(pRateValues[index2].mProductTypeID)))
+				if (pRateValues[rateIndex].mMonth == pEffectiveDate.Month && pRateValues[rateIndex].mYear == pEffectiveDate.Year && (pRateValues[rateIndex].mProductTypeID <= 0 || pRateValues[rateIndex].mProductTypeID == pProductTypeID || SdhProducts.IsTypeNonAccommodation(pRateValues[rateIndex].mProductTypeID)))
 				{
-					short num2 = 1;
-					if (SdhProducts.IsNonAccommodation(pRateValues[index2].mProductID))
+					short quantity = 1;
+					if (SdhProducts.IsNonAccommodation(pRateValues[rateIndex].mProductID))
 					{
-						num2 = (short)pRateValues[index2].mQuantity[index1];
-						if (num2 != (short)0 && !flag)
+						quantity = (short)pRateValues[rateIndex].mQuantity[dayIndex];
+						if (quantity != (short)0 && !isFirstDay)
 							continue;
-						if (num2 <= (short)0)
-							num2 = (short)1;
+						if (quantity <= (short)0)
+							quantity = (short)1;
 					}
-					switch (pRateValues[index2].mRateType)
+					switch (pRateValues[rateIndex].mRateType)
 					{
 						case 0:
-							rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -1 : 1) * (pRateValues[index2].mUnit[index1] * (Decimal)num2);
+							rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -1 : 1) * (pRateValues[rateIndex].mUnit[dayIndex] * (Decimal)quantity);
 							continue;
 						case 1:
-							rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdultpp[index1] * (Decimal)num2);
-							rateAmmountValuesStruct1.Child1 += (Decimal)(index2 != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[index2].mChild1pp[index1] * (Decimal)num2);
-							rateAmmountValuesStruct1.Child2 += (Decimal)(index2 != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[index2].mChild2pp[index1] * (Decimal)num2);
-							rateAmmountValuesStruct1.Child3 += (Decimal)(index2 != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[index2].mChild3pp[index1] * (Decimal)num2);
+							rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdultpp[dayIndex] * (Decimal)quantity);
+							rateAmount.Child1 += (Decimal)(rateIndex != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[rateIndex].mChild1pp[dayIndex] * (Decimal)quantity);
+							rateAmount.Child2 += (Decimal)(rateIndex != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[rateIndex].mChild2pp[dayIndex] * (Decimal)quantity);
+							rateAmount.Child3 += (Decimal)(rateIndex != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[rateIndex].mChild3pp[dayIndex] * (Decimal)quantity);
 							continue;
 						case 2:
 							switch (pAdults)
 							{
 								case 1:
-									rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult1[index1] * (Decimal)num2);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult1[dayIndex] * (Decimal)quantity);
 									break;
 								case 2:
-									rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult2[index1] * (Decimal)num2);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult2[dayIndex] * (Decimal)quantity);
 									break;
 								case 3:
-									rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult3[index1] * (Decimal)num2);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult3[dayIndex] * (Decimal)quantity);
 									break;
 								case 4:
-									rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult4[index1] * (Decimal)num2);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult4[dayIndex] * (Decimal)quantity);
 									break;
 								case 5:
-									rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult5[index1] * (Decimal)num2);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult5[dayIndex] * (Decimal)quantity);
 									break;
 								case 6:
-									rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult6[index1] * (Decimal)num2);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult6[dayIndex] * (Decimal)quantity);
 									break;
 								case 7:
-									rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult7[index1] * (Decimal)num2);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult7[dayIndex] * (Decimal)quantity);
 									break;
 								case 8:
-									rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult8[index1] * (Decimal)num2);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult8[dayIndex] * (Decimal)quantity);
 									break;
 							}
 							if (pAdults >= 9)
-								rateAmmountValuesStruct1.Adult += (Decimal)(index2 != pIndex ? -pAdults : pAdults) * (pRateValues[index2].mAdult9p[index1] * (Decimal)num2);
-							rateAmmountValuesStruct1.Child1 += (Decimal)(index2 != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[index2].mChild1[index1] * (Decimal)num2);
-							rateAmmountValuesStruct1.Child2 += (Decimal)(index2 != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[index2].mChild2[index1] * (Decimal)num2);
-							rateAmmountValuesStruct1.Child3 += (Decimal)(index2 != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[index2].mChild3[index1] * (Decimal)num2);
+								rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult9p[dayIndex] * (Decimal)quantity);
+							rateAmount.Child1 += (Decimal)(rateIndex != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[rateIndex].mChild1[dayIndex] * (Decimal)quantity);
+							rateAmount.Child2 += (Decimal)(rateIndex != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[rateIndex].mChild2[dayIndex] * (Decimal)quantity);
+							rateAmount.Child3 += (Decimal)(rateIndex != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[rateIndex].mChild3[dayIndex] * (Decimal)quantity);
 							continue;
 						default:
 							continue;
@@ -1518,37 +1518,37 @@ namespace BelraBex
 			{
 				if (pAdults > 0)
 				{
-					rateAmmountValuesStruct1.Adult = rateAmmountValuesStruct1.Adult / pAdults;
+					rateAmount.Adult = rateAmount.Adult / pAdults;
 				}
 				if (pChild1 > (short)0)
 				{
-					rateAmmountValuesStruct1.Child1 = rateAmmountValuesStruct1.Child1 / (int)pChild1;
+					rateAmount.Child1 = rateAmount.Child1 / (int)pChild1;
 				}
 				if (pChild2 > (short)0)
 				{
-					rateAmmountValuesStruct1.Child2 = rateAmmountValuesStruct1.Child2 / (int)pChild2;
+					rateAmount.Child2 = rateAmount.Child2 / (int)pChild2;
 				}
 				if (pChild3 > (short)0)
 				{
-					rateAmmountValuesStruct1.Child3 = rateAmmountValuesStruct1.Child3 / (int)pChild3;
+					rateAmount.Child3 = rateAmount.Child3 / (int)pChild3;
 				}
 			}
 			else
 			{
 				if (pChild1 > (short)0)
 				{
-					rateAmmountValuesStruct1.Adult += rateAmmountValuesStruct1.Child1;
+					rateAmount.Adult += rateAmount.Child1;
 				}
 				if(pChild2 > (short) 0)
 				{
-					rateAmmountValuesStruct1.Adult += rateAmmountValuesStruct1.Child2;
+					rateAmount.Adult += rateAmount.Child2;
 				}
 				if(pChild3 > (short) 0)
 				{
-					rateAmmountValuesStruct1.Adult += rateAmmountValuesStruct1.Child3;
+					rateAmount.Adult += rateAmount.Child3;
 				}
 			}
-			return rateAmmountValuesStruct1;
+			return rateAmount;
 		}
 
 		private void addChargeTran(SdhTransaction pChargeTran, bool pIsFromCasualSaleWizard)
@@ -1599,11 +1599,11 @@ namespace BelraBex
 			if (pNewAccomAmount == Decimal.Zero)
 				return null;
 			Decimal newAccomAmount = pNewAccomAmount;
-			List<SdhTransaction> sdhTransactionList1 = new List<SdhTransaction>();
+			List<SdhTransaction> levyTransactions = new List<SdhTransaction>();
 			SdhTransaction sdhTransaction;
 			bool pIsLongStay = false;
-			Decimal num1 = new Decimal();
-			bool flag = false;
+			Decimal inclusiveLevy = new Decimal();
+			bool inclusiveLevyTaxed = false;
 			if (pLevies != null && pLevies.Count > 0)
 			{
 				SdhProduct product = SdhProducts.GetProduct(pProductID);
@@ -1666,17 +1666,17 @@ namespace BelraBex
 											sdhTransaction.IsLongStay = pIsLongStay;
 											sdhTransaction.TaxLabel = pTaxLabel;
 										}
-										sdhTransactionList1.Add(sdhTransaction);
+										levyTransactions.Add(sdhTransaction);
 										continue;
 									case 2:
 										if (pLevies[index].mLevyInfo.mAmountType == Enums.LevyAmountTypes.Percentage)
 										{
-											num1 += (Decimal)pLevies[index].mLevyInfo.mAmount;
-											if (!flag)
+											inclusiveLevy += (Decimal)pLevies[index].mLevyInfo.mAmount;
+											if (!inclusiveLevyTaxed)
 											{
 												List<TaxInfo> mTaxes2 = pLevies[index].mTaxes;
 												if (mTaxes2 != null && mTaxes2.Count > 0 && mTaxes2[0].mIsActive)
-													flag = true;
+													inclusiveLevyTaxed = true;
 											}
 										}
 										else
@@ -1712,7 +1712,7 @@ namespace BelraBex
 										sdhTransaction.IsLongStay = pIsLongStay;
 										sdhTransaction.TaxLabel = pTaxLabel;
 									}
-									sdhTransactionList1.Add(sdhTransaction);
+									levyTransactions.Add(sdhTransaction);
 									continue;
 								}
 								continue;
@@ -1724,31 +1724,31 @@ namespace BelraBex
 				}
 				if (pLevies[0].mLevyRateType == 2)
 				{
-					Decimal num2 = newAccomAmount;
-					Decimal num3 = taxInfoList == null || taxInfoList.Count == 0 ? Decimal.Zero : (Decimal) taxInfoList[0].mPercentage;
-					if (flag)
+					Decimal netAccomAmount = newAccomAmount;
+					Decimal taxPercentage = taxInfoList == null || taxInfoList.Count == 0 ? Decimal.Zero : (Decimal) taxInfoList[0].mPercentage;
+					if (inclusiveLevyTaxed)
 					{
-						Decimal pTax1 = SdhTransaction.CalcTax(newAccomAmount, num3);
-						Decimal num4 = SdhTransaction.CalcTax(newAccomAmount - pTax1, num1);
-						num2 = newAccomAmount - (pTax1 + num4);
+						Decimal pTax1 = SdhTransaction.CalcTax(newAccomAmount, taxPercentage);
+						Decimal includedLevy = SdhTransaction.CalcTax(newAccomAmount - pTax1, inclusiveLevy);
+						netAccomAmount = newAccomAmount - (pTax1 + includedLevy);
 					}
 					else
-						num2 = newAccomAmount - newAccomAmount * Convert.ToDecimal(num3 + num1) / Convert.ToDecimal(num3 + num1 + new Decimal(100));
+						netAccomAmount = newAccomAmount - newAccomAmount * Convert.ToDecimal(taxPercentage + inclusiveLevy) / Convert.ToDecimal(taxPercentage + inclusiveLevy + new Decimal(100));
 					if (taxInfoList != null && taxInfoList.Count > 0)
-						pNewAccomAmount = num2 + num2 / new Decimal(100) * Convert.ToDecimal(taxInfoList[0].mPercentage);
+						pNewAccomAmount = netAccomAmount + netAccomAmount / new Decimal(100) * Convert.ToDecimal(taxInfoList[0].mPercentage);
 					else
-						pNewAccomAmount = num2;
+						pNewAccomAmount = netAccomAmount;
 					for (int index = 0; index < pLevies.Count; ++index)
 					{
 						if ((!SdhProducts.IsTypeNonAccommodation(productTypeId) || !pLevies[index].mLevyInfo.mAccomOnly)
 						    && pLevies[index].mLevyInfo.mIsActive)
 						{
-							num1 = num2 * (Decimal)pLevies[index].mLevyInfo.mAmount / 100;
-							if (num1 >= Decimal.Zero)
+							inclusiveLevy = netAccomAmount * (Decimal)pLevies[index].mLevyInfo.mAmount / 100;
+							if (inclusiveLevy >= Decimal.Zero)
 							{
 								sdhTransaction = new SdhTransaction(Enums.TransactionTypes.Income);
 								sdhTransaction.ProductID = -1;
-								sdhTransaction.Amount = num1;
+								sdhTransaction.Amount = inclusiveLevy;
 								sdhTransaction.DateEffective = pEffectiveDate;
 								sdhTransaction.LevyID = pLevies[index].mLevyInfo.mLevyID;
 								sdhTransaction.Comments = pLevies[index].mLevyInfo.mDescription + " (" + (product == null ? "" : product.Name) + ")";
@@ -1758,7 +1758,7 @@ namespace BelraBex
 								if (mTaxes != null && mTaxes.Count > 0 && mTaxes[0].mIsActive)
 								{
 									sdhTransaction.Tax1ID = mTaxes[0].mTaxID;
-									if (flag)
+									if (inclusiveLevyTaxed)
 									{
 										sdhTransaction.Tax1 = sdhTransaction.Amount*(Decimal) (mTaxes[0].mPercentage/100.0);
 										sdhTransaction.Amount += sdhTransaction.Tax1;
@@ -1768,23 +1768,23 @@ namespace BelraBex
 									else
 									{
 										string pTaxLabel = sdhTransaction.TaxLabel;
-										sdhTransaction.Tax1 = SdhTransaction.CalcTax(num1, mTaxes[0].mTaxID, sdhTransaction.RateNameID, out pIsLongStay, ref pTaxLabel, sdhTransaction.Quantity);
+										sdhTransaction.Tax1 = SdhTransaction.CalcTax(inclusiveLevy, mTaxes[0].mTaxID, sdhTransaction.RateNameID, out pIsLongStay, ref pTaxLabel, sdhTransaction.Quantity);
 										sdhTransaction.Tax1Perc = mTaxes[0].mPercentage;
 										sdhTransaction.IsLongStay = pIsLongStay;
 										sdhTransaction.TaxLabel = pTaxLabel;
 									}
 								}
-								sdhTransactionList1.Add(sdhTransaction);
+								levyTransactions.Add(sdhTransaction);
 							}
 						}
 					}
 				}
-				if (sdhTransactionList1.Count > 0)
+				if (levyTransactions.Count > 0)
 				{
-					List<SdhTransaction> sdhTransactionList2 = new List<SdhTransaction>();
-					for (int index = 0; index < sdhTransactionList1.Count; ++index)
-						sdhTransactionList2.Add(sdhTransactionList1[index]);
-					return sdhTransactionList2;
+					List<SdhTransaction> result = new List<SdhTransaction>();
+					for (int index = 0; index < levyTransactions.Count; ++index)
+						result.Add(levyTransactions[index]);
+					return result;
 				}
 			}
 			return null;

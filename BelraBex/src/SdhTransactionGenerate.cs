@@ -106,10 +106,8 @@ namespace BelraBex
 			chargeInfo.Child3 = 0;
 			chargeInfo.ConfResID = -1;
 			chargeInfo.CustomRateID = -1;
-			DateTime dateTime1 = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
-			chargeInfo.DateArrival = dateTime1;
-			DateTime dateTime2 = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
-			chargeInfo.DateDeparture = dateTime2;
+			chargeInfo.DateArrival = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
+			chargeInfo.DateDeparture = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
 			chargeInfo.IsTempStorage = false;
 			chargeInfo.IsConfRoom = false;
 			chargeInfo.DoSave = false;
@@ -197,29 +195,29 @@ namespace BelraBex
 			bool pCheckTranExist,
 			bool pNoLongStay = false)
 		{
-			ChargeInfo chargeInfo1 = default(ChargeInfo);
-			chargeInfo1.ChargeTo_AccountID = pRes.AgentID;
-			chargeInfo1.ChargeTo_ReservationID = pRes.IsConfRoom || pRes.ConfResID > 0 && pRes.ChargeConference ? pRes.ConfResID : pRes.ReservationID;
-			chargeInfo1.Original_ReservationID = pRes.ReservationID;
-			chargeInfo1.ProductID = pRes.ProductID;
-			chargeInfo1.RateNameID = pRateNameID;
-			chargeInfo1.Adults = pRes.Adults;
-			chargeInfo1.Child1 = pRes.Child1;
-			chargeInfo1.Child2 = pRes.Child2;
-			chargeInfo1.Child3 = pRes.Child3;
-			chargeInfo1.ConfResID = pRes.ConfResID;
-			chargeInfo1.ChargeConference = pRes.ChargeConference;
-			chargeInfo1.CustomRateID = pRes.CustomRateID;
-			chargeInfo1.DateArrival = pRes.DateArrival;
-			chargeInfo1.DateDeparture = pRes.DateDeparture;
-			chargeInfo1.IsConfRoom = pRes.IsConfRoom;
-			chargeInfo1.IsTempStorage = pRes.IsTempStorage;
-			chargeInfo1.DoSave = pDoSave;
-			chargeInfo1.IsQuote = false;
-			chargeInfo1.ReservationRates = pRes.ReservationRates;
-			chargeInfo1.ApplyExchangeRate = pRes.CurrencyNumber > 0 && pRes.CurrencyRate != Decimal.Zero && !string.IsNullOrEmpty(pRes.WebResNumber);
-			chargeInfo1.ExchangeRate = pRes.CurrencyRate;
-			return genTrans(chargeInfo1, pActiveUserID, pCheckTranExist, pNoLongStay);
+			ChargeInfo chargeInfo = default(ChargeInfo);
+			chargeInfo.ChargeTo_AccountID = pRes.AgentID;
+			chargeInfo.ChargeTo_ReservationID = pRes.IsConfRoom || pRes.ConfResID > 0 && pRes.ChargeConference ? pRes.ConfResID : pRes.ReservationID;
+			chargeInfo.Original_ReservationID = pRes.ReservationID;
+			chargeInfo.ProductID = pRes.ProductID;
+			chargeInfo.RateNameID = pRateNameID;
+			chargeInfo.Adults = pRes.Adults;
+			chargeInfo.Child1 = pRes.Child1;
+			chargeInfo.Child2 = pRes.Child2;
+			chargeInfo.Child3 = pRes.Child3;
+			chargeInfo.ConfResID = pRes.ConfResID;
+			chargeInfo.ChargeConference = pRes.ChargeConference;
+			chargeInfo.CustomRateID = pRes.CustomRateID;
+			chargeInfo.DateArrival = pRes.DateArrival;
+			chargeInfo.DateDeparture = pRes.DateDeparture;
+			chargeInfo.IsConfRoom = pRes.IsConfRoom;
+			chargeInfo.IsTempStorage = pRes.IsTempStorage;
+			chargeInfo.DoSave = pDoSave;
+			chargeInfo.IsQuote = false;
+			chargeInfo.ReservationRates = pRes.ReservationRates;
+			chargeInfo.ApplyExchangeRate = pRes.CurrencyNumber > 0 && pRes.CurrencyRate != Decimal.Zero && !string.IsNullOrEmpty(pRes.WebResNumber);
+			chargeInfo.ExchangeRate = pRes.CurrencyRate;
+			return genTrans(chargeInfo, pActiveUserID, pCheckTranExist, pNoLongStay);
 		}
 
 		public List<SdhTransaction> ChargeQuote(SdhQuote pQuote, int pActiveUserID)

@@ -39,25 +39,25 @@ namespace BelraBex
 		/// </summary>
 		public static List<SdhRateName> LoadAll(bool pIsActive = false, int pLinkedRateID = -1)
 		{
-			int int32;
+			int rateNameID;
 			List<SdhRateName> sdhRateNames = new List<SdhRateName>();
 			try
 			{
 				// The two subqueries pick the highest YearVal for this rate, then the highest
 				// MonthVal within that year only. This gives the latest month, which is not the
 				// same as taking MAX(MonthVal) over all years.
-				string str1 = string.Concat("SELECT RateNameID,VenueID,Name,IsActive,IsPackage,IsInternet,HasChanged,Description,PackageDetails,WebGUIDno,IsMonthRate,ConfOnlyRate,ProductIDs,ProductTypeIDs,(SELECT MAX(YearVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID),(SELECT MAX(MonthVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID AND YearVal=(SELECT MAX(YearVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID)),LinkedRateID, LinkedWithRuleID,IsPackageInclusive,IsChargeMonthlyRate FROM SdlRateNames with (nolock) WHERE VenueID=", SdlCache.ActiveVenue.VenueID);
+				string sql = string.Concat("SELECT RateNameID,VenueID,Name,IsActive,IsPackage,IsInternet,HasChanged,Description,PackageDetails,WebGUIDno,IsMonthRate,ConfOnlyRate,ProductIDs,ProductTypeIDs,(SELECT MAX(YearVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID),(SELECT MAX(MonthVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID AND YearVal=(SELECT MAX(YearVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID)),LinkedRateID, LinkedWithRuleID,IsPackageInclusive,IsChargeMonthlyRate FROM SdlRateNames with (nolock) WHERE VenueID=", SdlCache.ActiveVenue.VenueID);
 				if (pIsActive)
 				{
-					string sQLBoolean = string.Concat(str1, " AND IsActive = ", DatabaseHandler.SQLBoolean(true));
+					string sQLBoolean = string.Concat(sql, " AND IsActive = ", DatabaseHandler.SQLBoolean(true));
 					sQLBoolean = string.Concat(new string[] { sQLBoolean, " AND ConfOnlyRate = ", DatabaseHandler.SQLBoolean(false) });
-					str1 = sQLBoolean;
+					sql = sQLBoolean;
 				}
 				if (pLinkedRateID > 0)
 				{
-					str1 = string.Concat(str1, " AND LinkedRateID=", pLinkedRateID);
+					sql = string.Concat(sql, " AND LinkedRateID=", pLinkedRateID);
 				}
-				str1 = string.Concat(str1, " ORDER BY Name");
+				sql = string.Concat(sql, " ORDER BY Name");
 				using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler())
 				{
 					// The FixRates stored procedure runs on the same handler before the select,
@@ -67,17 +67,17 @@ namespace BelraBex
 					databaseHandler.SetCommandType(CommandType.StoredProcedure);
 					databaseHandler.SetCommandTimeout(0);
 					databaseHandler.ExecuteNonQuery();
-					databaseHandler.CreateCommand(str1, null);
+					databaseHandler.CreateCommand(sql, null);
 					using (DbDataReader dataReader = databaseHandler.ExecuteReader())
 					{
 						while (dataReader.Read())
 						{
-							int32 = databaseHandler.SQLGetId(dataReader, 0);
+							rateNameID = databaseHandler.SQLGetId(dataReader, 0);
 							SdhRateName sdhRateName = new SdhRateName()
 							{
 								ProductIDs = new List<int>(),
 								ProductTypeIDs = new List<int>(),
-								RateNameID = int32,
+								RateNameID = rateNameID,
 								VenueID = databaseHandler.SQLGetId(dataReader, 1),
 								Name = databaseHandler.SQLGetString(dataReader, 2),
 								IsActive = dataReader.GetBoolean(3),
@@ -113,46 +113,46 @@ namespace BelraBex
 							sdhRateName.ConfOnlyRate = dataReader.GetBoolean(11);
 							if (!dataReader.IsDBNull(12))
 							{
-								string str2 = dataReader.GetString(12);
+								string productIDs = dataReader.GetString(12);
 								char[] chrArray = new char[] { Convert.ToChar(",") };
 								// Empty pieces from doubled or trailing commas are skipped. A
 								// piece that is not a number makes Convert throw, which fails the
 								// whole load.
-								foreach (string str3 in str2.Split(chrArray))
+								foreach (string productID in productIDs.Split(chrArray))
 								{
-									if (string.IsNullOrEmpty(str3))
+									if (string.IsNullOrEmpty(productID))
 									{
 										continue;
 									}
-									sdhRateName.ProductIDs.Add(Convert.ToInt32(str3));
+									sdhRateName.ProductIDs.Add(Convert.ToInt32(productID));
 								}
 							}
 							if (!dataReader.IsDBNull(13))
 							{
-								string str4 = dataReader.GetString(13);
+								string productTypeIDs = dataReader.GetString(13);
 								char[] chrArray1 = new char[] { Convert.ToChar(",") };
-								foreach (string str5 in str4.Split(chrArray1))
+								foreach (string productTypeID in productTypeIDs.Split(chrArray1))
 								{
-									if (string.IsNullOrEmpty(str5))
+									if (string.IsNullOrEmpty(productTypeID))
 									{
 										continue;
 									}
-									sdhRateName.ProductTypeIDs.Add(Convert.ToInt32(str5));
+									sdhRateName.ProductTypeIDs.Add(Convert.ToInt32(productTypeID));
 								}
 							}
 							sdhRateName.LastDate = DateTime.MinValue;
 							// Column 14 is read as Int16 and column 15 as a byte. A NULL from the
 							// subqueries, which happens when the rate has no month rates, becomes
 							// -1.
-							int num = (!dataReader.IsDBNull(14) ? dataReader.GetInt16(14) : -1);
-							int num1 = (!dataReader.IsDBNull(15) ? dataReader.GetByte(15) : -1);
-							if (num > 0 && num1 > 0)
+							int lastYear = (!dataReader.IsDBNull(14) ? dataReader.GetInt16(14) : -1);
+							int lastMonth = (!dataReader.IsDBNull(15) ? dataReader.GetByte(15) : -1);
+							if (lastYear > 0 && lastMonth > 0)
 							{
 								// LastDate is the last day of the newest month that has month
 								// rates. For example, YearVal 2024 with MonthVal 2 gives 29 Feb
 								// 2024. If either value is missing or not positive, LastDate stays
 								// DateTime.MinValue.
-								sdhRateName.LastDate = new DateTime(num, num1, DateTime.DaysInMonth(num, num1));
+								sdhRateName.LastDate = new DateTime(lastYear, lastMonth, DateTime.DaysInMonth(lastYear, lastMonth));
 							}
 							sdhRateName.LinkedRateID = databaseHandler.SQLGetId(dataReader, 16);
 							sdhRateName.LinkedWithRuleID = databaseHandler.SQLGetId(dataReader, 17);
@@ -259,11 +259,11 @@ namespace BelraBex
 				int defaultReservationRateNameID = GarletorAccount.GetDefaultReservationRateNameID(pAccountID);
 				if (defaultReservationRateNameID > 0)
 				{
-					int num = posRateNames.FindIndex((PosRateNames x) => x.RateNameID == defaultReservationRateNameID);
-					if (num > 0)
+					int index = posRateNames.FindIndex((PosRateNames x) => x.RateNameID == defaultReservationRateNameID);
+					if (index > 0)
 					{
-						PosRateNames item = posRateNames[num];
-						posRateNames.RemoveAt(num);
+						PosRateNames item = posRateNames[index];
+						posRateNames.RemoveAt(index);
 						posRateNames.Insert(0, item);
 					}
 				}
@@ -278,19 +278,19 @@ namespace BelraBex
 
 		public static List<int> GetRateNameIDs(int pProductID, int pAccountID, RateConsts pRate, bool AccommodationOnly, bool pForConference, ShAppTypes pCurrentApp, DateTime pStartDate, DateTime pEndDate)
 		{
-			int num = -1;
-			bool flag = true;
-			List<int> nums = null;
+			int rateNameID = -1;
+			bool isAccommodation = true;
+			List<int> rateNameIDs = null;
 			string str = "";
 			if (pProductID > 0)
 			{
-				flag = !SdhProducts.IsNonAccommodation(pProductID);
+				isAccommodation = !SdhProducts.IsNonAccommodation(pProductID);
 			}
 			// A non-accommodation product asked for with AccommodationOnly returns null, not an
 			// empty list. Callers must check for null.
-			if (!flag && AccommodationOnly)
+			if (!isAccommodation && AccommodationOnly)
 			{
-				return nums;
+				return rateNameIDs;
 			}
 			// A reservation without a rate offers only the venue default rate. The result is null
 			// when the venue has no default.
@@ -298,12 +298,12 @@ namespace BelraBex
 			{
 				if (SdlCache.ActiveVenue.DefaultRateNameID > 0)
 				{
-					nums = new List<int>()
+					rateNameIDs = new List<int>()
 					{
 						SdlCache.ActiveVenue.DefaultRateNameID
 					};
 				}
-				return nums;
+				return rateNameIDs;
 			}
 			if (pProductID <= 0 || pAccountID <= 0)
 			{
@@ -311,13 +311,13 @@ namespace BelraBex
 				// month rates. With only an account, it takes the agent's rates plus the venue
 				// default. With only a product, it matches SdMonthRates by product type for
 				// accommodation or by product ID otherwise, plus the venue default.
-				str = (pProductID <= 0 ? (pAccountID <= 0 ? string.Concat("WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true)) : string.Concat(str, "INNER JOIN SdlAgentRates (NOLOCK) ON SdlRateNames.RateNameID=SdlAgentRates.RateNameID WHERE (SdlAgentRates.AccountID=", pAccountID, " OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ") AND SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true))) : string.Concat(str, "INNER JOIN SdMonthRates (NOLOCK) ON SdlRateNames.RateNameID=SdMonthRates.RateNameID WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true), " AND ", (flag ? string.Concat("(SdMonthRates.ProductTypeID=", SdhProducts.GetProductTypeID(pProductID), " OR SdlRateNames.RateNameID=") : string.Concat("(SdMonthRates.ProductID=", pProductID, " OR SdlRateNames.RateNameID=")), SdlCache.ActiveVenue.DefaultRateNameID, ")"));
+				str = (pProductID <= 0 ? (pAccountID <= 0 ? string.Concat("WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true)) : string.Concat(str, "INNER JOIN SdlAgentRates (NOLOCK) ON SdlRateNames.RateNameID=SdlAgentRates.RateNameID WHERE (SdlAgentRates.AccountID=", pAccountID, " OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ") AND SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true))) : string.Concat(str, "INNER JOIN SdMonthRates (NOLOCK) ON SdlRateNames.RateNameID=SdMonthRates.RateNameID WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true), " AND ", (isAccommodation ? string.Concat("(SdMonthRates.ProductTypeID=", SdhProducts.GetProductTypeID(pProductID), " OR SdlRateNames.RateNameID=") : string.Concat("(SdMonthRates.ProductID=", pProductID, " OR SdlRateNames.RateNameID=")), SdlCache.ActiveVenue.DefaultRateNameID, ")"));
 			}
 			else
 			{
 				// With both a product and an account, the agent and product conditions must both
 				// hold, but the venue default rate always passes the filter.
-				str = string.Concat("INNER JOIN SdlAgentRates (NOLOCK) ON SdlRateNames.RateNameID=SdlAgentRates.RateNameID INNER JOIN SdMonthRates (NOLOCK) ON SdlRateNames.RateNameID=SdMonthRates.RateNameID WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true), " AND ", (flag ? string.Concat("((SdlAgentRates.AccountID=", pAccountID, " AND SdMonthRates.ProductTypeID=", SdhProducts.GetProductTypeID(pProductID), ") OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ")") : string.Concat("((SdlAgentRates.AccountID=", pAccountID, " AND SdMonthRates.ProductID=", pProductID, ") OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ")")));
+				str = string.Concat("INNER JOIN SdlAgentRates (NOLOCK) ON SdlRateNames.RateNameID=SdlAgentRates.RateNameID INNER JOIN SdMonthRates (NOLOCK) ON SdlRateNames.RateNameID=SdMonthRates.RateNameID WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true), " AND ", (isAccommodation ? string.Concat("((SdlAgentRates.AccountID=", pAccountID, " AND SdMonthRates.ProductTypeID=", SdhProducts.GetProductTypeID(pProductID), ") OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ")") : string.Concat("((SdlAgentRates.AccountID=", pAccountID, " AND SdMonthRates.ProductID=", pProductID, ") OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ")")));
 			}
 			if (pRate == RateConsts.rates)
 			{
@@ -372,7 +372,7 @@ namespace BelraBex
 			// agent row.
 			str = string.Concat("SELECT DISTINCT(SdlRateNames.RateNameID) FROM SdlRateNames (NOLOCK) ", str);
 			// From here on the result is never null. It may be empty when nothing matches.
-			nums = new List<int>();
+			rateNameIDs = new List<int>();
 			try
 			{
 				using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler())
@@ -380,12 +380,12 @@ namespace BelraBex
 					databaseHandler.CreateCommand(str, null);
 					using (IDataReader dataReader = databaseHandler.ExecuteReader())
 					{
-						int num1 = 0;
+						int rowCount = 0;
 						while (dataReader.Read())
 						{
-							num = dataReader.GetInt32(0);
-							nums.Add(num);
-							num1++;
+							rateNameID = dataReader.GetInt32(0);
+							rateNameIDs.Add(rateNameID);
+							rowCount++;
 						}
 					}
 				}
@@ -394,7 +394,7 @@ namespace BelraBex
 			{
 				throw new Exception("Could not load the Linked RateNames", exception);
 			}
-			return nums;
+			return rateNameIDs;
 		}
 
 		public static List<int> GetAccommodationProducts(int pRateNameID, DateTime pStartDate, DateTime pEndDate)
@@ -773,9 +773,9 @@ namespace BelraBex
 					roomRatesListItemStruct.Extras = new List<string>();
 					if (sdlCache.IsPackage && sdlCache.ProductIDs.Count > 0)
 					{
-						foreach (int num in sdlCache.ProductIDs)
+						foreach (int productID in sdlCache.ProductIDs)
 						{
-							roomRatesListItemStruct.Extras.Add(SdhProducts.GetProductName(num));
+							roomRatesListItemStruct.Extras.Add(SdhProducts.GetProductName(productID));
 						}
 					}
 					roomRatesListItemStruct.Channels = SdhRateNames.getChannelsForRate(strs, sdlCache);
@@ -823,9 +823,9 @@ namespace BelraBex
 						string[] strArrays = pChannelRates[i].Split(new char[] { '-' });
 						if (strArrays != null && strArrays.Length > 1)
 						{
-							int num = 0;
+							int rateNameID = 0;
 							string str = strArrays[1] == null ? "" : strArrays[1].Trim();
-							if (!string.IsNullOrEmpty(str) && int.TryParse(strArrays[0], out num) && num > 0 && pRateName.RateNameID == num)
+							if (!string.IsNullOrEmpty(str) && int.TryParse(strArrays[0], out rateNameID) && rateNameID > 0 && pRateName.RateNameID == rateNameID)
 							{
 								strs = ((IEnumerable<string>)str.Split(new char[] { ',' })).ToList<string>();
 							}
@@ -932,7 +932,7 @@ namespace BelraBex
 
 		public static bool UnLinkRate(int pRateNameID)
 		{
-			bool flag = false;
+			bool unlinked = false;
 			SdhRateName sdhRateName = SdhRateNames.LoadRateName(pRateNameID);
 			if (sdhRateName == null)
 			{
@@ -950,7 +950,7 @@ namespace BelraBex
 						databaseHandler.CreateCommand(str, null);
 						// The result is true only when a row was updated. The cached rate keeps
 						// its old link values until it is reloaded.
-						flag = databaseHandler.ExecuteNonQuery() > 0;
+						unlinked = databaseHandler.ExecuteNonQuery() > 0;
 					}
 				}
 				catch (Exception exception)
@@ -959,7 +959,7 @@ namespace BelraBex
 					throw new Exception(string.Concat("Error UnLinking Rate. ", exception.Message), exception);
 				}
 			}
-			return flag;
+			return unlinked;
 		}
 
 		public static bool HasLinkedRateID(int pRateNameID)
@@ -1015,7 +1015,7 @@ namespace BelraBex
 
 		public static bool NameExists(string pName)
 		{
-			bool int32 = false;
+			bool exists = false;
 			try
 			{
 				string str = string.Concat("SELECT COUNT(R.RateNameID) FROM SdlRateNames AS R WITH (NOLOCK) WHERE R.VenueID=", SdlCache.ActiveVenue.VenueID, " AND R.Name=@Name");
@@ -1027,7 +1027,7 @@ namespace BelraBex
 					{
 						if (dataReader.Read())
 						{
-							int32 = dataReader.GetInt32(0) > 0;
+							exists = dataReader.GetInt32(0) > 0;
 						}
 					}
 				}
@@ -1037,9 +1037,9 @@ namespace BelraBex
 				Utils.WriteLog(exception, Utils.LogType.General);
 				// A failed lookup reports that the name exists, which blocks the save rather than
 				// allowing a possible duplicate.
-				int32 = true;
+				exists = true;
 			}
-			return int32;
+			return exists;
 		}
 
 		internal static bool IsChargeMonthlyRate(int pRateNameID)

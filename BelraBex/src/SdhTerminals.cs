@@ -32,35 +32,33 @@ namespace BelraBex
 							sdhTerminal.TermNo = databaseInterface.SQLGetString(dbDataReader, 3);
 							sdhTerminal.RevGroup = databaseInterface.SQLGetId(dbDataReader, 4);
 							sdhTerminal.IsActive = Convert.ToBoolean(dbDataReader[6]);
-							string[] array = databaseInterface.SQLGetString(dbDataReader, 5).Split(new char[]
+							string[] salesDepartmentIDs = databaseInterface.SQLGetString(dbDataReader, 5).Split(new char[]
 							{
 								','
 							});
 							sdhTerminal.SalesDepartments = new List<int>();
-							string[] array2 = array;
-							for (int i = 0; i < array2.Length; i++)
+							for (int i = 0; i < salesDepartmentIDs.Length; i++)
 							{
-								string text = array2[i];
+								string salesDepartmentID = salesDepartmentIDs[i];
 								// Empty items are skipped, so an empty column, or a stray leading,
 								// trailing or doubled comma, gives no entry. Any other non-numeric
 								// item makes Convert.ToInt32 throw.
-								if (!string.IsNullOrEmpty(text))
+								if (!string.IsNullOrEmpty(salesDepartmentID))
 								{
-									sdhTerminal.SalesDepartments.Add(Convert.ToInt32(text));
+									sdhTerminal.SalesDepartments.Add(Convert.ToInt32(salesDepartmentID));
 								}
 							}
-							string[] array3 = databaseInterface.SQLGetString(dbDataReader, 7).Split(new char[]
+							string[] productTypeIDs = databaseInterface.SQLGetString(dbDataReader, 7).Split(new char[]
 							{
 								','
 							});
 							sdhTerminal.ProductTypes = new List<int>();
-							string[] array4 = array3;
-							for (int j = 0; j < array4.Length; j++)
+							for (int j = 0; j < productTypeIDs.Length; j++)
 							{
-								string text2 = array4[j];
-								if (!string.IsNullOrEmpty(text2))
+								string productTypeID = productTypeIDs[j];
+								if (!string.IsNullOrEmpty(productTypeID))
 								{
-									sdhTerminal.ProductTypes.Add(Convert.ToInt32(text2));
+									sdhTerminal.ProductTypes.Add(Convert.ToInt32(productTypeID));
 								}
 							}
 							sdhTerminal.Printer = databaseInterface.SQLGetString(dbDataReader, 8);
@@ -85,9 +83,9 @@ namespace BelraBex
 				// Printer lists are loaded only after the terminal reader is closed, so each
 				// lookup opens its own connection instead of running while the outer reader is
 				// still active.
-				foreach (SdhTerminal current in list)
+				foreach (SdhTerminal terminal in list)
 				{
-					current.CategoryStoragePrinterList = SdhTerminals.GetCategoryStoragePrinter(current.PosTerminalID);
+					terminal.CategoryStoragePrinterList = SdhTerminals.GetCategoryStoragePrinter(terminal.PosTerminalID);
 				}
 			}
 			catch (Exception innerException)
@@ -136,11 +134,11 @@ namespace BelraBex
 		public static bool TerminalsHasRevenueCentre(Enums.ReportAccountingType pReportType, int pReconID, out string pMessage, int pTerminalID = -1)
 		{
 			pMessage = string.Empty;
-			string text = "SELECT TerminalName FROM SdPosTerminals WITH (NOLOCK)";
+			string sql = "SELECT TerminalName FROM SdPosTerminals WITH (NOLOCK)";
 			// Terminals are matched to transactions by TerminalNo against T.PosTerminalIDs, not by
 			// PosTerminalID, so renumbering a terminal changes which transactions count against
 			// it.
-			text += " WHERE ((RevGroup <= 0) AND (TerminalNo IN (SELECT T.PosTerminalIDs FROM SdTransactions T WITH (NOLOCK) WHERE T.PosTerminalIDs IS NOT NULL";
+			sql += " WHERE ((RevGroup <= 0) AND (TerminalNo IN (SELECT T.PosTerminalIDs FROM SdTransactions T WITH (NOLOCK) WHERE T.PosTerminalIDs IS NOT NULL";
 			// The period filter is added only for a positive recon ID, or for -2 on a day end.
 			// With any other value, such as 0, or -2 on month end or close and post, every
 			// terminal that appears in any transaction is checked.
@@ -149,26 +147,26 @@ namespace BelraBex
 				switch (pReportType)
 				{
 				case Enums.ReportAccountingType.MonthEnd:
-					text = text + " AND T.MonthEndID = " + pReconID;
+					sql = sql + " AND T.MonthEndID = " + pReconID;
 					break;
 				case Enums.ReportAccountingType.DayEnd:
-					text = text + " AND T.SalesReconID = " + pReconID;
+					sql = sql + " AND T.SalesReconID = " + pReconID;
 					break;
 				case Enums.ReportAccountingType.CloseAndPost:
-					text = text + " AND T.Pastel_ExportID = " + pReconID;
+					sql = sql + " AND T.Pastel_ExportID = " + pReconID;
 					break;
 				}
 			}
 			// Closes the IN subquery and both opening brackets, so the optional terminal filter
 			// below is joined to the whole revenue-centre condition with AND.
-			text += ")))";
+			sql += ")))";
 			if (pTerminalID > 0)
 			{
-				text = text + " AND PosTerminalID=" + Utils.SQLSetIdStr(pTerminalID);
+				sql = sql + " AND PosTerminalID=" + Utils.SQLSetIdStr(pTerminalID);
 			}
 			using (DatabaseInterface.IDatabase databaseInterface = DatabaseHandler.GetDatabaseHandler(""))
 			{
-				databaseInterface.CreateCommand(text);
+				databaseInterface.CreateCommand(sql);
 				using (DbDataReader dbDataReader = databaseInterface.ExecuteReader())
 				{
 					while (dbDataReader.Read())
@@ -240,32 +238,30 @@ namespace BelraBex
 						sdhTerminal.FooterInvoice = databaseInterface.SQLGetString(dbDataReader, 17);
 						sdhTerminal.FooterProForma = databaseInterface.SQLGetString(dbDataReader, 18);
 						sdhTerminal.PrintRaw = (dbDataReader.IsDBNull(19) || dbDataReader.GetBoolean(19));
-						string[] array = databaseInterface.SQLGetString(dbDataReader, 5).Split(new char[]
+						string[] salesDepartmentIDs = databaseInterface.SQLGetString(dbDataReader, 5).Split(new char[]
 						{
 							','
 						});
 						sdhTerminal.SalesDepartments = new List<int>();
-						string[] array2 = array;
-						for (int i = 0; i < array2.Length; i++)
+						for (int i = 0; i < salesDepartmentIDs.Length; i++)
 						{
-							string text = array2[i];
-							if (!string.IsNullOrEmpty(text))
+							string salesDepartmentID = salesDepartmentIDs[i];
+							if (!string.IsNullOrEmpty(salesDepartmentID))
 							{
-								sdhTerminal.SalesDepartments.Add(Convert.ToInt32(text));
+								sdhTerminal.SalesDepartments.Add(Convert.ToInt32(salesDepartmentID));
 							}
 						}
-						string[] array3 = databaseInterface.SQLGetString(dbDataReader, 7).Split(new char[]
+						string[] productTypeIDs = databaseInterface.SQLGetString(dbDataReader, 7).Split(new char[]
 						{
 							','
 						});
 						sdhTerminal.ProductTypes = new List<int>();
-						string[] array4 = array3;
-						for (int j = 0; j < array4.Length; j++)
+						for (int j = 0; j < productTypeIDs.Length; j++)
 						{
-							string text2 = array4[j];
-							if (!string.IsNullOrEmpty(text2))
+							string productTypeID = productTypeIDs[j];
+							if (!string.IsNullOrEmpty(productTypeID))
 							{
-								sdhTerminal.ProductTypes.Add(Convert.ToInt32(text2));
+								sdhTerminal.ProductTypes.Add(Convert.ToInt32(productTypeID));
 							}
 						}
 					}
@@ -286,9 +282,9 @@ namespace BelraBex
 			string value = "";
 			if (pTerminal.ProductTypes != null)
 			{
-				foreach (int current in pTerminal.ProductTypes)
+				foreach (int productTypeID in pTerminal.ProductTypes)
 				{
-					value += current.ToString() + ",";
+					value += productTypeID.ToString() + ",";
 				}
 				// Removes the trailing comma. A single one-digit type gives "5," of length 2,
 				// which trims to "5".
@@ -297,14 +293,14 @@ namespace BelraBex
 					value = value.Substring(0, value.Length - 1);
 				}
 			}
-			string text;
+			string sql;
 			if (pTerminal.PosTerminalID <= 0)
 			{
 				// A new terminal gets its ID from the sequence before the insert runs. The ID is
 				// written back through ref, so the caller sees it even if the insert later rolls
 				// back.
 				pTerminal.PosTerminalID = SdlSequence.GetNextValue("SdPosTerminals");
-				text = "INSERT INTO SdPosTerminals (PosTerminalID,VenueID,TerminalName,TerminalNo,RevGroup,IsActive,ProductTypes,Printer,ChequeReplacementID,ExcludeResSystem,IgnorePrintWarnings,TableQuickClose,ShowGratuityInvoice,ShowGratuityProForma,ShowSignatureInvoice,ShowSignatureProForma,FooterInvoice,FooterProForma,PrintRaw) VALUES (" +
+				sql = "INSERT INTO SdPosTerminals (PosTerminalID,VenueID,TerminalName,TerminalNo,RevGroup,IsActive,ProductTypes,Printer,ChequeReplacementID,ExcludeResSystem,IgnorePrintWarnings,TableQuickClose,ShowGratuityInvoice,ShowGratuityProForma,ShowSignatureInvoice,ShowSignatureProForma,FooterInvoice,FooterProForma,PrintRaw) VALUES (" +
 					Utils.SQLSetIdStr(pTerminal.PosTerminalID) + "," +
 					Utils.SQLSetIdStr(pTerminal.VenueID) + "," +
 					Utils.SQLString(pTerminal.TermName, false) + "," +
@@ -327,7 +323,7 @@ namespace BelraBex
 			}
 			else
 			{
-				text = "UPDATE SdPosTerminals SET VenueID=" + Utils.SQLSetIdStr(pTerminal.VenueID) + ",TerminalName=" + Utils.SQLString(pTerminal.TermName, false) + ",TerminalNo=" + Utils.SQLString(pTerminal.TermNo, false) + ",RevGroup=" + Utils.SQLSetIdStr(pTerminal.RevGroup) + ",IsActive=" + DatabaseHandler.SQLBoolean(pTerminal.IsActive) + ",ProductTypes=" + Utils.SQLString(value, true) + ",Printer=" + Utils.SQLString(pTerminal.Printer, true) + ",ChequeReplacementID=" + Utils.SQLSetIdStr(pTerminal.ChequeReplacementID) + ",ExcludeResSystem=" + DatabaseHandler.SQLBoolean(pTerminal.ExcludeResSystem) + ",IgnorePrintWarnings=" + DatabaseHandler.SQLBoolean(pTerminal.IgnorePrintWarnings) + ",TableQuickClose=" + DatabaseHandler.SQLBoolean(pTerminal.TableQuickClose) + ",ShowGratuityInvoice=" + DatabaseHandler.SQLBoolean(pTerminal.ShowGratuityInvoice) + ",ShowGratuityProForma=" + DatabaseHandler.SQLBoolean(pTerminal.ShowGratuityProForma) + ",ShowSignatureInvoice=" + DatabaseHandler.SQLBoolean(pTerminal.ShowSignatureInvoice) + ",ShowSignatureProForma=" + DatabaseHandler.SQLBoolean(pTerminal.ShowSignatureProForma) + ",FooterInvoice=" + Utils.SQLString(pTerminal.FooterInvoice, true) + ",FooterProForma=" + Utils.SQLString(pTerminal.FooterProForma, true) + ",PrintRaw=" + DatabaseHandler.SQLBoolean(pTerminal.PrintRaw) + " WHERE PosTerminalID=" + pTerminal.PosTerminalID;
+				sql = "UPDATE SdPosTerminals SET VenueID=" + Utils.SQLSetIdStr(pTerminal.VenueID) + ",TerminalName=" + Utils.SQLString(pTerminal.TermName, false) + ",TerminalNo=" + Utils.SQLString(pTerminal.TermNo, false) + ",RevGroup=" + Utils.SQLSetIdStr(pTerminal.RevGroup) + ",IsActive=" + DatabaseHandler.SQLBoolean(pTerminal.IsActive) + ",ProductTypes=" + Utils.SQLString(value, true) + ",Printer=" + Utils.SQLString(pTerminal.Printer, true) + ",ChequeReplacementID=" + Utils.SQLSetIdStr(pTerminal.ChequeReplacementID) + ",ExcludeResSystem=" + DatabaseHandler.SQLBoolean(pTerminal.ExcludeResSystem) + ",IgnorePrintWarnings=" + DatabaseHandler.SQLBoolean(pTerminal.IgnorePrintWarnings) + ",TableQuickClose=" + DatabaseHandler.SQLBoolean(pTerminal.TableQuickClose) + ",ShowGratuityInvoice=" + DatabaseHandler.SQLBoolean(pTerminal.ShowGratuityInvoice) + ",ShowGratuityProForma=" + DatabaseHandler.SQLBoolean(pTerminal.ShowGratuityProForma) + ",ShowSignatureInvoice=" + DatabaseHandler.SQLBoolean(pTerminal.ShowSignatureInvoice) + ",ShowSignatureProForma=" + DatabaseHandler.SQLBoolean(pTerminal.ShowSignatureProForma) + ",FooterInvoice=" + Utils.SQLString(pTerminal.FooterInvoice, true) + ",FooterProForma=" + Utils.SQLString(pTerminal.FooterProForma, true) + ",PrintRaw=" + DatabaseHandler.SQLBoolean(pTerminal.PrintRaw) + " WHERE PosTerminalID=" + pTerminal.PosTerminalID;
 			}
 			DbTransaction dbTransaction = null;
 			bool result = true;
@@ -336,13 +332,13 @@ namespace BelraBex
 				try
 				{
 					dbTransaction = databaseInterface.BeginTransaction();
-					databaseInterface.CreateCommand(text, dbTransaction);
+					databaseInterface.CreateCommand(sql, dbTransaction);
 					databaseInterface.ExecuteNonQuery();
 					// The category and storage printer rows are replaced wholesale: all existing
 					// rows for the terminal are deleted and the list is inserted again, inside the
 					// same transaction as the terminal row.
-					string text2 = "DELETE FROM SxCategoryStorageArea WHERE TerminalID=" + Utils.SQLSetIdStr(pTerminal.PosTerminalID);
-					databaseInterface.CreateCommand(text2, dbTransaction);
+					string storageAreaSql = "DELETE FROM SxCategoryStorageArea WHERE TerminalID=" + Utils.SQLSetIdStr(pTerminal.PosTerminalID);
+					databaseInterface.CreateCommand(storageAreaSql, dbTransaction);
 					databaseInterface.ExecuteNonQuery();
 					if (pTerminal.CategoryStoragePrinterList != null)
 					{
@@ -350,8 +346,8 @@ namespace BelraBex
 						{
 							// Each link row takes a fresh sequence value, so saving a terminal
 							// consumes one LinkID per row every time, even when nothing changed.
-							text2 = "INSERT INTO SxCategoryStorageArea (LinkID,TerminalID, CategoryID, StorageAreaID, Printer, Printer2, CombinedPrint, UseRecipeStorageArea) VALUES (" + SdlSequence.GetNextValue("SxCategoryStorageArea").ToString() + "," + Utils.SQLSetIdStr(pTerminal.PosTerminalID) + "," + Utils.SQLSetIdStr(pTerminal.CategoryStoragePrinterList[i].CategoryID) + "," + Utils.SQLSetIdStr(pTerminal.CategoryStoragePrinterList[i].StorageAreaID) + "," + Utils.SQLString(pTerminal.CategoryStoragePrinterList[i].Printer, true) + "," + Utils.SQLString(pTerminal.CategoryStoragePrinterList[i].Printer2, true) + "," + DatabaseHandler.SQLBoolean(pTerminal.CategoryStoragePrinterList[i].CombinedPrint) + "," + DatabaseHandler.SQLBoolean(pTerminal.CategoryStoragePrinterList[i].UseRecipeStorageArea) + ")";
-							databaseInterface.CreateCommand(text2, dbTransaction);
+							storageAreaSql = "INSERT INTO SxCategoryStorageArea (LinkID,TerminalID, CategoryID, StorageAreaID, Printer, Printer2, CombinedPrint, UseRecipeStorageArea) VALUES (" + SdlSequence.GetNextValue("SxCategoryStorageArea").ToString() + "," + Utils.SQLSetIdStr(pTerminal.PosTerminalID) + "," + Utils.SQLSetIdStr(pTerminal.CategoryStoragePrinterList[i].CategoryID) + "," + Utils.SQLSetIdStr(pTerminal.CategoryStoragePrinterList[i].StorageAreaID) + "," + Utils.SQLString(pTerminal.CategoryStoragePrinterList[i].Printer, true) + "," + Utils.SQLString(pTerminal.CategoryStoragePrinterList[i].Printer2, true) + "," + DatabaseHandler.SQLBoolean(pTerminal.CategoryStoragePrinterList[i].CombinedPrint) + "," + DatabaseHandler.SQLBoolean(pTerminal.CategoryStoragePrinterList[i].UseRecipeStorageArea) + ")";
+							databaseInterface.CreateCommand(storageAreaSql, dbTransaction);
 							databaseInterface.ExecuteNonQuery();
 						}
 					}

@@ -595,17 +595,17 @@ namespace BelraBex
             // A missing row or a NULL value counts as 24 hours.
             var is24Hours = true;
             string query;
-            object obj = null;
+            object is24HoursValue = null;
             try
             {
                 query = "SELECT Is24Hours FROM SdReservations WHERE ReservationID=" + groupResID;
                 using (IDatabase db = DatabaseHandler.GetDatabaseHandler())
                 {
                     db.CreateCommand(query);
-                    obj = db.ExecuteScalar();
+                    is24HoursValue = db.ExecuteScalar();
 
-                    if (obj != null && obj != DBNull.Value)
-                        is24Hours = (bool)obj;
+                    if (is24HoursValue != null && is24HoursValue != DBNull.Value)
+                        is24Hours = (bool)is24HoursValue;
 
                 }
 

@@ -620,21 +620,21 @@ namespace BelraBex
 								// add creates a row with 31 zeroed days. The fields and day values
 								// are then overwritten from the record.
 								add(productID, productTypeID, rateType, pmonth, pyear);
-								kRateVals obj = mRateVals[mRateVals.Count - 1];
-								obj.mMonthRateID = id;
-								obj.mProductID = productID;
-								obj.mProductTypeID = productTypeID;
-								obj.mVenueID = @in.SQLGetId(dr, 3);
-								obj.mMonth = dr.GetByte(4);
-								obj.mYear = dr.GetInt16(5);
-								obj.mRateType = rateType;
-								obj.mRateNameID = @in.SQLGetId(dr, 7);
-								obj.mIsActive = dr.GetBoolean(8);
-								obj.mIsPackage = dr.GetBoolean(9);
-								obj.mInvoiceDescription = @in.SQLGetString(dr, 10);
+								kRateVals rateVal = mRateVals[mRateVals.Count - 1];
+								rateVal.mMonthRateID = id;
+								rateVal.mProductID = productID;
+								rateVal.mProductTypeID = productTypeID;
+								rateVal.mVenueID = @in.SQLGetId(dr, 3);
+								rateVal.mMonth = dr.GetByte(4);
+								rateVal.mYear = dr.GetInt16(5);
+								rateVal.mRateType = rateType;
+								rateVal.mRateNameID = @in.SQLGetId(dr, 7);
+								rateVal.mIsActive = dr.GetBoolean(8);
+								rateVal.mIsPackage = dr.GetBoolean(9);
+								rateVal.mInvoiceDescription = @in.SQLGetString(dr, 10);
 								// A null ChargeExtrasOn is read as 0.
-								obj.mChargeExtrasOn = new List<int> { dr.IsDBNull(29) ? 0 : dr.GetInt32(29) };
-								mRateVals[mRateVals.Count - 1] = obj;
+								rateVal.mChargeExtrasOn = new List<int> { dr.IsDBNull(29) ? 0 : dr.GetInt32(29) };
+								mRateVals[mRateVals.Count - 1] = rateVal;
 
 								if (split == null)
 								{

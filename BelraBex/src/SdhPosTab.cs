@@ -797,12 +797,12 @@ namespace BelraBex
                     // The inner pass adds every other line with the same LevyID and skips the
                     // first line by its TransactionID. Lines that share a TransactionID are
                     // counted once.
-                    foreach (SdhTransaction item2 in pTrans)
+                    foreach (SdhTransaction otherTran in pTrans)
                     {
-                        if (item.LevyID == item2.LevyID && item.TransactionID != item2.TransactionID)
+                        if (item.LevyID == otherTran.LevyID && item.TransactionID != otherTran.TransactionID)
                         {
-                            dAmt = dAmt + item2.Amount;
-                            dTax = dTax + item2.Tax1;
+                            dAmt = dAmt + otherTran.Amount;
+                            dTax = dTax + otherTran.Tax1;
                             iCnt++;
                         }
                     }
@@ -2481,7 +2481,7 @@ namespace BelraBex
             IntPtr hPrinter = new IntPtr(0);
             try
             {
-                var text = "27, 112, 48, 25, 250";
+                var drawerCodes = "27, 112, 48, 25, 250";
 
                 // A postill.txt file in the application folder replaces the default byte sequence.
                 // When its first line is empty, the drawer is not opened.
@@ -2489,15 +2489,15 @@ namespace BelraBex
                 {
                     using (var sr = new StreamReader(Application.StartupPath + "\\postill.txt"))
                     {
-                        text = sr.ReadLine();
-                        if (text == null || text.Trim() == "") return false;
+                        drawerCodes = sr.ReadLine();
+                        if (drawerCodes == null || drawerCodes.Trim() == "") return false;
                     }
                 }
 
                 
                 // The text is parsed as comma-separated decimal bytes. Each entry must fit 0 to
                 // 255, or byte.Parse throws and false is returned.
-                var sa = text.Split(',');
+                var sa = drawerCodes.Split(',');
                 var pBytes = new byte[sa.Length];
 
                 for (var i = 0; i < sa.Length; i++)

@@ -45,12 +45,12 @@ namespace BelraBex
                     // the clash count. For example, 08:00–12:00 is checked as 08:00:01–11:59:59.
                     if (pRes.IsConfRoom)
                     {
-                        DateTime dateTime = Convert.ToDateTime(pStartTime);
-                        dateTime = dateTime.AddSeconds(1.0);
-                        pStartTime = dateTime.TimeOfDay.ToString();
-                        dateTime = Convert.ToDateTime(pEndTime);
-                        dateTime = dateTime.AddSeconds(-1.0);
-                        pEndTime = dateTime.TimeOfDay.ToString();
+                        DateTime boundaryTime = Convert.ToDateTime(pStartTime);
+                        boundaryTime = boundaryTime.AddSeconds(1.0);
+                        pStartTime = boundaryTime.TimeOfDay.ToString();
+                        boundaryTime = Convert.ToDateTime(pEndTime);
+                        boundaryTime = boundaryTime.AddSeconds(-1.0);
+                        pEndTime = boundaryTime.TimeOfDay.ToString();
                     }
                     if (!pRes.mIsTempStorage && !pRes.mNoShow && SdlCache.ActiveVenue.CountReservationsOnProduct(pRes.mDateArrival, pRes.mDateDeparture, pStartTime, pEndTime, pRes.mProductID, pRes.mReservationID) > 0)
                     {
@@ -130,12 +130,12 @@ namespace BelraBex
                     SdhProductStatuses.ActivateCheckInStatusOnProduct(pRes.ProductID);
                 if (pChangeToStatus == 3 || pChangeToStatus == 4)
                     SdhProductStatuses.ActivateCheckOutStatusOnProduct(pRes.ProductID);
-                // flag marks that the group path ran. The single activity-log entry is then
+                // groupPathRan marks that the group path ran. The single activity-log entry is then
                 // skipped, even if the group change failed.
-                bool flag = false;
+                bool groupPathRan = false;
                 if (pEntireGroup && sdhReservationList1 != null)
                 {
-                    flag = true;
+                    groupPathRan = true;
                     bool pSuccessful = true;
                     string groupStatus = SdhGroupReservation.ChangeGroupStatus(pChangeToStatus, ref sdhReservationList1, out pSuccessful, pActiveUserID);
                     if (!pSuccessful)
@@ -158,7 +158,7 @@ namespace BelraBex
                 }
                 // Logs only when the status actually changed. For example, resaving 2 as 2 writes
                 // nothing.
-                if (!flag && reservationStatusId != pChangeToStatus)
+                if (!groupPathRan && reservationStatusId != pChangeToStatus)
                     SdlActivityLog.AddActivity("User changed reservation status from " + SdlReservationStatuses.getStatus(reservationStatusId).Description + " to " + SdlReservationStatuses.getStatus(pChangeToStatus).Description, Enums.ActivityCategory.Reservation, pRes.ReservationID, pActiveUserID);
             }
             else
@@ -550,7 +550,7 @@ namespace BelraBex
         {
             if (pDepVals.ReservationID <= 0)
                 return false;
-            bool flag = false;
+            bool saved = false;
             try
             {
                 using (IDatabase pDatabaseHandler = DatabaseHandler.GetDatabaseHandler(""))
@@ -562,9 +562,9 @@ namespace BelraBex
                     pDatabaseHandler.AddParameter("@DepositDate", DbType.DateTime, (object)pDepVals.DepositDate.Date, ParameterDirection.Input);
                     pDatabaseHandler.AddParameter("@DepositPercentage", DbType.Double, (object)pDepVals.DepositPercentage, ParameterDirection.Input);
                     pDatabaseHandler.AddParameter("@DepositAmount", DbType.Decimal, (object)pDepVals.DepositAmount, ParameterDirection.Input);
-                    flag = pDatabaseHandler.ExecuteNonQuery() == 1;
+                    saved = pDatabaseHandler.ExecuteNonQuery() == 1;
                 }
-                return flag;
+                return saved;
             }
             catch (Exception ex)
             {
@@ -594,8 +594,8 @@ namespace BelraBex
             {
                 // The balance subquery sums only uninvoiced transactions while the reservation has
                 // status 4 or 2. For other statuses it yields NULL.
-                string str1 = "SELECT SdReservations.ReservationID,(SELECT P.Name + ' - ' + P.Description FROM SdlProducts P WHERE P.ProductID=SdReservations.ProductID),CASE WHEN (SdReservations.Agent_AccountID IS NOT NULL AND SdReservations.Agent_AccountID > 0) THEN A.Name + ' (' + C.Firstname + ' ' + C.Lastname + ')'  ELSE  (C.Firstname + ' ' + C.Lastname) END,SdReservations.GroupName,SdReservations.DateArrival,SdReservations.DateDepart,SdReservations.ReservationStatusID,(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.Cancel_TransactionID IS NULL AND T.ReservationID IS NOT NULL AND T.ReservationID=SdReservations.ReservationID AND T.TransactionID NOT IN (SELECT SX.TransactionID FROM SxInvoiceTransaction SX WHERE SX.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + ") AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString() + ")) AS TotalUninvoicedBalance,SdReservations.Agent_AccountID";
-                commandText = str1 + " FROM SdTransactions INNER JOIN SdReservations ON SdTransactions.ReservationID=SdReservations.ReservationID INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " C ON SdReservations.ContactID=C.ContactID LEFT JOIN " + SdlCache.GetSharedTableName("SdAccounts") + " A ON SdReservations.Agent_AccountID=A.AccountID OR SdReservations.Other_AccountID=A.AccountID OR SdReservations.Agent2_AccountID=A.AccountID WHERE SdTransactions.Cancel_TransactionID IS NULL AND ExpenseTypeID IS NULL AND PaymentTypeID IS NULL AND SdTransactions.ReservationID IS NOT NULL AND NOT EXISTS (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND SdTransactions.TransactionID=SxInvoiceTransaction.TransactionID)";
+                string selectSql = "SELECT SdReservations.ReservationID,(SELECT P.Name + ' - ' + P.Description FROM SdlProducts P WHERE P.ProductID=SdReservations.ProductID),CASE WHEN (SdReservations.Agent_AccountID IS NOT NULL AND SdReservations.Agent_AccountID > 0) THEN A.Name + ' (' + C.Firstname + ' ' + C.Lastname + ')'  ELSE  (C.Firstname + ' ' + C.Lastname) END,SdReservations.GroupName,SdReservations.DateArrival,SdReservations.DateDepart,SdReservations.ReservationStatusID,(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.Cancel_TransactionID IS NULL AND T.ReservationID IS NOT NULL AND T.ReservationID=SdReservations.ReservationID AND T.TransactionID NOT IN (SELECT SX.TransactionID FROM SxInvoiceTransaction SX WHERE SX.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + ") AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString() + ")) AS TotalUninvoicedBalance,SdReservations.Agent_AccountID";
+                commandText = selectSql + " FROM SdTransactions INNER JOIN SdReservations ON SdTransactions.ReservationID=SdReservations.ReservationID INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " C ON SdReservations.ContactID=C.ContactID LEFT JOIN " + SdlCache.GetSharedTableName("SdAccounts") + " A ON SdReservations.Agent_AccountID=A.AccountID OR SdReservations.Other_AccountID=A.AccountID OR SdReservations.Agent2_AccountID=A.AccountID WHERE SdTransactions.Cancel_TransactionID IS NULL AND ExpenseTypeID IS NULL AND PaymentTypeID IS NULL AND SdTransactions.ReservationID IS NOT NULL AND NOT EXISTS (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND SdTransactions.TransactionID=SxInvoiceTransaction.TransactionID)";
                 // Only departures strictly before the start date's day are kept.
                 if (pStartDate != DateTime.MinValue)
                     commandText += " AND SdReservations.DateDepart < @Date";
@@ -696,9 +696,9 @@ namespace BelraBex
         /// </summary>
         public static bool UpdateReservationCorrespondenceTotal(int pResID)
         {
-            bool flag = false;
+            bool updated = false;
             if (pResID <= 0)
-                return flag;
+                return updated;
             try
             {
                 using (IDatabase pDatabaseHandler = DatabaseHandler.GetDatabaseHandler(""))
@@ -706,9 +706,9 @@ namespace BelraBex
                     // Incrementing inside the UPDATE avoids a separate read, so concurrent sends
                     // each add one.
                     pDatabaseHandler.CreateCommand("UPDATE SdReservations SET CorrespondenceSentTotal = (CorrespondenceSentTotal + 1) WHERE ReservationID=" + pResID.ToString(), (DbTransaction)null);
-                    flag = pDatabaseHandler.ExecuteNonQuery() == 1;
+                    updated = pDatabaseHandler.ExecuteNonQuery() == 1;
                 }
-                return flag;
+                return updated;
             }
             catch (Exception ex)
             {

@@ -258,28 +258,28 @@ namespace BelraBex
 			int pActiveUserID,
 			int pQuoteID)
 		{
-			ChargeInfo chargeInfo1 = default(ChargeInfo);
-			chargeInfo1.ChargeTo_AccountID = pRes.AgentID;
-			chargeInfo1.ChargeTo_ReservationID = pRes.ReservationID;
-			chargeInfo1.Original_ReservationID = pRes.ReservationID;
-			chargeInfo1.ProductID = pRes.ProductID;
-			chargeInfo1.RateNameID = pRes.RateNameID;
-			chargeInfo1.Adults = pRes.Adults;
-			chargeInfo1.Child1 = pRes.Child1;
-			chargeInfo1.Child2 = pRes.Child2;
-			chargeInfo1.Child3 = pRes.Child3;
-			chargeInfo1.ConfResID = pRes.ConfResID;
-			chargeInfo1.CustomRateID = pRes.CustomRateID;
-			chargeInfo1.DateArrival = pRes.DateArrival;
-			chargeInfo1.DateDeparture = pRes.DateDeparture;
-			chargeInfo1.IsConfRoom = pRes.IsConfRoom;
-			chargeInfo1.IsTempStorage = pRes.IsTempStorage;
-			chargeInfo1.DoSave = false;
-			chargeInfo1.IsQuote = true;
-			chargeInfo1.ForceLongStayRule = pRes.ForceLongStayRule;
-			chargeInfo1.ReservationRates = pRes.ReservationRates;
+			ChargeInfo chargeInfo = default(ChargeInfo);
+			chargeInfo.ChargeTo_AccountID = pRes.AgentID;
+			chargeInfo.ChargeTo_ReservationID = pRes.ReservationID;
+			chargeInfo.Original_ReservationID = pRes.ReservationID;
+			chargeInfo.ProductID = pRes.ProductID;
+			chargeInfo.RateNameID = pRes.RateNameID;
+			chargeInfo.Adults = pRes.Adults;
+			chargeInfo.Child1 = pRes.Child1;
+			chargeInfo.Child2 = pRes.Child2;
+			chargeInfo.Child3 = pRes.Child3;
+			chargeInfo.ConfResID = pRes.ConfResID;
+			chargeInfo.CustomRateID = pRes.CustomRateID;
+			chargeInfo.DateArrival = pRes.DateArrival;
+			chargeInfo.DateDeparture = pRes.DateDeparture;
+			chargeInfo.IsConfRoom = pRes.IsConfRoom;
+			chargeInfo.IsTempStorage = pRes.IsTempStorage;
+			chargeInfo.DoSave = false;
+			chargeInfo.IsQuote = true;
+			chargeInfo.ForceLongStayRule = pRes.ForceLongStayRule;
+			chargeInfo.ReservationRates = pRes.ReservationRates;
 			mQuoteID = pQuoteID;
-			return genTrans(chargeInfo1, pActiveUserID, true);
+			return genTrans(chargeInfo, pActiveUserID, true);
 		}
 
 		public List<SdhTransaction> ChargeReservationForInvoice(
@@ -296,27 +296,27 @@ namespace BelraBex
 					pRes = new SdhReservation(pRes.GroupReservationFolio);
 				return chargeGroup(pRes, pRes.ChargeMaster, false, true, pActiveUserID, pOriginalDateArrival);
 			}
-			ChargeInfo chargeInfo1 = default(ChargeInfo);
-			chargeInfo1.ChargeTo_AccountID = pRes.AgentID;
-			chargeInfo1.ChargeTo_ReservationID = pRes.IsConfRoom ? pRes.ConfResID : pRes.ReservationID;
-			chargeInfo1.Original_ReservationID = pRes.ReservationID;
-			chargeInfo1.ProductID = pRes.ProductID;
-			chargeInfo1.RateNameID = pRes.RateNameID;
-			chargeInfo1.Adults = pRes.Adults;
-			chargeInfo1.Child1 = pRes.Child1;
-			chargeInfo1.Child2 = pRes.Child2;
-			chargeInfo1.Child3 = pRes.Child3;
-			chargeInfo1.ConfResID = pRes.ConfResID;
-			chargeInfo1.CustomRateID = pRes.CustomRateID;
-			chargeInfo1.DateArrival = pRes.DateArrival;
-			chargeInfo1.DateDeparture = pRes.DateDeparture;
-			chargeInfo1.IsConfRoom = pRes.IsConfRoom;
-			chargeInfo1.IsTempStorage = pRes.IsTempStorage;
-			chargeInfo1.DoSave = false;
-			chargeInfo1.IsQuote = false;
-			chargeInfo1.ForceLongStayRule = pRes.ForceLongStayRule;
-			chargeInfo1.ReservationRates = pRes.ReservationRates;
-			List<SdhTransaction> trans = genTrans(chargeInfo1, pActiveUserID, false);
+			ChargeInfo chargeInfo = default(ChargeInfo);
+			chargeInfo.ChargeTo_AccountID = pRes.AgentID;
+			chargeInfo.ChargeTo_ReservationID = pRes.IsConfRoom ? pRes.ConfResID : pRes.ReservationID;
+			chargeInfo.Original_ReservationID = pRes.ReservationID;
+			chargeInfo.ProductID = pRes.ProductID;
+			chargeInfo.RateNameID = pRes.RateNameID;
+			chargeInfo.Adults = pRes.Adults;
+			chargeInfo.Child1 = pRes.Child1;
+			chargeInfo.Child2 = pRes.Child2;
+			chargeInfo.Child3 = pRes.Child3;
+			chargeInfo.ConfResID = pRes.ConfResID;
+			chargeInfo.CustomRateID = pRes.CustomRateID;
+			chargeInfo.DateArrival = pRes.DateArrival;
+			chargeInfo.DateDeparture = pRes.DateDeparture;
+			chargeInfo.IsConfRoom = pRes.IsConfRoom;
+			chargeInfo.IsTempStorage = pRes.IsTempStorage;
+			chargeInfo.DoSave = false;
+			chargeInfo.IsQuote = false;
+			chargeInfo.ForceLongStayRule = pRes.ForceLongStayRule;
+			chargeInfo.ReservationRates = pRes.ReservationRates;
+			List<SdhTransaction> trans = genTrans(chargeInfo, pActiveUserID, false);
 			if (trans != null)
 			{
 				for (int index = 0; index < trans.Count; ++index)
@@ -498,39 +498,39 @@ namespace BelraBex
 			int pActiveUserID,
 			DateTime pOriginalDateArrival)
 		{
-			ChargeInfo chargeInfo1 = default(ChargeInfo);
-			chargeInfo1.Original_ReservationID = pRes.ReservationID;
-			chargeInfo1.ProductID = pRes.ProductID;
-			chargeInfo1.RateNameID = pRes.RateNameID;
-			chargeInfo1.Adults = pRes.Adults;
-			chargeInfo1.Child1 = pRes.Child1;
-			chargeInfo1.Child2 = pRes.Child2;
-			chargeInfo1.Child3 = pRes.Child3;
+			ChargeInfo chargeInfo = default(ChargeInfo);
+			chargeInfo.Original_ReservationID = pRes.ReservationID;
+			chargeInfo.ProductID = pRes.ProductID;
+			chargeInfo.RateNameID = pRes.RateNameID;
+			chargeInfo.Adults = pRes.Adults;
+			chargeInfo.Child1 = pRes.Child1;
+			chargeInfo.Child2 = pRes.Child2;
+			chargeInfo.Child3 = pRes.Child3;
 			if (pRes.ConfResID > 0)
-				chargeInfo1.ConfResID = pRes.ConfResID;
+				chargeInfo.ConfResID = pRes.ConfResID;
 			else
-				chargeInfo1.ConfResID = -1;
-			chargeInfo1.CustomRateID = pRes.CustomRateID;
-			chargeInfo1.DateArrival = pRes.DateArrival;
-			chargeInfo1.DateDeparture = pRes.DateDeparture;
-			chargeInfo1.IsConfRoom = pRes.IsConfRoom;
-			chargeInfo1.IsTempStorage = pRes.IsTempStorage;
-			chargeInfo1.DoSave = true;
-			chargeInfo1.IsQuote = false;
-			chargeInfo1.ReservationRates = pRes.ReservationRates;
+				chargeInfo.ConfResID = -1;
+			chargeInfo.CustomRateID = pRes.CustomRateID;
+			chargeInfo.DateArrival = pRes.DateArrival;
+			chargeInfo.DateDeparture = pRes.DateDeparture;
+			chargeInfo.IsConfRoom = pRes.IsConfRoom;
+			chargeInfo.IsTempStorage = pRes.IsTempStorage;
+			chargeInfo.DoSave = true;
+			chargeInfo.IsQuote = false;
+			chargeInfo.ReservationRates = pRes.ReservationRates;
 			if (pMasterRes.ChargeMaster || pRes.IsConfRoom)
 			{
-				chargeInfo1.ChargeTo_AccountID = pMasterRes.AgentID;
-				chargeInfo1.ChargeTo_ReservationID = pMasterRes.ConfResID <= 0 || !pRes.ChargeConference ? pMasterRes.ReservationID : pMasterRes.ConfResID;
-				chargeInfo1.ForceLongStayRule = pMasterRes.ForceLongStayRule;
-				SdhTransaction.CheckTransactionDates(pMasterRes, genTrans(chargeInfo1, pActiveUserID, true), pActiveUserID, pOriginalDateArrival);
+				chargeInfo.ChargeTo_AccountID = pMasterRes.AgentID;
+				chargeInfo.ChargeTo_ReservationID = pMasterRes.ConfResID <= 0 || !pRes.ChargeConference ? pMasterRes.ReservationID : pMasterRes.ConfResID;
+				chargeInfo.ForceLongStayRule = pMasterRes.ForceLongStayRule;
+				SdhTransaction.CheckTransactionDates(pMasterRes, genTrans(chargeInfo, pActiveUserID, true), pActiveUserID, pOriginalDateArrival);
 			}
 			else
 			{
-				chargeInfo1.ChargeTo_AccountID = pRes.AgentID;
-				chargeInfo1.ChargeTo_ReservationID = (pRes.ConfResID <= 0 || !pRes.ChargeConference) ? pRes.ReservationID : pRes.ConfResID;
-				chargeInfo1.ForceLongStayRule = pMasterRes.ForceLongStayRule;
-				SdhTransaction.CheckTransactionDates(pRes, genTrans(chargeInfo1, pActiveUserID, true), pActiveUserID, pOriginalDateArrival);
+				chargeInfo.ChargeTo_AccountID = pRes.AgentID;
+				chargeInfo.ChargeTo_ReservationID = (pRes.ConfResID <= 0 || !pRes.ChargeConference) ? pRes.ReservationID : pRes.ConfResID;
+				chargeInfo.ForceLongStayRule = pMasterRes.ForceLongStayRule;
+				SdhTransaction.CheckTransactionDates(pRes, genTrans(chargeInfo, pActiveUserID, true), pActiveUserID, pOriginalDateArrival);
 			}
 		}
 
@@ -950,19 +950,19 @@ namespace BelraBex
 			{
 				if (mMonthRates.mRateVals[index].mMonth == effectiveDate.Month && mMonthRates.mRateVals[index].mYear == effectiveDate.Year)
 				{
-					int productTypeId1;
+					int productTypeId;
 					if (SdhRateNames.IsPackage(pRateNameID))
 					{
 						if (index == 0)
 						{
-							productTypeId1 = SdhProducts.GetProductTypeID(productID);
+							productTypeId = SdhProducts.GetProductTypeID(productID);
 							for (int index1 = 0; index1 < mMonthRates.mRateVals.Count; ++index1)
 							{
-								if (!SdhProducts.IsTypeNonAccommodation(productTypeId1) && mMonthRates.mRateVals[index1].mProductTypeID > 0 && productTypeId1 == mMonthRates.mRateVals[index1].mProductTypeID)
+								if (!SdhProducts.IsTypeNonAccommodation(productTypeId) && mMonthRates.mRateVals[index1].mProductTypeID > 0 && productTypeId == mMonthRates.mRateVals[index1].mProductTypeID)
 								{
 									if (!mIsChargeMonthlyRate || effectiveDate.Day <= 1)
 									{
-										RateAmmountValuesStruct rateAmount = SdhRateNames.IsPackageInclusive(pRateNameID) ?  getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, index1, productTypeId1, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index1]);
+										RateAmmountValuesStruct rateAmount = SdhRateNames.IsPackageInclusive(pRateNameID) ?  getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, index1, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index1]);
 										if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
 											break;
 										if (mMonthRates.mRateVals[index1].mRateType == 0)
@@ -1035,10 +1035,10 @@ namespace BelraBex
 					}
 					else
 					{
-						productTypeId1 = SdhProducts.GetProductTypeID(productID);
-						if (!SdhProducts.IsTypeNonAccommodation(productTypeId1) && mMonthRates.mRateVals[index].mProductTypeID > 0)
+						productTypeId = SdhProducts.GetProductTypeID(productID);
+						if (!SdhProducts.IsTypeNonAccommodation(productTypeId) && mMonthRates.mRateVals[index].mProductTypeID > 0)
 						{
-							if (mMonthRates.mRateVals[index].mProductTypeID != productTypeId1 || mIsChargeMonthlyRate && effectiveDate.Day > 1)
+							if (mMonthRates.mRateVals[index].mProductTypeID != productTypeId || mIsChargeMonthlyRate && effectiveDate.Day > 1)
 								continue;
 							RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
 							if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
@@ -1058,7 +1058,7 @@ namespace BelraBex
 								addTran(true, rateAmount.Child3, pChild3, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, false, null);
 							break;
 						}
-						if (SdhProducts.IsTypeNonAccommodation(productTypeId1) && mMonthRates.mRateVals[index].mProductID > 0 && mMonthRates.mRateVals[index].mProductID == productID)
+						if (SdhProducts.IsTypeNonAccommodation(productTypeId) && mMonthRates.mRateVals[index].mProductID > 0 && mMonthRates.mRateVals[index].mProductID == productID)
 						{
 							RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
 							if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
@@ -1184,15 +1184,15 @@ namespace BelraBex
 								int nbrRates = mMonthRates.mRateVals.Count;
 								for (int rateIndex = 0; rateIndex < nbrRates; ++rateIndex)
 								{
-									SdhMonthRates.kRateVals mRateVal2 = mMonthRates.mRateVals[rateIndex];
-									if (!isNonAccommodationType && mRateVal2.mProductTypeID > 0 && productTypeId == mRateVal2.mProductTypeID)
+									SdhMonthRates.kRateVals rateVal = mMonthRates.mRateVals[rateIndex];
+									if (!isNonAccommodationType && rateVal.mProductTypeID > 0 && productTypeId == rateVal.mProductTypeID)
 									{
 										if (!mIsChargeMonthlyRate || effectiveDate.Day <= 1)
 										{
-											RateAmmountValuesStruct rateAmount = pIsPackageInclusive ? getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, rateIndex, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, mRateVal2);
+											RateAmmountValuesStruct rateAmount = pIsPackageInclusive ? getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, rateIndex, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, rateVal);
 											if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
 												break;
-											if (mRateVal2.mRateType == 0)
+											if (rateVal.mRateType == 0)
 											{
 												addTran(true, rateAmount.Adult, (short)1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
 												break;
@@ -1726,9 +1726,9 @@ namespace BelraBex
 					Decimal taxPercentage = taxInfoList == null || taxInfoList.Count == 0 ? Decimal.Zero : (Decimal) taxInfoList[0].mPercentage;
 					if (inclusiveLevyTaxed)
 					{
-						Decimal pTax1 = SdhTransaction.CalcTax(newAccomAmount, taxPercentage);
-						Decimal includedLevy = SdhTransaction.CalcTax(newAccomAmount - pTax1, inclusiveLevy);
-						netAccomAmount = newAccomAmount - (pTax1 + includedLevy);
+						Decimal includedTax = SdhTransaction.CalcTax(newAccomAmount, taxPercentage);
+						Decimal includedLevy = SdhTransaction.CalcTax(newAccomAmount - includedTax, inclusiveLevy);
+						netAccomAmount = newAccomAmount - (includedTax + includedLevy);
 					}
 					else
 						netAccomAmount = newAccomAmount - newAccomAmount * Convert.ToDecimal(taxPercentage + inclusiveLevy) / Convert.ToDecimal(taxPercentage + inclusiveLevy + new Decimal(100));
@@ -1809,7 +1809,7 @@ namespace BelraBex
 			if (pProductID <= 0)
 				return;
 			int newTaxID = -1;
-			Decimal num1 = new Decimal();
+			Decimal taxAmount = new Decimal();
 			double newTaxPerc = 0.0;
 			bool pIsLongStay = false;
 			if (mLevyTrans != null)
@@ -1821,7 +1821,7 @@ namespace BelraBex
 			if (taxInfoList != null && taxInfoList.Count > 0 && taxInfoList[0].mIsActive)
 			{
 				newTaxID = taxInfoList[0].mTaxID;
-				num1 = SdhTransaction.CalcTax(pTmpAmount, taxInfoList[0].mTaxID, pProductID, pRateNameID, pEffectiveDate, out pIsLongStay, ref pTaxLabel, pQty);
+				taxAmount = SdhTransaction.CalcTax(pTmpAmount, taxInfoList[0].mTaxID, pProductID, pRateNameID, pEffectiveDate, out pIsLongStay, ref pTaxLabel, pQty);
 				newTaxPerc = pIsLongStay ? taxInfoList[0].mRulePercentage : taxInfoList[0].mPercentage;
 			}
 			SdhTransaction mLevyTran = new SdhTransaction(Enums.TransactionTypes.Income);
@@ -1830,7 +1830,7 @@ namespace BelraBex
 			mLevyTran.DateEffective = pEffectiveDate;
 			mLevyTran.Quantity = pQty;
 			mLevyTran.Amount = pTmpAmount;
-			mLevyTran.Tax1 = num1;
+			mLevyTran.Tax1 = taxAmount;
 			mLevyTran.Tax1ID = newTaxID;
 			mLevyTran.Tax1Perc = newTaxPerc;
 			mLevyTran.TaxLabel = pTaxLabel;
@@ -1880,14 +1880,14 @@ namespace BelraBex
 
 		public ReservationDepositValues UpdateReservationDeposit(ref SdhReservation pRes, int pActiveUserID)
 		{
-			Decimal num1 = new Decimal();
+			Decimal rateAmount = new Decimal();
 			if (!pRes.IsConference && pRes.GroupReservationFolio > 0 && pRes.ChargeMaster && pRes.ReservationID != pRes.GroupReservationFolio)
 			{
 				pRes = new SdhReservation(pRes.GroupReservationFolio);
 			}
 			if (!pRes.IsConference && (pRes.GroupReservationFolio <= 0 || !pRes.ChargeMaster))
 			{
-				num1 = GetRateAmount(pRes, pRes.RateNameID, true);
+				rateAmount = GetRateAmount(pRes, pRes.RateNameID, true);
 			}
 			else
 			{
@@ -1933,7 +1933,7 @@ namespace BelraBex
 					{
 						if (includeToDeposit(pRes.IsConference, mTrans[j]))
 						{
-							num1 += mTrans[j].Amount * (Decimal)mTrans[j].Quantity;
+							rateAmount += mTrans[j].Amount * (Decimal)mTrans[j].Quantity;
 						}
 					}
 					if (GarletorCache.ActiveVenue.DepositLessComm)
@@ -1941,15 +1941,15 @@ namespace BelraBex
 						double commPercentage = SdhAccountRates.GetCommPercentage(pRes.OtherAccID, pRes.RateNameID);
 						if (commPercentage > 0.0)
 						{
-							double num3 = (float)num1 * commPercentage / 100.0;
-							num1 += new Decimal(num3) * Decimal.MinusOne;
+							double commissionAmount = (float)rateAmount * commPercentage / 100.0;
+							rateAmount += new Decimal(commissionAmount) * Decimal.MinusOne;
 						}
 					}
 				}
 			}
 			pRes.DepositDate = getDepositDate(pRes);
 			pRes.DepositPercentage = SdhReservation.GetDepositPerc(pRes);
-			pRes.DepositAmount = (Decimal)(pRes.DepositPercentage / 100f) * num1;
+			pRes.DepositAmount = (Decimal)(pRes.DepositPercentage / 100f) * rateAmount;
 			pRes.Save(pActiveUserID);
 			if (!pRes.IsConference && pRes.GroupReservationFolio > 0 && pRes.ChargeMaster)
 			{
@@ -2007,39 +2007,37 @@ namespace BelraBex
 
 		private DateTime getDepositDate(SdhReservation pRes)
 		{
-			DateTime dateTime1 = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
+			DateTime depositDate = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
 			if (pRes.IsConference)
 			{
 				if (GarletorCache.ActiveVenue.ConfDepositDue <= 0)
-					dateTime1 = pRes.DateArrival.AddDays((double)GarletorCache.ActiveVenue.ConfDepositDue);
+					depositDate = pRes.DateArrival.AddDays((double)GarletorCache.ActiveVenue.ConfDepositDue);
 				else
-					dateTime1 = pRes.DateCreated.AddDays((double)GarletorCache.ActiveVenue.ConfDepositDue);
+					depositDate = pRes.DateCreated.AddDays((double)GarletorCache.ActiveVenue.ConfDepositDue);
 			}
 			else if (GarletorCache.ActiveVenue.DepositDateType == 0)
-				dateTime1 = pRes.DateArrival.AddDays((double)GarletorCache.ActiveVenue.DepositDue);
+				depositDate = pRes.DateArrival.AddDays((double)GarletorCache.ActiveVenue.DepositDue);
 			else if (GarletorCache.ActiveVenue.DepositDateType == 1)
-				dateTime1 = pRes.DateCreated.AddDays((double)GarletorCache.ActiveVenue.DepositDue);
+				depositDate = pRes.DateCreated.AddDays((double)GarletorCache.ActiveVenue.DepositDue);
 			else if (GarletorCache.ActiveVenue.DepositDateType == 2)
 			{
-				dateTime1 = SdhTransaction.GetFirstAccomTranDate(pRes.ReservationID, pRes.ProductID);
-				if (dateTime1 != DateTime.Today)
-					dateTime1 = dateTime1.AddDays(GarletorCache.ActiveVenue.DepositDue);
+				depositDate = SdhTransaction.GetFirstAccomTranDate(pRes.ReservationID, pRes.ProductID);
+				if (depositDate != DateTime.Today)
+					depositDate = depositDate.AddDays(GarletorCache.ActiveVenue.DepositDue);
 			}
-			if (dateTime1 >= pRes.DateDeparture)
-				dateTime1 = pRes.DateArrival;
-			DateTime dateTime2 = dateTime1;
-			if (dateTime2 > System.Data.SqlTypes.SqlDateTime.MaxValue.Value)
-				dateTime1 = DateTime.Today;
-			DateTime dateTime3 = dateTime1;
-			if (dateTime3 < System.Data.SqlTypes.SqlDateTime.MinValue.Value)
-				dateTime1 = DateTime.Today;
-			return dateTime1;
+			if (depositDate >= pRes.DateDeparture)
+				depositDate = pRes.DateArrival;
+			if (depositDate > System.Data.SqlTypes.SqlDateTime.MaxValue.Value)
+				depositDate = DateTime.Today;
+			if (depositDate < System.Data.SqlTypes.SqlDateTime.MinValue.Value)
+				depositDate = DateTime.Today;
+			return depositDate;
 		}
 
 		public static Decimal GetGroupRateAmount(int pReservationID)
 		{
 			string sql;
-			Decimal decimal1 = new Decimal();
+			Decimal groupRateAmount = new Decimal();
 			try
 			{
 				sql = "SELECT CASE WHEN(SdReservations.ReservationID=SdReservations.Group_ReservationID AND SdReservations.Group_ReservationID IS NOT NULL AND SdReservations.ChargeMaster = " +
@@ -2052,7 +2050,7 @@ namespace BelraBex
 					using (DbDataReader reader = database.ExecuteReader())
 					{
 						if (reader.Read())
-							decimal1 = database.SQLGetDecimal(reader, 0);
+							groupRateAmount = database.SQLGetDecimal(reader, 0);
 					}
 				}
 			}
@@ -2060,7 +2058,7 @@ namespace BelraBex
 			{
 				throw new Exception("Could not load group reservation rate amount...", ex);
 			}
-			return decimal1;
+			return groupRateAmount;
 		}
 
 		public Decimal GetReservationRateAmount(SdhReservation pRes)
@@ -2072,10 +2070,10 @@ namespace BelraBex
 		{
 			mTrans = null;
 			int pCounter = 0;
-			Decimal num1 = new Decimal();
+			Decimal rateAmount = new Decimal();
 			SdhTransaction sdhTransaction = new SdhTransaction(Enums.TransactionTypes.Income);
 			if (pRes == null)
-				return num1;
+				return rateAmount;
 			ChargeInfo chargeInfo;
 			chargeInfo = default(ChargeInfo);
 			chargeInfo.RateNameID = pRateNameID;
@@ -2117,7 +2115,7 @@ namespace BelraBex
 			{
 				List<DateTime> dates = GarletorCache.GetDates(chargeInfo.DateArrival, chargeInfo.DateDeparture, chargeInfo.IsConfRoom);
 
-				if (dates == null) return num1;
+				if (dates == null) return rateAmount;
 
 				for (int i = 0; i < dates.Count; i++)
 				{
@@ -2131,16 +2129,16 @@ namespace BelraBex
 				for (int i = 0; i < mTrans.Count; i++)
 				{
 					if (!pDeposit || includeToDeposit(pRes.IsConference, mTrans[i]))
-						num1 = num1 + mTrans[i].Amount * (Decimal) mTrans[i].Quantity;
+						rateAmount = rateAmount + mTrans[i].Amount * (Decimal) mTrans[i].Quantity;
 				}
 				if (pDeposit && GarletorCache.ActiveVenue.DepositLessComm)
 				{
 					double commPercentage = SdhAccountRates.GetCommPercentage(pRes.OtherAccID, pRes.RateNameID);
 					if (commPercentage > 0.0)
-						num1 = num1 + new Decimal((float)num1 * commPercentage / 100.0) * Decimal.MinusOne;
+						rateAmount = rateAmount + new Decimal((float)rateAmount * commPercentage / 100.0) * Decimal.MinusOne;
 				}
 			}
-			return num1;
+			return rateAmount;
 		}
 
 		private List<ReserInfo> getGroupResers(SdhReservation pRes)

@@ -843,20 +843,19 @@ namespace BelraBex
 		public static ResponseStruct SetIsActive(int pRateNameID, bool pIsActive, int pActiveUserID)
 		{
 			ResponseStruct responseStruct;
-			ResponseStruct responseStruct1 = new ResponseStruct()
+			ResponseStruct response = new ResponseStruct()
 			{
 				ID = pRateNameID,
 				Result = true,
 				CaptionText = string.Empty,
 				MessageText = string.Empty
 			};
-			ResponseStruct responseStruct2 = responseStruct1;
 			if (pRateNameID <= 0)
 			{
-				responseStruct2.Result = false;
-				responseStruct2.CaptionText = SdlResources.getValue("strRate");
-				responseStruct2.MessageText = SdlResources.getValue("strHighRate");
-				return responseStruct2;
+				response.Result = false;
+				response.CaptionText = SdlResources.getValue("strRate");
+				response.MessageText = SdlResources.getValue("strHighRate");
+				return response;
 			}
 			// The channel-link check runs only when online. Offline, deactivation goes ahead
 			// without it. When the check itself fails, the change is refused so that an uploaded
@@ -867,20 +866,20 @@ namespace BelraBex
 				{
 					if (!pIsActive && SdlCache.PMS2WEB.IsRateLinkedToChannel(SdlCache.ActiveVenue.VenueID, -1, pRateNameID))
 					{
-						responseStruct2.Result = false;
-						responseStruct2.CaptionText = SdlResources.getValue("strRate");
-						responseStruct2.MessageText = "This Rate has been uploaded, you cannot deactivate this rate.";
-						responseStruct = responseStruct2;
+						response.Result = false;
+						response.CaptionText = SdlResources.getValue("strRate");
+						response.MessageText = "This Rate has been uploaded, you cannot deactivate this rate.";
+						responseStruct = response;
 						return responseStruct;
 					}
 				}
 				catch (Exception exception)
 				{
 					Utils.WriteLog(exception, Utils.LogType.PhoneStationService);
-					responseStruct2.Result = false;
-					responseStruct2.CaptionText = SdlResources.getValue("strRate");
-					responseStruct2.MessageText = "Could not check if rate is linked to channel, please try again later.";
-					responseStruct = responseStruct2;
+					response.Result = false;
+					response.CaptionText = SdlResources.getValue("strRate");
+					response.MessageText = "Could not check if rate is linked to channel, please try again later.";
+					responseStruct = response;
 					return responseStruct;
 				}
 			}
@@ -894,10 +893,10 @@ namespace BelraBex
 						// conference default cannot be deactivated.
 						if ((SdlCache.ActiveVenue.DefaultRateNameID == pRateNameID || SdlCache.ActiveVenue.DefaultReservationRateNameID == pRateNameID || SdlCache.ActiveVenue.DefaultConferenceRateNameID == pRateNameID) && !pIsActive)
 						{
-							responseStruct2.Result = false;
-							responseStruct2.CaptionText = SdlResources.getValue("strRate");
-							responseStruct2.MessageText = SdlResources.getValue("strDADefRate");
-							return responseStruct2;
+							response.Result = false;
+							response.CaptionText = SdlResources.getValue("strRate");
+							response.MessageText = SdlResources.getValue("strDADefRate");
+							return response;
 						}
 						// The cached object is changed before Save. If Save fails, the cache keeps
 						// the new state while the database does not. The activity is logged only
@@ -927,7 +926,7 @@ namespace BelraBex
 					}
 				}
 			}
-			return responseStruct2;
+			return response;
 		}
 
 		public static bool UnLinkRate(int pRateNameID)

@@ -581,8 +581,7 @@ namespace BelraBex
                 // loaded before calling this.
                 sql += " WHERE TransactionID=" + Utils.SQLSetIdStr(mTransactionID);
                 dbTransaction = db.BeginTransaction();
-                DbTransaction transaction2 = dbTransaction;
-                db.CreateCommand(sql, transaction2);
+                db.CreateCommand(sql, dbTransaction);
                 db.AddParameter("@BankDate", DbType.DateTime, mBankDate.Date, ParameterDirection.Input);
                 db.AddParameter("@DateCreated", DbType.DateTime, mDateCreated, ParameterDirection.Input);
                 db.AddParameter("@DateEffective", DbType.DateTime, mDateEffective, ParameterDirection.Input);

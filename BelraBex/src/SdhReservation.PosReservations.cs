@@ -64,9 +64,9 @@ namespace BelraBex
             int reservationStatusId = pRes.ReservationStatusID;
             // The group members are loaded before anything is saved, and only when both
             // pCheckGroup and pEntireGroup are set.
-            List<SdhReservation> sdhReservationList1 = (List<SdhReservation>)null;
+            List<SdhReservation> groupReservations = null;
             if (pCheckGroup && pEntireGroup)
-                sdhReservationList1 = SdhGroupReservation.GetGroupResers(pRes.GroupReservationFolio);
+                groupReservations = SdhGroupReservation.GetGroupResers(pRes.GroupReservationFolio);
             // A fresh copy is read from the database before the status is changed, so the
             // correspondence step can compare the stored state with the new one.
             SdhReservation pOldRes = new SdhReservation(pRes.ReservationID);
@@ -133,18 +133,18 @@ namespace BelraBex
                 // groupPathRan marks that the group path ran. The single activity-log entry is then
                 // skipped, even if the group change failed.
                 bool groupPathRan = false;
-                if (pEntireGroup && sdhReservationList1 != null)
+                if (pEntireGroup && groupReservations != null)
                 {
                     groupPathRan = true;
                     bool pSuccessful = true;
-                    string groupStatus = SdhGroupReservation.ChangeGroupStatus(pChangeToStatus, ref sdhReservationList1, out pSuccessful, pActiveUserID);
+                    string groupStatus = SdhGroupReservation.ChangeGroupStatus(pChangeToStatus, ref groupReservations, out pSuccessful, pActiveUserID);
                     if (!pSuccessful)
                     {
                         pMessage = groupStatus;
                     }
                     else
                     {
-                        foreach (SdhReservation sdhReservation in sdhReservationList1)
+                        foreach (SdhReservation sdhReservation in groupReservations)
                         {
                             // The survey setting is copied onto the in-memory members after
                             // ChangeGroupStatus has run, so it is not part of that call's save.
@@ -373,10 +373,10 @@ namespace BelraBex
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
-                                        int id1 = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 9);
+                                        int agent2ID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 9);
                                         // The second agent is skipped when it equals the other
                                         // account or the agent.
-                                        if (id1 > 0 && id1 != pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7) && id1 != pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 8) && !dbDataReader.GetBoolean(15))
+                                        if (agent2ID > 0 && agent2ID != pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7) && agent2ID != pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 8) && !dbDataReader.GetBoolean(15))
                                         {
                                             reserTagInfo = new SdhReservation.ReserTagInfo()
                                             {
@@ -386,8 +386,8 @@ namespace BelraBex
                                                 Arrival = arrival,
                                                 Departure = departure,
                                                 ContactID = -1,
-                                                AccountID = id1,
-                                                Name = GarletorAccount.GetName(id1).Trim()
+                                                AccountID = agent2ID,
+                                                Name = GarletorAccount.GetName(agent2ID).Trim()
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
@@ -642,15 +642,15 @@ namespace BelraBex
                 {
                     str = str + " AND ReservationstatusID=" + 3.ToString();
                 }
-                string commandText1 = commandText + str;
+                string filteredSql = commandText + str;
                 // The account join can match up to three accounts per reservation, so grouping can
                 // still return several rows for one reservation.
-                string commandText2 = commandText1 + " GROUP BY SdReservations.ReservationID, SdReservations.ProductID, A.Name, C.Firstname, C.Lastname, SdReservations.GroupName, SdReservations.DateArrival, SdReservations.DateDepart, SdReservations.ReservationStatusID, SdReservations.Agent_AccountID ORDER BY SdReservations.ReservationID";
+                string groupedSql = filteredSql + " GROUP BY SdReservations.ReservationID, SdReservations.ProductID, A.Name, C.Firstname, C.Lastname, SdReservations.GroupName, SdReservations.DateArrival, SdReservations.DateDepart, SdReservations.ReservationStatusID, SdReservations.Agent_AccountID ORDER BY SdReservations.ReservationID";
                 try
                 {
                     using (IDatabase pDatabaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
-                        pDatabaseHandler.CreateCommand(commandText2, (DbTransaction)null);
+                        pDatabaseHandler.CreateCommand(groupedSql, (DbTransaction)null);
                         // A timeout of 0 lets the query run without a limit.
                         pDatabaseHandler.SetCommandTimeout(0);
                         if (pStartDate != DateTime.MinValue)

@@ -49,9 +49,9 @@ namespace BelraBex
 				string sql = string.Concat("SELECT RateNameID,VenueID,Name,IsActive,IsPackage,IsInternet,HasChanged,Description,PackageDetails,WebGUIDno,IsMonthRate,ConfOnlyRate,ProductIDs,ProductTypeIDs,(SELECT MAX(YearVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID),(SELECT MAX(MonthVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID AND YearVal=(SELECT MAX(YearVal) FROM SdMonthRates with (nolock) WHERE SdMonthRates.RateNameID=SdlRateNames.RateNameID)),LinkedRateID, LinkedWithRuleID,IsPackageInclusive,IsChargeMonthlyRate FROM SdlRateNames with (nolock) WHERE VenueID=", SdlCache.ActiveVenue.VenueID);
 				if (pIsActive)
 				{
-					string sQLBoolean = string.Concat(sql, " AND IsActive = ", DatabaseHandler.SQLBoolean(true));
-					sQLBoolean = string.Concat(new string[] { sQLBoolean, " AND ConfOnlyRate = ", DatabaseHandler.SQLBoolean(false) });
-					sql = sQLBoolean;
+					string activeOnlySql = string.Concat(sql, " AND IsActive = ", DatabaseHandler.SQLBoolean(true));
+					activeOnlySql = string.Concat(new string[] { activeOnlySql, " AND ConfOnlyRate = ", DatabaseHandler.SQLBoolean(false) });
+					sql = activeOnlySql;
 				}
 				if (pLinkedRateID > 0)
 				{
@@ -399,7 +399,7 @@ namespace BelraBex
 
 		public static List<int> GetAccommodationProducts(int pRateNameID, DateTime pStartDate, DateTime pEndDate)
 		{
-			List<int> nums = new List<int>();
+			List<int> productIDs = new List<int>();
 			// Any month-rate row whose product type is an accommodation type contributes all
 			// active products of that type.
 			SdhMonthRates sdhMonthRate = new SdhMonthRates(pStartDate, pEndDate, pRateNameID);
@@ -419,11 +419,11 @@ namespace BelraBex
 							{
 								foreach (SdhProduct product in SdlCache.Products)
 								{
-									if (product.ProductTypeID != sdlCache.ProductTypeID || !product.IsActive || nums.Contains(product.ProductID))
+									if (product.ProductTypeID != sdlCache.ProductTypeID || !product.IsActive || productIDs.Contains(product.ProductID))
 									{
 										continue;
 									}
-									nums.Add(product.ProductID);
+									productIDs.Add(product.ProductID);
 								}
 							}
 							// Product type IDs are unique in the cache, so the search stops once
@@ -435,16 +435,16 @@ namespace BelraBex
 			}
 			// Returns null, not an empty list, when no active product matches. The same holds for
 			// the conference and non-accommodation lookups.
-			if (nums.Count <= 0)
+			if (productIDs.Count <= 0)
 			{
 				return null;
 			}
-			return nums;
+			return productIDs;
 		}
 
 		public static List<int> GetConferenceProducts(int pRateNameID, DateTime pStartDate, DateTime pEndDate)
 		{
-			List<int> nums = new List<int>();
+			List<int> productIDs = new List<int>();
 			SdhMonthRates sdhMonthRate = new SdhMonthRates(pStartDate, pEndDate, pRateNameID);
 			if (sdhMonthRate != null && sdhMonthRate.mRateVals != null)
 			{
@@ -462,11 +462,11 @@ namespace BelraBex
 							{
 								foreach (SdhProduct product in SdlCache.Products)
 								{
-									if (product.ProductTypeID != sdlCache.ProductTypeID || !product.IsActive || nums.Contains(product.ProductID))
+									if (product.ProductTypeID != sdlCache.ProductTypeID || !product.IsActive || productIDs.Contains(product.ProductID))
 									{
 										continue;
 									}
-									nums.Add(product.ProductID);
+									productIDs.Add(product.ProductID);
 								}
 							}
 							break;
@@ -474,16 +474,16 @@ namespace BelraBex
 					}
 				}
 			}
-			if (nums.Count <= 0)
+			if (productIDs.Count <= 0)
 			{
 				return null;
 			}
-			return nums;
+			return productIDs;
 		}
 
 		public static List<int> GetNonAccommodationProducts(int rateNameID)
 		{
-			List<int> nums = new List<int>();
+			List<int> productIDs = new List<int>();
 			// Only the month rates for the current month and year are looked at. Product IDs are
 			// returned once each, in the order they are first seen.
 			SdhMonthRates sdhMonthRate = new SdhMonthRates(DateTime.Now.Month, DateTime.Now.Year, rateNameID);
@@ -491,17 +491,17 @@ namespace BelraBex
 			{
 				for (int i = 0; i < sdhMonthRate.mRateVals.Count; i++)
 				{
-					if (sdhMonthRate.mRateVals[i].mProductID > 0 && !SdhProducts.IsAccommodation(sdhMonthRate.mRateVals[i].mProductID) && !nums.Contains(sdhMonthRate.mRateVals[i].mProductID))
+					if (sdhMonthRate.mRateVals[i].mProductID > 0 && !SdhProducts.IsAccommodation(sdhMonthRate.mRateVals[i].mProductID) && !productIDs.Contains(sdhMonthRate.mRateVals[i].mProductID))
 					{
-						nums.Add(sdhMonthRate.mRateVals[i].mProductID);
+						productIDs.Add(sdhMonthRate.mRateVals[i].mProductID);
 					}
 				}
 			}
-			if (nums.Count <= 0)
+			if (productIDs.Count <= 0)
 			{
 				return null;
 			}
-			return nums;
+			return productIDs;
 		}
 
 		public static bool IsPackage(int pRateNameID, int pCustom_RateNameID)
@@ -620,32 +620,32 @@ namespace BelraBex
 				{
 					return false;
 				}
-				string sQLBoolean = string.Empty;
+				string whereClause = string.Empty;
 				// Only month rates from the current month onward count, judged by the database
 				// server's clock through GETDATE().
-				sQLBoolean = string.Concat("WHERE RateNameID = ", pRateNameID, " AND IsPackage = ", DatabaseHandler.SQLBoolean(true), " AND (YearVal>DATEPART(YEAR, GETDATE()) OR (YearVal=DATEPART(YEAR, GETDATE()) AND MonthVal>= DATEPART(MONTH, GETDATE())))");
+				whereClause = string.Concat("WHERE RateNameID = ", pRateNameID, " AND IsPackage = ", DatabaseHandler.SQLBoolean(true), " AND (YearVal>DATEPART(YEAR, GETDATE()) OR (YearVal=DATEPART(YEAR, GETDATE()) AND MonthVal>= DATEPART(MONTH, GETDATE())))");
 				if (!pOwnWebsiteChannel)
 				{
-					sQLBoolean = string.Concat(new object[] { sQLBoolean, " AND (((RateType = ", 0, ") AND ((SELECT IsPackageInclusive FROM SdlRateNames R WITH (NOLOCK) WHERE R.RateNameID=SdMonthRates.RateNameID)=", DatabaseHandler.SQLBoolean(false), ")) OR (ProductTypeID IS NULL AND Quantity <> '" });
+					whereClause = string.Concat(new object[] { whereClause, " AND (((RateType = ", 0, ") AND ((SELECT IsPackageInclusive FROM SdlRateNames R WITH (NOLOCK) WHERE R.RateNameID=SdMonthRates.RateNameID)=", DatabaseHandler.SQLBoolean(false), ")) OR (ProductTypeID IS NULL AND Quantity <> '" });
 					// Appends 31 comma-separated zeros, "0,0,...,0", so the Quantity comparison is
 					// against that exact text.
 					for (int i = 0; i < 31; i++)
 					{
 						if (i > 0)
 						{
-							sQLBoolean = string.Concat(sQLBoolean, ",");
+							whereClause = string.Concat(whereClause, ",");
 						}
-						sQLBoolean = string.Concat(sQLBoolean, "0");
+						whereClause = string.Concat(whereClause, "0");
 					}
-					sQLBoolean = string.Concat(new object[] { sQLBoolean, "') OR (((SELECT COUNT(*) FROM SdlProducts P WITH (NOLOCK) INNER JOIN SdMonthRates M WITH (NOLOCK) ON ((M.ProductTypeID IS NOT NULL AND P.ProductTypeID = M.ProductTypeID) OR (M.ProductID IS NOT NULL AND P.ProductID = M.ProductID)) WHERE P.ProductTypeID IN (SELECT ProductTypeID FROM SxProductTypeTax WITH (NOLOCK)) AND M.RateNameID = ", pRateNameID, " and M.IsPackage = ", DatabaseHandler.SQLBoolean(true), ") <> 0) AND ((SELECT COUNT(*) FROM SdlProducts P WITH (NOLOCK) INNER JOIN SdMonthRates M WITH (NOLOCK) ON ((M.ProductTypeID IS NOT NULL AND P.ProductTypeID = M.ProductTypeID) OR (M.ProductID IS NOT NULL AND P.ProductID = M.ProductID)) WHERE P.ProductTypeID NOT IN (SELECT ProductTypeID FROM SxProductTypeTax WITH (NOLOCK)) AND M.RateNameID = ", pRateNameID, " and M.IsPackage = ", DatabaseHandler.SQLBoolean(true), ") <> 0)))" });
+					whereClause = string.Concat(new object[] { whereClause, "') OR (((SELECT COUNT(*) FROM SdlProducts P WITH (NOLOCK) INNER JOIN SdMonthRates M WITH (NOLOCK) ON ((M.ProductTypeID IS NOT NULL AND P.ProductTypeID = M.ProductTypeID) OR (M.ProductID IS NOT NULL AND P.ProductID = M.ProductID)) WHERE P.ProductTypeID IN (SELECT ProductTypeID FROM SxProductTypeTax WITH (NOLOCK)) AND M.RateNameID = ", pRateNameID, " and M.IsPackage = ", DatabaseHandler.SQLBoolean(true), ") <> 0) AND ((SELECT COUNT(*) FROM SdlProducts P WITH (NOLOCK) INNER JOIN SdMonthRates M WITH (NOLOCK) ON ((M.ProductTypeID IS NOT NULL AND P.ProductTypeID = M.ProductTypeID) OR (M.ProductID IS NOT NULL AND P.ProductID = M.ProductID)) WHERE P.ProductTypeID NOT IN (SELECT ProductTypeID FROM SxProductTypeTax WITH (NOLOCK)) AND M.RateNameID = ", pRateNameID, " and M.IsPackage = ", DatabaseHandler.SQLBoolean(true), ") <> 0)))" });
 				}
 				else
 				{
-					sQLBoolean = string.Concat(new object[] { sQLBoolean, " AND (((SELECT COUNT(*) FROM SdlProducts P (NOLOCK) INNER JOIN SdMonthRates M (NOLOCK) ON P.ProductID = M.ProductID WHERE P.ProductTypeID IN (SELECT ProductTypeID FROM SxProductTypeTax(NOLOCK)) AND M.RateNameID = ", pRateNameID, " and M.IsPackage = ", DatabaseHandler.SQLBoolean(true), ") <> 0) AND ((SELECT COUNT(*) FROM SdlProducts P (NOLOCK) INNER JOIN SdMonthRates M (NOLOCK) ON P.ProductID = M.ProductID WHERE P.ProductTypeID NOT IN (SELECT ProductTypeID FROM SxProductTypeTax (NOLOCK)) AND M.RateNameID = ", pRateNameID, " and M.IsPackage = ", DatabaseHandler.SQLBoolean(true), ") <> 0))" });
+					whereClause = string.Concat(new object[] { whereClause, " AND (((SELECT COUNT(*) FROM SdlProducts P (NOLOCK) INNER JOIN SdMonthRates M (NOLOCK) ON P.ProductID = M.ProductID WHERE P.ProductTypeID IN (SELECT ProductTypeID FROM SxProductTypeTax(NOLOCK)) AND M.RateNameID = ", pRateNameID, " and M.IsPackage = ", DatabaseHandler.SQLBoolean(true), ") <> 0) AND ((SELECT COUNT(*) FROM SdlProducts P (NOLOCK) INNER JOIN SdMonthRates M (NOLOCK) ON P.ProductID = M.ProductID WHERE P.ProductTypeID NOT IN (SELECT ProductTypeID FROM SxProductTypeTax (NOLOCK)) AND M.RateNameID = ", pRateNameID, " and M.IsPackage = ", DatabaseHandler.SQLBoolean(true), ") <> 0))" });
 				}
 				// Any matching month-rate row makes the rate invalid for the channel. True is
 				// returned only when no row matches.
-				if (Utils.CountRows("SdMonthRates", sQLBoolean) > 0)
+				if (Utils.CountRows("SdMonthRates", whereClause) > 0)
 				{
 					return false;
 				}
@@ -731,15 +731,15 @@ namespace BelraBex
 			if (SdlCache.RateNames != null)
 			{
 				RoomRatesListItemStruct roomRatesListItemStruct = new RoomRatesListItemStruct();
-				List<string> strs = new List<string>();
+				List<string> rateChannels = new List<string>();
 				try
 				{
-					string[] strArrays = null;
+					string[] venueRateChannels = null;
 					// If the channel service fails, the error is logged and the list is still
 					// built, with no channels shown for any rate.
-					if (SdlCache.PMS2WEB.GetVenueRateChannels(SdlCache.ActiveVenue.VenueID, out strArrays))
+					if (SdlCache.PMS2WEB.GetVenueRateChannels(SdlCache.ActiveVenue.VenueID, out venueRateChannels))
 					{
-						strs = strArrays.ToList<string>();
+						rateChannels = venueRateChannels.ToList<string>();
 					}
 				}
 				catch (Exception exception)
@@ -778,7 +778,7 @@ namespace BelraBex
 							roomRatesListItemStruct.Extras.Add(SdhProducts.GetProductName(productID));
 						}
 					}
-					roomRatesListItemStruct.Channels = SdhRateNames.getChannelsForRate(strs, sdlCache);
+					roomRatesListItemStruct.Channels = SdhRateNames.getChannelsForRate(rateChannels, sdlCache);
 					roomRatesListItemStruct.LinkedRateID = sdlCache.LinkedRateID;
 					roomRatesListItemStruct.RateRule = "";
 					roomRatesListItemStruct.LinkedRateName = "";
@@ -813,21 +813,21 @@ namespace BelraBex
 		/// </summary>
 		private static List<string> getChannelsForRate(List<string> pChannelRates, SdhRateName pRateName)
 		{
-			List<string> strs = new List<string>();
+			List<string> channels = new List<string>();
 			try
 			{
 				if (pChannelRates != null && pChannelRates.Count > 0)
 				{
 					for (int i = 0; i < pChannelRates.Count; i++)
 					{
-						string[] strArrays = pChannelRates[i].Split(new char[] { '-' });
-						if (strArrays != null && strArrays.Length > 1)
+						string[] parts = pChannelRates[i].Split(new char[] { '-' });
+						if (parts != null && parts.Length > 1)
 						{
 							int rateNameID = 0;
-							string str = strArrays[1] == null ? "" : strArrays[1].Trim();
-							if (!string.IsNullOrEmpty(str) && int.TryParse(strArrays[0], out rateNameID) && rateNameID > 0 && pRateName.RateNameID == rateNameID)
+							string str = parts[1] == null ? "" : parts[1].Trim();
+							if (!string.IsNullOrEmpty(str) && int.TryParse(parts[0], out rateNameID) && rateNameID > 0 && pRateName.RateNameID == rateNameID)
 							{
-								strs = ((IEnumerable<string>)str.Split(new char[] { ',' })).ToList<string>();
+								channels = ((IEnumerable<string>)str.Split(new char[] { ',' })).ToList<string>();
 							}
 						}
 					}
@@ -837,7 +837,7 @@ namespace BelraBex
 			{
 				Utils.WriteLog(exception, Utils.LogType.General);
 			}
-			return strs;
+			return channels;
 		}
 
 		public static ResponseStruct SetIsActive(int pRateNameID, bool pIsActive, int pActiveUserID)
@@ -1043,7 +1043,7 @@ namespace BelraBex
 
 		internal static bool IsChargeMonthlyRate(int pRateNameID)
 		{
-			bool boolean = false;
+			bool isChargeMonthly = false;
 			try
 			{
 				string str = string.Concat("SELECT IsChargeMonthlyRate FROM SdlRateNames AS R WITH (NOLOCK) WHERE R.VenueID=", SdlCache.ActiveVenue.VenueID, " AND R.RateNameID=@RateNameID");
@@ -1055,7 +1055,7 @@ namespace BelraBex
 					{
 						if (dataReader.Read())
 						{
-							boolean = dataReader.GetBoolean(0);
+							isChargeMonthly = dataReader.GetBoolean(0);
 						}
 					}
 				}
@@ -1066,7 +1066,7 @@ namespace BelraBex
 				// A failed lookup is logged and treated as not charged monthly.
 				return false;
 			}
-			return boolean;
+			return isChargeMonthly;
 		}
 	}
 }

@@ -244,7 +244,7 @@ namespace BelraBex
                             while (dbDataReader.Read())
                             {
                                 int pID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 0);
-                                bool boolean = dbDataReader.GetBoolean(1);
+                                bool isConference = dbDataReader.GetBoolean(1);
                                 string pDescription = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 2).Trim() + " - " + pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 3).Trim();
                                 DateTime arrival = pDatabaseHandler.SQLGetDateTime((IDataReader)dbDataReader, 4);
                                 DateTime departure = pDatabaseHandler.SQLGetDateTime((IDataReader)dbDataReader, 5);
@@ -254,7 +254,7 @@ namespace BelraBex
                                 if (!intList.Contains(pID))
                                 {
                                     intList.Add(pID);
-                                    if (boolean)
+                                    if (isConference)
                                     {
                                         SdhReservation.ReserTagInfo reserTagInfo;
                                         // For conferences, the other account (column 7) is listed
@@ -363,7 +363,7 @@ namespace BelraBex
                                             reserTagInfo = new SdhReservation.ReserTagInfo()
                                             {
                                                 ResID = pID,
-                                                IsConference = boolean,
+                                                IsConference = isConference,
                                                 Room = pDescription,
                                                 Arrival = arrival,
                                                 Departure = departure,
@@ -415,7 +415,7 @@ namespace BelraBex
                                 {
                                     SdhReservation.ReserTagInfo reserTagInfo = new SdhReservation.ReserTagInfo();
                                     reserTagInfo.ResID = pID;
-                                    reserTagInfo.IsConference = boolean;
+                                    reserTagInfo.IsConference = isConference;
                                     reserTagInfo.Room = pDescription;
                                     reserTagInfo.Arrival = arrival;
                                     reserTagInfo.Departure = departure;
@@ -423,7 +423,7 @@ namespace BelraBex
                                     reserTagInfo.AccountID = -1;
                                     // For later rows, conferences use the group name (column 10),
                                     // while other stays use the contact's first and last name.
-                                    if (boolean)
+                                    if (isConference)
                                         reserTagInfo.Name = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 10).Trim();
                                     else
                                         reserTagInfo.Name = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 11).Trim() + " " + pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 12).Trim();

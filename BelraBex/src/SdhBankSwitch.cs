@@ -215,7 +215,7 @@ namespace BelraBex
 					string lMessage = EncodeBytes(mReceiveBuffer);
 					messageInitialise();
 					var split = lMessage.Split('|');
-					Structs.ReturnMessage lMessage2;
+					Structs.ReturnMessage returnMessage;
 					
 					if(split.Length > 1)
 					{
@@ -223,22 +223,22 @@ namespace BelraBex
 						{
 							// A "00" reply with only two fields throws here.
 							mSessID = split[2].Trim().ToString();
-							lMessage2.mSuccessfull = true;
-							lMessage2.mMessage = "Connected successfully... Sending Transaction Details\r\n\r\n";
-							lMessage2.mMessage += "Please check the PIN Pad and swipe the card when prompted\r\n\r\n";
+							returnMessage.mSuccessfull = true;
+							returnMessage.mMessage = "Connected successfully... Sending Transaction Details\r\n\r\n";
+							returnMessage.mMessage += "Please check the PIN Pad and swipe the card when prompted\r\n\r\n";
 						}
 						else
 						{
-							lMessage2.mSuccessfull = false;
-							lMessage2.mMessage = errorCode(split[1].ToString());
+							returnMessage.mSuccessfull = false;
+							returnMessage.mMessage = errorCode(split[1].ToString());
 						}
 					}
 					else
 					{
-						lMessage2.mSuccessfull = false;
-						lMessage2.mMessage = "Nothing Returned!\r\n\r\n";
+						returnMessage.mSuccessfull = false;
+						returnMessage.mMessage = "Nothing Returned!\r\n\r\n";
 					}
-					return lMessage2;
+					return returnMessage;
 				}
 		
 		/// <summary>

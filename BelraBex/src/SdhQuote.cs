@@ -1377,7 +1377,7 @@ namespace BelraBex
             lMainReservation.CustomRateID = lMainReservation.RateNameID > 1 ? -1 : pQuote.CustomRateID;
             // True only while the first accommodation room is being saved. The first room keeps
             // the main contact, and every room after it gets a new or generic group contact.
-            bool lMainReservation1 = true;
+            bool isFirstRoom = true;
 
             if (pQuote.AccProducts != null)
             {
@@ -1409,7 +1409,7 @@ namespace BelraBex
 
                         lMainReservation.IsConference = false;
                         lMainReservation.IsConfRoom = false;
-                        if (!lMainReservation1)
+                        if (!isFirstRoom)
                         {
                             //Only for the further products being saved under a group booking
                             lMainReservation.Contacts = null;//Clear the list
@@ -1463,7 +1463,7 @@ namespace BelraBex
                             // than one product. It is saved a second time to record the group
                             // name, which falls back to the contact's last name, and the
                             // charge-master flag.
-                            if (lMainReservation1)
+                            if (isFirstRoom)
                             {
                                 //Only if more than one product is being saved under a group booking
                                 if (pQuote.AccProducts.Count > 1)
@@ -1486,7 +1486,7 @@ namespace BelraBex
                         }
                             // This is cleared even when the save fails, so a failed first room
                             // still makes the next room a group member.
-                            lMainReservation1 = false;
+                            isFirstRoom = false;
                     }
                 }
             }

@@ -898,14 +898,14 @@ namespace BelraBex
                 }
                 else if (string.IsNullOrEmpty(email))
                 {
-                    string email2 = "";
+                    string accountEmail = "";
                     string cell = "";
-                    GarletorAccount.GetAccountEmailCell(lDocVariables.AccountID, out email2, out cell);
+                    GarletorAccount.GetAccountEmailCell(lDocVariables.AccountID, out accountEmail, out cell);
                     SdhHTMLDoc doc = new SdhHTMLDoc(lDocVariables.HTMLDocID);
                     SdhReservation.GetDocumentWithVariables(ref doc, lDocVariables, pActiveUserID);
-                    BelraBex.SdhReservation.SendHtmlDocEmail(pActiveUserID, email2, doc);
+                    BelraBex.SdhReservation.SendHtmlDocEmail(pActiveUserID, accountEmail, doc);
                     List<string> lToEmails = new List<string>();
-                    lToEmails.Add(email2);
+                    lToEmails.Add(accountEmail);
                     ReservationsCorrespondenceLog.AddCorrospondenceLog(lDocVariables.ReservationID, pActiveUserID, doc.Name, Enums.CorrespondenceMethod.Automatic, doc.HTMLBody, lToEmails);
                     SdhHTMLDoc.UpdateEmailedHTMLDocFields(-1, pRes.ReservationID, lDocVariables.HTMLDocType, Enums.UpdateDocsFieldsEnums.Confirmation, pActiveUserID, doc);
                 }

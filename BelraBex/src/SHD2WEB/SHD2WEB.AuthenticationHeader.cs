@@ -1,4 +1,4 @@
-// The parts of the SHD2WEB proxy that its generated code names but the first commit lacks: the header type the
+// The parts of the SHD2WEB proxy that its generated code names: the header type the
 // operations send and the helper the constructor and Url setter call, written the way wsdl.exe writes them.
 namespace BelraBex.SHD2WEB {
 

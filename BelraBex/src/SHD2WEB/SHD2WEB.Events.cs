@@ -1,4 +1,4 @@
-// The parts of the SHD2WEB SOAP client proxy that its generated code names but the first commit lacks:
+// The parts of the SHD2WEB SOAP client proxy that its generated code names:
 // the *CompletedEventHandler delegates and *CompletedEventArgs classes, in the shape wsdl.exe gives them.
 namespace BelraBex.SHD2WEB {
 

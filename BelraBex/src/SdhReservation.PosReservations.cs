@@ -76,16 +76,16 @@ namespace BelraBex
             // conference reservation if it is the charge master, otherwise on the group folio.
             // Without a conference reservation, the group folio is used only when it exists and
             // ChargeMaster is set; otherwise the reservation's own ID is used.
-            if (pChangeToStatus == 1 && SdlCache.ActiveVenue.ForceDepositPayment && pRes.ResTypeID != 1 && (pRes.OtherAccID <= 0 || (double)SdlCache.GetAccountDepositPercentage(pRes.OtherAccID) > 0.0) && SBase.Utils.CountRows("SdTransactions", " WHERE Cancel_TransactionID IS NULL AND PaymentTypeID IS NOT NULL AND ReservationID =" + (pRes.ConfResID > -1 ? "(CASE WHEN (SELECT ChargeMaster FROM SdReservations WHERE ReservationID = " + pRes.ConfResID.ToString() + ")=" + DatabaseHandler.SQLBoolean(true) + " THEN " + pRes.ConfResID.ToString() + " ELSE " + (pRes.GroupReservationFolio > -1 ? pRes.GroupReservationFolio : pRes.ReservationID).ToString() + " END)" : (pRes.GroupReservationFolio <= -1 || !pRes.ChargeMaster ? pRes.ReservationID.ToString() : pRes.GroupReservationFolio.ToString()))) <= 0)
+            if (pChangeToStatus == (int)Enums.ReservationStatusConsts.Confirmed && SdlCache.ActiveVenue.ForceDepositPayment && pRes.ResTypeID != 1 && (pRes.OtherAccID <= 0 || (double)SdlCache.GetAccountDepositPercentage(pRes.OtherAccID) > 0.0) && SBase.Utils.CountRows("SdTransactions", " WHERE Cancel_TransactionID IS NULL AND PaymentTypeID IS NOT NULL AND ReservationID =" + (pRes.ConfResID > -1 ? "(CASE WHEN (SELECT ChargeMaster FROM SdReservations WHERE ReservationID = " + pRes.ConfResID.ToString() + ")=" + DatabaseHandler.SQLBoolean(true) + " THEN " + pRes.ConfResID.ToString() + " ELSE " + (pRes.GroupReservationFolio > -1 ? pRes.GroupReservationFolio : pRes.ReservationID).ToString() + " END)" : (pRes.GroupReservationFolio <= -1 || !pRes.ChargeMaster ? pRes.ReservationID.ToString() : pRes.GroupReservationFolio.ToString()))) <= 0)
             {
                 pMessage = "strErrConfirmResNoDep";
                 return false;
             }
-            if (pChangeToStatus == 2)
+            if (pChangeToStatus == (int)Enums.ReservationStatusConsts.InHouse)
             {
                 // Status 2 is refused while another reservation on the same product already has
                 // status 2.
-                if (SdlCache.ActiveVenue.CountReservationStatusOnProduct(pRes.ProductID, 2, pRes.ReservationID) > 0)
+                if (SdlCache.ActiveVenue.CountReservationStatusOnProduct(pRes.ProductID, (int)Enums.ReservationStatusConsts.InHouse, pRes.ReservationID) > 0)
                 {
                     pMessage = "strErrInHouseRes";
                     return false;
@@ -101,7 +101,7 @@ namespace BelraBex
                     }
                 }
             }
-            if (pChangeToStatus == 3)
+            if (pChangeToStatus == (int)Enums.ReservationStatusConsts.CheckedOut)
             {
                 // A nonzero combined company and guest balance blocks status 3 unless the user may
                 // check out. This checks the sum, so a +50 and a −50 balance together pass.
@@ -113,7 +113,7 @@ namespace BelraBex
                 // ActiveOut turns a request for 3 into 4. None refuses the change outright. Any
                 // other value keeps 3.
                 if (pAllowedStatus == Enums.StatusChangeAllowed.ActiveOut)
-                    pChangeToStatus = 4;
+                    pChangeToStatus = (int)Enums.ReservationStatusConsts.ActiveOut;
                 else if (pAllowedStatus == Enums.StatusChangeAllowed.None)
                     return false;
             }
@@ -126,9 +126,9 @@ namespace BelraBex
                 pRes.IsTentative = false;
             if (pRes.Save(pActiveUserID))
             {
-                if (pChangeToStatus == 2)
+                if (pChangeToStatus == (int)Enums.ReservationStatusConsts.InHouse)
                     SdhProductStatuses.ActivateCheckInStatusOnProduct(pRes.ProductID);
-                if (pChangeToStatus == 3 || pChangeToStatus == 4)
+                if (pChangeToStatus == (int)Enums.ReservationStatusConsts.CheckedOut || pChangeToStatus == (int)Enums.ReservationStatusConsts.ActiveOut)
                     SdhProductStatuses.ActivateCheckOutStatusOnProduct(pRes.ProductID);
                 // groupPathRan marks that the group path ran. The single activity-log entry is then
                 // skipped, even if the group change failed.
@@ -149,9 +149,9 @@ namespace BelraBex
                             // The survey setting is copied onto the in-memory members after
                             // ChangeGroupStatus has run, so it is not part of that call's save.
                             sdhReservation.SurveyManualControl = pRes.SurveyManualControl;
-                            if (pChangeToStatus == 2)
+                            if (pChangeToStatus == (int)Enums.ReservationStatusConsts.InHouse)
                                 SdhProductStatuses.ActivateCheckInStatusOnProduct(sdhReservation.ProductID);
-                            else if (pChangeToStatus == 3 || pChangeToStatus == 4)
+                            else if (pChangeToStatus == (int)Enums.ReservationStatusConsts.CheckedOut || pChangeToStatus == (int)Enums.ReservationStatusConsts.ActiveOut)
                                 SdhProductStatuses.ActivateCheckOutStatusOnProduct(sdhReservation.ProductID);
                         }
                     }

@@ -897,7 +897,7 @@ namespace BelraBex
 				RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, mCustomRate);
 				if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal())
 				{
-					if (mCustomRate.RateType == 0)
+					if (mCustomRate.RateType == (int)Enums.RateTypeConsts.perUnit)
 						addTran(true, rateAmount.Adult, (short)1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, mCustomRate.IsPackage, false);
 					else
 					{
@@ -965,7 +965,7 @@ namespace BelraBex
 										RateAmmountValuesStruct rateAmount = SdhRateNames.IsPackageInclusive(pRateNameID) ?  getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, index1, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index1]);
 										if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
 											break;
-										if (mMonthRates.mRateVals[index1].mRateType == 0)
+										if (mMonthRates.mRateVals[index1].mRateType == (int)Enums.RateTypeConsts.perUnit)
 										{
 											addTran(true, rateAmount.Adult, (short)1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
 											break;
@@ -991,7 +991,7 @@ namespace BelraBex
 								RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
 								if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal())
 								{
-									if (mMonthRates.mRateVals[index].mRateType == 0)
+									if (mMonthRates.mRateVals[index].mRateType == (int)Enums.RateTypeConsts.perUnit)
 										addTran(false, rateAmount.Adult, (short)1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
 									else
 									{
@@ -1015,7 +1015,7 @@ namespace BelraBex
 									short quantity = (short)mMonthRates.mRateVals[index].mQuantity[effectiveDate.Day - 1];
 									if (quantity > (short)0)
 									{
-										if (mMonthRates.mRateVals[index].mRateType == 0)
+										if (mMonthRates.mRateVals[index].mRateType == (int)Enums.RateTypeConsts.perUnit)
 											addTran(false, rateAmount.Adult, quantity, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, -1, false, null);
 										else
 										{
@@ -1043,7 +1043,7 @@ namespace BelraBex
 							RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
 							if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
 								break;
-							if (mMonthRates.mRateVals[index].mRateType == 0)
+							if (mMonthRates.mRateVals[index].mRateType == (int)Enums.RateTypeConsts.perUnit)
 							{
 								addTran(true, rateAmount.Adult, (short)1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
 								break;
@@ -1063,7 +1063,7 @@ namespace BelraBex
 							RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
 							if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
 								break;
-							if (mMonthRates.mRateVals[index].mRateType == 0)
+							if (mMonthRates.mRateVals[index].mRateType == (int)Enums.RateTypeConsts.perUnit)
 							{
 								addTran(false, pRepeatPrice >= Decimal.Zero ? pRepeatPrice : rateAmount.Adult, pQty, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, -1, false, null);
 								break;
@@ -1114,7 +1114,7 @@ namespace BelraBex
 				RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, mCustomRate);
 				if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal())
 				{
-					if (mCustomRate.RateType == 0)
+					if (mCustomRate.RateType == (int)Enums.RateTypeConsts.perUnit)
 						addTran(true, rateAmount.Adult, (short)1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, mCustomRate.IsPackage, false);
 					else
 					{
@@ -1192,7 +1192,7 @@ namespace BelraBex
 											RateAmmountValuesStruct rateAmount = pIsPackageInclusive ? getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, rateIndex, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, rateVal);
 											if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
 												break;
-											if (rateVal.mRateType == 0)
+											if (rateVal.mRateType == (int)Enums.RateTypeConsts.perUnit)
 											{
 												addTran(true, rateAmount.Adult, (short)1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
 												break;
@@ -1219,7 +1219,7 @@ namespace BelraBex
 									if (!SdhTransaction.TranExist(productId, mOriginalResID > 0 ? mOriginalResID : pReservationID, effectiveDate, mIsQuote, mOriginalResID))
 									{
 										RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mRateVal);
-										if (mRateVal.mRateType == 0)
+										if (mRateVal.mRateType == (int)Enums.RateTypeConsts.perUnit)
 											addTran(false, rateAmount.Adult, (short)1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
 										else
 										{
@@ -1243,7 +1243,7 @@ namespace BelraBex
 										short qty = (short)mRateVal.mQuantity[effectiveDate.Day - 1];
 										if (qty > (short)0)
 										{
-											if (mRateVal.mRateType == 0)
+											if (mRateVal.mRateType == (int)Enums.RateTypeConsts.perUnit)
 												addTran(false, rateAmount.Adult, qty, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, -1, false, null);
 											else
 											{
@@ -1268,7 +1268,7 @@ namespace BelraBex
 								RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mRateVal);
 								if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
 									break;
-								if (mRateVal.mRateType == 0)
+								if (mRateVal.mRateType == (int)Enums.RateTypeConsts.perUnit)
 								{
 									addTran(true, rateAmount.Adult, (short)1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
 									return;
@@ -1287,7 +1287,7 @@ namespace BelraBex
 						else if (isNonAccommodationType && mRateVal.mProductID > 0 && mRateVal.mProductID == productId)
 						{
 							RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mRateVal);
-							if (mRateVal.mRateType == 0)
+							if (mRateVal.mRateType == (int)Enums.RateTypeConsts.perUnit)
 							{
 								addTran(false, pRepeatPrice >= Decimal.Zero ? pRepeatPrice : rateAmount.Adult, pQty, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, -1, pIsFromCasualSaleWizard, null);
 								return;
@@ -1316,7 +1316,7 @@ namespace BelraBex
 			rateAmmountValuesStruct1.Child1 = new Decimal();
 			rateAmmountValuesStruct1.Child2 = new Decimal();
 			rateAmmountValuesStruct1.Child3 = new Decimal();
-			if (pRateInfo.RateType == 2)
+			if (pRateInfo.RateType == (int)Enums.RateTypeConsts.Sliding)
 			{
 				switch (pAdults)
 				{
@@ -1351,14 +1351,14 @@ namespace BelraBex
 				rateAmmountValuesStruct1.Child2 = pRateInfo.Child2;
 				rateAmmountValuesStruct1.Child3 = pRateInfo.Child3;
 			}
-			else if (pRateInfo.RateType == 1)
+			else if (pRateInfo.RateType == (int)Enums.RateTypeConsts.perPerson)
 			{
 				rateAmmountValuesStruct1.Adult = pRateInfo.Adultpp;
 				rateAmmountValuesStruct1.Child1 = pRateInfo.Child1pp;
 				rateAmmountValuesStruct1.Child2 = pRateInfo.Child2pp;
 				rateAmmountValuesStruct1.Child3 = pRateInfo.Child3pp;
 			}
-			else if (pRateInfo.RateType == 0)
+			else if (pRateInfo.RateType == (int)Enums.RateTypeConsts.perUnit)
 			{
 				rateAmmountValuesStruct1.Adult = pRateInfo.Unit;
 				rateAmmountValuesStruct1.Child1 = new Decimal();
@@ -1379,7 +1379,7 @@ namespace BelraBex
 			rateAmmountValuesStruct1.Child2 = new Decimal();
 			rateAmmountValuesStruct1.Child3 = new Decimal();
 			int index = pEffectiveDate.Day - 1;
-			if (pRateInfo.mRateType == 2)
+			if (pRateInfo.mRateType == (int)Enums.RateTypeConsts.Sliding)
 			{
 				switch (pAdults)
 				{
@@ -1414,14 +1414,14 @@ namespace BelraBex
 				rateAmmountValuesStruct1.Child2 = pRateInfo.mChild2[index];
 				rateAmmountValuesStruct1.Child3 = pRateInfo.mChild3[index];
 			}
-			else if (pRateInfo.mRateType == 1)
+			else if (pRateInfo.mRateType == (int)Enums.RateTypeConsts.perPerson)
 			{
 				rateAmmountValuesStruct1.Adult = pRateInfo.mAdultpp[index];
 				rateAmmountValuesStruct1.Child1 = pRateInfo.mChild1pp[index];
 				rateAmmountValuesStruct1.Child2 = pRateInfo.mChild2pp[index];
 				rateAmmountValuesStruct1.Child3 = pRateInfo.mChild3pp[index];
 			}
-			else if (pRateInfo.mRateType == 0)
+			else if (pRateInfo.mRateType == (int)Enums.RateTypeConsts.perUnit)
 			{
 				rateAmmountValuesStruct1.Adult = pRateInfo.mUnit[index];
 				rateAmmountValuesStruct1.Child1 = new Decimal();
@@ -1464,16 +1464,16 @@ namespace BelraBex
 					}
 					switch (pRateValues[rateIndex].mRateType)
 					{
-						case 0:
+						case (int)Enums.RateTypeConsts.perUnit:
 							rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -1 : 1) * (pRateValues[rateIndex].mUnit[dayIndex] * (Decimal)quantity);
 							continue;
-						case 1:
+						case (int)Enums.RateTypeConsts.perPerson:
 							rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdultpp[dayIndex] * (Decimal)quantity);
 							rateAmount.Child1 += (Decimal)(rateIndex != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[rateIndex].mChild1pp[dayIndex] * (Decimal)quantity);
 							rateAmount.Child2 += (Decimal)(rateIndex != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[rateIndex].mChild2pp[dayIndex] * (Decimal)quantity);
 							rateAmount.Child3 += (Decimal)(rateIndex != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[rateIndex].mChild3pp[dayIndex] * (Decimal)quantity);
 							continue;
-						case 2:
+						case (int)Enums.RateTypeConsts.Sliding:
 							switch (pAdults)
 							{
 								case 1:
@@ -1512,7 +1512,7 @@ namespace BelraBex
 					}
 				}
 			}
-			if (pRateValues[pIndex].mRateType != 0)
+			if (pRateValues[pIndex].mRateType != (int)Enums.RateTypeConsts.perUnit)
 			{
 				if (pAdults > 0)
 				{

@@ -325,22 +325,22 @@ namespace BelraBex
 					trans[index].Amount = trans[index].Amount * (Decimal)trans[index].Quantity;
 				}
 				int count = trans.Count;
-				for (int index1 = 0; index1 < count; ++index1)
+				for (int tranIndex = 0; tranIndex < count; ++tranIndex)
 				{
 					Decimal pNewAmount = new Decimal();
 					Decimal pTaxAmount = new Decimal();
-					List<SdhTransaction> sdhTransactionList = SdhTransaction.GenerateLevyTrans(trans[index1], ref pNewAmount, ref pTaxAmount);
-					trans[index1].Amount = pNewAmount;
-					trans[index1].Tax1 = pTaxAmount;
+					List<SdhTransaction> sdhTransactionList = SdhTransaction.GenerateLevyTrans(trans[tranIndex], ref pNewAmount, ref pTaxAmount);
+					trans[tranIndex].Amount = pNewAmount;
+					trans[tranIndex].Tax1 = pTaxAmount;
 					if (sdhTransactionList != null)
 					{
 						foreach (SdhTransaction sdhTransaction in sdhTransactionList)
 						{
-							sdhTransaction.LevySource_TransactionID = index1 + 1;
-							sdhTransaction.ReservationID = trans[index1].ReservationID;
-							sdhTransaction.AccountID = trans[index1].AccountID;
-							sdhTransaction.ConfResID = trans[index1].ConfResID;
-							sdhTransaction.ContactID = trans[index1].ContactID;
+							sdhTransaction.LevySource_TransactionID = tranIndex + 1;
+							sdhTransaction.ReservationID = trans[tranIndex].ReservationID;
+							sdhTransaction.AccountID = trans[tranIndex].AccountID;
+							sdhTransaction.ConfResID = trans[tranIndex].ConfResID;
+							sdhTransaction.ContactID = trans[tranIndex].ContactID;
 							SdhTransaction.AddTranToTranArray(sdhTransaction, ref trans);
 						}
 					}
@@ -956,16 +956,16 @@ namespace BelraBex
 						if (index == 0)
 						{
 							productTypeId = SdhProducts.GetProductTypeID(productID);
-							for (int index1 = 0; index1 < mMonthRates.mRateVals.Count; ++index1)
+							for (int rateIndex = 0; rateIndex < mMonthRates.mRateVals.Count; ++rateIndex)
 							{
-								if (!SdhProducts.IsTypeNonAccommodation(productTypeId) && mMonthRates.mRateVals[index1].mProductTypeID > 0 && productTypeId == mMonthRates.mRateVals[index1].mProductTypeID)
+								if (!SdhProducts.IsTypeNonAccommodation(productTypeId) && mMonthRates.mRateVals[rateIndex].mProductTypeID > 0 && productTypeId == mMonthRates.mRateVals[rateIndex].mProductTypeID)
 								{
 									if (!mIsChargeMonthlyRate || effectiveDate.Day <= 1)
 									{
-										RateAmmountValuesStruct rateAmount = SdhRateNames.IsPackageInclusive(pRateNameID) ?  getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, index1, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index1]);
+										RateAmmountValuesStruct rateAmount = SdhRateNames.IsPackageInclusive(pRateNameID) ?  getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, rateIndex, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[rateIndex]);
 										if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
 											break;
-										if (mMonthRates.mRateVals[index1].mRateType == (int)Enums.RateTypeConsts.perUnit)
+										if (mMonthRates.mRateVals[rateIndex].mRateType == (int)Enums.RateTypeConsts.perUnit)
 										{
 											addTran(true, rateAmount.Adult, (short)1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
 											break;
@@ -1311,61 +1311,61 @@ namespace BelraBex
 			int pAdults,
 			SdhCustomRate pRateInfo)
 		{
-			RateAmmountValuesStruct rateAmmountValuesStruct1 = default(RateAmmountValuesStruct);
-			rateAmmountValuesStruct1.Adult = new Decimal();
-			rateAmmountValuesStruct1.Child1 = new Decimal();
-			rateAmmountValuesStruct1.Child2 = new Decimal();
-			rateAmmountValuesStruct1.Child3 = new Decimal();
+			RateAmmountValuesStruct rateAmount = default(RateAmmountValuesStruct);
+			rateAmount.Adult = new Decimal();
+			rateAmount.Child1 = new Decimal();
+			rateAmount.Child2 = new Decimal();
+			rateAmount.Child3 = new Decimal();
 			if (pRateInfo.RateType == (int)Enums.RateTypeConsts.Sliding)
 			{
 				switch (pAdults)
 				{
 					case 1:
-						rateAmmountValuesStruct1.Adult = pRateInfo.Adult1;
+						rateAmount.Adult = pRateInfo.Adult1;
 						break;
 					case 2:
-						rateAmmountValuesStruct1.Adult = pRateInfo.Adult2;
+						rateAmount.Adult = pRateInfo.Adult2;
 						break;
 					case 3:
-						rateAmmountValuesStruct1.Adult = pRateInfo.Adult3;
+						rateAmount.Adult = pRateInfo.Adult3;
 						break;
 					case 4:
-						rateAmmountValuesStruct1.Adult = pRateInfo.Adult4;
+						rateAmount.Adult = pRateInfo.Adult4;
 						break;
 					case 5:
-						rateAmmountValuesStruct1.Adult = pRateInfo.Adult5;
+						rateAmount.Adult = pRateInfo.Adult5;
 						break;
 					case 6:
-						rateAmmountValuesStruct1.Adult = pRateInfo.Adult6;
+						rateAmount.Adult = pRateInfo.Adult6;
 						break;
 					case 7:
-						rateAmmountValuesStruct1.Adult = pRateInfo.Adult7;
+						rateAmount.Adult = pRateInfo.Adult7;
 						break;
 					case 8:
-						rateAmmountValuesStruct1.Adult = pRateInfo.Adult8;
+						rateAmount.Adult = pRateInfo.Adult8;
 						break;
 				}
 				if (pAdults >= 9)
-					rateAmmountValuesStruct1.Adult = pRateInfo.Adult9p;
-				rateAmmountValuesStruct1.Child1 = pRateInfo.Child1;
-				rateAmmountValuesStruct1.Child2 = pRateInfo.Child2;
-				rateAmmountValuesStruct1.Child3 = pRateInfo.Child3;
+					rateAmount.Adult = pRateInfo.Adult9p;
+				rateAmount.Child1 = pRateInfo.Child1;
+				rateAmount.Child2 = pRateInfo.Child2;
+				rateAmount.Child3 = pRateInfo.Child3;
 			}
 			else if (pRateInfo.RateType == (int)Enums.RateTypeConsts.perPerson)
 			{
-				rateAmmountValuesStruct1.Adult = pRateInfo.Adultpp;
-				rateAmmountValuesStruct1.Child1 = pRateInfo.Child1pp;
-				rateAmmountValuesStruct1.Child2 = pRateInfo.Child2pp;
-				rateAmmountValuesStruct1.Child3 = pRateInfo.Child3pp;
+				rateAmount.Adult = pRateInfo.Adultpp;
+				rateAmount.Child1 = pRateInfo.Child1pp;
+				rateAmount.Child2 = pRateInfo.Child2pp;
+				rateAmount.Child3 = pRateInfo.Child3pp;
 			}
 			else if (pRateInfo.RateType == (int)Enums.RateTypeConsts.perUnit)
 			{
-				rateAmmountValuesStruct1.Adult = pRateInfo.Unit;
-				rateAmmountValuesStruct1.Child1 = new Decimal();
-				rateAmmountValuesStruct1.Child2 = new Decimal();
-				rateAmmountValuesStruct1.Child3 = new Decimal();
+				rateAmount.Adult = pRateInfo.Unit;
+				rateAmount.Child1 = new Decimal();
+				rateAmount.Child2 = new Decimal();
+				rateAmount.Child3 = new Decimal();
 			}
-			return rateAmmountValuesStruct1;
+			return rateAmount;
 		}
 
 		public static RateAmmountValuesStruct getRateAmount(
@@ -1373,62 +1373,62 @@ namespace BelraBex
 			DateTime pEffectiveDate,
 			SdhMonthRates.kRateVals pRateInfo)
 		{
-			RateAmmountValuesStruct rateAmmountValuesStruct1 = default(RateAmmountValuesStruct);
-			rateAmmountValuesStruct1.Adult = new Decimal();
-			rateAmmountValuesStruct1.Child1 = new Decimal();
-			rateAmmountValuesStruct1.Child2 = new Decimal();
-			rateAmmountValuesStruct1.Child3 = new Decimal();
+			RateAmmountValuesStruct rateAmount = default(RateAmmountValuesStruct);
+			rateAmount.Adult = new Decimal();
+			rateAmount.Child1 = new Decimal();
+			rateAmount.Child2 = new Decimal();
+			rateAmount.Child3 = new Decimal();
 			int index = pEffectiveDate.Day - 1;
 			if (pRateInfo.mRateType == (int)Enums.RateTypeConsts.Sliding)
 			{
 				switch (pAdults)
 				{
 					case 1:
-						rateAmmountValuesStruct1.Adult = pRateInfo.mAdult1[index];
+						rateAmount.Adult = pRateInfo.mAdult1[index];
 						break;
 					case 2:
-						rateAmmountValuesStruct1.Adult = pRateInfo.mAdult2[index];
+						rateAmount.Adult = pRateInfo.mAdult2[index];
 						break;
 					case 3:
-						rateAmmountValuesStruct1.Adult = pRateInfo.mAdult3[index];
+						rateAmount.Adult = pRateInfo.mAdult3[index];
 						break;
 					case 4:
-						rateAmmountValuesStruct1.Adult = pRateInfo.mAdult4[index];
+						rateAmount.Adult = pRateInfo.mAdult4[index];
 						break;
 					case 5:
-						rateAmmountValuesStruct1.Adult = pRateInfo.mAdult5[index];
+						rateAmount.Adult = pRateInfo.mAdult5[index];
 						break;
 					case 6:
-						rateAmmountValuesStruct1.Adult = pRateInfo.mAdult6[index];
+						rateAmount.Adult = pRateInfo.mAdult6[index];
 						break;
 					case 7:
-						rateAmmountValuesStruct1.Adult = pRateInfo.mAdult7[index];
+						rateAmount.Adult = pRateInfo.mAdult7[index];
 						break;
 					case 8:
-						rateAmmountValuesStruct1.Adult = pRateInfo.mAdult8[index];
+						rateAmount.Adult = pRateInfo.mAdult8[index];
 						break;
 				}
 				if (pAdults >= 9)
-					rateAmmountValuesStruct1.Adult = pRateInfo.mAdult9p[index];
-				rateAmmountValuesStruct1.Child1 = pRateInfo.mChild1[index];
-				rateAmmountValuesStruct1.Child2 = pRateInfo.mChild2[index];
-				rateAmmountValuesStruct1.Child3 = pRateInfo.mChild3[index];
+					rateAmount.Adult = pRateInfo.mAdult9p[index];
+				rateAmount.Child1 = pRateInfo.mChild1[index];
+				rateAmount.Child2 = pRateInfo.mChild2[index];
+				rateAmount.Child3 = pRateInfo.mChild3[index];
 			}
 			else if (pRateInfo.mRateType == (int)Enums.RateTypeConsts.perPerson)
 			{
-				rateAmmountValuesStruct1.Adult = pRateInfo.mAdultpp[index];
-				rateAmmountValuesStruct1.Child1 = pRateInfo.mChild1pp[index];
-				rateAmmountValuesStruct1.Child2 = pRateInfo.mChild2pp[index];
-				rateAmmountValuesStruct1.Child3 = pRateInfo.mChild3pp[index];
+				rateAmount.Adult = pRateInfo.mAdultpp[index];
+				rateAmount.Child1 = pRateInfo.mChild1pp[index];
+				rateAmount.Child2 = pRateInfo.mChild2pp[index];
+				rateAmount.Child3 = pRateInfo.mChild3pp[index];
 			}
 			else if (pRateInfo.mRateType == (int)Enums.RateTypeConsts.perUnit)
 			{
-				rateAmmountValuesStruct1.Adult = pRateInfo.mUnit[index];
-				rateAmmountValuesStruct1.Child1 = new Decimal();
-				rateAmmountValuesStruct1.Child2 = new Decimal();
-				rateAmmountValuesStruct1.Child3 = new Decimal();
+				rateAmount.Adult = pRateInfo.mUnit[index];
+				rateAmount.Child1 = new Decimal();
+				rateAmount.Child2 = new Decimal();
+				rateAmount.Child3 = new Decimal();
 			}
-			return rateAmmountValuesStruct1;
+			return rateAmount;
 		}
 
 		public static RateAmmountValuesStruct getRateAmount(

@@ -281,7 +281,7 @@ namespace BelraBex
 			int rateNameID = -1;
 			bool isAccommodation = true;
 			List<int> rateNameIDs = null;
-			string str = "";
+			string sql = "";
 			if (pProductID > 0)
 			{
 				isAccommodation = !SdhProducts.IsNonAccommodation(pProductID);
@@ -311,38 +311,38 @@ namespace BelraBex
 				// month rates. With only an account, it takes the agent's rates plus the venue
 				// default. With only a product, it matches SdMonthRates by product type for
 				// accommodation or by product ID otherwise, plus the venue default.
-				str = (pProductID <= 0 ? (pAccountID <= 0 ? string.Concat("WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true)) : string.Concat(str, "INNER JOIN SdlAgentRates (NOLOCK) ON SdlRateNames.RateNameID=SdlAgentRates.RateNameID WHERE (SdlAgentRates.AccountID=", pAccountID, " OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ") AND SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true))) : string.Concat(str, "INNER JOIN SdMonthRates (NOLOCK) ON SdlRateNames.RateNameID=SdMonthRates.RateNameID WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true), " AND ", (isAccommodation ? string.Concat("(SdMonthRates.ProductTypeID=", SdhProducts.GetProductTypeID(pProductID), " OR SdlRateNames.RateNameID=") : string.Concat("(SdMonthRates.ProductID=", pProductID, " OR SdlRateNames.RateNameID=")), SdlCache.ActiveVenue.DefaultRateNameID, ")"));
+				sql = (pProductID <= 0 ? (pAccountID <= 0 ? string.Concat("WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true)) : string.Concat(sql, "INNER JOIN SdlAgentRates (NOLOCK) ON SdlRateNames.RateNameID=SdlAgentRates.RateNameID WHERE (SdlAgentRates.AccountID=", pAccountID, " OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ") AND SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true))) : string.Concat(sql, "INNER JOIN SdMonthRates (NOLOCK) ON SdlRateNames.RateNameID=SdMonthRates.RateNameID WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true), " AND ", (isAccommodation ? string.Concat("(SdMonthRates.ProductTypeID=", SdhProducts.GetProductTypeID(pProductID), " OR SdlRateNames.RateNameID=") : string.Concat("(SdMonthRates.ProductID=", pProductID, " OR SdlRateNames.RateNameID=")), SdlCache.ActiveVenue.DefaultRateNameID, ")"));
 			}
 			else
 			{
 				// With both a product and an account, the agent and product conditions must both
 				// hold, but the venue default rate always passes the filter.
-				str = string.Concat("INNER JOIN SdlAgentRates (NOLOCK) ON SdlRateNames.RateNameID=SdlAgentRates.RateNameID INNER JOIN SdMonthRates (NOLOCK) ON SdlRateNames.RateNameID=SdMonthRates.RateNameID WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true), " AND ", (isAccommodation ? string.Concat("((SdlAgentRates.AccountID=", pAccountID, " AND SdMonthRates.ProductTypeID=", SdhProducts.GetProductTypeID(pProductID), ") OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ")") : string.Concat("((SdlAgentRates.AccountID=", pAccountID, " AND SdMonthRates.ProductID=", pProductID, ") OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ")")));
+				sql = string.Concat("INNER JOIN SdlAgentRates (NOLOCK) ON SdlRateNames.RateNameID=SdlAgentRates.RateNameID INNER JOIN SdMonthRates (NOLOCK) ON SdlRateNames.RateNameID=SdMonthRates.RateNameID WHERE SdlRateNames.IsActive=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsMonthRate=", DatabaseHandler.SQLBoolean(true), " AND ", (isAccommodation ? string.Concat("((SdlAgentRates.AccountID=", pAccountID, " AND SdMonthRates.ProductTypeID=", SdhProducts.GetProductTypeID(pProductID), ") OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ")") : string.Concat("((SdlAgentRates.AccountID=", pAccountID, " AND SdMonthRates.ProductID=", pProductID, ") OR SdlRateNames.RateNameID=", SdlCache.ActiveVenue.DefaultRateNameID, ")")));
 			}
 			if (pRate == RateConsts.rates)
 			{
-				str = string.Concat(str, " AND SdlRateNames.IsPackage=", DatabaseHandler.SQLBoolean(false));
+				sql = string.Concat(sql, " AND SdlRateNames.IsPackage=", DatabaseHandler.SQLBoolean(false));
 			}
 			else if (pRate == RateConsts.packages)
 			{
-				str = string.Concat(str, " AND SdlRateNames.IsPackage=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsInternet=", DatabaseHandler.SQLBoolean(false));
+				sql = string.Concat(sql, " AND SdlRateNames.IsPackage=", DatabaseHandler.SQLBoolean(true), " AND SdlRateNames.IsInternet=", DatabaseHandler.SQLBoolean(false));
 			}
 			else if (pRate == RateConsts.internet)
 			{
-				str = string.Concat(str, " AND SdlRateNames.IsInternet=", DatabaseHandler.SQLBoolean(true));
+				sql = string.Concat(sql, " AND SdlRateNames.IsInternet=", DatabaseHandler.SQLBoolean(true));
 			}
 			// ConfOnlyRate rates are offered only in the CMS app.
 			if (pCurrentApp != ShAppTypes.CMS)
 			{
-				str = string.Concat(str, " AND SdlRateNames.ConfOnlyRate=", DatabaseHandler.SQLBoolean(false));
+				sql = string.Concat(sql, " AND SdlRateNames.ConfOnlyRate=", DatabaseHandler.SQLBoolean(false));
 			}
-			str = string.Concat(str, " AND SdlRateNames.RateNameID <> ", 1);
+			sql = string.Concat(sql, " AND SdlRateNames.RateNameID <> ", 1);
 			if (AccommodationOnly)
 			{
 				// Keeps rates whose month rows use an active product type. pForConference chooses
 				// ProductTypeType 2, and otherwise 0 is used. The date filters below are added
 				// inside this IN subquery, and the closing bracket is appended after them.
-				str = string.Concat(new object[] { str, " AND SdlRateNames.RateNameID IN (SELECT RateNameID FROM SdMonthRates (NOLOCK) WHERE ProductTypeID IS NOT NULL AND IsActive=", DatabaseHandler.SQLBoolean(true), " AND ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = ", (pForConference ? 2 : 0), " AND IsActive=", DatabaseHandler.SQLBoolean(true), ")" });
+				sql = string.Concat(new object[] { sql, " AND SdlRateNames.RateNameID IN (SELECT RateNameID FROM SdMonthRates (NOLOCK) WHERE ProductTypeID IS NOT NULL AND IsActive=", DatabaseHandler.SQLBoolean(true), " AND ProductTypeID IN (SELECT ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = ", (pForConference ? 2 : 0), " AND IsActive=", DatabaseHandler.SQLBoolean(true), ")" });
 				if (pStartDate != DateTime.MinValue && pEndDate != DateTime.MinValue)
 				{
 					// When the range spans two months, only the start month and the end month are
@@ -350,34 +350,34 @@ namespace BelraBex
 					// January and March only.
 					if (pStartDate.Month != pEndDate.Month || pStartDate.Year != pEndDate.Year)
 					{
-						str = string.Concat(new object[] { str, " AND ((SdMonthRates.MonthVal = ", pStartDate.Month, " AND SdMonthRates.YearVal = ", pStartDate.Year, ") OR (SdMonthRates.MonthVal = " });
-						str = string.Concat(new object[] { str, pEndDate.Month, " AND SdMonthRates.YearVal = ", pEndDate.Year, "))" });
+						sql = string.Concat(new object[] { sql, " AND ((SdMonthRates.MonthVal = ", pStartDate.Month, " AND SdMonthRates.YearVal = ", pStartDate.Year, ") OR (SdMonthRates.MonthVal = " });
+						sql = string.Concat(new object[] { sql, pEndDate.Month, " AND SdMonthRates.YearVal = ", pEndDate.Year, "))" });
 					}
 					else
 					{
-						str = string.Concat(new object[] { str, " AND (SdMonthRates.MonthVal = ", pStartDate.Month, " AND SdMonthRates.YearVal = ", pStartDate.Year, ")" });
+						sql = string.Concat(new object[] { sql, " AND (SdMonthRates.MonthVal = ", pStartDate.Month, " AND SdMonthRates.YearVal = ", pStartDate.Year, ")" });
 					}
 				}
 				else if (pStartDate != DateTime.MinValue)
 				{
-					str = string.Concat(new object[] { str, " AND (SdMonthRates.MonthVal = ", pStartDate.Month, " AND SdMonthRates.YearVal = ", pStartDate.Year, ")" });
+					sql = string.Concat(new object[] { sql, " AND (SdMonthRates.MonthVal = ", pStartDate.Month, " AND SdMonthRates.YearVal = ", pStartDate.Year, ")" });
 				}
 				else if (pEndDate != DateTime.MinValue)
 				{
-					str = string.Concat(new object[] { str, " AND (SdMonthRates.MonthVal = ", pEndDate.Month, " AND SdMonthRates.YearVal = ", pEndDate.Year, ")" });
+					sql = string.Concat(new object[] { sql, " AND (SdMonthRates.MonthVal = ", pEndDate.Month, " AND SdMonthRates.YearVal = ", pEndDate.Year, ")" });
 				}
-				str = string.Concat(str, ")");
+				sql = string.Concat(sql, ")");
 			}
 			// DISTINCT is needed because the joins return one row for each month-rate row and
 			// agent row.
-			str = string.Concat("SELECT DISTINCT(SdlRateNames.RateNameID) FROM SdlRateNames (NOLOCK) ", str);
+			sql = string.Concat("SELECT DISTINCT(SdlRateNames.RateNameID) FROM SdlRateNames (NOLOCK) ", sql);
 			// From here on the result is never null. It may be empty when nothing matches.
 			rateNameIDs = new List<int>();
 			try
 			{
 				using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler())
 				{
-					databaseHandler.CreateCommand(str, null);
+					databaseHandler.CreateCommand(sql, null);
 					using (IDataReader dataReader = databaseHandler.ExecuteReader())
 					{
 						int rowCount = 0;
@@ -658,12 +658,12 @@ namespace BelraBex
 		{
 			if (pRateNameID > 0)
 			{
-				string str = string.Empty;
+				string whereClause = string.Empty;
 				// A rate is conference-only when none of its month rows use a product type other
 				// than type 2. If a rate has no month rows at all, it also counts as
 				// conference-only.
-				str = string.Concat("WHERE RateNameID = ", pRateNameID, " AND ProductTypeID NOT IN (SELECT ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = ", 2, ")");
-				if (Utils.CountRows("SdMonthRates", str) > 0)
+				whereClause = string.Concat("WHERE RateNameID = ", pRateNameID, " AND ProductTypeID NOT IN (SELECT ProductTypeID FROM SdlProductTypes (NOLOCK) WHERE ProductTypeType = ", 2, ")");
+				if (Utils.CountRows("SdMonthRates", whereClause) > 0)
 				{
 					return false;
 				}
@@ -684,9 +684,9 @@ namespace BelraBex
 			{
 				return false;
 			}
-			string str = string.Empty;
-			str = string.Concat("WHERE RateNameID = ", pRateNameID, " AND IsPackage=", DatabaseHandler.SQLBoolean(true));
-			if (Utils.CountRows("SdlRateNames", str) > 0)
+			string whereClause = string.Empty;
+			whereClause = string.Concat("WHERE RateNameID = ", pRateNameID, " AND IsPackage=", DatabaseHandler.SQLBoolean(true));
+			if (Utils.CountRows("SdlRateNames", whereClause) > 0)
 			{
 				return true;
 			}
@@ -943,10 +943,10 @@ namespace BelraBex
 			{
 				try
 				{
-					string str = string.Concat("UPDATE SdlRateNames SET  LinkedRateID=", Utils.SQLSetIdStr(-1), ", LinkedWithRuleID=", Utils.SQLSetIdStr(-1), " WHERE RateNameID=", pRateNameID);
+					string sql = string.Concat("UPDATE SdlRateNames SET  LinkedRateID=", Utils.SQLSetIdStr(-1), ", LinkedWithRuleID=", Utils.SQLSetIdStr(-1), " WHERE RateNameID=", pRateNameID);
 					using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler())
 					{
-						databaseHandler.CreateCommand(str, null);
+						databaseHandler.CreateCommand(sql, null);
 						// The result is true only when a row was updated. The cached rate keeps
 						// its old link values until it is reloaded.
 						unlinked = databaseHandler.ExecuteNonQuery() > 0;
@@ -965,10 +965,10 @@ namespace BelraBex
 		{
 			try
 			{
-				string str = string.Concat("SELECT RateNameID FROM SdlRateNames WITH (NOLOCK) WHERE VenueID=", SdlCache.ActiveVenue.VenueID, " AND (LinkedRateID IS NOT NULL AND LinkedRateID > 0) AND RateNameID=", pRateNameID);
+				string sql = string.Concat("SELECT RateNameID FROM SdlRateNames WITH (NOLOCK) WHERE VenueID=", SdlCache.ActiveVenue.VenueID, " AND (LinkedRateID IS NOT NULL AND LinkedRateID > 0) AND RateNameID=", pRateNameID);
 				using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler())
 				{
-					databaseHandler.CreateCommand(str, null);
+					databaseHandler.CreateCommand(sql, null);
 					using (DbDataReader dataReader = databaseHandler.ExecuteReader())
 					{
 						// True when the rate belongs to the active venue and has a positive
@@ -989,10 +989,10 @@ namespace BelraBex
 			int linkedRateID = -1;
 			try
 			{
-				string str = string.Concat("SELECT LinkedRateID FROM SdlRateNames WITH (NOLOCK) WHERE VenueID=", SdlCache.ActiveVenue.VenueID, " AND (LinkedRateID IS NOT NULL AND LinkedRateID > 0) AND RateNameID=", pRateNameID);
+				string sql = string.Concat("SELECT LinkedRateID FROM SdlRateNames WITH (NOLOCK) WHERE VenueID=", SdlCache.ActiveVenue.VenueID, " AND (LinkedRateID IS NOT NULL AND LinkedRateID > 0) AND RateNameID=", pRateNameID);
 				using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler())
 				{
-					databaseHandler.CreateCommand(str, null);
+					databaseHandler.CreateCommand(sql, null);
 					using (DbDataReader dataReader = databaseHandler.ExecuteReader())
 					{
 						// Returns -1 when the rate has no positive link or belongs to another
@@ -1017,10 +1017,10 @@ namespace BelraBex
 			bool exists = false;
 			try
 			{
-				string str = string.Concat("SELECT COUNT(R.RateNameID) FROM SdlRateNames AS R WITH (NOLOCK) WHERE R.VenueID=", SdlCache.ActiveVenue.VenueID, " AND R.Name=@Name");
+				string sql = string.Concat("SELECT COUNT(R.RateNameID) FROM SdlRateNames AS R WITH (NOLOCK) WHERE R.VenueID=", SdlCache.ActiveVenue.VenueID, " AND R.Name=@Name");
 				using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler())
 				{
-					databaseHandler.CreateCommand(str, null);
+					databaseHandler.CreateCommand(sql, null);
 					databaseHandler.AddParameter("@Name", DbType.String, pName, ParameterDirection.Input);
 					using (IDataReader dataReader = databaseHandler.ExecuteReader())
 					{
@@ -1046,10 +1046,10 @@ namespace BelraBex
 			bool isChargeMonthly = false;
 			try
 			{
-				string str = string.Concat("SELECT IsChargeMonthlyRate FROM SdlRateNames AS R WITH (NOLOCK) WHERE R.VenueID=", SdlCache.ActiveVenue.VenueID, " AND R.RateNameID=@RateNameID");
+				string sql = string.Concat("SELECT IsChargeMonthlyRate FROM SdlRateNames AS R WITH (NOLOCK) WHERE R.VenueID=", SdlCache.ActiveVenue.VenueID, " AND R.RateNameID=@RateNameID");
 				using (IDatabase databaseHandler = DatabaseHandler.GetDatabaseHandler())
 				{
-					databaseHandler.CreateCommand(str, null);
+					databaseHandler.CreateCommand(sql, null);
 					databaseHandler.AddParameter("@RateNameID", DbType.Int32, pRateNameID, ParameterDirection.Input);
 					using (IDataReader dataReader = databaseHandler.ExecuteReader())
 					{

@@ -20,13 +20,13 @@ namespace BelraBex
 		private static string guestDebtorsAllocationsSQL(Enums.totAgeing pAgeing, int pAccountID)
 		{
 			string sub = "";
-			string str = "";
+			string sql = "";
 
 			// The filter is built twice. This first version is for the Balance subquery, where the
 			// unqualified AccountID resolves to the inner SdTransactions.
 			if (pAccountID > 0)
 			{
-				str = " AND AccountID = " + pAccountID + " ";
+				sql = " AND AccountID = " + pAccountID + " ";
 			}
 
 			// Balance is a correlated subquery per (AccountID, ReservationID) group. It sums only
@@ -34,7 +34,7 @@ namespace BelraBex
 			// <= @Date1, while the other builders use < @Date1.
 			sub = "SELECT SUM(Amount) AS Expr1 FROM SdTransactions " +
 					"WHERE Cancel_TransactionID IS NULL " +
-					"AND AccountID IS NOT NULL " + str + " " +
+					"AND AccountID IS NOT NULL " + sql + " " +
 					"AND ReservationID IS NOT NULL AND AccountID=SdTransactions_1.AccountID " +
 					"AND ReservationID=SdTransactions_1.ReservationID " +
 					"AND TransactionID IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(true) + ") AND DateEffective<=@Date1";
@@ -52,7 +52,7 @@ namespace BelraBex
 				// This reassignment must come after sub is complete. The outer query needs the
 				// column qualified with the SdTransactions_1 alias, and sub has already captured
 				// the unqualified form.
-				str = " AND SdTransactions_1.AccountID = " + pAccountID + " ";
+				sql = " AND SdTransactions_1.AccountID = " + pAccountID + " ";
 			}
 
 			// Outer rows are the account/reservation pairs that have at least one allocated,
@@ -72,7 +72,7 @@ namespace BelraBex
 						" AS ReservationIDs,(CASE WHEN SdTransactions_1.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdTransactions_1.AccountID) END) AS ContactInfo " +
 						"FROM SdTransactions AS SdTransactions_1 " +
 						"WHERE (SdTransactions_1.Cancel_TransactionID IS NULL) " +
-						"AND (SdTransactions_1.AccountID IS NOT NULL) " + str + " " +
+						"AND (SdTransactions_1.AccountID IS NOT NULL) " + sql + " " +
 						"AND (SdTransactions_1.ReservationID IS NOT NULL) " +
 						"AND SdTransactions_1.TransactionID IN (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(true) + ") " +
 						"GROUP BY SdTransactions_1.AccountID, SdTransactions_1.ReservationID " +
@@ -86,14 +86,14 @@ namespace BelraBex
 		private static string chargesSQL(Enums.totAgeing pAgeing, int pAccountID)
 		{
 			string sub = "";
-			string str = "";
+			string sql = "";
 
 			if (pAccountID > 0)
 			{
-				str = " AND SdTransactions.AccountID = " + pAccountID + " ";
+				sql = " AND SdTransactions.AccountID = " + pAccountID + " ";
 			}
 
-			sub = "SELECT SdTransactions.AccountID,SdTransactions.ReservationID,SdTransactions.ContactID,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID = SdTransactions.ContactID),(SELECT GroupName FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT DateArrival FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT Comment FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT Remarks FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SUM(Amount)) AS Balance,(SELECT AccountTypeID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID)" + getDebtorInvoicesSQLString("SdTransactions.AccountID", "SdTransactions.ContactID", "SdTransactions.ReservationID") + " AS InvoiceIDs" + getDebtorReservationSQLString("SdTransactions.AccountID", "SdTransactions.ReservationID") + " AS ReservationIDs,(CASE WHEN SdTransactions.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdTransactions.AccountID) END) AS ContactInfo " + "FROM SdTransactions AS SdTransactions WHERE (SdTransactions.Cancel_TransactionID IS NULL) AND SdTransactions.AccountID IS NOT NULL " + str + " AND SdTransactions.ReservationID IS NULL AND DateEffective<@Date1";
+			sub = "SELECT SdTransactions.AccountID,SdTransactions.ReservationID,SdTransactions.ContactID,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID = SdTransactions.ContactID),(SELECT GroupName FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT DateArrival FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT Comment FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT Remarks FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SUM(Amount)) AS Balance,(SELECT AccountTypeID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID)" + getDebtorInvoicesSQLString("SdTransactions.AccountID", "SdTransactions.ContactID", "SdTransactions.ReservationID") + " AS InvoiceIDs" + getDebtorReservationSQLString("SdTransactions.AccountID", "SdTransactions.ReservationID") + " AS ReservationIDs,(CASE WHEN SdTransactions.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdTransactions.AccountID) END) AS ContactInfo " + "FROM SdTransactions AS SdTransactions WHERE (SdTransactions.Cancel_TransactionID IS NULL) AND SdTransactions.AccountID IS NOT NULL " + sql + " AND SdTransactions.ReservationID IS NULL AND DateEffective<@Date1";
 			// Charges are aged on DateEffective, with @Date2 exclusive and @Date1 exclusive. For
 			// example, @Date2 = 1 Mar and @Date1 = 31 Mar keeps dates strictly between them.
 			if (pAgeing != Enums.totAgeing.balance && pAgeing != Enums.totAgeing.days120)
@@ -115,14 +115,14 @@ namespace BelraBex
 		private static string paymentsSQL(Enums.totAgeing pAgeing, int pAccountID)
 		{
 			string sub = "";
-			string str = "";
+			string sql = "";
 
 			if (pAccountID > 0)
 			{
-				str = " AND SdTransactions.AccountID = " + pAccountID + " ";
+				sql = " AND SdTransactions.AccountID = " + pAccountID + " ";
 			}
 
-			sub = "SELECT SdTransactions.AccountID,SdTransactions.ReservationID,SdTransactions.ContactID,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID = SdTransactions.ContactID),(SELECT GroupName FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT DateArrival FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT Comment FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT Remarks FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SUM(Amount)) AS Balance,(SELECT AccountTypeID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID)" + getDebtorInvoicesSQLString("SdTransactions.AccountID", "SdTransactions.ContactID", "SdTransactions.ReservationID") + " AS InvoiceIDs" + getDebtorReservationSQLString("SdTransactions.AccountID", "SdTransactions.ReservationID") + " AS ReservationIDs,(CASE WHEN SdTransactions.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdTransactions.AccountID) END) AS ContactInfo " + "FROM SdTransactions AS SdTransactions WHERE (SdTransactions.Cancel_TransactionID IS NULL) AND SdTransactions.AccountID IS NOT NULL " + str + " AND SdTransactions.ReservationID IS NULL AND BankDate<@Date1";
+			sub = "SELECT SdTransactions.AccountID,SdTransactions.ReservationID,SdTransactions.ContactID,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID = SdTransactions.ContactID),(SELECT GroupName FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT DateArrival FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT Comment FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT Remarks FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SUM(Amount)) AS Balance,(SELECT AccountTypeID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID)" + getDebtorInvoicesSQLString("SdTransactions.AccountID", "SdTransactions.ContactID", "SdTransactions.ReservationID") + " AS InvoiceIDs" + getDebtorReservationSQLString("SdTransactions.AccountID", "SdTransactions.ReservationID") + " AS ReservationIDs,(CASE WHEN SdTransactions.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdTransactions.AccountID) END) AS ContactInfo " + "FROM SdTransactions AS SdTransactions WHERE (SdTransactions.Cancel_TransactionID IS NULL) AND SdTransactions.AccountID IS NOT NULL " + sql + " AND SdTransactions.ReservationID IS NULL AND BankDate<@Date1";
 			if (pAgeing != Enums.totAgeing.balance && pAgeing != Enums.totAgeing.days120)
 			{
 				sub += " AND BankDate>@Date2";
@@ -142,14 +142,14 @@ namespace BelraBex
 		private static string expensesSQL(Enums.totAgeing pAgeing, int pAccountID)
 		{
 			string sub = "";
-			string str = "";
+			string sql = "";
 
 			if (pAccountID > 0)
 			{
-				str = " AND SdTransactions.AccountID = " + pAccountID + " ";
+				sql = " AND SdTransactions.AccountID = " + pAccountID + " ";
 			}
 
-			sub = "SELECT SdTransactions.AccountID,SdTransactions.ReservationID,SdTransactions.ContactID,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID = SdTransactions.ContactID),(SELECT GroupName FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT DateArrival FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT Comment FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT Remarks FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SUM(Amount)) AS Balance,(SELECT AccountTypeID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID)" + getDebtorInvoicesSQLString("SdTransactions.AccountID", "SdTransactions.ContactID", "SdTransactions.ReservationID") + " AS InvoiceIDs" + getDebtorReservationSQLString("SdTransactions.AccountID", "SdTransactions.ReservationID") + " AS ReservationIDs,(CASE WHEN SdTransactions.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdTransactions.AccountID) END) AS ContactInfo " + "FROM SdTransactions AS SdTransactions WHERE (SdTransactions.Cancel_TransactionID IS NULL) AND SdTransactions.AccountID IS NOT NULL " + str + " AND SdTransactions.ReservationID IS NULL AND DateEffective<@Date1";
+			sub = "SELECT SdTransactions.AccountID,SdTransactions.ReservationID,SdTransactions.ContactID,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID = SdTransactions.ContactID),(SELECT GroupName FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT DateArrival FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SELECT Comment FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID),(SELECT Remarks FROM SdReservations WHERE ReservationID = SdTransactions.ReservationID),(SUM(Amount)) AS Balance,(SELECT AccountTypeID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdTransactions.AccountID)" + getDebtorInvoicesSQLString("SdTransactions.AccountID", "SdTransactions.ContactID", "SdTransactions.ReservationID") + " AS InvoiceIDs" + getDebtorReservationSQLString("SdTransactions.AccountID", "SdTransactions.ReservationID") + " AS ReservationIDs,(CASE WHEN SdTransactions.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdTransactions.AccountID) END) AS ContactInfo " + "FROM SdTransactions AS SdTransactions WHERE (SdTransactions.Cancel_TransactionID IS NULL) AND SdTransactions.AccountID IS NOT NULL " + sql + " AND SdTransactions.ReservationID IS NULL AND DateEffective<@Date1";
 			if (pAgeing != Enums.totAgeing.balance && pAgeing != Enums.totAgeing.days120)
 			{
 				sub += " AND DateEffective>@Date2";
@@ -167,7 +167,7 @@ namespace BelraBex
 		/// </summary>
 		private static string allocationsSQL(Enums.totAgeing pAgeing, int pAccountID, int pResID)
 		{
-			string str = "";
+			string sql = "";
 			string accountFilter = "";
 
 			// A pAccountID of zero or less means no single account. Any invoice with an account
@@ -195,16 +195,16 @@ namespace BelraBex
 				accountFilter = accountFilter + " AND SdInvoices.ReservationID = " + pResID + " ";
 			}
 
-			str = "SELECT SdInvoices.AccountID,SdInvoices.ReservationID,SdInvoices.ContactID,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdInvoices.AccountID),(SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID = SdInvoices.ContactID),(SELECT GroupName FROM SdReservations WHERE ReservationID = SdInvoices.ReservationID),(SELECT DateArrival FROM SdReservations WHERE ReservationID = SdInvoices.ReservationID),(SELECT Comment FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdInvoices.AccountID),(SELECT Remarks FROM SdReservations WHERE ReservationID = SdInvoices.ReservationID),(SUM(SxInvoiceTransaction.Amount)) AS Balance,(SELECT AccountTypeID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdInvoices.AccountID)" + getDebtorInvoicesSQLString("SdInvoices.AccountID", "SdInvoices.ContactID", "SdInvoices.ReservationID") + " AS InvoiceIDs" + getDebtorReservationSQLString("SdInvoices.AccountID", "SdInvoices.ReservationID") + " AS ReservationIDs,(CASE WHEN SdInvoices.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdInvoices.AccountID) END) AS ContactInfo " + "FROM SxInvoiceTransaction INNER JOIN SdInvoices ON SxInvoiceTransaction.InvoiceID=SdInvoices.InvoiceID " + "INNER JOIN SdTransactions ON SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID WHERE SdInvoices.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + "" + accountFilter + " AND SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND " + "SxInvoiceTransaction.IsPayment=" + DatabaseHandler.SQLBoolean(true) + " AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ReservationID IS NULL AND BankDate<@Date1";
+			sql = "SELECT SdInvoices.AccountID,SdInvoices.ReservationID,SdInvoices.ContactID,(SELECT Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdInvoices.AccountID),(SELECT ISNULL(Firstname,'') + ' ' + Lastname FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE ContactID = SdInvoices.ContactID),(SELECT GroupName FROM SdReservations WHERE ReservationID = SdInvoices.ReservationID),(SELECT DateArrival FROM SdReservations WHERE ReservationID = SdInvoices.ReservationID),(SELECT Comment FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdInvoices.AccountID),(SELECT Remarks FROM SdReservations WHERE ReservationID = SdInvoices.ReservationID),(SUM(SxInvoiceTransaction.Amount)) AS Balance,(SELECT AccountTypeID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE AccountID = SdInvoices.AccountID)" + getDebtorInvoicesSQLString("SdInvoices.AccountID", "SdInvoices.ContactID", "SdInvoices.ReservationID") + " AS InvoiceIDs" + getDebtorReservationSQLString("SdInvoices.AccountID", "SdInvoices.ReservationID") + " AS ReservationIDs,(CASE WHEN SdInvoices.AccountID IS NOT NULL THEN (SELECT TOP 1 (Firstname + ' ' + Lastname + ' - ' + TelNumberWork + ' / ' + TelNumberCell) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE AccountID = SdInvoices.AccountID) END) AS ContactInfo " + "FROM SxInvoiceTransaction INNER JOIN SdInvoices ON SxInvoiceTransaction.InvoiceID=SdInvoices.InvoiceID " + "INNER JOIN SdTransactions ON SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID WHERE SdInvoices.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + "" + accountFilter + " AND SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND " + "SxInvoiceTransaction.IsPayment=" + DatabaseHandler.SQLBoolean(true) + " AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.ReservationID IS NULL AND BankDate<@Date1";
 			if (pAgeing != Enums.totAgeing.balance && pAgeing != Enums.totAgeing.days120)
 			{
-				str = str + " AND BankDate>@Date2";
+				sql = sql + " AND BankDate>@Date2";
 			}
 			// IsAllocated is unqualified here and resolves to SxInvoiceTransaction, the only
 			// joined table filtered on it in this query.
-			str = str + " AND (SdTransactions.PaymentTypeID IS NOT NULL OR " + "SdTransactions.ExpenseTypeID IS NOT NULL) " + "AND IsAllocated=" + DatabaseHandler.SQLBoolean(true) + " GROUP BY SdInvoices.AccountID, SdInvoices.ReservationID, SdInvoices.ContactID ORDER BY SdInvoices.AccountID, SdInvoices.ReservationID, SdInvoices.ContactID";
+			sql = sql + " AND (SdTransactions.PaymentTypeID IS NOT NULL OR " + "SdTransactions.ExpenseTypeID IS NOT NULL) " + "AND IsAllocated=" + DatabaseHandler.SQLBoolean(true) + " GROUP BY SdInvoices.AccountID, SdInvoices.ReservationID, SdInvoices.ContactID ORDER BY SdInvoices.AccountID, SdInvoices.ReservationID, SdInvoices.ContactID";
 
-			return str;
+			return sql;
 		}
 
 		/// <summary>
@@ -270,7 +270,7 @@ namespace BelraBex
 		/// </summary>
 		public static string GetDebtorAlloctionSQL(bool pDoDates, string pParam1, string pParam2, string pReservationIDField)
 		{
-			string str = "SELECT isnull(SUM(SxInvoiceTransaction.Amount), 0) FROM SxInvoiceTransaction " +
+			string sql = "SELECT isnull(SUM(SxInvoiceTransaction.Amount), 0) FROM SxInvoiceTransaction " +
 						 "INNER JOIN SdInvoices ON SxInvoiceTransaction.InvoiceID=SdInvoices.InvoiceID " +
 						 "INNER JOIN SdTransactions ON SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID WHERE " +
 						 "SdInvoices.AccountID IS NOT NULL AND SdInvoices.AccountID IS NOT NULL " +
@@ -283,16 +283,16 @@ namespace BelraBex
 			// When dates are used, both BankDate bounds are inclusive.
 			if (pDoDates)
 			{
-				str = str + " AND BankDate >= " + pParam1 + " AND BankDate <= " + pParam2;
+				sql = sql + " AND BankDate >= " + pParam1 + " AND BankDate <= " + pParam2;
 			}
 
 			// The conditions repeated from the first part do not change the result. The final
 			// ReservationID IS NULL restricts it to transactions not booked against a reservation.
-			str = str + " AND (SdTransactions.PaymentTypeID IS NOT NULL OR " +
+			sql = sql + " AND (SdTransactions.PaymentTypeID IS NOT NULL OR " +
 						"SdTransactions.ExpenseTypeID IS NOT NULL) " +
 						"AND IsAllocated=" + DatabaseHandler.SQLBoolean(true) + " AND SdInvoices.AccountID IS NOT NULL AND SdInvoices.AccountID IS NOT NULL AND SdInvoices.ReservationID IS NOT NULL AND SdInvoices.ReservationID=" + pReservationIDField + " AND SdInvoices.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND SxInvoiceTransaction.IsPayment=" + DatabaseHandler.SQLBoolean(true) + " AND SdTransactions.ReservationID IS NULL";
 
-			return str;
+			return sql;
 		}
 
 		#endregion /get debtor allocation string

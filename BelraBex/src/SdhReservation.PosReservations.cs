@@ -476,7 +476,7 @@ namespace BelraBex
             // Both texts are prefixed with the contact's name, so the old entry is matched as
             // "First Last request" and replaced in place.
             pOldSpecReq = pContact.Firstname + " " + pContact.Lastname + " " + pOldSpecReq;
-            string str = pContact.Firstname + " " + pContact.Lastname + " " + pContact.Comment;
+            string newSpecReq = pContact.Firstname + " " + pContact.Lastname + " " + pContact.Comment;
             List<bool> boolList = new List<bool>();
             try
             {
@@ -509,12 +509,12 @@ namespace BelraBex
                                 // new line. If the new comment is empty, the remarks are kept as
                                 // they are.
                                 if (string.IsNullOrEmpty(pOldSpecReq) || !sdhReservation.Remarks.Contains(pOldSpecReq))
-                                    pSQL = string.IsNullOrEmpty(pContact.Comment) ? sdhReservation.Remarks : sdhReservation.Remarks + "\r\n" + str;
+                                    pSQL = string.IsNullOrEmpty(pContact.Comment) ? sdhReservation.Remarks : sdhReservation.Remarks + "\r\n" + newSpecReq;
                                 else
-                                    pSQL = sdhReservation.Remarks.Replace(pOldSpecReq, str);
+                                    pSQL = sdhReservation.Remarks.Replace(pOldSpecReq, newSpecReq);
                             }
                             else
-                                pSQL = "\r\n" + str;
+                                pSQL = "\r\n" + newSpecReq;
                             // Trims the CR/LF pair left by an empty starting remark or a trailing
                             // line break.
                             if (pSQL.StartsWith("\r"))
@@ -580,7 +580,7 @@ namespace BelraBex
         public static object GetUnInvoicedCheckedOutResers(bool pDoCount, DateTime pStartDate, bool pInclActiveOut, bool pInclInHouse, bool pInclCheckedOut)
         {
             string commandText = string.Empty;
-            string str = string.Empty;
+            string statusFilter = string.Empty;
             List<Structs.UnInvoicedCheckedOutReservations> checkedOutReservationsList = new List<Structs.UnInvoicedCheckedOutReservations>();
             Structs.UnInvoicedCheckedOutReservations checkedOutReservations = new Structs.UnInvoicedCheckedOutReservations();
             List<int> intList = new List<int>();
@@ -608,41 +608,41 @@ namespace BelraBex
                         // checked-out stays still adds status 3 further down.
                         if (SdlCache.ActiveVenue.AllowCheckOutWithoutInvoice)
                         {
-                            str = str + " AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString() + ")";
+                            statusFilter = statusFilter + " AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString() + ")";
                         }
                         else
                         {
-                            str = str + " AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString();
-                            str = !pInclCheckedOut ? str + ")" : str + " OR ReservationStatusID=" + 3.ToString() + ")";
+                            statusFilter = statusFilter + " AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString();
+                            statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + 3.ToString() + ")";
                         }
                     }
                     else if (SdlCache.ActiveVenue.AllowCheckOutWithoutInvoice)
                     {
-                        str = str + " AND ReservationstatusID=" + 4.ToString();
+                        statusFilter = statusFilter + " AND ReservationstatusID=" + 4.ToString();
                     }
                     else
                     {
-                        str = str + " AND (ReservationstatusID=" + 4.ToString();
-                        str = !pInclCheckedOut ? str + ")" : str + " OR ReservationStatusID=" + 3.ToString() + ")";
+                        statusFilter = statusFilter + " AND (ReservationstatusID=" + 4.ToString();
+                        statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + 3.ToString() + ")";
                     }
                 }
                 else if (pInclInHouse)
                 {
                     if (SdlCache.ActiveVenue.AllowCheckOutWithoutInvoice)
                     {
-                        str = str + " AND ReservationstatusID=" + 2.ToString();
+                        statusFilter = statusFilter + " AND ReservationstatusID=" + 2.ToString();
                     }
                     else
                     {
-                        str = str + " AND (ReservationstatusID=" + 2.ToString();
-                        str = !pInclCheckedOut ? str + ")" : str + " OR ReservationStatusID=" + 3.ToString() + ")";
+                        statusFilter = statusFilter + " AND (ReservationstatusID=" + 2.ToString();
+                        statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + 3.ToString() + ")";
                     }
                 }
                 else if (pInclCheckedOut)
                 {
-                    str = str + " AND ReservationstatusID=" + 3.ToString();
+                    statusFilter = statusFilter + " AND ReservationstatusID=" + 3.ToString();
                 }
-                string filteredSql = commandText + str;
+                string filteredSql = commandText + statusFilter;
                 // The account join can match up to three accounts per reservation, so grouping can
                 // still return several rows for one reservation.
                 string groupedSql = filteredSql + " GROUP BY SdReservations.ReservationID, SdReservations.ProductID, A.Name, C.Firstname, C.Lastname, SdReservations.GroupName, SdReservations.DateArrival, SdReservations.DateDepart, SdReservations.ReservationStatusID, SdReservations.Agent_AccountID ORDER BY SdReservations.ReservationID";

@@ -283,7 +283,7 @@ namespace BelraBex
         {
             int count = 0;
             int prodTypeID = -1;
-            string text = "";
+            string summary = "";
             List<int> loggedTypes = new List<int>();
 
             if (pResers != null && pResers.Count > 0)
@@ -305,17 +305,17 @@ namespace BelraBex
                                 count++;
                         }
 
-                        text += "\n" + count.ToString() + " x " + getName(prodTypeID);
+                        summary += "\n" + count.ToString() + " x " + getName(prodTypeID);
                     }
 
                 }
 
                 // Drops the leading newline added before the first line. This runs only when the
                 // list is non-empty, so the string is never empty here.
-                text = text.Substring(1);
+                summary = summary.Substring(1);
             }
 
-            return text;
+            return summary;
         }
         public static string getPrinter(int prodTypeID)
         {

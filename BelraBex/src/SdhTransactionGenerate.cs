@@ -164,15 +164,15 @@ namespace BelraBex
 
 		public string getConfTerminalID(int pConfResID)
 		{
-			string str;
+			string sql;
 			string confTerminalId = mTerminalID;
 			initStruct();
 			try
 			{
-				str = "SELECT TOP 1 TerminalID FROM SdTransactions (NOLOCK) WHERE ReservationID = " + pConfResID;
+				sql = "SELECT TOP 1 TerminalID FROM SdTransactions (NOLOCK) WHERE ReservationID = " + pConfResID;
 				using (DatabaseInterface.IDatabase database = DatabaseHandler.GetDatabaseHandler())
 				{
-					database.CreateCommand(str);
+					database.CreateCommand(sql);
 					using (DbDataReader reader = database.ExecuteReader())
 					{
 						if (reader.Read())
@@ -1967,12 +1967,12 @@ namespace BelraBex
 
 		private void resetGroupDepositValues(int pMasterResID)
 		{
-			string str = "UPDATE SdReservations SET DepositAmount=@DepositAmount, DepositDate=@DepositDate, DepositPercentage=@DepositPercentage WHERE ReservationID<>" + (object) pMasterResID + " AND Group_ReservationID=" + (object)pMasterResID;
+			string sql = "UPDATE SdReservations SET DepositAmount=@DepositAmount, DepositDate=@DepositDate, DepositPercentage=@DepositPercentage WHERE ReservationID<>" + (object) pMasterResID + " AND Group_ReservationID=" + (object)pMasterResID;
 			try
 			{
 				using (DatabaseInterface.IDatabase database = DatabaseHandler.GetDatabaseHandler())
 				{
-					database.CreateCommand(str);
+					database.CreateCommand(sql);
 					database.AddParameter("@DepositAmount", DbType.Decimal, 0, ParameterDirection.Input);
 					database.AddParameter("@DepositDate", DbType.DateTime, DateTime.Today.Date, ParameterDirection.Input);
 					database.AddParameter("@DepositPercentage", DbType.Double, GarletorCache.ActiveVenue.DepositPercentage, ParameterDirection.Input);

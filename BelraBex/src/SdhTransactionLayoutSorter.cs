@@ -37,12 +37,12 @@ namespace BelraBex
             for (int i = 0; i < pTransactions.Count; i++)
             {
                 row = transTable.NewRow();
-                object obj = pTransactions[i];
+                object boxedTransaction = pTransactions[i];
                 for (int j = 0; j < transInfo.Length; j++)
                 {
                     // Values are copied in as objects, so reference fields such as the lists keep
                     // sharing the same instances with the new structs.
-                    row[j] = transInfo[j].GetValue(obj);
+                    row[j] = transInfo[j].GetValue(boxedTransaction);
                 }
                 transTable.Rows.Add(row);
             }

@@ -594,7 +594,7 @@ namespace BelraBex
             {
                 // The balance subquery sums only uninvoiced transactions while the reservation has
                 // status 4 or 2. For other statuses it yields NULL.
-                string selectSql = "SELECT SdReservations.ReservationID,(SELECT P.Name + ' - ' + P.Description FROM SdlProducts P WHERE P.ProductID=SdReservations.ProductID),CASE WHEN (SdReservations.Agent_AccountID IS NOT NULL AND SdReservations.Agent_AccountID > 0) THEN A.Name + ' (' + C.Firstname + ' ' + C.Lastname + ')'  ELSE  (C.Firstname + ' ' + C.Lastname) END,SdReservations.GroupName,SdReservations.DateArrival,SdReservations.DateDepart,SdReservations.ReservationStatusID,(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.Cancel_TransactionID IS NULL AND T.ReservationID IS NOT NULL AND T.ReservationID=SdReservations.ReservationID AND T.TransactionID NOT IN (SELECT SX.TransactionID FROM SxInvoiceTransaction SX WHERE SX.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + ") AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString() + ")) AS TotalUninvoicedBalance,SdReservations.Agent_AccountID";
+                string selectSql = "SELECT SdReservations.ReservationID,(SELECT P.Name + ' - ' + P.Description FROM SdlProducts P WHERE P.ProductID=SdReservations.ProductID),CASE WHEN (SdReservations.Agent_AccountID IS NOT NULL AND SdReservations.Agent_AccountID > 0) THEN A.Name + ' (' + C.Firstname + ' ' + C.Lastname + ')'  ELSE  (C.Firstname + ' ' + C.Lastname) END,SdReservations.GroupName,SdReservations.DateArrival,SdReservations.DateDepart,SdReservations.ReservationStatusID,(SELECT SUM(T.Amount) FROM SdTransactions T WHERE T.Cancel_TransactionID IS NULL AND T.ReservationID IS NOT NULL AND T.ReservationID=SdReservations.ReservationID AND T.TransactionID NOT IN (SELECT SX.TransactionID FROM SxInvoiceTransaction SX WHERE SX.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + ") AND (ReservationstatusID=" + ((int)Enums.ReservationStatusConsts.ActiveOut).ToString() + " OR ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString() + ")) AS TotalUninvoicedBalance,SdReservations.Agent_AccountID";
                 commandText = selectSql + " FROM SdTransactions INNER JOIN SdReservations ON SdTransactions.ReservationID=SdReservations.ReservationID INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " C ON SdReservations.ContactID=C.ContactID LEFT JOIN " + SdlCache.GetSharedTableName("SdAccounts") + " A ON SdReservations.Agent_AccountID=A.AccountID OR SdReservations.Other_AccountID=A.AccountID OR SdReservations.Agent2_AccountID=A.AccountID WHERE SdTransactions.Cancel_TransactionID IS NULL AND ExpenseTypeID IS NULL AND PaymentTypeID IS NULL AND SdTransactions.ReservationID IS NOT NULL AND NOT EXISTS (SELECT SxInvoiceTransaction.TransactionID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " AND SdTransactions.TransactionID=SxInvoiceTransaction.TransactionID)";
                 // Only departures strictly before the start date's day are kept.
                 if (pStartDate != DateTime.MinValue)
@@ -608,39 +608,39 @@ namespace BelraBex
                         // checked-out stays still adds status 3 further down.
                         if (SdlCache.ActiveVenue.AllowCheckOutWithoutInvoice)
                         {
-                            statusFilter = statusFilter + " AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString() + ")";
+                            statusFilter = statusFilter + " AND (ReservationstatusID=" + ((int)Enums.ReservationStatusConsts.ActiveOut).ToString() + " OR ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString() + ")";
                         }
                         else
                         {
-                            statusFilter = statusFilter + " AND (ReservationstatusID=" + 4.ToString() + " OR ReservationStatusID=" + 2.ToString();
-                            statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + 3.ToString() + ")";
+                            statusFilter = statusFilter + " AND (ReservationstatusID=" + ((int)Enums.ReservationStatusConsts.ActiveOut).ToString() + " OR ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString();
+                            statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.CheckedOut).ToString() + ")";
                         }
                     }
                     else if (SdlCache.ActiveVenue.AllowCheckOutWithoutInvoice)
                     {
-                        statusFilter = statusFilter + " AND ReservationstatusID=" + 4.ToString();
+                        statusFilter = statusFilter + " AND ReservationstatusID=" + ((int)Enums.ReservationStatusConsts.ActiveOut).ToString();
                     }
                     else
                     {
-                        statusFilter = statusFilter + " AND (ReservationstatusID=" + 4.ToString();
-                        statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + 3.ToString() + ")";
+                        statusFilter = statusFilter + " AND (ReservationstatusID=" + ((int)Enums.ReservationStatusConsts.ActiveOut).ToString();
+                        statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.CheckedOut).ToString() + ")";
                     }
                 }
                 else if (pInclInHouse)
                 {
                     if (SdlCache.ActiveVenue.AllowCheckOutWithoutInvoice)
                     {
-                        statusFilter = statusFilter + " AND ReservationstatusID=" + 2.ToString();
+                        statusFilter = statusFilter + " AND ReservationstatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString();
                     }
                     else
                     {
-                        statusFilter = statusFilter + " AND (ReservationstatusID=" + 2.ToString();
-                        statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + 3.ToString() + ")";
+                        statusFilter = statusFilter + " AND (ReservationstatusID=" + ((int)Enums.ReservationStatusConsts.InHouse).ToString();
+                        statusFilter = !pInclCheckedOut ? statusFilter + ")" : statusFilter + " OR ReservationStatusID=" + ((int)Enums.ReservationStatusConsts.CheckedOut).ToString() + ")";
                     }
                 }
                 else if (pInclCheckedOut)
                 {
-                    statusFilter = statusFilter + " AND ReservationstatusID=" + 3.ToString();
+                    statusFilter = statusFilter + " AND ReservationstatusID=" + ((int)Enums.ReservationStatusConsts.CheckedOut).ToString();
                 }
                 string filteredSql = commandText + statusFilter;
                 // The account join can match up to three accounts per reservation, so grouping can

@@ -185,13 +185,13 @@ namespace BelraBex
             {
                 using (IDatabase pDatabaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
-                    pDatabaseHandler.CreateCommand("SELECT Agent_AccountID, ContactID FROM SdReservations WHERE ReservationID = " + pResID.ToString(), (DbTransaction)null);
+                    pDatabaseHandler.CreateCommand("SELECT Agent_AccountID, ContactID FROM SdReservations WHERE ReservationID = " + pResID.ToString(), null);
                     using (DbDataReader dbDataReader = pDatabaseHandler.ExecuteReader())
                     {
                         if (dbDataReader.Read())
                         {
-                            paymentResponsibility.PaymentResponsibilityID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 0);
-                            paymentResponsibility.ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 1);
+                            paymentResponsibility.PaymentResponsibilityID = pDatabaseHandler.SQLGetId(dbDataReader, 0);
+                            paymentResponsibility.ContactID = pDatabaseHandler.SQLGetId(dbDataReader, 1);
                         }
                     }
                 }
@@ -238,16 +238,16 @@ namespace BelraBex
                     List<int> intList = new List<int>();
                     using (IDatabase pDatabaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
-                        pDatabaseHandler.CreateCommand(commandText, (DbTransaction)null);
+                        pDatabaseHandler.CreateCommand(commandText, null);
                         using (DbDataReader dbDataReader = pDatabaseHandler.ExecuteReader())
                         {
                             while (dbDataReader.Read())
                             {
-                                int pID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 0);
+                                int pID = pDatabaseHandler.SQLGetId(dbDataReader, 0);
                                 bool isConference = dbDataReader.GetBoolean(1);
-                                string pDescription = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 2).Trim() + " - " + pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 3).Trim();
-                                DateTime arrival = pDatabaseHandler.SQLGetDateTime((IDataReader)dbDataReader, 4);
-                                DateTime departure = pDatabaseHandler.SQLGetDateTime((IDataReader)dbDataReader, 5);
+                                string pDescription = pDatabaseHandler.SQLGetString(dbDataReader, 2).Trim() + " - " + pDatabaseHandler.SQLGetString(dbDataReader, 3).Trim();
+                                DateTime arrival = pDatabaseHandler.SQLGetDateTime(dbDataReader, 4);
+                                DateTime departure = pDatabaseHandler.SQLGetDateTime(dbDataReader, 5);
                                 // The first row of a reservation builds its account entries. Each
                                 // later row for the same reservation adds just one entry for that
                                 // row's contact.
@@ -260,7 +260,7 @@ namespace BelraBex
                                         // For conferences, the other account (column 7) is listed
                                         // when set. When no other account is set, the main contact
                                         // is listed instead, unless that contact is blocked.
-                                        if (pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7) > 0)
+                                        if (pDatabaseHandler.SQLGetId(dbDataReader, 7) > 0)
                                         {
                                             if (!dbDataReader.GetBoolean(13))
                                             {
@@ -271,9 +271,9 @@ namespace BelraBex
                                                     Room = "Conference",
                                                     Arrival = arrival,
                                                     Departure = departure,
-                                                    ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6),
-                                                    AccountID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7),
-                                                    Name = GarletorAccount.GetName(pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7)).Trim()
+                                                    ContactID = pDatabaseHandler.SQLGetId(dbDataReader, 6),
+                                                    AccountID = pDatabaseHandler.SQLGetId(dbDataReader, 7),
+                                                    Name = GarletorAccount.GetName(pDatabaseHandler.SQLGetId(dbDataReader, 7)).Trim()
                                                 };
                                                 reserTagInfoList.Add(reserTagInfo);
                                             }
@@ -287,16 +287,16 @@ namespace BelraBex
                                                 Room = "Conference",
                                                 Arrival = arrival,
                                                 Departure = departure,
-                                                ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6),
+                                                ContactID = pDatabaseHandler.SQLGetId(dbDataReader, 6),
                                                 AccountID = -1,
                                                 Name = dbDataReader.GetString(11).Trim() + " " + dbDataReader.GetString(12).Trim()
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
-                                        int id = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 8);
+                                        int id = pDatabaseHandler.SQLGetId(dbDataReader, 8);
                                         // The agent is added only when it differs from the other
                                         // account, so one account is not listed twice.
-                                        if (id > 0 && !dbDataReader.GetBoolean(14) && pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7) != id)
+                                        if (id > 0 && !dbDataReader.GetBoolean(14) && pDatabaseHandler.SQLGetId(dbDataReader, 7) != id)
                                         {
                                             reserTagInfo = new SdhReservation.ReserTagInfo()
                                             {
@@ -305,7 +305,7 @@ namespace BelraBex
                                                 Room = "Conference",
                                                 Arrival = arrival,
                                                 Departure = departure,
-                                                ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6),
+                                                ContactID = pDatabaseHandler.SQLGetId(dbDataReader, 6),
                                                 AccountID = id,
                                                 Name = GarletorAccount.GetName(id).Trim()
                                             };
@@ -315,7 +315,7 @@ namespace BelraBex
                                         // either the linked contact or the linked account is not
                                         // POS-blocked. The name prefers the account over the
                                         // contact.
-                                        pDatabaseHandler.CreateCommand("SELECT S.ContactID,S.AccountID FROM SxReservationBillAccounts S WHERE S.ReservationID=" + ((object)SBase.Utils.SQLSetIdParm(pID))?.ToString() + " AND (S.ContactID IN (SELECT ContactID FROM " + SdlCache.GetSharedTableName("SdContacts") + " C WHERE C.ContactID=S.ContactID AND BlockFromPOS=" + DatabaseHandler.SQLBoolean(false) + ") OR S.AccountID IN (SELECT AccountID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " A WHERE A.AccountID=S.AccountID AND BlockPOS=" + DatabaseHandler.SQLBoolean(false) + "))", (DbTransaction)null);
+                                        pDatabaseHandler.CreateCommand("SELECT S.ContactID,S.AccountID FROM SxReservationBillAccounts S WHERE S.ReservationID=" + ((object)SBase.Utils.SQLSetIdParm(pID))?.ToString() + " AND (S.ContactID IN (SELECT ContactID FROM " + SdlCache.GetSharedTableName("SdContacts") + " C WHERE C.ContactID=S.ContactID AND BlockFromPOS=" + DatabaseHandler.SQLBoolean(false) + ") OR S.AccountID IN (SELECT AccountID FROM " + SdlCache.GetSharedTableName("SdAccounts") + " A WHERE A.AccountID=S.AccountID AND BlockPOS=" + DatabaseHandler.SQLBoolean(false) + "))", null);
                                         using (DbDataReader dbDataReader1 = pDatabaseHandler.ExecuteReader())
                                         {
                                             while (dbDataReader1.Read())
@@ -327,8 +327,8 @@ namespace BelraBex
                                                     Room = "Conference",
                                                     Arrival = arrival,
                                                     Departure = departure,
-                                                    ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader1, 0),
-                                                    AccountID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader1, 1)
+                                                    ContactID = pDatabaseHandler.SQLGetId(dbDataReader1, 0),
+                                                    AccountID = pDatabaseHandler.SQLGetId(dbDataReader1, 1)
                                                 };
                                                 if (reserTagInfo.AccountID > 0)
                                                     reserTagInfo.Name = GarletorAccount.GetName(reserTagInfo.AccountID).Trim();
@@ -341,9 +341,9 @@ namespace BelraBex
                                     else
                                     {
                                         SdhReservation.ReserTagInfo reserTagInfo;
-                                        if (pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7) > 0 && !dbDataReader.GetBoolean(13))
+                                        if (pDatabaseHandler.SQLGetId(dbDataReader, 7) > 0 && !dbDataReader.GetBoolean(13))
                                         {
-                                            int id = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7);
+                                            int id = pDatabaseHandler.SQLGetId(dbDataReader, 7);
                                             reserTagInfo = new SdhReservation.ReserTagInfo()
                                             {
                                                 ResID = pID,
@@ -357,9 +357,9 @@ namespace BelraBex
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
-                                        if (pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 8) > 0 && pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7) != pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 8) && !dbDataReader.GetBoolean(14))
+                                        if (pDatabaseHandler.SQLGetId(dbDataReader, 8) > 0 && pDatabaseHandler.SQLGetId(dbDataReader, 7) != pDatabaseHandler.SQLGetId(dbDataReader, 8) && !dbDataReader.GetBoolean(14))
                                         {
-                                            int id = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 8);
+                                            int id = pDatabaseHandler.SQLGetId(dbDataReader, 8);
                                             reserTagInfo = new SdhReservation.ReserTagInfo()
                                             {
                                                 ResID = pID,
@@ -373,10 +373,10 @@ namespace BelraBex
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
-                                        int agent2ID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 9);
+                                        int agent2ID = pDatabaseHandler.SQLGetId(dbDataReader, 9);
                                         // The second agent is skipped when it equals the other
                                         // account or the agent.
-                                        if (agent2ID > 0 && agent2ID != pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 7) && agent2ID != pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 8) && !dbDataReader.GetBoolean(15))
+                                        if (agent2ID > 0 && agent2ID != pDatabaseHandler.SQLGetId(dbDataReader, 7) && agent2ID != pDatabaseHandler.SQLGetId(dbDataReader, 8) && !dbDataReader.GetBoolean(15))
                                         {
                                             reserTagInfo = new SdhReservation.ReserTagInfo()
                                             {
@@ -403,9 +403,9 @@ namespace BelraBex
                                                 Room = pDescription,
                                                 Arrival = arrival,
                                                 Departure = departure,
-                                                ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6),
+                                                ContactID = pDatabaseHandler.SQLGetId(dbDataReader, 6),
                                                 AccountID = -1,
-                                                Name = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 11).Trim() + " " + pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 12).Trim()
+                                                Name = pDatabaseHandler.SQLGetString(dbDataReader, 11).Trim() + " " + pDatabaseHandler.SQLGetString(dbDataReader, 12).Trim()
                                             };
                                             reserTagInfoList.Add(reserTagInfo);
                                         }
@@ -419,14 +419,14 @@ namespace BelraBex
                                     reserTagInfo.Room = pDescription;
                                     reserTagInfo.Arrival = arrival;
                                     reserTagInfo.Departure = departure;
-                                    reserTagInfo.ContactID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6);
+                                    reserTagInfo.ContactID = pDatabaseHandler.SQLGetId(dbDataReader, 6);
                                     reserTagInfo.AccountID = -1;
                                     // For later rows, conferences use the group name (column 10),
                                     // while other stays use the contact's first and last name.
                                     if (isConference)
-                                        reserTagInfo.Name = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 10).Trim();
+                                        reserTagInfo.Name = pDatabaseHandler.SQLGetString(dbDataReader, 10).Trim();
                                     else
-                                        reserTagInfo.Name = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 11).Trim() + " " + pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 12).Trim();
+                                        reserTagInfo.Name = pDatabaseHandler.SQLGetString(dbDataReader, 11).Trim() + " " + pDatabaseHandler.SQLGetString(dbDataReader, 12).Trim();
                                     reserTagInfoList.Add(reserTagInfo);
                                 }
                             }
@@ -484,14 +484,14 @@ namespace BelraBex
                 using (IDatabase pDatabaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                 {
                     // NOLOCK reads may see uncommitted remarks.
-                    pDatabaseHandler.CreateCommand("SELECT ReservationID, Remarks FROM SdReservations (NOLOCK) WHERE ReservationID IN (SELECT ReservationID FROM SxReservationContacts (NOLOCK) WHERE ContactID = " + pContact.ContactID.ToString() + ")", (DbTransaction)null);
+                    pDatabaseHandler.CreateCommand("SELECT ReservationID, Remarks FROM SdReservations (NOLOCK) WHERE ReservationID IN (SELECT ReservationID FROM SxReservationContacts (NOLOCK) WHERE ContactID = " + pContact.ContactID.ToString() + ")", null);
                     using (DbDataReader dbDataReader = pDatabaseHandler.ExecuteReader())
                     {
                         while (dbDataReader.Read())
                         {
                             SdhReservation sdhReservation = new SdhReservation();
-                            sdhReservation.ReservationID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 0);
-                            sdhReservation.Remarks = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 1);
+                            sdhReservation.ReservationID = pDatabaseHandler.SQLGetId(dbDataReader, 0);
+                            sdhReservation.Remarks = pDatabaseHandler.SQLGetString(dbDataReader, 1);
                             sdhReservationList.Add(sdhReservation);
                         }
                     }
@@ -525,8 +525,8 @@ namespace BelraBex
                                 pSQL = pSQL.Substring(0, pSQL.Length - 2);
                             if (pSQL.EndsWith("\r"))
                                 pSQL = pSQL.Substring(0, pSQL.Length - 2);
-                            pDatabaseHandler.CreateCommand("UPDATE SdReservations SET Remarks = @Remarks WHERE ReservationID = " + sdhReservation.ReservationID.ToString(), (DbTransaction)null);
-                            pDatabaseHandler.AddParameter("@Remarks", DbType.String, (object)pSQL, ParameterDirection.Input);
+                            pDatabaseHandler.CreateCommand("UPDATE SdReservations SET Remarks = @Remarks WHERE ReservationID = " + sdhReservation.ReservationID.ToString(), null);
+                            pDatabaseHandler.AddParameter("@Remarks", DbType.String, pSQL, ParameterDirection.Input);
                             // Any update that touched no row counts as a failure. With no linked
                             // reservations, the method returns true.
                             if (pDatabaseHandler.ExecuteNonQuery() <= 0)
@@ -558,10 +558,10 @@ namespace BelraBex
                     // The CASE compares the passed DepositDate. If the passed date is after
                     // arrival, arrival is written; otherwise the passed date is written. Only
                     // the date part of the passed value is sent.
-                    pDatabaseHandler.CreateCommand("UPDATE SdReservations SET DepositDate=(CASE When @DepositDate > DateArrival THEN DateArrival Else @DepositDate END),DepositPercentage=@DepositPercentage,DepositAmount=@DepositAmount,CustomDeposit=" + DatabaseHandler.SQLBoolean(pDepVals.CustomDeposit) + ",DepositDateType=" + pDepVals.DepositDateType.ToString() + ",DepositNoDays=" + pDepVals.DepositNoDays.ToString() + " WHERE ReservationID=" + pDepVals.ReservationID.ToString(), (DbTransaction)null);
-                    pDatabaseHandler.AddParameter("@DepositDate", DbType.DateTime, (object)pDepVals.DepositDate.Date, ParameterDirection.Input);
-                    pDatabaseHandler.AddParameter("@DepositPercentage", DbType.Double, (object)pDepVals.DepositPercentage, ParameterDirection.Input);
-                    pDatabaseHandler.AddParameter("@DepositAmount", DbType.Decimal, (object)pDepVals.DepositAmount, ParameterDirection.Input);
+                    pDatabaseHandler.CreateCommand("UPDATE SdReservations SET DepositDate=(CASE When @DepositDate > DateArrival THEN DateArrival Else @DepositDate END),DepositPercentage=@DepositPercentage,DepositAmount=@DepositAmount,CustomDeposit=" + DatabaseHandler.SQLBoolean(pDepVals.CustomDeposit) + ",DepositDateType=" + pDepVals.DepositDateType.ToString() + ",DepositNoDays=" + pDepVals.DepositNoDays.ToString() + " WHERE ReservationID=" + pDepVals.ReservationID.ToString(), null);
+                    pDatabaseHandler.AddParameter("@DepositDate", DbType.DateTime, pDepVals.DepositDate.Date, ParameterDirection.Input);
+                    pDatabaseHandler.AddParameter("@DepositPercentage", DbType.Double, pDepVals.DepositPercentage, ParameterDirection.Input);
+                    pDatabaseHandler.AddParameter("@DepositAmount", DbType.Decimal, pDepVals.DepositAmount, ParameterDirection.Input);
                     saved = pDatabaseHandler.ExecuteNonQuery() == 1;
                 }
                 return saved;
@@ -650,26 +650,26 @@ namespace BelraBex
                 {
                     using (IDatabase pDatabaseHandler = DatabaseHandler.GetDatabaseHandler(""))
                     {
-                        pDatabaseHandler.CreateCommand(groupedSql, (DbTransaction)null);
+                        pDatabaseHandler.CreateCommand(groupedSql, null);
                         // A timeout of 0 lets the query run without a limit.
                         pDatabaseHandler.SetCommandTimeout(0);
                         if (pStartDate != DateTime.MinValue)
-                            pDatabaseHandler.AddParameter("@Date", DbType.DateTime, (object)pStartDate.Date, ParameterDirection.Input);
+                            pDatabaseHandler.AddParameter("@Date", DbType.DateTime, pStartDate.Date, ParameterDirection.Input);
                         using (DbDataReader dbDataReader = pDatabaseHandler.ExecuteReader())
                         {
                             while (dbDataReader.Read())
                             {
                                 checkedOutReservations = new Structs.UnInvoicedCheckedOutReservations();
-                                checkedOutReservations.Folio = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 0);
-                                checkedOutReservations.Room = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 1);
-                                checkedOutReservations.GuestName = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 2);
-                                checkedOutReservations.GroupName = pDatabaseHandler.SQLGetString((IDataReader)dbDataReader, 3);
-                                checkedOutReservations.ArrivalDate = pDatabaseHandler.SQLGetDateTime((IDataReader)dbDataReader, 4);
-                                checkedOutReservations.DepartureDate = pDatabaseHandler.SQLGetDateTime((IDataReader)dbDataReader, 5);
-                                checkedOutReservations.ReservationStatusID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6);
-                                checkedOutReservations.Amount = pDatabaseHandler.SQLGetDecimal((IDataReader)dbDataReader, 7);
-                                checkedOutReservations.AgentAccountID = pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 8);
-                                checkedOutReservations.ReservationStatus = SdlCache.GetReservationStatus(pDatabaseHandler.SQLGetId((IDataReader)dbDataReader, 6)).Description;
+                                checkedOutReservations.Folio = pDatabaseHandler.SQLGetId(dbDataReader, 0);
+                                checkedOutReservations.Room = pDatabaseHandler.SQLGetString(dbDataReader, 1);
+                                checkedOutReservations.GuestName = pDatabaseHandler.SQLGetString(dbDataReader, 2);
+                                checkedOutReservations.GroupName = pDatabaseHandler.SQLGetString(dbDataReader, 3);
+                                checkedOutReservations.ArrivalDate = pDatabaseHandler.SQLGetDateTime(dbDataReader, 4);
+                                checkedOutReservations.DepartureDate = pDatabaseHandler.SQLGetDateTime(dbDataReader, 5);
+                                checkedOutReservations.ReservationStatusID = pDatabaseHandler.SQLGetId(dbDataReader, 6);
+                                checkedOutReservations.Amount = pDatabaseHandler.SQLGetDecimal(dbDataReader, 7);
+                                checkedOutReservations.AgentAccountID = pDatabaseHandler.SQLGetId(dbDataReader, 8);
+                                checkedOutReservations.ReservationStatus = SdlCache.GetReservationStatus(pDatabaseHandler.SQLGetId(dbDataReader, 6)).Description;
                                 // Only the first row per reservation is kept. When checkout
                                 // without an invoice is allowed, reservations whose uninvoiced
                                 // balance is zero are dropped.
@@ -705,7 +705,7 @@ namespace BelraBex
                 {
                     // Incrementing inside the UPDATE avoids a separate read, so concurrent sends
                     // each add one.
-                    pDatabaseHandler.CreateCommand("UPDATE SdReservations SET CorrespondenceSentTotal = (CorrespondenceSentTotal + 1) WHERE ReservationID=" + pResID.ToString(), (DbTransaction)null);
+                    pDatabaseHandler.CreateCommand("UPDATE SdReservations SET CorrespondenceSentTotal = (CorrespondenceSentTotal + 1) WHERE ReservationID=" + pResID.ToString(), null);
                     updated = pDatabaseHandler.ExecuteNonQuery() == 1;
                 }
                 return updated;

@@ -2067,7 +2067,7 @@ namespace BelraBex
 									SdhProduct mp = SdhProducts.GetProduct(rp.MasterProductID);
 									if (mp.IsBulkProduct == true)
 									{
-										TmpCostPrice += SdhProduct.GetProductLastPrice(rp.MasterProductID) * rLink / (mp.MeasurementTypeID == (int)Enums.MeasurementTypes.Volume ? new decimal(1000) / rp.SalesQuantity : new decimal(1000000) / rp.SalesQuantity);
+										TmpCostPrice += SdhProduct.GetProductLastPrice(rp.MasterProductID) * rLink / (mp.MeasurementTypeID == (int)Enums.MeasurementTypes.Volume ? 1000M / rp.SalesQuantity : 1000000M / rp.SalesQuantity);
 									}
 									else
 									{

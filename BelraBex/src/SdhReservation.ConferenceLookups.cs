@@ -431,7 +431,7 @@ namespace BelraBex
         public static decimal CalcChargesOnConference(int confID)
         {
             object value;
-            decimal val = new decimal();
+            decimal val = 0M;
             // Zero or negative IDs return 0 without querying the database.
             if (confID <= 0)
                 return 0;

@@ -474,7 +474,7 @@ namespace BelraBex
             // deposit.
             transactions = SdhTransaction.GetProFormaTransactions(-1, r, transactions, ba, -1, DateTime.MinValue);
 
-            decimal t = new decimal();
+            decimal t = 0M;
             if (transactions != null)
             {
                 for (int i = 0; i < transactions.Count; i++)

@@ -327,8 +327,8 @@ namespace BelraBex
 				int count = trans.Count;
 				for (int tranIndex = 0; tranIndex < count; ++tranIndex)
 				{
-					Decimal pNewAmount = new Decimal();
-					Decimal pTaxAmount = new Decimal();
+					Decimal pNewAmount = 0M;
+					Decimal pTaxAmount = 0M;
 					List<SdhTransaction> sdhTransactionList = SdhTransaction.GenerateLevyTrans(trans[tranIndex], ref pNewAmount, ref pTaxAmount);
 					trans[tranIndex].Amount = pNewAmount;
 					trans[tranIndex].Tax1 = pTaxAmount;
@@ -895,7 +895,7 @@ namespace BelraBex
 				if (mCustomRate == null || mCustomRate.CustomRateID != pCustomRateID)
 					mCustomRate = new SdhCustomRate(pCustomRateID);
 				RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, mCustomRate);
-				if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal())
+				if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M)
 				{
 					if (mCustomRate.RateType == (int)Enums.RateTypeConsts.perUnit)
 						addTran(true, rateAmount.Adult, (short)1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, mCustomRate.IsPackage, false);
@@ -918,11 +918,11 @@ namespace BelraBex
 						if (pAdults > 0)
 							addTran(false, extraProduct.Unit, (short)pAdults, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, mCustomRate.IsPackage, false);
 						if (pChild1 > (short)0)
-							addTran(false, extraProduct.ChildrenAmount > new Decimal() ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild1, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, mCustomRate.IsPackage, false);
+							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild1, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, mCustomRate.IsPackage, false);
 						if (pChild2 > (short)0)
-							addTran(false, extraProduct.ChildrenAmount > new Decimal() ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild2, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, mCustomRate.IsPackage, false);
+							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild2, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, mCustomRate.IsPackage, false);
 						if (pChild3 > (short)0)
-							addTran(false, extraProduct.ChildrenAmount > new Decimal() ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild3, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, mCustomRate.IsPackage, false);
+							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild3, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, mCustomRate.IsPackage, false);
 					}
 				}
 				return mChargeTransactions;
@@ -963,7 +963,7 @@ namespace BelraBex
 									if (!mIsChargeMonthlyRate || effectiveDate.Day <= 1)
 									{
 										RateAmmountValuesStruct rateAmount = SdhRateNames.IsPackageInclusive(pRateNameID) ?  getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, rateIndex, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[rateIndex]);
-										if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
+										if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M))
 											break;
 										if (mMonthRates.mRateVals[rateIndex].mRateType == (int)Enums.RateTypeConsts.perUnit)
 										{
@@ -989,7 +989,7 @@ namespace BelraBex
 							{
 								productID = mMonthRates.mRateVals[index].mProductID;
 								RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
-								if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal())
+								if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M)
 								{
 									if (mMonthRates.mRateVals[index].mRateType == (int)Enums.RateTypeConsts.perUnit)
 										addTran(false, rateAmount.Adult, (short)1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, false, null);
@@ -1010,7 +1010,7 @@ namespace BelraBex
 							{
 								productID = mMonthRates.mRateVals[index].mProductID;
 								RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
-								if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal())
+								if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M)
 								{
 									short quantity = (short)mMonthRates.mRateVals[index].mQuantity[effectiveDate.Day - 1];
 									if (quantity > (short)0)
@@ -1041,7 +1041,7 @@ namespace BelraBex
 							if (mMonthRates.mRateVals[index].mProductTypeID != productTypeId || mIsChargeMonthlyRate && effectiveDate.Day > 1)
 								continue;
 							RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
-							if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
+							if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M))
 								break;
 							if (mMonthRates.mRateVals[index].mRateType == (int)Enums.RateTypeConsts.perUnit)
 							{
@@ -1061,7 +1061,7 @@ namespace BelraBex
 						if (SdhProducts.IsTypeNonAccommodation(productTypeId) && mMonthRates.mRateVals[index].mProductID > 0 && mMonthRates.mRateVals[index].mProductID == productID)
 						{
 							RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals[index]);
-							if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
+							if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M))
 								break;
 							if (mMonthRates.mRateVals[index].mRateType == (int)Enums.RateTypeConsts.perUnit)
 							{
@@ -1112,7 +1112,7 @@ namespace BelraBex
 				if (mCustomRate == null || mCustomRate.CustomRateID != pCustomRateID)
 					mCustomRate = new SdhCustomRate(pCustomRateID);
 				RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, mCustomRate);
-				if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal())
+				if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M)
 				{
 					if (mCustomRate.RateType == (int)Enums.RateTypeConsts.perUnit)
 						addTran(true, rateAmount.Adult, (short)1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, pReservationID, mCustomRate.IsPackage, false);
@@ -1137,11 +1137,11 @@ namespace BelraBex
 						if (pAdults > 0)
 							addTran(false, extraProduct.Unit, (short)pAdults, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, mCustomRate.IsPackage, false);
 						if (pChild1 > (short)0)
-							addTran(false, extraProduct.ChildrenAmount > new Decimal() ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild1, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, mCustomRate.IsPackage, false);
+							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild1, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, mCustomRate.IsPackage, false);
 						if (pChild2 > (short)0)
-							addTran(false, extraProduct.ChildrenAmount > new Decimal() ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild2, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, mCustomRate.IsPackage, false);
+							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild2, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, mCustomRate.IsPackage, false);
 						if (pChild3 > (short)0)
-							addTran(false, extraProduct.ChildrenAmount > new Decimal() ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild3, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, mCustomRate.IsPackage, false);
+							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild3, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, mCustomRate.IsPackage, false);
 					}
 				}
 			}
@@ -1190,7 +1190,7 @@ namespace BelraBex
 										if (!mIsChargeMonthlyRate || effectiveDate.Day <= 1)
 										{
 											RateAmmountValuesStruct rateAmount = pIsPackageInclusive ? getRateAmount(pAdults, effectiveDate, mMonthRates.mRateVals, rateIndex, productTypeId, pChild1, pChild2, pChild3, counter) : getRateAmount(pAdults, effectiveDate, rateVal);
-											if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
+											if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M))
 												break;
 											if (rateVal.mRateType == (int)Enums.RateTypeConsts.perUnit)
 											{
@@ -1266,7 +1266,7 @@ namespace BelraBex
 							if (mRateVal.mProductTypeID == productTypeId && (!mIsChargeMonthlyRate || effectiveDate.Day <= 1))
 							{
 								RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mRateVal);
-								if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= new Decimal()))
+								if (!(rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M))
 									break;
 								if (mRateVal.mRateType == (int)Enums.RateTypeConsts.perUnit)
 								{
@@ -1312,10 +1312,10 @@ namespace BelraBex
 			SdhCustomRate pRateInfo)
 		{
 			RateAmmountValuesStruct rateAmount = default(RateAmmountValuesStruct);
-			rateAmount.Adult = new Decimal();
-			rateAmount.Child1 = new Decimal();
-			rateAmount.Child2 = new Decimal();
-			rateAmount.Child3 = new Decimal();
+			rateAmount.Adult = 0M;
+			rateAmount.Child1 = 0M;
+			rateAmount.Child2 = 0M;
+			rateAmount.Child3 = 0M;
 			if (pRateInfo.RateType == (int)Enums.RateTypeConsts.Sliding)
 			{
 				switch (pAdults)
@@ -1361,9 +1361,9 @@ namespace BelraBex
 			else if (pRateInfo.RateType == (int)Enums.RateTypeConsts.perUnit)
 			{
 				rateAmount.Adult = pRateInfo.Unit;
-				rateAmount.Child1 = new Decimal();
-				rateAmount.Child2 = new Decimal();
-				rateAmount.Child3 = new Decimal();
+				rateAmount.Child1 = 0M;
+				rateAmount.Child2 = 0M;
+				rateAmount.Child3 = 0M;
 			}
 			return rateAmount;
 		}
@@ -1374,10 +1374,10 @@ namespace BelraBex
 			SdhMonthRates.kRateVals pRateInfo)
 		{
 			RateAmmountValuesStruct rateAmount = default(RateAmmountValuesStruct);
-			rateAmount.Adult = new Decimal();
-			rateAmount.Child1 = new Decimal();
-			rateAmount.Child2 = new Decimal();
-			rateAmount.Child3 = new Decimal();
+			rateAmount.Adult = 0M;
+			rateAmount.Child1 = 0M;
+			rateAmount.Child2 = 0M;
+			rateAmount.Child3 = 0M;
 			int index = pEffectiveDate.Day - 1;
 			if (pRateInfo.mRateType == (int)Enums.RateTypeConsts.Sliding)
 			{
@@ -1424,9 +1424,9 @@ namespace BelraBex
 			else if (pRateInfo.mRateType == (int)Enums.RateTypeConsts.perUnit)
 			{
 				rateAmount.Adult = pRateInfo.mUnit[index];
-				rateAmount.Child1 = new Decimal();
-				rateAmount.Child2 = new Decimal();
-				rateAmount.Child3 = new Decimal();
+				rateAmount.Child1 = 0M;
+				rateAmount.Child2 = 0M;
+				rateAmount.Child3 = 0M;
 			}
 			return rateAmount;
 		}
@@ -1443,10 +1443,10 @@ namespace BelraBex
 			int pDayIdxOfBooking)
 		{
 			RateAmmountValuesStruct rateAmount = default(RateAmmountValuesStruct);
-			rateAmount.Adult = new Decimal();
-			rateAmount.Child1 = new Decimal();
-			rateAmount.Child2 = new Decimal();
-			rateAmount.Child3 = new Decimal();
+			rateAmount.Adult = 0M;
+			rateAmount.Child1 = 0M;
+			rateAmount.Child2 = 0M;
+			rateAmount.Child3 = 0M;
 			int dayIndex = pEffectiveDate.Day - 1;
 			bool isFirstDay = pDayIdxOfBooking < 1;
 			for (int rateIndex = 0; rateIndex < pRateValues.Count; ++rateIndex)
@@ -1600,7 +1600,7 @@ namespace BelraBex
 			List<SdhTransaction> levyTransactions = new List<SdhTransaction>();
 			SdhTransaction sdhTransaction;
 			bool pIsLongStay = false;
-			Decimal inclusiveLevy = new Decimal();
+			Decimal inclusiveLevy = 0M;
 			bool inclusiveLevyTaxed = false;
 			if (pLevies != null && pLevies.Count > 0)
 			{
@@ -1678,7 +1678,7 @@ namespace BelraBex
 											}
 										}
 										else
-											amount = new Decimal();
+											amount = 0M;
 										continue;
 									case 3:
 										break;
@@ -1731,9 +1731,9 @@ namespace BelraBex
 						netAccomAmount = newAccomAmount - (includedTax + includedLevy);
 					}
 					else
-						netAccomAmount = newAccomAmount - newAccomAmount * Convert.ToDecimal(taxPercentage + inclusiveLevy) / Convert.ToDecimal(taxPercentage + inclusiveLevy + new Decimal(100));
+						netAccomAmount = newAccomAmount - newAccomAmount * Convert.ToDecimal(taxPercentage + inclusiveLevy) / Convert.ToDecimal(taxPercentage + inclusiveLevy + 100M);
 					if (taxInfoList != null && taxInfoList.Count > 0)
-						pNewAccomAmount = netAccomAmount + netAccomAmount / new Decimal(100) * Convert.ToDecimal(taxInfoList[0].mPercentage);
+						pNewAccomAmount = netAccomAmount + netAccomAmount / 100M * Convert.ToDecimal(taxInfoList[0].mPercentage);
 					else
 						pNewAccomAmount = netAccomAmount;
 					for (int index = 0; index < pLevies.Count; ++index)
@@ -1809,7 +1809,7 @@ namespace BelraBex
 			if (pProductID <= 0)
 				return;
 			int newTaxID = -1;
-			Decimal taxAmount = new Decimal();
+			Decimal taxAmount = 0M;
 			double newTaxPerc = 0.0;
 			bool pIsLongStay = false;
 			if (mLevyTrans != null)
@@ -1880,7 +1880,7 @@ namespace BelraBex
 
 		public ReservationDepositValues UpdateReservationDeposit(ref SdhReservation pRes, int pActiveUserID)
 		{
-			Decimal rateAmount = new Decimal();
+			Decimal rateAmount = 0M;
 			if (!pRes.IsConference && pRes.GroupReservationFolio > 0 && pRes.ChargeMaster && pRes.ReservationID != pRes.GroupReservationFolio)
 			{
 				pRes = new SdhReservation(pRes.GroupReservationFolio);
@@ -2037,7 +2037,7 @@ namespace BelraBex
 		public static Decimal GetGroupRateAmount(int pReservationID)
 		{
 			string sql;
-			Decimal groupRateAmount = new Decimal();
+			Decimal groupRateAmount = 0M;
 			try
 			{
 				sql = "SELECT CASE WHEN(SdReservations.ReservationID=SdReservations.Group_ReservationID AND SdReservations.Group_ReservationID IS NOT NULL AND SdReservations.ChargeMaster = " +
@@ -2070,7 +2070,7 @@ namespace BelraBex
 		{
 			mTrans = null;
 			int pCounter = 0;
-			Decimal rateAmount = new Decimal();
+			Decimal rateAmount = 0M;
 			SdhTransaction sdhTransaction = new SdhTransaction(Enums.TransactionTypes.Income);
 			if (pRes == null)
 				return rateAmount;

@@ -2418,11 +2418,10 @@ namespace BelraBex
                                   (pAccID <= 0 && pContactID > 0 ? " AND ContactID=" + pContactID.ToString() : "");
             try
             {
-                var cmdText = cmdStrResersion;
                 using (DatabaseHandlers.DatabaseInterface.IDatabase db = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
 
-                    db.CreateCommand(cmdText, null);
+                    db.CreateCommand(cmdStrResersion, null);
                     using (DbDataReader dr = db.ExecuteReader())
                     {
                         if (dr != null && dr.HasRows)

@@ -755,10 +755,9 @@ namespace BelraBex
                 return pTrans;
             }
 
-            int resID = pRes.ReservationID;
             // Conferences are checked with the last argument false, so the existence test differs
             // for conference reservations.
-            if (AccomChargeExist(resID, SqlDateTime.MinValue.Value, pRes.IsConference == false))
+            if (AccomChargeExist(pRes.ReservationID, SqlDateTime.MinValue.Value, pRes.IsConference == false))
             {
                 return pTrans;
             }

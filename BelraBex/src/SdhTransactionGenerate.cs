@@ -321,8 +321,8 @@ namespace BelraBex
 			{
 				for (int index = 0; index < trans.Count; ++index)
 				{
-					trans[index].Tax1 = trans[index].Tax1 * (Decimal)trans[index].Quantity;
-					trans[index].Amount = trans[index].Amount * (Decimal)trans[index].Quantity;
+					trans[index].Tax1 = trans[index].Tax1 * trans[index].Quantity;
+					trans[index].Amount = trans[index].Amount * trans[index].Quantity;
 				}
 				int count = trans.Count;
 				for (int tranIndex = 0; tranIndex < count; ++tranIndex)
@@ -467,8 +467,8 @@ namespace BelraBex
 			{
 				for (int index = 0; index < allTrans.Count; ++index)
 				{
-					allTrans[index].Tax1 = allTrans[index].Tax1 * (Decimal)allTrans[index].Quantity;
-					allTrans[index].Amount = allTrans[index].Amount * (Decimal)allTrans[index].Quantity;
+					allTrans[index].Tax1 = allTrans[index].Tax1 * allTrans[index].Quantity;
+					allTrans[index].Amount = allTrans[index].Amount * allTrans[index].Quantity;
 				}
 				if (pMasterRes.OtherAccID > 0)
 				{
@@ -608,8 +608,8 @@ namespace BelraBex
 					{
 						if (!string.IsNullOrEmpty(mTerminalID))
 							transCollection[index].TerminalID = mTerminalID;
-						transCollection[index].Tax1 = transCollection[index].Tax1 * (Decimal)transCollection[index].Quantity;
-						transCollection[index].Amount = transCollection[index].Amount * (Decimal)transCollection[index].Quantity;
+						transCollection[index].Tax1 = transCollection[index].Tax1 * transCollection[index].Quantity;
+						transCollection[index].Amount = transCollection[index].Amount * transCollection[index].Quantity;
 						transCollection[index].Create(pChargeInfo.ChargeTo_AccountID, pChargeInfo.ChargeTo_ReservationID,
 							pChargeInfo.Original_ReservationID, transCollection[index].ProductID, transCollection[index].PaymentTypeID,
 							false, false, false, false, pActiveUserID);
@@ -1933,7 +1933,7 @@ namespace BelraBex
 					{
 						if (includeToDeposit(pRes.IsConference, mTrans[j]))
 						{
-							rateAmount += mTrans[j].Amount * (Decimal)mTrans[j].Quantity;
+							rateAmount += mTrans[j].Amount * mTrans[j].Quantity;
 						}
 					}
 					if (GarletorCache.ActiveVenue.DepositLessComm)
@@ -2129,7 +2129,7 @@ namespace BelraBex
 				for (int i = 0; i < mTrans.Count; i++)
 				{
 					if (!pDeposit || includeToDeposit(pRes.IsConference, mTrans[i]))
-						rateAmount = rateAmount + mTrans[i].Amount * (Decimal) mTrans[i].Quantity;
+						rateAmount = rateAmount + mTrans[i].Amount * mTrans[i].Quantity;
 				}
 				if (pDeposit && GarletorCache.ActiveVenue.DepositLessComm)
 				{

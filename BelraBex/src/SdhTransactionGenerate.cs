@@ -903,11 +903,11 @@ namespace BelraBex
 					{
 						if (pAdults > 0)
 							addTran(true, rateAmount.Adult, (short)pAdults, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild1 > (short)0)
+						if (pChild1 > 0)
 							addTran(true, rateAmount.Child1, pChild1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild2 > (short)0)
+						if (pChild2 > 0)
 							addTran(true, rateAmount.Child2, pChild2, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild3 > (short)0)
+						if (pChild3 > 0)
 							addTran(true, rateAmount.Child3, pChild3, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, mCustomRate.IsPackage, false);
 					}
 				}
@@ -917,11 +917,11 @@ namespace BelraBex
 					{
 						if (pAdults > 0)
 							addTran(false, extraProduct.Unit, (short)pAdults, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild1 > (short)0)
+						if (pChild1 > 0)
 							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild1, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild2 > (short)0)
+						if (pChild2 > 0)
 							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild2, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild3 > (short)0)
+						if (pChild3 > 0)
 							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild3, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, mCustomRate.IsPackage, false);
 					}
 				}
@@ -972,11 +972,11 @@ namespace BelraBex
 										}
 										if (pAdults > 0)
 											addTran(true, rateAmount.Adult, (short)pAdults, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, false, null);
-										if (pChild1 > (short)0)
+										if (pChild1 > 0)
 											addTran(true, rateAmount.Child1, pChild1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, false, null);
-										if (pChild2 > (short)0)
+										if (pChild2 > 0)
 											addTran(true, rateAmount.Child2, pChild2, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, false, null);
-										if (pChild3 > (short)0)
+										if (pChild3 > 0)
 											addTran(true, rateAmount.Child3, pChild3, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, false, null);
 										break;
 									}
@@ -997,11 +997,11 @@ namespace BelraBex
 									{
 										if (pAdults > 0)
 											addTran(false, rateAmount.Adult, (short)pAdults, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, -1, false, null);
-										if (pChild1 > (short)0)
+										if (pChild1 > 0)
 											addTran(false, rateAmount.Child1, pChild1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, -1, false, null);
-										if (pChild2 > (short)0)
+										if (pChild2 > 0)
 											addTran(false, rateAmount.Child2, pChild2, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, -1, false, null);
-										if (pChild3 > (short)0)
+										if (pChild3 > 0)
 											addTran(false, rateAmount.Child3, pChild3, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, -1, false, null);
 									}
 								}
@@ -1013,7 +1013,7 @@ namespace BelraBex
 								if (rateAmount.Adult + rateAmount.Child1 + rateAmount.Child2 + rateAmount.Child3 >= 0M)
 								{
 									short quantity = (short)mMonthRates.mRateVals[index].mQuantity[effectiveDate.Day - 1];
-									if (quantity > (short)0)
+									if (quantity > 0)
 									{
 										if (mMonthRates.mRateVals[index].mRateType == (int)Enums.RateTypeConsts.perUnit)
 											addTran(false, rateAmount.Adult, quantity, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, -1, false, null);
@@ -1021,11 +1021,11 @@ namespace BelraBex
 										{
 											if (pAdults * (int)quantity > 0)
 												addTran(false, rateAmount.Adult, (short)(pAdults * (int)quantity), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, -1, false, tranPaxNumbers);
-											if (pChild1 * quantity > (short)0)
+											if (pChild1 * quantity > 0)
 												addTran(false, rateAmount.Child1, (short)((int)pChild1 * (int)quantity), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, -1, false, tranPaxNumbers);
-											if (pChild2 * quantity > (short)0)
+											if (pChild2 * quantity > 0)
 												addTran(false, rateAmount.Child2, (short)((int)pChild2 * (int)quantity), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, -1, false, tranPaxNumbers);
-											if (pChild3 * quantity > (short)0)
+											if (pChild3 * quantity > 0)
 												addTran(false, rateAmount.Child3, (short)((int)pChild3 * (int)quantity), productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, -1, false, tranPaxNumbers);
 										}
 									}
@@ -1050,11 +1050,11 @@ namespace BelraBex
 							}
 							if (pAdults > 0)
 								addTran(true, rateAmount.Adult, (short)pAdults, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, false, null);
-							if (pChild1 > (short)0)
+							if (pChild1 > 0)
 								addTran(true, rateAmount.Child1, pChild1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, false, null);
-							if (pChild2 > (short)0)
+							if (pChild2 > 0)
 								addTran(true, rateAmount.Child2, pChild2, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, false, null);
-							if (pChild3 > (short)0)
+							if (pChild3 > 0)
 								addTran(true, rateAmount.Child3, pChild3, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, false, null);
 							break;
 						}
@@ -1070,11 +1070,11 @@ namespace BelraBex
 							}
 							if (pAdults > 0)
 								addTran(false, rateAmount.Adult, (short)pAdults, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, -1, pIsFromCasualSaleWizard, null);
-							if (pChild1 > (short)0)
+							if (pChild1 > 0)
 								addTran(false, rateAmount.Child1, pChild1, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, -1, pIsFromCasualSaleWizard, null);
-							if (pChild2 > (short)0)
+							if (pChild2 > 0)
 								addTran(false, rateAmount.Child2, pChild2, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, -1, pIsFromCasualSaleWizard, null);
-							if (pChild3 > (short)0)
+							if (pChild3 > 0)
 								addTran(false, rateAmount.Child3, pChild3, productID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, -1, pIsFromCasualSaleWizard, null);
 							break;
 						}
@@ -1120,11 +1120,11 @@ namespace BelraBex
 					{
 						if (pAdults > 0)
 							addTran(true, rateAmount.Adult, (short)pAdults, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild1 > (short)0)
+						if (pChild1 > 0)
 							addTran(true, rateAmount.Child1, pChild1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild2 > (short)0)
+						if (pChild2 > 0)
 							addTran(true, rateAmount.Child2, pChild2, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild3 > (short)0)
+						if (pChild3 > 0)
 							addTran(true, rateAmount.Child3, pChild3, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, mCustomRate.IsPackage, false);
 					}
 				}
@@ -1136,11 +1136,11 @@ namespace BelraBex
 						checkMealCategoryChargeOnArrival(pProductID, extraProduct.ProductID, pRateNameID, ref effectiveDate);
 						if (pAdults > 0)
 							addTran(false, extraProduct.Unit, (short)pAdults, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild1 > (short)0)
+						if (pChild1 > 0)
 							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild1, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild2 > (short)0)
+						if (pChild2 > 0)
 							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild2, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, mCustomRate.IsPackage, false);
-						if (pChild3 > (short)0)
+						if (pChild3 > 0)
 							addTran(false, extraProduct.ChildrenAmount > 0M ? extraProduct.ChildrenAmount : extraProduct.Unit, pChild3, extraProduct.ProductID, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, mCustomRate.IsPackage, false);
 					}
 				}
@@ -1199,11 +1199,11 @@ namespace BelraBex
 											}
 											if (pAdults > 0)
 												addTran(true, rateAmount.Adult, (short)pAdults, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, false, null);
-											if (pChild1 > (short)0)
+											if (pChild1 > 0)
 												addTran(true, rateAmount.Child1, pChild1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, false, null);
-											if (pChild2 > (short)0)
+											if (pChild2 > 0)
 												addTran(true, rateAmount.Child2, pChild2, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, false, null);
-											if (pChild3 > (short)0)
+											if (pChild3 > 0)
 												addTran(true, rateAmount.Child3, pChild3, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, false, null);
 											break;
 										}
@@ -1225,11 +1225,11 @@ namespace BelraBex
 										{
 											if (pAdults > 0)
 												addTran(false, rateAmount.Adult, (short)pAdults, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, -1, false, null);
-											if (pChild1 > (short)0)
+											if (pChild1 > 0)
 												addTran(false, rateAmount.Child1, pChild1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, -1, false, null);
-											if (pChild2 > (short)0)
+											if (pChild2 > 0)
 												addTran(false, rateAmount.Child2, pChild2, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, -1, false, null);
-											if (pChild3 > (short)0)
+											if (pChild3 > 0)
 												addTran(false, rateAmount.Child3, pChild3, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, -1, false, null);
 										}
 									}
@@ -1241,7 +1241,7 @@ namespace BelraBex
 									{
 										RateAmmountValuesStruct rateAmount = getRateAmount(pAdults, effectiveDate, mRateVal);
 										short qty = (short)mRateVal.mQuantity[effectiveDate.Day - 1];
-										if (qty > (short)0)
+										if (qty > 0)
 										{
 											if (mRateVal.mRateType == (int)Enums.RateTypeConsts.perUnit)
 												addTran(false, rateAmount.Adult, qty, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Unit, -1, false, null);
@@ -1249,11 +1249,11 @@ namespace BelraBex
 											{
 												if (pAdults * (int)qty > 0)
 													addTran(false, rateAmount.Adult, (short)(pAdults * (int)qty), productId, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, -1, false, tranPaxNumbers);
-												if (pChild1 * qty > (short)0)
+												if (pChild1 * qty > 0)
 													addTran(false, rateAmount.Child1, (short)((int)pChild1 * (int)qty), productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, -1, false, tranPaxNumbers);
-												if (pChild2 * qty > (short)0)
+												if (pChild2 * qty > 0)
 													addTran(false, rateAmount.Child2, (short)((int)pChild2 * (int)qty), productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, -1, false, tranPaxNumbers);
-												if (pChild3 * qty > (short)0)
+												if (pChild3 * qty > 0)
 													addTran(false, rateAmount.Child3, (short)((int)pChild3 * (int)qty), productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, -1, false, tranPaxNumbers);
 											}
 										}
@@ -1275,11 +1275,11 @@ namespace BelraBex
 								}
 								if (pAdults > 0)
 									addTran(true, rateAmount.Adult, (short)pAdults, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, pReservationID, false, null);
-								if (pChild1 > (short)0)
+								if (pChild1 > 0)
 									addTran(true, rateAmount.Child1, pChild1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, pReservationID, false, null);
-								if (pChild2 > (short)0)
+								if (pChild2 > 0)
 									addTran(true, rateAmount.Child2, pChild2, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, pReservationID, false, null);
-								if (pChild3 > (short)0)
+								if (pChild3 > 0)
 									addTran(true, rateAmount.Child3, pChild3, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, pReservationID, false, null);
 								break;
 							}
@@ -1294,11 +1294,11 @@ namespace BelraBex
 							}
 							if (pAdults > 0)
 								addTran(false, rateAmount.Adult, (short)pAdults, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Adults, -1, pIsFromCasualSaleWizard, null);
-							if (pChild1 > (short)0)
+							if (pChild1 > 0)
 								addTran(false, rateAmount.Child1, pChild1, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child1, -1, pIsFromCasualSaleWizard, null);
-							if (pChild2 > (short)0)
+							if (pChild2 > 0)
 								addTran(false, rateAmount.Child2, pChild2, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child2, -1, pIsFromCasualSaleWizard, null);
-							if (pChild3 > (short)0)
+							if (pChild3 > 0)
 								addTran(false, rateAmount.Child3, pChild3, productId, pRateNameID, effectiveDate, Enums.GuestTypes.Child3, -1, pIsFromCasualSaleWizard, null);
 							break;
 						}
@@ -1459,8 +1459,8 @@ namespace BelraBex
 						quantity = (short)pRateValues[rateIndex].mQuantity[dayIndex];
 						if (quantity != (short)0 && !isFirstDay)
 							continue;
-						if (quantity <= (short)0)
-							quantity = (short)1;
+						if (quantity <= 0)
+							quantity = 1;
 					}
 					switch (pRateValues[rateIndex].mRateType)
 					{
@@ -1518,30 +1518,30 @@ namespace BelraBex
 				{
 					rateAmount.Adult = rateAmount.Adult / pAdults;
 				}
-				if (pChild1 > (short)0)
+				if (pChild1 > 0)
 				{
 					rateAmount.Child1 = rateAmount.Child1 / (int)pChild1;
 				}
-				if (pChild2 > (short)0)
+				if (pChild2 > 0)
 				{
 					rateAmount.Child2 = rateAmount.Child2 / (int)pChild2;
 				}
-				if (pChild3 > (short)0)
+				if (pChild3 > 0)
 				{
 					rateAmount.Child3 = rateAmount.Child3 / (int)pChild3;
 				}
 			}
 			else
 			{
-				if (pChild1 > (short)0)
+				if (pChild1 > 0)
 				{
 					rateAmount.Adult += rateAmount.Child1;
 				}
-				if(pChild2 > (short) 0)
+				if(pChild2 > 0)
 				{
 					rateAmount.Adult += rateAmount.Child2;
 				}
-				if(pChild3 > (short) 0)
+				if(pChild3 > 0)
 				{
 					rateAmount.Adult += rateAmount.Child3;
 				}

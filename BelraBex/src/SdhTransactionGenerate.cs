@@ -1465,47 +1465,47 @@ namespace BelraBex
 					switch (pRateValues[rateIndex].mRateType)
 					{
 						case (int)Enums.RateTypeConsts.perUnit:
-							rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -1 : 1) * (pRateValues[rateIndex].mUnit[dayIndex] * (Decimal)quantity);
+							rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -1 : 1) * (pRateValues[rateIndex].mUnit[dayIndex] * quantity);
 							continue;
 						case (int)Enums.RateTypeConsts.perPerson:
-							rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdultpp[dayIndex] * (Decimal)quantity);
-							rateAmount.Child1 += (Decimal)(rateIndex != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[rateIndex].mChild1pp[dayIndex] * (Decimal)quantity);
-							rateAmount.Child2 += (Decimal)(rateIndex != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[rateIndex].mChild2pp[dayIndex] * (Decimal)quantity);
-							rateAmount.Child3 += (Decimal)(rateIndex != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[rateIndex].mChild3pp[dayIndex] * (Decimal)quantity);
+							rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdultpp[dayIndex] * quantity);
+							rateAmount.Child1 += (Decimal)(rateIndex != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[rateIndex].mChild1pp[dayIndex] * quantity);
+							rateAmount.Child2 += (Decimal)(rateIndex != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[rateIndex].mChild2pp[dayIndex] * quantity);
+							rateAmount.Child3 += (Decimal)(rateIndex != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[rateIndex].mChild3pp[dayIndex] * quantity);
 							continue;
 						case (int)Enums.RateTypeConsts.Sliding:
 							switch (pAdults)
 							{
 								case 1:
-									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult1[dayIndex] * (Decimal)quantity);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult1[dayIndex] * quantity);
 									break;
 								case 2:
-									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult2[dayIndex] * (Decimal)quantity);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult2[dayIndex] * quantity);
 									break;
 								case 3:
-									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult3[dayIndex] * (Decimal)quantity);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult3[dayIndex] * quantity);
 									break;
 								case 4:
-									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult4[dayIndex] * (Decimal)quantity);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult4[dayIndex] * quantity);
 									break;
 								case 5:
-									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult5[dayIndex] * (Decimal)quantity);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult5[dayIndex] * quantity);
 									break;
 								case 6:
-									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult6[dayIndex] * (Decimal)quantity);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult6[dayIndex] * quantity);
 									break;
 								case 7:
-									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult7[dayIndex] * (Decimal)quantity);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult7[dayIndex] * quantity);
 									break;
 								case 8:
-									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult8[dayIndex] * (Decimal)quantity);
+									rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult8[dayIndex] * quantity);
 									break;
 							}
 							if (pAdults >= 9)
-								rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult9p[dayIndex] * (Decimal)quantity);
-							rateAmount.Child1 += (Decimal)(rateIndex != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[rateIndex].mChild1[dayIndex] * (Decimal)quantity);
-							rateAmount.Child2 += (Decimal)(rateIndex != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[rateIndex].mChild2[dayIndex] * (Decimal)quantity);
-							rateAmount.Child3 += (Decimal)(rateIndex != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[rateIndex].mChild3[dayIndex] * (Decimal)quantity);
+								rateAmount.Adult += (Decimal)(rateIndex != pIndex ? -pAdults : pAdults) * (pRateValues[rateIndex].mAdult9p[dayIndex] * quantity);
+							rateAmount.Child1 += (Decimal)(rateIndex != pIndex ? -(int)pChild1 : (int)pChild1) * (pRateValues[rateIndex].mChild1[dayIndex] * quantity);
+							rateAmount.Child2 += (Decimal)(rateIndex != pIndex ? -(int)pChild2 : (int)pChild2) * (pRateValues[rateIndex].mChild2[dayIndex] * quantity);
+							rateAmount.Child3 += (Decimal)(rateIndex != pIndex ? -(int)pChild3 : (int)pChild3) * (pRateValues[rateIndex].mChild3[dayIndex] * quantity);
 							continue;
 						default:
 							continue;

@@ -132,15 +132,15 @@ namespace BelraBex
 					{
 						if (reader.Read())
 						{
-							chargeInfo.ChargeTo_AccountID = (int)database.SQLGetId(reader, 0);
-							chargeInfo.ProductID = (int)database.SQLGetId(reader, 1);
-							chargeInfo.RateNameID = (int)database.SQLGetId(reader, 2);
+							chargeInfo.ChargeTo_AccountID = database.SQLGetId(reader, 0);
+							chargeInfo.ProductID = database.SQLGetId(reader, 1);
+							chargeInfo.RateNameID = database.SQLGetId(reader, 2);
 							chargeInfo.Adults = reader.GetInt16(3);
 							chargeInfo.Child1 = reader.GetInt16(4);
 							chargeInfo.Child2 = reader.GetInt16(5);
 							chargeInfo.Child3 = reader.GetInt16(6);
-							chargeInfo.ConfResID = (int)database.SQLGetId(reader, 7);
-							chargeInfo.CustomRateID = (int)database.SQLGetId(reader, 8);
+							chargeInfo.ConfResID = database.SQLGetId(reader, 7);
+							chargeInfo.CustomRateID = database.SQLGetId(reader, 8);
 							chargeInfo.DateArrival = reader.GetDateTime(9);
 							chargeInfo.DateDeparture = reader.GetDateTime(10);
 							chargeInfo.IsConfRoom = reader.GetBoolean(11);
@@ -2163,19 +2163,19 @@ namespace BelraBex
 						while (reader.Read())
 						{
 							reserInfo = new ReserInfo();
-							reserInfo.ProductID = (int)database.SQLGetId(reader, 0);
-							reserInfo.RateNameID = (int)database.SQLGetId(reader, 1);
+							reserInfo.ProductID = database.SQLGetId(reader, 0);
+							reserInfo.RateNameID = database.SQLGetId(reader, 1);
 							reserInfo.Adults = reader.GetInt16(2);
 							reserInfo.Child1 = reader.GetInt16(3);
 							reserInfo.Child2 = reader.GetInt16(4);
 							reserInfo.Child3 = reader.GetInt16(5);
-							reserInfo.ConfResID = (int)database.SQLGetId(reader, 6);
-							reserInfo.CustomRateID = (int)database.SQLGetId(reader, 7);
+							reserInfo.ConfResID = database.SQLGetId(reader, 6);
+							reserInfo.CustomRateID = database.SQLGetId(reader, 7);
 							reserInfo.DateArrival = reader.GetDateTime(8);
 							reserInfo.DateDeparture = reader.GetDateTime(9);
 							reserInfo.IsConfRoom = reader.GetBoolean(10);
-							reserInfo.ReservationID = (int)database.SQLGetId(reader, 11);
-							reserInfo.AgentID = (int)database.SQLGetId(reader, 12);
+							reserInfo.ReservationID = database.SQLGetId(reader, 11);
+							reserInfo.AgentID = database.SQLGetId(reader, 12);
 							reserInfo.Is24Hours = reader.GetBoolean(13);
 							reserInfo.IsConference = reader.GetBoolean(14);
 							reserInfo.IsTempStorage = reader.GetBoolean(15);

@@ -5,7 +5,7 @@ using SBase;
 namespace BelraBex
 {
     /// <summary>
-    /// The value helpers that SdhInvoice, SdhReservation.ReadyForCheckInOut, SdlVenueInfo.3 and BookmarkClass call on the values
+    /// The value helpers that SdhInvoice, SdhReservation.ReadyForCheckInOut, SdlVenueInfo.SettingUpdates and BookmarkClass call on the values
     /// themselves (mComments.SQLString(true), mVenueID.SQLSetIdStr(), amount.CurrenceyFormat(symbol), token.GetArray()): the same
     /// SQL text as SBase.Utils and DatabaseHandler give, and amounts as SdhCurrencies.GetAltCurr writes them.
     /// </summary>

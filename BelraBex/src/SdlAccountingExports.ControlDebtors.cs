@@ -17,7 +17,7 @@ namespace BelraBex
         /// </summary>
         public static bool Debtors(int pExportID, ref List<JObject> pObjList, out string pMessage)
         {
-            string string_ = pMessage = string.Empty;
+            string webResponse = pMessage = string.Empty;
             JObject jObject = new JObject();
             pObjList = new List<JObject>();
 
@@ -26,18 +26,18 @@ namespace BelraBex
             // returned ID is used below.
             if (SdlCache.ActiveVenue.PastelCustomerCatGuest <= 0 && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.QuickBooksOnline)
             {
-                string_ = string.Empty;
+                webResponse = string.Empty;
                 jObject = new JObject();
                 jObject["ID"] = SdlCache.ActiveVenue.PastelCustomerCatGuest;
                 jObject["Description"] = "Guest";
-                if (!getWebResponse("CustomerCategory/Save", jObject, ref string_, pExportID, true))
+                if (!getWebResponse("CustomerCategory/Save", jObject, ref webResponse, pExportID, true))
                 {
-                    pMessage = string_;
+                    pMessage = webResponse;
                     return false;
                 }
                 else
                 {
-                    jObject = Newtonsoft.Json.Linq.JObject.Parse(string_);
+                    jObject = Newtonsoft.Json.Linq.JObject.Parse(webResponse);
                     // The new ID is stored and persisted right away, so a later failure in this
                     // method does not cause the category to be created again on the next export.
                     SdlCache.ActiveVenue.PastelCustomerCatGuest = (int)jObject["ID"];
@@ -84,18 +84,18 @@ namespace BelraBex
             {
                 if (SdlCache.ActiveVenue.PastelCatDeposit <= 0)
                 {
-                    string_ = string.Empty;
+                    webResponse = string.Empty;
                     jObject = new JObject();
                     jObject["ID"] = SdlCache.ActiveVenue.PastelCatDeposit;
                     jObject["Description"] = "Deposit";
-                    if (!getWebResponse("CustomerCategory/Save", jObject, ref string_, pExportID, true))
+                    if (!getWebResponse("CustomerCategory/Save", jObject, ref webResponse, pExportID, true))
                     {
-                        pMessage = string_;
+                        pMessage = webResponse;
                         return false;
                     }
                     else
                     {
-                        jObject = Newtonsoft.Json.Linq.JObject.Parse(string_);
+                        jObject = Newtonsoft.Json.Linq.JObject.Parse(webResponse);
                         SdlCache.ActiveVenue.PastelCatDeposit = (int)jObject["ID"];
                         saveVenueDetail();
                     }
@@ -136,17 +136,17 @@ namespace BelraBex
             {
                 foreach (JObject pItem in pObjList)
                 {
-                    string_ = string.Empty;
+                    webResponse = string.Empty;
                     // Items are saved in list order, guest before deposit. A failure stops the
                     // loop, so later items are not sent.
-                    if (!getWebResponse("Customer/Save", pItem, ref string_, pExportID, true))
+                    if (!getWebResponse("Customer/Save", pItem, ref webResponse, pExportID, true))
                     {
-                        pMessage = string_;
+                        pMessage = webResponse;
                         return false;
                     }
                     else
                     {
-                        jObject = Newtonsoft.Json.Linq.JObject.Parse(string_);
+                        jObject = Newtonsoft.Json.Linq.JObject.Parse(webResponse);
                         // Checks run in order and the first matching flag wins, so an item marked
                         // both GuestControl and DepositControl only updates PastelGuestControlID.
                         if ((bool)pItem["GuestControl"])

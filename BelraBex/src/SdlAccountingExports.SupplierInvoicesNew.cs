@@ -129,8 +129,8 @@ namespace BelraBex
             if (SdlCache.ActiveVenue.PastelExludeSuppliersGRVs)
                 return true;
 
-            JObject o = new JObject();
-            JObject qq = new JObject();
+            JObject line = new JObject();
+            JObject invoice = new JObject();
 
             pObjList = new List<JObject>();
 
@@ -189,33 +189,33 @@ namespace BelraBex
                 {
                     if (!SdlDB.ListIsNullOrEmpty(pReportData.GRVInvoices[i].Details))
                     {
-                        qq = new JObject();
-                        qq["OrderNumber"] = pReportData.GRVInvoices[i].Reference;
-                        qq["Date"] = pReportData.GRVInvoices[i].InvoiceDate;
+                        invoice = new JObject();
+                        invoice["OrderNumber"] = pReportData.GRVInvoices[i].Reference;
+                        invoice["Date"] = pReportData.GRVInvoices[i].InvoiceDate;
                         // The due date and reference are copied from the fields above so the
                         // invoice is due on its own date.
-                        qq["DueDate"] = qq["Date"];
-                        qq["Reference"] = qq["OrderNumber"];
-                        qq["InvoiceNumber"] = pReportData.GRVInvoices[i].OrderNumber;
-                        qq["SupplierId"] = getSupplierInternalID(pReportData.GRVInvoices[i].SupplierID, pReportData.GRVInvoices[i].AccID);
+                        invoice["DueDate"] = invoice["Date"];
+                        invoice["Reference"] = invoice["OrderNumber"];
+                        invoice["InvoiceNumber"] = pReportData.GRVInvoices[i].OrderNumber;
+                        invoice["SupplierId"] = getSupplierInternalID(pReportData.GRVInvoices[i].SupplierID, pReportData.GRVInvoices[i].AccID);
 
-                        qq["SupplierGuid"] = getInternalGUID("AccountID", Convert.ToString(pReportData.GRVInvoices[i].AccID), true);
+                        invoice["SupplierGuid"] = getInternalGUID("AccountID", Convert.ToString(pReportData.GRVInvoices[i].AccID), true);
 
-                        qq["SupplierName"] = pReportData.GRVInvoices[i].SupplierName;
-                        qq["AccountNumber"] = pReportData.GRVInvoices[i].SupplierCode;
+                        invoice["SupplierName"] = pReportData.GRVInvoices[i].SupplierName;
+                        invoice["AccountNumber"] = pReportData.GRVInvoices[i].SupplierCode;
                         // A non-empty supplier code replaces the supplier name in the payload.
-                        if (!string.IsNullOrEmpty(qq["AccountNumber"].ToString()))
-                            qq["SupplierName"] = qq["AccountNumber"];
-                        qq["DeliveryFee"] = pReportData.GRVInvoices[i].DeliveryFee;
-                        qq["Discount"] = pReportData.GRVInvoices[i].Discount;
+                        if (!string.IsNullOrEmpty(invoice["AccountNumber"].ToString()))
+                            invoice["SupplierName"] = invoice["AccountNumber"];
+                        invoice["DeliveryFee"] = pReportData.GRVInvoices[i].DeliveryFee;
+                        invoice["Discount"] = pReportData.GRVInvoices[i].Discount;
 
                         // A previously exported order returns its stored ID here. A non-zero ID is
                         // sent so the save targets that invoice, and 0 is sent for a new one.
                         int transid = getSageID(pReportData.GRVInvoices[i].Reference, "OrderNumber");
-                        qq["ID"] = transid > 0 ? transid : 0;
-                        qq["InternalGuid"] = getInternalGuid(pReportData.GRVInvoices[i].Reference, "OrderNumber");
-                        qq["Inclusive"] = true;
-                        JArray ja = new JArray();
+                        invoice["ID"] = transid > 0 ? transid : 0;
+                        invoice["InternalGuid"] = getInternalGuid(pReportData.GRVInvoices[i].Reference, "OrderNumber");
+                        invoice["Inclusive"] = true;
+                        JArray lines = new JArray();
 
                         for (int j = 0; j < pReportData.GRVInvoices[i].Details.Count; j++)
                         {
@@ -247,40 +247,40 @@ namespace BelraBex
                             Excl = System.Math.Round(Excl, 2, MidpointRounding.AwayFromZero);
 
                             //Add line 
-                            o = new JObject();
-                            o["LineType"] = 1;
-                            o["Description"] = pmap[0].GLAccountDescription;
+                            line = new JObject();
+                            line["LineType"] = 1;
+                            line["Description"] = pmap[0].GLAccountDescription;
                             // Each line is posted as one unit, with the whole amount as the unit
                             // price.
-                            o["Quantity"] = 1;
-                            o["SelectionId"] = pmap[0].Pastel_InternalID;
-                            o["SelectionGuid"] = pmap[0].InternalGuid;
-                            o["GLAccount"] = pmap[0].GLAccount;
-                            o["Total"] = Inc;
-                            o["UnitPriceInclusive"] = o["Total"];
-                            o["Exclusive"] = Excl;
-                            o["UnitPriceExclusive"] = o["Exclusive"];
-                            o["Tax"] = Inc - Excl;
+                            line["Quantity"] = 1;
+                            line["SelectionId"] = pmap[0].Pastel_InternalID;
+                            line["SelectionGuid"] = pmap[0].InternalGuid;
+                            line["GLAccount"] = pmap[0].GLAccount;
+                            line["Total"] = Inc;
+                            line["UnitPriceInclusive"] = line["Total"];
+                            line["Exclusive"] = Excl;
+                            line["UnitPriceExclusive"] = line["Exclusive"];
+                            line["Tax"] = Inc - Excl;
 
                             // Every line starts as zero-rated and only takes the supplier tax
                             // settings when its tax is positive. A zero or negative tax amount
                             // keeps the "NONE" code.
-                            o["TaxPercentageNonDivided"] = 0;
-                            o["TaxPercentage"] = 0;
-                            o["TaxTypeId"] = SdlCache.ActiveVenue.PastelZeroTaxItemID;
-                            o["TaxTypeCode"] = "NONE";
-                            o["TaxID"] = -1;
+                            line["TaxPercentageNonDivided"] = 0;
+                            line["TaxPercentage"] = 0;
+                            line["TaxTypeId"] = SdlCache.ActiveVenue.PastelZeroTaxItemID;
+                            line["TaxTypeCode"] = "NONE";
+                            line["TaxID"] = -1;
 
-                            if ((decimal)o["Tax"] > 0)
+                            if ((decimal)line["Tax"] > 0)
                             {
-                                o["TaxPercentageNonDivided"] = pReportData.GRVInvoices[i].Details[j].TaxPercentage;
-                                o["TaxPercentage"] = pReportData.GRVInvoices[i].Details[j].TaxPercentage / 100;
-                                o["TaxID"] = SdlCache.ActiveVenue.PastelSupplierTaxID;
-                                o["TaxTypeId"] = getTaxTypeID(getSupplierTaxTypeID(), Convert.ToDouble(o["TaxPercentageNonDivided"]));
-                                o["TaxTypeCode"] = SdlCache.ActiveVenue.PastelPurchasesTaxItemCode;
+                                line["TaxPercentageNonDivided"] = pReportData.GRVInvoices[i].Details[j].TaxPercentage;
+                                line["TaxPercentage"] = pReportData.GRVInvoices[i].Details[j].TaxPercentage / 100;
+                                line["TaxID"] = SdlCache.ActiveVenue.PastelSupplierTaxID;
+                                line["TaxTypeId"] = getTaxTypeID(getSupplierTaxTypeID(), Convert.ToDouble(line["TaxPercentageNonDivided"]));
+                                line["TaxTypeCode"] = SdlCache.ActiveVenue.PastelPurchasesTaxItemCode;
                             }
 
-                            ja.Add(o);
+                            lines.Add(line);
                         }
 
 
@@ -292,38 +292,38 @@ namespace BelraBex
                             decimal tax = System.Math.Round(pReportData.GRVInvoices[i].DeliveryFeeTax, 2, MidpointRounding.AwayFromZero);
 
                             //Add line 
-                            o = new JObject();
-                            o["LineType"] = 1;
-                            o["Description"] = SdlCache.ActiveVenue.PastelDeliveryDescription;
-                            o["Quantity"] = 1;
-                            o["SelectionId"] = SdlCache.ActiveVenue.PastelDeliveryID;
-                            o["SelectionGuid"] = SdlCache.ActiveVenue.PastelDeliveryGuid;
-                            o["GLAccount"] = SdlCache.ActiveVenue.PastelDeliveryCode;
-                            o["Total"] = DeliveryFee;
-                            o["UnitPriceInclusive"] = o["Total"];
-                            o["Exclusive"] = DeliveryFee - tax;
-                            o["UnitPriceExclusive"] = o["Exclusive"];
-                            o["Tax"] = tax;
+                            line = new JObject();
+                            line["LineType"] = 1;
+                            line["Description"] = SdlCache.ActiveVenue.PastelDeliveryDescription;
+                            line["Quantity"] = 1;
+                            line["SelectionId"] = SdlCache.ActiveVenue.PastelDeliveryID;
+                            line["SelectionGuid"] = SdlCache.ActiveVenue.PastelDeliveryGuid;
+                            line["GLAccount"] = SdlCache.ActiveVenue.PastelDeliveryCode;
+                            line["Total"] = DeliveryFee;
+                            line["UnitPriceInclusive"] = line["Total"];
+                            line["Exclusive"] = DeliveryFee - tax;
+                            line["UnitPriceExclusive"] = line["Exclusive"];
+                            line["Tax"] = tax;
 
-                            o["TaxPercentageNonDivided"] = 0;
-                            o["TaxPercentage"] = 0;
-                            o["TaxTypeId"] = SdlCache.ActiveVenue.PastelZeroTaxItemID;
-                            o["TaxTypeCode"] = "NONE";
-                            o["TaxID"] = -1;
-                            if ((decimal)o["Tax"] > 0)
+                            line["TaxPercentageNonDivided"] = 0;
+                            line["TaxPercentage"] = 0;
+                            line["TaxTypeId"] = SdlCache.ActiveVenue.PastelZeroTaxItemID;
+                            line["TaxTypeCode"] = "NONE";
+                            line["TaxID"] = -1;
+                            if ((decimal)line["Tax"] > 0)
                             {
                                 // The delivery tax rate is derived from the amounts rather than
                                 // stored. For example, tax of 1.50 on a fee of 11.50 gives the
                                 // rate passed to the tax-type lookup.
                                 double perc = SdhTransaction.calcTaxPercentage(tax, DeliveryFee);
-                                o["TaxPercentageNonDivided"] = perc;
-                                o["TaxPercentage"] = perc / 100;
-                                o["TaxID"] = SdlCache.ActiveVenue.PastelSupplierTaxID;
-                                o["TaxTypeId"] = getTaxTypeID(getSupplierTaxTypeID(), Convert.ToDouble(o["TaxPercentageNonDivided"]));
-                                o["TaxTypeCode"] = SdlCache.ActiveVenue.PastelPurchasesTaxItemCode;
+                                line["TaxPercentageNonDivided"] = perc;
+                                line["TaxPercentage"] = perc / 100;
+                                line["TaxID"] = SdlCache.ActiveVenue.PastelSupplierTaxID;
+                                line["TaxTypeId"] = getTaxTypeID(getSupplierTaxTypeID(), Convert.ToDouble(line["TaxPercentageNonDivided"]));
+                                line["TaxTypeCode"] = SdlCache.ActiveVenue.PastelPurchasesTaxItemCode;
                             }
 
-                            ja.Add(o);
+                            lines.Add(line);
                         }
 
                         // A discount that rounds to 0.00 adds no line. Any other value, including
@@ -339,55 +339,55 @@ namespace BelraBex
                             decimal taxD = tot - exc;
 
                             //Add line 
-                            o = new JObject();
-                            o["LineType"] = 1;
-                            o["Description"] = SdlCache.ActiveVenue.PastelSupDiscDescription;
-                            o["Quantity"] = 1;
-                            o["SelectionId"] = SdlCache.ActiveVenue.PastelSupDiscID;
-                            o["SelectionGuid"] = SdlCache.ActiveVenue.PastelSupDiscGuid;
-                            o["GLAccount"] = SdlCache.ActiveVenue.PastelSupDiscCode;
-                            o["Total"] = tot;
-                            o["UnitPriceInclusive"] = o["Total"];
+                            line = new JObject();
+                            line["LineType"] = 1;
+                            line["Description"] = SdlCache.ActiveVenue.PastelSupDiscDescription;
+                            line["Quantity"] = 1;
+                            line["SelectionId"] = SdlCache.ActiveVenue.PastelSupDiscID;
+                            line["SelectionGuid"] = SdlCache.ActiveVenue.PastelSupDiscGuid;
+                            line["GLAccount"] = SdlCache.ActiveVenue.PastelSupDiscCode;
+                            line["Total"] = tot;
+                            line["UnitPriceInclusive"] = line["Total"];
 
-                            o["Exclusive"] = exc;
-                            o["UnitPriceExclusive"] = o["Exclusive"];
-                            o["Tax"] = taxD;
-                            o["TaxID"] = -1;
-                            o["TaxPercentageNonDivided"] = 0;
-                            o["TaxPercentage"] = 0;
+                            line["Exclusive"] = exc;
+                            line["UnitPriceExclusive"] = line["Exclusive"];
+                            line["Tax"] = taxD;
+                            line["TaxID"] = -1;
+                            line["TaxPercentageNonDivided"] = 0;
+                            line["TaxPercentage"] = 0;
 
-                            o["TaxTypeId"] = SdlCache.ActiveVenue.PastelZeroTaxItemID;
-                            o["TaxTypeCode"] = "NONE";
+                            line["TaxTypeId"] = SdlCache.ActiveVenue.PastelZeroTaxItemID;
+                            line["TaxTypeCode"] = "NONE";
                             // The check is for any non-zero value rather than a positive one, so a
                             // negative discount still carries the supplier tax type.
-                            if ((decimal)o["Tax"] != 0)
+                            if ((decimal)line["Tax"] != 0)
                             {
-                                o["TaxPercentageNonDivided"] = perc;
-                                o["TaxPercentage"] = perc / 100;
-                                o["TaxID"] = SdlCache.ActiveVenue.PastelSupplierTaxID;
-                                o["TaxTypeId"] = getTaxTypeID(getSupplierTaxTypeID(), Convert.ToDouble(o["TaxPercentageNonDivided"]));
-                                o["TaxTypeCode"] = SdlCache.ActiveVenue.PastelPurchasesTaxItemCode;
+                                line["TaxPercentageNonDivided"] = perc;
+                                line["TaxPercentage"] = perc / 100;
+                                line["TaxID"] = SdlCache.ActiveVenue.PastelSupplierTaxID;
+                                line["TaxTypeId"] = getTaxTypeID(getSupplierTaxTypeID(), Convert.ToDouble(line["TaxPercentageNonDivided"]));
+                                line["TaxTypeCode"] = SdlCache.ActiveVenue.PastelPurchasesTaxItemCode;
                             }
 
 
-                            ja.Add(o);
+                            lines.Add(line);
                         }
-                        qq["Lines"] = ja;
+                        invoice["Lines"] = lines;
 
 
-                        pObjList.Add(qq);
+                        pObjList.Add(invoice);
                     }
                 }
                 // Simply builds the objects but never posts them. Invoices are saved one at a
                 // time, so a failure partway leaves the earlier ones saved and linked.
                 if (pDoPost && (SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Simply))
                 {
-                    foreach (var obj in pObjList)
+                    foreach (var invoiceData in pObjList)
                     {
                         string result = "";
                         // The payload goes through fixSageQTYBug before saving, and the raw
                         // response is returned as the message on failure.
-                        if (!getWebResponse("SupplierInvoice/Save", fixSageQTYBug(obj), ref result, pData.ExportID, false))
+                        if (!getWebResponse("SupplierInvoice/Save", fixSageQTYBug(invoiceData), ref result, pData.ExportID, false))
                         {
                             pMessage = result;
                             return false;
@@ -396,12 +396,12 @@ namespace BelraBex
                         // The response must hold a numeric "ID". That ID is stored as
                         // Pastel_InternalID against the order number, so later exports find it
                         // through getSageID.
-                        qq = JObject.Parse(result);
+                        invoice = JObject.Parse(result);
 
                         SdlAccountingExports.AddLinkStruct theStruct = initStruct();
                         theStruct.UpdateFieldName = "Pastel_InternalID";
-                        theStruct.Pastel_InternalID = (int)qq["ID"];
-                        theStruct.OrderNumber = obj["OrderNumber"].ToString();
+                        theStruct.Pastel_InternalID = (int)invoice["ID"];
+                        theStruct.OrderNumber = invoiceData["OrderNumber"].ToString();
                         if (!addLink(theStruct))
                         {
                             pMessage = "Could not map object";

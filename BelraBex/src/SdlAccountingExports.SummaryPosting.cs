@@ -150,7 +150,7 @@ namespace BelraBex
             pMessage = string.Empty;
             if (pData.ExportID <= 0)
                 return true;
-            JArray array = new JArray();
+            JArray section = new JArray();
             JObject accData = new JObject();
             bool success = true;
             try
@@ -158,9 +158,9 @@ namespace BelraBex
                 SdlVenueInfo sysInfo = SdlCache.ActiveVenueFromDB;
                 // If the taxes step fails, both the post and repost flags are cleared before
                 // returning. The flags are static, so they must not stay set for a later run.
-                if (!SetTaxTypeID(ref pData, true, ref array, ref pMessage, true))
+                if (!SetTaxTypeID(ref pData, true, ref section, ref pMessage, true))
                     throw new Exception("Could not save taxes" + (!string.IsNullOrEmpty(pMessage) ? ("\n" + pMessage) : ""));
-                accData["Taxes"] = array;
+                accData["Taxes"] = section;
             }
             catch (Exception ex)
             {
@@ -195,10 +195,10 @@ namespace BelraBex
                 if (!Debtors(pData.ExportID, ref debtors, out pMessage))
                     return false;
 
-                array = new JArray();
+                section = new JArray();
                 foreach (var debtor in debtors)
-                    array.Add(debtor);
-                accData["Debtors"] = array;
+                    section.Add(debtor);
+                accData["Debtors"] = section;
 
                 List<PastelMapping> mapping = GetMapping(out pMessage);
                 if (mapping == null || mapping.Count <= 0)
@@ -212,9 +212,9 @@ namespace BelraBex
                 if (!TaxInvoicesNew(pData, mapping, ref taxObj, out pMessage))
                     return false;
 
-                array = new JArray();
-                array.Add(taxObj);
-                accData["TaxInvoices"] = array;
+                section = new JArray();
+                section.Add(taxObj);
+                accData["TaxInvoices"] = section;
 
                 // IsRepost carries mRePost, the repost state found above.
                 accData["IsRepost"] = mRePost;
@@ -230,10 +230,10 @@ namespace BelraBex
                     if (!RetainedCredits(pData, mapping, ref debtors, out pMessage, (SdlCache.ActiveVenue.AccountingSystem == 2) ? false : true))
                         return false;
 
-                    array = new JArray();
+                    section = new JArray();
                     foreach (var debtor in debtors)
-                        array.Add(debtor);
-                    accData["RetainedCredits"] = array;
+                        section.Add(debtor);
+                    accData["RetainedCredits"] = section;
 
                     if (!SdlCache.ActiveVenue.PastelExcludePayments)
                     {
@@ -241,10 +241,10 @@ namespace BelraBex
                         if (!PaymentsNew(pData, mapping, ref debtors, out pMessage, true))
                             return false;
 
-                        array = new JArray();
+                        section = new JArray();
                         foreach (var debtor in debtors)
-                            array.Add(debtor);
-                        accData["Payments"] = array;
+                            section.Add(debtor);
+                        accData["Payments"] = section;
                     }
 
                     // Supplier sections are skipped only for CloseAndPost export 1. Month-end and
@@ -255,28 +255,28 @@ namespace BelraBex
                         if (!Suppliers(true, ref debtors, pData.ExportID, pData.ExportID, out pMessage, pData.ReportAccountingType))
                             return false;
 
-                        array = new JArray();
+                        section = new JArray();
                         foreach (var debtor in debtors)
-                            array.Add(debtor);
-                        accData["Suppliers"] = array;
+                            section.Add(debtor);
+                        accData["Suppliers"] = section;
 
                         debtors = new List<JObject>();
                         if (!SupplierInvoicesNew(pData, mapping, pReportData, ref debtors, out pMessage, true))
                             return false;
 
-                        array = new JArray();
+                        section = new JArray();
                         foreach (var debtor in debtors)
-                            array.Add(debtor);
-                        accData["SupplierInvoices"] = array;
+                            section.Add(debtor);
+                        accData["SupplierInvoices"] = section;
 
                         debtors = new List<JObject>();
                         if (!CreditNotesNew(pData, mapping, ref debtors, out pMessage, true))
                             return false;
 
-                        array = new JArray();
+                        section = new JArray();
                         foreach (var debtor in debtors)
-                            array.Add(debtor);
-                        accData["CreditNotes"] = array;
+                            section.Add(debtor);
+                        accData["CreditNotes"] = section;
                     }
                     // System 2 does not save a posting date. Instead it reloads the taxes list and
                     // replaces the earlier Taxes section.
@@ -286,9 +286,9 @@ namespace BelraBex
                     }
                     else
                     {
-                        array = new JArray();
-                        Taxes(ref array, ref pMessage, true);
-                        accData["Taxes"] = array;
+                        section = new JArray();
+                        Taxes(ref section, ref pMessage, true);
+                        accData["Taxes"] = section;
                     }
                 }
             }
@@ -380,7 +380,7 @@ namespace BelraBex
                         return false;
                     }
                 }
-                JArray array = new JArray();
+                JArray lines = new JArray();
                 decimal total = 0;
                 decimal totalTax = 0;
                 bool includeRetainedCredits = SdlCache.ActiveVenue.AccountingSystem == 1 || SdlCache.ActiveVenue.AccountingSystem == 2;
@@ -535,16 +535,16 @@ namespace BelraBex
                     }
                     // =============================
 
-                    array.Add(lineItem);
+                    lines.Add(lineItem);
                 }
                 // When every line was filtered out, this returns success without posting.
                 // pObjClass then holds only the header fields, with no ID, Lines or totals.
-                if (((JContainer)array).Count <= 0)
+                if (lines.Count <= 0)
                     return true;
 
                 pObjClass["ID"] = id;
 
-                pObjClass["Lines"] = array;
+                pObjClass["Lines"] = lines;
                 pObjClass["Total"] = total;
                 pObjClass["TotalTax"] = totalTax;
                 string res = "";

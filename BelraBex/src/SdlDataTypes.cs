@@ -90,7 +90,7 @@ namespace BelraBex
             {
                 lNewID = SdlSequence.GetNextValue("SdTreeNodes");
                 mTreeNodeID = lNewID;
-                object obj;
+                object parentNodeID;
                 string lSql;
                 // Package and product-type nodes both hang off the first root node of the tree,
                 // while a product goes under the product-type node that has no product of its own.
@@ -118,9 +118,9 @@ namespace BelraBex
 
                     lDb.CreateCommand(lSql, null);
 
-                    obj = lDb.ExecuteScalar();
+                    parentNodeID = lDb.ExecuteScalar();
 
-                    if (obj == null || obj == DBNull.Value)
+                    if (parentNodeID == null || parentNodeID == DBNull.Value)
                     {
                         mParentNode = -1;  //Root
                     }
@@ -128,7 +128,7 @@ namespace BelraBex
                     {
                         // The cast assumes TreeNodeID comes back as a 32-bit int. Any other
                         // numeric type throws InvalidCastException.
-                        mParentNode = (int)obj;
+                        mParentNode = (int)parentNodeID;
                         // The new ID also serves as the sequence, so nodes added this way sort in
                         // the order they were created.
                         success = this.Append(treeID, lNewID, lNewID);

@@ -190,11 +190,11 @@ namespace BelraBex
 
                     if (myDataSet.Tables != null)
                     {
-                        foreach (DataTable item2 in myDataSet.Tables)
+                        foreach (DataTable table in myDataSet.Tables)
                         {
-                            if (item2.Rows != null)
+                            if (table.Rows != null)
                             {
-                                foreach (DataRow transRow in item2.Rows)
+                                foreach (DataRow transRow in table.Rows)
                                 {
                                     item = new Structs.DebtorsUnallocatedStruct();
                                     item.TransactionID = Utils.SQLObjectGetId(transRow[0]);

@@ -187,7 +187,7 @@ namespace BelraBex
 
         System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
         //if SdlCache.ActiveVenue.AccountingSystem != 1 skip all of these customisations
-        if (SdlCache.ActiveVenue.AccountingSystem == 1)
+        if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SageOneAccounting)
         {
           System.Threading.Thread.Sleep(500);
 
@@ -283,7 +283,7 @@ namespace BelraBex
         catch
         {
         }
-        if (SdlCache.ActiveVenue.AccountingSystem == 1)
+        if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SageOneAccounting)
          {
           // Replaces this specific text with a readable credentials message when it appears in a
           // successful reply.
@@ -352,7 +352,7 @@ namespace BelraBex
           Utils.WriteLog("Response:\n" + pResponse, Utils.LogType.Error);
 
         pResponse = responsestr;
-        if (SdlCache.ActiveVenue.AccountingSystem == 1)
+        if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SageOneAccounting)
         {
           // A 401 gets a credentials message in place of the raw error text.
           if (ex.Message == "The remote server returned an error: (401) Unauthorized.")
@@ -416,7 +416,7 @@ namespace BelraBex
             return false;
           }
 
-          if (SdlCache.ActiveVenue.AccountingSystem == 1)
+          if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SageOneAccounting)
           {
             // Whitelist of allowed characters. Anything outside it, including accented letters and
             // tabs, fails the check.

@@ -54,7 +54,7 @@ namespace BelraBex
         private static int getInternalID(string pField, string pValue, bool pIsSupplier = false)
         {
             int id = -1;
-            if (SdlCache.ActiveVenue.AccountingSystem != 1)
+            if (SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.SageOneAccounting)
             {
                 return id;
             }
@@ -93,7 +93,7 @@ namespace BelraBex
         private static Guid getInternalGUID(string pField, string pValue, bool pIsSupplier = false)
         {
             var id = Guid.Empty;
-            if (SdlCache.ActiveVenue.AccountingSystem != 2)
+            if (SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
             {
                 return id;
             }
@@ -471,7 +471,7 @@ namespace BelraBex
                         invObj["TaxID"] = creditNotes[i].TaxID;
 
                         bool noTax =
-                            SdlCache.ActiveVenue.AccountingSystem == 2
+                            SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Xero
                             ? (creditNotes[i].TaxTypeCode == "NONE")
                             : (SdlCache.ActiveVenue.AccountingSystem == 4 || SdlCache.ActiveVenue.AccountingSystem == 3)
                                 ? creditNotes[i].TaxAmount == 0 :
@@ -516,7 +516,7 @@ namespace BelraBex
                     }
                     creditNoteObj["Lines"] = lines;
                     pObjList.Add(creditNoteObj);
-                    if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != 2)
+                    if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
                     {
                         foreach (var invoice2Post in pObjList)
                         {

@@ -40,7 +40,7 @@ namespace BelraBex
             {
                 // Categories are only created when posting and the system is not 2, because system
                 // 2 never sends anything to the service.
-                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != 2)
+                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
                 {
                     // A category ID of zero or less means it has not been created yet. Once the
                     // returned ID is saved, later runs skip this block.
@@ -80,7 +80,7 @@ namespace BelraBex
                     }
                     // The Deposit category is only created for accounting system 1, which matches
                     // the deposit control customer built further down.
-                    if (SdlCache.ActiveVenue.PastelCatDeposit <= 0 && SdlCache.ActiveVenue.AccountingSystem == 1)
+                    if (SdlCache.ActiveVenue.PastelCatDeposit <= 0 && SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SageOneAccounting)
                     {
                         webErrString = "";
                         objClass = new JObject();
@@ -113,7 +113,7 @@ namespace BelraBex
                 }
                 // System 2 always gets the cash-sale customer, even when an ID is stored. Other
                 // systems only get it until its ID has been saved.
-                if (SdlCache.ActiveVenue.PastelCashSaleID <= 0 || SdlCache.ActiveVenue.AccountingSystem == 2)
+                if (SdlCache.ActiveVenue.PastelCashSaleID <= 0 || SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Xero)
                 {
                     // CASH SALE
                     objClass = new JObject();
@@ -242,7 +242,7 @@ namespace BelraBex
 
                         // The deposit control customer only exists for accounting system 1. It
                         // uses the guest category, not the Deposit category.
-                        if (SdlCache.ActiveVenue.AccountingSystem == 1)
+                        if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SageOneAccounting)
                         {
                             // Post Deposits control
                             objClass = new JObject();
@@ -328,7 +328,7 @@ namespace BelraBex
                 }
                 // Posting runs only after the whole list is built. A failed post returns at once,
                 // so objects later in the list are never sent.
-                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != 2)
+                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
                 {
                     foreach (JObject lobj in pObjList)
                     {
@@ -420,7 +420,7 @@ namespace BelraBex
                 {
                     // The venue is only saved when the code actually changes, so repeated saves
                     // with the same code do not write again.
-                    if (pAccountingSystem == 2)
+                    if (pAccountingSystem == (int)Enums.AccountingSystem.Xero)
                     {
                         // History has nothing to do with taxes
                         if (string.IsNullOrEmpty(SdlCache.ActiveVenue.PastelPurchasesTaxItemCode) || SdlCache.ActiveVenue.PastelPurchasesTaxItemCode != pTaxMappings[ctr].InternalCode)
@@ -436,7 +436,7 @@ namespace BelraBex
                 psLink.IsTax = true;
                 // For system 2, an empty internal code removes any existing link for that tax
                 // instead of saving one.
-                if (pAccountingSystem == 2)
+                if (pAccountingSystem == (int)Enums.AccountingSystem.Xero)
                 {
                     if (!string.IsNullOrEmpty(pTaxMappings[ctr].InternalCode))
                     {
@@ -505,7 +505,7 @@ namespace BelraBex
 
                 // Under system 2 nothing is posted, and the built object is returned with ID 0 or
                 // the stored ID.
-                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != 2)
+                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
                 {
                     string webErrString = "";
                     if (!getWebResponse("Supplier/Save", objClass, ref webErrString, pExportID, true))

@@ -142,7 +142,7 @@ namespace BelraBex
                 }
                 // Posting is skipped when AccountingSystem is 2. In that case the list is only
                 // returned.
-                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != 2)
+                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
                 {
                     foreach (JObject lPostObj in pObjList)
                     {

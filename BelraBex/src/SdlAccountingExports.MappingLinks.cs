@@ -667,7 +667,7 @@ namespace BelraBex
             // both outputs stay empty. The defaults held by the class are replaced by the venue's
             // own login only when a venue user name is set, and the venue password is taken along
             // with it even if it is empty.
-            if (SdlCache.ActiveVenue.AccountingSystem == 1)
+            if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SageOneAccounting)
             {
                 pUserName = mSageLiveUserName;
                 pPassword = mSagePassword;

@@ -87,7 +87,7 @@ namespace BelraBex
             pResponse = "";
             // Only accounting system 2 is checked. Any other system returns false with an empty
             // response, which is the same result as a failed check.
-            if (pAccountingSystem != 2)
+            if (pAccountingSystem != (int)Enums.AccountingSystem.Xero)
                 return false;
 
             string zSql;
@@ -200,7 +200,7 @@ namespace BelraBex
         public static bool ValidateRevCentreMapping(out string pResponse, int pExportID, int pAccountingSystem, int pReportAccountingType)
         {
             pResponse = "";
-            if (pAccountingSystem != 2)
+            if (pAccountingSystem != (int)Enums.AccountingSystem.Xero)
                 return false;
 
             string zSql;

@@ -97,7 +97,7 @@ namespace BelraBex
 
                 // For accounting system 2 allocations are produced by PaymentAllocationsNew
                 // instead, so this post loop is skipped.
-                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != 2)
+                if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
                 {
                     foreach (JObject theOrderObj in pObjList)
                     {
@@ -151,7 +151,7 @@ namespace BelraBex
         {
             pMessage = "";
 
-            if (SdlCache.ActiveVenue.AccountingSystem != 2)
+            if (SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
             {
                 return true;
             }

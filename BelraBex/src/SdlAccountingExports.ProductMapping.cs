@@ -362,7 +362,7 @@ namespace BelraBex
 				}
 				// Posting is skipped when AccountingSystem is 2. The built objects are still
 				// returned in pObjList.
-				if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != 2)
+				if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
 				{
 					string response = "";
 					foreach (JObject J in pObjList)

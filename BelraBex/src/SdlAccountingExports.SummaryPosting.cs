@@ -227,7 +227,7 @@ namespace BelraBex
                 {
                     debtors = new List<JObject>();
                     // The last argument is false only for accounting system 2.
-                    if (!RetainedCredits(pData, mapping, ref debtors, out pMessage, (SdlCache.ActiveVenue.AccountingSystem == 2) ? false : true))
+                    if (!RetainedCredits(pData, mapping, ref debtors, out pMessage, (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Xero) ? false : true))
                         return false;
 
                     section = new JArray();
@@ -280,7 +280,7 @@ namespace BelraBex
                     }
                     // System 2 does not save a posting date. Instead it reloads the taxes list and
                     // replaces the earlier Taxes section.
-                    if (SdlCache.ActiveVenue.AccountingSystem != 2)
+                    if (SdlCache.ActiveVenue.AccountingSystem != (int)Enums.AccountingSystem.Xero)
                     {
                         SavePostingDate(pData.ExportID, pData.ReportAccountingType);
                     }
@@ -383,7 +383,7 @@ namespace BelraBex
                 JArray lines = new JArray();
                 decimal total = 0;
                 decimal totalTax = 0;
-                bool includeRetainedCredits = SdlCache.ActiveVenue.AccountingSystem == 1 || SdlCache.ActiveVenue.AccountingSystem == 2;
+                bool includeRetainedCredits = SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.SageOneAccounting || SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Xero;
 
                 // Only charge lines go on the tax invoice. Payments and credit notes are dropped,
                 // and so is any GL code whose matching mapping is a payment type. Deposit,
@@ -453,7 +453,7 @@ namespace BelraBex
                     // Each accounting system decides zero tax differently. System 2 uses the tax
                     // type code NONE. Xero and MyOB use a zero tax amount. All others use the
                     // venue's zero-tax item ID.
-                    if (SdlCache.ActiveVenue.AccountingSystem == 2)
+                    if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Xero)
                         zeroTax = lineItems[i].TaxTypeCode == "NONE";
                     else if (SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.Xero
                         || SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystem.MyOB)

@@ -298,19 +298,19 @@ namespace BelraBex
                                                         PMSRates.mRateVals[0].mYear,
                                                         PMSRates.mRateVals[0].mVenueID))
                             {
-                                DateTime date1 = new DateTime(PMSRates.mRateVals[0].mYear, PMSRates.mRateVals[0].mMonth, 1);
+                                DateTime rateMonth = new DateTime(PMSRates.mRateVals[0].mYear, PMSRates.mRateVals[0].mMonth, 1);
                                 writeLog("Rate Downloaded - (" + PMSRates.mRateVals[0].mRateNameID.ToString()
-                                                               + " - " + date1.ToString("MMMM")
+                                                               + " - " + rateMonth.ToString("MMMM")
                                                                + " " + PMSRates.mRateVals[0].mYear.ToString() + ")", null);
                                 
 
                                 String ratenameID = PMSRates.mRateVals[0].mRateNameID.ToString();
                                 String ratenameDesc = String.Empty;
-                                foreach (SdhRateName ratename_ in SdlCache.RateNames)
+                                foreach (SdhRateName rateName in SdlCache.RateNames)
                                 {
-                                    if (ratename_.RateNameID == PMSRates.mRateVals[0].mRateNameID)
+                                    if (rateName.RateNameID == PMSRates.mRateVals[0].mRateNameID)
                                     {
-                                        ratenameDesc = ratename_.Name;
+                                        ratenameDesc = rateName.Name;
                                         break;
                                     }
                                 }
@@ -318,7 +318,7 @@ namespace BelraBex
                                     ratenameID = ratenameDesc;
 
                                 SdlActivityLog.AddActivity("Rate Manager altered " + ratenameID
-                                                                + " for the month of " + date1.ToString("MMMM")
+                                                                + " for the month of " + rateMonth.ToString("MMMM")
                                                                 + " " + PMSRates.mRateVals[0].mYear.ToString() + ".",
                                                                 Enums.ActivityCategory.Rates,
                                                                 kValues.mRateNameID,

@@ -294,7 +294,7 @@ namespace BelraBex
 #endif
 
                         var usedTaxes = new List<KeyValuePair<int, double>>();
-                        var tmp = new List<PastelMapping>();
+                        var glMappings = new List<PastelMapping>();
 #if SDL
 
                         // setups pastel revenue lines
@@ -317,36 +317,36 @@ namespace BelraBex
                                     {
                                         if (trans[i].ProductID > 0)
                                         {
-                                            tmp = pMappings.Where(x => x.ProductID == trans[i].ProductID).ToList();
-                                            if (SdlCache.ListIsNullOrEmpty(tmp))
+                                            glMappings = pMappings.Where(x => x.ProductID == trans[i].ProductID).ToList();
+                                            if (SdlCache.ListIsNullOrEmpty(glMappings))
                                             {
                                                 continue;
                                             }
-                                            else if (accomUsedGLs.Contains(tmp[0].GLAccount))
+                                            else if (accomUsedGLs.Contains(glMappings[0].GLAccount))
                                             {
                                                 continue;
                                             }
                                         }
                                         else if (trans[i].LevyID > 0)
                                         {
-                                            tmp = pMappings.Where(x => x.LevyID == trans[i].LevyID).ToList();
-                                            if (SdlCache.ListIsNullOrEmpty(tmp))
+                                            glMappings = pMappings.Where(x => x.LevyID == trans[i].LevyID).ToList();
+                                            if (SdlCache.ListIsNullOrEmpty(glMappings))
                                             {
                                                 continue;
                                             }
-                                            else if (accomUsedGLs.Contains(tmp[0].GLAccount))
+                                            else if (accomUsedGLs.Contains(glMappings[0].GLAccount))
                                             {
                                                 continue;
                                             }
                                         }
                                         else if (trans[i].ExpenseTypeID > 0)
                                         {
-                                            tmp = pMappings.Where(x => x.ExpenseTypeID > 0 && x.ExpenseTypeID == trans[i].ExpenseTypeID).ToList();
-                                            if (SdlCache.ListIsNullOrEmpty(tmp))
+                                            glMappings = pMappings.Where(x => x.ExpenseTypeID > 0 && x.ExpenseTypeID == trans[i].ExpenseTypeID).ToList();
+                                            if (SdlCache.ListIsNullOrEmpty(glMappings))
                                             {
                                                 continue;
                                             }
-                                            else if (accomUsedGLs.Contains(tmp[0].GLAccount))
+                                            else if (accomUsedGLs.Contains(glMappings[0].GLAccount))
                                             {
                                                 continue;
                                             }
@@ -355,9 +355,9 @@ namespace BelraBex
                                         {
                                             continue;
                                         }
-                                        accomUsedGLs.Add(tmp[0].GLAccount);
+                                        accomUsedGLs.Add(glMappings[0].GLAccount);
 
-                                        List<AccountingTransStruct> accomTrans = trans.Where(x => x.TaxPercentage == taxes[c].TaxPerc && x.TaxID == taxes[c].TaxID && ((x.ProductID > 0 && x.ProductID == tmp[0].ProductID) || (x.ExpenseTypeID > 0 && x.ExpenseTypeID == tmp[0].ExpenseTypeID) || (x.LevyID > 0 && x.LevyID == tmp[0].LevyID))).ToList();
+                                        List<AccountingTransStruct> accomTrans = trans.Where(x => x.TaxPercentage == taxes[c].TaxPerc && x.TaxID == taxes[c].TaxID && ((x.ProductID > 0 && x.ProductID == glMappings[0].ProductID) || (x.ExpenseTypeID > 0 && x.ExpenseTypeID == glMappings[0].ExpenseTypeID) || (x.LevyID > 0 && x.LevyID == glMappings[0].LevyID))).ToList();
 
                                         if (!SdlCache.ListIsNullOrEmpty(accomTrans))
                                         {
@@ -372,11 +372,11 @@ namespace BelraBex
 
                                                     acc.TaxID = taxes[c].TaxID;
                                                     acc.TaxTypeID = taxes[c].TaxTypeID;
-                                                    acc.GLCode = tmp[0].GLAccount;
-                                                    acc.GLDescription = tmp[0].GLAccountDescription;
-                                                    acc.Pastel_InternalID = tmp[0].Pastel_InternalID;
+                                                    acc.GLCode = glMappings[0].GLAccount;
+                                                    acc.GLDescription = glMappings[0].GLAccountDescription;
+                                                    acc.Pastel_InternalID = glMappings[0].Pastel_InternalID;
                                                     acc.TaxPerc = trans[i].TaxPercentage;
-                                                    acc.ExpenseTypeID = tmp[0].ExpenseTypeID;
+                                                    acc.ExpenseTypeID = glMappings[0].ExpenseTypeID;
 
                                                     acc.PosRevenueID = revCentre.ID;
 

@@ -3619,7 +3619,7 @@ namespace BelraBex
                         newContact.AddressPostalProv = _db.SQLGetString(myReader, 8);
                         newContact.AddressPostalCity = _db.SQLGetString(myReader, 9);
                         newContact.AddressPostalCode = _db.SQLGetString(myReader, 10);
-                        newContact.ContactFlag = myReader.IsDBNull(11) ? (int)0 : (int)myReader.GetByte(11);
+                        newContact.ContactFlag = myReader.IsDBNull(11) ? 0 : myReader.GetByte(11);
                         newContact.IsBlacklisted = pSearchOptions.OnlyBlackListedContacts;
                         results.Add(newContact);
                     }

@@ -88,7 +88,7 @@ namespace BelraBex
                             // Column 5 is the mapping found by Link_TransactionID, that is, the ID
                             // a previous post saved for this link. A positive value is sent as ID;
                             // otherwise 0 is sent.
-                            int theCompanyID = (int)theDB.SQLGetId(theData, 5);
+                            int theCompanyID = theDB.SQLGetId(theData, 5);
                             theObj["ID"] = theCompanyID > 0 ? theCompanyID : 0;
                             pObjList.Add(theObj);
                         }

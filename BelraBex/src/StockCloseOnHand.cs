@@ -260,7 +260,7 @@ namespace BelraBex
 
                         // Following the inline notes, type 1 is volume and type 2 is weight. The
                         // bulk scaling applies only when there is no smaller-unit product.
-                        if (vCurrentProduct.MeasurementTypeID == 1 && vCurrentProduct.SmallUnitsProductID < 0)
+                        if (vCurrentProduct.MeasurementTypeID == (int)Enums.MeasurementTypes.Volume && vCurrentProduct.SmallUnitsProductID < 0)
                         {
                             if (vCurrentProduct.IsBulkProduct)
                             {
@@ -271,7 +271,7 @@ namespace BelraBex
                                 vProduct.TotalMasterAndSmallerUnits = vTotalSmallerUnits;
                             }                            
                         }
-                        else if (vCurrentProduct.MeasurementTypeID == 2 && vCurrentProduct.SmallUnitsProductID < 0)
+                        else if (vCurrentProduct.MeasurementTypeID == (int)Enums.MeasurementTypes.Weight && vCurrentProduct.SmallUnitsProductID < 0)
                         {
                             if (vCurrentProduct.IsBulkProduct)
                             {
@@ -525,7 +525,7 @@ namespace BelraBex
                     }
                     else
                     {
-                        int vBulkVal = (pProduct.MeasurementTypeID == 1) ? 1000 : 1000000;
+                        int vBulkVal = (pProduct.MeasurementTypeID == (int)Enums.MeasurementTypes.Volume) ? 1000 : 1000000;
                         retResult = vStockOnHand / vBulkVal;
                     }
                     break;

@@ -412,9 +412,9 @@ namespace BelraBex {
 							// type 1 and by 1000000 for type 2. Example: 2500 under type 1 gives
 							// 2.5. Other types and non-bulk products are kept as read.
 							if (aProduct.IsBulkProduct) {
-								if (aProduct.MeasurementTypeID == 1) { //kgs
+								if (aProduct.MeasurementTypeID == (int)Enums.MeasurementTypes.Volume) { //kgs
 									issuedUnits = (issueQty / 1000);
-								}else if (aProduct.MeasurementTypeID == 2) { //kgs
+								}else if (aProduct.MeasurementTypeID == (int)Enums.MeasurementTypes.Weight) { //kgs
 									issuedUnits = (issueQty / 1000000);
 								}
 							}

@@ -78,7 +78,7 @@ namespace BelraBex
                 {
                     // Measurement type 1 is volume and 2 is weight; any other type is labelled
                     // "Units".
-                    case 1 :        // volum
+                    case (int)Enums.MeasurementTypes.Volume :        // volum
                         if (pIsBulk)
                         {
                             return "Bulk Volume (litre)";
@@ -97,7 +97,7 @@ namespace BelraBex
                             }
                         }
                         return "";
-                    case 2:         // weight
+                    case (int)Enums.MeasurementTypes.Weight:         // weight
                         if (pIsBulk)
                         {
                             return "Bulk Weight (kg)";
@@ -237,11 +237,11 @@ namespace BelraBex
                     // convert bulk and small units to base: seed/ml's/grams
                     if (product.IsBulkProduct)
                     {
-                        if (product.MeasurementTypeID == 1)
+                        if (product.MeasurementTypeID == (int)Enums.MeasurementTypes.Volume)
                         {   // Volume litres
                             productUnits *= 1000;
                         }
-                        else if (product.MeasurementTypeID == 2)
+                        else if (product.MeasurementTypeID == (int)Enums.MeasurementTypes.Weight)
                         {   // g
                             productUnits *= 1000000;
                         }

@@ -112,9 +112,9 @@ namespace BelraBex
             if (pTran.ExpenseTypeID <= 0 || pTran.PaymentTypeID > 0 || pTran.IsReFund)
                 return false;
             if (pAccountingType == Enums.ReportAccountingType.CloseAndPost &&
-                (pTran.GLCode.EndsWith(" (Credit Note)") || !pTran.ExcludeFromOthers || pTran.ExpenseTypeID == 6))
+                (pTran.GLCode.EndsWith(" (Credit Note)") || !pTran.ExcludeFromOthers || pTran.ExpenseTypeID == (int)Enums.ExpenseTypeConsts.CommissionsPaid))
                 return false;
-            return pTran.ExpenseTypeID != 24;
+            return pTran.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.CreditNoteSales;
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace BelraBex
           lTrans.ExpenseTypeID = lRObject["ExpenseTypeID"] != null ? Convert.ToInt32(lRObject["ExpenseTypeID"]) : -1;
           // Types 13 and 24 are never treated as refunds, whatever the cache says. The positive
           // check keeps the -1 default away from the cache lookup.
-          lTrans.IsReFund = lTrans.ExpenseTypeID > 0 && lTrans.ExpenseTypeID != 13 && lTrans.ExpenseTypeID != 24 && SdlCache.IsRefund(lTrans.ExpenseTypeID);
+          lTrans.IsReFund = lTrans.ExpenseTypeID > 0 && lTrans.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.RetainedCredit && lTrans.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.CreditNoteSales && SdlCache.IsRefund(lTrans.ExpenseTypeID);
           lTrans.TransactionID = lRObject["TransactionID"] != null ? Convert.ToInt32(lRObject["TransactionID"]) : -1;
           lTrans.PosRevenueID = lRObject["PosRevenueID"] != null ? Convert.ToInt32(lRObject["PosRevenueID"]) : -1;
           lTrans.AdjustNegativeAmount = false;
@@ -249,7 +249,7 @@ namespace BelraBex
             lTrans.TaxAmount = lRObject["Tax"] != null ? Convert.ToDecimal(lRObject["Tax"]) : 0;
             lTrans.Amount = lRObject["Total"] != null ? Convert.ToDecimal(lRObject["Total"]) : 0;
             lTrans.ExpenseTypeID = lRObject["ExpenseTypeID"] != null ? Convert.ToInt32(lRObject["ExpenseTypeID"]) : -1;
-            lTrans.IsReFund = lTrans.ExpenseTypeID > 0 && lTrans.ExpenseTypeID != 13 && lTrans.ExpenseTypeID != 24 && SdlCache.IsRefund(lTrans.ExpenseTypeID);
+            lTrans.IsReFund = lTrans.ExpenseTypeID > 0 && lTrans.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.RetainedCredit && lTrans.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.CreditNoteSales && SdlCache.IsRefund(lTrans.ExpenseTypeID);
             lTrans.TransactionID = lRObject["TransactionID"] != null ? Convert.ToInt32(lRObject["TransactionID"]) : -1;
             lTrans.AdjustNegativeAmount = true;
             lTrans.TaxID = lRObject["TaxID"] != null ? Convert.ToInt32(lRObject["TaxID"]) : -1;
@@ -338,7 +338,7 @@ namespace BelraBex
           // invoice date and the created date.
           lTrans.CreatedDate = lRObject["Date"] != null ? Convert.ToDateTime(lRObject["Date"]) : DateTime.MinValue;
           lTrans.ExpenseTypeID = lRObject["ExpenseTypeID"] != null ? Convert.ToInt32(lRObject["ExpenseTypeID"]) : -1;
-          lTrans.IsReFund = lTrans.ExpenseTypeID > 0 && lTrans.ExpenseTypeID != 13 && lTrans.ExpenseTypeID != 24 && SdlCache.IsRefund(lTrans.ExpenseTypeID);
+          lTrans.IsReFund = lTrans.ExpenseTypeID > 0 && lTrans.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.RetainedCredit && lTrans.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.CreditNoteSales && SdlCache.IsRefund(lTrans.ExpenseTypeID);
           lTrans.TransactionID = lRObject["TransactionID"] != null ? Convert.ToInt32(lRObject["TransactionID"]) : -1;
           lTrans.TaxID = lRObject["TaxID"] != null ? Convert.ToInt32(lRObject["TaxID"]) : -1;
           lTrans.AdjustNegativeAmount = false;
@@ -382,7 +382,7 @@ namespace BelraBex
             // A missing or non-positive expense type defaults to 24. Because 24 is excluded in the
             // next line, such credit note lines are never marked as refunds.
             lTrans.ExpenseTypeID = lLines["ExpenseTypeID"] != null && Convert.ToInt32(lLines["ExpenseTypeID"]) > 0 ? Convert.ToInt32(lLines["ExpenseTypeID"]) : 24;
-            lTrans.IsReFund = lTrans.ExpenseTypeID > 0 && lTrans.ExpenseTypeID != 13 && lTrans.ExpenseTypeID != 24 && SdlCache.IsRefund(lTrans.ExpenseTypeID);
+            lTrans.IsReFund = lTrans.ExpenseTypeID > 0 && lTrans.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.RetainedCredit && lTrans.ExpenseTypeID != (int)Enums.ExpenseTypeConsts.CreditNoteSales && SdlCache.IsRefund(lTrans.ExpenseTypeID);
             lTrans.TransactionID = lRObject["TransactionID"] != null ? Convert.ToInt32(lRObject["TransactionID"]) : -1;
             lTrans.LevyID = lLines["LevyID"] != null ? Convert.ToInt32(lLines["LevyID"]) : -1;
             lTrans.TaxID = lLines["TaxID"] != null ? Convert.ToInt32(lLines["TaxID"]) : -1;

@@ -195,10 +195,10 @@ namespace BelraBex
 
                 switch (pAccountingSystem)
                 {
-                    case 1:
+                    case (int)Enums.AccountingSystem.SageOneAccounting:
                         stQry = "SELECT TOP 1 SdlPastelMappings.Pastel_InternalID FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.InvoiceID = " + pInvoiceID.ToString();
                         break;
-                    case 2:
+                    case (int)Enums.AccountingSystem.Xero:
                         stQry = "SELECT TOP 1 SdlPastelMappings.InternalGuid FROM SdlPastelMappings WITH (NOLOCK) WHERE SdlPastelMappings.Post_InvoiceID = " + pInvoiceID.ToString();
                         break;
                     default:
@@ -214,13 +214,13 @@ namespace BelraBex
                         {
                             switch (pAccountingSystem)
                             {
-                                case 1:
+                                case (int)Enums.AccountingSystem.SageOneAccounting:
                                     {
                                         int iD = db.SQLGetId(dr, 0);
                                         invRef = (iD > 0) ? iD.ToString() : string.Empty;
                                     }
                                     break;
-                                case 2:
+                                case (int)Enums.AccountingSystem.Xero:
                                     {
                                         Guid iG = db.SQLGetGuid(dr, 0);
                                         invRef = !SdlCache.GuidIsNullOrEmpty(iG) ? iG.ToString() : string.Empty;

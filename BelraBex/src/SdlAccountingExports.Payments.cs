@@ -644,18 +644,17 @@ namespace BelraBex
 						}
 
 						var jObject = JObject.Parse(err);
-						var rv = initStruct();
-						rv.UpdateFieldName = "Pastel_InternalID";
+						var link = initStruct();
+						link.UpdateFieldName = "Pastel_InternalID";
 						// The post result comes back as JSON in err, and its "ID" becomes the
 						// accounting identifier linked to this TransactionID. A response without
 						// "ID" throws and ends up in the catch below.
-						rv.Pastel_InternalID = (int)jObject["ID"];
-						rv.TransactionID = (int)rec["TransactionID"];
+						link.Pastel_InternalID = (int)jObject["ID"];
+						link.TransactionID = (int)rec["TransactionID"];
 
 						// Each link is stored right after its post succeeds. That way a later
 						// failure does not lose identifiers that were already returned.
-						var b = addLink(rv);
-						if (!b)
+						if (!addLink(link))
 						{
 							pMessage = "Could not map object";
 							return false;

@@ -44,7 +44,7 @@ namespace BelraBex
 				
 				using (var pDB = DatabaseHandler.GetDatabaseHandler(""))
 				{
-					pDB.CreateCommand(Querry, (DbTransaction)null);
+					pDB.CreateCommand(Querry, null);
 					using (var pReader = pDB.ExecuteReader())
 					{
 						while (pReader.Read())
@@ -111,7 +111,7 @@ namespace BelraBex
 			{
 				using (var pDB = DatabaseHandler.GetDatabaseHandler(""))
 				{
-					pDB.CreateCommand(Querry, (DbTransaction)null);
+					pDB.CreateCommand(Querry, null);
 
 					using (DbDataReader pReader = pDB.ExecuteReader())
 					{

@@ -107,7 +107,7 @@ namespace BelraBex
 			{
 				using (var pDB = DatabaseHandler.GetDatabaseHandler(""))
 				{
-					pDB.CreateCommand(pQuerry, (DbTransaction)null);
+					pDB.CreateCommand(pQuerry, null);
 					pDB.ExecuteNonQuery();
 				}
 					 

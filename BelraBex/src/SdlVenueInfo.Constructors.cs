@@ -831,7 +831,7 @@ namespace BelraBex
                 using (IDatabase mDb = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler(""))
                 {
 
-                    mDb.CreateCommand(qry, (DbTransaction)null);
+                    mDb.CreateCommand(qry, null);
 
                     using (DbDataReader dr = mDb.ExecuteReader())
                     {

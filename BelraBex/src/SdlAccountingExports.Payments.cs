@@ -623,7 +623,7 @@ namespace BelraBex
 				
 				// Records are still built for FpNav venues, but nothing is posted or linked for
 				// them. The caller only gets the list back.
-				if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != (int)AccountingSystems.FpNav)
+				if (pDoPost && SdlCache.ActiveVenue.AccountingSystem != AccountingSystems.FpNav)
 				{
 					foreach (JObject rec in pObjList)
 					{

@@ -1706,7 +1706,7 @@ namespace BelraBex
 
             try
             {
-                if ((SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystems.Paisley || SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystems.Pastel || SdlCache.ActiveVenue.AccountingSystem == (int)Enums.AccountingSystems.None) && (pExportDate != SqlDateTime.MinValue.Value))
+                if ((SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.Paisley || SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.Pastel || SdlCache.ActiveVenue.AccountingSystem == Enums.AccountingSystems.None) && (pExportDate != SqlDateTime.MinValue.Value))
                 { //pExportDate is only wasted processing on intact export systems who have already reloaded the proper exportdate. this is why this check was done
                     return true;
                 }

@@ -139,11 +139,11 @@ namespace BelraBex
                             // this throw and fails the whole load.
                             paymentType.Name = reader.GetString(1).Trim();
                             paymentType.Description = reader.IsDBNull(2) ? "" : reader.GetString(2).Trim();
-                            paymentType.IsActive = (Boolean)reader.GetBoolean(3);
-                            paymentType.DispSelection = (Boolean)reader.GetBoolean(4);
+                            paymentType.IsActive = reader.GetBoolean(3);
+                            paymentType.DispSelection = reader.GetBoolean(4);
                             //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
                             paymentType.TransExist = (dbInterface.SQLGetId(reader, 5) > 0);
-                            paymentType.PosSelectable = (Boolean)reader.GetBoolean(6);
+                            paymentType.PosSelectable = reader.GetBoolean(6);
                             paymentTypes.Add(paymentType);
                         }
                     } //using

@@ -173,7 +173,7 @@ namespace BelraBex
                                     // entry matches, the label is left empty.
                                     foreach (var item in GarletorCache.ProductWeights)
                                     {
-                                        if (item.IsActive && dbProd.SalesQuantity == (decimal)item.AmountInMG)
+                                        if (item.IsActive && dbProd.SalesQuantity == item.AmountInMG)
                                         {
                                             masterUnitMeasurement = item.Name;
                                             break;
@@ -195,7 +195,7 @@ namespace BelraBex
                                     // amounts of volume entries.
                                     foreach (var item in GarletorCache.ProductVolumes)
                                     {
-                                        if (item.IsActive && dbProd.SalesQuantity == (decimal)item.AmountInML)
+                                        if (item.IsActive && dbProd.SalesQuantity == item.AmountInML)
                                         {
                                             masterUnitMeasurement = item.Name;
                                             break;
@@ -495,7 +495,7 @@ namespace BelraBex
                             {
                                 foreach (var pv in GarletorCache.ProductVolumes)
                                 {
-                                    if ((decimal)pv.AmountInML == dbProduct.SalesQuantity)
+                                    if (pv.AmountInML == dbProduct.SalesQuantity)
                                     {
                                         measureID = pv.VolumeID;
                                         measurementValue = pv.AmountInML;
@@ -517,7 +517,7 @@ namespace BelraBex
                             {
                                 foreach (var pw in GarletorCache.ProductWeights)
                                 {
-                                    if ((decimal)pw.AmountInMG == dbProduct.SalesQuantity)
+                                    if (pw.AmountInMG == dbProduct.SalesQuantity)
                                     {
                                         measureID = pw.WeightID;
                                         measurementValue = pw.AmountInMG;

@@ -2109,7 +2109,7 @@ namespace BelraBex
                             mContactReservationCount = _db.SQLGetId(myReader, 73);
                             mAddressHomeCntry = _db.SQLGetString(myReader, 74);
                             mAddressPostalCntry = _db.SQLGetString(myReader, 75);
-                            mResidentialStatus = myReader.IsDBNull(76) ? (Nullable<bool>)null : myReader.GetBoolean(76);
+                            mResidentialStatus = myReader.IsDBNull(76) ? null : myReader.GetBoolean(76);
                             mPersonalAuth = myReader.IsDBNull(77) ? false : _db.SQLGetBoolean(myReader, 77);
                             this.mGPSLatitude = SBase.Utils.SQLGetDouble(myReader[78]);
                             this.mGPSLongitude = SBase.Utils.SQLGetDouble(myReader[79]);

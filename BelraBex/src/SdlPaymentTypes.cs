@@ -81,7 +81,7 @@ namespace BelraBex
             return "";
         }
 
-        //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+        //Display the current payment type in sales view even those the types are not activated
         public static List<SdlPaymentType> LoadAll(Boolean pCheckTransExist = false)
         {
             // Inactive types are read too, so a sale can still show a type that has since been
@@ -108,7 +108,7 @@ namespace BelraBex
 
                 using (DatabaseInterface.IDatabase dbInterface = DatabaseHandler.GetDatabaseHandler())
                 {
-                    //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+                    //Display the current payment type in sales view even those the types are not activated
                     cmdText = " SELECT " +
                               " SdlPaymentTypes.PaymentTypeID," +
                               " SdlPaymentTypes.Name," +
@@ -141,7 +141,7 @@ namespace BelraBex
                             paymentType.Description = reader.IsDBNull(2) ? "" : reader.GetString(2).Trim();
                             paymentType.IsActive = reader.GetBoolean(3);
                             paymentType.DispSelection = reader.GetBoolean(4);
-                            //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+                            //Display the current payment type in sales view even those the types are not activated
                             paymentType.TransExist = (dbInterface.SQLGetId(reader, 5) > 0);
                             paymentType.PosSelectable = reader.GetBoolean(6);
                             paymentTypes.Add(paymentType);
@@ -170,7 +170,7 @@ namespace BelraBex
         private string mName = "";
         private string mDescription = "";
         private bool mIsActive = true;
-        private bool mDispSelection = true; //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+        private bool mDispSelection = true; //Display the current payment type in sales view even those the types are not activated
         private bool mPosSelectable = false; //Added 20/09/2015 which Payment Types are Selectable at POS during Tender process
         /// <summary>
         /// Defaults to true, so a type that was not built by LoadAll is treated as used by exported
@@ -208,7 +208,7 @@ namespace BelraBex
             set { this.mTransExist = value; }
         }
 
-        //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+        //Display the current payment type in sales view even those the types are not activated
         public bool DispSelection
         {
             get { return this.mDispSelection; }
@@ -232,7 +232,7 @@ namespace BelraBex
             this.mName = "";
             this.mDescription = "";
             this.mIsActive = true;
-            this.mDispSelection = true; //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+            this.mDispSelection = true; //Display the current payment type in sales view even those the types are not activated
             this.mPosSelectable = false;
         }
 
@@ -254,12 +254,12 @@ namespace BelraBex
                 lName = mName.Trim();
 
                 sqlStmt = "INSERT INTO SdlPaymentTypes " +
-                          "(PaymentTypeID,Name,Description,IsActive,DispSelection,PosSelectable) " + //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+                          "(PaymentTypeID,Name,Description,IsActive,DispSelection,PosSelectable) " + //Display the current payment type in sales view even those the types are not activated
                           "VALUES (" + mPaymentTypeID.ToString() + "," +
                           "@Name," +
                           "@Description," +
                           DatabaseHandler.SQLBoolean(mIsActive) + "," +
-                          DatabaseHandler.SQLBoolean(mDispSelection) + "," + //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+                          DatabaseHandler.SQLBoolean(mDispSelection) + "," + //Display the current payment type in sales view even those the types are not activated
                           DatabaseHandler.SQLBoolean(mPosSelectable) + //Added 20/09/2015
                           ")";
             }
@@ -271,7 +271,7 @@ namespace BelraBex
                           "Name=@Name," +
                           "Description=@Description," +
                           "IsActive=" + DatabaseHandler.SQLBoolean(mIsActive) + "," +
-                          "DispSelection=" + DatabaseHandler.SQLBoolean(mDispSelection) + "," + //#3966 Feb2014-7.1 -  Display the current payment type in sales view even those the types are not activated
+                          "DispSelection=" + DatabaseHandler.SQLBoolean(mDispSelection) + "," + //Display the current payment type in sales view even those the types are not activated
                           "PosSelectable=" + DatabaseHandler.SQLBoolean(mPosSelectable) + //Added 20/09/2015
                           " WHERE PaymentTypeID=" + mPaymentTypeID.ToString();
             }

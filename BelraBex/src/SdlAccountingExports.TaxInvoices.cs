@@ -485,7 +485,7 @@ namespace BelraBex
                             // the first failure, and invoices already posted in this run stay
                             // posted and linked.
                             if (!getWebResponse("TaxInvoice/Save", fixSageQTYBug(lObj),
-                                ref lResponse, pExportID, false)) //PMA-2574
+                                ref lResponse, pExportID, false))
                             {
                                 pMessage = lResponse;
                                 return false;

@@ -398,22 +398,22 @@ namespace BelraBex
                                 CRScontact.CCardHolderName = PMSRes.Contacts[x].CCardHolderName;
                                 CRScontact.CCardNumber = PMSRes.Contacts[x].CCardNumber;
 
-                                if(PMSRes.Contacts[x].CCardTypeID==0)
+                                if(PMSRes.Contacts[x].CCardTypeID==(int)Enums.CreditCardTypeConsts.Unknown)
                                 { CRScontact.CCardType = "Unknown"; }
 
-                                if(PMSRes.Contacts[x].CCardTypeID==1)
+                                if(PMSRes.Contacts[x].CCardTypeID==(int)Enums.CreditCardTypeConsts.MasterCard)
                                 { CRScontact.CCardType = "MASTERCARD"; }
 
-                                if(PMSRes.Contacts[x].CCardTypeID==2)
+                                if(PMSRes.Contacts[x].CCardTypeID==(int)Enums.CreditCardTypeConsts.Visa)
                                 { CRScontact.CCardType = "VISA"; }
 
-                                if(PMSRes.Contacts[x].CCardTypeID==3)
+                                if(PMSRes.Contacts[x].CCardTypeID==(int)Enums.CreditCardTypeConsts.AmericanExpress)
                                 { CRScontact.CCardType = "AMERICAN EXPRESS"; }
 
-                                if(PMSRes.Contacts[x].CCardTypeID==4)
+                                if(PMSRes.Contacts[x].CCardTypeID==(int)Enums.CreditCardTypeConsts.DinersClub)
                                 { CRScontact.CCardType = "DINERS"; }
 
-                                if(PMSRes.Contacts[x].CCardTypeID==5)
+                                if(PMSRes.Contacts[x].CCardTypeID==(int)Enums.CreditCardTypeConsts.Discovery)
                                 { CRScontact.CCardType = ""; }
 
                                 CRScontact.Address = PMSRes.Contacts[x].AddressPostalAddress;

@@ -68,7 +68,7 @@ namespace ZenviDex
             Reservations,
             Accounts,
             CasualSale,
-            // the names of the Solberex pieces
+            // the names printTransactionListData uses
             Reservation = Reservations,
             RoomUsage,
             dtInvoice

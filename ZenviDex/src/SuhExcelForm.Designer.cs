@@ -1,619 +1,723 @@
 using System;
-using System.Collections.Generic;
-using System.Windows.Forms;
-using JalvaVel;
-using static BelraBex.Structs;
+
 using DorraVan;
-using System.Data; 
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Data.OleDb;
 
-namespace ZenviDex {
-    using JalvaVel.LordaliaWCF;
-    public partial class SuhExcelForm : FormTemplate
+using JalvaVel;
+using LanteLio;
+using SharedUtils;
+
+
+namespace ZenviDex
+{
+    public partial class SuhExcelForm  : FormTemplate
     {
-        private List<int> getFoliosFromRes(DateTime pStartDate, DateTime pEndDate, bool pIsActive, string pWhereStr, bool pDateEffective)
-        {
-            DateTime lEndDate = pEndDate.Date;
-            lEndDate = lEndDate.AddDays(1);
-            pEndDate = lEndDate.AddSeconds(-1);
-            List<int> lReturnList = new List<int>();
-            string lSQLStr = "" +
-                " SELECT " +
-                " SdReservations.ReservationID" +
-                " FROM " +
-                " SdReservations  WITH (NOLOCK) " +
-                " INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " WITH (NOLOCK) ON " +
-                " " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = SdReservations.ContactID";
 
-            if (pDateEffective)
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SuhExcelForm));
+            this.StartDateTimePicker = new System.Windows.Forms.DateTimePicker();
+            this.EndDateTimePicker = new System.Windows.Forms.DateTimePicker();
+            this.StartDateLabl = new System.Windows.Forms.Label();
+            this.EndDateLabl = new System.Windows.Forms.Label();
+            this.CloseButton = new System.Windows.Forms.Button();
+            this.TransactionsGroupBox = new System.Windows.Forms.GroupBox();
+            this.lblCompanies = new System.Windows.Forms.Label();
+            this.groupBox2 = new System.Windows.Forms.GroupBox();
+            this.ModifiersRadioButton = new System.Windows.Forms.RadioButton();
+            this.UseMainCategoryCheckBox = new System.Windows.Forms.CheckBox();
+            this.radioButtonLevies = new System.Windows.Forms.RadioButton();
+            this.ExpenseTypesRadioButton = new System.Windows.Forms.RadioButton();
+            this.ProdTypesRadioButton = new System.Windows.Forms.RadioButton();
+            this.PayTypesRadioButton = new System.Windows.Forms.RadioButton();
+            this.ProductsRadioButton = new System.Windows.Forms.RadioButton();
+            this.TransComboBox = new System.Windows.Forms.ComboBox();
+            this.DetailedCheckBox = new System.Windows.Forms.CheckBox();
+            this.InactiveCheckBox = new System.Windows.Forms.CheckBox();
+            this.BankRadioButton = new System.Windows.Forms.RadioButton();
+            this.CaptureRadioButton = new System.Windows.Forms.RadioButton();
+            this.EffectiveRadioButton = new System.Windows.Forms.RadioButton();
+            this.lblUsers = new System.Windows.Forms.Label();
+            this.cmbUsers = new System.Windows.Forms.ComboBox();
+            this.cmbAccounts = new System.Windows.Forms.ComboBox();
+            this.IncludeFieldsBox = new System.Windows.Forms.GroupBox();
+            this.checkBoxNationality = new System.Windows.Forms.CheckBox();
+            this.checkBoxNoShow = new System.Windows.Forms.CheckBox();
+            this.checkBoxUser = new System.Windows.Forms.CheckBox();
+            this.checkBoxGuest = new System.Windows.Forms.CheckBox();
+            this.checkBoxDeparture = new System.Windows.Forms.CheckBox();
+            this.checkBoxBookedBy = new System.Windows.Forms.CheckBox();
+            this.checkBoxAccount = new System.Windows.Forms.CheckBox();
+            this.checkBoxArrival = new System.Windows.Forms.CheckBox();
+            this.KeyStatsGroupBox = new System.Windows.Forms.GroupBox();
+            this.UserCatCheckBox = new System.Windows.Forms.CheckBox();
+            this.ResPaxCheckBox = new System.Windows.Forms.CheckBox();
+            this.NationalityCheckBox = new System.Windows.Forms.CheckBox();
+            this.ResTypeCheckBox = new System.Windows.Forms.CheckBox();
+            this.BookedByCheckBox = new System.Windows.Forms.CheckBox();
+            this.RespCheckBox = new System.Windows.Forms.CheckBox();
+            this.BusinessCeckBox = new System.Windows.Forms.CheckBox();
+            this.KeyStatsOptionGroupBox = new System.Windows.Forms.GroupBox();
+            this.UserCatRadioButton = new System.Windows.Forms.RadioButton();
+            this.PayRespRadioButton = new System.Windows.Forms.RadioButton();
+            this.BookedByRadioButton = new System.Windows.Forms.RadioButton();
+            this.ResPaxRadioButton = new System.Windows.Forms.RadioButton();
+            this.ResTypeRadioButton = new System.Windows.Forms.RadioButton();
+            this.BSourceRadioButton = new System.Windows.Forms.RadioButton();
+            this.NationalityRadioButton = new System.Windows.Forms.RadioButton();
+            this.checkBoxIncludeVAT = new System.Windows.Forms.CheckBox();
+            this.GenerateButton = new System.Windows.Forms.Button();
+            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.ReportNameGroupBox = new System.Windows.Forms.GroupBox();
+            this.ReportNameLabl = new System.Windows.Forms.Label();
+            this.TransGroupBox = new System.Windows.Forms.GroupBox();
+            this.PaymentsCheckBox = new System.Windows.Forms.CheckBox();
+            this.ExpensesCheckBox = new System.Windows.Forms.CheckBox();
+            this.ChargesCheckBox = new System.Windows.Forms.CheckBox();
+            this.groupBoxFilter = new System.Windows.Forms.GroupBox();
+            this.radioButtonArrival = new System.Windows.Forms.RadioButton();
+            this.radioButtonDeparture = new System.Windows.Forms.RadioButton();
+            this.grpDepOutstanding = new System.Windows.Forms.GroupBox();
+            this.CurrentRadioButton = new System.Windows.Forms.RadioButton();
+            this.AllRadioButton = new System.Windows.Forms.RadioButton();
+            this.MonthlyRadioButton = new System.Windows.Forms.RadioButton();
+            this.fromDatePicker = new System.Windows.Forms.DateTimePicker();
+            this.checkBoxInclCompTypes = new System.Windows.Forms.CheckBox();
+            this.UsersLabel = new System.Windows.Forms.Label();
+            this.UsersComboBox = new System.Windows.Forms.ComboBox();
+            this.incInactiveCheckBox = new System.Windows.Forms.CheckBox();
+            this.checkBoxShowUnderMain = new System.Windows.Forms.CheckBox();
+            this.AccProductTypes = new FennolioProductTypeList();
+            this.TransactionsGroupBox.SuspendLayout();
+            this.groupBox2.SuspendLayout();
+            this.IncludeFieldsBox.SuspendLayout();
+            this.KeyStatsGroupBox.SuspendLayout();
+            this.KeyStatsOptionGroupBox.SuspendLayout();
+            this.ReportNameGroupBox.SuspendLayout();
+            this.TransGroupBox.SuspendLayout();
+            this.groupBoxFilter.SuspendLayout();
+            this.grpDepOutstanding.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // StartDateTimePicker
+            // 
+            resources.ApplyResources(this.StartDateTimePicker, "StartDateTimePicker");
+            this.StartDateTimePicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.StartDateTimePicker.Name = "StartDateTimePicker";
+            this.StartDateTimePicker.ValueChanged += new System.EventHandler(this.StartDateTimePicker_ValueChanged);
+            // 
+            // EndDateTimePicker
+            // 
+            resources.ApplyResources(this.EndDateTimePicker, "EndDateTimePicker");
+            this.EndDateTimePicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.EndDateTimePicker.Name = "EndDateTimePicker";
+            this.EndDateTimePicker.ValueChanged += new System.EventHandler(this.EndDateTimePicker_ValueChanged);
+            // 
+            // StartDateLabl
+            // 
+            resources.ApplyResources(this.StartDateLabl, "StartDateLabl");
+            this.StartDateLabl.Name = "StartDateLabl";
+            // 
+            // EndDateLabl
+            // 
+            resources.ApplyResources(this.EndDateLabl, "EndDateLabl");
+            this.EndDateLabl.Name = "EndDateLabl";
+            // 
+            // CloseButton
+            // 
+            resources.ApplyResources(this.CloseButton, "CloseButton");
+            this.CloseButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.CloseButton.Name = "CloseButton";
+            // 
+            // TransactionsGroupBox
+            // 
+            resources.ApplyResources(this.TransactionsGroupBox, "TransactionsGroupBox");
+            this.TransactionsGroupBox.Controls.Add(this.lblCompanies);
+            this.TransactionsGroupBox.Controls.Add(this.groupBox2);
+            this.TransactionsGroupBox.Controls.Add(this.BankRadioButton);
+            this.TransactionsGroupBox.Controls.Add(this.CaptureRadioButton);
+            this.TransactionsGroupBox.Controls.Add(this.EffectiveRadioButton);
+            this.TransactionsGroupBox.Controls.Add(this.lblUsers);
+            this.TransactionsGroupBox.Controls.Add(this.cmbUsers);
+            this.TransactionsGroupBox.Controls.Add(this.cmbAccounts);
+            this.TransactionsGroupBox.Name = "TransactionsGroupBox";
+            this.TransactionsGroupBox.TabStop = false;
+            // 
+            // lblCompanies
+            // 
+            resources.ApplyResources(this.lblCompanies, "lblCompanies");
+            this.lblCompanies.Name = "lblCompanies";
+            // 
+            // groupBox2
+            // 
+            resources.ApplyResources(this.groupBox2, "groupBox2");
+            this.groupBox2.Controls.Add(this.ModifiersRadioButton);
+            this.groupBox2.Controls.Add(this.UseMainCategoryCheckBox);
+            this.groupBox2.Controls.Add(this.radioButtonLevies);
+            this.groupBox2.Controls.Add(this.ExpenseTypesRadioButton);
+            this.groupBox2.Controls.Add(this.ProdTypesRadioButton);
+            this.groupBox2.Controls.Add(this.PayTypesRadioButton);
+            this.groupBox2.Controls.Add(this.ProductsRadioButton);
+            this.groupBox2.Controls.Add(this.TransComboBox);
+            this.groupBox2.Controls.Add(this.DetailedCheckBox);
+            this.groupBox2.Controls.Add(this.InactiveCheckBox);
+            this.groupBox2.Name = "groupBox2";
+            this.groupBox2.TabStop = false;
+            // 
+            // ModifiersRadioButton
+            // 
+            resources.ApplyResources(this.ModifiersRadioButton, "ModifiersRadioButton");
+            this.ModifiersRadioButton.Name = "ModifiersRadioButton";
+            this.ModifiersRadioButton.CheckedChanged += new System.EventHandler(this.ModifiersRadioButton_CheckedChanged);
+            // 
+            // UseMainCategoryCheckBox
+            // 
+            resources.ApplyResources(this.UseMainCategoryCheckBox, "UseMainCategoryCheckBox");
+            this.UseMainCategoryCheckBox.Name = "UseMainCategoryCheckBox";
+            this.UseMainCategoryCheckBox.TabStop = false;
+            this.UseMainCategoryCheckBox.UseVisualStyleBackColor = true;
+            // 
+            // radioButtonLevies
+            // 
+            resources.ApplyResources(this.radioButtonLevies, "radioButtonLevies");
+            this.radioButtonLevies.Name = "radioButtonLevies";
+            this.radioButtonLevies.CheckedChanged += new System.EventHandler(this.radioButtonLevies_CheckedChanged);
+            // 
+            // ExpenseTypesRadioButton
+            // 
+            resources.ApplyResources(this.ExpenseTypesRadioButton, "ExpenseTypesRadioButton");
+            this.ExpenseTypesRadioButton.Name = "ExpenseTypesRadioButton";
+            this.ExpenseTypesRadioButton.CheckedChanged += new System.EventHandler(this.ExpenseTypesRadioButton_CheckedChanged);
+            // 
+            // ProdTypesRadioButton
+            // 
+            resources.ApplyResources(this.ProdTypesRadioButton, "ProdTypesRadioButton");
+            this.ProdTypesRadioButton.Name = "ProdTypesRadioButton";
+            this.ProdTypesRadioButton.CheckedChanged += new System.EventHandler(this.ProdTypesRadioButton_CheckedChanged);
+            // 
+            // PayTypesRadioButton
+            // 
+            resources.ApplyResources(this.PayTypesRadioButton, "PayTypesRadioButton");
+            this.PayTypesRadioButton.Name = "PayTypesRadioButton";
+            this.PayTypesRadioButton.CheckedChanged += new System.EventHandler(this.PayTypesRadioButton_CheckedChanged);
+            // 
+            // ProductsRadioButton
+            // 
+            this.ProductsRadioButton.Checked = true;
+            resources.ApplyResources(this.ProductsRadioButton, "ProductsRadioButton");
+            this.ProductsRadioButton.Name = "ProductsRadioButton";
+            this.ProductsRadioButton.TabStop = true;
+            this.ProductsRadioButton.CheckedChanged += new System.EventHandler(this.ProductsRadioButton_CheckedChanged);
+            // 
+            // TransComboBox
+            // 
+            this.TransComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.TransComboBox.FormattingEnabled = true;
+            resources.ApplyResources(this.TransComboBox, "TransComboBox");
+            this.TransComboBox.Name = "TransComboBox";
+            this.TransComboBox.SelectedIndexChanged += new System.EventHandler(this.TransComboBox_SelectedIndexChanged);
+            // 
+            // DetailedCheckBox
+            // 
+            resources.ApplyResources(this.DetailedCheckBox, "DetailedCheckBox");
+            this.DetailedCheckBox.Checked = true;
+            this.DetailedCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.DetailedCheckBox.Name = "DetailedCheckBox";
+            this.DetailedCheckBox.CheckedChanged += new System.EventHandler(this.DetailedCheckBox_CheckedChanged);
+            // 
+            // InactiveCheckBox
+            // 
+            resources.ApplyResources(this.InactiveCheckBox, "InactiveCheckBox");
+            this.InactiveCheckBox.Name = "InactiveCheckBox";
+            this.InactiveCheckBox.UseVisualStyleBackColor = true;
+            this.InactiveCheckBox.CheckedChanged += new System.EventHandler(this.InactiveCheckBox_CheckedChanged);
+            // 
+            // BankRadioButton
+            // 
+            resources.ApplyResources(this.BankRadioButton, "BankRadioButton");
+            this.BankRadioButton.Name = "BankRadioButton";
+            // 
+            // CaptureRadioButton
+            // 
+            resources.ApplyResources(this.CaptureRadioButton, "CaptureRadioButton");
+            this.CaptureRadioButton.Name = "CaptureRadioButton";
+            // 
+            // EffectiveRadioButton
+            // 
+            this.EffectiveRadioButton.Checked = true;
+            resources.ApplyResources(this.EffectiveRadioButton, "EffectiveRadioButton");
+            this.EffectiveRadioButton.Name = "EffectiveRadioButton";
+            this.EffectiveRadioButton.TabStop = true;
+            // 
+            // lblUsers
+            // 
+            resources.ApplyResources(this.lblUsers, "lblUsers");
+            this.lblUsers.Name = "lblUsers";
+            // 
+            // cmbUsers
+            // 
+            this.cmbUsers.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.cmbUsers, "cmbUsers");
+            this.cmbUsers.Name = "cmbUsers";
+            this.cmbUsers.SelectedIndexChanged += new System.EventHandler(this.cmbUsers_SelectedIndexChanged);
+            // 
+            // cmbAccounts
+            // 
+            this.cmbAccounts.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.cmbAccounts, "cmbAccounts");
+            this.cmbAccounts.Name = "cmbAccounts";
+            this.cmbAccounts.SelectedIndexChanged += new System.EventHandler(this.cmbAccounts_SelectedIndexChanged);
+            // 
+            // IncludeFieldsBox
+            // 
+            this.IncludeFieldsBox.Controls.Add(this.checkBoxNationality);
+            this.IncludeFieldsBox.Controls.Add(this.checkBoxNoShow);
+            this.IncludeFieldsBox.Controls.Add(this.checkBoxUser);
+            this.IncludeFieldsBox.Controls.Add(this.checkBoxGuest);
+            this.IncludeFieldsBox.Controls.Add(this.checkBoxDeparture);
+            this.IncludeFieldsBox.Controls.Add(this.checkBoxBookedBy);
+            this.IncludeFieldsBox.Controls.Add(this.checkBoxAccount);
+            this.IncludeFieldsBox.Controls.Add(this.checkBoxArrival);
+            resources.ApplyResources(this.IncludeFieldsBox, "IncludeFieldsBox");
+            this.IncludeFieldsBox.Name = "IncludeFieldsBox";
+            this.IncludeFieldsBox.TabStop = false;
+            // 
+            // checkBoxNationality
+            // 
+            resources.ApplyResources(this.checkBoxNationality, "checkBoxNationality");
+            this.checkBoxNationality.Name = "checkBoxNationality";
+            // 
+            // checkBoxNoShow
+            // 
+            resources.ApplyResources(this.checkBoxNoShow, "checkBoxNoShow");
+            this.checkBoxNoShow.Name = "checkBoxNoShow";
+            // 
+            // checkBoxUser
+            // 
+            resources.ApplyResources(this.checkBoxUser, "checkBoxUser");
+            this.checkBoxUser.Name = "checkBoxUser";
+            // 
+            // checkBoxGuest
+            // 
+            resources.ApplyResources(this.checkBoxGuest, "checkBoxGuest");
+            this.checkBoxGuest.Name = "checkBoxGuest";
+            // 
+            // checkBoxDeparture
+            // 
+            resources.ApplyResources(this.checkBoxDeparture, "checkBoxDeparture");
+            this.checkBoxDeparture.Name = "checkBoxDeparture";
+            // 
+            // checkBoxBookedBy
+            // 
+            resources.ApplyResources(this.checkBoxBookedBy, "checkBoxBookedBy");
+            this.checkBoxBookedBy.Name = "checkBoxBookedBy";
+            // 
+            // checkBoxAccount
+            // 
+            resources.ApplyResources(this.checkBoxAccount, "checkBoxAccount");
+            this.checkBoxAccount.Name = "checkBoxAccount";
+            // 
+            // checkBoxArrival
+            // 
+            resources.ApplyResources(this.checkBoxArrival, "checkBoxArrival");
+            this.checkBoxArrival.Name = "checkBoxArrival";
+            // 
+            // KeyStatsGroupBox
+            // 
+            resources.ApplyResources(this.KeyStatsGroupBox, "KeyStatsGroupBox");
+            this.KeyStatsGroupBox.Controls.Add(this.UserCatCheckBox);
+            this.KeyStatsGroupBox.Controls.Add(this.ResPaxCheckBox);
+            this.KeyStatsGroupBox.Controls.Add(this.NationalityCheckBox);
+            this.KeyStatsGroupBox.Controls.Add(this.ResTypeCheckBox);
+            this.KeyStatsGroupBox.Controls.Add(this.BookedByCheckBox);
+            this.KeyStatsGroupBox.Controls.Add(this.RespCheckBox);
+            this.KeyStatsGroupBox.Controls.Add(this.BusinessCeckBox);
+            this.KeyStatsGroupBox.Name = "KeyStatsGroupBox";
+            this.KeyStatsGroupBox.TabStop = false;
+            // 
+            // UserCatCheckBox
+            // 
+            this.UserCatCheckBox.Checked = true;
+            this.UserCatCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.UserCatCheckBox, "UserCatCheckBox");
+            this.UserCatCheckBox.Name = "UserCatCheckBox";
+            // 
+            // ResPaxCheckBox
+            // 
+            this.ResPaxCheckBox.Checked = true;
+            this.ResPaxCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.ResPaxCheckBox, "ResPaxCheckBox");
+            this.ResPaxCheckBox.Name = "ResPaxCheckBox";
+            // 
+            // NationalityCheckBox
+            // 
+            this.NationalityCheckBox.Checked = true;
+            this.NationalityCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.NationalityCheckBox, "NationalityCheckBox");
+            this.NationalityCheckBox.Name = "NationalityCheckBox";
+            // 
+            // ResTypeCheckBox
+            // 
+            this.ResTypeCheckBox.Checked = true;
+            this.ResTypeCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.ResTypeCheckBox, "ResTypeCheckBox");
+            this.ResTypeCheckBox.Name = "ResTypeCheckBox";
+            // 
+            // BookedByCheckBox
+            // 
+            this.BookedByCheckBox.Checked = true;
+            this.BookedByCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.BookedByCheckBox, "BookedByCheckBox");
+            this.BookedByCheckBox.Name = "BookedByCheckBox";
+            // 
+            // RespCheckBox
+            // 
+            this.RespCheckBox.Checked = true;
+            this.RespCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.RespCheckBox, "RespCheckBox");
+            this.RespCheckBox.Name = "RespCheckBox";
+            // 
+            // BusinessCeckBox
+            // 
+            this.BusinessCeckBox.Checked = true;
+            this.BusinessCeckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.BusinessCeckBox, "BusinessCeckBox");
+            this.BusinessCeckBox.Name = "BusinessCeckBox";
+            // 
+            // KeyStatsOptionGroupBox
+            // 
+            resources.ApplyResources(this.KeyStatsOptionGroupBox, "KeyStatsOptionGroupBox");
+            this.KeyStatsOptionGroupBox.Controls.Add(this.UserCatRadioButton);
+            this.KeyStatsOptionGroupBox.Controls.Add(this.PayRespRadioButton);
+            this.KeyStatsOptionGroupBox.Controls.Add(this.BookedByRadioButton);
+            this.KeyStatsOptionGroupBox.Controls.Add(this.ResPaxRadioButton);
+            this.KeyStatsOptionGroupBox.Controls.Add(this.ResTypeRadioButton);
+            this.KeyStatsOptionGroupBox.Controls.Add(this.BSourceRadioButton);
+            this.KeyStatsOptionGroupBox.Controls.Add(this.NationalityRadioButton);
+            this.KeyStatsOptionGroupBox.Name = "KeyStatsOptionGroupBox";
+            this.KeyStatsOptionGroupBox.TabStop = false;
+            // 
+            // UserCatRadioButton
+            // 
+            resources.ApplyResources(this.UserCatRadioButton, "UserCatRadioButton");
+            this.UserCatRadioButton.Name = "UserCatRadioButton";
+            // 
+            // PayRespRadioButton
+            // 
+            resources.ApplyResources(this.PayRespRadioButton, "PayRespRadioButton");
+            this.PayRespRadioButton.Name = "PayRespRadioButton";
+            // 
+            // BookedByRadioButton
+            // 
+            resources.ApplyResources(this.BookedByRadioButton, "BookedByRadioButton");
+            this.BookedByRadioButton.Name = "BookedByRadioButton";
+            // 
+            // ResPaxRadioButton
+            // 
+            resources.ApplyResources(this.ResPaxRadioButton, "ResPaxRadioButton");
+            this.ResPaxRadioButton.Name = "ResPaxRadioButton";
+            // 
+            // ResTypeRadioButton
+            // 
+            resources.ApplyResources(this.ResTypeRadioButton, "ResTypeRadioButton");
+            this.ResTypeRadioButton.Name = "ResTypeRadioButton";
+            // 
+            // BSourceRadioButton
+            // 
+            resources.ApplyResources(this.BSourceRadioButton, "BSourceRadioButton");
+            this.BSourceRadioButton.Name = "BSourceRadioButton";
+            // 
+            // NationalityRadioButton
+            // 
+            this.NationalityRadioButton.Checked = true;
+            resources.ApplyResources(this.NationalityRadioButton, "NationalityRadioButton");
+            this.NationalityRadioButton.Name = "NationalityRadioButton";
+            this.NationalityRadioButton.TabStop = true;
+            // 
+            // checkBoxIncludeVAT
+            // 
+            this.checkBoxIncludeVAT.Checked = true;
+            this.checkBoxIncludeVAT.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.checkBoxIncludeVAT, "checkBoxIncludeVAT");
+            this.checkBoxIncludeVAT.Name = "checkBoxIncludeVAT";
+            // 
+            // GenerateButton
+            // 
+            resources.ApplyResources(this.GenerateButton, "GenerateButton");
+            this.GenerateButton.Name = "GenerateButton";
+            this.GenerateButton.Click += new System.EventHandler(this.GenerateButton_Click);
+            // 
+            // groupBox1
+            // 
+            resources.ApplyResources(this.groupBox1, "groupBox1");
+            this.groupBox1.Name = "groupBox1";
+            this.groupBox1.TabStop = false;
+            // 
+            // ReportNameGroupBox
+            // 
+            resources.ApplyResources(this.ReportNameGroupBox, "ReportNameGroupBox");
+            this.ReportNameGroupBox.Controls.Add(this.ReportNameLabl);
+            this.ReportNameGroupBox.Name = "ReportNameGroupBox";
+            this.ReportNameGroupBox.TabStop = false;
+            // 
+            // ReportNameLabl
+            // 
+            resources.ApplyResources(this.ReportNameLabl, "ReportNameLabl");
+            this.ReportNameLabl.Name = "ReportNameLabl";
+            // 
+            // TransGroupBox
+            // 
+            resources.ApplyResources(this.TransGroupBox, "TransGroupBox");
+            this.TransGroupBox.Controls.Add(this.PaymentsCheckBox);
+            this.TransGroupBox.Controls.Add(this.ExpensesCheckBox);
+            this.TransGroupBox.Controls.Add(this.ChargesCheckBox);
+            this.TransGroupBox.Name = "TransGroupBox";
+            this.TransGroupBox.TabStop = false;
+            // 
+            // PaymentsCheckBox
+            // 
+            resources.ApplyResources(this.PaymentsCheckBox, "PaymentsCheckBox");
+            this.PaymentsCheckBox.Name = "PaymentsCheckBox";
+            // 
+            // ExpensesCheckBox
+            // 
+            resources.ApplyResources(this.ExpensesCheckBox, "ExpensesCheckBox");
+            this.ExpensesCheckBox.Name = "ExpensesCheckBox";
+            // 
+            // ChargesCheckBox
+            // 
+            this.ChargesCheckBox.Checked = true;
+            this.ChargesCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.ChargesCheckBox, "ChargesCheckBox");
+            this.ChargesCheckBox.Name = "ChargesCheckBox";
+            // 
+            // groupBoxFilter
+            // 
+            resources.ApplyResources(this.groupBoxFilter, "groupBoxFilter");
+            this.groupBoxFilter.Controls.Add(this.radioButtonArrival);
+            this.groupBoxFilter.Controls.Add(this.radioButtonDeparture);
+            this.groupBoxFilter.Name = "groupBoxFilter";
+            this.groupBoxFilter.TabStop = false;
+            // 
+            // radioButtonArrival
+            // 
+            resources.ApplyResources(this.radioButtonArrival, "radioButtonArrival");
+            this.radioButtonArrival.Name = "radioButtonArrival";
+            // 
+            // radioButtonDeparture
+            // 
+            this.radioButtonDeparture.Checked = true;
+            resources.ApplyResources(this.radioButtonDeparture, "radioButtonDeparture");
+            this.radioButtonDeparture.Name = "radioButtonDeparture";
+            this.radioButtonDeparture.TabStop = true;
+            // 
+            // grpDepOutstanding
+            // 
+            resources.ApplyResources(this.grpDepOutstanding, "grpDepOutstanding");
+            this.grpDepOutstanding.Controls.Add(this.CurrentRadioButton);
+            this.grpDepOutstanding.Controls.Add(this.AllRadioButton);
+            this.grpDepOutstanding.Controls.Add(this.MonthlyRadioButton);
+            this.grpDepOutstanding.Controls.Add(this.fromDatePicker);
+            this.grpDepOutstanding.Name = "grpDepOutstanding";
+            this.grpDepOutstanding.TabStop = false;
+            // 
+            // CurrentRadioButton
+            // 
+            resources.ApplyResources(this.CurrentRadioButton, "CurrentRadioButton");
+            this.CurrentRadioButton.Name = "CurrentRadioButton";
+            // 
+            // AllRadioButton
+            // 
+            resources.ApplyResources(this.AllRadioButton, "AllRadioButton");
+            this.AllRadioButton.Name = "AllRadioButton";
+            // 
+            // MonthlyRadioButton
+            // 
+            resources.ApplyResources(this.MonthlyRadioButton, "MonthlyRadioButton");
+            this.MonthlyRadioButton.Checked = true;
+            this.MonthlyRadioButton.Name = "MonthlyRadioButton";
+            this.MonthlyRadioButton.TabStop = true;
+            this.MonthlyRadioButton.CheckedChanged += new System.EventHandler(this.MonthlyRadioButton_CheckedChanged);
+            // 
+            // fromDatePicker
+            // 
+            resources.ApplyResources(this.fromDatePicker, "fromDatePicker");
+            this.fromDatePicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.fromDatePicker.Name = "fromDatePicker";
+            // 
+            // checkBoxInclCompTypes
+            // 
+            this.checkBoxInclCompTypes.Checked = true;
+            this.checkBoxInclCompTypes.CheckState = System.Windows.Forms.CheckState.Checked;
+            resources.ApplyResources(this.checkBoxInclCompTypes, "checkBoxInclCompTypes");
+            this.checkBoxInclCompTypes.Name = "checkBoxInclCompTypes";
+            // 
+            // UsersLabel
+            // 
+            resources.ApplyResources(this.UsersLabel, "UsersLabel");
+            this.UsersLabel.Name = "UsersLabel";
+            // 
+            // UsersComboBox
+            // 
+            resources.ApplyResources(this.UsersComboBox, "UsersComboBox");
+            this.UsersComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.UsersComboBox.Name = "UsersComboBox";
+            // 
+            // incInactiveCheckBox
+            // 
+            resources.ApplyResources(this.incInactiveCheckBox, "incInactiveCheckBox");
+            this.incInactiveCheckBox.Checked = true;
+            this.incInactiveCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.incInactiveCheckBox.Name = "incInactiveCheckBox";
+            this.incInactiveCheckBox.UseVisualStyleBackColor = true;
+            // 
+            // checkBoxShowUnderMain
+            // 
+            resources.ApplyResources(this.checkBoxShowUnderMain, "checkBoxShowUnderMain");
+            this.checkBoxShowUnderMain.Checked = true;
+            this.checkBoxShowUnderMain.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.checkBoxShowUnderMain.Name = "checkBoxShowUnderMain";
+            this.checkBoxShowUnderMain.UseVisualStyleBackColor = true;
+            // 
+            // AccProductTypes
+            // 
+            resources.ApplyResources(this.AccProductTypes, "AccProductTypes");
+            this.AccProductTypes.Name = "AccProductTypes";
+            // 
+            // SuhExcelForm
+            // 
+            resources.ApplyResources(this, "$this");
+            this.Controls.Add(this.IncludeFieldsBox);
+            this.Controls.Add(this.KeyStatsGroupBox);
+            this.Controls.Add(this.checkBoxShowUnderMain);
+            this.Controls.Add(this.incInactiveCheckBox);
+            this.Controls.Add(this.UsersLabel);
+            this.Controls.Add(this.UsersComboBox);
+            this.Controls.Add(this.groupBoxFilter);
+            this.Controls.Add(this.TransactionsGroupBox);
+            this.Controls.Add(this.TransGroupBox);
+            this.Controls.Add(this.checkBoxIncludeVAT);
+            this.Controls.Add(this.checkBoxInclCompTypes);
+            this.Controls.Add(this.GenerateButton);
+            this.Controls.Add(this.CloseButton);
+            this.Controls.Add(this.EndDateLabl);
+            this.Controls.Add(this.StartDateLabl);
+            this.Controls.Add(this.EndDateTimePicker);
+            this.Controls.Add(this.StartDateTimePicker);
+            this.Controls.Add(this.ReportNameGroupBox);
+            this.Controls.Add(this.grpDepOutstanding);
+            this.Controls.Add(this.AccProductTypes);
+            this.Controls.Add(this.KeyStatsOptionGroupBox);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "SuhExcelForm";
+            this.Load += new System.EventHandler(this.SuhExcelForm_Load);
+            this.TransactionsGroupBox.ResumeLayout(false);
+            this.groupBox2.ResumeLayout(false);
+            this.groupBox2.PerformLayout();
+            this.IncludeFieldsBox.ResumeLayout(false);
+            this.KeyStatsGroupBox.ResumeLayout(false);
+            this.KeyStatsOptionGroupBox.ResumeLayout(false);
+            this.ReportNameGroupBox.ResumeLayout(false);
+            this.TransGroupBox.ResumeLayout(false);
+            this.groupBoxFilter.ResumeLayout(false);
+            this.grpDepOutstanding.ResumeLayout(false);
+            this.grpDepOutstanding.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        /// <summary>
+        /// Modifiers are reported in detail only, so the detail box is forced on and locked while
+        /// this option is selected.
+        /// </summary>
+        private void ModifiersRadioButton_CheckedChanged(object sender, EventArgs e)
+        {
+            if (ModifiersRadioButton.Checked)
             {
-                lSQLStr +=
-                    " INNER JOIN SdTransactions WITH (NOLOCK) ON SdTransactions.ReservationID=SdReservations.ReservationID";
-            }
-            lSQLStr += " WHERE ";
-            if (pDateEffective)
-            {
-                lSQLStr += " SdTransactions.DateEffective >= @DateArrival " +
-                    " AND SdTransactions.DateEffective<= @DateDepart " +
-                    " ";
+                // Set Checked before disabling so the forced value is in place even though the
+                // user can no longer change it.
+                DetailedCheckBox.Checked = true;
+                DetailedCheckBox.Enabled = false;
             }
             else
             {
-                lSQLStr += " DateDepart > @DateArrival " +
-                    " AND DateArrival<= @DateDepart " +
-                    " ";
+                // Re-enables the box but leaves it checked, so leaving Modifiers keeps detail on
+                // until the user clears it.
+                DetailedCheckBox.Enabled = true;
             }
-
-            lSQLStr += " AND SdReservations.IsActive=" + SdlDB.SQLBoolean(pIsActive) +
-                    " AND IsConfRoom=" + SdlDB.SQLBoolean(false) +
-                    " AND SdReservations.NoShow=" + LANREVO.SdlDB.SQLBoolean(false) +
-                    " AND SdReservations.TempStorage=" + LANREVO.SdlDB.SQLBoolean(false) +
-                    " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString() +
-                    " AND SdReservations.ReservationStatusID <> " + 5.ToString() +
-                    " " + pWhereStr;
-
-            if (pDateEffective)
-            {
-                lSQLStr += " GROUP BY SdReservations.ReservationID";
-            }
-            try
-            {
-                List<DBParam> DBParamList = new List<DBParam>();
-                DBParam dParam = new DBParam();
-                dParam.Name = "@DateArrival";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pStartDate.Date;
-                DBParamList.Add(dParam);
-                dParam = new DBParam();
-                dParam.Name = "@DateDepart";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pEndDate;
-                DBParamList.Add(dParam);
-
-                
-                foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lSQLStr, DBParamList)).Rows)
-                {
-                    lReturnList.Add(SdlDB.SQLGetId(row[0]));
-                }
-            }
-            catch (Exception e) { throw new Exception(e.Message, e); }
-            return lReturnList;
+            // The product list is reloaded on both check and uncheck, since this handler fires for
+            // the button being left as well as the one chosen.
+            loadProductsInCombo();
         }
 
-        private CountryStruct[] selectDistinctCountries(DateTime pStartDate, DateTime pEndDate)
-        {
-            string lSQLStr;
-            List<CountryStruct> lReturnList = new List<CountryStruct>();
-            string lContactTableName = SdlCache.GetSharedTableName("SdContacts");
-            string lFromClauseStr = " FROM " + lContactTableName + "  WITH (NOLOCK) " +
-                " INNER JOIN SdReservations WITH (NOLOCK) ON " +
-                " " + lContactTableName + ".ContactID = SdReservations.ContactID" +
-                " INNER JOIN SlCountries WITH (NOLOCK) ON " + lContactTableName + ".CountryID = SlCountries.CountryID" +
-                " WHERE " +
-                "  DateDepart > @DateArrival " +
-                " AND DateArrival<= @DateDepart " +
-                " AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) +
-                " AND SdReservations.ReservationStatusID <> " + 5.ToString() +
-                " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID.ToString() +
-                "";
-            lSQLStr = "SELECT DISTINCT " + lContactTableName + ".CountryID,SlCountries.Name" + lFromClauseStr;
-            try
-            {
-                List<DBParam> DBParamList = new List<DBParam>();
-                DBParam dParam = new DBParam();
-                dParam.Name = "@DateArrival";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pStartDate.Date;
-                DBParamList.Add(dParam);
-                dParam = new DBParam();
-                dParam.Name = "@DateDepart";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pEndDate.Date;
-                DBParamList.Add(dParam);
-                foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lSQLStr, DBParamList)).Rows)
-                {
-                    lReturnList.Add(new CountryStruct { CountryID = SdlDB.SQLGetId(row[0]), CountryName = SdlDB.SQLGetString(row[1]) });
-                }
-            }
-            catch (Exception e) { throw new Exception(e.Message, e); }
-            return lReturnList.ToArray();
-        }
-
-        public static decimal getAccomAmountSum(DateTime pStartDate, DateTime pEndDate, string pWhereStr, bool pEffectiveDate)
-        {
-            decimal lReturnValue = 0;
-            string lSQLStr = getAccomAmountSumSQLStr(pStartDate, pEndDate, pWhereStr, pEffectiveDate);
-            try
-            {
-                List<DBParam> DBParamList = new List<DBParam>();
-                DBParam dParam = new DBParam();
-                dParam.Name = "@StartDate";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pStartDate.Date;
-                DBParamList.Add(dParam);
-                dParam = new DBParam();
-                dParam.Name = "@EndDate";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pEndDate.Date;
-                DBParamList.Add(dParam);
-                foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lSQLStr, DBParamList)).Rows)
-                {
-                    lReturnValue += SdlDB.SQLGetDecimal(row[0]);
-                }
-            }
-            catch (Exception e) { throw new Exception(e.Message, e); }
-            return lReturnValue;
-        }
-
-        public static string getAccomAmountSumSQLStr(DateTime pStartDate, DateTime pEndDate, string pWhereStr, bool pEffectiveDate)
-        {
-            string lSQLStr = "" +
-                " SELECT " +
-                " SUM(Amount)" +
-                " FROM " +
-                " SdTransactions  WITH (NOLOCK) " +
-                " INNER JOIN SdReservations WITH (NOLOCK) ON SdTransactions.TransferedFrom_ReservationID =" +
-                " SdReservations.ReservationID" +
-                " INNER JOIN SdlProducts WITH (NOLOCK) ON SdTransactions.ProductID=SdlProducts.ProductID" +
-                " INNER JOIN SdlProductTypes WITH (NOLOCK) ON SdlProducts.ProductTypeID=SdlProductTypes.ProductTypeID" +
-                " WHERE " +
-                " SdlProductTypes.ProductTypeType <> " + 1.ToString() +
-
-                " AND SdTransactions.TransferedFrom_ReservationID IS NOT NULL" +
-                " AND SdTransactions.ProductID IS NOT NULL " +
-                " AND SdTransactions.ProductID>1" +
-                " AND SdTransactions.Cancel_TransactionID IS NULL" +
-                " AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID.ToString() +
-                " AND SdReservations.ReservationStatusID <> " + 5.ToString() +
-                " " + pWhereStr +
-                "";
-
-            lSQLStr += " AND SdTransactions.DateEffective >= @StartDate" +
-            " AND SdTransactions.DateEffective <= @EndDate";
-
-            return lSQLStr;
-        }
-
-        public static string getAccountNumber(string pAccountID)
-        {
-            string lReturnStr = string.Empty;
-            if (string.IsNullOrEmpty(pAccountID) || pAccountID.Trim() == "IS NULL")
-            {
-                return lReturnStr;
-            }
-            int lAccountID;
-            if (!int.TryParse(pAccountID.Trim(), out lAccountID))
-            {
-                return lReturnStr;
-            }
-            string lSQLStr = "SELECT  " + SdlCache.GetSharedTableName("SdAccounts") +
-                ".AccountNumber FROM " + SdlCache.GetSharedTableName("SdAccounts") +
-                " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdAccounts") +
-                ".AccountID=@AccountID";
-
-            try
-            {
-                List<DBParam> DBParamList = new List<DBParam>();
-                DBParam dParam = new DBParam();
-                dParam.Name = "@AccountID";
-                dParam.DBType = DbType.Int32;
-                dParam.Value = lAccountID;
-                DBParamList.Add(dParam);
-                DataTable dTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lSQLStr, DBParamList));
-                if (dTable != null && dTable.Rows != null && dTable.Rows.Count > 0)
-                {
-                    foreach (DataRow row in dTable.Rows)
-                    {
-                        lReturnStr = SdlDB.SQLGetString(row[0]);
-                    }
-                }
-            }
-            catch (Exception e) { throw new Exception(e.Message, e); }
-
-            return lReturnStr;
-        }
-
-        private int getPax(string pDBFieldName, DateTime pStartDate, DateTime pEndDate, string pWhereStr)
-        {
-            int lReturnValue = 0;
-            try
-            {
-                string lSQLStr = "SELECT SUM(" + pDBFieldName + ") FROM SdReservations WITH (NOLOCK) " + pWhereStr;
-                List<DBParam> DBParamList = new List<DBParam>();
-                DBParam dParam = new DBParam();
-                dParam.Name = "@DateArrival";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pStartDate.Date;
-                DBParamList.Add(dParam);
-                dParam = new DBParam();
-                dParam.Name = "@DateDepart";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pEndDate.Date;
-                DBParamList.Add(dParam);
-
-                
-                foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lSQLStr, DBParamList)).Rows)
-                {
-                    if (row[0] != DBNull.Value) { lReturnValue = (int)row[0]; }
-                }
-            }
-            catch (Exception e) { throw new Exception(e.Message, e); }
-            return lReturnValue;
-        }
-
-        private void getPaxAll(DateTime pStartDate, DateTime pEndDate, string pWhereStr, out int pAdults, out int pChild1, out int pChild2, out int pChild3)
-        {
-            pAdults = pChild1 = pChild2 = pChild3 = 0;
-            try
-            {
-                string lSQLStr = "SELECT SUM(Adults),SUM(Child1),SUM(Child2),SUM(Child3) FROM SdReservations WITH (NOLOCK) " + pWhereStr;
-
-                List<DBParam> DBParamList = new List<DBParam>();
-                DBParam dParam = new DBParam();
-                dParam.Name = "@DateArrival";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pStartDate.Date;
-                DBParamList.Add(dParam);
-                dParam = new DBParam();
-                dParam.Name = "@DateDepart";
-                dParam.DBType = DbType.DateTime;
-                dParam.Value = pEndDate.Date;
-                DBParamList.Add(dParam);
 
 
-                foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lSQLStr, DBParamList)).Rows)
-                {
-                    if (row[0] != DBNull.Value) { pAdults = (int)row[0]; }
-                    if (row[1] != DBNull.Value) { pChild1 = (int)row[1]; }
-                    if (row[2] != DBNull.Value) { pChild2 = (int)row[2]; }
-                    if (row[3] != DBNull.Value) { pChild3 = (int)row[3]; }
-                }
-            }
-            catch (Exception e) { throw new Exception(e.Message, e); }
-        }
-
-        private string getPaxAllSQLStr(string pWhereStr)
-        {
-            string lSQLStr = "SELECT SUM(Adults),SUM(Child1),SUM(Child2),SUM(Child3) FROM SdReservations WITH (NOLOCK) " + pWhereStr;
-            return lSQLStr;
-        }
-
-        private int getPaxSum(DateTime pDate, string whereStr)
-        {
-            int lReturnValue = 0;
-            try
-            {
-                string lSQLStr = "SELECT SUM(Adults+Child1+Child2+Child3) FROM SdReservations WITH (NOLOCK)" + whereStr;
-                foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(lSQLStr)).Rows)
-                {
-                    if (row[0] != DBNull.Value) { lReturnValue = (int)row[0]; }
-                }
-            }
-            catch (Exception e) { throw new Exception(e.Message, e); }
-            return lReturnValue;
-        }
-
-        private void printEstHeaderInfo()
+        /// <summary>
+        /// Writes two rows starting at column 1 of the current row and leaves mRow on the first
+        /// free row below them, with mCol left past the last heading.
+        /// </summary>
+        private void printAccomIncomeHeader(string pProductName, string pProductDescription)
         {
             mCol = 1;
+            // Font size, alignment and number formats are set on whole columns, so each room
+            // header also restyles every later row in those columns.
             mExcelView.setRowFontBold(mRow);
-            mExcelView.setRowFontSize(mRow, 10);
-            mExcelView.setCellValue(mRow, mCol, SdlCache.ActiveVenueName);
+            mExcelView.setColFontSize(mCol, 8);
+            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
+            mExcelView.setCellValue(mRow, mCol, "Room : " + pProductName);
+            mCol++;
+
+            // The description goes in column 2, beside the room name.
+            mExcelView.setCellValue(mRow, mCol, pProductDescription);
+            // The column headings go on the next row, starting again from column 1.
             mRow++;
-        }
-
-        private void printMonthHeader(string pMonth)
-        {
-            mExcelView.setRowFontBold(mRow);
-            mExcelView.setColWidth(mCol, 10);
-            mExcelView.setCellFormatText(mRow, mCol);
-            mExcelView.setCellValue(mRow, mCol, pMonth);
-            if (mCol < 35)
-            {
-                mCol++;
-                mCol++;
-                mCol++;
-            }
-        }
-
-        private void printYearlyStatsHeader()
-        {
-            for (int i = 0; i < 12; i++)
-            {
-                mExcelView.setColWidth(mCol, 8);
-                mExcelView.setColFormat(mCol, "0");
-                mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-                mExcelView.setCellValue(mRow, mCol++, "RN");
-                mExcelView.setColWidth(mCol, 8);
-                mExcelView.setColFormat(mCol, "0");
-                mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-                mExcelView.setCellValue(mRow, mCol++, "BN");
-                mExcelView.setColWidth(mCol, 12);
-                mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-                mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-                mExcelView.setCellValue(mRow, mCol++, "Amount");
-            }
-        }
-
-        private void printDepositOutstandingDetailsHeader()
-        {
-            mExcelView.setPageOrientation(true);
-            for (int i = 1; i <= 10; i++)
-            {
-                mExcelView.setColFontSize(i, 8);
-            }
-            //Setting the column widths and content below.
             mCol = 1;
+
+
             mExcelView.setRowFontBold(mRow);
-            mExcelView.setColWidth(mCol, 8);
+            mExcelView.setColFontSize(mCol, 8);
+            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
+            // Format "0" shows folio numbers as whole numbers.
+            mExcelView.setColFormat(mCol, "0");
+            mExcelView.setCellValue(mRow, mCol, "Folio");
+            mCol++;
+
+            mExcelView.setColFontSize(mCol, 8);
+            mExcelView.setColWidth(mCol, 10);
+            // Dates show day first; 3 March 2024 appears as 03/03/2024.
+            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
+            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
+            mExcelView.setCellValue(mRow, mCol, "Arrival");
+            mCol++;
+
+            mExcelView.setColFontSize(mCol, 8);
+            mExcelView.setColWidth(mCol, 10);
+            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
+            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
+            mExcelView.setCellValue(mRow, mCol, "Departure");
+            mCol++;
+
+            mExcelView.setColFontSize(mCol, 8);
             mExcelView.setColFormat(mCol, "0");
             mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Folio");
-            mExcelView.setRowFontBold(mRow);
-            mExcelView.setColWidth(mCol, 10);
-            mExcelView.setColFormat(mCol, "0");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Group Folio");
-            mExcelView.setColWidth(mCol, 20);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Account");
-            mExcelView.setColWidth(mCol, 20);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Guest");
-            mExcelView.setColWidth(mCol, 20);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Group Name");
-            mExcelView.setColWidth(mCol, 10);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Arrival");
-            mExcelView.setColWidth(mCol, 10);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Departure");
-            mExcelView.setColWidth(mCol, 10);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Due Date");
-            mExcelView.setColWidth(mCol, 12);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Deposit");
-            mExcelView.setColWidth(mCol, 12);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Paid");
-            mExcelView.setColWidth(mCol, 12);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Outstanding");
-            mRow++;
-        }
+            mExcelView.setCellValue(mRow, mCol, "Pax");
+            mCol++;
 
-        private void printDepositDetailsHeader(bool includeRefunds)
-        {
-            mExcelView.setPageOrientation(true);
-            for (int i = 1; i <= 10; i++)
-            {
-                mExcelView.setColFontSize(i, 8);
-            }
-            //Setting the column widths and content below.
-            mCol = 1;
-            mExcelView.setRowFontBold(mRow);
-            mExcelView.setColWidth(mCol, 8);
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setCellValue(mRow, mCol++, "Folio");
-            mExcelView.setColWidth(mCol, 12);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Capture Date");
-            mExcelView.setColWidth(mCol, 12);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Bank Date");
-            mExcelView.setColWidth(mCol, 12);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Effective Date");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Company");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Guest");
-            mExcelView.setColWidth(mCol, 12);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Arrival Date");
-            mExcelView.setColWidth(mCol, 12);
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setCellValue(mRow, mCol++, "Departure Date");
-            mExcelView.setColWidth(mCol, 20);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Transaction Desc");
-            mExcelView.setColWidth(mCol, 15);
+            mExcelView.setColFontSize(mCol, 8);
+            // Income takes the sheet's own currency format, not a fixed one.
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Amount");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "User");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Reservation Status");
-            if (includeRefunds)
-            {
-                mExcelView.setColWidth(mCol, 15);
-                mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-                mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-                mExcelView.setCellValue(mRow, mCol++, "Cancellation Fee");
-                mExcelView.setColWidth(mCol, 15);
-                mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-                mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-                mExcelView.setCellValue(mRow, mCol++, "Refund Amount");
-            }
+            mExcelView.setCellValue(mRow, mCol, "Income");
+            mCol++;
+            // Moves to the first data row so callers can write entries under these headings.
             mRow++;
-        }
-
-        private void printReversedTransactionsHeader()
-        {
-            for (int i = 1; i <= 10; i++)
-            {
-                mExcelView.setColFontSize(i, 8);
-            }
-
-            //Setting the column widths and content below.
-            mCol = 1;
-            mExcelView.setPageOrientation(true);
-            mExcelView.setRowFontBold(mRow);
-            mExcelView.setColWidth(mCol, 7);
-            mExcelView.setColFormat(mCol, "0");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Folio");
-            mExcelView.setColWidth(mCol, 20);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Account");
-            mExcelView.setColWidth(mCol, 10);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Effective");
-            mExcelView.setColWidth(mCol, 17);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy HH:mm:ss");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Capture");
-            mExcelView.setColWidth(mCol, 17);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy HH:mm:ss");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Reversed");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Name");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Transaction Desc");
-            mExcelView.setColWidth(mCol, 10);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Amount");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "User");
-            mExcelView.setColWidth(mCol, 20);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Reason");
-            mRow++;
-        }
-
-        private void printCoversHeader()
-        {
-            for (int i = 1; i <= 6; i++)
-            {
-                mExcelView.setColFontSize(i, 8);
-            }
-            //Setting the column widths and content below.
-            mCol = 1;
-            mExcelView.setRowFontBold(mRow);
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Table Name");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Terminal");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Revenue Centre");
-            mExcelView.setColWidth(mCol, 20);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy HH:mm:ss");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Date Created");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "User");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Number of Covers");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Total Sales (Incl.)");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Total Sales (Excl.)");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Total Expenses");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Total Payments");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Av. Income / Head");
-            mRow++;
-            mCol = 1;
-        }
-
-        private void printCasualSalesHeader()
-        {
-            for (int i = 1; i <= 6; i++)
-            {
-                mExcelView.setColFontSize(i, 8);
-            }
-            //Setting the column widths and content below.
-            mCol = 1;
-            mExcelView.setRowFontBold(mRow);
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "dd/MM/yyyy");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Effective");
-            mExcelView.setColWidth(mCol, 17);
-            mExcelView.setColFormat(mCol, "dd/Mm/yyyy HH:mm:ss");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Capture");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Product");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Transaction Desc");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Right);
-            mExcelView.setCellValue(mRow, mCol++, "Amount");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "User");
-            mExcelView.setColWidth(mCol, 15);
-            mExcelView.setColFormat(mCol, "@");
-            mExcelView.setColAlignment(mCol, HorizontalAlignment.Left);
-            mExcelView.setCellValue(mRow, mCol++, "Invoice Number");
-            mRow++;
-            mCol = 1;
         }
     }
+
+
 }

@@ -23,7 +23,7 @@ namespace ZenviDex
             try
             {
                 string Query = "";
-                string value3;
+                string sectionTitle;
 
                 if (pSummarised)
                 {
@@ -65,25 +65,25 @@ namespace ZenviDex
 
                     foreach (DataRow row in dataTable.Rows)
                     {
-                        string text = SdlDB.SQLGetString(row[0]).Trim();
+                        string product = SdlDB.SQLGetString(row[0]).Trim();
 
-                        int num = (int)SdlDB.SQLGetId(row[1]);
-                        decimal num2 = SdlDB.SQLGetDecimal(row[2]);
-                        decimal num3 = SdlDB.SQLGetDecimal(row[3]);
-                        decimal num4 = SdlDB.SQLGetDecimal(row[4]);
+                        int quantity = SdlDB.SQLGetId(row[1]);
+                        decimal amountExcl = SdlDB.SQLGetDecimal(row[2]);
+                        decimal taxAmount = SdlDB.SQLGetDecimal(row[3]);
+                        decimal amountIncl = SdlDB.SQLGetDecimal(row[4]);
 
                         mRow += 1;
                         mCol = 1;
-                        mExcelView.setCellValue(mRow, mCol++, text);
-                        mExcelView.setCellValue(mRow, mCol++, num);
-                        mExcelView.setCellValue(mRow, mCol++, num2);
-                        mExcelView.setCellValue(mRow, mCol++, num3);
-                        mExcelView.setCellValue(mRow, mCol++, num4);
+                        mExcelView.setCellValue(mRow, mCol++, product);
+                        mExcelView.setCellValue(mRow, mCol++, quantity);
+                        mExcelView.setCellValue(mRow, mCol++, amountExcl);
+                        mExcelView.setCellValue(mRow, mCol++, taxAmount);
+                        mExcelView.setCellValue(mRow, mCol++, amountIncl);
 
-                        Quantity += num;
-                        Excl += num2;
-                        Tax += num3;
-                        Total += num4;
+                        Quantity += quantity;
+                        Excl += amountExcl;
+                        Tax += taxAmount;
+                        Total += amountIncl;
                     }
 
                     mRow += 1;
@@ -127,11 +127,11 @@ namespace ZenviDex
                     DataTable dataTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(Query));
                     mRow += 1;
                     mExcelView.setRowFontBold(mRow);
-                    value3 = "Returns (Charges)";
+                    sectionTitle = "Returns (Charges)";
                     // This writes the section title and then moves mRow on, so createHeader starts
                     // on the next row. Each data row then advances mRow again before it is
                     // written.
-                    mExcelView.setCellValue(mRow++, 1, value3);
+                    mExcelView.setCellValue(mRow++, 1, sectionTitle);
                     createHeader(false, pInclReversals);
                     foreach (DataRow row in dataTable.Rows)
                     {
@@ -143,9 +143,9 @@ namespace ZenviDex
                         // transaction's SalesReconID, 17 is DateChanged and 18 is
                         // Reversed_SalesReconID. Adding, removing or reordering a selected column
                         // means updating these indexes.
-                        decimal num2 = SdlDB.SQLGetDecimal(row[15]);
-                        decimal num3 = SdlDB.SQLGetDecimal(row[9]);
-                        decimal num4 = SdlDB.SQLGetDecimal(row[10]);
+                        decimal amountExcl = SdlDB.SQLGetDecimal(row[15]);
+                        decimal taxAmount = SdlDB.SQLGetDecimal(row[9]);
+                        decimal amountIncl = SdlDB.SQLGetDecimal(row[10]);
                         int actualReversedSalesReconID = SdlDB.SQLGetId(row[14]); 
                         int reversedSalesReconID = SdlDB.SQLGetId(row[18]);
                         
@@ -154,9 +154,9 @@ namespace ZenviDex
                         // negated values.
                         if (reversedSalesReconID == mExport.RecondID)
                         {
-                            num2 = num2 * -1;
-                            num3 = num3 * -1;
-                            num4 = num4 * -1;
+                            amountExcl = amountExcl * -1;
+                            taxAmount = taxAmount * -1;
+                            amountIncl = amountIncl * -1;
                         }
 
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetId(row[0]));
@@ -173,9 +173,9 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[6]).Trim());
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[7]).Trim());
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[8]).Trim());
-                        mExcelView.setCellValue(mRow, mCol++, num2);
-                        mExcelView.setCellValue(mRow, mCol++, num3);
-                        mExcelView.setCellValue(mRow, mCol++, num4);
+                        mExcelView.setCellValue(mRow, mCol++, amountExcl);
+                        mExcelView.setCellValue(mRow, mCol++, taxAmount);
+                        mExcelView.setCellValue(mRow, mCol++, amountIncl);
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[11]).Trim());
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[12]).Trim());
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[13]).Trim());
@@ -200,17 +200,17 @@ namespace ZenviDex
                             mExcelView.setRowFontColor(mRow, Color.Red);
                         }
 
-                        Excl += num2;
-                        Tax += num3;
-                        Total += num4;
+                        Excl += amountExcl;
+                        Tax += taxAmount;
+                        Total += amountIncl;
                     }
 
                     mRow += 1;
                     mExcelView.setRowFontBold(mRow);
-                    value3 = "Returns Sales (Charges)";
+                    sectionTitle = "Returns Sales (Charges)";
                     // The label goes in column 9 so that the Excl, Tax and Incl totals land in
                     // columns 10 to 12, under the matching per-row cells.
-                    mExcelView.setCellValue(mRow, 9, value3);
+                    mExcelView.setCellValue(mRow, 9, sectionTitle);
                     mExcelView.setCellValue(mRow, 10, Excl);
                     mExcelView.setCellValue(mRow, 11, Tax);
                     mExcelView.setCellValue(mRow, 12, Total);

@@ -131,15 +131,15 @@ namespace ZenviDex
                 // 1 effective, 2 capture, 3 arrival, 4 departure, 5 product, 6 levy, 7 comments, 8
                 // tax, 9 amount, 10 account, 11 reservation's other account, 12 guest name, 13
                 // user.
-                string text = "SELECT SdTransactions.ReservationID,SdTransactions.DateEffective,SdTransactions.DateCreated,(SELECT DateArrival FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),(SELECT DateDepart FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),SdTransactions.ProductID,SdTransactions.LevyID,SdTransactions.Comments,SdTransactions.Tax1 ,SdTransactions.Amount,SdTransactions.AccountID,(SELECT Other_AccountID FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),(SELECT ISNULL(FirstName,'') + ' ' + ISNULL(LastName,'') FROM " + SdlCache.GetSharedTableName("SdContacts") + " C WHERE C.ContactID=(SELECT ContactID FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID)),SdTransactions.UserID FROM SdTransactions LEFT OUTER JOIN SdlProducts ON SdTransactions.ProductID = SdlProducts.ProductID WHERE SdTransactions.DateCreated >= @StartDate AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID.ToString() + " AND SdTransactions.UserID = " + SdlCache.ActiveUser.UserID.ToString();
-                DBParam item = default(DBParam);
-                List<DBParam> list = new List<DBParam>();
-                item = default(DBParam);
-                item.Name = "@StartDate";
-                item.DBType = DbType.DateTime;
-                item.Value = pStartDate;
-                list.Add(item);
-                printDetailedInfo(SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(text, list)));
+                string querySql = "SELECT SdTransactions.ReservationID,SdTransactions.DateEffective,SdTransactions.DateCreated,(SELECT DateArrival FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),(SELECT DateDepart FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),SdTransactions.ProductID,SdTransactions.LevyID,SdTransactions.Comments,SdTransactions.Tax1 ,SdTransactions.Amount,SdTransactions.AccountID,(SELECT Other_AccountID FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),(SELECT ISNULL(FirstName,'') + ' ' + ISNULL(LastName,'') FROM " + SdlCache.GetSharedTableName("SdContacts") + " C WHERE C.ContactID=(SELECT ContactID FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID)),SdTransactions.UserID FROM SdTransactions LEFT OUTER JOIN SdlProducts ON SdTransactions.ProductID = SdlProducts.ProductID WHERE SdTransactions.DateCreated >= @StartDate AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID.ToString() + " AND SdTransactions.UserID = " + SdlCache.ActiveUser.UserID.ToString();
+                DBParam dbParam = default(DBParam);
+                List<DBParam> dbParams = new List<DBParam>();
+                dbParam = default(DBParam);
+                dbParam.Name = "@StartDate";
+                dbParam.DBType = DbType.DateTime;
+                dbParam.Value = pStartDate;
+                dbParams.Add(dbParam);
+                printDetailedInfo(SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(querySql, dbParams)));
             }
             catch (Exception ex)
             {
@@ -236,12 +236,12 @@ namespace ZenviDex
         {
             // The tag holds the day-end id. Only positive ids and the value -2 are allowed to
             // continue.
-            int num = (int)DayEndsListView.SelectedItems[0].Tag;
-            if (num <= 0 && num != -2)
+            int reconID = (int)DayEndsListView.SelectedItems[0].Tag;
+            if (reconID <= 0 && reconID != -2)
             {
                 return;
             }
-            SuhOpeningBalance suhOpeningBalance = new SuhOpeningBalance(num, false);
+            SuhOpeningBalance suhOpeningBalance = new SuhOpeningBalance(reconID, false);
             suhOpeningBalance.ShowDialog();
             // Nothing is changed unless the opening-balance dialog returns OK and the user then
             // confirms the recalculation.
@@ -255,18 +255,16 @@ namespace ZenviDex
                 fennolioWaitDiag = new FennolioWaitDiag("Updating Balances . . .", "Day End");
                 Cursor cursor = Cursor;
                 Cursor = Cursors.WaitCursor;
-                Button closeButton = CloseButton;
                 // All action buttons are disabled so no other day-end action can start while
                 // balances are rewritten.
                 bool enabled = (GenerateButton.Enabled = (PastelButton.Enabled = (ReportButton.Enabled = (GenTransButton.Enabled = (ButtonManageByDept.Enabled = (btnManagementSum.Enabled = (OpeningBalanceButton.Enabled = false)))))));
-                closeButton.Enabled = enabled;
-                SdlDB.DBServer.UpdateReconBalances(num, suhOpeningBalance.value.ToString(), suhOpeningBalance.DebtorLedgerOpening);
+                CloseButton.Enabled = enabled;
+                SdlDB.DBServer.UpdateReconBalances(reconID, suhOpeningBalance.value.ToString(), suhOpeningBalance.DebtorLedgerOpening);
                 loadDayEnds(mRecordsFromSearchValue);
-                Button closeButton2 = CloseButton;
                 // After the update, only Generate, Verify Reservations and Close are enabled
                 // again. The other buttons stay disabled until something else enables them.
                 GenerateButton.Enabled = (buttonVerifyReservations.Enabled = true);
-                closeButton2.Enabled = GenerateButton.Enabled;
+                CloseButton.Enabled = GenerateButton.Enabled;
                 Cursor = cursor;
                 fennolioWaitDiag.kill();
             }
@@ -294,34 +292,34 @@ namespace ZenviDex
             try
             {
                 int reconId = Convert.ToInt32(_ReconID);
-                string text = "";
+                string updateSql = "";
                 // The invariant culture keeps '.' as the decimal separator inside the SQL text,
                 // whatever the machine's regional settings are.
-                text = "UPDATE SdSalesRecon SET OpeningBalance = " + _Balance.ToString(CultureInfo.InvariantCulture) + " WHERE SalesReconID = " + reconId.ToString();
+                updateSql = "UPDATE SdSalesRecon SET OpeningBalance = " + _Balance.ToString(CultureInfo.InvariantCulture) + " WHERE SalesReconID = " + reconId.ToString();
                 // Closing = opening + sales + expenses + payments, with nulls counted as 0. For
                 // example, 100 + 50 + (-20) + (-10) = 120.
-                text += " UPDATE SdSalesRecon SET ClosingBalance=(ISNULL(OpeningBalance, 0) + ISNULL(TotalSales, 0) + ISNULL(TotalExpenses, 0) + ISNULL(TotalPayments, 0)) WHERE SalesReconID = " + reconId.ToString();
-                SdlDB.DBServer.SetDataSet1(text);
+                updateSql += " UPDATE SdSalesRecon SET ClosingBalance=(ISNULL(OpeningBalance, 0) + ISNULL(TotalSales, 0) + ISNULL(TotalExpenses, 0) + ISNULL(TotalPayments, 0)) WHERE SalesReconID = " + reconId.ToString();
+                SdlDB.DBServer.SetDataSet1(updateSql);
                 string pSql = "SELECT MAX(SalesReconID) FROM SdSalesRecon";
                 DataTable dataSetTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(pSql));
-                text = "";
+                updateSql = "";
                 // Updates run up to the highest id in the table. An empty table gives NULL here,
                 // and the conversion fails, which ends up as "Could not update Balances".
-                int num = Convert.ToInt32(dataSetTable.Rows[0][0]);
-                int num2 = reconId + 1;
+                int maxReconID = Convert.ToInt32(dataSetTable.Rows[0][0]);
+                int laterReconID = reconId + 1;
                 // The statements for each id are appended in ascending order and sent as one
                 // batch. Each closing balance is written before the next id reads it, so the order
                 // must not change. A missing previous row gives an opening of 0.
-                while (num2 <= num)
+                while (laterReconID <= maxReconID)
                 {
-                    text += " UPDATE SdSalesRecon SET OpeningBalance = ISNULL((SELECT ClosingBalance FROM SdSalesRecon WHERE SalesReconID=" + (num2 - 1).ToString() + "), 0) WHERE SalesReconID = " + num2;
-                    text += " UPDATE SdSalesRecon SET ClosingBalance = (ISNULL(OpeningBalance, 0) + ISNULL(TotalSales, 0) + ISNULL(TotalExpenses, 0) + ISNULL(TotalPayments, 0)) WHERE SalesReconID = " + num2;
+                    updateSql += " UPDATE SdSalesRecon SET OpeningBalance = ISNULL((SELECT ClosingBalance FROM SdSalesRecon WHERE SalesReconID=" + (laterReconID - 1).ToString() + "), 0) WHERE SalesReconID = " + laterReconID;
+                    updateSql += " UPDATE SdSalesRecon SET ClosingBalance = (ISNULL(OpeningBalance, 0) + ISNULL(TotalSales, 0) + ISNULL(TotalExpenses, 0) + ISNULL(TotalPayments, 0)) WHERE SalesReconID = " + laterReconID;
                     // DayEndTotal is the day's movement without the opening balance, so 50 + (-20)
                     // + (-10) = 20.
-                    text = text + " UPDATE SdSalesRecon SET DayEndTotal = (ISNULL(TotalSales, 0) + ISNULL(TotalExpenses, 0) + ISNULL(TotalPayments, 0)) WHERE SalesReconID = " + num2;
-                    num2++;
+                    updateSql = updateSql + " UPDATE SdSalesRecon SET DayEndTotal = (ISNULL(TotalSales, 0) + ISNULL(TotalExpenses, 0) + ISNULL(TotalPayments, 0)) WHERE SalesReconID = " + laterReconID;
+                    laterReconID++;
                 }
-                SdlDB.DBServer.SetDataSet1(text);
+                SdlDB.DBServer.SetDataSet1(updateSql);
             }
             catch (Exception ex)
             {

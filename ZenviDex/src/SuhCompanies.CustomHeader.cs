@@ -298,79 +298,79 @@ namespace ZenviDex
         /// </summary>
         private string getExtraFiledsSQLStr()
         {
-            string text1 = "";
+            string extraFieldsSql = "";
             if (this.NationalityCheckBox.Checked)
             {
                 // Nationality is the country name of the reservation's contact. A reservation
                 // without a contact, or a contact without a matching country, yields NULL.
-                text1 = text1 + " , (SELECT " + SdlCache.GetSharedTableName("SlCountries") + ".Name FROM " + SdlCache.GetSharedTableName("SlCountries") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SlCountries") + ".CountryID = (SELECT " + SdlCache.GetSharedTableName("SdContacts") + ".CountryID FROM " + SdlCache.GetSharedTableName("SdContacts") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = SdReservations.ContactID and " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID IS NOT NULL)) ";
+                extraFieldsSql = extraFieldsSql + " , (SELECT " + SdlCache.GetSharedTableName("SlCountries") + ".Name FROM " + SdlCache.GetSharedTableName("SlCountries") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SlCountries") + ".CountryID = (SELECT " + SdlCache.GetSharedTableName("SdContacts") + ".CountryID FROM " + SdlCache.GetSharedTableName("SdContacts") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = SdReservations.ContactID and " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID IS NOT NULL)) ";
             }
             if (this.BusinessCheckBox.Checked)
             {
-                text1 = text1 + " , (SELECT SdlReferals.Name FROM SdlReferals (NOLOCK) WHERE SdlReferals.ReferalID = SdReservations.ReferalID AND SdReservations.ReferalID IS NOT NULL) ";
+                extraFieldsSql = extraFieldsSql + " , (SELECT SdlReferals.Name FROM SdlReferals (NOLOCK) WHERE SdlReferals.ReferalID = SdReservations.ReferalID AND SdReservations.ReferalID IS NOT NULL) ";
             }
             if (this.ProvinceStateCheckBox.Checked)
             {
                 // A province that is empty or NULL gives NULL rather than an empty string, so
                 // blank and missing values come back the same way.
-                text1 = text1 + " , (SELECT C.AddressPostalProv FROM " + SdlCache.GetSharedTableName("SdContacts") + " C (NOLOCK) WHERE SdReservations.ContactID = C.ContactID AND LEN(C.AddressPostalProv) > 0 AND C.AddressPostalProv IS NOT NULL)";
+                extraFieldsSql = extraFieldsSql + " , (SELECT C.AddressPostalProv FROM " + SdlCache.GetSharedTableName("SdContacts") + " C (NOLOCK) WHERE SdReservations.ContactID = C.ContactID AND LEN(C.AddressPostalProv) > 0 AND C.AddressPostalProv IS NOT NULL)";
             }
             if (this.CarRegCheckBox.Checked)
             {
-                text1 = text1 + " ,(Select CarRegistration1 FROM " + SdlCache.GetSharedTableName("SdContacts") + " C (NOLOCK) WHERE C.ContactID = SdReservations.ContactID AND SdReservations.ContactID IS NOT NULL) ";
+                extraFieldsSql = extraFieldsSql + " ,(Select CarRegistration1 FROM " + SdlCache.GetSharedTableName("SdContacts") + " C (NOLOCK) WHERE C.ContactID = SdReservations.ContactID AND SdReservations.ContactID IS NOT NULL) ";
             }
             if (this.BookedByCheckBox.Checked)
             {
                 // Booked By is read from the account in Other_AccountID. Payment Resp. below uses
                 // Agent_AccountID instead.
-                text1 = text1 + " ,(SELECT " + SdlCache.GetSharedTableName("SdAccounts") + ".Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID = SdReservations.Other_AccountID) ";
+                extraFieldsSql = extraFieldsSql + " ,(SELECT " + SdlCache.GetSharedTableName("SdAccounts") + ".Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID = SdReservations.Other_AccountID) ";
             }
             if (this.RespCheckBox.Checked)
             {
-                text1 = text1 + " , (SELECT " + SdlCache.GetSharedTableName("SdAccounts") + ".Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID = SdReservations.Agent_AccountID)";
+                extraFieldsSql = extraFieldsSql + " , (SELECT " + SdlCache.GetSharedTableName("SdAccounts") + ".Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID = SdReservations.Agent_AccountID)";
             }
             if (this.UserCatCheckBox.Checked)
             {
                 // The column shown under the venue's first reservation text heading is the market
                 // category name.
-                text1 = text1 + " ,(SELECT " + SdlCache.GetSharedTableName("SdlMarketCategories") + ".Name FROM " + SdlCache.GetSharedTableName("SdlMarketCategories") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdlMarketCategories") + ".MarketCategoryID = SdReservations.MarketCategoryID AND SdReservations.MarketCategoryID IS NOT NULL)";
+                extraFieldsSql = extraFieldsSql + " ,(SELECT " + SdlCache.GetSharedTableName("SdlMarketCategories") + ".Name FROM " + SdlCache.GetSharedTableName("SdlMarketCategories") + " (NOLOCK) WHERE " + SdlCache.GetSharedTableName("SdlMarketCategories") + ".MarketCategoryID = SdReservations.MarketCategoryID AND SdReservations.MarketCategoryID IS NOT NULL)";
             }
             if (this.UserCat2CheckBox.Checked)
             {
                 // The column shown under the second reservation text heading is read straight from
                 // UserField1.
-                text1 = text1 + " ,SdReservations.UserField1";
+                extraFieldsSql = extraFieldsSql + " ,SdReservations.UserField1";
             }
             if (this.ResTypeCheckBox.Checked)
             {
-                text1 = text1 + " , (SELECT SdlReservationTypes.Description FROM SdlReservationTypes (NOLOCK) WHERE SdlReservationTypes.ReservationTypeID = SdReservations.ReservationTypeID AND SdReservations.ReservationTypeID IS NOT NULL) ";
+                extraFieldsSql = extraFieldsSql + " , (SELECT SdlReservationTypes.Description FROM SdlReservationTypes (NOLOCK) WHERE SdlReservationTypes.ReservationTypeID = SdReservations.ReservationTypeID AND SdReservations.ReservationTypeID IS NOT NULL) ";
             }
             if (this.ResStatusCheckBox.Checked)
             {
-                text1 = text1 + " , (SELECT SdlReservationStatuses.Description FROM SdlReservationStatuses (NOLOCK) WHERE SdlReservationStatuses.ReservationStatusID = SdReservations.ReservationStatusID AND SdReservations.ReservationStatusID IS NOT NULL ) ";
+                extraFieldsSql = extraFieldsSql + " , (SELECT SdlReservationStatuses.Description FROM SdlReservationStatuses (NOLOCK) WHERE SdlReservationStatuses.ReservationStatusID = SdReservations.ReservationStatusID AND SdReservations.ReservationStatusID IS NOT NULL ) ";
             }
             if (this.RemarksCheckBox.Checked)
             {
-                text1 = text1 + " , SdReservations.Remarks";
+                extraFieldsSql = extraFieldsSql + " , SdReservations.Remarks";
             }
             if (this.DiscountCheckBox.Checked)
             {
                 // Sums the reservation's transactions with expense type 5. SUM gives NULL, not 0,
                 // when a reservation has no such transactions.
-                text1 = text1 + " , (SELECT SUM (SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE SdTransactions.ExpenseTypeID = " + 5.ToString() + " AND SdTransactions.ReservationID = SdReservations.ReservationID)";
+                extraFieldsSql = extraFieldsSql + " , (SELECT SUM (SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE SdTransactions.ExpenseTypeID = " + 5.ToString() + " AND SdTransactions.ReservationID = SdReservations.ReservationID)";
             }
             if (this.ETACheckBox.Checked)
             {
                 // For 24-hour bookings the ETA field is used. Otherwise the booking's StartTime is
                 // used, so the column mixes two sources.
-                text1 = text1 + " , CASE WHEN Is24Hours=" + SdlDB.SQLBoolean(true) + " THEN ETA ELSE StartTime END";
+                extraFieldsSql = extraFieldsSql + " , CASE WHEN Is24Hours=" + SdlDB.SQLBoolean(true) + " THEN ETA ELSE StartTime END";
             }
             if (this.ETDCheckBox.Checked)
             {
                 // Same rule as ETA: ETD for 24-hour bookings, EndTime for the rest.
-                text1 = text1 + " , CASE WHEN Is24Hours=" + SdlDB.SQLBoolean(true) + " THEN ETD ELSE EndTime END";
+                extraFieldsSql = extraFieldsSql + " , CASE WHEN Is24Hours=" + SdlDB.SQLBoolean(true) + " THEN ETD ELSE EndTime END";
             }
-            return text1;
+            return extraFieldsSql;
         }
 
         /// <summary>

@@ -357,7 +357,7 @@ namespace ZenviDex
             {
                 // Sums the reservation's transactions with expense type 5. SUM gives NULL, not 0,
                 // when a reservation has no such transactions.
-                extraFieldsSql = extraFieldsSql + " , (SELECT SUM (SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE SdTransactions.ExpenseTypeID = " + 5.ToString() + " AND SdTransactions.ReservationID = SdReservations.ReservationID)";
+                extraFieldsSql = extraFieldsSql + " , (SELECT SUM (SdTransactions.Amount) FROM SdTransactions (NOLOCK) WHERE SdTransactions.ExpenseTypeID = " + ((int)ExpenseTypeConsts.Discount).ToString() + " AND SdTransactions.ReservationID = SdReservations.ReservationID)";
             }
             if (this.ETACheckBox.Checked)
             {

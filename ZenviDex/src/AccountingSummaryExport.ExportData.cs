@@ -42,24 +42,24 @@ namespace ZenviDex
 
                 if (allTranObjects != null)
                 {
-                    foreach (var obj in allTranObjects)
+                    foreach (var invoice in allTranObjects)
                     {
                         // One transaction is emitted per invoice line. Invoice-level fields such
                         // as InvoiceID, DueDate and Debtor are repeated on every line, so each
                         // line stands alone in the export.
-                        foreach (JToken line in obj["Lines"])
+                        foreach (JToken line in invoice["Lines"])
                         {
                             AccountingTransStruct tempData = new AccountingTransStruct();
                             // Missing numeric IDs become -1 and missing dates become
                             // DateTime.MinValue. Downstream code can test for these markers
                             // instead of nulls. A field that is present but not convertible still
                             // throws.
-                            tempData.InvoiceID = obj["InvoiceID"] != null ? Convert.ToInt32(obj["InvoiceID"]) : -1;
-                            tempData.InvoiceDate = obj["DueDate"] != null ? Convert.ToDateTime(obj["DueDate"]) : DateTime.MinValue;
+                            tempData.InvoiceID = invoice["InvoiceID"] != null ? Convert.ToInt32(invoice["InvoiceID"]) : -1;
+                            tempData.InvoiceDate = invoice["DueDate"] != null ? Convert.ToDateTime(invoice["DueDate"]) : DateTime.MinValue;
                             tempData.CreatedDate = line["Created"] != null ? Convert.ToDateTime(line["Created"]) : DateTime.MinValue;
                             tempData.BankDate = line["BankDate"] != null ? Convert.ToDateTime(line["BankDate"]) : DateTime.MinValue;
                             tempData.EffectiveDate = line["Effective"] != null ? Convert.ToDateTime(line["Effective"]) : DateTime.MinValue;
-                            tempData.Description = obj["Debtor"] != null ? obj["Debtor"].ToString() : string.Empty;
+                            tempData.Description = invoice["Debtor"] != null ? invoice["Debtor"].ToString() : string.Empty;
                             tempData.GLCode = line["Code"] != null ? line["Code"].ToString() : string.Empty;
                             tempData.GLDescription = line["Description"] != null ? line["Description"].ToString() : string.Empty;
                             tempData.TaxAmount = line["Tax"] != null ? Convert.ToDecimal(line["Tax"]) : 0.00m;
@@ -91,25 +91,25 @@ namespace ZenviDex
 
                 if (allTranObjects != null)
                 {
-                    foreach (var obj in allTranObjects)
+                    foreach (var retainedCredit in allTranObjects)
                     {
                         AccountingTransStruct tempData = new AccountingTransStruct();
-                        tempData.InvoiceID = obj["InvoiceID"] != null ? Convert.ToInt32(obj["InvoiceID"]) : -1;
-                        tempData.InvoiceDate = obj["DueDate"] != null ? Convert.ToDateTime(obj["DueDate"]) : DateTime.MinValue;
-                        tempData.CreatedDate = obj["DateCreated"] != null ? Convert.ToDateTime(obj["DateCreated"]) : DateTime.MinValue;
+                        tempData.InvoiceID = retainedCredit["InvoiceID"] != null ? Convert.ToInt32(retainedCredit["InvoiceID"]) : -1;
+                        tempData.InvoiceDate = retainedCredit["DueDate"] != null ? Convert.ToDateTime(retainedCredit["DueDate"]) : DateTime.MinValue;
+                        tempData.CreatedDate = retainedCredit["DateCreated"] != null ? Convert.ToDateTime(retainedCredit["DateCreated"]) : DateTime.MinValue;
                         tempData.BankDate = DateTime.MinValue;
-                        tempData.EffectiveDate = obj["DateEffective"] != null ? Convert.ToDateTime(obj["DateEffective"]) : DateTime.MinValue;
-                        tempData.Description = obj["Debtor"] != null ? obj["Debtor"].ToString() : string.Empty;
-                        tempData.GLCode = obj["GLCode"] != null ? obj["GLCode"].ToString() : string.Empty;
-                        tempData.GLDescription = obj["Description"] != null ? obj["Description"].ToString() : string.Empty;
+                        tempData.EffectiveDate = retainedCredit["DateEffective"] != null ? Convert.ToDateTime(retainedCredit["DateEffective"]) : DateTime.MinValue;
+                        tempData.Description = retainedCredit["Debtor"] != null ? retainedCredit["Debtor"].ToString() : string.Empty;
+                        tempData.GLCode = retainedCredit["GLCode"] != null ? retainedCredit["GLCode"].ToString() : string.Empty;
+                        tempData.GLDescription = retainedCredit["Description"] != null ? retainedCredit["Description"].ToString() : string.Empty;
                         // Retained credits take the ReportTax and ReportTotal values, not Tax and
                         // Total as the other sections do.
-                        tempData.TaxAmount = obj["ReportTax"] != null ? Convert.ToDecimal(obj["ReportTax"]) : 0.00m;
-                        tempData.TaxPercentage = obj["TaxPercentageNonDivided"] != null ? Convert.ToDouble(obj["TaxPercentageNonDivided"]) : 0.00;
-                        tempData.Amount = obj["ReportTotal"] != null ? Convert.ToDecimal(obj["ReportTotal"]) : 0.00m;
-                        tempData.ExpenseTypeID = obj["ExpenseTypeID"] != null ? Convert.ToInt32(obj["ExpenseTypeID"]) : -1;
-                        tempData.PaymentTypeID = obj["PaymentTypeID"] != null ? Convert.ToInt32(obj["PaymentTypeID"]) : -1;
-                        tempData.TransactionID = obj["TransactionID"] != null ? Convert.ToInt32(obj["TransactionID"]) : -1;
+                        tempData.TaxAmount = retainedCredit["ReportTax"] != null ? Convert.ToDecimal(retainedCredit["ReportTax"]) : 0.00m;
+                        tempData.TaxPercentage = retainedCredit["TaxPercentageNonDivided"] != null ? Convert.ToDouble(retainedCredit["TaxPercentageNonDivided"]) : 0.00;
+                        tempData.Amount = retainedCredit["ReportTotal"] != null ? Convert.ToDecimal(retainedCredit["ReportTotal"]) : 0.00m;
+                        tempData.ExpenseTypeID = retainedCredit["ExpenseTypeID"] != null ? Convert.ToInt32(retainedCredit["ExpenseTypeID"]) : -1;
+                        tempData.PaymentTypeID = retainedCredit["PaymentTypeID"] != null ? Convert.ToInt32(retainedCredit["PaymentTypeID"]) : -1;
+                        tempData.TransactionID = retainedCredit["TransactionID"] != null ? Convert.ToInt32(retainedCredit["TransactionID"]) : -1;
 
                         // Retained credits carry no levy and no bank date, so fixed markers are
                         // set instead of reading fields.
@@ -133,15 +133,15 @@ namespace ZenviDex
 
                 if (allTranObjects != null)
                 {
-                    foreach (var obj in allTranObjects)
+                    foreach (var payment in allTranObjects)
                     {
                         // A missing PaymentTypeID converts to 0, so the record drops to the
                         // expense check. A record with both IDs positive is always treated as a
                         // payment, and one with neither is skipped.
-                        if (Convert.ToInt32(obj["PaymentTypeID"]) > 0) //Debtors Payments
+                        if (Convert.ToInt32(payment["PaymentTypeID"]) > 0) //Debtors Payments
                         {
                             AccountingTransStruct tempData = new AccountingTransStruct();
-                            tempData.InvoiceID = obj["InvoiceID"] != null ? Convert.ToInt32(obj["InvoiceID"]) : -1;
+                            tempData.InvoiceID = payment["InvoiceID"] != null ? Convert.ToInt32(payment["InvoiceID"]) : -1;
 
                             try
                             {
@@ -150,9 +150,9 @@ namespace ZenviDex
                                 // non-numeric part or an impossible day or month throws, is
                                 // logged, and also falls back to MinValue without losing the
                                 // record.
-                                if (obj["IssueDateString"] != null)
+                                if (payment["IssueDateString"] != null)
                                 {
-                                    string[] splitter = obj["IssueDateString"].ToString().Split('/');
+                                    string[] splitter = payment["IssueDateString"].ToString().Split('/');
 
                                     if (splitter != null && splitter.Length > 2)
                                     {
@@ -177,21 +177,21 @@ namespace ZenviDex
                                 SdlDB.WriteLog(exc, SdlDB.LogType.Exception);
                             }
                             
-                            tempData.EffectiveDate = obj["DateEffective"] != null ? Convert.ToDateTime(obj["DateEffective"]) : DateTime.MinValue;
-                            tempData.BankDate = obj["Date"] != null ? Convert.ToDateTime(obj["Date"]) : DateTime.MinValue;
-                            tempData.CreatedDate = obj["DateCreated"] != null ? Convert.ToDateTime(obj["DateCreated"]) : DateTime.MinValue;
+                            tempData.EffectiveDate = payment["DateEffective"] != null ? Convert.ToDateTime(payment["DateEffective"]) : DateTime.MinValue;
+                            tempData.BankDate = payment["Date"] != null ? Convert.ToDateTime(payment["Date"]) : DateTime.MinValue;
+                            tempData.CreatedDate = payment["DateCreated"] != null ? Convert.ToDateTime(payment["DateCreated"]) : DateTime.MinValue;
                             // For debtor payments, the debtor goes into CompanyName and
                             // Description holds the payment reference. The expense payment branch
                             // below puts the debtor in Description instead.
-                            tempData.CompanyName = obj["Debtor"] != null ? obj["Debtor"].ToString() : string.Empty;
-                            tempData.Description = obj["Reference"] != null ? obj["Reference"].ToString() : string.Empty;
-                            tempData.GLCode = obj["GLCode"] != null ? obj["GLCode"].ToString() : string.Empty;
-                            tempData.GLDescription = obj["GLDesc"] != null ? obj["GLDesc"].ToString() : string.Empty;
-                            tempData.TaxAmount = obj["Tax"] != null ? Convert.ToDecimal(obj["Tax"]) : 0.00m;
-                            tempData.Amount = obj["Total"] != null ? Convert.ToDecimal(obj["Total"]) : 0.00m;
-                            tempData.PaymentTypeID = obj["PaymentTypeID"] != null ? Convert.ToInt32(obj["PaymentTypeID"]) : -1;
-                            tempData.ReservationID = obj["ResID"] != null ? Convert.ToInt32(obj["ResID"]) : -1;
-                            tempData.TransactionID = obj["TransactionID"] != null ? Convert.ToInt32(obj["TransactionID"]) : -1;
+                            tempData.CompanyName = payment["Debtor"] != null ? payment["Debtor"].ToString() : string.Empty;
+                            tempData.Description = payment["Reference"] != null ? payment["Reference"].ToString() : string.Empty;
+                            tempData.GLCode = payment["GLCode"] != null ? payment["GLCode"].ToString() : string.Empty;
+                            tempData.GLDescription = payment["GLDesc"] != null ? payment["GLDesc"].ToString() : string.Empty;
+                            tempData.TaxAmount = payment["Tax"] != null ? Convert.ToDecimal(payment["Tax"]) : 0.00m;
+                            tempData.Amount = payment["Total"] != null ? Convert.ToDecimal(payment["Total"]) : 0.00m;
+                            tempData.PaymentTypeID = payment["PaymentTypeID"] != null ? Convert.ToInt32(payment["PaymentTypeID"]) : -1;
+                            tempData.ReservationID = payment["ResID"] != null ? Convert.ToInt32(payment["ResID"]) : -1;
+                            tempData.TransactionID = payment["TransactionID"] != null ? Convert.ToInt32(payment["TransactionID"]) : -1;
 
                             // Payments and allocations ask for negative amounts to be adjusted.
                             // Expense allocations do not.
@@ -201,19 +201,19 @@ namespace ZenviDex
 
                         }
 
-                        else if (Convert.ToInt32(obj["ExpenseTypeID"]) > 0) //Debtors Expense Payments
+                        else if (Convert.ToInt32(payment["ExpenseTypeID"]) > 0) //Debtors Expense Payments
                         {
                             AccountingTransStruct tempData = new AccountingTransStruct();
-                            tempData.InvoiceID = obj["InvoiceID"] != null ? Convert.ToInt32(obj["InvoiceID"]) : -1;
+                            tempData.InvoiceID = payment["InvoiceID"] != null ? Convert.ToInt32(payment["InvoiceID"]) : -1;
 
                             try
                             {
                                 // Same day/month/year parsing and fallbacks as for payments. A bad
                                 // string is logged and leaves InvoiceDate at MinValue without
                                 // stopping the rest of the export.
-                                if (obj["IssueDateString"] != null)
+                                if (payment["IssueDateString"] != null)
                                 {
-                                    string[] splitter = obj["IssueDateString"].ToString().Split('/');
+                                    string[] splitter = payment["IssueDateString"].ToString().Split('/');
 
                                     if (splitter != null && splitter.Length > 2)
                                     {
@@ -238,19 +238,19 @@ namespace ZenviDex
                                 SdlDB.WriteLog(exc, SdlDB.LogType.Exception);
                             }
 
-                            tempData.EffectiveDate = obj["DateEffective"] != null ? Convert.ToDateTime(obj["DateEffective"]) : DateTime.MinValue;
+                            tempData.EffectiveDate = payment["DateEffective"] != null ? Convert.ToDateTime(payment["DateEffective"]) : DateTime.MinValue;
 
-                            tempData.CreatedDate = obj["DateCreated"] != null ? Convert.ToDateTime(obj["DateCreated"]) : DateTime.MinValue;
-                            tempData.Description = obj["Debtor"] != null ? obj["Debtor"].ToString() : string.Empty;
-                            tempData.GLCode = obj["GLCode"] != null ? obj["GLCode"].ToString() : string.Empty;
-                            tempData.GLDescription = obj["GLDesc"] != null ? obj["GLDesc"].ToString() : string.Empty;
-                            tempData.TaxAmount = obj["Tax"] != null ? Convert.ToDecimal(obj["Tax"]) : 0.00m;
-                            tempData.Amount = obj["Total"] != null ? Convert.ToDecimal(obj["Total"]) : 0.00m;
-                            tempData.ExpenseTypeID = obj["ExpenseTypeID"] != null ? Convert.ToInt32(obj["ExpenseTypeID"]) : -1;
+                            tempData.CreatedDate = payment["DateCreated"] != null ? Convert.ToDateTime(payment["DateCreated"]) : DateTime.MinValue;
+                            tempData.Description = payment["Debtor"] != null ? payment["Debtor"].ToString() : string.Empty;
+                            tempData.GLCode = payment["GLCode"] != null ? payment["GLCode"].ToString() : string.Empty;
+                            tempData.GLDescription = payment["GLDesc"] != null ? payment["GLDesc"].ToString() : string.Empty;
+                            tempData.TaxAmount = payment["Tax"] != null ? Convert.ToDecimal(payment["Tax"]) : 0.00m;
+                            tempData.Amount = payment["Total"] != null ? Convert.ToDecimal(payment["Total"]) : 0.00m;
+                            tempData.ExpenseTypeID = payment["ExpenseTypeID"] != null ? Convert.ToInt32(payment["ExpenseTypeID"]) : -1;
                             // IsRefund is looked up only for positive expense types, so the cache
                             // is never queried with a -1 marker.
                             tempData.IsReFund = tempData.ExpenseTypeID > 0 && SdlCache.IsRefund(tempData.ExpenseTypeID);
-                            tempData.TransactionID = obj["TransactionID"] != null ? Convert.ToInt32(obj["TransactionID"]) : -1;
+                            tempData.TransactionID = payment["TransactionID"] != null ? Convert.ToInt32(payment["TransactionID"]) : -1;
                             tempData.AdjustNegativeAmount = true;
                             tempData.ExcludeFromOthers = false;
 
@@ -270,27 +270,27 @@ namespace ZenviDex
 
                 if (allTranObjects != null)
                 {
-                    foreach (var obj in allTranObjects)
+                    foreach (var allocation in allTranObjects)
                     {
                         // Only allocations with a positive PaymentTypeID are exported. Records
                         // without one, including a missing field read as 0, are dropped silently.
-                        if (Convert.ToInt32(obj["PaymentTypeID"]) > 0) //Debtors Payment Allocations
+                        if (Convert.ToInt32(allocation["PaymentTypeID"]) > 0) //Debtors Payment Allocations
                         {
                             AccountingTransStruct tempData = new AccountingTransStruct();
-                            tempData.InvoiceID = obj["InvoiceID"] != null ? Convert.ToInt32(obj["InvoiceID"]) : -1;
+                            tempData.InvoiceID = allocation["InvoiceID"] != null ? Convert.ToInt32(allocation["InvoiceID"]) : -1;
 
-                            tempData.EffectiveDate = obj["DateEffective"] != null ? Convert.ToDateTime(obj["DateEffective"]) : DateTime.MinValue;
-                            tempData.BankDate = obj["Date"] != null ? Convert.ToDateTime(obj["Date"]) : DateTime.MinValue;
-                            tempData.CreatedDate = obj["DateCreated"] != null ? Convert.ToDateTime(obj["DateCreated"]) : DateTime.MinValue;
-                            tempData.CompanyName = obj["Debtor"] != null ? obj["Debtor"].ToString() : string.Empty;
-                            tempData.Description = obj["Comments"] != null ? obj["Comments"].ToString() : string.Empty;
-                            tempData.GLCode = obj["GLCode"] != null ? obj["GLCode"].ToString() : string.Empty;
-                            tempData.GLDescription = obj["GLDesc"] != null ? obj["GLDesc"].ToString() : string.Empty;
-                            tempData.TaxAmount = obj["Tax"] != null ? Convert.ToDecimal(obj["Tax"]) : 0.00m;
-                            tempData.Amount = obj["Total"] != null ? Convert.ToDecimal(obj["Total"]) : 0.00m;
-                            tempData.PaymentTypeID = obj["PaymentTypeID"] != null ? Convert.ToInt32(obj["PaymentTypeID"]) : -1;
-                            tempData.ReservationID = obj["ResID"] != null ? Convert.ToInt32(obj["ResID"]) : -1;
-                            tempData.TransactionID = obj["TransactionID"] != null ? Convert.ToInt32(obj["TransactionID"]) : -1;
+                            tempData.EffectiveDate = allocation["DateEffective"] != null ? Convert.ToDateTime(allocation["DateEffective"]) : DateTime.MinValue;
+                            tempData.BankDate = allocation["Date"] != null ? Convert.ToDateTime(allocation["Date"]) : DateTime.MinValue;
+                            tempData.CreatedDate = allocation["DateCreated"] != null ? Convert.ToDateTime(allocation["DateCreated"]) : DateTime.MinValue;
+                            tempData.CompanyName = allocation["Debtor"] != null ? allocation["Debtor"].ToString() : string.Empty;
+                            tempData.Description = allocation["Comments"] != null ? allocation["Comments"].ToString() : string.Empty;
+                            tempData.GLCode = allocation["GLCode"] != null ? allocation["GLCode"].ToString() : string.Empty;
+                            tempData.GLDescription = allocation["GLDesc"] != null ? allocation["GLDesc"].ToString() : string.Empty;
+                            tempData.TaxAmount = allocation["Tax"] != null ? Convert.ToDecimal(allocation["Tax"]) : 0.00m;
+                            tempData.Amount = allocation["Total"] != null ? Convert.ToDecimal(allocation["Total"]) : 0.00m;
+                            tempData.PaymentTypeID = allocation["PaymentTypeID"] != null ? Convert.ToInt32(allocation["PaymentTypeID"]) : -1;
+                            tempData.ReservationID = allocation["ResID"] != null ? Convert.ToInt32(allocation["ResID"]) : -1;
+                            tempData.TransactionID = allocation["TransactionID"] != null ? Convert.ToInt32(allocation["TransactionID"]) : -1;
                             tempData.AdjustNegativeAmount = true;
                             tempStruct.Transactions.Add(tempData);
                         }
@@ -309,26 +309,26 @@ namespace ZenviDex
 
                 if (allTranObjects != null)
                 {
-                    foreach (var obj in allTranObjects)
+                    foreach (var allocation in allTranObjects)
                     {
                         AccountingTransStruct tempData = new AccountingTransStruct();
 
-                        tempData.EffectiveDate = obj["DateEffective"] != null ? Convert.ToDateTime(obj["DateEffective"]) : DateTime.MinValue;
-                        tempData.InvoiceID = obj["InvoiceID"] != null ? Convert.ToInt32(obj["InvoiceID"]) : -1;
+                        tempData.EffectiveDate = allocation["DateEffective"] != null ? Convert.ToDateTime(allocation["DateEffective"]) : DateTime.MinValue;
+                        tempData.InvoiceID = allocation["InvoiceID"] != null ? Convert.ToInt32(allocation["InvoiceID"]) : -1;
 
                         // Expense allocations use the same Date field for both InvoiceDate and
                         // CreatedDate.
-                        tempData.InvoiceDate = obj["Date"] != null ? Convert.ToDateTime(obj["Date"]) : DateTime.MinValue;
-                        tempData.Description = obj["Debtor"] != null ? obj["Debtor"].ToString() : string.Empty;
-                        tempData.GLCode = obj["GLCode"] != null ? obj["GLCode"].ToString() : string.Empty;
-                        tempData.GLDescription = obj["GLDesc"] != null ? obj["GLDesc"].ToString() : string.Empty;
-                        tempData.TaxAmount = obj["Tax"] != null ? Convert.ToDecimal(obj["Tax"]) : 0.00m;
-                        tempData.TaxPercentage = obj["TaxPercentageNonDivided"] != null ? Convert.ToDouble(obj["TaxPercentageNonDivided"]) : 0.00;
-                        tempData.Amount = obj["Total"] != null ? Convert.ToDecimal(obj["Total"]) : 0.00m;
-                        tempData.CreatedDate = obj["Date"] != null ? Convert.ToDateTime(obj["Date"]) : DateTime.MinValue;
-                        tempData.ExpenseTypeID = obj["ExpenseTypeID"] != null ? Convert.ToInt32(obj["ExpenseTypeID"]) : -1;
+                        tempData.InvoiceDate = allocation["Date"] != null ? Convert.ToDateTime(allocation["Date"]) : DateTime.MinValue;
+                        tempData.Description = allocation["Debtor"] != null ? allocation["Debtor"].ToString() : string.Empty;
+                        tempData.GLCode = allocation["GLCode"] != null ? allocation["GLCode"].ToString() : string.Empty;
+                        tempData.GLDescription = allocation["GLDesc"] != null ? allocation["GLDesc"].ToString() : string.Empty;
+                        tempData.TaxAmount = allocation["Tax"] != null ? Convert.ToDecimal(allocation["Tax"]) : 0.00m;
+                        tempData.TaxPercentage = allocation["TaxPercentageNonDivided"] != null ? Convert.ToDouble(allocation["TaxPercentageNonDivided"]) : 0.00;
+                        tempData.Amount = allocation["Total"] != null ? Convert.ToDecimal(allocation["Total"]) : 0.00m;
+                        tempData.CreatedDate = allocation["Date"] != null ? Convert.ToDateTime(allocation["Date"]) : DateTime.MinValue;
+                        tempData.ExpenseTypeID = allocation["ExpenseTypeID"] != null ? Convert.ToInt32(allocation["ExpenseTypeID"]) : -1;
                         tempData.IsReFund = tempData.ExpenseTypeID > 0 && SdlCache.IsRefund(tempData.ExpenseTypeID); 
-                        tempData.TransactionID = obj["TransactionID"] != null ? Convert.ToInt32(obj["TransactionID"]) : -1;
+                        tempData.TransactionID = allocation["TransactionID"] != null ? Convert.ToInt32(allocation["TransactionID"]) : -1;
                         tempData.AdjustNegativeAmount = false;
                         tempData.ExcludeFromOthers = false;
                         tempStruct.Transactions.Add(tempData);
@@ -351,16 +351,16 @@ namespace ZenviDex
 
                 if (allTranObjects != null)
                 {
-                    foreach (var obj in allTranObjects)
+                    foreach (var creditNote in allTranObjects)
                     {
-                        foreach (JToken line in obj["Lines"])
+                        foreach (JToken line in creditNote["Lines"])
                         {
                             AccountingTransStruct tempData = new AccountingTransStruct();
-                            tempData.InvoiceID = obj["InvoiceID"] != null ? Convert.ToInt32(obj["InvoiceID"]) : -1;
+                            tempData.InvoiceID = creditNote["InvoiceID"] != null ? Convert.ToInt32(creditNote["InvoiceID"]) : -1;
 
-                            tempData.InvoiceDate = obj["DueDate"] != null ? Convert.ToDateTime(obj["DueDate"]) : DateTime.MinValue;
+                            tempData.InvoiceDate = creditNote["DueDate"] != null ? Convert.ToDateTime(creditNote["DueDate"]) : DateTime.MinValue;
                             tempData.EffectiveDate = line["Effective"] != null ? Convert.ToDateTime(line["Effective"]) : DateTime.MinValue;
-                            tempData.Description = obj["Debtor"] != null ? obj["Debtor"].ToString() : string.Empty;
+                            tempData.Description = creditNote["Debtor"] != null ? creditNote["Debtor"].ToString() : string.Empty;
                             // The " (Credit Note)" suffix on the code and description keeps credit
                             // note lines apart from invoice lines that share the same GL code.
                             tempData.GLCode = line["Code"] != null ? line["Code"] + " " + @"(Credit Note)" : string.Empty;
@@ -376,7 +376,7 @@ namespace ZenviDex
                             tempData.IsReFund = tempData.ExpenseTypeID > 0 && SdlCache.IsRefund(tempData.ExpenseTypeID);
                             // TransactionID comes from the credit note header, so all lines of one
                             // note share it.
-                            tempData.TransactionID = obj["TransactionID"] != null ? Convert.ToInt32(obj["TransactionID"]) : -1;
+                            tempData.TransactionID = creditNote["TransactionID"] != null ? Convert.ToInt32(creditNote["TransactionID"]) : -1;
                             tempData.LevyID = line["LevyID"] != null ? Convert.ToInt32(line["LevyID"]) : -1;
                             tempData.AdjustNegativeAmount = true;
                             tempData.ExcludeFromOthers = false;
@@ -401,7 +401,7 @@ namespace ZenviDex
 
                 if (allTranObjects != null)
                 {
-                    foreach (var obj in allTranObjects)
+                    foreach (var supplierInvoice in allTranObjects)
                     {
                         decimal totalAmount = 0.00m;
                         decimal totalExclAmount = 0.00m;
@@ -411,7 +411,7 @@ namespace ZenviDex
                         // Header totals are summed from the lines. A line missing Total, Exclusive
                         // or Tax adds 0, because a null token converts to zero. An invoice with no
                         // lines gets totals of 0 and a TaxPerc of 0.
-                        foreach (JToken line in obj["Lines"])
+                        foreach (JToken line in supplierInvoice["Lines"])
                         {
                             totalAmount = totalAmount + Convert.ToDecimal(line["Total"]);
                             totalExclAmount = totalExclAmount + Convert.ToDecimal(line["Exclusive"]);
@@ -422,15 +422,15 @@ namespace ZenviDex
                         // InvoiceNumber. Details are matched on Reference below.
                         tempInv = new AccountingGRVInvoices
                         {
-                            Discount = obj["Discount"] != null ? Convert.ToDecimal(obj["Discount"]) : 0.00m,
-                            DeliveryFee = obj["DeliveryFee"] != null ? Convert.ToDecimal(obj["DeliveryFee"]) : 0.00m,
+                            Discount = supplierInvoice["Discount"] != null ? Convert.ToDecimal(supplierInvoice["Discount"]) : 0.00m,
+                            DeliveryFee = supplierInvoice["DeliveryFee"] != null ? Convert.ToDecimal(supplierInvoice["DeliveryFee"]) : 0.00m,
                             Amount = totalAmount,
                             TaxAmount = totalTaxAmount,
                             TaxPerc = totalTaxAmount != 0.00m ? ((100) / ((totalAmount / totalTaxAmount) - 1)) : 0.00m,
-                            Reference = obj["OrderNumber"] != null ? obj["OrderNumber"].ToString() : string.Empty,
-                            SupplierName = obj["SupplierName"] != null ? obj["SupplierName"].ToString() : string.Empty,
-                            InvoiceDate = obj["Date"] != null ? Convert.ToDateTime(obj["Date"]) : DateTime.MinValue,
-                            OrderNumber = obj["InvoiceNumber"] != null ? obj["InvoiceNumber"].ToString() : string.Empty
+                            Reference = supplierInvoice["OrderNumber"] != null ? supplierInvoice["OrderNumber"].ToString() : string.Empty,
+                            SupplierName = supplierInvoice["SupplierName"] != null ? supplierInvoice["SupplierName"].ToString() : string.Empty,
+                            InvoiceDate = supplierInvoice["Date"] != null ? Convert.ToDateTime(supplierInvoice["Date"]) : DateTime.MinValue,
+                            OrderNumber = supplierInvoice["InvoiceNumber"] != null ? supplierInvoice["InvoiceNumber"].ToString() : string.Empty
                         };
 
                         // References are collected in the same order as grvInvoices, so all

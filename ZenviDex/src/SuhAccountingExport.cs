@@ -1156,7 +1156,7 @@ namespace ZenviDex
 				objList = new List<JObject>();
                 SdlDB.DBServer.GetExportedTaxInvoices(ref jsonList, false, 1, exportID, mSelectedAccountID);
                 objList.AddRange(jsonList.Select(JObject.Parse));
-                foreach (JObject obj in objList)
+                foreach (JObject invoice in objList)
 				{
 					decimal tax;
 					tax = 0;
@@ -1164,12 +1164,12 @@ namespace ZenviDex
 					excl = 0;
 					decimal total;
 					total = 0;
-					getOneLine(obj["Lines"],out tax,out excl,out total);
+					getOneLine(invoice["Lines"],out tax,out excl,out total);
 					debtor = new Debtor();
                     debtor.Balance = total;
-                    debtor.Name = getDebtor(obj["Debtor"].ToString());
-                    debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-					debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+                    debtor.Name = getDebtor(invoice["Debtor"].ToString());
+                    debtor.ReservationID = Convert.ToInt32(invoice["ResID"]);
+					debtor.AccountID = Convert.ToInt32(invoice["AccID"]);
 					addDebtor(ref debtors,debtor,pDebtorType);
 				}
 
@@ -1180,7 +1180,7 @@ namespace ZenviDex
                 SdlDB.DBServer.GetExportedRetainedCredits(ref jsonList, 1, exportID, mSelectedAccountID);
                 objList.AddRange(jsonList.Select(JObject.Parse));
                 processedDebtor = new List<string>();
-				foreach (JObject obj in objList)
+				foreach (JObject retainedCredit in objList)
 				{
 					decimal tax;
 					tax = 0;
@@ -1189,7 +1189,7 @@ namespace ZenviDex
 					decimal total;
 					total = 0;
 					debtor = new Debtor();
-					debtor.Name = getDebtor(obj["Debtor"].ToString());
+					debtor.Name = getDebtor(retainedCredit["Debtor"].ToString());
 					// Retained credits are totalled once per debtor name, across all rows with
 					// that name. The reservation and account of the first row carry the whole
 					// total.
@@ -1204,8 +1204,8 @@ namespace ZenviDex
 							total += Convert.ToDecimal(subObj["ReportTotal"]);
 						}
 						debtor.Balance = total;
-                        debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-						debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+                        debtor.ReservationID = Convert.ToInt32(retainedCredit["ResID"]);
+						debtor.AccountID = Convert.ToInt32(retainedCredit["AccID"]);
 						addDebtor(ref debtors,debtor,pDebtorType);
 					}
 				}
@@ -1222,54 +1222,54 @@ namespace ZenviDex
 				}
 				getPayments(false,objList,ref debtors,pDebtorType);
 
-                foreach (JObject obj in objList)
+                foreach (JObject payment in objList)
 				{
 					int expenseTypeID = -1;
-					expenseTypeID = Convert.ToInt32(obj["ExpenseTypeID"]);
+					expenseTypeID = Convert.ToInt32(payment["ExpenseTypeID"]);
 					// Non-payment rows of a refund expense type add back to the balance, with the
 					// sign flipped.
-					if ((Convert.ToInt32(obj["PaymentTypeID"]) <= 0) && SdlCache.IsRefund(expenseTypeID))
+					if ((Convert.ToInt32(payment["PaymentTypeID"]) <= 0) && SdlCache.IsRefund(expenseTypeID))
 					{
 						debtor = new Debtor();
-						debtor.Balance = Convert.ToDecimal(obj["Total"]) * -1;
-						debtor.Name = getDebtor(obj["Debtor"].ToString());
-						debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-						debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+						debtor.Balance = Convert.ToDecimal(payment["Total"]) * -1;
+						debtor.Name = getDebtor(payment["Debtor"].ToString());
+						debtor.ReservationID = Convert.ToInt32(payment["ResID"]);
+						debtor.AccountID = Convert.ToInt32(payment["AccID"]);
 						addDebtor(ref debtors,debtor,pDebtorType);
 					}
 				}
-				foreach (JObject obj in objList)
+				foreach (JObject payment in objList)
 				{
 					int expenseTypeID = -1;
-					expenseTypeID = Convert.ToInt32(obj["ExpenseTypeID"]);
-					if (Convert.ToInt32(obj["PaymentTypeID"]) <= 0)
+					expenseTypeID = Convert.ToInt32(payment["ExpenseTypeID"]);
+					if (Convert.ToInt32(payment["PaymentTypeID"]) <= 0)
 					{
 						// Discounts and travel-agent commission reduce what the debtor owes. The
 						// absorbed-room discount is handled in its own pass below.
 						if (expenseTypeID == (int)ExpenseType.OtherDiscount || expenseTypeID == (int)ExpenseType.ExcludedDiscount || expenseTypeID == (int)ExpenseType.TravelAgentCommission)
 						{
 							debtor = new Debtor();
-							debtor.Balance = Convert.ToDecimal(obj["Total"]) * -1;
-							debtor.Name = getDebtor(obj["Debtor"].ToString());
-							debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-							debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+							debtor.Balance = Convert.ToDecimal(payment["Total"]) * -1;
+							debtor.Name = getDebtor(payment["Debtor"].ToString());
+							debtor.ReservationID = Convert.ToInt32(payment["ResID"]);
+							debtor.AccountID = Convert.ToInt32(payment["AccID"]);
 							addDebtor(ref debtors,debtor,pDebtorType);
 						}
 					}
 				}
-				foreach (JObject obj in objList)
+				foreach (JObject payment in objList)
 				{
 					int expenseTypeID = -1;
-					expenseTypeID = Convert.ToInt32(obj["ExpenseTypeID"]);
-					if (Convert.ToInt32(obj["PaymentTypeID"]) <= 0)
+					expenseTypeID = Convert.ToInt32(payment["ExpenseTypeID"]);
+					if (Convert.ToInt32(payment["PaymentTypeID"]) <= 0)
 					{
 						if (expenseTypeID == (int)ExpenseType.DiscountAbsorbedRoom)
 						{
 							debtor = new Debtor();
-							debtor.Balance = Convert.ToDecimal(obj["Total"]) * -1;
-							debtor.Name = getDebtor(obj["Debtor"].ToString());
-							debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-							debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+							debtor.Balance = Convert.ToDecimal(payment["Total"]) * -1;
+							debtor.Name = getDebtor(payment["Debtor"].ToString());
+							debtor.ReservationID = Convert.ToInt32(payment["ResID"]);
+							debtor.AccountID = Convert.ToInt32(payment["AccID"]);
 							addDebtor(ref debtors,debtor,pDebtorType);
 						}
 					}
@@ -1279,13 +1279,13 @@ namespace ZenviDex
                 objList = new List<JObject>();
                 SdlDB.DBServer.GetExportedExpenseAllocations(ref jsonList, 1, exportID, mSelectedAccountID);
                 objList.AddRange(jsonList.Select(JObject.Parse));
-                foreach (JObject obj in objList)
+                foreach (JObject allocation in objList)
 				{
 					debtor = new Debtor();
-					debtor.Balance = Convert.ToDecimal(obj["Total"]);
-					debtor.Name = getDebtor(obj["Debtor"].ToString());
-					debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-					debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+					debtor.Balance = Convert.ToDecimal(allocation["Total"]);
+					debtor.Name = getDebtor(allocation["Debtor"].ToString());
+					debtor.ReservationID = Convert.ToInt32(allocation["ResID"]);
+					debtor.AccountID = Convert.ToInt32(allocation["AccID"]);
 					addDebtor(ref debtors,debtor,pDebtorType);
 				}
 
@@ -1300,28 +1300,28 @@ namespace ZenviDex
                 SdlDB.DBServer.GetExportedCreditNotes(ref jsonList, ref creditNotesList, false, 1, exportID, mSelectedAccountID);
                 objList.AddRange(jsonList.Select(JObject.Parse));
                 charges.AddRange(creditNotesList.Select(JObject.Parse));
-                foreach (JObject obj in objList)
+                foreach (JObject creditNote in objList)
 				{
 					// Each credit-note line lowers the balance by its own total.
-					foreach (JToken oneLine in obj["Lines"])
+					foreach (JToken oneLine in creditNote["Lines"])
 					{
 						debtor = new Debtor();
                         debtor.Balance = Convert.ToDecimal(oneLine["Total"]) * -1;
-                        debtor.Name = getDebtor(obj["Debtor"].ToString());
-                        debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-						debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+                        debtor.Name = getDebtor(creditNote["Debtor"].ToString());
+                        debtor.ReservationID = Convert.ToInt32(creditNote["ResID"]);
+						debtor.AccountID = Convert.ToInt32(creditNote["AccID"]);
 						addDebtor(ref debtors,debtor,pDebtorType);
 					}
 				}
 				// The credit-note charges list comes back alongside the credit notes, and each
 				// charge is negated in the same way.
-				foreach (JObject obj in charges)
+				foreach (JObject charge in charges)
 				{
 					debtor = new Debtor();
-					debtor.Balance = Convert.ToDecimal(obj["Total"]) * -1;
-					debtor.Name = getDebtor(obj["Debtor"].ToString());
-					debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-					debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+					debtor.Balance = Convert.ToDecimal(charge["Total"]) * -1;
+					debtor.Name = getDebtor(charge["Debtor"].ToString());
+					debtor.ReservationID = Convert.ToInt32(charge["ResID"]);
+					debtor.AccountID = Convert.ToInt32(charge["AccID"]);
 					addDebtor(ref debtors,debtor,pDebtorType);
 				}
 				return debtors;
@@ -1504,22 +1504,22 @@ namespace ZenviDex
 			oExcel.setCellValue(activeRow++, activeColumn, topic);
 			activeRow++;
 			oExcel.setCellValue(activeRow++, activeColumn, "This report displays all " + topic.ToLower() + " that appear on any of the selected and older closed periods");
-			string text = "Period Closed Off : ";
+			string periodText = "Period Closed Off : ";
 			// The first close, or a list with only one close loaded, shows "Up until" its close
 			// date. Later closes start one second after the next, older row in the list, which
 			// relies on the newest-first order. When that row is not loaded, the previous close
 			// is read from the database.
 			if (exportID == 1 || AccountsExportedListView.Items.Count <= 1)
 			{
-				text += "Up until " + AccountsExportedListView.SelectedItems[0].SubItems[this.columnHeaderClosed.Index].Text;
+				periodText += "Up until " + AccountsExportedListView.SelectedItems[0].SubItems[this.columnHeaderClosed.Index].Text;
 			}
 			else
 			{
 				DateTime dateFrom = getPreviousCloseDate(exportID).AddSeconds(1);
 				DateTime dateTo = Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[this.columnHeaderClosed.Index].Text);
-				text += dateFrom.ToString() + " to " + dateTo.ToString();
+				periodText += dateFrom.ToString() + " to " + dateTo.ToString();
 			}
-			oExcel.setCellValue(activeRow++, activeColumn, text);
+			oExcel.setCellValue(activeRow++, activeColumn, periodText);
 			activeRow++;
 			activeColumn = 1;
 			try
@@ -1722,17 +1722,17 @@ namespace ZenviDex
 			int invID;
 			int resID;
 			Debtor debtor;
-			foreach (JObject obj in pObjList)
+			foreach (JObject payment in pObjList)
 			{
-				if (!mayShow(obj)) continue;
+				if (!mayShow(payment)) continue;
 
 				// Payment rows must come before other rows. The first row without a payment type
 				// ends the loop.
-				if (Convert.ToInt32(obj["PaymentTypeID"]) <= 0) break;
+				if (Convert.ToInt32(payment["PaymentTypeID"]) <= 0) break;
 
 				DateTime dateEff;
-				dateEff = Convert.ToDateTime(obj["DateEffective"]);
-				resID = Convert.ToInt32(obj["ResID"]);
+				dateEff = Convert.ToDateTime(payment["DateEffective"]);
+				resID = Convert.ToInt32(payment["ResID"]);
 				// Deposits are reservation payments effective after the focused close date. The
 				// other pass drops exactly those rows, so each payment is counted in only one of
 				// the two passes.
@@ -1745,36 +1745,36 @@ namespace ZenviDex
 				{
 					if (resID > 0 && dateEff > Convert.ToDateTime(AccountsExportedListView.FocusedItem.SubItems[columnHeaderClosed.Index].Text)) continue;
 				}
-				invID = Convert.ToInt32(obj["InvoiceID"]);
+				invID = Convert.ToInt32(payment["InvoiceID"]);
 				if (pExcelView != null)
 				{
 					pRow++;
 					pCol = 1;
-					pExcelView.setCellValue(pRow,pCol++, Convert.ToDateTime(obj["DateCreated"]).ToString("dd/MM/yyyy"));
-					pExcelView.setCellValue(pRow,pCol++, Convert.ToDateTime(obj["DateEffective"]).ToString("dd/MM/yyyy"));
-					pExcelView.setCellValue(pRow,pCol++, Convert.ToDateTime(obj["Date"]).ToString("dd/MM/yyyy"));
-					pExcelView.setCellValue(pRow,pCol++, obj["IssueDateString"]);
+					pExcelView.setCellValue(pRow,pCol++, Convert.ToDateTime(payment["DateCreated"]).ToString("dd/MM/yyyy"));
+					pExcelView.setCellValue(pRow,pCol++, Convert.ToDateTime(payment["DateEffective"]).ToString("dd/MM/yyyy"));
+					pExcelView.setCellValue(pRow,pCol++, Convert.ToDateTime(payment["Date"]).ToString("dd/MM/yyyy"));
+					pExcelView.setCellValue(pRow,pCol++, payment["IssueDateString"]);
 					pExcelView.setCellFormatText(pRow,pCol);
 					pExcelView.setCellValue(pRow,pCol++, (invID > 0 ? invID.ToString() : ""));
 					pExcelView.setCellFormatText(pRow,pCol);
 					pExcelView.setCellValue(pRow,pCol++, (resID > 0 ? resID.ToString() : ""));
-					pExcelView.setCellValue(pRow,pCol++, "\"" + getDebtor(Convert.ToString(obj["Debtor"])) + "\"");
-					pExcelView.setCellValue(pRow,pCol++, "\"" + Convert.ToString(obj["GLCode"]) + "\"");
-					pExcelView.setCellValue(pRow,pCol++, "\"" + Convert.ToString(obj["GLDesc"]) + "\"");
-					pExcelView.setCellValue(pRow,pCol++, "\"" + Convert.ToString(obj["Reference"]) + "\"");
-					pExcelView.setCellValue(pRow,pCol++, obj["Qty"]);
+					pExcelView.setCellValue(pRow,pCol++, "\"" + getDebtor(Convert.ToString(payment["Debtor"])) + "\"");
+					pExcelView.setCellValue(pRow,pCol++, "\"" + Convert.ToString(payment["GLCode"]) + "\"");
+					pExcelView.setCellValue(pRow,pCol++, "\"" + Convert.ToString(payment["GLDesc"]) + "\"");
+					pExcelView.setCellValue(pRow,pCol++, "\"" + Convert.ToString(payment["Reference"]) + "\"");
+					pExcelView.setCellValue(pRow,pCol++, payment["Qty"]);
 					pExcelView.setCellValue(pRow,pCol++, "");
 					pExcelView.setCellValue(pRow,pCol++, "");
-					pExcelView.setCellValue(pRow,pCol, Convert.ToDecimal(obj["Total"]) * -1);
+					pExcelView.setCellValue(pRow,pCol, Convert.ToDecimal(payment["Total"]) * -1);
 				}
 				// Payment totals are stored negative, and negating them keeps the report sign
 				// consistent with the debtor balances.
-				accountTotal += Convert.ToDecimal(obj["Total"]) * -1;
+				accountTotal += Convert.ToDecimal(payment["Total"]) * -1;
 				debtor = new Debtor();
-				debtor.Balance = Convert.ToDecimal(obj["Total"]) * -1;
-				debtor.Name = getDebtor(Convert.ToString(obj["Debtor"]));
-				debtor.ReservationID = Convert.ToInt32(obj["ResID"]);
-				debtor.AccountID = Convert.ToInt32(obj["AccID"]);
+				debtor.Balance = Convert.ToDecimal(payment["Total"]) * -1;
+				debtor.Name = getDebtor(Convert.ToString(payment["Debtor"]));
+				debtor.ReservationID = Convert.ToInt32(payment["ResID"]);
+				debtor.AccountID = Convert.ToInt32(payment["AccID"]);
 				addDebtor(ref pDebtors,debtor,pDebtorType);
 			}
 			pAccGrandTotal += accountTotal;

@@ -88,36 +88,36 @@ namespace ZenviDex
 				SuhGraphReports suhGraphReports = new SuhGraphReports(SuhGraphReports.ReportName.KeyStatisticsOption);
 				// The radio checks run in order and the last checked one wins. If none is checked,
 				// 0 is passed.
-				int num = 0;
+				int radioChecked = 0;
 				if (this.NationalityRadioButton.Checked)
 				{
-					num = 1;
+					radioChecked = 1;
 				}
 				if (this.BSourceRadioButton.Checked)
 				{
-					num = 2;
+					radioChecked = 2;
 				}
 				if (this.ResPaxRadioButton.Checked)
 				{
-					num = 3;
+					radioChecked = 3;
 				}
 				if (this.BookedByRadioButton.Checked)
 				{
-					num = 4;
+					radioChecked = 4;
 				}
 				if (this.PayRespRadioButton.Checked)
 				{
-					num = 5;
+					radioChecked = 5;
 				}
 				if (this.UserCatRadioButton.Checked)
 				{
-					num = 6;
+					radioChecked = 6;
 				}
 				if (this.ResTypeRadioButton.Checked)
 				{
-					num = 7;
+					radioChecked = 7;
 				}
-				suhGraphReports.KeyStatsOptionButtons(this.mStartDate, this.mEndDate, num, this.AccProductTypes, this.checkBoxIncludeVAT.Checked, this.checkBoxInclCompTypes.Checked);
+				suhGraphReports.KeyStatsOptionButtons(this.mStartDate, this.mEndDate, radioChecked, this.AccProductTypes, this.checkBoxIncludeVAT.Checked, this.checkBoxInclCompTypes.Checked);
 				base.Cursor = cursor;
 				return;
 			}

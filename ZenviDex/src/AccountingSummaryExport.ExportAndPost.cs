@@ -24,7 +24,7 @@ namespace ZenviDex
     {
         public bool DoExportNew(bool pDetailed = true)
         {
-            var flag = false;
+            var posted = false;
 
             try
             {
@@ -257,9 +257,9 @@ namespace ZenviDex
                 };
 
                 var ei = string.Empty;
-                flag = SdlDB.DBServer.PostToSummary(ref ei, postData);
+                posted = SdlDB.DBServer.PostToSummary(ref ei, postData);
 
-                if (!flag)
+                if (!posted)
                 {
                     MessageBox.Show(ei, "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
@@ -269,7 +269,7 @@ namespace ZenviDex
                 SdlDB.WriteLog(ex, SdlDB.LogType.Error);
             }
 
-            return flag;
+            return posted;
         }
 
         /// <summary>

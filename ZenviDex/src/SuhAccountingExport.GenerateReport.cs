@@ -94,20 +94,20 @@ namespace ZenviDex
 			pExcel.setRowFontBold(pRow);
 			foreach (string heading in new[] { "Date", "Document Nr", "Folio Nr", "Debtor", "GL Code", "Description", "Quantity", "Tax", "Amount (Excl)", "", "Amount (Incl)" })
 				pExcel.setCellValue(pRow, col++, heading);
-			foreach (JObject obj in pObjList)
+			foreach (JObject document in pObjList)
 			{
-				if (!mayShow(obj)) continue;
-				int resID = Convert.ToInt32(obj["ResID"]);
-				foreach (JToken oneLine in obj["Lines"])
+				if (!mayShow(document)) continue;
+				int resID = Convert.ToInt32(document["ResID"]);
+				foreach (JToken oneLine in document["Lines"])
 				{
 					pRow++;
 					col = 1;
-					pExcel.setCellValue(pRow, col++, Convert.ToString(obj["Created"]));
+					pExcel.setCellValue(pRow, col++, Convert.ToString(document["Created"]));
 					pExcel.setCellFormatText(pRow, col);
-					pExcel.setCellValue(pRow, col++, Convert.ToString(obj["InvoiceID"]));
+					pExcel.setCellValue(pRow, col++, Convert.ToString(document["InvoiceID"]));
 					pExcel.setCellFormatText(pRow, col);
 					pExcel.setCellValue(pRow, col++, (resID > 0 ? resID.ToString() : ""));
-					pExcel.setCellValue(pRow, col++, getDebtor(Convert.ToString(obj["Debtor"])));
+					pExcel.setCellValue(pRow, col++, getDebtor(Convert.ToString(document["Debtor"])));
 					pExcel.setCellValue(pRow, col++, Convert.ToString(oneLine["Code"]));
 					pExcel.setCellValue(pRow, col++, Convert.ToString(oneLine["Description"]));
 					pExcel.setCellValue(pRow, col++, Convert.ToDecimal(oneLine["Quantity"]));

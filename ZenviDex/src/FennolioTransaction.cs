@@ -432,11 +432,11 @@ namespace ZenviDex
     // ----------------------------------------------------------------------
     private void loadSalesTypes()
     {
-      foreach (SalesType num in System.Enum.GetValues(typeof(SalesType)))
+      foreach (SalesType salesType in System.Enum.GetValues(typeof(SalesType)))
       {
         ComboStruct cs;
-        cs.mID = (int) num;
-        cs.mDesc = GetSalesTypeString(num);
+        cs.mID = (int) salesType;
+        cs.mDesc = GetSalesTypeString(salesType);
         RevCentreComboBox.Items.Add(cs);
       }
     }

@@ -443,13 +443,13 @@ namespace ZenviDex
                 pStartDate = this.mStartDate.AddYears(-20);
                 pEndDate = this.mEndDate.AddYears(20);
             }
-            string str1 = "Outstanding Deposit Details form ";
-            DateTime dateTime1 = this.fromDatePicker.Value;
-            dateTime1 = dateTime1.Date;
+            string titleText = "Outstanding Deposit Details form ";
+            DateTime fromDate = this.fromDatePicker.Value;
+            fromDate = fromDate.Date;
             // The title always uses the month of the from date, even when the Current or All
             // option set a different range.
-            string str2 = dateTime1.ToString("MMMM  yyyy");
-            this.printReportName(str1 + str2);
+            string monthText = fromDate.ToString("MMMM  yyyy");
+            this.printReportName(titleText + monthText);
             this.printDepositOutstandingDetailsHeader();
             this.mCol = 1;
             this.getOutstandingDepositDetails(pStartDate, pEndDate);

@@ -169,7 +169,7 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[4]).Trim());
                         // A missing reservation ID comes back from SQLGetId as -1 and is shown as
                         // an empty cell instead of -1.
-                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetId(row[5]) != -1) ? ((int)SdlDB.SQLGetId(row[5])).ToString() : "");
+                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetId(row[5]) != -1) ? SdlDB.SQLGetId(row[5]).ToString() : "");
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[6]).Trim());
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[7]).Trim());
                         mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row[8]).Trim());

@@ -130,18 +130,18 @@ namespace ZenviDex
             // alignment applied after the headers relies on this layout.
             printEstHeaderInfo();
             mExcelView.setRowFontBold(mRow);
-            mExcelView.setCellValue(mRow++, 1, (object)((pFullGL ? "GL Reconciliation – Full Reconciliation" : "GL Reconciliation - Monthly Movement only") +
+            mExcelView.setCellValue(mRow++, 1, ((pFullGL ? "GL Reconciliation – Full Reconciliation" : "GL Reconciliation - Monthly Movement only") +
                 " report for the month of : " + pStartDate.ToString("MMMM yyyy")));
             mRow++;
 
             mExcelView.setRowFontBold(mRow);
-            mExcelView.setCellValue(mRow, 1, (object)"Opening Balance :");
+            mExcelView.setCellValue(mRow, 1, "Opening Balance :");
             // The opening balance is the sum of every DebtorsBalance from last month. balance is
             // cleared straight after because it is reused as the per-group running figure.
             balance = 0;
             foreach (SuspenseDetails spDetails in lstLastMonthSuspense)
                 balance += spDetails.DebtorsBalance;
-            mExcelView.setCellValue(mRow, 2, (object)(SdlCache.ActiveVenueCurrencySymbol + " " + balance.ToString("# ### ### ##0.00")));
+            mExcelView.setCellValue(mRow, 2, SdlCache.ActiveVenueCurrencySymbol + " " + balance.ToString("# ### ### ##0.00"));
             balance = 0;
             mExcelView.setCellColor(mRow, 1, Color.FromArgb(112, 48, 160));
             mExcelView.setCellColor(mRow, 2, Color.FromArgb(112, 48, 160));
@@ -161,21 +161,21 @@ namespace ZenviDex
             {
                 mExcelView.setColFormat(mCol, "@");
                 mExcelView.setColAlignment(mCol, HorizontalAlignment.Center);
-                mExcelView.setCellValue(mRow, mCol, (object)("info"));
+                mExcelView.setCellValue(mRow, mCol, "info");
                 mExcelView.setCellColor(mRow, mCol, Color.FromArgb(194, 214, 154));
                 mCol++;
             }
 
             mExcelView.setColFormat(mCol, "@");
             mExcelView.setColAlignment(mCol, HorizontalAlignment.Center);
-            mExcelView.setCellValue(mRow, mCol, (object)("brought forward"));
+            mExcelView.setCellValue(mRow, mCol, "brought forward");
             mExcelView.setCellColor(mRow, mCol, Color.FromArgb(255, 255, 0));
             mCol++;
             for (int i = 1; i <= 7; i++)
             {
                 mExcelView.setColFormat(mCol, "@");
                 mExcelView.setColAlignment(mCol, HorizontalAlignment.Center);
-                mExcelView.setCellValue(mRow, mCol, (object)("income"));
+                mExcelView.setCellValue(mRow, mCol, "income");
                 mExcelView.setCellColor(mRow, mCol, Color.FromArgb(141, 180, 227));
                 mCol++;
             }
@@ -186,7 +186,7 @@ namespace ZenviDex
             {
                 mExcelView.setColFormat(mCol, "@");
                 mExcelView.setColAlignment(mCol, HorizontalAlignment.Center);
-                mExcelView.setCellValue(mRow, mCol, (object)("applied"));
+                mExcelView.setCellValue(mRow, mCol, "applied");
                 mExcelView.setCellColor(mRow, mCol, Color.FromArgb(228, 109, 10));
                 mCol++;
             }
@@ -194,14 +194,14 @@ namespace ZenviDex
             {
                 mExcelView.setColFormat(mCol, "@");
                 mExcelView.setColAlignment(mCol, HorizontalAlignment.Center);
-                mExcelView.setCellValue(mRow, mCol, (object)("carried forward"));
+                mExcelView.setCellValue(mRow, mCol, "carried forward");
                 mExcelView.setCellColor(mRow, mCol, Color.FromArgb(230, 0, 0));
                 mExcelView.setCellFontColor(mRow, mCol, Color.White);
                 mCol++;
             }
             mExcelView.setColFormat(mCol, "@");
             mExcelView.setColAlignment(mCol, HorizontalAlignment.Center);
-            mExcelView.setCellValue(mRow, mCol, (object)("closing balance"));
+            mExcelView.setCellValue(mRow, mCol, "closing balance");
             mExcelView.setCellColor(mRow, mCol, Color.FromArgb(112, 48, 160));
             mExcelView.setCellFontColor(mRow, mCol, Color.White);
             mRow++;
@@ -216,115 +216,115 @@ namespace ZenviDex
             // column 28.
             mExcelView.setColFormat(mCol, "@");
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Folio"));
+            mExcelView.setCellValue(mRow, mCol, "Folio");
             mCol++;
             mExcelView.setColFormat(mCol, "@");
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("POS ID"));
+            mExcelView.setCellValue(mRow, mCol, "POS ID");
             mCol++;
             mExcelView.setColFormat(mCol, "dd/MM/yyyy");
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Arrival Date"));
+            mExcelView.setCellValue(mRow, mCol, "Arrival Date");
             mCol++;
             mExcelView.setColFormat(mCol, "dd/MM/yyyy");
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Departure Date"));
+            mExcelView.setCellValue(mRow, mCol, "Departure Date");
             mCol++;
             mExcelView.setColFormat(mCol, "@");
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Guest Name"));
+            mExcelView.setCellValue(mRow, mCol, "Guest Name");
             mCol++;
             mExcelView.setColFormat(mCol, "@");
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Company"));
+            mExcelView.setCellValue(mRow, mCol, "Company");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Debtors balance"));
+            mExcelView.setCellValue(mRow, mCol, "Debtors balance");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Sales (charges) - including tax"));
+            mExcelView.setCellValue(mRow, mCol, "Sales (charges) - including tax");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Cancellation Fee - including tax"));
+            mExcelView.setCellValue(mRow, mCol, "Cancellation Fee - including tax");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Gratuities Retained - including tax"));
+            mExcelView.setCellValue(mRow, mCol, "Gratuities Retained - including tax");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Comms Written Off - including tax"));
+            mExcelView.setCellValue(mRow, mCol, "Comms Written Off - including tax");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Total Income"));
+            mExcelView.setCellValue(mRow, mCol, "Total Income");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Expenses - including tax"));
+            mExcelView.setCellValue(mRow, mCol, "Expenses - including tax");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Levies"));
+            mExcelView.setCellValue(mRow, mCol, "Levies");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("GP"));
+            mExcelView.setCellValue(mRow, mCol, "GP");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Tax Total"));
+            mExcelView.setCellValue(mRow, mCol, "Tax Total");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("All payments received this month"));
+            mExcelView.setCellValue(mRow, mCol, "All payments received this month");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Deposits and payments received in a previous month and applied"));
+            mExcelView.setCellValue(mRow, mCol, "Deposits and payments received in a previous month and applied");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Payments received this month and applied"));
+            mExcelView.setCellValue(mRow, mCol, "Payments received this month and applied");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Expenses"));
+            mExcelView.setCellValue(mRow, mCol, "Expenses");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Credit Note Applied"));
+            mExcelView.setCellValue(mRow, mCol, "Credit Note Applied");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Refunds paid this month"));
+            mExcelView.setCellValue(mRow, mCol, "Refunds paid this month");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Gratuities paid"));
+            mExcelView.setCellValue(mRow, mCol, "Gratuities paid");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Comms paid"));
+            mExcelView.setCellValue(mRow, mCol, "Comms paid");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Deposit - For future dated reservations"));
+            mExcelView.setCellValue(mRow, mCol, "Deposit - For future dated reservations");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Balance of payments not applied and carried forward"));
+            mExcelView.setCellValue(mRow, mCol, "Balance of payments not applied and carried forward");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("New Credit notes"));
+            mExcelView.setCellValue(mRow, mCol, "New Credit notes");
             mCol++;
             mExcelView.setColFormat(mCol, mExcelView.getCurrencyFormat());
             mExcelView.setColWidth(mCol, 15);
-            mExcelView.setCellValue(mRow, mCol, (object)("Debtors closing balance"));
+            mExcelView.setCellValue(mRow, mCol, "Debtors closing balance");
             mCol++;
             // The cursor moves to the first data row. Rows 1, 2 and 4 hold the venue, title and
             // opening-balance labels that need left alignment.
@@ -381,16 +381,16 @@ namespace ZenviDex
                     rowCount = mRow;
                     mCol = 1;
 
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? id3.ToString() : ""));
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? id3.ToString() : "");
                     // The POS tab ID is shown only for pure tab sales, with no account,
                     // reservation or contact.
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id1 <= 0 && id3 <= 0 && id2 <= 0 && id4 > 0 ? id4.ToString() : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? SdlDB.SQLGetDateTime(dr[2]).ToString("dd/MM/yyyy") : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? SdlDB.SQLGetDateTime(dr[3]).ToString("dd/MM/yyyy") : ""));
+                    mExcelView.setCellValue(mRow, mCol++, id1 <= 0 && id3 <= 0 && id2 <= 0 && id4 > 0 ? id4.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? SdlDB.SQLGetDateTime(dr[2]).ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? SdlDB.SQLGetDateTime(dr[3]).ToString("dd/MM/yyyy") : "");
                     // Rows with no account, reservation or contact are labelled as casual sales
                     // instead of a guest name.
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id1 <= 0 && id3 <= 0 && id2 <= 0 ? "Casual Sale" : SdlDB.SQLGetString(dr[6])));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(SdlDB.SQLGetString(dr[7])));
+                    mExcelView.setCellValue(mRow, mCol++, id1 <= 0 && id3 <= 0 && id2 <= 0 ? "Casual Sale" : SdlDB.SQLGetString(dr[6]));
+                    mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(dr[7]));
                 }
                 // Decides whether this row belongs to a different group. With an account, the
                 // group is account plus reservation. Without one, it is contact plus reservation.
@@ -529,51 +529,51 @@ namespace ZenviDex
                     // mCol is 7 here because the identity cells were written when the group
                     // opened. The following cells must stay in the heading order.
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(debLastBal));
+                    mExcelView.setCellValue(mRow, mCol++, debLastBal);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(sales));
+                    mExcelView.setCellValue(mRow, mCol++, sales);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(cancelFee));
+                    mExcelView.setCellValue(mRow, mCol++, cancelFee);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(gratRetained));
+                    mExcelView.setCellValue(mRow, mCol++, gratRetained);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(commWrittenOff));
+                    mExcelView.setCellValue(mRow, mCol++, commWrittenOff);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(sales + cancelFee + gratRetained + commWrittenOff));
+                    mExcelView.setCellValue(mRow, mCol++, sales + cancelFee + gratRetained + commWrittenOff);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(expenses));
+                    mExcelView.setCellValue(mRow, mCol++, expenses);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(levies));
+                    mExcelView.setCellValue(mRow, mCol++, levies);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(sales + cancelFee + gratRetained + commWrittenOff + expenses + levies));
+                    mExcelView.setCellValue(mRow, mCol++, sales + cancelFee + gratRetained + commWrittenOff + expenses + levies);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(taxTotal));
+                    mExcelView.setCellValue(mRow, mCol++, taxTotal);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(allPayments));
+                    mExcelView.setCellValue(mRow, mCol++, allPayments);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
                     // Applied amounts are credits, so positive results are shown as 0 and only the
                     // negative part appears.
-                    mExcelView.setCellValue(mRow, mCol++, (object)(prevApplied > 0 ? 0 : prevApplied));
+                    mExcelView.setCellValue(mRow, mCol++, prevApplied > 0 ? 0 : prevApplied);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(applied > 0 ? 0 : applied));
+                    mExcelView.setCellValue(mRow, mCol++, applied > 0 ? 0 : applied);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(expensesApplied));
+                    mExcelView.setCellValue(mRow, mCol++, expensesApplied);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(creditNote > 0 ? 0 : creditNote));
+                    mExcelView.setCellValue(mRow, mCol++, creditNote > 0 ? 0 : creditNote);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(refunds));
+                    mExcelView.setCellValue(mRow, mCol++, refunds);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(gratPaid));
+                    mExcelView.setCellValue(mRow, mCol++, gratPaid);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(commPaid));
+                    mExcelView.setCellValue(mRow, mCol++, commPaid);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(depositFuture));
+                    mExcelView.setCellValue(mRow, mCol++, depositFuture);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
                     // Only a negative remaining balance is carried forward as unapplied payments;
                     // a positive one is shown as 0.
-                    mExcelView.setCellValue(mRow, mCol++, (object)(balance > 0 ? 0 : balance));
+                    mExcelView.setCellValue(mRow, mCol++, balance > 0 ? 0 : balance);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(newCreditNote));
+                    mExcelView.setCellValue(mRow, mCol++, newCreditNote);
 
                     // The closing balance is the sum of every movement column for the group. A
                     // non-zero result, less the future-dated suspense already saved on its own, is
@@ -598,7 +598,7 @@ namespace ZenviDex
                         lstLastMonthDone.Add(tSusDetails);
                     }
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)grandTotal);
+                    mExcelView.setCellValue(mRow, mCol++, grandTotal);
                     mRow++;
                     // The current row opens the next group. All accumulators are cleared before
                     // the row's amount is classified below.
@@ -630,12 +630,12 @@ namespace ZenviDex
                     futureBal = 0;
                     debLastBal = 0;
                     mCol = 1;
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? id3.ToString() : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id1 <= 0 && id3 <= 0 && id2 <= 0 && id4 > 0 ? id4.ToString() : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? SdlDB.SQLGetDateTime(dr[2]).ToString("dd/MM/yyyy") : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? SdlDB.SQLGetDateTime(dr[3]).ToString("dd/MM/yyyy") : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id1 <= 0 && id3 <= 0 && id2 <= 0 ? "Casual Sale" : SdlDB.SQLGetString(dr[6])));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(SdlDB.SQLGetString(dr[7])));
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? id3.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, id1 <= 0 && id3 <= 0 && id2 <= 0 && id4 > 0 ? id4.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? SdlDB.SQLGetDateTime(dr[2]).ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? SdlDB.SQLGetDateTime(dr[3]).ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, id1 <= 0 && id3 <= 0 && id2 <= 0 ? "Casual Sale" : SdlDB.SQLGetString(dr[6]));
+                    mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(dr[7]));
                 }
                 // Each row goes to exactly one column, and the first matching branch wins, so the
                 // order matters. Levies come first. Then product 3 goes to cancellation fees.
@@ -809,47 +809,47 @@ namespace ZenviDex
                 creditNote = 0;
             }
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(debLastBal));
+            mExcelView.setCellValue(mRow, mCol++, debLastBal);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(sales));
+            mExcelView.setCellValue(mRow, mCol++, sales);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(cancelFee));
+            mExcelView.setCellValue(mRow, mCol++, cancelFee);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(gratRetained));
+            mExcelView.setCellValue(mRow, mCol++, gratRetained);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(commWrittenOff));
+            mExcelView.setCellValue(mRow, mCol++, commWrittenOff);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(sales + cancelFee + gratRetained + commWrittenOff));
+            mExcelView.setCellValue(mRow, mCol++, sales + cancelFee + gratRetained + commWrittenOff);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(expenses));
+            mExcelView.setCellValue(mRow, mCol++, expenses);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(levies));
+            mExcelView.setCellValue(mRow, mCol++, levies);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(sales + cancelFee + gratRetained + commWrittenOff + expenses + levies));
+            mExcelView.setCellValue(mRow, mCol++, sales + cancelFee + gratRetained + commWrittenOff + expenses + levies);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(taxTotal));
+            mExcelView.setCellValue(mRow, mCol++, taxTotal);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(allPayments));
+            mExcelView.setCellValue(mRow, mCol++, allPayments);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(prevApplied > 0 ? 0 : prevApplied));
+            mExcelView.setCellValue(mRow, mCol++, prevApplied > 0 ? 0 : prevApplied);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(applied > 0 ? 0 : applied));
+            mExcelView.setCellValue(mRow, mCol++, applied > 0 ? 0 : applied);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(expensesApplied));
+            mExcelView.setCellValue(mRow, mCol++, expensesApplied);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(creditNote > 0 ? 0 : creditNote));
+            mExcelView.setCellValue(mRow, mCol++, creditNote > 0 ? 0 : creditNote);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(refunds));
+            mExcelView.setCellValue(mRow, mCol++, refunds);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(gratPaid));
+            mExcelView.setCellValue(mRow, mCol++, gratPaid);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(commPaid));
+            mExcelView.setCellValue(mRow, mCol++, commPaid);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(depositFuture));
+            mExcelView.setCellValue(mRow, mCol++, depositFuture);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(balance > 0 ? 0 : balance));
+            mExcelView.setCellValue(mRow, mCol++, balance > 0 ? 0 : balance);
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)(newCreditNote));
+            mExcelView.setCellValue(mRow, mCol++, newCreditNote);
 
             grandTotal = sales + cancelFee + gratRetained + commWrittenOff + expenses + levies;
             grandTotal += prevApplied + applied + refunds + gratPaid + commPaid + creditNote + expensesApplied;
@@ -870,7 +870,7 @@ namespace ZenviDex
                 lstLastMonthDone.Add(tSusDetails);
             }
             mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-            mExcelView.setCellValue(mRow, mCol++, (object)grandTotal);
+            mExcelView.setCellValue(mRow, mCol++, grandTotal);
 
             //Write leftover suspense not applied this month
             futureBal = 0;
@@ -937,13 +937,13 @@ namespace ZenviDex
                     SdlAccount tAccount = null;
                     if (dr1.AccountID > 0)
                         tAccount = SdlDB.DBServer.LoadAccount(dr1.AccountID);
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? id3.ToString() : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id4 > 0 ? id4.ToString() : ""));
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? id3.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, id4 > 0 ? id4.ToString() : "");
                     // tRes is loaded only when id3 > 0, and the same test guards its use.
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? tRes.DateArrival.ToString("dd/MM/yyyy") : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? tRes.DateDeparture.ToString("dd/MM/yyyy") : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(tContact != null ? tContact.Firstname + " " + tContact.Lastname : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(tAccount != null ? tAccount.name : ""));
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? tRes.DateArrival.ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? tRes.DateDeparture.ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, tContact != null ? tContact.Firstname + " " + tContact.Lastname : "");
+                    mExcelView.setCellValue(mRow, mCol++, tAccount != null ? tAccount.name : "");
                 }
                 isMonthTrans = false;
                 if (id1 > 0 && id1 != dr1.AccountID)
@@ -978,28 +978,28 @@ namespace ZenviDex
                         }
                     }
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(debLastBal));
+                    mExcelView.setCellValue(mRow, mCol++, debLastBal);
                     for (int i = 1; i <= 11; i++)
                     {
                         mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                        mExcelView.setCellValue(mRow, mCol++, (object)0);
+                        mExcelView.setCellValue(mRow, mCol++, 0);
                     }
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(paidThisMonth));
+                    mExcelView.setCellValue(mRow, mCol++, paidThisMonth);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(expensesApplied));
+                    mExcelView.setCellValue(mRow, mCol++, expensesApplied);
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(debBal));
+                    mExcelView.setCellValue(mRow, mCol++, debBal);
                     for (int i = 1; i <= 6; i++)
                     {
                         mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                        mExcelView.setCellValue(mRow, mCol++, (object)(i == 4 ? futureBal : 0));
+                        mExcelView.setCellValue(mRow, mCol++, i == 4 ? futureBal : 0);
                     }
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
                     // Closing balance example: debLastBal 300 with -120 paid this month gives 180,
                     // which is saved as next month's suspense.
                     grandTotal = debLastBal + expensesApplied + paidThisMonth + debBal;
-                    mExcelView.setCellValue(mRow, mCol++, (object)(grandTotal + futureBal));
+                    mExcelView.setCellValue(mRow, mCol++, grandTotal + futureBal);
                     if (grandTotal != 0)
                     {
                         tSusDetails = new SuspenseDetails();
@@ -1030,12 +1030,12 @@ namespace ZenviDex
                     SdlAccount tAccount = null;
                     if (dr1.AccountID > 0)
                         tAccount = SdlDB.DBServer.LoadAccount(dr1.AccountID);
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? id3.ToString() : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id4 > 0 ? id4.ToString() : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? tRes.DateArrival.ToString("dd/MM/yyyy") : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(id3 > 0 ? tRes.DateDeparture.ToString("dd/MM/yyyy") : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(tContact != null ? tContact.Firstname + " " + tContact.Lastname : ""));
-                    mExcelView.setCellValue(mRow, mCol++, (object)(tAccount != null ? tAccount.name : ""));
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? id3.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, id4 > 0 ? id4.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? tRes.DateArrival.ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? tRes.DateDeparture.ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, tContact != null ? tContact.Firstname + " " + tContact.Lastname : "");
+                    mExcelView.setCellValue(mRow, mCol++, tAccount != null ? tAccount.name : "");
                     futureBal = 0;
                     debLastBal = 0;
                 }
@@ -1081,26 +1081,26 @@ namespace ZenviDex
                     }
                 }
                 mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                mExcelView.setCellValue(mRow, mCol++, (object)(debLastBal));
+                mExcelView.setCellValue(mRow, mCol++, debLastBal);
                 for (int i = 1; i <= 11; i++)
                 {
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)0);
+                    mExcelView.setCellValue(mRow, mCol++, 0);
                 }
                 mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                mExcelView.setCellValue(mRow, mCol++, (object)(paidThisMonth));
+                mExcelView.setCellValue(mRow, mCol++, paidThisMonth);
                 mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                mExcelView.setCellValue(mRow, mCol++, (object)(expensesApplied));
+                mExcelView.setCellValue(mRow, mCol++, expensesApplied);
                 mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                mExcelView.setCellValue(mRow, mCol++, (object)(debBal));
+                mExcelView.setCellValue(mRow, mCol++, debBal);
                 for (int i = 1; i <= 6; i++)
                 {
                     mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
-                    mExcelView.setCellValue(mRow, mCol++, (object)(i == 4 ? futureBal : 0));
+                    mExcelView.setCellValue(mRow, mCol++, i == 4 ? futureBal : 0);
                 }
                 mExcelView.setCellFormat(mRow, mCol, mExcelView.getCurrencyFormat());
                 grandTotal = debLastBal + expensesApplied + paidThisMonth + debBal;
-                mExcelView.setCellValue(mRow, mCol++, (object)(grandTotal + futureBal));
+                mExcelView.setCellValue(mRow, mCol++, grandTotal + futureBal);
                 if (grandTotal != 0)
                 {
                     tSusDetails = new SuspenseDetails();
@@ -1123,7 +1123,7 @@ namespace ZenviDex
             mCol = 6;
             mRow++;
             mExcelView.setRowFontBold(mRow);
-            mExcelView.setCellValue(mRow, mCol++, (object)("Totals :"));
+            mExcelView.setCellValue(mRow, mCol++, "Totals :");
             for (int i = 1; i <= 22; i++)
                 mExcelView.setCellSumFormula(mRow, mCol, rowCount, mCol, mRow - 1, mCol++, 0);
             mExcelView.showExcel();
@@ -1142,7 +1142,7 @@ namespace ZenviDex
             mCol = 1;
             mExcelView.setRowFontBold(mRow);
             mExcelView.setRowFontSize(mRow, 10);
-            mExcelView.setCellValue(mRow, mCol, (object)SdlCache.ActiveVenueName);
+            mExcelView.setCellValue(mRow, mCol, SdlCache.ActiveVenueName);
             mRow++;
         }
 
@@ -1156,36 +1156,36 @@ namespace ZenviDex
             tGLCodeInfo.setHeader("");
             int tRow = 5;
             int tCol = 1;
-            tGLCodeInfo.setCellValue(tRow++, tCol, (object)("This report will display all existing GL Reconciliation codes"
+            tGLCodeInfo.setCellValue(tRow++, tCol, ("This report will display all existing GL Reconciliation codes"
                 + " and is divided into the sections products, levies, payment types and expense types."));
             tRow++;
 
             #region Products
 
             int tRowFirst = 7, tColFirst = 1, tGLAccountId = -1;
-            tGLCodeInfo.setCellValue(tRowFirst, 1, (object)("Products"));
+            tGLCodeInfo.setCellValue(tRowFirst, 1, "Products");
             tGLCodeInfo.setRowFontBold(tRowFirst);
             tRowFirst++;
             tGLCodeInfo.setRowFontBold(tRowFirst);
             tGLCodeInfo.setColWidth(tColFirst, 19);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Lordalia Product Code"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Lordalia Product Code");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 15);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("GL Account Code"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "GL Account Code");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 20);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("GL Account Description"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "GL Account Description");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 16);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Enforced Account"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Enforced Account");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 18);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Reverse Account"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Reverse Account");
             tColFirst++;
             tRowFirst++;
             tColFirst = 1;
@@ -1202,11 +1202,11 @@ namespace ZenviDex
                     tGLCodeInfo.setColAlignment(3, HorizontalAlignment.Left);
                     tGLCodeInfo.setColAlignment(4, HorizontalAlignment.Left);
                     tGLCodeInfo.setColAlignment(5, HorizontalAlignment.Left);
-                    tGLCodeInfo.setCellValue(tRowFirst, 1, (object)tProduct.Name);
-                    tGLCodeInfo.setCellValue(tRowFirst, 2, (object)SdlDB.DBServer.GetGLAccount(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 3, (object)SdlDB.DBServer.GetGLAccountDescription(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 4, (object)SdlDB.DBServer.GetDefaultGLAccount(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 5, (object)SdlDB.DBServer.GetReverseAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 1, tProduct.Name);
+                    tGLCodeInfo.setCellValue(tRowFirst, 2, SdlDB.DBServer.GetGLAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 3, SdlDB.DBServer.GetGLAccountDescription(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 4, SdlDB.DBServer.GetDefaultGLAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 5, SdlDB.DBServer.GetReverseAccount(tGLAccountId));
                     tRowFirst++;
                 }
             }
@@ -1216,7 +1216,7 @@ namespace ZenviDex
             #region Levies
 
             tRowFirst++;
-            tGLCodeInfo.setCellValue(tRowFirst, 1, (object)("Levies"));
+            tGLCodeInfo.setCellValue(tRowFirst, 1, "Levies");
             tGLCodeInfo.setRowFontBold(tRowFirst);
             tRowFirst++;
             tColFirst = 1;
@@ -1224,23 +1224,23 @@ namespace ZenviDex
             tGLCodeInfo.setRowFontBold(tRowFirst);
             tGLCodeInfo.setColWidth(tColFirst, 19);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Lordalia Product Code"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Lordalia Product Code");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 15);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("GL Account Code"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "GL Account Code");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 20);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("GL Account Description"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "GL Account Description");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 16);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Enforced Account"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Enforced Account");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 18);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Reverse Account"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Reverse Account");
             tColFirst++;
             tRowFirst++;
             tColFirst = 1;
@@ -1255,11 +1255,11 @@ namespace ZenviDex
                     tGLCodeInfo.setColAlignment(3, HorizontalAlignment.Left);
                     tGLCodeInfo.setColAlignment(4, HorizontalAlignment.Left);
                     tGLCodeInfo.setColAlignment(5, HorizontalAlignment.Left);
-                    tGLCodeInfo.setCellValue(tRowFirst, 1, (object)tLevy.mName);
-                    tGLCodeInfo.setCellValue(tRowFirst, 2, (object)SdlDB.DBServer.GetGLAccount(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 3, (object)SdlDB.DBServer.GetGLAccountDescription(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 4, (object)SdlDB.DBServer.GetDefaultGLAccount(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 5, (object)SdlDB.DBServer.GetReverseAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 1, tLevy.mName);
+                    tGLCodeInfo.setCellValue(tRowFirst, 2, SdlDB.DBServer.GetGLAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 3, SdlDB.DBServer.GetGLAccountDescription(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 4, SdlDB.DBServer.GetDefaultGLAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 5, SdlDB.DBServer.GetReverseAccount(tGLAccountId));
                     tRowFirst++;
                 }
             }
@@ -1269,7 +1269,7 @@ namespace ZenviDex
             #region Payments
 
             tRowFirst++;
-            tGLCodeInfo.setCellValue(tRowFirst, 1, (object)("Payment Types"));
+            tGLCodeInfo.setCellValue(tRowFirst, 1, "Payment Types");
             tGLCodeInfo.setRowFontBold(tRowFirst);
             tRowFirst++;
             tColFirst = 1;
@@ -1277,23 +1277,23 @@ namespace ZenviDex
             tGLCodeInfo.setRowFontBold(tRowFirst);
             tGLCodeInfo.setColWidth(tColFirst, 19);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Lordalia Product Code"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Lordalia Product Code");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 15);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("GL Account Code"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "GL Account Code");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 20);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("GL Account Description"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "GL Account Description");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 16);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Enforced Account"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Enforced Account");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 18);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Reverse Account"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Reverse Account");
             tColFirst++;
             tRowFirst++;
             tColFirst = 1;
@@ -1308,11 +1308,11 @@ namespace ZenviDex
                     tGLCodeInfo.setColAlignment(3, HorizontalAlignment.Left);
                     tGLCodeInfo.setColAlignment(4, HorizontalAlignment.Left);
                     tGLCodeInfo.setColAlignment(5, HorizontalAlignment.Left);
-                    tGLCodeInfo.setCellValue(tRowFirst, 1, (object)tPaymentType.Name);
-                    tGLCodeInfo.setCellValue(tRowFirst, 2, (object)SdlDB.DBServer.GetGLAccount(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 3, (object)SdlDB.DBServer.GetGLAccountDescription(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 4, (object)SdlDB.DBServer.GetDefaultGLAccount(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 5, (object)SdlDB.DBServer.GetReverseAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 1, tPaymentType.Name);
+                    tGLCodeInfo.setCellValue(tRowFirst, 2, SdlDB.DBServer.GetGLAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 3, SdlDB.DBServer.GetGLAccountDescription(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 4, SdlDB.DBServer.GetDefaultGLAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 5, SdlDB.DBServer.GetReverseAccount(tGLAccountId));
                     tRowFirst++;
                 }
             }
@@ -1322,7 +1322,7 @@ namespace ZenviDex
             #region Expenses
 
             tRowFirst++;
-            tGLCodeInfo.setCellValue(tRowFirst, 1, (object)("Expenses Types"));
+            tGLCodeInfo.setCellValue(tRowFirst, 1, "Expenses Types");
             tGLCodeInfo.setRowFontBold(tRowFirst);
             tRowFirst++;
             tColFirst = 1;
@@ -1330,23 +1330,23 @@ namespace ZenviDex
             tGLCodeInfo.setRowFontBold(tRowFirst);
             tGLCodeInfo.setColWidth(tColFirst, 19);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Lordalia Product Code"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Lordalia Product Code");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 15);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("GL Account Code"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "GL Account Code");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 20);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("GL Account Description"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "GL Account Description");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 16);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Enforced Account"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Enforced Account");
             tColFirst++;
             tGLCodeInfo.setColWidth(tColFirst, 18);
             tGLCodeInfo.setColFontSize(tColFirst, 8);
-            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, (object)("Reverse Account"));
+            tGLCodeInfo.setCellValue(tRowFirst, tColFirst, "Reverse Account");
             tColFirst++;
             tRowFirst++;
             tColFirst = 1;
@@ -1361,11 +1361,11 @@ namespace ZenviDex
                     tGLCodeInfo.setColAlignment(3, HorizontalAlignment.Left);
                     tGLCodeInfo.setColAlignment(4, HorizontalAlignment.Left);
                     tGLCodeInfo.setColAlignment(5, HorizontalAlignment.Left);
-                    tGLCodeInfo.setCellValue(tRowFirst, 1, (object)tExpenseType.Name);
-                    tGLCodeInfo.setCellValue(tRowFirst, 2, (object)SdlDB.DBServer.GetGLAccount(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 3, (object)SdlDB.DBServer.GetGLAccountDescription(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 4, (object)SdlDB.DBServer.GetDefaultGLAccount(tGLAccountId));
-                    tGLCodeInfo.setCellValue(tRowFirst, 5, (object)SdlDB.DBServer.GetReverseAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 1, tExpenseType.Name);
+                    tGLCodeInfo.setCellValue(tRowFirst, 2, SdlDB.DBServer.GetGLAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 3, SdlDB.DBServer.GetGLAccountDescription(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 4, SdlDB.DBServer.GetDefaultGLAccount(tGLAccountId));
+                    tGLCodeInfo.setCellValue(tRowFirst, 5, SdlDB.DBServer.GetReverseAccount(tGLAccountId));
                     tRowFirst++;
                 }
             }

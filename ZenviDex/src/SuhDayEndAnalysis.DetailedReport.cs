@@ -27,12 +27,12 @@ namespace ZenviDex
             this.mExcelView = new ClosedXML("Transaction Report");
             this.mExcelView.setRowFontBold(this.mRow);
             this.mExcelView.setRowFontSize(this.mRow, 10);
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)SdlCache.ActiveVenueName);
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, SdlCache.ActiveVenueName);
             this.mExcelView.setRowFontBold(this.mRow);
             this.mExcelView.setCellFormat(this.mRow, this.mCol, "dd/MM/yyyy");
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)("Transaction Report for " + pStartDate.ToString("dd/MM/yyyy")));
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Transaction Report for " + pStartDate.ToString("dd/MM/yyyy"));
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)("Generated on " + DateTime.Now.ToString("dd/MM/yyyy  HH:mm:ss")));
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Generated on " + DateTime.Now.ToString("dd/MM/yyyy  HH:mm:ss"));
             this.printTransDetailsHeader();
             this.getDetailsAmount(pStartDate);
             // This leaves one blank row between the last transaction and the totals row.
@@ -41,12 +41,12 @@ namespace ZenviDex
             // (column 8) and Amount (column 9).
             this.mCol = 7;
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Total");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Total");
             // The sum starts at row 6, the first data row. With no transactions, mRow is 7 here
             // and the range covers only the empty row 6, so the total is 0.
-            this.mExcelView.setCellValue(this.mRow, this.mCol, (object)("=Sum(" + this.mExcelView.getCellName(6, this.mCol) + ":" + this.mExcelView.getCellName(this.mRow - 1, this.mCol++) + ")"));
+            this.mExcelView.setCellValue(this.mRow, this.mCol, "=Sum(" + this.mExcelView.getCellName(6, this.mCol) + ":" + this.mExcelView.getCellName(this.mRow - 1, this.mCol++) + ")");
             // mCol was advanced inside the previous formula, so this sums the Amount column (9).
-            this.mExcelView.setCellValue(this.mRow, this.mCol, (object)("=Sum(" + this.mExcelView.getCellName(6, this.mCol) + ":" + this.mExcelView.getCellName(this.mRow - 1, this.mCol++) + ")"));
+            this.mExcelView.setCellValue(this.mRow, this.mCol, "=Sum(" + this.mExcelView.getCellName(6, this.mCol) + ":" + this.mExcelView.getCellName(this.mRow - 1, this.mCol++) + ")");
             this.mExcelView.setPageOrientation(true);
             this.mExcelView.showExcel();
         }
@@ -66,55 +66,55 @@ namespace ZenviDex
             this.mExcelView.setColWidth(this.mCol, 8);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Folio");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Folio");
             this.mExcelView.setColWidth(this.mCol, 10);
             this.mExcelView.setColFormat(this.mCol, "dd mmm yy");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Effective");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Effective");
             this.mExcelView.setColWidth(this.mCol, 17);
             this.mExcelView.setColFormat(this.mCol, "dd mmm yy hh mm am/pm");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Capture");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Capture");
             this.mExcelView.setColWidth(this.mCol, 10);
             this.mExcelView.setColFormat(this.mCol, "dd mmm yy");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Arrival");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Arrival");
             this.mExcelView.setColWidth(this.mCol, 10);
             this.mExcelView.setColFormat(this.mCol, "dd mmm yy");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Departure");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Departure");
             this.mExcelView.setColWidth(this.mCol, 10);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Product");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Product");
             this.mExcelView.setColWidth(this.mCol, 20);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Transaction Description");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Transaction Description");
             this.mExcelView.setColWidth(this.mCol, 10);
             this.mExcelView.setColFormat(this.mCol, this.mExcelView.getCurrencyFormat());
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Right);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Tax");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Tax");
             this.mExcelView.setColWidth(this.mCol, 10);
             this.mExcelView.setColFormat(this.mCol, this.mExcelView.getCurrencyFormat());
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Right);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Amount");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Amount");
             this.mExcelView.setColWidth(this.mCol, 15);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Account");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Account");
             this.mExcelView.setColWidth(this.mCol, 15);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Booked By");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Booked By");
             this.mExcelView.setColWidth(this.mCol, 20);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Guest");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Guest");
             this.mExcelView.setColWidth(this.mCol, 15);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"User");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "User");
             ++this.mRow;
         }
 
@@ -153,52 +153,52 @@ namespace ZenviDex
             foreach (DataRow row in dt.Rows)
             {
                 this.mCol = 1;
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetId(row[0]));
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetId(row[0]));
                 this.mExcelView.setCellFormat(this.mRow, this.mCol, "dd/MM/yyyy");
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetDateTime(row[1]).ToString("dd/MM/yyyy"));
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetDateTime(row[2]));
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetDateTime(row[1]).ToString("dd/MM/yyyy"));
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetDateTime(row[2]));
                 this.mExcelView.setCellFormat(this.mRow, this.mCol, "dd/MM/yyyy");
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetDateTime(row[3]).ToString("dd/MM/yyyy"));
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetDateTime(row[3]).ToString("dd/MM/yyyy"));
                 this.mExcelView.setCellFormat(this.mRow, this.mCol, "dd/MM/yyyy");
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetDateTime(row[4]).ToString("dd/MM/yyyy"));
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetDateTime(row[4]).ToString("dd/MM/yyyy"));
                 // A product name is written first if there is one, then a levy name. Otherwise the
                 // cell is skipped so the later columns stay aligned under their headers.
                 if (SdlDB.SQLGetId(row[5]) > 0)
                 {
-                    this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlCache.GetProductName(SdlDB.SQLGetId(row[5])));
+                    this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlCache.GetProductName(SdlDB.SQLGetId(row[5])));
                 }
                 else if (SdlDB.SQLGetId(row[6]) > 0)
                 {
-                    this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlCache.GetLevyName(SdlDB.SQLGetId(row[6])));
+                    this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlCache.GetLevyName(SdlDB.SQLGetId(row[6])));
                 }
                 else
                 {
                     ++this.mCol;
                 }
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetString(row[7]).Trim());
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetDecimal(row[8]));
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetDecimal(row[9]));
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetString(row[7]).Trim());
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetDecimal(row[8]));
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetDecimal(row[9]));
                 // A missing or zero transaction account is shown as "Guest".
                 if (SdlDB.SQLGetId(row[10]) > 0)
                 {
-                    this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(row[10])));
+                    this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(row[10])));
                 }
                 else
                 {
-                    this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Guest");
+                    this.mExcelView.setCellValue(this.mRow, this.mCol++, "Guest");
                 }
                 // The "Booked By" column comes from the reservation's Other_AccountID, not from
                 // the transaction.
                 if (SdlDB.SQLGetId(row[11]) > 0)
                 {
-                    this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(row[11])));
+                    this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(row[11])));
                 }
                 else
                 {
-                    this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Guest");
+                    this.mExcelView.setCellValue(this.mRow, this.mCol++, "Guest");
                 }
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetString(row[12]).Trim());
-                this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlCache.DisplayName(SdlDB.SQLGetId(row[13])));
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetString(row[12]).Trim());
+                this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlCache.DisplayName(SdlDB.SQLGetId(row[13])));
                 ++this.mRow;
             }
         }

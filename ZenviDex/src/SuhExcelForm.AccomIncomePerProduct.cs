@@ -29,28 +29,28 @@ namespace ZenviDex
             this.mExcelView.setColFontSize(this.mCol, 8);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Product Name");
+            this.mExcelView.setCellValue(this.mRow, this.mCol, "Product Name");
             this.mCol++;
 
             this.mExcelView.setColWidth(this.mCol, 20);
             this.mExcelView.setColFontSize(this.mCol, 8);
             this.mExcelView.setColFormat(this.mCol, "@");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-            this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Product Description");
+            this.mExcelView.setCellValue(this.mRow, this.mCol, "Product Description");
             this.mCol++;
 
             this.mExcelView.setColWidth(this.mCol, 9);
             this.mExcelView.setColFontSize(this.mCol, 8);
             this.mExcelView.setColFormat(this.mCol, "0");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Right);
-            this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Resers.");
+            this.mExcelView.setCellValue(this.mRow, this.mCol, "Resers.");
             this.mCol++;
 
             this.mExcelView.setColWidth(this.mCol, 9);
             this.mExcelView.setColFontSize(this.mCol, 8);
             this.mExcelView.setColFormat(this.mCol, "0");
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Right);
-            this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Pax");
+            this.mExcelView.setCellValue(this.mRow, this.mCol, "Pax");
             this.mCol++;
 
             this.mExcelView.setColWidth(this.mCol, 12);
@@ -59,7 +59,7 @@ namespace ZenviDex
             // total are shown as money.
             this.mExcelView.setColFormat(this.mCol, this.mExcelView.getCurrencyFormat());
             this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Right);
-            this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Income");
+            this.mExcelView.setCellValue(this.mRow, this.mCol, "Income");
             this.mCol++;
 
             this.mRow++;
@@ -84,7 +84,7 @@ namespace ZenviDex
             this.mExcelView.setCellValue(
                 this.mRow,
                 this.mCol,
-                (object)(
+                (
                     "Accommodation Income per Room for Period " + this.mStartDate.ToString("dd/MM/yyyy") 
                     + " to " + this.mEndDate.ToString("dd/MM/yyyy")));
 
@@ -93,7 +93,7 @@ namespace ZenviDex
 
             // The post-increment followed by another increment leaves one blank row after the
             // timestamp.
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)("Generated on " + DateTime.Now.ToString("dd/MM/yyyy  HH:mm:ss")));
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Generated on " + DateTime.Now.ToString("dd/MM/yyyy  HH:mm:ss"));
             this.mRow++;
 
             if (this.mReportName == ReportName.AccomIncomePerProduct)
@@ -101,19 +101,19 @@ namespace ZenviDex
                 this.mExcelView.setCellValue(
                     this.mRow,
                     this.mCol,
-                    (object)"This report generates a list of all accommodation income only, grouped together per rooms between and inclusive of the user specified time period.");
+                    "This report generates a list of all accommodation income only, grouped together per rooms between and inclusive of the user specified time period.");
                 this.mRow++;
                 this.mExcelView.setCellValue(
                     this.mRow,
                     this.mCol,
-                    (object)"The report gives an indication of arrival & departure dates of each reservation as well as the pax and income for each one.");
+                    "The report gives an indication of arrival & departure dates of each reservation as well as the pax and income for each one.");
                 this.mRow++;
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Totals per room are included.");
+                this.mExcelView.setCellValue(this.mRow, this.mCol, "Totals per room are included.");
                 this.mRow++;
                 this.mExcelView.setCellValue(
                     this.mRow++,
                     this.mCol,
-                    (object)"Items are ordered according to the reservations arrival dates. User is given the option of only displaying the needed product types.");
+                    "Items are ordered according to the reservations arrival dates. User is given the option of only displaying the needed product types.");
                 this.mRow++;
             }
 
@@ -122,17 +122,17 @@ namespace ZenviDex
                 this.mExcelView.setCellValue(
                     this.mRow,
                     this.mCol,
-                    (object)"This report generates a summary of all accommodation income only, grouped together per room  between and inclusive of the user specified time period.");
+                    "This report generates a summary of all accommodation income only, grouped together per room  between and inclusive of the user specified time period.");
                 this.mRow++;
                 this.mExcelView.setCellValue(
                     this.mRow,
                     this.mCol,
-                    (object)"User is given the option of only displaying the needed product types.");
+                    "User is given the option of only displaying the needed product types.");
                 this.mRow++;
                 this.mExcelView.setCellValue(
                     this.mRow++,
                     this.mCol,
-                    (object)"The report shows the total reservations in each room between the user specified dates as well as the total pax per room and income per room.");
+                    "The report shows the total reservations in each room between the user specified dates as well as the total pax per room and income per room.");
                 this.mRow++;
             }
 
@@ -170,41 +170,41 @@ namespace ZenviDex
                 this.mCol = 1;
                 this.mExcelView.setRowFontBold(this.mRow);
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Left);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Totals :");
+                this.mExcelView.setCellValue(this.mRow, this.mCol, "Totals :");
                 this.mRow++;
                 this.mCol = 1;
 
                 this.mExcelView.setRowFontBold(this.mRow);
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Left);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"No. of Reservations ");
+                this.mExcelView.setCellValue(this.mRow, this.mCol, "No. of Reservations ");
                 this.mCol++;
                 this.mCol++;
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Right);
                 this.mExcelView.setCellFormat(this.mRow, this.mCol, "0");
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)this.mNoOfRes);
+                this.mExcelView.setCellValue(this.mRow, this.mCol, this.mNoOfRes);
                 this.mRow++;
                 this.mCol = 1;
 
 
                 this.mExcelView.setRowFontBold(this.mRow);
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Left);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Total Pax");
+                this.mExcelView.setCellValue(this.mRow, this.mCol, "Total Pax");
                 this.mCol++;
                 this.mCol++;
                 this.mExcelView.setCellFormat(this.mRow, this.mCol, "0");
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Right);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)this.mTotalPax);
+                this.mExcelView.setCellValue(this.mRow, this.mCol, this.mTotalPax);
                 this.mRow++;
                 this.mCol = 1;
 
                 this.mExcelView.setRowFontBold(this.mRow);
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Left);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Total Income");
+                this.mExcelView.setCellValue(this.mRow, this.mCol, "Total Income");
                 this.mCol++;
                 this.mCol++;
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Right);
                 this.mExcelView.setCellFormat(this.mRow, this.mCol, this.mExcelView.getCurrencyFormat());
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)this.mTotalAccomIncomeAmount);
+                this.mExcelView.setCellValue(this.mRow, this.mCol, this.mTotalAccomIncomeAmount);
             }
 
             // Totals
@@ -215,21 +215,21 @@ namespace ZenviDex
                 this.mExcelView.setRowFontBold(this.mRow);
                 this.mCol = 1;
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Right);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Totals");
+                this.mExcelView.setCellValue(this.mRow, this.mCol, "Totals");
 
                 // Summary totals go in columns 3 to 5 under Resers., Pax and Income. This matches
                 // the column order set in printAccomIncomeSumHeader.
                 this.mCol = 3;
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Right);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)this.mNoOfRes);
+                this.mExcelView.setCellValue(this.mRow, this.mCol, this.mNoOfRes);
                 this.mCol++;
 
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Right);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)this.mTotalPax);
+                this.mExcelView.setCellValue(this.mRow, this.mCol, this.mTotalPax);
                 this.mCol++;
 
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Right);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)this.mTotalAccomIncomeAmount);
+                this.mExcelView.setCellValue(this.mRow, this.mCol, this.mTotalAccomIncomeAmount);
                 this.mCol++;
             }
         }
@@ -319,13 +319,13 @@ namespace ZenviDex
 
                         if (this.mReportName == ReportName.AccomIncomePerProduct)
                         {
-                            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)mReservationID);
+                            this.mExcelView.setCellValue(this.mRow, this.mCol++, mReservationID);
                             this.mExcelView.setCellFormat(this.mRow, this.mCol, "dd/MM/yyyy");
-                            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetDateTime(dr[1]).ToString());
+                            this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetDateTime(dr[1]).ToString());
                             this.mExcelView.setCellFormat(this.mRow, this.mCol, "dd/MM/yyyy");
-                            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)SdlDB.SQLGetDateTime(dr[2]).ToString());
-                            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)Convert.ToInt16(dr[3]));
-                            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)mAmount2);
+                            this.mExcelView.setCellValue(this.mRow, this.mCol++, SdlDB.SQLGetDateTime(dr[2]).ToString());
+                            this.mExcelView.setCellValue(this.mRow, this.mCol++, Convert.ToInt16(dr[3]));
+                            this.mExcelView.setCellValue(this.mRow++, this.mCol, mAmount2);
                             this.mCol = 1;
                         }
 
@@ -343,13 +343,13 @@ namespace ZenviDex
                     if (this.mReportName == ReportName.AccomIncomePerProductSum)
                     {
                         this.mCol = 1;
-                        this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)pProduct.Name);
-                        this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)pProduct.Description);
+                        this.mExcelView.setCellValue(this.mRow, this.mCol++, pProduct.Name);
+                        this.mExcelView.setCellValue(this.mRow, this.mCol++, pProduct.Description);
                         this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-                        this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)mRes);
+                        this.mExcelView.setCellValue(this.mRow, this.mCol++, mRes);
                         this.mExcelView.setColAlignment(this.mCol, HorizontalAlignment.Left);
-                        this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)mPax);
-                        this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)mTotalConAmount);
+                        this.mExcelView.setCellValue(this.mRow, this.mCol++, mPax);
+                        this.mExcelView.setCellValue(this.mRow, this.mCol++, mTotalConAmount);
 
                         this.mRow++;
                     }
@@ -360,9 +360,9 @@ namespace ZenviDex
                     {
                         this.mCol = 1;
                         this.mExcelView.setRowFontBold(this.mRow);
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Total Amount");
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, "Total Amount");
                         this.mCol = 5;
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)mTotalConAmount);
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, mTotalConAmount);
                         this.mRow++;
                         this.mRow++;
                     }

@@ -46,7 +46,7 @@ namespace ZenviDex
                 {
                     // One query runs per payment type, so each type gets its own block and its own
                     // total row.
-                    pWhereStr = " AND T.PaymentTypeID = " + (object)payment.PaymentTypeID + " AND T.ProductID IS NULL ";
+                    pWhereStr = " AND T.PaymentTypeID = " + payment.PaymentTypeID + " AND T.ProductID IS NULL ";
                     this.getEffCasualSalesDetails(this.mStartDate, this.mEndDate, pSelectStr, pWhereStr, TypeSelectionConsts.byPayment);
                 }
             }
@@ -58,7 +58,7 @@ namespace ZenviDex
                 // Expense types 27, 28 and 29 are left out of the casual sales listing.
                 if (expenseType.ExpenseTypeID != 27 && expenseType.ExpenseTypeID != 28 && expenseType.ExpenseTypeID != 29)
                 {
-                    pWhereStr = " AND T.ExpenseTypeID = " + (object)expenseType.ExpenseTypeID + " AND T.ProductID IS NULL ";
+                    pWhereStr = " AND T.ExpenseTypeID = " + expenseType.ExpenseTypeID + " AND T.ProductID IS NULL ";
                     this.getEffCasualSalesDetails(this.mStartDate, this.mEndDate, pSelectStr, pWhereStr, TypeSelectionConsts.byExpense);
                 }
             }
@@ -81,11 +81,11 @@ namespace ZenviDex
                 // reservation or account, either directly or through their POS tab. The trailing
                 // subquery returns the first non-cancelled invoice for the transaction, and it
                 // lands in column 6. pWhereStr is appended last because it may carry the ORDER BY.
-                string CmdString = "SELECT  T.DateEffective, T.DateCreated," + pSelectStr + " T.Comments, T.Amount, T.UserID, (SELECT TOP 1 I.InvoiceID FROM SxInvoiceTransaction I WITH (NOLOCK) WHERE I.TransactionID = T.TransactionID AND I.IsCancelled = " + SdlDB.SQLBoolean(false) + ") FROM SdTransactions T WHERE T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate AND T.Cancel_TransactionID IS NULL AND T.VenueID=" + (object)SdlCache.ActiveVenueID + " AND T.IsCashSale = " + SdlDB.SQLBoolean(true) + " AND (T.ReservationID IS NULL AND T.AccountID IS NULL) AND ((SELECT P.ExternalReservationID FROM SdPosTabs P (NOLOCK) WHERE P.PosTabID = T.POSTabID) IS NULL) AND ((SELECT P.ExternalAccountID FROM SdPosTabs P (NOLOCK) WHERE P.PosTabID = T.POSTabID) IS NULL) " + pWhereStr;
+                string CmdString = "SELECT  T.DateEffective, T.DateCreated," + pSelectStr + " T.Comments, T.Amount, T.UserID, (SELECT TOP 1 I.InvoiceID FROM SxInvoiceTransaction I WITH (NOLOCK) WHERE I.TransactionID = T.TransactionID AND I.IsCancelled = " + SdlDB.SQLBoolean(false) + ") FROM SdTransactions T WHERE T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate AND T.Cancel_TransactionID IS NULL AND T.VenueID=" + SdlCache.ActiveVenueID + " AND T.IsCashSale = " + SdlDB.SQLBoolean(true) + " AND (T.ReservationID IS NULL AND T.AccountID IS NULL) AND ((SELECT P.ExternalReservationID FROM SdPosTabs P (NOLOCK) WHERE P.PosTabID = T.POSTabID) IS NULL) AND ((SELECT P.ExternalAccountID FROM SdPosTabs P (NOLOCK) WHERE P.PosTabID = T.POSTabID) IS NULL) " + pWhereStr;
                 List<DBParam> dbParamList = new List<DBParam>()
                 {
-                    new DBParam() { Name = "@StartDate", DBType = DbType.DateTime, Value = (object) pStartDate },
-                    new DBParam() { Name = "@EndDate", DBType = DbType.DateTime, Value = (object) pEndDate }
+                    new DBParam() { Name = "@StartDate", DBType = DbType.DateTime, Value = pStartDate },
+                    new DBParam() { Name = "@EndDate", DBType = DbType.DateTime, Value = pEndDate }
                 };
                 DataTable pTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(CmdString, dbParamList));
                 // The total is reset for every call, so each product, payment or expense block
@@ -95,33 +95,33 @@ namespace ZenviDex
                 this.mCol = 1;
                 foreach (DataRow pRow in (InternalDataCollectionBase)pTable.Rows)
                 {
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetDateTime(pRow[0]).ToString());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetDateTime(pRow[0]).ToString());
                     ++this.mCol;
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetDateTime(pRow[1]).ToString());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetDateTime(pRow[1]).ToString());
                     ++this.mCol;
                     if (pTypeSelection == TypeSelectionConsts.byProduct)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.GetProductName(SdlDB.SQLGetId(pRow[2])));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.GetProductName(SdlDB.SQLGetId(pRow[2])));
                         ++this.mCol;
                     }
                     else if (pTypeSelection == TypeSelectionConsts.byPayment)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.GetPaymentTypeDescription(SdlDB.SQLGetId(pRow[2])));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.GetPaymentTypeDescription(SdlDB.SQLGetId(pRow[2])));
                         ++this.mCol;
                     }
                     else if (pTypeSelection == TypeSelectionConsts.byExpense)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.GetExpenseTypeDescription(SdlDB.SQLGetId(pRow[2])));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.GetExpenseTypeDescription(SdlDB.SQLGetId(pRow[2])));
                         ++this.mCol;
                     }
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetString(pRow[3]).Trim());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetString(pRow[3]).Trim());
                     ++this.mCol;
                     this.mTotalAmount += SdlDB.SQLGetDecimal(pRow[4]);
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetDecimal(pRow[4]));
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetDecimal(pRow[4]));
                     ++this.mCol;
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.DisplayName(SdlDB.SQLGetId(pRow[5])));
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.DisplayName(SdlDB.SQLGetId(pRow[5])));
                     ++this.mCol;
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetString(pRow[6]).Trim());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetString(pRow[6]).Trim());
                     ++this.mRow;
                     this.mCol = 1;
                     ++rowCount;
@@ -135,9 +135,9 @@ namespace ZenviDex
                 // is written for each row.
                 this.mCol = 4;
                 this.mExcelView.setCellAlignment(this.mRow, this.mCol, HorizontalAlignment.Right);
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Total");
+                this.mExcelView.setCellValue(this.mRow, this.mCol, "Total");
                 ++this.mCol;
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)this.mTotalAmount);
+                this.mExcelView.setCellValue(this.mRow, this.mCol, this.mTotalAmount);
                 ++this.mCol;
                 this.mExcelView.setRowFontBold(this.mRow);
                 ++this.mRow;
@@ -153,46 +153,46 @@ namespace ZenviDex
         {
             this.printEstHeaderInfo();
             this.printReportName("Reversed Transactions for " + this.mStartDate.ToString("dd/MM/yyyy") + " to " + this.mEndDate.ToString("dd/MM/yyyy"));
-            this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"This report generates a list of all reversed transactions, displayed with the user who was responsible for reversing the transaction, as well as the amount that was reversed and the reasons for reversing the transaction.");
+            this.mExcelView.setCellValue(this.mRow, this.mCol, "This report generates a list of all reversed transactions, displayed with the user who was responsible for reversing the transaction, as well as the amount that was reversed and the reasons for reversing the transaction.");
             ++this.mRow;
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)"Transactions are divided into the different categories: Products, Levies, Payments and Expenses for easier navigation.");
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Transactions are divided into the different categories: Products, Levies, Payments and Expenses for easier navigation.");
             ++this.mRow;
             string pSelectStr = ",SdTransactions.ProductID";
             string str = " AND SdTransactions.ProductID IS NOT NULL ORDER BY ProductID ";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, 1, (object)"Products :");
+            this.mExcelView.setCellValue(this.mRow++, 1, "Products :");
             this.printReversedTransactionsHeader();
             // The start row is kept so that an empty section can be detected: if the row did not
             // move, no rows were printed.
             int productsStartRow = this.mRow;
             this.getDateChangedReversedTransDetails(this.mStartDate, this.mEndDate, pSelectStr, str, TypeSelectionConsts.byProduct);
             if (productsStartRow == this.mRow)
-                this.mExcelView.setCellValue(this.mRow++, 1, (object)"No reversed transactions found.");
+                this.mExcelView.setCellValue(this.mRow++, 1, "No reversed transactions found.");
             ++this.mRow;
             pSelectStr = ",SdTransactions.LevyID";
             str = " AND SdTransactions.LevyID IS NOT NULL ORDER BY LevyID ";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, 1, (object)"Levies :");
+            this.mExcelView.setCellValue(this.mRow++, 1, "Levies :");
             this.printReversedTransactionsHeader();
             int leviesStartRow = this.mRow;
             this.getDateChangedReversedTransDetails(this.mStartDate, this.mEndDate, pSelectStr, str, TypeSelectionConsts.byLevy);
             if (leviesStartRow == this.mRow)
-                this.mExcelView.setCellValue(this.mRow++, 1, (object)"No reversed transactions found.");
+                this.mExcelView.setCellValue(this.mRow++, 1, "No reversed transactions found.");
             ++this.mRow;
             pSelectStr = ",SdTransactions.PaymentTypeID";
             str = " AND SdTransactions.PaymentTypeID IS NOT NULL ORDER BY PaymentTypeID ";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, 1, (object)"Payments :");
+            this.mExcelView.setCellValue(this.mRow++, 1, "Payments :");
             this.printReversedTransactionsHeader();
             int paymentsStartRow = this.mRow;
             this.getDateChangedReversedTransDetails(this.mStartDate, this.mEndDate, pSelectStr, str, TypeSelectionConsts.byPayment);
             if (paymentsStartRow == this.mRow)
-                this.mExcelView.setCellValue(this.mRow++, 1, (object)"No reversed transactions found.");
+                this.mExcelView.setCellValue(this.mRow++, 1, "No reversed transactions found.");
             ++this.mRow;
             pSelectStr = ",SdTransactions.ExpenseTypeID";
             str = " AND SdTransactions.ExpenseTypeID IS NOT NULL ORDER BY ExpenseTypeID ";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, 1, (object)"Expenses :");
+            this.mExcelView.setCellValue(this.mRow++, 1, "Expenses :");
             this.printReversedTransactionsHeader();
             int expensesStartRow = this.mRow;
             this.getDateChangedReversedTransDetails(this.mStartDate, this.mEndDate, pSelectStr, str, TypeSelectionConsts.byExpense);
@@ -200,7 +200,7 @@ namespace ZenviDex
             // "none found" line as the other sections.
             if (expensesStartRow != this.mRow)
                 return;
-            this.mExcelView.setCellValue(this.mRow++, 1, (object)"No reversed transactions found.");
+            this.mExcelView.setCellValue(this.mRow++, 1, "No reversed transactions found.");
         }
 
         private void getDateChangedReversedTransDetails(
@@ -218,11 +218,11 @@ namespace ZenviDex
                 // Reversed rows are those with a Cancel_TransactionID, selected by DateChanged
                 // rather than DateEffective, so the period is when the reversal happened. The
                 // extra type column from pSelectStr shifts Comments to index 6.
-                var pCmdString = "SELECT  SdTransactions.ReservationID,SdTransactions.AccountID,SdTransactions.DateEffective,SdTransactions.DateCreated,SdTransactions.DateChanged" + pSelectStr + ",SdTransactions.Comments,SdTransactions.Amount,SdTransactions.Change_UserID,SdTransactions.ChangeReason FROM SdTransactions WITH (NOLOCK) WHERE     SdTransactions.DateChanged >= @StartDate AND SdTransactions.DateChanged <= @EndDate AND SdTransactions.Cancel_TransactionID IS NOT NULL AND SdTransactions.VenueID=" + (object)SdlCache.ActiveVenueID + " " + pWhereStr;
+                var pCmdString = "SELECT  SdTransactions.ReservationID,SdTransactions.AccountID,SdTransactions.DateEffective,SdTransactions.DateCreated,SdTransactions.DateChanged" + pSelectStr + ",SdTransactions.Comments,SdTransactions.Amount,SdTransactions.Change_UserID,SdTransactions.ChangeReason FROM SdTransactions WITH (NOLOCK) WHERE     SdTransactions.DateChanged >= @StartDate AND SdTransactions.DateChanged <= @EndDate AND SdTransactions.Cancel_TransactionID IS NOT NULL AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID + " " + pWhereStr;
                 List<DBParam> pSqlParams = new List<DBParam>()
                 {
-                    new DBParam() { Name = "@StartDate", DBType = DbType.DateTime, Value = (object) pStartDate },
-                    new DBParam() { Name = "@EndDate", DBType = DbType.DateTime, Value = (object) pEndDate }
+                    new DBParam() { Name = "@StartDate", DBType = DbType.DateTime, Value = pStartDate },
+                    new DBParam() { Name = "@EndDate", DBType = DbType.DateTime, Value = pEndDate }
                 };
                 DataTable pTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(pCmdString, pSqlParams));
                 this.mTotalAmount = 0.0M;
@@ -235,7 +235,7 @@ namespace ZenviDex
                     // later columns stay aligned across rows.
                     if (SdlDB.SQLGetId(pRow[0]) > 0)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetId(pRow[0]));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetId(pRow[0]));
                         ++this.mCol;
                     }
                     else
@@ -244,50 +244,50 @@ namespace ZenviDex
                     }
                     if (SdlDB.SQLGetId(pRow[1]) > 0)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(pRow[1])));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(pRow[1])));
                         ++this.mCol;
                     }
                     else
                     {
                         ++this.mCol;
                     }
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetDateTime(pRow[2]).ToString());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetDateTime(pRow[2]).ToString());
                     ++this.mCol;
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetDateTime(pRow[3]).ToString());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetDateTime(pRow[3]).ToString());
                     ++this.mCol;
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetDateTime(pRow[4]).ToString());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetDateTime(pRow[4]).ToString());
                     ++this.mCol;
                     if (pTypeSelection == TypeSelectionConsts.byProduct)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.GetProductName(SdlDB.SQLGetId(pRow[5])));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.GetProductName(SdlDB.SQLGetId(pRow[5])));
                         ++this.mCol;
                     }
                     // This is a separate if rather than an else-if. That is harmless, because
                     // byProduct cannot also match byLevy, byPayment or byExpense.
                     if (pTypeSelection == TypeSelectionConsts.byLevy)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.GetLevyName(SdlDB.SQLGetId(pRow[5])));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.GetLevyName(SdlDB.SQLGetId(pRow[5])));
                         ++this.mCol;
                     }
                     else if (pTypeSelection == TypeSelectionConsts.byPayment)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.GetPaymentTypeDescription(SdlDB.SQLGetId(pRow[5])));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.GetPaymentTypeDescription(SdlDB.SQLGetId(pRow[5])));
                         ++this.mCol;
                     }
                     else if (pTypeSelection == TypeSelectionConsts.byExpense)
                     {
-                        this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.GetExpenseTypeDescription(SdlDB.SQLGetId(pRow[5])));
+                        this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.GetExpenseTypeDescription(SdlDB.SQLGetId(pRow[5])));
                         ++this.mCol;
                     }
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetString(pRow[6]).Trim());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetString(pRow[6]).Trim());
                     ++this.mCol;
                     pAmount = SdlDB.SQLGetDecimal(pRow[7]);
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)pAmount);
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, pAmount);
                     ++this.mCol;
                     this.mTotalAmount += pAmount;
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlCache.DisplayName(SdlDB.SQLGetId(pRow[8])));
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlCache.DisplayName(SdlDB.SQLGetId(pRow[8])));
                     ++this.mCol;
-                    this.mExcelView.setCellValue(this.mRow, this.mCol, (object)SdlDB.SQLGetString(pRow[9]).Trim());
+                    this.mExcelView.setCellValue(this.mRow, this.mCol, SdlDB.SQLGetString(pRow[9]).Trim());
                     ++this.mCol;
                     ++this.mRow;
                     this.mCol = 1;
@@ -298,9 +298,9 @@ namespace ZenviDex
                 // The Total label goes in column 7 so the sum falls in column 8, under Amount,
                 // after 5 fixed columns, one type column and Comments.
                 this.mCol = 7;
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)"Total");
+                this.mExcelView.setCellValue(this.mRow, this.mCol, "Total");
                 ++this.mCol;
-                this.mExcelView.setCellValue(this.mRow, this.mCol, (object)this.mTotalAmount);
+                this.mExcelView.setCellValue(this.mRow, this.mCol, this.mTotalAmount);
                 ++this.mCol;
                 this.mExcelView.setRowFontBold(this.mRow);
                 ++this.mRow;
@@ -347,35 +347,35 @@ namespace ZenviDex
             this.mExcelView.setColWidth(3, 20);
             this.mExcelView.setColFormat(3, this.mExcelView.getCurrencyFormat());
             this.mCol = 1;
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Deposits Brought Forward");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Deposits Brought Forward");
             ++this.mCol;
-            this.mExcelView.setCellValue(this.mRow++, this.mCol--, (object)this.mTotalBF);
+            this.mExcelView.setCellValue(this.mRow++, this.mCol--, this.mTotalBF);
             this.mCol = 1;
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Deposits Received");
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Plus");
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)this.mTotalReceived);
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Deposits Received");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Plus");
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, this.mTotalReceived);
             this.mCol = 1;
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)("Deposits Received (Applied before " + this.mStartDate.ToString("dd/MM/yyyy") + ")"));
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Minus");
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)this.mTotalReceivedStartDate);
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Deposits Received (Applied before " + this.mStartDate.ToString("dd/MM/yyyy") + ")");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Minus");
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, this.mTotalReceivedStartDate);
             this.mCol = 1;
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)("Deposits Applied (Received after " + this.mEndDate.ToString("dd/MM/yyyy") + ")"));
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Plus");
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)this.mTotalAppliedEndDate);
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Deposits Applied (Received after " + this.mEndDate.ToString("dd/MM/yyyy") + ")");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Plus");
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, this.mTotalAppliedEndDate);
             this.mCol = 1;
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Deposits Applied");
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Minus");
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)this.mTotalApplied);
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Deposits Applied");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Minus");
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, this.mTotalApplied);
             this.mCol = 1;
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Deposits Carried Forward");
-            this.mExcelView.setCellValue(this.mRow, this.mCol++, (object)"Equals");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Deposits Carried Forward");
+            this.mExcelView.setCellValue(this.mRow, this.mCol++, "Equals");
             // Carried-forward balance is BF + received − received-but-effective-before-start +
             // applied-after-end-but-received-later − applied − refunded. For example, 1000 + 500 −
             // 100 + 50 − 300 − 0 gives 1150. mTotalRefunded is subtracted here but none of the
             // sheet builders shown set it, so it keeps whatever value it held before this report
             // ran.
             decimal depositsCarriedForward = this.mTotalBF + this.mTotalReceived - this.mTotalReceivedStartDate + this.mTotalAppliedEndDate - this.mTotalApplied - this.mTotalRefunded;
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)depositsCarriedForward);
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, depositsCarriedForward);
         }
 
         private void OutstandingDeposits()
@@ -392,10 +392,10 @@ namespace ZenviDex
         {
             decimal total = this.mTotalDepAmount;
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow, 1, (object)"Total");
+            this.mExcelView.setCellValue(this.mRow, 1, "Total");
             // The total is written to mTotalDepAmountCol, which must already be set by the
             // matching details header or filler.
-            this.mExcelView.setCellValue(this.mRow++, this.mTotalDepAmountCol, (object)this.mTotalDepAmount);
+            this.mExcelView.setCellValue(this.mRow++, this.mTotalDepAmountCol, this.mTotalDepAmount);
             this.mTotalDepAmount = 0.0M;
             return total;
         }
@@ -459,7 +459,7 @@ namespace ZenviDex
         {
             string pWhereStr = "";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)"Deposits Received");
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Deposits Received");
             ++this.mRow;
             this.printDepositDetailsHeader(includeRefunds);
             // This sheet holds all deposits created in the period. Those effective before the
@@ -478,7 +478,7 @@ namespace ZenviDex
         {
             string pWhereStr = "";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)("Deposits Received (Applied before " + this.mStartDate.ToString("dd/MM/yyyy") + ")"));
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Deposits Received (Applied before " + this.mStartDate.ToString("dd/MM/yyyy") + ")");
             ++this.mRow;
             this.printDepositDetailsHeader(includeRefunds);
             // This sheet holds deposits created in the period but effective before it. It is
@@ -497,7 +497,7 @@ namespace ZenviDex
         {
             string pWhereStr = "";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)("Deposits Applied (Received after " + this.mEndDate.ToString("dd/MM/yyyy") + ")"));
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Deposits Applied (Received after " + this.mEndDate.ToString("dd/MM/yyyy") + ")");
             ++this.mRow;
             this.printDepositDetailsHeader(includeRefunds);
             // This sheet holds deposits created after the period but effective inside it. It is
@@ -517,7 +517,7 @@ namespace ZenviDex
             string pWhereStr = "";
             string pJoinStr = "";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)"Account Deposits Received");
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Account Deposits Received");
             ++this.mRow;
             this.printDepositDetailsHeader(true);
             pJoinStr = " LEFT OUTER JOIN " + SdlCache.GetSharedTableName("SdAccounts") + " ON " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID  = SdTransactions.AccountID  LEFT OUTER JOIN SdlAccountTypes ON " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID = SdlAccountTypes.AccountTypeID ";
@@ -539,7 +539,7 @@ namespace ZenviDex
             string pWhereStr = "";
             string pJoinStr = "";
             this.mExcelView.setRowFontBold(this.mRow);
-            this.mExcelView.setCellValue(this.mRow++, this.mCol, (object)"Account Deposits Received");
+            this.mExcelView.setCellValue(this.mRow++, this.mCol, "Account Deposits Received");
             ++this.mRow;
             this.printDepositDetailsHeader(true);
             pJoinStr = " LEFT OUTER JOIN " + SdlCache.GetSharedTableName("SdAccounts") + " ON " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID  = SdTransactions.AccountID  LEFT OUTER JOIN SdlAccountTypes ON " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountTypeID = SdlAccountTypes.AccountTypeID ";

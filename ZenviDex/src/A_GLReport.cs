@@ -35,8 +35,8 @@ namespace ZenviDex
         }
 
         /// <summary>
-        /// Transactions are grouped by four keys held in id1 (AccountID), id2 (ContactID), id3
-        /// (ReservationID) and id4 (PosTabID). A group's row is written only when the key changes,
+        /// Transactions are grouped by four keys held in accountID, contactID,
+        /// reservationID and posTabID. A group's row is written only when the key changes,
         /// so every accumulator always belongs to the group still open. The final group is flushed
         /// after the loop, and leftover suspense is written after that. If the month has no
         /// transactions the method returns before any workbook is created, so nothing is shown or
@@ -110,7 +110,7 @@ namespace ZenviDex
             SuspenseDetails tSusDetails;
             DataTable dtAppliedThisMonth = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(tSql, tParams));
             // Key of the group now being accumulated; -1 means "none" and matches no positive ID.
-            int id1 = -1, id2 = -1, id3 = -1, id4 = -1;
+            int accountID = -1, contactID = -1, reservationID = -1, posTabID = -1;
             bool first = true;
 
             decimal sales = 0, cancelFee = 0, gratRetained = 0, commWrittenOff = 0, expenses = 0, levies = 0,
@@ -374,37 +374,37 @@ namespace ZenviDex
                 {
                     first = false;
                     isMonthTrans = false;
-                    id1 = SdlDB.SQLGetId(dr[5]);
-                    id3 = SdlDB.SQLGetId(dr[0]);
-                    id2 = SdlDB.SQLGetId(dr[4]);
-                    id4 = SdlDB.SQLGetId(dr[1]);
+                    accountID = SdlDB.SQLGetId(dr[5]);
+                    reservationID = SdlDB.SQLGetId(dr[0]);
+                    contactID = SdlDB.SQLGetId(dr[4]);
+                    posTabID = SdlDB.SQLGetId(dr[1]);
                     rowCount = mRow;
                     mCol = 1;
 
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? id3.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? reservationID.ToString() : "");
                     // The POS tab ID is shown only for pure tab sales, with no account,
                     // reservation or contact.
-                    mExcelView.setCellValue(mRow, mCol++, id1 <= 0 && id3 <= 0 && id2 <= 0 && id4 > 0 ? id4.ToString() : "");
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? SdlDB.SQLGetDateTime(dr[2]).ToString("dd/MM/yyyy") : "");
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? SdlDB.SQLGetDateTime(dr[3]).ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, accountID <= 0 && reservationID <= 0 && contactID <= 0 && posTabID > 0 ? posTabID.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? SdlDB.SQLGetDateTime(dr[2]).ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? SdlDB.SQLGetDateTime(dr[3]).ToString("dd/MM/yyyy") : "");
                     // Rows with no account, reservation or contact are labelled as casual sales
                     // instead of a guest name.
-                    mExcelView.setCellValue(mRow, mCol++, id1 <= 0 && id3 <= 0 && id2 <= 0 ? "Casual Sale" : SdlDB.SQLGetString(dr[6]));
+                    mExcelView.setCellValue(mRow, mCol++, accountID <= 0 && reservationID <= 0 && contactID <= 0 ? "Casual Sale" : SdlDB.SQLGetString(dr[6]));
                     mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(dr[7]));
                 }
                 // Decides whether this row belongs to a different group. With an account, the
                 // group is account plus reservation. Without one, it is contact plus reservation.
                 // A tab sale with none of those is grouped by POS tab. The same rule is used when
                 // matching suspense entries and leftovers, and all three copies must stay in step.
-                if (id1 > 0 && id1 != SdlDB.SQLGetId(dr[5]))
+                if (accountID > 0 && accountID != SdlDB.SQLGetId(dr[5]))
                     isMonthTrans = true;
-                else if (id1 > 0 && id3 != SdlDB.SQLGetId(dr[0]))
+                else if (accountID > 0 && reservationID != SdlDB.SQLGetId(dr[0]))
                     isMonthTrans = true;
-                else if (id1 <= 0 && id2 != SdlDB.SQLGetId(dr[4]))
+                else if (accountID <= 0 && contactID != SdlDB.SQLGetId(dr[4]))
                     isMonthTrans = true;
-                else if (id1 <= 0 && id3 != SdlDB.SQLGetId(dr[0]))
+                else if (accountID <= 0 && reservationID != SdlDB.SQLGetId(dr[0]))
                     isMonthTrans = true;
-                else if (id3 <= 0 && id1 <= 0 && id2 <= 0 && id4 != SdlDB.SQLGetId(dr[1]))
+                else if (reservationID <= 0 && accountID <= 0 && contactID <= 0 && posTabID != SdlDB.SQLGetId(dr[1]))
                     isMonthTrans = true;
                 // Flushes the previous group before this row is added. The classification further
                 // down therefore always lands in the new group's totals.
@@ -416,15 +416,15 @@ namespace ZenviDex
                     foreach (SuspenseDetails dr1 in lstLastMonthSuspense)
                     {
                         isResApplied = false;
-                        if (id1 > 0 && id1 != dr1.AccountID)
+                        if (accountID > 0 && accountID != dr1.AccountID)
                             isResApplied = true;
-                        else if (id1 > 0 && id3 != dr1.ReservationID)
+                        else if (accountID > 0 && reservationID != dr1.ReservationID)
                             isResApplied = true;
-                        else if (id1 <= 0 && id2 != dr1.ContactID)
+                        else if (accountID <= 0 && contactID != dr1.ContactID)
                             isResApplied = true;
-                        else if (id1 <= 0 && id3 != dr1.ReservationID)
+                        else if (accountID <= 0 && reservationID != dr1.ReservationID)
                             isResApplied = true;
-                        else if (id3 <= 0 && id1 <= 0 && id2 <= 0 && id4 != dr1.PosTabID)
+                        else if (reservationID <= 0 && accountID <= 0 && contactID <= 0 && posTabID != dr1.PosTabID)
                             isResApplied = true;
                         if (!isResApplied)
                         {
@@ -461,11 +461,11 @@ namespace ZenviDex
                     // Company-only groups (an account with no reservation) take their invoice
                     // allocations from the allocation query by AccountID. Allocation amounts are
                     // negated so payments and expenses come out as credits here.
-                    if ((id1 > 0) && (id3 <= 0))
+                    if ((accountID > 0) && (reservationID <= 0))
                     {
                         foreach (DataRow dr1 in dtAppliedThisMonth.Rows)
                         {
-                            if (SdlDB.SQLGetId(dr1[1]) == id1)
+                            if (SdlDB.SQLGetId(dr1[1]) == accountID)
                             {
                                 if (SdlDB.SQLGetId(dr1[3]) > 0)
                                     paidThisMonth += SdlDB.SQLGetDecimal(dr1[5]) * -1;
@@ -585,10 +585,10 @@ namespace ZenviDex
                     if (grandTotal - futureBal != 0)
                     {
                         tSusDetails = new SuspenseDetails();
-                        tSusDetails.AccountID = id1;
-                        tSusDetails.ContactID = id2;
-                        tSusDetails.ReservationID = id3;
-                        tSusDetails.PosTabID = id4;
+                        tSusDetails.AccountID = accountID;
+                        tSusDetails.ContactID = contactID;
+                        tSusDetails.ReservationID = reservationID;
+                        tSusDetails.PosTabID = posTabID;
                         tSusDetails.MonthEndID = pMonthEndID;
                         tSusDetails.DateEffective = pEndDate;
                         tSusDetails.CreditNotes = 0;
@@ -602,10 +602,10 @@ namespace ZenviDex
                     mRow++;
                     // The current row opens the next group. All accumulators are cleared before
                     // the row's amount is classified below.
-                    id1 = SdlDB.SQLGetId(dr[5]);
-                    id3 = SdlDB.SQLGetId(dr[0]);
-                    id2 = SdlDB.SQLGetId(dr[4]);
-                    id4 = SdlDB.SQLGetId(dr[1]);
+                    accountID = SdlDB.SQLGetId(dr[5]);
+                    reservationID = SdlDB.SQLGetId(dr[0]);
+                    contactID = SdlDB.SQLGetId(dr[4]);
+                    posTabID = SdlDB.SQLGetId(dr[1]);
                     sales = 0;
                     cancelFee = 0;
                     gratRetained = 0;
@@ -630,11 +630,11 @@ namespace ZenviDex
                     futureBal = 0;
                     debLastBal = 0;
                     mCol = 1;
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? id3.ToString() : "");
-                    mExcelView.setCellValue(mRow, mCol++, id1 <= 0 && id3 <= 0 && id2 <= 0 && id4 > 0 ? id4.ToString() : "");
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? SdlDB.SQLGetDateTime(dr[2]).ToString("dd/MM/yyyy") : "");
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? SdlDB.SQLGetDateTime(dr[3]).ToString("dd/MM/yyyy") : "");
-                    mExcelView.setCellValue(mRow, mCol++, id1 <= 0 && id3 <= 0 && id2 <= 0 ? "Casual Sale" : SdlDB.SQLGetString(dr[6]));
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? reservationID.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, accountID <= 0 && reservationID <= 0 && contactID <= 0 && posTabID > 0 ? posTabID.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? SdlDB.SQLGetDateTime(dr[2]).ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? SdlDB.SQLGetDateTime(dr[3]).ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, accountID <= 0 && reservationID <= 0 && contactID <= 0 ? "Casual Sale" : SdlDB.SQLGetString(dr[6]));
                     mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(dr[7]));
                 }
                 // Each row goes to exactly one column, and the first matching branch wins, so the
@@ -718,15 +718,15 @@ namespace ZenviDex
             foreach (SuspenseDetails dr1 in lstLastMonthSuspense)
             {
                 isResApplied = false;
-                if (id1 > 0 && id1 != dr1.AccountID)
+                if (accountID > 0 && accountID != dr1.AccountID)
                     isResApplied = true;
-                else if (id1 > 0 && id3 != dr1.ReservationID)
+                else if (accountID > 0 && reservationID != dr1.ReservationID)
                     isResApplied = true;
-                else if (id1 <= 0 && id2 != dr1.ContactID)
+                else if (accountID <= 0 && contactID != dr1.ContactID)
                     isResApplied = true;
-                else if (id1 <= 0 && id3 != dr1.ReservationID)
+                else if (accountID <= 0 && reservationID != dr1.ReservationID)
                     isResApplied = true;
-                else if (id3 <= 0 && id1 <= 0 && id2 <= 0 && id4 != dr1.PosTabID)
+                else if (reservationID <= 0 && accountID <= 0 && contactID <= 0 && posTabID != dr1.PosTabID)
                     isResApplied = true;
                 if (!isResApplied)
                 {
@@ -756,11 +756,11 @@ namespace ZenviDex
                 }
             }
             subTotal = sales + cancelFee + gratRetained + commWrittenOff + expenses + levies + refunds;
-            if ((id1 > 0) && (id3 <= 0))
+            if ((accountID > 0) && (reservationID <= 0))
             {
                 foreach (DataRow dr1 in dtAppliedThisMonth.Rows)
                 {
-                    if (SdlDB.SQLGetId(dr1[1]) == id1)
+                    if (SdlDB.SQLGetId(dr1[1]) == accountID)
                     {
                         if (SdlDB.SQLGetId(dr1[3]) > 0)
                             paidThisMonth += SdlDB.SQLGetDecimal(dr1[5]) * -1;
@@ -857,10 +857,10 @@ namespace ZenviDex
             if (grandTotal - futureBal != 0)
             {
                 tSusDetails = new SuspenseDetails();
-                tSusDetails.AccountID = id1;
-                tSusDetails.ContactID = id2;
-                tSusDetails.ReservationID = id3;
-                tSusDetails.PosTabID = id4;
+                tSusDetails.AccountID = accountID;
+                tSusDetails.ContactID = contactID;
+                tSusDetails.ReservationID = reservationID;
+                tSusDetails.PosTabID = posTabID;
                 tSusDetails.MonthEndID = pMonthEndID;
                 tSusDetails.DateEffective = pEndDate;
                 tSusDetails.CreditNotes = 0;
@@ -923,38 +923,38 @@ namespace ZenviDex
                     mRow++;
                     hasLeftover = true;
                     first = false;
-                    id1 = dr1.AccountID;
-                    id3 = dr1.ReservationID;
-                    id2 = dr1.ContactID;
-                    id4 = dr1.PosTabID;
+                    accountID = dr1.AccountID;
+                    reservationID = dr1.ReservationID;
+                    contactID = dr1.ContactID;
+                    posTabID = dr1.PosTabID;
                     mCol = 1;
                     SdhReservation tRes = null;
-                    if (id3 > 0)
-                        tRes = SdlDB.DBServer.LoadReservation1(id3);
+                    if (reservationID > 0)
+                        tRes = SdlDB.DBServer.LoadReservation1(reservationID);
                     SdlContact tContact = null;
                     if (dr1.ContactID > 0)
                         tContact = SdlDB.DBServer.LoadContact(dr1.ContactID);
                     SdlAccount tAccount = null;
                     if (dr1.AccountID > 0)
                         tAccount = SdlDB.DBServer.LoadAccount(dr1.AccountID);
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? id3.ToString() : "");
-                    mExcelView.setCellValue(mRow, mCol++, id4 > 0 ? id4.ToString() : "");
-                    // tRes is loaded only when id3 > 0, and the same test guards its use.
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? tRes.DateArrival.ToString("dd/MM/yyyy") : "");
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? tRes.DateDeparture.ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? reservationID.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, posTabID > 0 ? posTabID.ToString() : "");
+                    // tRes is loaded only when reservationID > 0, and the same test guards its use.
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? tRes.DateArrival.ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? tRes.DateDeparture.ToString("dd/MM/yyyy") : "");
                     mExcelView.setCellValue(mRow, mCol++, tContact != null ? tContact.Firstname + " " + tContact.Lastname : "");
                     mExcelView.setCellValue(mRow, mCol++, tAccount != null ? tAccount.name : "");
                 }
                 isMonthTrans = false;
-                if (id1 > 0 && id1 != dr1.AccountID)
+                if (accountID > 0 && accountID != dr1.AccountID)
                     isMonthTrans = true;
-                else if (id1 > 0 && id3 != dr1.ReservationID)
+                else if (accountID > 0 && reservationID != dr1.ReservationID)
                     isMonthTrans = true;
-                else if (id1 <= 0 && id2 != dr1.ContactID)
+                else if (accountID <= 0 && contactID != dr1.ContactID)
                     isMonthTrans = true;
-                else if (id1 <= 0 && id3 != dr1.ReservationID)
+                else if (accountID <= 0 && reservationID != dr1.ReservationID)
                     isMonthTrans = true;
-                else if (id3 <= 0 && id1 <= 0 && id2 <= 0 && id4 != dr1.PosTabID)
+                else if (reservationID <= 0 && accountID <= 0 && contactID <= 0 && posTabID != dr1.PosTabID)
                     isMonthTrans = true;
                 // Leftover groups close on the same key rule as the main pass. Only allocations
                 // this month can move them: payments go to column 19, expenses to 20 and debBal to
@@ -964,11 +964,11 @@ namespace ZenviDex
                     paidThisMonth = 0;
                     expensesApplied = 0;
                     debBal = 0;
-                    if ((id1 > 0) && (id3 <= 0))
+                    if ((accountID > 0) && (reservationID <= 0))
                     {
                         foreach (DataRow drCurr in dtAppliedThisMonth.Rows)
                         {
-                            if (SdlDB.SQLGetId(drCurr[1]) == id1)
+                            if (SdlDB.SQLGetId(drCurr[1]) == accountID)
                             {
                                 if (SdlDB.SQLGetId(drCurr[3]) > 0)
                                     paidThisMonth += SdlDB.SQLGetDecimal(drCurr[5]) * -1;
@@ -1003,10 +1003,10 @@ namespace ZenviDex
                     if (grandTotal != 0)
                     {
                         tSusDetails = new SuspenseDetails();
-                        tSusDetails.AccountID = id1;
-                        tSusDetails.ContactID = id2;
-                        tSusDetails.ReservationID = id3;
-                        tSusDetails.PosTabID = id4;
+                        tSusDetails.AccountID = accountID;
+                        tSusDetails.ContactID = contactID;
+                        tSusDetails.ReservationID = reservationID;
+                        tSusDetails.PosTabID = posTabID;
                         tSusDetails.MonthEndID = pMonthEndID;
                         tSusDetails.DateEffective = pEndDate;
                         tSusDetails.CreditNotes = 0;
@@ -1015,25 +1015,25 @@ namespace ZenviDex
                         tSusDetails.DebtorsBalance = grandTotal;
                         lstLastMonthDone.Add(tSusDetails);
                     }
-                    id1 = dr1.AccountID;
-                    id3 = dr1.ReservationID;
-                    id2 = dr1.ContactID;
-                    id4 = dr1.PosTabID;
+                    accountID = dr1.AccountID;
+                    reservationID = dr1.ReservationID;
+                    contactID = dr1.ContactID;
+                    posTabID = dr1.PosTabID;
                     mRow++;
                     mCol = 1;
                     SdhReservation tRes = null;
-                    if (id3 > 0)
-                        tRes = SdlDB.DBServer.LoadReservation1(id3);
+                    if (reservationID > 0)
+                        tRes = SdlDB.DBServer.LoadReservation1(reservationID);
                     SdlContact tContact = null;
                     if (dr1.ContactID > 0)
                         tContact = SdlDB.DBServer.LoadContact(dr1.ContactID);
                     SdlAccount tAccount = null;
                     if (dr1.AccountID > 0)
                         tAccount = SdlDB.DBServer.LoadAccount(dr1.AccountID);
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? id3.ToString() : "");
-                    mExcelView.setCellValue(mRow, mCol++, id4 > 0 ? id4.ToString() : "");
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? tRes.DateArrival.ToString("dd/MM/yyyy") : "");
-                    mExcelView.setCellValue(mRow, mCol++, id3 > 0 ? tRes.DateDeparture.ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? reservationID.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, posTabID > 0 ? posTabID.ToString() : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? tRes.DateArrival.ToString("dd/MM/yyyy") : "");
+                    mExcelView.setCellValue(mRow, mCol++, reservationID > 0 ? tRes.DateDeparture.ToString("dd/MM/yyyy") : "");
                     mExcelView.setCellValue(mRow, mCol++, tContact != null ? tContact.Firstname + " " + tContact.Lastname : "");
                     mExcelView.setCellValue(mRow, mCol++, tAccount != null ? tAccount.name : "");
                     futureBal = 0;
@@ -1067,11 +1067,11 @@ namespace ZenviDex
                 paidThisMonth = 0;
                 expensesApplied = 0;
                 debBal = 0;
-                if ((id1 > 0) && (id3 <= 0))
+                if ((accountID > 0) && (reservationID <= 0))
                 {
                     foreach (DataRow drCurr in dtAppliedThisMonth.Rows)
                     {
-                        if (SdlDB.SQLGetId(drCurr[1]) == id1)
+                        if (SdlDB.SQLGetId(drCurr[1]) == accountID)
                         {
                             if (SdlDB.SQLGetId(drCurr[3]) > 0)
                                 paidThisMonth += SdlDB.SQLGetDecimal(drCurr[5]) * -1;
@@ -1104,10 +1104,10 @@ namespace ZenviDex
                 if (grandTotal != 0)
                 {
                     tSusDetails = new SuspenseDetails();
-                    tSusDetails.AccountID = id1;
-                    tSusDetails.ContactID = id2;
-                    tSusDetails.ReservationID = id3;
-                    tSusDetails.PosTabID = id4;
+                    tSusDetails.AccountID = accountID;
+                    tSusDetails.ContactID = contactID;
+                    tSusDetails.ReservationID = reservationID;
+                    tSusDetails.PosTabID = posTabID;
                     tSusDetails.MonthEndID = pMonthEndID;
                     tSusDetails.DateEffective = pEndDate;
                     tSusDetails.CreditNotes = 0;

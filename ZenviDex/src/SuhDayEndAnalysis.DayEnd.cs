@@ -72,18 +72,11 @@ namespace ZenviDex
                 Cursor tempCurrWCursor = this.Cursor;
                 this.Cursor = Cursors.WaitCursor;
 
-                Button tempCloseButt = this.CloseButton;
-                Button tempGenButt = this.GenerateButton;
-                Button tempPastelButt = this.PastelButton;
-                Button tempReportButt = this.ReportButton;
-                Button tempGenTransButt = this.GenTransButton;
-
-
                 // Every action button is disabled while the sheet is built, so a second run cannot
                 // start mid-report. Only Close and, for an existing day end, Generate are
                 // re-enabled afterwards; the rest stay off. If an exception is thrown, none are
                 // re-enabled and the wait cursor stays.
-                this.btnManagementSum.Enabled = this.OpeningBalanceButton.Enabled = tempGenTransButt.Enabled = tempReportButt.Enabled = tempPastelButt.Enabled = tempGenButt.Enabled = tempCloseButt.Enabled = false;
+                this.btnManagementSum.Enabled = this.OpeningBalanceButton.Enabled = this.GenTransButton.Enabled = this.ReportButton.Enabled = this.PastelButton.Enabled = this.GenerateButton.Enabled = this.CloseButton.Enabled = false;
                 // Reversals have to be checked before the day end date and export are loaded, so
                 // the report reflects them.
                 SuhMonthEndAnalysis.CheckReversals();//Check the reversals before doing the day end for the selected time frame

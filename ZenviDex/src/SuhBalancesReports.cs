@@ -350,7 +350,7 @@ namespace ZenviDex
                     mRow = 7;
                     if (tblAccount != null)
                     {
-                        Decimal totAmount = new Decimal();
+                        Decimal totAmount = 0M;
                         totAmount = 0.00M;
                         foreach (DataRow drAccount in tblAccount.Rows)
                         {

@@ -36,12 +36,12 @@ namespace ZenviDex
 
           int row = 1;
           int col = 1;
-          decimal sectionExcl = new decimal();
-          decimal sectionTax = new decimal();
-          decimal sectionIncl = new decimal();
-          decimal totalExcl = new decimal();
-          decimal totalTax = new decimal();
-          decimal totalIncl = new decimal();
+          decimal sectionExcl = 0M;
+          decimal sectionTax = 0M;
+          decimal sectionIncl = 0M;
+          decimal totalExcl = 0M;
+          decimal totalTax = 0M;
+          decimal totalIncl = 0M;
           string filter;
 
           ClosedXML excel = null;
@@ -92,7 +92,7 @@ namespace ZenviDex
 
           // The opening balance stays zero for a date-range report. It only feeds the Grand Total,
           // so a range report's Grand Total equals its Daily Total.
-          decimal openingBalance = new decimal();
+          decimal openingBalance = 0M;
           if (pReconID > 0)
           {
             col = 1;
@@ -257,7 +257,7 @@ namespace ZenviDex
           totalIncl += sectionIncl;
           // The section sums are reset so the next section starts from zero. All three must be
           // reset together, or one section's tax or incl would carry into the next section.
-          sectionExcl = sectionTax = sectionIncl = new decimal();
+          sectionExcl = sectionTax = sectionIncl = 0M;
 
           ++row;
           excel.setCellValue(row, col++, "Conference");
@@ -376,7 +376,7 @@ namespace ZenviDex
           totalExcl += sectionExcl;
           totalTax += sectionTax;
           totalIncl += sectionIncl;
-          sectionExcl = sectionTax = sectionIncl = new decimal();
+          sectionExcl = sectionTax = sectionIncl = 0M;
 
           ++row;
           excel.setCellValue(row, col++, "Other");
@@ -463,7 +463,7 @@ namespace ZenviDex
           totalExcl += sectionExcl;
           totalTax += sectionTax;
           totalIncl += sectionIncl;
-          sectionExcl = sectionTax = sectionIncl = new decimal();
+          sectionExcl = sectionTax = sectionIncl = 0M;
 
           ++row;
           // The ++col below skips column 2, because the first POS sub-group has no label.
@@ -595,7 +595,7 @@ namespace ZenviDex
           totalExcl += sectionExcl;
           totalTax += sectionTax;
           totalIncl += sectionIncl;
-          sectionExcl = sectionTax = sectionIncl = new decimal();
+          sectionExcl = sectionTax = sectionIncl = 0M;
           col = 4;
           ++row;
           excel.setRowFontBold(row);
@@ -657,7 +657,7 @@ namespace ZenviDex
           totalExcl += sectionExcl;
           totalTax += sectionTax;
           totalIncl += sectionIncl;
-          sectionExcl = sectionTax = sectionIncl = new decimal();
+          sectionExcl = sectionTax = sectionIncl = 0M;
           ++row;
           col = 1;
           excel.setCellValue(row, col++, "Payments Received");
@@ -822,7 +822,7 @@ namespace ZenviDex
           totalExcl += sectionExcl;
           totalTax += sectionTax;
           totalIncl += sectionIncl;
-          sectionExcl = sectionTax = sectionIncl = new decimal();
+          sectionExcl = sectionTax = sectionIncl = 0M;
 
           ++row;
           col = 1;
@@ -892,7 +892,7 @@ namespace ZenviDex
           totalExcl += sectionExcl;
           totalTax += sectionTax;
           totalIncl += sectionIncl;
-          sectionExcl = sectionTax = sectionIncl = new decimal();
+          sectionExcl = sectionTax = sectionIncl = 0M;
           col = 4;
           excel.setRowFontBold(row);
           excel.setRowFontSize(row, 8);

@@ -602,8 +602,8 @@ namespace ZenviDex
             mCol = 10;
             mExcelView.setCellValue(mRow, mCol++, mTotalUnInvTax);
             mExcelView.setCellValue(mRow++, mCol, mTotalUnInvAmount);
-            mTotalUnInvAmount = new decimal();
-            mTotalUnInvTax = new decimal();
+            mTotalUnInvAmount = 0M;
+            mTotalUnInvTax = 0M;
             mCol = 1;
             mRow++;
         }

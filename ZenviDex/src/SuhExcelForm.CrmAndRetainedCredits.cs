@@ -367,7 +367,7 @@ namespace ZenviDex
                     "	AND AccountID IS NOT NULL" +
                     "	AND Cancel_TransactionID IS NULL" +
                     "	AND ReservationID IS NULL" +
-                    "	AND ExpenseTypeID = " + 13 +
+                    "	AND ExpenseTypeID = " + (int)ExpenseTypeConsts.RetainedCredit +
                     "	AND TransactionID not in (select T.TransactionID from SxInvoiceTransaction T where T.IsCancelled = 0 and T.TransactionID = TransactionID)";
             DataTable dtMain = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql));
                         // An empty result still prints both section headers but no totals, because

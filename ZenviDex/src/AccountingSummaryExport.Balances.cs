@@ -183,8 +183,8 @@ namespace ZenviDex
 
             // The write-off and credit-note flags come from the requested expense type, so they
             // are set even when no transaction matches and Amount stays zero.
-            line.IsWriteOff = (pExpenseTypeID == 14);
-            line.IsCreditNote = (pExpenseTypeID == 24);
+            line.IsWriteOff = (pExpenseTypeID == (int)ExpenseTypeConsts.WriteOff);
+            line.IsCreditNote = (pExpenseTypeID == (int)ExpenseTypeConsts.CreditNoteSales);
 
             try
             {
@@ -252,8 +252,8 @@ namespace ZenviDex
                                         // so after the loop they describe the last match. They are
                                         // set before the ExcludeOthers test, so even a skipped
                                         // transaction can set them.
-                                        line.IsWriteOff = (mReportData.Transactions[x].ExpenseTypeID == 14 ? true : false);
-                                        line.IsCreditNote = (mReportData.Transactions[x].ExpenseTypeID == 24 ? true : false);
+                                        line.IsWriteOff = (mReportData.Transactions[x].ExpenseTypeID == (int)ExpenseTypeConsts.WriteOff ? true : false);
+                                        line.IsCreditNote = (mReportData.Transactions[x].ExpenseTypeID == (int)ExpenseTypeConsts.CreditNoteSales ? true : false);
                                         line.IsRefund = mReportData.Transactions[x].IsReFund;
                                         line.ExpenseTypeID = mReportData.Transactions[x].ExpenseTypeID;
 
@@ -382,7 +382,7 @@ namespace ZenviDex
                         // that are linked to an invoice, so the two sets never overlap.
                         if (pTag.IsPaymentMade)
                         {
-                            if (mReportData.Transactions[x].PaymentTypeID != 20)
+                            if (mReportData.Transactions[x].PaymentTypeID != (int)PaymentTypeConsts.PayOut)
                                 continue;
 
                             if (mReportData.Transactions[x].InvoiceID > 0)
@@ -390,7 +390,7 @@ namespace ZenviDex
                         }
                         else
                         {
-                            if (mReportData.Transactions[x].PaymentTypeID == 20)
+                            if (mReportData.Transactions[x].PaymentTypeID == (int)PaymentTypeConsts.PayOut)
                             {
                                 if (mReportData.Transactions[x].InvoiceID <= 0)
                                     continue;
@@ -478,13 +478,13 @@ namespace ZenviDex
                                 if (mReportData.Transactions[x].InvoiceID > 0)
                                     continue;
 
-                                if (mReportData.Transactions[x].PaymentTypeID != 20)
+                                if (mReportData.Transactions[x].PaymentTypeID != (int)PaymentTypeConsts.PayOut)
                                     continue;
 
                             }
                             else
                             {
-                                if (mReportData.Transactions[x].PaymentTypeID == 20)
+                                if (mReportData.Transactions[x].PaymentTypeID == (int)PaymentTypeConsts.PayOut)
                                 {
                                     if (mReportData.Transactions[x].InvoiceID <= 0)
                                         continue;
@@ -555,13 +555,13 @@ namespace ZenviDex
             {
                 // In Period mode an expense must also be flagged ExcludeFromOthers and must not be
                 // a refund, a credit-note ledger code or expense type 6.
-                if (pTran.GLCode.EndsWith(" (Credit Note)") || !pTran.ExcludeFromOthers || pTran.IsReFund || pTran.ExpenseTypeID == 6)
+                if (pTran.GLCode.EndsWith(" (Credit Note)") || !pTran.ExcludeFromOthers || pTran.IsReFund || pTran.ExpenseTypeID == (int)ExpenseTypeConsts.CommissionsPaid)
                     return false;
             }
 
             // Expense type 24 sets IsCreditNote elsewhere, and it is never counted as an expense
             // here.
-            if (pTran.ExpenseTypeID == 24)
+            if (pTran.ExpenseTypeID == (int)ExpenseTypeConsts.CreditNoteSales)
                 return false;
             
             return true;
@@ -724,12 +724,12 @@ namespace ZenviDex
                                     // In Period mode a payments-made line drops type 20
                                     // transactions that are linked to an invoice, while other
                                     // payment lines drop type 20 transactions that have none.
-                                    if (mReportData.Transactions[x].PaymentTypeID == 20 && mReportData.Transactions[x].InvoiceID > 0)
+                                    if (mReportData.Transactions[x].PaymentTypeID == (int)PaymentTypeConsts.PayOut && mReportData.Transactions[x].InvoiceID > 0)
                                         continue;
                                 }
                                 else
                                 {
-                                    if (mReportData.Transactions[x].PaymentTypeID == 20)
+                                    if (mReportData.Transactions[x].PaymentTypeID == (int)PaymentTypeConsts.PayOut)
                                     {
                                         if (mReportData.Transactions[x].InvoiceID <= 0)
                                             continue;

@@ -264,14 +264,14 @@ namespace ZenviDex
                                                                         {
                                                                             continue;
                                                                         }
-                                                                        if (mReportData.Transactions[i2].PaymentTypeID != 20)
+                                                                        if (mReportData.Transactions[i2].PaymentTypeID != (int)PaymentTypeConsts.PayOut)
                                                                         {
                                                                             continue;
                                                                         }
                                                                     }
                                                                     else
                                                                     {
-                                                                        if (mReportData.Transactions[i2].PaymentTypeID == 20 && mReportData.Transactions[i2].InvoiceID <= 0)
+                                                                        if (mReportData.Transactions[i2].PaymentTypeID == (int)PaymentTypeConsts.PayOut && mReportData.Transactions[i2].InvoiceID <= 0)
                                                                         {
                                                                             continue;
                                                                         }

@@ -425,9 +425,8 @@ namespace ZenviDex
                             var trans = mReportData.Transactions[i];
                             if (trans.ReconID != mReconID && !trans.IsReversal)
                                 continue;
-                            // Expense type 24 picks the credit note rows. The meaning of the value
-                            // comes from outside this method.
-                            if (trans.ExpenseTypeID != 24 || glCodes.Contains(trans.GLCode))
+                            // Expense type 24 (CreditNoteSales) picks the credit note rows.
+                            if (trans.ExpenseTypeID != (int)ExpenseTypeConsts.CreditNoteSales || glCodes.Contains(trans.GLCode))
                                 continue;
 
                             glCodes.Add(trans.GLCode);
@@ -560,7 +559,7 @@ namespace ZenviDex
                             continue;
                         // Payment type 20 is left for Payments Made. Deposits need a positive
                         // payment type that isDeposit accepts.
-                        if (trans.PaymentTypeID <= 0 || trans.PaymentTypeID == 20 || !isDeposit(trans))
+                        if (trans.PaymentTypeID <= 0 || trans.PaymentTypeID == (int)PaymentTypeConsts.PayOut || !isDeposit(trans))
                             continue;
                         if (glCodes.Contains(trans.GLCode))
                             continue;
@@ -646,7 +645,7 @@ namespace ZenviDex
                             continue;
                         // For PastelSage, type-20 payments without an invoice belong to Payments
                         // Made and are skipped here. Invoiced type-20 payments stay in this block.
-                        if (mAccountingType == Enums.ReportAccountingType.PastelSage && trans.PaymentTypeID == 20 && trans.InvoiceID <= 0)
+                        if (mAccountingType == Enums.ReportAccountingType.PastelSage && trans.PaymentTypeID == (int)PaymentTypeConsts.PayOut && trans.InvoiceID <= 0)
                             continue;
                         // Payments dated after the balance close date are left out.
                         if (trans.EffectiveDate > mReportData.Balances.CloseDate || glCodes.Contains(trans.GLCode))
@@ -753,7 +752,7 @@ namespace ZenviDex
                             var trans = mReportData.Transactions[i];
                             // Payments made are type-20 payments without an invoice, which the
                             // earlier payment blocks left out.
-                            if (trans.PaymentTypeID != 20 || trans.InvoiceID > 0 || glCodes.Contains(trans.GLCode))
+                            if (trans.PaymentTypeID != (int)PaymentTypeConsts.PayOut || trans.InvoiceID > 0 || glCodes.Contains(trans.GLCode))
                                 continue;
 
                             glCodes.Add(trans.GLCode);
@@ -834,7 +833,7 @@ namespace ZenviDex
                             // reconciliation or from reversals.
                             if (trans.ReconID != mReconID && !trans.IsReversal)
                                 continue;
-                            if (trans.PaymentTypeID != 20 || trans.InvoiceID > 0 || glCodes.Contains(trans.GLCode))
+                            if (trans.PaymentTypeID != (int)PaymentTypeConsts.PayOut || trans.InvoiceID > 0 || glCodes.Contains(trans.GLCode))
                                 continue;
 
                             glCodes.Add(trans.GLCode);

@@ -1028,20 +1028,20 @@ namespace ZenviDex
             if (mTotalBednights > 0)
             {
                 if (mAccomTotal != 0)
-                    lNettAverage = mAccomTotal / (decimal)(mTotalBednights);
+                    lNettAverage = mAccomTotal / mTotalBednights;
 
                 if (mCommTotal != 0)
-                    lCommAverage = mCommTotal / (decimal)(mTotalBednights);
+                    lCommAverage = mCommTotal / mTotalBednights;
 
 
                 if (mNettTotal != 0)
-                    lBeforeTaxAvarage = mNettTotal / (decimal)(mTotalBednights);
+                    lBeforeTaxAvarage = mNettTotal / mTotalBednights;
 
                 if (mPreTaxAccTotal != 0)
-                    lPreTaxCommAverage = mPreTaxAccTotal /(decimal)(mTotalBednights);
+                    lPreTaxCommAverage = mPreTaxAccTotal /mTotalBednights;
 
                 if (mPreTaxCommTotal != 0)
-                    lBeforeTaxCommAvarage = mPreTaxCommTotal /(decimal)(mTotalBednights);
+                    lBeforeTaxCommAvarage = mPreTaxCommTotal /mTotalBednights;
             }
             
             mExcelView.setRowFontBold(mRow);
@@ -1285,20 +1285,20 @@ namespace ZenviDex
             if (mTotalBednights > 0)
             {
                 if (mAccomTotal != 0)
-                    lNettAverage = mAccomTotal / (decimal)(mTotalBednights);
+                    lNettAverage = mAccomTotal / mTotalBednights;
 
                 if (mCommTotal != 0)
-                    lCommAverage = mCommTotal / (decimal)(mTotalBednights);
+                    lCommAverage = mCommTotal / mTotalBednights;
 
 
                 if (mNettTotal != 0)
-                    lBeforeTaxAvarage = mNettTotal / (decimal)(mTotalBednights);
+                    lBeforeTaxAvarage = mNettTotal / mTotalBednights;
 
                 if (mPreTaxAccTotal != 0)
-                    lPreTaxCommAverage = mPreTaxAccTotal / (decimal)(mTotalBednights);
+                    lPreTaxCommAverage = mPreTaxAccTotal / mTotalBednights;
 
                 if (mPreTaxCommTotal != 0)
-                    lBeforeTaxCommAvarage = mPreTaxCommTotal / (decimal)(mTotalBednights);
+                    lBeforeTaxCommAvarage = mPreTaxCommTotal / mTotalBednights;
             }
 
             mExcelView.setRowFontBold(mRow);
@@ -1805,7 +1805,7 @@ namespace ZenviDex
 
                                 // The rate per night is total accommodation divided by nights,
                                 // e.g. 1500 / 3 = 500.
-                                lAmountPerRoom = lRow.AccAmount / (decimal)lRN;
+                                lAmountPerRoom = lRow.AccAmount / lRN;
                             }
                             else
                             {

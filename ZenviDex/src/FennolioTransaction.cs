@@ -1956,11 +1956,11 @@ namespace ZenviDex
       // instead.
       if (DorraVan.FennolioExcelApplication1.mReportFormatType == ReportFormatTypes.SingleDecimal)
       {
-        return ((decimal)pVal / (decimal)(pTotalVal <= 0 ? 1 : pTotalVal)) * 100;
+        return ((decimal)pVal / (pTotalVal <= 0 ? 1 : pTotalVal)) * 100;
       }
       else
       {
-        return (decimal)pVal / (decimal)(pTotalVal <= 0 ? 1 : pTotalVal);
+        return (decimal)pVal / (pTotalVal <= 0 ? 1 : pTotalVal);
       }
     }
 

@@ -697,11 +697,11 @@ public partial class SuhCompanies : FormTemplate
                     // Adults and children are narrowed to short before being added to the running
                     // int totals. A sum above the short range throws OverflowException, which is
                     // rethrown by the catch.
-                    int intValue = totalAdults; short shortValue = Convert.ToInt16(SdlDB.SQLGetDouble(dr[j++])); adults = shortValue; totalAdults = intValue + shortValue;
+                    short shortValue = Convert.ToInt16(SdlDB.SQLGetDouble(dr[j++])); adults = shortValue; totalAdults = totalAdults + shortValue;
 
 
 
-                    int intValue1 = totalChildren; short shortValue1 = Convert.ToInt16(SdlDB.SQLGetDouble(dr[j++])); child = shortValue1; totalChildren = intValue1 + shortValue1;
+                    short shortValue1 = Convert.ToInt16(SdlDB.SQLGetDouble(dr[j++])); child = shortValue1; totalChildren = totalChildren + shortValue1;
 
 
 

@@ -697,11 +697,11 @@ public partial class SuhCompanies : FormTemplate
                     // Adults and children are narrowed to short before being added to the running
                     // int totals. A sum above the short range throws OverflowException, which is
                     // rethrown by the catch.
-                    short shortValue = Convert.ToInt16(SdlDB.SQLGetDouble(dr[j++])); adults = shortValue; totalAdults = totalAdults + shortValue;
+                    short rowAdults = Convert.ToInt16(SdlDB.SQLGetDouble(dr[j++])); adults = rowAdults; totalAdults = totalAdults + rowAdults;
 
 
 
-                    short shortValue1 = Convert.ToInt16(SdlDB.SQLGetDouble(dr[j++])); child = shortValue1; totalChildren = totalChildren + shortValue1;
+                    short rowChildren = Convert.ToInt16(SdlDB.SQLGetDouble(dr[j++])); child = rowChildren; totalChildren = totalChildren + rowChildren;
 
 
 

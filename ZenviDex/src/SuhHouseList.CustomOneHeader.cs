@@ -217,55 +217,55 @@ namespace ZenviDex
                         // In the common-area, maintenance and bar tables, the staff-member column
                         // spans columns 9 to 10 on every row. That is why the values on these rows
                         // are written to column 9 and the completion mark to column 11.
-                        for (int i = 11; i <= 0x1a; i++)
+                        for (int row = 11; row <= 0x1a; row++)
                         {
-                            this.mExcelView.mergeAndCenter(i, 9, i, 10);
+                            this.mExcelView.mergeAndCenter(row, 9, row, 10);
                         }
                         // The split around row 27 only mirrors the section boundaries. Row 27 is
                         // both a maintenance title row and the start of a new 9-to-10 merge, so it
                         // is merged twice.
-                        for (int j = 0x1b; j <= 0x27; j++)
+                        for (int row = 0x1b; row <= 0x27; row++)
                         {
-                            this.mExcelView.mergeAndCenter(j, 9, j, 10);
+                            this.mExcelView.mergeAndCenter(row, 9, row, 10);
                         }
-                        for (int k = 0x29; k <= 0x2e; k++)
+                        for (int row = 0x29; row <= 0x2e; row++)
                         {
-                            this.mExcelView.mergeAndCenter(k, 9, k, 10);
+                            this.mExcelView.mergeAndCenter(row, 9, row, 10);
                         }
                         // Each room occupies two rows: the odd row holds the room label and times,
                         // and the even row below it is merged across columns 2 to 6 as a single
                         // free-text line. The rows run from 12 to 46, matching rooms on rows 11 to
                         // 45.
-                        for (int m = 12; m <= 0x2e; m += 2)
+                        for (int row = 12; row <= 0x2e; row += 2)
                         {
-                            this.mExcelView.mergeAndCenter(m, 2, m, 6);
+                            this.mExcelView.mergeAndCenter(row, 2, row, 6);
                         }
                         this.mExcelView.setRowFontBold(1);
-                        for (int n = 4; n <= 8; n++)
+                        for (int row = 4; row <= 8; row++)
                         {
-                            this.mExcelView.setCellFontBold(n, 4);
+                            this.mExcelView.setCellFontBold(row, 4);
                         }
                         // Bold is applied only on the odd room rows (11 to 45), where the start
                         // and completion times are entered.
-                        for (int num5 = 11; num5 <= 0x2d; num5 += 2)
+                        for (int row = 11; row <= 0x2d; row += 2)
                         {
-                            this.mExcelView.setCellFontBold(num5, 4);
+                            this.mExcelView.setCellFontBold(row, 4);
                         }
-                        for (int num6 = 11; num6 <= 0x2d; num6 += 2)
+                        for (int row = 11; row <= 0x2d; row += 2)
                         {
-                            this.mExcelView.setCellFontBold(num6, 5);
+                            this.mExcelView.setCellFontBold(row, 5);
                         }
-                        for (int num7 = 5; num7 <= 8; num7++)
+                        for (int row = 5; row <= 8; row++)
                         {
-                            this.mExcelView.setCellFontBold(num7, 10);
+                            this.mExcelView.setCellFontBold(row, 10);
                         }
-                        for (int num8 = 12; num8 <= 0x1a; num8++)
+                        for (int row = 12; row <= 0x1a; row++)
                         {
-                            this.mExcelView.setCellFontBold(num8, 11);
+                            this.mExcelView.setCellFontBold(row, 11);
                         }
-                        for (int num9 = 0x1d; num9 <= 0x27; num9++)
+                        for (int row = 0x1d; row <= 0x27; row++)
                         {
-                            this.mExcelView.setCellFontBold(num9, 11);
+                            this.mExcelView.setCellFontBold(row, 11);
                         }
                         this.mExcelView.setCellFontSize(1, 1, 12);
                         this.mExcelView.setCellFontSize(1, 8, 12);
@@ -459,48 +459,48 @@ namespace ZenviDex
                         this.mExcelView.setCellValue(0x2d, 5, ":");
                         this.mExcelView.setCellValue(0x2d, 8, "Tot Tray");
                         this.mExcelView.setCellValue(0x2e, 8, "Lemon");
-                        for (int num10 = 1; num10 <= 8; num10++)
+                        for (int col = 1; col <= 8; col++)
                         {
                             // The grey fill marks heading cells. The same RGB 217 shade is used
                             // throughout, so any new heading should reuse it to match.
-                            this.mExcelView.setCellColor(1, num10, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(1, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num11 = 1; num11 <= 10; num11 += 3)
+                        for (int col = 1; col <= 10; col += 3)
                         {
-                            this.mExcelView.setCellColor(2, num11, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(2, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num12 = 1; num12 <= 10; num12++)
+                        for (int col = 1; col <= 10; col++)
                         {
-                            this.mExcelView.setCellColor(3, num12, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(3, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num13 = 8; num13 <= 10; num13++)
+                        for (int col = 8; col <= 10; col++)
                         {
-                            this.mExcelView.setCellColor(4, num13, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(4, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num14 = 1; num14 <= 6; num14++)
+                        for (int col = 1; col <= 6; col++)
                         {
-                            this.mExcelView.setCellColor(10, num14, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(10, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
                         // Each right-hand section has a title row and a column-caption row (10/11,
                         // 27/28, 40/41), and both are shaded across columns 8 to 11.
-                        for (int num15 = 8; num15 <= 11; num15++)
+                        for (int col = 8; col <= 11; col++)
                         {
-                            this.mExcelView.setCellColor(10, num15, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(11, num15, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(0x1b, num15, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(0x1c, num15, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(40, num15, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(0x29, num15, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(10, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(11, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(0x1b, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(0x1c, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(40, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(0x29, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num16 = 12; num16 <= 0x1a; num16++)
+                        for (int row = 12; row <= 0x1a; row++)
                         {
-                            this.mExcelView.setCellColor(num16, 8, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(row, 8, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
                         // Only the odd rows, which hold the room labels, are shaded in column 1.
                         // The even free-text rows stay unshaded.
-                        for (int num17 = 11; num17 <= 0x2d; num17 += 2)
+                        for (int row = 11; row <= 0x2d; row += 2)
                         {
-                            this.mExcelView.setCellColor(num17, 1, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(row, 1, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
                         // Centring is applied to the whole sheet first, and a handful of title
                         // cells are then set back to left alignment. Reversing the order would let
@@ -604,9 +604,9 @@ namespace ZenviDex
                         // Room rows are gridded only on the odd rows from 11 to 27. The even row
                         // below each one gets no inner borders, which leaves it as an open note
                         // line inside the room block's outline.
-                        for (int num18 = 11; num18 <= 0x1b; num18 += 2)
+                        for (int row = 11; row <= 0x1b; row += 2)
                         {
-                            this.mExcelView.setBordersThin(num18, 1, num18, 7, Color.Black);
+                            this.mExcelView.setBordersThin(row, 1, row, 7, Color.Black);
                         }
                         this.mExcelView.setBordersThin(10, 9, 0x1c, 12, Color.Black);
                         this.mExcelView.setBorderOutsideThin(30, 1, 30, 3, Color.Black);
@@ -628,16 +628,16 @@ namespace ZenviDex
                         this.mExcelView.mergeAndCenter(4, 6, 6, 7);
                         this.mExcelView.mergeAndCenter(7, 6, 7, 7);
                         this.mExcelView.mergeAndCenter(10, 6, 10, 7);
-                        for (int num19 = 11; num19 <= 0x1b; num19 += 2)
+                        for (int row = 11; row <= 0x1b; row += 2)
                         {
-                            this.mExcelView.mergeAndCenter(num19, 6, num19, 7);
+                            this.mExcelView.mergeAndCenter(row, 6, row, 7);
                         }
                         // Columns 10 and 11 are merged on every common-area row from 10 to 28, so
                         // the housekeeper's name sits in column 10 and the completion mark in
                         // column 12.
-                        for (int num20 = 10; num20 <= 0x1c; num20++)
+                        for (int row = 10; row <= 0x1c; row++)
                         {
-                            this.mExcelView.mergeAndCenter(num20, 10, num20, 11);
+                            this.mExcelView.mergeAndCenter(row, 10, row, 11);
                         }
                         // The Complete column of the bar table is merged down rows 32 to 36 into a
                         // single completion cell, with its colon prompt written in the top cell.
@@ -645,18 +645,18 @@ namespace ZenviDex
                         this.mExcelView.mergeAndCenter(0x27, 1, 0x27, 2);
                         this.mExcelView.mergeAndCenter(40, 1, 40, 2);
                         this.mExcelView.setRowFontBold(1);
-                        for (int num21 = 4; num21 <= 7; num21++)
+                        for (int row = 4; row <= 7; row++)
                         {
-                            this.mExcelView.setCellFontBold(num21, 4);
+                            this.mExcelView.setCellFontBold(row, 4);
                         }
-                        for (int num22 = 11; num22 <= 0x1b; num22 += 2)
+                        for (int row = 11; row <= 0x1b; row += 2)
                         {
-                            this.mExcelView.setCellFontBold(num22, 4);
-                            this.mExcelView.setCellFontBold(num22, 5);
+                            this.mExcelView.setCellFontBold(row, 4);
+                            this.mExcelView.setCellFontBold(row, 5);
                         }
-                        for (int num23 = 11; num23 <= 0x1c; num23++)
+                        for (int row = 11; row <= 0x1c; row++)
                         {
-                            this.mExcelView.setCellFontBold(num23, 12);
+                            this.mExcelView.setCellFontBold(row, 12);
                         }
                         this.mExcelView.setCellFontBold(0x20, 3);
                         this.mExcelView.setCellFontBold(40, 3);
@@ -780,72 +780,72 @@ namespace ZenviDex
                         this.mExcelView.setCellValue(40, 3, ":");
                         // White fill is placed over the gutter and blank areas so that no
                         // gridlines print there and the separate blocks stand apart on the page.
-                        for (int num24 = 3; num24 <= 8; num24++)
+                        for (int row = 3; row <= 8; row++)
                         {
-                            for (int num25 = 8; num25 <= 12; num25++)
+                            for (int col = 8; col <= 12; col++)
                             {
-                                this.mExcelView.setCellColor(num24, num25, Color.White);
+                                this.mExcelView.setCellColor(row, col, Color.White);
                             }
                         }
-                        for (int num26 = 1; num26 <= 7; num26++)
+                        for (int col = 1; col <= 7; col++)
                         {
-                            this.mExcelView.setCellColor(8, num26, Color.White);
+                            this.mExcelView.setCellColor(8, col, Color.White);
                         }
                         // Column 4 from rows 30 to 40 is filled white as a gap between the bar and
                         // shopping tables on the left and the maintenance block on the right.
-                        for (int num27 = 30; num27 <= 40; num27++)
+                        for (int row = 30; row <= 40; row++)
                         {
-                            this.mExcelView.setCellColor(num27, 4, Color.White);
+                            this.mExcelView.setCellColor(row, 4, Color.White);
                         }
-                        for (int num28 = 0x1f; num28 <= 40; num28++)
+                        for (int row = 0x1f; row <= 40; row++)
                         {
-                            for (int num29 = 5; num29 <= 12; num29++)
+                            for (int col = 5; col <= 12; col++)
                             {
-                                this.mExcelView.setCellColor(num28, num29, Color.White);
+                                this.mExcelView.setCellColor(row, col, Color.White);
                             }
                         }
-                        for (int num30 = 1; num30 <= 6; num30++)
+                        for (int col = 1; col <= 6; col++)
                         {
-                            this.mExcelView.setCellColor(1, num30, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(1, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
                         this.mExcelView.setCellColor(2, 1, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         this.mExcelView.setCellColor(2, 4, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         this.mExcelView.setCellColor(2, 8, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                        for (int num31 = 1; num31 <= 7; num31++)
+                        for (int col = 1; col <= 7; col++)
                         {
-                            this.mExcelView.setCellColor(3, num31, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(9, num31, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(10, num31, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(3, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(9, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(10, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num32 = 9; num32 <= 12; num32++)
+                        for (int col = 9; col <= 12; col++)
                         {
-                            this.mExcelView.setCellColor(9, num32, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(10, num32, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(9, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(10, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num33 = 11; num33 <= 0x1c; num33++)
+                        for (int row = 11; row <= 0x1c; row++)
                         {
-                            this.mExcelView.setCellColor(num33, 9, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(row, 9, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
                         // The room labels on odd rows 11 to 27 are shaded, and the even note rows
                         // are not.
-                        for (int num34 = 11; num34 <= 0x1b; num34 += 2)
+                        for (int row = 11; row <= 0x1b; row += 2)
                         {
-                            this.mExcelView.setCellColor(num34, 1, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(row, 1, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num35 = 1; num35 <= 3; num35++)
+                        for (int col = 1; col <= 3; col++)
                         {
-                            this.mExcelView.setCellColor(30, num35, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(0x1f, num35, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(0x26, num35, Color.FromArgb(0xd9, 0xd9, 0xd9));
-                            this.mExcelView.setCellColor(0x27, num35, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(30, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(0x1f, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(0x26, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(0x27, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num36 = 0x20; num36 <= 0x24; num36++)
+                        for (int row = 0x20; row <= 0x24; row++)
                         {
-                            this.mExcelView.setCellColor(num36, 1, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(row, 1, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
-                        for (int num37 = 5; num37 <= 12; num37++)
+                        for (int col = 5; col <= 12; col++)
                         {
-                            this.mExcelView.setCellColor(30, num37, Color.FromArgb(0xd9, 0xd9, 0xd9));
+                            this.mExcelView.setCellColor(30, col, Color.FromArgb(0xd9, 0xd9, 0xd9));
                         }
                         // The sheet-wide centring must come before the per-cell left alignments,
                         // or it would undo them.

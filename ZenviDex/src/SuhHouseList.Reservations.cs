@@ -33,7 +33,7 @@ namespace ZenviDex
         {
             tmpAdults = tmpChildren = 0;
 
-            // The row1[n] indexes below depend on the order of this SELECT list. 0 ReservationID,
+            // The reservationRow[n] indexes below depend on the order of this SELECT list. 0 ReservationID,
             // 1 ProductID, 3/4 arrival/departure, 5 adults, 6-8 children, 9/10 ETA/ETD, 11 rate,
             // 12/13 accounts, 14 group, 16-18 user fields, 19 postings, 20 remarks, 21/22
             // balances, 23 employee, 24 status, 25/26 category/reason, 29 created, 30-33 name,
@@ -100,13 +100,13 @@ namespace ZenviDex
             // Only the date part is sent, so times of day never narrow the range.
             lParams.Add(new BelraBex.Structs.DBParam { Name = "@Date1", DBType = System.Data.DbType.DateTime, Value = pDate1.Date });
             lParams.Add(new BelraBex.Structs.DBParam { Name = "@Date2", DBType = System.Data.DbType.DateTime, Value = pDate2.Date });
-            foreach (DataRow row1 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(sqlCommand, lParams)).Rows)
+            foreach (DataRow reservationRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(sqlCommand, lParams)).Rows)
             {
                 rowsFound = true;
 
                 // Each reservation may take several sheet rows, one per guest. mRow is the first
                 // of them.
-                int lReservationID = SdlDB.SQLGetId(row1[0]);
+                int lReservationID = SdlDB.SQLGetId(reservationRow[0]);
 
                 mExcelView.setRowWrapText(mRow);
 
@@ -114,30 +114,30 @@ namespace ZenviDex
                 {
                     if (mReportName == ReportName.ArrivalsDeparturesCustom)
                     {
-                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[3])).ToString("dd/MM/yyyy"));
-                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[4])).ToString("dd/MM/yyyy"));
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[32]));
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[30]));
+                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(reservationRow[3])).ToString("dd/MM/yyyy"));
+                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(reservationRow[4])).ToString("dd/MM/yyyy"));
+                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[32]));
+                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[30]));
                         // The leading apostrophe makes the spreadsheet keep the cell number as
                         // text, so leading zeros and a plus sign survive.
-                        mExcelView.setCellValue(mRow, mCol++, "'" + SdlDB.SQLGetString(row1[31]));
+                        mExcelView.setCellValue(mRow, mCol++, "'" + SdlDB.SQLGetString(reservationRow[31]));
 
-                        mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(row1[5]));
+                        mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(reservationRow[5]));
                         lastCol = mCol - 1;
                         // Children is the sum of the three child fields. For 1, 0 and 2 the cell
                         // shows 3.
-                        mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(row1[6]) + Convert.ToInt16(row1[7]) + Convert.ToInt16(row1[8]));
+                        mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(reservationRow[6]) + Convert.ToInt16(reservationRow[7]) + Convert.ToInt16(reservationRow[8]));
 
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[14]));
+                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[14]));
 
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[18]));
-                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[20]));
+                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[18]));
+                        mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[20]));
                         // This layout uses a single row per reservation, so mRow advances here and
                         // endRow follows it.
-                        mExcelView.setCellValue(mRow++, mCol++, SdlDB.SQLGetString(row1[33]));
+                        mExcelView.setCellValue(mRow++, mCol++, SdlDB.SQLGetString(reservationRow[33]));
 
-                        tmpAdults += Convert.ToInt16(row1[5]);
-                        tmpChildren += Convert.ToInt16(row1[6]) + Convert.ToInt16(row1[7]) + Convert.ToInt16(row1[8]);
+                        tmpAdults += Convert.ToInt16(reservationRow[5]);
+                        tmpChildren += Convert.ToInt16(reservationRow[6]) + Convert.ToInt16(reservationRow[7]) + Convert.ToInt16(reservationRow[8]);
 
                         endRow = mRow;
                         lastRow = endRow;
@@ -145,7 +145,7 @@ namespace ZenviDex
                     }
                     else
                     {
-                        mExcelView.setCellValue(mRow, mCol++, SdlCache.GetProductName(SdlDB.SQLGetId(row1[1])));
+                        mExcelView.setCellValue(mRow, mCol++, SdlCache.GetProductName(SdlDB.SQLGetId(reservationRow[1])));
 
                         //GuestName array.
                         startRow = mRow;
@@ -159,25 +159,25 @@ namespace ZenviDex
                         endRow = startRow;
                         lastRow = startRow;
 
-                        mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(row1[5]));
+                        mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(reservationRow[5]));
                         lastCol = mCol - 1;
 
-                        tmpAdults += Convert.ToInt16(row1[5]);
-                        tmpChildren += Convert.ToInt16(row1[6]) + Convert.ToInt16(row1[7]) + Convert.ToInt16(row1[8]);
+                        tmpAdults += Convert.ToInt16(reservationRow[5]);
+                        tmpChildren += Convert.ToInt16(reservationRow[6]) + Convert.ToInt16(reservationRow[7]) + Convert.ToInt16(reservationRow[8]);
 
-                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[3])).ToString("dd/MM/yyyy"));
-                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[4])).ToString("dd/MM/yyyy"));
+                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(reservationRow[3])).ToString("dd/MM/yyyy"));
+                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(reservationRow[4])).ToString("dd/MM/yyyy"));
                         // Nights are whole calendar days between arrival and departure dates.
                         // Arriving on the 10th and leaving on the 13th gives 3.
-                        int lNights = (SdlDB.SQLGetDateTime(row1[4])).Date.Subtract((SdlDB.SQLGetDateTime(row1[3])).Date).Days;
+                        int lNights = (SdlDB.SQLGetDateTime(reservationRow[4])).Date.Subtract((SdlDB.SQLGetDateTime(reservationRow[3])).Date).Days;
                         mExcelView.setCellValue(mRow, mCol++, lNights);
 
-                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetString(row1[20])).Trim());
+                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetString(reservationRow[20])).Trim());
 
                         int count = 0;
                         string dates = "";
-                        DateTime lStartDate = SdlDB.SQLGetDateTime(row1[3]);
-                        DateTime lEndDate = SdlDB.SQLGetDateTime(row1[4]);
+                        DateTime lStartDate = SdlDB.SQLGetDateTime(reservationRow[3]);
+                        DateTime lEndDate = SdlDB.SQLGetDateTime(reservationRow[4]);
 
                         // Lists at most two dates, taken every second night of the stay. Each must
                         // fall strictly after the report start date and strictly before departure.
@@ -209,9 +209,9 @@ namespace ZenviDex
                     if (FolioCheckBox.Checked)
                         mExcelView.setCellValue(mRow, mCol++, lReservationID);
                     if (ProdNameCheckBox.Checked)
-                        mExcelView.setCellValue(mRow, mCol++, SdlCache.GetProductName(SdlDB.SQLGetId(row1[1])));
+                        mExcelView.setCellValue(mRow, mCol++, SdlCache.GetProductName(SdlDB.SQLGetId(reservationRow[1])));
 
-                    mExcelView.setCellValue(mRow, mCol++, SdlCache.GetProductDescription(SdlDB.SQLGetId(row1[1])));
+                    mExcelView.setCellValue(mRow, mCol++, SdlCache.GetProductDescription(SdlDB.SQLGetId(reservationRow[1])));
 
                     //GuestName array.
                     startRow = mRow;
@@ -245,31 +245,31 @@ namespace ZenviDex
                         // After the four steps mCol is base+4, so mCol-3 is the gap left beside
                         // the guest name. The extra step then accounts for the shifted car-reg
                         // column.
-                        mExcelView.setCellValue(mRow, mCol - 3, SdlDB.SQLGetString(row1[14]).Trim());
+                        mExcelView.setCellValue(mRow, mCol - 3, SdlDB.SQLGetString(reservationRow[14]).Trim());
                         mCol++;
                     }
 
                     // Column 4
                     if (mReportName == ReportName.ArrivalsDepartures)
                     {
-                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[29])).ToString("dd/MM/yyyy"));
+                        mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(reservationRow[29])).ToString("dd/MM/yyyy"));
                     }
 
                     // Column 5
-                    mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[3])).ToString("dd/MM/yyyy"));
+                    mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(reservationRow[3])).ToString("dd/MM/yyyy"));
 
                     // Column 6
-                    mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(row1[4])).ToString("dd/MM/yyyy"));
+                    mExcelView.setCellValue(mRow, mCol++, (SdlDB.SQLGetDateTime(reservationRow[4])).ToString("dd/MM/yyyy"));
 
                     // Column 7
-                    int lNights = (SdlDB.SQLGetDateTime(row1[4])).Date.Subtract((SdlDB.SQLGetDateTime(row1[3])).Date).Days;
+                    int lNights = (SdlDB.SQLGetDateTime(reservationRow[4])).Date.Subtract((SdlDB.SQLGetDateTime(reservationRow[3])).Date).Days;
                     // Only this layout adds to the nights total. The custom layouts leave
                     // tmpNights at 0.
                     tmpNights += lNights;
                     mExcelView.setCellValue(mRow, mCol++, lNights);
 
                     // Column 8
-                    mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(row1[5]));
+                    mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(reservationRow[5]));
 
                     // Records where the totals go. lastCol is the adults column, with nights one
                     // to its left, the label two to its left and children one to its right. Each
@@ -279,13 +279,13 @@ namespace ZenviDex
 
                     // Column 9
                     if (mCanPrintChildrenInfo)
-                        mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(row1[6]) + Convert.ToInt16(row1[7]) + Convert.ToInt16(row1[8]));
+                        mExcelView.setCellValue(mRow, mCol++, Convert.ToInt16(reservationRow[6]) + Convert.ToInt16(reservationRow[7]) + Convert.ToInt16(reservationRow[8]));
 
                     // Totals are added even when the children column is not printed.
-                    tmpAdults += Convert.ToInt16(row1[5]);
-                    tmpChildren += Convert.ToInt16(row1[6]) + Convert.ToInt16(row1[7]) + Convert.ToInt16(row1[8]);
+                    tmpAdults += Convert.ToInt16(reservationRow[5]);
+                    tmpChildren += Convert.ToInt16(reservationRow[6]) + Convert.ToInt16(reservationRow[7]) + Convert.ToInt16(reservationRow[8]);
 
-                    mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[26]));
+                    mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[26]));
 
                     //Contact visits array.
                     startRow = mRow;
@@ -300,13 +300,13 @@ namespace ZenviDex
 
 
                     // Column 10
-                    if (ETACheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[9]).Trim());
+                    if (ETACheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[9]).Trim());
 
                     // Column 11
-                    if (ETDCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[10]).Trim());
+                    if (ETDCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[10]).Trim());
 
                     //Rate
-                    if (RateCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, getRateName(SdlDB.SQLGetId(row1[11])));
+                    if (RateCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, getRateName(SdlDB.SQLGetId(reservationRow[11])));
 
                     // Column 12
                     // Most of the time, we dont check this option, so skip the whole thing!
@@ -315,7 +315,7 @@ namespace ZenviDex
                         // Accommodation value limited to the report date range for this
                         // reservation and product.
                         mExcelView.setCellValue(mRow, mCol++, (SuhExcelForm.getAccomAmountSum(pDate1, pDate2,
-                            " AND SdTransactions.ReservationID = " + SdlDB.SQLGetId(row1[0]) + " AND SdTransactions.ProductID= " + SdlDB.SQLGetId(row1[1]), true)).ToString("0.00"));
+                            " AND SdTransactions.ReservationID = " + SdlDB.SQLGetId(reservationRow[0]) + " AND SdTransactions.ProductID= " + SdlDB.SQLGetId(reservationRow[1]), true)).ToString("0.00"));
                     }
 
                     // Column 13
@@ -323,8 +323,8 @@ namespace ZenviDex
                     {
                         // The same sum taken over the whole stay, from arrival to departure, not
                         // the report range.
-                        mExcelView.setCellValue(mRow, mCol++, (SuhExcelForm.getAccomAmountSum(SdlDB.SQLGetDateTime(row1[3]), SdlDB.SQLGetDateTime(row1[4]),
-                            " AND SdTransactions.ReservationID = " + SdlDB.SQLGetId(row1[0]) + " AND SdTransactions.ProductID= " + SdlDB.SQLGetId(row1[1]), true)).ToString("0.00"));
+                        mExcelView.setCellValue(mRow, mCol++, (SuhExcelForm.getAccomAmountSum(SdlDB.SQLGetDateTime(reservationRow[3]), SdlDB.SQLGetDateTime(reservationRow[4]),
+                            " AND SdTransactions.ReservationID = " + SdlDB.SQLGetId(reservationRow[0]) + " AND SdTransactions.ProductID= " + SdlDB.SQLGetId(reservationRow[1]), true)).ToString("0.00"));
                     }
 
                     // Column 14
@@ -332,49 +332,49 @@ namespace ZenviDex
                     {
                         // An id of -1 or below means no account is linked, so the booking is shown
                         // as the guest's own.
-                        if (SdlDB.SQLGetId(row1[12]) <= -1) mExcelView.setCellValue(mRow, mCol++, "Guest");
-                        else mExcelView.setCellValue(mRow, mCol++, SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(row1[12])));
+                        if (SdlDB.SQLGetId(reservationRow[12]) <= -1) mExcelView.setCellValue(mRow, mCol++, "Guest");
+                        else mExcelView.setCellValue(mRow, mCol++, SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(reservationRow[12])));
                     }
 
                     // Column 15
                     if (PayResponsCheckBox.Checked)
                     {
-                        if (SdlDB.SQLGetId(row1[13]) <= -1) mExcelView.setCellValue(mRow, mCol++, "Guest");
-                        else mExcelView.setCellValue(mRow, mCol++, SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(row1[13])));
+                        if (SdlDB.SQLGetId(reservationRow[13]) <= -1) mExcelView.setCellValue(mRow, mCol++, "Guest");
+                        else mExcelView.setCellValue(mRow, mCol++, SdlDB.DBServer.GetAccountName(SdlDB.SQLGetId(reservationRow[13])));
                     }
 
                     // Column 16
-                    if (GroupNameCheckBox.Checked && mReportName != ReportName.GroupArrivalsDepartures) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[14]).Trim());
+                    if (GroupNameCheckBox.Checked && mReportName != ReportName.GroupArrivalsDepartures) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[14]).Trim());
 
                     // Index 25 is the market category name.
-                    if (chkUserCat.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[25]));
+                    if (chkUserCat.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[25]));
 
                     // Column 17
-                    if (UserT1CheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[16]).Trim());
+                    if (UserT1CheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[16]).Trim());
 
                     // Column 18
-                    if (UserT2CheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[17]).Trim());
+                    if (UserT2CheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[17]).Trim());
 
                     // Column 19
-                    if (UserT3CheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[18]).Trim());
+                    if (UserT3CheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[18]).Trim());
 
                     // Column 20
-                    if (TelExtCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[19]).Trim());
+                    if (TelExtCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[19]).Trim());
 
                     // Column 21
-                    if (RespEmpCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[23]).Trim());
+                    if (RespEmpCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[23]).Trim());
 
                     // Column 22
-                    if (chbResStatus.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[24]).Trim());
+                    if (chbResStatus.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[24]).Trim());
 
                     // Column 23
-                    if (RemarksCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(row1[20]).Trim());
+                    if (RemarksCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetString(reservationRow[20]).Trim());
 
                     // Column 24
-                    if (GuestBalanceCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDecimal(row1[21]));
+                    if (GuestBalanceCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDecimal(reservationRow[21]));
 
                     // Column 25
-                    if (CompanyBalanceCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDecimal(row1[22]));
+                    if (CompanyBalanceCheckBox.Checked) mExcelView.setCellValue(mRow, mCol++, SdlDB.SQLGetDecimal(reservationRow[22]));
 
                     // Per-guest optional columns start again at the first guest row. They begin
                     // after all the single-value columns.

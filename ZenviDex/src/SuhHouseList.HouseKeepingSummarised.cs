@@ -28,7 +28,7 @@ namespace ZenviDex
             String xSql;
             DBParam xDBParam;
             List<DBParam> xParameters = new List<DBParam>();
-            int x = 0;
+            int xProductCount = 0;
             int i = 0;
 
             // Sizes the result array by counting the active products of active Accommodation or
@@ -45,7 +45,7 @@ namespace ZenviDex
                             foreach (SdhProduct xProduct in SdlCache.Products)
                             {
                                 if (xProduct.IsActive && xProduct.ProductTypeID == productType.ProductTypeID)
-                                    x++;
+                                    xProductCount++;
                             }
                             break;
                     }
@@ -54,7 +54,7 @@ namespace ZenviDex
 
             // Slots not filled by a row keep the struct default, so callers get empty names and a
             // user ID of 0 for them.
-            xList = new ProductDetailsStruct[x];
+            xList = new ProductDetailsStruct[xProductCount];
             try
             {
 

@@ -183,14 +183,14 @@ namespace ZenviDex
                         // fall strictly after the report start date and strictly before departure.
                         // Arriving on the 1st, leaving on the 8th, with the report starting on the
                         // 1st, this gives the 3rd and the 5th.
-                        for (int i1 = 1; i1 <= lNights; i1++)
+                        for (int night = 1; night <= lNights; night++)
                         {
-                            if (i1 % 2 == 0)
+                            if (night % 2 == 0)
                             {
-                                if (lStartDate.AddDays(i1).Date < lEndDate.Date && lStartDate.AddDays(i1).Date > mStartDate.Date)
+                                if (lStartDate.AddDays(night).Date < lEndDate.Date && lStartDate.AddDays(night).Date > mStartDate.Date)
                                 {
                                     count++;
-                                    dates = dates + "," + lStartDate.AddDays(i1).ToString("dd/MM/yyyy");
+                                    dates = dates + "," + lStartDate.AddDays(night).ToString("dd/MM/yyyy");
                                     if (count == 2) { break; }
                                 }
                             }

@@ -375,8 +375,8 @@ namespace ZenviDex {
 
 				// Days between the pickers including both ends, e.g. 1st to 3rd gives 2, so the
 				// loop runs 3 times.
-				object o = (EndDateTimePicker.Value - StartDateTimePicker.Value).Days;
-				daysCount = (int)o == 0 ? 1 : (int)o + 1;
+				int dayDifference = (EndDateTimePicker.Value - StartDateTimePicker.Value).Days;
+				daysCount = dayDifference == 0 ? 1 : dayDifference + 1;
 
 				mStartDate = StartDateTimePicker.Value.Date;
 				mEndDate = EndDateTimePicker.Value.Date.AddDays(1).AddSeconds(-1);

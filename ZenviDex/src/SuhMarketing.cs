@@ -314,7 +314,7 @@ namespace ZenviDex
             int singleBN = 0, totalBedNights = 0, totBNOcc = 0;
             int totalRNAvail = 0, totalBNAvail = 0, roomsInConfRBN = 0, bedsInConfRBN = 0;
 
-            int count2 = 0, count3 = 0;
+            int roomCount = 0, bedCount = 0;
 
             mCol = 1;
             mExcelView.setRowFontBold(mRow);
@@ -495,7 +495,7 @@ namespace ZenviDex
                     {
                         if (AccProductTypes.AccProductTypes.Contains(P.ProductTypeID))
                         {
-                            count2 += 1;
+                            roomCount += 1;
                             foreach (SdhProductType pt in SdlCache.ProductTypes)
                             {
                                 if (P.ProductTypeID == pt.ProductTypeID)
@@ -503,7 +503,7 @@ namespace ZenviDex
                                     // Beds add up the MaxPax of each room's product type. The
                                     // first matching type wins, so a room of a type with MaxPax 2
                                     // adds 2 beds.
-                                    count3 += pt.MaxPax;
+                                    bedCount += pt.MaxPax;
                                     break;
                                 }
                             }
@@ -513,8 +513,8 @@ namespace ZenviDex
                 // Room nights available = number of rooms × days in the range, counting both end
                 // dates. For example, 10 rooms over 1–3 March gives 10 × 3 = 30. Only the date
                 // parts are used, so the 23:59:59 on mEndDate does not add a day.
-                totalRNAvail = count2 * ((mEndDate.Date - mStartDate.Date).Days + 1);
-                totalBNAvail = count3 * ((mEndDate.Date - mStartDate.Date).Days + 1);
+                totalRNAvail = roomCount * ((mEndDate.Date - mStartDate.Date).Days + 1);
+                totalBNAvail = bedCount * ((mEndDate.Date - mStartDate.Date).Days + 1);
 
                 //get the out of service room nights and bed nights
                 sqlString = "SELECT ISNULL(SUM(singleRN),0) AS totalRNBlocked,ISNULL(SUM(singleBN),0) AS totalBNBlocked FROM SdReservations AS R (NOLOCK) INNER JOIN (SELECT rnR.ReservationID" +

@@ -422,8 +422,6 @@ namespace ZenviDex
                     mCol++;
 
 
-                    var tmpRow2 = tmpRow;
-
                     // Convert.ToInt16 throws on a DBNull value, so a null Adults or Child column
                     // stops the whole section through the catch below.
                     var tmpAdults1 = Convert.ToInt16(NextRow[4]);
@@ -446,9 +444,9 @@ namespace ZenviDex
 
 
                     // Moves the next reservation below the last guest line written. If the
-                    // reservation has no guests, tmpRow2 equals mRow and nothing advances, so the
+                    // reservation has no guests, tmpRow equals mRow and nothing advances, so the
                     // next reservation overwrites this row.
-                    mRow = tmpRow2;
+                    mRow = tmpRow;
                     mCol = 1;
                 }
             }

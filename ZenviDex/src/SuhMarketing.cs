@@ -568,8 +568,8 @@ namespace ZenviDex
                     ",(CASE WHEN (ISNULL(SUM(singleRN),0)=0) THEN 0 ELSE ((ISNULL(SUM(singleAccomAmount),0) + ISNULL(SUM(singleNonAccomAmount),0))/SUM(singleRN)) end) AS avgSpentRoom" +
                     ",(CASE WHEN (ISNULL(SUM(singleBN),0)=0) THEN 0 ELSE ((ISNULL(SUM(singleAccomAmount),0) + ISNULL(SUM(singleNonAccomAmount),0))/SUM(singleBN)) end) AS avgSpentBed" +
                     " FROM SdReservations AS R (NOLOCK) INNER JOIN (SELECT rnR.ReservationID" +
-                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK)WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType = " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.TransferedFrom_ReservationID=rnR.ReservationID) AS singleAccomAmount" +
-                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType <> " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.ReservationID=rnR.ReservationID) AS singleNonAccomAmount" +
+                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK)WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType = " + ProductTypes.Accommodation.ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.TransferedFrom_ReservationID=rnR.ReservationID) AS singleAccomAmount" +
+                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType <> " + ProductTypes.Accommodation.ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.ReservationID=rnR.ReservationID) AS singleNonAccomAmount" +
                     ",CASE WHEN ((@StartDate <= rnR.DateArrival) AND (@EndDate >= rnR.DateDepart)) THEN SUM(DATEDIFF(DAY, rnR.DateArrival, rnR.DateDepart)) " +
                     "ELSE CASE WHEN ((@StartDate > rnR.DateArrival) AND (@EndDate < rnR.DateDepart)) THEN SUM(DATEDIFF(DAY, @StartDate, @EndDate) + 1) " +
                     "ELSE CASE WHEN (@StartDate <= rnR.DateArrival) THEN SUM(DATEDIFF(DAY, rnR.DateArrival, @EndDate) + 1) " +
@@ -634,9 +634,9 @@ namespace ZenviDex
                         mExcelView.setCellValue(mRow, mCol++, singleRN);
                         // Share of available room nights as a percentage. For example, 15 of 30
                         // available gives 50.0. It falls back to 0 when nothing is available.
-                        mExcelView.setCellValue(mRow, mCol++, (totalRNAvail != 0) ? ((decimal)singleRN / (decimal)totalRNAvail) * 100 : 0);
+                        mExcelView.setCellValue(mRow, mCol++, (totalRNAvail != 0) ? (singleRN / (decimal)totalRNAvail) * 100 : 0);
                         mExcelView.setCellValue(mRow, mCol++, singleBN);
-                        mExcelView.setCellValue(mRow, mCol++, (totalBNAvail != 0) ? ((decimal)singleBN / (decimal)totalBNAvail) * 100 : 0);
+                        mExcelView.setCellValue(mRow, mCol++, (totalBNAvail != 0) ? (singleBN / (decimal)totalBNAvail) * 100 : 0);
                         mExcelView.setCellValue(mRow, mCol++, avgRoomRate);
                         mExcelView.setCellValue(mRow, mCol++, avgBedRate);
                         mExcelView.setCellValue(mRow, mCol++, turnOver);
@@ -652,16 +652,16 @@ namespace ZenviDex
                 mExcelView.setCellValue(mRow, mCol++, totalAccomAmount);
                 mExcelView.setCellValue(mRow, mCol++, totalNonAccomAmount);
                 mExcelView.setCellValue(mRow, mCol++, totalRoomNights);
-                mExcelView.setCellValue(mRow, mCol++, (totalRNAvail != 0) ? ((decimal)totalRoomNights / (decimal)totalRNAvail) * 100 : 0);
+                mExcelView.setCellValue(mRow, mCol++, (totalRNAvail != 0) ? (totalRoomNights / (decimal)totalRNAvail) * 100 : 0);
                 mExcelView.setCellValue(mRow, mCol++, totalBedNights);
-                mExcelView.setCellValue(mRow, mCol++, (totalBNAvail != 0) ? ((decimal)totalBedNights / (decimal)totalBNAvail) * 100 : 0);
+                mExcelView.setCellValue(mRow, mCol++, (totalBNAvail != 0) ? (totalBedNights / (decimal)totalBNAvail) * 100 : 0);
                 // Total averages are recalculated from the summed amounts and nights, not by
                 // averaging the per-row averages. For example, 1000 over 4 nights gives 250.
-                mExcelView.setCellValue(mRow, mCol++, (totalRoomNights != 0) ? totalAccomAmount / (decimal)totalRoomNights : 0);
-                mExcelView.setCellValue(mRow, mCol++, (totalBedNights != 0) ? totalAccomAmount / (decimal)totalBedNights : 0);
+                mExcelView.setCellValue(mRow, mCol++, (totalRoomNights != 0) ? totalAccomAmount / totalRoomNights : 0);
+                mExcelView.setCellValue(mRow, mCol++, (totalBedNights != 0) ? totalAccomAmount / totalBedNights : 0);
                 mExcelView.setCellValue(mRow, mCol++, totTurnOver);
-                mExcelView.setCellValue(mRow, mCol++, (totalRoomNights != 0) ? (totalAccomAmount + totalNonAccomAmount) / (decimal)totalRoomNights : 0);
-                mExcelView.setCellValue(mRow, mCol++, (totalBedNights != 0) ? (totalAccomAmount + totalNonAccomAmount) / (decimal)totalBedNights : 0);
+                mExcelView.setCellValue(mRow, mCol++, (totalRoomNights != 0) ? (totalAccomAmount + totalNonAccomAmount) / totalRoomNights : 0);
+                mExcelView.setCellValue(mRow, mCol++, (totalBedNights != 0) ? (totalAccomAmount + totalNonAccomAmount) / totalBedNights : 0);
 
                 mRow++;
                 mRow++;
@@ -683,7 +683,7 @@ namespace ZenviDex
                 mExcelView.setCellValue(mRow++, mCol--, totalRNAvail - totRNOcc);
                 mExcelView.setCellValue(mRow, mCol++, "Total Room Occupancy % :");
                 mExcelView.setCellFormat(mRow, mCol, "0.0");
-                mExcelView.setCellValue(mRow++, mCol--, (totalRNAvail != 0) ? ((decimal)totRNOcc / (decimal)totalRNAvail) * 100 : 0);
+                mExcelView.setCellValue(mRow++, mCol--, (totalRNAvail != 0) ? (totRNOcc / (decimal)totalRNAvail) * 100 : 0);
                 mRow++;
                 mExcelView.setCellValue(mRow, mCol++, "Total Beds Occupied :");
                 mExcelView.setCellFormat(mRow, mCol, "0");
@@ -696,7 +696,7 @@ namespace ZenviDex
                 mExcelView.setCellValue(mRow++, mCol--, totalBNAvail - totBNOcc);
                 mExcelView.setCellValue(mRow, mCol++, "Totals Bed Occupancy % :");
                 mExcelView.setCellFormat(mRow, mCol, "0.0");
-                mExcelView.setCellValue(mRow++, mCol--, (totalBNAvail != 0) ? ((decimal)totBNOcc / (decimal)totalBNAvail) * 100 : 0);
+                mExcelView.setCellValue(mRow++, mCol--, (totalBNAvail != 0) ? (totBNOcc / (decimal)totalBNAvail) * 100 : 0);
             }
             catch (Exception ex)
             {
@@ -799,8 +799,8 @@ namespace ZenviDex
                     "ELSE CASE WHEN (@EndDate >= R.DateArrival) THEN ((R.Adults + R.Child1 + R.Child2 + R.Child3) * DATEDIFF(DAY, @StartDate, R.DateDepart)) " +
                     "ELSE ((R.Adults + R.Child1 + R.Child2 + R.Child3) * DATEDIFF(DAY, R.DateArrival, R.DateDepart))  end end end end AS singleBN" +
                     ",(R.Adults + R.Child1 + R.Child2 + R.Child3) AS pax" +
-                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType = " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.TransferedFrom_ReservationID=R.ReservationID) AS singleAccomAmount" +
-                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType <> " + ((int)ProductTypes.Accommodation).ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.ReservationID=R.ReservationID) AS singleNonAccomAmount" +
+                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType = " + ProductTypes.Accommodation.ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.TransferedFrom_ReservationID=R.ReservationID) AS singleAccomAmount" +
+                    ",(SELECT SUM(T.Amount) FROM SdTransactions T (NOLOCK) WHERE (T.DateEffective >= @StartDate AND T.DateEffective <= @EndDate) AND T.ProductID IN (SELECT P.ProductID FROM SdlProducts AS P (NOLOCK) WHERE P.ProductTypeID IN (SELECT pT.ProductTypeID FROM SdlProductTypes AS pT (NOLOCK) WHERE pT.ProductTypeType <> " + ProductTypes.Accommodation.ToString() + ")) AND T.Cancel_TransactionID IS NULL AND T.ReservationID=R.ReservationID) AS singleNonAccomAmount" +
                     " FROM SdReservations AS R (NOLOCK) " +
                     " WHERE R.DateArrival <= @EndDate AND R.DateDepart >=@StartDate AND R.ReservationStatusID <> " + ((int)ReservationStatuses.NoShow).ToString() +
                     " AND R.IsConfRoom = " + SdlDB.SQLBoolean(false) + " AND R.IsConference = " + SdlDB.SQLBoolean(false) + " AND R.IsActive = " + SdlDB.SQLBoolean(true) +

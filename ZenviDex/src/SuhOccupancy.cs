@@ -447,7 +447,7 @@ namespace ZenviDex
                     lClosedXml.setCellValue(lCol + 3, lRow1, lCountAccumulatorrn.ToString());
                     // The integer accumulator is cast to decimal so the percentage is not cut down
                     // to a whole number.
-                    lClosedXml.setCellValue(lCol + 4, lRow1, (lTotalPax != 0 ? (decimal)lCountAccumulatorrn / lTotalPax * 100 : 0).ToString("0.0"));
+                    lClosedXml.setCellValue(lCol + 4, lRow1, (lTotalPax != 0 ? lCountAccumulatorrn / lTotalPax * 100 : 0).ToString("0.0"));
 
                     // make totals bold
                     lClosedXml.setRowFontBold(lCol);

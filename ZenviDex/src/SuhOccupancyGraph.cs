@@ -1505,8 +1505,8 @@ namespace ZenviDex
 				mExcelView.setCellValue(mRow, mCol++, pItemArray[i].mChildren);
 				// A daily capacity of zero is divided as 1, so that day shows 0.00 instead of
 				// failing. For example, 6 rooms of 8 gives 75.00.
-				mExcelView.setCellValue(mRow, mCol++, ((((double)pItemArray[i].mRooms) / ((double)((pItemArray[i].mMaxRooms == 0) ? 1 : pItemArray[i].mMaxRooms))) * 100.0).ToString("0.00"));
-				mExcelView.setCellValue(mRow, mCol++, ((((double)(pItemArray[i].mAdults + pItemArray[i].mChildren)) / ((double)((pItemArray[i].mMaxPax == 0) ? 1 : pItemArray[i].mMaxPax))) * 100.0).ToString("0.00"));
+				mExcelView.setCellValue(mRow, mCol++, ((pItemArray[i].mRooms / ((double)((pItemArray[i].mMaxRooms == 0) ? 1 : pItemArray[i].mMaxRooms))) * 100.0).ToString("0.00"));
+				mExcelView.setCellValue(mRow, mCol++, (((pItemArray[i].mAdults + pItemArray[i].mChildren) / ((double)((pItemArray[i].mMaxPax == 0) ? 1 : pItemArray[i].mMaxPax))) * 100.0).ToString("0.00"));
 				mExcelView.setCellValue(mRow++, mCol, pItemArray[i].mAccValue.ToString("0.00"));
 
 				R1Adult += pItemArray[i].mAdults;

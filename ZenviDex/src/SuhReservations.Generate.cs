@@ -508,7 +508,7 @@ namespace ZenviDex
                                     // The divisor is forced to 1 when capacity is zero or less,
                                     // which avoids a division by zero. For example, 31 out of 62
                                     // shows 50.0.
-                                    mExcelView.setCellValue(mRow++, 1, ((decimal)((decimal)(lRN) / (lMaxPax <= 0 ? 1 : lMaxPax) * 100)).ToString("0.0") + " % Occupancy");
+                                    mExcelView.setCellValue(mRow++, 1, ((decimal)(lRN) / (lMaxPax <= 0 ? 1 : lMaxPax) * 100).ToString("0.0") + " % Occupancy");
                                     mExcelView.setCellValue(mRow++, 1, lBN.ToString() + " Nights Booked");
                                 }
                                 // The line label is the first non-blank of account, product, levy
@@ -609,7 +609,7 @@ namespace ZenviDex
                                 // The percentage is cancelled divided by active plus cancelled.
                                 // The divisor is forced to 1 when both are zero. For example, 30
                                 // active and 10 cancelled gives 25.0.
-                                mExcelView.setCellValue(mRow, 4, ((decimal)((decimal)(lCancelled) / (lOpen + lCancelled <= 0 ? 1 : lOpen + lCancelled) * 100)).ToString("0.0"));
+                                mExcelView.setCellValue(mRow, 4, ((decimal)(lCancelled) / (lOpen + lCancelled <= 0 ? 1 : lOpen + lCancelled) * 100).ToString("0.0"));
                             }
                             mExcelView.showExcel();
                             Cursor = current;

@@ -289,7 +289,7 @@ namespace ZenviDex
                                 // formatted as a percentage. For example, 45 / 100 = 0.45, shown
                                 // as 45.00%. When no rooms are available it is 0, which avoids
                                 // division by zero.
-                                decimal occupancyPer = intAvailableRooms > 0 ? (decimal)intRoomProduced/(decimal)intAvailableRooms : 0;
+                                decimal occupancyPer = intAvailableRooms > 0 ? intRoomProduced/(decimal)intAvailableRooms : 0;
                                 roomRev = roomRev + dblRevExcl;
                                 totalROomR = totalROomR + dblRevExcl;
                                 mExcelView.setCellValue(mRow, mCol++, intGroupConfirmed);
@@ -335,14 +335,14 @@ namespace ZenviDex
                                             // summed available, not the average of the daily
                                             // percentages. For example, days of 45/100 and 90/100
                                             // give 135/200 = 0.675.
-                                            mExcelView.setCellValue(mRow, a, intSRTotal > 0 ? ((decimal) intRRTotal / (decimal) intSRTotal).ToString() : "0");
+                                            mExcelView.setCellValue(mRow, a, intSRTotal > 0 ? (intRRTotal / (decimal) intSRTotal).ToString() : "0");
                                              }
 
                                            else if (checkBoxExclprovisional.Checked && a == 12 || !checkBoxExclprovisional.Checked && a == 14){
                                            // Subtotal average rate is summed revenue over summed
                                            // sold rooms for this group. All other columns get a
                                            // SUM formula over the group's data rows.
-                                           mExcelView.setCellFormula1(mRow, a, intRRTotal > 0 ? (roomRev/(decimal)intRRTotal).ToString("0.00"): "0");
+                                           mExcelView.setCellFormula1(mRow, a, intRRTotal > 0 ? (roomRev/intRRTotal).ToString("0.00"): "0");
                                            }
 
                                             else {
@@ -367,10 +367,10 @@ namespace ZenviDex
                                                 // Grand occupancy and average rate come from the
                                                 // whole-table counters, not from adding the two
                                                 // subtotal ratios.
-                                                mExcelView.setCellValue(mRow, a, intSRA > 0 ? ((decimal) intRRA /(decimal) intSRA).ToString() : "0");
+                                                mExcelView.setCellValue(mRow, a, intSRA > 0 ? (intRRA /(decimal) intSRA).ToString() : "0");
                                                 }else if (checkBoxExclprovisional.Checked && a == 12 || !checkBoxExclprovisional.Checked && a == 14)
                                                 {
-                                            mExcelView.setCellFormula1(mRow, a, intRRA > 0 ? (totalROomR/(decimal)intRRA).ToString("0.00"): "0");
+                                            mExcelView.setCellFormula1(mRow, a, intRRA > 0 ? (totalROomR/intRRA).ToString("0.00"): "0");
                                             }
                                             else {
                                                 // intFirstRow - 3 is the history subtotal row. This
@@ -419,9 +419,9 @@ namespace ZenviDex
                                     for (int a = 2; a <= intTotalCols; a++) //history
                                     {
                                         if (checkBoxExclprovisional.Checked && a == 9 || !checkBoxExclprovisional.Checked && a == 11) {
-                                            mExcelView.setCellValue(mRow, a, intSRTotal > 0 ? ((decimal)intRRTotal / (decimal)intSRTotal).ToString() : "0");
+                                            mExcelView.setCellValue(mRow, a, intSRTotal > 0 ? (intRRTotal / (decimal)intSRTotal).ToString() : "0");
                                         } else if (checkBoxExclprovisional.Checked && a == 12 || !checkBoxExclprovisional.Checked && a == 14) {
-                                            mExcelView.setCellFormula1(mRow, a, intRRTotal > 0 ? (roomRev / (decimal)intRRTotal).ToString("0.00") : "0");
+                                            mExcelView.setCellFormula1(mRow, a, intRRTotal > 0 ? (roomRev / intRRTotal).ToString("0.00") : "0");
                                         } else {
                                             mExcelView.setCellSumFormula(mRow, a, intFirstRow, a, mRow - 1, a, 0);
                                         }

@@ -3337,11 +3337,11 @@ namespace ZenviDex
             this.TrialBalanceListView.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
             this.TrialBalanceListView.HideSelection = false;
             this.TrialBalanceListView.Location = new System.Drawing.Point(12, 28);
-            this.TrialBalanceListView.MaximumSize = new System.Drawing.Size(992, (int)(666));
-            this.TrialBalanceListView.MinimumSize = new System.Drawing.Size(992, (int) 666);
+            this.TrialBalanceListView.MaximumSize = new System.Drawing.Size(992, 666);
+            this.TrialBalanceListView.MinimumSize = new System.Drawing.Size(992, 666);
             this.TrialBalanceListView.MultiSelect = false;
             this.TrialBalanceListView.Name = "TrialBalanceListView";
-            this.TrialBalanceListView.Size = new System.Drawing.Size(992, (int) 666);
+            this.TrialBalanceListView.Size = new System.Drawing.Size(992, 666);
             this.TrialBalanceListView.TabIndex = 150;
             this.TrialBalanceListView.UseCompatibleStateImageBehavior = false;
             this.TrialBalanceListView.View = System.Windows.Forms.View.Details;

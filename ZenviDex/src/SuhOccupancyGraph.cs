@@ -781,7 +781,7 @@ namespace ZenviDex
 			{
 				foreach (SdlReservationStatus ResStatus in SdlCache.ReservationStatuses)
 				{
-					if (ResStatus.ReservationStatusID != 5)
+					if (ResStatus.ReservationStatusID != (int)BelraBex.Enums.ReservationStatusConsts.Blocked)
 					{
 						packComboBox(ResStatusComboBox, ResStatus.ReservationStatusID, ResStatus.Description, ResStatus.IsActive);
 					}
@@ -841,7 +841,7 @@ namespace ZenviDex
 			{
 				foreach (AccountsStruct Account in SdlCache.Accounts)
 				{
-					if (Account.mAccountTypeID != 11)
+					if (Account.mAccountTypeID != (int)BelraBex.Enums.AccountTypeConsts.Supplier)
 					{
 						packComboBox(BookedByComboBox, Account.mAccountID, Account.mName, Account.mIsActive);
 						mInsertAt--;

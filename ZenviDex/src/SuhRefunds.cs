@@ -73,7 +73,7 @@ namespace ZenviDex
 					// Company mode lists active accounts that are not of type 2, 7 or 11. Account
 					// mode lists only active types 2 and 7. In All and Guest modes the list holds
 					// only "< ALL >".
-					if ((mAccount.mIsActive == true) & (mAccount.mAccountTypeID != 2 & mAccount.mAccountTypeID != 7 & mAccount.mAccountTypeID != 11))
+					if ((mAccount.mIsActive == true) & (mAccount.mAccountTypeID != (int)BelraBex.Enums.AccountTypeConsts.Patron & mAccount.mAccountTypeID != (int)BelraBex.Enums.AccountTypeConsts.Staff & mAccount.mAccountTypeID != (int)BelraBex.Enums.AccountTypeConsts.Supplier))
 					{
 						myc = new myComboBoxItem();
 						myc.mDesc = mAccount.mName;
@@ -86,7 +86,7 @@ namespace ZenviDex
 			{
 				foreach (AccountsStruct mAccount in SdlCache.Accounts)
 				{
-					if ((mAccount.mIsActive == true) & (mAccount.mAccountTypeID == 2 || mAccount.mAccountTypeID == 7))
+					if ((mAccount.mIsActive == true) & (mAccount.mAccountTypeID == (int)BelraBex.Enums.AccountTypeConsts.Patron || mAccount.mAccountTypeID == (int)BelraBex.Enums.AccountTypeConsts.Staff))
 					{
 						myc = new myComboBoxItem();
 						myc.mDesc = mAccount.mName;
@@ -492,8 +492,8 @@ namespace ZenviDex
 								// 2 and 7, and Account needs type 2 or 7.
 								if ((this.radioProcessed.Checked == false)
 									|| ((this.CompanyRadioButton.Checked == false && this.AccountRadioButton.Checked == false)
-									|| ((this.CompanyRadioButton.Checked == false || (mAgent.accountTypeID != 2 && mAgent.accountTypeID != 7))
-									&& (this.AccountRadioButton.Checked == false || mAgent.accountTypeID == 2 || mAgent.accountTypeID == 7))))
+									|| ((this.CompanyRadioButton.Checked == false || (mAgent.accountTypeID != (int)BelraBex.Enums.AccountTypeConsts.Patron && mAgent.accountTypeID != (int)BelraBex.Enums.AccountTypeConsts.Staff))
+									&& (this.AccountRadioButton.Checked == false || mAgent.accountTypeID == (int)BelraBex.Enums.AccountTypeConsts.Patron || mAgent.accountTypeID == (int)BelraBex.Enums.AccountTypeConsts.Staff))))
 								{
 									// Only reservations whose payer name matches the account name
 									// are listed here. A guest-paid reservation never reaches this

@@ -941,7 +941,7 @@ namespace ZenviDex
                         {
                             if ((mReportData.Transactions[pp].ReconID == mReconID) || (mReportData.Transactions[pp].IsReversal))
                             {
-                                if (mReportData.Transactions[pp].ExpenseTypeID == 24) //credit notes
+                                if (mReportData.Transactions[pp].ExpenseTypeID == (int)ExpenseTypeConsts.CreditNoteSales) //credit notes
                                 {
                                     if (!lGLsPrinted.Contains(mReportData.Transactions[pp].GLCode))
                                     {
@@ -2569,7 +2569,7 @@ namespace ZenviDex
             {
                 // Type 24 (credit notes) is excluded, so credit notes are listed only in their own
                 // section.
-                return mReportData.Transactions.Where(T => ((T.ReconID == mReconID || T.IsReversal) && T.ExpenseTypeID > 0 && T.ExpenseTypeID != 24 && ((pSelectedGLCode == T.GLCode)) && pTaxPerc == T.TaxPercentage)).ToList();
+                return mReportData.Transactions.Where(T => ((T.ReconID == mReconID || T.IsReversal) && T.ExpenseTypeID > 0 && T.ExpenseTypeID != (int)ExpenseTypeConsts.CreditNoteSales && ((pSelectedGLCode == T.GLCode)) && pTaxPerc == T.TaxPercentage)).ToList();
             }
             return null;
         }

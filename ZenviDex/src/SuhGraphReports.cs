@@ -470,7 +470,7 @@ namespace ZenviDex
             string strQuery = "";
             // A reservation overlaps the period when it departs after the start and arrives on or
             // before the end date. Status 5 is excluded in every query in this report.
-            string whereClause = " FROM " + SdlCache.GetSharedTableName("SdContacts") + "  INNER JOIN SdReservations ON  " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = SdReservations.ContactID WHERE  DateDepart > @DateArrival AND DateArrival<= @DateDepart  AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.ReservationStatusID <> " + 5 + " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID;
+            string whereClause = " FROM " + SdlCache.GetSharedTableName("SdContacts") + "  INNER JOIN SdReservations ON  " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = SdReservations.ContactID WHERE  DateDepart > @DateArrival AND DateArrival<= @DateDepart  AND SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked + " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID;
 
             strQuery = "SELECT DISTINCT " + SdlCache.GetSharedTableName("SdContacts") + ".CountryID " + whereClause;
 
@@ -519,7 +519,7 @@ namespace ZenviDex
             // its Date part again, so the bound stays at midnight.
             pEndDate = pEndDate.Date.AddDays(1).AddSeconds(-1);
             myList = new List<int>();
-            strQuery = "SELECT ReservationID FROM SdReservations  INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " ON  " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = SdReservations.ContactID WHERE  DateDepart > @DateArrival  AND DateArrival<= @DateDepart  AND SdReservations.IsActive=" + SdlDB.SQLBoolean(pIsActive) + " AND IsConfRoom=" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + LANREVO.SdlDB.SQLBoolean(false) + " AND SdReservations.TempStorage=" + LANREVO.SdlDB.SQLBoolean(false) + " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID + " AND SdReservations.ReservationStatusID <> " + 5 + " " + pWhereStr;
+            strQuery = "SELECT ReservationID FROM SdReservations  INNER JOIN " + SdlCache.GetSharedTableName("SdContacts") + " ON  " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = SdReservations.ContactID WHERE  DateDepart > @DateArrival  AND DateArrival<= @DateDepart  AND SdReservations.IsActive=" + SdlDB.SQLBoolean(pIsActive) + " AND IsConfRoom=" + SdlDB.SQLBoolean(false) + " AND SdReservations.NoShow=" + LANREVO.SdlDB.SQLBoolean(false) + " AND SdReservations.TempStorage=" + LANREVO.SdlDB.SQLBoolean(false) + " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID + " AND SdReservations.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked + " " + pWhereStr;
             try
             {
                 List<DBParam> myParamList = new List<DBParam>();
@@ -564,7 +564,7 @@ namespace ZenviDex
             // mStartDate and mEndDate.
             getDates(mStartDate, mEndDate);
 
-            string pWhereString = " SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.NoShow=" + LANREVO.SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID <> " + 5 + " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID;
+            string pWhereString = " SdReservations.IsActive=" + SdlDB.SQLBoolean(true) + " AND SdReservations.NoShow=" + LANREVO.SdlDB.SQLBoolean(false) + " AND SdReservations.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked + " AND SdReservations.VenueID=" + SdlCache.ActiveVenueID;
 
             // An empty pWhere means the grouping is by field equality, written as pFieldDBName =
             // pFieldID. Otherwise pWhere holds the whole condition for the group.
@@ -586,7 +586,7 @@ namespace ZenviDex
                 bedNights += getPax("Adults + Child1 + Child2 + Child3", currentDate, currentDate, " WHERE " + pWhereString + " AND SdReservations.IsConference=0 AND DateDepart> @DateArrival AND DateArrival<= @DateDepart");
                 // Room nights count active reservations for each day. A group whose count is zero
                 // is left out of the sheet and adds nothing to the totals.
-                roomNights += getRoomNight("SdReservations", currentDate, currentDate, true, " AND " + pWhereString + " AND SdReservations.IsConference=0 AND SdReservations.ReservationStatusID <> " + 5);
+                roomNights += getRoomNight("SdReservations", currentDate, currentDate, true, " AND " + pWhereString + " AND SdReservations.IsConference=0 AND SdReservations.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked);
             }
             if (roomNights > 0)
             {
@@ -706,7 +706,7 @@ namespace ZenviDex
             // skipped when the alias refers to SdTransactions.
             if ((!mCheckBoxInclCompTypesChecked) && (!pTableAlias.Contains("SdTransactions")))
             {
-                whereStr += " AND " + pTableAlias + "ReservationTypeID <>" + 1;
+                whereStr += " AND " + pTableAlias + "ReservationTypeID <>" + (int)BelraBex.Enums.ReservationTypes.Complimentary;
             }
 
             return whereStr;
@@ -796,7 +796,7 @@ namespace ZenviDex
             int retValue = 0;
             string strQuery = "";
             string whereClause = "WHERE R.IsActive=" + SdlDB.SQLBoolean(true) +
-                " AND R.ReservationStatusID <> " + 5 + " " +
+                " AND R.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked + " " +
                                  "AND R.VenueID=" + SdlCache.ActiveVenueID +
                                  " AND R.DateDepart > @DateArrival AND R.DateArrival <= @DateDepart " +
                                  pWhere.Replace("SdReservations.", "R.");
@@ -850,7 +850,7 @@ namespace ZenviDex
                     " WHERE SdlProductTypes.ProductTypeType <> " + (int)ProductTypeTypes.Service +
                     " AND SdTransactions.TransferedFrom_ReservationID IS NOT NULL AND SdTransactions.ProductID IS NOT NULL AND SdTransactions.ProductID>1 AND SdTransactions.Cancel_TransactionID IS NULL" +
                     " AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID +
-                    " AND SdReservations.ReservationStatusID <> " + 5 + " " +
+                    " AND SdReservations.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked + " " +
                     pWhereStr;
 
             // The effective-date bounds are both inclusive and use midnight, so a transaction

@@ -47,7 +47,7 @@ namespace ZenviDex
 					" SdReservations.IsActive= "+SdlDB.SQLBoolean(pIsActive) +
 					" AND SdReservations.NoShow= " + SdlDB.SQLBoolean(false) +
 					" AND SdReservations.VenueID= " + mActiveVenue.VenueID.ToString() +
-					" AND SdReservations.ReservationStatusID<>" + 5.ToString() +
+					" AND SdReservations.ReservationStatusID<>" + ((int)BelraBex.Enums.ReservationStatusConsts.Blocked).ToString() +
 					" AND SdReservations.ProductID IS NOT NULL " + pWhereStr;
 				// pOrderByStr is concatenated directly after the WHERE text, so it must start with
 				// a space, or be empty for no ordering.

@@ -87,7 +87,7 @@ namespace ZenviDex
             sqlCommand = sqlCommand + " SdReservations.IsActive= " + SdlDB.SQLBoolean(pIsActive);
             sqlCommand = sqlCommand + " AND SdReservations.NoShow= " + SdlDB.SQLBoolean(false);
             sqlCommand = sqlCommand + " AND SdReservations.VenueID= " + mActiveVenue.VenueID;
-            sqlCommand = sqlCommand + " AND SdReservations.ReservationStatusID<>" + 5;
+            sqlCommand = sqlCommand + " AND SdReservations.ReservationStatusID<>" + (int)BelraBex.Enums.ReservationStatusConsts.Blocked;
             sqlCommand = sqlCommand + " AND SdReservations.ProductID IS NOT NULL";
             // Both strings are appended as they are, so a non-empty pWhereStr must begin with its
             // own " AND ...", and pOrderByStr with " ORDER BY ...". @Date1/@Date2 are used only

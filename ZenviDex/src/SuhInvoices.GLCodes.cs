@@ -265,7 +265,7 @@ namespace ZenviDex
                       + " AND SdReservations.IsConference = " + SdlDB.SQLBoolean(false)
                       + " AND SdReservations.Conf_ReservationID IS NOT NULL "
                       + " AND SdReservations.ProductID IS NOT NULL "
-                      + " AND SdReservations.ReservationStatusID <> " + 5
+                      + " AND SdReservations.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked
                       + " ORDER BY SdReservations.DateArrival";
                 }
                 else
@@ -279,7 +279,7 @@ namespace ZenviDex
                        + " AND SdReservations.IsConference = " + SdlDB.SQLBoolean(false)
                        + " AND SdReservations.Conf_ReservationID IS NULL "
                        + " AND SdReservations.ProductID IS NOT NULL "
-                       + " AND SdReservations.ReservationStatusID <> " + 5
+                       + " AND SdReservations.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked
                        + " ORDER BY SdReservations.DateArrival";
                 }
 

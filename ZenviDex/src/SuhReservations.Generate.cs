@@ -310,7 +310,7 @@ namespace ZenviDex
                             }
                             // This clause is appended to every layout, so it also relies on a
                             // WHERE being present.
-                            lSQL += " AND SdReservations.ReservationStatusID <> " + 5;
+                            lSQL += " AND SdReservations.ReservationStatusID <> " + (int)BelraBex.Enums.ReservationStatusConsts.Blocked;
 
                             List<DBParam> lParams = new List<DBParam>();
                             DBParam param = new DBParam();

@@ -202,7 +202,7 @@ namespace ZenviDex {
                                  "IsConfRoom=" + SdlDB.SQLBoolean(pConference) + " " +
                                  "AND NoShow=" + SdlDB.SQLBoolean(false) + " " +
                                  "AND VenueID=" + SdlCache.ActiveVenueID.ToString() + " " +
-                                 "AND ReservationStatusID <>" + 5.ToString();
+                                 "AND ReservationStatusID <>" + ((int)BelraBex.Enums.ReservationStatusConsts.Blocked).ToString();
 
                 switch (pRoomType) {
                     case RoomType.Arrive:

@@ -73,11 +73,11 @@ namespace ZenviDex
         private void getInvTransactions(DateTime pStartDate, DateTime pEndDate, string pWhereStr, string pJoinStr, bool pIsCancelled)
         {
             decimal amount;
-            amount = new decimal();
+            amount = 0M;
             int invoiceID = 0;
             int currID = 0;
             decimal total;
-            total = new decimal();
+            total = 0M;
             string sSQL;
             string _whereClause = "";
             // If none of the three date radios is checked, _whereClause stays empty and the query

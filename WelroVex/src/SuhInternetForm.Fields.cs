@@ -2,7 +2,7 @@ using System.Text;
 
 namespace WelroVex
 {
-    // The wait-dialog prompt the room upload (SuhInternetForm.7.cs) builds for each room: reset, then appended.
+    // The wait-dialog prompt the room upload (SuhInternetForm.RoomUpload.cs) builds for each room: reset, then appended.
     public partial class SuhInternetForm
     {
         private readonly StringBuilder sb = new StringBuilder();

@@ -395,8 +395,8 @@ namespace WelroVex
         }
         //------------------------------------------------------------------
 
-        // The handlers below are the form's older version: InitializeComponent (.2) wires none of them (the wired
-        // handlers are in SuhInternetForm.4-.8/.Designer), and they call helpers and types no part holds. Not built.
+        // The handlers below are the form's older version: InitializeComponent (SuhInternetForm.InitializeComponent.cs) wires none of them (the wired
+        // handlers are in the other SuhInternetForm pieces), and they call helpers and types no part holds. Not built.
 #if SUHINTERNETFORM_OLDER_HANDLERS
         #region Internet Tab CRS & Rooms
 

@@ -111,16 +111,16 @@ namespace WelroVex
             double subTotal = 0.0;
             int ID = 1;
             string orderNumber = "SEMPER VERIFY STOCK";
-            foreach (ListViewItem item2 in this.ProductsListView.Items)
+            foreach (ListViewItem productItem in this.ProductsListView.Items)
             {
                 decimal balanceDiff;
                 decimal costPrice;
                 int productID;
                 try
                 {
-                    balanceDiff = Convert.ToDecimal(item2.SubItems[this.hdrVariance.Index].Text);
-                    costPrice = Convert.ToDecimal(item2.SubItems[this.hdrNewCostPrice.Index].Text);
-                    productID = (int)item2.Tag;
+                    balanceDiff = Convert.ToDecimal(productItem.SubItems[this.hdrVariance.Index].Text);
+                    costPrice = Convert.ToDecimal(productItem.SubItems[this.hdrNewCostPrice.Index].Text);
+                    productID = (int)productItem.Tag;
                 }
                 catch
                 {
@@ -128,8 +128,8 @@ namespace WelroVex
                 }
                 // Uncosted variance entries for the product get the entered cost first. Entries
                 // that already have a cost are left alone.
-                string str = "UPDATE SdTransactions SET CostPrice=" + costPrice.ToString() + " WHERE ProductID=" + SdlDB.SQLSetIdStr(productID) + " AND COMMENTS LIKE 'Stock Variance%' AND (CostPrice IS NULL OR CostPrice=0) AND Cancel_TransactionID IS NULL";
-                SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str));
+                string updateSql = "UPDATE SdTransactions SET CostPrice=" + costPrice.ToString() + " WHERE ProductID=" + SdlDB.SQLSetIdStr(productID) + " AND COMMENTS LIKE 'Stock Variance%' AND (CostPrice IS NULL OR CostPrice=0) AND Cancel_TransactionID IS NULL";
+                SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(updateSql));
                 // A positive variance means more stock is on hand than the movements explain. It
                 // is posted as a goods receipt. Anything else, including zero, becomes a stock
                 // loss of the negated amount. For example, a variance of -2 books a loss of 2.
@@ -140,8 +140,8 @@ namespace WelroVex
                     decimal multiplier = 1M;
                     // Finds the most recent order that carries this prefix so that the new receipt
                     // gets the next number.
-                    string str2 = "SELECT TOP 1 OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber LIKE '" + orderNumber + "%' ORDER BY DateTimeReceived DESC";
-                    foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str2)).Rows)
+                    string lastOrderSql = "SELECT TOP 1 OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber LIKE '" + orderNumber + "%' ORDER BY DateTimeReceived DESC";
+                    foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(lastOrderSql)).Rows)
                     {
                         // The prefix is stripped and the rest is parsed as a number. "SEMPER
                         // VERIFY STOCK7" gives 8. The header is saved only after the loop, so this
@@ -201,7 +201,7 @@ namespace WelroVex
                             }
                             break;
                     }
-                    DetailsStruct struct2 = new DetailsStruct
+                    DetailsStruct details = new DetailsStruct
                     {
                         OrderNumber = orderNumber + ID.ToString(),
                         ProductID = productID,
@@ -214,7 +214,7 @@ namespace WelroVex
                     };
                     // The subtotal excludes tax. The header total adds tax on top of it.
                     subTotal += Convert.ToDouble((decimal)(costPrice * balanceDiff));
-                    items.Add(struct2);
+                    items.Add(details);
                 }
                 else
                 {
@@ -514,10 +514,10 @@ namespace WelroVex
             // below does not fail.
             SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("IF OBJECT_ID('dbo.StockVerify', 'U') IS NOT NULL DROP TABLE dbo.StockVerify"));
             SdhProduct product;
-            string str = "SELECT ProductID FROM SdlProducts WHERE StockItem=" + SdlDB.SQLBoolean(true) + " AND IsActive=" + SdlDB.SQLBoolean(true) + " AND CanBePurchased=" + SdlDB.SQLBoolean(true) + " ORDER BY Name";
-            DataTable productsTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str));
-            str = "CREATE TABLE StockVerify(ProductID INT NULL, GRV FLOAT NULL,Sales FLOAT NULL,Issued FLOAT NULL,StockTakeVariance FLOAT NULL,StockLoss FLOAT NULL,ReversedProcess FLOAT NULL, SmallProductID INT NULL)";
-            SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str));
+            string sql = "SELECT ProductID FROM SdlProducts WHERE StockItem=" + SdlDB.SQLBoolean(true) + " AND IsActive=" + SdlDB.SQLBoolean(true) + " AND CanBePurchased=" + SdlDB.SQLBoolean(true) + " ORDER BY Name";
+            DataTable productsTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql));
+            sql = "CREATE TABLE StockVerify(ProductID INT NULL, GRV FLOAT NULL,Sales FLOAT NULL,Issued FLOAT NULL,StockTakeVariance FLOAT NULL,StockLoss FLOAT NULL,ReversedProcess FLOAT NULL, SmallProductID INT NULL)";
+            SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql));
             foreach (DataRow row in productsTable.Rows)
             {
                 int productID = SdlDB.SQLGetId(row[0]);
@@ -555,49 +555,49 @@ namespace WelroVex
                 // variances. The stock-take variance is the system balance minus the counted
                 // units. The reversed figure sums cancelled transactions that still affected
                 // stock. Any of these sums can be NULL when there are no rows.
-                str = string.Concat(new object[] { "INSERT INTO StockVerify(ProductID, GRV,Sales,Issued,StockTakeVariance,StockLoss,ReversedProcess,SmallProductID) SELECT ", SdlDB.SQLGetId(productID), ",(SELECT SUM(NumUnitsReceived) FROM SdlGoodsReceivedDetail WHERE ProductID=", SdlDB.SQLSetIdStr(productID), " AND OrderNumber IN (SELECT OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber NOT LIKE 'SEMPER VARIANCE%')),(SELECT SUM(Quantity) FROM SdTransactions WHERE ProductID=", SdlDB.SQLSetIdStr(productID), " AND Cancel_TransactionID IS NULL AND StockUpdated=", SdlDB.SQLBoolean(true), " AND IsPOSPrinted=", SdlDB.SQLBoolean(true), " AND Comments NOT LIKE 'Stock Issued%' AND Comments <> 'Stock Variance'),(SELECT SUM(Quantity) FROM SdlIssuedStock WHERE ProductID=", SdlDB.SQLSetIdStr(productID), "),(SELECT SUM(ISNULL(BalanceAvailable,0) - ISNULL(UnitsRecorded,0)) FROM SdlStockTake WHERE ProductID=", SdlDB.SQLSetIdStr(productID), " AND IsTransCreated=", SdlDB.SQLBoolean(true), "),(SELECT SUM(Quantity) FROM SdlStockLoss WHERE ProductID=", SdlDB.SQLSetIdStr(productID), "),(SELECT SUM(Quantity) FROM SdTransactions WHERE ProductID=", SdlDB.SQLSetIdStr(productID), " AND Cancel_TransactionID IS NOT NULL AND StockUpdated=", SdlDB.SQLBoolean(true), " AND StockExcluded=", SdlDB.SQLBoolean(false), " AND DateEffective<=DateChanged),(SELECT SmallUnitProductID FROM SdlProducts WHERE ProductID=", SdlDB.SQLSetIdStr(productID), ") as SmallProductID" });
-                SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str));
-                str = "SELECT GRV,Sales,Issued,StockTakeVariance,StockLoss,ReversedProcess,SmallProductID FROM StockVerify WHERE ProductID=" + productID;
-                foreach (DataRow row3 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str)).Rows)
+                sql = string.Concat(new object[] { "INSERT INTO StockVerify(ProductID, GRV,Sales,Issued,StockTakeVariance,StockLoss,ReversedProcess,SmallProductID) SELECT ", SdlDB.SQLGetId(productID), ",(SELECT SUM(NumUnitsReceived) FROM SdlGoodsReceivedDetail WHERE ProductID=", SdlDB.SQLSetIdStr(productID), " AND OrderNumber IN (SELECT OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber NOT LIKE 'SEMPER VARIANCE%')),(SELECT SUM(Quantity) FROM SdTransactions WHERE ProductID=", SdlDB.SQLSetIdStr(productID), " AND Cancel_TransactionID IS NULL AND StockUpdated=", SdlDB.SQLBoolean(true), " AND IsPOSPrinted=", SdlDB.SQLBoolean(true), " AND Comments NOT LIKE 'Stock Issued%' AND Comments <> 'Stock Variance'),(SELECT SUM(Quantity) FROM SdlIssuedStock WHERE ProductID=", SdlDB.SQLSetIdStr(productID), "),(SELECT SUM(ISNULL(BalanceAvailable,0) - ISNULL(UnitsRecorded,0)) FROM SdlStockTake WHERE ProductID=", SdlDB.SQLSetIdStr(productID), " AND IsTransCreated=", SdlDB.SQLBoolean(true), "),(SELECT SUM(Quantity) FROM SdlStockLoss WHERE ProductID=", SdlDB.SQLSetIdStr(productID), "),(SELECT SUM(Quantity) FROM SdTransactions WHERE ProductID=", SdlDB.SQLSetIdStr(productID), " AND Cancel_TransactionID IS NOT NULL AND StockUpdated=", SdlDB.SQLBoolean(true), " AND StockExcluded=", SdlDB.SQLBoolean(false), " AND DateEffective<=DateChanged),(SELECT SmallUnitProductID FROM SdlProducts WHERE ProductID=", SdlDB.SQLSetIdStr(productID), ") as SmallProductID" });
+                SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql));
+                sql = "SELECT GRV,Sales,Issued,StockTakeVariance,StockLoss,ReversedProcess,SmallProductID FROM StockVerify WHERE ProductID=" + productID;
+                foreach (DataRow sumsRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql)).Rows)
                 {
-                    decimal num4 = SdlDB.SQLGetDecimal(row3[0]);
-                    decimal sales = SdlDB.SQLGetDecimal(row3[1]);
-                    decimal issued = SdlDB.SQLGetDecimal(row3[2]);
-                    decimal variance = SdlDB.SQLGetDecimal(row3[3]);
-                    decimal loss = SdlDB.SQLGetDecimal(row3[4]);
-                    decimal process = SdlDB.SQLGetDecimal(row3[5]);
-                    int smallProductID = SdlDB.SQLGetId(row3[6]);
+                    decimal goodsReceived = SdlDB.SQLGetDecimal(sumsRow[0]);
+                    decimal sales = SdlDB.SQLGetDecimal(sumsRow[1]);
+                    decimal issued = SdlDB.SQLGetDecimal(sumsRow[2]);
+                    decimal variance = SdlDB.SQLGetDecimal(sumsRow[3]);
+                    decimal loss = SdlDB.SQLGetDecimal(sumsRow[4]);
+                    decimal process = SdlDB.SQLGetDecimal(sumsRow[5]);
+                    int smallProductID = SdlDB.SQLGetId(sumsRow[6]);
                     // A product with a smaller-unit product also has that product's movements
                     // converted and added to its own.
                     if (smallProductID > 0)
                     {
-                        str = "INSERT INTO StockVerify(ProductID, Sales,Issued,StockLoss,ReversedProcess) SELECT " + SdlDB.SQLGetId(smallProductID) + ",(SELECT SUM(Quantity) FROM SdTransactions WHERE ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + " AND Cancel_TransactionID IS NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + " AND IsPOSPrinted=" + SdlDB.SQLBoolean(true) + " AND Comments NOT LIKE 'Stock Issued%' AND Comments <> 'Stock Variance'),(SELECT SUM(Quantity) FROM SdlIssuedStock WHERE ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + "),(SELECT SUM(Quantity) FROM SdlStockLoss WHERE ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + "),(SELECT SUM(Quantity) FROM SdTransactions WHERE ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + " AND Cancel_TransactionID IS NOT NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + " AND StockExcluded=" + SdlDB.SQLBoolean(false) + " AND DateEffective<=DateChanged)";
-                        SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str));
-                        str = "SELECT Sales,Issued,StockLoss,ReversedProcess FROM StockVerify WHERE ProductID=" + smallProductID;
-                        foreach (DataRow row4 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str)).Rows)
+                        sql = "INSERT INTO StockVerify(ProductID, Sales,Issued,StockLoss,ReversedProcess) SELECT " + SdlDB.SQLGetId(smallProductID) + ",(SELECT SUM(Quantity) FROM SdTransactions WHERE ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + " AND Cancel_TransactionID IS NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + " AND IsPOSPrinted=" + SdlDB.SQLBoolean(true) + " AND Comments NOT LIKE 'Stock Issued%' AND Comments <> 'Stock Variance'),(SELECT SUM(Quantity) FROM SdlIssuedStock WHERE ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + "),(SELECT SUM(Quantity) FROM SdlStockLoss WHERE ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + "),(SELECT SUM(Quantity) FROM SdTransactions WHERE ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + " AND Cancel_TransactionID IS NOT NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + " AND StockExcluded=" + SdlDB.SQLBoolean(false) + " AND DateEffective<=DateChanged)";
+                        SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql));
+                        sql = "SELECT Sales,Issued,StockLoss,ReversedProcess FROM StockVerify WHERE ProductID=" + smallProductID;
+                        foreach (DataRow smallSumsRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql)).Rows)
                         {
-                            decimal num9 = SdlDB.SQLGetDecimal(row4[0]);
-                            decimal num10 = SdlDB.SQLGetDecimal(row4[1]);
-                            decimal num11 = SdlDB.SQLGetDecimal(row4[2]);
-                            decimal num12 = SdlDB.SQLGetDecimal(row4[3]);
-                            str = "SELECT RecipeID FROM SdlRecipeProductsQty WHERE ProductID=" + smallProductID;
-                            foreach (DataRow row5 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str)).Rows)
+                            decimal smallSales = SdlDB.SQLGetDecimal(smallSumsRow[0]);
+                            decimal smallIssued = SdlDB.SQLGetDecimal(smallSumsRow[1]);
+                            decimal smallLoss = SdlDB.SQLGetDecimal(smallSumsRow[2]);
+                            decimal smallProcess = SdlDB.SQLGetDecimal(smallSumsRow[3]);
+                            sql = "SELECT RecipeID FROM SdlRecipeProductsQty WHERE ProductID=" + smallProductID;
+                            foreach (DataRow recipeRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql)).Rows)
                             {
-                                int recipeID = SdlDB.SQLGetId(row5[0]);
-                                str = "SELECT SUM(T.Quantity),(SELECT R.Quantity FROM SdlRecipeProductsQty R WHERE R.ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + " AND R.RecipeID=" + SdlDB.SQLSetIdStr(recipeID) + "),(SELECT SUM(Quantity) FROM SdlStockLoss L WHERE L.ProductID=" + SdlDB.SQLSetIdStr(recipeID) + ") FROM SdTransactions T WHERE T.ProductID=" + SdlDB.SQLSetIdStr(recipeID) + " AND ((Cancel_TransactionID IS NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + ") OR (Cancel_TransactionID IS NOT NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + " AND StockExcluded=" + SdlDB.SQLBoolean(false) + " AND DateEffective<=DateChanged))";
-                                foreach (DataRow row6 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str)).Rows)
+                                int recipeID = SdlDB.SQLGetId(recipeRow[0]);
+                                sql = "SELECT SUM(T.Quantity),(SELECT R.Quantity FROM SdlRecipeProductsQty R WHERE R.ProductID=" + SdlDB.SQLSetIdStr(smallProductID) + " AND R.RecipeID=" + SdlDB.SQLSetIdStr(recipeID) + "),(SELECT SUM(Quantity) FROM SdlStockLoss L WHERE L.ProductID=" + SdlDB.SQLSetIdStr(recipeID) + ") FROM SdTransactions T WHERE T.ProductID=" + SdlDB.SQLSetIdStr(recipeID) + " AND ((Cancel_TransactionID IS NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + ") OR (Cancel_TransactionID IS NOT NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + " AND StockExcluded=" + SdlDB.SQLBoolean(false) + " AND DateEffective<=DateChanged))";
+                                foreach (DataRow recipeSumsRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql)).Rows)
                                 {
-                                    decimal num13 = SdlDB.SQLGetDecimal(row6[0]);
-                                    decimal num14 = SdlDB.SQLGetDecimal(row6[2]);
+                                    decimal recipeSales = SdlDB.SQLGetDecimal(recipeSumsRow[0]);
+                                    decimal recipeLoss = SdlDB.SQLGetDecimal(recipeSumsRow[2]);
                                     // A recipe counts only when it has positive sales or positive
                                     // losses on the recipe itself.
-                                    if ((num13 > 0M) || (num14 > 0M))
+                                    if ((recipeSales > 0M) || (recipeLoss > 0M))
                                     {
                                         decimal recipeProductQuantity = SdlDB.DBServer.GetRecipeProductQuantity(recipeID, smallProductID, DateTime.Now);
                                         // The recipe's loss is multiplied by the per-recipe
                                         // quantity before the quantity is converted into stock
                                         // units. Sales below use the converted quantity.
-                                        num14 = recipeProductQuantity * num14;
+                                        recipeLoss = recipeProductQuantity * recipeLoss;
                                         if (product.IsBulkProduct)
                                         {
                                             switch (product.MeasurementTypeID)
@@ -618,82 +618,82 @@ namespace WelroVex
                                         // Recipe sales become ingredient usage. With 10 recipes
                                         // sold at 25 ml each from a 750 ml product, usage is 10 ×
                                         // 25/750 ≈ 0.33 units.
-                                        sales += num13 * recipeProductQuantity;
-                                        loss += num14;
+                                        sales += recipeSales * recipeProductQuantity;
+                                        loss += recipeLoss;
                                     }
                                 }
                             }
-                            SdhProduct product2 = SdlCache.GetProduct(smallProductID);
+                            SdhProduct smallProduct = SdlCache.GetProduct(smallProductID);
                             // Small-unit movements are scaled by the ratio of the two pack sizes.
                             // With 25 ml shots from a 750 ml bottle, 30 shots add 1 bottle. If the
                             // small product has no size, they are ignored.
-                            if ((product2 != null) && (product2.SalesQuantity > 0M))
+                            if ((smallProduct != null) && (smallProduct.SalesQuantity > 0M))
                             {
                                 if (product.IsBulkProduct)
                                 {
                                     if (product.MeasurementTypeID == 1)
                                     {
-                                        num9 *= product2.SalesQuantity / 1000M;
-                                        num10 *= product2.SalesQuantity / 1000M;
-                                        num11 *= product2.SalesQuantity / 1000M;
-                                        num12 *= product2.SalesQuantity / 1000M;
+                                        smallSales *= smallProduct.SalesQuantity / 1000M;
+                                        smallIssued *= smallProduct.SalesQuantity / 1000M;
+                                        smallLoss *= smallProduct.SalesQuantity / 1000M;
+                                        smallProcess *= smallProduct.SalesQuantity / 1000M;
                                     }
                                     else if (product.MeasurementTypeID == 2)
                                     {
-                                        num9 *= product2.SalesQuantity / 1000000M;
-                                        num10 *= product2.SalesQuantity / 1000000M;
-                                        num11 *= product2.SalesQuantity / 1000000M;
-                                        num12 *= product2.SalesQuantity / 1000000M;
+                                        smallSales *= smallProduct.SalesQuantity / 1000000M;
+                                        smallIssued *= smallProduct.SalesQuantity / 1000000M;
+                                        smallLoss *= smallProduct.SalesQuantity / 1000000M;
+                                        smallProcess *= smallProduct.SalesQuantity / 1000000M;
                                     }
                                 }
                                 else if (product.SalesQuantity > 0M)
                                 {
-                                    num9 *= product2.SalesQuantity / product.SalesQuantity;
-                                    num10 *= product2.SalesQuantity / product.SalesQuantity;
-                                    num11 *= product2.SalesQuantity / product.SalesQuantity;
-                                    num12 *= product2.SalesQuantity / product.SalesQuantity;
+                                    smallSales *= smallProduct.SalesQuantity / product.SalesQuantity;
+                                    smallIssued *= smallProduct.SalesQuantity / product.SalesQuantity;
+                                    smallLoss *= smallProduct.SalesQuantity / product.SalesQuantity;
+                                    smallProcess *= smallProduct.SalesQuantity / product.SalesQuantity;
                                 }
-                                sales += num9;
-                                issued += num10;
-                                loss += num11;
-                                process += num12;
+                                sales += smallSales;
+                                issued += smallIssued;
+                                loss += smallLoss;
+                                process += smallProcess;
                             }
                         }
                     }
                     // Recipes that use this product directly are added in the same way as for the
                     // small-unit product.
-                    str = "SELECT RecipeID FROM SdlRecipeProductsQty WHERE ProductID=" + productID;
-                    foreach (DataRow row7 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str)).Rows)
+                    sql = "SELECT RecipeID FROM SdlRecipeProductsQty WHERE ProductID=" + productID;
+                    foreach (DataRow recipeRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql)).Rows)
                     {
-                        int num16 = SdlDB.SQLGetId(row7[0]);
-                        str = "SELECT SUM(T.Quantity),(SELECT R.Quantity FROM SdlRecipeProductsQty R WHERE R.ProductID=" + SdlDB.SQLSetIdStr(productID) + " AND R.RecipeID=" + SdlDB.SQLSetIdStr(num16) + "),(SELECT SUM(Quantity) FROM SdlStockLoss L WHERE L.ProductID=" + SdlDB.SQLSetIdStr(num16) + ") FROM SdTransactions T WHERE T.ProductID=" + SdlDB.SQLSetIdStr(num16) + " AND ((Cancel_TransactionID IS NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + ") OR (Cancel_TransactionID IS NOT NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + " AND StockExcluded=" + SdlDB.SQLBoolean(false) + " AND DateEffective<=DateChanged))";
-                        foreach (DataRow row8 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str)).Rows)
+                        int recipeID = SdlDB.SQLGetId(recipeRow[0]);
+                        sql = "SELECT SUM(T.Quantity),(SELECT R.Quantity FROM SdlRecipeProductsQty R WHERE R.ProductID=" + SdlDB.SQLSetIdStr(productID) + " AND R.RecipeID=" + SdlDB.SQLSetIdStr(recipeID) + "),(SELECT SUM(Quantity) FROM SdlStockLoss L WHERE L.ProductID=" + SdlDB.SQLSetIdStr(recipeID) + ") FROM SdTransactions T WHERE T.ProductID=" + SdlDB.SQLSetIdStr(recipeID) + " AND ((Cancel_TransactionID IS NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + ") OR (Cancel_TransactionID IS NOT NULL AND StockUpdated=" + SdlDB.SQLBoolean(true) + " AND StockExcluded=" + SdlDB.SQLBoolean(false) + " AND DateEffective<=DateChanged))";
+                        foreach (DataRow recipeSumsRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql)).Rows)
                         {
-                            decimal num17 = SdlDB.SQLGetDecimal(row8[0]);
-                            decimal num18 = SdlDB.SQLGetDecimal(row8[2]);
-                            if ((num17 > 0M) || (num18 > 0M))
+                            decimal recipeSales = SdlDB.SQLGetDecimal(recipeSumsRow[0]);
+                            decimal recipeLoss = SdlDB.SQLGetDecimal(recipeSumsRow[2]);
+                            if ((recipeSales > 0M) || (recipeLoss > 0M))
                             {
-                                decimal num19 = SdlDB.DBServer.GetRecipeProductQuantity(num16, productID, DateTime.Now);
-                                num18 = num19 * num18;
+                                decimal recipeProductQuantity = SdlDB.DBServer.GetRecipeProductQuantity(recipeID, productID, DateTime.Now);
+                                recipeLoss = recipeProductQuantity * recipeLoss;
                                 if (product.IsBulkProduct)
                                 {
                                     switch (product.MeasurementTypeID)
                                     {
                                         case 1:
-                                            num19 /= 1000M;
+                                            recipeProductQuantity /= 1000M;
                                             break;
 
                                         case 2:
-                                            num19 /= 1000000M;
+                                            recipeProductQuantity /= 1000000M;
                                             break;
                                     }
                                 }
                                 else if (product.SalesQuantity > 0M)
                                 {
-                                    num19 /= product.SalesQuantity;
+                                    recipeProductQuantity /= product.SalesQuantity;
                                 }
-                                sales += num17 * num19;
-                                loss += num18;
+                                sales += recipeSales * recipeProductQuantity;
+                                loss += recipeLoss;
                             }
                         }
                     }
@@ -709,12 +709,12 @@ namespace WelroVex
                     }
                     // Only mismatches are listed. With 10 received, 6 sold and 1 lost, the
                     // expected balance is 3. A balance of 5 is listed.
-                    if ((num4 - ((((sales + variance) + loss) + process) + issued)) != balance)
+                    if ((goodsReceived - ((((sales + variance) + loss) + process) + issued)) != balance)
                     {
                         StockVerifyDetails item = new StockVerifyDetails
                         {
                             ProductID = productID,
-                            GoodsReceived = num4,
+                            GoodsReceived = goodsReceived,
                             Sales = sales,
                             StockTakeVariance = variance,
                             StockLoss = loss,
@@ -727,8 +727,8 @@ namespace WelroVex
                 }
             }
             // The scratch table is dropped so that the next run starts empty.
-            str = "DROP TABLE StockVerify";
-            SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str));
+            sql = "DROP TABLE StockVerify";
+            SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sql));
             diag.kill();
         }
 
@@ -744,8 +744,8 @@ namespace WelroVex
             {
                 string description = "Stock Transaction Fix";
                 SdhInvoice invoice = SdlDB.DBServer.LoadInvoice();
-                string str2 = "SELECT T.TransactionID,(SELECT TOP 1 InvoiceID FROM SxInvoiceTransaction S WHERE S.TransactionID=T.TransactionID AND S.IsCancelled=" + SdlDB.SQLBoolean(false) + ") AS InvoiceID FROM SdTransactions T WHERE ((Comments LIKE 'Stock Issued - %' AND ProductID IS NOT NULL) OR (ExpenseTypeID=" + 0x19 + ")) AND Cancel_TransactionID IS NULL";
-                foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str2)).Rows)
+                string stockIssueSql = "SELECT T.TransactionID,(SELECT TOP 1 InvoiceID FROM SxInvoiceTransaction S WHERE S.TransactionID=T.TransactionID AND S.IsCancelled=" + SdlDB.SQLBoolean(false) + ") AS InvoiceID FROM SdTransactions T WHERE ((Comments LIKE 'Stock Issued - %' AND ProductID IS NOT NULL) OR (ExpenseTypeID=" + 0x19 + ")) AND Cancel_TransactionID IS NULL";
+                foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(stockIssueSql)).Rows)
                 {
                     int transactionID = SdlDB.SQLGetId(row[0]);
                     int invoiceID = SdlDB.SQLGetId(row[1]);
@@ -764,22 +764,22 @@ namespace WelroVex
             }
             // Only the active venue account's uncosted, uncancelled plain "Stock Variance" entries
             // are listed, summed per stock product.
-            string str3 = "SELECT Stock_ProductID,SUM(Quantity),SUM(Amount) FROM SdTransactions WHERE Comments='Stock Variance' AND AccountID=" + SdlDB.SQLGetId(SdlCache.ActiveVenueAccountID) + " AND (CostPrice IS NULL OR CostPrice=0) AND Cancel_TransactionID IS NULL GROUP BY Stock_ProductID";
-            DataTable dataSetTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str3));
+            string varianceSql = "SELECT Stock_ProductID,SUM(Quantity),SUM(Amount) FROM SdTransactions WHERE Comments='Stock Variance' AND AccountID=" + SdlDB.SQLGetId(SdlCache.ActiveVenueAccountID) + " AND (CostPrice IS NULL OR CostPrice=0) AND Cancel_TransactionID IS NULL GROUP BY Stock_ProductID";
+            DataTable dataSetTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(varianceSql));
             this.FixListView.BeginUpdate();
             this.FixListView.Items.Clear();
-            foreach (DataRow row2 in dataSetTable.Rows)
+            foreach (DataRow varianceRow in dataSetTable.Rows)
             {
-                SdhProduct product = SdlCache.GetProduct(SdlDB.SQLGetId(row2[0]));
+                SdhProduct product = SdlCache.GetProduct(SdlDB.SQLGetId(varianceRow[0]));
                 if (product != null)
                 {
                     ListViewItem item = new ListViewItem(product.Name);
                     decimal quantity = 0M;
-                    foreach (DataRow row3 in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("SELECT TOP 1 Unit FROM SdMonthRates WHERE ProductID=" + product.ProductID + " AND MonthVal=" + DateTime.Now.Month + " AND YearVal=" + DateTime.Now.Year + " AND RateNameID=" + SdlCache.ActiveVenueDefaultRateNameID + " AND IsActive=" + SdlDB.SQLBoolean(true))).Rows)
+                    foreach (DataRow rateRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1("SELECT TOP 1 Unit FROM SdMonthRates WHERE ProductID=" + product.ProductID + " AND MonthVal=" + DateTime.Now.Month + " AND YearVal=" + DateTime.Now.Year + " AND RateNameID=" + SdlCache.ActiveVenueDefaultRateNameID + " AND IsActive=" + SdlDB.SQLBoolean(true))).Rows)
                     {
                         // Unit holds one comma-separated value per day of the month. Index Day - 1
                         // picks today, so on the 5th the fifth value is used.
-                        quantity = Convert.ToDecimal(SdlDB.SQLGetString(row3[0]).Split(new char[] { Convert.ToChar(",") })[DateTime.Now.Day - 1]);
+                        quantity = Convert.ToDecimal(SdlDB.SQLGetString(rateRow[0]).Split(new char[] { Convert.ToChar(",") })[DateTime.Now.Day - 1]);
                     }
                     item.SubItems.Add(quantity.ToString("0.00"));
                     item.SubItems.Add("0.00");
@@ -787,8 +787,8 @@ namespace WelroVex
                     item.SubItems.Add("");
                     // Quantity and amount go into zero-width columns. They are hidden from the
                     // user and read back by UpdateCostButton_Click.
-                    item.SubItems.Add(SdlDB.SQLGetId(row2[1]).ToString());
-                    item.SubItems.Add(SdlDB.SQLGetId(row2[2]).ToString());
+                    item.SubItems.Add(SdlDB.SQLGetId(varianceRow[1]).ToString());
+                    item.SubItems.Add(SdlDB.SQLGetId(varianceRow[2]).ToString());
                     item.Tag = product.ProductID;
                     this.FixListView.Items.Add(item);
                 }
@@ -809,13 +809,13 @@ namespace WelroVex
             foreach (StockVerifyDetails details in this.mOutdatedProductsDetails)
             {
                 ListViewItem item = new ListViewItem(SdlCache.GetProductName(details.ProductID));
-                string str = "Units";
+                string unitName = "Units";
                 SdhProduct product = SdlCache.GetProduct(details.ProductID);
                 if (product.IsBulkProduct)
                 {
                     // Bulk items are labelled by their stock unit. Packed items take the name of
                     // the volume or weight matching their pack size, and fall back to "Units".
-                    str = (product.MeasurementTypeID == 1) ? "Litre" : ((product.MeasurementTypeID == 2) ? "KG" : "Units");
+                    unitName = (product.MeasurementTypeID == 1) ? "Litre" : ((product.MeasurementTypeID == 2) ? "KG" : "Units");
                 }
                 else if (product.MeasurementTypeID == 1)
                 {
@@ -823,7 +823,7 @@ namespace WelroVex
                     {
                         if (product.SalesQuantity == volume.AmountInML)
                         {
-                            str = volume.Name;
+                            unitName = volume.Name;
                             break;
                         }
                     }
@@ -834,18 +834,18 @@ namespace WelroVex
                     {
                         if (product.SalesQuantity == weight.AmountInMG)
                         {
-                            str = weight.Name;
+                            unitName = weight.Name;
                             break;
                         }
                     }
                 }
-                item.SubItems.Add(str);
-                decimal num = 0M;
+                item.SubItems.Add(unitName);
+                decimal sellingPrice = 0M;
                 foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(string.Concat(new object[] { "SELECT TOP 1 Unit FROM SdMonthRates WHERE ProductID=", SdlDB.SQLSetIdStr(product.ProductID), " AND MonthVal=", SdlDB.SQLSetIdStr(DateTime.Now.Month), " AND YearVal=", SdlDB.SQLSetIdStr(DateTime.Now.Year), " AND RateNameID=", SdlDB.SQLSetIdStr(SdlCache.ActiveVenueDefaultRateNameID), " AND IsActive=", SdlDB.SQLBoolean(true) }))).Rows)
                 {
-                    num = Convert.ToDecimal(SdlDB.SQLGetString(row[0]).Split(new char[] { Convert.ToChar(",") })[DateTime.Now.Day - 1]);
+                    sellingPrice = Convert.ToDecimal(SdlDB.SQLGetString(row[0]).Split(new char[] { Convert.ToChar(",") })[DateTime.Now.Day - 1]);
                 }
-                item.SubItems.Add(num.ToString("0.00"));
+                item.SubItems.Add(sellingPrice.ToString("0.00"));
                 decimal costPrice = SdlDB.DBServer.GetProductLastPrice(details.ProductID);
                 item.SubItems.Add(costPrice.ToString("0.00"));
                 // The new cost is filled in only when a last cost exists. Otherwise the row needs
@@ -859,9 +859,9 @@ namespace WelroVex
                 item.SubItems.Add(details.Sales.ToString());
                 item.SubItems.Add(details.Issued.ToString());
                 item.SubItems.Add(details.ReversedProcess.ToString());
-                decimal num2 = details.GoodsReceived - ((((details.ReversedProcess + details.Sales) + details.StockLoss) + details.StockTakeVariance) + details.Issued);
-                decimal num3 = details.StockOnHand - num2;
-                item.SubItems.Add(num3.ToString("0.####"));
+                decimal expectedBalance = details.GoodsReceived - ((((details.ReversedProcess + details.Sales) + details.StockLoss) + details.StockTakeVariance) + details.Issued);
+                decimal difference = details.StockOnHand - expectedBalance;
+                item.SubItems.Add(difference.ToString("0.####"));
                 item.Tag = details.ProductID;
                 this.ProductsListView.Items.Add(item);
             }
@@ -897,20 +897,20 @@ namespace WelroVex
                 {
                     return;
                 }
-                int num = 0;
-                int num3 = 0;
-                // num3 ends as the left edge of the clicked column. With widths 130, 80 and 70,
+                int columnRight = 0;
+                int columnLeft = 0;
+                // columnLeft ends as the left edge of the clicked column. With widths 130, 80 and 70,
                 // column 2 starts at 210. The +10 and +12 offsets place the box inside the list.
                 for (int i = 0; i <= index; i++)
                 {
-                    num3 = num;
-                    num += view.Columns[i].Width;
+                    columnLeft = columnRight;
+                    columnRight += view.Columns[i].Width;
                 }
                 this.subItemSelected = index;
                 this.subItemText = this.mLI.SubItems[this.subItemSelected].Text;
                 this.CostPriceTextBox.TextAlign = HorizontalAlignment.Right;
                 this.CostPriceTextBox.Size = new Size(view.Columns[index].Width, this.mLI.Bounds.Bottom - this.mLI.Bounds.Top);
-                this.CostPriceTextBox.Location = new Point(num3 + 10, this.mLI.Bounds.Y + 12);
+                this.CostPriceTextBox.Location = new Point(columnLeft + 10, this.mLI.Bounds.Y + 12);
                 this.CostPriceTextBox.Show();
                 // The text is set after Show and before SelectAll, so the current value is
                 // selected and typing replaces it.
@@ -947,33 +947,33 @@ namespace WelroVex
                     return;
                 }
             }
-            bool flag = false;
+            bool anyUpdated = false;
             Cursor.Current = Cursors.WaitCursor;
             List<DetailsStruct> items = new List<DetailsStruct>();
-            double num2 = 0.0;
-            int num3 = 1;
+            double subTotal = 0.0;
+            int orderSequence = 1;
             string orderNumber = "SEMPER VERIFY STOCK";
-            foreach (ListViewItem item2 in this.FixListView.Items)
+            foreach (ListViewItem fixItem in this.FixListView.Items)
             {
-                if (!string.IsNullOrEmpty(item2.SubItems[this.hdrNewCostPriceFix.Index].Text))
+                if (!string.IsNullOrEmpty(fixItem.SubItems[this.hdrNewCostPriceFix.Index].Text))
                 {
-                    decimal num4 = Convert.ToDecimal(item2.SubItems[this.hdrNewCostPriceFix.Index].Text);
-                    decimal num5 = Convert.ToDecimal(item2.SubItems[this.hdrQuantity.Index].Text);
-                    decimal num6 = Convert.ToDecimal(item2.SubItems[this.hdrAmount.Index].Text);
-                    decimal num7 = 0M;
-                    int num8 = 0;
-                    int num9 = (int)item2.Tag;
-                    SdhProduct product = SdlCache.GetProduct(num9);
-                    flag = true;
-                    string str = "UPDATE SdTransactions SET CostPrice=" + num4.ToString() + " WHERE Stock_ProductID=" + SdlDB.SQLSetIdStr(num9) + " AND Comments='Stock Variance' AND AccountID=" + SdlDB.SQLGetId(SdlCache.ActiveVenueAccountID) + " AND (CostPrice IS NULL OR CostPrice=0) AND Cancel_TransactionID IS NULL";
-                    SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str));
+                    decimal costPrice = Convert.ToDecimal(fixItem.SubItems[this.hdrNewCostPriceFix.Index].Text);
+                    decimal quantity = Convert.ToDecimal(fixItem.SubItems[this.hdrQuantity.Index].Text);
+                    decimal amount = Convert.ToDecimal(fixItem.SubItems[this.hdrAmount.Index].Text);
+                    decimal totalUnits = 0M;
+                    int measurementID = 0;
+                    int productID = (int)fixItem.Tag;
+                    SdhProduct product = SdlCache.GetProduct(productID);
+                    anyUpdated = true;
+                    string updateSql = "UPDATE SdTransactions SET CostPrice=" + costPrice.ToString() + " WHERE Stock_ProductID=" + SdlDB.SQLSetIdStr(productID) + " AND Comments='Stock Variance' AND AccountID=" + SdlDB.SQLGetId(SdlCache.ActiveVenueAccountID) + " AND (CostPrice IS NULL OR CostPrice=0) AND Cancel_TransactionID IS NULL";
+                    SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(updateSql));
                     // A zero amount also takes the receipt branch.
-                    if (num6 >= 0M)
+                    if (amount >= 0M)
                     {
-                        string str2 = "SELECT TOP 1 OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber LIKE '" + orderNumber + "%' ORDER BY DateTimeReceived DESC";
-                        foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(str2)).Rows)
+                        string lastOrderSql = "SELECT TOP 1 OrderNumber FROM SdlGoodsReceivedHeader WHERE OrderNumber LIKE '" + orderNumber + "%' ORDER BY DateTimeReceived DESC";
+                        foreach (DataRow row in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(lastOrderSql)).Rows)
                         {
-                            num3 = Convert.ToInt32(SdlDB.SQLGetString(row[0]).Replace("SEMPER VERIFY STOCK", "")) + 1;
+                            orderSequence = Convert.ToInt32(SdlDB.SQLGetString(row[0]).Replace("SEMPER VERIFY STOCK", "")) + 1;
                         }
                         switch (product.MeasurementTypeID)
                         {
@@ -984,20 +984,20 @@ namespace WelroVex
                                     {
                                         if (product.SalesQuantity == volume.AmountInML)
                                         {
-                                            num8 = volume.VolumeID;
+                                            measurementID = volume.VolumeID;
                                             // TotalUnits is the quantity in the smallest unit, as
                                             // in CorrectButton_Click: quantity × pack size for
                                             // packs, × 1000 or × 1,000,000 for bulk. For
                                             // unmeasured items (type 0), it is the plain quantity.
-                                            num7 = volume.AmountInML * num5;
+                                            totalUnits = volume.AmountInML * quantity;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    num8 = 0;
-                                    num7 = 1000M * num5;
+                                    measurementID = 0;
+                                    totalUnits = 1000M * quantity;
                                 }
                                 break;
 
@@ -1008,40 +1008,40 @@ namespace WelroVex
                                     {
                                         if (product.SalesQuantity == weight.AmountInMG)
                                         {
-                                            num8 = weight.WeightID;
-                                            num7 = weight.AmountInMG * num5;
+                                            measurementID = weight.WeightID;
+                                            totalUnits = weight.AmountInMG * quantity;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    num8 = 0;
-                                    num7 = 1000000M * num5;
+                                    measurementID = 0;
+                                    totalUnits = 1000000M * quantity;
                                 }
                                 break;
 
                             case 0:
-                                num7 = num5;
+                                totalUnits = quantity;
                                 break;
                         }
-                        DetailsStruct struct3 = new DetailsStruct
+                        DetailsStruct details = new DetailsStruct
                         {
-                            OrderNumber = orderNumber + num3.ToString(),
-                            ProductID = num9,
+                            OrderNumber = orderNumber + orderSequence.ToString(),
+                            ProductID = productID,
                             TaxPercentage = SdlCache.GetTaxInfo(SdlCache.GetDefaultTaxID()).mPercentage,
-                            TotalUnits = (int)num7,
+                            TotalUnits = (int)totalUnits,
                             TotalGoodsOnHand = 0M,
-                            UnitPrice = num4,
-                            MeasurementID = num8,
-                            UnitsReceived = num5
+                            UnitPrice = costPrice,
+                            MeasurementID = measurementID,
+                            UnitsReceived = quantity
                         };
-                        num2 += Convert.ToDouble((decimal)(num4 * num5));
-                        items.Add(struct3);
+                        subTotal += Convert.ToDouble((decimal)(costPrice * quantity));
+                        items.Add(details);
                     }
                     else
                     {
-                        SdlDB.DBServer.SaveStockLoss(-1, num9, -1, -1, -1, num5, "Stock Verify");
+                        SdlDB.DBServer.SaveStockLoss(-1, productID, -1, -1, -1, quantity, "Stock Verify");
                     }
                 }
             }
@@ -1051,7 +1051,7 @@ namespace WelroVex
                 header.DeliveryTaxAmount = header.DeliveryCost = 0M;
                 header.InvoiceInclTax = false;
                 header.DeliveryIncludeTax = header.DiscountInclTax = true;
-                header.OrderNumber = orderNumber + num3.ToString();
+                header.OrderNumber = orderNumber + orderSequence.ToString();
                 header.StorageAreaID = (from S in SdlCache.StorageAreas
                                         where S.IsActive
                                         select S).FirstOrDefault<StorageArea>().AreaID;
@@ -1061,8 +1061,8 @@ namespace WelroVex
                 header.TaxPercentage = SdlCache.GetTaxInfo(SdlCache.GetDefaultTaxID()).mPercentage;
                 header.UserID = SdlCache.ActiveUserID;
                 SdlDB.DBServer.SaveGoodsReceivedHeader(ref header, "");
-                double num11 = num2 * (header.TaxPercentage / 100.0);
-                SdlDB.DBServer.UpdateOrderTotals(orderNumber + num3.ToString(), num2 + num11, num11);
+                double taxAmount = subTotal * (header.TaxPercentage / 100.0);
+                SdlDB.DBServer.UpdateOrderTotals(orderNumber + orderSequence.ToString(), subTotal + taxAmount, taxAmount);
                 SdlDB.DBServer.SaveGoodsReceivedDetails(items);
             }
             Cursor.Current = Cursors.Default;
@@ -1072,7 +1072,7 @@ namespace WelroVex
                 MessageBox.Show(this, "Transactions updated successfully !", "Verify Stock", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             // The list reloads only if a row was processed. loadFix also re-runs its cancel pass.
-            if (flag)
+            if (anyUpdated)
             {
                 Cursor.Current = Cursors.WaitCursor;
                 this.loadFix();

@@ -287,33 +287,33 @@ namespace WelroVex
                     // RoomName is matched against the reservation ID. The account filter is added
                     // only when at least one account ID is positive, and it ORs together
                     // OtherAccID, AgentID and AgentID2.
-                    string text = " WHERE Closed=" + SdlDB.SQLBoolean(false) + " AND RoomName=" + pRes.ReservationID.ToString() + " AND AccountID IS NOT NULL ";
-                    string text2 = string.Empty;
+                    string tabsFilter = " WHERE Closed=" + SdlDB.SQLBoolean(false) + " AND RoomName=" + pRes.ReservationID.ToString() + " AND AccountID IS NOT NULL ";
+                    string accountFilter = string.Empty;
                     if (pRes.OtherAccID > 0)
                     {
-                        text2 = " AccountID=" + pRes.OtherAccID.ToString();
+                        accountFilter = " AccountID=" + pRes.OtherAccID.ToString();
                     }
                     if (pRes.AgentID > 0)
                     {
                         if (pRes.OtherAccID > 0)
                         {
-                            text2 += " OR ";
+                            accountFilter += " OR ";
                         }
-                        text2 = text2 + " AccountID=" + pRes.AgentID.ToString();
+                        accountFilter = accountFilter + " AccountID=" + pRes.AgentID.ToString();
                     }
                     if (pRes.AgentID2 > 0)
                     {
                         if (pRes.OtherAccID > 0 || pRes.AgentID > 0)
                         {
-                            text2 += " OR ";
+                            accountFilter += " OR ";
                         }
-                        text2 = text2 + " AccountID=" + pRes.AgentID2.ToString();
+                        accountFilter = accountFilter + " AccountID=" + pRes.AgentID2.ToString();
                     }
-                    if (!string.IsNullOrEmpty(text2))
+                    if (!string.IsNullOrEmpty(accountFilter))
                     {
-                        text = text + " AND (" + text2 + ")";
+                        tabsFilter = tabsFilter + " AND (" + accountFilter + ")";
                     }
-                    if (SdlDB.DBServer.CountRows("SdPosTabs", text) > 0)
+                    if (SdlDB.DBServer.CountRows("SdPosTabs", tabsFilter) > 0)
                     {
                         result = true;
                     }
@@ -327,8 +327,8 @@ namespace WelroVex
                             {
                                 if (current.HaveAccount && current.ContactID > 0)
                                 {
-                                    text = " WHERE Closed=" + SdlDB.SQLBoolean(false) + " AND ContactID=" + current.ContactID.ToString() + " AND RoomName=" + pRes.ReservationID.ToString();
-                                    if (SdlDB.DBServer.CountRows("SdPosTabs", text) > 0)
+                                    tabsFilter = " WHERE Closed=" + SdlDB.SQLBoolean(false) + " AND ContactID=" + current.ContactID.ToString() + " AND RoomName=" + pRes.ReservationID.ToString();
+                                    if (SdlDB.DBServer.CountRows("SdPosTabs", tabsFilter) > 0)
                                     {
                                         result = true;
                                         return result;
@@ -357,38 +357,38 @@ namespace WelroVex
         public static bool ChangeReservationStatus(ref SdhReservation pRes, int pChangeToStatus)
         {
             string pErrorMessage = "";
-            bool flag = false;
+            bool changeGroup = false;
             if (pRes.GroupReservationFolio > 0)
             {
-                bool flag2;
+                bool offerGroupPrompt;
                 // The group prompt is offered when the booking is already at status 1 or above, or
                 // is the charge master; below status 1 it is only offered if the venue does not
-                // force a deposit payment. Otherwise flag stays false and only this booking is
+                // force a deposit payment. Otherwise changeGroup stays false and only this booking is
                 // changed.
                 if (pRes.ReservationStatusID >= 1 || pRes.ChargeMaster)
                 {
-                    flag2 = true;
+                    offerGroupPrompt = true;
                 }
                 else
                 {
                     if (SdlDB.DBServer.GetActiveVenue().ForceDepositPayment)
                     {
-                        flag2 = false;
+                        offerGroupPrompt = false;
                     }
                     else
                     {
-                        flag2 = true;
+                        offerGroupPrompt = true;
                     }
                 }
-                if (flag2)
+                if (offerGroupPrompt)
                 {
-                    // The answer is kept both in flag, which steers the group checks and the
+                    // The answer is kept both in changeGroup, which steers the group checks and the
                     // server call below, and in the static mDoGroup, which keeps the last answer
                     // across calls and instances.
-                    mDoGroup = (flag = (MessageBox.Show(SdlResources.getValue("strGroupStatus"), SdlResources.getValue("strStatChange"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes));
+                    mDoGroup = (changeGroup = (MessageBox.Show(SdlResources.getValue("strGroupStatus"), SdlResources.getValue("strStatChange"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes));
                 }
             }
-            if (pChangeToStatus == 2 && flag)
+            if (pChangeToStatus == 2 && changeGroup)
             {
                 try
                 {
@@ -398,14 +398,14 @@ namespace WelroVex
                     // choice, so the message box comparison is always true once it is shown.
                     foreach (System.Data.DataRow dataRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sqlStatement)).Rows)
                     {
-                        int num = SdlDB.SQLGetId(dataRow[0]);
-                        int num2 = SdlDB.SQLGetId(dataRow[1]);
-                        int num3 = SdlDB.SQLGetId(dataRow[2]);
-                        int num4 = SdlDB.SQLGetId(dataRow[3]);
-                        int num5 = SdlDB.SQLGetId(dataRow[4]);
+                        int reservationID = SdlDB.SQLGetId(dataRow[0]);
+                        int adults = SdlDB.SQLGetId(dataRow[1]);
+                        int child1 = SdlDB.SQLGetId(dataRow[2]);
+                        int child2 = SdlDB.SQLGetId(dataRow[3]);
+                        int child3 = SdlDB.SQLGetId(dataRow[4]);
                         // SQLGetId is applied to the count columns as well as the ID, so a null
                         // count reads the same as 0 here.
-                        if (num2 == 0 && num3 == 0 && num4 == 0 && num5 == 0 && MessageBox.Show(string.Format(SdlResources.getValue("strNoOfAdults"), ""), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Hand) == DialogResult.OK)
+                        if (adults == 0 && child1 == 0 && child2 == 0 && child3 == 0 && MessageBox.Show(string.Format(SdlResources.getValue("strNoOfAdults"), ""), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Hand) == DialogResult.OK)
                         {
                             return false;
                         }
@@ -441,24 +441,24 @@ namespace WelroVex
             }
             if (pChangeToStatus == 3)
             {
-                bool flag3 = false;
+                bool departureInFuture = false;
                 // For Activities venues, other than conferences, the last day counts as already
                 // past. A departure two days out warns; a departure tomorrow does not.
                 if (SdlCache.ActiveVenueVenueType == "Activities" && !pRes.IsConference)
                 {
                     if (pRes.DateDeparture.AddDays(-1.0) > DateTime.Today)
                     {
-                        flag3 = true;
+                        departureInFuture = true;
                     }
                 }
                 else
                 {
                     if (pRes.DateDeparture > DateTime.Today)
                     {
-                        flag3 = true;
+                        departureInFuture = true;
                     }
                 }
-                if (flag3 && MessageBox.Show(SdlResources.getValue("strDepDateFut"), SdlResources.getValue("strCheckDates"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.No)
+                if (departureInFuture && MessageBox.Show(SdlResources.getValue("strDepDateFut"), SdlResources.getValue("strCheckDates"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.No)
                 {
                     return false;
                 }
@@ -473,7 +473,7 @@ namespace WelroVex
             StatusChangeAllowed statusChangeAllowed = StatusChangeAllowed.IsAllowed;
             if (pChangeToStatus == 3)
             {
-                if (flag)
+                if (changeGroup)
                 {
                     statusChangeAllowed = SdlCache.AllowCheckOut(pRes.GroupReservationFolio, true, pRes.IsConference);
                 }
@@ -487,23 +487,23 @@ namespace WelroVex
             // pErrorMessage is never shown on this path.
             if (statusChangeAllowed == StatusChangeAllowed.IsAllowed_Skip_To_ChangeStatus)
             {
-                if (flag)
+                if (changeGroup)
                 {
-                    SdlDB.DBServer.ChangeReservationStatus(ref pRes, ref pErrorMessage, pChangeToStatus, true, SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_BYPASS_CO_ERROR_CHECK), flag, statusChangeAllowed, SdlCache.ActiveUserID);
+                    SdlDB.DBServer.ChangeReservationStatus(ref pRes, ref pErrorMessage, pChangeToStatus, true, SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_BYPASS_CO_ERROR_CHECK), changeGroup, statusChangeAllowed, SdlCache.ActiveUserID);
                 }
                 pRes.ReservationStatusID = 4;
                 SdlDB.DBServer.SaveReservation(ref pRes, SdlCache.ActiveUserID);
                 return true;
             }
-            bool flag4 = SdlDB.DBServer.ChangeReservationStatus(ref pRes, ref pErrorMessage, pChangeToStatus, true, SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_BYPASS_CO_ERROR_CHECK), flag, statusChangeAllowed, SdlCache.ActiveUserID);
-            if (!flag4 && pErrorMessage != "")
+            bool statusChanged = SdlDB.DBServer.ChangeReservationStatus(ref pRes, ref pErrorMessage, pChangeToStatus, true, SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_BYPASS_CO_ERROR_CHECK), changeGroup, statusChangeAllowed, SdlCache.ActiveUserID);
+            if (!statusChanged && pErrorMessage != "")
             {
-                string[] array = pErrorMessage.Split(new char[]
+                string[] tokens = pErrorMessage.Split(new char[]
 				{
 					','
 				});
                 pErrorMessage = "";
-                string[] array2 = array;
+                string[] array2 = tokens;
                 for (int i = 0; i < array2.Length; i++)
                 {
                     string token = array2[i];
@@ -511,7 +511,7 @@ namespace WelroVex
                     // followed by the authority token is a ". " placed before the authority text,
                     // so those two messages read as separate sentences; any other token order is
                     // joined with no separator.
-                    if (token == "strReqCorrectAuthority" && array[0] == "strErrNoCheckOutBalOuts" && array[1] == "strReqCorrectAuthority")
+                    if (token == "strReqCorrectAuthority" && tokens[0] == "strErrNoCheckOutBalOuts" && tokens[1] == "strReqCorrectAuthority")
                     {
                         pErrorMessage += ". ";
                     }
@@ -519,7 +519,7 @@ namespace WelroVex
                 }
                 MessageBox.Show(pErrorMessage, "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
-            return flag4;
+            return statusChanged;
         }
 
         /// <summary>

@@ -230,12 +230,12 @@ namespace ObvoTec
                             this.mRes = SdlDB.DBServer.LoadReservation();
                             this.mPosTerminals = new SdlPosTerminals();
                             this.mPosTerminals.LoadAll();
-                            string str = "https://integration.ikentoo.com/integration/1/";
+                            string baseUrl = "https://integration.ikentoo.com/integration/1/";
                             // The window runs from yesterday to today, so each bill is seen on
                             // more than one run. The receipt checks are what stop it from being
                             // posted twice.
-                            DateTime today = DateTime.Today.AddDays(-1.0);
-                            DateTime today2 = DateTime.Today;
+                            DateTime startDate = DateTime.Today.AddDays(-1.0);
+                            DateTime endDate = DateTime.Today;
                             string data = "";
                             foreach (TabletPOS.Venue venue in this.mVenues)
                             {
@@ -252,13 +252,13 @@ namespace ObvoTec
                                         requestStruct.Password = venue.TabletPOSAuth;
                                         requestStruct.URL = string.Concat(new string[]
                                         {
-                                            str,
+                                            baseUrl,
                                             "payments?businessLocationId=",
                                             restaurant.TabletPOSCode,
                                             "&startDate=",
-                                            today.ToString("yyyy-MM-dd"),
+                                            startDate.ToString("yyyy-MM-dd"),
                                             "&endDate=",
-                                            today2.ToString("yyyy-MM-dd")
+                                            endDate.ToString("yyyy-MM-dd")
                                         });
                                         requestStruct.AuthorizeHeader = true;
                                         requestStruct.Method = "GET";
@@ -270,12 +270,12 @@ namespace ObvoTec
                                         // restaurant and moves on to the next one.
                                         if (!string.IsNullOrEmpty(data))
                                         {
-                                            List<JObject> list = (from o in JArray.Parse(data)
+                                            List<JObject> roomChargePayments = (from o in JArray.Parse(data)
                                                                   where o["paymentMethodCode"] != null && o["paymentMethodCode"].ToString().ToLower().Contains("chargeroom")
                                                                   select (JObject)o).ToList<JObject>();
-                                            if (list != null)
+                                            if (roomChargePayments != null)
                                             {
-                                                foreach (JObject current in list)
+                                                foreach (JObject payment in roomChargePayments)
                                                 {
                                                     // This is reset to the venue account for every bill.
                                                     // It drops to -1 only when a guest stay is found and
@@ -283,26 +283,26 @@ namespace ObvoTec
                                                     // afterwards means the bill goes to the venue
                                                     // account.
                                                     this.mVenueAccountID = this.mActiveVenue.AccountID;
-                                                    string value = current["accountId"].ToString().Trim();
-                                                    string value2 = current["receiptNumber"].ToString().Trim();
+                                                    string accountId = payment["accountId"].ToString().Trim();
+                                                    string receiptNumber = payment["receiptNumber"].ToString().Trim();
                                                     // The room code is what remains of the payment
                                                     // method code after lowercasing and removing
                                                     // "chargeroom". For example, "ChargeRoom 204"
                                                     // becomes "204". A bare "ChargeRoom" leaves an empty
                                                     // string, and that bill is skipped.
-                                                    string text = current["paymentMethodCode"].ToString().ToLower().Replace("chargeroom", "").Trim();
+                                                    string roomCode = payment["paymentMethodCode"].ToString().ToLower().Replace("chargeroom", "").Trim();
                                                     // receiptExist treats an empty value or the literal
                                                     // text "null" as already posted, so a bill with no
                                                     // receipt number or no account ID is always skipped.
                                                     // Both the receipt number and the account ID are
                                                     // checked against POSReceipt, but only the receipt
                                                     // number is stored there when posting.
-                                                    if (!string.IsNullOrEmpty(text) && !this.receiptExist(value2) && !this.receiptExist(value))
+                                                    if (!string.IsNullOrEmpty(roomCode) && !this.receiptExist(receiptNumber) && !this.receiptExist(accountId))
                                                     {
-                                                        int id = Convert.ToInt32(SdlCache.GetProductID(text));
+                                                        int id = Convert.ToInt32(SdlCache.GetProductID(roomCode));
                                                         if (0 < id)
                                                         {
-                                                            int num = -1;
+                                                            int reservationID = -1;
                                                             // The room is matched by its product ID to an active
                                                             // reservation with status 2. If several rows match,
                                                             // only the first one returned is used.
@@ -310,8 +310,8 @@ namespace ObvoTec
                                                             DataTable dataSetTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sQLCommand));
                                                             if (dataSetTable.Rows.Count > 0)
                                                             {
-                                                                num = SdlDB.SQLGetId(dataSetTable.Rows[0].ItemArray[0]);
-                                                                if (0 < num && SdlDB.DBServer.LoadReservation3(ref this.mRes, num))
+                                                                reservationID = SdlDB.SQLGetId(dataSetTable.Rows[0].ItemArray[0]);
+                                                                if (0 < reservationID && SdlDB.DBServer.LoadReservation3(ref this.mRes, reservationID))
                                                                 {
                                                                     this.mVenueAccountID = -1;
                                                                 }
@@ -327,7 +327,7 @@ namespace ObvoTec
                                                         requestStruct = default(RequestStruct);
                                                         requestStruct.UserName = venue.TabletPOSKey;
                                                         requestStruct.Password = venue.TabletPOSAuth;
-                                                        requestStruct.URL = str + "accounts/" + value;
+                                                        requestStruct.URL = baseUrl + "accounts/" + accountId;
                                                         requestStruct.AuthorizeHeader = true;
                                                         requestStruct.Method = "GET";
                                                         requestStruct.ContentType = "application/json";
@@ -358,12 +358,12 @@ namespace ObvoTec
                                                                     this.mTableTotal = default(decimal);
                                                                     this.mTableTotalTax = default(decimal);
                                                                     this.mGratuityTotal = default(decimal);
-                                                                    List<JToken> list2 = jObject["transactionLines"].ToList<JToken>();
-                                                                    if (list2 != null)
+                                                                    List<JToken> transactionLines = jObject["transactionLines"].ToList<JToken>();
+                                                                    if (transactionLines != null)
                                                                     {
-                                                                        foreach (JToken current2 in list2)
+                                                                        foreach (JToken transactionLine in transactionLines)
                                                                         {
-                                                                            this.saveTran(current2);
+                                                                            this.saveTran(transactionLine);
                                                                         }
                                                                     }
                                                                     // Tips are the account-level gratuity plus the
@@ -371,12 +371,12 @@ namespace ObvoTec
                                                                     // on the account plus 1.50 and 0.50 on two payment
                                                                     // lines gives 4.00.
                                                                     this.mGratuityTotal += (decimal)jObject["gratuityAmount"];
-                                                                    List<JToken> list3 = jObject["paymentLines"].ToList<JToken>();
-                                                                    if (list3 != null)
+                                                                    List<JToken> paymentLines = jObject["paymentLines"].ToList<JToken>();
+                                                                    if (paymentLines != null)
                                                                     {
-                                                                        foreach (JToken current3 in list3)
+                                                                        foreach (JToken paymentLine in paymentLines)
                                                                         {
-                                                                            this.mGratuityTotal += (decimal)current3["gratuityAmount"];
+                                                                            this.mGratuityTotal += (decimal)paymentLine["gratuityAmount"];
                                                                         }
                                                                     }
                                                                     // A charge is posted only when the line total is
@@ -384,13 +384,13 @@ namespace ObvoTec
                                                                     if (this.mTableTotal != 0m)
                                                                     {
                                                                         this.mTran = SdlDB.DBServer.LoadTransaction(TransactionTypes.Income);
-                                                                        int num2 = -1;
-                                                                        int num3 = -1;
+                                                                        int chargeAccountID = -1;
+                                                                        int chargeReservationID = -1;
                                                                         this.mTran.DateEffective = DateTime.Now;
                                                                         this.mTran.Quantity = 1;
                                                                         this.mTran.ConfResID = -1;
-                                                                        this.mTran.Amount = (decimal)current["amount"];
-                                                                        this.mTran.POSReceipt = value2;
+                                                                        this.mTran.Amount = (decimal)payment["amount"];
+                                                                        this.mTran.POSReceipt = receiptNumber;
                                                                         this.mTran.POSRevenueID = this.getPosRevenueGroupID(jObject["deviceName"].ToString().Trim());
                                                                         this.mTran.UserID = this.mActiveVenue.InterfaceUserID;
                                                                         this.mTran.Tax1 = 0m;
@@ -406,24 +406,24 @@ namespace ObvoTec
                                                                             this.mTran.Tax1ID = this.mDefaultTax.mTaxID;
                                                                             this.mTran.Tax1Perc = this.mDefaultTax.mPercentage;
                                                                         }
-                                                                        num2 = this.mVenueAccountID;
+                                                                        chargeAccountID = this.mVenueAccountID;
                                                                         // For conference reservations, the charge goes to
                                                                         // the reservation's agent instead of the venue
                                                                         // account ID.
                                                                         if (this.mRes.IsConference)
                                                                         {
-                                                                            num2 = this.mRes.AgentID;
+                                                                            chargeAccountID = this.mRes.AgentID;
                                                                         }
-                                                                        num3 = this.mRes.ReservationID;
+                                                                        chargeReservationID = this.mRes.ReservationID;
                                                                         this.mTran.ConfResID = this.mRes.ConfResID;
                                                                         // The charge is booked against the configured POS
                                                                         // product, not the room's product that was used to
                                                                         // find the stay.
                                                                         this.mTran.ProductID = posInfo.ProductID;
-                                                                        this.mTran.Comments = restaurant.TabletPOSName + " (" + jObject["name"].ToString().Trim() + " - " + value2 + ")";
+                                                                        this.mTran.Comments = restaurant.TabletPOSName + " (" + jObject["name"].ToString().Trim() + " - " + receiptNumber + ")";
                                                                         if (0 < this.mTran.UserID && 0 < this.mTran.ProductID && this.mTran.Amount != 0m)
                                                                         {
-                                                                            SdlDB.DBServer.SaveInterface1(ref this.mTran, num2, num3, this.mTran.ProductID, -1, -1, -1, false, this.mTran.UserID);
+                                                                            SdlDB.DBServer.SaveInterface1(ref this.mTran, chargeAccountID, chargeReservationID, this.mTran.ProductID, -1, -1, -1, false, this.mTran.UserID);
                                                                         }
                                                                     }
                                                                     // Tips are posted separately as an expense
@@ -432,30 +432,30 @@ namespace ObvoTec
                                                                     if (this.mGratuityTotal != 0m)
                                                                     {
                                                                         this.mTran = SdlDB.DBServer.LoadTransaction(TransactionTypes.Expense);
-                                                                        int num4 = -1;
-                                                                        int num5 = -1;
+                                                                        int tipAccountID = -1;
+                                                                        int tipReservationID = -1;
                                                                         this.mTran.DateEffective = DateTime.Now;
                                                                         this.mTran.Quantity = 1;
                                                                         this.mTran.ConfResID = -1;
                                                                         this.mTran.Amount = this.mGratuityTotal;
-                                                                        this.mTran.POSReceipt = value2;
+                                                                        this.mTran.POSReceipt = receiptNumber;
                                                                         this.mTran.POSRevenueID = this.getPosRevenueGroupID(jObject["deviceName"].ToString().Trim());
                                                                         this.mTran.UserID = this.mActiveVenue.InterfaceUserID;
                                                                         this.mTran.Tax1 = 0m;
                                                                         this.mTran.Tax1ID = -1;
                                                                         this.mTran.Tax1Perc = 0.0;
-                                                                        num4 = this.mVenueAccountID;
+                                                                        tipAccountID = this.mVenueAccountID;
                                                                         if (this.mRes.IsConference)
                                                                         {
-                                                                            num4 = this.mRes.AgentID;
+                                                                            tipAccountID = this.mRes.AgentID;
                                                                         }
-                                                                        num5 = this.mRes.ReservationID;
+                                                                        tipReservationID = this.mRes.ReservationID;
                                                                         this.mTran.ConfResID = this.mRes.ConfResID;
                                                                         this.mTran.ExpenseTypeID = 26;
-                                                                        this.mTran.Comments = restaurant.TabletPOSName + " (" + jObject["name"].ToString().Trim() + " - " + value2 + ")";
+                                                                        this.mTran.Comments = restaurant.TabletPOSName + " (" + jObject["name"].ToString().Trim() + " - " + receiptNumber + ")";
                                                                         if (0 < this.mTran.UserID && 0 < this.mTran.ExpenseTypeID && this.mTran.Amount != 0m)
                                                                         {
-                                                                            SdlDB.DBServer.SaveInterface1(ref this.mTran, num4, num5, -1, this.mTran.ExpenseTypeID, -1, -1, false, this.mTran.UserID);
+                                                                            SdlDB.DBServer.SaveInterface1(ref this.mTran, tipAccountID, tipReservationID, -1, this.mTran.ExpenseTypeID, -1, -1, false, this.mTran.UserID);
                                                                         }
                                                                     }
                                                                 }
@@ -476,7 +476,7 @@ namespace ObvoTec
                     // The logged text is, in order of preference, the HTTP status description, the
                     // status code, or the exception message. An exception arriving here ends the
                     // whole pass, including any remaining restaurants.
-                    string text2 = "";
+                    string logText = "";
                     if (ex.Response != null)
                     {
                         HttpWebResponse httpWebResponse = (HttpWebResponse)ex.Response;
@@ -484,25 +484,25 @@ namespace ObvoTec
                         {
                             if (string.IsNullOrEmpty(httpWebResponse.StatusDescription))
                             {
-                                text2 = httpWebResponse.StatusCode.ToString();
+                                logText = httpWebResponse.StatusCode.ToString();
                             }
                             else
                             {
-                                text2 = httpWebResponse.StatusDescription;
+                                logText = httpWebResponse.StatusDescription;
                             }
                         }
                         else if (!string.IsNullOrEmpty(ex.Message))
                         {
-                            text2 = ex.Message;
+                            logText = ex.Message;
                         }
                     }
                     else if (!string.IsNullOrEmpty(ex.Message))
                     {
-                        text2 = ex.Message;
+                        logText = ex.Message;
                     }
-                    if (!string.IsNullOrEmpty(text2))
+                    if (!string.IsNullOrEmpty(logText))
                     {
-                        SdlDB.WriteLog(text2, SdlDB.LogType.TabletPOS);
+                        SdlDB.WriteLog(logText, SdlDB.LogType.TabletPOS);
                     }
                 }
                 catch (Exception e)
@@ -532,21 +532,21 @@ namespace ObvoTec
             // counted.
             if (!this.mIgnored.Contains(pToken["itemSku"].ToString()))
             {
-                decimal num = (decimal)pToken["amount"];
-                this.mTableTotal += num;
+                decimal amount = (decimal)pToken["amount"];
+                this.mTableTotal += amount;
                 // Tax is counted only for lines whose active tax is marked as included. It is
                 // derived from the line amount using the default tax, not the line's own rate.
                 if (pToken["activeTax"] != null && !string.IsNullOrEmpty(pToken["activeTax"].ToString()) && (bool)pToken["activeTax"]["taxIncluded"])
                 {
-                    this.mTableTotalTax += SdlCache.CalculateTax(num, this.mDefaultTax.mTaxID);
+                    this.mTableTotalTax += SdlCache.CalculateTax(amount, this.mDefaultTax.mTaxID);
                 }
             }
-            List<JToken> list = pToken["subLines"].ToList<JToken>();
-            if (list != null)
+            List<JToken> subLines = pToken["subLines"].ToList<JToken>();
+            if (subLines != null)
             {
-                foreach (JToken current in list)
+                foreach (JToken subLine in subLines)
                 {
-                    this.saveTran(current);
+                    this.saveTran(subLine);
                 }
             }
         }

@@ -323,8 +323,8 @@ namespace WelroVex
 								// two characters.
 								if (!(table.mName.Trim().ToUpper().Substring(0, 2) == "SV"))
 								{
-									global::BelraBex.Column[] array = SdlDB.DBServer.TableColumns(table.mName).ToArray();
-									foreach (global::BelraBex.Column col in array)
+									global::BelraBex.Column[] columns = SdlDB.DBServer.TableColumns(table.mName).ToArray();
+									foreach (global::BelraBex.Column col in columns)
 									{
 										if (col.mName == "CONTACTID" || col.mName.IndexOf("_CONTACTID") >= 0)
 										{
@@ -606,10 +606,10 @@ namespace WelroVex
 
 		private bool changeID(string tableName, string columnName, int newID, int oldID)
 		{
-			bool flag = false;
+			bool rowsChanged = false;
 			if (!SdlDB.Active)
 			{
-				return flag;
+				return rowsChanged;
 			}
 			checked
 			{
@@ -620,30 +620,30 @@ namespace WelroVex
 					string tablequery = "UPDATE " + tableName + " SET " + columnName + "=" + SdlDB.SQLSetIdStr(newID) + " WHERE " + columnName + "=" + oldID.ToString();
 					// Returns true only if at least one row changed. A table with no references to
 					// the old ID returns false, which is not an error.
-					flag = SdlDB.DBServer.SetDataSet1(tablequery) > 0;
+					rowsChanged = SdlDB.DBServer.SetDataSet1(tablequery) > 0;
 				}
 				catch (Exception ex)
 				{
 					Exception x = ex;
 					throw new Exception("Could not change ID", x);
 				}
-				return flag;
+				return rowsChanged;
 			}
 		}
 
 		private bool deleteID(string tableName, string columnName, int delID)
 		{
-			bool flag = false;
+			bool rowsDeleted = false;
 			if (!SdlDB.Active)
 			{
-				return flag;
+				return rowsDeleted;
 			}
 			checked
 			{
 				try
 				{
 					string tablequery = "DELETE FROM " + tableName + " WHERE " + columnName + "=" + delID.ToString();
-					flag = SdlDB.DBServer.SetDataSet1(tablequery) > 0;
+					rowsDeleted = SdlDB.DBServer.SetDataSet1(tablequery) > 0;
 					// Set after any delete attempt that does not throw, even one that removed no
 					// rows. Closing then runs the metadata update.
 					mDoUpdate = true;
@@ -653,7 +653,7 @@ namespace WelroVex
 					Exception x = ex;
 					throw new Exception("Could not delete ID", x);
 				}
-				return flag;
+				return rowsDeleted;
 			}
 		}
 

@@ -1074,18 +1074,18 @@ namespace WelroVex
 
             if (ContactText1ComboBox.SelectedItem != null)
             {
-                ContactTextStruct text = (ContactTextStruct)ContactText1ComboBox.SelectedItem;
-                aContact.ContactText1ID = text.mID;
+                ContactTextStruct selected = (ContactTextStruct)ContactText1ComboBox.SelectedItem;
+                aContact.ContactText1ID = selected.mID;
             }
             if(ContactText2ComboBox.SelectedItem != null)
             {
-                ContactTextStruct text = (ContactTextStruct)ContactText2ComboBox.SelectedItem;
-                aContact.ContactText2ID = text.mID;
+                ContactTextStruct selected = (ContactTextStruct)ContactText2ComboBox.SelectedItem;
+                aContact.ContactText2ID = selected.mID;
             }
             if(ComboBox_Country.SelectedItem != null)
             {
-                ContactTextStruct text = (ContactTextStruct)ComboBox_Country.SelectedItem;
-                aContact.CountryID = text.mID;
+                ContactTextStruct selected = (ContactTextStruct)ComboBox_Country.SelectedItem;
+                aContact.CountryID = selected.mID;
             }
 
             bool saveok = SdlDB.DBServer.SaveContact(ref aContact, SdlCache.ActiveUserID);
@@ -1208,16 +1208,16 @@ namespace WelroVex
                 return;
             ComboBox_Country.BeginUpdate();
             ComboBox_Country.Items.Clear();
-            ContactTextStruct item2;
-            foreach (SdlCountry obj in SdlCache.Countries)
+            ContactTextStruct entry;
+            foreach (SdlCountry country in SdlCache.Countries)
             {
-                if (obj.ID > -1)
+                if (country.ID > -1)
                 {
-                    item2.mID = obj.ID; item2.mDesc = obj.Name;
-                    ComboBox_Country.Items.Add(item2);
-                    if (item2.mID == countryNameID)
+                    entry.mID = country.ID; entry.mDesc = country.Name;
+                    ComboBox_Country.Items.Add(entry);
+                    if (entry.mID == countryNameID)
                     {
-                        ComboBox_Country.SelectedItem = item2;
+                        ComboBox_Country.SelectedItem = entry;
                     }
                 }
             }
@@ -1235,16 +1235,16 @@ namespace WelroVex
                 return;
             ContactText1ComboBox.BeginUpdate();
             ContactText1ComboBox.Items.Clear();
-            ContactTextStruct item2;
-            foreach (SdlContactText1 obj in SdlCache.ContactText1s)
+            ContactTextStruct entry;
+            foreach (SdlContactText1 contactText in SdlCache.ContactText1s)
             {
-                if (obj.IsActive == true)
+                if (contactText.IsActive == true)
                 {
-                    item2.mID = obj.ContactText1ID; item2.mDesc = obj.Name;
-                    ContactText1ComboBox.Items.Add(item2);
-                    if (item2.mID == contactText1ID)
+                    entry.mID = contactText.ContactText1ID; entry.mDesc = contactText.Name;
+                    ContactText1ComboBox.Items.Add(entry);
+                    if (entry.mID == contactText1ID)
                     {
-                        ContactText1ComboBox.SelectedItem = item2;
+                        ContactText1ComboBox.SelectedItem = entry;
                     }
                 }
             }
@@ -1262,16 +1262,16 @@ namespace WelroVex
                 return;
             ContactText2ComboBox.BeginUpdate();
             ContactText2ComboBox.Items.Clear();
-            ContactTextStruct item2;
-            foreach (SdlContactText2 obj in SdlCache.ContactText2s)
+            ContactTextStruct entry;
+            foreach (SdlContactText2 contactText in SdlCache.ContactText2s)
             {
-                if (obj.IsActive == true)
+                if (contactText.IsActive == true)
                 {
-                    item2.mID = obj.ContactText2ID; item2.mDesc = obj.Name;
-                    ContactText2ComboBox.Items.Add(item2);
-                    if (item2.mID == contactText2ID)
+                    entry.mID = contactText.ContactText2ID; entry.mDesc = contactText.Name;
+                    ContactText2ComboBox.Items.Add(entry);
+                    if (entry.mID == contactText2ID)
                     {
-                        ContactText2ComboBox.SelectedItem = item2;
+                        ContactText2ComboBox.SelectedItem = entry;
                     }
                 }
             }

@@ -359,13 +359,13 @@ public class ConfInvoiceLayoutForm : FormTemplate
 	/// </summary>
 	private void doEnables()
 	{
-		bool flag = (PackageByDayRadioBtn.Enabled = (PackageByDayPriceRadioBtn.Enabled = (PackagesBySingleEntryRadioBtn.Enabled = (PackagesByPackageRadioBtn.Enabled = (PackagesExclLevyCheckBox.Enabled = SummarisePackagesCheckBox.Checked)))));
-		flag = (ConfPackageByDayRadioBtn.Enabled = (ConfPackageByDayPriceRadioBtn.Enabled = (ConfPackagesBySingleEntryRadioBtn.Enabled = (ConfPackagesByPackageRadioBtn.Enabled = (ConfPackagesExclLevyCheckBox.Enabled = ConfSummarisePackagesCheckBox.Checked)))));
-		flag = (RadioButtonConfDaySummarise.Enabled = (RadioButtonConfCategoryOnlySummarise.Enabled = (RadioButtonConfCategoryPriceSummarise.Enabled = (RadioButtonConfProductPriceSummarise.Enabled = (RadioButtonConfSingleSummarise.Enabled = CheckBoxConfSummarise.Checked)))));
+		PackageByDayRadioBtn.Enabled = (PackageByDayPriceRadioBtn.Enabled = (PackagesBySingleEntryRadioBtn.Enabled = (PackagesByPackageRadioBtn.Enabled = (PackagesExclLevyCheckBox.Enabled = SummarisePackagesCheckBox.Checked))));
+		ConfPackageByDayRadioBtn.Enabled = (ConfPackageByDayPriceRadioBtn.Enabled = (ConfPackagesBySingleEntryRadioBtn.Enabled = (ConfPackagesByPackageRadioBtn.Enabled = (ConfPackagesExclLevyCheckBox.Enabled = ConfSummarisePackagesCheckBox.Checked))));
+		RadioButtonConfDaySummarise.Enabled = (RadioButtonConfCategoryOnlySummarise.Enabled = (RadioButtonConfCategoryPriceSummarise.Enabled = (RadioButtonConfProductPriceSummarise.Enabled = (RadioButtonConfSingleSummarise.Enabled = CheckBoxConfSummarise.Checked))));
 		TextBoxConfCustomDesc.ReadOnly = !DescCustomRadioButtonConf.Checked;
-		flag = (RadioButtonAccDaySummarise.Enabled = (RadioButtonAccCategoryOnlySummarise.Enabled = (RadioButtonAccCategoryPriceSummarise.Enabled = (RadioButtonAccProductPriceSummarise.Enabled = (RadioButtonAccSingleSummarise.Enabled = CheckBoxAccSummarise.Checked)))));
+		RadioButtonAccDaySummarise.Enabled = (RadioButtonAccCategoryOnlySummarise.Enabled = (RadioButtonAccCategoryPriceSummarise.Enabled = (RadioButtonAccProductPriceSummarise.Enabled = (RadioButtonAccSingleSummarise.Enabled = CheckBoxAccSummarise.Checked))));
 		TextBoxAccCustomDesc.ReadOnly = !DescCustomRadioButtonAcc.Checked;
-		flag = (RadioButtonNonAccDaySummarise.Enabled = (RadioButtonNonAccCategoryOnlySummarise.Enabled = (RadioButtonNonAccCategoryPriceSummarise.Enabled = (RadioButtonNonAccProdPriceSummarise.Enabled = (RadioButtonNonAccSingleSummarise.Enabled = CheckBoxNonAccSummarise.Checked)))));
+		RadioButtonNonAccDaySummarise.Enabled = (RadioButtonNonAccCategoryOnlySummarise.Enabled = (RadioButtonNonAccCategoryPriceSummarise.Enabled = (RadioButtonNonAccProdPriceSummarise.Enabled = (RadioButtonNonAccSingleSummarise.Enabled = CheckBoxNonAccSummarise.Checked))));
 		TextBoxNonAccCustomDesc.ReadOnly = !DescCustomRadioButtonNonAcc.Checked;
 		RadioButtonPayExpDaySummarise.Enabled = (RadioButtonPayExpCategoryOnlySummarise.Enabled = (RadioButtonPayExpCategoryPriceSummarise.Enabled = CheckBoxPayExpSummarise.Checked));
 	}
@@ -647,7 +647,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 	/// </summary>
 	private void SummarisePackagesCheckBox_CheckedChanged(object sender, EventArgs e)
 	{
-		bool flag = (PackageByDayRadioBtn.Enabled = (PackageByDayPriceRadioBtn.Enabled = (PackagesBySingleEntryRadioBtn.Enabled = (PackagesByPackageRadioBtn.Enabled = (PackagesExclLevyCheckBox.Enabled = SummarisePackagesCheckBox.Checked)))));
+		PackageByDayRadioBtn.Enabled = (PackageByDayPriceRadioBtn.Enabled = (PackagesBySingleEntryRadioBtn.Enabled = (PackagesByPackageRadioBtn.Enabled = (PackagesExclLevyCheckBox.Enabled = SummarisePackagesCheckBox.Checked))));
 		if (SummarisePackagesCheckBox.Checked)
 		{
 			GroupBoxAcc.Text = "Accommodation (Excl. package transactions)";
@@ -662,7 +662,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 
 	private void ConfSummarisePackagesCheckBox_CheckedChanged(object sender, EventArgs e)
 	{
-		bool flag = (ConfPackageByDayRadioBtn.Enabled = (ConfPackageByDayPriceRadioBtn.Enabled = (ConfPackagesBySingleEntryRadioBtn.Enabled = (ConfPackagesByPackageRadioBtn.Enabled = (ConfPackagesExclLevyCheckBox.Enabled = ConfSummarisePackagesCheckBox.Checked)))));
+		ConfPackageByDayRadioBtn.Enabled = (ConfPackageByDayPriceRadioBtn.Enabled = (ConfPackagesBySingleEntryRadioBtn.Enabled = (ConfPackagesByPackageRadioBtn.Enabled = (ConfPackagesExclLevyCheckBox.Enabled = ConfSummarisePackagesCheckBox.Checked))));
 		if (ConfSummarisePackagesCheckBox.Checked)
 		{
 			GroupBoxConf.Text = "Conferencing (Excl. package transactions)";
@@ -714,7 +714,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 			RadioButtonAccProductPriceSummarise.Checked = false;
 			RadioButtonAccSingleSummarise.Checked = false;
 		}
-		bool flag = (RadioButtonAccDaySummarise.Enabled = (RadioButtonAccCategoryOnlySummarise.Enabled = (RadioButtonAccCategoryPriceSummarise.Enabled = (RadioButtonAccProductPriceSummarise.Enabled = (RadioButtonAccSingleSummarise.Enabled = CheckBoxAccSummarise.Checked)))));
+		RadioButtonAccDaySummarise.Enabled = (RadioButtonAccCategoryOnlySummarise.Enabled = (RadioButtonAccCategoryPriceSummarise.Enabled = (RadioButtonAccProductPriceSummarise.Enabled = (RadioButtonAccSingleSummarise.Enabled = CheckBoxAccSummarise.Checked))));
 	}
 
 	private void DescCustomRadioButtonAcc_CheckedChanged(object sender, EventArgs e)
@@ -730,12 +730,12 @@ public class ConfInvoiceLayoutForm : FormTemplate
 	{
 		if (RadioButtonAccSingleSummarise.Checked)
 		{
-			bool flag = (DescTranRadioButtonAcc.Enabled = (DescProdRadioButtonAcc.Enabled = (DescProdTypeRadioButtonAcc.Enabled = false)));
+			DescTranRadioButtonAcc.Enabled = (DescProdRadioButtonAcc.Enabled = (DescProdTypeRadioButtonAcc.Enabled = false));
 			DescCustomRadioButtonAcc.Checked = true;
 		}
 		else
 		{
-			bool flag2 = (DescTranRadioButtonAcc.Enabled = (DescProdRadioButtonAcc.Enabled = (DescProdTypeRadioButtonAcc.Enabled = true)));
+			DescTranRadioButtonAcc.Enabled = (DescProdRadioButtonAcc.Enabled = (DescProdTypeRadioButtonAcc.Enabled = true));
 		}
 	}
 
@@ -777,7 +777,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 			RadioButtonConfProductPriceSummarise.Checked = false;
 			RadioButtonConfSingleSummarise.Checked = false;
 		}
-		bool flag = (RadioButtonConfDaySummarise.Enabled = (RadioButtonConfCategoryOnlySummarise.Enabled = (RadioButtonConfCategoryPriceSummarise.Enabled = (RadioButtonConfProductPriceSummarise.Enabled = (RadioButtonConfSingleSummarise.Enabled = CheckBoxConfSummarise.Checked)))));
+		RadioButtonConfDaySummarise.Enabled = (RadioButtonConfCategoryOnlySummarise.Enabled = (RadioButtonConfCategoryPriceSummarise.Enabled = (RadioButtonConfProductPriceSummarise.Enabled = (RadioButtonConfSingleSummarise.Enabled = CheckBoxConfSummarise.Checked))));
 	}
 
 	private void DescCustomRadioButtonConf_CheckedChanged(object sender, EventArgs e)
@@ -793,12 +793,12 @@ public class ConfInvoiceLayoutForm : FormTemplate
 	{
 		if (RadioButtonConfSingleSummarise.Checked)
 		{
-			bool flag = (DescTranRadioButtonConf.Enabled = (DescProdRadioButtonConf.Enabled = (DescProdTypeRadioButtonConf.Enabled = false)));
+			DescTranRadioButtonConf.Enabled = (DescProdRadioButtonConf.Enabled = (DescProdTypeRadioButtonConf.Enabled = false));
 			DescCustomRadioButtonConf.Checked = true;
 		}
 		else
 		{
-			bool flag2 = (DescTranRadioButtonConf.Enabled = (DescProdRadioButtonConf.Enabled = (DescProdTypeRadioButtonConf.Enabled = true)));
+			DescTranRadioButtonConf.Enabled = (DescProdRadioButtonConf.Enabled = (DescProdTypeRadioButtonConf.Enabled = true));
 		}
 	}
 
@@ -840,7 +840,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 			RadioButtonNonAccSingleSummarise.Checked = false;
 			RadioButtonNonAccProdPriceSummarise.Checked = false;
 		}
-		bool flag = (RadioButtonNonAccDaySummarise.Enabled = (RadioButtonNonAccCategoryOnlySummarise.Enabled = (RadioButtonNonAccCategoryPriceSummarise.Enabled = (RadioButtonNonAccProdPriceSummarise.Enabled = (RadioButtonNonAccSingleSummarise.Enabled = CheckBoxNonAccSummarise.Checked)))));
+		RadioButtonNonAccDaySummarise.Enabled = (RadioButtonNonAccCategoryOnlySummarise.Enabled = (RadioButtonNonAccCategoryPriceSummarise.Enabled = (RadioButtonNonAccProdPriceSummarise.Enabled = (RadioButtonNonAccSingleSummarise.Enabled = CheckBoxNonAccSummarise.Checked))));
 	}
 
 	private void DescCustomRadioButtonNonAcc_CheckedChanged(object sender, EventArgs e)
@@ -855,12 +855,12 @@ public class ConfInvoiceLayoutForm : FormTemplate
 	{
 		if (RadioButtonNonAccSingleSummarise.Checked)
 		{
-			bool flag = (DescTranRadioButtonNonAcc.Enabled = (DescProdRadioButtonNonAcc.Enabled = (DescProdTypeRadioButtonNonAcc.Enabled = false)));
+			DescTranRadioButtonNonAcc.Enabled = (DescProdRadioButtonNonAcc.Enabled = (DescProdTypeRadioButtonNonAcc.Enabled = false));
 			DescCustomRadioButtonNonAcc.Checked = true;
 		}
 		else
 		{
-			bool flag2 = (DescTranRadioButtonNonAcc.Enabled = (DescProdRadioButtonNonAcc.Enabled = (DescProdTypeRadioButtonNonAcc.Enabled = true)));
+			DescTranRadioButtonNonAcc.Enabled = (DescProdRadioButtonNonAcc.Enabled = (DescProdTypeRadioButtonNonAcc.Enabled = true));
 		}
 	}
 
@@ -888,7 +888,7 @@ public class ConfInvoiceLayoutForm : FormTemplate
 				break;
 			}
 		}
-		bool flag = (RadioButtonPayExpDaySummarise.Enabled = (RadioButtonPayExpCategoryOnlySummarise.Enabled = (RadioButtonPayExpCategoryPriceSummarise.Enabled = CheckBoxPayExpSummarise.Checked)));
+		RadioButtonPayExpDaySummarise.Enabled = (RadioButtonPayExpCategoryOnlySummarise.Enabled = (RadioButtonPayExpCategoryPriceSummarise.Enabled = CheckBoxPayExpSummarise.Checked));
 	}
 
 	// Clean up any resources being used.

@@ -503,10 +503,9 @@ namespace WelroVex
 					','
 				});
                 pErrorMessage = "";
-                string[] array2 = tokens;
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < tokens.Length; i++)
                 {
-                    string token = array2[i];
+                    string token = tokens[i];
                     // Only when the first two tokens are exactly the no-checkout-balance error
                     // followed by the authority token is a ". " placed before the authority text,
                     // so those two messages read as separate sentences; any other token order is

@@ -224,10 +224,9 @@ namespace WelroVex
 				}
 				catch (Exception ex)
 				{
-					Exception x = ex;
 					// The original error is kept as the inner exception. The cursor is not
 					// restored on this path.
-					throw new Exception(SdlResources.getValue(SdlResources.getValue("strNotGetInfo")), x);
+					throw new Exception(SdlResources.getValue(SdlResources.getValue("strNotGetInfo")), ex);
 				}
 				Cursor.Current = savecur;
 			}
@@ -624,8 +623,7 @@ namespace WelroVex
 				}
 				catch (Exception ex)
 				{
-					Exception x = ex;
-					throw new Exception("Could not change ID", x);
+					throw new Exception("Could not change ID", ex);
 				}
 				return rowsChanged;
 			}
@@ -650,8 +648,7 @@ namespace WelroVex
 				}
 				catch (Exception ex)
 				{
-					Exception x = ex;
-					throw new Exception("Could not delete ID", x);
+					throw new Exception("Could not delete ID", ex);
 				}
 				return rowsDeleted;
 			}

@@ -213,7 +213,7 @@ namespace WelroVex
                         UnitsReceived = balanceDiff
                     };
                     // The subtotal excludes tax. The header total adds tax on top of it.
-                    subTotal += Convert.ToDouble((decimal)(costPrice * balanceDiff));
+                    subTotal += Convert.ToDouble(costPrice * balanceDiff);
                     items.Add(details);
                 }
                 else
@@ -531,7 +531,7 @@ namespace WelroVex
                     {
                         // Converts the balance from base units into sales units, rounded to 2
                         // places. A balance of 2250 ml at 750 ml per unit gives 3.00.
-                        balance = Math.Round((decimal)(balance / product.SalesQuantity), 2);
+                        balance = Math.Round(balance / product.SalesQuantity, 2);
                     }
                     if (product.IsBulkProduct)
                     {
@@ -1036,7 +1036,7 @@ namespace WelroVex
                             MeasurementID = measurementID,
                             UnitsReceived = quantity
                         };
-                        subTotal += Convert.ToDouble((decimal)(costPrice * quantity));
+                        subTotal += Convert.ToDouble(costPrice * quantity);
                         items.Add(details);
                     }
                     else

@@ -1381,13 +1381,13 @@ namespace WelroVex
                             mUpdate = false;
 
                             // Ensure that only number value are entered in the table.
-                            double value1 = 0;
+                            double parsedUnits = 0;
                             if (e.RowIndex > -1 && OrderDataGrid.Columns[e.ColumnIndex].Name == "hdrNumUnits" && OrderDataGrid.CurrentRow != null)
                             {
                                 if (OrderDataGrid.CurrentRow.Cells["hdrNumUnits"].Value == null)
                                     break;
 
-                                if (!double.TryParse(OrderDataGrid.CurrentRow.Cells["hdrNumUnits"].Value.ToString(), out value1))
+                                if (!double.TryParse(OrderDataGrid.CurrentRow.Cells["hdrNumUnits"].Value.ToString(), out parsedUnits))
                                 {
                                     MessageBox.Show(this, "Please enter only numbers!", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                                     OrderDataGrid.Rows[e.RowIndex].Cells["hdrNumUnits"].Value = 0;
@@ -1460,16 +1460,16 @@ namespace WelroVex
                             }
 
                             double unitsReceived = Convert.ToDouble(OrderDataGrid.Rows[e.RowIndex].Cells["hdrNumUnits"].Value);
-                            double value2 = Convert.ToDouble(OrderDataGrid.Rows[e.RowIndex].Cells["hdrUnitPrice"].Value);
-                            OrderDataGrid.Rows[e.RowIndex].Cells["hdrTotalExcl"].Value = (unitsReceived * value2).ToString();
+                            double rowUnitPrice = Convert.ToDouble(OrderDataGrid.Rows[e.RowIndex].Cells["hdrUnitPrice"].Value);
+                            OrderDataGrid.Rows[e.RowIndex].Cells["hdrTotalExcl"].Value = (unitsReceived * rowUnitPrice).ToString();
 
                             if (!Convert.ToBoolean(OrderDataGrid.Rows[e.RowIndex].Cells["hdrExclVat"].Value))
                             {
-                                OrderDataGrid.Rows[e.RowIndex].Cells["hdrTotal"].Value = addTax(Convert.ToDouble(InvTaxPercTextBox.Text), unitsReceived * value2).ToString();
+                                OrderDataGrid.Rows[e.RowIndex].Cells["hdrTotal"].Value = addTax(Convert.ToDouble(InvTaxPercTextBox.Text), unitsReceived * rowUnitPrice).ToString();
                             }
                             else
                             {
-                                OrderDataGrid.Rows[e.RowIndex].Cells["hdrTotal"].Value = (unitsReceived * value2).ToString();
+                                OrderDataGrid.Rows[e.RowIndex].Cells["hdrTotal"].Value = (unitsReceived * rowUnitPrice).ToString();
                             }
 
                             OrderDataGrid.Rows[e.RowIndex].Cells["hdrTaxAmount"].Value = (Convert.ToBoolean(OrderDataGrid.Rows[e.RowIndex].Cells["hdrExclVat"].Value) ? 0 :

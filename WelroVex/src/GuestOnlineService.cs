@@ -134,13 +134,13 @@ namespace WelroVex {
         }
         private void updateActionedBy(List<int> commentIDs) {
             // Ids of zero or less are dropped. If none remain, the IN list is empty.
-            string str1 = string.Join(",", (commentIDs.Where(n => n > 0)
+            string idList = string.Join(",", (commentIDs.Where(n => n > 0)
                 .Select(n => n.ToString()))
                 .ToArray());
             string strSql = "UPDATE GuestOnlineComments SET " +
                             " IsActive=" + SdlDB.SQLBoolean(false) +
                             " ,ActionedByUserID=" + SdlCache.ActiveUserID +
-                            " ,ActionedDate=GETDATE() WHERE CommentID IN (" + str1 + ")";
+                            " ,ActionedDate=GETDATE() WHERE CommentID IN (" + idList + ")";
             // A zero row count leaves the grid as it was; it is only reloaded after a successful
             // update.
             if(SdlDB.DBServer.SetDataSet1(strSql) <= 0)
@@ -148,17 +148,17 @@ namespace WelroVex {
             loadMessages();
         }
         private List<int> getSelectedCommentIDs() {
-            List<int> list1 = new List<int>();
+            List<int> selectedIDs = new List<int>();
             if(DataGridView.SelectedRows.Count <= 0 || DataGridView.Rows.Count <= 0)
-                return list1;
+                return selectedIDs;
 
             foreach(DataGridViewRow dataGridViewRow in DataGridView.SelectedRows) {
                 // Tags come from loadMessages as CommentIDs; negative values are left out.
                 int candidate = Convert.ToInt32(dataGridViewRow.Tag);
                 if(candidate < 0) continue;
-                list1.Add(candidate);
+                selectedIDs.Add(candidate);
             }
-            return list1;
+            return selectedIDs;
         }
         private void ConvertToNoteBtn_Click(object sender, EventArgs e) {
             if(DataGridView.SelectedRows.Count <= 0 || DataGridView.Rows.Count <= 0) {

@@ -630,13 +630,13 @@ namespace WelroVex
 				int currentRow = ProductsDataGrid.CurrentCell.RowIndex;
 				if (Convert.ToString(ProductsDataGrid.CurrentCell.Value).Contains("."))
 				{
-					string[] num = Convert.ToString(ProductsDataGrid.CurrentCell.Value).Split(Convert.ToChar("."));
-					if (num[1].Length > 4)
+					string[] valueParts = Convert.ToString(ProductsDataGrid.CurrentCell.Value).Split(Convert.ToChar("."));
+					if (valueParts[1].Length > 4)
 					{
 						// will roll over if we round off the previous decimal
-						num[1] = num[1].Substring(0, 4);
+						valueParts[1] = valueParts[1].Substring(0, 4);
 						ProductsDataGrid.CurrentCell.Value =
-						 Convert.ToDecimal(num[0] + "." + num[1]);
+						 Convert.ToDecimal(valueParts[0] + "." + valueParts[1]);
 					}
 				}
 

@@ -362,16 +362,16 @@ namespace WelroVex
         /// </summary>
         private bool deleteID(string tableName, string columnName, int delID)
         {
-            var flag = false;
+            var rowsDeleted = false;
             if (!SdlDB.Active)
             {
-                return flag;
+                return rowsDeleted;
             }
 
             try
             {
                 var strSQL = "DELETE FROM " + tableName + " WHERE " + columnName + "=" + delID;
-                flag = SdlDB.DBServer.SetDataSet1(strSQL) > 0;
+                rowsDeleted = SdlDB.DBServer.SetDataSet1(strSQL) > 0;
                 // Set after any delete statement runs, even if no row matched, so closing the
                 // dialog re-runs the database scripts.
                 mDoUpdate = true;
@@ -381,7 +381,7 @@ namespace WelroVex
                 throw new Exception("Could not delete ID", ex);
             }
 
-            return flag;
+            return rowsDeleted;
         }
 
         private void ContactListView_Click(object sender, EventArgs e)

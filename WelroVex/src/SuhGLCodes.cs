@@ -1407,16 +1407,16 @@ namespace WelroVex
             {
                 DataGridViewRow row = CodesDataGrid.SelectedRows[this.CodesDataGrid.SelectedRows.Count - 1];
 
-                foreach (DataGridViewRow row1 in this.CodesDataGrid.SelectedRows)
+                foreach (DataGridViewRow otherRow in this.CodesDataGrid.SelectedRows)
                 {
-                    if (row != row1)
+                    if (row != otherRow)
                     {
-                        row1.Cells[GLAccountCode.DisplayIndex].Value = row.Cells[GLAccountCode.DisplayIndex].Value;
-                        row1.Cells[GLAccountDescription.DisplayIndex].Value = row.Cells[GLAccountDescription.DisplayIndex].Value;
-                        row1.Cells[AccountingSystem.DisplayIndex].Value = row.Cells[AccountingSystem.DisplayIndex].Value;
-                        row1.Cells[EnforcedAccount.DisplayIndex].Value = row.Cells[EnforcedAccount.DisplayIndex].Value;
-                        row1.Cells[GenerateReversal.DisplayIndex].Value = row.Cells[GenerateReversal.DisplayIndex].Value;
-                        row1.Cells[ReverseAccount.DisplayIndex].Value = row.Cells[ReverseAccount.DisplayIndex].Value;
+                        otherRow.Cells[GLAccountCode.DisplayIndex].Value = row.Cells[GLAccountCode.DisplayIndex].Value;
+                        otherRow.Cells[GLAccountDescription.DisplayIndex].Value = row.Cells[GLAccountDescription.DisplayIndex].Value;
+                        otherRow.Cells[AccountingSystem.DisplayIndex].Value = row.Cells[AccountingSystem.DisplayIndex].Value;
+                        otherRow.Cells[EnforcedAccount.DisplayIndex].Value = row.Cells[EnforcedAccount.DisplayIndex].Value;
+                        otherRow.Cells[GenerateReversal.DisplayIndex].Value = row.Cells[GenerateReversal.DisplayIndex].Value;
+                        otherRow.Cells[ReverseAccount.DisplayIndex].Value = row.Cells[ReverseAccount.DisplayIndex].Value;
                     }
                 }
             }

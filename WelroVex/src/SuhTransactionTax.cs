@@ -141,20 +141,20 @@ namespace WelroVex
 		/// </summary>
 		private string displayStatus(System.Collections.Generic.List<SdhTransaction> tranArr)
 		{
-			string text = "There are ";
-			text += tranArr.Count +" transactions to correct." + "\n" + "\n";
+			string message = "There are ";
+			message += tranArr.Count +" transactions to correct." + "\n" + "\n";
 
 			if(tranArr!=null)
 			{
 				foreach(SdhTransaction t in tranArr)
 				{
-					text += t.Comments +  "\t" +"\t";	
-					text += t.Amount.ToString("0.00")+ "\t" +"\t";
-					text += SdlCache.GetProductName(t.ProductID) + "\t" + "\t";
-					text += SdlCache.GetProductDescription(t.ProductID)+ "\n";
+					message += t.Comments +  "\t" +"\t";	
+					message += t.Amount.ToString("0.00")+ "\t" +"\t";
+					message += SdlCache.GetProductName(t.ProductID) + "\t" + "\t";
+					message += SdlCache.GetProductDescription(t.ProductID)+ "\n";
 				}
 			}
-			return text ;
+			return message ;
 		}
 		
 		private void RunButton_Click(object sender, System.EventArgs e)

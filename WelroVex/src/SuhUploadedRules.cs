@@ -288,7 +288,7 @@ namespace WelroVex
                 }
             }
 
-            byte[] array = null;
+            byte[] rulesData = null;
             if (!SdlCache.ListIsNullOrEmpty(pRules))
             {
                 using (MemoryStream ms = new MemoryStream())
@@ -296,24 +296,24 @@ namespace WelroVex
                     BinaryFormatter formatter = new BinaryFormatter();
                     formatter.Serialize(ms, pRules);
                     ms.Close();
-                    array = ms.ToArray();
+                    rulesData = ms.ToArray();
                 }
             }
             SdlDB.WriteLog("deleteRateRules 1", SdlDB.LogType.BCS_HTTP_REQUEST_PARSE);
-            if (SdlCache.ListIsNullOrEmpty(pRules) || SdlDB.PMS2WEB.DeleteRateRules(array, mIsOwnWebsite))
+            if (SdlCache.ListIsNullOrEmpty(pRules) || SdlDB.PMS2WEB.DeleteRateRules(rulesData, mIsOwnWebsite))
             {
                 SdlDB.WriteLog("deleteRateRules 2", SdlDB.LogType.BCS_HTTP_REQUEST_PARSE);
                 if (!SdlCache.ListIsNullOrEmpty(lNewRules))///upload rules to inverse
                 {
-                    array = null;
+                    rulesData = null;
                     using (MemoryStream ms = new MemoryStream())
                     {
                         BinaryFormatter formatter = new BinaryFormatter();
                         formatter.Serialize(ms, lNewRules);
-                        array = ms.ToArray();
+                        rulesData = ms.ToArray();
                     }
                     SdlDB.WriteLog("deleteRateRules 3", SdlDB.LogType.BCS_HTTP_REQUEST_PARSE);
-                    SdlDB.PMS2WEB.UploadRateRules(array);
+                    SdlDB.PMS2WEB.UploadRateRules(rulesData);
                 }
                 SdlDB.WriteLog("deleteRateRules 4", SdlDB.LogType.BCS_HTTP_REQUEST_PARSE);
                 mRateRules = null;

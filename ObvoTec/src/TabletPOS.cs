@@ -306,7 +306,7 @@ namespace ObvoTec
                                                             // The room is matched by its product ID to an active
                                                             // reservation with status 2. If several rows match,
                                                             // only the first one returned is used.
-                                                            string sQLCommand = "SELECT ReservationID FROM SdReservations WHERE ProductID=" + id.ToString() + " AND ReservationStatusID=" + 2.ToString() + " AND IsActive=" + SdlDB.SQLBoolean(true);
+                                                            string sQLCommand = "SELECT ReservationID FROM SdReservations WHERE ProductID=" + id.ToString() + " AND ReservationStatusID=" + ((int)ReservationStatusConsts.InHouse).ToString() + " AND IsActive=" + SdlDB.SQLBoolean(true);
                                                             DataTable dataSetTable = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sQLCommand));
                                                             if (dataSetTable.Rows.Count > 0)
                                                             {
@@ -451,7 +451,7 @@ namespace ObvoTec
                                                                         }
                                                                         tipReservationID = this.mRes.ReservationID;
                                                                         this.mTran.ConfResID = this.mRes.ConfResID;
-                                                                        this.mTran.ExpenseTypeID = 26;
+                                                                        this.mTran.ExpenseTypeID = (int)ExpenseTypeConsts.GratuityDebit;
                                                                         this.mTran.Comments = restaurant.TabletPOSName + " (" + jObject["name"].ToString().Trim() + " - " + receiptNumber + ")";
                                                                         if (0 < this.mTran.UserID && 0 < this.mTran.ExpenseTypeID && this.mTran.Amount != 0m)
                                                                         {

@@ -911,10 +911,10 @@ namespace WelroVex
 			// and product are cleared.
 			SdhTransaction lTran = SdlCache.DeepCopy(pTran);
 			lTran.TransactionType = BelraBex.Enums.TransactionTypes.Adjustment;
-			lTran.Comments = SdlCache.GetExpenseTypeDescription(26);
+			lTran.Comments = SdlCache.GetExpenseTypeDescription((int)BelraBex.Enums.ExpenseTypeConsts.GratuityDebit);
 			lTran.TransactionID = -1;
 			lTran.LevyID = lTran.PaymentTypeID = lTran.ProductID = -1;
-			lTran.ExpenseTypeID = 26;
+			lTran.ExpenseTypeID = (int)BelraBex.Enums.ExpenseTypeConsts.GratuityDebit;
 			lTran.AmountInclLevies = 0;
 			lTran.Amount = pAmount;
 			lTran.Quantity = 1;

@@ -3673,7 +3673,7 @@ namespace WelroVex
         /// </summary>
         private int getDBBalanceAsUnits(int pDbBalance, int pMeasurementAmount)  // from BaseProduct in c++
         {
-            decimal result = (decimal)pDbBalance;
+            decimal result = pDbBalance;
             decimal amount = pMeasurementAmount >= 0 ? pMeasurementAmount: this.mProduct.SalesQuantity;
             decimal measurementType = this.mProduct.MeasurementTypeID;
            
@@ -3700,12 +3700,12 @@ namespace WelroVex
         /// </summary>
         public int getUnitsAsDbBalance(int pUnits, int pMeasurementAmount) //From BaseProduct in C++ 
         {
-            decimal dbBalance = (decimal)pUnits;
+            decimal dbBalance = pUnits;
             decimal amount = pMeasurementAmount >= 0? pMeasurementAmount : this.mProduct.SalesQuantity;
             decimal measurementType = this.mProduct.MeasurementTypeID;
 
             if (amount > 0)// when only small unit is specified          
-                 dbBalance = (decimal)pUnits * amount;
+                 dbBalance = pUnits * amount;
 
             if (mProduct.IsBulkProduct)
             {

@@ -403,7 +403,7 @@ namespace WelroVex
                                     // A small product draws on its master's stock. The master
                                     // balance is converted to small units by dividing by
                                     // SalesQuantity before it is compared with the sold quantity.
-                                    if (((decimal)SdlDB.DBServer.GetProductBalanceInStorageArea(mSdhProduct.MasterProductID, mStockItem.StorageAreaID) / mSdhProduct.SalesQuantity) < mStockItem.Quantity && mExcludeIDs.Contains(mSdhProduct.ProductID) == false)
+                                    if ((SdlDB.DBServer.GetProductBalanceInStorageArea(mSdhProduct.MasterProductID, mStockItem.StorageAreaID) / mSdhProduct.SalesQuantity) < mStockItem.Quantity && mExcludeIDs.Contains(mSdhProduct.ProductID) == false)
                                     {
                                         mExcludeIDs.Add(mSdhProduct.ProductID);
                                         if (MessageBox.Show(this, "Not enough stock available for (" + mLVItem.SubItems[2].Text + ") in (" + mLVItem.SubItems[3].Text + ").\n\nDo you want to continue ?\n\nThis will result in a negative stock value.", "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
@@ -432,7 +432,7 @@ namespace WelroVex
                                 }
                                 else
                                 {
-                                    if (((decimal)SdlDB.DBServer.GetProductBalanceInStorageArea(mStockItem.ProductID, mStockItem.StorageAreaID) < mStockItem.Quantity) && mExcludeIDs.Contains(mSdhProduct.ProductID) == false)
+                                    if ((SdlDB.DBServer.GetProductBalanceInStorageArea(mStockItem.ProductID, mStockItem.StorageAreaID) < mStockItem.Quantity) && mExcludeIDs.Contains(mSdhProduct.ProductID) == false)
                                     {
                                         mExcludeIDs.Add(mSdhProduct.ProductID);
                                         if (MessageBox.Show(this, "Not enough stock available for (" + mLVItem.SubItems[2].Text + ") in (" + mLVItem.SubItems[3].Text + ").\n\nDo you want to continue ?\n\nThis will result in a negative stock value.", "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)

@@ -664,7 +664,7 @@ namespace WelroVex
                 return 0;
 
             foreach (DataRow dr in dt.Rows)
-                amount += (decimal)SdlDB.SQLGetDecimal(dr[0]);
+                amount += SdlDB.SQLGetDecimal(dr[0]);
 
             return amount;
         }

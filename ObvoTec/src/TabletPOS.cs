@@ -355,9 +355,9 @@ namespace ObvoTec
                                                                     // These totals are instance fields that saveTran
                                                                     // adds into recursively, so they must be zeroed
                                                                     // before each bill.
-                                                                    this.mTableTotal = default(decimal);
-                                                                    this.mTableTotalTax = default(decimal);
-                                                                    this.mGratuityTotal = default(decimal);
+                                                                    this.mTableTotal = 0M;
+                                                                    this.mTableTotalTax = 0M;
+                                                                    this.mGratuityTotal = 0M;
                                                                     List<JToken> transactionLines = jObject["transactionLines"].ToList<JToken>();
                                                                     if (transactionLines != null)
                                                                     {

@@ -119,8 +119,8 @@ namespace WelroVex
 
             listViewTransactionDetails.BeginUpdate();
             listViewTransactionDetails.Items.Clear();
-            decimal lTotal = default(decimal);
-            decimal lAmount = default(decimal); ;
+            decimal lTotal = 0M;
+            decimal lAmount = 0M; ;
             foreach (SdhTransaction t in mTransactions)
             {
                 // Cancelled rows and rows with TransactionID of zero or less stay out of the grid

@@ -520,11 +520,11 @@ namespace WelroVex
                                             // Cost is rescaled from the small unit to the master's
                                             // bulk unit: SalesQuantity 250 and cost 2 give
                                             // 1000/250*2 = 8 per thousand units.
-                                            mTransaction.CostPrice = ((new decimal(1000) / mSdhProduct.SalesQuantity) * mTransaction.CostPrice);
+                                            mTransaction.CostPrice = ((1000M / mSdhProduct.SalesQuantity) * mTransaction.CostPrice);
                                         }
                                         else if (mMasterSdhProduct.MeasurementTypeID == 2)
                                         {
-                                            mTransaction.CostPrice = ((new decimal(1000000) / mSdhProduct.SalesQuantity) * mTransaction.CostPrice);
+                                            mTransaction.CostPrice = ((1000000M / mSdhProduct.SalesQuantity) * mTransaction.CostPrice);
                                         }
                                     }
                                     else
@@ -707,11 +707,11 @@ namespace WelroVex
                                             // 250/1000*8 = 2.
                                             if (mOASdhProduct.IsBulkProduct && mOASdhProduct.MeasurementTypeID == 1)
                                             {
-                                                mOUnitPrice = (mOISdhProduct.SalesQuantity / (new decimal(1000)) * mOUnitPrice);
+                                                mOUnitPrice = (mOISdhProduct.SalesQuantity / 1000M * mOUnitPrice);
                                             }
                                             else if (mOASdhProduct.IsBulkProduct && mOASdhProduct.MeasurementTypeID == 2)
                                             {
-                                                mOUnitPrice = (mOISdhProduct.SalesQuantity / (new decimal(1000000)) * mOUnitPrice);
+                                                mOUnitPrice = (mOISdhProduct.SalesQuantity / 1000000M * mOUnitPrice);
                                             }
                                             else if (mOASdhProduct.SalesQuantity > 0)
                                             {

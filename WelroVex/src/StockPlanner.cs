@@ -124,8 +124,8 @@ namespace WelroVex
             storageAreaIDStr = string.Empty;
             // Totals start at zero, so a product with no storage areas sums to zero and is shown
             // in red by the caller.
-            stockOnHand = default(decimal);
-            stockOnHandDB = default(decimal);
+            stockOnHand = 0M;
+            stockOnHandDB = 0M;
             if (null == pStorageAreas)
             {
                 return;

@@ -342,8 +342,8 @@ namespace WelroVex
 
         private void updateAmount()
         {
-            var trans = new decimal();
-            var total = new decimal();
+            var trans = 0M;
+            var total = 0M;
             for (var n = 0; n < TransactionListView.CheckedItems.Count; n++)
             {
                 var n1 = n;

@@ -21,7 +21,7 @@ namespace WelroVex
             var upItems = new List<ListViewItem>();
             if (mTag.ReservationID > 0)
             {
-                var total = default(decimal);
+                var total = 0M;
                 mGuestPaymentsAndInvoices = new ReservationAllocateDetails();
                 SdlDB.DBServer.LoadGuestDebtorDetailsForReservation(mTag.ReservationID, mTag.ContactID,
                                                                                           mTag.AccountID,
@@ -365,9 +365,9 @@ namespace WelroVex
             // measured against it.
             if (InvListView.SelectedItems.Count > 0 && UnallocListView.FocusedItem != null)
             {
-                var amount = default(decimal);
-                var selectAmount = default(decimal);
-                var resultAmount = default(decimal);
+                var amount = 0M;
+                var selectAmount = 0M;
+                var resultAmount = 0M;
 
                 if (PayBalanceTextBox.Text != "" && PayBalanceTextBox.Text.Trim().Length > 0)
                     amount = Convert.ToDecimal(PayBalanceTextBox.Text);
@@ -458,9 +458,9 @@ namespace WelroVex
                 {
                     Cursor = Cursors.WaitCursor;
 
-                    var Amount = default(decimal);
-                    var Balance = default(decimal);
-                    var selectValue = default(decimal);
+                    var Amount = 0M;
+                    var Balance = 0M;
+                    var selectValue = 0M;
 
                     if (AllocateAmountTextBox.Text != "" && AllocateAmountTextBox.Text.Trim().Length > 0)
                         Amount = Convert.ToDecimal(AllocateAmountTextBox.Text);
@@ -486,7 +486,7 @@ namespace WelroVex
                             Balance *= -1;
                         }
 
-                        var payAmount = default(decimal);
+                        var payAmount = 0M;
                         // The sign saved comes from the payment transaction, not from the invoice.
                         // selectValue is already non-negative here, so payAmount is -selectValue
                         // for a negative transaction and selectValue otherwise.
@@ -545,9 +545,9 @@ namespace WelroVex
                 {
                     if (InvListView.SelectedItems.Count == 1)
                     {
-                        var amount = default(decimal);
-                        var balance = default(decimal);
-                        var selectAmount = default(decimal);
+                        var amount = 0M;
+                        var balance = 0M;
+                        var selectAmount = 0M;
 
                         if (AllocateAmountTextBox.Text != "" && AllocateAmountTextBox.Text.Trim().Length > 0)
                             amount = Convert.ToDecimal(AllocateAmountTextBox.Text);
@@ -583,7 +583,7 @@ namespace WelroVex
                         if (InvListView.FocusedItem.Tag != null)
                         {
                             //  find the transactionID of the receipt and invoice that is to be allocated to each other
-                            var payAmount = default(decimal);
+                            var payAmount = 0M;
                             if (SdlDB.DBServer.IsNegativeAmount((int) PayBalanceTextBox.Tag))
                             {
                                 // amount was made non-negative above, so this yields -amount for a

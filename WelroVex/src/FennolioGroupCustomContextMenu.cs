@@ -458,14 +458,14 @@ namespace WelroVex
         // The refresh then uses the new master's id, since the old group id no longer names the
         // group.
         groupID = res.ReservationID;
-        List<SdhReservation> res1 = SdlDB.DBServer.GetGroupReservations(res.GroupReservationFolio);
-        if (res1 != null)
+        List<SdhReservation> groupReservations = SdlDB.DBServer.GetGroupReservations(res.GroupReservationFolio);
+        if (groupReservations != null)
         {
           int i;
 
-          for (i = 0; i < res1.Count; i++)
+          for (i = 0; i < groupReservations.Count; i++)
           {
-            SdhReservation r = res1[i];
+            SdhReservation r = groupReservations[i];
             // Every member, including this one, is repointed to this booking as the new folio,
             // before charges are reallocated.
             r.GroupReservationFolio = res.ReservationID;

@@ -2238,20 +2238,20 @@ namespace WelroVex
 
             if (ContactText1ComboBox.SelectedItem != null)
             {
-                ContactTextStruct temp1 = (ContactTextStruct)ContactText1ComboBox.SelectedItem;
-                mContact.ContactText1ID = temp1.mID;
+                ContactTextStruct selected = (ContactTextStruct)ContactText1ComboBox.SelectedItem;
+                mContact.ContactText1ID = selected.mID;
             }
 
             if (ContactText2ComboBox.SelectedItem != null)
             {
-                ContactTextStruct temp2 = (ContactTextStruct)ContactText2ComboBox.SelectedItem;
-                mContact.ContactText2ID = temp2.mID;
+                ContactTextStruct selected = (ContactTextStruct)ContactText2ComboBox.SelectedItem;
+                mContact.ContactText2ID = selected.mID;
             }
 
             if (ComboBox_Country.SelectedItem != null)
             {
-                ContactTextStruct temp3 = (ContactTextStruct)ComboBox_Country.SelectedItem;
-                mContact.CountryID = temp3.mID;
+                ContactTextStruct selected = (ContactTextStruct)ComboBox_Country.SelectedItem;
+                mContact.CountryID = selected.mID;
             }
 
             mContact.ContactFlag = 0;

@@ -346,12 +346,11 @@ namespace WelroVex
             var total = 0M;
             for (var n = 0; n < TransactionListView.CheckedItems.Count; n++)
             {
-                var n1 = n;
                 // The amount is read back from the "0.00" text in the fourth column. ToString and
                 // Convert.ToDecimal both use the current culture, so the text parses back to the
                 // shown value. Zero rows would not change the total anyway.
-                if (Convert.ToDecimal(TransactionListView.CheckedItems[n1].SubItems[3].Text) == 0) continue;
-                trans = Convert.ToDecimal(TransactionListView.CheckedItems[n1].SubItems[3].Text);
+                if (Convert.ToDecimal(TransactionListView.CheckedItems[n].SubItems[3].Text) == 0) continue;
+                trans = Convert.ToDecimal(TransactionListView.CheckedItems[n].SubItems[3].Text);
                 total = total + trans;
             }
             // For example, ticked rows of 12.50 and 7.25 show "19.75". With nothing ticked the box

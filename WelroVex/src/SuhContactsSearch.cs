@@ -848,21 +848,21 @@ namespace WelroVex
                 // Travel Agent, Tour Operator, Int. Tour Operator, Company, Other and PCO, in that
                 // order.
                 if (!CustomerCheckBox.Checked)
-                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + 1.ToString();
+                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + ((int)Enums.ContactTypeConsts.Customer).ToString();
                 if (!EmployeeCheckBox.Checked)
-                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + 2.ToString();
+                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + ((int)Enums.ContactTypeConsts.Employee).ToString();
                 if (!TravelAgentCheckBox.Checked)
-                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + 3.ToString();
+                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + ((int)Enums.ContactTypeConsts.TravelAgent).ToString();
                 if (!TourOperatorCheckBox.Checked)
-                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + 4.ToString();
+                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + ((int)Enums.ContactTypeConsts.TourOperator).ToString();
                 if (!IntTourOperatorCheckBox.Checked)
-                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + 10.ToString();
+                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + ((int)Enums.ContactTypeConsts.IntTourOperator).ToString();
                 if (!CompanyCheckBox.Checked)
-                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + 5.ToString();
+                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + ((int)Enums.ContactTypeConsts.Company).ToString();
                 if (!OtherCheckBox.Checked)
-                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + 6.ToString();
+                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + ((int)Enums.ContactTypeConsts.Other).ToString();
                 if (!PCOCheckBox.Checked)
-                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + 8.ToString();
+                    ssSql += " AND " + SdlCache.GetSharedTableName("SdContacts") + ".ContactTypeID <> " + ((int)Enums.ContactTypeConsts.PCO).ToString();
             }
 
             // Only reservation searches pass the join and the date range. The other path uses the

@@ -150,7 +150,7 @@ namespace WelroVex
             + "WHERE ReservationID=Group_ReservationID "
 					+" AND VenueID  = "+JalvaVel.SdlCache.ActiveVenueID.ToString()
 					+" AND IsActive="+JalvaVel.SdlDB.SQLBoolean(true)
-					+" AND ReservationStatusID<>"+3.ToString()
+					+" AND ReservationStatusID<>"+((int)BelraBex.Enums.ReservationStatusConsts.CheckedOut).ToString()
 					;
 
 			try

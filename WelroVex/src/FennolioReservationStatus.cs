@@ -215,7 +215,7 @@ namespace WelroVex
             // Users without the in-house permission cannot move a booking that is already at
             // status 3. Every early return reloads the list so the combo goes back to the stored
             // status.
-            if (reservationStatusID == 3 && !SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_SET_RESERVATION_STATUS_INHOUSE, this))
+            if (reservationStatusID == (int)ReservationStatusConsts.CheckedOut && !SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_SET_RESERVATION_STATUS_INHOUSE, this))
             {
                 this.loadStatusses(pRes.ReservationStatusID);
                 return;
@@ -226,14 +226,14 @@ namespace WelroVex
                 this.loadStatusses(pRes.ReservationStatusID);
                 return;
             }
-            if (selectedReservationStatusID == 4 && !SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_SET_RESERVATION_STATUS_CHECKEDOUT, this))
+            if (selectedReservationStatusID == (int)ReservationStatusConsts.ActiveOut && !SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_SET_RESERVATION_STATUS_CHECKEDOUT, this))
             {
                 this.loadStatusses(pRes.ReservationStatusID);
                 return;
             }
             // && binds tighter than ||, so the tab check runs for any move to 3, and for 4 only
             // with the checkout permission, which the check above has already required.
-            if (selectedReservationStatusID == 3 || selectedReservationStatusID == 4 && SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_SET_RESERVATION_STATUS_CHECKEDOUT, this))
+            if (selectedReservationStatusID == (int)ReservationStatusConsts.CheckedOut || selectedReservationStatusID == (int)ReservationStatusConsts.ActiveOut && SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_SET_RESERVATION_STATUS_CHECKEDOUT, this))
             {
                 if (this.reservationHasInHouseTables(pRes))
                 {
@@ -249,7 +249,7 @@ namespace WelroVex
                 // Automated correspondence is offered only on the move from 0 to 1, and never for
                 // conference rooms or conferences. Entry [0] of AutomateCorrespondence is used, so
                 // that list must have at least one entry whenever it is active.
-                if (reservationStatusID == 0 && selectedReservationStatusID == 1 && !pRes.IsConfRoom && !pRes.IsConference && SdlCache.AutomateCorrespondenceActive(true) && MessageBox.Show(this, "Must the automated actions be activated ?", "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
+                if (reservationStatusID == (int)ReservationStatusConsts.Provisional && selectedReservationStatusID == (int)ReservationStatusConsts.Confirmed && !pRes.IsConfRoom && !pRes.IsConference && SdlCache.AutomateCorrespondenceActive(true) && MessageBox.Show(this, "Must the automated actions be activated ?", "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
                 {
                     if (FennolioReservationStatus.mActiveVenue.AllowSMSWebservice && SdlCache.AutomateCorrespondence[0].SendSMS)
                     {
@@ -365,7 +365,7 @@ namespace WelroVex
                 // is the charge master; below status 1 it is only offered if the venue does not
                 // force a deposit payment. Otherwise changeGroup stays false and only this booking is
                 // changed.
-                if (pRes.ReservationStatusID >= 1 || pRes.ChargeMaster)
+                if (pRes.ReservationStatusID >= (int)ReservationStatusConsts.Confirmed || pRes.ChargeMaster)
                 {
                     offerGroupPrompt = true;
                 }
@@ -388,7 +388,7 @@ namespace WelroVex
                     mDoGroup = (changeGroup = (MessageBox.Show(SdlResources.getValue("strGroupStatus"), SdlResources.getValue("strStatChange"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes));
                 }
             }
-            if (pChangeToStatus == 2 && changeGroup)
+            if (pChangeToStatus == (int)ReservationStatusConsts.InHouse && changeGroup)
             {
                 try
                 {
@@ -418,17 +418,17 @@ namespace WelroVex
                     throw new Exception("Could not load group", innerException);
                 }
             }
-            else if (pChangeToStatus == 2 && pRes.Adults == 0 && pRes.Child1 == 0 && pRes.Child2 == 0 && pRes.Child3 == 0 && MessageBox.Show(string.Format(SdlResources.getValue("strNoOfAdults"), ""), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Hand) == DialogResult.OK)
+            else if (pChangeToStatus == (int)ReservationStatusConsts.InHouse && pRes.Adults == 0 && pRes.Child1 == 0 && pRes.Child2 == 0 && pRes.Child3 == 0 && MessageBox.Show(string.Format(SdlResources.getValue("strNoOfAdults"), ""), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Hand) == DialogResult.OK)
             {
                 return false;
             }
             // Moving to status 2 outside the stay dates only warns. For example, arrival tomorrow
             // or departure yesterday asks the user, and only No cancels the change.
-            if ((pRes.DateArrival > DateTime.Today || pRes.DateDeparture < DateTime.Today) && pChangeToStatus == 2 && MessageBox.Show(string.Format(SdlResources.getValue("strDate"), DateTime.Now.ToShortDateString(), pRes.DateArrival.ToShortDateString(), pRes.DateDeparture.ToShortDateString()) + "\n\n" + SdlResources.getValue("strWishToCont"), "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+            if ((pRes.DateArrival > DateTime.Today || pRes.DateDeparture < DateTime.Today) && pChangeToStatus == (int)ReservationStatusConsts.InHouse && MessageBox.Show(string.Format(SdlResources.getValue("strDate"), DateTime.Now.ToShortDateString(), pRes.DateArrival.ToShortDateString(), pRes.DateDeparture.ToShortDateString()) + "\n\n" + SdlResources.getValue("strWishToCont"), "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             {
                 return false;
             }
-            if (pChangeToStatus == 2 && pRes.ReferalID <= 0 && !pRes.IsConference)
+            if (pChangeToStatus == (int)ReservationStatusConsts.InHouse && pRes.ReferalID <= 0 && !pRes.IsConference)
             {
                 if (FennolioReservationStatus.mActiveVenue == null)
                 {
@@ -439,7 +439,7 @@ namespace WelroVex
                     return false;
                 }
             }
-            if (pChangeToStatus == 3)
+            if (pChangeToStatus == (int)ReservationStatusConsts.CheckedOut)
             {
                 bool departureInFuture = false;
                 // For Activities venues, other than conferences, the last day counts as already
@@ -466,12 +466,12 @@ namespace WelroVex
             // Uses the non-short-circuit |, which gives the same result for bools here. The
             // question is asked only for statuses 3 and 4. Answering No means an employee
             // completes the survey instead of it being emailed.
-            if (SdlCache.ActiveVenueSurveyActive && SdlCache.ActiveVenueSurveyManualControl && !pRes.SurveyUploaded && (pChangeToStatus == 3 | pChangeToStatus == 4))
+            if (SdlCache.ActiveVenueSurveyActive && SdlCache.ActiveVenueSurveyManualControl && !pRes.SurveyUploaded && (pChangeToStatus == (int)ReservationStatusConsts.CheckedOut | pChangeToStatus == (int)ReservationStatusConsts.ActiveOut))
             {
                 pRes.SurveyManualControl = MessageBox.Show("This survey can either be completed by the guest or an employee.\n\nWould you like the survey to be emailed to the guest ?", "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No;
             }
             StatusChangeAllowed statusChangeAllowed = StatusChangeAllowed.IsAllowed;
-            if (pChangeToStatus == 3)
+            if (pChangeToStatus == (int)ReservationStatusConsts.CheckedOut)
             {
                 if (changeGroup)
                 {
@@ -491,7 +491,7 @@ namespace WelroVex
                 {
                     SdlDB.DBServer.ChangeReservationStatus(ref pRes, ref pErrorMessage, pChangeToStatus, true, SdlCache.ActiveUserMayExecute(SdlCache.OpenFormAction.MAY_BYPASS_CO_ERROR_CHECK), changeGroup, statusChangeAllowed, SdlCache.ActiveUserID);
                 }
-                pRes.ReservationStatusID = 4;
+                pRes.ReservationStatusID = (int)ReservationStatusConsts.ActiveOut;
                 SdlDB.DBServer.SaveReservation(ref pRes, SdlCache.ActiveUserID);
                 return true;
             }
@@ -538,7 +538,7 @@ namespace WelroVex
         /// </summary>
         private void doProductStatus(int pProductID, int pResStatus, int pPrevResStatusID)
         {
-            if (pResStatus == 0 || pResStatus == 1 || pPrevResStatusID == pResStatus)
+            if (pResStatus == (int)ReservationStatusConsts.Provisional || pResStatus == (int)ReservationStatusConsts.Confirmed || pPrevResStatusID == pResStatus)
             {
                 return;
             }
@@ -549,7 +549,7 @@ namespace WelroVex
             }
             int productStatusID = -1;
             foreach (SdhProductStatus current in from a in SdlCache.ProductStatuses
-                                                 where ((a.OnCheckIn && pResStatus == 2) || (a.OnCheckOut && (pResStatus == 3 || pResStatus == 4))) && a.ProductStatusID != product.ProductStatusID
+                                                 where ((a.OnCheckIn && pResStatus == (int)ReservationStatusConsts.InHouse) || (a.OnCheckOut && (pResStatus == (int)ReservationStatusConsts.CheckedOut || pResStatus == (int)ReservationStatusConsts.ActiveOut))) && a.ProductStatusID != product.ProductStatusID
                                                  select a)
             {
                 if (current.OnCheckIn)

@@ -17,12 +17,12 @@ namespace WelroVex
             if (SizeComboBox.SelectedItem == null)
                 return 0;
             SdlCache.ComboStruct lStruct = (SdlCache.ComboStruct)SizeComboBox.SelectedItem;
-            if (mProduct.MeasurementTypeID == 1)
+            if (mProduct.MeasurementTypeID == (int)BelraBex.Enums.MeasurementTypes.Volume)
             {
                 ProductVolume lVolume = SdlCache.GetProductVolume(lStruct.mID);
                 return lVolume == null ? 0 : lVolume.AmountInML;
             }
-            if (mProduct.MeasurementTypeID == 2)
+            if (mProduct.MeasurementTypeID == (int)BelraBex.Enums.MeasurementTypes.Weight)
             {
                 ProductWeight lWeight = SdlCache.GetProductWeight(lStruct.mID);
                 return lWeight == null ? 0 : lWeight.AmountInMG;
@@ -34,7 +34,7 @@ namespace WelroVex
         private void setReOrderMeasurementType()
         {
             int lAmount = selectedSizeAmount();
-            if (mProduct.MeasurementTypeID == 0 || lAmount <= 0)
+            if (mProduct.MeasurementTypeID == (int)BelraBex.Enums.MeasurementTypes.Unit || lAmount <= 0)
             {
                 ReOrderLevelMeasurementLabel.Text = "units";
                 ReOrderLevelTextBox.Text = mProduct.ReOrderLevel.ToString();

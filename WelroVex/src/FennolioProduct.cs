@@ -2080,7 +2080,7 @@ namespace WelroVex
                 return lState;
             }
             // Volume and weight products need a size.
-            if (mProduct.MeasurementTypeID == 2 || mProduct.MeasurementTypeID == 1)
+            if (mProduct.MeasurementTypeID == (int)MeasurementTypes.Weight || mProduct.MeasurementTypeID == (int)MeasurementTypes.Volume)
             {
                 if (SizeComboBox.SelectedIndex < 0)
                 {
@@ -3633,7 +3633,7 @@ namespace WelroVex
                 level *= -1;
 
             // Units products store the level exactly as typed.
-            if (mProduct.MeasurementTypeID == 0)
+            if (mProduct.MeasurementTypeID == (int)MeasurementTypes.Unit)
             {
                 mProduct.ReOrderLevel = level;
                 return;

@@ -313,7 +313,7 @@ namespace WelroVex
                                 //"Best By"
                                 lCsvLine = lCsvLine + "," + "0";
                                 //"Wt/Qty"
-                                lCsvLine = lCsvLine + "," + (lProdItm.MeasurementTypeID == 2 ? 0 : 1).ToString();
+                                lCsvLine = lCsvLine + "," + (lProdItm.MeasurementTypeID == (int)MeasurementTypes.Weight ? 0 : 1).ToString();
                                 //"CDV"
                                 lCsvLine = lCsvLine + "," + "0";
                                 //"Font Line 1"

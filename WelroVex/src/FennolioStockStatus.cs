@@ -300,7 +300,7 @@ namespace WelroVex
                         // to give sale units: 5000 on hand with SalesQuantity 250 shows "/ 20".
                         // Unmeasured products show the raw balance, and recipes show only the
                         // quantity.
-                        mListViewItem.SubItems.Add(mSdhProduct.IsRecipe == false ? mSdhProduct.MeasurementTypeID != 0 ? mStockItem.Quantity + " / " + System.Math.Round(SdlDB.DBServer.GetProductBalanceInStorageArea(mSdhProduct.IsSmallProduct ? mSdhProduct.MasterProductID : mStockItem.ProductID, mStockItem.StorageAreaID) / mSdhProduct.SalesQuantity, 2) : mStockItem.Quantity + " / " + System.Math.Round(SdlDB.DBServer.GetProductBalanceInStorageArea(mStockItem.ProductID, mStockItem.StorageAreaID), 2) : mStockItem.Quantity.ToString());
+                        mListViewItem.SubItems.Add(mSdhProduct.IsRecipe == false ? mSdhProduct.MeasurementTypeID != (int)MeasurementTypes.Unit ? mStockItem.Quantity + " / " + System.Math.Round(SdlDB.DBServer.GetProductBalanceInStorageArea(mSdhProduct.IsSmallProduct ? mSdhProduct.MasterProductID : mStockItem.ProductID, mStockItem.StorageAreaID) / mSdhProduct.SalesQuantity, 2) : mStockItem.Quantity + " / " + System.Math.Round(SdlDB.DBServer.GetProductBalanceInStorageArea(mStockItem.ProductID, mStockItem.StorageAreaID), 2) : mStockItem.Quantity.ToString());
                         mListViewItem.Tag = mStockItem;
                         StockListView.Items.Add(mListViewItem);
                     }
@@ -515,14 +515,14 @@ namespace WelroVex
                                 {
                                     if (mMasterSdhProduct.IsBulkProduct)
                                     {
-                                        if (mMasterSdhProduct.MeasurementTypeID == 1)
+                                        if (mMasterSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Volume)
                                         {
                                             // Cost is rescaled from the small unit to the master's
                                             // bulk unit: SalesQuantity 250 and cost 2 give
                                             // 1000/250*2 = 8 per thousand units.
                                             mTransaction.CostPrice = ((1000M / mSdhProduct.SalesQuantity) * mTransaction.CostPrice);
                                         }
-                                        else if (mMasterSdhProduct.MeasurementTypeID == 2)
+                                        else if (mMasterSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Weight)
                                         {
                                             mTransaction.CostPrice = ((1000000M / mSdhProduct.SalesQuantity) * mTransaction.CostPrice);
                                         }
@@ -539,19 +539,19 @@ namespace WelroVex
                                 bool mExists = SdlDB.DBServer.CountRows("SdlGoodsReceivedDetail", "WHERE ProductID=" + SdlDB.SQLSetIdStr(mSdhProduct.IsSmallProduct && mSdhProduct.MasterProductID > 0 ? mSdhProduct.MasterProductID : mSdhProduct.ProductID) + " AND TotUnitsReceived > GoodsOnHand" + (mTransaction.CostPrice > 0 ? " AND UnitPrice=" + mTransaction.CostPrice.ToString(CultureInfo.InvariantCulture) : "")) > 0;
                                 if (mSdhProduct.IsBulkProduct)
                                 {
-                                    if (mSdhProduct.MeasurementTypeID == 1)
+                                    if (mSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Volume)
                                     {
                                         // Bulk quantities are stored in thousandths (type 1) or
                                         // millionths (type 2) of a unit: 3 becomes 3000 or
                                         // 3000000.
                                         mQTY = ((mStockItem.Quantity) * 1000);
                                     }
-                                    else if (mSdhProduct.MeasurementTypeID == 2)
+                                    else if (mSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Weight)
                                     {
                                         mQTY = ((mStockItem.Quantity) * 1000000);
                                     }
                                 }
-                                else if (mSdhProduct.MeasurementTypeID == 1 || mSdhProduct.MeasurementTypeID == 2 || mSdhProduct.IsSmallProduct == true)
+                                else if (mSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Volume || mSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Weight || mSdhProduct.IsSmallProduct == true)
                                 {
                                     // Measured and small products are converted to base units: 4
                                     // sold at SalesQuantity 250 gives 1000.
@@ -608,7 +608,7 @@ namespace WelroVex
                                     // The measurement is the weight or volume entry whose amount
                                     // equals SalesQuantity. If none matches, MeasurementID keeps
                                     // its previous value.
-                                    if (mSdhProduct.MeasurementTypeID == 2)
+                                    if (mSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Weight)
                                     {
                                         foreach (var mWeight in SdlCache.ProductWeights)
                                         {
@@ -616,14 +616,14 @@ namespace WelroVex
                                         }
 
                                     }
-                                    else if (mSdhProduct.MeasurementTypeID == 1)
+                                    else if (mSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Volume)
                                     {
                                         foreach (var mVolume in SdlCache.ProductVolumes)
                                         {
                                             if (mVolume.AmountInML == mSdhProduct.SalesQuantity) mStockItemStruct.MeasurementID = mVolume.VolumeID;
                                         }
                                     }
-                                    else if (mSdhProduct.MeasurementTypeID == 0)
+                                    else if (mSdhProduct.MeasurementTypeID == (int)MeasurementTypes.Unit)
                                     {
                                         mStockItemStruct.MeasurementID = 0;
                                     }
@@ -705,11 +705,11 @@ namespace WelroVex
                                             // Converts a bulk master's price down to the small
                                             // ingredient unit: SalesQuantity 250 and price 8 give
                                             // 250/1000*8 = 2.
-                                            if (mOASdhProduct.IsBulkProduct && mOASdhProduct.MeasurementTypeID == 1)
+                                            if (mOASdhProduct.IsBulkProduct && mOASdhProduct.MeasurementTypeID == (int)MeasurementTypes.Volume)
                                             {
                                                 mOUnitPrice = (mOISdhProduct.SalesQuantity / 1000M * mOUnitPrice);
                                             }
-                                            else if (mOASdhProduct.IsBulkProduct && mOASdhProduct.MeasurementTypeID == 2)
+                                            else if (mOASdhProduct.IsBulkProduct && mOASdhProduct.MeasurementTypeID == (int)MeasurementTypes.Weight)
                                             {
                                                 mOUnitPrice = (mOISdhProduct.SalesQuantity / 1000000M * mOUnitPrice);
                                             }
@@ -723,7 +723,7 @@ namespace WelroVex
                                         mStockItemStruct.TotalUnits = Convert.ToInt32(mQTY);
                                         mStockItemStruct.UnitsReceived = mOISdhProduct.SalesQuantity > 0 ? mQTY / mOISdhProduct.SalesQuantity : mQTY;
 
-                                        if (mOISdhProduct.MeasurementTypeID == 2)
+                                        if (mOISdhProduct.MeasurementTypeID == (int)MeasurementTypes.Weight)
                                         {
                                             foreach (var mWeight in SdlCache.ProductWeights)
                                             {
@@ -734,7 +734,7 @@ namespace WelroVex
                                                 }
                                             }
                                         }
-                                        else if (mOISdhProduct.MeasurementTypeID == 1)
+                                        else if (mOISdhProduct.MeasurementTypeID == (int)MeasurementTypes.Volume)
                                         {
                                             foreach (var mVolume in SdlCache.ProductVolumes)
                                             {
@@ -745,7 +745,7 @@ namespace WelroVex
                                                 }
                                             }
                                         }
-                                        else if (mOISdhProduct.MeasurementTypeID == 0)
+                                        else if (mOISdhProduct.MeasurementTypeID == (int)MeasurementTypes.Unit)
                                         {
                                             mStockItemStruct.MeasurementID = 0;
                                         }

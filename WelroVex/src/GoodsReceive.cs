@@ -1914,7 +1914,7 @@ namespace WelroVex
                 // read it back from here.
                 OrderDataGrid.Rows[OrderDataGrid.Rows.Count - 1].Tag = prod.ProductID;
 
-                if (prod.MeasurementTypeID == 0)
+                if (prod.MeasurementTypeID == (int)MeasurementTypes.Unit)
                 {
                     // Unit-counted products accept whole numbers only. Other input goes to the
                     // DataError handler.

@@ -192,7 +192,7 @@ namespace WelroVex
                         ProductsDataGridView.Rows[ProductsDataGridView.Rows.Count - 1].Cells["hdrTaxAmount"].Value = ProductsDataGridView.Rows[ProductsDataGridView.Rows.Count - 1].Cells["hdrTotalExcl"].Value = ProductsDataGridView.Rows[ProductsDataGridView.Rows.Count - 1].Cells["hdrTotal"].Value = ProductsDataGridView.Rows[ProductsDataGridView.Rows.Count - 1].Cells["hdrExclVat"].Value = ProductsDataGridView.Rows[ProductsDataGridView.Rows.Count - 1].Cells["hdrTotalUnits"].Value = ProductsDataGridView.Rows[ProductsDataGridView.Rows.Count - 1].Cells["hdrLineItemDiscountIncl"].Value = ProductsDataGridView.Rows[ProductsDataGridView.Rows.Count - 1].Cells["hdrLineItemDiscountExcl"].Value = 0;
                         // Products with measurement type 0 get an Int32 units cell. A fractional
                         // entry there then raises DataError instead of reaching CellValueChanged.
-                        if (SdlCache.GetProduct(mProduct.ProductID).MeasurementTypeID == 0)
+                        if (SdlCache.GetProduct(mProduct.ProductID).MeasurementTypeID == (int)BelraBex.Enums.MeasurementTypes.Unit)
                         {
                             ProductsDataGridView.Rows[ProductsDataGridView.Rows.Count - 1].Cells["hdrNumUnits"].ValueType = typeof(Int32);
                         }

@@ -58,7 +58,7 @@ namespace WelroVex
 
             // MeasurementTypeID 0 means whole units. Their return cells are typed int, so a
             // fractional entry raises DataError rather than reaching CellValueChanged.
-            mIsUnits = (mProduct.MeasurementTypeID == 0);
+            mIsUnits = (mProduct.MeasurementTypeID == (int)BelraBex.Enums.MeasurementTypes.Unit);
 
             if (pMatchUnitPrice != null)
             {

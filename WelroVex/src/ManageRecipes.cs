@@ -102,7 +102,7 @@ namespace WelroVex
             bool isOk = false;
             // Products with measurement type 0 are counted in whole units, and all others accept
             // decimals.
-            if (SdlCache.GetProduct((int)ProductsTreeView.SelectedNode.Tag).MeasurementTypeID == 0)
+            if (SdlCache.GetProduct((int)ProductsTreeView.SelectedNode.Tag).MeasurementTypeID == (int)MeasurementTypes.Unit)
             {
                 FennolioValidate.mFennolioValidate.IsInteger(QtyTextBox, ref isOk);
             }
@@ -256,7 +256,7 @@ namespace WelroVex
                 string ml = "";
                 // Measurement type 1 is shown in ml or litres, and type 2 in grams or kg,
                 // switching at 1000.
-                if (product.MeasurementTypeID == 1)
+                if (product.MeasurementTypeID == (int)MeasurementTypes.Volume)
                 {
                     if (quantity < 1000)
                     {
@@ -268,7 +268,7 @@ namespace WelroVex
                         ml = "litre";
                     }
                 }
-                else if (product.MeasurementTypeID == 2)
+                else if (product.MeasurementTypeID == (int)MeasurementTypes.Weight)
                 {
                     if (quantity < 1000)
                     {
@@ -518,7 +518,7 @@ namespace WelroVex
                                         // and by 1000000 otherwise. For example, 500 ml at 20 per
                                         // litre gives 10.
                                         totalPrice += SdlDB.DBServer.GetProductLastPrice(productInfo.ProductID) * (qty) /
-                                                      (productInfo.MeasurementTypeID == 1
+                                                      (productInfo.MeasurementTypeID == (int)MeasurementTypes.Volume
                                                            ? 1000m
                                                            : 1000000m);
                                     }
@@ -537,7 +537,7 @@ namespace WelroVex
                                             // the master's per-litre or per-kg price, with its own
                                             // SalesQuantity as the unit size.
                                             totalPrice += SdlDB.DBServer.GetProductLastPrice(productInfo.MasterProductID) * qty /
-                                                          (masterStripped.MeasurementTypeID == 1
+                                                          (masterStripped.MeasurementTypeID == (int)MeasurementTypes.Volume
                                                                ? 1000m/productInfo.SalesQuantity
                                                                : 1000000m/productInfo.SalesQuantity);
                                         }
@@ -940,7 +940,7 @@ namespace WelroVex
             SdhProduct product = SdlCache.GetProduct((int)ProductsTreeView.SelectedNode.Tag);
             if (product.MeasurementTypeID > 0)
             {
-                if (product.MeasurementTypeID == 1)
+                if (product.MeasurementTypeID == (int)MeasurementTypes.Volume)
                 {
                     if (product.IsBulkProduct)
                     {
@@ -960,7 +960,7 @@ namespace WelroVex
                     }
                     QtyLabel.Text = "Specify Quantity\nin ML :";
                 }
-                else if (product.MeasurementTypeID == 2)
+                else if (product.MeasurementTypeID == (int)MeasurementTypes.Weight)
                 {
                     if (product.IsBulkProduct)
                     {

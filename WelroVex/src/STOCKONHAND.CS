@@ -85,7 +85,7 @@ namespace WelroVex
                     if (SdlCache.GetProduct(pProduct.ProductID).IsBulkProduct == false)
                         pBalance /= SdlCache.GetProduct(pProduct.ProductID).SalesQuantity;
                     else
-                        pBalance /= SdlCache.GetProduct(pProduct.ProductID).MeasurementTypeID == 1 ? 1000.0m : 1000000.0m;
+                        pBalance /= SdlCache.GetProduct(pProduct.ProductID).MeasurementTypeID == (int)BelraBex.Enums.MeasurementTypes.Volume ? 1000.0m : 1000000.0m;
                     break;
 
                 case Enums.MeasurementTypes.Bulk:

@@ -416,7 +416,7 @@ namespace WelroVex
 					// sales quantity is treated as 1.
 					if (mMasterProduct.IsBulkProduct)
 						totalcost				= SdlDB.DBServer.GetProductLastPrice(mMasterProduct.ProductID) / 
-													((decimal)(mMasterProduct.MeasurementTypeID == 1 ? 1000 : 1000000) / 
+													((decimal)(mMasterProduct.MeasurementTypeID == (int)MeasurementTypes.Volume ? 1000 : 1000000) / 
 													(mProduct.SalesQuantity > 0 ? mProduct.SalesQuantity : 1));
 					else
 						totalcost				= SdlDB.DBServer.GetProductLastPrice(mMasterProduct.ProductID) / 
@@ -534,7 +534,7 @@ namespace WelroVex
 		{
 			if (string.IsNullOrEmpty(SalesQtyTextBox.Text))
 			{
-				ConverterLabel.Text = mMasterProduct.MeasurementTypeID == 1 ? "(0 litre)" : mMasterProduct.MeasurementTypeID == 2 ? "(0 gram)" : "";
+				ConverterLabel.Text = mMasterProduct.MeasurementTypeID == (int)MeasurementTypes.Volume ? "(0 litre)" : mMasterProduct.MeasurementTypeID == (int)MeasurementTypes.Weight ? "(0 gram)" : "";
 				return;
 			}
 			else
@@ -548,7 +548,7 @@ namespace WelroVex
 					return;
 				}
 			}
-			if (mMasterProduct.MeasurementTypeID != 0)
+			if (mMasterProduct.MeasurementTypeID != (int)MeasurementTypes.Unit)
 			{
 				string				converterText;
 				if (SalesQtyTextBox.Text == "")

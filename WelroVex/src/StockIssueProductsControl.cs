@@ -137,18 +137,18 @@ namespace WelroVex
                         {
                             if (product.IsBulkProduct)
                             {
-                                if (product.MeasurementTypeID == 1)
+                                if (product.MeasurementTypeID == (int)MeasurementTypes.Volume)
                                 {
                                     // Bulk balances are scaled down by 1000 for type 1 and 1000000
                                     // for type 2. For example, 2500 of type 1 shows as 2.5.
                                     productBalance = productBalance / 1000;
                                 }
-                                else if (product.MeasurementTypeID == 2)
+                                else if (product.MeasurementTypeID == (int)MeasurementTypes.Weight)
                                 {
                                     productBalance = productBalance / 1000000;
                                 }                                
                             }
-                            else if ((product.MeasurementTypeID == 2) || (product.MeasurementTypeID == 1))
+                            else if ((product.MeasurementTypeID == (int)MeasurementTypes.Weight) || (product.MeasurementTypeID == (int)MeasurementTypes.Volume))
                             {
                                 // Measured non-bulk balances are counted in master units, for
                                 // example 1500 / 750 = 2. A SalesQuantity of 0 or less divides by

@@ -536,11 +536,11 @@ namespace WelroVex
                     if (product.IsBulkProduct)
                     {
                         // Bulk balances go from ml to litres (type 1) or from mg to kg (type 2).
-                        if (product.MeasurementTypeID == 1)
+                        if (product.MeasurementTypeID == (int)MeasurementTypes.Volume)
                         {
                             balance /= 1000M;
                         }
-                        else if (product.MeasurementTypeID == 2)
+                        else if (product.MeasurementTypeID == (int)MeasurementTypes.Weight)
                         {
                             balance /= 1000000M;
                         }
@@ -631,14 +631,14 @@ namespace WelroVex
                             {
                                 if (product.IsBulkProduct)
                                 {
-                                    if (product.MeasurementTypeID == 1)
+                                    if (product.MeasurementTypeID == (int)MeasurementTypes.Volume)
                                     {
                                         smallSales *= smallProduct.SalesQuantity / 1000M;
                                         smallIssued *= smallProduct.SalesQuantity / 1000M;
                                         smallLoss *= smallProduct.SalesQuantity / 1000M;
                                         smallProcess *= smallProduct.SalesQuantity / 1000M;
                                     }
-                                    else if (product.MeasurementTypeID == 2)
+                                    else if (product.MeasurementTypeID == (int)MeasurementTypes.Weight)
                                     {
                                         smallSales *= smallProduct.SalesQuantity / 1000000M;
                                         smallIssued *= smallProduct.SalesQuantity / 1000000M;
@@ -701,9 +701,9 @@ namespace WelroVex
                     // balance.
                     if (product.IsBulkProduct)
                     {
-                        variance = (product.MeasurementTypeID == 1) ? (variance / 1000M) : ((product.MeasurementTypeID == 2) ? (variance / 1000000M) : variance);
+                        variance = (product.MeasurementTypeID == (int)MeasurementTypes.Volume) ? (variance / 1000M) : ((product.MeasurementTypeID == (int)MeasurementTypes.Weight) ? (variance / 1000000M) : variance);
                     }
-                    else if ((product.MeasurementTypeID != 0) && (product.SalesQuantity > 0M))
+                    else if ((product.MeasurementTypeID != (int)MeasurementTypes.Unit) && (product.SalesQuantity > 0M))
                     {
                         variance /= product.SalesQuantity;
                     }
@@ -815,9 +815,9 @@ namespace WelroVex
                 {
                     // Bulk items are labelled by their stock unit. Packed items take the name of
                     // the volume or weight matching their pack size, and fall back to "Units".
-                    unitName = (product.MeasurementTypeID == 1) ? "Litre" : ((product.MeasurementTypeID == 2) ? "KG" : "Units");
+                    unitName = (product.MeasurementTypeID == (int)MeasurementTypes.Volume) ? "Litre" : ((product.MeasurementTypeID == (int)MeasurementTypes.Weight) ? "KG" : "Units");
                 }
-                else if (product.MeasurementTypeID == 1)
+                else if (product.MeasurementTypeID == (int)MeasurementTypes.Volume)
                 {
                     foreach (ProductVolume volume in SdlCache.ProductVolumes)
                     {
@@ -828,7 +828,7 @@ namespace WelroVex
                         }
                     }
                 }
-                else if (product.MeasurementTypeID == 2)
+                else if (product.MeasurementTypeID == (int)MeasurementTypes.Weight)
                 {
                     foreach (ProductWeight weight in SdlCache.ProductWeights)
                     {

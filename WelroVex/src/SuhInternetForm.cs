@@ -395,7 +395,7 @@ namespace WelroVex
         }
         //------------------------------------------------------------------
 
-        // The handlers below are the form's older version: InitializeComponent (SuhInternetForm.InitializeComponent.cs) wires none of them (the wired
+        // The handlers below are the form's older version: InitializeComponent (SuhInternetForm.Designer.cs) wires none of them (the wired
         // handlers are in the other SuhInternetForm pieces), and they call helpers and types no part holds. Not built.
 #if SUHINTERNETFORM_OLDER_HANDLERS
         #region Internet Tab CRS & Rooms

@@ -1212,7 +1212,7 @@ namespace ObvoTec
                 mTran.UserID = mActiveVenue.InterfaceUserID;
                 mTran.DateEffective = DateTime.Now;
                 mTran.Comments = posName + " - " + tranStruct.Receipt + " - " + DateTime.Now.ToString();
-                mTran.Amount = (decimal)(tranStruct.ExclVAT + tranStruct.VAT + tranStruct.Tip);
+                mTran.Amount = tranStruct.ExclVAT + tranStruct.VAT + tranStruct.Tip;
 
                 if (Convert.ToInt32(tranStruct.Reference) == mRes.ConfResID)
                     mTran.ConfResID = mRes.ConfResID;
@@ -1278,7 +1278,7 @@ namespace ObvoTec
                     mTran.UserID = mActiveVenue.InterfaceUserID;
                     mTran.DateEffective = DateTime.Now;
                     mTran.Comments = posName + " - " + tranStruct.Receipt + " - " + DateTime.Now.ToString();
-                    mTran.Amount = (decimal)(tranStruct.ExclVAT + tranStruct.VAT + tranStruct.Tip);
+                    mTran.Amount = tranStruct.ExclVAT + tranStruct.VAT + tranStruct.Tip;
                     mTran.POSRevenueID = getPosRevenueGroupID(tranStruct.TermNo);
                     mTran.POSReceipt = tranStruct.Receipt;
 
@@ -1377,24 +1377,24 @@ namespace ObvoTec
             tranStruct.Product = ((strArray[9].Trim().Length > 0) ? strArray[9].Trim() + " - " : "");
             tranStruct.Product += strArray[10].Trim();
             tranStruct.SwopForResTransactionID = 0;
-            if ((int)11 < strArray.Length)
+            if (11 < strArray.Length)
                 tranStruct.SwopForResTransactionID = Convert.ToInt32(strArray[11]);
 
             tranStruct.Qty = 1;
-            if ((int)12 < strArray.Length)
+            if (12 < strArray.Length)
                 tranStruct.Qty = Convert.ToInt32(strArray[12]);
 
             tranStruct.RemoteTransactionID = -1;
-            if ((int)13 < strArray.Length)
+            if (13 < strArray.Length)
                 tranStruct.RemoteTransactionID = Convert.ToInt32(strArray[13]);
 
 
             tranStruct.ResContactID = -1;
-            if ((int)15 < strArray.Length)
+            if (15 < strArray.Length)
                 tranStruct.ResContactID = Convert.ToInt32(strArray[15]);
 
             tranStruct.ResAccountID = -1;
-            if ((int)16 < strArray.Length)
+            if (16 < strArray.Length)
                 tranStruct.ResAccountID = Convert.ToInt32(strArray[16]);
 
             return tranStruct;
@@ -1419,15 +1419,15 @@ namespace ObvoTec
             tranStruct.SwopForResTransactionID = 0;
 
             tranStruct.Qty = 1;
-            if ((int)12 < strArray.Length)
+            if (12 < strArray.Length)
                 tranStruct.Qty = Convert.ToInt32(strArray[12]);
 
             tranStruct.ResContactID = -1;
-            if ((int)15 < strArray.Length)
+            if (15 < strArray.Length)
                 tranStruct.ResContactID = Convert.ToInt32(strArray[15]);
 
             tranStruct.ResAccountID = -1;
-            if ((int)16 < strArray.Length)
+            if (16 < strArray.Length)
                 tranStruct.ResAccountID = Convert.ToInt32(strArray[16]);
 
             return tranStruct;
@@ -1458,16 +1458,16 @@ namespace ObvoTec
             }
 
             tranStruct.Qty = 1;
-            if ((int)8 < strArray.Length)
+            if (8 < strArray.Length)
                 tranStruct.Qty = Convert.ToInt32(strArray[8]);
 
 
             tranStruct.ResContactID = -1;
-            if ((int)9 < strArray.Length)
+            if (9 < strArray.Length)
                 tranStruct.ResContactID = Convert.ToInt32(strArray[9]);
 
             tranStruct.ResAccountID = -1;
-            if ((int)10 < strArray.Length)
+            if (10 < strArray.Length)
                 tranStruct.ResAccountID = Convert.ToInt32(strArray[10]);
 
             return tranStruct;
@@ -1490,15 +1490,15 @@ namespace ObvoTec
             tranStruct.Product = strArray[10].Trim();
 
             tranStruct.RemoteLevySource_TransactionID = -1;
-            if ((int)14 < strArray.Length)
+            if (14 < strArray.Length)
                 tranStruct.RemoteLevySource_TransactionID = Convert.ToInt32(strArray[14]);
 
             tranStruct.ResContactID = -1;
-            if ((int)15 < strArray.Length)
+            if (15 < strArray.Length)
                 tranStruct.ResContactID = Convert.ToInt32(strArray[15]);
 
             tranStruct.ResAccountID = -1;
-            if ((int)16 < strArray.Length)
+            if (16 < strArray.Length)
                 tranStruct.ResAccountID = Convert.ToInt32(strArray[16]);
 
             return tranStruct;
@@ -1637,7 +1637,7 @@ namespace ObvoTec
             mTran.UserID = employeeID;
             mTran.DateEffective = DateTime.Now;
             mTran.Quantity = (short)((tranStruct.Qty > 0) ? tranStruct.Qty : 1);
-            mTran.Amount = (decimal)(tranStruct.ExclVAT + tranStruct.VAT);
+            mTran.Amount = tranStruct.ExclVAT + tranStruct.VAT;
             mTran.ConfResID = -1;
             mTran.Tax1 = 0;
             mTran.Tax1ID = -1;

@@ -1346,56 +1346,56 @@ namespace ObvoTec
         private OldTranStruct getOldTranDetails(string tranString)
         {
             OldTranStruct tranStruct = new OldTranStruct();
-            string[] strArray = tranString.Split(';', ',');
-            tranStruct.Reference = strArray[0].Trim();
+            string[] fields = tranString.Split(';', ',');
+            tranStruct.Reference = fields[0].Trim();
             tranStruct.Date = DateTime.Now.ToShortDateString();
             tranStruct.Time = DateTime.Now.ToShortTimeString();
-            tranStruct.Receipt = strArray[3].Trim();
-            tranStruct.ExclVAT = Convert.ToDecimal(strArray[4]);
-            tranStruct.VAT = Convert.ToDecimal(strArray[5]);
-            tranStruct.Tip = Convert.ToDecimal(strArray[7]);
-            tranStruct.TermNo = strArray[8].Trim();
+            tranStruct.Receipt = fields[3].Trim();
+            tranStruct.ExclVAT = Convert.ToDecimal(fields[4]);
+            tranStruct.VAT = Convert.ToDecimal(fields[5]);
+            tranStruct.Tip = Convert.ToDecimal(fields[7]);
+            tranStruct.TermNo = fields[8].Trim();
             tranStruct.Split = 0;
-            if (strArray.Length >= 10) { if (strArray[9].Length > 0) tranStruct.Split = Convert.ToInt32(strArray[9]); }
+            if (fields.Length >= 10) { if (fields[9].Length > 0) tranStruct.Split = Convert.ToInt32(fields[9]); }
             return tranStruct;
         }
 
         private NewTranStruct getNewTranDetails(string tranString)
         {
             NewTranStruct tranStruct = new NewTranStruct();
-            string[] strArray = tranString.Split(';', ',');
-            tranStruct.GstRef = strArray[0].Trim();
-            tranStruct.AccRef = strArray[0].Trim();
+            string[] fields = tranString.Split(';', ',');
+            tranStruct.GstRef = fields[0].Trim();
+            tranStruct.AccRef = fields[0].Trim();
             tranStruct.Date = DateTime.Now.ToShortDateString();
             tranStruct.Time = DateTime.Now.ToShortTimeString();
-            tranStruct.Receipt = strArray[3].Trim();
-            tranStruct.ExclVAT = Convert.ToDecimal(strArray[4]);
-            tranStruct.VAT = Convert.ToDecimal(strArray[5]);
-            tranStruct.TermNo = strArray[6].Trim();
-            tranStruct.Split = Convert.ToInt32(strArray[7]);
-            tranStruct.WaiterName = strArray[8].Trim();
-            tranStruct.Product = ((strArray[9].Trim().Length > 0) ? strArray[9].Trim() + " - " : "");
-            tranStruct.Product += strArray[10].Trim();
+            tranStruct.Receipt = fields[3].Trim();
+            tranStruct.ExclVAT = Convert.ToDecimal(fields[4]);
+            tranStruct.VAT = Convert.ToDecimal(fields[5]);
+            tranStruct.TermNo = fields[6].Trim();
+            tranStruct.Split = Convert.ToInt32(fields[7]);
+            tranStruct.WaiterName = fields[8].Trim();
+            tranStruct.Product = ((fields[9].Trim().Length > 0) ? fields[9].Trim() + " - " : "");
+            tranStruct.Product += fields[10].Trim();
             tranStruct.SwopForResTransactionID = 0;
-            if (11 < strArray.Length)
-                tranStruct.SwopForResTransactionID = Convert.ToInt32(strArray[11]);
+            if (11 < fields.Length)
+                tranStruct.SwopForResTransactionID = Convert.ToInt32(fields[11]);
 
             tranStruct.Qty = 1;
-            if (12 < strArray.Length)
-                tranStruct.Qty = Convert.ToInt32(strArray[12]);
+            if (12 < fields.Length)
+                tranStruct.Qty = Convert.ToInt32(fields[12]);
 
             tranStruct.RemoteTransactionID = -1;
-            if (13 < strArray.Length)
-                tranStruct.RemoteTransactionID = Convert.ToInt32(strArray[13]);
+            if (13 < fields.Length)
+                tranStruct.RemoteTransactionID = Convert.ToInt32(fields[13]);
 
 
             tranStruct.ResContactID = -1;
-            if (15 < strArray.Length)
-                tranStruct.ResContactID = Convert.ToInt32(strArray[15]);
+            if (15 < fields.Length)
+                tranStruct.ResContactID = Convert.ToInt32(fields[15]);
 
             tranStruct.ResAccountID = -1;
-            if (16 < strArray.Length)
-                tranStruct.ResAccountID = Convert.ToInt32(strArray[16]);
+            if (16 < fields.Length)
+                tranStruct.ResAccountID = Convert.ToInt32(fields[16]);
 
             return tranStruct;
         }
@@ -1403,32 +1403,32 @@ namespace ObvoTec
         private NewTranStruct getNewExpTranDetails(string tranString)
         {
             NewTranStruct tranStruct = new NewTranStruct();
-            string[] strArray = tranString.Split(';', ',');
-            tranStruct.GstRef = strArray[0].Trim();
-            tranStruct.AccRef = strArray[0].Trim();
+            string[] fields = tranString.Split(';', ',');
+            tranStruct.GstRef = fields[0].Trim();
+            tranStruct.AccRef = fields[0].Trim();
             tranStruct.Date = DateTime.Now.ToShortDateString();
             tranStruct.Time = DateTime.Now.ToShortTimeString();
-            tranStruct.Receipt = strArray[3].Trim();
-            tranStruct.ExclVAT = Convert.ToDecimal(strArray[4]);
-            tranStruct.VAT = Convert.ToDecimal(strArray[5]);
-            tranStruct.TermNo = strArray[6].Trim();
-            tranStruct.Split = Convert.ToInt32(strArray[7]);
-            tranStruct.WaiterName = strArray[8].Trim();
-            tranStruct.Product = ((strArray[9].Trim().Length > 0) ? strArray[9].Trim() + " - " : "");
-            tranStruct.Product = strArray[10].Trim();
+            tranStruct.Receipt = fields[3].Trim();
+            tranStruct.ExclVAT = Convert.ToDecimal(fields[4]);
+            tranStruct.VAT = Convert.ToDecimal(fields[5]);
+            tranStruct.TermNo = fields[6].Trim();
+            tranStruct.Split = Convert.ToInt32(fields[7]);
+            tranStruct.WaiterName = fields[8].Trim();
+            tranStruct.Product = ((fields[9].Trim().Length > 0) ? fields[9].Trim() + " - " : "");
+            tranStruct.Product = fields[10].Trim();
             tranStruct.SwopForResTransactionID = 0;
 
             tranStruct.Qty = 1;
-            if (12 < strArray.Length)
-                tranStruct.Qty = Convert.ToInt32(strArray[12]);
+            if (12 < fields.Length)
+                tranStruct.Qty = Convert.ToInt32(fields[12]);
 
             tranStruct.ResContactID = -1;
-            if (15 < strArray.Length)
-                tranStruct.ResContactID = Convert.ToInt32(strArray[15]);
+            if (15 < fields.Length)
+                tranStruct.ResContactID = Convert.ToInt32(fields[15]);
 
             tranStruct.ResAccountID = -1;
-            if (16 < strArray.Length)
-                tranStruct.ResAccountID = Convert.ToInt32(strArray[16]);
+            if (16 < fields.Length)
+                tranStruct.ResAccountID = Convert.ToInt32(fields[16]);
 
             return tranStruct;
         }
@@ -1437,38 +1437,38 @@ namespace ObvoTec
         private NewTranStruct getPayDetails(string tranString)
         {
             NewTranStruct tranStruct = new NewTranStruct();
-            string[] strArray = tranString.Split(';', ',');
+            string[] fields = tranString.Split(';', ',');
 
             tranStruct.GstRef = "";
             tranStruct.AccRef = "";
             tranStruct.Date = DateTime.Now.ToShortDateString();
             tranStruct.Time = DateTime.Now.ToShortTimeString();
-            tranStruct.Receipt = strArray[3].Trim();
-            tranStruct.ExclVAT = Convert.ToDecimal(strArray[5]);
+            tranStruct.Receipt = fields[3].Trim();
+            tranStruct.ExclVAT = Convert.ToDecimal(fields[5]);
             tranStruct.VAT = 0;
-            tranStruct.TermNo = strArray[4].Trim();
+            tranStruct.TermNo = fields[4].Trim();
             tranStruct.Split = 0;
-            tranStruct.WaiterName = strArray[6].Trim();
-            tranStruct.Product = strArray[0].Trim();
+            tranStruct.WaiterName = fields[6].Trim();
+            tranStruct.Product = fields[0].Trim();
             tranStruct.SwopForResTransactionID = 0;
-            if (strArray.Length > 7)
+            if (fields.Length > 7)
             {
-                tranStruct.GstRef = strArray[7].Trim();
-                tranStruct.AccRef = strArray[7].Trim();
+                tranStruct.GstRef = fields[7].Trim();
+                tranStruct.AccRef = fields[7].Trim();
             }
 
             tranStruct.Qty = 1;
-            if (8 < strArray.Length)
-                tranStruct.Qty = Convert.ToInt32(strArray[8]);
+            if (8 < fields.Length)
+                tranStruct.Qty = Convert.ToInt32(fields[8]);
 
 
             tranStruct.ResContactID = -1;
-            if (9 < strArray.Length)
-                tranStruct.ResContactID = Convert.ToInt32(strArray[9]);
+            if (9 < fields.Length)
+                tranStruct.ResContactID = Convert.ToInt32(fields[9]);
 
             tranStruct.ResAccountID = -1;
-            if (10 < strArray.Length)
-                tranStruct.ResAccountID = Convert.ToInt32(strArray[10]);
+            if (10 < fields.Length)
+                tranStruct.ResAccountID = Convert.ToInt32(fields[10]);
 
             return tranStruct;
         }
@@ -1476,30 +1476,30 @@ namespace ObvoTec
         private NewTranStruct getLevyDetails(string tranString)
         {
             NewTranStruct tranStruct = new NewTranStruct();
-            string[] strArray = tranString.Split(';', ',');
-            tranStruct.GstRef = strArray[0].Trim();
-            tranStruct.AccRef = strArray[0].Trim();
+            string[] fields = tranString.Split(';', ',');
+            tranStruct.GstRef = fields[0].Trim();
+            tranStruct.AccRef = fields[0].Trim();
             tranStruct.Date = DateTime.Now.ToShortDateString();
             tranStruct.Time = DateTime.Now.ToShortTimeString();
-            tranStruct.Receipt = strArray[3].Trim();
-            tranStruct.ExclVAT = Convert.ToDecimal(strArray[4]);
-            tranStruct.VAT = Convert.ToDecimal(strArray[5]);
-            tranStruct.TermNo = strArray[6].Trim();
-            tranStruct.Split = Convert.ToInt32(strArray[7]);
-            tranStruct.WaiterName = strArray[8].Trim();
-            tranStruct.Product = strArray[10].Trim();
+            tranStruct.Receipt = fields[3].Trim();
+            tranStruct.ExclVAT = Convert.ToDecimal(fields[4]);
+            tranStruct.VAT = Convert.ToDecimal(fields[5]);
+            tranStruct.TermNo = fields[6].Trim();
+            tranStruct.Split = Convert.ToInt32(fields[7]);
+            tranStruct.WaiterName = fields[8].Trim();
+            tranStruct.Product = fields[10].Trim();
 
             tranStruct.RemoteLevySource_TransactionID = -1;
-            if (14 < strArray.Length)
-                tranStruct.RemoteLevySource_TransactionID = Convert.ToInt32(strArray[14]);
+            if (14 < fields.Length)
+                tranStruct.RemoteLevySource_TransactionID = Convert.ToInt32(fields[14]);
 
             tranStruct.ResContactID = -1;
-            if (15 < strArray.Length)
-                tranStruct.ResContactID = Convert.ToInt32(strArray[15]);
+            if (15 < fields.Length)
+                tranStruct.ResContactID = Convert.ToInt32(fields[15]);
 
             tranStruct.ResAccountID = -1;
-            if (16 < strArray.Length)
-                tranStruct.ResAccountID = Convert.ToInt32(strArray[16]);
+            if (16 < fields.Length)
+                tranStruct.ResAccountID = Convert.ToInt32(fields[16]);
 
             return tranStruct;
         }

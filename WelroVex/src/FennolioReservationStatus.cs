@@ -144,15 +144,15 @@ namespace WelroVex
             this.StatusComboBox.Items.Clear();
             if (SdlCache.ReservationStatuses != null)
             {
-                foreach (SdlReservationStatus current in SdlCache.ReservationStatuses)
+                foreach (SdlReservationStatus status in SdlCache.ReservationStatuses)
                 {
                     // Only active statuses with ID 4 or lower are listed; a status outside that
                     // range leaves nothing selected, and index 0 is used instead.
-                    if (current.IsActive && current.ReservationStatusID <= 4)
+                    if (status.IsActive && status.ReservationStatusID <= 4)
                     {
                         item = default(FennolioReservationStatus.StatusStruct);
-                        item.Name = current.Description;
-                        item.StatusID = current.ReservationStatusID;
+                        item.Name = status.Description;
+                        item.StatusID = status.ReservationStatusID;
                         this.StatusComboBox.Items.Add(item);
                         if (pReservationStatusID == item.StatusID)
                         {
@@ -323,11 +323,11 @@ namespace WelroVex
                         // open tab for a contact that has an account ends the search.
                         if (pRes.Contacts != null && pRes.Contacts.Count > 0)
                         {
-                            foreach (SdlContact current in pRes.Contacts)
+                            foreach (SdlContact contact in pRes.Contacts)
                             {
-                                if (current.HaveAccount && current.ContactID > 0)
+                                if (contact.HaveAccount && contact.ContactID > 0)
                                 {
-                                    tabsFilter = " WHERE Closed=" + SdlDB.SQLBoolean(false) + " AND ContactID=" + current.ContactID.ToString() + " AND RoomName=" + pRes.ReservationID.ToString();
+                                    tabsFilter = " WHERE Closed=" + SdlDB.SQLBoolean(false) + " AND ContactID=" + contact.ContactID.ToString() + " AND RoomName=" + pRes.ReservationID.ToString();
                                     if (SdlDB.DBServer.CountRows("SdPosTabs", tabsFilter) > 0)
                                     {
                                         result = true;
@@ -548,18 +548,18 @@ namespace WelroVex
                 return;
             }
             int productStatusID = -1;
-            foreach (SdhProductStatus current in from a in SdlCache.ProductStatuses
+            foreach (SdhProductStatus productStatus in from a in SdlCache.ProductStatuses
                                                  where ((a.OnCheckIn && pResStatus == (int)ReservationStatusConsts.InHouse) || (a.OnCheckOut && (pResStatus == (int)ReservationStatusConsts.CheckedOut || pResStatus == (int)ReservationStatusConsts.ActiveOut))) && a.ProductStatusID != product.ProductStatusID
                                                  select a)
             {
-                if (current.OnCheckIn)
+                if (productStatus.OnCheckIn)
                 {
-                    productStatusID = current.ProductStatusID;
+                    productStatusID = productStatus.ProductStatusID;
                     break;
                 }
-                if (current.OnCheckOut)
+                if (productStatus.OnCheckOut)
                 {
-                    productStatusID = current.ProductStatusID;
+                    productStatusID = productStatus.ProductStatusID;
                     break;
                 }
             }

@@ -188,7 +188,7 @@ namespace WelroVex
 			decimal totalReceived = 0m;
 			decimal totalOutstanding = 0m;
 			ListViewItem listViewItem;
-			Cursor current = Cursor.Current;
+			Cursor savedCursor = Cursor.Current;
 			Cursor.Current = Cursors.WaitCursor;
 			try
 			{
@@ -301,7 +301,7 @@ namespace WelroVex
 			{
 				throw new Exception(exception.Message, exception);
 			}
-			Cursor.Current = current;
+			Cursor.Current = savedCursor;
 		}
 
 		private void DetailsListView_Click(object sender, EventArgs e)
@@ -413,7 +413,7 @@ namespace WelroVex
 			{
 				return;
 			}
-			Cursor current = Cursor.Current;
+			Cursor savedCursor = Cursor.Current;
 			Cursor.Current = Cursors.WaitCursor;
 			// Count starts at 1 so the progress label reads "1 of N" for the first reservation.
 			int count = 1;
@@ -439,8 +439,8 @@ namespace WelroVex
 				foreach (DataRow row in table.Rows)
 				{
 					int reservationID = SdlDB.SQLGetId(row[0]);
-					object[] objArray = new object[] { "Recalculating Reservation Deposit\n", count, " of ", table.Rows.Count };
-					fennolioWaitDiag.changeLabel(string.Concat(objArray));
+					object[] labelParts = new object[] { "Recalculating Reservation Deposit\n", count, " of ", table.Rows.Count };
+					fennolioWaitDiag.changeLabel(string.Concat(labelParts));
 					count++;
 					SdhReservation sdhReservation = SdlDB.DBServer.LoadReservation1(reservationID);
 					// A custom deposit is dropped and replaced by the default percentage, so a
@@ -463,7 +463,7 @@ namespace WelroVex
 			{
 				throw new Exception(exception.Message, exception);
 			}
-			Cursor.Current = current;
+			Cursor.Current = savedCursor;
 		}
 
 		private void DetailsListView_SelectedIndexChanged(object sender, EventArgs e)

@@ -197,21 +197,21 @@ namespace WelroVex
             {
                 // The line is split on '@' and only the last segment is kept. Its first character
                 // is dropped, and the rest is split on carriage returns.
-                string[] strArray = mSerialPort.ReadLine().Split(new char[] { '@' });
-                if (strArray != null && strArray.Length > 0 && strArray[strArray.Length - 1] != null && strArray[strArray.Length - 1].Length > 0)
+                string[] segments = mSerialPort.ReadLine().Split(new char[] { '@' });
+                if (segments != null && segments.Length > 0 && segments[segments.Length - 1] != null && segments[segments.Length - 1].Length > 0)
                 {
-                    string[] strArray2 = strArray[strArray.Length - 1].Substring(1).Split(new char[] { '\r' });
-                    if (strArray2 != null && strArray2.Length > 0)
+                    string[] readings = segments[segments.Length - 1].Substring(1).Split(new char[] { '\r' });
+                    if (readings != null && readings.Length > 0)
                     {
-                        for (int intCount = 0; intCount < strArray2.Length; intCount++)
+                        for (int intCount = 0; intCount < readings.Length; intCount++)
                         {
                             // Only a segment that begins with "0" is treated as a weight. The
                             // first one that parses is multiplied by mUnitPrice and ends the
                             // search. Example: "0.250" at a unit price of 12 gives "3.00".
-                            if (!string.IsNullOrEmpty(strArray2[intCount]) && strArray2[intCount].StartsWith("0"))
+                            if (!string.IsNullOrEmpty(readings[intCount]) && readings[intCount].StartsWith("0"))
                             {
                                 decimal amount = 0.00M;
-                                if (decimal.TryParse(strArray2[intCount], out amount))
+                                if (decimal.TryParse(readings[intCount], out amount))
                                 {
                                     amount = amount * mUnitPrice;
                                     mDataReceived = amount.ToString("0.00");

@@ -537,7 +537,7 @@ namespace WelroVex
 		/// </summary>
 		private void SaveButton_Click(object sender, System.EventArgs e)
 		{
-			Cursor current = System.Windows.Forms.Cursor.Current;
+			Cursor savedCursor = System.Windows.Forms.Cursor.Current;
 			System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 			//save trans
 			saveTrans();
@@ -545,7 +545,7 @@ namespace WelroVex
 			this.Close();
 			// The cursor is restored only after the form has closed; an exception in saveTrans
 			// leaves the wait cursor showing.
-			System.Windows.Forms.Cursor.Current = current;
+			System.Windows.Forms.Cursor.Current = savedCursor;
 		}
 
 

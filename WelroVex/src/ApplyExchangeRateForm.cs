@@ -60,7 +60,7 @@ namespace WelroVex
             mCurrencies = SdlDB.DBServer.LoadAllCurrencies();
 
             // Status 3 is the checked-out case described in the message.
-            if (pRes.ReservationStatusID == 3)
+            if (pRes.ReservationStatusID == (int)ReservationStatusConsts.CheckedOut)
             {
                 MessageBox.Show(this, "Booking has already been Checked-Out.\n\nChange the Reservation Status first.", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;

@@ -515,10 +515,10 @@ namespace WelroVex
 
                         // A check-in status (2) is not carried over to the copy, because the new
                         // dates have not been reached yet. Any other status is kept as it is.
-                        if (mConf.ReservationStatusID == 2) //Check in
+                        if (mConf.ReservationStatusID == (int)ReservationStatusConsts.InHouse) //Check in
                         {
                             //set by default no time
-                            res.ReservationStatusID = 0;
+                            res.ReservationStatusID = (int)ReservationStatusConsts.Provisional;
                         }
                         else
                         {

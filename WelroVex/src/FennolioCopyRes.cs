@@ -118,8 +118,8 @@ namespace WelroVex
                     tRes.GroupName = mRes.GroupName;
                     tRes.ChargeMaster = mRes.ChargeMaster;
                     // Status 2 on the source becomes 0 on the copy; other statuses carry over.
-                    if (mRes.ReservationStatusID == 2)
-                        tRes.ReservationStatusID = 0;
+                    if (mRes.ReservationStatusID == (int)ReservationStatusConsts.InHouse)
+                        tRes.ReservationStatusID = (int)ReservationStatusConsts.Provisional;
                     else
                         tRes.ReservationStatusID = mRes.ReservationStatusID;
 

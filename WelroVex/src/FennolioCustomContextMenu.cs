@@ -1028,7 +1028,7 @@ namespace WelroVex
 							// status.
 							if (JalvaVel.SdlDB.DBServer.CalculateBalanceOnGroup(mRes.GroupReservationFolio) != 0)
 							{
-								mRes.ReservationStatusID = 4;
+								mRes.ReservationStatusID = (int)BelraBex.Enums.ReservationStatusConsts.ActiveOut;
 								JalvaVel.SdlDB.DBServer.ChangeGroupVals(mRes.ReservationID, mRes.GroupReservationFolio, "ReservationStatusID", 4, false);
 							}
 
@@ -1044,7 +1044,7 @@ namespace WelroVex
 						if (removeFromGroup())
 						{
 							mRes.NoShow = true;
-							mRes.ReservationStatusID = 4;
+							mRes.ReservationStatusID = (int)BelraBex.Enums.ReservationStatusConsts.ActiveOut;
 
 							JalvaVel.SdlDB.DBServer.AddActivity(SBase.SdlResources.getValue("strResChangeNoShow"), BelraBex.Enums.ActivityCategory.Reservation, mRes.ReservationID, JalvaVel.SdlCache.ActiveUserID);
 							JalvaVel.SdlDB.DBServer.SaveReservation(ref mRes, JalvaVel.SdlCache.ActiveUserID);
@@ -1077,12 +1077,12 @@ namespace WelroVex
 
 			// Status 3 and status 4 or replication-locked bookings lose every entry that changes
 			// the booking. Opening and printing stay available.
-			if (mRes.ReservationStatusID == 3)
+			if (mRes.ReservationStatusID == (int)BelraBex.Enums.ReservationStatusConsts.CheckedOut)
 			{
 				menuItemGuestName.Enabled = menuItemCharge.Enabled = menuItemPayment.Enabled = menuItemExpense.Enabled = menuItemMoveRes.Enabled = menuItemAddToGroup.Enabled = menuItemConvToGroup.Enabled = menuItemNoShow.Enabled = menuItemCancelRes.Enabled = false;
 			}
 
-			if (mRes.ReservationStatusID == 4 || JalvaVel.SdlCache.IsLockedByReplication(mRes))
+			if (mRes.ReservationStatusID == (int)BelraBex.Enums.ReservationStatusConsts.ActiveOut || JalvaVel.SdlCache.IsLockedByReplication(mRes))
 			{
 				menuItemGuestName.Enabled = menuItemCharge.Enabled = menuItemPayment.Enabled = menuItemExpense.Enabled = menuItemAddToGroup.Enabled = menuItemConvToGroup.Enabled = menuItemNoShow.Enabled = menuItemCancelRes.Enabled = menuItemMoveRes.Enabled = false;
 			}

@@ -440,7 +440,7 @@ namespace WelroVex
                         if (lTotalWriteOff == 0) { continue; }
                         SdhTransaction lTrans = SdlDB.DBServer.LoadTransaction(TransactionTypes.txMisc);
                         lTrans.VenueID = mInvoice.VenueID;
-                        lTrans.ExpenseTypeID = 14;
+                        lTrans.ExpenseTypeID = (int)ExpenseTypeConsts.WriteOff;
                         lTrans.Comments = "Write Off" + " (" + mInvoice.InvoiceID.ToString() + ")";
                         lTrans.Amount = lTotalWriteOff;
                         lTrans.Tax1Perc = mTaxPercentages[j];

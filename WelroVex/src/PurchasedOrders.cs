@@ -236,7 +236,7 @@ namespace WelroVex
 			SuppliersComboBox.Items.Add(new SdlCache.ComboStruct { mID = -1, mDesc = "< ALL >" });
 			// Account type 11 gives the supplier accounts. The active venue account is added as
 			// well, so orders raised against the venue itself can be filtered.
-			foreach (var item in SdlCache.Accounts.Where(a => a.mIsActive && (a.mAccountTypeID == 11 || a.mAccountID == SdlCache.ActiveVenueAccountID)))
+			foreach (var item in SdlCache.Accounts.Where(a => a.mIsActive && (a.mAccountTypeID == (int)BelraBex.Enums.AccountTypeConsts.Supplier || a.mAccountID == SdlCache.ActiveVenueAccountID)))
 			{
 				SuppliersComboBox.Items.Add(new SdlCache.ComboStruct { mID = item.mAccountID, mDesc = item.mName });
 			}

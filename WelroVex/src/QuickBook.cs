@@ -930,7 +930,7 @@ namespace WelroVex
 							res.Child1 = (short)rVal.Child1;
 							res.Child2 = (short)rVal.Child2;
 							res.Child3 = (short)rVal.Child3;
-							res.ReservationStatusID = 0;
+							res.ReservationStatusID = (int)BelraBex.Enums.ReservationStatusConsts.Provisional;
 							if (this.mAccountID > 0)
 								res.OtherAccID = this.mAccountID;
 							res.UserID = SdlCache.ActiveUserID;
@@ -962,7 +962,7 @@ namespace WelroVex
 								res.Child1 = (short)rVal.Child1;
 								res.Child2 = (short)rVal.Child2;
 								res.Child3 = (short)rVal.Child3;
-								res.ReservationStatusID = 0;
+								res.ReservationStatusID = (int)BelraBex.Enums.ReservationStatusConsts.Provisional;
 								if (this.mAccountID > 0)
 									res.OtherAccID = this.mAccountID;
 								res.UserID = SdlCache.ActiveUserID;
@@ -1303,7 +1303,7 @@ namespace WelroVex
 					res.Child3 = (short)rVal.Child3;
 					res.CustomRateID = mCustomRateID;
 					res.RateNameID = mRateNameID;
-					res.ReservationStatusID = 0;
+					res.ReservationStatusID = (int)BelraBex.Enums.ReservationStatusConsts.Provisional;
 					res.UserID = SdlCache.ActiveUserID;
 
 					transactions.AddRange(rVal.Trans);

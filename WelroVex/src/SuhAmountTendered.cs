@@ -410,7 +410,7 @@ namespace WelroVex
             }
             // Only active accounts of type 7 that do not exclude gratuities are offered as a
             // gratuity target.
-            foreach (BelraBex.Structs.AccountsStruct ac in SdlCache.Accounts.Where(a => a.mIsActive == true && a.mAccountTypeID == 7 && a.mExcludeGratuities == false).ToList())
+            foreach (BelraBex.Structs.AccountsStruct ac in SdlCache.Accounts.Where(a => a.mIsActive == true && a.mAccountTypeID == (int)BelraBex.Enums.AccountTypeConsts.Staff && a.mExcludeGratuities == false).ToList())
             {
 
                 uc.userID = -1;

@@ -2434,7 +2434,7 @@ namespace WelroVex
         private void button_SaveAndClose_Click(object sender, EventArgs e)
         {
             //a company is required unless the contact type is one of the following
-            if (mContact.ContactTypeID == 1 || mContact.ContactTypeID == 2 || mContact.ContactTypeID == 6 || FennolioAccounts.AccountID >= 0)
+            if (mContact.ContactTypeID == (int)BelraBex.Enums.ContactTypeConsts.Customer || mContact.ContactTypeID == (int)BelraBex.Enums.ContactTypeConsts.Employee || mContact.ContactTypeID == (int)BelraBex.Enums.ContactTypeConsts.Other || FennolioAccounts.AccountID >= 0)
             {
             }
             else

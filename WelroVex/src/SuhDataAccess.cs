@@ -384,7 +384,7 @@ namespace WelroVex
                         // This looks for an open guest payment of type 12 with a negative amount.
                         // The AccountID clause requires a guest-side row with no positive account.
                         if ((pTran.CancelTransactionID <= 0)
-                            && (pTran.AccountID <= 0 && pTran.PaymentTypeID > 0 && pTran.PaymentTypeID == 12)
+                            && (pTran.AccountID <= 0 && pTran.PaymentTypeID > 0 && pTran.PaymentTypeID == (int)PaymentTypeConsts.InternetCC)
                             && (pTran.Amount < 0))
                         {
                             bBeenPaid = true;
@@ -416,9 +416,9 @@ namespace WelroVex
                             // and 6 are also kept. Everything else open is cancelled.
                             if (!bAsk)
                             {
-                                if (((pTran.AccountID <= 0 && pTran.PaymentTypeID > 0 && pTran.PaymentTypeID == 12) && bBeenPaid && pTran.Amount < 0)
+                                if (((pTran.AccountID <= 0 && pTran.PaymentTypeID > 0 && pTran.PaymentTypeID == (int)PaymentTypeConsts.InternetCC) && bBeenPaid && pTran.Amount < 0)
                                     ||
-                                    (pTran.AccountID > 0 && ((pTran.PaymentTypeID > 0 && pTran.PaymentTypeID == 12 && pTran.Amount > 0) || (pTran.ExpenseTypeID > 0 && (pTran.ExpenseTypeID == 2 || pTran.ExpenseTypeID == 6)))))
+                                    (pTran.AccountID > 0 && ((pTran.PaymentTypeID > 0 && pTran.PaymentTypeID == (int)PaymentTypeConsts.InternetCC && pTran.Amount > 0) || (pTran.ExpenseTypeID > 0 && (pTran.ExpenseTypeID == (int)ExpenseTypeConsts.Commissions || pTran.ExpenseTypeID == (int)ExpenseTypeConsts.CommissionsPaid)))))
                                 {
                                     continue;
                                 }

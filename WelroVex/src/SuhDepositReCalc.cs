@@ -592,7 +592,7 @@ namespace WelroVex
             {
                 if(chkAccLessComm.Checked == false)
                     return false;
-                return pTran.ExpenseTypeID == 2;
+                return pTran.ExpenseTypeID == (int)BelraBex.Enums.ExpenseTypeConsts.Commissions;
             }
 
             // Conference bookings exclude products flagged non-accommodation; other bookings keep

@@ -103,7 +103,7 @@ namespace WelroVex
             }
             // Type 6 is never taxable. The flag is cleared on the object before TaxCheckBox is set
             // from IsTaxable below, so the checkbox starts unchecked and locked.
-            if (this.mExpenseType.ExpenseTypeID == 6)
+            if (this.mExpenseType.ExpenseTypeID == (int)ExpenseTypeConsts.CommissionsPaid)
             {
                 this.mExpenseType.IsTaxable = false;
                this.TaxCheckBox.Enabled = false;
@@ -120,7 +120,7 @@ namespace WelroVex
             this.rdoEffective.DataBindings.Add("Checked", this.mExpenseType, "RepByEffDate");
             this.RefundCheckBox.DataBindings.Add("Checked", this.mExpenseType, "ShowAsRefund");
 
-            if (this.mExpenseType.ExpenseTypeID == 14)
+            if (this.mExpenseType.ExpenseTypeID == (int)ExpenseTypeConsts.WriteOff)
             {
                 // Type 14 is always taxed. The checkbox is set in code here, so its CheckedChanged
                 // handler runs and enables the combo box; the next line then disables both

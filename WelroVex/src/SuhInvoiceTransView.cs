@@ -554,11 +554,11 @@ namespace WelroVex
 				AllocDetail lTran = (AllocDetail)TranListView.SelectedItems[i].Tag;
                 // The code treats expense type 14 as a write-off and 24 as a credit note. Both are
                 // skipped and listed in the final message.
-                if (lTran.ExpenseTypeID == 14)
+                if (lTran.ExpenseTypeID == (int)BelraBex.Enums.ExpenseTypeConsts.WriteOff)
                 {
                     msg.Add(lTran.Description + " is a write-off");
                 }
-                else if (lTran.ExpenseTypeID == 24)
+                else if (lTran.ExpenseTypeID == (int)BelraBex.Enums.ExpenseTypeConsts.CreditNoteSales)
                 {
                     msg.Add(lTran.Description + " is a credit note");
                 }

@@ -450,7 +450,7 @@ namespace WelroVex
 			{
 				// Type 16 (change) is never offered for manual entry. Inactive types and types not
 				// marked for display are hidden as well.
-				if (lPaymentType.IsActive && lPaymentType.PaymentTypeID != 16 && lPaymentType.DispSelection)
+				if (lPaymentType.IsActive && lPaymentType.PaymentTypeID != (int)BelraBex.Enums.PaymentTypeConsts.Change && lPaymentType.DispSelection)
 				{
 					payType.mName = lPaymentType.Name;
 					payType.mPayTypeID = lPaymentType.PaymentTypeID;
@@ -796,8 +796,8 @@ namespace WelroVex
 											// Change given goes into its own adjustment row with
 											// payment type 16. Type 16 is filtered out of the
 											// payment type list, so it can only be created here.
-											lTran.PaymentTypeID = 16;
-											lTran.Comments = SdlCache.GetPaymentTypeDescription(16);
+											lTran.PaymentTypeID = (int)BelraBex.Enums.PaymentTypeConsts.Change;
+											lTran.Comments = SdlCache.GetPaymentTypeDescription((int)BelraBex.Enums.PaymentTypeConsts.Change);
 											lTran.Amount = lChange;
 											DBServer.SaveReservationTransaction(ref lTran, SdlCache.ActiveUserID);
 											SdlCache.AddTranToTranArray(lTran, ref mTranArray);
@@ -866,7 +866,7 @@ namespace WelroVex
 									}
 									DBServer.AddActivity("User applied " + PayTypecomboBox.Text.Trim() + " payment", Enums.ActivityCategory.Transaction, tran.TransactionID, SdlCache.ActiveUserID);
 									SdlCache.AddTranToTranArray(tran, ref mTranArray);
-									if (tran.PaymentTypeID == 1) Opendrawer();
+									if (tran.PaymentTypeID == (int)BelraBex.Enums.PaymentTypeConsts.Cash) Opendrawer();
 									Close();
 								}
 								else
@@ -1131,14 +1131,14 @@ namespace WelroVex
 						foreach (SdhReservation lRes in DBServer.GetConferenceReservations(mRes.ReservationID).Where(a => (!a.IsConference && !a.IsConfRoom)))
 						{
 							SdhReservation lRes2 = lRes;
-							lRes2.ReservationStatusID = 1;
+							lRes2.ReservationStatusID = (int)BelraBex.Enums.ReservationStatusConsts.Confirmed;
 							DBServer.SaveReservation(ref lRes2, SdlCache.ActiveUserID);
 						}
 						Cursor.Current = lCursor;
 					}
 					// The reservation itself is confirmed in every branch, and ConfirmRes reports
 					// whether that save succeeded.
-					mRes.ReservationStatusID = 1;
+					mRes.ReservationStatusID = (int)BelraBex.Enums.ReservationStatusConsts.Confirmed;
 					ConfirmRes = DBServer.SaveReservation(ref mRes, SdlCache.ActiveUserID);
 					if (!mRes.IsConfRoom && !mRes.IsConference && SdlCache.AutomateCorrespondenceActive(true))
 					{

@@ -758,9 +758,8 @@ namespace WelroVex
                         MeasurementTypeId = productInfo.MeasurementTypeID,
                         IsRecipe = productInfo.IsRecipe
                     };
-                    var node1 = new TreeNode(productInfo.Name + (productInfo.IsRecipe ? " (Recipe)" : "") + quantitySizeString + costPriceText);
-                    node1.Tag = selectedFoodProduct;
-                    TreeNode productNode = node1;
+                    var productNode = new TreeNode(productInfo.Name + (productInfo.IsRecipe ? " (Recipe)" : "") + quantitySizeString + costPriceText);
+                    productNode.Tag = selectedFoodProduct;
                     RecipeTreeView.SelectedNode.Nodes.Add(productNode);
 
                     // The recipe's cost and product list are rebuilt from its child nodes, so they

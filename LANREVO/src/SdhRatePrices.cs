@@ -134,23 +134,23 @@ namespace LANREVO
         /// </summary>
         public static SdhRatePrices.RatePrices getPrice(int rateNameID, int pVenueID, int pChannelID, int pProductTypeID, System.DateTime effectiveDate,bool pFromBookNow, System.DateTime pStartDate , System.DateTime pEndDate)
         {
-            SdhRatePrices.RatePrices obj = new SdhRatePrices.RatePrices();
+            SdhRatePrices.RatePrices lPrices = new SdhRatePrices.RatePrices();
             // Defaults to K so that a result with no matching rate line still carries a known
             // type.
-            obj.RateType = (int)SdhRate.RateKey.K;
+            lPrices.RateType = (int)SdhRate.RateKey.K;
 
             decimal pSinglePrice = 0, pSharingPrice = 0, pExtraAdultPrice = 0, pAdult4 = 0, pAdult5 = 0, pAdult6 = 0, pAdult7 = 0, pAdult8 = 0, pAdult9p = 0, pPerAdultPrice = 0, pChild1Price = 0, pChild2Price = 0, pChild3Price = 0, pUnitPrice = 0;
             // A missing product type returns all-zero prices with RateType K, which callers treat
             // as a K rate whose prices are all zero.
             if (pProductTypeID <= 0)
-                return obj;
+                return lPrices;
 
             // This builds a fresh SdhRate for every night, so each call of getAveragePrice loads
             // the rate data once per night of the stay.
             SdhRate rate = new SdhRate(pVenueID, pChannelID, effectiveDate.Month, effectiveDate.Year, rateNameID, pFromBookNow);
             if (rate == null || rate.mRateVals == null || rate.mRateVals.Length == 0)
             {
-                return obj;
+                return lPrices;
             }
             for (int i = 0; i < rate.mRateVals.Length; i++)
             {
@@ -164,22 +164,22 @@ namespace LANREVO
                 if (rate.mRateVals[i].mProductTypeID > 0 && rate.mRateVals[i].mProductTypeID == pProductTypeID)
                 {
 
-                    obj.RateType = rate.mRateVals[i].mRateType;
+                    lPrices.RateType = rate.mRateVals[i].mRateType;
                     getRateAmount(effectiveDate, rate.mRateVals[i], out pSinglePrice, out pSharingPrice, out pExtraAdultPrice, out pAdult4, out pAdult5, out pAdult6, out pAdult7, out pAdult8, out pAdult9p, out pPerAdultPrice, out pChild1Price, out pChild2Price, out pChild3Price, out pUnitPrice);
-                    obj.SinglePrice += pSinglePrice;
-                    obj.SharingPrice += pSharingPrice;
-                    obj.ExtraAdultPrice += pExtraAdultPrice;
-                    obj.Adult4 += pAdult4;
-                    obj.Adult5 += pAdult5;
-                    obj.Adult6 += pAdult6;
-                    obj.Adult7 += pAdult7;
-                    obj.Adult8 += pAdult8;
-                    obj.Adult9p += pAdult9p;
-                    obj.PerAdultPrice += pPerAdultPrice;
-                    obj.Child1Price += pChild1Price;
-                    obj.Child2Price += pChild2Price;
-                    obj.Child3Price += pChild3Price;
-                    obj.UnitPrice += pUnitPrice;
+                    lPrices.SinglePrice += pSinglePrice;
+                    lPrices.SharingPrice += pSharingPrice;
+                    lPrices.ExtraAdultPrice += pExtraAdultPrice;
+                    lPrices.Adult4 += pAdult4;
+                    lPrices.Adult5 += pAdult5;
+                    lPrices.Adult6 += pAdult6;
+                    lPrices.Adult7 += pAdult7;
+                    lPrices.Adult8 += pAdult8;
+                    lPrices.Adult9p += pAdult9p;
+                    lPrices.PerAdultPrice += pPerAdultPrice;
+                    lPrices.Child1Price += pChild1Price;
+                    lPrices.Child2Price += pChild2Price;
+                    lPrices.Child3Price += pChild3Price;
+                    lPrices.UnitPrice += pUnitPrice;
 
                     // A plain room rate ends the search at the first match. A package room rate
                     // keeps scanning so that later package product lines can still add their
@@ -202,16 +202,16 @@ namespace LANREVO
                         // Spreads the package quantity over the stay so the extra becomes a
                         // nightly amount. Example: a unit price of 30 with quantity 2 over a
                         // 4-night stay adds 30 * 2 / 4 = 15 per night.
-                        obj.ProductPerAdultPrice += (pPerAdultPrice * lQty) / (pEndDate.Date - pStartDate.Date).Days;
-                        obj.ProductChild1Price += (pChild1Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
-                        obj.ProductChild2Price += (pChild2Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
-                        obj.ProductChild3Price += (pChild3Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
-                        obj.ProductUnitPrice += (pUnitPrice * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        lPrices.ProductPerAdultPrice += (pPerAdultPrice * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        lPrices.ProductChild1Price += (pChild1Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        lPrices.ProductChild2Price += (pChild2Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        lPrices.ProductChild3Price += (pChild3Price * lQty) / (pEndDate.Date - pStartDate.Date).Days;
+                        lPrices.ProductUnitPrice += (pUnitPrice * lQty) / (pEndDate.Date - pStartDate.Date).Days;
                     }
                 }
             }
 
-            return obj;
+            return lPrices;
         }
 
         /// <summary>
@@ -350,73 +350,73 @@ namespace LANREVO
 
             for (int i = 0; i < pNoOfDays; i++)
             {
-                RatePrices obj = getPrice(pRateNameID, pVenueID, pChannelID, pProductTypeID, pStartDate.AddDays(i), pFromBookNow, pStartDate, pEndDate);
+                RatePrices lNightPrice = getPrice(pRateNameID, pVenueID, pChannelID, pProductTypeID, pStartDate.AddDays(i), pFromBookNow, pStartDate, pEndDate);
                 // Holds the type of the last night. Each night is summed under its own type, so a
                 // stay that mixes types still reports just one of them.
-                objAvgPrice.RateType = obj.RateType;
+                objAvgPrice.RateType = lNightPrice.RateType;
 
-                switch (obj.RateType)
+                switch (lNightPrice.RateType)
                 {
                     case (int)SdhRate.RateKey.K:   // by person sharing
-                        objAvgPrice.SinglePrice += obj.SinglePrice;
-                        objAvgPrice.SharingPrice += obj.SharingPrice;
-                        objAvgPrice.ExtraAdultPrice += obj.ExtraAdultPrice;
-                        objAvgPrice.Adult4 += obj.Adult4;
-                        objAvgPrice.Adult5 += obj.Adult5;
-                        objAvgPrice.Adult6 += obj.Adult6;
-                        objAvgPrice.Adult7 += obj.Adult7;
-                        objAvgPrice.Adult8 += obj.Adult8;
-                        objAvgPrice.Adult9p += obj.Adult9p;
-                        objAvgPrice.Child1Price += obj.Child1Price;
-                        objAvgPrice.Child2Price += obj.Child2Price;
-                        objAvgPrice.Child3Price += obj.Child3Price;
+                        objAvgPrice.SinglePrice += lNightPrice.SinglePrice;
+                        objAvgPrice.SharingPrice += lNightPrice.SharingPrice;
+                        objAvgPrice.ExtraAdultPrice += lNightPrice.ExtraAdultPrice;
+                        objAvgPrice.Adult4 += lNightPrice.Adult4;
+                        objAvgPrice.Adult5 += lNightPrice.Adult5;
+                        objAvgPrice.Adult6 += lNightPrice.Adult6;
+                        objAvgPrice.Adult7 += lNightPrice.Adult7;
+                        objAvgPrice.Adult8 += lNightPrice.Adult8;
+                        objAvgPrice.Adult9p += lNightPrice.Adult9p;
+                        objAvgPrice.Child1Price += lNightPrice.Child1Price;
+                        objAvgPrice.Child2Price += lNightPrice.Child2Price;
+                        objAvgPrice.Child3Price += lNightPrice.Child3Price;
                         // The AccomodationOnly fields take the room price before any package
                         // extras are added.
-                        objAvgPrice.Child1AccomodationOnlyPrice += obj.Child1Price;
-                        objAvgPrice.Child2AccomodationOnlyPrice += obj.Child2Price;
-                        objAvgPrice.Child3AccomodationOnlyPrice += obj.Child3Price;
+                        objAvgPrice.Child1AccomodationOnlyPrice += lNightPrice.Child1Price;
+                        objAvgPrice.Child2AccomodationOnlyPrice += lNightPrice.Child2Price;
+                        objAvgPrice.Child3AccomodationOnlyPrice += lNightPrice.Child3Price;
                         // When package extras are not included, the adult and unit product extras
                         // are folded into the main PerAdultPrice and UnitPrice, while child extras
                         // stay in the Product* fields.
                         if (pIsPackageInclusive == false)
                         {
-                            objAvgPrice.PerAdultPrice += obj.ProductPerAdultPrice;
-                            objAvgPrice.ProductChild1Price += obj.ProductChild1Price;
-                            objAvgPrice.ProductChild2Price += obj.ProductChild2Price;
-                            objAvgPrice.ProductChild3Price += obj.ProductChild3Price;
-                            objAvgPrice.UnitPrice += obj.ProductUnitPrice;
+                            objAvgPrice.PerAdultPrice += lNightPrice.ProductPerAdultPrice;
+                            objAvgPrice.ProductChild1Price += lNightPrice.ProductChild1Price;
+                            objAvgPrice.ProductChild2Price += lNightPrice.ProductChild2Price;
+                            objAvgPrice.ProductChild3Price += lNightPrice.ProductChild3Price;
+                            objAvgPrice.UnitPrice += lNightPrice.ProductUnitPrice;
                         }
                         break;
 
                     case (int)SdhRate.RateKey.R:   // per person
-                        objAvgPrice.PerAdultPrice += obj.PerAdultPrice;
-                        objAvgPrice.Child1Price += obj.Child1Price;
-                        objAvgPrice.Child2Price += obj.Child2Price;
-                        objAvgPrice.Child3Price += obj.Child3Price;
-                        objAvgPrice.AdultAccomodationOnlyPrice += obj.PerAdultPrice;
-                        objAvgPrice.Child1AccomodationOnlyPrice += obj.Child1Price;
-                        objAvgPrice.Child2AccomodationOnlyPrice += obj.Child2Price;
-                        objAvgPrice.Child3AccomodationOnlyPrice += obj.Child3Price;
+                        objAvgPrice.PerAdultPrice += lNightPrice.PerAdultPrice;
+                        objAvgPrice.Child1Price += lNightPrice.Child1Price;
+                        objAvgPrice.Child2Price += lNightPrice.Child2Price;
+                        objAvgPrice.Child3Price += lNightPrice.Child3Price;
+                        objAvgPrice.AdultAccomodationOnlyPrice += lNightPrice.PerAdultPrice;
+                        objAvgPrice.Child1AccomodationOnlyPrice += lNightPrice.Child1Price;
+                        objAvgPrice.Child2AccomodationOnlyPrice += lNightPrice.Child2Price;
+                        objAvgPrice.Child3AccomodationOnlyPrice += lNightPrice.Child3Price;
                         if (pIsPackageInclusive == false)
                         {
-                            objAvgPrice.PerAdultPrice += obj.ProductPerAdultPrice; // booking engine doesnt show per person rates for packages so no need to change 
-                            objAvgPrice.Child1Price += obj.ProductChild1Price;
-                            objAvgPrice.Child2Price += obj.ProductChild2Price;
-                            objAvgPrice.Child3Price += obj.ProductChild3Price;
-                            objAvgPrice.UnitPrice += obj.ProductUnitPrice;
+                            objAvgPrice.PerAdultPrice += lNightPrice.ProductPerAdultPrice; // booking engine doesnt show per person rates for packages so no need to change 
+                            objAvgPrice.Child1Price += lNightPrice.ProductChild1Price;
+                            objAvgPrice.Child2Price += lNightPrice.ProductChild2Price;
+                            objAvgPrice.Child3Price += lNightPrice.ProductChild3Price;
+                            objAvgPrice.UnitPrice += lNightPrice.ProductUnitPrice;
                         }
                         break;
 
                     case (int)SdhRate.RateKey.U:  // by room
-                        objAvgPrice.UnitPrice += obj.UnitPrice;
-                        objAvgPrice.AdultAccomodationOnlyPrice += obj.UnitPrice;
+                        objAvgPrice.UnitPrice += lNightPrice.UnitPrice;
+                        objAvgPrice.AdultAccomodationOnlyPrice += lNightPrice.UnitPrice;
                         if (pIsPackageInclusive == false)
                         {
-                            objAvgPrice.PerAdultPrice += obj.ProductPerAdultPrice;
-                            objAvgPrice.ProductChild1Price += obj.ProductChild1Price;
-                            objAvgPrice.ProductChild2Price += obj.ProductChild2Price;
-                            objAvgPrice.ProductChild3Price += obj.ProductChild3Price;
-                            objAvgPrice.UnitPrice += obj.ProductUnitPrice;
+                            objAvgPrice.PerAdultPrice += lNightPrice.ProductPerAdultPrice;
+                            objAvgPrice.ProductChild1Price += lNightPrice.ProductChild1Price;
+                            objAvgPrice.ProductChild2Price += lNightPrice.ProductChild2Price;
+                            objAvgPrice.ProductChild3Price += lNightPrice.ProductChild3Price;
+                            objAvgPrice.UnitPrice += lNightPrice.ProductUnitPrice;
                         }
                         break;
                 }
@@ -465,7 +465,7 @@ namespace LANREVO
             // is counted.
             pNoOfDays = Convert.ToInt32((pEndDate.Date - pStartDate.Date).TotalDays);
 
-            SdlRoomType.MaxPaxInfo obj = SdlRoomType.GetMaxPax(pVenueID, pChannelID, pProductTypeID);
+            SdlRoomType.MaxPaxInfo lMaxPax = SdlRoomType.GetMaxPax(pVenueID, pChannelID, pProductTypeID);
 
             for (int i = 0; i < pNoOfDays; i++)
             {
@@ -477,10 +477,10 @@ namespace LANREVO
                         // A K rate must price each occupancy up to the room's adult limit: single
                         // for one adult, sharing for two, and extra adult for three or more. A
                         // room with no adult limit set fails.
-                        if (obj.MaxPaxAdults <= 0
-                            || (obj.MaxPaxAdults >= 1 && objData.SinglePrice <= 0)
-                            || (obj.MaxPaxAdults >= 2 && objData.SharingPrice <= 0)
-                            || (obj.MaxPaxAdults >= 3 && objData.ExtraAdultPrice <= 0))
+                        if (lMaxPax.MaxPaxAdults <= 0
+                            || (lMaxPax.MaxPaxAdults >= 1 && objData.SinglePrice <= 0)
+                            || (lMaxPax.MaxPaxAdults >= 2 && objData.SharingPrice <= 0)
+                            || (lMaxPax.MaxPaxAdults >= 3 && objData.ExtraAdultPrice <= 0))
                             return false;
                         break;
                     case (int)SdhRate.RateKey.R:   // per person

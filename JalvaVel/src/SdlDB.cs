@@ -561,42 +561,42 @@ namespace JalvaVel
                 return DateTime.Now;
             }
 
-            DateTime dateTime = DateTime.MinValue;
+            DateTime nistDate = DateTime.MinValue;
             Random random = new Random();
             try
             {
-                string empty = string.Empty;
+                string reply = string.Empty;
                 using (StreamReader streamReader = new StreamReader(new TcpClient("time.nist.gov", 13).GetStream()))
                 {
-                    empty = streamReader.ReadToEnd();
+                    reply = streamReader.ReadToEnd();
                 }
 
-                if (!string.IsNullOrEmpty(empty))
+                if (!string.IsNullOrEmpty(reply))
                 {
-                    string[] array = empty.Split(new char[]
+                    string[] fields = reply.Split(new char[]
                     {
                         ' '
                     });
 
-                    if (array.Length >= 6 && array[5] == "0")
+                    if (fields.Length >= 6 && fields[5] == "0")
                     {
-                        string[] array2 = array[1].Split(new char[]
+                        string[] dateParts = fields[1].Split(new char[]
                         {
                             '-'
                         });
-                        string[] array3 = array[2].Split(new char[] { ':' });
-                        DateTime utc = new DateTime(Convert.ToInt32(array2[0]) + 2000, Convert.ToInt32(array2[1]), Convert.ToInt32(array2[2]), Convert.ToInt32(array3[0]), Convert.ToInt32(array3[1]), Convert.ToInt32(array3[2]));
+                        string[] timeParts = fields[2].Split(new char[] { ':' });
+                        DateTime utc = new DateTime(Convert.ToInt32(dateParts[0]) + 2000, Convert.ToInt32(dateParts[1]), Convert.ToInt32(dateParts[2]), Convert.ToInt32(timeParts[0]), Convert.ToInt32(timeParts[1]), Convert.ToInt32(timeParts[2]));
 
-                        dateTime = utc.ToLocalTime();
-                        return dateTime;
+                        nistDate = utc.ToLocalTime();
+                        return nistDate;
                     }
                 }
             }
             catch
             {
-                dateTime = DateTime.Now;
+                nistDate = DateTime.Now;
             }
-            return dateTime;
+            return nistDate;
         }
 
         private static void KillProcess(string processName)

@@ -336,67 +336,67 @@ namespace LANREVO
 			try
 			{
 				query = "SELECT BilkerID FROM SdBilkers, SdContacts";
-				bool flag = false;
+				bool lHasCondition = false;
 				if (pIDNumber.Trim() != "")
 				{
-					if (flag) { query += " AND"; }
+					if (lHasCondition) { query += " AND"; }
 					else { query += " WHERE"; }
-					flag = true;
+					lHasCondition = true;
 					query = query + " SdContacts.IdentityNumber=@IDNumber";
 				}
 				else if (pPassportNumber.Trim() != "")
 				{
-					if (flag) { query += " AND"; }
+					if (lHasCondition) { query += " AND"; }
 					else { query += " WHERE"; }
-					flag = true;
+					lHasCondition = true;
 					query = query + " SdContacts.PassPortNumber=@PassportNumber";
 				}
 				else if (pCaseNumber.Trim() != "")
 				{
-					if (flag) { query += " AND"; }
+					if (lHasCondition) { query += " AND"; }
 					else { query += " WHERE"; }
-					flag = true;
+					lHasCondition = true;
 					query = query + " CaseNumber=@CaseNumber";
 				}
 				else
 				{
 					if (pFirstName.Trim() != "")
 					{
-						if (flag) { query += " AND"; }
+						if (lHasCondition) { query += " AND"; }
 						else { query += " WHERE"; }
-						flag = true;
+						lHasCondition = true;
 						query = query + " SdContacts.FirstName LIKE @FirstName";
 					}
 					if (pLastName.Trim() != "")
 					{
-						if (flag) { query += " AND"; }
+						if (lHasCondition) { query += " AND"; }
 						else { query += " WHERE"; }
-						flag = true;
+						lHasCondition = true;
 						query = query + " SdContacts.LastName LIKE @LastName";
 					}
 					if ((pNationality.Trim() != "") && (pNationality.Trim() != "<Unspecified>"))
 					{
-						if (flag) { query += " AND"; }
+						if (lHasCondition) { query += " AND"; }
 						else { query += " WHERE"; }
-						flag = true;
+						lHasCondition = true;
 						query = query + " (SdContacts.Nationality=@Nationality OR SdContacts.AddressCountry=@Nationality)";
 					}
 					if (pOffenceDescription.Trim() != "")
 					{
-						if (flag) { query += " AND"; }
+						if (lHasCondition) { query += " AND"; }
 						else { query += " WHERE"; }
-						flag = true;
+						lHasCondition = true;
 						query = query + " Offence LIKE @Offence";
 					}
 					if ((pCategory.Trim() != "") && (pCategory.Trim() != "All"))
 					{
-						if (flag) { query += " AND"; }
+						if (lHasCondition) { query += " AND"; }
 						else { query += " WHERE"; }
-						flag = true;
+						lHasCondition = true;
 						query = query + " Category=@Category";
 					}
 				}
-				if (flag) { query += " AND"; }
+				if (lHasCondition) { query += " AND"; }
 				else { query += " WHERE"; }
 				query += " SdBilkers.ContactID=SdContacts.Row_ContactID";
 

@@ -679,14 +679,14 @@ namespace LANREVO
             // The array is sized from a separate count made before the select. Rows added after
             // the count are dropped by the length check below, and rows removed leave trailing
             // default instances in the array.
-            int num = SdlDB.countRows("SdTransactions", whereClause, cnn);
-            if (num <= 0)
+            int transactionCount = SdlDB.countRows("SdTransactions", whereClause, cnn);
+            if (transactionCount <= 0)
             {
                 return null;
             }
 
-            SdlTransaction[] SdlTrans = new SdlTransaction[num];
-            for (x = 0; x < num; x++)
+            SdlTransaction[] SdlTrans = new SdlTransaction[transactionCount];
+            for (x = 0; x < transactionCount; x++)
             {
                 SdlTrans[x] = new SdlTransaction();
             }
@@ -837,10 +837,10 @@ namespace LANREVO
             pTransLoad = null;
 
             string whereClause = "WHERE VenueID=" + pVenueID.ToString();
-            int num = SdlDB.countRows("SdTransactions", whereClause, cnn);
+            int transactionCount = SdlDB.countRows("SdTransactions", whereClause, cnn);
 
-            pTransLoad = new SdlTransaction[num];
-            for (x = 0; x < num; x++)
+            pTransLoad = new SdlTransaction[transactionCount];
+            for (x = 0; x < transactionCount; x++)
             {
                 pTransLoad[x] = new SdlTransaction();
             }

@@ -525,7 +525,7 @@ namespace LanteLio
         {
             //Holds a count for the items found
             int count = 0;
-            int num = 0;
+            int ticketCount = 0;
 
             //A variable containing additional filtering information
             string strFilter = "";
@@ -553,21 +553,21 @@ namespace LanteLio
                 //Count the rows
                 if (hasDate)
                 {
-                    num = DBCommands.countRows("Tickets", pDate, strFilter);
+                    ticketCount = DBCommands.countRows("Tickets", pDate, strFilter);
                 }
                 else
                 {
-                    num = DBCommands.countRows("Tickets", strFilter);
+                    ticketCount = DBCommands.countRows("Tickets", strFilter);
                 }
 
                 //Add the filter to the query
                 querySSA += strFilter + " ORDER BY DateSaved DESC";
 
                 //Check if there is some tickets
-                if (num > 0)
+                if (ticketCount > 0)
                 {
                     //Allocate the amount needed for all the tickets
-                    results = new Ticket[num];
+                    results = new Ticket[ticketCount];
 
                     //Build the command object
                     OleDbCommand commSSA = new OleDbCommand(querySSA, conn);
@@ -669,7 +669,7 @@ namespace LanteLio
         public bool load(int ticketID)
         {
             //First we set the return value as not found
-            bool flag = false;
+            bool found = false;
 
             //Holds the log reader
             OleDbDataReader reader;
@@ -698,7 +698,7 @@ namespace LanteLio
                 while (reader.Read())
                 {
                     //Set the value to tru since it exists
-                    flag = true;
+                    found = true;
 
                     //Set all the properties
                     this.mTicketID = DBCommands.SQLGetId(reader, 0);
@@ -759,7 +759,7 @@ namespace LanteLio
             }
 
             //Return the result
-            return flag;
+            return found;
         }
 
         /// <summary>
@@ -769,7 +769,7 @@ namespace LanteLio
         public bool save()
         {
             //Local variables
-            bool flag = false;
+            bool saved = false;
             string queryStr;
             OleDbCommand command;
             
@@ -899,7 +899,7 @@ namespace LanteLio
                 }
 
                 //Execute the query
-                flag = command.ExecuteNonQuery() == 1;
+                saved = command.ExecuteNonQuery() == 1;
 
                 //Close the connection
                 conn.Close();
@@ -917,7 +917,7 @@ namespace LanteLio
             }
 
             //Return the result
-            return flag;
+            return saved;
         }
 
         #endregion
@@ -934,7 +934,7 @@ namespace LanteLio
         public static bool TicketFeedBack(int pTicketID, int pRating, string pComment)
         {
             //Returning value
-            bool flag = false;
+            bool saved = false;
 
             //Open a connection to save the feedback in
             try
@@ -949,7 +949,7 @@ namespace LanteLio
                         //Set the date saved to which customer has made his feedback
                         comm.Parameters.Add("RatingSaved", OleDbType.Date).Value = DateTime.Now;
 
-                        flag = comm.ExecuteNonQuery() == 1;
+                        saved = comm.ExecuteNonQuery() == 1;
                     }
                 }
             }
@@ -963,7 +963,7 @@ namespace LanteLio
             }
 
             //Return the result
-            return flag;
+            return saved;
         }
 
         #endregion

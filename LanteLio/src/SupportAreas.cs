@@ -66,7 +66,7 @@ namespace LanteLio
         {
             //Holds a count for the items found
             int count = 0;
-            int num = 0;
+            int rowCount = 0;
 
             //Declare a reader
             OleDbDataReader reader;
@@ -78,13 +78,13 @@ namespace LanteLio
             try
             {
                 //Count the rows
-                num = DBCommands.countRows("SupportAreas", "");
+                rowCount = DBCommands.countRows("SupportAreas", "");
 
                 //Check if there is some support areas
-                if (num > 0)
+                if (rowCount > 0)
                 {
                     //Allocate the amount needed for all the support areas
-                    mSupportAreas = new SupportArea[num];
+                    mSupportAreas = new SupportArea[rowCount];
 
                     //Build the command object
                     OleDbCommand commSSA = new OleDbCommand("SELECT SupportAreaID,Name,DateSaved,Currency FROM SupportAreas ORDER BY Name ASC", conn);
@@ -99,7 +99,7 @@ namespace LanteLio
                     while (reader.Read())
                     {
                         //Check if the client has enough allocated space
-                        if (count >= num) break;
+                        if (count >= rowCount) break;
 
                         mSupportAreas[count] = new SupportArea(-1);
 
@@ -204,7 +204,7 @@ namespace LanteLio
         {
             //Holds a count for the items found
             int count = 0;
-            int num = 0;
+            int rowCount = 0;
 
             //Some variables to hold the found items
             OleDbDataReader reader;
@@ -218,13 +218,13 @@ namespace LanteLio
             try
             {
                 //count the results
-                num = DBCommands.countRows("SupportAreas", filter);
+                rowCount = DBCommands.countRows("SupportAreas", filter);
 
                 //Make sure that there is some results
-                if (num > 0)
+                if (rowCount > 0)
                 {
                     //Allocate the amount needed for all the support areas
-                    results = new SupportArea[num];
+                    results = new SupportArea[rowCount];
 
                     //Build the SQL string for counting the rows
                     string querySSA = "SELECT SupportAreaID,Name,DateSaved,Currency FROM SupportAreas " + filter + " ORDER BY Name ASC";
@@ -242,7 +242,7 @@ namespace LanteLio
                     while (reader.Read())
                     {
                         //Make sure that there is enough room for it
-                        if (count >= num) break;
+                        if (count >= rowCount) break;
 
                         //Build the object
                         results[count] = new SupportArea(-1);

@@ -50,7 +50,7 @@ namespace LanteLio
         {
             //Holds a count for the items found
             int count = 0;
-            int num = 0;
+            int rowCount = 0;
 
             //Declare a reader
             OleDbDataReader reader;
@@ -62,13 +62,13 @@ namespace LanteLio
             try
             {
                 //Count the rows
-                num = DBCommands.countRows("TicketPriorities", "");
+                rowCount = DBCommands.countRows("TicketPriorities", "");
 
                 //Check if there is some ticket Priorities
-                if (num > 0)
+                if (rowCount > 0)
                 {
                     //Allocate the amount needed for all the ticket Priorities
-                    loaded = new TicketPriority[num];
+                    loaded = new TicketPriority[rowCount];
 
                     //Build the command object
                     OleDbCommand comm = new OleDbCommand("SELECT TicketPriorityID,Name FROM TicketPriorities", conn);
@@ -83,7 +83,7 @@ namespace LanteLio
                     while (reader.Read())
                     {
                         //Check if the client has enough allocated space
-                        if (count >= num) break;
+                        if (count >= rowCount) break;
 
                         loaded[count] = new TicketPriority();
 
@@ -131,7 +131,7 @@ namespace LanteLio
         {
             //Holds a count for the items found
             int count = 0;
-            int num = 0;
+            int rowCount = 0;
 
             //Some variables to hold the found items
             OleDbDataReader reader;
@@ -145,13 +145,13 @@ namespace LanteLio
             try
             {
                 //Count the rows
-                num = DBCommands.countRows("TicketPriorities", "");
+                rowCount = DBCommands.countRows("TicketPriorities", "");
 
                 //Check if there is some ticket Priorities
-                if (num > 0)
+                if (rowCount > 0)
                 {
                     //Allocate the amount needed for all the ticket Priorities
-                    results = new TicketPriority[num];
+                    results = new TicketPriority[rowCount];
 
                     //Build the command object
                     OleDbCommand comm = new OleDbCommand("SELECT TicketPriorityID,Name FROM TicketPriorities", conn);
@@ -166,7 +166,7 @@ namespace LanteLio
                     while (reader.Read())
                     {
                         //Check if the client has enough allocated space
-                        if (count >= num) break;
+                        if (count >= rowCount) break;
 
                         results[count] = new TicketPriority();
 

@@ -51,7 +51,7 @@ namespace LanteLio
         {
             //Holds a count for the items found
             int count = 0;
-            int num = 0;
+            int rowCount = 0;
 
             //Declare a reader
             OleDbDataReader reader;
@@ -63,13 +63,13 @@ namespace LanteLio
             try
             {
                 //Count the rows
-                num = DBCommands.countRows("TicketStatuses", "");
+                rowCount = DBCommands.countRows("TicketStatuses", "");
 
                 //Check if there is some Ticket Statuses
-                if (num > 0)
+                if (rowCount > 0)
                 {
                     //Allocate the amount needed for all the Ticket Statuses
-                    loaded = new TicketStatus[num];
+                    loaded = new TicketStatus[rowCount];
 
                     //Build the command object
                     OleDbCommand commSSA = new OleDbCommand("SELECT TicketStatusID,Name FROM TicketStatuses", conn);
@@ -84,7 +84,7 @@ namespace LanteLio
                     while (reader.Read())
                     {
                         //Check if the client has enough allocated space
-                        if (count >= num) break;
+                        if (count >= rowCount) break;
 
                         loaded[count] = new TicketStatus();
 
@@ -116,7 +116,7 @@ namespace LanteLio
             }
 
             //Trim the list to the rows that were read and publish it
-            if (loaded != null && count < num) Array.Resize(ref loaded, count);
+            if (loaded != null && count < rowCount) Array.Resize(ref loaded, count);
             mTicketStatuses = loaded;
 
             //Return the result
@@ -132,7 +132,7 @@ namespace LanteLio
         {
             //Holds a count for the items found
             int count = 0;
-            int num = 0;
+            int rowCount = 0;
 
             //Some variables to hold the found items
             OleDbDataReader reader;
@@ -146,13 +146,13 @@ namespace LanteLio
             try
             {
                 //Count the rows
-                num = DBCommands.countRows("TicketStatuses", "");
+                rowCount = DBCommands.countRows("TicketStatuses", "");
 
                 //Check if there is some Ticket Statuses
-                if (num > 0)
+                if (rowCount > 0)
                 {
                     //Allocate the amount needed for all the Ticket Statuses
-                    results = new TicketStatus[num];
+                    results = new TicketStatus[rowCount];
 
                     //Build the command object
                     OleDbCommand commSSA = new OleDbCommand("SELECT TicketStatusID,Name FROM TicketStatuses", conn);
@@ -167,7 +167,7 @@ namespace LanteLio
                     while (reader.Read())
                     {
                         //Check if the client has enough allocated space
-                        if (count >= num) break;
+                        if (count >= rowCount) break;
 
                         results[count] = new TicketStatus();
 

@@ -57,7 +57,7 @@ namespace TCPClient {
 		}
 
 		public string SendData(string pString) {
-			string str = string.Empty;
+			string reply = string.Empty;
 			try {
 				// Receive timeout is one hour and send timeout two minutes; with a debugger
 				// attached both become 0, which means no timeout.
@@ -80,20 +80,20 @@ namespace TCPClient {
 					}
 
 					if (ms.Length > 0) {
-						str = Encoding.ASCII.GetString(ms.ToArray(), 0, (int)ms.Length);
+						reply = Encoding.ASCII.GetString(ms.ToArray(), 0, (int)ms.Length);
 					}
 				}
 
 				// The size logged here is of the last read chunk with trailing zero bytes
 				// stripped, not of the whole reply, so it is at most 1024 bytes.
-				mLogger.WriteLog("RECIEVED (" + formatBytes(ReadBuffer) + ") : " + str);
+				mLogger.WriteLog("RECIEVED (" + formatBytes(ReadBuffer) + ") : " + reply);
 				CloseConnections();
 
 			} catch (Exception ex) {
 				CloseConnections(ex);
 			}
 
-			return str;
+			return reply;
 		}
 
 		public void CloseConnections(Exception ex = null) {

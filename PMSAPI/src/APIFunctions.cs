@@ -118,7 +118,7 @@ namespace PMSAPI
                 }
 
                 DataTable dt = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sqlStr));
-                string str = "";
+                string lName = "";
 
                 sb.Append("<GST>");
                 foreach (DataRow d in dt.Rows)
@@ -126,13 +126,13 @@ namespace PMSAPI
                     // A row with no product name shows the group name instead.
                     if (d[0] == System.DBNull.Value)
                     {
-                        str = getNoCommaString(d[5]).Trim() ;
+                        lName = getNoCommaString(d[5]).Trim() ;
                     }
                     else
                     {
-                        str = getNoCommaString(d[0]).Trim() ;
+                        lName = getNoCommaString(d[0]).Trim() ;
                     }
-                    sb.Append(str + "," +
+                    sb.Append(lName + "," +
                     (SdlDB.SQLGetId(d[1]) < 0 ? 0 : SdlDB.SQLGetId(d[1])).ToString() + "," +
                     (SdlDB.SQLGetId(d[2]) < 0 ? 0 : SdlDB.SQLGetId(d[2])).ToString() + "," +
                     getNoCommaString(d[3]).Trim() + ",0.00," + 

@@ -162,12 +162,12 @@ namespace LANREVO
 
 		public static Image[] getBilkImages(int pBilkerID)
 		{
-			Image[] list = null;
+			Image[] lImages = null;
 			Image l = null;
 
-			if (pBilkerID <= 0) { return list; }
+			if (pBilkerID <= 0) { return lImages; }
 
-			list = new Image[2];
+			lImages = new Image[2];
 
 			SqlDataReader dr;
 			SqlConnection con;
@@ -183,13 +183,13 @@ namespace LANREVO
 					if (!dr.IsDBNull(0))
 					{
 						l = new Bitmap(new MemoryStream((byte[])dr.GetValue(0)));
-						list[0] = l;
+						lImages[0] = l;
 					}
 					else { l = null; }
 					if (!dr.IsDBNull(1))
 					{
 						l = new Bitmap(new MemoryStream((byte[])dr.GetValue(1)));
-						list[1] = l;
+						lImages[1] = l;
 					}
 					else { l = null; }
 				}
@@ -202,7 +202,7 @@ namespace LANREVO
 				SdlDB.WriteLog(exc, -1, SdlDB.LogType.System);
 				throw new Exception("SdlBilkers : Error in Bilkers table, could not load Bilker  (" + pBilkerID.ToString() + ")'s images...", exc);
 			}
-			return list;
+			return lImages;
 		}
 
 		private int getBilkerID(int pRow_ContactID)
@@ -326,7 +326,7 @@ namespace LANREVO
 		public static SdlBilkers[] search(string pFirstName, string pLastName, string pIDNumber, string pPassportNumber, string pNationality, string pOffenceDescription, string pCategory, string pCaseNumber)
 		{
 			SdlBilkers l = null;
-			SdlBilkers[] list = null;
+			SdlBilkers[] lBilkers = null;
 			string query;
 			SqlDataReader dr;
 			SqlConnection con;
@@ -416,7 +416,7 @@ namespace LANREVO
 					l = new SdlBilkers();
 					if (l.load(SdlDB.SQLGetId(dr, 0), false))
 					{
-						addBilkerToBilkerArray(l, ref list);
+						addBilkerToBilkerArray(l, ref lBilkers);
 					}
 				}
 				dr.Close();
@@ -428,7 +428,7 @@ namespace LANREVO
 				SdlDB.WriteLog(exc, -1, SdlDB.LogType.System);
 				throw new Exception("SdlBilkers : Error in Bilkers table, could not load Bilker details...", exc);
 			}
-			return list;
+			return lBilkers;
 		}
 
 		private static void addBilkerToBilkerArray(SdlBilkers pBilk, ref SdlBilkers[] pBilks)

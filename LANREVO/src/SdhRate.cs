@@ -347,23 +347,23 @@ namespace LANREVO
                 for (int ld = 0; ld < 31; ld++)
                 {
                     pVals[pVals.Length - 1].mQuantity[ld] = 0;
-                    pVals[pVals.Length - 1].mSingle[ld] = new decimal();
-                    pVals[pVals.Length - 1].mSharing[ld] = new decimal();
-                    pVals[pVals.Length - 1].mExtraAdult[ld] = new decimal();
-                    pVals[pVals.Length - 1].mAdult4[ld] = new decimal();
-                    pVals[pVals.Length - 1].mAdult5[ld] = new decimal();
-                    pVals[pVals.Length - 1].mAdult6[ld] = new decimal();
-                    pVals[pVals.Length - 1].mAdult7[ld] = new decimal();
-                    pVals[pVals.Length - 1].mAdult8[ld] = new decimal();
-                    pVals[pVals.Length - 1].mAdult9p[ld] = new decimal();
-                    pVals[pVals.Length - 1].mChild1[ld] = new decimal();
-                    pVals[pVals.Length - 1].mChild2[ld] = new decimal();
-                    pVals[pVals.Length - 1].mChild3[ld] = new decimal();
-                    pVals[pVals.Length - 1].mUnit[ld] = new decimal();
-                    pVals[pVals.Length - 1].mAdultpp[ld] = new decimal();
-                    pVals[pVals.Length - 1].mChild1pp[ld] = new decimal();
-                    pVals[pVals.Length - 1].mChild2pp[ld] = new decimal();
-                    pVals[pVals.Length - 1].mChild3pp[ld] = new decimal();
+                    pVals[pVals.Length - 1].mSingle[ld] = 0M;
+                    pVals[pVals.Length - 1].mSharing[ld] = 0M;
+                    pVals[pVals.Length - 1].mExtraAdult[ld] = 0M;
+                    pVals[pVals.Length - 1].mAdult4[ld] = 0M;
+                    pVals[pVals.Length - 1].mAdult5[ld] = 0M;
+                    pVals[pVals.Length - 1].mAdult6[ld] = 0M;
+                    pVals[pVals.Length - 1].mAdult7[ld] = 0M;
+                    pVals[pVals.Length - 1].mAdult8[ld] = 0M;
+                    pVals[pVals.Length - 1].mAdult9p[ld] = 0M;
+                    pVals[pVals.Length - 1].mChild1[ld] = 0M;
+                    pVals[pVals.Length - 1].mChild2[ld] = 0M;
+                    pVals[pVals.Length - 1].mChild3[ld] = 0M;
+                    pVals[pVals.Length - 1].mUnit[ld] = 0M;
+                    pVals[pVals.Length - 1].mAdultpp[ld] = 0M;
+                    pVals[pVals.Length - 1].mChild1pp[ld] = 0M;
+                    pVals[pVals.Length - 1].mChild2pp[ld] = 0M;
+                    pVals[pVals.Length - 1].mChild3pp[ld] = 0M;
                 }
             }
         }
@@ -493,23 +493,23 @@ namespace LANREVO
                 pVals[pVals.Length - 1].Child3pp = new decimal[31];
                 for (int ld = 0; ld < 31; ld++)
                 {
-                    pVals[pVals.Length - 1].Single[ld] = new decimal();
-                    pVals[pVals.Length - 1].Sharing[ld] = new decimal();
-                    pVals[pVals.Length - 1].Adult3[ld] = new decimal();
-                    pVals[pVals.Length - 1].Adult4[ld] = new decimal();
-                    pVals[pVals.Length - 1].Adult5[ld] = new decimal();
-                    pVals[pVals.Length - 1].Adult6[ld] = new decimal();
-                    pVals[pVals.Length - 1].Adult7[ld] = new decimal();
-                    pVals[pVals.Length - 1].Adult8[ld] = new decimal();
-                    pVals[pVals.Length - 1].Adult9p[ld] = new decimal();
-                    pVals[pVals.Length - 1].Child1[ld] = new decimal();
-                    pVals[pVals.Length - 1].Child2[ld] = new decimal();
-                    pVals[pVals.Length - 1].Child3[ld] = new decimal();
-                    pVals[pVals.Length - 1].Unit[ld] = new decimal();
-                    pVals[pVals.Length - 1].Adultpp[ld] = new decimal();
-                    pVals[pVals.Length - 1].Child1pp[ld] = new decimal();
-                    pVals[pVals.Length - 1].Child2pp[ld] = new decimal();
-                    pVals[pVals.Length - 1].Child3pp[ld] = new decimal();
+                    pVals[pVals.Length - 1].Single[ld] = 0M;
+                    pVals[pVals.Length - 1].Sharing[ld] = 0M;
+                    pVals[pVals.Length - 1].Adult3[ld] = 0M;
+                    pVals[pVals.Length - 1].Adult4[ld] = 0M;
+                    pVals[pVals.Length - 1].Adult5[ld] = 0M;
+                    pVals[pVals.Length - 1].Adult6[ld] = 0M;
+                    pVals[pVals.Length - 1].Adult7[ld] = 0M;
+                    pVals[pVals.Length - 1].Adult8[ld] = 0M;
+                    pVals[pVals.Length - 1].Adult9p[ld] = 0M;
+                    pVals[pVals.Length - 1].Child1[ld] = 0M;
+                    pVals[pVals.Length - 1].Child2[ld] = 0M;
+                    pVals[pVals.Length - 1].Child3[ld] = 0M;
+                    pVals[pVals.Length - 1].Unit[ld] = 0M;
+                    pVals[pVals.Length - 1].Adultpp[ld] = 0M;
+                    pVals[pVals.Length - 1].Child1pp[ld] = 0M;
+                    pVals[pVals.Length - 1].Child2pp[ld] = 0M;
+                    pVals[pVals.Length - 1].Child3pp[ld] = 0M;
                 }
             }
         }
@@ -572,7 +572,7 @@ namespace LANREVO
         public static void getExtraProductAmounts(RateValues[] packages, ref SdlReservation newRes, ref rateInfo rate)
         {
             decimal packageRate;
-            packageRate = new decimal();
+            packageRate = 0M;
             // The package amount is taken off the after-tax amount when there is one, and
             // otherwise off the before-tax amount. The result is written back to the same field at
             // the end.
@@ -590,7 +590,7 @@ namespace LANREVO
                         && package.mYear == rate.EffectiveDate.Year
                         )
                     {
-                        decimal dayRate = new decimal();
+                        decimal dayRate = 0M;
 
                         // Unit-type packages add nothing to dayRate, so they create no add-on and
                         // do not reduce the room amount.

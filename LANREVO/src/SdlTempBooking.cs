@@ -1038,7 +1038,7 @@ namespace LANREVO
                     pCurrencyFormat = SdlVenues.GetCurrencySymbol(pBooking.VenueID, pBooking.ChannelID);
 
                 //CALCULATE TOTAL DEPOSITS FOR BOOKING (COULD BE MULTIPLE BOOKINGS)
-                decimal depositTotal = new decimal();
+                decimal depositTotal = 0M;
                 foreach (SdlTempBooking.ProductInfo product in products)
                     depositTotal += product.DepositAmount;
                 // With no deposit on any product the mail reads as provisional and shows a Total
@@ -1323,7 +1323,7 @@ namespace LANREVO
                         pCurrencyFormat = SdlVenues.GetCurrencySymbol(pBooking.VenueID, pBooking.ChannelID);
                     products_HTML = "";
                     bool blnNoDeposit = false;
-                    decimal depTotal = new decimal(0);
+                    decimal depTotal = 0M;
                     foreach (SdlTempBooking.ProductInfo prod in products)
                         depTotal += prod.DepositAmount;
 

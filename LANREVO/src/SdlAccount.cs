@@ -557,8 +557,8 @@ namespace LANREVO
                 tempQry = tempQry + " AND VenueId=" + venueId.ToString();
                 SqlCommand sqlComm = new SqlCommand(tempQry, sqlCon);
                 sqlComm.CommandType = CommandType.Text;
-                sqlComm.Parameters.Add("@CompanyName", SqlDbType.VarChar).Value = (object)accountName ?? String.Empty;
-                sqlComm.Parameters.Add("@ContactName", SqlDbType.VarChar).Value = (object)accountContactName ?? String.Empty;
+                sqlComm.Parameters.Add("@CompanyName", SqlDbType.VarChar).Value = accountName ?? String.Empty;
+                sqlComm.Parameters.Add("@ContactName", SqlDbType.VarChar).Value = accountContactName ?? String.Empty;
                 sqlCon.Open();
                 dr = sqlComm.ExecuteReader();
                 if (dr.Read())
@@ -737,8 +737,8 @@ namespace LANREVO
                     SqlCommand sqlComm = new SqlCommand(tempQry, sqlCon);
                     sqlComm.CommandTimeout = 0;
                     sqlComm.CommandType = CommandType.Text;
-                    sqlComm.Parameters.Add("@ContactName", SqlDbType.VarChar).Value = (object)accountContactName ?? String.Empty;
-                    sqlComm.Parameters.Add("@CompanyName", SqlDbType.VarChar).Value = (object)accountName ?? String.Empty;
+                    sqlComm.Parameters.Add("@ContactName", SqlDbType.VarChar).Value = accountContactName ?? String.Empty;
+                    sqlComm.Parameters.Add("@CompanyName", SqlDbType.VarChar).Value = accountName ?? String.Empty;
                     sqlCon.Open();
                     using (SqlDataReader dr = sqlComm.ExecuteReader())
                     {
@@ -795,7 +795,7 @@ namespace LANREVO
                 {
                     using (SqlCommand sqlComm = new SqlCommand("SELECT Row_AccountID FROM SdAccounts WITH (NOLOCK) Where EresCompanyNum = @AgentCode AND VenueID=" + pVenueID.ToString(), sqlCon))
                     {
-                        sqlComm.Parameters.Add("@AgentCode", SqlDbType.VarChar).Value = (object)pAgentCode ?? String.Empty;
+                        sqlComm.Parameters.Add("@AgentCode", SqlDbType.VarChar).Value = pAgentCode ?? String.Empty;
                         sqlCon.Open();
                         using (SqlDataReader dr = sqlComm.ExecuteReader())
                         {
@@ -818,7 +818,7 @@ namespace LANREVO
                     {
                         using (SqlCommand sqlComm = new SqlCommand("SELECT AgentName, AgentType FROM SdlEresAgents WITH (NOLOCK) Where AgentCode = @AgentCode", sqlCon))
                         {
-                            sqlComm.Parameters.Add("@AgentCode", SqlDbType.VarChar).Value = (object)pAgentCode ?? String.Empty;
+                            sqlComm.Parameters.Add("@AgentCode", SqlDbType.VarChar).Value = pAgentCode ?? String.Empty;
                             sqlCon.Open();
                             using (SqlDataReader dr = sqlComm.ExecuteReader())
                             {
@@ -860,7 +860,7 @@ namespace LANREVO
 
                 SqlCommand sqlComm = new SqlCommand(sSql, sqlCon);
                 sqlComm.CommandType = CommandType.Text;
-                sqlComm.Parameters.Add("@CompanyName", SqlDbType.VarChar).Value = (object)CompanyName ?? String.Empty;
+                sqlComm.Parameters.Add("@CompanyName", SqlDbType.VarChar).Value = CompanyName ?? String.Empty;
                 sqlCon.Open();
                 dr = sqlComm.ExecuteReader();
                 if (dr.Read())

@@ -1882,7 +1882,7 @@ namespace LANREVO
 
                     using (SqlCommand sqlComm = new SqlCommand(query, conn))
                     {
-                        sqlComm.Parameters.Add("@HotelCode", SqlDbType.VarChar).Value = (object)pHotelCode ?? string.Empty;
+                        sqlComm.Parameters.Add("@HotelCode", SqlDbType.VarChar).Value = pHotelCode ?? string.Empty;
                         retval = sqlComm.ExecuteNonQuery() > 0;
                     }
                 }
@@ -1924,7 +1924,7 @@ namespace LANREVO
 
                     using (SqlCommand sqlComm = new SqlCommand(query, conn))
                     {
-                        sqlComm.Parameters.Add("@HotelCode", SqlDbType.VarChar).Value = (object)pHotelCode ?? string.Empty;
+                        sqlComm.Parameters.Add("@HotelCode", SqlDbType.VarChar).Value = pHotelCode ?? string.Empty;
                         conn.Open();
 
                         using (SqlDataReader reader = sqlComm.ExecuteReader())
@@ -2201,7 +2201,7 @@ namespace LANREVO
 
                     using (SqlCommand sqlComm = new SqlCommand(qry, conn))
                     {
-                        sqlComm.Parameters.Add("@RoomCode", SqlDbType.VarChar).Value = (object)pRoomCode ?? string.Empty;
+                        sqlComm.Parameters.Add("@RoomCode", SqlDbType.VarChar).Value = pRoomCode ?? string.Empty;
 
                         using (SqlDataReader reader = sqlComm.ExecuteReader())
                         {

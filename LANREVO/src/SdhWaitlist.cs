@@ -316,8 +316,8 @@ namespace LANREVO
 
                 cmd = new SqlCommand(sql, connection);
 
-                cmd.Parameters.Add("@DateArrival", SqlDbType.DateTime).Value = ((DateTime)mDateArrival).Date;
-                cmd.Parameters.Add("@DateDeparture", SqlDbType.DateTime).Value = ((DateTime)mDateDeparture).Date;
+                cmd.Parameters.Add("@DateArrival", SqlDbType.DateTime).Value = mDateArrival.Date;
+                cmd.Parameters.Add("@DateDeparture", SqlDbType.DateTime).Value = mDateDeparture.Date;
                 cmd.Parameters.Add("@BookedByContactID", SqlDbType.Int).Value = mBookedByContactID;
                 if (insert)
                 {

@@ -29,8 +29,8 @@ namespace LANREVO
         private string mComments = "";
         private short mQuantity = 1;
         private decimal mAmount = 0;
-        private decimal mUnitPrice = (decimal)0;
-        private decimal mTax = (decimal)0;
+        private decimal mUnitPrice = 0M;
+        private decimal mTax = 0M;
         private int mExpenseTypeID = -1;
         private int mCancelTransactionID = -1;
         private bool mOnAccount = false;
@@ -665,7 +665,7 @@ namespace LANREVO
             comTran.UserID = -1; // The system user this logged on user was responsible for it
             comTran.OnAccount = true;
             comTran.IsAccommodation = false;
-            comTran.UnitPrice = comTran.Amount = ((decimal)((float)(float)pAmount * comdetails.CommissionPerc / 100)) * decimal.MinusOne;
+            comTran.UnitPrice = comTran.Amount = ((decimal)((float)pAmount * comdetails.CommissionPerc / 100)) * decimal.MinusOne;
             comTran.DateEffective = DateTime.Now.Date;
             if (comTran.Amount * decimal.MinusOne != decimal.Zero)
                 comTran.Save(pCommTax);

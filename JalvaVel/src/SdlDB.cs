@@ -856,7 +856,7 @@ namespace JalvaVel
             if (pDBField != DBNull.Value && pDBField != null)
                 return Convert.ToDecimal(pDBField);
             else
-                return (decimal)0;
+                return 0M;
         }
 
         public static double SQLGetDouble(object pDBField)

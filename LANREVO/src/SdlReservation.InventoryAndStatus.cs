@@ -382,37 +382,37 @@ namespace LANREVO {
         public static int GetChannelID(SyncType pSyncType) {
             switch (pSyncType) {
                 case SyncType.AirBNB:
-                    return 545;
+                    return (int)SdlDB.ChannelID.AirBNB;
                 case SyncType.Agoda:
-                    return 293;
+                    return (int)SdlDB.ChannelID.Agoda;
                 case SyncType.BookingCom:
-                    return 84;
+                    return (int)SdlDB.ChannelID.BookingCom;
                 case SyncType.eRes:
-                    return 12;
+                    return (int)SdlDB.ChannelID.eRes;
                 case SyncType.Expedia:
-                    return 157;
+                    return (int)SdlDB.ChannelID.Expedia;
                 case SyncType.HostelWorld:
-                    return 512;
+                    return (int)SdlDB.ChannelID.HostelWorld;
                 case SyncType.In1:
-                    return 11;
+                    return (int)SdlDB.ChannelID.In1;
                 case SyncType.MyAllocator:
-                    return 492;
+                    return (int)SdlDB.ChannelID.MyAllocator;
                 case SyncType.NBridge:
-                    return 156;
+                    return (int)SdlDB.ChannelID.NBridge;
                 case SyncType.Sabre:
-                    return 493;
+                    return (int)SdlDB.ChannelID.Sabre;
                 case SyncType.JalvaNix:
-                    return 52;
+                    return (int)SdlDB.ChannelID.JalvaNix;
                 case SyncType.Staah:
-                    return 42;
+                    return (int)SdlDB.ChannelID.Staah;
                 case SyncType.Su:
-                    return 549;
+                    return (int)SdlDB.ChannelID.Su;
                 case SyncType.WebHotelier:
-                    return 557;
+                    return (int)SdlDB.ChannelID.WebHotelier;
                 case SyncType.TripAdvisor:
-                    return 494;
+                    return (int)SdlDB.ChannelID.TripAdvisor;
                 case SyncType.Tourvest:
-                    return 556;
+                    return (int)SdlDB.ChannelID.Tourvest;
                 default:
                     return -1;
             }
@@ -423,37 +423,37 @@ namespace LANREVO {
         /// </summary>
         public static SyncType GetSyncType(int pChannelID) {
             switch (pChannelID) {
-                case 545:
+                case (int)SdlDB.ChannelID.AirBNB:
                     return SyncType.AirBNB;
-                case 293:
+                case (int)SdlDB.ChannelID.Agoda:
                     return SyncType.Agoda;
-                case 84:
+                case (int)SdlDB.ChannelID.BookingCom:
                     return SyncType.BookingCom;
-                case 12:
+                case (int)SdlDB.ChannelID.eRes:
                     return SyncType.eRes;
-                case 157:
+                case (int)SdlDB.ChannelID.Expedia:
                     return SyncType.Expedia;
-                case 512:
+                case (int)SdlDB.ChannelID.HostelWorld:
                     return SyncType.HostelWorld;
-                case 11:
+                case (int)SdlDB.ChannelID.In1:
                     return SyncType.In1;
-                case 492:
+                case (int)SdlDB.ChannelID.MyAllocator:
                     return SyncType.MyAllocator;
-                case 156:
+                case (int)SdlDB.ChannelID.NBridge:
                     return SyncType.NBridge;
-                case 493:
+                case (int)SdlDB.ChannelID.Sabre:
                     return SyncType.Sabre;
-                case 52:
+                case (int)SdlDB.ChannelID.JalvaNix:
                     return SyncType.JalvaNix;
-                case 42:
+                case (int)SdlDB.ChannelID.Staah:
                     return SyncType.Staah;
-                case 549:
+                case (int)SdlDB.ChannelID.Su:
                     return SyncType.Su;
-                case 557:
+                case (int)SdlDB.ChannelID.WebHotelier:
                     return SyncType.WebHotelier;
-                case 494:
+                case (int)SdlDB.ChannelID.TripAdvisor:
                     return SyncType.TripAdvisor;
-                case 556:
+                case (int)SdlDB.ChannelID.Tourvest:
                     return SyncType.Tourvest;
                 default:
                     return SyncType.Agoda;

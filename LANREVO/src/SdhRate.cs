@@ -38,7 +38,7 @@ namespace LANREVO
         /// <summary>
         /// Channel whose long date ranges are cut into spans of at most 361 days in bundleRates.
         /// </summary>
-        private const int mRangeSplitChannelID = 512;
+        private const int mRangeSplitChannelID = (int)SdlDB.ChannelID.HostelWorld;
 
         private bool mIsPackage;
         public RateValues[] mRateVals;

@@ -897,7 +897,7 @@ namespace LANREVO
                     if (saveRoomCode)
                     {
                         RoomSetup roomSetup = new RoomSetup();
-                        roomSetup.ChannelID = 84;
+                        roomSetup.ChannelID = (int)SdlDB.ChannelID.BookingCom;
                         roomSetup.HotelCode = this.BookingComHotelCode;
                         roomSetup.ProductTypeID = this.ProductTypeID;
                         roomSetup.ProductTypeName = this.ProductTypeName;
@@ -1536,7 +1536,7 @@ namespace LANREVO
                 }
 
                 RoomSetup roomSetup = new RoomSetup();
-                roomSetup.ChannelID = 84;
+                roomSetup.ChannelID = (int)SdlDB.ChannelID.BookingCom;
                 roomSetup.HotelCode = pRoomType.BookingComHotelCode;
                 roomSetup.ProductTypeID = pRoomType.ProductTypeID;
                 roomSetup.ProductTypeName = pRoomType.ProductTypeName;

@@ -1823,7 +1823,7 @@ namespace LANREVO
                     if (!pIsFromPMS)
                     {
                         // Commission is raised automatically only for these two channels.
-                        if (pRes.ChannelID == 545 || pRes.ChannelID == 84)
+                        if (pRes.ChannelID == (int)SdlDB.ChannelID.AirBNB || pRes.ChannelID == (int)SdlDB.ChannelID.BookingCom)
                         {
                             ChargeCommission(pRes, (pRes.CRS_GroupID > 0) ? pRes.CRS_GroupID : pRes.Row_ReservationID, pRes.AccommodationTotal, pVenue.UseTax ? (float)pVenue.TaxPercentage : (float)0, false);
                         }
@@ -1882,7 +1882,7 @@ namespace LANREVO
                 sdlTran.ChannelID = pRes.ChannelID;
                 sdlTran.VenueID = pRes.VenueID;
                 // For this channel, add-ons of a group booking are charged to the group master.
-                sdlTran.Row_ReservationID = ((pRes.ChannelID == 84) && pRes.CRS_GroupID > 0) ? pRes.CRS_GroupID : pRes.Row_ReservationID;
+                sdlTran.Row_ReservationID = ((pRes.ChannelID == (int)SdlDB.ChannelID.BookingCom) && pRes.CRS_GroupID > 0) ? pRes.CRS_GroupID : pRes.Row_ReservationID;
                 sdlTran.Original_Row_ReservationID = pRes.Row_ReservationID;
                 sdlTran.Comments = _prodName;
                 sdlTran.OnAccount = (!string.IsNullOrEmpty(pRes.PayByName) && pRes.PayByName != "<Guest>");

@@ -1795,7 +1795,7 @@ namespace LANREVO
                         tran.Amount = amount * (decimal)_nights;
                         tran.IsAccommodation = true;
                         tran.OnAccount = (!string.IsNullOrEmpty(pRes.PayByName) && pRes.PayByName != "<Guest>");
-                        tran.TaxPerc = pVenue.UseTax ? (float)pVenue.TaxPercentage : (float)0;
+                        tran.TaxPerc = pVenue.UseTax ? pVenue.TaxPercentage : 0f;
                         tran.RateNameID = pRes.RateNameID;
                         tran.Nights = (Int16)_nights;
                         tran.LevyRule = pVenue.Levy1RateType;
@@ -1825,7 +1825,7 @@ namespace LANREVO
                         // Commission is raised automatically only for these two channels.
                         if (pRes.ChannelID == (int)SdlDB.ChannelID.AirBNB || pRes.ChannelID == (int)SdlDB.ChannelID.BookingCom)
                         {
-                            ChargeCommission(pRes, (pRes.CRS_GroupID > 0) ? pRes.CRS_GroupID : pRes.Row_ReservationID, pRes.AccommodationTotal, pVenue.UseTax ? (float)pVenue.TaxPercentage : (float)0, false);
+                            ChargeCommission(pRes, (pRes.CRS_GroupID > 0) ? pRes.CRS_GroupID : pRes.Row_ReservationID, pRes.AccommodationTotal, pVenue.UseTax ? pVenue.TaxPercentage : 0f, false);
                         }
                     }
                 }
@@ -1886,7 +1886,7 @@ namespace LANREVO
                 sdlTran.Original_Row_ReservationID = pRes.Row_ReservationID;
                 sdlTran.Comments = _prodName;
                 sdlTran.OnAccount = (!string.IsNullOrEmpty(pRes.PayByName) && pRes.PayByName != "<Guest>");
-                sdlTran.TaxPerc = taxed ? (float)pVenue.TaxPercentage : (float)0;
+                sdlTran.TaxPerc = taxed ? pVenue.TaxPercentage : 0f;
                 sdlTran.ProductID = productID;
                 sdlTran.RateNameID = pAddOn.PackageID;
                 sdlTran.Quantity = 1;
@@ -1943,7 +1943,7 @@ namespace LANREVO
                 sdlTran.Amount = sdlTran.UnitPrice * sdlTran.Quantity;
 
                 // Balances are not refreshed here; the caller refreshes them once afterwards.
-                sdlTran.Save(taxed ? (float)pVenue.TaxPercentage : (float)0, true, pUpdateBalances: false, pSetWebUpdated: true);
+                sdlTran.Save(taxed ? pVenue.TaxPercentage : 0f, true, pUpdateBalances: false, pSetWebUpdated: true);
             }
         }
 

@@ -128,9 +128,9 @@ namespace LANREVO
             set { mLevy2Total = value; }
         }
         public decimal LevyTotal { get { return mLevy1Total + mLevy2Total; } }
-        public decimal Levy1Taxes { get { return decimal.Round(mLevy1Total * (decimal)mTaxPerc / ((decimal)100 + (decimal)mTaxPerc), 2, MidpointRounding.AwayFromZero); } }
-        public decimal Levy2Taxes { get { return decimal.Round(mLevy2Total * (decimal)mTaxPerc / ((decimal)100 + (decimal)mTaxPerc), 2, MidpointRounding.AwayFromZero); } }
-        public decimal LevyTaxes { get { return decimal.Round((mLevy1Total + mLevy2Total) * (decimal)mTaxPerc / ((decimal)100 + (decimal)mTaxPerc), 2, MidpointRounding.AwayFromZero); } }
+        public decimal Levy1Taxes { get { return decimal.Round(mLevy1Total * (decimal)mTaxPerc / (100M + (decimal)mTaxPerc), 2, MidpointRounding.AwayFromZero); } }
+        public decimal Levy2Taxes { get { return decimal.Round(mLevy2Total * (decimal)mTaxPerc / (100M + (decimal)mTaxPerc), 2, MidpointRounding.AwayFromZero); } }
+        public decimal LevyTaxes { get { return decimal.Round((mLevy1Total + mLevy2Total) * (decimal)mTaxPerc / (100M + (decimal)mTaxPerc), 2, MidpointRounding.AwayFromZero); } }
 
         public bool OnInvoice { get { return mInvoiceID > 0; } }
         public int InvoiceID { get { return mInvoiceID; } }
@@ -1466,7 +1466,7 @@ namespace LANREVO
         }
         private void calcTax()
         {
-            mTax = (mAmount - LevyTotal) * (decimal)mTaxPerc / ((decimal)100 + (decimal)mTaxPerc);
+            mTax = (mAmount - LevyTotal) * (decimal)mTaxPerc / (100M + (decimal)mTaxPerc);
         }
 
         public static bool CancelTransactions(List<SdlWailtlistTransaction> pTrans, string pReason, int pActiveUserID)

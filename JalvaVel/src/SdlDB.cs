@@ -864,7 +864,7 @@ namespace JalvaVel
             if (pDBField != DBNull.Value && pDBField != null)
                 return Convert.ToDouble(pDBField);
             else
-                return (double)0;
+                return 0d;
         }
 
         public static DateTime SQLGetDateTime(object pDBField)

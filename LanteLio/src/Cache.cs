@@ -8,18 +8,18 @@ namespace LanteLio
         public Cache()
         {
             //leave these to cache these tables (its a static class)
-            var v1 = new ContactMethods();
-            var v2 = new TicketPriorities();
-            var v3 = new TicketStatuses();
-            var v4 = new VenueStatuses();
-            var v5 = new ProspectStatuses();
-            var v6 = new ContactTypes();
-            var v7 = new Users();
-            var v8 = new SupportAreas();
-            var v9 = new SdlCountries();
-            var v10 = new PaymentMethods();
-            var v11 = new Partners();
-            var v12 = new Products();
+            var contactMethods = new ContactMethods();
+            var ticketPriorities = new TicketPriorities();
+            var ticketStatuses = new TicketStatuses();
+            var venueStatuses = new VenueStatuses();
+            var prospectStatuses = new ProspectStatuses();
+            var contactTypes = new ContactTypes();
+            var users = new Users();
+            var supportAreas = new SupportAreas();
+            var countries = new SdlCountries();
+            var paymentMethods = new PaymentMethods();
+            var partners = new Partners();
+            var products = new Products();
         }
 
         public static Boolean UpdateGlobalMessage(string pMessage)

@@ -1116,8 +1116,8 @@ namespace LANREVO
                     {
                         RateRule lRateRule = RateRule.ConvertRule(pRules[i]);
                         lRateRule.IsActive = false;
-                        DateTime lDate1 = lRateRule.FromDate;
-                        DateTime lDate2 = lRateRule.ToDate;
+                        DateTime lKeptFrom = lRateRule.FromDate;
+                        DateTime lKeptTo = lRateRule.ToDate;
                         // Every overlapping rule starts on or before pRule.ToDate, so the kept
                         // part starts the day after this rule ends. Example with a new rule from
                         // day 10 to day 20: an existing rule from day 15 to day 30 is deactivated
@@ -1125,19 +1125,19 @@ namespace LANREVO
                         // rule from day 5 to day 12 gives 21–12, so nothing is kept.
                         if (lRateRule.FromDate <= pRule.ToDate)
                         {
-                            lDate1 = pRule.ToDate.AddDays(1);
+                            lKeptFrom = pRule.ToDate.AddDays(1);
                         }
                         else if (lRateRule.ToDate >= pRule.FromDate)
                         {
-                            lDate2 = pRule.FromDate.AddDays(-1);
+                            lKeptTo = pRule.FromDate.AddDays(-1);
                         }
 
                         // The comparison is strict, so a leftover of a single day is not saved.
-                        if (lDate1 < lDate2)
+                        if (lKeptFrom < lKeptTo)
                         {
                             RateRule lRuleToUpdate = RateRule.ConvertRule(pRules[i]);
-                            lRuleToUpdate.FromDate = lDate1;
-                            lRuleToUpdate.ToDate = lDate2;
+                            lRuleToUpdate.FromDate = lKeptFrom;
+                            lRuleToUpdate.ToDate = lKeptTo;
                             // With RateRuleID -1, save() inserts the remaining part as a new
                             // active row and leaves the old row in place.
                             lRuleToUpdate.RateRuleID = -1;

@@ -738,12 +738,11 @@ namespace LANREVO
                 return false;
 
             bool success = false;
-            string sqlStr = pSQLStr;
             SqlConnection conn = SdlDB.newConnection();
 
             try
             {
-                SqlCommand cmd = new SqlCommand( sqlStr, conn );
+                SqlCommand cmd = new SqlCommand( pSQLStr, conn );
                 conn.Open();
                 success = ( cmd.ExecuteNonQuery() > 0 );
                 conn.Close();

@@ -450,12 +450,11 @@ namespace LANREVO
       }
 
       bool result = false;
-      string sqlStr = pSQLStr;
       SqlConnection con = SdlDB.newConnection();
 
       try
       {
-        SqlCommand command = new SqlCommand(sqlStr, con);
+        SqlCommand command = new SqlCommand(pSQLStr, con);
 
         con.Open();
           result = command.ExecuteNonQuery() > 0;

@@ -220,9 +220,7 @@ namespace LANREVO
 
                 // Only the mail service's Success flag is reported. The PDF file is left on disk
                 // either way.
-                bool result = resp.Success;
-
-                return result;
+                return resp.Success;
             }
             catch(Exception)
             { 

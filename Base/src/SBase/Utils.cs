@@ -1154,12 +1154,11 @@ namespace SBase
 
 
                 string lRemoteUri = "Client_Backups/";
-                string lFileName = pFilename;
 
                 var lRequest = new WebClient();
                 lRequest.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
                 lRequest.UploadFileCompleted += new UploadFileCompletedEventHandler(Request_UploadFileCompleted);
-                lRequest.UploadFileAsync(new Uri(String.Format("ftp://{0}:{1}/{2}", "files.lordalia.example", 21, lRemoteUri + lFileName)), pSource);
+                lRequest.UploadFileAsync(new Uri(String.Format("ftp://{0}:{1}/{2}", "files.lordalia.example", 21, lRemoteUri + pFilename)), pSource);
 
             }
             catch (Exception ex)

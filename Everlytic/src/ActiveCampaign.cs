@@ -667,9 +667,9 @@ namespace Everlytic
 
                 if (!json.IsNullOrEmpty() && !json["contacts"].IsNullOrEmpty())
                 {
-                    JArray arr = (JArray)json["contacts"];
+                    JArray contacts = (JArray)json["contacts"];
 
-                    return arr;
+                    return contacts;
                 }
             }
 

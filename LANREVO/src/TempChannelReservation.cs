@@ -196,8 +196,8 @@ namespace LANREVO
         /// </summary>
         public static List<TempChannelReservation> LoadUnsaved(int pChannelID, int pVenueID)
         {
-            TempChannelReservation obj = new TempChannelReservation();
-            return obj.Load(" WHERE Saved=" + SdlDB.SQLBoolean(false) + 
+            TempChannelReservation loader = new TempChannelReservation();
+            return loader.Load(" WHERE Saved=" + SdlDB.SQLBoolean(false) + 
                             " AND ChannelID=" + pChannelID.ToString() +
                             " AND VenueID=" + pVenueID.ToString());
         }

@@ -505,42 +505,42 @@ namespace LANREVO {
         private static Color getStatusBackColor(int statusID, bool isBackColor) {
             Color clr = Color.Salmon;
             switch (statusID) {
-                case 0:
+                case ((int)States.Provisional):
                     if (isBackColor) {
                         clr = Color.Aqua;
                     } else {
                         clr = Color.Black;
                     }
                     break;
-                case 1:
+                case ((int)States.Confirmed):
                     if (isBackColor) {
                         clr = Color.Yellow;
                     } else {
                         clr = Color.Black;
                     }
                     break;
-                case 2:
+                case ((int)States.InHouse):
                     if (isBackColor) {
                         clr = Color.Lime;
                     } else {
                         clr = Color.Black;
                     }
                     break;
-                case 3:
+                case ((int)States.CheckedOut):
                     if (isBackColor) {
                         clr = Color.DarkGreen;
                     } else {
                         clr = Color.White;
                     }
                     break;
-                case 4:
+                case ((int)States.ActiveOut):
                     if (isBackColor) {
                         clr = Color.Red;
                     } else {
                         clr = Color.Black;
                     }
                     break;
-                case 5:
+                case ((int)States.OutOfService):
                     if (isBackColor) {
                         clr = Color.LightGray;
                     } else {
@@ -590,22 +590,22 @@ namespace LANREVO {
             string text = "N/A";
 
             switch (statusID) {
-                case 0:
+                case ((int)States.Provisional):
                     text = "P";
                     break;
-                case 1:
+                case ((int)States.Confirmed):
                     text = "C";
                     break;
-                case 2:
+                case ((int)States.InHouse):
                     text = "In";
                     break;
-                case 3:
+                case ((int)States.CheckedOut):
                     text = "O";
                     break;
-                case 4:
+                case ((int)States.ActiveOut):
                     text = "A";
                     break;
-                case 5:
+                case ((int)States.OutOfService):
                     text = "OS";
                     break;
                 default:
@@ -619,22 +619,22 @@ namespace LANREVO {
             string text = "N/A";
 
             switch (statusID) {
-                case 0:
+                case ((int)States.Provisional):
                     text = "Provisional";
                     break;
-                case 1:
+                case ((int)States.Confirmed):
                     text = "Confirmed";
                     break;
-                case 2:
+                case ((int)States.InHouse):
                     text = "In House";
                     break;
-                case 3:
+                case ((int)States.CheckedOut):
                     text = "Checked Out";
                     break;
-                case 4:
+                case ((int)States.ActiveOut):
                     text = "Active Out";
                     break;
-                case 5:
+                case ((int)States.OutOfService):
                     text = "Out of Service";
                     break;
                 default:

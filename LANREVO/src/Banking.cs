@@ -16,7 +16,7 @@ namespace LANREVO
 		public static List<BankTransaction> Search(int ClientID, decimal Amount, string Reference, string HolderCell, string HolderEmail, string CardNumber, string filter, DateTime pDate1, DateTime pDate2)
 		{
 			BankTransaction l;
-			List<BankTransaction> list = new List<BankTransaction>();
+			List<BankTransaction> transactions = new List<BankTransaction>();
 			SqlDataReader dr;
 			SqlConnection con = SdlDB.newConnection();
 
@@ -82,13 +82,13 @@ namespace LANREVO
 					l.HolderCell = dr.IsDBNull(4) ? "" : dr.GetString(4);
 					l.HolderEmail = dr.IsDBNull(5) ? "" : dr.GetString(5);
 					l.CardNumber = dr.IsDBNull(6) ? "" : dr.GetString(6);
-					list.Add(l);
+					transactions.Add(l);
 				}
 				dr.Close();
 				con.Close();
 			}
 			catch (Exception exc) { SdlDB.WriteLog(exc, -1, SdlDB.LogType.System); }
-			return list;
+			return transactions;
 		}
 
 		public static bool BankingActive(int pVenueID)

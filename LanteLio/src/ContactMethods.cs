@@ -32,7 +32,7 @@ namespace LanteLio
 
         static bool loadAll()
         {
-            List<ContactMethod> list = new List<ContactMethod>();
+            List<ContactMethod> methods = new List<ContactMethod>();
             OleDbConnection conn = DBCommands.newConnection();
             try
             {
@@ -41,11 +41,11 @@ namespace LanteLio
                 OleDbDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
-                    list.Add(new ContactMethod { ContactMethodID = DBCommands.SQLGetId(dr, 0), Name = DBCommands.SQLGetString(dr, 1) });
+                    methods.Add(new ContactMethod { ContactMethodID = DBCommands.SQLGetId(dr, 0), Name = DBCommands.SQLGetString(dr, 1) });
                 }
                 dr.Close();
                 conn.Close();
-                mContactMethods = list.ToArray();
+                mContactMethods = methods.ToArray();
             }
             catch (Exception ex)
             {

@@ -32,7 +32,7 @@ namespace LanteLio
 
         static bool loadAll()
         {
-            List<ContactType> list = new List<ContactType>();
+            List<ContactType> types = new List<ContactType>();
             OleDbConnection conn = DBCommands.newConnection();
             try
             {
@@ -41,11 +41,11 @@ namespace LanteLio
                 OleDbDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
-                    list.Add(new ContactType { ContactTypeID = DBCommands.SQLGetId(dr, 0), Name = DBCommands.SQLGetString(dr, 1) });
+                    types.Add(new ContactType { ContactTypeID = DBCommands.SQLGetId(dr, 0), Name = DBCommands.SQLGetString(dr, 1) });
                 }
                 dr.Close();
                 conn.Close();
-                mContactTypes = list.ToArray();
+                mContactTypes = types.ToArray();
             }
             catch (Exception ex)
             {

@@ -57,7 +57,7 @@ namespace LanteLio
 
         static bool loadAll()
         {
-            List<SdlCountry> list = new List<SdlCountry>();
+            List<SdlCountry> countries = new List<SdlCountry>();
             OleDbConnection conn = DBCommands.newCRSConnection();
             try
             {
@@ -66,11 +66,11 @@ namespace LanteLio
                 OleDbDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
-                    list.Add(new SdlCountry { ID = DBCommands.SQLGetId(dr, 0), Name = DBCommands.SQLGetString(dr, 1) });
+                    countries.Add(new SdlCountry { ID = DBCommands.SQLGetId(dr, 0), Name = DBCommands.SQLGetString(dr, 1) });
                 }
                 dr.Close();
                 conn.Close();
-                mCountries = list.ToArray();
+                mCountries = countries.ToArray();
             }
             catch (Exception ex)
             {

@@ -525,11 +525,11 @@ namespace LANREVO
             int lMaxDaysFromRates;
             switch (pChannelID)
             {
-                case 293:
+                case (int)SdlDB.ChannelID.Agoda:
                     return 445;
-                case 549: 
+                case (int)SdlDB.ChannelID.Su: 
                     return 725;
-                case 545:
+                case (int)SdlDB.ChannelID.AirBNB:
                     // Date horizons count to the same date N months or years ahead, minus 5 days.
                     // A one-year horizon is 360 or 361 days. Now is read a second time slightly
                     // later and Days truncates, so the result can be one day fewer.
@@ -538,19 +538,19 @@ namespace LANREVO
                     // after the 5 days are taken off.
                     lLocalDateTime = lLocalDateTime.AddMonths(18);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 84:
+                case (int)SdlDB.ChannelID.BookingCom:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddMonths(16);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 12:
+                case (int)SdlDB.ChannelID.eRes:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(2);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 157:
+                case (int)SdlDB.ChannelID.Expedia:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(1);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 512:
+                case (int)SdlDB.ChannelID.HostelWorld:
                     // The rate horizon is used only if it is positive and no longer than the
                     // three-year horizon. Otherwise three years less 5 days applies.
                     lMaxDaysFromRates = getMaxDaysFromRates(pVenueID, pChannelID, pProductTypeID);
@@ -566,29 +566,29 @@ namespace LANREVO
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(3);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 11:
+                case (int)SdlDB.ChannelID.In1:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(1);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 156:
+                case (int)SdlDB.ChannelID.NBridge:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(5);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 492:
+                case (int)SdlDB.ChannelID.MyAllocator:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(2);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 52:
+                case (int)SdlDB.ChannelID.JalvaNix:
                     return 745;
-                case 42:
+                case (int)SdlDB.ChannelID.Staah:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(2);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 493:
+                case (int)SdlDB.ChannelID.Sabre:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(3);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;
-                case 557:
+                case (int)SdlDB.ChannelID.WebHotelier:
                     lLocalDateTime = DateTime.Now;
                     lLocalDateTime = lLocalDateTime.AddYears(3);
                     return (lLocalDateTime.AddDays(-5) - DateTime.Now).Days;

@@ -120,31 +120,31 @@ namespace LANREVO
       {
         case -1:
           return String.Empty;
-        case 12:
+        case (int)SdlDB.ChannelID.eRes:
           return "eRes";
-        case 42:
+        case (int)SdlDB.ChannelID.Staah:
           return "Staah";
-        case 52:
+        case (int)SdlDB.ChannelID.JalvaNix:
           return "JalvaNix";
-        case 84:
+        case (int)SdlDB.ChannelID.BookingCom:
           return "Booking.com";
-        case 156:
+        case (int)SdlDB.ChannelID.NBridge:
           return "NightsBridge";
-        case 157:
+        case (int)SdlDB.ChannelID.Expedia:
           return "Expedia";
-        case 293:
+        case (int)SdlDB.ChannelID.Agoda:
           return "Agoda";
-        case 494:
+        case (int)SdlDB.ChannelID.TripAdvisor:
           return "TripAdvisor";
-        case 493:
+        case (int)SdlDB.ChannelID.Sabre:
           return "Sabre";
-        case 492:
+        case (int)SdlDB.ChannelID.MyAllocator:
           return "MyAllocator";
-        case 495:
+        case (int)SdlDB.ChannelID.TravelBook:
           return "TravelBook";
-        case 512:
+        case (int)SdlDB.ChannelID.HostelWorld:
           return "HostelWorld";
-        case 556:
+        case (int)SdlDB.ChannelID.Tourvest:
           return "Tourvest";
         default:
           return GetName(pChannelID);

@@ -9,37 +9,37 @@ namespace DorraVan
     {
         /// <summary>
         /// Writes every recognised bookmark in the active document and then adds hyperlinks; the
-        /// same Word application is returned. The running totals num2 to num8 live across
+        /// same Word application is returned. The running totals declared at the top live across
         /// bookmarks, so TranSummary shows only what the transaction bookmarks before it in
         /// document order have already added up.
         /// </summary>
         public Application LoadVer6WordBookMarks(Application pWordApp, List<BelraBex.SdhTransaction.sTransDispInfo> pTrans, string pDocName, int pReportProductID, BelraBex.SdhReservation pRes, BelraBex.Enums.HTMLDocType pHTMLDocType, int pAccountID, int pContactID)
         {
-            int num = 0;
-            decimal num2 = 0m;
-            decimal num3 = 0m;
-            decimal num4 = 0m;
-            decimal num5 = 0m;
-            decimal num6 = 0m;
-            decimal num7 = 0m;
-            decimal num8 = 0m;
+            int levyRowCount = 0;
+            decimal salesExcl = 0m;
+            decimal paymentsTotal = 0m;
+            decimal leviesTotal = 0m;
+            decimal taxTotal = 0m;
+            decimal amountTotal = 0m;
+            decimal salesAndExpensesTax = 0m;
+            decimal expensesExcl = 0m;
             bool hadToInsertRows = false;
             bool hadExpRows = false;
             object start = 1;
             object count = 1;
-            object item = WdUnits.wdLine;
-            object item2 = WdUnits.wdCell;
+            object lineUnit = WdUnits.wdLine;
+            object cellUnit = WdUnits.wdCell;
             object rowUnit = WdMovementType.wdMove;
             bool alreadyhit = false;
             // Conference only: packages are itemised when the setup's ConfPackagesSummariseBy is
             // negative. Only the TRans2 and Transactions tables honour this flag.
-            bool flag = mActiveVenue.ConfInvoiceSetup != null && mActiveVenue.ConfInvoiceSetup.ConfPackagesSummariseBy < 0 && JalvaVel.SdlDB.CurrentApp == JalvaVel.SdlDB.SdlApps.Conference;
+            bool conferenceItemisesPackages = mActiveVenue.ConfInvoiceSetup != null && mActiveVenue.ConfInvoiceSetup.ConfPackagesSummariseBy < 0 && JalvaVel.SdlDB.CurrentApp == JalvaVel.SdlDB.SdlApps.Conference;
             // Outside Conference, packages are itemised when the venue does not summarise them.
-            bool flag2 = !mActiveVenue.InvoiceSummarisePackages && JalvaVel.SdlDB.CurrentApp != JalvaVel.SdlDB.SdlApps.Conference;
+            bool itemisePackages = !mActiveVenue.InvoiceSummarisePackages && JalvaVel.SdlDB.CurrentApp != JalvaVel.SdlDB.SdlApps.Conference;
             foreach (Bookmark bookmark in pWordApp.ActiveDocument.Bookmarks)
             {
-                string a;
-                if ((a = bookmark.Name) == null)
+                string bookmarkName;
+                if ((bookmarkName = bookmark.Name) == null)
                 {
                     continue;
                 }
@@ -47,9 +47,9 @@ namespace DorraVan
                 DateTime dateEffective;
                 // The Transactions bookmark is handled after this if-chain, below the final
                 // continue of the other branches.
-                if (!(a == "Transactions"))
+                if (!(bookmarkName == "Transactions"))
                 {
-                    if (a == "Messages")
+                    if (bookmarkName == "Messages")
                     {
                         bookmark.Select();
                         switch (pHTMLDocType)
@@ -92,16 +92,16 @@ namespace DorraVan
                                 {
                                     decimal depositAmount = pRes.DepositAmount;
                                     DateTime depositDate = pRes.DepositDate;
-                                    string text = mActiveVenue.DepositMessage;
+                                    string depositMessage = mActiveVenue.DepositMessage;
                                     // Fills the #amount# and #date# placeholders. The currency
                                     // symbol becomes part of the numeric pattern, so 1500 gives
                                     // the symbol, a space and 1500.00. Any symbol character that
                                     // has a meaning in a format pattern is read as that meaning,
                                     // not as literal text.
-                                    text = text.Replace("#amount#", depositAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + " 0.00"));
+                                    depositMessage = depositMessage.Replace("#amount#", depositAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + " 0.00"));
                                     // The date shows as the full weekday, a two-digit day, the
                                     // full month and the year.
-                                    text = text.Replace("#date#", depositDate.ToString("dddd dd MMMM yyyy"));
+                                    depositMessage = depositMessage.Replace("#date#", depositDate.ToString("dddd dd MMMM yyyy"));
                                     if (alreadyhit)
                                     {
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
@@ -109,7 +109,7 @@ namespace DorraVan
                                     }
 
                                     alreadyhit = true;
-                                    pWordApp.Selection.InsertAfter(text);
+                                    pWordApp.Selection.InsertAfter(depositMessage);
                                 }
 
                                 break;
@@ -154,42 +154,42 @@ namespace DorraVan
                             }
 
                             alreadyhit = true;
-                            string text2 = "Banking Details";
+                            string bankingDetails = "Banking Details";
                             if (!string.IsNullOrEmpty(mActiveVenue.BankAccountHolder))
                             {
-                                text2 = text2 + "\nAccount Holder :\t" + mActiveVenue.BankAccountHolder;
+                                bankingDetails = bankingDetails + "\nAccount Holder :\t" + mActiveVenue.BankAccountHolder;
                             }
 
                             if (!string.IsNullOrEmpty(mActiveVenue.BankName))
                             {
-                                text2 = text2 + "\nBank Name :\t" + mActiveVenue.BankName;
+                                bankingDetails = bankingDetails + "\nBank Name :\t" + mActiveVenue.BankName;
                             }
 
                             if (!string.IsNullOrEmpty(mActiveVenue.BankBranchName))
                             {
-                                text2 = text2 + "\nBranch :\t" + mActiveVenue.BankBranchName;
+                                bankingDetails = bankingDetails + "\nBranch :\t" + mActiveVenue.BankBranchName;
                             }
 
                             if (!string.IsNullOrEmpty(mActiveVenue.BankBranchCode))
                             {
-                                text2 = text2 + "\nBranch Code :\t" + mActiveVenue.BankBranchCode;
+                                bankingDetails = bankingDetails + "\nBranch Code :\t" + mActiveVenue.BankBranchCode;
                             }
 
                             if (!string.IsNullOrEmpty(mActiveVenue.BankAccountNumber))
                             {
-                                text2 = text2 + "\nAccount Number :\t" + mActiveVenue.BankAccountNumber;
+                                bankingDetails = bankingDetails + "\nAccount Number :\t" + mActiveVenue.BankAccountNumber;
                             }
 
                             if (!string.IsNullOrEmpty(mActiveVenue.BankSwiftCode))
                             {
-                                text2 = text2 + "\nSwift Code :\t" + mActiveVenue.BankSwiftCode;
+                                bankingDetails = bankingDetails + "\nSwift Code :\t" + mActiveVenue.BankSwiftCode;
                             }
 
                             // A text equal to the bare heading means no bank field was set, so the
                             // heading alone is never written.
-                            if (text2 != null && text2 != "Banking Details")
+                            if (bankingDetails != null && bankingDetails != "Banking Details")
                             {
-                                pWordApp.Selection.InsertAfter(text2);
+                                pWordApp.Selection.InsertAfter(bankingDetails);
                             }
                             else
                             {
@@ -244,9 +244,9 @@ namespace DorraVan
 
                     // Despite its name, the TransactionsInclVat branch below takes the rows with
                     // non-zero tax. TransactionsExclVate takes the rows whose tax is exactly zero.
-                    if (a != "TransactionsInclVat")
+                    if (bookmarkName != "TransactionsInclVat")
                     {
-                        if (a == "TransactionsExclVate")
+                        if (bookmarkName == "TransactionsExclVate")
                         {
                             bookmark.Select();
                             if (pTrans != null)
@@ -258,7 +258,7 @@ namespace DorraVan
                                 hadToInsertRows = false;
                                 // The total sums each amount rounded to cents, so it matches the
                                 // sum of the printed rows and not the unrounded sum.
-                                decimal num11 = 0m;
+                                decimal exclVatTableTotal = 0m;
                                 foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                                 {
                                     // First pass: only zero-tax rows are counted and only product
@@ -269,33 +269,33 @@ namespace DorraVan
                                     {
                                         if (T.mPaymentTypeID > 0 || T.mExpenseTypeID > 0)
                                         {
-                                            num5 += T.mTax;
-                                            num6 += T.mAmount;
+                                            taxTotal += T.mTax;
+                                            amountTotal += T.mAmount;
                                             // Midpoints round away from zero: 2.345 becomes 2.35
                                             // and -2.345 becomes -2.35.
-                                            num11 += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                            exclVatTableTotal += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
                                             if (T.mPaymentTypeID > 0)
                                             {
-                                                num3 += T.mAmount;
+                                                paymentsTotal += T.mAmount;
                                             }
                                         }
                                         else if (T.mProductID > 0)
                                         {
-                                            num4 += T.mLevies;
-                                            num5 += T.mTax;
-                                            num6 += T.mAmount;
-                                            num11 += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
-                                            // The net of sales and the tax add into num2 and num7
+                                            leviesTotal += T.mLevies;
+                                            taxTotal += T.mTax;
+                                            amountTotal += T.mAmount;
+                                            exclVatTableTotal += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                            // The net of sales and the tax add into salesExcl and salesAndExpensesTax
                                             // across tables, and TranSummary reads them later.
-                                            num2 += T.mAmount - T.mTax;
-                                            num7 += T.mTax;
+                                            salesExcl += T.mAmount - T.mTax;
+                                            salesAndExpensesTax += T.mTax;
                                         }
                                         else if (T.mLevyID > 0)
                                         {
-                                            num5 += T.mTax;
-                                            num6 += T.mAmount;
-                                            num11 += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
-                                            num4 += T.mLevies;
+                                            taxTotal += T.mTax;
+                                            amountTotal += T.mAmount;
+                                            exclVatTableTotal += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                            leviesTotal += T.mLevies;
                                         }
 
                                         // Each drawn row fills six cells in order: date,
@@ -306,14 +306,14 @@ namespace DorraVan
                                         {
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             // The non-bitwise | evaluates both sides. The
                                             // month-rate path runs for non-package rows or when
                                             // packages are itemised.
-                                            if (T.mPackageID < 0 | flag2)
+                                            if (T.mPackageID < 0 | itemisePackages)
                                             {
                                                 // A positive package id reaches this point only
-                                                // through flag2.
+                                                // through itemisePackages.
                                                 if (T.mPackageID > 0)
                                                 {
                                                     int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
@@ -335,7 +335,7 @@ namespace DorraVan
                                                         dBServer.LoadMonthRates(ref sdhMonthRates, mPackageID, month, dateEffective.Year);
                                                     }
 
-                                                    string text3 = "";
+                                                    string packageDescription = "";
                                                     if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
                                                     {
                                                         // Non-accommodation items match on product id.
@@ -346,7 +346,7 @@ namespace DorraVan
                                                             BelraBex.SdhMonthRates.kRateVals kRateVals = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID);
                                                             if (kRateVals != null)
                                                             {
-                                                                text3 = kRateVals.mInvoiceDescription;
+                                                                packageDescription = kRateVals.mInvoiceDescription;
                                                             }
                                                         }
                                                         else
@@ -354,12 +354,12 @@ namespace DorraVan
                                                             BelraBex.SdhMonthRates.kRateVals kRateVals2 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
                                                             if (kRateVals2 != null)
                                                             {
-                                                                text3 = kRateVals2.mInvoiceDescription;
+                                                                packageDescription = kRateVals2.mInvoiceDescription;
                                                             }
                                                         }
                                                     }
 
-                                                    if (!string.IsNullOrEmpty(text3))
+                                                    if (!string.IsNullOrEmpty(packageDescription))
                                                     {
                                                         // Bold takes the COM values 0 for off and -1 for
                                                         // true. The description stays plain and the package
@@ -367,7 +367,7 @@ namespace DorraVan
                                                         pWordApp.Selection.Font.Bold = 0;
                                                         pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                                         pWordApp.Selection.Font.Bold = -1;
-                                                        pWordApp.Selection.InsertAfter(text3);
+                                                        pWordApp.Selection.InsertAfter(packageDescription);
                                                     }
                                                     else
                                                     {
@@ -383,20 +383,20 @@ namespace DorraVan
                                             }
                                             else
                                             {
-                                                string text4 = "";
+                                                string packageDetails = "";
                                                 if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                                 {
                                                     foreach (BelraBex.SdhRateName rN in JalvaVel.SdlCache.RateNames)
                                                     {
                                                         if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
                                                         {
-                                                            text4 = rN.PackageDetails;
+                                                            packageDetails = rN.PackageDetails;
                                                             break;
                                                         }
                                                     }
                                                 }
 
-                                                if (text4.Length > 0)
+                                                if (packageDetails.Length > 0)
                                                 {
                                                     pWordApp.Selection.Font.Bold = -1;
                                                     pWordApp.Selection.InsertAfter(T.mDescription + "\n");
@@ -404,8 +404,8 @@ namespace DorraVan
                                                     // After the bold description and a newline, the
                                                     // cursor moves down one line so the details sit on
                                                     // the next line inside the same cell.
-                                                    pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
-                                                    pWordApp.Selection.InsertAfter(text4);
+                                                    pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
+                                                    pWordApp.Selection.InsertAfter(packageDetails);
                                                     pWordApp.Selection.Font.Bold = 0;
                                                 }
                                                 else
@@ -414,20 +414,20 @@ namespace DorraVan
                                                 }
                                             }
 
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             // Unit price shows without tax: (amount - tax) /
                                             // quantity. For example, 230.00 with 30.00 tax over a
                                             // quantity of 2 shows 100.00. A quantity of 0 throws
                                             // DivideByZeroException.
                                             pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                             // A new row is opened after each drawn row, and the
@@ -435,7 +435,7 @@ namespace DorraVan
                                             // therefore always ends with one empty row that the
                                             // next pass or the total fills.
                                             pWordApp.Selection.InsertRowsBelow(ref count);
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             hadToInsertRows = true;
                                         }
@@ -460,7 +460,7 @@ namespace DorraVan
                                             {
                                                 pWordApp.Selection.InsertRowsBelow(ref count);
                                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             }
 
                                             if (T.mPaymentTypeID > 0)
@@ -474,8 +474,8 @@ namespace DorraVan
                                                 pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
                                             }
 
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                            if (T.mPackageID < 0 | flag2)
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                            if (T.mPackageID < 0 | itemisePackages)
                                             {
                                                 if (T.mPackageID > 0)
                                                 {
@@ -490,25 +490,25 @@ namespace DorraVan
                                                         dBServer2.LoadMonthRates(ref sdhMonthRates, mPackageID2, month2, dateEffective.Year);
                                                     }
 
-                                                    string text5 = "";
+                                                    string packageDescription = "";
                                                     if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
                                                     {
                                                         if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                                         {
-                                                            text5 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
+                                                            packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
                                                         }
                                                         else
                                                         {
-                                                            text5 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
+                                                            packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
                                                         }
                                                     }
 
-                                                    if (!string.IsNullOrEmpty(text5))
+                                                    if (!string.IsNullOrEmpty(packageDescription))
                                                     {
                                                         pWordApp.Selection.Font.Bold = 0;
                                                         pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                                         pWordApp.Selection.Font.Bold = -1;
-                                                        pWordApp.Selection.InsertAfter(text5);
+                                                        pWordApp.Selection.InsertAfter(packageDescription);
                                                     }
                                                     else
                                                     {
@@ -524,26 +524,26 @@ namespace DorraVan
                                             }
                                             else
                                             {
-                                                string text6 = "";
+                                                string packageDetails = "";
                                                 if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                                 {
                                                     foreach (BelraBex.SdhRateName rN2 in JalvaVel.SdlCache.RateNames)
                                                     {
                                                         if (rN2.RateNameID == T.mRateNameID && rN2.IsPackage && !string.IsNullOrEmpty(rN2.PackageDetails))
                                                         {
-                                                            text6 = rN2.PackageDetails;
+                                                            packageDetails = rN2.PackageDetails;
                                                             break;
                                                         }
                                                     }
                                                 }
 
-                                                if (text6.Length > 0)
+                                                if (packageDetails.Length > 0)
                                                 {
                                                     pWordApp.Selection.Font.Bold = -1;
                                                     pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                                     pWordApp.Selection.Font.Bold = -1;
-                                                    pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
-                                                    pWordApp.Selection.InsertAfter(text6);
+                                                    pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
+                                                    pWordApp.Selection.InsertAfter(packageDetails);
                                                     pWordApp.Selection.Font.Bold = 0;
                                                 }
                                                 else
@@ -552,16 +552,16 @@ namespace DorraVan
                                                 }
                                             }
 
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                             hadExpRows = true;
@@ -579,94 +579,94 @@ namespace DorraVan
                                 // total cell in both cases.
                                 if (!hadExpRows)
                                 {
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 }
 
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 // The grand total of this table goes under the amount column.
-                                pWordApp.Selection.InsertAfter(num11.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(exclVatTableTotal.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
 
                             continue;
                         }
 
-                        if (a != "TotalsForZim")
+                        if (bookmarkName != "TotalsForZim")
                         {
-                            if (a == "TranSummary")
+                            if (bookmarkName == "TranSummary")
                             {
                                 bookmark.Select();
                                 if (pTrans != null)
                                 {
-                                    // Expenses of every tax rate add into the expense net (num8)
-                                    // and into the tax total (num7).
+                                    // Expenses of every tax rate add into the expense net (expensesExcl)
+                                    // and into the tax total (salesAndExpensesTax).
                                     foreach (BelraBex.SdhTransaction.sTransDispInfo T2 in pTrans)
                                     {
                                         if (T2.mExpenseTypeID > 0)
                                         {
-                                            num8 += T2.mAmount - T2.mTax;
-                                            num7 += T2.mTax;
+                                            expensesExcl += T2.mAmount - T2.mTax;
+                                            salesAndExpensesTax += T2.mTax;
                                         }
                                     }
                                 }
 
-                                // The header cells show net, levies, tax and gross. Gross is num6
-                                // + num4, so levies are added on top of the amounts gathered so
+                                // The header cells show net, levies, tax and gross. Gross is amountTotal
+                                // + leviesTotal, so levies are added on top of the amounts gathered so
                                 // far.
-                                pWordApp.Selection.InsertAfter(getAmountString(num6 - num5));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.InsertAfter(getAmountString(num4));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.InsertAfter(getAmountString(num5));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.InsertAfter(getAmountString(num6 + num4));
+                                pWordApp.Selection.InsertAfter(getAmountString(amountTotal - taxTotal));
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(leviesTotal));
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(taxTotal));
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(amountTotal + leviesTotal));
                                 // Each label pair goes one line down and one cell left of the last
                                 // value, so the template needs this layout under the header row.
-                                pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveLeft(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.InsertAfter("Sales Excl");
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.InsertAfter(getAmountString(num2));
-                                pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(salesExcl));
+                                pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveLeft(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.InsertAfter("Expenses Excl");
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.InsertAfter(getAmountString(num8));
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(expensesExcl));
                                 if (pTrans != null)
                                 {
                                     // Holds the levy ids already summarised, so each levy gets at
                                     // most one row even when many transactions carry it.
-                                    List<int> list = new List<int>();
+                                    List<int> summarisedLevyIDs = new List<int>();
                                     foreach (BelraBex.SdhTransaction.sTransDispInfo T3 in pTrans)
                                     {
-                                        int num12 = -1;
-                                        decimal num13 = 0m;
-                                        foreach (BelraBex.SdhTransaction item3 in T3.mTransacts)
+                                        int levyID = -1;
+                                        decimal levyAmount = 0m;
+                                        foreach (BelraBex.SdhTransaction transact in T3.mTransacts)
                                         {
                                             // Only the first transaction holding a levy sums it.
                                             // Its total comes from every transaction in pTrans.
-                                            if (item3.LevyID <= 0 || list.Contains(item3.LevyID))
+                                            if (transact.LevyID <= 0 || summarisedLevyIDs.Contains(transact.LevyID))
                                             {
                                                 continue;
                                             }
 
                                             // When one transaction brings more than one new levy,
-                                            // num13 collects all of them and the row is labelled
+                                            // levyAmount collects all of them and the row is labelled
                                             // with the last levy id.
-                                            num12 = item3.LevyID;
-                                            list.Add(item3.LevyID);
+                                            levyID = transact.LevyID;
+                                            summarisedLevyIDs.Add(transact.LevyID);
                                             foreach (BelraBex.SdhTransaction.sTransDispInfo T4 in pTrans)
                                             {
-                                                foreach (BelraBex.SdhTransaction item4 in T4.mTransacts)
+                                                foreach (BelraBex.SdhTransaction otherTransact in T4.mTransacts)
                                                 {
-                                                    if (item4.LevyID == item3.LevyID)
+                                                    if (otherTransact.LevyID == transact.LevyID)
                                                     {
-                                                        num13 += item4.Amount;
+                                                        levyAmount += otherTransact.Amount;
                                                     }
                                                 }
                                             }
@@ -674,67 +674,67 @@ namespace DorraVan
 
                                         // Only a positive total gets a row. A levy that nets to
                                         // zero or to a credit is left off.
-                                        if (num13 > 0m)
+                                        if (levyAmount > 0m)
                                         {
-                                            num++;
+                                            levyRowCount++;
                                             // Each summary row is inserted below the cursor. One
                                             // move left and four moves right place the label in
                                             // the fifth cell and the value in the sixth.
                                             pWordApp.Selection.InsertRowsBelow(ref count);
-                                            pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                            pWordApp.Selection.InsertAfter(JalvaVel.SdlCache.GetLevyName(num12));
-                                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                            pWordApp.Selection.InsertAfter(getAmountString(num13));
+                                            pWordApp.Selection.MoveLeft(ref cellUnit, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                            pWordApp.Selection.InsertAfter(JalvaVel.SdlCache.GetLevyName(levyID));
+                                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                            pWordApp.Selection.InsertAfter(getAmountString(levyAmount));
                                         }
                                     }
                                 }
 
                                 pWordApp.Selection.InsertRowsBelow(ref count);
-                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveLeft(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.InsertAfter(JalvaVel.SdlCache.GetDefaultTaxName());
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.InsertAfter(getAmountString(num7));
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(salesAndExpensesTax));
                                 pWordApp.Selection.InsertRowsBelow(ref count);
-                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveLeft(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.InsertAfter("Sub - Total");
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 // Sub-total: sales net 100 + expenses net 20 + tax 18 + levies 5
                                 // gives 143.
-                                pWordApp.Selection.InsertAfter(getAmountString(num2 + num8 + num7 + num4));
+                                pWordApp.Selection.InsertAfter(getAmountString(salesExcl + expensesExcl + salesAndExpensesTax + leviesTotal));
                                 pWordApp.Selection.InsertRowsBelow(ref count);
-                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveLeft(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.InsertAfter("Payments");
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.InsertAfter(getAmountString(num3));
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.InsertAfter(getAmountString(paymentsTotal));
                                 pWordApp.Selection.InsertRowsBelow(ref count);
-                                pWordApp.Selection.MoveLeft(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveLeft(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.InsertAfter("Balance");
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                // The balance shows num6 + num4, the same gross figure as the
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                // The balance shows amountTotal + leviesTotal, the same gross figure as the
                                 // header, and it does not subtract payments.
-                                pWordApp.Selection.InsertAfter(getAmountString(num6 + num4));
+                                pWordApp.Selection.InsertAfter(getAmountString(amountTotal + leviesTotal));
                             }
-                            else if (a == "TRans2")
+                            else if (bookmarkName == "TRans2")
                             {
                                 bookmark.Select();
                                 if (pTrans != null)
@@ -744,11 +744,11 @@ namespace DorraVan
                                     {
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.InsertAfter(T5.mDateEffectiveShort);
-                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         // Unlike the split tables, TRans2 also itemises packages
                                         // when the Conference flag is set, and it draws every
                                         // transaction, payments included.
-                                        if (T5.mPackageID < 0 | flag2 | flag)
+                                        if (T5.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
                                         {
                                             if (T5.mPackageID > 0)
                                             {
@@ -763,25 +763,25 @@ namespace DorraVan
                                                     dBServer3.LoadMonthRates(ref sdhMonthRates2, mPackageID3, month3, dateEffective.Year);
                                                 }
 
-                                                string text7 = "";
+                                                string packageDescription = "";
                                                 if (mayShowPackageDetails(pHTMLDocType) && T5.mLevyID <= 0)
                                                 {
                                                     if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID2))
                                                     {
-                                                        text7 = sdhMonthRates2.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T5.mProductID)?.mInvoiceDescription;
+                                                        packageDescription = sdhMonthRates2.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T5.mProductID)?.mInvoiceDescription;
                                                     }
                                                     else
                                                     {
-                                                        text7 = sdhMonthRates2.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID2)?.mInvoiceDescription;
+                                                        packageDescription = sdhMonthRates2.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID2)?.mInvoiceDescription;
                                                     }
                                                 }
 
-                                                if (!string.IsNullOrEmpty(text7))
+                                                if (!string.IsNullOrEmpty(packageDescription))
                                                 {
                                                     pWordApp.Selection.Font.Bold = 0;
                                                     pWordApp.Selection.InsertAfter(T5.mDescription + "\n");
                                                     pWordApp.Selection.Font.Bold = -1;
-                                                    pWordApp.Selection.InsertAfter(text7);
+                                                    pWordApp.Selection.InsertAfter(packageDescription);
                                                 }
                                                 else
                                                 {
@@ -797,26 +797,26 @@ namespace DorraVan
                                         }
                                         else
                                         {
-                                            string text8 = "";
+                                            string packageDetails = "";
                                             if (mayShowPackageDetails(pHTMLDocType) && T5.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                             {
                                                 foreach (BelraBex.SdhRateName rN3 in JalvaVel.SdlCache.RateNames)
                                                 {
                                                     if (rN3.RateNameID == T5.mRateNameID && rN3.IsPackage && !string.IsNullOrEmpty(rN3.PackageDetails))
                                                     {
-                                                        text8 = rN3.PackageDetails;
+                                                        packageDetails = rN3.PackageDetails;
                                                         break;
                                                     }
                                                 }
                                             }
 
-                                            if (text8.Length > 0)
+                                            if (packageDetails.Length > 0)
                                             {
                                                 pWordApp.Selection.Font.Bold = -1;
                                                 pWordApp.Selection.InsertAfter(T5.mDescription + "\n");
                                                 pWordApp.Selection.Font.Bold = -1;
-                                                pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
-                                                pWordApp.Selection.InsertAfter(text8);
+                                                pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
+                                                pWordApp.Selection.InsertAfter(packageDetails);
                                                 pWordApp.Selection.Font.Bold = 0;
                                             }
                                             else
@@ -825,22 +825,22 @@ namespace DorraVan
                                             }
                                         }
 
-                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.InsertAfter(T5.mQuantity.ToString());
-                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         // A tab goes in first, which lets a template tab stop line
                                         // up the figure. Unit price here includes tax: 230.00 over
                                         // 2 shows 115.00.
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
                                         pWordApp.Selection.InsertAfter((T5.mAmount / (decimal)T5.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
                                         pWordApp.Selection.InsertAfter(T5.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                         pWordApp.Selection.InsertRowsBelow(ref count);
-                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     }
                                 }
@@ -850,47 +850,47 @@ namespace DorraVan
                         }
 
                         bookmark.Select();
-                        decimal num14 = 0m;
-                        decimal num15 = 0m;
-                        decimal num16 = 0m;
-                        decimal num17 = 0m;
-                        decimal d = 0m;
-                        decimal num18 = 0m;
-                        decimal num19 = 0m;
+                        decimal roundedLevies = 0m;
+                        decimal roundedUntaxed = 0m;
+                        decimal taxedGross = 0m;
+                        decimal taxedNet = 0m;
+                        decimal taxAmount = 0m;
+                        decimal totalBeforeLevies = 0m;
+                        decimal grandTotal = 0m;
                         if (pTrans != null)
                         {
                             foreach (BelraBex.SdhTransaction.sTransDispInfo T6 in pTrans)
                             {
-                                // Levy rows add into num14. A levy row that also has no tax is
-                                // counted in num15 as well, and line 762 takes num14 back out.
+                                // Levy rows add into roundedLevies. A levy row that also has no tax is
+                                // counted in roundedUntaxed as well, and the subtraction after the loop takes roundedLevies back out.
                                 if (T6.mLevyID > 0)
                                 {
-                                    num14 += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    roundedLevies += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
                                 }
 
                                 // Untaxed covers rows with neither tax nor levy tax, which
                                 // includes negative payments.
                                 if (T6.mTax <= 0m && T6.mLevyTaxes <= 0m)
                                 {
-                                    num15 += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    roundedUntaxed += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
                                 }
 
                                 if (T6.mTax > 0m)
                                 {
-                                    num16 += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    taxedGross += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
                                     // Net of taxed rows is rounded amount minus rounded tax, so
-                                    // the shown tax (d) equals the gap between the shown gross and
+                                    // the shown tax (taxAmount) equals the gap between the shown gross and
                                     // net.
-                                    num17 += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero) - Math.Round(T6.mTax, 2, MidpointRounding.AwayFromZero);
+                                    taxedNet += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero) - Math.Round(T6.mTax, 2, MidpointRounding.AwayFromZero);
                                 }
                             }
 
-                            num15 -= num14;
+                            roundedUntaxed -= roundedLevies;
                             // Example: a taxed row of 115 with 15 tax, an untaxed row of 40 and a
-                            // levy of 10 give num17 100, d 15, num16 115, num15 40, num18 155 and
-                            // num19 165.
-                            num19 = num16 + num15 + num14;
-                            d = num16 - num17;
+                            // levy of 10 give taxedNet 100, taxAmount 15, taxedGross 115, roundedUntaxed 40, totalBeforeLevies 155 and
+                            // grandTotal 165.
+                            grandTotal = taxedGross + roundedUntaxed + roundedLevies;
+                            taxAmount = taxedGross - taxedNet;
                             switch (pHTMLDocType)
                             {
                                 case BelraBex.Enums.HTMLDocType.PaymentCard:
@@ -899,61 +899,61 @@ namespace DorraVan
                                     // gross, untaxed, total before levies, levies and total. The
                                     // template must follow this grid. Other document types write
                                     // nothing here.
-                                    pWordApp.Selection.InsertAfter(num17.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(d.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(num16.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(num15.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    num18 = num19 - num14;
-                                    pWordApp.Selection.InsertAfter(num18.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(num14.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(num19.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(taxedNet.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(taxAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(taxedGross.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(roundedUntaxed.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    totalBeforeLevies = grandTotal - roundedLevies;
+                                    pWordApp.Selection.InsertAfter(totalBeforeLevies.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(roundedLevies.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(grandTotal.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     break;
                                 case BelraBex.Enums.HTMLDocType.Account:
                                 case BelraBex.Enums.HTMLDocType.Statement:
-                                    pWordApp.Selection.InsertAfter(num17.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(d.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(num16.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(num15.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    num18 = num19 - num14;
-                                    pWordApp.Selection.InsertAfter(num18.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(num14.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(num19.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(taxedNet.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(taxAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(taxedGross.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(roundedUntaxed.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    totalBeforeLevies = grandTotal - roundedLevies;
+                                    pWordApp.Selection.InsertAfter(totalBeforeLevies.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(roundedLevies.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(grandTotal.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     break;
                             }
                         }
@@ -967,7 +967,7 @@ namespace DorraVan
                         BelraBex.SdhMonthRates sdhMonthRates3 = new BelraBex.SdhMonthRates();
                         hadExpRows = false;
                         hadToInsertRows = false;
-                        decimal num20 = 0m;
+                        decimal inclVatTableTotal = 0m;
                         foreach (BelraBex.SdhTransaction.sTransDispInfo T7 in pTrans)
                         {
                             // Mirror of the TransactionsExclVate table for rows with non-zero tax.
@@ -977,37 +977,37 @@ namespace DorraVan
                             {
                                 if (T7.mPaymentTypeID > 0 || T7.mExpenseTypeID > 0)
                                 {
-                                    num5 += T7.mTax;
-                                    num6 += T7.mAmount;
-                                    num20 += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    taxTotal += T7.mTax;
+                                    amountTotal += T7.mAmount;
+                                    inclVatTableTotal += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
                                     if (T7.mPaymentTypeID > 0)
                                     {
-                                        num3 += T7.mAmount;
+                                        paymentsTotal += T7.mAmount;
                                     }
                                 }
                                 else if (T7.mProductID > 0)
                                 {
-                                    num4 += T7.mLevies;
-                                    num5 += T7.mTax;
-                                    num6 += T7.mAmount;
-                                    num20 += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
-                                    num2 += T7.mAmount - T7.mTax;
-                                    num7 += T7.mTax;
+                                    leviesTotal += T7.mLevies;
+                                    taxTotal += T7.mTax;
+                                    amountTotal += T7.mAmount;
+                                    inclVatTableTotal += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    salesExcl += T7.mAmount - T7.mTax;
+                                    salesAndExpensesTax += T7.mTax;
                                 }
                                 else if (T7.mLevyID > 0)
                                 {
-                                    num5 += T7.mTax;
-                                    num6 += T7.mAmount;
-                                    num20 += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
-                                    num4 += T7.mLevies;
+                                    taxTotal += T7.mTax;
+                                    amountTotal += T7.mAmount;
+                                    inclVatTableTotal += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    leviesTotal += T7.mLevies;
                                 }
 
                                 if (T7.mProductID > 0 || T7.mLevyID > 0)
                                 {
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T7.mDateEffectiveShort);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    if (T7.mPackageID < 0 | flag2)
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    if (T7.mPackageID < 0 | itemisePackages)
                                     {
                                         if (T7.mPackageID > 0)
                                         {
@@ -1022,25 +1022,25 @@ namespace DorraVan
                                                 dBServer4.LoadMonthRates(ref sdhMonthRates3, mPackageID4, month4, dateEffective.Year);
                                             }
 
-                                            string text9 = "";
+                                            string packageDescription = "";
                                             if (mayShowPackageDetails(pHTMLDocType) && T7.mLevyID <= 0)
                                             {
                                                 if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID3))
                                                 {
-                                                    text9 = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T7.mProductID)?.mInvoiceDescription;
+                                                    packageDescription = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T7.mProductID)?.mInvoiceDescription;
                                                 }
                                                 else
                                                 {
-                                                    text9 = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID3)?.mInvoiceDescription;
+                                                    packageDescription = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID3)?.mInvoiceDescription;
                                                 }
                                             }
 
-                                            if (!string.IsNullOrEmpty(text9))
+                                            if (!string.IsNullOrEmpty(packageDescription))
                                             {
                                                 pWordApp.Selection.Font.Bold = 0;
                                                 pWordApp.Selection.InsertAfter(T7.mDescription + "\n");
                                                 pWordApp.Selection.Font.Bold = -1;
-                                                pWordApp.Selection.InsertAfter(text9);
+                                                pWordApp.Selection.InsertAfter(packageDescription);
                                             }
                                             else
                                             {
@@ -1056,26 +1056,26 @@ namespace DorraVan
                                     }
                                     else
                                     {
-                                        string text10 = "";
+                                        string packageDetails = "";
                                         if (mayShowPackageDetails(pHTMLDocType) && T7.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                         {
                                             foreach (BelraBex.SdhRateName rN4 in JalvaVel.SdlCache.RateNames)
                                             {
                                                 if (rN4.RateNameID == T7.mRateNameID && rN4.IsPackage && !string.IsNullOrEmpty(rN4.PackageDetails))
                                                 {
-                                                    text10 = rN4.PackageDetails;
+                                                    packageDetails = rN4.PackageDetails;
                                                     break;
                                                 }
                                             }
                                         }
 
-                                        if (text10.Length > 0)
+                                        if (packageDetails.Length > 0)
                                         {
                                             pWordApp.Selection.Font.Bold = -1;
                                             pWordApp.Selection.InsertAfter(T7.mDescription + "\n");
                                             pWordApp.Selection.Font.Bold = -1;
-                                            pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
-                                            pWordApp.Selection.InsertAfter(text10);
+                                            pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
+                                            pWordApp.Selection.InsertAfter(packageDetails);
                                             pWordApp.Selection.Font.Bold = 0;
                                         }
                                         else
@@ -1084,20 +1084,20 @@ namespace DorraVan
                                         }
                                     }
 
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T7.mQuantity.ToString(""));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(((T7.mAmount - T7.mTax) / (decimal)T7.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T7.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T7.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.InsertRowsBelow(ref count);
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     hadToInsertRows = true;
                                 }
@@ -1114,7 +1114,7 @@ namespace DorraVan
                                     if (hadToInsertRows)
                                     {
                                         pWordApp.Selection.InsertRowsBelow(ref count);
-                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     }
 
@@ -1127,8 +1127,8 @@ namespace DorraVan
                                         pWordApp.Selection.InsertAfter(T8.mDateEffectiveShort);
                                     }
 
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                                    if (T8.mPackageID < 0 | flag2)
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                                    if (T8.mPackageID < 0 | itemisePackages)
                                     {
                                         if (T8.mPackageID > 0)
                                         {
@@ -1143,25 +1143,25 @@ namespace DorraVan
                                                 dBServer5.LoadMonthRates(ref sdhMonthRates3, mPackageID5, month5, dateEffective.Year);
                                             }
 
-                                            string text11 = "";
+                                            string packageDescription = "";
                                             if (mayShowPackageDetails(pHTMLDocType) && T8.mLevyID <= 0)
                                             {
                                                 if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID4))
                                                 {
-                                                    text11 = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T8.mProductID)?.mInvoiceDescription;
+                                                    packageDescription = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T8.mProductID)?.mInvoiceDescription;
                                                 }
                                                 else
                                                 {
-                                                    text11 = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID4)?.mInvoiceDescription;
+                                                    packageDescription = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID4)?.mInvoiceDescription;
                                                 }
                                             }
 
-                                            if (!string.IsNullOrEmpty(text11))
+                                            if (!string.IsNullOrEmpty(packageDescription))
                                             {
                                                 pWordApp.Selection.Font.Bold = 0;
                                                 pWordApp.Selection.InsertAfter(T8.mDescription + "\n");
                                                 pWordApp.Selection.Font.Bold = -1;
-                                                pWordApp.Selection.InsertAfter(text11);
+                                                pWordApp.Selection.InsertAfter(packageDescription);
                                             }
                                             else
                                             {
@@ -1177,26 +1177,26 @@ namespace DorraVan
                                     }
                                     else
                                     {
-                                        string text12 = "";
+                                        string packageDetails = "";
                                         if (mayShowPackageDetails(pHTMLDocType) && T8.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                         {
                                             foreach (BelraBex.SdhRateName rN5 in JalvaVel.SdlCache.RateNames)
                                             {
                                                 if (rN5.RateNameID == T8.mRateNameID && rN5.IsPackage && !string.IsNullOrEmpty(rN5.PackageDetails))
                                                 {
-                                                    text12 = rN5.PackageDetails;
+                                                    packageDetails = rN5.PackageDetails;
                                                     break;
                                                 }
                                             }
                                         }
 
-                                        if (text12.Length > 0)
+                                        if (packageDetails.Length > 0)
                                         {
                                             pWordApp.Selection.Font.Bold = -1;
                                             pWordApp.Selection.InsertAfter(T8.mDescription + "\n");
                                             pWordApp.Selection.Font.Bold = -1;
-                                            pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
-                                            pWordApp.Selection.InsertAfter(text12);
+                                            pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
+                                            pWordApp.Selection.InsertAfter(packageDetails);
                                             pWordApp.Selection.Font.Bold = 0;
                                         }
                                         else
@@ -1205,16 +1205,16 @@ namespace DorraVan
                                         }
                                     }
 
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T8.mQuantity.ToString(""));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(((T8.mAmount - T8.mTax) / (decimal)T8.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T8.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T8.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     hadExpRows = true;
@@ -1226,22 +1226,22 @@ namespace DorraVan
 
                         if (!hadExpRows)
                         {
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                         }
 
                         // The total sits six cells on here, three more than the zero-tax table, so
                         // this template's row layout differs.
-                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                        pWordApp.Selection.InsertAfter(num20.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                        pWordApp.Selection.InsertAfter(inclVatTableTotal.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                     }
 
                     continue;
@@ -1257,20 +1257,20 @@ namespace DorraVan
                         // products, but not levy-only rows.
                         if (T9.mPaymentTypeID > 0 || T9.mExpenseTypeID > 0)
                         {
-                            num5 += T9.mTax;
-                            num6 += T9.mAmount;
+                            taxTotal += T9.mTax;
+                            amountTotal += T9.mAmount;
                             if (T9.mPaymentTypeID > 0)
                             {
-                                num3 += T9.mAmount;
+                                paymentsTotal += T9.mAmount;
                             }
                         }
                         else if (T9.mProductID > 0)
                         {
-                            num4 += T9.mLevies;
-                            num5 += T9.mTax;
-                            num6 += T9.mAmount;
-                            num2 += T9.mAmount - T9.mTax;
-                            num7 += T9.mTax;
+                            leviesTotal += T9.mLevies;
+                            taxTotal += T9.mTax;
+                            amountTotal += T9.mAmount;
+                            salesExcl += T9.mAmount - T9.mTax;
+                            salesAndExpensesTax += T9.mTax;
                         }
 
                         // Template4.doc lists product rows only, because its layout has a levy
@@ -1281,13 +1281,13 @@ namespace DorraVan
                             {
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertRowsBelow(ref count);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                             }
 
                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                             pWordApp.Selection.InsertAfter(T9.mDateEffectiveShort);
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                            if (T9.mPackageID < 0 | flag2 | flag)
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                            if (T9.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
                             {
                                 if (T9.mPackageID > 0)
                                 {
@@ -1302,7 +1302,7 @@ namespace DorraVan
                                         dBServer6.LoadMonthRates(ref sdhMonthRates4, mPackageID6, month6, dateEffective.Year);
                                     }
 
-                                    string text13 = "";
+                                    string packageDescription = "";
                                     // Package details here need a package id above 1.
                                     if (T9.mPackageID > 1 && mayShowPackageDetails(pHTMLDocType) && T9.mLevyID <= 0)
                                     {
@@ -1311,7 +1311,7 @@ namespace DorraVan
                                             BelraBex.SdhMonthRates.kRateVals kRateVals3 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T9.mProductID);
                                             if (kRateVals3 != null)
                                             {
-                                                text13 = kRateVals3.mInvoiceDescription;
+                                                packageDescription = kRateVals3.mInvoiceDescription;
                                             }
                                         }
                                         else
@@ -1319,18 +1319,18 @@ namespace DorraVan
                                             BelraBex.SdhMonthRates.kRateVals kRateVals4 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID5);
                                             if (kRateVals4 != null)
                                             {
-                                                text13 = kRateVals4.mInvoiceDescription;
+                                                packageDescription = kRateVals4.mInvoiceDescription;
                                             }
                                         }
                                     }
 
-                                    if (!string.IsNullOrEmpty(text13))
+                                    if (!string.IsNullOrEmpty(packageDescription))
                                     {
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.Font.Bold = 0;
                                         pWordApp.Selection.InsertAfter(T9.mDescription + "\n");
                                         pWordApp.Selection.Font.Bold = -1;
-                                        pWordApp.Selection.InsertAfter(text13);
+                                        pWordApp.Selection.InsertAfter(packageDescription);
                                     }
                                     else
                                     {
@@ -1348,28 +1348,28 @@ namespace DorraVan
                             }
                             else
                             {
-                                string text14 = "";
+                                string packageDetails = "";
                                 if (mayShowPackageDetails(pHTMLDocType) && T9.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                 {
                                     foreach (BelraBex.SdhRateName rN6 in JalvaVel.SdlCache.RateNames)
                                     {
                                         if (rN6.RateNameID == T9.mRateNameID && rN6.IsPackage && !string.IsNullOrEmpty(rN6.PackageDetails))
                                         {
-                                            text14 = rN6.PackageDetails;
+                                            packageDetails = rN6.PackageDetails;
                                             break;
                                         }
                                     }
                                 }
 
-                                if (text14.Length > 0)
+                                if (packageDetails.Length > 0)
                                 {
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.Font.Bold = -1;
                                     pWordApp.Selection.InsertAfter(T9.mDescription + "\n");
                                     pWordApp.Selection.Font.Bold = -1;
-                                    pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(text14);
+                                    pWordApp.Selection.InsertAfter(packageDetails);
                                     pWordApp.Selection.Font.Bold = 0;
                                 }
                                 else
@@ -1379,7 +1379,7 @@ namespace DorraVan
                                 }
                             }
 
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                             // Each template has its own column set. Template4 shows net, levies,
                             // tax and amount plus levies. Templates 5 and 6 show quantity, net
@@ -1389,23 +1389,23 @@ namespace DorraVan
                             if (pDocName == "Template4.doc")
                             {
                                 pWordApp.Selection.InsertAfter((T9.mAmount - T9.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T9.mLevies.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T9.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter((T9.mAmount + T9.mLevies).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
                             else if (pDocName == "Template5.doc" || pDocName == "Template6.doc")
                             {
                                 pWordApp.Selection.InsertAfter(T9.mQuantity.ToString(""));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(((T9.mAmount - T9.mTax) / (decimal)T9.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T9.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
@@ -1416,41 +1416,41 @@ namespace DorraVan
                                 // keep the columns aligned.
                                 if (mActiveVenue.InvoiceStandardSummary && JalvaVel.SdlCache.IsAccommodation(T9.mProductID))
                                 {
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 }
                                 else
                                 {
                                     pWordApp.Selection.InsertAfter(T9.mQuantity.ToString(""));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 }
 
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 if (pDocName == "Template3.doc")
                                 {
                                     pWordApp.Selection.InsertAfter(((T9.mAmount - T9.mTax) / (decimal)T9.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter((T9.mAmount - T9.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 }
                                 else
                                 {
                                     if (mActiveVenue.InvoiceStandardSummary && JalvaVel.SdlCache.IsAccommodation(T9.mProductID))
                                     {
-                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     }
                                     else
                                     {
                                         pWordApp.Selection.InsertAfter(T9.mUnitPrice.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                        pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                        pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     }
 
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 }
 
                                 pWordApp.Selection.InsertAfter(T9.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T9.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
@@ -1474,7 +1474,7 @@ namespace DorraVan
                             if (hadToInsertRows)
                             {
                                 pWordApp.Selection.InsertRowsBelow(ref count);
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                             }
 
                             if (T10.mPaymentTypeID > 0)
@@ -1486,8 +1486,8 @@ namespace DorraVan
                                 pWordApp.Selection.InsertAfter(T10.mDateEffectiveShort);
                             }
 
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
-                            if (T10.mPackageID < 0 | flag2 | flag)
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
+                            if (T10.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
                             {
                                 if (T10.mPackageID > 0)
                                 {
@@ -1502,26 +1502,26 @@ namespace DorraVan
                                         dBServer7.LoadMonthRates(ref sdhMonthRates4, mPackageID7, month7, dateEffective.Year);
                                     }
 
-                                    string text15 = "";
+                                    string packageDescription = "";
                                     if (mayShowPackageDetails(pHTMLDocType) && T10.mLevyID <= 0)
                                     {
                                         if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID6))
                                         {
-                                            text15 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T10.mProductID)?.mInvoiceDescription;
+                                            packageDescription = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T10.mProductID)?.mInvoiceDescription;
                                         }
                                         else
                                         {
-                                            text15 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID6)?.mInvoiceDescription;
+                                            packageDescription = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID6)?.mInvoiceDescription;
                                         }
                                     }
 
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    if (!string.IsNullOrEmpty(text15))
+                                    if (!string.IsNullOrEmpty(packageDescription))
                                     {
                                         pWordApp.Selection.Font.Bold = 0;
                                         pWordApp.Selection.InsertAfter(T10.mDescription + "\n");
                                         pWordApp.Selection.Font.Bold = -1;
-                                        pWordApp.Selection.InsertAfter(text15);
+                                        pWordApp.Selection.InsertAfter(packageDescription);
                                     }
                                     else
                                     {
@@ -1537,26 +1537,26 @@ namespace DorraVan
                             }
                             else
                             {
-                                string text16 = "";
+                                string packageDetails = "";
                                 if (mayShowPackageDetails(pHTMLDocType) && T10.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                 {
                                     foreach (BelraBex.SdhRateName rN7 in JalvaVel.SdlCache.RateNames)
                                     {
                                         if (rN7.RateNameID == T10.mRateNameID && rN7.IsPackage && !string.IsNullOrEmpty(rN7.PackageDetails))
                                         {
-                                            text16 = rN7.PackageDetails;
+                                            packageDetails = rN7.PackageDetails;
                                             break;
                                         }
                                     }
                                 }
 
-                                if (text16.Length > 0)
+                                if (packageDetails.Length > 0)
                                 {
                                     pWordApp.Selection.Font.Bold = -1;
                                     pWordApp.Selection.InsertAfter(T10.mDescription + "\n");
                                     pWordApp.Selection.Font.Bold = -1;
-                                    pWordApp.Selection.MoveDown(ref item, ref start, ref rowUnit);
-                                    pWordApp.Selection.InsertAfter(text16);
+                                    pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
+                                    pWordApp.Selection.InsertAfter(packageDetails);
                                     pWordApp.Selection.Font.Bold = 0;
                                 }
                                 else
@@ -1566,53 +1566,53 @@ namespace DorraVan
                                 }
                             }
 
-                            pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                            pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                             if (pDocName == "Template4.doc")
                             {
                                 pWordApp.Selection.InsertAfter((T10.mAmount - T10.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 // Payment rows on Template4 skip the levy cell.
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.InsertAfter(T10.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
                             else if (pDocName == "Template5.doc" || pDocName == "Template6.doc")
                             {
                                 pWordApp.Selection.InsertAfter(T10.mQuantity.ToString(""));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(((T10.mAmount - T10.mTax) / (decimal)T10.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
                             else
                             {
                                 pWordApp.Selection.InsertAfter(T10.mQuantity.ToString(""));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 if (pDocName == "Template3.doc")
                                 {
                                     pWordApp.Selection.InsertAfter(((T10.mAmount - T10.mTax) / (decimal)T10.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter((T10.mAmount - T10.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 }
                                 else
                                 {
                                     pWordApp.Selection.InsertAfter(T10.mUnitPrice.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                    pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 }
 
                                 pWordApp.Selection.InsertAfter(T10.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                pWordApp.Selection.MoveRight(ref item2, ref start, ref rowUnit);
+                                pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }

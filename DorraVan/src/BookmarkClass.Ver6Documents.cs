@@ -44,7 +44,6 @@ namespace DorraVan
                     continue;
                 }
 
-                DateTime dateEffective;
                 // The Transactions bookmark is handled after this if-chain, below the final
                 // continue of the other branches.
                 if (!(bookmarkName == "Transactions"))
@@ -327,12 +326,7 @@ namespace DorraVan
                                                     // a load.
                                                     if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                                     {
-                                                        JalvaVel.LordaliaWCF.ILordaliaServer dBServer = JalvaVel.SdlDB.DBServer;
-                                                        int mPackageID = T.mPackageID;
-                                                        dateEffective = T.mDateEffective;
-                                                        int month = dateEffective.Month;
-                                                        dateEffective = T.mDateEffective;
-                                                        dBServer.LoadMonthRates(ref sdhMonthRates, mPackageID, month, dateEffective.Year);
+                                                        JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates, T.mPackageID, T.mDateEffective.Month, T.mDateEffective.Year);
                                                     }
 
                                                     string packageDescription = "";
@@ -482,12 +476,7 @@ namespace DorraVan
                                                     int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
                                                     if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                                     {
-                                                        JalvaVel.LordaliaWCF.ILordaliaServer dBServer2 = JalvaVel.SdlDB.DBServer;
-                                                        int mPackageID2 = T.mPackageID;
-                                                        dateEffective = T.mDateEffective;
-                                                        int month2 = dateEffective.Month;
-                                                        dateEffective = T.mDateEffective;
-                                                        dBServer2.LoadMonthRates(ref sdhMonthRates, mPackageID2, month2, dateEffective.Year);
+                                                        JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates, T.mPackageID, T.mDateEffective.Month, T.mDateEffective.Year);
                                                     }
 
                                                     string packageDescription = "";
@@ -755,12 +744,7 @@ namespace DorraVan
                                                 int productTypeID2 = JalvaVel.SdlCache.GetProductTypeID(T5.mProductID);
                                                 if (sdhMonthRates2.mRateVals == null || sdhMonthRates2.mRateVals[0].mRateNameID != T5.mPackageID)
                                                 {
-                                                    JalvaVel.LordaliaWCF.ILordaliaServer dBServer3 = JalvaVel.SdlDB.DBServer;
-                                                    int mPackageID3 = T5.mPackageID;
-                                                    dateEffective = T5.mDateEffective;
-                                                    int month3 = dateEffective.Month;
-                                                    dateEffective = T5.mDateEffective;
-                                                    dBServer3.LoadMonthRates(ref sdhMonthRates2, mPackageID3, month3, dateEffective.Year);
+                                                    JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates2, T5.mPackageID, T5.mDateEffective.Month, T5.mDateEffective.Year);
                                                 }
 
                                                 string packageDescription = "";
@@ -1014,12 +998,7 @@ namespace DorraVan
                                             int productTypeID3 = JalvaVel.SdlCache.GetProductTypeID(T7.mProductID);
                                             if (sdhMonthRates3.mRateVals == null || sdhMonthRates3.mRateVals[0].mRateNameID != T7.mPackageID)
                                             {
-                                                JalvaVel.LordaliaWCF.ILordaliaServer dBServer4 = JalvaVel.SdlDB.DBServer;
-                                                int mPackageID4 = T7.mPackageID;
-                                                dateEffective = T7.mDateEffective;
-                                                int month4 = dateEffective.Month;
-                                                dateEffective = T7.mDateEffective;
-                                                dBServer4.LoadMonthRates(ref sdhMonthRates3, mPackageID4, month4, dateEffective.Year);
+                                                JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates3, T7.mPackageID, T7.mDateEffective.Month, T7.mDateEffective.Year);
                                             }
 
                                             string packageDescription = "";
@@ -1135,12 +1114,7 @@ namespace DorraVan
                                             int productTypeID4 = JalvaVel.SdlCache.GetProductTypeID(T8.mProductID);
                                             if (sdhMonthRates3.mRateVals == null || sdhMonthRates3.mRateVals[0].mRateNameID != T8.mPackageID)
                                             {
-                                                JalvaVel.LordaliaWCF.ILordaliaServer dBServer5 = JalvaVel.SdlDB.DBServer;
-                                                int mPackageID5 = T8.mPackageID;
-                                                dateEffective = T8.mDateEffective;
-                                                int month5 = dateEffective.Month;
-                                                dateEffective = T8.mDateEffective;
-                                                dBServer5.LoadMonthRates(ref sdhMonthRates3, mPackageID5, month5, dateEffective.Year);
+                                                JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates3, T8.mPackageID, T8.mDateEffective.Month, T8.mDateEffective.Year);
                                             }
 
                                             string packageDescription = "";
@@ -1294,12 +1268,7 @@ namespace DorraVan
                                     int productTypeID5 = JalvaVel.SdlCache.GetProductTypeID(T9.mProductID);
                                     if (sdhMonthRates4.mRateVals == null || sdhMonthRates4.mRateVals[0].mRateNameID != T9.mPackageID)
                                     {
-                                        JalvaVel.LordaliaWCF.ILordaliaServer dBServer6 = JalvaVel.SdlDB.DBServer;
-                                        int mPackageID6 = T9.mPackageID;
-                                        dateEffective = T9.mDateEffective;
-                                        int month6 = dateEffective.Month;
-                                        dateEffective = T9.mDateEffective;
-                                        dBServer6.LoadMonthRates(ref sdhMonthRates4, mPackageID6, month6, dateEffective.Year);
+                                        JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates4, T9.mPackageID, T9.mDateEffective.Month, T9.mDateEffective.Year);
                                     }
 
                                     string packageDescription = "";
@@ -1494,12 +1463,7 @@ namespace DorraVan
                                     int productTypeID6 = JalvaVel.SdlCache.GetProductTypeID(T10.mProductID);
                                     if (sdhMonthRates4.mRateVals == null || sdhMonthRates4.mRateVals[0].mRateNameID != T10.mPackageID)
                                     {
-                                        JalvaVel.LordaliaWCF.ILordaliaServer dBServer7 = JalvaVel.SdlDB.DBServer;
-                                        int mPackageID7 = T10.mPackageID;
-                                        dateEffective = T10.mDateEffective;
-                                        int month7 = dateEffective.Month;
-                                        dateEffective = T10.mDateEffective;
-                                        dBServer7.LoadMonthRates(ref sdhMonthRates4, mPackageID7, month7, dateEffective.Year);
+                                        JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates4, T10.mPackageID, T10.mDateEffective.Month, T10.mDateEffective.Year);
                                     }
 
                                     string packageDescription = "";

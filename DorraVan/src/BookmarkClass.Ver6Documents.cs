@@ -345,10 +345,10 @@ namespace DorraVan
                                                         }
                                                         else
                                                         {
-                                                            BelraBex.SdhMonthRates.kRateVals kRateVals2 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
-                                                            if (kRateVals2 != null)
+                                                            BelraBex.SdhMonthRates.kRateVals kRateVals = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
+                                                            if (kRateVals != null)
                                                             {
-                                                                packageDescription = kRateVals2.mInvoiceDescription;
+                                                                packageDescription = kRateVals.mInvoiceDescription;
                                                             }
                                                         }
                                                     }
@@ -516,11 +516,11 @@ namespace DorraVan
                                                 string packageDetails = "";
                                                 if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                                 {
-                                                    foreach (BelraBex.SdhRateName rN2 in JalvaVel.SdlCache.RateNames)
+                                                    foreach (BelraBex.SdhRateName rN in JalvaVel.SdlCache.RateNames)
                                                     {
-                                                        if (rN2.RateNameID == T.mRateNameID && rN2.IsPackage && !string.IsNullOrEmpty(rN2.PackageDetails))
+                                                        if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
                                                         {
-                                                            packageDetails = rN2.PackageDetails;
+                                                            packageDetails = rN.PackageDetails;
                                                             break;
                                                         }
                                                     }
@@ -594,12 +594,12 @@ namespace DorraVan
                                 {
                                     // Expenses of every tax rate add into the expense net (expensesExcl)
                                     // and into the tax total (salesAndExpensesTax).
-                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T2 in pTrans)
+                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                                     {
-                                        if (T2.mExpenseTypeID > 0)
+                                        if (T.mExpenseTypeID > 0)
                                         {
-                                            expensesExcl += T2.mAmount - T2.mTax;
-                                            salesAndExpensesTax += T2.mTax;
+                                            expensesExcl += T.mAmount - T.mTax;
+                                            salesAndExpensesTax += T.mTax;
                                         }
                                     }
                                 }
@@ -631,11 +631,11 @@ namespace DorraVan
                                     // Holds the levy ids already summarised, so each levy gets at
                                     // most one row even when many transactions carry it.
                                     List<int> summarisedLevyIDs = new List<int>();
-                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T3 in pTrans)
+                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                                     {
                                         int levyID = -1;
                                         decimal levyAmount = 0m;
-                                        foreach (BelraBex.SdhTransaction transact in T3.mTransacts)
+                                        foreach (BelraBex.SdhTransaction transact in T.mTransacts)
                                         {
                                             // Only the first transaction holding a levy sums it.
                                             // Its total comes from every transaction in pTrans.
@@ -649,9 +649,9 @@ namespace DorraVan
                                             // with the last levy id.
                                             levyID = transact.LevyID;
                                             summarisedLevyIDs.Add(transact.LevyID);
-                                            foreach (BelraBex.SdhTransaction.sTransDispInfo T4 in pTrans)
+                                            foreach (BelraBex.SdhTransaction.sTransDispInfo otherTran in pTrans)
                                             {
-                                                foreach (BelraBex.SdhTransaction otherTransact in T4.mTransacts)
+                                                foreach (BelraBex.SdhTransaction otherTransact in otherTran.mTransacts)
                                                 {
                                                     if (otherTransact.LevyID == transact.LevyID)
                                                     {
@@ -728,67 +728,67 @@ namespace DorraVan
                                 bookmark.Select();
                                 if (pTrans != null)
                                 {
-                                    BelraBex.SdhMonthRates sdhMonthRates2 = new BelraBex.SdhMonthRates();
-                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T5 in pTrans)
+                                    BelraBex.SdhMonthRates sdhMonthRates = new BelraBex.SdhMonthRates();
+                                    foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                                     {
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                        pWordApp.Selection.InsertAfter(T5.mDateEffectiveShort);
+                                        pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
                                         pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         // Unlike the split tables, TRans2 also itemises packages
                                         // when the Conference flag is set, and it draws every
                                         // transaction, payments included.
-                                        if (T5.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
+                                        if (T.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
                                         {
-                                            if (T5.mPackageID > 0)
+                                            if (T.mPackageID > 0)
                                             {
-                                                int productTypeID2 = JalvaVel.SdlCache.GetProductTypeID(T5.mProductID);
-                                                if (sdhMonthRates2.mRateVals == null || sdhMonthRates2.mRateVals[0].mRateNameID != T5.mPackageID)
+                                                int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
+                                                if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                                 {
-                                                    JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates2, T5.mPackageID, T5.mDateEffective.Month, T5.mDateEffective.Year);
+                                                    JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates, T.mPackageID, T.mDateEffective.Month, T.mDateEffective.Year);
                                                 }
 
                                                 string packageDescription = "";
-                                                if (mayShowPackageDetails(pHTMLDocType) && T5.mLevyID <= 0)
+                                                if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
                                                 {
-                                                    if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID2))
+                                                    if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                                     {
-                                                        packageDescription = sdhMonthRates2.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T5.mProductID)?.mInvoiceDescription;
+                                                        packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
                                                     }
                                                     else
                                                     {
-                                                        packageDescription = sdhMonthRates2.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID2)?.mInvoiceDescription;
+                                                        packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
                                                     }
                                                 }
 
                                                 if (!string.IsNullOrEmpty(packageDescription))
                                                 {
                                                     pWordApp.Selection.Font.Bold = 0;
-                                                    pWordApp.Selection.InsertAfter(T5.mDescription + "\n");
+                                                    pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                                     pWordApp.Selection.Font.Bold = -1;
                                                     pWordApp.Selection.InsertAfter(packageDescription);
                                                 }
                                                 else
                                                 {
                                                     pWordApp.Selection.Font.Bold = 0;
-                                                    pWordApp.Selection.InsertAfter(T5.mDescription);
+                                                    pWordApp.Selection.InsertAfter(T.mDescription);
                                                 }
                                             }
                                             else
                                             {
                                                 pWordApp.Selection.Font.Bold = 0;
-                                                pWordApp.Selection.InsertAfter(T5.mDescription);
+                                                pWordApp.Selection.InsertAfter(T.mDescription);
                                             }
                                         }
                                         else
                                         {
                                             string packageDetails = "";
-                                            if (mayShowPackageDetails(pHTMLDocType) && T5.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                            if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                             {
-                                                foreach (BelraBex.SdhRateName rN3 in JalvaVel.SdlCache.RateNames)
+                                                foreach (BelraBex.SdhRateName rN in JalvaVel.SdlCache.RateNames)
                                                 {
-                                                    if (rN3.RateNameID == T5.mRateNameID && rN3.IsPackage && !string.IsNullOrEmpty(rN3.PackageDetails))
+                                                    if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
                                                     {
-                                                        packageDetails = rN3.PackageDetails;
+                                                        packageDetails = rN.PackageDetails;
                                                         break;
                                                     }
                                                 }
@@ -797,7 +797,7 @@ namespace DorraVan
                                             if (packageDetails.Length > 0)
                                             {
                                                 pWordApp.Selection.Font.Bold = -1;
-                                                pWordApp.Selection.InsertAfter(T5.mDescription + "\n");
+                                                pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                                 pWordApp.Selection.Font.Bold = -1;
                                                 pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
                                                 pWordApp.Selection.InsertAfter(packageDetails);
@@ -805,24 +805,24 @@ namespace DorraVan
                                             }
                                             else
                                             {
-                                                pWordApp.Selection.InsertAfter(T5.mDescription);
+                                                pWordApp.Selection.InsertAfter(T.mDescription);
                                             }
                                         }
 
                                         pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                        pWordApp.Selection.InsertAfter(T5.mQuantity.ToString());
+                                        pWordApp.Selection.InsertAfter(T.mQuantity.ToString());
                                         pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         // A tab goes in first, which lets a template tab stop line
                                         // up the figure. Unit price here includes tax: 230.00 over
                                         // 2 shows 115.00.
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                        pWordApp.Selection.InsertAfter((T5.mAmount / (decimal)T5.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                        pWordApp.Selection.InsertAfter((T.mAmount / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                         pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                        pWordApp.Selection.InsertAfter(T5.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                        pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                         pWordApp.Selection.InsertRowsBelow(ref count);
                                         pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
@@ -843,29 +843,29 @@ namespace DorraVan
                         decimal grandTotal = 0m;
                         if (pTrans != null)
                         {
-                            foreach (BelraBex.SdhTransaction.sTransDispInfo T6 in pTrans)
+                            foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                             {
                                 // Levy rows add into roundedLevies. A levy row that also has no tax is
                                 // counted in roundedUntaxed as well, and the subtraction after the loop takes roundedLevies back out.
-                                if (T6.mLevyID > 0)
+                                if (T.mLevyID > 0)
                                 {
-                                    roundedLevies += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    roundedLevies += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
                                 }
 
                                 // Untaxed covers rows with neither tax nor levy tax, which
                                 // includes negative payments.
-                                if (T6.mTax <= 0m && T6.mLevyTaxes <= 0m)
+                                if (T.mTax <= 0m && T.mLevyTaxes <= 0m)
                                 {
-                                    roundedUntaxed += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    roundedUntaxed += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
                                 }
 
-                                if (T6.mTax > 0m)
+                                if (T.mTax > 0m)
                                 {
-                                    taxedGross += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    taxedGross += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
                                     // Net of taxed rows is rounded amount minus rounded tax, so
                                     // the shown tax (taxAmount) equals the gap between the shown gross and
                                     // net.
-                                    taxedNet += Math.Round(T6.mAmount, 2, MidpointRounding.AwayFromZero) - Math.Round(T6.mTax, 2, MidpointRounding.AwayFromZero);
+                                    taxedNet += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero) - Math.Round(T.mTax, 2, MidpointRounding.AwayFromZero);
                                 }
                             }
 
@@ -948,101 +948,101 @@ namespace DorraVan
                     bookmark.Select();
                     if (pTrans != null)
                     {
-                        BelraBex.SdhMonthRates sdhMonthRates3 = new BelraBex.SdhMonthRates();
+                        BelraBex.SdhMonthRates sdhMonthRates = new BelraBex.SdhMonthRates();
                         hadExpRows = false;
                         hadToInsertRows = false;
                         decimal inclVatTableTotal = 0m;
-                        foreach (BelraBex.SdhTransaction.sTransDispInfo T7 in pTrans)
+                        foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                         {
                             // Mirror of the TransactionsExclVate table for rows with non-zero tax.
                             // Because the totals keep adding, each amount counts in at most one of
                             // the two tables.
-                            if (!(T7.mTax == 0m))
+                            if (!(T.mTax == 0m))
                             {
-                                if (T7.mPaymentTypeID > 0 || T7.mExpenseTypeID > 0)
+                                if (T.mPaymentTypeID > 0 || T.mExpenseTypeID > 0)
                                 {
-                                    taxTotal += T7.mTax;
-                                    amountTotal += T7.mAmount;
-                                    inclVatTableTotal += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
-                                    if (T7.mPaymentTypeID > 0)
+                                    taxTotal += T.mTax;
+                                    amountTotal += T.mAmount;
+                                    inclVatTableTotal += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    if (T.mPaymentTypeID > 0)
                                     {
-                                        paymentsTotal += T7.mAmount;
+                                        paymentsTotal += T.mAmount;
                                     }
                                 }
-                                else if (T7.mProductID > 0)
+                                else if (T.mProductID > 0)
                                 {
-                                    leviesTotal += T7.mLevies;
-                                    taxTotal += T7.mTax;
-                                    amountTotal += T7.mAmount;
-                                    inclVatTableTotal += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
-                                    salesExcl += T7.mAmount - T7.mTax;
-                                    salesAndExpensesTax += T7.mTax;
+                                    leviesTotal += T.mLevies;
+                                    taxTotal += T.mTax;
+                                    amountTotal += T.mAmount;
+                                    inclVatTableTotal += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    salesExcl += T.mAmount - T.mTax;
+                                    salesAndExpensesTax += T.mTax;
                                 }
-                                else if (T7.mLevyID > 0)
+                                else if (T.mLevyID > 0)
                                 {
-                                    taxTotal += T7.mTax;
-                                    amountTotal += T7.mAmount;
-                                    inclVatTableTotal += Math.Round(T7.mAmount, 2, MidpointRounding.AwayFromZero);
-                                    leviesTotal += T7.mLevies;
+                                    taxTotal += T.mTax;
+                                    amountTotal += T.mAmount;
+                                    inclVatTableTotal += Math.Round(T.mAmount, 2, MidpointRounding.AwayFromZero);
+                                    leviesTotal += T.mLevies;
                                 }
 
-                                if (T7.mProductID > 0 || T7.mLevyID > 0)
+                                if (T.mProductID > 0 || T.mLevyID > 0)
                                 {
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T7.mDateEffectiveShort);
+                                    pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
-                                    if (T7.mPackageID < 0 | itemisePackages)
+                                    if (T.mPackageID < 0 | itemisePackages)
                                     {
-                                        if (T7.mPackageID > 0)
+                                        if (T.mPackageID > 0)
                                         {
-                                            int productTypeID3 = JalvaVel.SdlCache.GetProductTypeID(T7.mProductID);
-                                            if (sdhMonthRates3.mRateVals == null || sdhMonthRates3.mRateVals[0].mRateNameID != T7.mPackageID)
+                                            int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
+                                            if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                             {
-                                                JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates3, T7.mPackageID, T7.mDateEffective.Month, T7.mDateEffective.Year);
+                                                JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates, T.mPackageID, T.mDateEffective.Month, T.mDateEffective.Year);
                                             }
 
                                             string packageDescription = "";
-                                            if (mayShowPackageDetails(pHTMLDocType) && T7.mLevyID <= 0)
+                                            if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
                                             {
-                                                if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID3))
+                                                if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                                 {
-                                                    packageDescription = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T7.mProductID)?.mInvoiceDescription;
+                                                    packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
                                                 }
                                                 else
                                                 {
-                                                    packageDescription = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID3)?.mInvoiceDescription;
+                                                    packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
                                                 }
                                             }
 
                                             if (!string.IsNullOrEmpty(packageDescription))
                                             {
                                                 pWordApp.Selection.Font.Bold = 0;
-                                                pWordApp.Selection.InsertAfter(T7.mDescription + "\n");
+                                                pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                                 pWordApp.Selection.Font.Bold = -1;
                                                 pWordApp.Selection.InsertAfter(packageDescription);
                                             }
                                             else
                                             {
                                                 pWordApp.Selection.Font.Bold = 0;
-                                                pWordApp.Selection.InsertAfter(T7.mDescription);
+                                                pWordApp.Selection.InsertAfter(T.mDescription);
                                             }
                                         }
                                         else
                                         {
                                             pWordApp.Selection.Font.Bold = 0;
-                                            pWordApp.Selection.InsertAfter(T7.mDescription);
+                                            pWordApp.Selection.InsertAfter(T.mDescription);
                                         }
                                     }
                                     else
                                     {
                                         string packageDetails = "";
-                                        if (mayShowPackageDetails(pHTMLDocType) && T7.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                        if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                         {
-                                            foreach (BelraBex.SdhRateName rN4 in JalvaVel.SdlCache.RateNames)
+                                            foreach (BelraBex.SdhRateName rN in JalvaVel.SdlCache.RateNames)
                                             {
-                                                if (rN4.RateNameID == T7.mRateNameID && rN4.IsPackage && !string.IsNullOrEmpty(rN4.PackageDetails))
+                                                if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
                                                 {
-                                                    packageDetails = rN4.PackageDetails;
+                                                    packageDetails = rN.PackageDetails;
                                                     break;
                                                 }
                                             }
@@ -1051,7 +1051,7 @@ namespace DorraVan
                                         if (packageDetails.Length > 0)
                                         {
                                             pWordApp.Selection.Font.Bold = -1;
-                                            pWordApp.Selection.InsertAfter(T7.mDescription + "\n");
+                                            pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                             pWordApp.Selection.Font.Bold = -1;
                                             pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.InsertAfter(packageDetails);
@@ -1059,22 +1059,22 @@ namespace DorraVan
                                         }
                                         else
                                         {
-                                            pWordApp.Selection.InsertAfter(T7.mDescription);
+                                            pWordApp.Selection.InsertAfter(T.mDescription);
                                         }
                                     }
 
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T7.mQuantity.ToString(""));
+                                    pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(((T7.mAmount - T7.mTax) / (decimal)T7.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T7.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T7.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.InsertRowsBelow(ref count);
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
@@ -1083,12 +1083,12 @@ namespace DorraVan
                             }
                         }
 
-                        foreach (BelraBex.SdhTransaction.sTransDispInfo T8 in pTrans)
+                        foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                         {
-                            if (!(T8.mTax == 0m))
+                            if (!(T.mTax == 0m))
                             {
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                if (T8.mPaymentTypeID > 0 || T8.mExpenseTypeID > 0)
+                                if (T.mPaymentTypeID > 0 || T.mExpenseTypeID > 0)
                                 {
                                     if (hadToInsertRows)
                                     {
@@ -1097,68 +1097,68 @@ namespace DorraVan
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     }
 
-                                    if (T8.mPaymentTypeID > 0)
+                                    if (T.mPaymentTypeID > 0)
                                     {
-                                        pWordApp.Selection.InsertAfter(T8.mBankDateShort);
+                                        pWordApp.Selection.InsertAfter(T.mBankDateShort);
                                     }
                                     else
                                     {
-                                        pWordApp.Selection.InsertAfter(T8.mDateEffectiveShort);
+                                        pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
                                     }
 
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
-                                    if (T8.mPackageID < 0 | itemisePackages)
+                                    if (T.mPackageID < 0 | itemisePackages)
                                     {
-                                        if (T8.mPackageID > 0)
+                                        if (T.mPackageID > 0)
                                         {
-                                            int productTypeID4 = JalvaVel.SdlCache.GetProductTypeID(T8.mProductID);
-                                            if (sdhMonthRates3.mRateVals == null || sdhMonthRates3.mRateVals[0].mRateNameID != T8.mPackageID)
+                                            int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
+                                            if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                             {
-                                                JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates3, T8.mPackageID, T8.mDateEffective.Month, T8.mDateEffective.Year);
+                                                JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates, T.mPackageID, T.mDateEffective.Month, T.mDateEffective.Year);
                                             }
 
                                             string packageDescription = "";
-                                            if (mayShowPackageDetails(pHTMLDocType) && T8.mLevyID <= 0)
+                                            if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
                                             {
-                                                if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID4))
+                                                if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                                 {
-                                                    packageDescription = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T8.mProductID)?.mInvoiceDescription;
+                                                    packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
                                                 }
                                                 else
                                                 {
-                                                    packageDescription = sdhMonthRates3.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID4)?.mInvoiceDescription;
+                                                    packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
                                                 }
                                             }
 
                                             if (!string.IsNullOrEmpty(packageDescription))
                                             {
                                                 pWordApp.Selection.Font.Bold = 0;
-                                                pWordApp.Selection.InsertAfter(T8.mDescription + "\n");
+                                                pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                                 pWordApp.Selection.Font.Bold = -1;
                                                 pWordApp.Selection.InsertAfter(packageDescription);
                                             }
                                             else
                                             {
                                                 pWordApp.Selection.Font.Bold = 0;
-                                                pWordApp.Selection.InsertAfter(T8.mDescription);
+                                                pWordApp.Selection.InsertAfter(T.mDescription);
                                             }
                                         }
                                         else
                                         {
                                             pWordApp.Selection.Font.Bold = 0;
-                                            pWordApp.Selection.InsertAfter(T8.mDescription);
+                                            pWordApp.Selection.InsertAfter(T.mDescription);
                                         }
                                     }
                                     else
                                     {
                                         string packageDetails = "";
-                                        if (mayShowPackageDetails(pHTMLDocType) && T8.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                        if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                         {
-                                            foreach (BelraBex.SdhRateName rN5 in JalvaVel.SdlCache.RateNames)
+                                            foreach (BelraBex.SdhRateName rN in JalvaVel.SdlCache.RateNames)
                                             {
-                                                if (rN5.RateNameID == T8.mRateNameID && rN5.IsPackage && !string.IsNullOrEmpty(rN5.PackageDetails))
+                                                if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
                                                 {
-                                                    packageDetails = rN5.PackageDetails;
+                                                    packageDetails = rN.PackageDetails;
                                                     break;
                                                 }
                                             }
@@ -1167,7 +1167,7 @@ namespace DorraVan
                                         if (packageDetails.Length > 0)
                                         {
                                             pWordApp.Selection.Font.Bold = -1;
-                                            pWordApp.Selection.InsertAfter(T8.mDescription + "\n");
+                                            pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                             pWordApp.Selection.Font.Bold = -1;
                                             pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.InsertAfter(packageDetails);
@@ -1175,22 +1175,22 @@ namespace DorraVan
                                         }
                                         else
                                         {
-                                            pWordApp.Selection.InsertAfter(T8.mDescription);
+                                            pWordApp.Selection.InsertAfter(T.mDescription);
                                         }
                                     }
 
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T8.mQuantity.ToString(""));
+                                    pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(((T8.mAmount - T8.mTax) / (decimal)T8.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T8.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T8.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     hadExpRows = true;
                                 }
 
@@ -1224,32 +1224,32 @@ namespace DorraVan
                 bookmark.Select();
                 if (pTrans != null)
                 {
-                    BelraBex.SdhMonthRates sdhMonthRates4 = new BelraBex.SdhMonthRates();
-                    foreach (BelraBex.SdhTransaction.sTransDispInfo T9 in pTrans)
+                    BelraBex.SdhMonthRates sdhMonthRates = new BelraBex.SdhMonthRates();
+                    foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                     {
                         // Unlike the split tables, these totals count payments, expenses and
                         // products, but not levy-only rows.
-                        if (T9.mPaymentTypeID > 0 || T9.mExpenseTypeID > 0)
+                        if (T.mPaymentTypeID > 0 || T.mExpenseTypeID > 0)
                         {
-                            taxTotal += T9.mTax;
-                            amountTotal += T9.mAmount;
-                            if (T9.mPaymentTypeID > 0)
+                            taxTotal += T.mTax;
+                            amountTotal += T.mAmount;
+                            if (T.mPaymentTypeID > 0)
                             {
-                                paymentsTotal += T9.mAmount;
+                                paymentsTotal += T.mAmount;
                             }
                         }
-                        else if (T9.mProductID > 0)
+                        else if (T.mProductID > 0)
                         {
-                            leviesTotal += T9.mLevies;
-                            taxTotal += T9.mTax;
-                            amountTotal += T9.mAmount;
-                            salesExcl += T9.mAmount - T9.mTax;
-                            salesAndExpensesTax += T9.mTax;
+                            leviesTotal += T.mLevies;
+                            taxTotal += T.mTax;
+                            amountTotal += T.mAmount;
+                            salesExcl += T.mAmount - T.mTax;
+                            salesAndExpensesTax += T.mTax;
                         }
 
                         // Template4.doc lists product rows only, because its layout has a levy
                         // column of its own. Other templates list product and levy rows.
-                        if ((pDocName != "Template4.doc" || T9.mProductID > 0) && (T9.mProductID > 0 || T9.mLevyID > 0))
+                        if ((pDocName != "Template4.doc" || T.mProductID > 0) && (T.mProductID > 0 || T.mLevyID > 0))
                         {
                             if (hadToInsertRows)
                             {
@@ -1259,25 +1259,25 @@ namespace DorraVan
                             }
 
                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                            pWordApp.Selection.InsertAfter(T9.mDateEffectiveShort);
+                            pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
                             pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
-                            if (T9.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
+                            if (T.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
                             {
-                                if (T9.mPackageID > 0)
+                                if (T.mPackageID > 0)
                                 {
-                                    int productTypeID5 = JalvaVel.SdlCache.GetProductTypeID(T9.mProductID);
-                                    if (sdhMonthRates4.mRateVals == null || sdhMonthRates4.mRateVals[0].mRateNameID != T9.mPackageID)
+                                    int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
+                                    if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                     {
-                                        JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates4, T9.mPackageID, T9.mDateEffective.Month, T9.mDateEffective.Year);
+                                        JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates, T.mPackageID, T.mDateEffective.Month, T.mDateEffective.Year);
                                     }
 
                                     string packageDescription = "";
                                     // Package details here need a package id above 1.
-                                    if (T9.mPackageID > 1 && mayShowPackageDetails(pHTMLDocType) && T9.mLevyID <= 0)
+                                    if (T.mPackageID > 1 && mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
                                     {
-                                        if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID5))
+                                        if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                         {
-                                            BelraBex.SdhMonthRates.kRateVals kRateVals3 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T9.mProductID);
+                                            BelraBex.SdhMonthRates.kRateVals kRateVals3 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID);
                                             if (kRateVals3 != null)
                                             {
                                                 packageDescription = kRateVals3.mInvoiceDescription;
@@ -1285,7 +1285,7 @@ namespace DorraVan
                                         }
                                         else
                                         {
-                                            BelraBex.SdhMonthRates.kRateVals kRateVals4 = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID5);
+                                            BelraBex.SdhMonthRates.kRateVals kRateVals4 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
                                             if (kRateVals4 != null)
                                             {
                                                 packageDescription = kRateVals4.mInvoiceDescription;
@@ -1297,7 +1297,7 @@ namespace DorraVan
                                     {
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.Font.Bold = 0;
-                                        pWordApp.Selection.InsertAfter(T9.mDescription + "\n");
+                                        pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                         pWordApp.Selection.Font.Bold = -1;
                                         pWordApp.Selection.InsertAfter(packageDescription);
                                     }
@@ -1305,26 +1305,26 @@ namespace DorraVan
                                     {
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.Font.Bold = 0;
-                                        pWordApp.Selection.InsertAfter(T9.mDescription);
+                                        pWordApp.Selection.InsertAfter(T.mDescription);
                                     }
                                 }
                                 else
                                 {
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.Font.Bold = 0;
-                                    pWordApp.Selection.InsertAfter(T9.mDescription);
+                                    pWordApp.Selection.InsertAfter(T.mDescription);
                                 }
                             }
                             else
                             {
                                 string packageDetails = "";
-                                if (mayShowPackageDetails(pHTMLDocType) && T9.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                 {
-                                    foreach (BelraBex.SdhRateName rN6 in JalvaVel.SdlCache.RateNames)
+                                    foreach (BelraBex.SdhRateName rN in JalvaVel.SdlCache.RateNames)
                                     {
-                                        if (rN6.RateNameID == T9.mRateNameID && rN6.IsPackage && !string.IsNullOrEmpty(rN6.PackageDetails))
+                                        if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
                                         {
-                                            packageDetails = rN6.PackageDetails;
+                                            packageDetails = rN.PackageDetails;
                                             break;
                                         }
                                     }
@@ -1334,7 +1334,7 @@ namespace DorraVan
                                 {
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.Font.Bold = -1;
-                                    pWordApp.Selection.InsertAfter(T9.mDescription + "\n");
+                                    pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                     pWordApp.Selection.Font.Bold = -1;
                                     pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
@@ -1344,7 +1344,7 @@ namespace DorraVan
                                 else
                                 {
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T9.mDescription);
+                                    pWordApp.Selection.InsertAfter(T.mDescription);
                                 }
                             }
 
@@ -1357,71 +1357,71 @@ namespace DorraVan
                             // amount.
                             if (pDocName == "Template4.doc")
                             {
-                                pWordApp.Selection.InsertAfter((T9.mAmount - T9.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter((T.mAmount - T.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(T9.mLevies.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mLevies.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(T9.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter((T9.mAmount + T9.mLevies).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter((T.mAmount + T.mLevies).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
                             else if (pDocName == "Template5.doc" || pDocName == "Template6.doc")
                             {
-                                pWordApp.Selection.InsertAfter(T9.mQuantity.ToString(""));
+                                pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(((T9.mAmount - T9.mTax) / (decimal)T9.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(T9.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
                             else
                             {
                                 // With the standard summary on, accommodation rows leave the
                                 // quantity and unit price cells empty, but still move past them to
                                 // keep the columns aligned.
-                                if (mActiveVenue.InvoiceStandardSummary && JalvaVel.SdlCache.IsAccommodation(T9.mProductID))
+                                if (mActiveVenue.InvoiceStandardSummary && JalvaVel.SdlCache.IsAccommodation(T.mProductID))
                                 {
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 }
                                 else
                                 {
-                                    pWordApp.Selection.InsertAfter(T9.mQuantity.ToString(""));
+                                    pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 }
 
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 if (pDocName == "Template3.doc")
                                 {
-                                    pWordApp.Selection.InsertAfter(((T9.mAmount - T9.mTax) / (decimal)T9.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter((T9.mAmount - T9.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter((T.mAmount - T.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 }
                                 else
                                 {
-                                    if (mActiveVenue.InvoiceStandardSummary && JalvaVel.SdlCache.IsAccommodation(T9.mProductID))
+                                    if (mActiveVenue.InvoiceStandardSummary && JalvaVel.SdlCache.IsAccommodation(T.mProductID))
                                     {
                                         pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     }
                                     else
                                     {
-                                        pWordApp.Selection.InsertAfter(T9.mUnitPrice.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                        pWordApp.Selection.InsertAfter(T.mUnitPrice.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                         pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     }
 
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 }
 
-                                pWordApp.Selection.InsertAfter(T9.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(T9.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
 
                             hadToInsertRows = true;
@@ -1435,9 +1435,9 @@ namespace DorraVan
                         pWordApp.Selection.InsertRowsBelow(ref count);
                     }
 
-                    foreach (BelraBex.SdhTransaction.sTransDispInfo T10 in pTrans)
+                    foreach (BelraBex.SdhTransaction.sTransDispInfo T in pTrans)
                     {
-                        if (T10.mPaymentTypeID > 0 || T10.mExpenseTypeID > 0)
+                        if (T.mPaymentTypeID > 0 || T.mExpenseTypeID > 0)
                         {
                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                             if (hadToInsertRows)
@@ -1446,36 +1446,36 @@ namespace DorraVan
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                             }
 
-                            if (T10.mPaymentTypeID > 0)
+                            if (T.mPaymentTypeID > 0)
                             {
-                                pWordApp.Selection.InsertAfter(T10.mBankDateShort);
+                                pWordApp.Selection.InsertAfter(T.mBankDateShort);
                             }
                             else
                             {
-                                pWordApp.Selection.InsertAfter(T10.mDateEffectiveShort);
+                                pWordApp.Selection.InsertAfter(T.mDateEffectiveShort);
                             }
 
                             pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
-                            if (T10.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
+                            if (T.mPackageID < 0 | itemisePackages | conferenceItemisesPackages)
                             {
-                                if (T10.mPackageID > 0)
+                                if (T.mPackageID > 0)
                                 {
-                                    int productTypeID6 = JalvaVel.SdlCache.GetProductTypeID(T10.mProductID);
-                                    if (sdhMonthRates4.mRateVals == null || sdhMonthRates4.mRateVals[0].mRateNameID != T10.mPackageID)
+                                    int productTypeID = JalvaVel.SdlCache.GetProductTypeID(T.mProductID);
+                                    if (sdhMonthRates.mRateVals == null || sdhMonthRates.mRateVals[0].mRateNameID != T.mPackageID)
                                     {
-                                        JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates4, T10.mPackageID, T10.mDateEffective.Month, T10.mDateEffective.Year);
+                                        JalvaVel.SdlDB.DBServer.LoadMonthRates(ref sdhMonthRates, T.mPackageID, T.mDateEffective.Month, T.mDateEffective.Year);
                                     }
 
                                     string packageDescription = "";
-                                    if (mayShowPackageDetails(pHTMLDocType) && T10.mLevyID <= 0)
+                                    if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0)
                                     {
-                                        if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID6))
+                                        if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                         {
-                                            packageDescription = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T10.mProductID)?.mInvoiceDescription;
+                                            packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID)?.mInvoiceDescription;
                                         }
                                         else
                                         {
-                                            packageDescription = sdhMonthRates4.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID6)?.mInvoiceDescription;
+                                            packageDescription = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID)?.mInvoiceDescription;
                                         }
                                     }
 
@@ -1483,32 +1483,32 @@ namespace DorraVan
                                     if (!string.IsNullOrEmpty(packageDescription))
                                     {
                                         pWordApp.Selection.Font.Bold = 0;
-                                        pWordApp.Selection.InsertAfter(T10.mDescription + "\n");
+                                        pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                         pWordApp.Selection.Font.Bold = -1;
                                         pWordApp.Selection.InsertAfter(packageDescription);
                                     }
                                     else
                                     {
                                         pWordApp.Selection.Font.Bold = 0;
-                                        pWordApp.Selection.InsertAfter(T10.mDescription);
+                                        pWordApp.Selection.InsertAfter(T.mDescription);
                                     }
                                 }
                                 else
                                 {
                                     pWordApp.Selection.Font.Bold = 0;
-                                    pWordApp.Selection.InsertAfter(T10.mDescription);
+                                    pWordApp.Selection.InsertAfter(T.mDescription);
                                 }
                             }
                             else
                             {
                                 string packageDetails = "";
-                                if (mayShowPackageDetails(pHTMLDocType) && T10.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
+                                if (mayShowPackageDetails(pHTMLDocType) && T.mLevyID <= 0 && JalvaVel.SdlCache.RateNames != null)
                                 {
-                                    foreach (BelraBex.SdhRateName rN7 in JalvaVel.SdlCache.RateNames)
+                                    foreach (BelraBex.SdhRateName rN in JalvaVel.SdlCache.RateNames)
                                     {
-                                        if (rN7.RateNameID == T10.mRateNameID && rN7.IsPackage && !string.IsNullOrEmpty(rN7.PackageDetails))
+                                        if (rN.RateNameID == T.mRateNameID && rN.IsPackage && !string.IsNullOrEmpty(rN.PackageDetails))
                                         {
-                                            packageDetails = rN7.PackageDetails;
+                                            packageDetails = rN.PackageDetails;
                                             break;
                                         }
                                     }
@@ -1517,7 +1517,7 @@ namespace DorraVan
                                 if (packageDetails.Length > 0)
                                 {
                                     pWordApp.Selection.Font.Bold = -1;
-                                    pWordApp.Selection.InsertAfter(T10.mDescription + "\n");
+                                    pWordApp.Selection.InsertAfter(T.mDescription + "\n");
                                     pWordApp.Selection.Font.Bold = -1;
                                     pWordApp.Selection.MoveDown(ref lineUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.InsertAfter(packageDetails);
@@ -1526,7 +1526,7 @@ namespace DorraVan
                                 else
                                 {
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(T10.mDescription);
+                                    pWordApp.Selection.InsertAfter(T.mDescription);
                                 }
                             }
 
@@ -1534,51 +1534,51 @@ namespace DorraVan
                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                             if (pDocName == "Template4.doc")
                             {
-                                pWordApp.Selection.InsertAfter((T10.mAmount - T10.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter((T.mAmount - T.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 // Payment rows on Template4 skip the levy cell.
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
-                                pWordApp.Selection.InsertAfter(T10.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
                             else if (pDocName == "Template5.doc" || pDocName == "Template6.doc")
                             {
-                                pWordApp.Selection.InsertAfter(T10.mQuantity.ToString(""));
+                                pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(((T10.mAmount - T10.mTax) / (decimal)T10.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
                             else
                             {
-                                pWordApp.Selection.InsertAfter(T10.mQuantity.ToString(""));
+                                pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 if (pDocName == "Template3.doc")
                                 {
-                                    pWordApp.Selection.InsertAfter(((T10.mAmount - T10.mTax) / (decimal)T10.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter((T10.mAmount - T10.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter((T.mAmount - T.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 }
                                 else
                                 {
-                                    pWordApp.Selection.InsertAfter(T10.mUnitPrice.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(T.mUnitPrice.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 }
 
-                                pWordApp.Selection.InsertAfter(T10.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(T10.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                             }
 
                             hadToInsertRows = true;

@@ -49,7 +49,7 @@ namespace DorraVan
                     return;
                 }
 
-                object missing = (object)Type.Missing;
+                object missing = Type.Missing;
 
                 // The last four characters of the trimmed name are treated as the extension and
                 // dropped; a name shorter than four characters throws here. Example: "Order.doc",
@@ -120,7 +120,7 @@ namespace DorraVan
             {
                 mWordprocessingDocument = null;
                 string noWord = @"There was a problem while opening the file.";
-                SdlDB.WriteLog(@"There was a problem while opening the file." + "\t\t" + (object)ex, SdlDB.LogType.FullLogging);
+                SdlDB.WriteLog(@"There was a problem while opening the file." + "\t\t" + ex, SdlDB.LogType.FullLogging);
                 MessageBox.Show(noWord, @"Semper", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
@@ -137,7 +137,7 @@ namespace DorraVan
             {
                 mWordprocessingDocument = null;
                 string noWord = @"There was a problem while saving the file.";
-                SdlDB.WriteLog(@"There was a problem while saving the file." + "\t\t" + (object)ex, SdlDB.LogType.FullLogging);
+                SdlDB.WriteLog(@"There was a problem while saving the file." + "\t\t" + ex, SdlDB.LogType.FullLogging);
                 MessageBox.Show(noWord, "Semper", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }

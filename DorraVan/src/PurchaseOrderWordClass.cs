@@ -212,7 +212,7 @@ namespace DorraVan
         /// </summary>
         private string Open(string strFileName)
         {
-            object Missing = (object)Type.Missing;
+            object Missing = Type.Missing;
             // Substring uses the trimmed length but runs on the untrimmed name. Invalid filename
             // characters in the order number become "-". Example: order "PO/7" gives
             // "PurchaseOrder_PO-7_5_3_2024_9_7_3.doc".
@@ -273,13 +273,13 @@ namespace DorraVan
                 File.Delete(imagepath);
 
             using (FileStream fileStream = new FileStream(imagepath, FileMode.Create))
-                pImage.Save((Stream)fileStream, ImageFormat.Bmp);
+                pImage.Save(fileStream, ImageFormat.Bmp);
 
-            object start = (object)0;
+            object start = 0;
             // Characters.Count is used as the end position, so the range covers the whole main
             // story.
-            object end = (object)mOutput.Characters.Count;
-            object missing = (object)Type.Missing;
+            object end = mOutput.Characters.Count;
+            object missing = Type.Missing;
             Range searchRange = mOutput.Range(ref start, ref end);
             Microsoft.Office.Interop.Word.Find find = searchRange.Find;
             find.ClearFormatting();
@@ -293,17 +293,17 @@ namespace DorraVan
                 // is then anchored there. The picture is linked and not embedded, so it depends on
                 // tmpImage.bmp staying on disk.
                 searchRange.Text = string.Empty;
-                object linktofile = (object)true;
-                object savewithdocument = (object)false;
-                object anchor = (object)searchRange;
+                object linktofile = true;
+                object savewithdocument = false;
+                object anchor = searchRange;
                 mWordApp.Selection.InlineShapes.AddPicture(imagepath, ref linktofile, ref savewithdocument, ref anchor);
-                this.ExecuteFind(find, (object)missing, (object)missing);
+                this.ExecuteFind(find, missing, missing);
             }
         }
 
         private bool ExecuteFind(Microsoft.Office.Interop.Word.Find find, object wrapFind, object forwardFind)
         {
-            object missing = (object)Type.Missing;
+            object missing = Type.Missing;
             object forwardSearch = forwardFind;
             object findWrap = wrapFind;
             return find.Execute(ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref forwardSearch, ref findWrap, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
@@ -332,10 +332,10 @@ namespace DorraVan
             // The variable names are misleading. findWhat holds the Wrap value, replaceWhat is a
             // shared false used for most flags, pReplaceValue is the search text and
             // pOriginalValue is the replacement.
-            object findWhat = (object)(int)Microsoft.Office.Interop.Word.WdFindWrap.wdFindAsk;
+            object findWhat = (int)Microsoft.Office.Interop.Word.WdFindWrap.wdFindAsk;
             object replaceWhat = false;
             object forwardFind = true;
-            object replace = (object)(int)(Microsoft.Office.Interop.Word.WdReplace.wdReplaceAll);
+            object replace = (int)(Microsoft.Office.Interop.Word.WdReplace.wdReplaceAll);
 
             // A read-only document is left unchanged. The list is null-checked only after it has
             // been assigned.
@@ -346,34 +346,34 @@ namespace DorraVan
                 // A null value only resets the replacement. Its placeholder is not searched for
                 // and stays in the document.
                 if (this.mWordArray[index].valueObject == null)
-                    pOriginalValue = (object)"";
+                    pOriginalValue = "";
                 else
                 {
-                    pOriginalValue = (object)this.mWordArray[index].valueObject.ToString().Trim();
-                    pReplaceValue = (object)this.mWordArray[index].nameString.Trim();
+                    pOriginalValue = this.mWordArray[index].valueObject.ToString().Trim();
+                    pReplaceValue = this.mWordArray[index].nameString.Trim();
                     tester = "";
                     test = pOriginalValue.ToString().Length > 200;
                     if (test)
                     {
                         tester = pOriginalValue.ToString().Substring(197, pOriginalValue.ToString().Length - 197);
-                        pOriginalValue = (object)(pOriginalValue.ToString().Substring(0, 197) + "#|#");
+                        pOriginalValue = pOriginalValue.ToString().Substring(0, 197) + "#|#";
                     }
                     // The non-short-circuit & runs Execute every time; the chunk loop starts only
                     // when the first replacement actually succeeded and the value was split.
                     if (this.mWordApp.Selection.Find.Execute(ref pReplaceValue, ref replaceWhat, ref forwardFind, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref forwardFind, ref findWhat, ref replaceWhat, ref pOriginalValue, ref replace, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref replaceWhat) & test)
                     {
-                        pReplaceValue = (object)"#|#";
+                        pReplaceValue = "#|#";
                         while (tester.Length > 0)
                         {
                             if (tester.Length > 200)
                             {
-                                pOriginalValue = (object)(tester.ToString().Substring(0, 197) + "#|#");
+                                pOriginalValue = tester.ToString().Substring(0, 197) + "#|#";
                                 this.mWordApp.Selection.Find.Execute(ref pReplaceValue, ref replaceWhat, ref forwardFind, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref forwardFind, ref findWhat, ref replaceWhat, ref pOriginalValue, ref replace, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref replaceWhat);
                                 tester = tester.Substring(197, tester.Length - 197);
                             }
                             else
                             {
-                                pOriginalValue = (object)tester.ToString();
+                                pOriginalValue = tester.ToString();
                                 this.mWordApp.Selection.Find.Execute(ref pReplaceValue, ref replaceWhat, ref forwardFind, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref forwardFind, ref findWhat, ref replaceWhat, ref pOriginalValue, ref replace, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref replaceWhat);
                                 tester = "";
                             }
@@ -397,7 +397,7 @@ namespace DorraVan
             bool flag = false;
             try
             {
-                object missing = (object)Type.Missing;
+                object missing = Type.Missing;
                 object fileFormat = WdSaveFormat.wdFormatPDF;
                 // Every ".doc" in the full path is replaced, not just the extension, so a folder
                 // name that contains ".doc" also changes.
@@ -426,7 +426,7 @@ namespace DorraVan
             {
                 if (this.mWordApp != null)
                 {
-                    object save = (object)Type.Missing;
+                    object save = Type.Missing;
                     mWordApp.Documents.Close(ref save, ref save, ref save);
                     ((_Application)this.mWordApp).Quit(ref save, ref save, ref save);
                 }

@@ -563,18 +563,18 @@ namespace DorraVan
             {
                 // Columns 1 to 26 map to a single letter: 64 + col is its ASCII code, so 1 gives
                 // "A" and 26 gives "Z".
-                if (pCol <= (1 + (int)'Z' - (int)'A')) vCell = ((System.Char)((int)64 + pCol)).ToString();
+                if (pCol <= (1 + (int)'Z' - (int)'A')) vCell = ((System.Char)(64 + pCol)).ToString();
                 else if (pCol - (pCol / 26) * 26 <= 0)
                 {
-                    vCell = ((System.Char)((int)64 + (pCol - 1) / 26)).ToString();
+                    vCell = ((System.Char)(64 + (pCol - 1) / 26)).ToString();
                     vCell2 = "Z";
                 }
                 else
                 {
                     // Other columns take the quotient as the first letter and the remainder as the
                     // second. For example, col 28 gives "A" and "B", making "AB".
-                    vCell = ((System.Char)((int)64 + pCol / 26)).ToString();
-                    vCell2 = ((System.Char)((int)64 + (pCol - (pCol / 26) * 26))).ToString();
+                    vCell = ((System.Char)(64 + pCol / 26)).ToString();
+                    vCell2 = ((System.Char)(64 + (pCol - (pCol / 26) * 26))).ToString();
                 }
             }
             // For a non-positive row or column, no letters are produced and only the row number is

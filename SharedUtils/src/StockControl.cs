@@ -1660,7 +1660,7 @@ namespace SharedUtils
                 }
                 else if (pProduct.MeasurementTypeID == 2)
                 {
-                    tVariance *= pProduct.SalesQuantity / (decimal)1000;
+                    tVariance *= pProduct.SalesQuantity / 1000m;
                 }
                 // An explicit cost price wins. The storage-area lookup runs only when no price is
                 // given and an area id other than -1 is passed.

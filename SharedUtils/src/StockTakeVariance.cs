@@ -110,15 +110,15 @@ namespace SharedUtils
                     {
                         // Bulk liquids are shown in litres, so the millilitre amounts are divided
                         // by 1000, for example 2500 ml becomes 2.5 L.
-                        q /= (decimal)1000;
-                        qr /= (decimal)1000;
+                        q /= 1000m;
+                        qr /= 1000m;
                     }
                     else if ( p.MeasurementTypeID == (int)Enums.MeasurementTypes.Dry)
                     {
                         // Bulk dry goods are shown in kilograms, so the milligram amounts are
                         // divided by 1,000,000, for example 2,500,000 mg becomes 2.5 kg.
-                        q /= (decimal)1000000;
-                        qr /= (decimal)1000000;
+                        q /= 1000000m;
+                        qr /= 1000000m;
                     }
                 }
 

@@ -653,7 +653,7 @@ namespace SharedUtils
         decimal getTotalUserAmount(int pUserID, tranType pType)
         {
             // Returns 0 when the database is inactive or the user ID is not positive.
-            decimal amount = new decimal();
+            decimal amount = 0m;
             string sqlQuery = "";
 
             if (!SdlDB.Active) { return amount; }

@@ -1102,10 +1102,10 @@ namespace DorraVan
       string s = "";
       object findText = "";
       object replaceWithText = "";
-      object replace = 2;
+      object wrap = 2;
       object matchCase = false;
       object find = true;
-      object num = 2;
+      object replaceAll = 2;
 
       if (mOutput.ReadOnly == true)
         return;
@@ -1135,13 +1135,13 @@ namespace DorraVan
             s = replaceWithText.ToString().Substring(197, replaceWithText.ToString().Length - 197);
             replaceWithText = replaceWithText.ToString().Substring(0, 197) + "#|#";
           }
-          // By position, find fills MatchWholeWord and Forward, replace fills Wrap, and num fills
+          // By position, find fills MatchWholeWord and Forward, wrap fills Wrap, and replaceAll fills
           // Replace, where 2 means replace every match. The marker passes only run when the first
           // replacement found something.
           if (mWordApp.Selection.Find.Execute
             (ref findText, ref matchCase, ref find,           //replace all matches
-            ref matchCase, ref matchCase, ref matchCase, ref find, ref replace, ref matchCase,
-            ref replaceWithText, ref num, ref matchCase, ref matchCase, ref matchCase,
+            ref matchCase, ref matchCase, ref matchCase, ref find, ref wrap, ref matchCase,
+            ref replaceWithText, ref replaceAll, ref matchCase, ref matchCase, ref matchCase,
             ref matchCase) && lMore == true)
           {
             findText = "#|#";
@@ -1154,8 +1154,8 @@ namespace DorraVan
                 replaceWithText = s.ToString().Substring(0, 197) + "#|#";
                 mWordApp.Selection.Find.Execute
                     (ref findText, ref matchCase, ref find,           //replace all matches
-                    ref matchCase, ref matchCase, ref matchCase, ref find, ref replace, ref matchCase,
-                    ref replaceWithText, ref num, ref matchCase, ref matchCase, ref matchCase,
+                    ref matchCase, ref matchCase, ref matchCase, ref find, ref wrap, ref matchCase,
+                    ref replaceWithText, ref replaceAll, ref matchCase, ref matchCase, ref matchCase,
                     ref matchCase);
                 s = s.Substring(197, s.Length - 197);
               }
@@ -1164,8 +1164,8 @@ namespace DorraVan
                 replaceWithText = s.ToString();
                 mWordApp.Selection.Find.Execute
                     (ref findText, ref matchCase, ref find,           //replace all matches
-                    ref matchCase, ref matchCase, ref matchCase, ref find, ref replace, ref matchCase,
-                    ref replaceWithText, ref num, ref matchCase, ref matchCase, ref matchCase,
+                    ref matchCase, ref matchCase, ref matchCase, ref find, ref wrap, ref matchCase,
+                    ref replaceWithText, ref replaceAll, ref matchCase, ref matchCase, ref matchCase,
                     ref matchCase);
                 s = "";
               }

@@ -394,7 +394,7 @@ namespace DorraVan
 
         private bool convertToPDF(out string pPath, bool pOpenfile)
         {
-            bool flag = false;
+            bool converted = false;
             try
             {
                 object missing = Type.Missing;
@@ -408,7 +408,7 @@ namespace DorraVan
                 if(pOpenfile)
                     Process.Start(pPath);
 
-                flag = true;
+                converted = true;
             }
             catch
             {
@@ -417,7 +417,7 @@ namespace DorraVan
             // Word is closed whether or not the conversion worked, so callers must not use
             // mWordApp after this.
             this.closeWord();
-            return flag;
+            return converted;
         }
 
         private void closeWord()

@@ -234,8 +234,8 @@ namespace SharedUtils
         /// </summary>
         private string getReason()
         {
-            string str1 = this.comboBoxReasons.SelectedItem.ToString();
-            return "DECLINE_REASON_" + str1.Replace(" ", "_").ToUpper();
+            string reason = this.comboBoxReasons.SelectedItem.ToString();
+            return "DECLINE_REASON_" + reason.Replace(" ", "_").ToUpper();
         }
 
         private string getSubReason()
@@ -244,8 +244,8 @@ namespace SharedUtils
             // reasons that don't require one.
             if (this.comboBoxSubReasons.SelectedItem == null)
                 return "";
-            string str1 = this.comboBoxSubReasons.SelectedItem.ToString();
-            return "DECLINE_REASON_" + str1.Replace(" ", "_").ToUpper();
+            string subReason = this.comboBoxSubReasons.SelectedItem.ToString();
+            return "DECLINE_REASON_" + subReason.Replace(" ", "_").ToUpper();
         }
 
         private void CancelCloseButton_Click()

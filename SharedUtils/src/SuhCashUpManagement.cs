@@ -155,12 +155,12 @@ namespace SharedUtils
           totSales += amt;
           x += 1;
         }
-        var item1 = new ListViewItem("Sales", x);
-        item1.SubItems.Add("Total Sales Made");
-        item1.SubItems.Add(totSales.ToString("0.00").Trim());
-        item1.ForeColor = System.Drawing.Color.White;
-        item1.BackColor = System.Drawing.Color.Green;
-        DetailedListView.Items.Add(item1);
+        var totalItem = new ListViewItem("Sales", x);
+        totalItem.SubItems.Add("Total Sales Made");
+        totalItem.SubItems.Add(totSales.ToString("0.00").Trim());
+        totalItem.ForeColor = System.Drawing.Color.White;
+        totalItem.BackColor = System.Drawing.Color.Green;
+        DetailedListView.Items.Add(totalItem);
         x += 1;
         qry = "SELECT SdTransactions.ExpenseTypeID, SdlExpenseTypes.Name, SdlExpenseTypes.Description,SdTransactions.Amount FROM SdTransactions INNER JOIN SdlExpenseTypes ON SdlExpenseTypes.ExpenseTypeID=SdTransactions.ExpenseTypeID WHERE SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID NOT IN " + SdlCache.GetExpensePayments() + " AND SdTransactions.CashUpNumber=" + cashUpNumber.ToString() + " ORDER BY SdlExpenseTypes.Name";
         foreach (DataRow pRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(qry)).Rows)
@@ -173,12 +173,12 @@ namespace SharedUtils
           sumExp += amt;
           x += 1;
         }
-        item1 = new ListViewItem("Expenses", x);
-        item1.SubItems.Add("Total Expenses Made");
-        item1.SubItems.Add(sumExp.ToString("0.00").Trim());
-        item1.ForeColor = System.Drawing.Color.White;
-        item1.BackColor = System.Drawing.Color.Orange;
-        DetailedListView.Items.Add(item1);
+        totalItem = new ListViewItem("Expenses", x);
+        totalItem.SubItems.Add("Total Expenses Made");
+        totalItem.SubItems.Add(sumExp.ToString("0.00").Trim());
+        totalItem.ForeColor = System.Drawing.Color.White;
+        totalItem.BackColor = System.Drawing.Color.Orange;
+        DetailedListView.Items.Add(totalItem);
         x += 1;
         qry = "SELECT SdTransactions.PaymentTypeID, isnull(SdlPaymentTypes.Name,SdlExpenseTypes.Name), isnull(SdlPaymentTypes.Description,SdlExpenseTypes.Description),SdTransactions.Amount FROM SdTransactions LEFT JOIN SdlPaymentTypes ON SdlPaymentTypes.PaymentTypeID=SdTransactions.PaymentTypeID LEFT JOIN SdlExpenseTypes ON SdlExpenseTypes.ExpenseTypeID=SdTransactions.ExpenseTypeID WHERE (SdTransactions.PaymentTypeID IS NOT NULL OR (SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID IN " + SdlCache.GetExpensePayments() + ")) AND SdTransactions.CashUpNumber=" + cashUpNumber.ToString() + " ORDER BY SdlPaymentTypes.Name,SdlExpenseTypes.Name";
         foreach (DataRow pRow in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(qry)).Rows)
@@ -191,12 +191,12 @@ namespace SharedUtils
           payments += amt;
           x += 1;
         }
-        item1 = new ListViewItem("Payments", x);
-        item1.SubItems.Add("Total Payments Received");
-        item1.SubItems.Add(payments.ToString("0.00").Trim());
-        item1.ForeColor = System.Drawing.Color.White;
-        item1.BackColor = System.Drawing.Color.Blue;
-        DetailedListView.Items.Add(item1);
+        totalItem = new ListViewItem("Payments", x);
+        totalItem.SubItems.Add("Total Payments Received");
+        totalItem.SubItems.Add(payments.ToString("0.00").Trim());
+        totalItem.ForeColor = System.Drawing.Color.White;
+        totalItem.BackColor = System.Drawing.Color.Blue;
+        DetailedListView.Items.Add(totalItem);
         x += 1;
       }
       catch (System.Exception E)

@@ -382,36 +382,32 @@ namespace DorraVan
                                 // Columns 11–14 are appended to the postal address from column 10
                                 // as extra lines separated by CRLF. Columns 16–19 do the same for
                                 // the home address from column 15.
-                                SdlContact sdlContact1 = sdlContact;
-                                sdlContact1.AddressPostalAddress = string.Concat(
-                                    sdlContact1.AddressPostalAddress,
+                                sdlContact.AddressPostalAddress = string.Concat(
+                                    sdlContact.AddressPostalAddress,
                                     "\r\n",
                                     getValue(dataTable.Rows[i].ItemArray[10])
                                 );
                             }
                             if (!string.IsNullOrEmpty(getValue(dataTable.Rows[i].ItemArray[11])))
                             {
-                                SdlContact sdlContact2 = sdlContact;
-                                sdlContact2.AddressPostalAddress = string.Concat(
-                                    sdlContact2.AddressPostalAddress,
+                                sdlContact.AddressPostalAddress = string.Concat(
+                                    sdlContact.AddressPostalAddress,
                                     "\r\n",
                                     getValue(dataTable.Rows[i].ItemArray[11])
                                 );
                             }
                             if (!string.IsNullOrEmpty(getValue(dataTable.Rows[i].ItemArray[12])))
                             {
-                                SdlContact sdlContact3 = sdlContact;
-                                sdlContact3.AddressPostalAddress = string.Concat(
-                                    sdlContact3.AddressPostalAddress,
+                                sdlContact.AddressPostalAddress = string.Concat(
+                                    sdlContact.AddressPostalAddress,
                                     "\r\n",
                                     getValue(dataTable.Rows[i].ItemArray[12])
                                 );
                             }
                             if (!string.IsNullOrEmpty(getValue(dataTable.Rows[i].ItemArray[13])))
                             {
-                                SdlContact sdlContact4 = sdlContact;
-                                sdlContact4.AddressPostalAddress = string.Concat(
-                                    sdlContact4.AddressPostalAddress,
+                                sdlContact.AddressPostalAddress = string.Concat(
+                                    sdlContact.AddressPostalAddress,
                                     "\r\n",
                                     getValue(dataTable.Rows[i].ItemArray[13])
                                 );
@@ -422,36 +418,32 @@ namespace DorraVan
                             }
                             if (!string.IsNullOrEmpty(getValue(dataTable.Rows[i].ItemArray[15])))
                             {
-                                SdlContact sdlContact5 = sdlContact;
-                                sdlContact5.AddressHomeAddress = string.Concat(
-                                    sdlContact5.AddressHomeAddress,
+                                sdlContact.AddressHomeAddress = string.Concat(
+                                    sdlContact.AddressHomeAddress,
                                     "\r\n",
                                     getValue(dataTable.Rows[i].ItemArray[15])
                                 );
                             }
                             if (!string.IsNullOrEmpty(getValue(dataTable.Rows[i].ItemArray[16])))
                             {
-                                SdlContact sdlContact6 = sdlContact;
-                                sdlContact6.AddressHomeAddress = string.Concat(
-                                    sdlContact6.AddressHomeAddress,
+                                sdlContact.AddressHomeAddress = string.Concat(
+                                    sdlContact.AddressHomeAddress,
                                     "\r\n",
                                     getValue(dataTable.Rows[i].ItemArray[16])
                                 );
                             }
                             if (!string.IsNullOrEmpty(getValue(dataTable.Rows[i].ItemArray[17])))
                             {
-                                SdlContact sdlContact7 = sdlContact;
-                                sdlContact7.AddressHomeAddress = string.Concat(
-                                    sdlContact7.AddressHomeAddress,
+                                sdlContact.AddressHomeAddress = string.Concat(
+                                    sdlContact.AddressHomeAddress,
                                     "\r\n",
                                     getValue(dataTable.Rows[i].ItemArray[17])
                                 );
                             }
                             if (!string.IsNullOrEmpty(getValue(dataTable.Rows[i].ItemArray[18])))
                             {
-                                SdlContact sdlContact8 = sdlContact;
-                                sdlContact8.AddressHomeAddress = string.Concat(
-                                    sdlContact8.AddressHomeAddress,
+                                sdlContact.AddressHomeAddress = string.Concat(
+                                    sdlContact.AddressHomeAddress,
                                     "\r\n",
                                     getValue(dataTable.Rows[i].ItemArray[18])
                                 );

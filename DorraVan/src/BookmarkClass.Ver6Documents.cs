@@ -1277,18 +1277,18 @@ namespace DorraVan
                                     {
                                         if (JalvaVel.SdlCache.IsTypeNonAccommodation(productTypeID))
                                         {
-                                            BelraBex.SdhMonthRates.kRateVals kRateVals3 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID);
-                                            if (kRateVals3 != null)
+                                            BelraBex.SdhMonthRates.kRateVals kRateVals = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductID == T.mProductID);
+                                            if (kRateVals != null)
                                             {
-                                                packageDescription = kRateVals3.mInvoiceDescription;
+                                                packageDescription = kRateVals.mInvoiceDescription;
                                             }
                                         }
                                         else
                                         {
-                                            BelraBex.SdhMonthRates.kRateVals kRateVals4 = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
-                                            if (kRateVals4 != null)
+                                            BelraBex.SdhMonthRates.kRateVals kRateVals = sdhMonthRates.mRateVals.FirstOrDefault((BelraBex.SdhMonthRates.kRateVals p) => p.mProductTypeID == productTypeID);
+                                            if (kRateVals != null)
                                             {
-                                                packageDescription = kRateVals4.mInvoiceDescription;
+                                                packageDescription = kRateVals.mInvoiceDescription;
                                             }
                                         }
                                     }

@@ -14,7 +14,7 @@ using Xunit.Abstractions;
 
 namespace DeskForms.Tests
 {
-    /// <summary>Every form and control of the desk client (WelroVex and the 016, ObvoTec and ZenviDex forms it opens) built under Xvfb behind the login.</summary>
+    /// <summary>Every form and control of the desk client (WelroVex and the SharedUtils, ObvoTec and ZenviDex forms it opens) built under Xvfb behind the login.</summary>
     [Collection("Server")]
     public class FormConstructionTests
     {

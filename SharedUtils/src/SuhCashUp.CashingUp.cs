@@ -29,7 +29,7 @@ namespace SharedUtils
             }
             else
             {
-                if (!SdlCache.ActiveUserMayExecute(300, this))
+                if (!SdlCache.ActiveUserMayExecute((int)UserTypes.SDH_UTB_ACCOUNT_CASHUP, this))
                     return;
             }
 

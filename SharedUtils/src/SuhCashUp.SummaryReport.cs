@@ -543,9 +543,9 @@ namespace SharedUtils
                     fRecCount += SdlDB.SQLGetDecimal(rRow[3]);
                 }
                 // && binds tighter than ||. The section therefore shows either when the current
-                // app is neither 8192 nor POS and the user holds the account cash-up right, or
+                // app is neither POSAdmin nor POS and the user holds the account cash-up right, or
                 // when account payments sum to non-zero, whatever the app or the right.
-                if (((int)SdlDB.CurrentApp != 8192) && ((int)SdlDB.CurrentApp != (int)Apps.uPOS) && SdlCache.ActiveUserMayExecute((int)UserTypes.SDH_UTB_ACCOUNT_CASHUP) || (fRecCount != 0))
+                if (((int)SdlDB.CurrentApp != (int)Enums.ShAppTypes.POSAdmin) && ((int)SdlDB.CurrentApp != (int)Apps.uPOS) && SdlCache.ActiveUserMayExecute((int)UserTypes.SDH_UTB_ACCOUNT_CASHUP) || (fRecCount != 0))
                 {
                     mExcel.setCellValue(excelRow, 1, "Accounts");
                     mExcel.setRowFontBold(excelRow);
@@ -708,7 +708,7 @@ namespace SharedUtils
                 }
                 // Uses the same visibility rule as the account payments at line 478, with the sum
                 // taken from the gratuity rows.
-                if (((int)SdlDB.CurrentApp != 8192) && ((int)SdlDB.CurrentApp != (int)Apps.uPOS) && SdlCache.ActiveUserMayExecute((int)UserTypes.SDH_UTB_ACCOUNT_CASHUP) || (fRecCount != 0))
+                if (((int)SdlDB.CurrentApp != (int)Enums.ShAppTypes.POSAdmin) && ((int)SdlDB.CurrentApp != (int)Apps.uPOS) && SdlCache.ActiveUserMayExecute((int)UserTypes.SDH_UTB_ACCOUNT_CASHUP) || (fRecCount != 0))
                 {
                     mExcel.setCellValue(excelRow, 1, "Accounts");
                     mExcel.setRowFontBold(excelRow);
@@ -734,7 +734,7 @@ namespace SharedUtils
 
                 // Conference gratuities depend on the current app only, not on the conference app
                 // permission used for conference payments.
-                if (((int)SdlDB.CurrentApp != 8192) && ((int)SdlDB.CurrentApp != (int)Apps.uPOS))
+                if (((int)SdlDB.CurrentApp != (int)Enums.ShAppTypes.POSAdmin) && ((int)SdlDB.CurrentApp != (int)Apps.uPOS))
                 {
                     mExcel.setCellValue(excelRow, 1, "Conferences");
                     mExcel.setRowFontBold(excelRow);

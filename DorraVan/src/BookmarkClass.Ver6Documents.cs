@@ -417,7 +417,7 @@ namespace DorraVan
                                             // quantity. For example, 230.00 with 30.00 tax over a
                                             // quantity of 2 shows 100.00. A quantity of 0 throws
                                             // DivideByZeroException.
-                                            pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                            pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                             pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
@@ -546,7 +546,7 @@ namespace DorraVan
                                             pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                             pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                            pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                            pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                             pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                             pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
@@ -818,7 +818,7 @@ namespace DorraVan
                                         // up the figure. Unit price here includes tax: 230.00 over
                                         // 2 shows 115.00.
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                        pWordApp.Selection.InsertAfter((T.mAmount / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                        pWordApp.Selection.InsertAfter((T.mAmount / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                         pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                         pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                         pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
@@ -1068,7 +1068,7 @@ namespace DorraVan
                                     pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
@@ -1184,7 +1184,7 @@ namespace DorraVan
                                     pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(T.mTax.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
@@ -1373,7 +1373,7 @@ namespace DorraVan
                                 pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
@@ -1396,7 +1396,7 @@ namespace DorraVan
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 if (pDocName == "Template3.doc")
                                 {
-                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter((T.mAmount - T.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
@@ -1549,7 +1549,7 @@ namespace DorraVan
                                 pWordApp.Selection.InsertAfter(T.mQuantity.ToString(""));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
-                                pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                 pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 pWordApp.Selection.InsertAfter(T.mAmount.ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
@@ -1561,7 +1561,7 @@ namespace DorraVan
                                 pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                 if (pDocName == "Template3.doc")
                                 {
-                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / (decimal)T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
+                                    pWordApp.Selection.InsertAfter(((T.mAmount - T.mTax) / T.mQuantity).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
                                     pWordApp.Selection.MoveRight(ref cellUnit, ref start, ref rowUnit);
                                     pWordApp.Selection.Cells.VerticalAlignment = WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter((T.mAmount - T.mTax).ToString(JalvaVel.SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));

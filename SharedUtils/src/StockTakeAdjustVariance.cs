@@ -382,7 +382,7 @@ namespace SharedUtils
                         // is empty.
                         foreach (var prdVol in SdlCache.ProductVolumes)
                         {
-                            if (prdVol.IsActive && pMasterProduct.SalesQuantity == (decimal)prdVol.AmountInML)
+                            if (prdVol.IsActive && pMasterProduct.SalesQuantity == prdVol.AmountInML)
                             {
                                 outMeasurement = prdVol.Name;
                                 break;
@@ -399,7 +399,7 @@ namespace SharedUtils
                     {
                         foreach (var prdWgt in SdlCache.ProductWeights)
                         {
-                            if (prdWgt.IsActive && pMasterProduct.SalesQuantity == (decimal)prdWgt.AmountInMG)
+                            if (prdWgt.IsActive && pMasterProduct.SalesQuantity == prdWgt.AmountInMG)
                             {
                                 outMeasurement = prdWgt.Name;
                                 break;

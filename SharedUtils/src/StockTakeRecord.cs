@@ -211,7 +211,7 @@ namespace SharedUtils
 
                         // The first cached volume whose ml amount equals SalesQuantity names the
                         // size. With no match the result is "".
-                        foreach (ProductVolume i in SdlCache.ProductVolumes.Where(PV => pSalesQty == (decimal)PV.AmountInML))
+                        foreach (ProductVolume i in SdlCache.ProductVolumes.Where(PV => pSalesQty == PV.AmountInML))
                             return i.Name;
                     }
                     break;
@@ -223,7 +223,7 @@ namespace SharedUtils
                         if (pIsSmall && pSalesQty > 0) //Measurement is recorded in gram
                             return (pSalesQty / 1000).ToString("0.##") + " gram";
 
-                        foreach (ProductWeight i in SdlCache.ProductWeights.Where(PW => pSalesQty == (decimal)PW.AmountInMG))
+                        foreach (ProductWeight i in SdlCache.ProductWeights.Where(PW => pSalesQty == PW.AmountInMG))
                             return i.Name;
                     }
                     break;

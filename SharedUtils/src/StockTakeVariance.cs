@@ -200,7 +200,7 @@ namespace SharedUtils
                         {
                             foreach (var v in SdlCache.ProductVolumes)
                             {
-                                if (v.IsActive && p.SalesQuantity == (decimal)v.AmountInML )
+                                if (v.IsActive && p.SalesQuantity == v.AmountInML )
                                 {
                                     qUnits = v.Name;
                                     break;

@@ -919,7 +919,7 @@ namespace SharedUtils
                           { foreach (var item in SdlCache.Payments)
                             { if (upm.PaymentTypeID == item.PaymentTypeID)
                               { computerCashAmount = getPaymentAmount(item.PaymentTypeID, Convert.ToInt32(cashupNumber));
-                                if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero((decimal)upm.Amount))
+                                if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero(upm.Amount))
                                 { XL1.setCellValue(R, 1, upm.Name);
                                   XL1.setCellFormat(R, 2, XL1.getCurrencyFormat());
                                   XL1.setCellValue(R, 2, upm.Amount);
@@ -935,7 +935,7 @@ namespace SharedUtils
                           if (upm.PaymentTypeID < 0)
                           { //n Closed to
                             computerCashAmount = getClosedToAmount(upm.Name, Convert.ToInt32(cashupNumber));
-                            if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero((decimal)upm.Amount))
+                            if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero(upm.Amount))
                             { XL1.setCellValue(R, 1, upm.Name);
                               XL1.setCellFormat(R, 2, XL1.getCurrencyFormat());
                               XL1.setCellValue(R, 2, upm.Amount);
@@ -947,7 +947,7 @@ namespace SharedUtils
                           }
                           // Every declared amount adds to the control total, even when its row was
                           // not shown because both figures were zero.
-                          totalControlCash = totalControlCash + (decimal)upm.Amount;
+                          totalControlCash = totalControlCash + upm.Amount;
                         }
                       }
                       XL1.setRowFontBold(R);
@@ -1792,7 +1792,7 @@ namespace SharedUtils
                         { foreach (var item in SdlCache.Payments)
                           { if (upm.PaymentTypeID == item.PaymentTypeID)
                             { computerCashAmount = getPaymentAmount(item.PaymentTypeID, Convert.ToInt32(cashupNumber));
-                              if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero((decimal)upm.Amount))
+                              if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero(upm.Amount))
                               { strPrintLineArrayList.Add(getPOSManagementFloatDeclaredCashupLine(upm.Name, upm.Amount, computerCashAmount));
                                 totalUserCash += computerCashAmount;
                               }
@@ -1803,12 +1803,12 @@ namespace SharedUtils
                         if (upm.PaymentTypeID < 0)
                         { //n Closed to
                           computerCashAmount = getClosedToAmount(upm.Name, Convert.ToInt32(cashupNumber));
-                          if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero((decimal)upm.Amount))
+                          if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero(upm.Amount))
                           { strPrintLineArrayList.Add(getPOSManagementFloatDeclaredCashupLine(upm.Name, upm.Amount, computerCashAmount));
                             totalUserCash += computerCashAmount;
                           }
                         }
-                        totalControlCash += (decimal)upm.Amount;
+                        totalControlCash += upm.Amount;
                       }
                     }
                     strPrintLineArrayList.Add(getPOSManagementFloatDeclaredCashupLine("Total", totalControlCash, totalUserCash));
@@ -1874,7 +1874,7 @@ namespace SharedUtils
                         { foreach (var item in SdlCache.Payments)
                           { if (upm.PaymentTypeID == item.PaymentTypeID)
                             { computerCashAmount = getCashupManagementPaymentAmount(item.PaymentTypeID, cashups);
-                              if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero((decimal)upm.Amount))
+                              if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero(upm.Amount))
                               { strPrintLineArrayList.Add(getPOSManagementFloatDeclaredCashupLine(upm.Name, upm.Amount, computerCashAmount));
                                 totalUserCash += computerCashAmount;
                               }
@@ -1885,12 +1885,12 @@ namespace SharedUtils
                         if (upm.PaymentTypeID < 0)
                         { //n Closed to
                           computerCashAmount = getCashupManagementClosedToAmount(upm.Name, cashups);
-                          if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero((decimal)upm.Amount))
+                          if (!SdlCache.IsZero(computerCashAmount) || !SdlCache.IsZero(upm.Amount))
                           { strPrintLineArrayList.Add(getPOSManagementFloatDeclaredCashupLine(upm.Name, upm.Amount, computerCashAmount));
                             totalUserCash += computerCashAmount;
                           }
                         }
-                        totalControlCash += (decimal)upm.Amount;
+                        totalControlCash += upm.Amount;
                       }
                     }
                     strPrintLineArrayList.Add(getPOSManagementFloatDeclaredCashupLine("Total", totalControlCash, totalUserCash));

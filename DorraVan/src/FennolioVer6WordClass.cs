@@ -527,12 +527,12 @@ namespace DorraVan
         {
             bool valueAtMax = false;
             string tmpStr = "";
-            object missing = "";
+            object findText = "";
             object replaceText = "";
-            object matchCase = 2;
-            object missingTrue = false;
-            object missingFalse = true;
-            object matchCase2 = 2;
+            object wrap = 2;
+            object falseValue = false;
+            object trueValue = true;
+            object replaceAll = 2;
 
             // A read-only document cannot take replacements, so all text merging is skipped.
             if (mOutput.ReadOnly)
@@ -562,7 +562,7 @@ namespace DorraVan
                     // values such as addresses on separate lines in the document.
                     replaceText = mWordArray[i].valueObject.ToString().Replace("\n", "\r").Trim();
 
-                    missing = mWordArray[i].nameString.Trim();
+                    findText = mWordArray[i].nameString.Trim();
 
                     tmpStr = "";
                     // Find.Execute is passed replaceText directly. The 200-character threshold
@@ -579,14 +579,14 @@ namespace DorraVan
                         replaceText = replaceText.ToString().Substring(0, 197) + "#|#";
                     }
 
-                    if (mWordApp.Selection.Find.Execute(ref missing, ref missingTrue, ref missingFalse, ref missingTrue, ref missingTrue, ref missingTrue, ref missingFalse, ref matchCase, ref missingTrue, ref replaceText, ref matchCase2, ref missingTrue, ref missingTrue, ref missingTrue, ref missingTrue))
+                    if (mWordApp.Selection.Find.Execute(ref findText, ref falseValue, ref trueValue, ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue, ref replaceText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue, ref falseValue))
                     {
                         if (valueAtMax)
                         {
                             // Later chunks look for the marker left by the previous chunk, not the
                             // merge field name. The chain therefore stays in order even when the
                             // field appears again.
-                            missing = "#|#";
+                            findText = "#|#";
                             while (tmpStr.Length > 0)
                             {
                                 // The remainder uses the same 200/197 rule as the first chunk.
@@ -595,13 +595,13 @@ namespace DorraVan
                                 if (tmpStr.Length > 200)
                                 {
                                     replaceText = tmpStr.ToString().Substring(0, 197) + "#|#";
-                                    mWordApp.Selection.Find.Execute(ref missing, ref missingTrue, ref missingFalse, ref missingTrue, ref missingTrue, ref missingTrue, ref missingFalse, ref matchCase, ref missingTrue, ref replaceText, ref matchCase2, ref missingTrue, ref missingTrue, ref missingTrue, ref missingTrue);
+                                    mWordApp.Selection.Find.Execute(ref findText, ref falseValue, ref trueValue, ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue, ref replaceText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue, ref falseValue);
                                     tmpStr = tmpStr.Substring(197, tmpStr.Length - 197);
                                 }
                                 else
                                 {
                                     replaceText = tmpStr.ToString();
-                                    mWordApp.Selection.Find.Execute(ref missing, ref missingTrue, ref missingFalse, ref missingTrue, ref missingTrue, ref missingTrue, ref missingFalse, ref matchCase, ref missingTrue, ref replaceText, ref matchCase2, ref missingTrue, ref missingTrue, ref missingTrue, ref missingTrue);
+                                    mWordApp.Selection.Find.Execute(ref findText, ref falseValue, ref trueValue, ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue, ref replaceText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue, ref falseValue);
                                     tmpStr = "";
                                 }
                             }

@@ -325,17 +325,14 @@ namespace DorraVan
 
             VariableClass variableClass = new VariableClass();
             this.mWordArray = variableClass.LoadPurchaseOrderVariables(vd);
-            bool test = false;
-            string tester = "";
-            object pReplaceValue = "";
-            object pOriginalValue = "";
-            // The variable names are misleading. findWhat holds the Wrap value, replaceWhat is a
-            // shared false used for most flags, pReplaceValue is the search text and
-            // pOriginalValue is the replacement.
-            object findWhat = (int)Microsoft.Office.Interop.Word.WdFindWrap.wdFindAsk;
-            object replaceWhat = false;
-            object forwardFind = true;
-            object replace = (int)(Microsoft.Office.Interop.Word.WdReplace.wdReplaceAll);
+            bool valueAtMax = false;
+            string remainder = "";
+            object findText = "";
+            object replaceWithText = "";
+            object wrap = (int)Microsoft.Office.Interop.Word.WdFindWrap.wdFindAsk;
+            object falseValue = false;
+            object trueValue = true;
+            object replaceAll = (int)(Microsoft.Office.Interop.Word.WdReplace.wdReplaceAll);
 
             // A read-only document is left unchanged. The list is null-checked only after it has
             // been assigned.
@@ -346,36 +343,36 @@ namespace DorraVan
                 // A null value only resets the replacement. Its placeholder is not searched for
                 // and stays in the document.
                 if (this.mWordArray[index].valueObject == null)
-                    pOriginalValue = "";
+                    replaceWithText = "";
                 else
                 {
-                    pOriginalValue = this.mWordArray[index].valueObject.ToString().Trim();
-                    pReplaceValue = this.mWordArray[index].nameString.Trim();
-                    tester = "";
-                    test = pOriginalValue.ToString().Length > 200;
-                    if (test)
+                    replaceWithText = this.mWordArray[index].valueObject.ToString().Trim();
+                    findText = this.mWordArray[index].nameString.Trim();
+                    remainder = "";
+                    valueAtMax = replaceWithText.ToString().Length > 200;
+                    if (valueAtMax)
                     {
-                        tester = pOriginalValue.ToString().Substring(197, pOriginalValue.ToString().Length - 197);
-                        pOriginalValue = pOriginalValue.ToString().Substring(0, 197) + "#|#";
+                        remainder = replaceWithText.ToString().Substring(197, replaceWithText.ToString().Length - 197);
+                        replaceWithText = replaceWithText.ToString().Substring(0, 197) + "#|#";
                     }
                     // The non-short-circuit & runs Execute every time; the chunk loop starts only
                     // when the first replacement actually succeeded and the value was split.
-                    if (this.mWordApp.Selection.Find.Execute(ref pReplaceValue, ref replaceWhat, ref forwardFind, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref forwardFind, ref findWhat, ref replaceWhat, ref pOriginalValue, ref replace, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref replaceWhat) & test)
+                    if (this.mWordApp.Selection.Find.Execute(ref findText, ref falseValue, ref trueValue, ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue, ref replaceWithText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue, ref falseValue) & valueAtMax)
                     {
-                        pReplaceValue = "#|#";
-                        while (tester.Length > 0)
+                        findText = "#|#";
+                        while (remainder.Length > 0)
                         {
-                            if (tester.Length > 200)
+                            if (remainder.Length > 200)
                             {
-                                pOriginalValue = tester.ToString().Substring(0, 197) + "#|#";
-                                this.mWordApp.Selection.Find.Execute(ref pReplaceValue, ref replaceWhat, ref forwardFind, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref forwardFind, ref findWhat, ref replaceWhat, ref pOriginalValue, ref replace, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref replaceWhat);
-                                tester = tester.Substring(197, tester.Length - 197);
+                                replaceWithText = remainder.ToString().Substring(0, 197) + "#|#";
+                                this.mWordApp.Selection.Find.Execute(ref findText, ref falseValue, ref trueValue, ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue, ref replaceWithText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue, ref falseValue);
+                                remainder = remainder.Substring(197, remainder.Length - 197);
                             }
                             else
                             {
-                                pOriginalValue = tester.ToString();
-                                this.mWordApp.Selection.Find.Execute(ref pReplaceValue, ref replaceWhat, ref forwardFind, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref forwardFind, ref findWhat, ref replaceWhat, ref pOriginalValue, ref replace, ref replaceWhat, ref replaceWhat, ref replaceWhat, ref replaceWhat);
-                                tester = "";
+                                replaceWithText = remainder.ToString();
+                                this.mWordApp.Selection.Find.Execute(ref findText, ref falseValue, ref trueValue, ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue, ref replaceWithText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue, ref falseValue);
+                                remainder = "";
                             }
                         }
                     }

@@ -21,13 +21,13 @@ namespace DorraVan
             // Word interop methods take their arguments by ref as object, so the count, unit and
             // movement type are kept in locals. A count of 1 moves one cell or one line, or
             // inserts one row.
-            object result = 1;
+            object count = 1;
             object unitCell = Microsoft.Office.Interop.Word.WdUnits.wdCell;
             object moveType = Microsoft.Office.Interop.Word.WdMovementType.wdMove;
-            object result1 = 1;
+            object rowCount = 1;
             // The line unit is used only for MoveDown, when package details go below a
             // description.
-            object result2 = Microsoft.Office.Interop.Word.WdUnits.wdLine;
+            object unitLine = Microsoft.Office.Interop.Word.WdUnits.wdLine;
             string row = string.Empty;
 
             // True when the venue does not summarise packages and the app is not Cashbook. It
@@ -178,23 +178,23 @@ namespace DorraVan
                                 // tab-separated text. The bookmark must sit in the first cell of a
                                 // row with six cells. MoveRight with a count of one steps one cell
                                 // at a time.
-                                pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                 pWordApp.Selection.InsertAfter(t.DateDeparture.ToString("dd/MM/yyyy"));
-                                pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                 pWordApp.Selection.InsertAfter(SdlCache.GetProductTypeDescription(SdlCache.GetProductTypeID(t.ProductID)));
-                                pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                 pWordApp.Selection.InsertAfter(SdlDB.DBServer.GetContactTitleSurname(t.ContactID));
-                                pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                 pWordApp.Selection.InsertAfter(t.Adults.ToString());
-                                pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                 pWordApp.Selection.InsertAfter((t.Child1 + t.Child2 + t.Child3).ToString());
                                 // A new row is added after the last cell of each reservation, and
                                 // MoveRight then moves into its first cell. So every entry leaves
                                 // an empty row below it ready for the next one, and the last
                                 // entry's row stays blank.
-                                pWordApp.Selection.InsertRowsBelow(ref result1);
-                                pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                pWordApp.Selection.InsertRowsBelow(ref rowCount);
+                                pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                             }
                         }
 
@@ -314,14 +314,14 @@ namespace DorraVan
                                 if (SdlCache.IsNonAccommodation(t.mProductID))
                                 {
                                     pWordApp.Selection.InsertAfter(t.mDateEffective.ToString("dd/MM/yyyy"));
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                     pWordApp.Selection.InsertAfter(t.mDescription);
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                     pWordApp.Selection.InsertAfter(t.mQuantity.ToString());
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                     pWordApp.Selection.InsertAfter(t.mAmount.ToString(SdlCache.ActiveVenueCurrencySymbol + "0.00"));
-                                    pWordApp.Selection.InsertRowsBelow(ref result1);
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.InsertRowsBelow(ref rowCount);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                 }
                             }
                         }
@@ -745,13 +745,13 @@ namespace DorraVan
                                         // the last one (Total) of the row just filled. The
                                         // MoveRight that follows lands in the first cell of the
                                         // new row.
-                                        pWordApp.Selection.InsertRowsBelow(ref result1);
-                                        pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                        pWordApp.Selection.InsertRowsBelow(ref rowCount);
+                                        pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                     }
 
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(t.mDateEffectiveShort);
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     // This takes the package-name path when the package ID is
                                     // negative, when packages are not summarised outside Cashbook,
@@ -861,7 +861,7 @@ namespace DorraVan
                                             // down one line puts the insertion point on that new
                                             // line. The package details are written there, below
                                             // the bold description.
-                                            pWordApp.Selection.MoveDown(ref result2, ref result, ref moveType);
+                                            pWordApp.Selection.MoveDown(ref unitLine, ref count, ref moveType);
 
                                             pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                             pWordApp.Selection.InsertAfter(packageDetails);
@@ -879,12 +879,12 @@ namespace DorraVan
                                     // Moves from the description cell to quantity. The remaining
                                     // cells go quantity, unit price, tax and total, with each cell
                                     // aligned to the top.
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     //Qty
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(t.mQuantity.ToString(""));
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     //Unit Price
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
@@ -892,12 +892,12 @@ namespace DorraVan
                                     // the currency symbol in front. Example: symbol "R" and 1234.5
                                     // give "R1,234.50" with an invariant-style separator.
                                     pWordApp.Selection.InsertAfter(t.mUnitPrice.ToString(SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     //Tax
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(t.mTax.ToString(SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     //Total
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
@@ -914,7 +914,7 @@ namespace DorraVan
                             // payment goes straight into the bookmark's row.
                             if (lFilledRow == true)
                             {
-                                pWordApp.Selection.InsertRowsBelow(ref result1);
+                                pWordApp.Selection.InsertRowsBelow(ref rowCount);
                             }
 
                             foreach (SdhTransaction.sTransDispInfo t in pTrans)
@@ -929,8 +929,8 @@ namespace DorraVan
                                     // when there were no charges.
                                     if (lFilledRow == true)
                                     {
-                                        pWordApp.Selection.InsertRowsBelow(ref result1);
-                                        pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                        pWordApp.Selection.InsertRowsBelow(ref rowCount);
+                                        pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
                                     }
 
                                     // Payments show their bank date. Expenses show their effective
@@ -943,7 +943,7 @@ namespace DorraVan
                                     {
                                         pWordApp.Selection.InsertAfter(t.mDateEffectiveShort);
                                     }
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     if (t.mPackageID < 0 | lSummarise || lSeperateRow)
                                     {
@@ -1017,7 +1017,7 @@ namespace DorraVan
                                             pWordApp.Selection.InsertAfter(t.mDescription + "\n");
                                             pWordApp.Selection.Font.Bold = -1;
 
-                                            pWordApp.Selection.MoveDown(ref result2, ref result, ref moveType);
+                                            pWordApp.Selection.MoveDown(ref unitLine, ref count, ref moveType);
                                             pWordApp.Selection.InsertAfter(packageDetails);
                                             pWordApp.Selection.Font.Bold = 0;
                                         }
@@ -1028,22 +1028,22 @@ namespace DorraVan
                                         }
                                     }
 
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     //Qty
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(t.mQuantity.ToString(""));
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     //Unit Price
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(t.mUnitPrice.ToString(SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     //Tax
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;
                                     pWordApp.Selection.InsertAfter(t.mTax.ToString(SdlCache.ActiveVenueCurrencySymbol + "##,###0.00"));
-                                    pWordApp.Selection.MoveRight(ref unitCell, ref result, ref moveType);
+                                    pWordApp.Selection.MoveRight(ref unitCell, ref count, ref moveType);
 
                                     //Total
                                     pWordApp.Selection.Cells.VerticalAlignment = Microsoft.Office.Interop.Word.WdCellVerticalAlignment.wdCellAlignVerticalTop;

@@ -1103,8 +1103,8 @@ namespace DorraVan
       object findText = "";
       object replaceWithText = "";
       object wrap = 2;
-      object matchCase = false;
-      object find = true;
+      object falseValue = false;
+      object trueValue = true;
       object replaceAll = 2;
 
       if (mOutput.ReadOnly == true)
@@ -1135,14 +1135,14 @@ namespace DorraVan
             s = replaceWithText.ToString().Substring(197, replaceWithText.ToString().Length - 197);
             replaceWithText = replaceWithText.ToString().Substring(0, 197) + "#|#";
           }
-          // By position, find fills MatchWholeWord and Forward, wrap fills Wrap, and replaceAll fills
+          // By position, trueValue fills MatchWholeWord and Forward, wrap fills Wrap, and replaceAll fills
           // Replace, where 2 means replace every match. The marker passes only run when the first
           // replacement found something.
           if (mWordApp.Selection.Find.Execute
-            (ref findText, ref matchCase, ref find,           //replace all matches
-            ref matchCase, ref matchCase, ref matchCase, ref find, ref wrap, ref matchCase,
-            ref replaceWithText, ref replaceAll, ref matchCase, ref matchCase, ref matchCase,
-            ref matchCase) && lMore == true)
+            (ref findText, ref falseValue, ref trueValue,           //replace all matches
+            ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue,
+            ref replaceWithText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue,
+            ref falseValue) && lMore == true)
           {
             findText = "#|#";
             // The marker pieces are applied in order. Each pass consumes exactly one marker and,
@@ -1153,20 +1153,20 @@ namespace DorraVan
               {
                 replaceWithText = s.ToString().Substring(0, 197) + "#|#";
                 mWordApp.Selection.Find.Execute
-                    (ref findText, ref matchCase, ref find,           //replace all matches
-                    ref matchCase, ref matchCase, ref matchCase, ref find, ref wrap, ref matchCase,
-                    ref replaceWithText, ref replaceAll, ref matchCase, ref matchCase, ref matchCase,
-                    ref matchCase);
+                    (ref findText, ref falseValue, ref trueValue,           //replace all matches
+                    ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue,
+                    ref replaceWithText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue,
+                    ref falseValue);
                 s = s.Substring(197, s.Length - 197);
               }
               else
               {
                 replaceWithText = s.ToString();
                 mWordApp.Selection.Find.Execute
-                    (ref findText, ref matchCase, ref find,           //replace all matches
-                    ref matchCase, ref matchCase, ref matchCase, ref find, ref wrap, ref matchCase,
-                    ref replaceWithText, ref replaceAll, ref matchCase, ref matchCase, ref matchCase,
-                    ref matchCase);
+                    (ref findText, ref falseValue, ref trueValue,           //replace all matches
+                    ref falseValue, ref falseValue, ref falseValue, ref trueValue, ref wrap, ref falseValue,
+                    ref replaceWithText, ref replaceAll, ref falseValue, ref falseValue, ref falseValue,
+                    ref falseValue);
                 s = "";
               }
             }

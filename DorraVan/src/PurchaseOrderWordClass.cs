@@ -162,14 +162,14 @@ namespace DorraVan
                 else if (mPrint)
                 {
                     object missing = Type.Missing;
-                    object missing1 = false;
+                    object falseValue = false;
                     // Alerts are turned off only while printing and then put back, so no print
                     // dialog can block the hidden instance.
                     WdAlertLevel displayAlerts = mWordApp.DisplayAlerts;
                     mWordApp.DisplayAlerts = WdAlertLevel.wdAlertsNone;
-                    ((_Document)this.mWordApp.ActiveDocument).PrintOutOld(ref missing1, ref missing1, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing1, ref missing, ref missing, ref missing);
+                    ((_Document)this.mWordApp.ActiveDocument).PrintOutOld(ref falseValue, ref falseValue, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref falseValue, ref missing, ref missing, ref missing);
                     mWordApp.DisplayAlerts = displayAlerts;
-                    ((_Document)this.mWordApp.ActiveDocument).Close(ref missing1, ref missing, ref missing);
+                    ((_Document)this.mWordApp.ActiveDocument).Close(ref falseValue, ref missing, ref missing);
                     // Quitting while a background print job is still running can cancel it, so the
                     // code polls every 250 ms until the spool has drained.
                     while (mWordApp.BackgroundPrintingStatus > 0)

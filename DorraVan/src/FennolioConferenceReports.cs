@@ -428,8 +428,8 @@ namespace DorraVan
             {
             bool blnFound;
             string mergeKey = "";
-            object strToFindObj = "", newText2 = "";
-            object matchCase = 2, mFalse = false, mTrue = true, replaceAll = 2;
+            object strToFindObj = "", replaceWithText = "";
+            object replaceAll = 2, mFalse = false, mTrue = true, wrap = 2;
             // A read-only document is left unmerged.
             if (this.mOutput.ReadOnly)
                 {
@@ -447,39 +447,39 @@ namespace DorraVan
                 // document as it is.
                 if (mWordArray[i].valueObject == null)
                     {
-                    newText2 = "";
+                    replaceWithText = "";
                     }
                 else
                     {
-                    newText2 = mWordArray[i].valueObject.ToString();
+                    replaceWithText = mWordArray[i].valueObject.ToString();
                     // Word marks a paragraph break with "\r", so line feeds in the data are
                     // converted before insertion.
-                    newText2 = newText2.ToString().Replace("\n", "\r").Trim();
+                    replaceWithText = replaceWithText.ToString().Replace("\n", "\r").Trim();
                     strToFindObj = mWordArray[i].nameString.Trim();
                     mergeKey = "";
                     //Word can only hold 200 characters in its memory to make changes per iteration
                     //This changes can accumulate if they add up to 200 chars
                     //Word doesnt allow you to make additional changes to the document until these changes are made
                     //to get around this issue , use the rest of the string later
-                    blnFound = newText2.ToString().Length > 200;
+                    blnFound = replaceWithText.ToString().Length > 200;
                     if (blnFound)
                         {
-                        mergeKey = newText2.ToString().Substring(197, newText2.ToString().Length - 197);
+                        mergeKey = replaceWithText.ToString().Substring(197, replaceWithText.ToString().Length - 197);
                         // A value over 200 characters is cut to its first 197 characters plus the
                         // "#|#" marker, which is exactly 200. The marker tells the loop below
                         // where the next piece goes. For a 450-character value, 197 characters are
                         // written now and 253 are held back.
-                        newText2 = newText2.ToString().Substring(0, 197) + "#|#";
+                        replaceWithText = replaceWithText.ToString().Substring(0, 197) + "#|#";
                         }
 
-                    // These arguments are positional. The object named matchCase sits in the
+                    // These arguments are positional. The object replaceAll sits in the
                     // Replace slot, and its value 2 is wdReplaceAll, so every occurrence of the
                     // placeholder is replaced. The leftover text is written only when this first
                     // replace found the placeholder, because otherwise no "#|#" marker exists to
                     // replace.
                     if (mWordApp.Selection.Find.Execute(ref strToFindObj, ref mFalse, ref mTrue,
-                        ref mFalse, ref mFalse, ref mFalse, ref mTrue, ref replaceAll,
-                        ref mFalse, ref newText2, ref matchCase, ref mFalse, ref mFalse, ref mFalse, ref mFalse)
+                        ref mFalse, ref mFalse, ref mFalse, ref mTrue, ref wrap,
+                        ref mFalse, ref replaceWithText, ref replaceAll, ref mFalse, ref mFalse, ref mFalse, ref mFalse)
                         && blnFound)
                         {
                         strToFindObj = "#|#";
@@ -491,18 +491,18 @@ namespace DorraVan
                             {
                             if (mergeKey.Length > 200) //strict upper limit imposed by word
                                 {
-                                newText2 = mergeKey.ToString().Substring(0, 197) + "#|#";
+                                replaceWithText = mergeKey.ToString().Substring(0, 197) + "#|#";
                                 mWordApp.Selection.Find.Execute(ref strToFindObj, ref mFalse, ref mTrue,
-                                    ref mFalse, ref mFalse, ref mFalse, ref mTrue, ref replaceAll,
-                                    ref mFalse, ref newText2, ref matchCase, ref mFalse, ref mFalse, ref mFalse, ref mFalse);
+                                    ref mFalse, ref mFalse, ref mFalse, ref mTrue, ref wrap,
+                                    ref mFalse, ref replaceWithText, ref replaceAll, ref mFalse, ref mFalse, ref mFalse, ref mFalse);
                                 mergeKey = mergeKey.Substring(197, mergeKey.Length - 197);
                                 }
                             else
                                 {
-                                newText2 = mergeKey.ToString();
+                                replaceWithText = mergeKey.ToString();
                                 mWordApp.Selection.Find.Execute(ref strToFindObj, ref mFalse, ref mTrue,
-                                    ref mFalse, ref mFalse, ref mFalse, ref mTrue, ref replaceAll,
-                                    ref mFalse, ref newText2, ref matchCase, ref mFalse, ref mFalse, ref mFalse, ref mFalse);
+                                    ref mFalse, ref mFalse, ref mFalse, ref mTrue, ref wrap,
+                                    ref mFalse, ref replaceWithText, ref replaceAll, ref mFalse, ref mFalse, ref mFalse, ref mFalse);
                                 mergeKey = "";
                                 }
                             }

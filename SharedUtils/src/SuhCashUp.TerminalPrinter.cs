@@ -81,7 +81,7 @@ namespace SharedUtils
                 // From here fIndex is reused as the sub-item column position (0 to 23), not the
                 // cash-up number, which was already copied into CashUpNumber.
                 fIndex = 0;
-                foreach (ListViewItem.ListViewSubItem currLine1 in currLine.SubItems)
+                foreach (ListViewItem.ListViewSubItem currCell in currLine.SubItems)
                 {
                     switch (fIndex)
                     {
@@ -141,22 +141,22 @@ namespace SharedUtils
                             // The category lines above are only a breakdown. The printed "Total
                             // Sales" and the running total come from the column text, not from the
                             // summed items.
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
-                                mReport.Add(getPOSTotalCashupLine("Total Sales", Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotSales += Convert.ToDecimal(currLine1.Text.Trim());
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
+                                mReport.Add(getPOSTotalCashupLine("Total Sales", Convert.ToDecimal(currCell.Text.Trim())));
+                            TotSales += Convert.ToDecimal(currCell.Text.Trim());
                             break;
 
                         case 4:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
-                                mReport.Add(getPOSTotalCashupLine("Expenses", Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotExpense += Convert.ToDecimal(currLine1.Text.Trim());
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
+                                mReport.Add(getPOSTotalCashupLine("Expenses", Convert.ToDecimal(currCell.Text.Trim())));
+                            TotExpense += Convert.ToDecimal(currCell.Text.Trim());
                             break;
 
                         case 5:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                             {
-                                mReport.Add(getPOSTotalCashupLine("Revenue", Convert.ToDecimal(currLine1.Text.Trim())));
-                                TotRevenue += Convert.ToDecimal(currLine1.Text.Trim());
+                                mReport.Add(getPOSTotalCashupLine("Revenue", Convert.ToDecimal(currCell.Text.Trim())));
+                                TotRevenue += Convert.ToDecimal(currCell.Text.Trim());
                                 mReport.Add("\n");
                             }
                             break;
@@ -198,24 +198,24 @@ namespace SharedUtils
                                     }
                                 }
                             }
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
-                                mReport.Add(getPOSTotalCashupLine("Total Posted Sales", -Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotPostedSales += Convert.ToDecimal(currLine1.Text.Trim());
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
+                                mReport.Add(getPOSTotalCashupLine("Total Posted Sales", -Convert.ToDecimal(currCell.Text.Trim())));
+                            TotPostedSales += Convert.ToDecimal(currCell.Text.Trim());
                             break;
 
                         case 7:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                             {
-                                mReport.Add(getPOSTotalCashupLine("Posted Expenses", -Convert.ToDecimal(currLine1.Text.Trim())));
-                                TotPostedExpenses += Convert.ToDecimal(currLine1.Text.Trim());
+                                mReport.Add(getPOSTotalCashupLine("Posted Expenses", -Convert.ToDecimal(currCell.Text.Trim())));
+                                TotPostedExpenses += Convert.ToDecimal(currCell.Text.Trim());
                                 mReport.Add("\n");
                             }
                             break;
 
                         case 8:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
-                                mReport.Add(getPOSTotalCashupLine("Cash", Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotCash += Convert.ToDecimal(currLine1.Text.Trim());
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
+                                mReport.Add(getPOSTotalCashupLine("Cash", Convert.ToDecimal(currCell.Text.Trim())));
+                            TotCash += Convert.ToDecimal(currCell.Text.Trim());
                             break;
 
                         case 9:
@@ -224,30 +224,30 @@ namespace SharedUtils
                             // 21 instead.
                             if (SdlCache.GetUserFromUserID(mUserID).FloatControl == false)
                             {
-                                if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                                if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                                     mReport.Add(getPOSTotalCashupLine("Payout",
-                                    Convert.ToDecimal(currLine1.Text.Trim())));
-                                TotPayout += Convert.ToDecimal(currLine1.Text.Trim());
+                                    Convert.ToDecimal(currCell.Text.Trim())));
+                                TotPayout += Convert.ToDecimal(currCell.Text.Trim());
                             }
                             break;
 
                         case 10:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                                 mReport.Add(getPOSTotalCashupLine("Credit Card",
-                                Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotCreditCard += Convert.ToDecimal(currLine1.Text.Trim());
+                                Convert.ToDecimal(currCell.Text.Trim())));
+                            TotCreditCard += Convert.ToDecimal(currCell.Text.Trim());
 
                             break;
 
                         case 11:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                                 mReport.Add(getPOSTotalCashupLine("Transfer",
-                                Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotBankTransfers += Convert.ToDecimal(currLine1.Text.Trim());
+                                Convert.ToDecimal(currCell.Text.Trim())));
+                            TotBankTransfers += Convert.ToDecimal(currCell.Text.Trim());
                             break;
 
                         case 12:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                             {
                                 var otherPayments = new List<OtherPayments>();
                                 // An other-payment line prints only if its PaymentID matches a
@@ -268,97 +268,97 @@ namespace SharedUtils
                                         }
                                     }
                                 }
-                                TotOtherPayments += Convert.ToDecimal(currLine1.Text.Trim());
+                                TotOtherPayments += Convert.ToDecimal(currCell.Text.Trim());
                             }
                             break;
 
                         case 13:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
-                                mReport.Add(getPOSTotalCashupLine("Total Payments", Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotPayment += Convert.ToDecimal(currLine1.Text.Trim());
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
+                                mReport.Add(getPOSTotalCashupLine("Total Payments", Convert.ToDecimal(currCell.Text.Trim())));
+                            TotPayment += Convert.ToDecimal(currCell.Text.Trim());
                             break;
 
                         case 14:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                             {
-                                mReport.Add(getPOSTotalCashupLine("Posted Payments", -Convert.ToDecimal(currLine1.Text.Trim())));
-                                TotPostedPayments += Convert.ToDecimal(currLine1.Text.Trim());
+                                mReport.Add(getPOSTotalCashupLine("Posted Payments", -Convert.ToDecimal(currCell.Text.Trim())));
+                                TotPostedPayments += Convert.ToDecimal(currCell.Text.Trim());
                                 mReport.Add("\n");
                             }
                             break;
 
                         case 15:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                             {
-                                mReport.Add(getPOSTotalCashupLine("Gratuities", Convert.ToDecimal(currLine1.Text.Trim())));
+                                mReport.Add(getPOSTotalCashupLine("Gratuities", Convert.ToDecimal(currCell.Text.Trim())));
                             }
-                            TotGratuity += Convert.ToDecimal(currLine1.Text.Trim());
+                            TotGratuity += Convert.ToDecimal(currCell.Text.Trim());
                             break;
 
                         case 16:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                             {
                                 mReport.Add(getPOSTotalCashupLine("Posted Gratuities",
-                                    -Convert.ToDecimal(currLine1.Text.Trim())));
-                                TotPostedGratuities += Convert.ToDecimal(currLine1.Text.Trim());
+                                    -Convert.ToDecimal(currCell.Text.Trim())));
+                                TotPostedGratuities += Convert.ToDecimal(currCell.Text.Trim());
                                 mReport.Add("\n");
                             }
                             break;
 
                         case 17:
-                            mReport.Add(getPOSTotalCashupLine("Balance", Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotBalance += Convert.ToDecimal(currLine1.Text.Trim());
+                            mReport.Add(getPOSTotalCashupLine("Balance", Convert.ToDecimal(currCell.Text.Trim())));
+                            TotBalance += Convert.ToDecimal(currCell.Text.Trim());
                             mReport.Add("\n");
                             break;
 
                         case 18:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                             {
-                                mReport.Add(getPOSTotalCashupLine("Employee Commissions", Convert.ToDecimal(currLine1.Text.Trim())));
-                                TotCommDues += Convert.ToDecimal(currLine1.Text.Trim());
+                                mReport.Add(getPOSTotalCashupLine("Employee Commissions", Convert.ToDecimal(currCell.Text.Trim())));
+                                TotCommDues += Convert.ToDecimal(currCell.Text.Trim());
                                 mReport.Add("\n");
                             }
                             break;
 
                         case 19:
-                            if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                            if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                             {
                                 // Prints the heading of the cash-control block, and only when a
                                 // float was received.
                                 mReport.Add(getPOSFloatCashupLine("Cash Control", "", ""));
-                                if (Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                                if (Convert.ToDecimal(currCell.Text.Trim()) != 0)
                                     mReport.Add(getPOSTotalCashupLine("Float Received",
-                                    Convert.ToDecimal(currLine1.Text.Trim())));
+                                    Convert.ToDecimal(currCell.Text.Trim())));
                                 // mFloatAmount is assigned only when this column is non-zero.
                                 // Columns 20 to 23 and the float-declared section after the loop
                                 // are gated on it.
-                                mFloatAmount = Convert.ToDecimal(currLine1.Text.Trim());
+                                mFloatAmount = Convert.ToDecimal(currCell.Text.Trim());
                             }
                             break;
 
                         case 20:
                             if (mFloatAmount != 0 &&
-                                Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                                Convert.ToDecimal(currCell.Text.Trim()) != 0)
                                 mReport.Add(getPOSTotalCashupLine("Cash",
-                                    Convert.ToDecimal(currLine1.Text.Trim())));
+                                    Convert.ToDecimal(currCell.Text.Trim())));
                             break;
 
                         case 21:
                             if (mFloatAmount != 0 &&
-                                Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                                Convert.ToDecimal(currCell.Text.Trim()) != 0)
                                 mReport.Add(getPOSTotalCashupLine("Payout",
-                                    Convert.ToDecimal(currLine1.Text.Trim())));
+                                    Convert.ToDecimal(currCell.Text.Trim())));
                             // Unlike column 9, this payout is added to TotPayout even when
                             // mFloatAmount is zero, so a zero value simply adds nothing.
-                            TotPayout += Convert.ToDecimal(currLine1.Text.Trim());
+                            TotPayout += Convert.ToDecimal(currCell.Text.Trim());
                             break;
 
                         case 22:
                             if (mFloatAmount != 0 &&
-                                Convert.ToDecimal(currLine1.Text.Trim()) != 0)
+                                Convert.ToDecimal(currCell.Text.Trim()) != 0)
                                 mReport.Add(getPOSTotalCashupLine("Cash On Hand",
-                                Convert.ToDecimal(currLine1.Text.Trim())));
-                            TotCashOnHand += Convert.ToDecimal(currLine1.Text.Trim());
+                                Convert.ToDecimal(currCell.Text.Trim())));
+                            TotCashOnHand += Convert.ToDecimal(currCell.Text.Trim());
 
                             break;
 
@@ -368,12 +368,12 @@ namespace SharedUtils
                                 // The sign is flipped for printing. A difference of -5 prints as
                                 // "Short:" 5.00, and a difference of 3 prints as "Over:" -3.00. A
                                 // zero difference prints nothing.
-                                if (Convert.ToDecimal(currLine1.Text) < 0)
+                                if (Convert.ToDecimal(currCell.Text) < 0)
                                     mReport.Add(getPOSTotalCashupLine("Short:",
-                                    -Convert.ToDecimal(currLine1.Text.Trim())));
-                                else if (Convert.ToDecimal(currLine1.Text) > 0)
+                                    -Convert.ToDecimal(currCell.Text.Trim())));
+                                else if (Convert.ToDecimal(currCell.Text) > 0)
                                     mReport.Add(getPOSTotalCashupLine("Over:",
-                                    -Convert.ToDecimal(currLine1.Text.Trim())));
+                                    -Convert.ToDecimal(currCell.Text.Trim())));
                             }
                             break;
                     }

@@ -82,9 +82,9 @@ namespace SharedUtils
             // The flag is reset here but nothing shown reads it.
             mCanCreateNewStockTake = true;
 
-            DateTime d1 = DateTime.Now;
-            DateTime d2 = DateTime.Now;
-            DateTime d3 = DateTime.Now;
+            DateTime createdDate = DateTime.Now;
+            DateTime takenDate = DateTime.Now;
+            DateTime updatedDate = DateTime.Now;
 
             // The server is asked for active rows unless deleted ones are requested. The column
             // positions used below (0 area name, 1 created, 2 list created, 3 list user, 4 taken,
@@ -98,13 +98,13 @@ namespace SharedUtils
 
             foreach (DataRow dr in dt.Rows)
             {
-                d1 = SdlDB.SQLGetDateTime(dr[1]); //List Created Date
-                d2 = SdlDB.SQLGetDateTime(dr[4]); //Stock Taken Date
-                d3 = SdlDB.SQLGetDateTime(dr[10]); //date Stock Updated
+                createdDate = SdlDB.SQLGetDateTime(dr[1]); //List Created Date
+                takenDate = SdlDB.SQLGetDateTime(dr[4]); //Stock Taken Date
+                updatedDate = SdlDB.SQLGetDateTime(dr[10]); //date Stock Updated
 
-                if ((ScheduleRadioButton.Checked && (d1 >= FromDatePicker.Value) && (d1 < ToDatePicker.Value.Date.AddDays(1))) ||
-                    (CompletedRadioButton.Checked && (d2 >= FromDatePicker.Value) && (d2 < ToDatePicker.Value.Date.AddDays(1))) ||
-                    (UpdatedRadioButton.Checked && (d3 >= FromDatePicker.Value) && (d3 < ToDatePicker.Value.Date.AddDays(1))))
+                if ((ScheduleRadioButton.Checked && (createdDate >= FromDatePicker.Value) && (createdDate < ToDatePicker.Value.Date.AddDays(1))) ||
+                    (CompletedRadioButton.Checked && (takenDate >= FromDatePicker.Value) && (takenDate < ToDatePicker.Value.Date.AddDays(1))) ||
+                    (UpdatedRadioButton.Checked && (updatedDate >= FromDatePicker.Value) && (updatedDate < ToDatePicker.Value.Date.AddDays(1))))
                 {
 
 

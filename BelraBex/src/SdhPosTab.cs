@@ -2704,7 +2704,7 @@ namespace BelraBex
         {
             // Only fiscal device type 2 needs the tax removed. Every other device returns true
             // without touching the transactions.
-            if (SdlCache.Interfaces.ESDDeviceID != 2)
+            if (SdlCache.Interfaces.ESDDeviceID != (int)Enums.ESDDevice.InspurIS100)
             {
                 return true;
             }

@@ -332,7 +332,7 @@ namespace BelraBex {
                                                             // taken out of the amount and the line is relabelled
                                                             // C2. For example, an amount of 116 with tax of 16
                                                             // is stored as 100 with tax 0.
-                                                            if (!string.IsNullOrEmpty(pi.BuyerLPONumber) && SdlCache.Interfaces.ESDDeviceID == 2) {
+                                                            if (!string.IsNullOrEmpty(pi.BuyerLPONumber) && SdlCache.Interfaces.ESDDeviceID == (int)Enums.ESDDevice.InspurIS100) {
                                                                 Trn.Amount -= Trn.Tax1;
                                                                 Trn.Tax1 = 0;
                                                                 Trn.Tax1Perc = 0;
@@ -493,7 +493,7 @@ namespace BelraBex {
                                                     Trn.TaxLabel = taxLabel;
                                                     Trn.Tax1Perc = isLS ? taxes[t].mRulePercentage : taxes[t].mPercentage;
                                                     Trn.IsLongStay = isLS;
-                                                    if (!string.IsNullOrEmpty(pi.BuyerLPONumber) && SdlCache.Interfaces.ESDDeviceID == 2) {
+                                                    if (!string.IsNullOrEmpty(pi.BuyerLPONumber) && SdlCache.Interfaces.ESDDeviceID == (int)Enums.ESDDevice.InspurIS100) {
                                                         Trn.Amount -= Trn.Tax1;
                                                         Trn.Tax1 = 0;
                                                         Trn.Tax1Perc = 0;

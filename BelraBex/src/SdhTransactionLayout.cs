@@ -3839,7 +3839,7 @@ namespace BelraBex
 
             // The tax label is added only when the fiscal device interface is active with device
             // ID 2.
-            if (!string.IsNullOrEmpty(trans.TaxLabel) && SdlCache.Interfaces.ESDActive && SdlCache.Interfaces.ESDDeviceID == 2)
+            if (!string.IsNullOrEmpty(trans.TaxLabel) && SdlCache.Interfaces.ESDActive && SdlCache.Interfaces.ESDDeviceID == (int)Enums.ESDDevice.InspurIS100)
             {//Fiscal Receipt Column Level Taxes
                 info.mDescription += " (" + trans.TaxLabel + ")";
             }

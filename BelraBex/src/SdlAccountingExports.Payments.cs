@@ -666,7 +666,7 @@ namespace BelraBex
 			{
 				// A failure is logged and reported only through the false return. pMessage is not
 				// set here.
-				Utils.WriteLog(ex, (Utils.LogType)7);
+				Utils.WriteLog(ex, Utils.LogType.ACCTG);
 				return false;
 			}
 			return true;

@@ -611,96 +611,93 @@ namespace BelraBex
 							// The month and year of the current row are passed to add.
 							pmonth = dr.GetByte(4);
 							pyear = dr.GetInt16(5);
-							if (pmonth == dr.GetByte(4) || pyear == dr.GetInt16(5))
-							{
-								id = @in.SQLGetId(dr, 0);
-								productID = @in.SQLGetId(dr, 1);
-								productTypeID = @in.SQLGetId(dr, 2);
-								rateType = dr.GetByte(6);
-								// add creates a row with 31 zeroed days. The fields and day values
-								// are then overwritten from the record.
-								add(productID, productTypeID, rateType, pmonth, pyear);
-								kRateVals rateVal = mRateVals[mRateVals.Count - 1];
-								rateVal.mMonthRateID = id;
-								rateVal.mProductID = productID;
-								rateVal.mProductTypeID = productTypeID;
-								rateVal.mVenueID = @in.SQLGetId(dr, 3);
-								rateVal.mMonth = dr.GetByte(4);
-								rateVal.mYear = dr.GetInt16(5);
-								rateVal.mRateType = rateType;
-								rateVal.mRateNameID = @in.SQLGetId(dr, 7);
-								rateVal.mIsActive = dr.GetBoolean(8);
-								rateVal.mIsPackage = dr.GetBoolean(9);
-								rateVal.mInvoiceDescription = @in.SQLGetString(dr, 10);
-								// A null ChargeExtrasOn is read as 0.
-								rateVal.mChargeExtrasOn = new List<int> { dr.IsDBNull(29) ? 0 : dr.GetInt32(29) };
-								mRateVals[mRateVals.Count - 1] = rateVal;
+							id = @in.SQLGetId(dr, 0);
+							productID = @in.SQLGetId(dr, 1);
+							productTypeID = @in.SQLGetId(dr, 2);
+							rateType = dr.GetByte(6);
+							// add creates a row with 31 zeroed days. The fields and day values
+							// are then overwritten from the record.
+							add(productID, productTypeID, rateType, pmonth, pyear);
+							kRateVals rateVal = mRateVals[mRateVals.Count - 1];
+							rateVal.mMonthRateID = id;
+							rateVal.mProductID = productID;
+							rateVal.mProductTypeID = productTypeID;
+							rateVal.mVenueID = @in.SQLGetId(dr, 3);
+							rateVal.mMonth = dr.GetByte(4);
+							rateVal.mYear = dr.GetInt16(5);
+							rateVal.mRateType = rateType;
+							rateVal.mRateNameID = @in.SQLGetId(dr, 7);
+							rateVal.mIsActive = dr.GetBoolean(8);
+							rateVal.mIsPackage = dr.GetBoolean(9);
+							rateVal.mInvoiceDescription = @in.SQLGetString(dr, 10);
+							// A null ChargeExtrasOn is read as 0.
+							rateVal.mChargeExtrasOn = new List<int> { dr.IsDBNull(29) ? 0 : dr.GetInt32(29) };
+							mRateVals[mRateVals.Count - 1] = rateVal;
 
-								if (split == null)
-								{
-									split = new Dictionary<string, string[]>();
-									split.Add("Adult1", new string[0]);
-									split.Add("Adult2", new string[0]);
-									split.Add("Adult3", new string[0]);
-									split.Add("Adult4", new string[0]);
-									split.Add("Adult5", new string[0]);
-									split.Add("Adult6", new string[0]);
-									split.Add("Adult7", new string[0]);
-									split.Add("Adult8", new string[0]);
-									split.Add("Adult9p", new string[0]);
-									split.Add("Child1", new string[0]);
-									split.Add("Child2", new string[0]);
-									split.Add("Child3", new string[0]);
-									split.Add("Unit", new string[0]);
-									split.Add("Adultpp", new string[0]);
-									split.Add("Child1pp", new string[0]);
-									split.Add("Child2pp", new string[0]);
-									split.Add("Child3pp", new string[0]);
-									split.Add("Quantity", new string[0]);
-								}
-								split["Adult1"]=@in.SQLGetString(dr,11).Split(c);
-								split["Adult2"]=@in.SQLGetString(dr,12).Split(c);
-								split["Adult3"]=@in.SQLGetString(dr,13).Split(c);
-								split["Adult4"]=@in.SQLGetString(dr,14).Split(c);
-								split["Adult5"]=@in.SQLGetString(dr,15).Split(c);
-								split["Adult6"]=@in.SQLGetString(dr,16).Split(c);
-								split["Adult7"]=@in.SQLGetString(dr,17).Split(c);
-								split["Adult8"]=@in.SQLGetString(dr,18).Split(c);
-								split["Adult9p"]=@in.SQLGetString(dr,19).Split(c);
-								split["Child1"]=@in.SQLGetString(dr,20).Split(c);
-								split["Child2"]=@in.SQLGetString(dr,21).Split(c);
-								split["Child3"]=@in.SQLGetString(dr,22).Split(c);
-								split["Unit"]=@in.SQLGetString(dr,23).Split(c);
-								split["Adultpp"]=@in.SQLGetString(dr,24).Split(c);
-								split["Child1pp"]=@in.SQLGetString(dr,25).Split(c);
-								split["Child2pp"]=@in.SQLGetString(dr,26).Split(c);
-								split["Child3pp"]=@in.SQLGetString(dr,27).Split(c);
-								split["Quantity"]=@in.SQLGetString(dr,28).Split(c);
-								// Every price and quantity column must hold at least 31
-								// comma-separated numbers. A shorter list throws, and the whole
-								// load fails.
-								for (i=0;i<31;i++)
-								{
-									int mini = mRateVals.Count-1;
-									mRateVals[mini].mAdult1[i]=Convert.ToDecimal(split["Adult1"][i]);
-									mRateVals[mini].mAdult2[i] = Convert.ToDecimal(split["Adult2"][i]);
-									mRateVals[mini].mAdult3[i] = Convert.ToDecimal(split["Adult3"][i]);
-									mRateVals[mini].mAdult4[i] = Convert.ToDecimal(split["Adult4"][i]);
-									mRateVals[mini].mAdult5[i] = Convert.ToDecimal(split["Adult5"][i]);
-									mRateVals[mini].mAdult6[i] = Convert.ToDecimal(split["Adult6"][i]);
-									mRateVals[mini].mAdult7[i] = Convert.ToDecimal(split["Adult7"][i]);
-									mRateVals[mini].mAdult8[i] = Convert.ToDecimal(split["Adult8"][i]);
-									mRateVals[mini].mAdult9p[i] = Convert.ToDecimal(split["Adult9p"][i]);
-									mRateVals[mini].mChild1[i] = Convert.ToDecimal(split["Child1"][i]);
-									mRateVals[mini].mChild2[i] = Convert.ToDecimal(split["Child2"][i]);
-									mRateVals[mini].mChild3[i] = Convert.ToDecimal(split["Child3"][i]);
-									mRateVals[mini].mUnit[i] = Convert.ToDecimal(split["Unit"][i]);
-									mRateVals[mini].mAdultpp[i] = Convert.ToDecimal(split["Adultpp"][i]);
-									mRateVals[mini].mChild1pp[i] = Convert.ToDecimal(split["Child1pp"][i]);
-									mRateVals[mini].mChild2pp[i] = Convert.ToDecimal(split["Child2pp"][i]);
-									mRateVals[mini].mChild3pp[i] = Convert.ToDecimal(split["Child3pp"][i]);
-									mRateVals[mini].mQuantity[i]=Convert.ToInt32(split["Quantity"][i]);
-								}
+							if (split == null)
+							{
+								split = new Dictionary<string, string[]>();
+								split.Add("Adult1", new string[0]);
+								split.Add("Adult2", new string[0]);
+								split.Add("Adult3", new string[0]);
+								split.Add("Adult4", new string[0]);
+								split.Add("Adult5", new string[0]);
+								split.Add("Adult6", new string[0]);
+								split.Add("Adult7", new string[0]);
+								split.Add("Adult8", new string[0]);
+								split.Add("Adult9p", new string[0]);
+								split.Add("Child1", new string[0]);
+								split.Add("Child2", new string[0]);
+								split.Add("Child3", new string[0]);
+								split.Add("Unit", new string[0]);
+								split.Add("Adultpp", new string[0]);
+								split.Add("Child1pp", new string[0]);
+								split.Add("Child2pp", new string[0]);
+								split.Add("Child3pp", new string[0]);
+								split.Add("Quantity", new string[0]);
+							}
+							split["Adult1"]=@in.SQLGetString(dr,11).Split(c);
+							split["Adult2"]=@in.SQLGetString(dr,12).Split(c);
+							split["Adult3"]=@in.SQLGetString(dr,13).Split(c);
+							split["Adult4"]=@in.SQLGetString(dr,14).Split(c);
+							split["Adult5"]=@in.SQLGetString(dr,15).Split(c);
+							split["Adult6"]=@in.SQLGetString(dr,16).Split(c);
+							split["Adult7"]=@in.SQLGetString(dr,17).Split(c);
+							split["Adult8"]=@in.SQLGetString(dr,18).Split(c);
+							split["Adult9p"]=@in.SQLGetString(dr,19).Split(c);
+							split["Child1"]=@in.SQLGetString(dr,20).Split(c);
+							split["Child2"]=@in.SQLGetString(dr,21).Split(c);
+							split["Child3"]=@in.SQLGetString(dr,22).Split(c);
+							split["Unit"]=@in.SQLGetString(dr,23).Split(c);
+							split["Adultpp"]=@in.SQLGetString(dr,24).Split(c);
+							split["Child1pp"]=@in.SQLGetString(dr,25).Split(c);
+							split["Child2pp"]=@in.SQLGetString(dr,26).Split(c);
+							split["Child3pp"]=@in.SQLGetString(dr,27).Split(c);
+							split["Quantity"]=@in.SQLGetString(dr,28).Split(c);
+							// Every price and quantity column must hold at least 31
+							// comma-separated numbers. A shorter list throws, and the whole
+							// load fails.
+							for (i=0;i<31;i++)
+							{
+								int mini = mRateVals.Count-1;
+								mRateVals[mini].mAdult1[i]=Convert.ToDecimal(split["Adult1"][i]);
+								mRateVals[mini].mAdult2[i] = Convert.ToDecimal(split["Adult2"][i]);
+								mRateVals[mini].mAdult3[i] = Convert.ToDecimal(split["Adult3"][i]);
+								mRateVals[mini].mAdult4[i] = Convert.ToDecimal(split["Adult4"][i]);
+								mRateVals[mini].mAdult5[i] = Convert.ToDecimal(split["Adult5"][i]);
+								mRateVals[mini].mAdult6[i] = Convert.ToDecimal(split["Adult6"][i]);
+								mRateVals[mini].mAdult7[i] = Convert.ToDecimal(split["Adult7"][i]);
+								mRateVals[mini].mAdult8[i] = Convert.ToDecimal(split["Adult8"][i]);
+								mRateVals[mini].mAdult9p[i] = Convert.ToDecimal(split["Adult9p"][i]);
+								mRateVals[mini].mChild1[i] = Convert.ToDecimal(split["Child1"][i]);
+								mRateVals[mini].mChild2[i] = Convert.ToDecimal(split["Child2"][i]);
+								mRateVals[mini].mChild3[i] = Convert.ToDecimal(split["Child3"][i]);
+								mRateVals[mini].mUnit[i] = Convert.ToDecimal(split["Unit"][i]);
+								mRateVals[mini].mAdultpp[i] = Convert.ToDecimal(split["Adultpp"][i]);
+								mRateVals[mini].mChild1pp[i] = Convert.ToDecimal(split["Child1pp"][i]);
+								mRateVals[mini].mChild2pp[i] = Convert.ToDecimal(split["Child2pp"][i]);
+								mRateVals[mini].mChild3pp[i] = Convert.ToDecimal(split["Child3pp"][i]);
+								mRateVals[mini].mQuantity[i]=Convert.ToInt32(split["Quantity"][i]);
 							}
 						}
 					}

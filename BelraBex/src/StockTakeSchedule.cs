@@ -949,49 +949,45 @@ namespace BelraBex
                     {
                         // Exclusion failures are passed on to the caller, so the count is not
                         // reported as saved while its transactions stay unexcluded.
-                        try
-                        {
-                            // Shared filter for both exclusion updates. It keeps positive-quantity
-                            // stock, recipe or small-unit transactions not yet excluded that fall
-                            // on or before @Date. These are either already applied to stock and
-                            // cancelled later, or not yet applied and never cancelled.
-                            string andstock = " AND (SdTransactions.Quantity > 0) "
-                                    + " AND (SdTransactions.ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts WHERE SdlProducts.StockItem="
-                                    + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + " OR SdlProducts.IsRecipe="
-                                    + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + " OR SdlProducts.IsSmallProduct="
-                                    + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + ")) "
-                                    + " AND (SdTransactions.StockExcluded=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(false) + ") "
-                                    + " AND (((SdTransactions.StockUpdated=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + ") AND (SdTransactions.Cancel_TransactionID IS NOT NULL)"
-                                    + " AND (SdTransactions.DateEffective<=DateChanged) AND (DateChanged<=@Date) AND (TransactionID < Cancel_TransactionID))"
-                                    + " OR ((SdTransactions.StockUpdated=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(false) + ") AND (SdTransactions.Cancel_TransactionID IS NULL)"
-                                    + " AND (SdTransactions.DateEffective<=@Date)))";
+
+                        // Shared filter for both exclusion updates. It keeps positive-quantity
+                        // stock, recipe or small-unit transactions not yet excluded that fall
+                        // on or before @Date. These are either already applied to stock and
+                        // cancelled later, or not yet applied and never cancelled.
+                        string andstock = " AND (SdTransactions.Quantity > 0) "
+                                + " AND (SdTransactions.ProductID IN (SELECT SdlProducts.ProductID FROM SdlProducts WHERE SdlProducts.StockItem="
+                                + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + " OR SdlProducts.IsRecipe="
+                                + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + " OR SdlProducts.IsSmallProduct="
+                                + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + ")) "
+                                + " AND (SdTransactions.StockExcluded=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(false) + ") "
+                                + " AND (((SdTransactions.StockUpdated=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) + ") AND (SdTransactions.Cancel_TransactionID IS NOT NULL)"
+                                + " AND (SdTransactions.DateEffective<=DateChanged) AND (DateChanged<=@Date) AND (TransactionID < Cancel_TransactionID))"
+                                + " OR ((SdTransactions.StockUpdated=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(false) + ") AND (SdTransactions.Cancel_TransactionID IS NULL)"
+                                + " AND (SdTransactions.DateEffective<=@Date)))";
 
 
-                            // Excludes transactions for the counted product itself in the
-                            // schedule's storage area. It also matches when the list row belongs
-                            // to the product whose small unit is this product. When both list
-                            // rows (or several such products) match, each of them is taken.
-                            SQL = "UPDATE SdTransactions SET StockExcluded=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) +
-                                    " WHERE ((SdTransactions.ProductID=" + pProductID.ToString() + " AND SdTransactions.StorageAreaID IN (SELECT StorageAreaID FROM SdlStockTake (NOLOCK) WHERE ScheduleID=" +
-                                pScheduleID.ToString() + " AND ((SdlStockTake.ProductID=" + pProductID.ToString() + ") OR (SdlStockTake.ProductID IN (SELECT ISNULL(ProductID,-1) FROM SdlProducts (NOLOCK) WHERE SmallUnitProductID=" + pProductID.ToString() + "))))))" + andstock;
-                            // The same connection is reused with a new command. @Date has to be
-                            // added again because CreateCommand starts a fresh parameter set.
-                            OpenConn1.CreateCommand(SQL, null);
-                            OpenConn1.AddParameter("@Date", System.Data.DbType.DateTime, pDate, ParameterDirection.Input);
-                            OpenConn1.ExecuteNonQuery();
+                        // Excludes transactions for the counted product itself in the
+                        // schedule's storage area. It also matches when the list row belongs
+                        // to the product whose small unit is this product. When both list
+                        // rows (or several such products) match, each of them is taken.
+                        SQL = "UPDATE SdTransactions SET StockExcluded=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) +
+                                " WHERE ((SdTransactions.ProductID=" + pProductID.ToString() + " AND SdTransactions.StorageAreaID IN (SELECT StorageAreaID FROM SdlStockTake (NOLOCK) WHERE ScheduleID=" +
+                            pScheduleID.ToString() + " AND ((SdlStockTake.ProductID=" + pProductID.ToString() + ") OR (SdlStockTake.ProductID IN (SELECT ISNULL(ProductID,-1) FROM SdlProducts (NOLOCK) WHERE SmallUnitProductID=" + pProductID.ToString() + "))))))" + andstock;
+                        // The same connection is reused with a new command. @Date has to be
+                        // added again because CreateCommand starts a fresh parameter set.
+                        OpenConn1.CreateCommand(SQL, null);
+                        OpenConn1.AddParameter("@Date", System.Data.DbType.DateTime, pDate, ParameterDirection.Input);
+                        OpenConn1.ExecuteNonQuery();
 
-                            // Also excludes transactions recorded against this product's
-                            // small-unit product. The ISNULL to -1 makes the match fail when no
-                            // small-unit product exists.
-                            SQL = "UPDATE SdTransactions SET StockExcluded=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) +
-                                    " WHERE ((SdTransactions.ProductID=(SELECT ISNULL(SmallUnitProductID,-1) FROM SdlProducts (NOLOCK) WHERE ProductID=" + pProductID.ToString() + ") AND SdTransactions.StorageAreaID IN (SELECT StorageAreaID FROM SdlStockTake (NOLOCK) WHERE ScheduleID=" +
-                                pScheduleID.ToString() + " AND ProductID=" + pProductID.ToString() + ")))" + andstock;
-                            OpenConn1.CreateCommand(SQL, null);
-                            OpenConn1.AddParameter("@Date", System.Data.DbType.DateTime, pDate, ParameterDirection.Input);
-                            OpenConn1.ExecuteNonQuery();
-
-                        }
-                        catch { throw; }
+                        // Also excludes transactions recorded against this product's
+                        // small-unit product. The ISNULL to -1 makes the match fail when no
+                        // small-unit product exists.
+                        SQL = "UPDATE SdTransactions SET StockExcluded=" + DatabaseHandlers.DatabaseHandler.SQLBoolean(true) +
+                                " WHERE ((SdTransactions.ProductID=(SELECT ISNULL(SmallUnitProductID,-1) FROM SdlProducts (NOLOCK) WHERE ProductID=" + pProductID.ToString() + ") AND SdTransactions.StorageAreaID IN (SELECT StorageAreaID FROM SdlStockTake (NOLOCK) WHERE ScheduleID=" +
+                            pScheduleID.ToString() + " AND ProductID=" + pProductID.ToString() + ")))" + andstock;
+                        OpenConn1.CreateCommand(SQL, null);
+                        OpenConn1.AddParameter("@Date", System.Data.DbType.DateTime, pDate, ParameterDirection.Input);
+                        OpenConn1.ExecuteNonQuery();
                     }
                 }
             }

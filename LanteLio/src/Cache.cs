@@ -8,18 +8,18 @@ namespace LanteLio
         public Cache()
         {
             //leave these to cache these tables (its a static class)
-            var contactMethods = new ContactMethods();
-            var ticketPriorities = new TicketPriorities();
-            var ticketStatuses = new TicketStatuses();
-            var venueStatuses = new VenueStatuses();
-            var prospectStatuses = new ProspectStatuses();
-            var contactTypes = new ContactTypes();
-            var users = new Users();
-            var supportAreas = new SupportAreas();
-            var countries = new SdlCountries();
-            var paymentMethods = new PaymentMethods();
-            var partners = new Partners();
-            var products = new Products();
+            new ContactMethods();
+            new TicketPriorities();
+            new TicketStatuses();
+            new VenueStatuses();
+            new ProspectStatuses();
+            new ContactTypes();
+            new Users();
+            new SupportAreas();
+            new SdlCountries();
+            new PaymentMethods();
+            new Partners();
+            new Products();
         }
 
         public static Boolean UpdateGlobalMessage(string pMessage)

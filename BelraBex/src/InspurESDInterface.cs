@@ -288,8 +288,7 @@ namespace BelraBex {
                     replyField = reply["FiscalCode"];
                     // FiscalCode may be missing from the reply, in which case no fiscal code is stored.
                     string pESDCode = replyField == null ? null : replyField.ToString();
-                    int isCreditNote = pCreditNoteTransID > 0 ? 1 : 0;
-                    return SdhInvoice.UpdateESDConfirmation(pInvoice.InvoiceID, pVerificationQRCode, pESDInvoiceCode, pESDInvoiceNumber, pESDCode, isCreditNote != 0, pWriteOffTransactionId);
+                    return SdhInvoice.UpdateESDConfirmation(pInvoice.InvoiceID, pVerificationQRCode, pESDInvoiceCode, pESDInvoiceNumber, pESDCode, pCreditNoteTransID > 0, pWriteOffTransactionId);
                 }
             }
             return false;

@@ -455,10 +455,6 @@ namespace BelraBex
                         {
                             continue;
                         }
-                        else if (vals.ToString().StartsWith(col.mName + ","))
-                        {
-                            continue;
-                        }
                         else if (vals.ToString().EndsWith("," + col.mName))
                         {
                             continue;
@@ -922,10 +918,6 @@ namespace BelraBex
                             continue;
                         }
                         else if (col.mName.IndexOf("_ACCOUNTID") >= 0)
-                        {
-                            continue;
-                        }
-                        else if (vals.ToString().StartsWith(col.mName + ","))
                         {
                             continue;
                         }
@@ -2136,10 +2128,6 @@ namespace BelraBex
                         continue;
                     }
                     else if (col.mName.IndexOf("_"+ pFieldName) >= 0)
-                    {
-                        continue;
-                    }
-                    else if (vals.ToString().StartsWith(col.mName + ","))
                     {
                         continue;
                     }

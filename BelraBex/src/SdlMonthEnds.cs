@@ -417,7 +417,7 @@ namespace BelraBex
                 // The openings are written first in the same batch, because the closing UPDATE
                 // later reads TB_GuestLedgerOpeningBalance and the other opening columns back from
                 // the row.
-                string myCommand = "DECLARE @CurrentDate AS DATETIME; DECLARE @GLAmount AS DECIMAL(18,2); DECLARE @TBAmount AS DECIMAL(18,2); DECLARE @HotelAmount AS DECIMAL(18,2); UPDATE " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " SET TB_GuestLedgerOpeningBalance = @GL_Opening,TB_Opening = @TB_Opening,TB_HotelOpeningBalance = @Hotel_Opening WHERE " + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + pReconID.ToString() + "; " +
+                string myCommand = "DECLARE @CurrentDate AS DATETIME; DECLARE @GLAmount AS DECIMAL(18,2); DECLARE @TBAmount AS DECIMAL(18,2); DECLARE @HotelAmount AS DECIMAL(18,2); UPDATE " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " SET TB_GuestLedgerOpeningBalance = @GL_Opening,TB_Opening = @TB_Opening,TB_HotelOpeningBalance = @Hotel_Opening WHERE " + periodColumn + "=" + pReconID.ToString() + "; " +
                     "SET @CurrentDate = " + (pIsMonthEnd ? "(SELECT MonthEndDate FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = " + pReconID.ToString() : "(SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = " + pReconID.ToString()) + "); " +
                     "SET @GLAmount = ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T (NOLOCK) WHERE ";
                 if (pIsMonthEnd)
@@ -436,7 +436,7 @@ namespace BelraBex
                        " FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + pReconID.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NULL AND ProductID IS NOT NULL), 0), " +
                        "TB_NonRevenue = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + pReconID.ToString() + " AND ExpenseTypeID IS NOT NULL AND PaymentTypeID IS NULL AND ProductID IS NULL), 0), " +
                        "TB_Deposit = ISNULL((SELECT SUM(Amount - Tax1) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " (NOLOCK)  WHERE " + periodColumn + "=" + pReconID.ToString() + " AND ExpenseTypeID IS NULL AND PaymentTypeID IS NOT NULL AND ProductID IS NULL AND DateEffective > BankDate), 0)," +
-                       "TB_HotelClosingBalance = (ISNULL(TB_HotelOpeningBalance,0) + @HotelAmount) ,TB_Closing = (ISNULL(TB_Opening,0) + @TBAmount) WHERE " + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + pReconID.ToString() + "; SELECT ISNULL((MIN(" + ((pIsMonthEnd ? "MonthEndID" : "SalesReconID")) + ")),0) FROM " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " (NOLOCK) WHERE " + (pIsMonthEnd ? "MonthEndID" : "SalesReconID") + " > " + pReconID.ToString() + ";";
+                       "TB_HotelClosingBalance = (ISNULL(TB_HotelOpeningBalance,0) + @HotelAmount) ,TB_Closing = (ISNULL(TB_Opening,0) + @TBAmount) WHERE " + periodColumn + "=" + pReconID.ToString() + "; SELECT ISNULL((MIN(" + periodColumn + ")),0) FROM " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " (NOLOCK) WHERE " + periodColumn + " > " + pReconID.ToString() + ";";
 
                 // The batch ends by selecting the next higher period ID, or 0 when none exists,
                 // which starts the propagation loop.
@@ -476,7 +476,7 @@ namespace BelraBex
                             ",TB_Opening = " + (pIsMonthEnd ?
                             "(SELECT M.TB_Closing FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = (SELECT TOP 1 (MonthEndID) FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " ME (NOLOCK) WHERE ME.MonthEndID < " + openingId.ToString() + " ORDER BY ME.MonthEndID DESC))" :
                             "(SELECT R.TB_Closing FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = (SELECT TOP 1 (SR.SalesReconID) FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " SR (NOLOCK) WHERE SR.SalesReconID < " + openingId.ToString() + " ORDER BY SR.SalesReconID DESC))") +
-                            " WHERE " + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + openingId.ToString() + "; " +
+                            " WHERE " + periodColumn + "=" + openingId.ToString() + "; " +
                             "SET @CurrentDate = " + (pIsMonthEnd ? "(SELECT MonthEndDate FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = " + openingId.ToString() : "(SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = " + openingId.ToString()) + "); " +
                             "SET @GLAmount = ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T (NOLOCK) WHERE ";
                         if (pIsMonthEnd)
@@ -492,11 +492,11 @@ namespace BelraBex
                             " SET @TBAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + openingId.ToString() + " AND (T.ProductID IS NOT NULL OR T.LevyID IS NOT NULL)), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + openingId.ToString() + " AND T.ExpenseTypeID IS NOT NULL), 0)) + (ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + openingId.ToString() + " AND T.PaymentTypeID IS NOT NULL), 0)));" +
                             " SET @HotelAmount = ((ISNULL((SELECT SUM(T.Amount) FROM " + SdlCache.GetSharedTableName("SdTransactions") + " T WHERE T." + periodColumn + " = " + openingId.ToString() + " AND T.PaymentTypeID IS NOT NULL" + (pIsMonthEnd ? " AND T.DateEffective > (SELECT MonthEndDate FROM " + SdlCache.GetSharedTableName("SdlMonthEnds") + " M (NOLOCK) WHERE M.MonthEndID = " + openingId.ToString() + ")" : " AND T.DateEffective > (SELECT R.SalesReconDate FROM " + SdlCache.GetSharedTableName("SdSalesRecon") + " R (NOLOCK) WHERE R.SalesReconID = " + openingId.ToString() + ")") + "), 0)) + @GLAmount);" +
                             " UPDATE " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " SET TB_GuestLedgerClosingBalance = (ISNULL(TB_GuestLedgerOpeningBalance,0) + @GLAmount) ," +
-                               "TB_HotelClosingBalance = (ISNULL(TB_HotelOpeningBalance,0) + @HotelAmount) ,TB_Closing = (ISNULL(TB_Opening,0) + @TBAmount) WHERE " + (pIsMonthEnd ? "MonthEndID=" : "SalesReconID=") + openingId.ToString() + ";";
+                               "TB_HotelClosingBalance = (ISNULL(TB_HotelOpeningBalance,0) + @HotelAmount) ,TB_Closing = (ISNULL(TB_Opening,0) + @TBAmount) WHERE " + periodColumn + "=" + openingId.ToString() + ";";
 
                         // This advances to the next period. Because IDs only increase, the walk
                         // cannot revisit a period.
-                        myCommand += " SELECT ISNULL((MIN(" + ((pIsMonthEnd ? "MonthEndID" : "SalesReconID")) + ")),0) FROM " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " (NOLOCK) WHERE " + (pIsMonthEnd ? "MonthEndID" : "SalesReconID") + " > " + openingId.ToString() + ";";
+                        myCommand += " SELECT ISNULL((MIN(" + periodColumn + ")),0) FROM " + SdlCache.GetSharedTableName(pIsMonthEnd ? "SdlMonthEnds" : "SdSalesRecon") + " (NOLOCK) WHERE " + periodColumn + " > " + openingId.ToString() + ";";
                         DB.CreateCommand(myCommand, null);
                         using (DbDataReader myReader = DB.ExecuteReader())
                         {

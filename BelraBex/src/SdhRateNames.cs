@@ -380,12 +380,10 @@ namespace BelraBex
 					databaseHandler.CreateCommand(sql, null);
 					using (IDataReader dataReader = databaseHandler.ExecuteReader())
 					{
-						int rowCount = 0;
 						while (dataReader.Read())
 						{
 							rateNameID = dataReader.GetInt32(0);
 							rateNameIDs.Add(rateNameID);
-							rowCount++;
 						}
 					}
 				}
@@ -842,7 +840,6 @@ namespace BelraBex
 
 		public static ResponseStruct SetIsActive(int pRateNameID, bool pIsActive, int pActiveUserID)
 		{
-			ResponseStruct responseStruct;
 			ResponseStruct response = new ResponseStruct()
 			{
 				ID = pRateNameID,
@@ -869,8 +866,7 @@ namespace BelraBex
 						response.Result = false;
 						response.CaptionText = SdlResources.getValue("strRate");
 						response.MessageText = "This Rate has been uploaded, you cannot deactivate this rate.";
-						responseStruct = response;
-						return responseStruct;
+						return response;
 					}
 				}
 				catch (Exception exception)
@@ -879,8 +875,7 @@ namespace BelraBex
 					response.Result = false;
 					response.CaptionText = SdlResources.getValue("strRate");
 					response.MessageText = "Could not check if rate is linked to channel, please try again later.";
-					responseStruct = response;
-					return responseStruct;
+					return response;
 				}
 			}
 			if (SdlCache.RateNames != null)

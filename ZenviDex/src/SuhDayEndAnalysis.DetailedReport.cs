@@ -134,7 +134,6 @@ namespace ZenviDex
                 string querySql = "SELECT SdTransactions.ReservationID,SdTransactions.DateEffective,SdTransactions.DateCreated,(SELECT DateArrival FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),(SELECT DateDepart FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),SdTransactions.ProductID,SdTransactions.LevyID,SdTransactions.Comments,SdTransactions.Tax1 ,SdTransactions.Amount,SdTransactions.AccountID,(SELECT Other_AccountID FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID),(SELECT ISNULL(FirstName,'') + ' ' + ISNULL(LastName,'') FROM " + SdlCache.GetSharedTableName("SdContacts") + " C WHERE C.ContactID=(SELECT ContactID FROM SdReservations WHERE ReservationID=SdTransactions.ReservationID)),SdTransactions.UserID FROM SdTransactions LEFT OUTER JOIN SdlProducts ON SdTransactions.ProductID = SdlProducts.ProductID WHERE SdTransactions.DateCreated >= @StartDate AND SdTransactions.Cancel_TransactionID IS NULL AND SdTransactions.VenueID=" + SdlCache.ActiveVenueID.ToString() + " AND SdTransactions.UserID = " + SdlCache.ActiveUser.UserID.ToString();
                 DBParam dbParam = default(DBParam);
                 List<DBParam> dbParams = new List<DBParam>();
-                dbParam = default(DBParam);
                 dbParam.Name = "@StartDate";
                 dbParam.DBType = DbType.DateTime;
                 dbParam.Value = pStartDate;

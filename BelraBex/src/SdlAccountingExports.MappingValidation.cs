@@ -249,17 +249,6 @@ namespace BelraBex
                         while (zReader.Read())
                         {
                             string zCentreName = zDatabase.SQLGetString(zReader, 0);
-
-
-                            // Unlike the tax check, an export ID here only gathers names. It does
-                            // not stop the posting outright.
-                            if (pExportID > 0)
-                            {
-                                if (!string.IsNullOrEmpty(zCentreName) && !string.IsNullOrEmpty(zCentreName) && !zlisCentres.Contains(zCentreName))
-                                    zlisCentres.Add(zCentreName);
-                                continue;
-                            }
-
                             if (!string.IsNullOrEmpty(zCentreName) && !zlisCentres.Contains(zCentreName))
                                 zlisCentres.Add(zCentreName);
                         }

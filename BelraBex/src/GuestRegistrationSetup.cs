@@ -41,6 +41,7 @@ namespace BelraBex
 				{
 					System.IO.MemoryStream lMemoryStream = new System.IO.MemoryStream(mSetupInfo);
 					System.Runtime.Serialization.Formatters.Binary.BinaryFormatter lBinaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+					lBinaryFormatter.Binder = new LanteLio.ServiceBufferBinder();
 					RegistrationSetupInfo = (LANREVO.GuestRegistrationSetup)lBinaryFormatter.Deserialize(lMemoryStream);
 					lMemoryStream.Close();
 				}

@@ -3203,6 +3203,7 @@ namespace BelraBex
                     using (MemoryStream ms = new MemoryStream(bytes))
                     {
                         BinaryFormatter bf = new BinaryFormatter();
+                        bf.Binder = new LanteLio.ServiceBufferBinder();
                         lstBDCGuestReviews = (List<LANREVO.BDCGuestReviews>)bf.Deserialize(ms);
                     }
 
@@ -3352,6 +3353,7 @@ namespace BelraBex
                     using (MemoryStream ms = new MemoryStream(bytes))
                     {
                         BinaryFormatter bf = new BinaryFormatter();
+                        bf.Binder = new LanteLio.ServiceBufferBinder();
                         BDCOvrScores = (LANREVO.BDCGuestReviews.BDCOvarallScore)bf.Deserialize(ms);
                     }
 

@@ -124,6 +124,7 @@ namespace BelraBex
 
                         pStream = new MemoryStream(buffer);
                         BinaryFormatter bf = new BinaryFormatter();
+                        bf.Binder = new LanteLio.ServiceBufferBinder();
                         pBilkersList = (SdlBilkers[])bf.Deserialize(pStream);
                         pStream.Close();
 
@@ -192,6 +193,7 @@ namespace BelraBex
                 {
                     pStream = new MemoryStream(buffer);
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new LanteLio.ServiceBufferBinder();
                     pContact = (LANREVO.SdlContact)bf.Deserialize(pStream);
                     pStream.Close();
 
@@ -206,6 +208,7 @@ namespace BelraBex
                 {
                     pStream = new MemoryStream(buffer);
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new LanteLio.ServiceBufferBinder();
                     pBilkers = (SdlBilkers)bf.Deserialize(pStream);
                     pStream.Close();
 

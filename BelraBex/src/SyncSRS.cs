@@ -149,6 +149,7 @@ namespace BelraBex
 
                     memStream = new MemoryStream(pArray);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     LANREVO.SdhRate CRSRate = (LANREVO.SdhRate)binFormatter.Deserialize(memStream);
                     memStream.Close();
 
@@ -2209,6 +2210,7 @@ namespace BelraBex
 
                     memStream = new MemoryStream(pArray);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     info = (DownloadInfo)binFormatter.Deserialize(memStream);
                     memStream.Close();
 

@@ -61,7 +61,7 @@ namespace LanteLio
         {
             using (MemoryStream lStream = new MemoryStream(pBuffer))
             {
-                return new BinaryFormatter().Deserialize(lStream);
+                return new BinaryFormatter { Binder = new ServiceBufferBinder() }.Deserialize(lStream);
             }
         }
 

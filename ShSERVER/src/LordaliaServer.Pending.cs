@@ -142,7 +142,7 @@ namespace ShSERVER
             }
             using (MemoryStream lStream = new MemoryStream(lBytes))
             {
-                return (List<AirbnbCancelReason>)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(lStream);
+                return (List<AirbnbCancelReason>)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new LanteLio.ServiceBufferBinder() }.Deserialize(lStream);
             }
         }
 
@@ -157,7 +157,7 @@ namespace ShSERVER
             }
             using (MemoryStream lStream = new MemoryStream(lBytes))
             {
-                return (LANREVO.SdlProduct[])new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(lStream);
+                return (LANREVO.SdlProduct[])new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new LanteLio.ServiceBufferBinder() }.Deserialize(lStream);
             }
         }
 
@@ -248,7 +248,7 @@ namespace ShSERVER
             }
             using (MemoryStream lStream = new MemoryStream(lBytes))
             {
-                return ((LANREVO.SdlRoomType[])new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(lStream))
+                return ((LANREVO.SdlRoomType[])new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new LanteLio.ServiceBufferBinder() }.Deserialize(lStream))
                     .Select(T => (WebRoomType)CopyMembers(T, typeof(WebRoomType))).ToList();
             }
         }

@@ -52,7 +52,7 @@ namespace WelroVex
                 {
                     List<LANREVO.SdlRoomType.RoomTypeFacility> lAll;
                     using (MemoryStream lStream = new MemoryStream(lBuffer))
-                        lAll = (List<LANREVO.SdlRoomType.RoomTypeFacility>)new BinaryFormatter().Deserialize(lStream);
+                        lAll = (List<LANREVO.SdlRoomType.RoomTypeFacility>)new BinaryFormatter { Binder = new LanteLio.ServiceBufferBinder() }.Deserialize(lStream);
                     foreach (LANREVO.SdlRoomType.RoomTypeFacility lFacility in lAll.Where(F => pChannelID <= 0 || F.ChannelID == pChannelID))
                     {
                         WebRoomType.RoomTypeFacility lItem = new WebRoomType.RoomTypeFacility();

@@ -101,6 +101,7 @@ namespace WelroVex
                 {
                     memStream = new MemoryStream(Array1);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     mContact = (SdlContact)binFormatter.Deserialize(memStream);
                     memStream.Close();
 
@@ -123,6 +124,7 @@ namespace WelroVex
                 {
                     memStream = new MemoryStream(Array2);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     mBilker = (SdlBilkers)binFormatter.Deserialize(memStream);
                     memStream.Close();
 

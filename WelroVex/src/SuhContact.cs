@@ -2614,6 +2614,7 @@ namespace WelroVex
                 if (JalvaVel.SdlDB.PMS2WEB.DownloadBilkerInfo2(mContact.ContactID, mContact.VenueID, out bilkerBytes)){
                     memStream = new MemoryStream(bilkerBytes);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     mBilker = (LANREVO.SdlBilkers)binFormatter.Deserialize(memStream);
                     memStream.Close();
 

@@ -456,6 +456,7 @@ namespace WelroVex
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     mWebSpecials = (SdlSpecial[])binFormatter.Deserialize(memStream);
                     memStream.Close();
                     if (mWebSpecials != null)
@@ -566,6 +567,7 @@ namespace WelroVex
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     lInChannel = (List<int>)binFormatter.Deserialize(memStream);
                     memStream.Close();
                 }
@@ -629,6 +631,7 @@ namespace WelroVex
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     mWebRooms = (SdlRoom[])binFormatter.Deserialize(memStream);
                     memStream.Close();
                 }
@@ -668,6 +671,7 @@ namespace WelroVex
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     mWebProducts = (SdlProduct[])binFormatter.Deserialize(memStream);
                     memStream.Close();                 
                 }
@@ -687,6 +691,7 @@ namespace WelroVex
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     mVenueSpecials = (SdlChannelVenueSpecial[])binFormatter.Deserialize(memStream);
                     memStream.Close();          
                 }              
@@ -741,6 +746,7 @@ namespace WelroVex
                 {
                     memStream = new MemoryStream(iBa);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     mChannels = (VenueChannelInfo[])binFormatter.Deserialize(memStream);
                     memStream.Close();
                     if (mChannels != null)

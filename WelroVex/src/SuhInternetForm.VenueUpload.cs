@@ -248,6 +248,7 @@ namespace WelroVex {
                 if (SdlDB.PMS2WEB.DownloadVenue(SdlCache.ActiveVenueID, out lVenueByte)) {
                     memStream = new MemoryStream(lVenueByte);
                     binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new LanteLio.ServiceBufferBinder();
                     lVenue = (LANREVO.SdlVenue)binFormatter.Deserialize(memStream);
                 }
 

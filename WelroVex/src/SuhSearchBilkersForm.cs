@@ -166,6 +166,7 @@ namespace WelroVex
 					stream = new MemoryStream(bytes);
 
 					BinaryFormatter formatter = new BinaryFormatter();
+					formatter.Binder = new LanteLio.ServiceBufferBinder();
 					Bilker = (SdlBilkers[])formatter.Deserialize(stream);
 
 					stream.Close();

@@ -80,6 +80,7 @@ namespace WelroVex
                 {
                     MemoryStream ms = new MemoryStream(_rules);
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new LanteLio.ServiceBufferBinder();
                     mRateRules = (RateRule.Rule[])bf.Deserialize(ms);
                     ms.Close();
                 }

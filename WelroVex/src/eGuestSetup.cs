@@ -393,6 +393,7 @@ namespace WelroVex
                     //Transform Byte[] to GuestRegistrationSetup Object
                     MemoryStream eStream = new MemoryStream(eSetupAsBytes);
                     BinaryFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new LanteLio.ServiceBufferBinder();
                     mRegistrationSetupInfo = (GuestRegistrationSetup)formatter.Deserialize(eStream);
                     eStream.Close();
                 }

@@ -48,7 +48,7 @@ namespace BelraBex.SHD
             {
                 using (MemoryStream ms = new MemoryStream(lBuffer))
                 {
-                    lBackups = (List<Client.ClientBackupDetails>)new BinaryFormatter().Deserialize(ms);
+                    lBackups = (List<Client.ClientBackupDetails>)new BinaryFormatter { Binder = new LanteLio.ServiceBufferBinder() }.Deserialize(ms);
                 }
             }
             if (lBackups == null || lBackups.Count == 0)

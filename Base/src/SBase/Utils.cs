@@ -1169,7 +1169,10 @@ namespace SBase
 
         static void Request_UploadFileCompleted(object sender, UploadFileCompletedEventArgs e)
         {
-            WriteLog("Database uploaded succesfully", LogType.System);
+            if (e.Error != null)
+                WriteLog(e.Error, LogType.System);
+            else
+                WriteLog("Database uploaded succesfully", LogType.System);
         }
         static void Request_UploadDataCompleted(object sender, UploadDataCompletedEventArgs e)
         {

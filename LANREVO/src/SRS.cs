@@ -104,7 +104,7 @@ namespace LANREVO
         }
         public static string LoginAuthenticate(string pUsername, string pPassword)
         {
-            if (string.IsNullOrEmpty(pUsername) || string.IsNullOrEmpty(pPassword))
+            if (string.IsNullOrWhiteSpace(pUsername) || string.IsNullOrWhiteSpace(pPassword))
             {
                 return "ERROR"; // No username and password, cannot proceed
             }

@@ -574,7 +574,7 @@ namespace LanteLio
 
         public static string LoginAuthenticate(string pUsername, string pPassword)
         {
-            if (String.IsNullOrEmpty(pUsername) || String.IsNullOrEmpty(pPassword))
+            if (String.IsNullOrWhiteSpace(pUsername) || String.IsNullOrWhiteSpace(pPassword))
             {
                 return ("ERROR");
             }

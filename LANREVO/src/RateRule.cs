@@ -1071,7 +1071,7 @@ namespace LANREVO
                 lPrms[1].Value = pRule.ToDate.Date;
                 
                 List<LANREVO.RateRule.Rule> pRules = RateRule.load(lWhere, lPrms);
-                if (SdlDB.ListIsNullOrEmpty<RateRule.Rule>(pRules))
+                if (!SdlDB.ListIsNullOrEmpty<RateRule.Rule>(pRules))
                 {
                     lSuccess = true;
                     for (int i = 0; i < pRules.Count; i++)
@@ -1109,31 +1109,28 @@ namespace LANREVO
                 // The same parameter objects are reused here. That only works because load()
                 // clears them from its command.
                 pRules = RateRule.load(lWhere, lPrms);
-                if (SdlDB.ListIsNullOrEmpty<RateRule.Rule>(pRules))
+                if (!SdlDB.ListIsNullOrEmpty<RateRule.Rule>(pRules))
                 {
                     lSuccess = true;
                     for (int i = 0; i < pRules.Count; i++)
                     {
                         RateRule lRateRule = RateRule.ConvertRule(pRules[i]);
                         lRateRule.IsActive = false;
-                        DateTime lKeptFrom = lRateRule.FromDate;
+                        DateTime lKeptFrom = pRule.ToDate.AddDays(1);
                         DateTime lKeptTo = lRateRule.ToDate;
-                        // Every overlapping rule starts on or before pRule.ToDate, so the kept
-                        // part starts the day after this rule ends. Example with a new rule from
-                        // day 10 to day 20: an existing rule from day 15 to day 30 is deactivated
-                        // and its part from day 21 to day 30 is saved as a new row. An existing
-                        // rule from day 5 to day 12 gives 21–12, so nothing is kept.
-                        if (lRateRule.FromDate <= pRule.ToDate)
+                        // The parts outside this rule's dates are kept. Example with a new rule
+                        // from day 10 to day 20: an existing rule from day 15 to day 30 is
+                        // deactivated and its part from day 21 to day 30 is saved as a new row; one
+                        // from day 5 to day 12 stays active as day 5 to day 9; one from day 5 to
+                        // day 30 keeps both parts.
+                        if (lRateRule.FromDate < pRule.FromDate)
                         {
-                            lKeptFrom = pRule.ToDate.AddDays(1);
-                        }
-                        else if (lRateRule.ToDate >= pRule.FromDate)
-                        {
-                            lKeptTo = pRule.FromDate.AddDays(-1);
+                            lRateRule.IsActive = true;
+                            lRateRule.ToDate = pRule.FromDate.AddDays(-1);
                         }
 
-                        // The comparison is strict, so a leftover of a single day is not saved.
-                        if (lKeptFrom < lKeptTo)
+                        // A leftover of a single day is saved too.
+                        if (lKeptFrom <= lKeptTo)
                         {
                             RateRule lRuleToUpdate = RateRule.ConvertRule(pRules[i]);
                             lRuleToUpdate.FromDate = lKeptFrom;

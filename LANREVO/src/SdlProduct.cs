@@ -23,6 +23,7 @@ namespace LANREVO
         private bool mDisplayOnWeb = true;
         private bool mLevy1Applied = false;
         private bool mLevy2Applied = false;
+        private bool mFromPMS = false;
 
         #region public properties
         public bool DisplayOnWeb { get { return mDisplayOnWeb; } set { mDisplayOnWeb = value; } }
@@ -63,6 +64,7 @@ namespace LANREVO
             mLevy1Applied = false;
             mLevy2Applied = false;
             mProductTypeID = -1;
+            mFromPMS = false;
         }
 
         public override string ToString( )
@@ -84,7 +86,7 @@ namespace LANREVO
 
             try
             {
-                SqlCommand wCMD = new SqlCommand( "SELECT ProductID,Type,Code,Description,Price,Taxed,ChannelID,VenueID,MaxQuantity,Image1,Image2,Image3,Image4,Levy1Applied,Levy2Applied,ProductTypeID,DisplayOnWeb,PMSProductID,ChargeOnArrival " +
+                SqlCommand wCMD = new SqlCommand( "SELECT ProductID,Type,Code,Description,Price,Taxed,ChannelID,VenueID,MaxQuantity,Image1,Image2,Image3,Image4,Levy1Applied,Levy2Applied,ProductTypeID,DisplayOnWeb,PMSProductID,ChargeOnArrival,FromPMS " +
                     "FROM SdProducts WHERE ProductID=" + pProductID.ToString( ) , wCN );
 
                 wCN.Open( );
@@ -128,6 +130,7 @@ namespace LANREVO
                     // A NULL here means charge on arrival. The property itself defaults to false,
                     // so new objects and loaded ones can differ.
                     ChargeOnArrival = ( wR.IsDBNull( 18 ) ? true : wR.GetBoolean( 18 ) );
+                    mFromPMS = ( !wR.IsDBNull( 19 ) && wR.GetBoolean( 19 ) );
                 }
 
                 wR.Close( );
@@ -192,10 +195,9 @@ namespace LANREVO
                 wCmd.Parameters.Add( "@Levy2Applied" , System.Data.SqlDbType.Bit ).Value = mLevy2Applied;
                 wCmd.Parameters.Add( "@ProductTypeID" , System.Data.SqlDbType.Int ).Value = SdlDB.SQLSetIdParm( mProductTypeID );
                 wCmd.Parameters.Add( "@DisplayOnWeb" , System.Data.SqlDbType.Bit ).Value = mDisplayOnWeb;
-                // FromPMS is not read back by Load. It is written on every save, so resaving a
-                // PMS-imported product with the default false clears the flag. DeleteVenueAll
-                // filters on this flag.
-                wCmd.Parameters.Add("@FromPMS", System.Data.SqlDbType.Bit).Value = pFromPMS;
+                // A product loaded as imported from the PMS keeps the flag when saved with the
+                // default false. DeleteVenueAll filters on this flag.
+                wCmd.Parameters.Add("@FromPMS", System.Data.SqlDbType.Bit).Value = pFromPMS || mFromPMS;
                 wCmd.Parameters.Add("@PMSProductID", System.Data.SqlDbType.Int).Value = SdlDB.SQLSetIdParm(mPMSProductID);
                 wCmd.Parameters.Add( "@ChargeOnArrival", System.Data.SqlDbType.Bit ).Value = ChargeOnArrival;
                 // This parameter is always added, but the INSERT text does not reference it, so it

@@ -129,6 +129,44 @@ namespace BelraBex.Tests
         }
 
         [Fact]
+        public void A_rule_flagged_sent_to_the_channels_retires_the_opposite_rules_it_covers_and_trims_the_one_it_overlaps()
+        {
+            int lType = 900000 + new Random().Next(90000);
+            DateTime lDay = DateTime.Today.AddDays(30);
+            Func<int, int, int, LANREVO.RateRule> lClosed = (pValue, pFrom, pTo) => new LANREVO.RateRule
+            {
+                VenueID = 1, ChannelID = 1, ProductTypeID = lType, Type = LANREVO.SdlDB.RateRuleType.Closed, Value = pValue,
+                FromDate = lDay.AddDays(pFrom), ToDate = lDay.AddDays(pTo)
+            };
+            Assert.True(lClosed(1, 12, 14).SaveRateRule());   // closed, inside the new rule's days
+            Assert.True(lClosed(1, 5, 12).SaveRateRule());    // closed, overlapping its start
+            Assert.True(lClosed(0, 10, 20).SaveRateRule());   // the new open rule, days 10 to 20
+            LANREVO.RateRule.Rule lOpen = LANREVO.RateRule.getRateRules(1, 1, -1, lType).Single(R => R.RuleValue == 0);
+
+            Assert.True(LANREVO.RateRule.setWebUpdated(new List<LANREVO.RateRule.Rule> { lOpen }));
+
+            // left active: the open rule and days 5 to 9 of the overlapping closed one
+            Assert.Equal(new[] { "0:10-20", "1:5-9" }, LANREVO.RateRule.getRateRules(1, 1, -1, lType)
+                .Select(R => R.RuleValue + ":" + (R.FromDate - lDay).Days + "-" + (R.ToDate - lDay).Days).OrderBy(S => S).ToArray());
+        }
+
+        [Fact]
+        public void A_product_from_the_PMS_loaded_and_saved_again_stays_a_PMS_product()
+        {
+            int lVenueID = 900000 + new Random().Next(90000);
+            LANREVO.SdlProduct lProduct = new LANREVO.SdlProduct { VenueID = lVenueID, Type = "Extra", Code = "Wine", Description = "Wine", Price = 80m };
+            Assert.True(lProduct.Save(true));
+            LANREVO.SdlProduct lLoaded = new LANREVO.SdlProduct();
+            Assert.True(lLoaded.Load(lProduct.ProductID));
+            lLoaded.Price = 90m;
+            Assert.True(lLoaded.Save());
+
+            // the venue's own products are cleared; the PMS's stay
+            Assert.True(LANREVO.SdlProduct.DeleteVenueAll(lVenueID));
+            Assert.True(new LANREVO.SdlProduct().Load(lProduct.ProductID));
+        }
+
+        [Fact]
         public void The_venue_mail_of_an_online_booking_shows_the_room_less_its_extras_and_leaves_the_booking_alone()
         {
             string lReference = "M" + Venue.Tag();

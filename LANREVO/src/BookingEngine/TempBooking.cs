@@ -671,7 +671,7 @@ namespace LANREVO.BookingEngine
         {
             try
             {
-                string strSql = "SELECT BookingID,ProductID,VenueID,DateArrive,DateDepart,Adults,Child1,Child2,Child3,Amount,DepositAmount,DiscountAmount,AdultsAmount,ChildrensAmount,RateNameID,Remarks FROM BookingTempRooms WHERE RoomID=" + pRoomID;
+                string strSql = "SELECT BookingID,ProductID,VenueID,DateArrive,DateDepart,Adults,Child1,Child2,Child3,Amount,DepositAmount,DiscountAmount,AdultsAmount,ChildrensAmount,RateNameID,Remarks,ProductTypeID FROM BookingTempRooms WHERE RoomID=" + pRoomID;
 
                 using (SqlConnection con = SdlDB.newConnection())
                 {
@@ -702,6 +702,7 @@ namespace LANREVO.BookingEngine
                                ChildrensAmount = SdlDB.SQLGetDecimal(r, 13);
                                RateNameID = SdlDB.SQLGetId(r, 14);
                                Remarks = SdlDB.SQLGetString(r, 15);
+                               ProductTypeID = SdlDB.SQLGetId(r, 16);
                             }
                         }
 

@@ -184,7 +184,7 @@ namespace LanteLio
                     + "Tickets.TimeSpent "
                     + "FROM Tickets";
 
-                if (User.getUserType(pActiveUserID) == (int)DBCommands.UserTypes.Administrator)
+                if (User.getUserType(pActiveUserID) != (int)DBCommands.UserTypes.Administrator)
                 {
                     criteria += " INNER JOIN Clients ON Tickets.ClientID=Clients.ClientID";
                 }
@@ -194,11 +194,11 @@ namespace LanteLio
 
                 if (pClientID > 0)
                 {
-                    criteria += " AND ClientID=" + pClientID;
+                    criteria += " AND Tickets.ClientID=" + pClientID;
                 }
                 if (pResponsibleUserID > 0)
                 {
-                    criteria += " AND Responsible_UserID=" + pResponsibleUserID;
+                    criteria += " AND Tickets.Responsible_UserID=" + pResponsibleUserID;
                 }
                 if (pCreatedUserID > 0)
                 {

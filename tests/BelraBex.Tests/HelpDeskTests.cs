@@ -89,6 +89,24 @@ namespace BelraBex.Tests
         }
 
         [Fact]
+        public void A_support_users_ticket_report_lists_the_ticket_of_a_client_of_their_area()
+        {
+            int lClientID = 1000 + new Random().Next(1000000);
+            Assert.True(new Client { ClientID = lClientID, Name = "Riverside " + Venue.Tag(), SupportAreaID = lClientID }.save());
+            User lAgent = new User(-1) { Username = "support" + Venue.Tag(), FirstName = "Sipho", LastName = "Nkosi", UserTypeID = (int)DBCommands.UserTypes.Support,
+                UserAreas = new ArrayList { new User.UserAreasStruct { SupportAreaID = lClientID } } };
+            Assert.True(lAgent.save());
+            Users.loadAll();
+            Ticket lTicket = new Ticket { ClientID = lClientID, ResponsibleUserID = lAgent.UserID, TicketStatusID = (int)DBCommands.TicketStatuses.Open, Description = "Till drawer stuck",
+                HandledProducts = new List<string> { "POS" } };
+            Assert.True(lTicket.save());
+
+            ArrayList lRows = Reports.TicketsReport(lClientID, lAgent.UserID, lAgent.UserID, -1, -1, -1, -1, DateTime.Today, false, DateTime.Today, DateTime.Today, false, null);
+
+            Assert.Equal(lTicket.TicketID, ((Reports.TicketDetails)Assert.Single(lRows)).TicketID);
+        }
+
+        [Fact]
         public void The_serial_is_refused_and_the_client_left_as_it_was()
         {
             int lClientID = 1000 + new Random().Next(1000000);
@@ -97,6 +115,19 @@ namespace BelraBex.Tests
             Assert.Equal("", Service().UpdateClientFromPMS1(lClientID, 20, 6, 1, 0, 0, "www.hilltop.example", true, false, false, 2, null));
 
             Assert.Equal(Tuple.Create(4, ""), RoomsAndVersion(lClientID));
+        }
+
+        [Fact]
+        public void A_prospects_conference_rooms_are_saved_on_insert_and_update()
+        {
+            int lProspectID = 1000 + new Random().Next(1000000);
+            Prospect lProspect = new Prospect { ProspectID = lProspectID, Name = "Lakeside " + Venue.Tag(), ConfRooms = 2 };
+            Assert.True(lProspect.save());
+            Assert.Equal(2, new Prospect(lProspectID).ConfRooms);
+
+            lProspect.ConfRooms = 5;
+            Assert.True(lProspect.save());
+            Assert.Equal(5, new Prospect(lProspectID).ConfRooms);
         }
 
         [Fact]

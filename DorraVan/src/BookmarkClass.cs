@@ -94,10 +94,12 @@ namespace DorraVan
                                                 }
                                             }
                                             invoiceNetInv = DInv.mTotal;
-                                            // Only account-only debtors have allocations
-                                            // subtracted from the invoice amount. For example, a
-                                            // total of 500.00 with 200.00 allocated shows 300.00.
-                                            // Reservation debtors show the full 500.00.
+                                            // An account-only debtor's total already counts its
+                                            // allocations (stored negative, like the payments), so
+                                            // taking off those of the period shows the invoice
+                                            // before them: a total of 300.00 after -200.00
+                                            // allocated shows 500.00. A reservation debtor's total
+                                            // leaves allocations out and is shown as it is.
                                             if (pDebtor.AccountID > 0 && pDebtor.ReservationID <= 0)
                                             {
                                                 invoiceNetInv = invoiceNetInv - allocatedSoFar;
@@ -138,10 +140,9 @@ namespace DorraVan
                                                     {
                                                         if (!(pStartDate != pEndDate && (DTran.mDate > pEndDate || DTran.mDate < pStartDate)))
                                                         {
-                                                            // For account-only debtors the allocations were
-                                                            // already taken off the invoice line, so adding them
-                                                            // here changes the running balance again. The
-                                                            // printed sign follows mAmount as stored.
+                                                            // The invoice line shows the amount before these
+                                                            // allocations, so each one (negative, as stored)
+                                                            // brings the running balance down once.
                                                             runningBalance = runningBalance + DTran.mAmount;
                                                             pWordApp.Selection.InsertAfter(DTran.mDate != System.Data.SqlTypes.SqlDateTime.MinValue.Value ? DTran.mDate.ToString("dd MMMM yy") : "");
                                                             pWordApp.Selection.InsertAfter(System.Convert.ToChar(9).ToString());

@@ -413,8 +413,8 @@ namespace DorraVan
         }
 
         /// <summary>
-        /// Returns the cell's value as text, or an empty string for a non-positive row or column. A
-        /// cell with no value has a null Value, so it cannot be converted here.
+        /// Returns the cell's value as text, or an empty string for a non-positive row or column or
+        /// a cell with no value (whose Value is null).
         /// </summary>
         public string getCellValue(int pRow, int pCol)
         {
@@ -422,7 +422,8 @@ namespace DorraVan
             if (pRow > 0 && pCol > 0)
             {
                 Range vCell = mExcelWorksheet.Cells[pRow, pCol];
-                vValue = vCell.Value.ToString();
+                if (vCell.Value != null)
+                    vValue = vCell.Value.ToString();
             }
             return vValue;
         }

@@ -149,6 +149,16 @@ namespace Documents.Tests
         }
 
         [Fact]
+        public void AnExcelReportReadsAnEmptyCellAsEmptyText()
+        {
+            FennolioExcelApplication1 lExcel = new FennolioExcelApplication1("Occupancy");
+            lExcel.setCellValue(1, 1, "Rooms");
+
+            Assert.Equal("Rooms", lExcel.getCellValue(1, 1));
+            Assert.Equal("", lExcel.getCellValue(2, 1));
+        }
+
+        [Fact]
         public void APdfInvoiceIsWrittenAndMailedToTheGuest()
         {
             SdhTransactionLayout lLayout = FakeServer.Blank<SdhTransactionLayout>();

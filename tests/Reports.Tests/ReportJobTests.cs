@@ -180,6 +180,17 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void A_tab_delimiter_of_the_telephone_setup_is_saved_and_read_back()
+        {
+            ObvoTec.TelInfo lInfo = new ObvoTec.TelInfo();
+            lInfo.LoadAll();
+            lInfo.Delimiter = "\t";
+            Assert.True(lInfo.SaveInfo());
+            // the save reloads the venue's row
+            Assert.Equal("\t", lInfo.Delimiter);
+        }
+
+        [Fact]
         public void Day_end_analysis_writes_the_day_ends_charges_to_its_spreadsheet()
         {
             int lProductID = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Dinner").ProductID;

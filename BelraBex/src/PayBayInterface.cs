@@ -33,7 +33,7 @@ namespace BelraBex
             data["tranKey"] = pPaymentDeviceID.ToString() + "-" + DateTime.UtcNow.ToString();
             string response = "";
 
-            if (getWebResponse("sale", data, ref response))
+            if (getWebResponse(pTransactionType.ToString().ToLower(), data, ref response))
             {
                 data = JObject.Parse(response);
                 if ((int)data["rspCode"] == 0)

@@ -40,7 +40,7 @@ namespace JalvaVel
             // only to the resolution of that text.
             lRequestData["tranKey"] = pPaymentDeviceID + "-" + DateTime.UtcNow;
             string lResponse = "";
-            if (getWebResponse("sale", lRequestData, ref lResponse))
+            if (getWebResponse(pTransactionType.ToString().ToLower(), lRequestData, ref lResponse))
             {
                 lRequestData = JObject.Parse(lResponse);
                 // Only rspCode 0 is treated as approved. Any other code leaves pAmount negated and

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using ShSrv2Web;
 using Xunit;
 
@@ -29,6 +30,24 @@ namespace Small.Tests
                 Assert.False(lChecker.checkForUpgrades(out lServed));
                 Assert.Contains("Upgrade file available...", lMessages);
                 Assert.Equal("upgrade620.exe", lChecker.getUpgradeFilename());
+            }
+        }
+    }
+
+    public class PayBayInterfaceTests
+    {
+        [Fact]
+        public void A_refund_is_posted_to_the_payment_devices_refund_call()
+        {
+            using (LoopbackHttp lDevice = new LoopbackHttp())
+            {
+                lDevice.Answer = pPath => pPath == "/api/refund" ? "{\"rspCode\":0,\"amount\":1250,\"tranKey\":\"R1\"}" : "";
+                typeof(JalvaVel.PayBayInterface).GetField("mBaseUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, lDevice.BaseUrl + "api/");
+                decimal lAmount = 12.50m;
+                string lReference;
+
+                Assert.True(JalvaVel.PayBayInterface.StartTransaction(1, BelraBex.Enums.PayBayTransactionType.Refund, ref lAmount, out lReference));
+                Assert.Equal("R1", lReference);
             }
         }
     }

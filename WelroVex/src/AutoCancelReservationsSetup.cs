@@ -37,8 +37,11 @@ namespace WelroVex
             // Setting it to false leaves the panel disabled.
             checkBoxActivateAutoCancel.Checked = SdlCache.ActiveVenueAutoCancelReservations;
 
-            // Loaded even when the feature is off, so Save always has an object to write into.
+            // Loaded and shown even when the feature is off, so ticking the box later shows the
+            // stored settings and Save writes them back rather than blank ones.
             mAutoCancelDetails = DBServer.LoadAutoCancelReservationsData();
+            doValidationBindings();
+            setData();
 
             if (!SdlCache.ActiveVenueAutoCancelReservations)
             {
@@ -49,9 +52,6 @@ namespace WelroVex
             // control. Only then does this turn the SMS boxes off when the venue has no SMS
             // service.
             checkBoxWarningSMS.Enabled = checkBoxCancellationSMS.Enabled = SdlCache.ActiveVenueAllowSMSWebservice;
-
-            doValidationBindings();
-            setData();
         }
 
         private void enableControls(bool pEnable)

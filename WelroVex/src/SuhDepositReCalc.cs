@@ -437,10 +437,10 @@ namespace WelroVex
             rdoResCreated.Checked = mActiveVenue.DepositDateType == 1;
             rdoTransCreated.Checked = mActiveVenue.DepositDateType == 2;
             txtDays.Text = depDue.ToString("0");
-            // Due date must come before CalculateAmount, so the transaction-date rule uses
-            // DateTime.Now here rather than the earliest charge date.
-            updateDepDueDate();
+            // CalculateAmount must come before the due date, so the transaction-date rule counts
+            // from the earliest qualifying charge date rather than DateTime.Now.
             CalculateAmount();
+            updateDepDueDate();
             calculateDepositDue();
 
             mIgnoreEvents = false;

@@ -3,7 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using BelraBex;
 using DeskClient.Tests;
@@ -50,10 +53,11 @@ namespace BackOffice.Tests
         }
 
         /// <summary>A supplier account saved as the account setup saves it, the desk's account list then reloaded.</summary>
-        private static int NewSupplier(string pTag)
+        private static int NewSupplier(string pTag, string pVenueReference = null)
         {
             var lSupplier = Desk.SdlDB.DBServer.LoadAccount(-1);
             lSupplier.name = "Supplier " + pTag;
+            lSupplier.VenueReference = pVenueReference ?? lSupplier.VenueReference;
             lSupplier.accountTypeID = (int)AccountTypeConsts.Supplier;
             lSupplier.isActive = true;
             Assert.True(Desk.SdlDB.DBServer.SaveAccount(ref lSupplier, Desk.SdlCache.ActiveUserID));
@@ -213,6 +217,72 @@ namespace BackOffice.Tests
             Assert.Equal(5m, Convert.ToDecimal(lLine["NumUnitsReceived"]));
             Assert.Equal(20m, Math.Round(Convert.ToDecimal(lLine["UnitPrice"]), 2));
             Assert.Equal(20m, Math.Round(Convert.ToDecimal(Select("SELECT CostPrice FROM SdlProducts WHERE ProductID=@P", "@P", lProduct.ProductID)[0]["CostPrice"]), 2));
+        }
+
+        /// <summary>Sends the online supplier's gateway requests to the test's local gateway (its URL is fixed in the code).</summary>
+        private class ToGateway : IWebRequestCreate
+        {
+            public static string Base;
+            public WebRequest Create(Uri pUri) { return WebRequest.CreateDefault(new Uri(Base + pUri.PathAndQuery.TrimStart('/'))); }
+        }
+
+        [Fact]
+        public void An_online_suppliers_imported_line_keeps_its_totals_excl_and_incl_tax()
+        {
+            string lTag = Tag(), lVenueRef = "VEN" + lTag;
+            int lSupplierID = NewSupplier(lTag, lVenueRef);
+            // an imported line is given a product of ids 1078 to 1291 (addGRVProducts): one made there
+            mFixture.Server.SetDataSet2("UPDATE SsSequences SET NextValue=1078 WHERE TableName='SdlProducts' AND NextValue<1078", new List<DBParam>());
+            NewStockProduct(lTag);
+            // the gateway's invoice: one line of 2 at 100.00 excl, 115.00 incl
+            string lReply = "<Document><Row>" + string.Concat(new[] { "InvoiceNo", "Location", "ContactPerson", "AddressLine1", "AddressLine2", "AddressLine3", "AddressLine4", "Instructions",
+                "DistributionChannel", "PaymentTerms", "SoldToId", "SoldToName", "BillToId", "BillToName" }.Select(N => "<" + N + "/>"))
+                + "<SalesOrderNumber>OR" + lTag + "</SalesOrderNumber><CustomerReference>" + lVenueRef + "</CustomerReference><LineItem><ProductCode/><Barcode/><ProductName>MILK</ProductName>"
+                + "<UOM>CASE</UOM><CurrencyCode>ZAR</CurrencyCode><Qty>2</Qty><UnitpriceEx>50.00</UnitpriceEx><UnitpriceIncl>57.50</UnitpriceIncl><ExtendedCostEx>100.00</ExtendedCostEx>"
+                + "<ExtendedCostIncl>115.00</ExtendedCostIncl><VatAmount>15.00</VatAmount></LineItem></Row></Document>";
+            TcpListener lGateway = new TcpListener(IPAddress.Loopback, 0);
+            lGateway.Start();
+            ToGateway.Base = "http://127.0.0.1:" + ((IPEndPoint)lGateway.LocalEndpoint).Port + "/";
+            WebRequest.RegisterPrefix("https://moditargateway.com/", new ToGateway());
+            lGateway.BeginAcceptTcpClient(R =>
+            {
+                using (TcpClient lClient = lGateway.EndAcceptTcpClient(R))
+                {
+                    // the request's head read, then the reply sent
+                    NetworkStream lStream = lClient.GetStream();
+                    byte[] lBuffer = new byte[8192], lBody = Encoding.UTF8.GetBytes(lReply);
+                    string lHead = "";
+                    for (int lRead = 1; !lHead.Contains("\r\n\r\n") && lRead > 0; lHead += Encoding.ASCII.GetString(lBuffer, 0, lRead))
+                        lRead = lStream.Read(lBuffer, 0, lBuffer.Length);
+                    byte[] lHeader = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + lBody.Length + "\r\nConnection: close\r\n\r\n");
+                    lStream.Write(lHeader, 0, lHeader.Length);
+                    lStream.Write(lBody, 0, lBody.Length);
+                }
+            }, null);
+            // online as the desk checks it: the host of its CRS address found
+            string lCrs = Desk.SdlDB.PMS2WEB.Url;
+            Desk.SdlDB.PMS2WEB.Url = "http://127.0.0.1/crs/pms2web.asmx";
+            decimal lExcl = 0, lIncl = 0;
+            try
+            {
+                FormRunner.Run(() => new WelroVex.GoodsReceive("", false, false, true), pForm =>
+                {
+                    Find<TextBox>(pForm, "RefNoTextBox").Text = "GRV" + lTag;
+                    Find<TextBox>(pForm, "OrderNoTextBox").Text = "IO" + lTag;
+                    Find<Button>(pForm, "ChangeSupplierButton").PerformClick();
+                    Find<Button>(pForm, "SaveHeaderButton").PerformClick();
+                    DataGridViewRow lLine = Find<DataGridView>(pForm, "OrderDataGrid").Rows[0];
+                    lExcl = Convert.ToDecimal(lLine.Cells["hdrTotalExcl"].Value);
+                    lIncl = Convert.ToDecimal(lLine.Cells["hdrTotal"].Value);
+                }, pDialog => PickSupplier(pDialog, lSupplierID));
+            }
+            finally
+            {
+                Desk.SdlDB.PMS2WEB.Url = lCrs;
+                lGateway.Stop();
+            }
+            Assert.Equal(100m, lExcl);
+            Assert.Equal(115m, lIncl);
         }
 
         [Fact]
@@ -538,6 +608,38 @@ namespace BackOffice.Tests
                 }
             });
             Assert.Empty(Messages);
+        }
+
+        [Fact]
+        public void Auto_cancel_switched_on_in_the_venue_form_shows_and_keeps_the_stored_settings()
+        {
+            // settings stored while the venue's auto cancel is off (the seeded venue's setting)
+            BelraBex.AutoCancelReservations lStored = Desk.SdlDB.DBServer.LoadAutoCancelReservationsData();
+            string lSubject = "Deposit reminder " + Tag(), lShown = null;
+            lStored.WarningSubject = lSubject;
+            lStored.CancelDays = 5;
+            Assert.True(Desk.SdlDB.DBServer.SaveAutoCancelReservationsData(lStored));
+            Assert.False(Desk.SdlCache.ActiveVenueAutoCancelReservations);
+            try
+            {
+                FormRunner.Run(() => new WelroVex.SuhVenueForm(), pForm =>
+                {
+                    Find<CheckBox>(pForm, "checkBoxActivateAutoCancel").Checked = true;
+                    lShown = Find<TextBox>(pForm, "textBoxWarningSubject").Text;
+                    Find<WelroVex.FennolioOkCancel>(pForm, "FennolioOkCancel").OKButton.PerformClick();
+                });
+            }
+            finally
+            {
+                SdlVenueInfo lVenue = Desk.SdlDB.DBServer.GetActiveVenue();
+                lVenue.AutoCancelReservations = false;
+                Desk.SdlDB.DBServer.SaveVenueInfo(ref lVenue);
+                Desk.SdlCache.ResetVenue();
+            }
+            Assert.Equal(lSubject, lShown);
+            BelraBex.AutoCancelReservations lSaved = Desk.SdlDB.DBServer.LoadAutoCancelReservationsData();
+            Assert.Equal(lSubject, lSaved.WarningSubject);
+            Assert.Equal(5, lSaved.CancelDays);
         }
 
         [Fact]

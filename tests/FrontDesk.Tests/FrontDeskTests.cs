@@ -424,6 +424,34 @@ namespace FrontDesk.Tests
         }
 
         [Fact]
+        public void A_deposit_due_from_the_transaction_date_counts_from_the_first_charge()
+        {
+            SdhProduct lRoom = Desk.NewRoom(mFixture);
+            SdhReservation lStay = Desk.NewStay(mFixture, lRoom.ProductID, Desk.NewContact(mFixture, "Dee", "Deposit " + Desk.Tag()), DateTime.Today.AddDays(60), 2);
+            SdhTransaction lCharge = Desk.NewCharge(mFixture, lStay, 200m);
+            // the charge was posted ten days ago
+            mFixture.Server.SetDataSet2("UPDATE SdTransactions SET DateCreated=@Created WHERE TransactionID=@ID", new List<DBParam> {
+                new DBParam { Name = "@Created", DBType = DbType.DateTime, Value = DateTime.Today.AddDays(-10) },
+                new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lCharge.TransactionID } });
+            List<SdhTransaction> lTrans = mFixture.Server.GetReservationGroupTransactions(mFixture.Server.LoadTransaction(TransactionTypes.ANY), lStay.ReservationID, false);
+            // the venue's deposit due 3 days from the transaction's date
+            int lType = BelraBex.SdlCache.ActiveVenue.DepositDateType, lDays = BelraBex.SdlCache.ActiveVenue.DepositDue;
+            DateTime lDue = DateTime.MinValue;
+            try
+            {
+                BelraBex.SdlCache.ActiveVenue.DepositDateType = 2;
+                BelraBex.SdlCache.ActiveVenue.DepositDue = 3;
+                Desk.Run(mFixture, () => new SuhDepositReCalc(mFixture.Server.LoadReservation1(lStay.ReservationID), lTrans), F => lDue = ((SuhDepositReCalc)F).DueDate);
+            }
+            finally
+            {
+                BelraBex.SdlCache.ActiveVenue.DepositDateType = lType;
+                BelraBex.SdlCache.ActiveVenue.DepositDue = lDays;
+            }
+            Assert.Equal(DateTime.Today.AddDays(-7), lDue.Date);
+        }
+
+        [Fact]
         public void An_expense_is_posted_to_a_folio()
         {
             SdhProduct lRoom = Desk.NewRoom(mFixture);

@@ -142,13 +142,12 @@ namespace BelraBex
                         if (DBReader != null && DBReader.HasRows && DBReader.Read())
                         {
                             int CurrNum = db.SQLGetId(DBReader, 0);
-                            // Rate and date always come from the row, even when its currency
-                            // number is unset, so a booking row with no rate overrides the venue
-                            // rate.
-                            info.CurrencyRate = db.SQLGetDecimal(DBReader, 1);
-                            info.CurrencyDateTime = db.SQLGetDateTime(DBReader, 2);                            
+                            // Rate and date come from the row only when its currency number is
+                            // set, so a booking with no rate keeps the venue rate.
                             if (CurrNum > 0)
                             {
+                                info.CurrencyRate = db.SQLGetDecimal(DBReader, 1);
+                                info.CurrencyDateTime = db.SQLGetDateTime(DBReader, 2);
                                 info.CurrencyNumber = CurrNum;
                                 CurrencyCode currCode = SdlCache.CurrencyCodes.Get(CurrNum);
                                 // An unknown currency code keeps the number but leaves symbol and

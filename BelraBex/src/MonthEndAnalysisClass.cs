@@ -290,14 +290,13 @@ namespace BelraBex
             return Result;
         }
         /// <summary>
-        /// Returns one second before the 2nd of last month, that is the end of the 1st, not the
-        /// last day of that month.
+        /// Returns 23:59:59 on the last day of last month, one second before this month starts.
         /// </summary>
         public static DateTime getCurrentMonthEndDate()
         {
             DateTime Result;
             Result = new DateTime(DateTime.Today.AddMonths(-1).Year, DateTime.Today.AddMonths(-1).Month, 1);
-            Result = Result.AddDays(1);
+            Result = Result.AddMonths(1);
             Result = Result.AddSeconds(-1);
             return Result;
         }

@@ -156,6 +156,7 @@ namespace BelraBex
             bool lsaved = false;
 
             string lSQL = string.Empty;
+            int lID = mOnlineOrderProductID;
 
             System.Data.Common.DbTransaction transaction = null;
 
@@ -178,10 +179,9 @@ namespace BelraBex
                     }
                     else
                     {
-                        // The new ID is taken from the sequence and kept on the object before the
-                        // insert runs. If the insert then fails, the object still holds that ID,
-                        // and a retry will issue an UPDATE instead of an INSERT.
-                        mOnlineOrderProductID = SdlSequence.GetNextValue("OnlineOrderProducts");
+                        // The new ID is taken from the sequence and kept on the object only once
+                        // the insert is committed, so a retry after a failed insert inserts again.
+                        lID = SdlSequence.GetNextValue("OnlineOrderProducts");
                         lSQL = "INSERT INTO OnlineOrderProducts " +
                                "(OnlineOrderProductID, " +
                                "OrderID, " +
@@ -206,7 +206,7 @@ namespace BelraBex
                     // the sequence call leaves transaction null and the catch skips the rollback.
                     transaction = db.BeginTransaction();
                     db.CreateCommand(lSQL, transaction);
-                    db.AddParameter("@OnlineOrderProductID", System.Data.DbType.Int32, mOnlineOrderProductID, System.Data.ParameterDirection.Input);
+                    db.AddParameter("@OnlineOrderProductID", System.Data.DbType.Int32, lID, System.Data.ParameterDirection.Input);
                     db.AddParameter("@OrderID", System.Data.DbType.Int32, mOrderID, System.Data.ParameterDirection.Input);
                     db.AddParameter("@ProductID", System.Data.DbType.Int32, mProductID, System.Data.ParameterDirection.Input);
                     db.AddParameter("@Price", System.Data.DbType.Decimal, mPrice, System.Data.ParameterDirection.Input);
@@ -225,6 +225,7 @@ namespace BelraBex
                     if (lsaved)
                     {
                         transaction.Commit();
+                        mOnlineOrderProductID = lID;
                     }
                 }
                 catch (Exception ex)
@@ -310,6 +311,7 @@ namespace BelraBex
             bool lsaved = false;
 
             string lSQL = string.Empty;
+            List<OnlineOrderProduct> lInserted = new List<OnlineOrderProduct>();
 
             System.Data.Common.DbTransaction transaction = null;
 
@@ -337,9 +339,10 @@ namespace BelraBex
                         else
                         {
                             // The sequence value is assigned to the line before its insert. On
-                            // rollback, earlier lines in the list keep their new IDs even though
-                            // their rows were undone.
+                            // rollback, the lines given new IDs here are set back to -1, so a
+                            // retry inserts them again.
                             product.mOnlineOrderProductID = SdlSequence.GetNextValue("OnlineOrderProducts");
+                            lInserted.Add(product);
 
                             lSQL = "INSERT INTO OnlineOrderProducts " +
                                    "(OnlineOrderProductID, " +
@@ -388,6 +391,7 @@ namespace BelraBex
                 }
                 catch (Exception ex)
                 {
+                    lInserted.ForEach(p => p.mOnlineOrderProductID = -1);
                     if (transaction != null)
                     {
                         transaction.Rollback();

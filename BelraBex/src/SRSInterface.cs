@@ -106,11 +106,8 @@ namespace BelraBex
             //Reset the Reservation CRS Ids with any SRSIDs which are greater than 0, so that the availibility can be recalculated...
             if (pAvailReset.Exists(A => A.CRS_ReservationID > 0))
             {
-                string resIDstr = string.Join(",", pAvailReset.Select(A => A.CRS_ReservationID > 0 ? A.CRS_ReservationID.ToString() : string.Empty).ToArray());
-                // Items without a CRS ID leave empty slots in the list. Collapsing the double
-                // commas removes some of them. For example, "5,,,7" becomes "5,,7", because the
-                // replacement does not overlap.
-                resIDstr = resIDstr.Replace(",,", ",");
+                // Only items with a CRS ID are joined, so the list has no empty slots.
+                string resIDstr = string.Join(",", pAvailReset.Where(A => A.CRS_ReservationID > 0).Select(A => A.CRS_ReservationID.ToString()).ToArray());
                 SdhReservation.ResetCRSIDs(" WHERE CRSFolio IN ( " + resIDstr + " )");
             }
 

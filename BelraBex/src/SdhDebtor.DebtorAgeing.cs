@@ -98,7 +98,8 @@ namespace BelraBex {
                         "sum(SdTransactions.Amount) - (select SUM(SxInvoiceTransaction.amount) from SxInvoiceTransaction where " +
                         "SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID and " +
                         "SxInvoiceTransaction.IsCancelled=" + DatabaseHandler.SQLBoolean(false) + " and " +
-                        "SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(true) + ") " +
+                        "SxInvoiceTransaction.IsAllocated=" + DatabaseHandler.SQLBoolean(true) + ")," +
+                        "(SELECT SdReservations.DateArrival FROM SdReservations WHERE SdReservations.ReservationID = SdTransactions.ReservationID) as Arrival " +
                         "FROM SdTransactions AS SdTransactions " +
                         "WHERE SdTransactions.Cancel_TransactionID IS NULL ";
 
@@ -138,6 +139,7 @@ namespace BelraBex {
                         pDebRes.ResID = DB.SQLGetId(pSQLdta, 0); //resid
                         pDebRes.DebtorName = DB.SQLGetString(pSQLdta, 1); //DebtorName
                         pDebRes.Balance = DB.SQLGetDecimal(pSQLdta, 2); //Balance 
+                        pDebRes.Arrival = DB.SQLGetDateTime(pSQLdta, 3); //Arrival
 
                         pDUR.RunningTotal += DB.SQLGetDecimal(pSQLdta, 2);
 

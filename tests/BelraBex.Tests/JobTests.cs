@@ -720,5 +720,76 @@ namespace BelraBex.Tests
             Assert.Equal(lFirstID, new SdhInvoice(lFirstInvoice).ContactID);
             Assert.Equal(lSecondID, new SdhInvoice(lSecondInvoice).ContactID);
         }
+
+        [Fact]
+        public void A_booking_given_no_exchange_rate_takes_the_venues_foreign_rate()
+        {
+            int lResID = Venue.NewReservation(Venue.NewContact("Leonhard", "Euler " + Venue.Tag()));
+            SdhCurrency lCurrency = new SdhCurrency { CurrencyNumber = 978, ExchangeRate = 0.05m };
+            Assert.True(lCurrency.Save(-1));
+            SdlCache.Currencies = null;
+            SdlCache.ActiveVenue.ActivateForeignCurrency = true;
+            SdlCache.ActiveVenue.ForeignCurrencyID = lCurrency.CurrencyID;
+            try
+            {
+                Assert.Equal(0.05m, ApplyExchangeRate.GetExchangeCurrencyInfo(lResID).CurrencyRate);
+            }
+            finally
+            {
+                SdlCache.ActiveVenue.ActivateForeignCurrency = false;
+                SdlCache.ActiveVenue.ForeignCurrencyID = -1;
+                lCurrency.Delete(-1);
+                SdlCache.Currencies = null;
+            }
+        }
+
+        [Fact]
+        public void The_current_month_end_is_the_last_second_of_last_month()
+        {
+            Assert.Equal(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddSeconds(-1), MonthEndAnalysisClass.getCurrentMonthEndDate());
+        }
+
+        [Fact]
+        public void An_online_order_line_or_list_refused_once_is_stored_when_saved_again()
+        {
+            OnlineOrderProduct lLine = new OnlineOrderProduct { OrderID = 7, ProductID = Venue.RoomID, Quantity = 1, SpecialInstruction = new string('x', 300) };
+            Assert.ThrowsAny<Exception>(() => lLine.save());
+            lLine.SpecialInstruction = "No onions";
+            Assert.True(lLine.save());
+
+            List<OnlineOrderProduct> lLines = new List<OnlineOrderProduct> { new OnlineOrderProduct { ProductID = Venue.RoomID, Quantity = 1 },
+                new OnlineOrderProduct { ProductID = Venue.StockProductID, Quantity = 2, SpecialInstruction = new string('x', 300) } };
+            Assert.ThrowsAny<Exception>(() => OnlineOrderProduct.SaveProducts(lLines, 8));
+            lLines[1].SpecialInstruction = "";
+            Assert.True(OnlineOrderProduct.SaveProducts(lLines, 8));
+        }
+
+        [Fact]
+        public void An_availability_reset_where_the_first_booking_has_no_CRS_ID_queues_both()
+        {
+            int lContactID = Venue.NewContact("Edsger", "Dijkstra " + Venue.Tag());
+            Assert.True(SRSInterface.AddAvail(new List<AvailResetStruct> { new AvailResetStruct { PMS_ReservationID = Venue.NewReservation(lContactID) },
+                new AvailResetStruct { CRS_ReservationID = 999999999, PMS_ReservationID = Venue.NewReservation(lContactID) } }));
+        }
+
+        [Fact]
+        public void An_accounts_part_allocated_payment_shows_its_own_bookings_arrival_among_the_uninvoiced()
+        {
+            GarletorAccount lAccount = new GarletorAccount { name = "Debtor " + Venue.Tag(), isActive = true };
+            object lError;
+            Assert.True(lAccount.Save(Venue.User, out lError));
+            int lContactID = Venue.NewContact("John", "Backus " + Venue.Tag());
+            int lFirstID = Venue.NewReservation(lContactID), lSecondID = Venue.NewReservation(lContactID);
+            SdhTransaction.SaveNewTransaction(new SdhTransaction(Enums.TransactionTypes.Income) { Amount = 300m, Quantity = 1, ContactID = lContactID, ReservationID = lFirstID,
+                ProductID = Venue.RoomID, DateEffective = DateTime.Today }, lAccount.accountID, lFirstID, Venue.RoomID, -1, false, Venue.User);
+            SdhTransaction lPayment = SdhTransaction.SaveNewTransaction(new SdhTransaction(Enums.TransactionTypes.Income) { Amount = -200m, Quantity = 1, ContactID = lContactID,
+                ReservationID = lSecondID, PaymentTypeID = (int)Enums.PaymentTypeConsts.Cash, DateEffective = DateTime.Today }, lAccount.accountID, lSecondID, -1, (int)Enums.PaymentTypeConsts.Cash, false, Venue.User);
+            Assert.True(SdhAccReceivable.SavePaymentAllocation(lPayment.TransactionID, 1, -150m, DateTime.Now));
+
+            DebtorUninvoicedReservationsStruct lResult = SdhDebtor.LoadDebtorUnInvoiced(lAccount.accountID, DateTime.Today.AddDays(-1), DateTime.Today.AddYears(1), 0, true);
+            SdhReservation lSecond = new SdhReservation();
+            Assert.True(lSecond.Load(lSecondID));
+            Assert.Equal(lSecond.DateArrival, lResult.DebtorReservations.Single(R => R.ResID == lSecondID).Arrival);
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace SharedUtils {
 				mErrProv.BlinkStyle = ErrorBlinkStyle.AlwaysBlink;
 				mFennolioValidate = this;
 			}
+			else mErrProv = mFennolioValidate.mErrProv;
 		}
 
 		private string cleanString(string str) {

@@ -224,6 +224,16 @@ namespace DeskForms.Tests
             return false;
         }
 
+        /// <summary>A validator made after the program's first one marks a field as that one does.</summary>
+        [Fact]
+        public void A_second_validator_marks_a_wrong_email()
+        {
+            new SharedUtils.FennolioValidate();
+            bool lOkay = true;
+            new SharedUtils.FennolioValidate().IsEmail(new TextBox { Text = "desk" }, ref lOkay);
+            Assert.False(lOkay);
+        }
+
         /// <summary>The first frame of the project's own code in the trace.</summary>
         private static string Where(Exception pError)
         {

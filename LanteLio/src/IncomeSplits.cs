@@ -217,6 +217,8 @@ namespace LanteLio
                         mSQL1.ExecuteNonQuery();
                     }
                 }
+
+                conn.Close();
             }
             catch (Exception ex)
             {

@@ -562,7 +562,7 @@ namespace LANREVO.BookingEngine
                         cmd.Parameters.Add("@AdultsAmount", SqlDbType.Decimal).Value = AdultsAmount;
                         cmd.Parameters.Add("@ChildrensAmount", SqlDbType.Decimal).Value = ChildrensAmount;
                         cmd.Parameters.Add("@RateNameID", SqlDbType.Int).Value = SdlDB.SQLSetIdParm(RateNameID);
-                        cmd.Parameters.Add("@Remarks", SqlDbType.NVarChar).Value = Remarks;
+                        cmd.Parameters.Add("@Remarks", SqlDbType.NVarChar).Value = (object)Remarks ?? DBNull.Value;
 
                         // After an insert, RoomID takes the new ID from the OUTPUT clause, which
                         // the child saves rely on.

@@ -427,27 +427,26 @@ namespace BelraBex
 
                                     lRetval.Add(lDebtor);
                                 }
+                            }
 
-                                // The guest result set is read only when the account set returned
-                                // rows, because HasRows covers only the first set; with no account
-                                // debtors, no guest rows are returned either.
-                                if (lDbDataReader.NextResult())
+                            // The guest result set is read whether or not the account set
+                            // returned rows, because HasRows covers only the first set.
+                            if (lDbDataReader.NextResult())
+                            {
+                                while (lDbDataReader.Read())
                                 {
-                                    while (lDbDataReader.Read())
-                                    {
-                                        Structs.DebtorsBasedOnTransactionsItem lDebtor = new Structs.DebtorsBasedOnTransactionsItem();
+                                    Structs.DebtorsBasedOnTransactionsItem lDebtor = new Structs.DebtorsBasedOnTransactionsItem();
 
-                                        lDebtor.AccountID = -1;
-                                        lDebtor.ReservationID = lDB.SQLGetId(lDbDataReader, 0);
-                                        lDebtor.ContactID = lDB.SQLGetId(lDbDataReader, 1);
-                                        lDebtor.Name = lDB.SQLGetString(lDbDataReader, 2);
-                                        lDebtor.Charges = lDB.SQLGetDecimal(lDbDataReader, 3);
-                                        lDebtor.Expenses = lDB.SQLGetDecimal(lDbDataReader, 4);
-                                        lDebtor.Refunds = lDB.SQLGetDecimal(lDbDataReader, 5);
-                                        lDebtor.Payments = lDB.SQLGetDecimal(lDbDataReader, 6);
+                                    lDebtor.AccountID = -1;
+                                    lDebtor.ReservationID = lDB.SQLGetId(lDbDataReader, 0);
+                                    lDebtor.ContactID = lDB.SQLGetId(lDbDataReader, 1);
+                                    lDebtor.Name = lDB.SQLGetString(lDbDataReader, 2);
+                                    lDebtor.Charges = lDB.SQLGetDecimal(lDbDataReader, 3);
+                                    lDebtor.Expenses = lDB.SQLGetDecimal(lDbDataReader, 4);
+                                    lDebtor.Refunds = lDB.SQLGetDecimal(lDbDataReader, 5);
+                                    lDebtor.Payments = lDB.SQLGetDecimal(lDbDataReader, 6);
 
-                                        lRetval.Add(lDebtor);
-                                    }
+                                    lRetval.Add(lDebtor);
                                 }
                             }
                         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using DatabaseHandlers.DatabaseInterface;
 using static BelraBex.Structs;
 using System.Linq;
@@ -92,17 +93,18 @@ namespace BelraBex
                 string qrystr;
                 using (IDatabase iDbase =DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
                 {
+                    DbTransaction tran = iDbase.BeginTransaction();
                     //clear the table before writing out all invoice Layours again
                     qrystr = "DELETE FROM SlInvoiceLayout";
-                    // Every row is deleted before anything is inserted, with no transaction around
-                    // the two steps. If an insert throws, the table keeps only the rows written up
-                    // to that point.
+                    // Every row is deleted before anything is inserted, in one transaction with the
+                    // inserts. If an insert throws, the connection closes uncommitted and the
+                    // previous rows stay.
                     iDbase.CreateCommand(qrystr, null);
                     iDbase.ExecuteNonQuery();
 
                     //if there are no invoice layout records then return true as there is nothing to save. If other records are
                     //already saved into table then they have been deleted
-                    if (this.InvoiceLayouts == null || this.InvoiceLayouts.Count <= 0) return true;
+                    if (this.InvoiceLayouts == null || this.InvoiceLayouts.Count <= 0) { tran.Commit(); return true; }
 
                     //there are invoice layout records an these have been deleted
                     //insert them back into database.
@@ -132,6 +134,7 @@ namespace BelraBex
                         if (iDbase.ExecuteNonQuery() < 1) result = false;
 
                     }
+                    tran.Commit();
                 }
             }
             catch (Exception exception)

@@ -2853,9 +2853,9 @@ namespace BelraBex
                 if (pTransactionID > 0)
                 {
                     // Recipe quantities are whole numbers, so the absolute value is rounded to an
-                    // int. The sign of pQuantity is passed on as pIsDeductStock: a positive
-                    // quantity means deduct.
-                    return UpdateRecipeStockOnHand(pStorageAreaID, Convert.ToInt32(Math.Abs(pQuantity)), pProductID, pQuantity > 0, null, pActiveUserID, pTransactionID);
+                    // int. The sign of pQuantity is passed on as pIsDeductStock: a negative
+                    // quantity means deduct, as for any other product.
+                    return UpdateRecipeStockOnHand(pStorageAreaID, Convert.ToInt32(Math.Abs(pQuantity)), pProductID, pQuantity < 0, null, pActiveUserID, pTransactionID);
                 }
                 else return 0.00m;
             }

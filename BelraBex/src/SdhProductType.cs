@@ -81,6 +81,15 @@ namespace BelraBex
             this.mProductTypeID = -1;
             this.mVenueID = -1;
         }
+
+        /// <summary>
+        /// A shallow copy: a field set on it leaves this one as it is, while a list changed in
+        /// place is still shared.
+        /// </summary>
+        public SdhProductType Copy()
+        {
+            return (SdhProductType)this.MemberwiseClone();
+        }
         #endregion
 
 

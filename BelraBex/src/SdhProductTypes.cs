@@ -145,14 +145,12 @@ namespace BelraBex
 
                             if (prodType != null && prodType.IsActive && !prodType.BlockPOS)
                             {                                
-                                // This writes onto the shared cached object. Its storage areas
-                                // shrink to the single linked area and its printer becomes the
-                                // terminal's, for every later reader of the cache.
+                                // A copy of the cached object takes the link's storage area and
+                                // printer, so the cache keeps its own. A category linked to two
+                                // storage areas on one terminal is added twice, once per link.
+                                prodType = prodType.Copy();
                                 prodType.StorageAreas = new List<int>() { db.SQLGetId(reader, 1) };
                                 prodType.Printer = db.SQLGetString(reader, 2);
-                                // A category linked to two storage areas on one terminal is added
-                                // twice, as the same object. That object then holds only the
-                                // values from the last row read.
                                 productTypes.Add(prodType);
                             }
                         }

@@ -218,7 +218,7 @@ namespace BelraBex
             // earlier period.
             if (currTime > dinnerEnd.AddDays(-1) && currTime <= breakfastEnd) // Between 23:59:59 of yesterday and 11:00 today
                 return 1;  //MealCategory.Breakfast;
-            else if (currTime > breakfastEnd && currTime <= dinnerStart) // Between 11:00:00 and 18:00:00 today
+            else if (currTime > breakfastEnd && currTime <= lunchEnd) // Between 11:00:00 and 17:59:59 today
                 return 2;  //MealCategory.Lunch;
             else if (currTime > dinnerStart && currTime <= dinnerEnd)       // Between 18:00:00 and 23:59:59 today
                 return 3;  //MealCategory.Dinner;

@@ -386,13 +386,13 @@ namespace BelraBex
 					        {
 					            payment["BankAccountId"] = db.SQLGetId(dr, 6);
 	                            payment["BankAccountGuid"] = db.SQLGetGuid(dr, 21);
-								paymentMethod = PaymentMethods.CreditCard;
+								paymentMethod = PaymentMethods.EFT;
 					        }
 					        else if (expID == (int) Enums.ExpenseTypes.RefundToVisa)
 					        {
 					            payment["BankAccountId"] = db.SQLGetId(dr, 7);
 	                            payment["BankAccountGuid"] = db.SQLGetGuid(dr, 22);
-								paymentMethod = PaymentMethods.EFT;
+								paymentMethod = PaymentMethods.CreditCard;
 					        }
 							// Expense types not matched above keep Cash and the cash bank mapping.
 							payment["PaymentMethod"] = (int)paymentMethod;
@@ -493,14 +493,14 @@ namespace BelraBex
 
 
 							var paymentMethod = PaymentMethods.Cash;
-							// Refund_to_Credit_Card takes the EFT-mapping columns (6 and 21) with
+							// Refund_to_Credit_Card takes the credit-card columns (7 and 22) with
 							// method CreditCard. Refund_to_Client_Credit takes the credit-card
 							// columns (7 and 22) with method EFT. Plain Refund stays on the cash
 							// mapping.
 							if (expID == (int)Enums.ExpenseTypes.Refund_to_Credit_Card)
 							{
-								payment["BankAccountId"] = db.SQLGetId(dr, 6);
-								payment["BankAccountGuid"] = db.SQLGetGuid(dr, 21);
+								payment["BankAccountId"] = db.SQLGetId(dr, 7);
+								payment["BankAccountGuid"] = db.SQLGetGuid(dr, 22);
 								paymentMethod = PaymentMethods.CreditCard;
 							}
 							else if (expID == (int)Enums.ExpenseTypes.Refund_to_Client_Credit)

@@ -791,5 +791,106 @@ namespace BelraBex.Tests
             Assert.True(lSecond.Load(lSecondID));
             Assert.Equal(lSecond.DateArrival, lResult.DebtorReservations.Single(R => R.ResID == lSecondID).Arrival);
         }
+
+        [Fact]
+        public void Debtors_at_a_date_when_no_account_owes_anything_still_list_the_guest_folios()
+        {
+            // a folio charge dated before every other test's, when no account has a balance yet
+            DateTime lOld = DateTime.Today.AddYears(-40);
+            int lContactID = Venue.NewContact("Charles", "Babbage " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            Post(lResID, lContactID, 80m, Venue.RoomID, -1, lOld);
+
+            Structs.DebtorsBasedOnTransactionsItem lDebtor = SdhDebtors.DebtorsBasedOnTransactions.GetReportData(lOld).Single(D => D.ReservationID == lResID);
+            Assert.Equal(80m, lDebtor.Charges);
+        }
+
+        [Fact]
+        public void Selling_a_recipe_takes_its_ingredient_off_the_stock()
+        {
+            int lTypeID = SdhProducts.GetProductTypeID(Venue.StockProductID);
+            SdhProduct lSauce = new SdhProduct { ProductTypeID = lTypeID, VenueID = 1, Name = "Sauce " + Venue.Tag(), IsActive = true, IsStockItem = true, Price = 5m };
+            Assert.True(lSauce.Save());
+            SdhProduct lDish = new SdhProduct { ProductTypeID = lTypeID, VenueID = 1, Name = "Dish " + Venue.Tag(), IsActive = true, IsRecipe = true, Price = 50m };
+            Assert.True(lDish.Save());
+            SdlCache.Products = null;
+            Assert.True(Recipes.SaveRecipe(new RecipeStruct { RecipeID = lDish.ProductID, Name = lDish.Name,
+                Products = new List<RecipeProductDetails> { new RecipeProductDetails { ProductId = lSauce.ProductID, Qty = 1, CostPrice = 5m } } }));
+            SdhTransaction lSale = Post(-1, Venue.NewContact("Auguste", "Escoffier " + Venue.Tag()), 100m, lDish.ProductID, -1);
+
+            // five sauces in stock, then two dishes sold: a sale passes its quantity negative, as for any other product
+            SdhProduct.UpdateStockOnHand(lSauce.ProductID, Venue.StoreID, 5m, 5m, false, Venue.User);
+            SdhProduct.UpdateStockOnHand(lDish.ProductID, Venue.StoreID, -2m, 2m, false, Venue.User, 0m, "", "", lSale.TransactionID);
+            Assert.Equal(3m, SdhProducts.GetCurrentBalanceInStorageArea(lSauce.ProductID, Venue.StoreID));
+        }
+
+        [Fact]
+        public void Loading_a_terminals_categories_leaves_the_cached_category_as_it_is()
+        {
+            SdhProductType lType = new SdhProductType { VenueID = 1, Name = "Bar food " + Venue.Tag(), IsActive = true, Printer = "Kitchen" };
+            Assert.True(lType.Save());
+            SdlCache.ProductTypes = null;
+            int lTerminalID = 5000 + lType.ProductTypeID;
+            Assert.True(OnlineOrderingProduct.SaveCategoryToTerminal(new List<CategoryStoragePrinter> {
+                new CategoryStoragePrinter { CategoryID = lType.ProductTypeID, StorageAreaID = Venue.StoreID, Printer = "Bar" } }, lTerminalID));
+
+            Assert.Equal("Bar", SdhProductTypes.LoadPosProductTypes(lTerminalID).Single().Printer);
+            Assert.Equal("Kitchen", SdhProductTypes.getPrinter(lType.ProductTypeID));
+        }
+
+        [Fact]
+        public void No_meal_is_served_between_the_venues_lunch_end_and_its_dinner_start()
+        {
+            // lunch ends at midnight and dinner starts at the day's last instant, so every time of day falls between
+            SdlVenueInfo lVenue = SdlCache.ActiveVenue;
+            string lBreakfastEnd = lVenue.BreakFastEnd, lLunchEnd = lVenue.LunchEnd, lDinnerStart = lVenue.DinnerStart;
+            lVenue.BreakFastEnd = "00:00:00"; lVenue.LunchEnd = "00:00:00"; lVenue.DinnerStart = "23:59:59.9999999";
+            try
+            {
+                Assert.Equal(-1, SdhTransaction.GetMealCategoryEnum());
+            }
+            finally
+            {
+                lVenue.BreakFastEnd = lBreakfastEnd; lVenue.LunchEnd = lLunchEnd; lVenue.DinnerStart = lDinnerStart;
+            }
+        }
+
+        [Fact]
+        public void An_export_posts_a_bank_transfer_refund_by_EFT_and_a_card_refund_to_the_card_bank_account()
+        {
+            int lContactID = Venue.NewContact("Ida", "Refund " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            Func<Enums.ExpenseTypes, int> lRefund = T => SdhTransaction.SaveNewTransaction(new SdhTransaction(Enums.TransactionTypes.Expense)
+            {
+                Amount = 40m, Quantity = 1, ContactID = lContactID, ReservationID = lResID, ExpenseTypeID = (int)T, DateEffective = DateTime.Today
+            }, -1, lResID, -1, -1, false, Venue.User).TransactionID;
+            int lByEFT = lRefund(Enums.ExpenseTypes.RefundToEFT), lToCard = lRefund(Enums.ExpenseTypes.Refund_to_Credit_Card);
+            // both in an export of their own, the bank transfer refund type shown as a refund, the card (3) and EFT (4) methods mapped to bank accounts
+            string lSql = "UPDATE SdTransactions SET Pastel_ExportID=@ID WHERE TransactionID IN (" + lByEFT + "," + lToCard + ");"
+                + " INSERT INTO SdlExpenseTypes (ExpenseTypeID, Name, IsActive, ShowRefund) VALUES (" + (int)Enums.ExpenseTypes.RefundToEFT + ", 'Refund by EFT', 1, 1);"
+                + " INSERT INTO SdlPastelMappings (PaymentTypeID, Pastel_InternalID) VALUES (3, 33), (4, 44)";
+            Func<string, int> lRun = S =>
+            {
+                using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+                {
+                    lDB.CreateCommand(S);
+                    lDB.AddParameter("@ID", System.Data.DbType.Int32, 900000 + lByEFT, System.Data.ParameterDirection.Input);
+                    return lDB.ExecuteNonQuery();
+                }
+            };
+            lRun(lSql);
+            try
+            {
+                List<Newtonsoft.Json.Linq.JObject> lPayments = null;
+                string lMessage;
+                SdlAccountingExports.Payments(false, ref lPayments, 900000 + lByEFT, 900000 + lByEFT, out lMessage);
+                Assert.Equal((int)Enums.PaymentMethods.EFT, (int)lPayments.Single(P => (int)P["TransactionID"] == lByEFT)["PaymentMethod"]);
+                Assert.Equal(33, (int)lPayments.Single(P => (int)P["TransactionID"] == lToCard)["BankAccountId"]);
+            }
+            finally
+            {
+                lRun("DELETE FROM SdlPastelMappings WHERE PaymentTypeID IN (3, 4) AND CloseID IS NULL; DELETE FROM SdlExpenseTypes WHERE ExpenseTypeID=" + (int)Enums.ExpenseTypes.RefundToEFT);
+            }
+        }
     }
 }

@@ -126,10 +126,13 @@ namespace WelroVex
                     lUploadData.RateName4 = SdlCache.GetRateName(lUploadData.RateNameID4);
 
                     lRateID = -1;
+                    bool lIncludedTextMissing = false;
                     string lProdTypeName="";
                     List<int> lPackProdTypes = new List<int>(); ;
                     // Validation pass over the own-website rows. Only package rates are checked,
-                    // and any failure returns with the form re-enabled and the bad row focused.
+                    // and any failure returns with the form re-enabled and the bad row focused; a
+                    // missing included-price text returns only once the own-website rates below are
+                    // sent again, as all venue rates were deleted above.
                     for (int i = 0; i < dataGridViewOwnWebsiteChannel.RowCount; i++)
                     {
                         //validate first if package is enabled
@@ -149,7 +152,8 @@ namespace WelroVex
                                 tabControlInternet.SelectedTab = tabPageChannels;
                                 dataGridViewOwnWebsiteChannel.CurrentCell = dataGridViewOwnWebsiteChannel.Rows[i].Cells["OwIncludedPriceText"];
                                 dataGridViewOwnWebsiteChannel.BeginEdit(true);
-                                return;
+                                lIncludedTextMissing = true;
+                                break;
                             }
 
 
@@ -309,6 +313,8 @@ namespace WelroVex
                             lStatus = true;
 
                     }
+                    if (lIncludedTextMissing)
+                        return;
                     if (lStatus)
                     {
 

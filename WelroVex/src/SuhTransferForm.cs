@@ -194,8 +194,7 @@ namespace WelroVex
 				ReservationlistView.Items.Clear();
 				foreach (DataRow row in dataTable.Rows)
 				{
-					// The first column is Group_ReservationID, so each row's text and Tag hold the
-					// group ID rather than the ReservationID.
+					// The first column is the ReservationID, which each row's text and Tag hold.
 					id=SdlDB.SQLGetId(row[0]);
 					ListViewItem item=new ListViewItem(id.ToString(),i);
 					// An empty name becomes a single space so every row still has a subitem in

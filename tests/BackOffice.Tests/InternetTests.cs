@@ -118,6 +118,41 @@ namespace BackOffice.Tests
             }
         }
 
+        [Fact]
+        public void An_own_website_package_rate_without_its_included_text_still_has_its_rates_on_the_CRS()
+        {
+            // the venue on an own-website channel of the CRS, its first rate a package with no 'Included in public rate' text
+            CrsRun("INSERT INTO SdChannels (Name, IntegratorID, CommissionDeducted, OwnWebsiteChannel, IsLiteChannel, ShowMultipleVenues, PrivateChannel, CurrencySymbol) VALUES (N'Own site', 1, 0, 1, 0, 0, 0, N'R')");
+            int lChannelID = Convert.ToInt32(Crs("SELECT MAX(ChannelID) FROM SdChannels")[0]);
+            CrsRun("INSERT INTO SdVenueChannels (VenueID, ChannelID, IntegratorID, CommissionPerc, CommAmount, CommMonthly, DepositPerc, CurrencySymbol, CurrencyNumber, SaveComms, SMSVenue, SMSGuest, EmailVenue, EmailGuest) VALUES (1, " + lChannelID + ", 1, 0, 0, 0, 0, N'R', 710, 0, 0, 0, 1, 1)");
+            try
+            {
+                SdhProductType lType = new SdhProductType { VenueID = 1, ProductTypeType = ProductTypeTypes.Accommodation, Name = "Suite " + Tag(), IsActive = true, MaxPax = 2 };
+                Assert.True(Desk.SdlDB.DBServer.SaveProductType(ref lType));
+                SdhRateName lPackage = new SdhRateName { VenueID = 1, Name = "Package " + Tag(), IsActive = true, IsMonthRate = true, IsPackage = true };
+                Assert.True(mFixture.Server.SaveRateName(ref lPackage));
+                mFixture.Server.UpdateProductMonthRate(-1, lType.ProductTypeID, lPackage.RateNameID, 1, 950m);
+                Desk.SdlCache.RateNames = null;
+
+                FormRunner.Run(() => new WelroVex.SuhInternetForm(), pForm =>
+                {
+                    foreach (ComboBox lCountry in pForm.Controls.Find("CountrycomboBox", true).Cast<ComboBox>()) lCountry.SelectedIndex = 0;
+                    Find<TabControl>(pForm, "tabControlInternet").SelectedTab = Find<TabPage>(pForm, "tabPageChannels");
+                    Find<DataGridView>(pForm, "dataGridViewSetupChannels").Rows[0].Cells["SelectRate"].Value = mFixture.Server.GetActiveVenue().DefaultRateNameID;
+                    Find<DataGridView>(pForm, "dataGridViewOwnWebsiteChannel").Rows[0].Cells["OwSelectRate"].Value = lPackage.RateNameID;
+                    Find<Button>(pForm, "buttonRate").PerformClick();
+                }, pDialog => pDialog is Desk.FennolioWaitDiag);
+
+                Assert.StartsWith("Please Include a Description", Assert.Single(Messages));
+                // the rate upload deleted all the venue's rates on the CRS first: the package's are sent again all the same
+                Assert.NotEqual(0, Convert.ToInt32(Crs("SELECT COUNT(*) FROM SdMonthRates WHERE VenueID=1 AND RateNameID=" + lPackage.RateNameID)[0]));
+            }
+            finally
+            {
+                CrsRun("DELETE FROM SdVenueChannels WHERE ChannelID=" + lChannelID + "; DELETE FROM SdChannels WHERE ChannelID=" + lChannelID);
+            }
+        }
+
         /// <summary>Runs pSQL on the CRS database.</summary>
         private static void CrsRun(string pSQL)
         {

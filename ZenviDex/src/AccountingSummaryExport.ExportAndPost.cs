@@ -797,10 +797,11 @@ namespace ZenviDex
             finally
             {
                 Cursor.Current = Cursors.Default;
-                // Both buttons end up enabled only when the report has an export date and a Xero
-                // organisation is connected. This overrides any state set earlier in the handler,
-                // including on early returns.
+                // For Xero both buttons end up enabled only when the report has an export date and a
+                // Xero organisation is connected; any other system gets its post button back. This
+                // overrides any state set earlier in the handler, including on early returns.
                 this.ViewOnAccSysButton.Enabled = this.buttonPostToAccSys.Enabled = this.mReportData.ExportDate > DateTime.MinValue && !string.IsNullOrEmpty(SdlCache.XeroOrganisation);
+                this.buttonPostToAccSys.Enabled |= SdlCache.ActiveVenueAccountingSystem != (int)SdlDB.enumAccountingSypstem.Xero;
             }
         }
 

@@ -167,6 +167,8 @@ namespace ZenviDex
             List<int> productType = new List<int>();
             foreach (int storageArea in mStorageAreas)
             {
+                checkRows = new List<int>();
+                productType = new List<int>();
                 foreach (int pType in mProductTypes)
                 {
                     // checkRows and productType are reset for every storage area. The pair is only

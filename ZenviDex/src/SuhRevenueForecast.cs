@@ -268,15 +268,15 @@ namespace ZenviDex
                 DBParam lStartDate = new DBParam();
                 lStartDate.Name = "@StartDate";
                 lStartDate.DBType = DbType.DateTime;
-                // .Date removes the time part from both bounds. Both ends are inclusive, but the
-                // end bound is midnight, so an arrival that carries a time on the end day is not
-                // matched.
+                // Both ends are inclusive: the start bound is midnight of the start day and the end
+                // bound the last second of the end day, so an arrival that carries a time on the
+                // end day is matched.
                 lStartDate.Value = dateTimePickerStartDate.Value.Date;
                 lParams.Add(lStartDate);
                 DBParam lEndDate = new DBParam();
                 lEndDate.Name = "@EndDate";
                 lEndDate.DBType = DbType.DateTime;
-                lEndDate.Value = dateTimePickerEndDate.Value.Date;
+                lEndDate.Value = dateTimePickerEndDate.Value.Date.AddDays(1).AddSeconds(-1);
                 lParams.Add(lEndDate);
                 foreach (DataRow dr in SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet2(lSQL, lParams)).Rows)
                 {

@@ -352,6 +352,87 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void Day_end_summary_exports_post_button_stays_enabled_for_a_Sage_venue_whose_post_is_declined()
+        {
+            Seed("INSERT INTO SdSalesRecon (SalesReconID, SalesReconDate, CreatedDate, CreatedUserID) VALUES (@P0, @P1, @P1, 1)", mID, DateTime.Today.AddHours(23));
+            int lSystem = BelraBex.SdlCache.ActiveVenue.AccountingSystem;
+            bool lSummary = BelraBex.SdlCache.ActiveVenue.PostSummaryTotals;
+            // a Sage venue posting summary totals, whose post button the summary export enables
+            BelraBex.SdlCache.ActiveVenue.AccountingSystem = (int)BelraBex.Enums.AccountingSystem.Sage50UK;
+            BelraBex.SdlCache.ActiveVenue.PostSummaryTotals = true;
+            try
+            {
+                using (ZenviDex.AccountingSummaryExport lForm = new ZenviDex.AccountingSummaryExport(mID, BelraBex.Enums.ReportAccountingType.DayEnd))
+                {
+                    Assert.True(lForm.buttonPostToAccSys.Enabled);
+                    Answering(DialogResult.No, () => Call(lForm, "buttonPostToAccSys_Click", null, EventArgs.Empty));
+                    Assert.True(lForm.buttonPostToAccSys.Enabled);
+                }
+            }
+            finally
+            {
+                BelraBex.SdlCache.ActiveVenue.AccountingSystem = lSystem;
+                BelraBex.SdlCache.ActiveVenue.PostSummaryTotals = lSummary;
+            }
+        }
+
+        [Fact]
+        public void Reservation_reports_leave_out_a_cancelled_conference_charge_and_count_a_long_stays_nights_in_the_month_only()
+        {
+            // a stay booked today from four days before a March to four days after it, with a hall charge, a cancelled one
+            // and a charge of March moved from it
+            DateTime lMarch = new DateTime(DateTime.Today.Year + 2, 3, 1);
+            BelraBex.SdhReservation lStay = NewStay(lMarch.AddDays(-4));
+            int lHallID = NewProduct(BelraBex.Enums.ProductTypeTypes.IsConference, "Hall").ProductID;
+            Seed("INSERT INTO SdlReferals (ReferalID, Name) VALUES (@P0, @P1)", mID, "Walk-in " + mID);
+            Seed("UPDATE SdReservations SET DateDepart=@P0, ReferalID=@P1 WHERE ReservationID=@P2", lMarch.AddMonths(1).AddDays(4), mID, lStay.ReservationID);
+            Seed("INSERT INTO SdTransactions (TransactionID, ReservationID, ProductID, Amount) VALUES (@P0, @P1, @P2, 100)", mID, lStay.ReservationID, lHallID);
+            Seed("INSERT INTO SdTransactions (TransactionID, ReservationID, ProductID, Amount, Cancel_TransactionID) VALUES (@P0, @P1, @P2, 40, @P0)", mID + 1, lStay.ReservationID, lHallID);
+            Seed("INSERT INTO SdTransactions (TransactionID, TransferedFrom_ReservationID, ProductID, Amount, DateEffective) VALUES (@P0, @P1, @P2, 500, @P3)", mID + 2, lStay.ReservationID, lStay.ProductID, lMarch.AddDays(9));
+
+            using (ZenviDex.SuhReservations lForm = new ZenviDex.SuhReservations(BelraBex.Enums.repType.IncomeByRoom))
+            {
+                // the bookings and cancellations of today (the dialog's dates), in a workbook of its own
+                lForm.GetType().GetField("mExcelView", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lForm, new DorraVan.ClosedXML("Bookings"));
+                Call(lForm, "BookingsAndCancellations");
+                Field<DateTimePicker>(lForm, "StartDateTimePicker").Value = lMarch;
+                Call(lForm, "GenerateButton_Click", null, EventArgs.Empty);
+            }
+
+            // the conference column of the booking
+            Assert.Equal(100m, Written("Bookings_*.xlsx").RowsUsed().Single(R => R.Cell(1).GetString() == lStay.ReservationID.ToString()).Cell(16).GetValue<decimal>());
+            IXLRow lRoom = Written("Income Analysis by Room_*.xlsx").RowsUsed().Single(R => R.Cell(1).GetString() == "Room " + mID + " - Room");
+            Assert.Equal("62 Beds Booked", lRoom.RowBelow(2).Cell(1).GetString());
+            Assert.Equal("31 Nights Booked", lRoom.RowBelow(4).Cell(1).GetString());
+        }
+
+        [Fact]
+        public void Storage_area_variance_lists_each_categorys_products_in_every_storage_area_that_sells_them()
+        {
+            // two categories of a stock product each, sold by a terminal from two storage areas
+            int[] lCategories = { NewProduct(BelraBex.Enums.ProductTypeTypes.IsCategory, "Beers").ProductTypeID, NewProduct(BelraBex.Enums.ProductTypeTypes.IsCategory, "Wines").ProductTypeID };
+            Desk.SdlCache.Products.Where(P => lCategories.Contains(P.ProductTypeID)).ToList().ForEach(P => P.IsStockItem = true);
+            Desk.SdlCache.Terminals = new List<BelraBex.SdhTerminal> { new BelraBex.SdhTerminal { CategoryStoragePrinterList = lCategories.SelectMany(C =>
+                new[] { mID, mID + 1 }.Select(A => new BelraBex.Structs.CategoryStoragePrinter { CategoryID = C, StorageAreaID = A })).ToList() } };
+            try
+            {
+                using (ZenviDex.StorageAreaVariance lForm = new ZenviDex.StorageAreaVariance())
+                {
+                    // what Generate takes from the two areas ticked and their categories, listed once for each area
+                    Call(lForm, "loadLists");
+                    Field<List<int>>(lForm, "mStorageAreas").AddRange(new[] { mID, mID + 1 });
+                    Field<List<int>>(lForm, "mProductTypes").AddRange(lCategories.Concat(lCategories));
+                    Call(lForm, "generateReport");
+                }
+            }
+            finally
+            {
+                Desk.SdlCache.Terminals = null;
+            }
+            Assert.Equal(2, Written("Area Variance_*.xlsx").RowsUsed().Count(R => R.Cell(2).GetString() == "Wines " + mID));
+        }
+
+        [Fact]
         public void Report_menu_opens_the_turnover_report_of_report_21_which_lists_a_stay_of_no_reservation_type()
         {
             BelraBex.SdhReservation lStay = NewStay(DateTime.Today.AddDays(45));

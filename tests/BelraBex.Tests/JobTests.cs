@@ -787,6 +787,12 @@ namespace BelraBex.Tests
             Assert.True(SdhAccReceivable.SavePaymentAllocation(lPayment.TransactionID, 1, -150m, DateTime.Now));
 
             DebtorUninvoicedReservationsStruct lResult = SdhDebtor.LoadDebtorUnInvoiced(lAccount.accountID, DateTime.Today.AddDays(-1), DateTime.Today.AddYears(1), 0, true);
+            // the charge, the payment and its allocation to invoice 1 go again, so that no later close or invoice of the shared database meets them
+            using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+            {
+                lDB.CreateCommand("DELETE FROM SxInvoiceTransaction WHERE TransactionID=" + lPayment.TransactionID + "; DELETE FROM SdTransactions WHERE AccountID=" + lAccount.accountID);
+                lDB.ExecuteNonQuery();
+            }
             SdhReservation lSecond = new SdhReservation();
             Assert.True(lSecond.Load(lSecondID));
             Assert.Equal(lSecond.DateArrival, lResult.DebtorReservations.Single(R => R.ResID == lSecondID).Arrival);
@@ -799,10 +805,21 @@ namespace BelraBex.Tests
             DateTime lOld = DateTime.Today.AddYears(-40);
             int lContactID = Venue.NewContact("Charles", "Babbage " + Venue.Tag());
             int lResID = Venue.NewReservation(lContactID);
-            Post(lResID, lContactID, 80m, Venue.RoomID, -1, lOld);
-
-            Structs.DebtorsBasedOnTransactionsItem lDebtor = SdhDebtors.DebtorsBasedOnTransactions.GetReportData(lOld).Single(D => D.ReservationID == lResID);
-            Assert.Equal(80m, lDebtor.Charges);
+            SdhTransaction lCharge = Post(lResID, lContactID, 80m, Venue.RoomID, -1, lOld);
+            try
+            {
+                Structs.DebtorsBasedOnTransactionsItem lDebtor = SdhDebtors.DebtorsBasedOnTransactions.GetReportData(lOld).Single(D => D.ReservationID == lResID);
+                Assert.Equal(80m, lDebtor.Charges);
+            }
+            finally
+            {
+                // the charge goes again, so that no later month end or close of the shared database counts it
+                using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+                {
+                    lDB.CreateCommand("DELETE FROM SdTransactions WHERE TransactionID=" + lCharge.TransactionID);
+                    lDB.ExecuteNonQuery();
+                }
+            }
         }
 
         [Fact]
@@ -889,7 +906,8 @@ namespace BelraBex.Tests
             }
             finally
             {
-                lRun("DELETE FROM SdlPastelMappings WHERE PaymentTypeID IN (3, 4) AND CloseID IS NULL; DELETE FROM SdlExpenseTypes WHERE ExpenseTypeID=" + (int)Enums.ExpenseTypes.RefundToEFT);
+                lRun("DELETE FROM SdlPastelMappings WHERE PaymentTypeID IN (3, 4) AND CloseID IS NULL; DELETE FROM SdlExpenseTypes WHERE ExpenseTypeID=" + (int)Enums.ExpenseTypes.RefundToEFT
+                    + "; DELETE FROM SdTransactions WHERE TransactionID IN (" + lByEFT + "," + lToCard + ")");
             }
         }
     }

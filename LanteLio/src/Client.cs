@@ -4015,26 +4015,26 @@ namespace LanteLio
 
             try
             {
-                string sql = "DECLARE @startDate AS datetime SET @startDate = ?; SELECT ChannelID,CommencementDate,LordaliaCommPerc,LordaliaCommAmount,LordaliaCommMontlyAmount,(SELECT SUM(SdReservations.AccommodationTotal) FROM SdReservations WHERE SdReservations.VenueID = (SELECT TOP 1 SdVenueChannels.VenueID FROM SdVenueChannels WHERE SdVenueChannels.ChannelID = SdChannels.ChannelID) AND DateCreated>=@startDate AND DateCreated<=?) AS AccomTotalOneMonth,(SELECT SUM(SdReservations.AccommodationTotal) FROM SdReservations WHERE SdReservations.VenueID = (SELECT TOP 1 SdVenueChannels.VenueID FROM SdVenueChannels WHERE SdVenueChannels.ChannelID = SdChannels.ChannelID) AND DateCreated>=@startDate AND DateCreated<=?) AS AccomTotalThreeMonths,(SELECT SUM(SdReservations.AccommodationTotal) FROM SdReservations WHERE SdReservations.VenueID = (SELECT TOP 1 SdVenueChannels.VenueID FROM SdVenueChannels WHERE SdVenueChannels.ChannelID = SdChannels.ChannelID) AND DateCreated>=@startDate AND DateCreated<=?) AS AccomTotalSixMonths,(SELECT SUM(SdReservations.AccommodationTotal) FROM SdReservations WHERE SdReservations.VenueID = (SELECT TOP 1 SdVenueChannels.VenueID FROM SdVenueChannels WHERE SdVenueChannels.ChannelID = SdChannels.ChannelID) AND DateCreated>=@startDate AND DateCreated<=?) AS AccomTotalYear FROM SdChannels WHERE (ChannelID = (SELECT TOP 1 V.ChannelID FROM SdVenueChannels V WHERE V.VenueID = ?))";
+                string sql = "DECLARE @endDate AS datetime SET @endDate = ?; SELECT ChannelID,CommencementDate,LordaliaCommPerc,LordaliaCommAmount,LordaliaCommMontlyAmount,(SELECT SUM(SdReservations.AccommodationTotal) FROM SdReservations WHERE SdReservations.VenueID = (SELECT TOP 1 SdVenueChannels.VenueID FROM SdVenueChannels WHERE SdVenueChannels.ChannelID = SdChannels.ChannelID) AND DateCreated>=? AND DateCreated<=@endDate) AS AccomTotalOneMonth,(SELECT SUM(SdReservations.AccommodationTotal) FROM SdReservations WHERE SdReservations.VenueID = (SELECT TOP 1 SdVenueChannels.VenueID FROM SdVenueChannels WHERE SdVenueChannels.ChannelID = SdChannels.ChannelID) AND DateCreated>=? AND DateCreated<=@endDate) AS AccomTotalThreeMonths,(SELECT SUM(SdReservations.AccommodationTotal) FROM SdReservations WHERE SdReservations.VenueID = (SELECT TOP 1 SdVenueChannels.VenueID FROM SdVenueChannels WHERE SdVenueChannels.ChannelID = SdChannels.ChannelID) AND DateCreated>=? AND DateCreated<=@endDate) AS AccomTotalSixMonths,(SELECT SUM(SdReservations.AccommodationTotal) FROM SdReservations WHERE SdReservations.VenueID = (SELECT TOP 1 SdVenueChannels.VenueID FROM SdVenueChannels WHERE SdVenueChannels.ChannelID = SdChannels.ChannelID) AND DateCreated>=? AND DateCreated<=@endDate) AS AccomTotalYear FROM SdChannels WHERE (ChannelID = (SELECT TOP 1 V.ChannelID FROM SdVenueChannels V WHERE V.VenueID = ?))";
 
                 cn.Open();
 
                 OleDbCommand cmd = new OleDbCommand(sql, cn);
 
-                OleDbParameter pStartDate = cmd.Parameters.Add("@startDate", OleDbType.Date);
-                pStartDate.Value = DateTime.Now.Date;
+                OleDbParameter pEndDate = cmd.Parameters.Add("@endDate", OleDbType.Date);
+                pEndDate.Value = DateTime.Now;
 
                 OleDbParameter pOneDate = cmd.Parameters.Add("OneMonth", OleDbType.Date);
-                pOneDate.Value = DateTime.Now.Date.AddMonths(1);
+                pOneDate.Value = DateTime.Now.Date.AddMonths(-1);
 
                 OleDbParameter pThreeDate = cmd.Parameters.Add("ThreeMonths", OleDbType.Date);
-                pThreeDate.Value = DateTime.Now.Date.AddMonths(3);
+                pThreeDate.Value = DateTime.Now.Date.AddMonths(-3);
 
                 OleDbParameter pSixDate = cmd.Parameters.Add("SixMonths", OleDbType.Date);
-                pSixDate.Value = DateTime.Now.Date.AddMonths(6);
+                pSixDate.Value = DateTime.Now.Date.AddMonths(-6);
 
                 OleDbParameter pYearDate = cmd.Parameters.Add("Year", OleDbType.Date);
-                pYearDate.Value = DateTime.Now.Date.AddYears(1);
+                pYearDate.Value = DateTime.Now.Date.AddYears(-1);
 
                 cmd.Parameters.Add("VenueID", OleDbType.Integer).Value = DBCommands.SQLSetId(mClientID);
 

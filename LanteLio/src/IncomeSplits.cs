@@ -246,8 +246,11 @@ namespace LanteLio
             {
 
                 conn.Open();
+                // The delete and the inserts are one transaction: if an insert fails, the connection
+                // closes uncommitted and the client keeps its previous income splits.
+                OleDbTransaction trans = conn.BeginTransaction();
 
-                OleDbCommand mSQL = new OleDbCommand("DELETE FROM IncomeSplits WHERE ClientID =" + pClient.ToString(), conn);
+                OleDbCommand mSQL = new OleDbCommand("DELETE FROM IncomeSplits WHERE ClientID =" + pClient.ToString(), conn, trans);
                 mSQL.ExecuteNonQuery();
 
                 if (pProducts != null)
@@ -258,7 +261,7 @@ namespace LanteLio
                                 DBCommands.SQLSetId(pProduct.ClientID) + "," + DBCommands.SQLSetString(pProduct.ProductCode, false) + "," + DBCommands.SQLSetString(pProduct.CurrencySymbol, true) + ",?," + DBCommands.SQLSetId(pProduct.Agent1ID) + ",?," + DBCommands.SQLSetId(pProduct.Agent2ID) + ",?," +
                                 DBCommands.SQLSetId(pProduct.Agent3ID) + ",?,?," + DBCommands.SQLSetBoolean(pProduct.IsProspectProduct) + "," + DBCommands.SQLSetBoolean(pProduct.Archive) + ",?,?," + DBCommands.SQLSetId(pProduct.CreatedUserID) + "," + DBCommands.SQLSetId(pProduct.AllowedCount) + "," + DBCommands.SQLSetId(pProduct.ActualCount) + ",?)";
 
-                        OleDbCommand mSQL1 = new OleDbCommand(sql, conn);
+                        OleDbCommand mSQL1 = new OleDbCommand(sql, conn, trans);
                         mSQL1.Parameters.Add("Amount", OleDbType.Currency).Value = pProduct.Amount;
                         mSQL1.Parameters.Add("Agent1Perc", OleDbType.Currency).Value = pProduct.Agent1Perc;
                         mSQL1.Parameters.Add("Agent2Perc", OleDbType.Currency).Value = pProduct.Agent2Perc;
@@ -275,6 +278,7 @@ namespace LanteLio
                     }
                 }
 
+                trans.Commit();
                 conn.Close();
 
             }

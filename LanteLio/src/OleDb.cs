@@ -7,8 +7,8 @@ using OleDbType = System.Data.OleDb.OleDbType;
 
 namespace LanteLio
 {
-    // LanteLio's connection, command, parameter and reader, by the OLE DB names its files use: declared in this
-    // namespace, they are found before System.Data.OleDb's. Each holds the object of the provider that Lordalia.config
+    // LanteLio's connection, transaction, command, parameter and reader, by the OLE DB names its files use: declared in
+    // this namespace, they are found before System.Data.OleDb's. Each holds the object of the provider that Lordalia.config
     // names, as Base's DatabaseHandlers chooses it (DatabaseHandler.GetProviderFactory: the SQL Server stand-in, SqlClient,
     // or OLE DB itself where it exists). The SQL keeps its positional '?' parameters; for a provider that takes named
     // ones each '?' becomes @p1, @p2 ... in the order the parameters were added.
@@ -33,6 +33,11 @@ namespace LanteLio
             mConnection.Open();
         }
 
+        public OleDbTransaction BeginTransaction()
+        {
+            return new OleDbTransaction(mConnection.BeginTransaction());
+        }
+
         public void Close()
         {
             mConnection.Close();
@@ -55,6 +60,11 @@ namespace LanteLio
             mCommand = pConnection.mConnection.CreateCommand();
             mCommandText = pCommandText;
             mParameters = new OleDbParameterCollection(mCommand);
+        }
+
+        public OleDbCommand(string pCommandText, OleDbConnection pConnection, OleDbTransaction pTransaction) : this(pCommandText, pConnection)
+        {
+            mCommand.Transaction = pTransaction.mTransaction;
         }
 
         public CommandType CommandType
@@ -128,6 +138,21 @@ namespace LanteLio
                 lText.Append(c);
             }
             mCommand.CommandText = lText.ToString();
+        }
+    }
+
+    public class OleDbTransaction
+    {
+        internal readonly DbTransaction mTransaction;
+
+        internal OleDbTransaction(DbTransaction pTransaction)
+        {
+            mTransaction = pTransaction;
+        }
+
+        public void Commit()
+        {
+            mTransaction.Commit();
         }
     }
 

@@ -246,7 +246,7 @@ namespace LanteLio
 
                 if (pHasDateAmended & pHasDateCreated)
                 {
-                    criteria += " AND (DateAmended>=? OR DateCreated>=?)";
+                    criteria += " AND (DateAmended>=? OR (DateCreated>=? AND DateCreated<=?))";
                 }
                 else if (pHasDateAmended && !pHasDateCreated)
                 {

@@ -107,6 +107,62 @@ namespace BelraBex.Tests
         }
 
         [Fact]
+        public void A_ticket_report_by_amended_and_created_dates_keeps_to_the_created_period()
+        {
+            int lClientID = 1000 + new Random().Next(1000000);
+            NewClient(lClientID, "Hillcrest " + Venue.Tag());
+            User lAdmin = new User(-1) { Username = "admin" + Venue.Tag(), FirstName = "Lerato", LastName = "Mokoena", UserTypeID = (int)DBCommands.UserTypes.Administrator };
+            Assert.True(lAdmin.save());
+            Func<int, Ticket> lTicket = pDaysAgo =>
+            {
+                Ticket lNew = new Ticket { ClientID = lClientID, TicketStatusID = (int)DBCommands.TicketStatuses.Open, Description = "Card reader offline",
+                    HandledProducts = new List<string> { "PMS" }, DateCreated = DateTime.Today.AddDays(-pDaysAgo) };
+                Assert.True(lNew.save());
+                return lNew;
+            };
+            Ticket lInPeriod = lTicket(17);
+            lTicket(10);   // created after the period and not amended
+
+            ArrayList lRows = Reports.TicketsReport(lClientID, lAdmin.UserID, -1, -1, -1, -1, -1, DateTime.Today, true, DateTime.Today.AddDays(-20), DateTime.Today.AddDays(-15), true, null);
+
+            Assert.Equal(lInPeriod.TicketID, ((Reports.TicketDetails)Assert.Single(lRows)).TicketID);
+        }
+
+        [Fact]
+        public void A_clients_booking_totals_count_the_bookings_made_in_the_past_month_and_year()
+        {
+            int lClientID = 1000 + new Random().Next(1000000);
+            NewClient(lClientID, "Bayview " + Venue.Tag());
+            // the client's venue on a channel of its own in the CRS, with bookings made 10 and 100 days ago
+            using (IDatabase lDB = DatabaseHandler.GetDatabaseHandler(CrsHost.Database))
+            {
+                lDB.CreateCommand("INSERT INTO SdChannels (Name) VALUES (@Name); INSERT INTO SdVenueChannels (VenueID, ChannelID) SELECT @VenueID, MAX(ChannelID) FROM SdChannels WHERE Name=@Name;"
+                    + " INSERT INTO SdReservations (VenueID, AccommodationTotal, DateCreated) VALUES (@VenueID, 500, @Recent), (@VenueID, 300, @Older)");
+                lDB.AddParameter("@Name", DbType.String, "Bayview " + lClientID);
+                lDB.AddParameter("@VenueID", DbType.Int32, lClientID);
+                lDB.AddParameter("@Recent", DbType.DateTime, DateTime.Now.AddDays(-10));
+                lDB.AddParameter("@Older", DbType.DateTime, DateTime.Now.AddDays(-100));
+                lDB.ExecuteNonQuery();
+            }
+            try
+            {
+                Client lClient = new Client(lClientID);
+
+                Assert.Equal(Tuple.Create(500m, 800m), Tuple.Create(lClient.CRSAccomTotalOneMonth, lClient.CRSAccomTotalYear));
+            }
+            finally
+            {
+                using (IDatabase lDB = DatabaseHandler.GetDatabaseHandler(CrsHost.Database))
+                {
+                    lDB.CreateCommand("DELETE FROM SdReservations WHERE VenueID=@VenueID; DELETE FROM SdChannels WHERE ChannelID IN (SELECT ChannelID FROM SdVenueChannels WHERE VenueID=@VenueID);"
+                        + " DELETE FROM SdVenueChannels WHERE VenueID=@VenueID");
+                    lDB.AddParameter("@VenueID", DbType.Int32, lClientID);
+                    lDB.ExecuteNonQuery();
+                }
+            }
+        }
+
+        [Fact]
         public void The_serial_is_refused_and_the_client_left_as_it_was()
         {
             int lClientID = 1000 + new Random().Next(1000000);

@@ -245,6 +245,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -268,6 +269,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -291,6 +293,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -313,6 +316,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -337,6 +341,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -360,6 +365,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -383,6 +389,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -405,6 +412,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -428,6 +436,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -450,6 +459,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -472,6 +482,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }
@@ -495,6 +506,7 @@ namespace PMSAPI
                             }
                             else
                             {
+                                pData = "";
                                 Status = false;
                                 TranStr = "Could not save Transaction";
                             }

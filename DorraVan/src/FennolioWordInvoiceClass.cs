@@ -100,10 +100,12 @@ namespace DorraVan
         {
             if(!SdlDB.Active) return;
             
-            // At least one of reservation or account is needed. Later steps still dereference
-            // pRes, for example for the pro forma arrival date and the Word branch.
+            // At least one of reservation or account is needed. An account document with no
+            // reservation works on a blank one, as the desk passes for account invoices.
             if (pRes == null && pAccount == null)
                 return;
+            if (pRes == null)
+                pRes = SdlDB.DBServer.LoadReservation();
 
             mActiveVenue = SdlDB.DBServer.GetActiveVenue();
             mContact = SdlDB.DBServer.LoadContact(pContactID);

@@ -97,6 +97,26 @@ namespace Documents.Tests
         }
 
         [Fact]
+        public void AWordProFormaOfAnAccountWithNoReservationIsMerged()
+        {
+            mVenue.ProformaFormat = (int)SdhVenue.FormatType.Word;
+            SdhTransactionLayout lLayout = FakeServer.Blank<SdhTransactionLayout>();
+            lLayout.Transactions = Folio();
+            mServer.Answers["LoadTransactionLayout"] = a => lLayout;
+            mServer.Answers["LoadReservation"] = a => new SdhReservation();
+            File.WriteAllText(Path.Combine(mReports, "ProFormaAccount.doc"), "Pro forma for [AccountName]\rCharges [TotalCharges]\r");
+
+            // an account's pro forma, no reservation and no invoice yet
+            new FennolioWordInvoiceClass(0, true, false, null, 7, new SdlAccount { accountID = 40, name = "Acme Tours" }, new List<SdhTransaction>(), null,
+                Enums.InvoiceTypeConsts.Account, true, false);
+
+            string lText = WaitForText(Path.Combine(mReports, "Temp"), "ProFormaAccount_*.doc", "Acme Tours");
+            Assert.NotNull(lText);
+            Assert.Contains("Pro forma for Acme Tours", lText);
+            Assert.Contains("Charges 1,150.00", lText);
+        }
+
+        [Fact]
         public void AStatementListsTheDebtorsInvoicesAndItsBalance()
         {
             SdlAccount lAccount = new SdlAccount { accountID = 40, name = "Acme Tours" };

@@ -119,7 +119,7 @@ namespace WelroVex
                 AccHoldTxt.SelectAll();
                 return valid;
             }
-            FennolioValidate.mFennolioValidate.IsInteger(AccNoTxt, ref valid);
+            FennolioValidate.mFennolioValidate.IsContactNum(AccNoTxt, ref valid);
             if (!valid)
             {
                 System.Windows.Forms.MessageBox.Show(this, SdlResources.getValue("strInvalidCharField"), "Lordalia", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -318,8 +318,8 @@ namespace WelroVex
                                 lCsvLine = lCsvLine + "," + "0";
                                 //"Font Line 1"
                                 lCsvLine = lCsvLine + "," + lProdItm.ScaleFont1.ToString();
-                                //"Description Line 1"
-                                lCsvLine = lCsvLine + "," + lProdItm.Description;
+                                //"Description Line 1", quoted with its quotes doubled when it holds a comma, a quote or a line break
+                                lCsvLine = lCsvLine + "," + (lProdItm.Description != null && lProdItm.Description.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + lProdItm.Description.Replace("\"", "\"\"") + "\"" : lProdItm.Description);
                                 //"Font Line 2"
                                 lCsvLine = lCsvLine + "," + lProdItm.ScaleFont2.ToString();
                                 //"Description Line 2"

@@ -1835,8 +1835,6 @@ namespace WelroVex
             if (pSelectedProducts == null || pSelectedProducts.Count <= 0)
                 return;
 
-            Random rnd = new Random();
-
             mDoDataChangeCheck = false;
 
             foreach (var product in pSelectedProducts)
@@ -1853,9 +1851,9 @@ namespace WelroVex
                     }
                     else
                     {
-                        //Only useful in case online supplier product names do not match
-                        while (prod == null)
-                            prod = SdlCache.GetProduct(rnd.Next(1078, 1292));
+                        // A line with no product ID is given the product of the supplier's name;
+                        // with none of that name it takes the fail safe below
+                        prod = SdlCache.GetProduct(SdlCache.GetProductID(product.SupplierProduct));
                     }
                 }
                 else
@@ -1921,7 +1919,7 @@ namespace WelroVex
                     OrderDataGrid.Rows[OrderDataGrid.Rows.Count - 1].Cells["hdrNumUnits"].ValueType = typeof(int);
                 }
 
-                switch (SdlCache.GetProductMeasurementType(product.ProdID))
+                switch (SdlCache.GetProductMeasurementType(prod.ProductID))
                 {
                     case MeasurementTypes.Volume:
                         OrderDataGrid.Rows[OrderDataGrid.Rows.Count - 1].Cells["hdrMeasurementType"].Value = "ml";

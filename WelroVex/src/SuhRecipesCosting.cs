@@ -290,8 +290,8 @@ namespace WelroVex
         #region Misc Methods
 
         /// <summary>
-        /// Writes pPrice to every day slot of the month rates for the current month and the next
-        /// five. It first makes sure a row for the default rate exists this month.
+        /// Writes pPrice to every day slot of the default rate's month rates for the current month
+        /// and the next five. It first makes sure a row for the default rate exists this month.
         /// </summary>
         private void saveRecipeSellingPrice(int pRecipeID, decimal pPrice)
         {
@@ -322,12 +322,12 @@ namespace WelroVex
                     currentYear++;
                 }
 
-                // This select is not limited to the default rate name, so month rates of every
-                // rate name for the product are updated.
+                // Only the default rate name's month rates for the product are updated.
                 sqlStr = "SELECT MonthRateID, RateType FROM SdMonthRates " +
                     " WHERE ProductID=" + SdlDB.SQLSetIdStr(pRecipeID) +
                     " AND MonthVal=" + SdlDB.SQLSetIdStr(currentMonth) +
-                    " AND YearVal=" + SdlDB.SQLSetIdStr(currentYear);
+                    " AND YearVal=" + SdlDB.SQLSetIdStr(currentYear) +
+                    " AND RateNameID=" + SdlDB.SQLSetIdStr(SdlCache.ActiveVenueDefaultRateNameID);
 
                 DataTable data = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(sqlStr));
 

@@ -227,17 +227,19 @@ namespace BackOffice.Tests
         }
 
         [Fact]
-        public void An_online_suppliers_imported_line_keeps_its_totals_excl_and_incl_tax()
+        public void An_online_suppliers_imported_line_gets_the_product_of_its_name_and_keeps_its_totals_excl_and_incl_tax()
         {
             string lTag = Tag(), lVenueRef = "VEN" + lTag;
             int lSupplierID = NewSupplier(lTag, lVenueRef);
-            // an imported line is given a product of ids 1078 to 1291 (addGRVProducts): one made there
-            mFixture.Server.SetDataSet2("UPDATE SsSequences SET NextValue=1078 WHERE TableName='SdlProducts' AND NextValue<1078", new List<DBParam>());
-            NewStockProduct(lTag);
+            // the product the supplier's line names, measured by volume
+            SdhProduct lMilk = NewStockProduct(lTag);
+            lMilk.MeasurementTypeID = (int)MeasurementTypes.Volume;
+            Assert.True(Desk.SdlDB.DBServer.SaveProduct(ref lMilk));
+            Desk.SdlCache.Products = Desk.SdlDB.DBServer.LoadAllProducts();
             // the gateway's invoice: one line of 2 at 100.00 excl, 115.00 incl
             string lReply = "<Document><Row>" + string.Concat(new[] { "InvoiceNo", "Location", "ContactPerson", "AddressLine1", "AddressLine2", "AddressLine3", "AddressLine4", "Instructions",
                 "DistributionChannel", "PaymentTerms", "SoldToId", "SoldToName", "BillToId", "BillToName" }.Select(N => "<" + N + "/>"))
-                + "<SalesOrderNumber>OR" + lTag + "</SalesOrderNumber><CustomerReference>" + lVenueRef + "</CustomerReference><LineItem><ProductCode/><Barcode/><ProductName>MILK</ProductName>"
+                + "<SalesOrderNumber>OR" + lTag + "</SalesOrderNumber><CustomerReference>" + lVenueRef + "</CustomerReference><LineItem><ProductCode/><Barcode/><ProductName>" + lMilk.Name + "</ProductName>"
                 + "<UOM>CASE</UOM><CurrencyCode>ZAR</CurrencyCode><Qty>2</Qty><UnitpriceEx>50.00</UnitpriceEx><UnitpriceIncl>57.50</UnitpriceIncl><ExtendedCostEx>100.00</ExtendedCostEx>"
                 + "<ExtendedCostIncl>115.00</ExtendedCostIncl><VatAmount>15.00</VatAmount></LineItem></Row></Document>";
             TcpListener lGateway = new TcpListener(IPAddress.Loopback, 0);
@@ -263,6 +265,8 @@ namespace BackOffice.Tests
             string lCrs = Desk.SdlDB.PMS2WEB.Url;
             Desk.SdlDB.PMS2WEB.Url = "http://127.0.0.1/crs/pms2web.asmx";
             decimal lExcl = 0, lIncl = 0;
+            int lProductShown = 0;
+            string lMeasureShown = null;
             try
             {
                 FormRunner.Run(() => new WelroVex.GoodsReceive("", false, false, true), pForm =>
@@ -274,6 +278,8 @@ namespace BackOffice.Tests
                     DataGridViewRow lLine = Find<DataGridView>(pForm, "OrderDataGrid").Rows[0];
                     lExcl = Convert.ToDecimal(lLine.Cells["hdrTotalExcl"].Value);
                     lIncl = Convert.ToDecimal(lLine.Cells["hdrTotal"].Value);
+                    lProductShown = (int)lLine.Tag;
+                    lMeasureShown = Convert.ToString(lLine.Cells["hdrMeasurementType"].Value);
                 }, pDialog => PickSupplier(pDialog, lSupplierID));
             }
             finally
@@ -283,6 +289,8 @@ namespace BackOffice.Tests
             }
             Assert.Equal(100m, lExcl);
             Assert.Equal(115m, lIncl);
+            Assert.Equal(lMilk.ProductID, lProductShown);
+            Assert.Equal("ml", lMeasureShown);
         }
 
         [Fact]
@@ -448,6 +456,34 @@ namespace BackOffice.Tests
         }
 
         [Fact]
+        public void A_scale_description_with_a_comma_keeps_its_own_column_in_the_scale_CSV()
+        {
+            SdhProduct lProduct = NewStockProduct(Tag());
+            int lCode = new Random().Next(10000, 99999);
+            lProduct.ScaleProductID = lCode;
+            lProduct.ScaleProductPrice = 12.5m;
+            lProduct.Description = "Biltong, beef";
+            Assert.True(Desk.SdlDB.DBServer.SaveProduct(ref lProduct));
+            Desk.SdlCache.Products = Desk.SdlDB.DBServer.LoadAllProducts();
+            DateTime lStarted = DateTime.Now.AddSeconds(-1);
+            try
+            {
+                FormRunner.Run(() => new WelroVex.FennolioScales(), pForm => Find<Button>(pForm, "GenerateButton").PerformClick());
+            }
+            finally
+            {
+                // out of the scales list again, for the other scales cases
+                lProduct.ScaleProductID = -1;
+                lProduct.IsActive = false;
+                Desk.SdlDB.DBServer.SaveProduct(ref lProduct);
+                Desk.SdlCache.Products = Desk.SdlDB.DBServer.LoadAllProducts();
+            }
+            Assert.Contains("Scale CSV Successfully generated", Messages);
+            string lFile = new System.IO.DirectoryInfo(System.IO.Path.Combine(Application.StartupPath, "Scales")).GetFiles("scale_*.csv").Where(F => F.LastWriteTime >= lStarted).Single().FullName;
+            Assert.Contains(System.IO.File.ReadAllLines(lFile), L => L.StartsWith("0," + lCode + ",") && L.Contains(",\"Biltong, beef\","));
+        }
+
+        [Fact]
         public void The_levies_are_saved_for_the_venues_default_month_rate()
         {
             FormRunner.Run(() => new WelroVex.FennolioLevy(-1), pForm => Find<Button>(pForm, "buttonSaveClose").PerformClick());
@@ -608,6 +644,19 @@ namespace BackOffice.Tests
                 }
             });
             Assert.Empty(Messages);
+        }
+
+        [Fact]
+        public void The_venues_bank_account_number_may_hold_spaces()
+        {
+            bool lValid = false;
+            FormRunner.Run(() => new WelroVex.SuhVenueForm(), pForm =>
+            {
+                WelroVex.FennolioBankInfo lBank = Find<WelroVex.FennolioBankInfo>(pForm, "FennolioBankInfo");
+                lBank.AccNo = "6200 1234 567";
+                lValid = lBank.doValidation();
+            });
+            Assert.True(lValid, string.Join(" | ", Messages));
         }
 
         [Fact]
@@ -783,6 +832,44 @@ namespace BackOffice.Tests
             });
             Assert.True(lMessages.Count == 0, string.Join(" | ", lMessages));
             Assert.Empty(Select("SELECT UserID FROM SxEmployeeGroups WHERE EmployeeGroupID=@ID", "@ID", lGroup.EmployeeGroupID));
+        }
+
+        [Fact]
+        public void The_recipe_costing_writes_its_price_to_the_default_rate_only()
+        {
+            SdhProduct lRecipe = NewStockProduct(Tag());
+            SdhRateName lStaff = new SdhRateName { VenueID = 1, Name = "Staff rate " + Tag(), IsActive = true, IsMonthRate = true };
+            Assert.True(mFixture.Server.SaveRateName(ref lStaff));
+            mFixture.Server.UpdateProductMonthRate(lRecipe.ProductID, -1, lStaff.RateNameID, 1, 30m);
+            int lDefaultID = mFixture.Server.GetActiveVenue().DefaultRateNameID;
+            try
+            {
+                FormRunner.Run(() =>
+                {
+                    TreeView lRecipes = new TreeView();
+                    lRecipes.Nodes.Add(new TreeNode(lRecipe.Name) { Tag = new RecipeStruct { RecipeID = lRecipe.ProductID, Name = lRecipe.Name, ProductTypeID = lRecipe.ProductTypeID, Products = new List<RecipeProductDetails>() } });
+                    return new WelroVex.SuhRecipesCosting(lRecipes.Nodes);
+                }, pForm =>
+                {
+                    Find<DataGridView>(pForm, "RecipesDataGrid").Rows[0].Cells["hdrSellingPrice"].Value = "45.00";
+                    Find<Button>(pForm, "UpdateRateTableButton").PerformClick();
+                });
+            }
+            finally
+            {
+                // the seeded default rate's products as they were
+                SdhRateName lDefault = mFixture.Server.LoadAllRateNames().Single(R => R.RateNameID == lDefaultID);
+                lDefault.ProductIDs.Remove(lRecipe.ProductID);
+                mFixture.Server.SaveRateName(ref lDefault);
+            }
+
+            Func<int, decimal> lFirstDay = pRateNameID => decimal.Parse(Convert.ToString(mFixture.Server.GetDataSet2(
+                "SELECT Unit FROM SdMonthRates WHERE ProductID=@ID AND RateNameID=@Rate AND MonthVal=@Month AND YearVal=@Year", new List<DBParam> {
+                    new DBParam { Name = "@ID", DBType = DbType.Int32, Value = lRecipe.ProductID }, new DBParam { Name = "@Rate", DBType = DbType.Int32, Value = pRateNameID },
+                    new DBParam { Name = "@Month", DBType = DbType.Int32, Value = DateTime.Now.Month }, new DBParam { Name = "@Year", DBType = DbType.Int32, Value = DateTime.Now.Year } })
+                .Tables[0].Rows.Cast<DataRow>().Single()["Unit"]).Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
+            Assert.Equal(45m, lFirstDay(lDefaultID));
+            Assert.Equal(30m, lFirstDay(lStaff.RateNameID));
         }
 
         [Fact]

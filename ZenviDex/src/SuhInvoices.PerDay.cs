@@ -730,8 +730,10 @@ namespace ZenviDex
 
         /// <summary>
         /// Returns the summed transaction amount for invoices in the date range whose cancelled
-        /// flag equals pIsCancelled, further narrowed by pWhere. pWhere must begin with " AND". The
-        /// date column used depends on the radio button selection.
+        /// flag, and that of their invoice links, equals pIsCancelled, of reversed transactions
+        /// only when pIsReversed is set and of the others otherwise, further narrowed by pWhere.
+        /// pWhere must begin with " AND". The date column used depends on the radio button
+        /// selection.
         /// </summary>
         private decimal getEffectiveInvDateAmount(DateTime pStartDate, DateTime pEndDate, bool pIsCancelled, bool pIsReversed, string pWhere)
         {
@@ -760,6 +762,8 @@ namespace ZenviDex
                          
                          WHERE 
                             SdInvoices.IsCancelled =  " + JalvaVel.SdlDB.SQLBoolean(pIsCancelled) +
+                          " AND SxInvoiceTransaction.IsCancelled = " + JalvaVel.SdlDB.SQLBoolean(pIsCancelled) +
+                          " AND SdTransactions.Cancel_TransactionID IS " + (pIsReversed ? "NOT NULL" : "NULL") +
                                lDateSqlWhere + pWhere;
 
                 List<BelraBex.Structs.DBParam> lParams = new List<BelraBex.Structs.DBParam>();

@@ -407,6 +407,37 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void Daily_invoices_by_product_leave_out_a_reversed_charge_and_a_charge_taken_off_the_invoice()
+        {
+            // today's invoice holding three charges of a product: one standing, one reversed, one whose link was cancelled
+            BelraBex.SdhProduct lWine = NewProduct(BelraBex.Enums.ProductTypeTypes.NonAccommodation, "Wine");
+            Seed("INSERT INTO SdInvoices (InvoiceID, IssueDate, DateCreated) VALUES (@P0, @P1, @P1)", mID, DateTime.Today.AddHours(12));
+            Seed("INSERT INTO SdTransactions (TransactionID, ProductID, Amount) VALUES (@P0, @P1, 100)", mID, lWine.ProductID);
+            Seed("INSERT INTO SdTransactions (TransactionID, ProductID, Amount, Cancel_TransactionID) VALUES (@P0, @P1, 40, @P0)", mID + 1, lWine.ProductID);
+            Seed("INSERT INTO SdTransactions (TransactionID, ProductID, Amount) VALUES (@P0, @P1, 25)", mID + 2, lWine.ProductID);
+            Seed("INSERT INTO SxInvoiceTransaction (LinkID, InvoiceID, TransactionID, Amount) VALUES (@P0, @P0, @P0, 100), (@P1, @P0, @P1, 40)", mID, mID + 1);
+            Seed("INSERT INTO SxInvoiceTransaction (LinkID, InvoiceID, TransactionID, Amount, IsCancelled) VALUES (@P0, @P1, @P0, 25, 1)", mID + 2, mID);
+            try
+            {
+                using (ZenviDex.SuhInvoices lForm = new ZenviDex.SuhInvoices(ZenviDex.SuhInvoices.ReportName.DailyActiveInvoicesProd))
+                {
+                    Field<DateTimePicker>(lForm, "StartDateTimePicker").Value = DateTime.Today;
+                    Field<DateTimePicker>(lForm, "EndDateTimePicker").Value = DateTime.Today;
+                    Call(lForm, "GenerateButton_Click", null, EventArgs.Empty);
+                }
+
+                // the day's column of the product
+                Assert.Equal(100m, Written("DailyActiveInvoicesProd_*.xlsx").RowsUsed().Single(R => R.Cell(1).GetString() == lWine.Name + " - Wine").Cell(2).GetValue<decimal>());
+            }
+            finally
+            {
+                Seed("DELETE FROM SxInvoiceTransaction WHERE InvoiceID=@P0", mID);
+                Seed("DELETE FROM SdTransactions WHERE TransactionID IN (@P0, @P1, @P2)", mID, mID + 1, mID + 2);
+                Seed("DELETE FROM SdInvoices WHERE InvoiceID=@P0", mID);
+            }
+        }
+
+        [Fact]
         public void Storage_area_variance_lists_each_categorys_products_in_every_storage_area_that_sells_them()
         {
             // two categories of a stock product each, sold by a terminal from two storage areas

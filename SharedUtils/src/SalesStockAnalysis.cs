@@ -295,10 +295,11 @@ namespace SharedUtils
             // Runs before the dates are looked up so that First and Last dates match the swapped
             // IDs.
             checkStockCloseOrder();
-            // With no From close selected, the lower bound falls back to the SQL minimum date,
+            // With no From close selected, or for the unprocessed sales the To close itself (the
+            // sales of that one close), the lower bound falls back to the SQL minimum date,
             // which the block below then narrows; the sentinel must match the one getCloseDate
             // returns for an unknown ID.
-            mStockCloseDetails.FirstStockCloseDate = mStockCloseDetails.FirstStockCloseID > 0 ? getCloseDate(mStockCloseDetails.FirstStockCloseID) : SqlDateTime.MinValue.Value;
+            mStockCloseDetails.FirstStockCloseDate = mStockCloseDetails.FirstStockCloseID > 0 && (mStockCloseDetails.FirstStockCloseID != mStockCloseDetails.LastStockCloseID || mReportType != reportType.UnProcessedSales) ? getCloseDate(mStockCloseDetails.FirstStockCloseID) : SqlDateTime.MinValue.Value;
             mStockCloseDetails.LastStockCloseDate = getCloseDate(mStockCloseDetails.LastStockCloseID);
             // No From date was found, so one is derived from the To close. Example: To close 7
             // uses the date of close 6; To close 1 or lower uses the To date minus one month, e.g.

@@ -127,6 +127,7 @@ namespace SharedUtils
                 }
                 else
                 {
+                    totalSales = grossSales;
                     result.Add(GetPosCashupLine("Total Sales", grossSales, true));
                 }
 
@@ -194,8 +195,8 @@ namespace SharedUtils
                 if (pConsolidated && tmpAccPostAmt != 0) result.Add(GetPosCashupLine("Posting", tmpAccPostAmt, false));
 
                 // This assignment replaces whatever the consolidated loop added earlier. In
-                // non-consolidated mode totalSales stays 0, so TotalSales here is the postings
-                // alone.
+                // non-consolidated mode totalSales holds the gross sales, so TotalSales here is
+                // the printed "Sales + Postings + Levies".
                 pTotals.TotalSales = totalSales + tmpAccPostAmt;
                 if (!pConsolidated) result.Add(GetPosCashupLine("Sales + Postings + Levies", grossSales + tmpAccPostAmt, true));
 

@@ -34,7 +34,7 @@ namespace SharedUtils
 
         protected void processTabKey()
         {
-            this.ProcessTabKey(Keys.Tab);
+            bool theMoved = this.ProcessTabKey(Keys.Tab);
 
             if (!this.Enabled)
                 return; // control is disabled
@@ -47,6 +47,13 @@ namespace SharedUtils
 
             if(!getMaxMinIndexes(ref theMinRowIndex, ref theMaxRowIndex, ref theMinColIndex, ref theMaxColIndex))
                 return; // no visible cols and rows
+
+            // no cell after the last one: wrap to the start
+            if(!theMoved && this.CurrentCell.RowIndex >= theMaxRowIndex && this.CurrentCell.ColumnIndex >= theMaxColIndex)
+            {
+                setCurrentCellToStart();
+                return;
+            }
 
             while(!CurrentCell.Visible || CurrentCell.ReadOnly)
             {

@@ -164,5 +164,110 @@ namespace Documents.Tests
                 Assert.Equal(new[] { "Brandy", "Store", "12", "0", "0", "-2", "-3", "-1", "0", "-1", "5" }, lLine(10));
             }
         }
+
+        [Fact]
+        public void TheUnprocessedSalesOfOneCloseListTheSalesMadeSinceTheCloseBefore()
+        {
+            // closes 4 and 5 on the evenings of 1 and 2 March; folio 77 sold a brandy at noon on 2 March
+            DateTime[] lCloses = { new DateTime(2026, 3, 1, 23, 0, 0), new DateTime(2026, 3, 2, 23, 0, 0) };
+            DateTime lSale = new DateTime(2026, 3, 2, 12, 0, 0);
+            mServer.Answers["GetClosingStockList"] = a => new List<JalvaVel.LordaliaWCF.StockCloseStockCloseListItem>
+            {
+                new JalvaVel.LordaliaWCF.StockCloseStockCloseListItem { ClosingStockListID = 4, CloseDate = lCloses[0] },
+                new JalvaVel.LordaliaWCF.StockCloseStockCloseListItem { ClosingStockListID = 5, CloseDate = lCloses[1] }
+            };
+            mServer.Answers["GetActiveVenue"] = a => new SdlVenueInfo();
+            mServer.Answers["GetDataSet2"] = a =>
+            {
+                Dictionary<string, object> lValues = ((List<Structs.DBParam>)a[1]).ToDictionary(p => p.Name, p => p.Value);
+                DataTable lTable = new DataTable();
+                if (((string)a[0]).Contains("WHERE ClosingStockListID"))
+                {
+                    lTable.Columns.Add("CloseDate", typeof(DateTime));
+                    lTable.Rows.Add(lCloses[(int)lValues["@ClosingStockListID"] - 4]);
+                }
+                else
+                {
+                    foreach (string lColumn in new[] { "ReservationID", "AccountID", "Name", "Description", "Category", "AvgUnitAmount", "Quantity", "Amount" })
+                        lTable.Columns.Add(lColumn, typeof(object));
+                    if (lSale > (DateTime)lValues["@StartDate"] && lSale <= (DateTime)lValues["@EndDate"])
+                        lTable.Rows.Add(77, DBNull.Value, "Brandy", "Brandy 750 ml", "Bar", 30m, 1m, 30m);
+                }
+                DataSet lSet = new DataSet();
+                lSet.Tables.Add(lTable);
+                return lSet;
+            };
+
+            // the form opened on close 5, which both boxes then show; Generate and "Continue?" answered yes
+            using (SalesStockAnalysis lForm = new SalesStockAnalysis(SalesStockAnalysis.reportType.UnProcessedSales, 5))
+            using (Timer lYes = new Timer { Interval = 200 })
+            {
+                lYes.Tick += (s, e) =>
+                {
+                    foreach (Form lBox in Application.OpenForms.Cast<Form>().Where(F => F.GetType().Name == "MessageBoxForm").ToList())
+                        lBox.DialogResult = DialogResult.Yes;
+                };
+                lYes.Start();
+                lForm.Show();
+                ((Button)lForm.Controls.Find("buttonGenerate", true)[0]).PerformClick();
+            }
+
+            // the report is written in the background
+            ClosedXML.Excel.IXLWorksheet lReport = null;
+            for (DateTime lUntil = DateTime.Now.AddSeconds(30); lReport == null && DateTime.Now < lUntil; System.Threading.Thread.Sleep(200))
+            {
+                try { lReport = new ClosedXML.Excel.XLWorkbook(System.IO.Directory.GetFiles(mReports, "*.xlsx", System.IO.SearchOption.AllDirectories).Single()).Worksheet(1); }
+                catch (Exception) { }
+            }
+            Assert.NotNull(lReport);
+            Assert.Equal(new[] { "77", "Brandy", "30" }, lReport.RowsUsed().Where(R => R.Cell(1).GetString() == "77").Select(R => new[] { R.Cell(1).GetString(), R.Cell(3).GetString(), R.Cell(8).GetString() }).Single());
+        }
+
+        [Fact]
+        public void ThePosCashUpTotalsCountTheSalesTheSlipPrintsAsSalesPlusPostingsPlusLevies()
+        {
+            // Ann's POS cash-up 12: a bar sale of 100.00 and a levy of 40.00 paid at the till, a bar sale of 60.00 posted to an account
+            JalvaVel.SdlCache.Users = new List<SdlUser> { new SdlUser { UserID = 3, Firstname = "Ann", IsSuperUser = true } };
+            JalvaVel.SdlCache.ExpenseTypes = new List<SdlExpenseType>();
+            mServer.Answers["LoadUser"] = a => new SdlUser { UserID = 3 };
+            mServer.Answers["GetDataSet1"] = a =>
+            {
+                string lSQL = (string)a[0];
+                DataTable lTable = new DataTable();
+                foreach (string lColumn in new[] { "ID", "Name", "Description", "Amount", "Forex", "ForexCurrencyID", "ExpenseTypeID" })
+                    lTable.Columns.Add(lColumn, typeof(object));
+                bool lAtTill = lSQL.Contains(".PosTabID IS NULL OR");
+                bool lToAccount = lSQL.Contains("SdTransactions.AccountID IS NOT NULL AND SdTransactions.ReservationID IS NULL");
+                if (lSQL.Contains("CategoryID IS NOT NULL") && (lAtTill || lToAccount))
+                    lTable.Rows.Add(1, "Bar", "Bar", lAtTill ? 100m : 60m);
+                else if (lSQL.Contains("INNER JOIN SdlLevies") && lAtTill)
+                    lTable.Rows.Add(1, "Levy", "Levy", 40m);
+                DataSet lSet = new DataSet();
+                lSet.Tables.Add(lTable);
+                return lSet;
+            };
+
+            // the cash-up as the POS till prints it
+            System.Reflection.FieldInfo lApp = typeof(JalvaVel.SdlDB).GetField("mCurrentApp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object lWas = lApp.GetValue(null);
+            try
+            {
+                using (SuhCashUp lForm = new SuhCashUp(3, new SdhTerminal()))
+                {
+                    lApp.SetValue(null, JalvaVel.SdlDB.SdlApps.Pos);
+                    SuhCashUp.Totals lTotals;
+                    List<string> lSlip = lForm.SummaryReportForPOS(3, 12, false, out lTotals);
+
+                    Assert.Contains(SuhCashUp.GetPosCashupLine("Sales + Postings + Levies", 200m, true), lSlip);
+                    Assert.Equal(200m, lTotals.TotalSales);
+                }
+            }
+            finally
+            {
+                lApp.SetValue(null, lWas);
+                JalvaVel.SdlCache.Users = null;
+                JalvaVel.SdlCache.ExpenseTypes = null;
+            }
+        }
     }
 }

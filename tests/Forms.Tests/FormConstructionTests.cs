@@ -234,6 +234,28 @@ namespace DeskForms.Tests
             Assert.False(lOkay);
         }
 
+        /// <summary>A Tab on the last cell of the grid that tabs through its cells (the goods received and order grids) goes back to its first cell.</summary>
+        [Fact]
+        public void A_tab_on_the_last_cell_of_a_tabbing_grid_goes_back_to_its_first_cell()
+        {
+            using (Form lForm = new Form())
+            {
+                SharedUtils.TabDataGridView lGrid = new SharedUtils.TabDataGridView { AllowUserToAddRows = false };
+                lGrid.Columns.Add("Product", "Product");
+                lGrid.Columns.Add("Units", "Units");
+                lGrid.Rows.Add("Brandy", "2");
+                lGrid.Rows.Add("Gin", "3");
+                lForm.Controls.Add(lGrid);
+                lForm.Show();
+                lGrid.CurrentCell = lGrid.Rows[1].Cells[1];
+
+                // the key as the form hands it to the grid
+                typeof(SharedUtils.TabDataGridView).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lGrid, new object[] { Keys.Tab });
+
+                Assert.Equal(new[] { 0, 0 }, new[] { lGrid.CurrentCell.RowIndex, lGrid.CurrentCell.ColumnIndex });
+            }
+        }
+
         /// <summary>The first frame of the project's own code in the trace.</summary>
         private static string Where(Exception pError)
         {

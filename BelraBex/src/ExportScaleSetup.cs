@@ -99,9 +99,9 @@ namespace BelraBex
                             lvRecord += ("," + (vProduct.MeasurementTypeID == 2 ? 0 : 1).ToString() + "");
                             lvRecord += ",0";
                             lvRecord += ("," + vProduct.ScaleFont1.ToString());
-                            // The description is written unquoted, so a comma in it shifts the
-                            // remaining columns.
-                            lvRecord += ("," + vProduct.Description + "");
+                            // A description holding a comma, a quote or a line break is written
+                            // quoted, with its quotes doubled, so it stays in its own column.
+                            lvRecord += ("," + (vProduct.Description != null && vProduct.Description.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + vProduct.Description.Replace("\"", "\"\"") + "\"" : vProduct.Description) + "");
                             lvRecord += ("," + vProduct.ScaleFont2.ToString());
                             lvRecord += ",";
                             lvRecord += ",0";

@@ -1024,8 +1024,9 @@ namespace BelraBex
         }
 
         /// <summary>
-        /// True when the group has at least one note whose Reminded flag is set. On any error this
-        /// returns true, so callers behave as if the group still has notes.
+        /// True when the group has at least one note whose Reminded flag is clear, that is one not
+        /// yet completed. On any error this returns true, so callers behave as if the group still
+        /// has notes.
         /// </summary>
         public static bool ActiveNotesOnGroup(int pEmployeeGroupID)
         {
@@ -1034,7 +1035,7 @@ namespace BelraBex
             try
             {
 
-                string lSql = "SELECT COUNT(NoteID) FROM SdNotes WHERE Reminded="+DatabaseHandlers.DatabaseHandler.SQLBoolean(true)+" AND EmployeeGroupID="+pEmployeeGroupID.ToString() ;
+                string lSql = "SELECT COUNT(NoteID) FROM SdNotes WHERE Reminded="+DatabaseHandlers.DatabaseHandler.SQLBoolean(false)+" AND EmployeeGroupID="+pEmployeeGroupID.ToString() ;
 
                 using (IDatabase database = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
                 {

@@ -538,9 +538,8 @@ namespace BelraBex
 
         /// <summary>
         /// Unlike the update, values here go through SQLBoolean and SQLSetIdStr, so the stored form
-        /// can differ from what the update writes for the same setting. The new row's id is not
-        /// read back, so this object keeps OnlineOrderingSetupID at its old value and a second save
-        /// inserts again.
+        /// can differ from what the update writes for the same setting. The new row's id is read
+        /// back into OnlineOrderingSetupID, so a second save of this object updates that row.
         /// </summary>
         private  bool insertOnlineSetup()
         {
@@ -549,7 +548,8 @@ namespace BelraBex
             try
             {
                 // The column list and the VALUES list must stay in the same order, with the first
-                // VALUES item left unquoted while the others are quoted.
+                // VALUES item and the three ids (NULL when none is chosen) left unquoted while the
+                // others are quoted.
                 string lCmd = "INSERT INTO OnlineOrderingSetup (SupportsDelivery,DeliveryFee,SupportsCollection,TerminalID,RateNameID,ResponsibleEmpID,SMSNotificationNumber,OnlineOrderingActive,OnlinePayment,CardOnDelivery,CashOnDelivery,PaymentOnCollection,"
                                + "DeliveryOrderMessage,CollectionOrderMessage,VenueClosedMessage,EmailNotificationAddress,SMSNotificationDetailed"+
 
@@ -561,8 +561,8 @@ namespace BelraBex
                                 +",MainScreenOption"
                                 +",CustomerDetailsOption"
                                 
-                               +")" + " VALUES(" + DatabaseHandler.SQLBoolean(this.SupportsDelivery) + ",'" + this.DeliveryFee.ToString(CultureInfo.InvariantCulture) + "','" + DatabaseHandler.SQLBoolean(this.SupportsCollection) + "','" 
-                               + Utils.SQLSetIdStr(this.TerminalID) + "','" + Utils.SQLSetIdStr(this.RateNameID) + "','" + Utils.SQLSetIdStr(this.ResponsibleEmpID) + "',@SMSNotificationNumber,'" + DatabaseHandler.SQLBoolean(this.OnlineOrderingActive) 
+                               +") OUTPUT inserted.OnlineOrderingSetupID" + " VALUES(" + DatabaseHandler.SQLBoolean(this.SupportsDelivery) + ",'" + this.DeliveryFee.ToString(CultureInfo.InvariantCulture) + "','" + DatabaseHandler.SQLBoolean(this.SupportsCollection) + "'," 
+                               + Utils.SQLSetIdStr(this.TerminalID) + "," + Utils.SQLSetIdStr(this.RateNameID) + "," + Utils.SQLSetIdStr(this.ResponsibleEmpID) + ",@SMSNotificationNumber,'" + DatabaseHandler.SQLBoolean(this.OnlineOrderingActive) 
                                + "','" + DatabaseHandler.SQLBoolean(this.OnlinePayment) + "','" + DatabaseHandler.SQLBoolean(this.CardOnDelivery) + "','" + DatabaseHandler.SQLBoolean(this.CashOnDelivery) 
                                + "','" + DatabaseHandler.SQLBoolean(this.PaymentOnCollection) + "',@DeliveryOrderMessage,@CollectionOrderMessage,@VenueClosedMessage" 
                                + ",@EmailNotificationAddress,@SMSNotificationDetailed"+
@@ -592,7 +592,8 @@ namespace BelraBex
                     db.AddParameter("@GroupID", DbType.Int32, GroupID, ParameterDirection.Input);
                     
 
-                    lResult = (db.ExecuteNonQuery() > 0);
+                    this.mOnlineOrderingSetupID = Convert.ToInt32(db.ExecuteScalar());
+                    lResult = (this.mOnlineOrderingSetupID > 0);
 
                 }
 

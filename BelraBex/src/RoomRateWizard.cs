@@ -934,7 +934,8 @@ namespace BelraBex
 		/// <summary>
 		/// Derives a child rate value from a parent value through the rule, for every daily price
 		/// slot. It returns an empty kRateVals (null lists) when the child rate is invalid, the
-		/// parent entry is a product, or the child has no linked rule.
+		/// parent entry is a product, or the child is not linked to a parent. A child linked with
+		/// no rule takes the parent's values unchanged.
 		/// </summary>
 		public static SdhMonthRates.kRateVals ApplyRuleToRate(SdhRateName pRateName, bool pIsPackage, SdhMonthRates.kRateVals pParentRateVal, LinkedRateRule pLinkedRule)
 		{
@@ -947,7 +948,7 @@ namespace BelraBex
 			if (pParentRateVal.mProductID > 0) //Cannot yet be done against a product
 				return new SdhMonthRates.kRateVals();
 
-			if (pRateName.LinkedWithRuleID <= 0)
+			if (pRateName.LinkedRateID <= 0)
 				return new SdhMonthRates.kRateVals();
 
 			SdhMonthRates.kRateVals result = new SdhMonthRates.kRateVals()

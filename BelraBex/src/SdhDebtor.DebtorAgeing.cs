@@ -167,16 +167,20 @@ namespace BelraBex {
 
             // A deposit is a payment banked before its effective date where the effective date is
             // still in the future. Sales counts only product and levy lines on the reservation.
-            sql = "SELECT Trans.ReservationID,(SELECT (ISNULL(" + SdlCache.GetSharedTableName("SdContacts") + ".FirstName,'') + ' ' + ISNULL(" + SdlCache.GetSharedTableName("SdContacts") + ".LastName,'')) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = Trans.ContactID) AS GuestName,(SELECT SdReservations.DateArrival FROM SdReservations WHERE SdReservations.ReservationID = Trans.ReservationID) AS DateArrival,(SELECT SdReservations.DateDepart FROM SdReservations WHERE SdReservations.ReservationID = Trans.ReservationID) as DateDepart,(SELECT SUM(SdTransactions.Amount) FROM SdTransactions WHERE SdTransactions.ReservationID = Trans.ReservationID AND (SdTransactions.ProductID IS NOT NULL OR SdTransactions.LevyID IS NOT NULL) AND SdTransactions.Cancel_TransactionID IS NULL) AS Sales,SUM(Trans.Amount) AS DepositsPaid,(SELECT " + SdlCache.GetSharedTableName("SdAccounts") + ".Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID = Trans.AccountID) as AccountName FROM SdTransactions Trans WHERE Trans.ReservationID IS NOT NULL AND Trans.Cancel_TransactionID IS NULL AND Trans.PaymentTypeID IS NOT NULL AND Trans.BankDate < Trans.DateEffective AND Trans.DateEffective > GETDATE() GROUP BY Trans.ReservationID, Trans.ContactID, Trans.AccountID";
+            sql = "SELECT Trans.ReservationID,(SELECT (ISNULL(" + SdlCache.GetSharedTableName("SdContacts") + ".FirstName,'') + ' ' + ISNULL(" + SdlCache.GetSharedTableName("SdContacts") + ".LastName,'')) FROM " + SdlCache.GetSharedTableName("SdContacts") + " WHERE " + SdlCache.GetSharedTableName("SdContacts") + ".ContactID = Trans.ContactID) AS GuestName,(SELECT SdReservations.DateArrival FROM SdReservations WHERE SdReservations.ReservationID = Trans.ReservationID) AS DateArrival,(SELECT SdReservations.DateDepart FROM SdReservations WHERE SdReservations.ReservationID = Trans.ReservationID) as DateDepart,(SELECT SUM(SdTransactions.Amount) FROM SdTransactions WHERE SdTransactions.ReservationID = Trans.ReservationID AND (SdTransactions.ProductID IS NOT NULL OR SdTransactions.LevyID IS NOT NULL) AND SdTransactions.Cancel_TransactionID IS NULL) AS Sales,SUM(Trans.Amount) AS DepositsPaid,(SELECT " + SdlCache.GetSharedTableName("SdAccounts") + ".Name FROM " + SdlCache.GetSharedTableName("SdAccounts") + " WHERE " + SdlCache.GetSharedTableName("SdAccounts") + ".AccountID = Trans.AccountID) as AccountName FROM SdTransactions Trans WHERE Trans.ReservationID IS NOT NULL AND Trans.Cancel_TransactionID IS NULL AND Trans.PaymentTypeID IS NOT NULL AND Trans.BankDate < Trans.DateEffective AND Trans.DateEffective > GETDATE() GROUP BY Trans.ReservationID, Trans.ContactID, Trans.AccountID ORDER BY Trans.ReservationID";
             using (IDatabase DB = DatabaseHandler.GetDatabaseHandler()) {
                 DB.CreateCommand(sql, null);
                 using (DbDataReader pSQLdta = DB.ExecuteReader()) {
                     while (pSQLdta.Read()) {
                         lResID = DB.SQLGetId(pSQLdta, 0);
                         // Rows are grouped by reservation, contact and account, so a reservation
-                        // can return several rows. Only a row that directly follows one with the
-                        // same reservation is skipped; the first such row is kept.
-                        if (lLastResID == lResID) continue;
+                        // can return several rows, ordered together. The first row is kept and
+                        // the deposits of the rows after it are added to it.
+                        if (lLastResID == lResID) {
+                            huDepPaid.DespositPaid += DB.SQLGetDecimal(pSQLdta, 5);
+                            laDepositsPaid[laDepositsPaid.Count - 1] = huDepPaid;
+                            continue;
+                        }
                         huDepPaid.Folio = lResID;
                         huDepPaid.GuestName = DB.SQLGetString(pSQLdta, 1);
                         huDepPaid.ArrivalDate = DB.SQLGetDateTime(pSQLdta, 2);

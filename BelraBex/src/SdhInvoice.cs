@@ -2957,7 +2957,7 @@ namespace BelraBex
                 mSelectedTrans.Add(mitem);
 
                 // The list always holds only pData.Invoice. An exported allocation adds no SQL. In
-                // that case lSql stays empty and the command runs with no statement.
+                // that case lSql stays empty and no command is run.
                 for (int i = 0; i < mSelectedTrans.Count; i++)
                 {
                     mitem = mSelectedTrans[i];
@@ -2980,7 +2980,8 @@ namespace BelraBex
                     mDB.CreateCommand(lSql);
 
                     mDB.AddParameter("@Date", DbType.DateTime, pData.Date);
-                    mDB.ExecuteNonQuery();
+                    if (lSql != "")
+                        mDB.ExecuteNonQuery();
 
                     if (lResult)
                     {

@@ -1254,7 +1254,7 @@ namespace BelraBex
                 }
             }
             //Group/Conference ContactID handler
-            if (pQuote.ContactID <= 0 && pQuote.OtherAccID > 0 && pQuote.AccProducts.Count > 1)
+            if (pQuote.ContactID <= 0 && pQuote.OtherAccID > 0 && pQuote.AccProducts != null && pQuote.AccProducts.Count > 1)
             {
                 //Single contact lets us group reservations under a generic contact
                 if (!SdlCache.ActiveVenue.SingleGroupContact)

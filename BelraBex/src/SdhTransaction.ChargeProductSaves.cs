@@ -186,6 +186,7 @@ namespace BelraBex {
                 return result;
             }
             bool saveResult = false;
+            bool allSaved = true;
             SdhReservation res = null;
             // Only the first item's reservation and quote are loaded, and they are used for every
             // item in the list.
@@ -350,6 +351,7 @@ namespace BelraBex {
                                                         Trn.ConfResID = res.ConfResID;
                                                     }
                                                 }
+                                                saveResult = false;
                                                 if (Qte != null) {
                                                     // Quote charges pass Trn.ReservationID as the quote
                                                     // id argument.
@@ -371,6 +373,7 @@ namespace BelraBex {
                                                         }
                                                     }
                                                 }
+                                                allSaved = allSaved && saveResult;
                                                 // Mini-bar items with a storage area reduce stock on
                                                 // hand by the quantity. All other items record
                                                 // recipe sales data instead.
@@ -511,6 +514,7 @@ namespace BelraBex {
                                                 Trn.ConfResID = res.ConfResID;
                                             }
                                         }
+                                        saveResult = false;
                                         if (Qte != null) {
                                             saveResult = Trn.InsertQuote(DateTime.Now, Trn.AccountID, Trn.ReservationID, pActiveUserID);
                                         } else {
@@ -535,6 +539,7 @@ namespace BelraBex {
                                                 }
                                             }
                                         }
+                                        allSaved = allSaved && saveResult;
                                         // The levy list is cleared so that the same rows are not
                                         // carried further.
                                         Trn.LevyTrans = null;
@@ -549,9 +554,9 @@ namespace BelraBex {
                         }
                     }
                 }
-                // saveResult reflects only the last save attempted, so an earlier failure can be
-                // masked by a later success.
-                if (saveResult) {
+                // allSaved is false when any save attempted failed, so a later success does not
+                // hide an earlier failure.
+                if (saveResult && allSaved) {
                     result = new ResponseStruct() { ID = -1, Result = true, MessageText = string.Empty, CaptionText = string.Empty };
                     if (Qte != null) {
                         SdlActivityLog.AddActivity("User added charges to " + (Qte.IsWaitlist ? "waitlist" : "quote") + " #" + res.ReservationID.ToString(), Enums.ActivityCategory.Reservation, -1, pActiveUserID);

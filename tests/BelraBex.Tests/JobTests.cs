@@ -910,5 +910,194 @@ namespace BelraBex.Tests
                     + "; DELETE FROM SdTransactions WHERE TransactionID IN (" + lByEFT + "," + lToCard + ")");
             }
         }
+
+        /// <summary>Deletes the transactions of the reservations and their invoice links, so that no later close or report of the shared database meets them.</summary>
+        private static void DeleteTransactions(params int[] pResIDs)
+        {
+            string lIDs = string.Join(",", pResIDs);
+            using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+            {
+                lDB.CreateCommand("DELETE FROM SxInvoiceTransaction WHERE TransactionID IN (SELECT TransactionID FROM SdTransactions WHERE ReservationID IN (" + lIDs + "));"
+                    + " DELETE FROM SdTransactions WHERE ReservationID IN (" + lIDs + ")");
+                lDB.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void The_deposits_paid_list_a_reservation_once_with_the_deposits_of_all_its_guests()
+        {
+            int lFirstID = Venue.NewContact("Marie", "Curie " + Venue.Tag()), lSecondID = Venue.NewContact("Pierre", "Curie " + Venue.Tag());
+            int lResID = Venue.NewReservation(lFirstID);
+            DateTime lArrival = DateTime.Today.AddDays(20);
+            Post(lResID, lFirstID, -100m, -1, (int)Enums.PaymentTypeConsts.Cash, lArrival);
+            Post(lResID, lSecondID, -50m, -1, (int)Enums.PaymentTypeConsts.Cash, lArrival);
+            try
+            {
+                Assert.Equal(-150m, SdhDebtor.GetDepositsPaid().Single(D => D.Folio == lResID).DespositPaid);
+            }
+            finally
+            {
+                DeleteTransactions(lResID);
+            }
+        }
+
+        [Fact]
+        public void A_quote_of_an_account_with_no_contact_and_no_rooms_converts_to_no_reservation()
+        {
+            GarletorAccount lAccount = new GarletorAccount { name = "Quote account " + Venue.Tag(), isActive = true };
+            object lError;
+            Assert.True(lAccount.Save(Venue.User, out lError));
+            SdhQuote lQuote = new SdhQuote(-1) { OtherAccID = lAccount.accountID, GroupName = "Board meeting" };
+
+            Assert.True(SdhQuote.ConvertToReservation(lQuote, Venue.User, "T1") <= 0);
+        }
+
+        [Fact]
+        public void The_outstanding_balances_give_a_groups_balance_on_its_head_reservation()
+        {
+            int lContactID = Venue.NewContact("Enrico", "Fermi " + Venue.Tag());
+            int lHeadID = Venue.NewReservation(lContactID), lMemberID = Venue.NewReservation(lContactID);
+            SdhReservation lHead = new SdhReservation(), lMember = new SdhReservation();
+            Assert.True(lHead.Load(lHeadID));
+            Assert.True(lMember.Load(lMemberID));
+            lHead.GroupReservationFolio = lHeadID;
+            lMember.GroupReservationFolio = lHeadID;
+            Assert.True(lHead.Save(Venue.User));
+            Assert.True(lMember.Save(Venue.User));
+            Post(lHeadID, lContactID, 100m, Venue.RoomID, -1);
+            Post(lMemberID, lContactID, 50m, Venue.RoomID, -1);
+            try
+            {
+                decimal lGroup = SdhTransaction.CalcReservationBalance(lHeadID) + SdhTransaction.CalcReservationBalance(lMemberID);
+                List<OutstandingBalanceReportData> lRows = SdhReservation.GetOutstandingBalanceReportData(lHead.DateArrival, lMember.DateDeparture, -1)
+                    .Where(R => R.ReservationID == lHeadID || R.ReservationID == lMemberID).ToList();
+                OutstandingBalanceReportData lRow = Assert.Single(lRows);
+                Assert.Equal(lHeadID, lRow.ReservationID);
+                Assert.Equal(lGroup, lRow.BalanceGuest + lRow.BalanceCompany);
+            }
+            finally
+            {
+                DeleteTransactions(lHeadID, lMemberID);
+            }
+        }
+
+        [Fact]
+        public void Charges_of_which_one_is_not_saved_are_not_reported_saved_when_the_last_one_is()
+        {
+            int lContactID = Venue.NewContact("Antoine", "Lavoisier " + Venue.Tag());
+            int lResID = Venue.NewReservation(lContactID);
+            // the middle charge has no folio, guest or account to go to, so it is not saved
+            Func<int, ChargeProductTransStruct> lCharge = R => new ChargeProductTransStruct { ReservationID = R, ProductID = Venue.RoomID, Quantity = 1, Amount = 20m, Comments = "Room service" };
+            try
+            {
+                Assert.False(SdhTransaction.SaveChargeProductTransactions(new List<ChargeProductTransStruct> { lCharge(lResID), lCharge(-1), lCharge(lResID) }, -1, -1, "T1", false, Venue.User).Result);
+            }
+            finally
+            {
+                DeleteTransactions(lResID);
+            }
+        }
+
+        [Fact]
+        public void A_scale_setup_row_keeps_a_description_with_a_comma_in_its_own_column()
+        {
+            int lScaleID = 50000 + new Random().Next(40000);
+            SdhProduct lProduct = new SdhProduct { ProductTypeID = SdhProducts.GetProductTypeID(Venue.StockProductID), VenueID = 1, Name = "Biltong " + Venue.Tag(), IsActive = true, ScaleProductID = lScaleID };
+            Assert.True(lProduct.Save());
+            SdlCache.Products = null;
+            try
+            {
+                byte[] lFile = new ExportScaleSetup(20, true, new List<ScaleSetupListItem> { new ScaleSetupListItem { ProductCode = lScaleID, Description = "Biltong, beef", Price = 12.5m } }).DownloadCSVFile();
+                string[] lRows = System.Text.Encoding.UTF8.GetString(lFile).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal("0," + lScaleID + ",all,F1F2 CCCC XXXXXX CD,20" + lScaleID + ",12.50,0,0,1,0,7,\"Biltong, beef\",3,,0,,0,", lRows[1]);
+            }
+            finally
+            {
+                // off the scales again, so that the desk's scales list of the shared database does not meet it
+                lProduct.ScaleProductID = -1;
+                lProduct.IsActive = false;
+                lProduct.Save();
+                SdlCache.Products = null;
+            }
+        }
+
+        [Fact]
+        public void A_group_whose_only_note_is_still_open_has_active_notes()
+        {
+            int lGroupID = 900000 + new Random().Next(90000);
+            GarletorNote lNote = new GarletorNote { Description = "Check the minibar " + Venue.Tag(), EmployeeGroupID = lGroupID };
+            Assert.True(lNote.Save(Venue.User));
+            try
+            {
+                Assert.True(GarletorNote.ActiveNotesOnGroup(lGroupID));
+            }
+            finally
+            {
+                using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+                {
+                    lDB.CreateCommand("DELETE FROM SdNotes WHERE NoteID=" + lNote.NoteID);
+                    lDB.ExecuteNonQuery();
+                }
+            }
+        }
+
+        [Fact]
+        public void A_new_online_ordering_setup_saved_twice_is_stored_once()
+        {
+            string lName = "Kiosk " + Venue.Tag();
+            Func<string, int> lRun = S =>
+            {
+                using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+                {
+                    lDB.CreateCommand(S);
+                    lDB.AddParameter("@Name", System.Data.DbType.String, lName, System.Data.ParameterDirection.Input);
+                    return Convert.ToInt32(lDB.ExecuteScalar());
+                }
+            };
+            OnlineOrderingSetup lSetup = new OnlineOrderingSetup { DisplayName = lName };
+            try
+            {
+                Assert.True(OnlineOrderingSetup.Save(lSetup));
+                // the second save goes to the row the first one made; its result stays unasked, as the stand-in, unlike SQL Server, takes no 'True' or 'False' text into a bit column
+                OnlineOrderingSetup.Save(lSetup);
+                Assert.Equal(1, lRun("SELECT COUNT(*) FROM OnlineOrderingSetup WHERE DisplayName=@Name"));
+            }
+            finally
+            {
+                lRun("DELETE FROM OnlineOrderingSetup WHERE DisplayName=@Name");
+            }
+        }
+
+        [Fact]
+        public void A_rate_linked_without_a_rule_is_saved_with_its_parents_prices()
+        {
+            int lTypeID = SdhProducts.GetProductTypeID(Venue.RoomID);
+            Func<RoomRateWizard.RoomRatePeriodItem> lPeriod = () => new RoomRateWizard.RoomRatePeriodItem
+            {
+                Period = new RoomRateWizard.RatePeriod { FromMonth = DateTime.Today.Month - 1, FromYear = DateTime.Today.Year, ToMonth = DateTime.Today.Month - 1, ToYear = DateTime.Today.Year },
+                RateItems = new List<RoomRateWizard.RoomRateItem> { new RoomRateWizard.RoomRateItem { Name = "Room", ProductTypeID = lTypeID, RateType = Enums.RateTypeConsts.perUnit,
+                    Rates = new RoomRateWizard.RoomItemRate { PerUnit = 500m } } }
+            };
+            ResponseStruct lParent = new RoomRateWizard { Name = "Parent " + Venue.Tag(), Description = "Parent", RatePeriods = new List<RoomRateWizard.RoomRatePeriodItem> { lPeriod() } }.Save(Venue.User);
+            try
+            {
+                Assert.True(lParent.Result, lParent.MessageText);
+                ResponseStruct lChild = new RoomRateWizard { Name = "Child " + Venue.Tag(), Description = "Child", LinkedToRateID = lParent.ID,
+                    RatePeriods = new List<RoomRateWizard.RoomRatePeriodItem> { lPeriod() } }.Save(Venue.User);
+                Assert.True(lChild.Result, lChild.MessageText);
+                Assert.Equal(500m, new SdhMonthRates(DateTime.Today.Month, DateTime.Today.Year, lChild.ID).mRateVals.Single(R => R.mProductTypeID == lTypeID).mUnit[DateTime.Today.Day - 1]);
+            }
+            finally
+            {
+                // the two rates go again, so that no rate list or report of the shared database meets them
+                using (DatabaseHandlers.DatabaseInterface.IDatabase lDB = DatabaseHandlers.DatabaseHandler.GetDatabaseHandler())
+                {
+                    lDB.CreateCommand("DELETE FROM SdMonthRates WHERE RateNameID IN (SELECT RateNameID FROM SdlRateNames WHERE RateNameID=" + lParent.ID + " OR LinkedRateID=" + lParent.ID
+                        + "); DELETE FROM SdlRateNames WHERE RateNameID=" + lParent.ID + " OR LinkedRateID=" + lParent.ID);
+                    lDB.ExecuteNonQuery();
+                }
+                SdhRateNames.Reload();
+            }
+        }
     }
 }
